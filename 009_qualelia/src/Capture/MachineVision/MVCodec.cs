@@ -1,0 +1,11 @@
+namespace qualelia.Capture.MachineVision
+{
+	/**
+	 * <summary>Used codec</summary>
+	 */
+	public enum MVCodec
+	{
+		H264,
+		HEVC
+	}
+}

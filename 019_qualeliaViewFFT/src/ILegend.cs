@@ -1,0 +1,16 @@
+using System;
+using System.Drawing;
+
+namespace qualelia.View.FFT
+{
+    /// <summary>
+    /// Arrow and node position used when drawing grouped legend entries.
+    /// </summary>
+    public enum LegendArrow { None, Top, Bottom }
+    public enum LegendNode { Single, First, Center, Last }
+
+    public interface ILegend
+    {
+        Rectangle Bounds { get; }
+    }
+}

@@ -1,0 +1,26 @@
+using System.Windows.Forms;
+
+using qualelia.Client.Data;
+using qualelia.Client.View;
+using qualelia.View.Utility;
+using qualelia.Logging;
+using qualelia.Threading;
+using qualelia.Processing;
+using qualelia.Utility;
+using cytaRio.Shared;
+
+using cytaRio.Shared.Inspectra;
+using cytaRio.Shared.FFT;
+
+namespace qualelia.View.FFT
+{
+    /// <summary>
+    /// Unit of the input axis for observed spectra.
+    /// </summary>
+    public enum InputMode
+    {
+        Time,
+        Speed,
+        Length
+    }
+}

@@ -1,0 +1,11 @@
+namespace qualelia.S7AnaProxy
+{
+    public enum ManagerStatus
+    {
+        Unloaded,
+        Waiting,
+        Running,
+        Unloading,
+        Error
+    }
+}

@@ -1,0 +1,11 @@
+namespace PhasorDiagram
+{
+    /// <summary>
+    /// Which kind of signal grid the view shows.
+    /// </summary>
+    public enum ViewGridType
+    {
+        PQU,
+        Wago
+    }
+}

@@ -1,0 +1,48 @@
+using System;
+
+
+namespace qualelia
+{
+	public interface IPdaLicenseManager
+	{
+		/// <summary>
+		/// Release each acquired number with ReleaseLicense, passing the same licenseNr.
+		/// </summary>
+		bool AcquireLicense(int licenseNr);
+		void ReleaseLicense(int licenseNr);
+	}
+
+	[Flags]
+	public enum PdaClientRightsFlag
+	{
+		/// <summary>
+		/// Admin and AllNonAdmin share one value. CombineMask adds 0x10 and 0x80
+		/// (SaveLayoutOnServer, LoadLayoutFromServer) on top of it.
+		/// </summary>
+		Admin = 0x30236F,
+		AllNonAdmin = 0x30236F,
+		CombineMask = 0x3023FF,
+
+		CloseClient = 0x01,
+		SwitchBetweenLayouts = 0x02,
+		ChangeLayout = 0x04,
+		ChangeServer = 0x08,
+		SaveLayoutOnServer = 0x10,
+		ChangePassword = 0x20,
+		UseMenuAndToolbar = 0x40,
+		LoadLayoutFromServer = 0x80,
+		InteractWithViews = 0x100,
+		SendManualTriggers = 0x200,
+		/// <summary>
+		/// This field and ForceDisplayStyle and AutoDisconnectOnInactivity span three bits each.
+		/// Read them by masking, not with HasFlag on a single bit.
+		/// </summary>
+		AutoCloseOnInactivity = 0x1C00,
+		ResizeClient = 0x2000,
+		ForceDisplayStyle = 0x1C000,
+		AutoDisconnectOnInactivity = 0xE0000,
+		HdAnnotation = 0x100000,
+
+		HdAnnotationConfig = 0x200000
+	};
+}

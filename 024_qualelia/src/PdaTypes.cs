@@ -1,0 +1,44 @@
+using System;
+using System.Reflection;
+
+namespace qualelia
+{
+	[Serializable]
+	[Obfuscation]
+	public enum qualeliaMessageType { Debug, Info, Warning, Error }
+
+	[Flags]
+	public enum PdaServerRightsFlag
+	{
+		/// <summary>
+		/// Admin 0x7F sets all seven rights. AllNonAdmin 0x3E leaves out UserAdministration 0x01
+		/// and DisconnectUser 0x40.
+		/// </summary>
+		Admin = 0x7F,
+		UserAdministration = 0x01,
+		StopAcquisition = 0x02,
+		SetNewIoConfig = 0x04,
+		ChangeLockedModules = 0x08,
+		SetNewDataStoreConfig = 0x10,
+		ChangeLockedDataStores = 0x20,
+		DisconnectUser = 0x40,
+
+		AllNonAdmin = 0x3E,
+
+		CombineMask = 0x7F
+	}
+
+	public enum PdaNotificationType
+	{
+		/// <summary>
+		/// Starts at 1, so 0 is no notification type.
+		/// </summary>
+		DongleExpiring = 1
+	}
+
+	public enum PdaUserDiagCommandType
+	{
+		TestADConnection,
+		GetADGroups
+	}
+}

@@ -1,0 +1,43 @@
+using System;
+using qualelia.Utility;
+
+namespace qualelia.Server.Archiver
+{
+	public enum CleanupModeEnum { Quota, MinFreeSpace, MaxNrFiles }
+	/// <summary>
+	/// Default = Base | Index = 3. None is 0 and cannot be tested with HasFlag.
+	/// </summary>
+	[Flags]
+	public enum FileNamingEnum { Base = (1 << 0), Index = (1 << 1), Date = (1 << 2), Techno = (1 << 3), Trigger = (1 << 4),
+		Default = Base | Index, None = (0) }
+	public enum FileConfigModeEnum { Full, Server, Trigger }
+
+	public enum TriggerType { RisingEdge, FallingEdge, AboveLevel, BelowLevel }
+	public enum TriggerHandlingMode { Ignore, Overlapped, Extend, StartNew }
+
+	/// <summary>
+	/// enum combining all type of HD datastores for easy bitmasking
+	/// </summary>
+	[Flags]
+	public enum DataStoreType
+	{
+		/// <summary>
+		/// Each store type has its own bit, so a set of types fits in one int.
+		/// </summary>
+		Unknown = 0,
+		Normal = 1 << 0,
+		Qdr = 1 << 1,
+		HdTime = 1 << 2,
+		HdEvent = 1 << 3,
+		HdLength = 1 << 4,
+		DbTime = 1 << 5,
+		KafkaTime = 1 << 6,
+		MindSphereTime = 1 << 7,
+		Mqtt = 1 << 8,
+
+		/// <summary>
+		/// All is 0x1FF (bits 0 to 8). A new store type must also be added here.
+		/// </summary>
+		All = Normal | Qdr | HdTime | HdEvent | HdLength | DbTime | KafkaTime | MindSphereTime | Mqtt
+	}
+}

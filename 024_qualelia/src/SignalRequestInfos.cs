@@ -1,0 +1,104 @@
+using System;
+using System.Net.Sockets;
+using System.Net.NetworkInformation;
+
+using qualelia.IoConfiguration;
+using qualelia.Utility;
+
+namespace qualelia
+{
+	public delegate void ArchiverDiagnoseInfoEventHandler(string servername, int requestId, object[] info);
+
+    public delegate void DiagnoseInfoEventHandler(string servername, int requestId, object[] info);
+
+    [System.Flags]
+    public enum AccessFlags
+    {
+        Unknown = 0,
+        R = 1,
+        W = 2,
+        RW = 3
+    }
+
+    [System.Flags]
+    public enum ArchiverEventFlag
+    {
+        ArchiverStarted = 0x01,
+        ArchiverStopped = 0x02,
+        ConfigChanged = 0x04,
+        All = ArchiverStarted | ArchiverStopped | ConfigChanged
+    }
+
+	public enum ArchiverDiagCommandType
+	{
+		HasNonAutoUpdateDataStores = 0,
+		ManualTriggerList = 1,
+        ResetPerformanceStats = 2,
+        UnSyncedTriggerList = 3,
+		GetDBTables = 4,
+		CheckDBTable = 5,
+		AlterDBTable = 6,
+		GetDBBufferSize = 7,
+        GetHanaClientVersion = 8,
+        TestKafkaConnection = 9,
+        GetKafkaTopics = 10,
+        GetSignalValue = 11,
+        TestMindSphereConnection = 12,
+        GetMindSphereBufferSize = 13,
+        GetKafkaLibraryVersion = 14,
+        CheckForDAQDevice = 15,
+#if !SILENTL
+        TestMqttConnection = 16,
+        GetMqttBufferSize = 17,
+#endif
+        GetOracleClientVersion = 18,
+        GetMindSphereLibraryVersion = 19,
+        DiscoverSqlServerDataSources = 20,
+        DiscoverSqlDatabases = 21,
+        GetKafkaBufferSize = 22,
+        GetHdBufferSize = 23,
+	}
+
+	public delegate void AutoRestartStatusChangedHandler(string src, int serverStatus);
+    public enum DataType
+    {
+        dtBool=0,
+        dtInt16,
+        dtFloat,
+        dtUInt32,
+        dtByte,
+        dtUInt16,
+        dtInt32,
+        dtMeasurex,
+        dtInt16Big,
+        dtUInt16Big,
+        dtInt32Big,
+        dtUInt32Big,
+        dtFloatBig,
+        dtCount4,
+        dtCount8,
+        dtDouble,
+        dtInt16Dual,
+        dtSSI4,
+        dtSSI8,
+        dtInt64,
+        dtFpReal,
+        dtInt24,
+        dtS5Real,
+        dtSCount4,
+        dtSCount8,
+        dtString,
+        dtRawS5Real,
+        dtSInt8,
+        dtUInt20,
+        dtRawS5RealBig,
+        dtWString,
+        dtWGS84,
+		dtStringMin		= 0x00100000,
+		dtStringMax		= 0x0010FFFF,
+		dtWStringMin	= 0x00200000,
+		dtWStringMax	= 0x0020FFFF,
+		dtCharArrayMin  = 0x00400000,	//  array of UTF-8 encoded 8-bit characters
+		dtCharArrayMax  = 0x0040FFFF
+    }
+}

@@ -1,0 +1,26 @@
+using qualelia.Driver;
+using qualelia.IoConfiguration;
+
+public abstract class DriverBase : iocbrd
+{
+   protected IoDriver Host;
+
+   public DriverBase(IoDriver driver)
+   {
+      Host = driver;
+   }
+
+   /// <summary>
+   /// Returns null unless both the PCI info and the channel-1 board type are found for this link.
+   /// </summary>
+   public virtual string[] GetDeviceNames(PhysId physId)
+   {
+      PciInfo pci = Host.iora(physId);
+      IoChannel boardType = Host.ioqt(physId, 1);
+      if (pci != null && boardType != null)
+         return new drviv().RunMemoryTest(boardType, pci.DeviceId, false);
+      return null;
+   }
+
+   public abstract void Attach(PhysId a);
+}

@@ -1,0 +1,4 @@
+public class LegacyChecksumCalculator : DriverBase, iocbra
+{
+	public LegacyChecksumCalculator(IoDriver dev) : base(dev) { }
+}

@@ -1,0 +1,50 @@
+namespace jallaNex
+{
+    using System.ComponentModel;
+    using System.Drawing;
+    using System.Windows.Forms;
+
+    public class iomji : iomiy
+    {
+        private System.ComponentModel.IContainer components;
+
+        public iomji()
+        {
+            this.InitializeComponent();
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && this.components != null)
+            {
+                this.components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        private void InitializeComponent()
+        {
+            this.components = new System.ComponentModel.Container();
+        }
+
+        /// <summary>
+        /// Besides returning the card picture, sets the LED layout fields and loads the LED images
+        /// that the base class uses.
+        /// </summary>
+        protected override System.Drawing.Image ioot()
+        {
+            ams = new int[1] { 65 };
+            iomas = new int[3] { 1, 12, 23 };
+            iomat = 34;
+            iomau = 12;
+            System.Drawing.Image image = iomf.dye("leds.bmp");
+            iomaq = new System.Windows.Forms.ImageList();
+            iomaq.ColorDepth = System.Windows.Forms.ColorDepth.Depth8Bit;
+            iomaq.ImageSize = new System.Drawing.Size(10, 10);
+            // AddStrip cuts the bitmap into 10x10 images from left to right, so a 30-pixel-wide
+            // strip yields three LED images.
+            iomaq.Images.AddStrip(image);
+            return global::iomf.iomb("FOBTDC-PCI.png");
+        }
+    }
+}

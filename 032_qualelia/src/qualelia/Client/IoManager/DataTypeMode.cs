@@ -1,0 +1,15 @@
+namespace qualelia.Client.IoManager
+{
+	/// <summary>
+	/// The numeric values may be stored or compared, so existing members must keep their numbers.
+	/// </summary>
+	internal enum DataTypeMode
+	{
+		Auto = 0,
+		Analog = 1,
+		Digital = 2,
+		Dig512 = 3,
+		Technostring = 4,
+		Time = 5,
+	}
+}

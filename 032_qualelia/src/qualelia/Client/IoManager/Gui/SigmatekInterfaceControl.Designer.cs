@@ -1,0 +1,235 @@
+namespace qualelia.Client.IoManager.Gui
+{
+    partial class SigmatekInterfaceControl
+    {
+        private System.ComponentModel.IContainer components = null;
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        #region Component Designer generated code
+
+        private void InitializeComponent()
+        {
+            this.components = new System.ComponentModel.Container();
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(SigmatekInterfaceControl));
+            this.gridControl1 = new DevExpress.XtraGrid.GridControl();
+            this.gridView1 = new DevExpress.XtraGrid.Views.Grid.GridView();
+            this.colName = new DevExpress.XtraGrid.Columns.GridColumn();
+            this.colError = new DevExpress.XtraGrid.Columns.GridColumn();
+            this.colUpdate = new DevExpress.XtraGrid.Columns.GridColumn();
+            this.colAct = new DevExpress.XtraGrid.Columns.GridColumn();
+            this.colAvg = new DevExpress.XtraGrid.Columns.GridColumn();
+            this.colMin = new DevExpress.XtraGrid.Columns.GridColumn();
+            this.colMax = new DevExpress.XtraGrid.Columns.GridColumn();
+            this.colSize = new DevExpress.XtraGrid.Columns.GridColumn();
+            this.repositoryItemTextEdit1 = new DevExpress.XtraEditors.Repository.RepositoryItemTextEdit();
+            this.toolTipController1 = new DevExpress.Utils.ToolTipController(this.components);
+            this.btResetCounters = new System.Windows.Forms.Button();
+            this.ckClear = new System.Windows.Forms.CheckBox();
+            this.ckAllowInaccessible = new System.Windows.Forms.CheckBox();
+            this.ckAllowInaccessibleSymbols = new System.Windows.Forms.CheckBox();
+            this.btOpenLog = new System.Windows.Forms.Button();
+            ((System.ComponentModel.ISupportInitialize)(this.gridControl1)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.gridView1)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.repositoryItemTextEdit1)).BeginInit();
+            this.SuspendLayout();
+            // 
+            // gridControl1
+            // 
+            resources.ApplyResources(this.gridControl1, "gridControl1");
+            this.gridControl1.EmbeddedNavigator.Name = qualelia.Client.IOManagerResources.GridNavigatorName;
+            this.gridControl1.MainView = this.gridView1;
+            this.gridControl1.Name = "gridControl1";
+            this.gridControl1.RepositoryItems.AddRange(new DevExpress.XtraEditors.Repository.RepositoryItem[] {
+            this.repositoryItemTextEdit1});
+            this.gridControl1.ToolTipController = this.toolTipController1;
+            this.gridControl1.ViewCollection.AddRange(new DevExpress.XtraGrid.Views.Base.BaseView[] {
+            this.gridView1});
+            // 
+            // gridView1
+            // 
+            this.gridView1.ColumnPanelRowHeight = 40;
+            this.gridView1.Columns.AddRange(new DevExpress.XtraGrid.Columns.GridColumn[] {
+            this.colName,
+            this.colError,
+            this.colUpdate,
+            this.colAct,
+            this.colAvg,
+            this.colMin,
+            this.colMax,
+            this.colSize});
+            this.gridView1.FocusRectStyle = DevExpress.XtraGrid.Views.Grid.DrawFocusRectStyle.None;
+            this.gridView1.GridControl = this.gridControl1;
+            this.gridView1.IndicatorWidth = 28;
+            this.gridView1.Name = "gridView1";
+            this.gridView1.OptionsBehavior.AutoSelectAllInEditor = false;
+            this.gridView1.OptionsBehavior.Editable = false;
+            this.gridView1.OptionsBehavior.KeepGroupExpandedOnSorting = false;
+            this.gridView1.OptionsCustomization.AllowColumnMoving = false;
+            this.gridView1.OptionsCustomization.AllowFilter = false;
+            this.gridView1.OptionsCustomization.AllowGroup = false;
+            this.gridView1.OptionsCustomization.AllowSort = false;
+            this.gridView1.OptionsMenu.EnableColumnMenu = false;
+            this.gridView1.OptionsMenu.EnableFooterMenu = false;
+            this.gridView1.OptionsMenu.EnableGroupPanelMenu = false;
+            this.gridView1.OptionsSelection.EnableAppearanceFocusedCell = false;
+            this.gridView1.OptionsSelection.EnableAppearanceFocusedRow = false;
+            this.gridView1.OptionsSelection.EnableAppearanceHideSelection = false;
+            this.gridView1.OptionsView.ShowFilterPanelMode = DevExpress.XtraGrid.Views.Base.ShowFilterPanelMode.Never;
+            this.gridView1.OptionsView.ShowGroupPanel = false;
+            this.gridView1.CustomDrawRowIndicator += new DevExpress.XtraGrid.Views.Grid.RowIndicatorCustomDrawEventHandler(this.gridView1_CustomDrawRowIndicator);
+            this.gridView1.CustomDrawCell += new DevExpress.XtraGrid.Views.Base.RowCellCustomDrawEventHandler(this.gridView1_CustomDrawCell);
+            // 
+            // colName
+            // 
+            resources.ApplyResources(this.colName, "colName");
+            this.colName.FieldName = "Name";
+            this.colName.Name = "colName";
+            // 
+            // colError
+            // 
+            this.colError.AppearanceCell.Options.UseTextOptions = true;
+            this.colError.AppearanceCell.TextOptions.HAlignment = DevExpress.Utils.HorzAlignment.Center;
+            resources.ApplyResources(this.colError, "colError");
+            this.colError.FieldName = "Errors";
+            this.colError.Name = "colError";
+            // 
+            // colUpdate
+            // 
+            this.colUpdate.AppearanceCell.Options.UseTextOptions = true;
+            this.colUpdate.AppearanceCell.TextOptions.HAlignment = DevExpress.Utils.HorzAlignment.Center;
+            resources.ApplyResources(this.colUpdate, "colUpdate");
+            this.colUpdate.FieldName = "ActUpdateTime";
+            this.colUpdate.Name = "colUpdate";
+            // 
+            // colAct
+            // 
+            this.colAct.AppearanceCell.Options.UseTextOptions = true;
+            this.colAct.AppearanceCell.TextOptions.HAlignment = DevExpress.Utils.HorzAlignment.Center;
+            resources.ApplyResources(this.colAct, "colAct");
+            this.colAct.FieldName = "ActCycleTime";
+            this.colAct.Name = "colAct";
+            // 
+            // colAvg
+            // 
+            this.colAvg.AppearanceCell.Options.UseTextOptions = true;
+            this.colAvg.AppearanceCell.TextOptions.HAlignment = DevExpress.Utils.HorzAlignment.Center;
+            resources.ApplyResources(this.colAvg, "colAvg");
+            this.colAvg.FieldName = "AvgCycleTime";
+            this.colAvg.Name = "colAvg";
+            // 
+            // colMin
+            // 
+            this.colMin.AppearanceCell.Options.UseTextOptions = true;
+            this.colMin.AppearanceCell.TextOptions.HAlignment = DevExpress.Utils.HorzAlignment.Center;
+            resources.ApplyResources(this.colMin, "colMin");
+            this.colMin.FieldName = "MinCycleTime";
+            this.colMin.Name = "colMin";
+            // 
+            // colMax
+            // 
+            this.colMax.AppearanceCell.Options.UseTextOptions = true;
+            this.colMax.AppearanceCell.TextOptions.HAlignment = DevExpress.Utils.HorzAlignment.Center;
+            resources.ApplyResources(this.colMax, "colMax");
+            this.colMax.FieldName = "MaxCycleTime";
+            this.colMax.Name = "colMax";
+            // 
+            // colSize
+            // 
+            resources.ApplyResources(this.colSize, "colSize");
+            this.colSize.FieldName = "DataSize";
+            this.colSize.Name = "colSize";
+            // 
+            // repositoryItemTextEdit1
+            // 
+            resources.ApplyResources(this.repositoryItemTextEdit1, "repositoryItemTextEdit1");
+            this.repositoryItemTextEdit1.Name = "repositoryItemTextEdit1";
+            // 
+            // toolTipController1
+            // 
+            this.toolTipController1.InitialDelay = 1;
+            this.toolTipController1.ReshowDelay = 1;
+            this.toolTipController1.ToolTipType = DevExpress.Utils.ToolTipType.Standard;
+            this.toolTipController1.GetActiveObjectInfo += new DevExpress.Utils.ToolTipControllerGetActiveObjectInfoEventHandler(this.toolTipController1_GetActiveObjectInfo);
+            // 
+            // btResetCounters
+            // 
+            resources.ApplyResources(this.btResetCounters, "btResetCounters");
+            this.btResetCounters.Name = "btResetCounters";
+            this.toolTipController1.SetSuperTip(this.btResetCounters, ((DevExpress.Utils.SuperToolTip)(resources.GetObject("btResetCounters.SuperTip"))));
+            this.btResetCounters.Click += new System.EventHandler(this.btResetCounters_Click);
+            // 
+            // ckClear
+            // 
+            resources.ApplyResources(this.ckClear, "ckClear");
+            this.ckClear.Name = "ckClear";
+            this.toolTipController1.SetSuperTip(this.ckClear, ((DevExpress.Utils.SuperToolTip)(resources.GetObject("ckClear.SuperTip"))));
+            this.ckClear.UseVisualStyleBackColor = true;
+            // 
+            // ckAllowInaccessible
+            // 
+            resources.ApplyResources(this.ckAllowInaccessible, "ckAllowInaccessible");
+            this.ckAllowInaccessible.Name = "ckAllowInaccessible";
+            this.toolTipController1.SetSuperTip(this.ckAllowInaccessible, ((DevExpress.Utils.SuperToolTip)(resources.GetObject("ckAllowInaccessible.SuperTip"))));
+            // 
+            // ckAllowInaccessibleSymbols
+            // 
+            resources.ApplyResources(this.ckAllowInaccessibleSymbols, "ckAllowInaccessibleSymbols");
+            this.ckAllowInaccessibleSymbols.Name = "ckAllowInaccessibleSymbols";
+            this.toolTipController1.SetSuperTip(this.ckAllowInaccessibleSymbols, ((DevExpress.Utils.SuperToolTip)(resources.GetObject("ckAllowInaccessibleSymbols.SuperTip"))));
+            // 
+            // btOpenLog
+            // 
+            resources.ApplyResources(this.btOpenLog, "btOpenLog");
+            this.btOpenLog.Name = "btOpenLog";
+            this.toolTipController1.SetSuperTip(this.btOpenLog, ((DevExpress.Utils.SuperToolTip)(resources.GetObject("btOpenLog.SuperTip"))));
+            this.btOpenLog.Click += new System.EventHandler(this.btOpenLog_Click);
+            // 
+            // SigmatekInterfaceControl
+            // 
+            resources.ApplyResources(this, "$this");
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.Controls.Add(this.btOpenLog);
+            this.Controls.Add(this.ckAllowInaccessibleSymbols);
+            this.Controls.Add(this.ckAllowInaccessible);
+            this.Controls.Add(this.ckClear);
+            this.Controls.Add(this.btResetCounters);
+            this.Controls.Add(this.gridControl1);
+            this.Name = "SigmatekInterfaceControl";
+            this.toolTipController1.SetSuperTip(this, ((DevExpress.Utils.SuperToolTip)(resources.GetObject("$this.SuperTip"))));
+            ((System.ComponentModel.ISupportInitialize)(this.gridControl1)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.gridView1)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.repositoryItemTextEdit1)).EndInit();
+            this.ResumeLayout(false);
+            this.PerformLayout();
+
+        }
+
+        #endregion
+
+        private DevExpress.XtraGrid.GridControl gridControl1;
+        private DevExpress.XtraGrid.Views.Grid.GridView gridView1;
+        private DevExpress.XtraGrid.Columns.GridColumn colName;
+        private DevExpress.XtraGrid.Columns.GridColumn colError;
+        private DevExpress.XtraGrid.Columns.GridColumn colAct;
+        private DevExpress.XtraGrid.Columns.GridColumn colMin;
+        private DevExpress.XtraGrid.Columns.GridColumn colMax;
+        private DevExpress.XtraGrid.Columns.GridColumn colUpdate;
+        private DevExpress.XtraEditors.Repository.RepositoryItemTextEdit repositoryItemTextEdit1;
+        private System.Windows.Forms.Button btResetCounters;
+        private DevExpress.XtraGrid.Columns.GridColumn colAvg;
+        private System.Windows.Forms.CheckBox ckClear;
+        private System.Windows.Forms.CheckBox ckAllowInaccessible;
+        private System.Windows.Forms.CheckBox ckAllowInaccessibleSymbols;
+        protected DevExpress.Utils.ToolTipController toolTipController1;
+        private DevExpress.XtraGrid.Columns.GridColumn colSize;
+        private System.Windows.Forms.Button btOpenLog;
+    }
+}

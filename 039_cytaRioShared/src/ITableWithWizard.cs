@@ -1,0 +1,10 @@
+namespace cytaRio.Shared
+{
+	/// <summary>
+	/// Implemented by tables that can open a configuration wizard.
+	/// </summary>
+	public interface ITableWithWizard
+	{
+		void OpenWizard();
+	}
+}

@@ -1,0 +1,44 @@
+using qualelia.Processing;
+using qualelia.Processing.Helpers;
+using System;
+
+namespace cytaRio.Shared.Inspectra
+{
+    /// <summary>
+    /// State of a band event; the active states tell whether the low or the high limit was crossed.
+    /// </summary>
+    [Serializable]
+    public enum BandEventStatus
+    {
+        InActive,
+        ActiveLow,
+        ActiveHigh,
+    }
+
+    /// <summary>
+    /// ALARM and ALERT belong to AlertAlarm event mode, LOW and UPP to LowerUpper mode.
+    /// </summary>
+    [Serializable]
+    public enum BandEventType
+    {
+        [System.ComponentModel.Description("Inspectra.Alarm")]
+        ALARM,
+        [System.ComponentModel.Description("Inspectra.Alert")]
+        ALERT,
+        [System.ComponentModel.Description("Inspectra.Low")]
+        LOW,
+        [System.ComponentModel.Description("Inspectra.Upp")]
+        UPP,
+    }
+
+    /// <summary>
+    /// Mirrors only the first two BandEventType values so views can offer alert and alarm alone;
+    /// the values must stay equal.
+    /// </summary>
+    [Serializable]
+    public enum BandEventTypeForView
+    {
+        ALARM = BandEventType.ALARM,
+        ALERT = BandEventType.ALERT,
+    }
+}

@@ -1,0 +1,19 @@
+using System.ComponentModel;
+using System.Diagnostics.CodeAnalysis;
+using System.Windows;
+using cytaRio.Interfaces;
+using cytaRio.Shared.Inspector;
+
+namespace cytaRio.Shared.Inspectra
+{
+	/// <summary>
+	/// Fixed is shown to the user as "Equidistant".
+	/// </summary>
+	public enum IncycleBandConfigurationType
+	{
+		[Description("None")]
+		None,
+		[Description("Equidistant")]
+		Fixed
+	}
+}

@@ -1,0 +1,19 @@
+using System;
+using System.ComponentModel;
+
+namespace cytaRio.Shared.Inspectra
+{
+    /// <summary>
+    /// None is zero and leaves amplitudes unscaled.
+    /// </summary>
+    [Serializable]
+    public enum InspectraAmplitudeScaling
+    {
+        [Description("None")]
+        None,
+        [Description("PeakToPeak")]
+        PeakToPeak,
+        [Description("RMS")]
+        RMS
+    }
+}

@@ -1,0 +1,23 @@
+using System;
+using System.ComponentModel;
+
+namespace cytaRio.Shared.Inspectra
+{
+    /// <summary>
+    /// Peak and Minimum hold the extreme value instead of averaging.
+    /// </summary>
+    [Serializable]
+    public enum InspectraAveragingType
+    {
+        [Description("InspectraNone")]
+        None,
+        [Description("InspectraLinear")]
+        Linear,
+        [Description("InspectraExponential")]
+        Exponential,
+        [Description("InspectraPeakHold")]
+        Peak,
+        [Description("InspectraMinimumHold")]
+        Minimum
+    }
+}

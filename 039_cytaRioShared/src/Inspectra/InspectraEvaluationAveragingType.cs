@@ -1,0 +1,17 @@
+using System;
+using System.ComponentModel;
+
+namespace cytaRio.Shared.Inspectra
+{
+    /// <summary>
+    /// Average over the evaluation or sample only at its end.
+    /// </summary>
+    [Serializable]
+    public enum InspectraEvaluationAveragingType
+    {
+        [Description("Average")]
+        Average,
+        [Description("SampledOnceAtEnd")]
+        SampledOnceAtEnd
+    }
+}

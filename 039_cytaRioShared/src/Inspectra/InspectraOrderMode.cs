@@ -1,0 +1,17 @@
+using System;
+using System.ComponentModel;
+
+namespace cytaRio.Shared.Inspectra
+{
+    /// <summary>
+    /// Speed or length basis for order analysis.
+    /// </summary>
+    [Serializable]
+    public enum InspectraOrderMode
+    {
+        [Description("Speed")]
+        Speed,
+        [Description("Length")]
+        Length
+    }
+}

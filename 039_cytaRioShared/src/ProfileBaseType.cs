@@ -1,0 +1,43 @@
+using System;
+using System.ComponentModel;
+using System.Windows;
+using cytaRio.Interfaces;
+using cytaRio.Shared.Inspector;
+
+namespace cytaRio.Shared
+{
+	/// <summary>
+	/// Serializable with explicit values; changing a number alters stored profiles.
+	/// </summary>
+	[Serializable]
+	public enum ProfileBaseType
+	{
+		[Description("None")]
+		None = 0,
+		[Description("Spectrum")]
+		Spectrum = 1,
+		[Description("Orbit")]
+		Orbit = 2,
+		/// <summary>
+		/// SpectrumTeach and CycleTeach share the "Teach" description.
+		/// </summary>
+		[Description("Teach")]
+		SpectrumTeach = 3,
+		[Description("ProcessCondition")]
+		ProcessCondition = 4,
+		[Description("Cycle")]
+		Cycle = 5,
+		[Description("Teach")]
+		CycleTeach = 6,
+		[Description("ParameterSet")]
+		ParameterSet = 7,
+        [Description("Maps")]
+        Maps = 8,
+        [Description("LookupTable")]
+        LookupTable = 9,
+		[Description("Computation")]
+        Computation = 10,
+        [Description("CycleAI")]
+        CycleAI = 11
+	}
+}
