@@ -1,0 +1,27 @@
+#!/usr/bin/env bash
+# The one build-and-test command: builds every project of qualelia.sln into out/, then runs
+# every test project (tests/*/bin/Debug/*.Tests.dll) with the xunit console runner under Mono in Xvfb.
+set -uo pipefail
+cd "$(dirname "$0")"
+export MONO_IOMAP=all
+dotnet build qualelia.sln -nologo -v q -clp:NoSummary || exit 1
+packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
+runner="$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
+status=0 passed=0 failed=0 skipped=0
+for dll in tests/*/bin/Debug/*.Tests.dll; do
+  [ -e "$dll" ] || continue
+  log=$(mktemp)
+  xvfb-run -a mono "$runner" "$dll" -noappdomain 2>&1 | tee "$log"
+  [ "${PIPESTATUS[0]}" -eq 0 ] || status=1
+  line=$(grep -E '^ *Total: [0-9]+' "$log" | tail -1)
+  if [ -z "$line" ]; then status=1; failed=$((failed + 1)); continue; fi
+  total=$(sed -E 's/.*Total: ([0-9]+).*/\1/' <<<"$line")
+  f=$(sed -E 's/.*Failed: ([0-9]+).*/\1/' <<<"$line")
+  e=$(sed -E 's/.*Errors: ([0-9]+).*/\1/' <<<"$line")
+  s=$(sed -E 's/.*Skipped: ([0-9]+).*/\1/' <<<"$line")
+  passed=$((passed + total - f - s)) failed=$((failed + f + e)) skipped=$((skipped + s))
+  rm -f "$log"
+done
+echo "$passed passed, $failed failed, $skipped skipped"
+[ "$failed" -eq 0 ] || status=1
+exit $status
