@@ -1,0 +1,9 @@
+// Stand-in for Belikov.GenuineChannels' connection types.
+namespace Belikov.GenuineChannels.Connection
+{
+    public enum GenuineConnectionType
+    {
+        Named,
+        DiagnoseConnection,
+    }
+}
