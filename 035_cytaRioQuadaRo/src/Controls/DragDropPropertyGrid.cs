@@ -3,7 +3,7 @@ using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
 
-namespace cytaRio.QuadaRo.Controls
+namespace cytaRio.Shared.Gui.Controls
 {
   public delegate void PropertyDropHandler(DragEventArgs drgevent, object tag);
   public delegate bool PropertySupportedHandler(object tag, DragEventArgs drgevent);

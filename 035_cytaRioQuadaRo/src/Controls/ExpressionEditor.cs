@@ -17,14 +17,14 @@ using qualelia.Expressions.Plugin;
 using qualelia.IoConfiguration;
 using qualelia.Utility;
 using qualelia.Viewer.Controls;
-using cytaRio.QuadaRo.Controls.Grid;
-using cytaRio.QuadaRo.Controls.Tree;
+using cytaRio.Shared.Gui.Controls.Grid;
+using cytaRio.Shared.Gui.Controls.Tree;
 using cytaRio.QuadaRo.Properties;
 using cytaRio.Shared.Inspectra;
 using cytaRio.Shared.Theming;
 using qualeliaUtilities.Collections;
 
-namespace cytaRio.QuadaRo.Controls
+namespace cytaRio.Shared.Gui.Controls
 {
     public class ExpressionEditor : UserControl
     {

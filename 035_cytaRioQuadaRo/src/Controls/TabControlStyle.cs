@@ -1,7 +1,7 @@
 using Crownwood.DotNetMagic.Controls;
 using Crownwood.DotNetMagic.Common;
 
-namespace cytaRio.QuadaRo.Controls
+namespace cytaRio.Shared.Gui.Controls
 {
     /// <summary>
     /// Shared look for DotNetMagic tab controls. VisualStyle is a static field, so changing it

@@ -3,7 +3,7 @@ using qualelia.Client.Data;
 using qualelia.IoConfiguration;
 using System;
 
-namespace cytaRio.QuadaRo.Data
+namespace cytaRio.Shared.Gui.Data
 {
   /// <summary>
   /// Builds and parses channel ids of the form "{x:payload}". The tag letter selects the type, e.g.

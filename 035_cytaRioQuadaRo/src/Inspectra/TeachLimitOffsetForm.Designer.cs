@@ -1,4 +1,4 @@
-namespace cytaRio.QuadaRo.Inspectra
+namespace cytaRio.Shared.Gui.Inspectra
 {
     partial class TeachLimitOffsetForm
     {

@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using cytaRio.Shared.Inspectra;
 using cytaRio.QuadaRo.Properties;
 
-namespace cytaRio.QuadaRo.Inspectra
+namespace cytaRio.Shared.Gui.Inspectra
 {
     public partial class TeachLimitOffsetForm : Form
     {

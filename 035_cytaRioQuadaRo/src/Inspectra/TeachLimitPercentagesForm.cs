@@ -4,7 +4,7 @@ using qualelia.View.Utility;
 using cytaRio.QuadaRo.Properties;
 using cytaRio.Shared.Inspectra;
 
-namespace cytaRio.QuadaRo.Inspectra
+namespace cytaRio.Shared.Gui.Inspectra
 {
     public partial class TeachLimitPercentagesForm : Form
     {

@@ -7,7 +7,7 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 
-namespace cytaRio.QuadaRo.Protection
+namespace cytaRio.Shared.Gui.Protection
 {
   /// <summary>
   /// Modal dialog that asks for the scheme password before protected elements are exported, or

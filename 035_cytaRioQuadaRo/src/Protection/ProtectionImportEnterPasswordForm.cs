@@ -7,7 +7,7 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 
-namespace cytaRio.QuadaRo.Protection
+namespace cytaRio.Shared.Gui.Protection
 {
   /// <summary>
   /// Import counterpart of the export password dialog. It has no "do not export" button, so

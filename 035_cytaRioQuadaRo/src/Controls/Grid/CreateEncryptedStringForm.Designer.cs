@@ -1,4 +1,4 @@
-namespace cytaRio.QuadaRo.Controls.Grid
+namespace cytaRio.Shared.Gui.Controls.Grid
 {
     partial class CreateEncryptedStringForm
     {

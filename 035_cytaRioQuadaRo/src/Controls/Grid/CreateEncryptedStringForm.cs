@@ -2,7 +2,7 @@ using System.Windows.Forms;
 using qualelia.Expressions;
 using cytaRio.QuadaRo.Properties;
 
-namespace cytaRio.QuadaRo.Controls.Grid
+namespace cytaRio.Shared.Gui.Controls.Grid
 {
     public partial class CreateEncryptedStringForm : Form
     {

@@ -26,7 +26,7 @@ using DevExpress.Utils.Win.Hook;
 using qualelia.IoConfiguration;
 using cytaRio.Shared.Inspectra;
 
-namespace cytaRio.QuadaRo.Controls.Grid
+namespace cytaRio.Shared.Gui.Controls.Grid
 {
     /// <summary>
     /// ITypedList reports the properties of T itself, so a bound grid gets its columns even while

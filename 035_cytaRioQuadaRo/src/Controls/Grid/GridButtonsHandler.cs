@@ -9,7 +9,7 @@ using System.Windows.Forms;
 
 
 
-namespace cytaRio.QuadaRo.Controls.Grid
+namespace cytaRio.Shared.Gui.Controls.Grid
 {
     /// <summary>
     /// A nonvisual component that lets you easily handle Select/Move/Show/Hide/Delete buttons

@@ -7,7 +7,7 @@ using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
 using cytaRio.QuadaRo.Properties;
 
-namespace cytaRio.QuadaRo.Controls.Grid
+namespace cytaRio.Shared.Gui.Controls.Grid
 {
     /// <summary>
     /// Copies grid rows to the clipboard as tab-separated text and pastes them back. Paste state is

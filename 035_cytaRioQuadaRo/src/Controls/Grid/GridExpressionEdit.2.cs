@@ -15,7 +15,7 @@ using DevExpress.XtraEditors.Repository;
 
 
 
-namespace cytaRio.QuadaRo.Controls.Grid 
+namespace cytaRio.Shared.Gui.Controls.Grid 
 {
     public class GridExpressionEdit : DevExpress.XtraEditors.PopupContainerEdit, IControlWithHideSupport, qualelia.Client.View.IOfflineSendKeys2
     {

@@ -1,4 +1,4 @@
-namespace cytaRio.QuadaRo.Controls.Grid
+namespace cytaRio.Shared.Gui.Controls.Grid
 {
     using DevExpress.Utils;
     using DevExpress.Utils.Win;

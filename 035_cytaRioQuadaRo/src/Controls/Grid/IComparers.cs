@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using qualelia;
 
-namespace cytaRio.QuadaRo.Controls.Grid
+namespace cytaRio.Shared.Gui.Controls.Grid
 {
     /// <summary>
     /// Comparer for signals instance

@@ -8,7 +8,7 @@ using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
 using cytaRio.QuadaRo.Properties;
 
-namespace cytaRio.QuadaRo.Controls.Grid
+namespace cytaRio.Shared.Gui.Controls.Grid
 {
     /// <summary>
     /// Find and replace over the visible, editable columns of type string or ExpressionInfo.

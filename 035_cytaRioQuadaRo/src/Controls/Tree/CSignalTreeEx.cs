@@ -11,7 +11,7 @@ using qualelia.IoConfiguration;
 using qualelia.View.Utility;
 
 
-namespace cytaRio.QuadaRo.Controls.Tree
+namespace cytaRio.Shared.Gui.Controls.Tree
 {
 	public class CSignalTreeEx : System.Windows.Forms.UserControl
 	{

@@ -9,7 +9,7 @@ using qualelia;
 using qualelia.Client.Data;
 using qualelia.IoConfiguration;
 using qualelia.Utility;
-using cytaRio.QuadaRo.Data;
+using cytaRio.Shared.Gui.Data;
 using cytaRio.QuadaRo.Properties;
 using cytaRio.Shared.Inspectra;
 using DataType = qualelia.DataType;
@@ -17,7 +17,7 @@ using Image = System.Drawing.Image;
 using CheckState = Crownwood.DotNetMagic.Controls.CheckState;
 // ReSharper disable InconsistentNaming
 
-namespace cytaRio.QuadaRo.Controls.Tree
+namespace cytaRio.Shared.Gui.Controls.Tree
 {
     /// <summary>
     /// manages the nodes for tree based signal lists

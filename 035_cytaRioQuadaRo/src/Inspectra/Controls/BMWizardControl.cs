@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using cytaRio.Shared.Inspectra;
 using cytaRio.QuadaRo.Properties;
 
-namespace cytaRio.QuadaRo.Inspectra.Controls
+namespace cytaRio.Shared.Gui.Inspectra.Controls
 {
     /// <summary>
     /// Generate inside this control per Run trough the Bands - MarkersControl.

@@ -6,13 +6,13 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using Crownwood.DotNetMagic.Controls;
-using cytaRio.QuadaRo.Controls;
+using cytaRio.Shared.Gui.Controls;
 using cytaRio.QuadaRo.Properties;
 using cytaRio.Shared.Inspectra;
 using DevExpress.XtraEditors.Controls;
 using TabControl = Crownwood.DotNetMagic.Controls.TabControl;
 
-namespace cytaRio.QuadaRo.Inspectra.Controls
+namespace cytaRio.Shared.Gui.Inspectra.Controls
 {
     /// <summary>
     /// type of wizard dialog

@@ -8,9 +8,9 @@ using qualelia.Expressions.Functions;
 using cytaRio.QuadaRo.Properties;
 using qualelia.Utility;
 using qualelia.Expressions;
-using cytaRio.QuadaRo.Inspectra.BandMarkersWizards;
+using cytaRio.Shared.Gui.Inspectra.BandMarkersWizards;
 
-namespace cytaRio.QuadaRo.Inspectra.Controls
+namespace cytaRio.Shared.Gui.Inspectra.Controls
 {
     internal class BMWizardHarmonicControl : UserControl, IInspectraGenerate, ISaveToRegistry
     {

@@ -22,13 +22,13 @@ using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 using qualelia.Expressions;
 using qualelia.Utility;
-using cytaRio.QuadaRo.Controls.Grid;
-using cytaRio.QuadaRo.Inspectra.Controls.Grid;
+using cytaRio.Shared.Gui.Controls.Grid;
+using cytaRio.Shared.Gui.Inspectra.Controls.Grid;
 using cytaRio.QuadaRo.Properties;
 using cytaRio.Shared.Inspectra;
 using qualelia.IoConfiguration;
 
-namespace cytaRio.QuadaRo.Inspectra.Controls
+namespace cytaRio.Shared.Gui.Inspectra.Controls
 {
 	/// <summary>
 	/// Band configuration table shared between qualeliaQDaqPda configuration and qualeliaInspectra bandmapping configuration.

@@ -23,12 +23,12 @@ using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 
 using qualelia.Expressions;
 
-using cytaRio.QuadaRo.Controls.Grid;
-using cytaRio.QuadaRo.Inspectra.Controls.Grid;
+using cytaRio.Shared.Gui.Controls.Grid;
+using cytaRio.Shared.Gui.Inspectra.Controls.Grid;
 using cytaRio.QuadaRo.Properties;
 using cytaRio.Shared.Inspectra;
 
-namespace cytaRio.QuadaRo.Inspectra.Controls
+namespace cytaRio.Shared.Gui.Inspectra.Controls
 {
 	public class InspectraCombinationTableControl : UserControl, ICopyPasteHandler, IChanged
 	{

@@ -21,12 +21,12 @@ using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 using qualelia.Data;
 using qualelia.Expressions;
-using cytaRio.QuadaRo.Controls.Grid;
-using cytaRio.QuadaRo.Inspectra.Controls;
+using cytaRio.Shared.Gui.Controls.Grid;
+using cytaRio.Shared.Gui.Inspectra.Controls;
 using cytaRio.QuadaRo.Properties;
 using cytaRio.Shared.Inspectra;
 
-namespace cytaRio.QuadaRo.Inspectra.Controls
+namespace cytaRio.Shared.Gui.Inspectra.Controls
 {
     public class InspectraMarkerTableControl : UserControl, ICopyPasteHandler, ITableWithWizard, IChanged
     {

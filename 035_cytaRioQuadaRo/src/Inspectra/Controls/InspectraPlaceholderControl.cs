@@ -18,12 +18,12 @@ using DevExpress.XtraGrid.Menu;
 using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraGrid.Views.Grid.ViewInfo;
-using cytaRio.QuadaRo.Controls.Grid;
+using cytaRio.Shared.Gui.Controls.Grid;
 using cytaRio.QuadaRo.Properties;
 using cytaRio.Shared.Inspectra;
 using PlaceholderDefinition = cytaRio.Shared.Inspectra.PlaceholderDefinition;
 
-namespace cytaRio.QuadaRo.Inspectra.Controls
+namespace cytaRio.Shared.Gui.Inspectra.Controls
 {
     /// <summary>
     /// This class is used as a helper class by <see cref="InspectraEditablePlaceholderTableControl"/>.

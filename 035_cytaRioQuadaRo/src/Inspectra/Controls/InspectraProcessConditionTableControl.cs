@@ -21,11 +21,11 @@ using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 
-using cytaRio.QuadaRo.Controls.Grid;
+using cytaRio.Shared.Gui.Controls.Grid;
 using cytaRio.QuadaRo.Properties;
 using cytaRio.Shared.Inspectra;
 
-namespace cytaRio.QuadaRo.Inspectra.Controls
+namespace cytaRio.Shared.Gui.Inspectra.Controls
 {
     public class InspectraProcessConditionTableControl : UserControl, ICopyPasteHandler, IChanged
     {

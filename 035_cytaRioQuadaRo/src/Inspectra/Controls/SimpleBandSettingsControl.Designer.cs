@@ -1,4 +1,4 @@
-namespace cytaRio.QuadaRo.Inspectra.Controls
+namespace cytaRio.Shared.Gui.Inspectra.Controls
 {
     partial class SimpleBandSettingsControl
     {

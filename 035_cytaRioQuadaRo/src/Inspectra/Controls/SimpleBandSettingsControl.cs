@@ -4,7 +4,7 @@ using qualelia.Utility;
 using qualelia.View.Utility;
 using cytaRio.Shared.Inspectra;
 
-namespace cytaRio.QuadaRo.Inspectra.Controls
+namespace cytaRio.Shared.Gui.Inspectra.Controls
 {
     public partial class SimpleBandSettingsControl : UserControl
     {

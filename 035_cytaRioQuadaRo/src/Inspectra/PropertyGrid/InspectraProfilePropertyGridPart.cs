@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Reflection;
 
-namespace cytaRio.QuadaRo.Inspectra.PropertyGrid
+namespace cytaRio.Shared.Gui.Inspectra.PropertyGrid
 {
 	/// <summary>
 	/// Attribute keyed by a localizable string path; two instances compare equal when their paths

@@ -4,7 +4,7 @@ using System.Drawing.Design;
 using System.Reflection;
 using cytaRio.Shared.Inspectra;
 
-namespace cytaRio.QuadaRo.Inspectra.PropertyGrid
+namespace cytaRio.Shared.Gui.Inspectra.PropertyGrid
 {
    /// <summary>
    /// Wraps a SpectrumCalculationProperties instance for a PropertyGrid. Every property reads and

@@ -6,7 +6,7 @@ using System.Drawing.Design;
 using cytaRio.Shared.Inspectra;
 using cytaRio.QuadaRo.Properties;
 
-namespace cytaRio.QuadaRo.Inspectra.PropertyGrid
+namespace cytaRio.Shared.Gui.Inspectra.PropertyGrid
 {
     /// <summary>
     /// Renaming is excluded because properties are looked up by string name, including the

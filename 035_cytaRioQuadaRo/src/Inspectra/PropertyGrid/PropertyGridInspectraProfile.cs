@@ -7,7 +7,7 @@ using System.Drawing.Design;
 using cytaRio.Shared.Inspectra;
 using System.Reflection;
 
-namespace cytaRio.QuadaRo.Inspectra.PropertyGrid
+namespace cytaRio.Shared.Gui.Inspectra.PropertyGrid
 {
     [Obfuscation(Exclude = true, ApplyToMembers = true)]
     public class PropertyGridInspectraProfile : ICustomTypeDescriptor, INumberOfSamples

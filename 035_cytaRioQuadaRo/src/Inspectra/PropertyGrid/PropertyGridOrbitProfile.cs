@@ -6,7 +6,7 @@ using System.Drawing.Design;
 using cytaRio.Shared.Inspectra;
 using System.Xml.Serialization;
 
-namespace cytaRio.QuadaRo.Inspectra.PropertyGrid
+namespace cytaRio.Shared.Gui.Inspectra.PropertyGrid
 {
     /// <summary>
     /// Selects which group of settings GetProperties exposes: normal shows sensor unit, angles,

@@ -21,7 +21,7 @@ using cytaRio.QuadaRo.Properties;
 
 
 
-namespace cytaRio.QuadaRo.Inspectra.Controls.Grid
+namespace cytaRio.Shared.Gui.Inspectra.Controls.Grid
 {
   [UserRepositoryItem("EventsRepositoryItemButtonEdit")]
   public class EventsRepositoryItemButtonEdit : RepositoryItemButtonEdit {
