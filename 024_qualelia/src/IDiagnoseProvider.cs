@@ -2,7 +2,6 @@ using System;
 using System.ServiceModel;
 
 using qualelia.IoConfiguration;
-using qualelia.ServiceModel;
 
 
 namespace qualelia
@@ -404,7 +403,8 @@ namespace qualelia
 	{
 		RestartDAQSService = 0,
 		RebootDAQS = 1,
-		ShutdownDAQS = 2
+		ShutdownDAQS = 2,
+		Restart = RestartDAQSService // the name the I/O manager uses
 	}
 
 	public enum HPCiRequestStatusEnum

@@ -2,7 +2,6 @@ using RT = System.Runtime.Remoting;
 using System.ServiceModel;
 
 using qualelia.IoConfiguration;
-using qualelia.ServiceModel;
 #pragma warning disable 612
 
 namespace qualelia

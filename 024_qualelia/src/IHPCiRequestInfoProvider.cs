@@ -1,7 +1,6 @@
 using System.ServiceModel;
 
 using qualelia.IoConfiguration;
-using qualelia.ServiceModel;
 
 namespace qualelia
 {

@@ -23,10 +23,19 @@ namespace qualelia
     [System.Flags]
     public enum ArchiverEventFlag
     {
+        None = 0,
         ArchiverStarted = 0x01,
         ArchiverStopped = 0x02,
         ConfigChanged = 0x04,
-        All = ArchiverStarted | ArchiverStopped | ConfigChanged
+        All = ArchiverStarted | ArchiverStopped | ConfigChanged,
+        // the names the programs use for the same events
+        IsArchiverStarted = ArchiverStarted,
+        IsArchiverStopped = ArchiverStopped,
+        OnArchiverStarted = ArchiverStarted,
+        OnArchiverStopped = ArchiverStopped,
+        ArchiverConfigChanged = ConfigChanged,
+        ArchiverConfigurationChanged = ConfigChanged,
+        OnArchiverConfigChanged = ConfigChanged
     }
 
 	public enum ArchiverDiagCommandType
@@ -99,6 +108,15 @@ namespace qualelia
 		dtWStringMin	= 0x00200000,
 		dtWStringMax	= 0x0020FFFF,
 		dtCharArrayMin  = 0x00400000,	//  array of UTF-8 encoded 8-bit characters
-		dtCharArrayMax  = 0x0040FFFF
+		dtCharArrayMax  = 0x0040FFFF,
+		// the text types carry their maximum length: dtString0 + n holds up to n characters
+		dtString0		= dtStringMin,
+		dtString65535	= dtStringMax,
+		dtWString0		= dtWStringMin,
+		dtWString65535	= dtWStringMax,
+		dtCharArray0	= dtCharArrayMin,
+		dtCharArray65535 = dtCharArrayMax,
+		// no data: a placeholder entry
+		dtDummy			= -1
     }
 }

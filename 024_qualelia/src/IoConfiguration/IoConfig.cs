@@ -389,7 +389,7 @@ namespace qualelia.IoConfiguration
         /// </summary>
         public CSignal Search(SignalId id)
         {
-            CModule mod = GetModule(id.ModuleNr);
+            CModule mod = GetModule((int)id.ModuleNr);
             if (mod == null)
                 return null;
             if (id.Digital)

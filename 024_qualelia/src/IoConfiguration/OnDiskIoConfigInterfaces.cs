@@ -87,6 +87,7 @@ namespace qualelia.IoConfiguration
 
 	#region custom techno
 
+#if COPY // copies of CustomTechnoField.cs and CustomTechnoFormat.cs, which are built
 	public enum CustomTechnoType { Text, Signal, Techno }
 	public enum CustomTechnoFormatType { Number, Ascii, String}
 	/// <summary>
@@ -99,5 +100,6 @@ namespace qualelia.IoConfiguration
 		ShowPlus,
 		DoNotShow
 	};
+#endif
 	#endregion
 }

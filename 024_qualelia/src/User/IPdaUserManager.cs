@@ -21,7 +21,7 @@ namespace qualelia.User
 		void LoadUsers(string usersFile);
 
 		PdaADConnectionConfig GetADConfig();
-		void SetADConfig(User.PdaADConnectionConfig config);
+		void SetADConfig(PdaADConnectionConfig config);
 
 		CytaRioADUser[] GetADUsers();
 		/// <summary>

@@ -6,8 +6,6 @@ using System.Collections;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Xml;
-using qualeliaHdLib;
-using qualeliaHdLib.Functional;
 using System.Xml.Serialization;
 using System.Net.Security;
 

@@ -1,13 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Xml;
-using qualelia.Data;
 using qualelia.Utility;
 using System.Security;
-using qualelia.Plugins;
 using System.Linq;
 using qualelia.IoConfiguration;
-using static qualelia.Archive.ReadMasterDataThread;
 
 namespace qualelia.Server.Archiver
 {

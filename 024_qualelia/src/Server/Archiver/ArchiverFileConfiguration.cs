@@ -8,7 +8,6 @@ using System.Linq;
 
 using qualelia.Utility;
 using qualelia.Logging;
-using cytaRioInterfaces;
 
 
 namespace qualelia.Server.Archiver

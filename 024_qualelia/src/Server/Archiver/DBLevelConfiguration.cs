@@ -8,6 +8,7 @@ using System.Xml;
 
 namespace qualelia.Server.Archiver
 {
+#if COPY // copy of QualeliaServerDbTypes.cs, which is built
     /// <summary>
     /// Supplies connection strings and per-database extra settings. It must be provided before any
     /// level is constructed, because the constructor sets DbType, which calls
@@ -24,6 +25,8 @@ namespace qualelia.Server.Archiver
 
         DbTimeSpecificConfiguration CreateExtraConfiguration(DBType dbType);
     }
+
+#endif
 
     public abstract class DBLevelConfiguration : IArchiverLevelWithBufferConfiguration
     {

@@ -12,7 +12,7 @@ namespace qualelia.Server.Archiver
     /// Archiver level that publishes signals grouped by topic; settings, recording, buffer and
     /// topics are saved to XML in a fixed element order that LoadFromXml reads back by name.
     /// </summary>
-    public class MqttLevelConfiguration : IArchiverLevelWithBufferConfiguration, ICertifiable
+    public class MqttLevelConfiguration : IArchiverLevelWithBufferConfiguration, ICertifiable, ICertificateInfoDisplayNode
     {
         public List<MqttTopicConfiguration> Topics;
         public CMqttConnectorSettings Settings;

@@ -1,4 +1,3 @@
-using qualelia.Data;
 using qualelia.IoConfiguration;
 using qualelia.Utility;
 using System;

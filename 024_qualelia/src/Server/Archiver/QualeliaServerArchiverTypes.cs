@@ -3,7 +3,9 @@ using qualelia.Utility;
 
 namespace qualelia.Server.Archiver
 {
-	public enum CleanupModeEnum { Quota, MinFreeSpace, MaxNrFiles }
+	public enum CleanupModeEnum { Quota, MinFreeSpace, MaxNrFiles,
+		// other names of the same modes; files older than version 10 without disk quota keep the file count limit
+		Freespace = MinFreeSpace, MaxFiles = MaxNrFiles, MaxFilesAndQuota = MaxNrFiles }
 	/// <summary>
 	/// Default = Base | Index = 3. None is 0 and cannot be tested with HasFlag.
 	/// </summary>
@@ -34,6 +36,14 @@ namespace qualelia.Server.Archiver
 		KafkaTime = 1 << 6,
 		MindSphereTime = 1 << 7,
 		Mqtt = 1 << 8,
+
+		/// <summary>
+		/// Other names: DB is the value of a store element without a type (no store type),
+		/// DBTime and MindSphere are the time based database and MindSphere stores.
+		/// </summary>
+		DB = Unknown,
+		DBTime = DbTime,
+		MindSphere = MindSphereTime,
 
 		/// <summary>
 		/// All is 0x1FF (bits 0 to 8). A new store type must also be added here.

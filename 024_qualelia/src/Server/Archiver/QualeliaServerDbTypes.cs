@@ -67,7 +67,13 @@ namespace qualelia.Server.Archiver
 		MsSqlServer,
 		Oracle,
 		Postgres,
-		MySql
+		MySql,
+		Access,
+		// other names of the same databases
+		HDB = SAPHana,
+		MSSQLServer = MsSqlServer,
+		OracleSQLServer = Oracle,
+		PostgreSQL = Postgres
 	}
 	
 	public enum TimingMode
