@@ -117,6 +117,11 @@ namespace qualelia
 		dtCharArray0	= dtCharArrayMin,
 		dtCharArray65535 = dtCharArrayMax,
 		// no data: a placeholder entry
-		dtDummy			= -1
+		dtDummy			= -1,
+		// the kinds of values that expressions and files tell apart
+		Real			= dtFloat,
+		Bool			= dtBool,
+		Digital			= dtBool,
+		Text			= dtString
     }
 }

@@ -39,6 +39,26 @@ namespace qualelia
             if (other.End < End) End = other.End;
         }
 
+        public static bool operator ==(TimeRange a, TimeRange b)
+        {
+            return a.Begin == b.Begin && a.End == b.End;
+        }
+
+        public static bool operator !=(TimeRange a, TimeRange b)
+        {
+            return !(a == b);
+        }
+
+        public override bool Equals(object obj)
+        {
+            return obj is TimeRange && this == (TimeRange)obj;
+        }
+
+        public override int GetHashCode()
+        {
+            return Begin.GetHashCode() ^ End.GetHashCode();
+        }
+
         public override string ToString()
         {
             return string.Format("[{0}, {1}]", Begin, End);

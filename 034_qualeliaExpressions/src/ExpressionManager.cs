@@ -61,7 +61,7 @@ namespace qualelia.Expressions
 		/// <summary>
 		/// On failure the error details are returned through expressionException.
 		/// </summary>
-		public IExpressionItem Compile(string expression, out ExpressionException expressionException)
+		public IExpressionItem Compile(string expression, ref ExpressionException expressionException)
 		{
 			return InternalCompile(expression, out expressionException);
 		}

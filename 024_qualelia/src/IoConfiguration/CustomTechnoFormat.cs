@@ -19,7 +19,8 @@ namespace qualelia.IoConfiguration
   {
     ShowSpace,      // A positive value has the format " 69" for example
     ShowPlus,       // A positive value has the format "+69" for example
-    DoNotShow       // + sign is not shown at all
+    DoNotShow,      // + sign is not shown at all
+    Negative = DoNotShow // only a negative value has a sign
   }
 
   /// <summary>

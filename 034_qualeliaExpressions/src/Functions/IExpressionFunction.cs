@@ -1,5 +1,4 @@
 using System.Collections;
-using qualelia.Plugin;
 using qualelia.Expressions;
 using qualelia.Expressions.Data;
 using qualelia.Expressions.Plugin;

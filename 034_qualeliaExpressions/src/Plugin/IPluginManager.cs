@@ -1,14 +1,10 @@
 using System.Runtime.Remoting;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
-using qualelia.Plugin;
-using piapi = qualelia.Plugin.PluginInterface;
 using qualelia.Expressions.Functions;
 
 namespace qualelia.Expressions.Plugin
 {
-    using Resources = Properties.Resources;
-
     /// <summary>
     /// Builds functions that plugins provide.
     /// </summary>

@@ -1,0 +1,13 @@
+using System.Linq;
+
+namespace qualelia.Utility
+{
+    public static class StringHelper
+    {
+        /// <summary>The text without any white space.</summary>
+        public static string RemoveAllBlanks(this string text)
+        {
+            return new string(text.Where(c => !char.IsWhiteSpace(c)).ToArray());
+        }
+    }
+}

@@ -1,0 +1,171 @@
+using System;
+using System.Collections.Generic;
+using qualelia.HD.Client.Interfaces;
+using qualelia.HD.Common;
+
+namespace qualelia.HD.Client
+{
+    /// <summary>
+    /// The reader the program creates. It keeps the connection settings, login data, stores and
+    /// channel references. The transport to an HD server is not part of this library: Connect
+    /// reports that no HD server answered, so the reader stays disconnected with no stores, and
+    /// licences are refused.
+    /// </summary>
+    public class HdReader : IHdReader
+    {
+        readonly HdUserType userType;
+        readonly List<HdReaderStore> stores = new List<HdReaderStore>();
+        readonly HdTimeSynchronizer timeSynchronizer = new HdTimeSynchronizer();
+        readonly HdUserLoginInfo loginInfo = new HdUserLoginInfo();
+        bool connected;
+
+        public HdReader(HdUserType userType)
+        {
+            this.userType = userType;
+            ServerHost = "";
+            ConnectionError = "";
+            ShowConnectionError = true;
+            ClientVersion = "";
+            ConnectionInfoSuffix = "";
+            AdvanceSpan = TimeSpan.FromSeconds(1);
+        }
+
+        public HdUserType UserType { get { return userType; } }
+        public string ServerHost { get; private set; }
+        public int ServerPort { get; private set; }
+        public string ConnectionError { get; private set; }
+        public bool ShowConnectionError { get; set; }
+        public string ClientVersion { get; set; }
+        public string ConnectionInfoSuffix { get; set; }
+        public HdUserLoginOptions UserLoginOptions { get; set; }
+        public HdUserLoginInfo UserLoginInfo { get { return loginInfo; } }
+        public TimeSpan AdvanceSpan { get; private set; }
+        public List<HdReaderStore> Stores { get { return stores; } }
+        /// <summary>Channel, event and user services exist only while connected.</summary>
+        public IHdChannelManager ChannelManager { get { return null; } }
+        public IHdEventManager EventManager { get { return null; } }
+        public IHdUserManager UserManager { get { return null; } }
+        public IHdTimeSynchronizer TimeSynchronizer { get { return timeSynchronizer; } }
+
+        public event EventHandler ConnectionChanged;
+#pragma warning disable 67 // raised by a live server only
+        public event Action<HdNotification> Notify;
+        public event Action<IList<string>, IList<long>> Advance;
+        public event Action<EventAckResponse> Acknowledged;
+        public event Action<string> SignalDataUpdated;
+        public event Action SignalsUpdated;
+#pragma warning restore 67
+
+        public bool Connect(string serverHost, int serverPort)
+        {
+            return ConnectEx(serverHost, serverPort) == HdConnectResult.Ok;
+        }
+
+        public HdConnectResult ConnectEx(string serverHost, int serverPort)
+        {
+            Disconnect();
+            ServerHost = serverHost ?? "";
+            ServerPort = serverPort;
+            if (string.IsNullOrEmpty(ServerHost) || serverPort <= 0 || serverPort > 65535)
+            {
+                ConnectionError = "Invalid HD server or port (" + ServerHost + ":" + serverPort + ")";
+                return HdConnectResult.InvalidServerOrPort;
+            }
+            ConnectionError = "No HD server answered at " + ServerHost + ":" + serverPort + " " + ConnectionInfoSuffix;
+            return HdConnectResult.Failed;
+        }
+
+        public void Disconnect()
+        {
+            bool was = connected;
+            connected = false;
+            stores.Clear();
+            if (was)
+            {
+                if (ConnectionChanged != null) ConnectionChanged(this, EventArgs.Empty);
+                if (SignalsUpdated != null) SignalsUpdated();
+            }
+        }
+
+        public bool IsConnected()
+        {
+            return connected;
+        }
+
+        /// <summary>Retries the last server; a reader that never had one does nothing.</summary>
+        public void StartAutoReconnect()
+        {
+            if (!connected && !string.IsNullOrEmpty(ServerHost))
+                ConnectEx(ServerHost, ServerPort);
+        }
+
+        public ReaderFeature GetSupportedReaderFeatures()
+        {
+            return connected ? ReaderFeature.All : ReaderFeature.None;
+        }
+
+        public bool Supports(List<ReaderFeature> features)
+        {
+            ReaderFeature have = GetSupportedReaderFeatures();
+            foreach (ReaderFeature f in features)
+                if ((have & f) != f) return false;
+            return true;
+        }
+
+        public IHdSignalTree CreateSignalTree(bool searchable)
+        {
+            HdSignalTreeControl tree = new HdSignalTreeControl(this, searchable);
+            SignalsUpdated += tree.UpdateNodes;
+            tree.Control.Disposed += delegate { SignalsUpdated -= tree.UpdateNodes; };
+            return tree;
+        }
+
+        public HdSegmentInfo GetSegmentFirst(TimeSegmentRequest request)
+        {
+            return null;
+        }
+
+        public HdSegmentInfo GetSegmentLast(TimeSegmentRequest request)
+        {
+            return null;
+        }
+
+        /// <summary>"store\name" (with the server when asked); ids that are no HD id are returned as they are.</summary>
+        public string GetDisplayName(string id, HdSignalNamePermissions permissions, HdSignalNamePermissions fallback, bool withStore)
+        {
+            if (!HdId.IsHdId(id)) return id;
+            string name = HdId.GetSubId(id);
+            string field = HdId.GetEventFieldName(id);
+            if (!string.IsNullOrEmpty(field)) name += "." + field;
+            if (withStore) name = HdId.GetStoreName(id) + "\\" + name;
+            if (withStore && !HdId.IgnoreServerName && HdId.GetServerName(id) != ServerHost && HdId.GetServerName(id).Length > 0)
+                name = HdId.GetServerName(id) + "\\" + name;
+            return name;
+        }
+
+        /// <summary>Without a server there is no challenge to answer.</summary>
+        public object Authenticate(object challenge)
+        {
+            return null;
+        }
+
+        public bool AcquireLicense(int id)
+        {
+            return false;
+        }
+
+        public void ReleaseLicense(int id)
+        {
+        }
+
+        public bool TryReadLicense(int option, ref byte value)
+        {
+            return false;
+        }
+
+        public void Dispose()
+        {
+            Disconnect();
+        }
+    }
+}
