@@ -122,6 +122,15 @@ namespace qualelia
 		Real			= dtFloat,
 		Bool			= dtBool,
 		Digital			= dtBool,
-		Text			= dtString
+		Text			= dtString,
+		Float			= dtFloat,
+		Double			= dtDouble,
+		// the kinds of channels that recording files tell apart
+		Raw				= dtFloat,
+		Integer			= dtDouble,
+		Image			= dtInt64,
+		IoTextSignal	= dtString,
+		IoDigital		= dtBool,
+		IoEvent			= dtBool
     }
 }
