@@ -9,5 +9,6 @@ namespace DevExpress.Utils.Gesture { internal static class NamespaceMarker { } }
 namespace DevExpress.Utils.Controls { internal static class NamespaceMarker { } }
 namespace DevExpress.Utils.Drawing.Helpers { internal static class NamespaceMarker { } }
 namespace DevExpress.Data.Utils { internal static class NamespaceMarker { } }
-namespace DevExpress.Data.Filtering { internal static class NamespaceMarker { } }
 namespace DevExpress.XtraTreeList { internal static class NamespaceMarker { } }
+namespace DevExpress.XtraTab { internal static class NamespaceMarker { } }
+namespace DevExpress.XtraTab.ViewInfo { internal static class NamespaceMarker { } }

@@ -14,7 +14,7 @@ namespace DevExpress.XtraEditors.Controls
     public enum BorderStyles { Default, NoBorder, Simple, Flat, HotFlat, UltraFlat, Style3D, Office2003 }
     public enum ShowDropDown { SingleClick, DoubleClick, Never }
     public enum ExceptionMode { Default, DisplayError, ThrowException, NoAction, Ignore, CatchException }
-    public enum CheckStyles { Standard, Radio, Style1, Style2, Style3, Style4, Style5, Style6, Style7, Style8, UserDefined }
+    public enum CheckStyles { Standard, Radio, Style4, UserDefined }
     public enum StyleIndeterminate { Unchecked, Checked, Grayed, Inactive, InactiveChecked }
     public enum ProgressViewStyle { Broken, Solid }
 
@@ -259,7 +259,6 @@ namespace DevExpress.XtraEditors.Controls
         public string ErrorText { get; set; }
         public Exception Exception { get; }
         public ExceptionMode ExceptionMode { get; set; } = ExceptionMode.DisplayError;
-        public string WindowCaption { get; set; } = string.Empty;
     }
 
     public class InvalidValueExceptionEventArgs : ExceptionEventArgs

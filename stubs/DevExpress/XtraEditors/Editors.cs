@@ -73,7 +73,6 @@ namespace DevExpress.XtraEditors
         public object OldEditValue => oldEditValue;
         public bool IsModified { get => isModified; set => isModified = value; }
         public bool ReadOnly { get => properties.ReadOnly; set => properties.ReadOnly = value; }
-        public virtual bool IsEditorActive => ContainsFocus;
         /// <summary>An error text shows a red frame and the text as the tooltip until cleared.</summary>
         public string ErrorText
         {
@@ -81,7 +80,13 @@ namespace DevExpress.XtraEditors
             set { errorText = value ?? string.Empty; errorTip.SetToolTip(this, errorText); Invalidate(); }
         }
         readonly ToolTip errorTip = new ToolTip();
-        public ToolTipController ToolTipController { get; set; }
+        // The controller watches the mouse over the editor and asks its GetActiveObjectInfo handlers.
+        public ToolTipController ToolTipController
+        {
+            get => toolTipController;
+            set { if (toolTipController == value) return; toolTipController?.RemoveClientControl(this); toolTipController = value; value?.AddClientControl(this); }
+        }
+        ToolTipController toolTipController;
         public string ToolTip { get; set; }
         public bool ShowToolTips { get; set; } = true;
         public virtual string DisplayText => properties.GetDisplayText(EditValue);
@@ -117,18 +122,8 @@ namespace DevExpress.XtraEditors
 
         public virtual void SelectAll() { }
         public virtual void Reset() => EditValue = null;
-        public void RefreshEditValue() => UpdateDisplay();
         /// <summary>Shows the display text of the current value again (after what it depends on changed).</summary>
         protected virtual void UpdateDisplayText() { UpdateDisplay(); Invalidate(); }
-        public virtual void SendKey(object message, KeyPressEventArgs e) => OnKeyPress(e);
-
-        /// <summary>Checks the value with the item's Validating handlers; false keeps the focus.</summary>
-        public virtual bool DoValidate()
-        {
-            var e = new CancelEventArgs();
-            OnValidating(e);
-            return !e.Cancel;
-        }
 
         protected override void OnValidating(CancelEventArgs e)
         {
@@ -449,7 +444,6 @@ namespace DevExpress.XtraEditors
         }
 
         public virtual void ClosePopup() => ClosePopup(PopupCloseMode.Normal);
-        public void CancelPopup() => ClosePopup(PopupCloseMode.Cancel);
         internal void ClosePopupCore(PopupCloseMode closeMode) => ClosePopup(closeMode);
 
         /// <summary>Hides the popup; unless cancelled, its result becomes the edit value (CloseUp may change or refuse it).</summary>
@@ -619,13 +613,6 @@ namespace DevExpress.XtraEditors
         public new RepositoryItemCheckedComboBoxEdit Properties => base.Properties as RepositoryItemCheckedComboBoxEdit;
         protected override PopupBaseForm CreatePopupForm() => new Popup.PopupCheckedListForm(this);
 
-        public void SetEditValue(object value)
-        {
-            string[] parts = Convert.ToString(value).Split(Properties.SeparatorChar);
-            foreach (CheckedListBoxItem i in Properties.Items)
-                i.CheckState = Array.Exists(parts, p => p.Trim() == Convert.ToString(i.Value)) ? CheckState.Checked : CheckState.Unchecked;
-            EditValue = value;
-        }
         internal string GetCheckedValue()
         {
             var list = new System.Collections.Generic.List<string>();

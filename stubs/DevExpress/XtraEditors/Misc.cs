@@ -3,7 +3,7 @@
 // namespace; own code written from the callers in this tree.
 namespace DevExpress.XtraEditors.DXErrorProvider
 {
-    public enum ErrorType { None, Default, Information, Warning, Critical, User1, User2, User3, User4, User5, User6, User7, User8, User9 }
+    public enum ErrorType { None, Default, Information, Warning, Critical }
 
     /// <summary>Holds the error info type under the name its callers use (DXErrorProvider.ErrorInfo).</summary>
     public static class DXErrorProvider

@@ -40,7 +40,6 @@ namespace DevExpress.XtraEditors.Repository
         /// <summary>The editor that owns these settings, null for a repository's shared item.</summary>
         public BaseEdit OwnerEdit { get; private set; }
         internal void SetOwnerEdit(BaseEdit edit) => OwnerEdit = edit;
-        public bool IsDesignMode => false;
 
         public string Name { get; set; } = string.Empty;
         public object Tag { get; set; }
@@ -169,17 +168,6 @@ namespace DevExpress.XtraEditors.Repository
         /// <summary>Removes every event handler.</summary>
         public void ResetEvents() => base.Events.Dispose();
 
-        /// <summary>Draws a value in the bounds the way a closed editor of this kind shows it.</summary>
-        public virtual void DrawValue(Graphics g, Rectangle bounds, object value, AppearanceObject appearance)
-        {
-            BaseEditViewInfo vi = CreateViewInfo();
-            if (appearance != null) vi.Appearance.Assign(appearance);
-            vi.EditValue = value;
-            vi.CalcViewInfo(bounds);
-            using (var cache = new Utils.Drawing.GraphicsCache(g))
-                Painter.Draw(new ControlGraphicsInfoArgs(vi, cache, bounds));
-        }
-
         public string GetDisplayText(object editValue) => GetDisplayText(DisplayFormat, editValue);
 
         public virtual string GetDisplayText(FormatInfo format, object editValue)
@@ -305,7 +293,6 @@ namespace DevExpress.XtraEditors.Repository
         public virtual bool ImmediatePopup { get; set; }
         public Size PopupFormSize { get; set; }
         public Size PopupFormMinSize { get; set; }
-        public PopupBorderStyles PopupBorderStyle { get; set; }
 
         public event CancelEventHandler QueryPopUp { add => Events.AddHandler(queryPopUp, value); remove => Events.RemoveHandler(queryPopUp, value); }
         public event CancelEventHandler QueryCloseUp { add => Events.AddHandler(queryCloseUp, value); remove => Events.RemoveHandler(queryCloseUp, value); }
@@ -321,7 +308,6 @@ namespace DevExpress.XtraEditors.Repository
         protected internal virtual void RaiseCloseUp(CloseUpEventArgs e) => (Events[closeUp] as CloseUpEventHandler)?.Invoke(Sender, e);
     }
 
-    public enum PopupBorderStyles { Default, Simple, Flat, Style3D, NoBorder }
 
     public class RepositoryItemPopupContainerEdit : RepositoryItemPopupBase
     {
@@ -360,7 +346,6 @@ namespace DevExpress.XtraEditors.Repository
         public bool Sorted { get; set; }
         public bool CycleOnDblClick { get; set; } = true;
         public bool HotTrackItems { get; set; } = true;
-        public bool UseCtrlScroll { get; set; }
 
         public event EventHandler SelectedIndexChanged { add => Events.AddHandler(selectedIndexChanged, value); remove => Events.RemoveHandler(selectedIndexChanged, value); }
         public event EventHandler SelectedValueChanged { add => Events.AddHandler(selectedValueChanged, value); remove => Events.RemoveHandler(selectedValueChanged, value); }
@@ -387,7 +372,7 @@ namespace DevExpress.XtraEditors.Repository
         public new ImageComboBoxItemCollection Items => (ImageComboBoxItemCollection)base.Items;
         public object SmallImages { get; set; }
         public object LargeImages { get; set; }
-        public bool AllowNullInput { get; set; }
+        public DefaultBoolean AllowNullInput { get; set; }
 
         protected internal override string FormatValue(FormatInfo format, object editValue)
         {
@@ -398,6 +383,7 @@ namespace DevExpress.XtraEditors.Repository
         public Image GetItemImage(ImageComboBoxItem item)
         {
             if (item == null || item.ImageIndex < 0) return null;
+            if (SmallImages is ImageCollection c) return item.ImageIndex < c.Images.Count ? c.Images[item.ImageIndex] : null;
             var list = SmallImages as ImageList;
             return list != null && item.ImageIndex < list.Images.Count ? list.Images[item.ImageIndex] : null;
         }
@@ -440,8 +426,6 @@ namespace DevExpress.XtraEditors.Repository
     public class RepositoryItemColorEdit : RepositoryItemPopupBase
     {
         public override string EditorTypeName => "ColorEdit";
-        public bool ShowWebColors { get; set; } = true;
-        public bool ShowSystemColors { get; set; } = true;
         protected internal override string FormatValue(FormatInfo format, object editValue)
             => editValue is Color c ? (c.IsNamedColor ? c.Name : string.Format("{0}, {1}, {2}", c.R, c.G, c.B)) : base.FormatValue(format, editValue);
     }
@@ -461,7 +445,6 @@ namespace DevExpress.XtraEditors.Repository
         public decimal MaxValue { get; set; }
         public decimal Increment { get; set; } = 1m;
         public bool IsFloatValue { get; set; } = true;
-        public bool AllowMouseWheel { get; set; } = true;
 
         /// <summary>Keeps a value within MinValue..MaxValue (no limit while both are 0).</summary>
         public decimal CheckValue(decimal value)
@@ -579,12 +562,18 @@ namespace DevExpress.XtraEditors.Repository
         public int IndexOf(RepositoryItem item) => List.IndexOf(item);
     }
 
+    /// <summary>Shows an image value; a grid column with it shows each row's image.</summary>
+    public class RepositoryItemPictureEdit : RepositoryItem
+    {
+        public override string EditorTypeName => "PictureEdit";
+        public bool ShowMenu { get; set; } = true;
+        public double ZoomAccelerationFactor { get; set; } = 1;
+    }
+
     public class PersistentRepository : Component
     {
         public PersistentRepository() { }
         public PersistentRepository(IContainer container) { container?.Add(this); }
         public RepositoryItemCollection Items { get; } = new RepositoryItemCollection();
-        /// <summary>A persistent repository stands for its items where a control takes an external repository.</summary>
-        public static implicit operator RepositoryItemCollection(PersistentRepository repository) => repository?.Items;
     }
 }

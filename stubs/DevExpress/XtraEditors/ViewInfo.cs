@@ -61,7 +61,6 @@ namespace DevExpress.XtraEditors.ViewInfo
     public class TextEditViewInfo : BaseEditViewInfo
     {
         public TextEditViewInfo(RepositoryItem item) : base(item) { }
-        public Rectangle MaskBoxRect => ContentRect;
     }
 
     public class MemoEditViewInfo : TextEditViewInfo

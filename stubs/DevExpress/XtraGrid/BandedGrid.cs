@@ -147,7 +147,6 @@ namespace DevExpress.XtraGrid.Views.BandedGrid
         public GridBand this[string name] { get { foreach (GridBand b in List) if (b.Name == name) return b; return null; } }
         public GridBand Add() { var b = new GridBand(); Add(b); return b; }
         public GridBand Add(GridBand band) { List.Add(band); return band; }
-        public GridBand AddBand(string caption) { var b = new GridBand { Caption = caption }; Add(b); return b; }
         public void AddRange(GridBand[] bands) { foreach (GridBand b in bands) Add(b); }
         public void Remove(GridBand band) => List.Remove(band);
         public bool Contains(GridBand band) => List.Contains(band);

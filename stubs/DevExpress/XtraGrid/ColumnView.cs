@@ -49,6 +49,14 @@ namespace DevExpress.XtraGrid.Views.Base
 
         protected virtual void OnGridControlChanged() { }
 
+        // A view's controller serves the grid that shows the view.
+        public DevExpress.Utils.ToolTipController ToolTipController
+        {
+            get => toolTipController;
+            set { if (toolTipController == value) return; toolTipController?.RemoveClientControl(gridControl); toolTipController = value; value?.AddClientControl(gridControl); }
+        }
+        DevExpress.Utils.ToolTipController toolTipController;
+
         public bool IsUpdateLocked => updateCount > 0;
         public virtual void BeginUpdate() => updateCount++;
         public virtual void EndUpdate() { if (updateCount > 0 && --updateCount == 0) LayoutChanged(); }
@@ -97,7 +105,6 @@ namespace DevExpress.XtraGrid.Views.Base
         public ViewAppearances PaintAppearance => Appearance;
         public ColumnViewOptionsFilter OptionsFilter { get; }
         public StyleFormatConditionCollection FormatConditions { get; } = new StyleFormatConditionCollection();
-        public DevExpress.XtraEditors.Repository.RepositoryItemCollection ExternalRepository { get; set; }
         public string NewItemRowText { get; set; } = "";
 
         internal protected virtual GridColumn CreateColumn() => new GridColumn();
@@ -253,7 +260,8 @@ namespace DevExpress.XtraGrid.Views.Base
             {
                 if (c.FilterInfo?.Value == null) continue;
                 object v = GetListSourceRowCellValue(sourceIndex, c);
-                if (!c.FilterInfo.Matches(c.FilterMode == ColumnFilterMode.DisplayText ? GetDisplayText(c, v, sourceIndex) : v)) { visible = false; break; }
+                object shown = c.FilterMode == ColumnFilterMode.DisplayText ? GetDisplayText(c, v, sourceIndex) : v;
+                if (!c.FilterInfo.Matches(shown, c.FieldName, f => columns[f] == null ? null : GetListSourceRowCellValue(sourceIndex, columns[f]))) { visible = false; break; }
             }
             if (visible && activeFilterString.Length > 0 && source[sourceIndex] is DataRowView drv)
                 visible = RowMatchesFilter(drv);
@@ -277,6 +285,8 @@ namespace DevExpress.XtraGrid.Views.Base
 
         public void ClearColumnsFilter() { foreach (GridColumn c in columns) c.filterInfo = new ColumnFilterInfo(); activeFilterString = ""; DataChanged(); OnColumnFilterChanged(EventArgs.Empty); }
 
+        internal int GroupCountSetting;
+
         public List<GridColumn> SortedColumnsList()
         {
             var l = new List<GridColumn>();
@@ -286,7 +296,6 @@ namespace DevExpress.XtraGrid.Views.Base
         }
 
         public ReadOnlyGridColumnCollection SortedColumns => new ReadOnlyGridColumnCollection(SortedColumnsList());
-        public void ClearSorting() => SortInfo.Clear();
         public virtual void BeginSort() => BeginUpdate();
         public virtual void EndSort() { EndUpdate(); RefreshData(); }
 
@@ -307,12 +316,10 @@ namespace DevExpress.XtraGrid.Views.Base
         public int GetRowHandle(int dataSourceIndex) { int i = dataSourceIndex < 0 ? -1 : rows.IndexOf(dataSourceIndex); return i < 0 ? GridControl.InvalidRowHandle : i; }
 
         public override object GetRow(int rowHandle) => IsDataRow(rowHandle) ? source[rows[rowHandle]] : IsNewItemRow(rowHandle) ? newRow : null;
-        public DataRow GetDataRow(int rowHandle) => (GetRow(rowHandle) as DataRowView)?.Row ?? GetRow(rowHandle) as DataRow;
         public object GetFocusedRow() => GetRow(focusedRowHandle);
         public object GetListSourceRow(int listSourceRowIndex) => listSourceRowIndex >= 0 && listSourceRowIndex < source.Count ? source[listSourceRowIndex] : null;
         public ViewDataController DataController => dataController ?? (dataController = new ViewDataController(this));
         ViewDataController dataController;
-        public DataRow GetFocusedDataRow() => GetDataRow(focusedRowHandle);
 
         public object GetRowCellValue(int rowHandle, string fieldName) => GetRowCellValue(rowHandle, columns.ColumnByFieldName(fieldName) ?? new GridColumn { FieldName = fieldName });
         public object GetRowCellValue(int rowHandle, GridColumn column)
@@ -348,12 +355,12 @@ namespace DevExpress.XtraGrid.Views.Base
         public void SetRowCellValue(int rowHandle, string fieldName, object value) => SetRowCellValue(rowHandle, columns.ColumnByFieldName(fieldName), value);
         public void SetFocusedRowCellValue(string fieldName, object value) => SetRowCellValue(focusedRowHandle, fieldName, value);
         public void SetFocusedRowCellValue(GridColumn column, object value) => SetRowCellValue(focusedRowHandle, column, value);
-        public void SetFocusedValue(object value) => SetRowCellValue(focusedRowHandle, focusedColumn, value);
 
         public virtual void SetRowCellValue(int rowHandle, GridColumn column, object value)
         {
             object row = GetRow(rowHandle);
             if (row == null || column == null) return;
+            if (rowHandle == focusedRowHandle) focusedRowModified = true;
             var changing = new CellValueChangedEventArgs(rowHandle, column, value);
             OnCellValueChanging(changing);
             PropertyDescriptor pd = column.UnboundType == UnboundColumnType.Bound ? FindProperty(column.FieldName) : null;
@@ -388,7 +395,6 @@ namespace DevExpress.XtraGrid.Views.Base
             if (column == null) return "";
             return GetDisplayText(column, GetRowCellValue(rowHandle, column), IsDataRow(rowHandle) ? rows[rowHandle] : -1, rowHandle);
         }
-        public string GetFocusedDisplayText() => GetRowCellDisplayText(focusedRowHandle, focusedColumn);
         public string GetFocusedRowCellDisplayText(GridColumn column) => GetRowCellDisplayText(focusedRowHandle, column);
         public string GetFocusedRowCellDisplayText(string fieldName) => GetRowCellDisplayText(focusedRowHandle, fieldName);
 
@@ -463,6 +469,7 @@ namespace DevExpress.XtraGrid.Views.Base
             {
                 if (value != focusedRowHandle && IsValidRowHandle(focusedRowHandle)) { var e = new RowAllowEventArgs(focusedRowHandle, true); OnBeforeLeaveRow(e); if (!e.Allow) return; }
                 if (IsEditing) CloseEditor();
+                if (value != focusedRowHandle && focusedRowModified && !ValidateFocusedRow()) return;
                 SetFocusedRow(value, false);
             }
         }
@@ -500,12 +507,10 @@ namespace DevExpress.XtraGrid.Views.Base
         public void MoveLast() => FocusedRowHandle = GetVisibleRowHandle(RowCount - 1);
         public void MoveNext() { int i = GetVisibleIndex(focusedRowHandle); if (i + 1 < RowCount) FocusedRowHandle = GetVisibleRowHandle(i + 1); }
         public void MovePrev() { int i = GetVisibleIndex(focusedRowHandle); if (i > 0) FocusedRowHandle = GetVisibleRowHandle(i - 1); }
-        public void MoveBy(int delta) { int i = Math.Max(0, Math.Min(RowCount - 1, GetVisibleIndex(focusedRowHandle) + delta)); FocusedRowHandle = GetVisibleRowHandle(i); }
 
         public virtual int GetVisibleIndex(int rowHandle) => IsDataRow(rowHandle) ? rowHandle : -1;
         public virtual int GetVisibleRowHandle(int visibleIndex) => visibleIndex >= 0 && visibleIndex < rows.Count ? visibleIndex : GridControl.InvalidRowHandle;
         public int GetNextVisibleRow(int visibleIndex) => visibleIndex + 1 < RowCount ? visibleIndex + 1 : GridControl.InvalidRowHandle;
-        public int GetPrevVisibleRow(int visibleIndex) => visibleIndex > 0 ? visibleIndex - 1 : GridControl.InvalidRowHandle;
 
         // ---- selection ----
 
@@ -570,7 +575,6 @@ namespace DevExpress.XtraGrid.Views.Base
         public object EditingValue { get => ActiveEditor?.EditValue; set { if (ActiveEditor != null) ActiveEditor.EditValue = value; } }
 
         public override void ShowEditor() => GridControl?.ShowEditor(this);
-        public void ShowEditorByMouse() => ShowEditor();
         public override void HideEditor() => GridControl?.HideEditor(this, false);
         public override void CloseEditor() => GridControl?.HideEditor(this, true);
         public bool PostEditor() { GridControl?.PostEditor(this); return true; }
@@ -578,21 +582,32 @@ namespace DevExpress.XtraGrid.Views.Base
         {
             CloseEditor();
             if (GetRow(focusedRowHandle) is IEditableObject eo) eo.EndEdit();
+            return ValidateFocusedRow();
+        }
+
+        // An edited row is validated when it is left; an invalid one keeps the focus and, unless a
+        // handler of InvalidRowException says otherwise, shows its error text.
+        bool focusedRowModified;
+        bool ValidateFocusedRow()
+        {
             var e = new ValidateRowEventArgs(focusedRowHandle, GetRow(focusedRowHandle));
             OnValidateRow(e);
-            return e.Valid;
+            if (e.Valid) { focusedRowModified = false; return true; }
+            var ie = new InvalidRowExceptionEventArgs(e.RowHandle, e.Row, e.ErrorText);
+            OnInvalidRowException(ie);
+            if (ie.ExceptionMode == DevExpress.XtraEditors.Controls.ExceptionMode.DisplayError || ie.ExceptionMode == DevExpress.XtraEditors.Controls.ExceptionMode.Default)
+                MessageBox.Show(GridControl, string.IsNullOrEmpty(ie.ErrorText) ? "Invalid row" : ie.ErrorText, "", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            return false;
         }
         public void CancelUpdateCurrentRow() { HideEditor(); if (GetRow(focusedRowHandle) is IEditableObject eo) eo.CancelEdit(); RefreshRow(focusedRowHandle); }
 
         readonly Dictionary<GridColumn, string> columnErrors = new Dictionary<GridColumn, string>();
         public void SetColumnError(GridColumn column, string errorText) { if (column == null) return; if (string.IsNullOrEmpty(errorText)) columnErrors.Remove(column); else columnErrors[column] = errorText; }
         public string GetColumnError(GridColumn column) => column != null && columnErrors.TryGetValue(column, out string s) ? s : "";
-        public void ClearColumnErrors() => columnErrors.Clear();
 
         // ---- drawing ----
 
         public void RefreshRow(int rowHandle) => GridControl?.InvalidateViewRow(this, rowHandle);
-        public void RefreshRowCell(int rowHandle, GridColumn column) => RefreshRow(rowHandle);
         public void InvalidateRow(int rowHandle) => RefreshRow(rowHandle);
         public void InvalidateRowCell(int rowHandle, GridColumn column) => RefreshRow(rowHandle);
         public void InvalidateRows() => Invalidate();
@@ -616,8 +631,6 @@ namespace DevExpress.XtraGrid.Views.Base
         readonly ColumnView view;
         internal ViewDataController(ColumnView view) { this.view = view; }
         public object GetListSourceRow(int listSourceRowIndex) => view.GetListSourceRow(listSourceRowIndex);
-        public int GetListSourceRowIndex(int rowHandle) => view.GetDataSourceRowIndex(rowHandle);
-        public int GetControllerRow(int listSourceRowIndex) => view.GetRowHandle(listSourceRowIndex);
         public object GetRow(int rowHandle) => view.GetRow(rowHandle);
     }
 

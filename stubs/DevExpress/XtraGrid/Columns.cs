@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using DevExpress.Data;
+using DevExpress.Data.Filtering;
 using DevExpress.Utils;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraGrid.Views.Base;
@@ -159,7 +160,7 @@ namespace DevExpress.XtraGrid.Columns
     {
         public bool AllowEdit { get; set; } = true;
         public bool AllowFocus { get; set; } = true;
-        public bool AllowGroup { get; set; } = true;
+        public DefaultBoolean AllowGroup { get; set; }
         public bool AllowIncrementalSearch { get; set; } = true;
         public DefaultBoolean AllowMerge { get; set; }
         public bool AllowMove { get; set; } = true;
@@ -167,7 +168,7 @@ namespace DevExpress.XtraGrid.Columns
         public bool AllowSize { get; set; } = true;
         public DefaultBoolean AllowSort { get; set; }
         public bool FixedWidth { get; set; }
-        public bool ImmediateUpdateRowPosition { get; set; } = true;
+        public DefaultBoolean ImmediateUpdateRowPosition { get; set; }
         public bool ReadOnly { get; set; }
         public bool ShowCaption { get; set; } = true;
         public bool ShowInCustomizationForm { get; set; } = true;
@@ -176,9 +177,9 @@ namespace DevExpress.XtraGrid.Columns
 
     public class OptionsColumnFilter
     {
-        public DefaultBoolean AllowAutoFilter { get; set; }
+        public bool AllowAutoFilter { get; set; } = true;
         public bool AllowFilter { get; set; } = true;
-        public bool AllowFilterModeChanging { get; set; } = true;
+        public DefaultBoolean AllowFilterModeChanging { get; set; }
         public AutoFilterCondition AutoFilterCondition { get; set; }
         public bool ImmediateUpdateAutoFilter { get; set; } = true;
     }
@@ -186,28 +187,22 @@ namespace DevExpress.XtraGrid.Columns
     // The filter a user set on one column; Value is what the row's value must equal.
     public enum ColumnFilterType { None, Value, Custom, AutoFilter }
 
-    // The filter set on one column: rows whose value equals Value stay; a text with % or _ is a Like pattern.
+    // The filter set on one column: rows that meet FilterCriteria stay, or without criteria rows whose value is Like Value.
     public class ColumnFilterInfo
     {
         public ColumnFilterInfo() { }
         public ColumnFilterInfo(object value) { Value = value; Type = ColumnFilterType.Value; }
         public ColumnFilterInfo(string filterString) { FilterString = filterString; Type = ColumnFilterType.Custom; }
-        public ColumnFilterInfo(ColumnFilterType type, object value, object filterCriteria, string displayText) { Type = type; Value = value; FilterCriteria = filterCriteria; DisplayText = displayText ?? ""; }
+        public ColumnFilterInfo(ColumnFilterType type, object value, CriteriaOperator filterCriteria, string displayText) { Type = type; Value = value; FilterCriteria = filterCriteria; DisplayText = displayText ?? ""; }
         public ColumnFilterType Type { get; }
         public object Value { get; }
-        public object FilterCriteria { get; }
+        public CriteriaOperator FilterCriteria { get; }
         public string FilterString { get; } = "";
         public string DisplayText { get; } = "";
 
-        internal bool Matches(object v)
-        {
-            if (Value is string pattern && (pattern.Contains("%") || pattern.Contains("_")))
-            {
-                string rx = "^" + System.Text.RegularExpressions.Regex.Escape(pattern).Replace("%", ".*").Replace("_", ".") + "$";
-                return System.Text.RegularExpressions.Regex.IsMatch(Convert.ToString(v) ?? "", rx, System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.Singleline);
-            }
-            return v is string s && Value is string t ? string.Equals(s, t, StringComparison.CurrentCultureIgnoreCase) : ColumnView.CompareValues(v, Value) == 0;
-        }
+        // v is the row's value of the column; property gives the row's other fields by name.
+        internal bool Matches(object v, string fieldName, Func<string, object> property)
+            => FilterCriteria == null ? FunctionOperator.Like(v, Value) : Convert.ToBoolean(FilterCriteria.Evaluate(f => f == fieldName ? v : property(f)));
     }
 
     public class GridColumnCollection : CollectionBase, IEnumerable<GridColumn>
@@ -299,7 +294,12 @@ namespace DevExpress.XtraGrid.Columns
             view.EndDataUpdate();
         }
 
-        public void Add(GridColumnSortInfo info) { info.Column.SortOrder = info.SortOrder; info.Column.SortIndex = Count - 1; }
+        public void Add(GridColumnSortInfo info)
+        {
+            info.Column.SortOrder = info.SortOrder;
+            info.Column.SortIndex = Count - 1;
+            if (info.Column.SortIndex < view.GroupCountSetting) info.Column.GroupIndex = info.Column.SortIndex;
+        }
         public void AddRange(GridColumnSortInfo[] sortInfos) { view.BeginDataUpdate(); foreach (var s in sortInfos) Add(s); view.EndDataUpdate(); }
         public void Add(GridColumn column, ColumnSortOrder order) => Add(new GridColumnSortInfo(column, order));
 
@@ -308,6 +308,7 @@ namespace DevExpress.XtraGrid.Columns
         {
             view.BeginDataUpdate();
             Clear();
+            view.GroupCountSetting = groupCount;
             for (int i = 0; i < sortInfos.Length; i++)
             {
                 GridColumn c = sortInfos[i].Column;

@@ -122,6 +122,9 @@ namespace DevExpress.XtraGrid.Views.Base
     {
         public CustomColumnDisplayTextEventArgs(GridColumn column, object value, string displayText, int listSourceRowIndex, int groupRowHandle, bool isForGroupRow)
         { Column = column; Value = value; DisplayText = displayText; ListSourceRowIndex = listSourceRowIndex; GroupRowHandle = groupRowHandle; IsForGroupRow = isForGroupRow; }
+        // Made outside a view (a caller reusing its handler): the data row handle stands for the list index.
+        public CustomColumnDisplayTextEventArgs(int rowHandle, GridColumn column, object value)
+            : this(column, value, Convert.ToString(value), rowHandle, GridControl.InvalidRowHandle, false) { }
         public GridColumn Column { get; }
         public object Value { get; }
         public string DisplayText { get; set; }

@@ -103,13 +103,24 @@ namespace DevExpress.XtraGrid.Views.Grid
         public ScrollStyleFlags ScrollStyle { get; set; } = ScrollStyleFlags.LiveVertScroll | ScrollStyleFlags.LiveHorzScroll;
         public ScrollVisibility HorzScrollVisibility { get; set; } = ScrollVisibility.Auto;
         public ScrollVisibility VertScrollVisibility { get; set; } = ScrollVisibility.Auto;
-        public DevExpress.XtraEditors.Repository.RepositoryItem GetRowCellRepositoryItem(int rowHandle, GridColumn column) => EditorFor(rowHandle, column);
 
         internal override bool IsMultiSelect => OptionsSelection.MultiSelect;
 
         // ---- grouping ----
 
-        public int GroupCount { get { int n = 0; foreach (GridColumn c in Columns) if (c.GroupIndex >= 0) n++; return n; } }
+        // Setting it groups by the first n sorted columns; a designer sets it before it adds the SortInfo.
+        public int GroupCount
+        {
+            get { int n = 0; foreach (GridColumn c in Columns) if (c.GroupIndex >= 0) n++; return n; }
+            set
+            {
+                GroupCountSetting = value;
+                List<GridColumn> sorted = SortedColumnsList();
+                BeginDataUpdate();
+                for (int i = 0; i < sorted.Count; i++) sorted[i].GroupIndex = i < value ? i : -1;
+                EndDataUpdate();
+            }
+        }
         public ReadOnlyGridColumnCollection GroupedColumns => new ReadOnlyGridColumnCollection(new List<GridColumn>(GroupedColumnsInternal()));
 
         internal override IEnumerable<GridColumn> GroupedColumnsInternal()
@@ -299,7 +310,6 @@ namespace DevExpress.XtraGrid.Views.Grid
         public void CollapseGroupRow(int rowHandle) => SetRowExpanded(rowHandle, false);
         public void ExpandAllGroups() { foreach (Group g in groups) g.Expanded = true; BuildDisplay(); GridControl?.ViewDataChanged(this); }
         public void CollapseAllGroups() { foreach (Group g in groups) g.Expanded = false; BuildDisplay(); GridControl?.ViewDataChanged(this); }
-        public void ClearGrouping() { BeginDataUpdate(); foreach (GridColumn c in Columns) c.GroupIndex = -1; EndDataUpdate(); }
 
         // ---- master-detail ----
 
@@ -379,8 +389,6 @@ namespace DevExpress.XtraGrid.Views.Grid
         public GridHitInfo CalcHitInfo(Point pt) => GridControl == null ? new GridHitInfo(this, pt) : GridControl.CalcHitInfo(this, pt);
         public GridHitInfo CalcHitInfo(int x, int y) => CalcHitInfo(new Point(x, y));
         public GridViewInfo GetViewInfo() => GridControl == null ? new GridViewInfo(this) : GridControl.BuildViewInfo(this);
-        public void ShowCustomization() { }
-        public void HideCustomization() { }
         public void BestFitColumns() { foreach (GridColumn c in Columns) if (c.Visible) c.BestFit(); }
         public void BestFitColumns(bool applyAutoWidth) => BestFitColumns();
         internal int RowHeightOf(int rowHandle) => GridControl?.RowHeightOf(this) ?? 20;
@@ -395,7 +403,6 @@ namespace DevExpress.XtraGrid.Views.Grid
         }
 
         public void SelectCell(int rowHandle, GridColumn column) { SelectRow(rowHandle); GridControl?.SelectCell(this, rowHandle, column); }
-        public void SelectCells(int startRowHandle, GridColumn startColumn, int endRowHandle, GridColumn endColumn) { SelectRows(startRowHandle, endRowHandle); }
 
         public override void CopyToClipboard()
         {
@@ -444,7 +451,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         public GridColumn Column { get; }
     }
 
-    public class GridOptionsView
+    public class GridOptionsView : ColumnViewOptionsView
     {
         public bool AutoCalcPreviewLineCount { get; set; }
         public bool ColumnAutoWidth { get; set; } = true;
@@ -457,23 +464,21 @@ namespace DevExpress.XtraGrid.Views.Grid
         public ShowButtonModeEnum ShowButtonMode { get; set; }
         public bool ShowColumnHeaders { get; set; } = true;
         public bool ShowDetailButtons { get; set; } = true;
-        public ShowFilterPanelMode ShowFilterPanelMode { get; set; }
         public bool ShowGroupExpandCollapseButtons { get; set; } = true;
         public bool ShowGroupPanel { get; set; } = true;
         public DefaultBoolean ShowHorizontalLines { get; set; }
         public DefaultBoolean ShowVerticalLines { get; set; }
         public bool ShowIndicator { get; set; } = true;
         public bool ShowPreview { get; set; }
-        public bool ShowPreviewRowLines { get; set; } = true;
+        public DefaultBoolean ShowPreviewRowLines { get; set; }
         public bool ShowFocusedFrame { get; set; } = true;
-        public bool ShowViewCaption { get; set; }
         public bool ShowDetailTabs { get; set; } = true;
     }
 
     public class GridOptionsBehavior
     {
-        public bool AllowAddRows { get; set; } = true;
-        public bool AllowDeleteRows { get; set; } = true;
+        public DefaultBoolean AllowAddRows { get; set; }
+        public DefaultBoolean AllowDeleteRows { get; set; }
         public DefaultBoolean AllowGroupExpandAnimation { get; set; }
         public bool AllowIncrementalSearch { get; set; }
         public bool AutoExpandAllGroups { get; set; }
@@ -520,11 +525,11 @@ namespace DevExpress.XtraGrid.Views.Grid
         public bool EnableColumnMenu { get; set; } = true;
         public bool EnableFooterMenu { get; set; } = true;
         public bool EnableGroupPanelMenu { get; set; } = true;
-        public bool ShowAddNewSummaryItem { get; set; }
+        public DefaultBoolean ShowAddNewSummaryItem { get; set; }
         public bool ShowAutoFilterRowItem { get; set; } = true;
         public bool ShowDateTimeGroupIntervalItems { get; set; } = true;
         public bool ShowGroupSortSummaryItems { get; set; } = true;
-        public DefaultBoolean ShowSplitItem { get; set; }
+        public bool ShowSplitItem { get; set; }
     }
 
     public class GridOptionsDetail

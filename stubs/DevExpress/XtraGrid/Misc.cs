@@ -82,7 +82,6 @@ namespace DevExpress.XtraGrid.Views.Base
     public class ColumnViewOptionsView
     {
         public ShowFilterPanelMode ShowFilterPanelMode { get; set; }
-        public bool ShowViewCaption { get; set; }
     }
 
     // The appearances of a view's elements, by the names the callers set.
@@ -221,6 +220,7 @@ namespace DevExpress.XtraGrid
             List.Add(item);
             return item;
         }
+        public GridGroupSummaryItem Add(DevExpress.Data.SummaryItemType summaryType, string fieldName) => Add(summaryType, fieldName, null, "");
         public void Add(GridGroupSummaryItem item) => List.Add(item);
         public void Remove(GridSummaryItem item) => List.Remove(item);
     }
@@ -245,6 +245,12 @@ namespace DevExpress.XtraGrid
             List.Add(info);
             view.DataChanged();
             return info;
+        }
+        public void ClearAndAddRange(GroupSummarySortInfo[] infos)
+        {
+            InnerList.Clear();
+            InnerList.AddRange(infos);
+            view.DataChanged();
         }
         internal GroupSummarySortInfo For(GridColumn groupColumn) { foreach (GroupSummarySortInfo i in List) if (i.GroupColumn == groupColumn) return i; return null; }
         protected override void OnClearComplete() => view.DataChanged();

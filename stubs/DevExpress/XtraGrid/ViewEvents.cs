@@ -48,7 +48,6 @@ namespace DevExpress.XtraGrid.Views.Base
         public event DragObjectDropEventHandler DragObjectDrop;
         internal protected virtual void OnDragObjectDrop(DragObjectDropEventArgs e) => DragObjectDrop?.Invoke(this, e);
         public event DragObjectStartEventHandler DragObjectStart;
-        internal protected virtual void OnDragObjectStart(DragObjectStartEventArgs e) => DragObjectStart?.Invoke(this, e);
         public event EventHandler StartSorting;
         internal protected virtual void OnStartSorting(EventArgs e) => StartSorting?.Invoke(this, e);
         public event EventHandler EndSorting;
@@ -57,10 +56,6 @@ namespace DevExpress.XtraGrid.Views.Base
         internal protected virtual void OnColumnWidthChanged(ColumnEventArgs e) => ColumnWidthChanged?.Invoke(this, e);
         public event EventHandler DataSourceChanged;
         internal protected virtual void OnDataSourceChanged(EventArgs e) => DataSourceChanged?.Invoke(this, e);
-        public event EventHandler RowCountChanged;
-        internal protected virtual void OnRowCountChanged(EventArgs e) => RowCountChanged?.Invoke(this, e);
-        public event EventHandler TopRowChanged;
-        internal protected virtual void OnTopRowChanged(EventArgs e) => TopRowChanged?.Invoke(this, e);
         public event EventHandler Click;
         internal protected virtual void OnClick(EventArgs e) => Click?.Invoke(this, e);
         public event EventHandler DoubleClick;
@@ -107,8 +102,6 @@ namespace DevExpress.XtraGrid.Views.Base
             EndSorting = src.EndSorting;
             ColumnWidthChanged = src.ColumnWidthChanged;
             DataSourceChanged = src.DataSourceChanged;
-            RowCountChanged = src.RowCountChanged;
-            TopRowChanged = src.TopRowChanged;
         }
     }
 }
