@@ -21,9 +21,4 @@ namespace qualelia.Client.View
         List<IViewPreferencesNode> Nodes { get; }
         Control PreferencesControl { get; }
     }
-
-    public interface IViewPropertyControl
-    {
-        void SaveProperties();
-    }
 }
