@@ -131,6 +131,8 @@ namespace qualelia
 		Image			= dtInt64,
 		IoTextSignal	= dtString,
 		IoDigital		= dtBool,
-		IoEvent			= dtBool
+		IoEvent			= dtBool,
+		// no type chosen yet
+		Unassigned		= dtDummy
     }
 }

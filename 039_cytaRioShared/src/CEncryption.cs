@@ -1,7 +1,7 @@
 using System;
 using System.Xml;
 using System.IO;
-using Execution;
+using static cytaRio.Shared.Execution;
 
 namespace cytaRio.Shared
 {

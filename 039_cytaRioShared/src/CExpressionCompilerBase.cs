@@ -89,7 +89,7 @@ namespace cytaRio.Shared
                 // When a band id parses to an expression but the band is rejected below, expr
                 // stays non-null. The marker and computation lookups are then skipped, and only
                 // the user-defined and special names are tried.
-                ExpressionInfo expr = BandPlaceholderDefinition.ParseIdToExpressionInfo(name, profile, out band, out spt, out skipLast);
+                ExpressionInfo expr = BandPlaceholderDefinition.ParseIdToExpressionInfo(name, profile, ref band, ref spt, ref skipLast);
                 
                 if (band != null)
                 {
@@ -113,7 +113,7 @@ namespace cytaRio.Shared
                 {
                     // then for marker placeholders
                     CInspectraMarker marker = null;
-                    expr = MarkerPlaceholderDefinition.ParseIdToExpressionInfo(name, profile, out marker, out spt, out skipLast);
+                    expr = MarkerPlaceholderDefinition.ParseIdToExpressionInfo(name, profile, ref marker, ref spt, ref skipLast);
 
                     if (marker != null)
                     {
@@ -130,7 +130,7 @@ namespace cytaRio.Shared
                 {
                     // then for computation result placeholders
                     Computation computation = null;
-                    expr = ComputationPlaceholderDefinition.ParseIdToExpressionInfo(name, profile, out computation, out spt, out skipLast);
+                    expr = ComputationPlaceholderDefinition.ParseIdToExpressionInfo(name, profile, ref computation, ref spt, ref skipLast);
 
                     if (computation != null)
                     {

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using qualelia.Logging;
-using qualelia.Processing;
-using qualelia.Data;
 using cytaRio.Shared;
 using qualelia.Expressions;
 using cytaRio.Shared.Properties;

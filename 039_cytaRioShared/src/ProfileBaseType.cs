@@ -1,8 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Windows;
-using cytaRio.Interfaces;
-using cytaRio.Shared.Inspector;
 
 namespace cytaRio.Shared
 {

@@ -7,8 +7,9 @@ namespace cytaRio.Shared
 	/// </summary>
 	public enum ProtectionHashType
 	{
-		Default
-	}
+		Default,
+        Sha256 = Default
+    }
 
 	/// <summary>
 	/// Outcome of a protection check; NoProblem means the check passed.

@@ -1,9 +1,7 @@
 using cytaRio.Shared.Properties;
-using cytaRio.Shared.Units;
 
 using qualelia.Utility;
 
-using qualelia.Data;
 
 namespace cytaRio.Shared.Inspectra
 {
@@ -22,11 +20,11 @@ namespace cytaRio.Shared.Inspectra
         /// instance, calls from several threads at once would overwrite each other's profile.
         /// </summary>
         public static ExpressionInfo ParseIdToExpressionInfo(string id, InspectraProfileBase profile,
-                out Computation c, out SpecialPlaceholderType specialPlaceholderType, out bool bSignalNameUsed)
+                ref Computation c, ref SpecialPlaceholderType specialPlaceholderType, ref bool bSignalNameUsed)
         {
             specialContext.Profile = profile;
             INameAndNumber nn = null;
-            ExpressionInfo result = SpecialPlaceholderDefinition.ParseIdToExpressionInfo(id, specialContext, out nn, out specialPlaceholderType, out bSignalNameUsed);
+            ExpressionInfo result = SpecialPlaceholderDefinition.ParseIdToExpressionInfo(id, specialContext, ref nn, ref specialPlaceholderType, ref bSignalNameUsed);
             specialContext.Profile = null;
             // Null when the parsed element is not a Computation, even though a result was
             // returned.

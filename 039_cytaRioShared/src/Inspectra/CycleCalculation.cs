@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using quateRix;
 
 namespace cytaRio.Shared.Inspectra
 {
@@ -556,7 +555,7 @@ namespace cytaRio.Shared.Inspectra
             }
 
             IncycleBandResult br = ConstructBandResult(bandNumber);
-            int center = CycleCalculationProperties.GetCenterForFixedBands(br.BandNumber, cycleSettings.NumberOfBands, cycleSettings.NumberOfSamplesPerCycle);
+            double center = CycleCalculationProperties.GetCenterForFixedBands(br.BandNumber, cycleSettings.NumberOfBands, cycleSettings.NumberOfSamplesPerCycle);
             br.SetCenter(center);
             double delta = CycleCalculationProperties.GetDeltaForFixedBands(cycleSettings.NumberOfBands, cycleSettings.NumberOfSamplesPerCycle);
             br.SetDelta(delta);

@@ -1,5 +1,3 @@
-using qualelia.DiagramLibrary;
-using qualelia.Evaluators;
 using qualelia.Expressions.Data;
 using qualelia.Shared;
 using cytaRio.Shared.Properties;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using quateRix;
 
 namespace cytaRio.Shared.Inspectra
 {

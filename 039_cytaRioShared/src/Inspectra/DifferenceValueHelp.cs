@@ -18,8 +18,8 @@ namespace cytaRio.Shared.Inspectra
             // used, so cycle and spectrum bands with the same mode resolve to different event
             // numbers.
             TeachEventNumbers instance = TeachEventNumbers.GetInstance(br is IncycleBandResult);
-            int num = instance.GetEventNumber(InspectraEventMode.LowerUpper, br.MonitoringMode, bAlarmNumberTrueForUpperLimit: false);
-            int num2 = instance.GetEventNumber(InspectraEventMode.LowerUpper, br.MonitoringMode, bAlarmNumberTrueForUpperLimit: true);
+            int num = instance.GetEventNumber(InspectraEventMode.LowerUpper, br.MonitoringMode, false);
+            int num2 = instance.GetEventNumber(InspectraEventMode.LowerUpper, br.MonitoringMode, true);
             return PercentualDifference.GetBiggestPercentualDifferenceLowerUpper(br.MonitoredValue, br.GetEventResult(num)?.Limit ?? 0.0, br.GetEventResult(num2)?.Limit ?? 0.0);
         }
 
@@ -54,8 +54,8 @@ namespace cytaRio.Shared.Inspectra
         public static double GetBiggestAbsoluteDifferenceLowerUpper(ITeachBandresult br)
         {
             TeachEventNumbers instance = TeachEventNumbers.GetInstance(br is IncycleBandResult);
-            int num = instance.GetEventNumber(InspectraEventMode.LowerUpper, br.MonitoringMode, bAlarmNumberTrueForUpperLimit: false);
-            int num2 = instance.GetEventNumber(InspectraEventMode.LowerUpper, br.MonitoringMode, bAlarmNumberTrueForUpperLimit: true);
+            int num = instance.GetEventNumber(InspectraEventMode.LowerUpper, br.MonitoringMode, false);
+            int num2 = instance.GetEventNumber(InspectraEventMode.LowerUpper, br.MonitoringMode, true);
             return AbsoluteDifference.GetBiggestAbsoluteDifferenceLowerUpper(br.MonitoredValue, br.GetEventResult(num)?.Limit ?? 0.0, br.GetEventResult(num2)?.Limit ?? 0.0);
         }
 
@@ -328,13 +328,13 @@ namespace cytaRio.Shared.Inspectra
         /// </summary>
         private static double GetUpperAlarmLimit(ITeachBandresult br, InspectraEventMode mode)
         {
-            EventResult eventResult = br.GetEventResult(TeachEventNumbers.GetInstance(br is IncycleBandResult).GetEventNumber(mode, br.MonitoringMode, bAlarmNumberTrueForUpperLimit: true));
+            EventResult eventResult = br.GetEventResult(TeachEventNumbers.GetInstance(br is IncycleBandResult).GetEventNumber(mode, br.MonitoringMode, true));
             return eventResult?.Limit ?? double.NaN;
         }
 
         private static double GetLowerAlarmLimit(ITeachBandresult br, InspectraEventMode mode)
         {
-            EventResult eventResult = br.GetEventResult(TeachEventNumbers.GetInstance(br is IncycleBandResult).GetEventNumber(mode, br.MonitoringMode, bAlarmNumberTrueForUpperLimit: false));
+            EventResult eventResult = br.GetEventResult(TeachEventNumbers.GetInstance(br is IncycleBandResult).GetEventNumber(mode, br.MonitoringMode, false));
             return eventResult?.Limit ?? double.NaN;
         }
 
@@ -344,25 +344,25 @@ namespace cytaRio.Shared.Inspectra
         /// </summary>
         private static double GetAlertAlarmAlarmLimit(ITeachBandresult br, InspectraEventMode mode)
         {
-            EventResult eventResult = br.GetEventResult(TeachEventNumbers.GetInstance(br is IncycleBandResult).GetEventNumber(mode, br.MonitoringMode, bAlarmNumberTrueForUpperLimit: true));
+            EventResult eventResult = br.GetEventResult(TeachEventNumbers.GetInstance(br is IncycleBandResult).GetEventNumber(mode, br.MonitoringMode, true));
             return eventResult?.Limit ?? double.NaN;
         }
 
         private static double GetUpperAlarmLimit(bool bCycle, InspectraTeachMonitoringMode m, IEventResultGetter g, InspectraEventMode mode)
         {
-            EventResult eventResult = g.GetEventResult(TeachEventNumbers.GetInstance(bCycle).GetEventNumber(mode, m, bAlarmNumberTrueForUpperLimit: true));
+            EventResult eventResult = g.GetEventResult(TeachEventNumbers.GetInstance(bCycle).GetEventNumber(mode, m, true));
             return eventResult?.Limit ?? double.NaN;
         }
 
         private static double GetLowerAlarmLimit(bool bCycle, InspectraTeachMonitoringMode m, IEventResultGetter g, InspectraEventMode mode)
         {
-            EventResult eventResult = g.GetEventResult(TeachEventNumbers.GetInstance(bCycle).GetEventNumber(mode, m, bAlarmNumberTrueForUpperLimit: false));
+            EventResult eventResult = g.GetEventResult(TeachEventNumbers.GetInstance(bCycle).GetEventNumber(mode, m, false));
             return eventResult?.Limit ?? double.NaN;
         }
 
         private static double GetAlertAlarmAlarmLimit(bool bCycle, InspectraTeachMonitoringMode m, IEventResultGetter g, InspectraEventMode mode)
         {
-            EventResult eventResult = g.GetEventResult(TeachEventNumbers.GetInstance(bCycle).GetEventNumber(mode, m, bAlarmNumberTrueForUpperLimit: true));
+            EventResult eventResult = g.GetEventResult(TeachEventNumbers.GetInstance(bCycle).GetEventNumber(mode, m, true));
             return eventResult?.Limit ?? double.NaN;
         }
     }

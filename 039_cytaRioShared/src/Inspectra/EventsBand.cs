@@ -1,5 +1,3 @@
-using qualelia.Processing;
-using qualelia.Processing.Helpers;
 using System;
 
 namespace cytaRio.Shared.Inspectra

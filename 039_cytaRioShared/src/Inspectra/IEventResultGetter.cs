@@ -1,4 +1,3 @@
-using qualelia.Processing;
 
 namespace cytaRio.Shared.Inspectra
 {

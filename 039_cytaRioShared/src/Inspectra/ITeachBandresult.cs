@@ -1,4 +1,3 @@
-using qualelia.Processing.Helpers;
 using System.Diagnostics.CodeAnalysis;
 
 namespace cytaRio.Shared.Inspectra

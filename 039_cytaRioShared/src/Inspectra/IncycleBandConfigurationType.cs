@@ -1,8 +1,6 @@
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows;
-using cytaRio.Interfaces;
-using cytaRio.Shared.Inspector;
 
 namespace cytaRio.Shared.Inspectra
 {

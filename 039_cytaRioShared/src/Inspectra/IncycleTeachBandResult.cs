@@ -138,19 +138,19 @@ namespace cytaRio.Shared.Inspectra
         /// </summary>
         public double GetUpperAlarmLimit(InspectraEventMode mode)
         {
-            EventResult eventResult = GetEventResult(CycleTeachEventNumbers.Instance.GetEventNumber(mode, MonitoringMode, bAlarmNumberTrueForUpperLimit: true));
+            EventResult eventResult = GetEventResult(CycleTeachEventNumbers.Instance.GetEventNumber(mode, MonitoringMode, true));
             return eventResult?.Limit ?? 0.0;
         }
 
         public double GetLowerAlarmLimit(InspectraEventMode mode)
         {
-            EventResult eventResult = GetEventResult(CycleTeachEventNumbers.Instance.GetEventNumber(mode, MonitoringMode, bAlarmNumberTrueForUpperLimit: false));
+            EventResult eventResult = GetEventResult(CycleTeachEventNumbers.Instance.GetEventNumber(mode, MonitoringMode, false));
             return eventResult?.Limit ?? 0.0;
         }
 
         public double GetAlertAlarmAlarmLimit(InspectraEventMode mode)
         {
-            EventResult eventResult = GetEventResult(CycleTeachEventNumbers.Instance.GetEventNumber(mode, MonitoringMode, bAlarmNumberTrueForUpperLimit: true));
+            EventResult eventResult = GetEventResult(CycleTeachEventNumbers.Instance.GetEventNumber(mode, MonitoringMode, true));
             return eventResult?.Limit ?? 0.0;
         }
 

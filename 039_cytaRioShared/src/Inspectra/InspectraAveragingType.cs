@@ -18,6 +18,13 @@ namespace cytaRio.Shared.Inspectra
         [Description("InspectraPeakHold")]
         Peak,
         [Description("InspectraMinimumHold")]
-        Minimum
+        Minimum,
+        [Description("%%%Moving average")]
+        MovingAverage,
+        [Description("%%%Averaging of shape")]
+        AveragingOfShape,
+        [Description("%%%Averaging of residual")]
+        AveragingOfResidual,
+        NoAveraging = None
     }
 }

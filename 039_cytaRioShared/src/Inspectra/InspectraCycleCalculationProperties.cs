@@ -3,7 +3,6 @@ using System.Reflection;
 using System.Xml;
 using qualelia.Utility;
 using cytaRio.Shared.Properties;
-using alviTro;
 
 namespace cytaRio.Shared.Inspectra
 {

@@ -2,12 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 
-using qualelia.Data;
 using qualelia.Utility;
 
 using System.Xml;
 using System.ComponentModel;
-using qualeliaLoggerWrapper;
 using System.Reflection;
 
 namespace cytaRio.Shared.Inspectra

@@ -18,6 +18,7 @@ namespace cytaRio.Shared.Inspectra
         [Description("Acceleration")]
         Acceleration,
         [Description("Other")]
-        Other
+        Other,
+        NotSet = NotSpecified
     }
 }

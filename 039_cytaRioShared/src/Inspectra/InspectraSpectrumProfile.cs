@@ -1153,9 +1153,9 @@ namespace cytaRio.Shared.Inspectra
                     {
                         // FMax and speed names are compared without regard to case. Every flag
                         // that is false excludes its category.
-                        if (includeBandAndMarkerPlaceholders == true || MarkerPlaceholderDefinition.IsMarkerPlaceholder(s) == false)
+                        if (includeBandAndMarkerPlaceholders == true || MarkerPlaceholderDefinition.IsMarkerPlaceholder(s, this) == false)
                         {
-                            if (includeBandAndMarkerPlaceholders == true || BandPlaceholderDefinition.IsBandPlaceholder(s) == false)
+                            if (includeBandAndMarkerPlaceholders == true || BandPlaceholderDefinition.IsBandPlaceholder(s, this, false) == false)
                             {
                                 if (includeFmax == true || string.Compare(s, PlaceholderDefinition.FMaxPlaceholderName, true) != 0)
                                 {
@@ -1178,9 +1178,9 @@ namespace cytaRio.Shared.Inspectra
                 {
                     if (!usedPlaceholderStrings.Contains(s))
                     {
-                        if (includeBandAndMarkerPlaceholders == true || MarkerPlaceholderDefinition.IsMarkerPlaceholder(s) == false)
+                        if (includeBandAndMarkerPlaceholders == true || MarkerPlaceholderDefinition.IsMarkerPlaceholder(s, this) == false)
                         {
-                            if (includeBandAndMarkerPlaceholders == true || BandPlaceholderDefinition.IsBandPlaceholder(s) == false)
+                            if (includeBandAndMarkerPlaceholders == true || BandPlaceholderDefinition.IsBandPlaceholder(s, this, false) == false)
                             {
                                 if (includeFmax == true || string.Compare(s, PlaceholderDefinition.FMaxPlaceholderName,true) != 0)
                                 {
@@ -1203,7 +1203,7 @@ namespace cytaRio.Shared.Inspectra
                 {
                     if (!usedPlaceholderStrings.Contains(s))
                     {
-                        if (includeBandAndMarkerPlaceholders == true || MarkerPlaceholderDefinition.IsMarkerPlaceholder(s) == false)
+                        if (includeBandAndMarkerPlaceholders == true || MarkerPlaceholderDefinition.IsMarkerPlaceholder(s, this) == false)
                         {
                             // For combinations the band check is called with null and false. The
                             // trailing comment says this matches all placeholders.

@@ -24,6 +24,7 @@ namespace cytaRio.Shared.Inspectra
         [Description("SingleIntegration")]
         SingleIntegration,
         [Description("DoubleIntegration")]
-        DoubleIntegration
+        DoubleIntegration,
+        NotSet
     }
 }

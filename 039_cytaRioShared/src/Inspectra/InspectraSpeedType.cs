@@ -14,6 +14,7 @@ namespace cytaRio.Shared.Inspectra
         [Description("SpeedTypeSpeedPulseCounter")]
         SpeedPulseCounter,
         [Description("SpeedTypeSpeedPulseTrain")]
-        SpeedPulseTrain
+        SpeedPulseTrain,
+        AnalogSpeedSignal = SpeedAnalog
     }
 }

@@ -119,13 +119,13 @@ namespace cytaRio.Shared.Inspectra
         /// </summary>
         public double GetUpperAlarmLimit(InspectraEventMode mode)
         {
-            EventResult eventResult = GetEventResult(SpectrumTeachEventNumbers.Instance.GetEventNumber(mode, MonitoringMode, bAlarmNumberTrueForUpperLimit: true));
+            EventResult eventResult = GetEventResult(SpectrumTeachEventNumbers.Instance.GetEventNumber(mode, MonitoringMode, true));
             return eventResult?.Limit ?? double.NaN;
         }
 
         public double GetLowerAlarmLimit(InspectraEventMode mode)
         {
-            EventResult eventResult = GetEventResult(SpectrumTeachEventNumbers.Instance.GetEventNumber(mode, MonitoringMode, bAlarmNumberTrueForUpperLimit: false));
+            EventResult eventResult = GetEventResult(SpectrumTeachEventNumbers.Instance.GetEventNumber(mode, MonitoringMode, false));
             return eventResult?.Limit ?? double.NaN;
         }
 
@@ -134,7 +134,7 @@ namespace cytaRio.Shared.Inspectra
         /// </summary>
         public double GetAlertAlarmAlarmLimit(InspectraEventMode mode)
         {
-            EventResult eventResult = GetEventResult(SpectrumTeachEventNumbers.Instance.GetEventNumber(mode, MonitoringMode, bAlarmNumberTrueForUpperLimit: true));
+            EventResult eventResult = GetEventResult(SpectrumTeachEventNumbers.Instance.GetEventNumber(mode, MonitoringMode, true));
             return eventResult?.Limit ?? double.NaN;
         }
 

@@ -1,5 +1,4 @@
 using qualelia.Expressions.Functions;
-using qualelia.Processing;
 using System;
 using System.Diagnostics.CodeAnalysis;
 

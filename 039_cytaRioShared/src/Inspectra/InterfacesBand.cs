@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
-using qualelia.Processing;
 using qualelia.Expressions.Data;
 using qualelia.Expressions.Functions;
 

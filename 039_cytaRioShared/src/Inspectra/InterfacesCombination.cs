@@ -1,5 +1,4 @@
 using qualelia.Expressions.Functions;
-using qualelia.Processing;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 

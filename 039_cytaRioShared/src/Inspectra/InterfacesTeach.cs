@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using qualelia.Expressions.Functions;
-using qualelia.Processing.Helpers;
 using System.Diagnostics.CodeAnalysis;
-using qualelia.Processing;
 
 namespace cytaRio.Shared.Inspectra
 {
@@ -51,6 +49,7 @@ namespace cytaRio.Shared.Inspectra
     {
         Spectrum = 0,
         Cycle = 1,
+        Record = 2
     }
 
     /// <summary>
@@ -98,7 +97,8 @@ namespace cytaRio.Shared.Inspectra
         [Description("InputSpeed")]
         Speed,
         [Description("InputLength")]
-        Length
+        Length,
+        NotSpecified
     }
 
     /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using cytaRio.Shared.Inspectra.OspFile;
 using cytaRio.Shared.Properties;
 using qualelia.Expressions.Data;
 

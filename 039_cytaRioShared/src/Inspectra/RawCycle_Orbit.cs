@@ -61,7 +61,7 @@ namespace cytaRio.Shared.Inspectra
         /// </summary>
         public void AddValues(double x, double y)
         {
-            bool hasMoreSpace = this.GetNrRawValues() < this.MaxSamples;
+            bool hasMoreSpace = this.GetNrRawValues() < MaxSamples;
             if (numberToSkip == 0 & hasMoreSpace)
             {
                 RawXValues.Add(x);

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using qualelia.Data;
 using qualelia.Expressions.Data;
 
 namespace cytaRio.Shared.Inspectra

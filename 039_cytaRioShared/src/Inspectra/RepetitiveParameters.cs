@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using qualelia.Data;
 
 namespace cytaRio.Shared.Inspectra
 {

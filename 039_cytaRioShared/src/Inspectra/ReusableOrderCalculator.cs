@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 
 using cytaRio.Shared.Properties;
-using cytaRio.Shared.Units;
 
 using qualelia.Utility;
 

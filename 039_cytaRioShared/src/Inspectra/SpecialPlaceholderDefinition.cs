@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using cytaRio.Shared.Properties;
-using Utility;
 
 namespace cytaRio.Shared.Inspectra
 {

@@ -14,7 +14,7 @@ using DevExpress.XtraGrid.Columns;
 
 namespace DevExpress.XtraGrid.Views.Base
 {
-    public abstract class BaseView : Component
+    public abstract class BaseView : Component, ISupportInitialize
     {
         public virtual object GetRow(int rowHandle) => null;
         public virtual DevExpress.XtraEditors.BaseEdit ActiveEditor => null;

@@ -2,7 +2,6 @@ using System;
 using System.Xml;
 using qualelia.DBCloud.DbConfiguration;
 using qualelia.Utility;
-using qualelia.Properties;
 using System.Data.SqlClient;
 using System.Reflection;
 using System.Diagnostics.CodeAnalysis;

@@ -2,8 +2,6 @@ using System.Xml;
 using qualelia.DBCloud.DbConfiguration;
 using qualelia.Utility;
 using System.Data.SqlClient;
-using qualelia.DBCloud.DbSchema;
-using qualelia.Properties;
 using System.Data.Common;
 using MySqlConnector;
 

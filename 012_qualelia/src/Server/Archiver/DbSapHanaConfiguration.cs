@@ -1,6 +1,5 @@
 using System.Xml;
 using qualelia.DBCloud.DbConfiguration;
-using qualelia.Properties;
 using System.Data.Common;
 using System.Diagnostics.CodeAnalysis;
 

@@ -69,8 +69,12 @@ namespace qualelia.Server.Archiver
 		Postgres,
 		MySql,
 		Access,
+		Csv,
 		// other names of the same databases
 		HDB = SAPHana,
+		SapHana = SAPHana,
+		SAPHanaDB = SAPHana,
+		PostgreSql = Postgres,
 		MSSQLServer = MsSqlServer,
 		OracleSQLServer = Oracle,
 		PostgreSQL = Postgres

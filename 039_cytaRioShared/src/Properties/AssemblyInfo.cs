@@ -1,0 +1,4 @@
+using System.Runtime.CompilerServices;
+
+// View.FFT (part 019) uses the internal DoubleEx/SingleEx helpers.
+[assembly: InternalsVisibleTo("View.FFT")]
