@@ -42,19 +42,32 @@ namespace qualelia.View.Utility
     }
 
     /// <summary>An enum value shown with a display name, e.g. as a combo box item.</summary>
-    public class EnumWithName<T>
+    public class EnumWithName<T> : EnumWithName
     {
-        public EnumWithName(T value, string name)
+        public EnumWithName(T value, string name) : base(value, name)
+        {
+            Value = value;
+        }
+
+        public new T Value { get; }
+    }
+
+    /// <summary>The untyped view of an EnumWithName (e.g. a combo item whose enum type is not known).</summary>
+    public class EnumWithName
+    {
+        public EnumWithName(object value, string name)
         {
             Value = value;
             Name = name;
         }
 
-        public T Value { get; }
+        public object Value { get; }
         public string Name { get; }
 
+        public int ToInt() => Convert.ToInt32(Value);
+
         public override string ToString() => Name;
-        public override bool Equals(object obj) => obj is EnumWithName<T> o && Equals(o.Value, Value);
+        public override bool Equals(object obj) => obj is EnumWithName o && Equals(o.Value, Value);
         public override int GetHashCode() => Value?.GetHashCode() ?? 0;
     }
 }

@@ -80,5 +80,11 @@ namespace qualelia.View.Utility.UserStrings.UI
         public static void Set(string key, string text) => profiler.WriteProfileString(Section, key, text);
 
         public static void Remove(string key) => profiler.DeleteValue(Section, key);
+
+        public static string[] Keys()
+        {
+            using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"Software\qualelia\cytaRio\UserStrings\" + Section))
+                return key?.GetValueNames() ?? new string[0];
+        }
     }
 }
