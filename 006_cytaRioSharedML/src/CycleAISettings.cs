@@ -33,7 +33,7 @@ namespace cytaRio.Shared.ML
                 for (int j = 0; j < outputMetadata.NumberOfSignals; j++)
                 {
                     var value = i * 10000 + j;
-                    List[index] = new FunctionAndNumber(InspectraAnalogSignalFunction.AIOUTPUT, value);
+                    List[index] = new FunctionAndNumber(InspectraAnalogSignalFunction.AI, value);
                     index++;
                 }
             }
@@ -41,7 +41,7 @@ namespace cytaRio.Shared.ML
 
         protected override List<InspectraAnalogSignalFunction> GetFunctions(InspectraCycleProfile profile)
         {
-            return new List<InspectraAnalogSignalFunction> { InspectraAnalogSignalFunction.AIOUTPUT };
+            return new List<InspectraAnalogSignalFunction> { InspectraAnalogSignalFunction.AI };
         }
     }
 }
