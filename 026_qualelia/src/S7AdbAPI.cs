@@ -46,7 +46,7 @@ internal class CDPBlock
 	}
 }
 
-internal class CDPSlave
+internal partial class CDPSlave
 {
 	public string Name;
 	public int SlaveNr;
@@ -159,7 +159,7 @@ internal class CDPSlotInfo
 	}
 }
 
-internal class CHwConfig
+internal partial class CHwConfig
 {
 	List<CDPSystem> systems;
 	/// <summary>

@@ -283,7 +283,7 @@ namespace qualelia.View.Utility
     }
 
     /// <summary>Grid editor of a DynValueSettings: a number or a channel chosen in the tree.</summary>
-    public class RepositoryItemDynValueEdit : RepositoryItemChannelTreeEdit
+    public partial class RepositoryItemDynValueEdit : RepositoryItemChannelTreeEdit
     {
         static ImageList imageList;
 

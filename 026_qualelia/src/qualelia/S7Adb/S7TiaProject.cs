@@ -9,7 +9,7 @@ namespace qualelia.S7Adb
 {
 	/// <summary>Provider for integration in the TIA portal project files
 	/// Parsing is based on XML via XPath.</summary>
-	internal class S7TiaProject
+	internal partial class S7TiaProject
 	{
 		//path of TIA project file (.ap*)
 		private string projPath;
