@@ -52,7 +52,8 @@ namespace qualelia.Client.XPactAdb
             DisconnectDb();
             if (pInit != null)
             {
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(pInit);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(pInit))
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(pInit);
                 pInit = null;
             }
 
