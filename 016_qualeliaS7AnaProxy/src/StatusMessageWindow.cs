@@ -60,8 +60,12 @@ namespace qualelia.S7AnaProxy
 
             // Lets WM_SHOW through UIPI, so a lower-integrity instance can still bring this window
             // forward; WM_EXIT stays filtered.
-            ChangeWindowMessageFilterEx(this.Handle, WM_SHOW,
-                ChangeWindowMessageFilterExAction.Allow, new IntPtr());
+            try
+            {
+                ChangeWindowMessageFilterEx(this.Handle, WM_SHOW,
+                    ChangeWindowMessageFilterExAction.Allow, new IntPtr());
+            }
+            catch (EntryPointNotFoundException) { } // no UIPI outside Windows (Mono)
         }
 
         /// <summary>
@@ -72,7 +76,11 @@ namespace qualelia.S7AnaProxy
         {
             CloseRegMon();
             
-            base.DestroyHandle();
+            try
+            {
+                base.DestroyHandle();
+            }
+            catch (InvalidCastException) { } // Mono's X11 backend takes every window for a control's
         }
 
         protected override void WndProc(ref Message m)

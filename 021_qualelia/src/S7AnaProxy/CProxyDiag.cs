@@ -25,7 +25,7 @@ namespace qualelia.S7AnaProxy
         {
             connectingIp = GetClientIP();
             reportCb = GetCallback();
-            reportCb.Report(qualeliaMessageType.Success, Localizer.GetString("ReportConnEstablished"), false);
+            reportCb.Report(qualeliaMessageType.Info, Localizer.GetString("ReportConnEstablished"), false);
 
             try
             {
@@ -35,7 +35,7 @@ namespace qualelia.S7AnaProxy
 
                 try
                 {
-                    reportCb.Report(qualeliaMessageType.Information, String.Format("Testing connection to device {0}", deviceNr), false);
+                    reportCb.Report(qualeliaMessageType.Info, String.Format("Testing connection to device {0}", deviceNr), false);
                     if (config == null)
                         throw new Exception("Unknow connection type");
 
@@ -88,7 +88,7 @@ namespace qualelia.S7AnaProxy
             //Report Disconnect
             try
             {
-                reportCb.Report(qualeliaMessageType.Success, Localizer.GetString("ReportDisconnected"), false);
+                reportCb.Report(qualeliaMessageType.Info, Localizer.GetString("ReportDisconnected"), false);
                 var rCb = reportCb;
                 if (rCb != null) rCb.Finished();
                 reportCb = null;
@@ -101,9 +101,9 @@ namespace qualelia.S7AnaProxy
         {
             connectingIp = GetClientIP();
             reportCb = GetCallback();
-            reportCb.Report(qualeliaMessageType.Success, Localizer.GetString("ReportConnEstablished"), false);
+            reportCb.Report(qualeliaMessageType.Info, Localizer.GetString("ReportConnEstablished"), false);
 
-            reportCb.Report(qualeliaMessageType.Information, String.Format("Scanning bus of device {0}", deviceNr), false);
+            reportCb.Report(qualeliaMessageType.Info, String.Format("Scanning bus of device {0}", deviceNr), false);
 
             try
             {
@@ -164,7 +164,7 @@ namespace qualelia.S7AnaProxy
             //Report Disconnect
             try
             {
-                reportCb.Report(qualeliaMessageType.Success, Localizer.GetString("ReportDisconnected"), false);
+                reportCb.Report(qualeliaMessageType.Info, Localizer.GetString("ReportDisconnected"), false);
                 var rCb = reportCb;
                 if (rCb != null) rCb.Finished();
                 reportCb = null;
@@ -178,14 +178,14 @@ namespace qualelia.S7AnaProxy
         {
             connectingIp = GetClientIP();
             reportCb = GetCallback();
-            reportCb.Report(qualeliaMessageType.Success, Localizer.GetString("ReportConnEstablished"), false);
+            reportCb.Report(qualeliaMessageType.Info, Localizer.GetString("ReportConnEstablished"), false);
 
             CS7PCCPAccessPoint[] res = CS7AnalyzerShared.GetLocalPccpAccessPoints(reportCb);
 
             //Report Disconnect
             try
             {
-                reportCb.Report(qualeliaMessageType.Success, Localizer.GetString("ReportDisconnected"), false);
+                reportCb.Report(qualeliaMessageType.Info, Localizer.GetString("ReportDisconnected"), false);
                 var rCb = reportCb;
                 if (rCb != null) rCb.Finished();
                 reportCb = null;

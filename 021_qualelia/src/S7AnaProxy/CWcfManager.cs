@@ -49,7 +49,8 @@ namespace qualelia.S7AnaProxy
             binding.MaxReceivedMessageSize = 20971520; //20MB
             binding.MaxBufferSize = 20971520; //20MB
             binding.MaxBufferPoolSize = 4194304; //4MB
-            binding.ReliableSession.Enabled = false;
+            if (binding.ReliableSession != null) // Mono leaves it null when reliable sessions are off
+                binding.ReliableSession.Enabled = false;
             binding.ReaderQuotas = XmlDictionaryReaderQuotas.Max;
             binding.MaxConnections = 100;
             binding.ListenBacklog = 100;

@@ -6,6 +6,9 @@ namespace qualelia.S7AnaProxy
         Waiting,
         Running,
         Unloading,
-        Error
+        Error,
+        // the names 016's tray (StatusContext) and form (StatusForm) give the same states
+        Inactive = Unloaded, Starting = Waiting, Stopping = Unloading,
+        Stopped = Unloaded, Accepting = Waiting, Active = Running, Shutdown = Unloading
     }
 }

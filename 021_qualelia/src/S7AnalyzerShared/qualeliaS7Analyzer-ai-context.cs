@@ -36,7 +36,7 @@ namespace qualelia.S7AnalyzerShared
 		
 		public static bool TryGetString(string id, ref string resStr)
 		{
-			return localizer.TryGetString(id, ref resStr);
+			return localizer.TryGetString(id, out resStr);
 		}
 	}
 }
@@ -64,7 +64,7 @@ namespace qualelia.S7AnaProxy
 		ConcurrencyMode = global::System.ServiceModel.ConcurrencyMode.Single)]
 	public unsafe partial class CProxyData : 
 		global::System.IDisposable, 
-		global::IS7AnaDataProxy
+		IS7AnaDataProxy
 	{
 		private static object agLinkLock = new object();
 
@@ -153,7 +153,7 @@ namespace qualelia.S7AnaProxy
 		}
 		
 		public virtual bool ProxySetupRequest(string moduleName, 
-			global::AGLinkRequestBlock[] requests, int totalSize)
+			AGLinkRequestBlock[] requests, int totalSize)
 		{
 			RequestStatus status = reqStatus;
 			if (status == RequestStatus.Disconnected || status == RequestStatus.PLC_Offline)
@@ -166,7 +166,7 @@ namespace qualelia.S7AnaProxy
 			}
 			for (int index = 0; index < requests.Length; index++)
 			{
-				global::AGLinkRequestBlock request = requests[index];
+				AGLinkRequestBlock request = requests[index];
 				long position = (long)request.BufferPosition;
 				if (position < 0 || position + (ushort)request.OpAnz > totalSize)
 				{
@@ -198,7 +198,7 @@ namespace qualelia.S7AnaProxy
 
 			for (int index = 0; index < nRequests; index++)
 			{
-				global::AGLinkRequestBlock request = requests[index];
+				AGLinkRequestBlock request = requests[index];
 				byte* block = (byte*)dataBlocks + index * 20;
 				*(ushort*)block = (ushort)request.OpArea;
 				*(ushort*)(block + 2) = (ushort)request.OpType;
@@ -375,7 +375,7 @@ namespace qualelia.Utility
 		
 		public static bool TryGetString(string id, ref string resStr)
 		{
-			return localizer.TryGetString(id, ref resStr);
+			return localizer.TryGetString(id, out resStr);
 		}
 	}
 }
