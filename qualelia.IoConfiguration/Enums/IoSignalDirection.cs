@@ -1,0 +1,8 @@
+// Direction of an I/O signal.
+namespace qualelia.IoConfiguration
+{
+    public enum IoSignalDirection
+    {
+        Input = 0,
+    }
+}

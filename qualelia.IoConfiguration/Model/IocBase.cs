@@ -1,0 +1,18 @@
+namespace qualelia.IoConfiguration
+{
+    /// <summary>
+    /// Base of the objects of an I/O configuration tree: a name, its kind and the object that
+    /// holds it (null for the root).
+    /// </summary>
+    public abstract class IocBase
+    {
+        public string Name { get; set; }
+
+        public IocKind Kind { get; set; }
+
+        /// <summary>True once the object uses the 64-bit configuration format.</summary>
+        public bool IsConfig64 { get; set; }
+
+        public IocBase Container { get; set; }
+    }
+}

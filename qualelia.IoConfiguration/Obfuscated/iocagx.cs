@@ -1,0 +1,208 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using System.Xml;
+using LZ4cc;
+using qualelia;
+using qualelia.IoConfiguration;
+
+/// <summary>
+/// The I/O configuration document: the modules (ioccm) with their links and signals. It is read
+/// from and written to XML ("IoConfiguration" root, "Module"/"Link"/"Signal" elements), as a
+/// file, a document or LZ4-compressed for the server, and gives the client's signal view
+/// (CIoConfig).
+/// </summary>
+public class iocagx : IocBase
+{
+    private readonly List<iocalv> modules = new List<iocalv>();
+
+    public iocagx()
+    {
+        Kind = IocKind.Container;
+        IsConfig64 = true;
+    }
+
+    // Global settings of the configuration, set from the I/O manager's settings pages and saved
+    // with the document (the "Settings" element): start behaviour, link error reactions of the
+    // fibre-optic and plus interfaces, buffers and network options.
+    public bool ioco { get; set; }
+    public int iocp { get; set; }
+    public bool iocq { get; set; }
+    public bool iocr { get; set; }
+    public bool iocs { get; set; }
+    public bool iocx { get; set; }
+    public bool iocy { get; set; }
+    public bool iocaa { get; set; }
+    public bool iocac { get; set; }
+    public bool iocad { get; set; }
+    public bool iocae { get; set; }
+    public bool iocaf { get; set; }
+    public bool iocag { get; set; }
+    public bool iocai { get; set; }
+    public bool iocaj { get; set; }
+    public bool iocal { get; set; }
+    public bool iocam { get; set; }
+    public bool iocan { get; set; }
+    public bool iocaq { get; set; }
+    public bool iocaz { get; set; }
+    public bool iocda { get; set; }
+    public bool iocv { get; set; }
+    public bool iocw { get; set; }
+    public int iocdb { get; set; }
+    public bool iocdc { get; set; }
+    public int iocdd { get; set; }
+    public bool iocde { get; set; }
+
+    /// <summary>Slowest and fastest time base allowed, in 100 ns units.</summary>
+    public int ioccn { get; set; } = 1000000;
+    public int ioccr { get; set; } = 10000;
+
+    /// <summary>False when the configuration may not be changed (read-only or of another version).</summary>
+    public bool iocdk { get; set; } = true;
+
+    private static readonly System.Reflection.PropertyInfo[] settings = System.Array.FindAll(typeof(iocagx).GetProperties(),
+        p => p.Name.StartsWith("ioc") && p.CanWrite && (p.PropertyType == typeof(bool) || p.PropertyType == typeof(int)) && p.Name != "iocdk");
+
+    private void SaveSettings(XmlWriter w)
+    {
+        w.WriteStartElement("Settings");
+        foreach (var p in settings)
+            w.WriteAttributeString(p.Name, p.PropertyType == typeof(bool) ? ((bool)p.GetValue(this) ? "1" : "0") : p.GetValue(this).ToString());
+        w.WriteEndElement();
+    }
+
+    private void LoadSettings(XmlElement e)
+    {
+        foreach (var p in settings)
+            if (e.HasAttribute(p.Name))
+                p.SetValue(this, p.PropertyType == typeof(bool) ? (object)(e.GetAttribute(p.Name) == "1") : Int(e, p.Name));
+    }
+
+    public List<iocalv> ioccm { get { return modules; } }
+
+    public IEnumerable<IoModule> Modules { get { return modules; } }
+
+    /// <summary>The module with the given number, or null.</summary>
+    public iocalv ioca(int moduleNr)
+    {
+        return modules.Find(m => m.ModuleNr == moduleNr);
+    }
+
+    /// <summary>A new module of the type with the next free module number; AddModule adds it.</summary>
+    public iocalv CreateModule(ModuleType type)
+    {
+        int nr = 0;
+        foreach (iocalv m in modules)
+            if (m.ModuleNr >= nr)
+                nr = m.ModuleNr + 1;
+        return new iocalv { iojn = type, ModuleNr = nr, Name = type.ToString(), iocc = this, Container = this };
+    }
+
+    public void AddModule(IoModule module)
+    {
+        iocalv m = module as iocalv;
+        if (m == null || modules.Contains(m))
+            return;
+        m.iocc = this;
+        m.Container = this;
+        modules.Add(m);
+    }
+
+    public static iocagx iocbv(XmlDocument doc)
+    {
+        iocagx cfg = new iocagx();
+        XmlElement root = doc.DocumentElement;
+        if (root == null || root.Name != "IoConfiguration")
+            throw new InvalidDataException("The document is no I/O configuration.");
+        cfg.Name = root.GetAttribute("Name");
+        foreach (XmlNode n in root.ChildNodes)
+            if (n is XmlElement && n.Name == "Module")
+                cfg.modules.Add(iocalv.Load((XmlElement)n, cfg));
+            else if (n is XmlElement && n.Name == "Settings")
+                cfg.LoadSettings((XmlElement)n);
+        return cfg;
+    }
+
+    public static iocagx iocbu(string fileName)
+    {
+        XmlDocument doc = new XmlDocument();
+        doc.Load(fileName);
+        return iocbv(doc);
+    }
+
+    public static iocagx ioccd(CompressedXml xml)
+    {
+        return iocbv(ioccf(xml));
+    }
+
+    /// <summary>The document of a compressed configuration.</summary>
+    public static XmlDocument ioccf(CompressedXml xml)
+    {
+        byte[] text = LZ4Codec.Decode32(xml.Bytes, 0, xml.Bytes.Length, xml.UncompressedSize);
+        XmlDocument doc = new XmlDocument();
+        doc.Load(new StreamReader(new MemoryStream(text), new UTF8Encoding(false)));
+        return doc;
+    }
+
+    /// <summary>The configuration as an XML document; full adds the signals' comments.</summary>
+    public XmlDocument iocbp(bool full)
+    {
+        XmlDocument doc = new XmlDocument();
+        doc.LoadXml(Write(full));
+        return doc;
+    }
+
+    public CompressedXml ioccc()
+    {
+        byte[] text = new UTF8Encoding(false).GetBytes(Write(true));
+        return new CompressedXml { Bytes = LZ4Codec.Encode32(text, 0, text.Length), UncompressedSize = text.Length };
+    }
+
+    /// <summary>True when the configuration equals the compressed one.</summary>
+    public bool ioccg(CompressedXml other)
+    {
+        return other != null && ioccf(other).OuterXml == iocbp(true).OuterXml;
+    }
+
+    private string Write(bool full)
+    {
+        StringBuilder sb = new StringBuilder();
+        using (XmlWriter w = XmlWriter.Create(sb, new XmlWriterSettings { OmitXmlDeclaration = true }))
+        {
+            w.WriteStartElement("IoConfiguration");
+            w.WriteAttributeString("Version", "1");
+            if (!string.IsNullOrEmpty(Name)) w.WriteAttributeString("Name", Name);
+            SaveSettings(w);
+            foreach (iocalv m in modules)
+                m.Save(w, full);
+            w.WriteEndElement();
+        }
+        return sb.ToString();
+    }
+
+    public CIoConfig CreateConfiguration()
+    {
+        return ioccq(false);
+    }
+
+    /// <summary>The client's view of the configuration: per module its analog and digital signals.</summary>
+    public CIoConfig ioccq(bool onlyActive)
+    {
+        List<CModule> result = new List<CModule>();
+        foreach (iocalv m in modules)
+        {
+            List<CSignal> analog = new List<CSignal>(), digital = new List<CSignal>();
+            foreach (iocbao s in m.iocl(iocahb.All, !onlyActive))
+                (s.Digital ? digital : analog).Add(new CSignal(s.Id, s.Name, "", s.Digital ? DataType.Digital : DataType.Float,
+                    m.Timebase, s.Valid && m.Enabled, !s.Active, s.Comment1, s.Comment2));
+            result.Add(new CModule(m.Name, m.ModuleNr, m.iocv, (int)m.iojn, analog.ToArray(), digital.ToArray()));
+        }
+        return new CIoConfig(result.ToArray(), new CGroup[0]);
+    }
+
+    internal static int Int(XmlElement e, string name)
+    {
+        int v;
+        return int.TryParse(e.GetAttribute(name), out v) ? v : 0;
+    }
+}

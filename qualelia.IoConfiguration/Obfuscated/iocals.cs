@@ -1,0 +1,67 @@
+using System.Collections.Generic;
+using System.Xml;
+using qualelia.IoConfiguration;
+
+/// <summary>
+/// A link of a module: its number (iocb), direction (iocc), the board type it carries (iocd), the
+/// physical address (iocj) and its analog (iocag) and digital (iocah) signals.
+/// </summary>
+public class iocals
+{
+    /// <summary>The module that owns the link.</summary>
+    public iocalv ioca { get; internal set; }
+    public int iocb { get; set; }
+    public iocahb iocc { get; set; }
+    public ModuleType iocd { get; set; }
+    public PhysId iocj { get; set; }
+    public iocbao[] iocag { get; set; } = new iocbao[0];
+    public iocbao[] iocah { get; set; } = new iocbao[0];
+
+    public string Name { get; set; }
+    public bool IsReadOnly { get { return ioca != null && ioca.IsReadOnly; } }
+
+    internal IEnumerable<iocbao> Signals
+    {
+        get
+        {
+            foreach (iocbao s in iocag) yield return s;
+            foreach (iocbao s in iocah) yield return s;
+        }
+    }
+
+    internal void Save(XmlWriter w, bool full)
+    {
+        w.WriteStartElement("Link");
+        w.WriteAttributeString("Nr", iocb.ToString());
+        w.WriteAttributeString("Dir", ((int)iocc).ToString());
+        w.WriteAttributeString("Type", ((int)iocd).ToString());
+        w.WriteAttributeString("PhysId", iocj.Value.ToString());
+        if (!string.IsNullOrEmpty(Name)) w.WriteAttributeString("Name", Name);
+        foreach (iocbao s in Signals)
+            s.Save(w, full);
+        w.WriteEndElement();
+    }
+
+    internal static iocals Load(XmlElement e, iocalv module)
+    {
+        iocals link = new iocals
+        {
+            ioca = module,
+            iocb = iocagx.Int(e, "Nr"),
+            iocc = (iocahb)iocagx.Int(e, "Dir"),
+            iocd = (ModuleType)iocagx.Int(e, "Type"),
+            iocj = new PhysId(uint.Parse(e.GetAttribute("PhysId") == "" ? "0" : e.GetAttribute("PhysId"))),
+            Name = e.GetAttribute("Name"),
+        };
+        List<iocbao> analog = new List<iocbao>(), digital = new List<iocbao>();
+        foreach (XmlElement s in e.GetElementsByTagName("Signal"))
+        {
+            iocbao signal = iocbao.Load(s);
+            signal.Link = link;
+            (signal.Digital ? digital : analog).Add(signal);
+        }
+        link.iocag = analog.ToArray();
+        link.iocah = digital.ToArray();
+        return link;
+    }
+}

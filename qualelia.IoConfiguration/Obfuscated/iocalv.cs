@@ -1,0 +1,100 @@
+using System.Collections.Generic;
+using System.Xml;
+using qualelia.IoConfiguration;
+
+/// <summary>
+/// A module of the I/O configuration document (iocc): its type (iojn), state, time base and links.
+/// </summary>
+public class iocalv : IoModule
+{
+    /// <summary>Whether the logged-on user may change database-related settings of modules.</summary>
+    public static bool iocrw;
+
+    public ModuleType iojn { get; set; }
+    public override ModuleType Type { get { return iojn; } }
+    public bool Enabled { get; set; } = true;
+    public bool Locked { get; set; }
+
+    /// <summary>Time base in microseconds.</summary>
+    public int Timebase { get; set; } = 1000;
+
+    /// <summary>Tree image index of the module.</summary>
+    public int iocv { get; set; }
+
+    public iocals[] Links { get; set; } = new iocals[0];
+
+    /// <summary>The configuration document that holds the module.</summary>
+    public iocagx iocc { get; internal set; }
+
+    public string ModTypeAsString { get { return iojn.ToString(); } }
+
+    public string DisplayName { get { return ModuleNr + ": " + Name; } }
+
+    /// <summary>Number of links of the given direction.</summary>
+    public int iocb(iocahb direction)
+    {
+        int n = 0;
+        foreach (iocals link in Links)
+            if (link.iocc == direction)
+                n++;
+        return n;
+    }
+
+    /// <summary>
+    /// The signals of the links of a direction (Input/Output; All and the other modes give every
+    /// link), the digital ones only for DIGITAL/Digital. Inactive signals only when includeInactive.
+    /// </summary>
+    public iocbao[] iocl(iocahb mode, bool includeInactive)
+    {
+        List<iocbao> result = new List<iocbao>();
+        bool onlyDigital = mode == iocahb.DIGITAL || mode == iocahb.Digital;
+        foreach (iocals link in Links)
+        {
+            if ((mode == iocahb.Input || mode == iocahb.Output) && link.iocc != mode)
+                continue;
+            foreach (iocbao s in link.Signals)
+                if ((!onlyDigital || s.Digital) && (includeInactive || s.Active))
+                    result.Add(s);
+        }
+        return result.ToArray();
+    }
+
+    internal void Save(XmlWriter w, bool full)
+    {
+        w.WriteStartElement("Module");
+        w.WriteAttributeString("Nr", ModuleNr.ToString());
+        w.WriteAttributeString("Type", ((int)iojn).ToString());
+        w.WriteAttributeString("Name", Name ?? "");
+        w.WriteAttributeString("Device", DeviceNr.ToString());
+        w.WriteAttributeString("Enabled", Enabled ? "1" : "0");
+        w.WriteAttributeString("Locked", Locked ? "1" : "0");
+        w.WriteAttributeString("Timebase", Timebase.ToString());
+        w.WriteAttributeString("Image", iocv.ToString());
+        foreach (iocals link in Links)
+            link.Save(w, full);
+        w.WriteEndElement();
+    }
+
+    internal static iocalv Load(XmlElement e, iocagx owner)
+    {
+        iocalv m = new iocalv
+        {
+            iocc = owner,
+            Container = owner,
+            ModuleNr = iocagx.Int(e, "Nr"),
+            iojn = (ModuleType)iocagx.Int(e, "Type"),
+            Name = e.GetAttribute("Name"),
+            DeviceNr = iocagx.Int(e, "Device"),
+            Enabled = e.GetAttribute("Enabled") != "0",
+            Locked = e.GetAttribute("Locked") == "1",
+            Timebase = iocagx.Int(e, "Timebase"),
+            iocv = iocagx.Int(e, "Image"),
+        };
+        List<iocals> links = new List<iocals>();
+        foreach (XmlNode n in e.ChildNodes)
+            if (n is XmlElement && n.Name == "Link")
+                links.Add(iocals.Load((XmlElement)n, m));
+        m.Links = links.ToArray();
+        return m;
+    }
+}
