@@ -11,7 +11,7 @@ status=0 passed=0 failed=0 skipped=0
 for dll in tests/*/bin/Debug/*.Tests.dll; do
   [ -e "$dll" ] || continue
   log=$(mktemp)
-  xvfb-run -a mono "$runner" "$dll" -noappdomain 2>&1 | tee "$log"
+  timeout 900 xvfb-run -a mono "$runner" "$dll" -noappdomain 2>&1 | tee "$log"
   [ "${PIPESTATUS[0]}" -eq 0 ] || status=1
   line=$(grep -E '^ *Total: [0-9]+' "$log" | tail -1)
   if [ -z "$line" ]; then status=1; failed=$((failed + 1)); continue; fi

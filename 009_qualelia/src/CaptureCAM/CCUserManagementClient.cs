@@ -38,7 +38,8 @@ namespace qualelia.CaptureCAM
             binding.MaxConnections = 100;
 
             //must not used, we rely on timeouts!
-            binding.ReliableSession.Enabled = false;
+            if (binding.ReliableSession != null) // Mono leaves it null when reliable sessions are off
+                binding.ReliableSession.Enabled = false;
 
             endpoint = "net.tcp://{0}:14809/CCUserManagement";
         }

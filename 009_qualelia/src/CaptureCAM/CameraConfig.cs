@@ -545,7 +545,7 @@ namespace qualelia.CaptureCAM
             }
             catch (Exception e)
             {
-                Logging.HandleSilent(e, "CameraConfig Clone");
+                Utility.Logging.HandleSilent(e, "CameraConfig Clone");
                 cloned = null;
                 return false;
             }

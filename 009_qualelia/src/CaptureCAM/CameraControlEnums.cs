@@ -51,7 +51,9 @@ namespace qualelia.CaptureCAM
 		GigE_CVB,
 		GigE_eBUS,
 		GigE_eBUS_Slave, // not configurable, only datatype for IDigitalVideoSource
-		LastCameraType
+		LastCameraType,
+		Undefined = Unknown,
+		MAX = LastCameraType
 	}
 
     public enum CameraState
@@ -103,6 +105,7 @@ namespace qualelia.CaptureCAM
 		SNMPResetServerDiag,
 		SNMPGenerateMibFiles,
 		SNMPGetCurrentConfig,
+		SNMP_Device_Setup = SNMPGetCurrentConfig, // last of the legacy types
 		GetServerCapabilities,
 		GetNdisAdapters,
 		TimeSync,

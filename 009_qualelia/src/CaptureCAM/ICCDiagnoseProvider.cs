@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ServiceModel;
 using System.Runtime.Serialization;
-using qualelia.Utility;
+using qualelia.CaptureCAM.Utility;
 using qualelia.Logging;
 
 namespace qualelia.CaptureCAM

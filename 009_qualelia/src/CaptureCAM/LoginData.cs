@@ -5,7 +5,6 @@ using System.Security.Principal;
 using System.Xml;
 using qualelia.CaptureCAM.Utility;
 using qualelia.CaptureCAM.Utility.AD;
-using qualelia.CaptureCAM.Utility.IO;
 
 namespace qualelia.CaptureCAM
 {

@@ -4,7 +4,6 @@ using System.Timers;
 using System.Xml;
 using qualelia.CaptureCAM;
 using qualelia.CaptureCAM.Utility;
-using qualelia.CaptureCAM.Utility.IO;
 using qualelia.Logging;
 
 namespace qualelia.CaptureCAM
@@ -47,7 +46,8 @@ namespace qualelia.CaptureCAM
                 dcBinding.ListenBacklog = 100;
                 dcBinding.MaxConnections = 100;
 
-                dcBinding.ReliableSession.Enabled = false;
+                if (dcBinding.ReliableSession != null) // Mono leaves it null when reliable sessions are off
+                    dcBinding.ReliableSession.Enabled = false;
             }
 
             binding = dcBinding;

@@ -26,7 +26,8 @@ namespace qualelia.CaptureCAM.HMI
 			tcpBinding.ReaderQuotas = System.Xml.XmlDictionaryReaderQuotas.Max;
 			tcpBinding.ListenBacklog = 10;
 			tcpBinding.MaxConnections = 10;
-			tcpBinding.ReliableSession.Enabled = false;
+			if (tcpBinding.ReliableSession != null) // Mono leaves it null when reliable sessions are off
+				tcpBinding.ReliableSession.Enabled = false;
 
 			ep = "net.tcp://{0}:{1}/HMICamWCFInfoService";
 		}
