@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 
-public class BufferAccess : DriverBase, iocbrc
+public partial class BufferAccess : DriverBase, iocbrc
 {
 	public BufferAccess(IoDriver dev) : base(dev) { }
 	public virtual unsafe IntPtr GetBufferPointer(qualelia.IoConfiguration.PhysId physId, Int32 channelIdx)

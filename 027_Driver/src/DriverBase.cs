@@ -18,7 +18,7 @@ public abstract class DriverBase : iocbrd
       PciInfo pci = Host.iora(physId);
       IoChannel boardType = Host.ioqt(physId, 1);
       if (pci != null && boardType != null)
-         return new drviv().RunMemoryTest(boardType, pci.DeviceId, false);
+         return new FirmwareLoader().ReadBlocks(boardType, pci.DeviceId, false); // drviv.RunMemoryTest is FirmwareLoader.ReadBlocks
       return null;
    }
 

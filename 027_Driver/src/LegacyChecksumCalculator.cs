@@ -1,4 +1,4 @@
-public class LegacyChecksumCalculator : DriverBase, iocbra
+public partial class LegacyChecksumCalculator : DriverBase, iocbra
 {
 	public LegacyChecksumCalculator(IoDriver dev) : base(dev) { }
 }

@@ -2,9 +2,8 @@ using System.Runtime.InteropServices;
 using qualelia.Driver;
 using qualelia.IoConfiguration;
 using qualelia.Logging;
-using qualeliaLogger;
 
-public class LinkRegisterDriver : DriverBase, InterruptConfig
+public partial class LinkRegisterDriver : DriverBase, InterruptConfig
 {
    protected static byte[][] ChannelBuffers;
 

@@ -65,6 +65,16 @@ namespace qualelia.HD.Client.Interfaces
         bool IsActive();
         HdUser GetCurrentUser();
         List<HdUser> GetAllUsers();
+        /// <summary>Logs userName in; throws when the server refuses the password.</summary>
+        void LoginUser(string userName, string password);
+        /// <summary>Checks the password of userName without changing the current user.</summary>
+        bool VerifyUser(string userName, string password);
+        /// <summary>True when the server holds a layout in the layout directory.</summary>
+        bool HasLayout(string layoutDirectory);
+        /// <summary>Copies the layout of userName into target; false when there is none.</summary>
+        bool GetLayout(IWin32Window owner, string userName, System.IO.Stream target);
+        /// <summary>Stores the layout read from source for each of userNames.</summary>
+        void SetLayout(IWin32Window owner, List<string> userNames, System.IO.Stream source);
     }
 
     [Flags]

@@ -1,7 +1,7 @@
 namespace qualelia.IoConfiguration
 {
     /// <summary>A module of the I/O configuration: its number, type and the device it sits on.</summary>
-    public abstract class IoModule : IocBase
+    public abstract class IoModule : ModuleBase
     {
         public int ModuleNr { get; set; }
 
@@ -13,5 +13,54 @@ namespace qualelia.IoConfiguration
         public ModuleType ModuleKind { get { return Type; } }
 
         public bool IsReadOnly { get; set; }
+
+        // Added for the driver library (027): the module's links and their signals.
+        public IoLink[] Links { get; set; } = new IoLink[0];
+
+        public IoSignalBase[] GetAnalogSignals(IoSignalDirection direction, bool activeOnly)
+        {
+            return CollectSignals(true, direction, activeOnly);
+        }
+
+        public IoSignalBase[] GetDigitalSignals(IoSignalDirection direction, bool activeOnly)
+        {
+            return CollectSignals(false, direction, activeOnly);
+        }
+
+        /// <summary>Number of active signals over all links.</summary>
+        public int GetUsedSignalCount()
+        {
+            int count = 0;
+            foreach (IoLink link in Links)
+            {
+                foreach (IoSignalBase signal in link.AnalogSignals)
+                    if (signal.Active) count++;
+                foreach (IoSignalBase signal in link.DigitalSignals)
+                    if (signal.Active) count++;
+            }
+            return count;
+        }
+
+        /// <summary>
+        /// The signals of all links in link order; the array has the element type of the first link's
+        /// array, so callers can cast it to e.g. S7OutputSignal[].
+        /// </summary>
+        private IoSignalBase[] CollectSignals(bool analog, IoSignalDirection direction, bool activeOnly)
+        {
+            System.Collections.Generic.List<IoSignalBase> found = new System.Collections.Generic.List<IoSignalBase>();
+            System.Type elementType = typeof(IoSignalBase);
+            foreach (IoLink link in Links)
+            {
+                IoSignalBase[] signals = analog ? link.AnalogSignals : link.DigitalSignals;
+                if (found.Count == 0 && elementType == typeof(IoSignalBase))
+                    elementType = signals.GetType().GetElementType();
+                foreach (IoSignalBase signal in signals)
+                    if (signal.Direction == direction && (signal.Active || !activeOnly))
+                        found.Add(signal);
+            }
+            IoSignalBase[] result = (IoSignalBase[])System.Array.CreateInstance(elementType, found.Count);
+            found.CopyTo(result);
+            return result;
+        }
     }
 }

@@ -14,5 +14,17 @@ namespace qualelia.IoConfiguration
         public bool IsConfig64 { get; set; }
 
         public IocBase Container { get; set; }
+
+        /// <summary>The nearest container that is a device, or null.</summary>
+        public IoDevice ParentDevice
+        {
+            get
+            {
+                for (IocBase c = Container; c != null; c = c.Container)
+                    if (c is IoDevice)
+                        return (IoDevice)c;
+                return null;
+            }
+        }
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.IO;
 using System.Text;
 using System.Xml;
@@ -68,6 +69,9 @@ public class iocagx : IocBase
         w.WriteStartElement("Settings");
         foreach (var p in settings)
             w.WriteAttributeString(p.Name, p.PropertyType == typeof(bool) ? ((bool)p.GetValue(this) ? "1" : "0") : p.GetValue(this).ToString());
+        foreach (iocahq v in values.Values)
+            v.Save(w);
+        iocat.Save(w);
         w.WriteEndElement();
     }
 
@@ -76,6 +80,96 @@ public class iocagx : IocBase
         foreach (var p in settings)
             if (e.HasAttribute(p.Name))
                 p.SetValue(this, p.PropertyType == typeof(bool) ? (object)(e.GetAttribute(p.Name) == "1") : Int(e, p.Name));
+        foreach (XmlNode n in e.ChildNodes)
+            if (n.Name == "Value")
+                iocbl(((XmlElement)n).GetAttribute("Name")).Load((XmlElement)n);
+            else if (n.Name == "HPCi")
+                iocat.Load((XmlElement)n);
+    }
+
+    private readonly Dictionary<string, iocahq> values = new Dictionary<string, iocahq>();
+
+    /// <summary>The named setting of the configuration (driver and interface options); made on first use.</summary>
+    public iocahq iocbl(string name)
+    {
+        iocahq v;
+        if (!values.TryGetValue(name, out v))
+            values[name] = v = new iocahq(name);
+        return v;
+    }
+
+    /// <summary>Hide the interfaces without address in the interface list.</summary>
+    public bool iocao { get; set; }
+
+    /// <summary>Settings of the HPCi time-of-day clock and address book.</summary>
+    public CHPCiTOCSettings iocat { get; } = new CHPCiTOCSettings();
+
+    /// <summary>The PC interfaces of the configuration.</summary>
+    public List<iocarg> iocd { get; } = new List<iocarg>();
+
+    /// <summary>The signal groups (top level).</summary>
+    public List<iocaaw> iocc { get; } = new List<iocaaw>();
+
+    /// <summary>The interface with the address (interface type and number), or null.</summary>
+    public iocarg iocf(PhysId id)
+    {
+        return iocd.Find(i => i.iocb.InterfaceType == id.InterfaceType && i.iocb.InterfaceNr == id.InterfaceNr);
+    }
+
+    /// <summary>True for the flex module types, whose channels sit on a linked partner module.</summary>
+    public static bool iocfe(ModuleType type)
+    {
+        return type == ModuleType.SitFlex || type == ModuleType.Fazam_Wago;
+    }
+
+    /// <summary>
+    /// Checks the configuration after changes: module numbers unique, links assigned to an
+    /// existing connection point. Sets the valid flags and error texts of modules, links and
+    /// interfaces; withInterfaces also reassigns links to the points their address names.
+    /// </summary>
+    public void ioci(bool withInterfaces)
+    {
+        if (withInterfaces)
+            AssignLinks();
+        foreach (iocalv m in modules)
+        {
+            bool twice = modules.Exists(o => o != m && o.ModuleNr == m.ModuleNr);
+            m.iocd = !twice && !string.IsNullOrEmpty(m.Name);
+            m.iocm = twice ? iocah.ioca("ModuleNrTwice", m.ModuleNr) : m.iocd ? "" : iocah.ioca("ModuleNoName");
+            foreach (iocals l in m.Links)
+            {
+                l.iocf = l.ioch != null || l.iocj.Value == 0;
+                l.iocg = l.iocf ? "" : iocah.ioca("LinkNotAssigned", l.iocj);
+            }
+        }
+        foreach (iocarg i in iocd)
+        {
+            i.iocf = true;
+            foreach (iocarf p in i.iocc.Concat(i.ioce))
+            {
+                p.iocb = p.iocac.TrueForAll(l => l.iocf && (l.ioca == null || l.ioca.iocd));
+                p.iocm = p.iocb ? "" : iocah.ioca("LinkInvalid", p.ioca);
+                i.iocf &= p.iocb;
+            }
+        }
+    }
+
+    private void AssignLinks()
+    {
+        foreach (iocalv m in modules)
+            foreach (iocals l in m.Links)
+            {
+                iocarg itf = l.iocj.Value == 0 ? null : iocf(l.iocj);
+                iocarf point = itf == null ? null : (l.iocc == iocahb.Output ? itf.ioce : itf.iocc).Find(p => p.ioca.LinkNr == l.iocj.LinkNr);
+                if (point != null && l.ioch != point)
+                    point.Assign(l);
+            }
+    }
+
+    /// <summary>Writes the configuration to an XML file; full adds the signals' comments.</summary>
+    public void iocbo(string fileName, bool full)
+    {
+        iocbp(full).Save(fileName);
     }
 
     public List<iocalv> ioccm { get { return modules; } }
@@ -120,6 +214,17 @@ public class iocagx : IocBase
                 cfg.modules.Add(iocalv.Load((XmlElement)n, cfg));
             else if (n is XmlElement && n.Name == "Settings")
                 cfg.LoadSettings((XmlElement)n);
+            else if (n is XmlElement && n.Name == "Interface")
+                cfg.iocd.Add(iocarg.Load((XmlElement)n, cfg));
+        Dictionary<string, iocbao> signals = new Dictionary<string, iocbao>();
+        foreach (iocalv m in cfg.modules)
+            foreach (iocals l in m.Links)
+                foreach (iocbao s in l.Signals)
+                    signals[s.Id.ToString()] = s;
+        foreach (XmlNode n in root.ChildNodes)
+            if (n is XmlElement && n.Name == "Group")
+                cfg.iocc.Add(iocaaw.Load((XmlElement)n, signals));
+        cfg.ioci(true);
         return cfg;
     }
 
@@ -173,8 +278,12 @@ public class iocagx : IocBase
             w.WriteAttributeString("Version", "1");
             if (!string.IsNullOrEmpty(Name)) w.WriteAttributeString("Name", Name);
             SaveSettings(w);
+            foreach (iocarg i in iocd)
+                i.Save(w);
             foreach (iocalv m in modules)
                 m.Save(w, full);
+            foreach (iocaaw g in iocc)
+                g.Save(w);
             w.WriteEndElement();
         }
         return sb.ToString();

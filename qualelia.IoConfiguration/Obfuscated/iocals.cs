@@ -17,6 +17,14 @@ public class iocals
     public iocbao[] iocag { get; set; } = new iocbao[0];
     public iocbao[] iocah { get; set; } = new iocbao[0];
 
+    /// <summary>The connection point of an interface the link is assigned to (iock), or null.</summary>
+    public iocarf ioch { get; internal set; }
+    public bool iock { get { return ioch != null; } }
+
+    /// <summary>Valid (iocf) and the error text when it is not (iocg); set by iocagx.ioci.</summary>
+    public bool iocf { get; internal set; } = true;
+    public string iocg { get; internal set; } = "";
+
     public string Name { get; set; }
     public bool IsReadOnly { get { return ioca != null && ioca.IsReadOnly; } }
 

@@ -21,7 +21,20 @@ public class iocalv : IoModule
     /// <summary>Tree image index of the module.</summary>
     public int iocv { get; set; }
 
-    public iocals[] Links { get; set; } = new iocals[0];
+    public new iocals[] Links { get; set; } = new iocals[0];
+
+    /// <summary>Valid (iocd) and the error text when it is not (iocm); set by iocagx.ioci.</summary>
+    public bool iocd { get; internal set; } = true;
+    public string iocm { get; internal set; } = "";
+
+    /// <summary>The module needs a licence (is counted by the licence check).</summary>
+    public bool ioce { get; set; } = true;
+
+    /// <summary>A fixed module of the system: it can't be edited, replaced or removed.</summary>
+    public bool ioct { get; set; }
+
+    /// <summary>The module has its own time base, not bound to the configuration's base time (ioccn).</summary>
+    public bool iocu { get; set; }
 
     /// <summary>The configuration document that holds the module.</summary>
     public iocagx iocc { get; internal set; }
@@ -70,6 +83,8 @@ public class iocalv : IoModule
         w.WriteAttributeString("Locked", Locked ? "1" : "0");
         w.WriteAttributeString("Timebase", Timebase.ToString());
         w.WriteAttributeString("Image", iocv.ToString());
+        if (ioct) w.WriteAttributeString("Fixed", "1");
+        if (iocu) w.WriteAttributeString("OwnTimebase", "1");
         foreach (iocals link in Links)
             link.Save(w, full);
         w.WriteEndElement();
@@ -89,6 +104,8 @@ public class iocalv : IoModule
             Locked = e.GetAttribute("Locked") == "1",
             Timebase = iocagx.Int(e, "Timebase"),
             iocv = iocagx.Int(e, "Image"),
+            ioct = e.GetAttribute("Fixed") == "1",
+            iocu = e.GetAttribute("OwnTimebase") == "1",
         };
         List<iocals> links = new List<iocals>();
         foreach (XmlNode n in e.ChildNodes)

@@ -1,0 +1,75 @@
+// Links and signals of a module as the driver library (027) reads them: a link's physical address and its
+// analog and digital signals; the S7 request signals carry the S7 operand they read.
+using System;
+
+namespace qualelia.IoConfiguration
+{
+    public abstract class IoSignalBase
+    {
+        public string Name { get; set; } = "";
+        public bool Active { get; set; }
+        public string Unit { get; set; } = "";
+        public string Comment1 { get; set; } = "";
+        public IoSignalDirection Direction { get; set; }
+    }
+
+    public class IoLink
+    {
+        public PhysId PhysicalId { get; set; }
+
+        /// <summary>The arrays keep the element type of their signals (e.g. S7OutputSignal[]).</summary>
+        public IoSignalBase[] AnalogSignals { get; set; } = new IoSignalBase[0];
+        public IoSignalBase[] DigitalSignals { get; set; } = new IoSignalBase[0];
+    }
+
+    /// <summary>What an S7 request entry shows of its operand.</summary>
+    public interface S7SignalEntry
+    {
+        string S7OperandName { get; }
+        string S7DataType { get; }
+        string S7Symbol { get; }
+    }
+
+    /// <summary>A signal read from an S7 CPU; valid when its operand parsed without error.</summary>
+    public abstract class S7Signal : IoSignalBase, S7SignalEntry
+    {
+        public S7Operand Operand { get; set; }
+        public string S7Symbol { get; set; } = "";
+
+        public bool Valid { get { return Operand != null && Operand.GetError() == 0; } }
+        public string S7OperandName { get { return Operand != null ? Operand.Text : ""; } }
+        public string S7DataType { get { return Operand != null ? Operand.DataType : ""; } }
+    }
+
+    /// <summary>Analog S7 request signal.</summary>
+    public class S7OutputSignal : S7Signal { }
+
+    /// <summary>Digital S7 request signal.</summary>
+    public class S7InputSignal : S7Signal { }
+
+    /// <summary>
+    /// One operand word of a 512-bit digital S7 module: 16 digital signals, one per bit of the operand.
+    /// </summary>
+    public class CS7Dig512Connector : S7SignalEntry
+    {
+        private readonly IoSignalBase[] signals;
+
+        public CS7Dig512Connector(IoSignalBase[] signals)
+        {
+            this.signals = signals;
+        }
+
+        public string Name { get; set; } = "";
+        /// <summary>Non-zero when the connector is read.</summary>
+        public int Active { get; set; }
+        public S7Operand Operand { get; set; }
+        public string S7Symbol { get; set; } = "";
+        public string S7OperandName { get { return Operand != null ? Operand.Text : ""; } }
+        public string S7DataType { get { return Operand != null ? Operand.DataType : ""; } }
+
+        public IoSignalBase[] GetSignals()
+        {
+            return signals;
+        }
+    }
+}

@@ -1,0 +1,129 @@
+using System.Collections.Generic;
+using System.Xml;
+using qualelia.IoConfiguration;
+
+/// <summary>
+/// A PC interface (board, fieldbus card, network device) of the configuration (ioca): its
+/// address (iocb), type (iokf), its input (iocc) and output (ioce) connection points to which the
+/// module links are assigned, and its state in the tree.
+/// </summary>
+public class iocarg
+{
+    public iocarg(iocagx config, PhysId id, int inputs, int outputs)
+    {
+        ioca = config;
+        iocb = id;
+        for (int i = 0; i < inputs; i++)
+            iocc.Add(new iocarf(this, new PhysId(id.InterfaceType, id.InterfaceNr, i), iocahb.Input));
+        for (int i = 0; i < outputs; i++)
+            ioce.Add(new iocarf(this, new PhysId(id.InterfaceType, id.InterfaceNr, i), iocahb.Output));
+    }
+
+    public iocagx ioca { get; internal set; }
+    public PhysId iocb { get; private set; }
+    public PcInterfaceType iokf { get { return iocb.InterfaceType; } }
+    public List<iocarf> iocc { get; } = new List<iocarf>();
+    public List<iocarf> ioce { get; } = new List<iocarf>();
+
+    /// <summary>Number of connection points (links) of the interface.</summary>
+    public int iocd { get { return iocc.Count + ioce.Count; } }
+
+    /// <summary>Display name: the type and number of the interface unless a name was set.</summary>
+    public string ioccz
+    {
+        get { return string.IsNullOrEmpty(name) ? iokf + (iocb.InterfaceNr > 0 ? " " + (iocb.InterfaceNr + 1) : "") : name; }
+        set { name = value; }
+    }
+    private string name;
+
+    /// <summary>Tree image index.</summary>
+    public int iocv { get; set; }
+
+    /// <summary>The interface is in use (acquires); a board not in use disables its modules.</summary>
+    public bool iogu { get; set; } = true;
+
+    /// <summary>Valid: every assigned link is valid (set by iocagx.ioci).</summary>
+    public bool iocf { get; internal set; } = true;
+
+    /// <summary>Shown in the signal tree.</summary>
+    public bool iocg { get; set; } = true;
+
+    private IEnumerable<iocarf> All()
+    {
+        foreach (iocarf p in iocc) yield return p;
+        foreach (iocarf p in ioce) yield return p;
+    }
+
+    private iocarf FreePoint(iocals link)
+    {
+        foreach (iocarf p in link.iocc == iocahb.Output ? ioce : iocc)
+            if (p.iocac.Count == 0)
+                return p;
+        return null;
+    }
+
+    /// <summary>The module types that may be assigned to the links of a direction.</summary>
+    public ModuleType[] iocaa(iocahb direction)
+    {
+        List<ModuleType> types = new List<ModuleType>();
+        foreach (iocarf p in All())
+            foreach (iocals l in p.iocac)
+                if (l.ioca != null && !types.Contains(l.ioca.iojn) && (direction == iocahb.All || l.iocc == (direction == iocahb.IoDirOut || direction == iocahb.Output ? iocahb.Output : iocahb.Input)))
+                    types.Add(l.ioca.iojn);
+        return types.ToArray();
+    }
+
+    /// <summary>True when the link can be assigned to a free connection point; else message says why.</summary>
+    public bool iocab(iocals link, ref string message)
+    {
+        if (link == null || link.ioch != null)
+        {
+            message = "The link is already assigned.";
+            return false;
+        }
+        if (FreePoint(link) == null)
+        {
+            message = "The interface " + ioccz + " has no free " + (link.iocc == iocahb.Output ? "output" : "input") + ".";
+            return false;
+        }
+        return true;
+    }
+
+    /// <summary>Assigns the link to the first free connection point of its direction.</summary>
+    public void iocac(iocals link)
+    {
+        iocarf p = FreePoint(link);
+        if (p != null)
+            p.Assign(link);
+    }
+
+    /// <summary>Removes the link from the connection point that holds it.</summary>
+    public void iocad(iocals link)
+    {
+        foreach (iocarf p in All())
+            if (p.iocac.Remove(link))
+                link.ioch = null;
+    }
+
+    internal void Save(XmlWriter w)
+    {
+        w.WriteStartElement("Interface");
+        w.WriteAttributeString("PhysId", iocb.Value.ToString());
+        w.WriteAttributeString("Inputs", iocc.Count.ToString());
+        w.WriteAttributeString("Outputs", ioce.Count.ToString());
+        w.WriteAttributeString("InUse", iogu ? "1" : "0");
+        w.WriteAttributeString("Visible", iocg ? "1" : "0");
+        if (!string.IsNullOrEmpty(name)) w.WriteAttributeString("Name", name);
+        w.WriteEndElement();
+    }
+
+    internal static iocarg Load(XmlElement e, iocagx config)
+    {
+        return new iocarg(config, new PhysId(uint.Parse(e.GetAttribute("PhysId"))), iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
+        {
+            iogu = e.GetAttribute("InUse") != "0",
+            iocg = e.GetAttribute("Visible") != "0",
+            name = e.GetAttribute("Name"),
+        };
+    }
+}
