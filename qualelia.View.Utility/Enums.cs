@@ -50,6 +50,12 @@ namespace qualelia.View.Utility
         }
 
         public new T Value { get; }
+
+        public override EnumWithName CloneWithOtherEnum(int value)
+        {
+            T other = (T)Enum.ToObject(typeof(T), value);
+            return new EnumWithName<T>(other, other.ToString());
+        }
     }
 
     /// <summary>The untyped view of an EnumWithName (e.g. a combo item whose enum type is not known).</summary>
@@ -66,8 +72,43 @@ namespace qualelia.View.Utility
 
         public int ToInt() => Convert.ToInt32(Value);
 
+        /// <summary>An item of the same enum type holding another value (e.g. a value pasted into a grid cell as a number).</summary>
+        public virtual EnumWithName CloneWithOtherEnum(int value)
+        {
+            object other = Enum.ToObject(Value.GetType(), value);
+            return new EnumWithName(other, other.ToString());
+        }
+
         public override string ToString() => Name;
         public override bool Equals(object obj) => obj is EnumWithName o && Equals(o.Value, Value);
         public override int GetHashCode() => Value?.GetHashCode() ?? 0;
+    }
+}
+
+namespace qualelia.View.Utility
+{
+    /// <summary>
+    /// Display names of an enum's values from one localized string listing them in declaration order
+    /// (one a line, or separated by ';' or '|'); a value without a name shows its identifier.
+    /// </summary>
+    public class EnumNameRetriever<T> where T : struct
+    {
+        private readonly T[] values = (T[])Enum.GetValues(typeof(T));
+        private readonly string[] names;
+
+        public EnumNameRetriever(string splitString)
+        {
+            names = (splitString ?? string.Empty).Split(new[] { '\r', '\n', ';', '|' }, StringSplitOptions.RemoveEmptyEntries);
+            for (int i = 0; i < names.Length; i++)
+                names[i] = names[i].Trim();
+        }
+
+        public string GetName(T value)
+        {
+            int i = Array.IndexOf(values, value);
+            return i >= 0 && i < names.Length ? names[i] : value.ToString();
+        }
+
+        public EnumWithName<T>[] GetEnumWithNames() => Array.ConvertAll(values, v => new EnumWithName<T>(v, GetName(v)));
     }
 }

@@ -17,9 +17,8 @@ namespace qualelia.View.Utility
             this.y = y;
         }
 
-        public static POINT CopyFrom(POINT p) => new POINT(p.x, p.y);
-
-        public static POINT[] CopyFrom(POINT[] points) => (POINT[])points.Clone();
+        /// <summary>The same polygon as System.Drawing points (for GDI+ painting).</summary>
+        public static Point[] CopyFrom(POINT[] points) => Array.ConvertAll(points, p => new Point(p.x, p.y));
 
         public static explicit operator POINT(Point p) => new POINT(p.X, p.Y);
         public static implicit operator Point(POINT p) => new Point(p.x, p.y);

@@ -72,6 +72,7 @@ namespace qualelia
     public enum DataType
     {
         dtBool=0,
+        Boolean = dtBool,
         dtInt16,
         dtFloat,
         dtUInt32,

@@ -8,7 +8,8 @@ namespace cytaRio.Shared
 	public enum ProtectionHashType
 	{
 		Default,
-        Sha256 = Default
+        Sha256 = Default,
+        SHA256 = Default
     }
 
 	/// <summary>
@@ -19,6 +20,8 @@ namespace cytaRio.Shared
 		NoProblem,
 		ProtectionNotAvailable,
 		PasswordIncorrect,
-		PasswordNotUsable
+		PasswordNotUsable,
+		None = NoProblem,
+		IncorrectPassword = PasswordIncorrect
 	}
 }

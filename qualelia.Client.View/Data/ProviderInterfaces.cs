@@ -54,7 +54,7 @@ namespace qualelia.Client.Data
     /// <summary>A hit standing for several signals (e.g. a module).</summary>
     public interface ISignalSearchResultExtended : ISignalSearchResult
     {
-        IEnumerable<string> SignalIds { get; }
+        List<string> SignalIds { get; }
     }
 
     public interface IModuleNumberProvider

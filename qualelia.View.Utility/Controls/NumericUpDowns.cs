@@ -95,6 +95,8 @@ namespace qualelia.View.Utility
             string s = Text.Replace("%", string.Empty).Trim();
             if (double.TryParse(s, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.CurrentCulture, out double d))
                 SetValue(d);
+            // Mono's Value getter validates again while UserEdit is set
+            UserEdit = false;
             UpdateEditText();
         }
     }

@@ -42,6 +42,8 @@ namespace qualelia.IoConfiguration
 
         public string Name;
         public bool Enabled;
+        /// <summary>Number of the module the techno string belongs to.</summary>
+        public int ModuleNr;
         public CTechnostringInterfaceConfig ItfConfig;
         /// <summary>The sections, CTechnostringSection each, in text order.</summary>
         public ArrayList Sections;

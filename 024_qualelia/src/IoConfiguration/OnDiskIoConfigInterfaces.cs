@@ -81,7 +81,14 @@ namespace qualelia.IoConfiguration
 	{
 		Default,
 		Comment1,
-		Comment2
+		Comment2,
+		// names the signal trees use (F1/F2: the comment shown in place of the name)
+		None = Default,
+		Comment = Comment1,
+		F1 = Comment1,
+		F2 = Comment2,
+		CommentAsName = Comment1,
+		Comment2AsName = Comment2
 	}
 	#endregion
 

@@ -100,6 +100,17 @@ namespace qualelia.IoConfiguration
       list.Images.AddStrip(bitmap);
 
       //overlays
+      // comctl32's overlay images do not exist under Mono: there the list has no overlays.
+      try
+      {
+        SetOverlayImages();
+      }
+      catch (DllNotFoundException) { }
+      catch (EntryPointNotFoundException) { }
+    }
+
+    private static void SetOverlayImages()
+    {
       ImageList_SetOverlayImage(list.Handle, OverlayInvalidIndex, OverlayInvalid);
       ImageList_SetOverlayImage(list.Handle, OverlayDisabledIndex, OverlayDisabled);
       ImageList_SetOverlayImage(list.Handle, OverlayNewIndex, OverlayNew);

@@ -10,6 +10,11 @@ namespace cytaRio.Shared.Inspectra
         [Description("AlertAlarm")]
         AlertAlarm,
         [Description("LowerUpper")]
-        LowerUpper
+        LowerUpper,
+        // names of the teach limit dialogs (part 035): lower/upper limits of a value, alert/alarm events
+        Value = LowerUpper,
+        Page = LowerUpper,
+        Event = AlertAlarm,
+        Alert = AlertAlarm
     }
 }

@@ -243,6 +243,9 @@ namespace DevExpress.XtraEditors
         public void ScrollToCaret() => maskBox.ScrollToCaret();
         public void Paste(string text) => maskBox.Paste(text);
         public void Paste() => maskBox.Paste();
+        public void Copy() => maskBox.Copy();
+        public void Cut() => maskBox.Cut();
+        public void Undo() => maskBox.Undo();
         public string[] Lines { get => maskBox.Lines; set => maskBox.Lines = value; }
 
         /// <summary>The text being typed becomes the edit value (in the type of the value before, when it converts).</summary>

@@ -287,6 +287,8 @@ namespace DevExpress.XtraEditors.Repository
         public RepositoryItemPopupBase() { Buttons[0].Kind = ButtonPredefines.Combo; }
         public override string EditorTypeName => "PopupBaseEdit";
         public ShowDropDown ShowDropDown { get; set; } = ShowDropDown.SingleClick;
+        /// <summary>Index of the button that opens the popup.</summary>
+        public int ActionButtonIndex { get; set; }
         public bool PopupSizeable { get; set; } = true;
         public bool CloseOnOuterMouseClick { get; set; } = true;
         public bool ShowPopupCloseButton { get; set; } = true;

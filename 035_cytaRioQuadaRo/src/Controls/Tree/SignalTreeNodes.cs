@@ -1021,7 +1021,7 @@ namespace cytaRio.Shared.Gui.Controls.Tree
                                 // get module number from signal
                                 if (moduleNr != signal.Id.ModuleNr)
                                 {
-                                    moduleNr = signal.Id.ModuleNr;
+                                    moduleNr = (int)signal.Id.ModuleNr;
                                     var mod = GetModule(moduleNr);
                                     // A signal whose module is not in the configuration is left
                                     // out when the module check is on.

@@ -221,6 +221,8 @@ namespace qualelia.Utility {
 		/// <param name="val">Integer value that used to be the number of bytes.</param>
 		/// <param name="dec">Decimals, usually set 0.</param>
 		/// <returns>String with understandable representation of bytes.</returns>
+		public static string FormatBytes(ulong val) { return FormatBytes(val, 0); }
+
 		public static string FormatBytes(ulong val, int dec) {
 			// Units are 1024-based, with TB at 2^40. Example: 1572864 with dec 1 gives "1.5 MB",
 			// using the current culture's separator. Values below 1024 get no unit.

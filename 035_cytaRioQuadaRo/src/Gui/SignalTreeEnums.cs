@@ -1,0 +1,78 @@
+using System;
+
+namespace cytaRio.Shared.Gui.Controls.Tree
+{
+    /// <summary>
+    /// Bit flags of what the signal tree shows; combine with bitwise OR.
+    /// </summary>
+    [Flags]
+    public enum SignalTreeFilter : long
+    {
+        None = 0,
+        Analog = 1,
+        Digital = 2,
+        /// <summary>Technostring (text) signals.</summary>
+        Technostring = 4,
+        /// <summary>Special nodes added by AddSpecialNode.</summary>
+        SpecialNodes = 8,
+        /// <summary>Invalid signals and empty groups.</summary>
+        Invalid = 16,
+        /// <summary>Temporarily disabled signals.</summary>
+        TempDisabled = 32,
+        Vector = 64,
+        Camera = 128,
+        OnlyWriteable = 256,
+        Inspectra = 512,
+        InspectraOrbit = 1024,
+        InCycle = 2048,
+        PQU = 4096,
+        Placeholders = 8192,
+        GlobalInfoFields = 1L << 14,
+        ChannelInfoFields = 1L << 15,
+        // filters of the I/O manager's trees
+        Libraries = 1L << 16,
+        Modules = 1L << 17,
+        Inputs = 1L << 18,
+        Outputs = 1L << 19,
+        Type = 1L << 20,
+        Connected = 1L << 21,
+        Array = 1L << 22,
+        Fds = 1L << 23,
+        ReplayFiles = 1L << 24,
+        Software = 1L << 25,
+        System = 1L << 26,
+        Behavior = 1L << 27,
+        IecI = 1L << 28,
+        IvI = 1L << 29,
+        ModulesI = 1L << 30,
+        Sinumerik = 1L << 31,
+        Inactive = 1L << 32,
+        ProcessData = 1L << 33,
+        DiscreteOnly = 1L << 34,
+        OnlySignals = 1L << 35,
+        Text = Technostring,
+        AnalogAndDigital = Analog | Digital,
+        AnyAnalog = Analog | Vector,
+        AnalogAndText = Analog | Technostring,
+        OnlyDigital = Digital | DiscreteOnly,
+        /// <summary>Analog and digital signals.</summary>
+        Default = Analog | Digital,
+        All = Analog | Digital | Technostring | Vector | Camera | Inspectra | InspectraOrbit | InCycle | PQU
+    }
+
+    /// <summary>
+    /// Bit flags of the tree levels (and signal kinds of the I/O manager's trees); combine with bitwise OR.
+    /// </summary>
+    [Flags]
+    public enum SignalTreeMode
+    {
+        Modules = 1,
+        Groups = 2,
+        Signals = 4,
+        All = Modules | Groups | Signals,
+        ANALOG = 8,
+        DISCRETE = 16,
+        /// <summary>Signals of a recorded file.</summary>
+        DatFile = 32
+    }
+}
