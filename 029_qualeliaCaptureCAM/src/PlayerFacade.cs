@@ -43,7 +43,9 @@ namespace qualelia.CaptureCAM
 		/// <summary>Play live video.</summary>
 		Live = 1,
 		/// <summary>Play replay video.</summary>
-		Replay = 2
+		Replay = 2,
+		/// <summary>No command: the player stops, as with Stop.</summary>
+		None = Stop
 	}
 
 	/// <summary>

@@ -1,0 +1,4 @@
+// The player's exception namespace: EmbeddedPlayer imports it; no caller in the tree names a type of it.
+namespace qualelia.CaptureCAM.Exceptions
+{
+}
