@@ -6,14 +6,19 @@ cd "$(dirname "$0")"
 export MONO_IOMAP=all
 dotnet build qualelia.sln -nologo -v q -clp:NoSummary || exit 1
 packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
-runner="$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
+# The runner runs from a copy whose config keeps an exception on a pool thread from ending the process: Mono's
+# net.tcp listener throws there when a service host closes while an accept is pending (a Mono fault).
+mkdir -p out/xunit-runner
+cp "$packages/xunit.runner.console/2.9.3/tools/net48/"* out/xunit-runner/
+sed -i 's|<runtime>|<runtime><legacyUnhandledExceptionPolicy enabled="1" />|' out/xunit-runner/xunit.console.exe.config
+runner=out/xunit-runner/xunit.console.exe
 status=0 passed=0 failed=0 skipped=0
 for dll in tests/*/bin/Debug/*.Tests.dll; do
   [ -e "$dll" ] || continue
   log=$(mktemp)
   timeout 900 xvfb-run -a mono "$runner" "$dll" -noappdomain 2>&1 | tee "$log"
   [ "${PIPESTATUS[0]}" -eq 0 ] || status=1
-  line=$(grep -E '^ *Total: [0-9]+' "$log" | tail -1)
+  line=$(grep -E 'Total: [0-9]+, Errors' "$log" | tail -1)
   if [ -z "$line" ]; then status=1; failed=$((failed + 1)); continue; fi
   total=$(sed -E 's/.*Total: ([0-9]+).*/\1/' <<<"$line")
   f=$(sed -E 's/.*Failed: ([0-9]+).*/\1/' <<<"$line")
