@@ -298,7 +298,16 @@ namespace qualelia.Installer.WDMDrv
             //
             // Get OS info.
             //
-            osVersion = OSInfo.GetOS(out osVersionString);
+            // kernel32 may be missing (Mono): the OS then counts as unsupported.
+            try
+            {
+                osVersion = OSInfo.GetOS(out osVersionString);
+            }
+            catch (Exception _ex)
+            {
+                osVersion = -1;
+                Log(ReportLevel.Error, _ex.GetType().Name + ": " + _ex.Message);
+            }
 
             if (!OSIsValid)
             {

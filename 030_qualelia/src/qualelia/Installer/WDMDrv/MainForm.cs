@@ -251,7 +251,7 @@ namespace qualelia.Installer.WDMDrv
 				btnAbort.Text = Resources.Quit;
 				// In autorun the window closes itself only on success, leaving failures on screen
 				// for the user to read.
-				if (bAutorun && res == InstallResult.success)
+				if (bAutorun && res == InstallResult.Success)
 					Close();
 			}
 		}
