@@ -110,7 +110,13 @@ namespace qualelia
 	{
 		Continue,
 		DisableInvalidAndContinue,
-		Abort
+		Abort,
+		// the names the I/O manager's validation dialogs use
+		Start = Continue,
+		Wait = Continue,
+		Disable = DisableInvalidAndContinue,
+		ReplaceConfig = DisableInvalidAndContinue,
+		StopTotal = Abort
 	}
 	#endregion
 

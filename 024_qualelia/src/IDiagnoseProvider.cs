@@ -181,6 +181,16 @@ namespace qualelia
 		FobDFlexDiag = 171,
 		MFO_LinkDiag = 172,
         MFO_LastGoodMessage = 173,
+		// names the I/O manager and the status monitor use for the requests above
+		Memory = RawAbsMemory,
+		ReadMemory = RawAbsMemory,
+		Init = RawAbsMemory,
+		InterruptStatistics = InterruptInfo,
+		CHPCi_GetCPUStatus = HPCiCPUList,
+		HPCiCPUInfo = HPCiCPUDiag,
+		HPCiInfo = HPCiCtrlDiag,
+		GroupDevice = XPAdvCPUList,
+		XPAdvInfo = XPAdvCPUDiag,
 	}
 
 	public enum DiagCommandType
@@ -351,6 +361,10 @@ namespace qualelia
 		TwinCATRequestTestConnection = 163,
 		GetPciInfo = 165,
 		ActivateEupTrialPeriod = 166,
+		// names the I/O manager uses for a DiagnoseRequest answered at once through DoCommandEx
+		Online = DoDiagnoseRequest,
+		GetHPCiInfo = DoDiagnoseRequest,
+		GetHPCiCPUInfo = DoDiagnoseRequest,
 #if !SILENTL
 		GetMqttConnectorDiag = 167,
 		MqttTestConnection = 168,
@@ -416,7 +430,16 @@ namespace qualelia
 		Requesting,
 		RequestOK,
 		RequestError,
-		WaitingForResource
+		WaitingForResource,
+		// the request validation dialog's names: aliases, and states of its own
+		Unknown = Inactive,
+		Initializing = Discovering,
+		Waiting = WaitingForResource,
+		Ok = RequestOK,
+		Error = RequestError,
+		ShuttingDown = 8,
+		WaitingForFinish = 9,
+		GlobalError = 10
 	}
 
 	public enum HPCiCPUStatusEnum
