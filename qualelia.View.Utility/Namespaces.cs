@@ -9,3 +9,5 @@ namespace qualelia.View.Utility.UI { internal static class NamespaceMarker { } }
 namespace qualelia.View.Utility.VisualStyle { internal static class NamespaceMarker { } }
 namespace qualelia.View.Utility.SettingSupport.Efficiency { internal static class NamespaceMarker { } }
 namespace qualelia.View.Utility.UserStrings.UI.GridEdit.Formatters { internal static class NamespaceMarker { } }
+// Imported by 038 (YAxis.cs) as the alias SUV, which no code there uses.
+namespace qualelia.View.Utility.SerializeUtilities { internal static class NamespaceMarker { } }

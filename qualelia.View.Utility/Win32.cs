@@ -24,6 +24,27 @@ namespace qualelia.View.Utility
         public static implicit operator Point(POINT p) => new Point(p.x, p.y);
     }
 
+    /// <summary>A GDI rectangle (left, top, right, bottom), as passed to the Rectangle calls of qualelia.Utility.FastGDI.</summary>
+    [StructLayout(LayoutKind.Sequential)]
+    public struct RECT
+    {
+        public int left;
+        public int top;
+        public int right;
+        public int bottom;
+
+        public RECT(int left, int top, int right, int bottom)
+        {
+            this.left = left;
+            this.top = top;
+            this.right = right;
+            this.bottom = bottom;
+        }
+
+        /// <summary>The same rectangles as System.Drawing rectangles (for GDI+ painting).</summary>
+        public static Rectangle[] CopyFrom(RECT[] rects) => Array.ConvertAll(rects, r => Rectangle.FromLTRB(r.left, r.top, r.right, r.bottom));
+    }
+
     /// <summary>The gdi32.dll calls used for fast curve drawing on a device context.</summary>
     public static class Gdi32
     {

@@ -55,6 +55,37 @@ namespace qualelia.Client.Data
             if (other.End < End) End = other.End;
         }
 
+        public static bool operator ==(TimeRange a, TimeRange b)
+        {
+            return a.Begin == b.Begin && a.End == b.End;
+        }
+
+        public static bool operator !=(TimeRange a, TimeRange b)
+        {
+            return !(a == b);
+        }
+
+        public override bool Equals(object obj)
+        {
+            return obj is TimeRange && this == (TimeRange)obj;
+        }
+
+        public override int GetHashCode()
+        {
+            return Begin.GetHashCode() ^ End.GetHashCode();
+        }
+
+        // The server side (qualelia.TimeRange) and the view side carry the same two ticks values.
+        public static implicit operator qualelia.TimeRange(TimeRange r)
+        {
+            return new qualelia.TimeRange(r.Begin, r.End);
+        }
+
+        public static implicit operator TimeRange(qualelia.TimeRange r)
+        {
+            return new TimeRange(r.Begin, r.End);
+        }
+
         public override string ToString()
         {
             return string.Format("[{0}, {1}]", Begin, End);

@@ -182,6 +182,8 @@ namespace qualelia.Client.View
         /// <summary>Adds a node that is not a channel (e.g. "unassigned") and returns its id.</summary>
         string AddSpecialNode(string text, System.Drawing.Image image);
         event ChannelNodeEventHandler AfterSelect;
+        /// <summary>Raised once after the selection changed, also for a multi selection made in one go.</summary>
+        event EventHandler AfterSelectionChanged;
         event ChannelNodeEventHandler DoubleClick;
     }
 

@@ -140,7 +140,7 @@ namespace qualelia.IoConfiguration
         OPC = 134,
         OpcUAClientModule = 135,
         OpcUALoggersModule = 136,
-        OpcUAServerModule = 137,
+        OpcUAServerModule = 0x16B, // the number the OPC UA server tree creates its write tag modules with
         OrbiPro = 138,
         OrbitModule = 139,
         OutCsvGenR = 140,

@@ -13,7 +13,7 @@ using qualelia.IoConfiguration;
 /// file, a document or LZ4-compressed for the server, and gives the client's signal view
 /// (CIoConfig).
 /// </summary>
-public class iocagx : IocBase
+public partial class iocagx : IoConfigurationDocument
 {
     private readonly List<iocalv> modules = new List<iocalv>();
 
@@ -62,16 +62,17 @@ public class iocagx : IocBase
     public bool iocdk { get; set; } = true;
 
     private static readonly System.Reflection.PropertyInfo[] settings = System.Array.FindAll(typeof(iocagx).GetProperties(),
-        p => p.Name.StartsWith("ioc") && p.CanWrite && (p.PropertyType == typeof(bool) || p.PropertyType == typeof(int)) && p.Name != "iocdk");
+        p => (p.Name.StartsWith("ioc") || p.Name == "TimeSyncMode") && p.CanWrite && (p.PropertyType == typeof(bool) || p.PropertyType == typeof(int) || p.PropertyType.IsEnum) && p.Name != "iocdk");
 
     private void SaveSettings(XmlWriter w)
     {
         w.WriteStartElement("Settings");
         foreach (var p in settings)
-            w.WriteAttributeString(p.Name, p.PropertyType == typeof(bool) ? ((bool)p.GetValue(this) ? "1" : "0") : p.GetValue(this).ToString());
+            w.WriteAttributeString(p.Name, p.PropertyType == typeof(bool) ? ((bool)p.GetValue(this) ? "1" : "0") : System.Convert.ToInt32(p.GetValue(this)).ToString());
         foreach (iocahq v in values.Values)
             v.Save(w);
         iocat.Save(w);
+        SaveTimeSync(w);
         w.WriteEndElement();
     }
 
@@ -79,12 +80,15 @@ public class iocagx : IocBase
     {
         foreach (var p in settings)
             if (e.HasAttribute(p.Name))
-                p.SetValue(this, p.PropertyType == typeof(bool) ? (object)(e.GetAttribute(p.Name) == "1") : Int(e, p.Name));
+                p.SetValue(this, p.PropertyType == typeof(bool) ? (object)(e.GetAttribute(p.Name) == "1")
+                    : p.PropertyType.IsEnum ? System.Enum.ToObject(p.PropertyType, Int(e, p.Name)) : Int(e, p.Name));
         foreach (XmlNode n in e.ChildNodes)
             if (n.Name == "Value")
                 iocbl(((XmlElement)n).GetAttribute("Name")).Load((XmlElement)n);
             else if (n.Name == "HPCi")
                 iocat.Load((XmlElement)n);
+            else if (n.Name == "TimeSync")
+                LoadTimeSync((XmlElement)n);
     }
 
     private readonly Dictionary<string, iocahq> values = new Dictionary<string, iocahq>();
@@ -135,11 +139,11 @@ public class iocagx : IocBase
         {
             bool twice = modules.Exists(o => o != m && o.ModuleNr == m.ModuleNr);
             m.iocd = !twice && !string.IsNullOrEmpty(m.Name);
-            m.iocm = twice ? iocah.ioca("ModuleNrTwice", m.ModuleNr) : m.iocd ? "" : iocah.ioca("ModuleNoName");
+            m.iocm = twice ? global::iocah.ioca("ModuleNrTwice", m.ModuleNr) : m.iocd ? "" : global::iocah.ioca("ModuleNoName");
             foreach (iocals l in m.Links)
             {
                 l.iocf = l.ioch != null || l.iocj.Value == 0;
-                l.iocg = l.iocf ? "" : iocah.ioca("LinkNotAssigned", l.iocj);
+                l.iocg = l.iocf ? "" : global::iocah.ioca("LinkNotAssigned", l.iocj);
             }
         }
         foreach (iocarg i in iocd)
@@ -148,7 +152,7 @@ public class iocagx : IocBase
             foreach (iocarf p in i.iocc.Concat(i.ioce))
             {
                 p.iocb = p.iocac.TrueForAll(l => l.iocf && (l.ioca == null || l.ioca.iocd));
-                p.iocm = p.iocb ? "" : iocah.ioca("LinkInvalid", p.ioca);
+                p.iocm = p.iocb ? "" : global::iocah.ioca("LinkInvalid", p.ioca);
                 i.iocf &= p.iocb;
             }
         }
@@ -216,6 +220,8 @@ public class iocagx : IocBase
                 cfg.LoadSettings((XmlElement)n);
             else if (n is XmlElement && n.Name == "Interface")
                 cfg.iocd.Add(iocarg.Load((XmlElement)n, cfg));
+            else if (n is XmlElement && n.Name == "OpcUaServer")
+                cfg.iocbb.Load((XmlElement)n);
         Dictionary<string, iocbao> signals = new Dictionary<string, iocbao>();
         foreach (iocalv m in cfg.modules)
             foreach (iocals l in m.Links)
@@ -254,12 +260,13 @@ public class iocagx : IocBase
     {
         XmlDocument doc = new XmlDocument();
         doc.LoadXml(Write(full));
+        iocbb.Save(doc, doc.DocumentElement);
         return doc;
     }
 
     public CompressedXml ioccc()
     {
-        byte[] text = new UTF8Encoding(false).GetBytes(Write(true));
+        byte[] text = new UTF8Encoding(false).GetBytes(iocbp(true).OuterXml);
         return new CompressedXml { Bytes = LZ4Codec.Encode32(text, 0, text.Length), UncompressedSize = text.Length };
     }
 

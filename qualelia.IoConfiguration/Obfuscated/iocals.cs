@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml;
 using qualelia.IoConfiguration;
 
@@ -62,14 +63,16 @@ public class iocals
             Name = e.GetAttribute("Name"),
         };
         List<iocbao> analog = new List<iocbao>(), digital = new List<iocbao>();
+        bool opcUa = module.iojn == ModuleType.OpcUAServerModule;
         foreach (XmlElement s in e.GetElementsByTagName("Signal"))
         {
-            iocbao signal = iocbao.Load(s);
+            iocbao signal = !opcUa ? iocbao.Load(s) : iocbao.Load(s, s.GetAttribute("Digital") == "1" ? (iocbao)new iocanl(link, 0) : new iocanj(link, 0));
             signal.Link = link;
             (signal.Digital ? digital : analog).Add(signal);
         }
-        link.iocag = analog.ToArray();
-        link.iocah = digital.ToArray();
+        // The OPC UA server's write tag module keeps its signals as arrays of their own types.
+        link.iocag = opcUa ? analog.Cast<iocanj>().ToArray() : analog.ToArray();
+        link.iocah = opcUa ? digital.Cast<iocanl>().ToArray() : digital.ToArray();
         return link;
     }
 }

@@ -26,7 +26,7 @@ public class iocbao
     /// <summary>A signal is valid when it has a name.</summary>
     public bool Valid { get { return !string.IsNullOrEmpty(Name); } }
 
-    /// <summary>The name after the module's prefix "prefix." when it has one.</summary>
+    /// <summary>The name after the module's prefix "prefix." when it has one; setting it keeps the prefix.</summary>
     public string NameWithoutPrefix
     {
         get
@@ -35,7 +35,15 @@ public class iocbao
             int dot = Name.IndexOf('.');
             return dot >= 0 ? Name.Substring(dot + 1) : Name;
         }
+        set
+        {
+            int dot = Name == null ? -1 : Name.IndexOf('.');
+            Name = dot >= 0 ? Name.Substring(0, dot + 1) + value : value;
+        }
     }
+
+    /// <summary>Where the signal reads its value from, when it is not the module's hardware (an OPC UA tag's NodeId).</summary>
+    internal virtual string Source { get { return null; } set { } }
 
     internal void Save(XmlWriter w, bool full)
     {
@@ -47,7 +55,21 @@ public class iocbao
         w.WriteAttributeString("Name", Name ?? "");
         if (full && !string.IsNullOrEmpty(Comment1)) w.WriteAttributeString("Comment1", Comment1);
         if (full && !string.IsNullOrEmpty(Comment2)) w.WriteAttributeString("Comment2", Comment2);
+        if (Source != null) w.WriteAttributeString("Source", Source);
         w.WriteEndElement();
+    }
+
+    internal static iocbao Load(XmlElement e, iocbao signal)
+    {
+        signal.Source = e.GetAttribute("Source");
+        signal.SignalNr = iocagx.Int(e, "Nr");
+        signal.Digital = e.GetAttribute("Digital") == "1";
+        signal.Active = e.GetAttribute("Active") != "0";
+        signal.IsText = e.GetAttribute("Text") == "1";
+        signal.Name = e.GetAttribute("Name");
+        signal.Comment1 = e.GetAttribute("Comment1");
+        signal.Comment2 = e.GetAttribute("Comment2");
+        return signal;
     }
 
     internal static iocbao Load(XmlElement e)

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.Diagnostics;
 using System.Drawing;
 using System.Globalization;
 using System.Net;
@@ -292,16 +291,12 @@ namespace qualelia.View.Utility
         }
     }
 
-    /// <summary>High resolution stop watch.</summary>
-    public class HiResTimer
+    /// <summary>
+    /// The stop watch of qualelia.Utility under this namespace: code inside qualelia.View.* that
+    /// writes "Utility.HiResTimer" reaches this one (032's SDSymbolBrowser).
+    /// </summary>
+    public class HiResTimer : qualelia.Utility.HiResTimer
     {
-        private readonly Stopwatch watch = new Stopwatch();
-
-        public void Start() => watch.Restart();
-        public void Stop() => watch.Stop();
-        public double ElapsedMilliseconds => watch.Elapsed.TotalMilliseconds;
-        public long ElapsedTicks => watch.ElapsedTicks;
-        public TimeSpan Elapsed => watch.Elapsed;
     }
 
     /// <summary>A small window that explains the time format placeholders next to a text box.</summary>

@@ -45,7 +45,11 @@ namespace qualelia.View.Utility
             Normal,
             Standard,
             Default,
-            Automatic
+            Automatic,
+            /// <summary>Fixed with DecimalPlaces digits after the decimal separator.</summary>
+            Comma,
+            /// <summary>Fixed, followed by the unit "ms".</summary>
+            MiliSecond
         }
 
         private NotationType notation = NotationType.Auto;
@@ -75,9 +79,12 @@ namespace qualelia.View.Utility
                     return (v / Math.Pow(10, exp)).ToString("F" + DecimalPlaces, c) + "E" + exp.ToString("+0;-0", c);
                 case NotationType.Percentage:
                     return v.ToString("F" + DecimalPlaces, c) + " %";
+                case NotationType.MiliSecond:
+                    return v.ToString("F" + DecimalPlaces, c) + " ms";
                 case NotationType.Plaincount:
                     return Math.Round(v).ToString("F0", c);
                 case NotationType.Positional:
+                case NotationType.Comma:
                 case NotationType.Fixed:
                 case NotationType.Decimal:
                 case NotationType.Normal:
@@ -92,7 +99,7 @@ namespace qualelia.View.Utility
 
         protected override void ValidateEditText()
         {
-            string s = Text.Replace("%", string.Empty).Trim();
+            string s = Text.Replace("%", string.Empty).Replace("ms", string.Empty).Trim();
             if (double.TryParse(s, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.CurrentCulture, out double d))
                 SetValue(d);
             // Mono's Value getter validates again while UserEdit is set

@@ -1,0 +1,76 @@
+using System.Collections.Generic;
+using System.Linq;
+using qualelia;
+using qualelia.Certificates;
+using qualelia.IoConfiguration;
+
+/// <summary>
+/// Base of the configuration document holding the methods iocab (make a module) and iocz (add
+/// it): iocagx also has settings named iocab and iocz, and a property hides only base members.
+/// </summary>
+public abstract class IoConfigurationDocument : IocBase
+{
+    /// <summary>A new module of the type with the next free number and its first link; null when the type can't be made.</summary>
+    public iocalv iocab(ModuleType type) { return NewModule(type); }
+
+    /// <summary>Adds a module made by iocab and assigns its links to the connection points their addresses name.</summary>
+    public void iocz(iocalv module) { AddNewModule(module); }
+
+    protected abstract iocalv NewModule(ModuleType type);
+    protected abstract void AddNewModule(iocalv module);
+}
+
+// The rest of iocagx: the OPC UA server settings, module creation, connection point lookup and
+// the configuration as the server's IAcqIoConfig.
+public partial class iocagx : IAcqIoConfig
+{
+    /// <summary>The OPC UA server settings of the configuration.</summary>
+    public iocaoe iocbb { get; } = new iocaoe();
+
+    protected override iocalv NewModule(ModuleType type)
+    {
+        if (type == ModuleType.None)
+            return null;
+        iocalv m = CreateModule(type);
+        iocals link = new iocals { ioca = m, iocc = iocahb.Input, iocd = type, Name = m.Name };
+        if (type == ModuleType.OpcUAServerModule)
+        {
+            link.iocag = new iocanj[0];
+            link.iocah = new iocanl[0];
+        }
+        m.Links = new[] { link };
+        return m;
+    }
+
+    protected override void AddNewModule(iocalv module)
+    {
+        AddModule(module);
+        AssignLinks();
+    }
+
+    /// <summary>The connection point at the address (interface, link number; inputs first), or null.</summary>
+    public iocarf iocg(PhysId id)
+    {
+        iocarg itf = iocf(id);
+        if (itf == null)
+            return null;
+        return itf.iocc.Find(p => p.ioca.LinkNr == id.LinkNr) ?? itf.ioce.Find(p => p.ioca.LinkNr == id.LinkNr);
+    }
+
+    /// <summary>The client's view of the configuration without the modules of the given numbers.</summary>
+    public CIoConfig ioccq(bool onlyActive, int[] skipModules)
+    {
+        CIoConfig all = ioccq(onlyActive);
+        if (skipModules == null || skipModules.Length == 0)
+            return all;
+        return new CIoConfig(all.Modules.Where(m => !skipModules.Contains(m.ModuleNr)).ToArray(), new CGroup[0]);
+    }
+
+    /// <summary>Marks the configuration as coming from the I/O manager (IAcqIoConfig).</summary>
+    public void Dummy() { }
+
+    /// <summary>The parts that need certificates: the OPC UA server.</summary>
+    public IEnumerable<ICertifiable> GetCertifiableChildItems() { yield return iocbb; }
+
+    public IEnumerable<ICertificateInfo> GetCertificateInfo() { return Enumerable.Empty<ICertificateInfo>(); }
+}

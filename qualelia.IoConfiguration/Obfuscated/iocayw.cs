@@ -1,0 +1,145 @@
+using System.Collections.Generic;
+using qualelia.IoConfiguration;
+
+namespace qualelia.IoConfiguration
+{
+    /// <summary>Base of the objects of an S7 address book (CPU, folder, block, symbol): they have a name.</summary>
+    public abstract class CSymbolObject
+    {
+        public string Name { get; set; } = "";
+    }
+}
+
+/// <summary>
+/// The symbols of an S7 CPU of an address book: its folders (iocda), the comment languages
+/// (ioco, LCIDs), whether the symbol data has been read (iocg) and whether it is a TIA project (ioci).
+/// </summary>
+public class iocayw : CSymbolObject
+{
+    public List<iocayx> iocda { get; } = new List<iocayx>();
+    public List<int> ioco { get; } = new List<int>();
+    public bool iocg { get; set; }
+    public bool ioci { get; set; }
+}
+
+/// <summary>A folder of the CPU's symbols ("SYMBOL", data blocks, ...) with its blocks (iocdu).</summary>
+public class iocayx : CSymbolObject
+{
+    public List<iocayy> iocdu { get; } = new List<iocayy>();
+
+    /// <summary>Puts the blocks in order of their number and gives their count.</summary>
+    public int ioca()
+    {
+        iocdu.Sort((a, b) => a.ioca().CompareTo(b.ioca()));
+        return iocdu.Count;
+    }
+}
+
+/// <summary>A block (data block or symbol table) with its number, comment (iocb), kind (iocc) and symbols (iocdw).</summary>
+public class iocayy : CSymbolObject
+{
+    private int number;
+
+    public iocayy(string name, int number)
+    {
+        Name = name;
+        this.number = number;
+    }
+
+    public string iocb { get; set; } = "";
+
+    /// <summary>Kind of the block in a TIA project (1, 2, 6 and 7 are instance blocks).</summary>
+    public int iocc { get; set; }
+
+    public List<iocayz> iocdw { get; } = new List<iocayz>();
+
+    /// <summary>The block number; negative for an optimized block without absolute addresses.</summary>
+    public int ioca()
+    {
+        return number;
+    }
+}
+
+/// <summary>
+/// A symbol of a block: name, operand (iokz), data type as read (iola) and shown (iolb), comment
+/// (iocb). iolc marks an array, iold/iole arrays that are one value (strings, char arrays).
+/// </summary>
+public class iocayz : CSymbolObject
+{
+    /// <summary>LCID of the comment language the symbols are read in (0: default).</summary>
+    public static int iocdx;
+
+    public iocayz(iocayy block, string name, string operand, string dataType, string comment)
+    {
+        Block = block;
+        Name = name ?? "";
+        iokz = operand ?? "";
+        iola = dataType ?? "";
+        iocb = comment ?? "";
+    }
+
+    public iocayy Block { get; private set; }
+    public string iokz { get; set; }
+    public string iola { get; set; }
+    public string iolb { get { return iola.ToUpperInvariant(); } }
+    public string iocb { get; set; }
+
+    /// <summary>The symbol has no absolute operand (an optimized block's symbol).</summary>
+    public bool iocc { get { return iokz.Length == 0; } }
+
+    public bool iolc { get; set; }
+    public bool iold { get; set; }
+    public bool iole { get; set; }
+
+    /// <summary>Can be read: it has an operand, or optimized access is allowed.</summary>
+    public bool ioca(bool allowOptimized)
+    {
+        return !iocc || allowOptimized;
+    }
+
+    /// <summary>The key of the symbol without an array index: the full name up to the last '['.</summary>
+    public string ioca()
+    {
+        string full = GetFullSymbolName();
+        int i = full.EndsWith("]") ? full.LastIndexOf('[') : -1;
+        return i > 0 ? full.Substring(0, i) : full;
+    }
+
+    /// <summary>The name with the block's name in front ("DB5.Value").</summary>
+    public string GetFullSymbolName()
+    {
+        return Block == null || Block.Name.Length == 0 ? Name : Block.Name + "." + Name;
+    }
+
+    public string iony()
+    {
+        return GetFullSymbolName();
+    }
+}
+
+/// <summary>An array symbol: its elements "[i]" with the operand of each element.</summary>
+public class iocaza : iocayz
+{
+    public iocaza(iocayy block, string name, string operand, string dataType, string comment, int count, int elementSize)
+        : base(block, name, operand, dataType, comment)
+    {
+        iolc = true;
+        Count = count;
+        ElementSize = elementSize;
+    }
+
+    public int Count { get; private set; }
+    public int ElementSize { get; private set; }
+
+    /// <summary>Element i of the array, its operand moved by the element size.</summary>
+    public iocayz ioca(int index)
+    {
+        string op = iokz;
+        int digits = op.Length;
+        while (digits > 0 && char.IsDigit(op[digits - 1])) digits--;
+        int address;
+        if (digits < op.Length && int.TryParse(op.Substring(digits), out address))
+            op = op.Substring(0, digits) + (address + index * ElementSize);
+        return new iocayz(Block, Name + "[" + index + "]", op, iola, iocb);
+    }
+}

@@ -1,0 +1,5 @@
+// Direction of an EtherCAT telegram entry (ioca: output).
+public enum iocsp
+{
+    ioca = 0,
+}
