@@ -13,7 +13,7 @@ namespace qualelia.S7Adb
         static ClientPath()
         {            
             rootPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
-            rootPath += @"\qualelia\cytaRio\";
+            rootPath = System.IO.Path.Combine(rootPath, "qualelia", "cytaRio") + System.IO.Path.DirectorySeparatorChar;
         }
 
         public static string GetRelativePath(string absPath)
