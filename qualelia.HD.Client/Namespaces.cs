@@ -3,7 +3,6 @@
 namespace qualelia.HD.Common.Files { internal static class NamespaceMarker { } }
 namespace qualelia.HD.Common.Formulas { internal static class NamespaceMarker { } }
 namespace qualelia.HD.Common.Json { internal static class NamespaceMarker { } }
-namespace qualelia.HD.Client.ClientServices { internal static class NamespaceMarker { } }
 namespace qualelia.HD.Client.ViewUtilities { internal static class NamespaceMarker { } }
 namespace qualelia.HD.Client.VectorData { internal static class NamespaceMarker { } }
 namespace qualelia.HD.Client.ChannelData { internal static class NamespaceMarker { } }

@@ -95,6 +95,8 @@ namespace qualelia.HD.Common
         public HdStoreType Type;
         public bool Hidden;
         public bool Valid = true;
+        /// <summary>The measuring locations of a length store by id.</summary>
+        public SortedDictionary<int, string> MeasuringLocations = new SortedDictionary<int, string>();
 
         public HdReaderStore(HdStoreId id, HdStoreType type)
         {

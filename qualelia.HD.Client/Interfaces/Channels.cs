@@ -21,6 +21,8 @@ namespace qualelia.HD.Client.Interfaces
     {
         public string Name = "";
         public string Unit = "";
+        public string Comment1 = "";
+        public string Comment2 = "";
     }
 
     /// <summary>Walks the samples a request returned; X is the server time stamp in ticks.</summary>

@@ -57,6 +57,8 @@ namespace qualelia.HD.Client.Interfaces
         bool Annotate(EventNoteRequest request);
         /// <summary>Copies the blob field of an event into stream; nameField names the field holding its file name.</summary>
         bool GetBlob(EventReaderData data, string blobField, string nameField, System.IO.Stream stream);
+        /// <summary>The events configured in a store (the writer definitions), with their folders.</summary>
+        List<EventWriterSignal> GetWriterSignals(string storeName);
     }
 
     /// <summary>The users of the HD server.</summary>
