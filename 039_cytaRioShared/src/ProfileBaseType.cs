@@ -36,6 +36,8 @@ namespace cytaRio.Shared
 		[Description("Computation")]
         Computation = 10,
         [Description("CycleAI")]
-        CycleAI = 11
+        CycleAI = 11,
+        [Description("AnalogInput")]
+        AnalogInput = 12
 	}
 }

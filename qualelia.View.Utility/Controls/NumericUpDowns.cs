@@ -10,6 +10,8 @@ namespace qualelia.View.Utility
     {
         public void SetValue(decimal value) => Value = Math.Min(Maximum, Math.Max(Minimum, value));
 
+        public void SetValue(int value) => SetValue((decimal)value);
+
         public void SetValue(double value)
         {
             if (double.IsNaN(value)) return;

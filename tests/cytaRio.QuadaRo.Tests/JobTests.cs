@@ -1,11 +1,15 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using System.Text;
 using System.Windows.Forms;
 using Crownwood.DotNetMagic.Controls;
 using cytaRio.Shared;
 using cytaRio.Shared.Gui.Controls.Grid;
 using cytaRio.Shared.Gui.Controls.Tree;
+using cytaRio.Shared.Gui.Inspectra.Controls;
+using cytaRio.Shared.Inspectra;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Views.Grid;
 using qualelia;
@@ -32,6 +36,21 @@ namespace cytaRio.QuadaRo.Tests
     internal class CheckingExpressionEdit : GridExpressionEdit
     {
         public void Check(ExpressionInfo info) { Compile(info); }
+    }
+
+    /// <summary>A configuration without signals whose compiler is the offline one.</summary>
+    internal class EmptyConfig : IConfig
+    {
+        public CProtectionScheme GetProtectionScheme(IProtectableElement protectableElement) { return null; }
+        public void ReplaceProtectableElement(IProtectableElement e, Guid schemeIdentifier) { }
+        public ISignal GetSignalWithSignalId(SignalId signalId) { return null; }
+        public ISignal GetSignalWithIdString(string idString) { return null; }
+        public CIoConfig CreateConfiguration() { return new CIoConfig(new CModule[0], new CGroup[0]); }
+        public List<ISignal> GetInputSignals() { return new List<ISignal>(); }
+        public List<string> GetPreprocessors(bool bForExpressionsOnly, bool bPublicProfilesOnly) { return new List<string>(); }
+        public CExpressionCompilerBase CreateCompiler(bool bCheckCircularReferences) { return new OfflineCompiler(); }
+        public List<ISignal> GetIntellisenseSignals(bool bAnalog, bool bDigital) { return new List<ISignal>(); }
+        public CircularReferenceIdCacheBase CreateCircularReferenceCache() { return null; }
     }
 
     public class Row
@@ -97,12 +116,17 @@ namespace cytaRio.QuadaRo.Tests
             }
         }
 
+        // as the I/O manager does at start: the expression editors offer 034's operators and functions
+        static void OfferAllFunctions()
+        {
+            RepositoryItemExpressionEdit.AllFunctions = FunctionTable.Operators.Concat(FunctionTable.Functions)
+                .Cast<PluginFunctionInfo>().ToList();
+        }
+
         [Fact]
         public void ExpressionEditChecksExpressionThrough034()
         {
-            // as the I/O manager does at start: the editor offers 034's operators and functions
-            RepositoryItemExpressionEdit.AllFunctions = FunctionTable.Operators.Concat(FunctionTable.Functions)
-                .Cast<PluginFunctionInfo>().ToList();
+            OfferAllFunctions();
             using (var edit = new CheckingExpressionEdit())
             {
                 edit.Properties.ExpressionCompiler = new OfflineCompiler();
@@ -118,6 +142,42 @@ namespace cytaRio.QuadaRo.Tests
                 Assert.True(bad.Errorpos >= 0);
                 Assert.StartsWith("Error in expression at position", bad.CompileError);
             }
+        }
+    
+        [Fact]
+        public void BandTableShowsProfileBandsAndCopiesTheirEvents()
+        {
+            OfferAllFunctions();
+            var profile = new InspectraSpectrumProfile();
+            var b1 = new CInspectraBand("b1", 0, InspectraEventMode.AlertAlarm) { CenterExpressionString = "100" };
+            var b2 = new CInspectraBand("b2", 1, InspectraEventMode.AlertAlarm) { CenterExpressionString = "200" };
+            profile.ProfileBands.Add(b1);
+            profile.ProfileBands.Add(b2);
+            using (var form = new Form())
+            {
+                var table = new InspectraEditableBandTableControl(ProfileBaseType.Spectrum);
+                form.Controls.Add(table);
+                form.Show();
+                table.BandControl.InitAfterConfigIsAvailable(new EmptyConfig(), true);
+                table.LoadBands(profile, true);
+                // a new profile brings its own first band; the table shows the profile's list itself
+                Assert.Same(profile.ProfileBands, table.BandControl.Bands);
+                Assert.Equal(new[] { "b1", "b2" }, table.BandControl.Bands.Skip(1).Select(b => b.BandName).ToArray());
+            }
+
+            CBandEvent alert = b1.GetBandEvents().First(e => e.Type == BandEventType.ALERT);
+            alert.IsUsed = true;
+            alert.LimitExpressionInfoString = "5";
+            var sb = new StringBuilder();
+            InspectraEventsSubControl.CopyEventsFromBandTable(b1, sb);
+            string[] fields = sb.ToString().Split('\t');
+            Assert.Equal(InspectraEventsSubControl.GetNbFieldsToCopy(), fields.Length);
+
+            bool firstError = true, abort = false;
+            var changed = new List<ExpressionInfo>();
+            InspectraEventsSubControl.PasteEventsFromBandTable(fields, 0, b2, ref firstError, ref abort, false, null, 1, changed);
+            Assert.True(b2.SomeAlertDefined);
+            Assert.Equal("5", b2.GetBandEvents().First(e => e.Type == BandEventType.ALERT && e.ToMonitor == alert.ToMonitor).LimitString);
         }
     }
 }

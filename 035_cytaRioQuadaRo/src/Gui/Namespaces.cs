@@ -21,7 +21,3 @@ namespace cytaRio.Shared.Gui.Controls.LevelConfiguration { internal static class
 namespace cytaRio.Shared.Gui.Controls.Tree.SignalTreeItems { internal static class NamespaceMarker { } }
 namespace cytaRio.Shared.Gui.Filters.PropertyGrid { internal static class NamespaceMarker { } }
 namespace cytaRio.Shared.Gui.Generic { internal static class NamespaceMarker { } }
-// hold the kit's Inspectra grids and property grids, which do not compile yet (see the csproj)
-namespace cytaRio.Shared.Gui.Inspectra.Controls { internal static class NamespaceMarker { } }
-namespace cytaRio.Shared.Gui.Inspectra.Controls.Grid { internal static class NamespaceMarker { } }
-namespace cytaRio.Shared.Gui.Inspectra.PropertyGrid { internal static class NamespaceMarker { } }

@@ -27,6 +27,8 @@ namespace cytaRio.Shared.Inspectra
         LOW,
         [System.ComponentModel.Description("Inspectra.Upp")]
         UPP,
+        [System.ComponentModel.Description("Inspectra.Alert")]
+        Alert = ALERT,
     }
 
     /// <summary>

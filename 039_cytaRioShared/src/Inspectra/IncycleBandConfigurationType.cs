@@ -12,6 +12,12 @@ namespace cytaRio.Shared.Inspectra
 		[Description("None")]
 		None,
 		[Description("Equidistant")]
-		Fixed
+		Fixed,
+		[Description("Equidistant")]
+		FixedNumber = Fixed,
+		[Description("TeachBands")]
+		TeachBands,
+		[Description("Event")]
+		Event
 	}
 }

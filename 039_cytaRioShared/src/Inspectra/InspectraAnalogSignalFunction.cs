@@ -210,6 +210,13 @@ namespace cytaRio.Shared.Inspectra
         [Description("Statistics1_Vel2_1000")]
         Statistics1_Vel2_1000 = 20008,
         [Description("Statistics1_Acc500_10000")]
-        Statistics1_Acc500_10000 = 20009
+        Statistics1_Acc500_10000 = 20009,
+
+        [Description("Inspectra.Minimum")]
+        MIN = Minimum,
+        [Description("Inspectra.Maximum")]
+        MAX = Maximum,
+        [Description("Inspectra.Average")]
+        MEAN = Average
     }
 }

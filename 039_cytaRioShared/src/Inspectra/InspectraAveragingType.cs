@@ -25,6 +25,10 @@ namespace cytaRio.Shared.Inspectra
         AveragingOfShape,
         [Description("%%%Averaging of residual")]
         AveragingOfResidual,
-        NoAveraging = None
+        NoAveraging = None,
+        [Description("InspectraNone")]
+        NONE = None,
+        [Description("InspectraNone")]
+        Off = None
     }
 }

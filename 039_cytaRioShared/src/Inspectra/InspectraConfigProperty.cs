@@ -10,6 +10,7 @@ namespace cytaRio.Shared.Inspectra
     public enum InspectraConfigProperty
     {
         None = 0,
+        NotSupported = None,
         SensorType = 100,
         SensorUnit = 101,
         SpectrumType = 102,
@@ -35,6 +36,9 @@ namespace cytaRio.Shared.Inspectra
         PreprocessingProfile = 1000,
         DeltaFrequency = 1001,
         MaxFrequency = 1002,
-        UpdateRate = 1003
+        UpdateRate = 1003,
+        NumberOfSamples = NrSamples,
+        NumberOfLines = NrLines,
+        OverlapPercentage = Overlap
     }
 }

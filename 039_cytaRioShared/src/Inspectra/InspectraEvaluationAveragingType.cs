@@ -12,6 +12,12 @@ namespace cytaRio.Shared.Inspectra
         [Description("Average")]
         Average,
         [Description("SampledOnceAtEnd")]
-        SampledOnceAtEnd
+        SampledOnceAtEnd,
+        [Description("None")]
+        None,
+        [Description("None")]
+        NoAveraging = None,
+        [Description("RMS")]
+        RMS
     }
 }

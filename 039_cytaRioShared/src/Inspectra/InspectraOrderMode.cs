@@ -12,6 +12,10 @@ namespace cytaRio.Shared.Inspectra
         [Description("Speed")]
         Speed,
         [Description("Length")]
-        Length
+        Length,
+        [Description("UseSpeedSignal")]
+        UseSpeedSignal,
+        [Description("UseDTSignal")]
+        UseDTSignal
     }
 }

@@ -14,6 +14,10 @@ namespace cytaRio.Shared.Inspectra
         [Description("TrueRMS")]
         TrueRMS = 1,
         [Description("DominantRMS")]
-        DominantRMS = 2
+        DominantRMS = 2,
+        [Description("Peak")]
+        Peak = 3,
+        [Description("Amplitude")]
+        Amplitude = 4
     }
 }

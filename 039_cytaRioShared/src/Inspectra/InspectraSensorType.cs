@@ -19,6 +19,18 @@ namespace cytaRio.Shared.Inspectra
         Acceleration,
         [Description("Other")]
         Other,
-        NotSet = NotSpecified
+        NotSet = NotSpecified,
+        [Description("Generic")]
+        Generic,
+        [Description("Microphone")]
+        Microphone,
+        [Description("Vibration")]
+        Vibration,
+        [Description("AngularAcceleration")]
+        AngularAcceleration,
+        [Description("Force")]
+        Force,
+        [Description("Position")]
+        Position
     }
 }

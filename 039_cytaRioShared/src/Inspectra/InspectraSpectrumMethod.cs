@@ -12,6 +12,12 @@ namespace cytaRio.Shared.Inspectra
         [Description("InspectraMagnitude")]
         Magnitude,
         [Description("InspectraPower")]
-        Power
+        Power,
+        [Description("InspectraLinear")]
+        Linear,
+        [Description("InspectraTimeFHT")]
+        TimeFHT_Threaded,
+        [Description("InspectraFrequencySTFT")]
+        Frequency_STFT_Threaded
     }
 }

@@ -25,6 +25,16 @@ namespace cytaRio.Shared.Inspectra
         SingleIntegration,
         [Description("DoubleIntegration")]
         DoubleIntegration,
-        NotSet
+        NotSet,
+        [Description("Lin")]
+        Lin,
+        [Description("A")]
+        A,
+        [Description("AngularAcceleration")]
+        AngularAcceleration,
+        [Description("Force")]
+        Force,
+        [Description("Angle")]
+        Angle
     }
 }

@@ -15,6 +15,10 @@ namespace cytaRio.Shared.Inspectra
         SpeedPulseCounter,
         [Description("SpeedTypeSpeedPulseTrain")]
         SpeedPulseTrain,
-        AnalogSpeedSignal = SpeedAnalog
+        AnalogSpeedSignal = SpeedAnalog,
+        [Description("SpeedTypeConst")]
+        Const,
+        [Description("SpeedTypeInternalDAQSpeedSystem")]
+        InternalDAQSpeedSystem
     }
 }

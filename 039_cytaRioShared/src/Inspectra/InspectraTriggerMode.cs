@@ -12,6 +12,8 @@ namespace cytaRio.Shared.Inspectra
         [Description("SingleTrigger")]
         SingleTrigger,
         [Description("StartAndStopTrigger")]
-        StartAndStopTrigger
+        StartAndStopTrigger,
+        [Description("LevelTrigger")]
+        LevelTrigger
     }
 }

@@ -20,7 +20,9 @@ namespace cytaRio.Shared.Inspectra
     public enum ConfigureFromOutsideEnum
     {
         [Description("ConfigureFromOutside")]
-        ConfigureFromOutside
+        ConfigureFromOutside,
+        [Description("ConfigureFromOutside")]
+        Configure = ConfigureFromOutside
     }
 
     /// <summary>

@@ -26,7 +26,8 @@ namespace cytaRio.Shared.Gui.Inspectra.Controls
         /// </summary>
         None = -1,
         Band = 0,
-        Marker
+        Marker,
+        Bands = Band
     } 
 
 

@@ -28,7 +28,7 @@ namespace cytaRio.Shared.Gui.Inspectra.Controls
     /// <summary>
     /// This class is used as a helper class by <see cref="InspectraEditablePlaceholderTableControl"/>.
     /// </summary>
-    public class InspectraPlaceholderControl : UserControl, IChanged, ICopyPasteHandler
+    public partial class InspectraPlaceholderControl : UserControl, IChanged, ICopyPasteHandler
     {
         #region nested types
         

@@ -661,7 +661,7 @@ namespace cytaRio.Shared.Gui.Inspectra.PropertyGrid
             InspectraUnit unitAfterDiffOrInt = default(InspectraUnit);
             // Failures in GetUnitAfterDiffOrInt and CalculateMultiplicationFactor raise a plain
             // Exception, which reaches the property setter that called this method.
-            bool success = SpectrumCalculationProperties.GetUnitAfterDiffOrInt(SensorUnit.EnumValue, numberOfDifOrInt, ref unitAfterDiffOrInt, bIsPowerSpectrum);
+            bool success = SpectrumCalculationProperties.GetUnitAfterDiffOrInt(SensorUnit.EnumValue, numberOfDifOrInt, out unitAfterDiffOrInt, bIsPowerSpectrum);
             if (!success)
             {
                throw new Exception("Very complex error in the inspectra module updateSpectrumUnits");
@@ -685,7 +685,7 @@ namespace cytaRio.Shared.Gui.Inspectra.PropertyGrid
             InspectraUnit possibleUnit = default(InspectraUnit);
             // Otherwise it looks for an enum unit whose factor from the sensor unit matches the
             // current factor. If none is found, it falls back to a composed string unit.
-            if (SpectrumCalculationProperties.GetUnitWithFactorBetweenUnitEqualTo(SensorUnit.EnumValue, MultiplicationFactor, numberOfDifOrInt, ref possibleUnit))
+            if (SpectrumCalculationProperties.GetUnitWithFactorBetweenUnitEqualTo(SensorUnit.EnumValue, MultiplicationFactor, numberOfDifOrInt, out possibleUnit))
             {
                SpectrumUnit.StringValue = null;
                SpectrumUnit.EnumValue = bIsPowerSpectrum ? SpectrumCalculationProperties.GetPowerBelongingUnit(possibleUnit) : possibleUnit;
@@ -770,7 +770,7 @@ namespace cytaRio.Shared.Gui.Inspectra.PropertyGrid
          bool bIsPowerSpectrum = SpectrumMethod == InspectraSpectrumMethod.TimeFHT_Threaded;
 
          InspectraUnit possibleUnit = default(InspectraUnit);
-         if (SensorUnit.IsEnumValue && SpectrumCalculationProperties.GetUnitWithFactorBetweenUnitEqualTo(SensorUnit.EnumValue, MultiplicationFactor, timesToDiffOrInt, ref possibleUnit))
+         if (SensorUnit.IsEnumValue && SpectrumCalculationProperties.GetUnitWithFactorBetweenUnitEqualTo(SensorUnit.EnumValue, MultiplicationFactor, timesToDiffOrInt, out possibleUnit))
          {
             SpectrumUnit.EnumValue = bIsPowerSpectrum ? SpectrumCalculationProperties.GetPowerBelongingUnit(possibleUnit) : possibleUnit;
             SpectrumUnit.StringValue = null;

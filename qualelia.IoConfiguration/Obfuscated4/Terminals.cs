@@ -1,0 +1,277 @@
+using System.Collections.Generic;
+using qualelia.IoConfiguration;
+
+// Bus terminals of the terminal bus couplers: the terminal types of the catalogue (iocbgn,
+// iocbgo), the terminals placed in a module (iocbgp) and the modules holding them (iocbgq).
+
+/// <summary>
+/// A terminal type: its kind (ioca), number (iocc), description (iocd, lines separated by ';'),
+/// direction (ioce: Input, iocez output, iocey combined), input (iocf) and output (iocg) channels;
+/// iocl: configurable, each use gets its own copy; iocm: listed with the configurable terminals;
+/// iocy: its channels are acquisition modules of their own.
+/// </summary>
+public class iocbgn
+{
+    public iocbgn(iocbgg kind, string number, string description, iocahb direction, int inputs, int outputs)
+    {
+        ioca = kind;
+        iocc = number;
+        iocd = description;
+        ioce = direction;
+        iocf = inputs;
+        iocg = outputs;
+    }
+
+    /// <summary>A copy of a (configurable) terminal type under the number.</summary>
+    public iocbgn(iocbgn template, string number)
+        : this(template.ioca, number, template.iocd, template.ioce, template.iocf, template.iocg)
+    {
+        iocm = template.iocm;
+        iocy = template.iocy;
+    }
+
+    public iocbgg ioca { get; private set; }
+    public string iocc { get; private set; }
+    public string iocd { get; private set; }
+    public iocahb ioce { get; private set; }
+    public int iocf { get; private set; }
+    public int iocg { get; private set; }
+    public bool iocl { get; internal set; }
+    public bool iocm { get; internal set; }
+    public bool iocy { get; internal set; }
+}
+
+/// <summary>The terminal catalogue: analog (iocg), digital (ioch) and special terminals (ioca(ecoMode)).</summary>
+public static class iocbgo
+{
+    private static iocbgn A(string nr, string text, iocahb dir, int inputs, int outputs)
+    {
+        return new iocbgn(iocbgg.iocj, nr, text, dir, inputs, outputs);
+    }
+
+    private static iocbgn D(string nr, string text, iocahb dir, int inputs, int outputs)
+    {
+        return new iocbgn(iocbgg.iock, nr, text, dir, inputs, outputs);
+    }
+
+    private static iocbgn S(string nr, string text, int inputs, int outputs, bool configurable)
+    {
+        return new iocbgn(iocbgg.Digital, nr, text, iocahb.iocey, inputs, outputs) { iocl = configurable, iocm = configurable, iocy = configurable };
+    }
+
+    public static readonly iocbgn[] iocg =
+    {
+        A("750-454", "2 AI;4-20 mA", iocahb.Input, 2, 0),
+        A("750-455", "4 AI;4-20 mA", iocahb.Input, 4, 0),
+        A("750-456", "2 AI;+-10 V differential", iocahb.Input, 2, 0),
+        A("750-467", "2 AI;0-10 V", iocahb.Input, 2, 0),
+        A("750-468", "4 AI;0-10 V", iocahb.Input, 4, 0),
+        A("750-550", "2 AO;0-10 V", iocahb.iocez, 0, 2),
+        A("750-552", "2 AO;0-20 mA", iocahb.iocez, 0, 2),
+        A("750-559", "4 AO;0-10 V", iocahb.iocez, 0, 4),
+    };
+
+    public static readonly iocbgn[] ioch =
+    {
+        D("750-400", "2 DI;24 V DC", iocahb.Input, 2, 0),
+        D("750-402", "4 DI;24 V DC", iocahb.Input, 4, 0),
+        D("750-430", "8 DI;24 V DC", iocahb.Input, 8, 0),
+        D("750-1405", "16 DI;24 V DC", iocahb.Input, 16, 0),
+        D("750-501", "2 DO;24 V DC", iocahb.iocez, 0, 2),
+        D("750-504", "4 DO;24 V DC", iocahb.iocez, 0, 4),
+        D("750-530", "8 DO;24 V DC", iocahb.iocez, 0, 8),
+        D("750-1504", "16 DO;24 V DC", iocahb.iocez, 0, 16),
+    };
+
+    private static readonly iocbgn[] special =
+    {
+        S("750-404", "Up/down counter", 1, 1, true),
+        S("750-650", "Serial interface RS-232", 1, 1, true),
+        S("750-630", "SSI encoder interface", 1, 0, false),
+    };
+
+    // The reduced set: the same indices, configurable terminals fixed.
+    private static readonly iocbgn[] specialEco = System.Array.ConvertAll(special, t => new iocbgn(t, t.iocc) { iocl = false });
+
+    public static iocbgn[] ioca(bool ecoMode)
+    {
+        return ecoMode ? specialEco : special;
+    }
+
+    /// <summary>Indices in ioch of the digital terminals that may replace the terminal type (same direction and channels).</summary>
+    public static List<int> ioca(iocbgn type)
+    {
+        List<int> result = new List<int>();
+        for (int i = 0; i < ioch.Length; i++)
+            if (ioch[i].iocc != type.iocc && ioch[i].ioce == type.ioce && ioch[i].iocf == type.iocf && ioch[i].iocg == type.iocg)
+                result.Add(i);
+        return result;
+    }
+}
+
+/// <summary>Indices of the terminal types that may be added: analog (ioca), digital (iocb), special (iocc).</summary>
+public class iocbgj
+{
+    public int[] ioca { get; set; }
+    public int[] iocb { get; set; }
+    public int[] iocc { get; set; }
+}
+
+/// <summary>
+/// A terminal of a module (ioca): its type (iocg, replaced by iocb), the direction its node shows
+/// (iocl), its position on the bus (iocj, ushort.MaxValue: not shown), text (iocf) and image (iock).
+/// </summary>
+public class iocbgp
+{
+    public iocbgp(iocbgq module, iocbgn type)
+    {
+        ioca = module;
+        iocg = type;
+    }
+
+    public iocbgq ioca { get; internal set; }
+    public iocbgn iocg { get; private set; }
+    public iocahb iocl { get; set; }
+    public ushort iocj { get; internal set; }
+    public string iocf { get { return iocg.iocc + " : " + iocg.iocd.Replace(';', ' '); } }
+
+    public int iock
+    {
+        get
+        {
+            int image = iocg.ioca == iocbgg.iocj ? 158 : iocg.ioca == iocbgg.iock ? 160 : 162;
+            return image != 162 && iocg.ioce == iocahb.iocez ? image + 1 : image;
+        }
+    }
+
+    public void iocb(iocbgn type)
+    {
+        if (type != null)
+            iocg = type;
+    }
+}
+
+/// <summary>
+/// A module holding bus terminals (iolu, in bus order): 64 terminals, up to 250 with bus extensions.
+/// </summary>
+public class iocbgq : iocalv
+{
+    public const int MaxTerminals = 64, MaxExtended = 250;
+
+    public List<iocbgp> iolu { get; } = new List<iocbgp>();
+
+    /// <summary>The terminal types that may be added; null when the module is full (extended: up to 250).</summary>
+    public iocbgj iopa(bool extended)
+    {
+        if (iolu.Count >= (extended ? MaxExtended : MaxTerminals))
+            return null;
+        object self = this;
+        bool eco = self is iocbkb && ((iocbkb)self).EcoMode;
+        return new iocbgj { ioca = Indices(iocbgo.iocg.Length), iocb = Indices(iocbgo.ioch.Length), iocc = Indices(iocbgo.ioca(eco).Length) };
+    }
+
+    private static int[] Indices(int n)
+    {
+        int[] a = new int[n];
+        for (int i = 0; i < n; i++)
+            a[i] = i;
+        return a;
+    }
+
+    /// <summary>True while another analog or digital terminal fits.</summary>
+    public bool iopf(bool analog)
+    {
+        return iolu.Count < MaxTerminals;
+    }
+
+    /// <summary>Appends a terminal of the type; false when the module is full.</summary>
+    public bool iopb(iocbgn type)
+    {
+        if (type == null || iolu.Count >= MaxExtended || IsReadOnly)
+            return false;
+        iolu.Add(new iocbgp(this, type));
+        Renumber();
+        return true;
+    }
+
+    /// <summary>Moves the terminal to the index.</summary>
+    public void iopc(iocbgp terminal, int index)
+    {
+        if (!iolu.Remove(terminal))
+            return;
+        iolu.Insert(System.Math.Max(0, System.Math.Min(index, iolu.Count)), terminal);
+        Renumber();
+    }
+
+    /// <summary>Removes the terminal; false when it is not in the module.</summary>
+    public bool iopd(iocbgp terminal)
+    {
+        if (!iolu.Remove(terminal))
+            return false;
+        Renumber();
+        return true;
+    }
+
+    private void Renumber()
+    {
+        for (int i = 0; i < iolu.Count; i++)
+            iolu[i].iocj = (ushort)i;
+    }
+}
+
+/// <summary>A terminal module whose terminals' channels are acquisition modules of their own (iodr).</summary>
+public class iocbgr : iocbgq
+{
+    public List<iocalv> iodr { get; } = new List<iocalv>();
+}
+
+/// <summary>A signal of a flex terminal module: the terminal type it comes from ("K-Bus": the bus itself) and its position ("-1;-1": none).</summary>
+public interface iocbke
+{
+    string TerminalTypeNr { get; }
+    string iomf { get; }
+}
+
+/// <summary>
+/// The terminal module of a flex device: the actual value entries of its signals (rebuilt by
+/// ioca()) and the properties its device reported.
+/// </summary>
+public class iocbjy : iocbgq
+{
+    private readonly Dictionary<iocbao, iocbao> entries = new Dictionary<iocbao, iocbao>();
+
+    public Dictionary<string, string> Properties { get; private set; } = new Dictionary<string, string>();
+
+    /// <summary>Rebuilds the actual value entries after the terminals changed: one per signal of the links.</summary>
+    public void ioca()
+    {
+        entries.Clear();
+        foreach (iocals link in Links)
+        {
+            foreach (iocbao s in link.iocag)
+                entries[s] = new iocbkk { Link = link, SignalNr = s.SignalNr, Name = s.Name };
+            foreach (iocbao s in link.iocah)
+                entries[s] = new iocbkl { Link = link, SignalNr = s.SignalNr, Name = s.Name, Digital = true };
+        }
+    }
+
+    /// <summary>The actual value entry of an analog signal, or null.</summary>
+    public iocbkk ioca(iocbap signal)
+    {
+        iocbao e;
+        return signal != null && entries.TryGetValue(signal, out e) ? e as iocbkk : null;
+    }
+
+    /// <summary>The actual value entry of a digital signal, or null.</summary>
+    public iocbkl ioca(iocbao signal)
+    {
+        iocbao e;
+        return signal != null && entries.TryGetValue(signal, out e) ? e as iocbkl : null;
+    }
+
+    /// <summary>Takes the properties (name, value) the device reported.</summary>
+    public void ioca(Dictionary<string, string> properties)
+    {
+        Properties = new Dictionary<string, string>(properties ?? new Dictionary<string, string>());
+    }
+}
