@@ -77,11 +77,11 @@ namespace qualelia.View.Utility
 
     public static class DoubleEx
     {
-        public static bool IsNaNOrInfinity(double d) => double.IsNaN(d) || double.IsInfinity(d);
+        public static bool IsNaNOrInfinity(this double d) => double.IsNaN(d) || double.IsInfinity(d);
     }
 
     public static class SingleEx
     {
-        public static bool IsNaNOrInfinity(float f) => float.IsNaN(f) || float.IsInfinity(f);
+        public static bool IsNaNOrInfinity(this float f) => float.IsNaN(f) || float.IsInfinity(f);
     }
 }

@@ -49,6 +49,18 @@ namespace qualelia.View.Utility
         public static XmlElement AddElement(this XmlNode parent, string name, Enum value) => AddElement(parent, name, Convert.ToInt64(value).ToString(Inv));
         public static XmlElement AddElement(this XmlNode parent, string name, byte[] value) => AddElement(parent, name, value == null ? string.Empty : Convert.ToBase64String(value));
 
+        // The same values written as elements of a layout being saved.
+        public static void AddElement(this XmlWriter xmlOut, string name, string value) => xmlOut.WriteElementString(name, value ?? string.Empty);
+        public static void AddElement(this XmlWriter xmlOut, string name, int value) => AddElement(xmlOut, name, value.ToString(Inv));
+        public static void AddElement(this XmlWriter xmlOut, string name, long value) => AddElement(xmlOut, name, value.ToString(Inv));
+        public static void AddElement(this XmlWriter xmlOut, string name, bool value) => AddElement(xmlOut, name, value ? "1" : "0");
+        public static void AddElement(this XmlWriter xmlOut, string name, double value) => AddElement(xmlOut, name, value.ToString("R", Inv));
+        public static void AddElement(this XmlWriter xmlOut, string name, float value) => AddElement(xmlOut, name, value.ToString("R", Inv));
+        public static void AddElement(this XmlWriter xmlOut, string name, Color value) => AddElement(xmlOut, name, value.ToArgb().ToString("X8"));
+        public static void AddElement(this XmlWriter xmlOut, string name, Point value) => AddElement(xmlOut, name, value.X + ";" + value.Y);
+        public static void AddElement(this XmlWriter xmlOut, string name, Size value) => AddElement(xmlOut, name, value.Width + ";" + value.Height);
+        public static void AddElement(this XmlWriter xmlOut, string name, Font value) => AddElement(xmlOut, name, value == null ? string.Empty : new FontConverter().ConvertToInvariantString(value));
+
         public static XmlElement AddElement(this XmlNode parent, string name, Font value)
         {
             return AddElement(parent, name, value == null ? string.Empty : new FontConverter().ConvertToInvariantString(value));

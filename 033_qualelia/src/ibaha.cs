@@ -18,7 +18,7 @@ public partial class ibaha : UserControl, ibagl, iomeg, ibagm
     private System.ComponentModel.IContainer components;
     #pragma warning restore 0169, 0649
     private ibahx timeTableCtrl;
-    private iomde connectionCtrl;
+    private qualelia.Controls.SqlServerConnectionCtrl connectionCtrl;
     private DBTimeLevelConfiguration configuration;
     public ibaha()
     {
@@ -41,17 +41,17 @@ public partial class ibaha : UserControl, ibagl, iomeg, ibagm
                 this.ibat(provider);
             }
             this.configuration = config;
-            connectionCtrl.ioma = this.configuration.DbAddress;
-            connectionCtrl.iomc = this.configuration.DbName;
-            connectionCtrl.iomb = this.configuration.DbUser;
-            connectionCtrl.iomd = this.configuration.DbPassword;
+            connectionCtrl.ServerName = this.configuration.DbAddress;
+            connectionCtrl.DbName = this.configuration.DbName;
+            connectionCtrl.User = this.configuration.DbUser;
+            connectionCtrl.Password = this.configuration.DbPassword;
             var sqlConfig = this.configuration.DbExtra as DbMsSqlServerConfiguration;
             if (sqlConfig != null)
             {
                 // Runs after the address assignment above, so when the extra settings are SQL
                 // Server ones the authentication type is pushed into the connection control as
                 // well.
-                connectionCtrl.ioma = sqlConfig.AuthenticationType;
+                connectionCtrl.CredentialType = sqlConfig.AuthenticationType;
             }
             // Called directly with no sender so the extra settings take the control's
             // authentication type at once, without waiting for a user change.
@@ -71,14 +71,14 @@ public partial class ibaha : UserControl, ibagl, iomeg, ibagm
     /// </summary>
     public void iomay()
     {
-        this.configuration.DbAddress = connectionCtrl.ioma;
-        this.configuration.DbName = connectionCtrl.iomc;
-        this.configuration.DbUser = connectionCtrl.iomb;
-        this.configuration.DbPassword = connectionCtrl.iomd;
+        this.configuration.DbAddress = connectionCtrl.ServerName;
+        this.configuration.DbName = connectionCtrl.DbName;
+        this.configuration.DbUser = connectionCtrl.User;
+        this.configuration.DbPassword = connectionCtrl.Password;
         var sqlConfig = this.configuration.DbExtra as DbMsSqlServerConfiguration;
         if (sqlConfig != null)
         {
-            sqlConfig.AuthenticationType = connectionCtrl.ioma;
+            sqlConfig.AuthenticationType = connectionCtrl.CredentialType;
         }
         this.configuration.TableName = timeTableCtrl.ibaa;
         // Seconds to ticks at 10,000,000 ticks per second, e.g. 0.25 s gives 2,500,000 ticks; the
@@ -110,7 +110,7 @@ public partial class ibaha : UserControl, ibagl, iomeg, ibagm
                 if (!String.IsNullOrEmpty(tablesList?.ErrorMessage))
                 {
                     qualeliaLogger.DebugFormat("Failed to connect to DB at {0}: {1}", this.configuration.DbAddress, tablesList.ErrorMessage);
-                    MessageBox.Show(this, tablesList.ErrorMessage, connectionCtrl.iomf, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                    MessageBox.Show(this, tablesList.ErrorMessage, connectionCtrl.TestConnectionButtonText, MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 }
                 else if (tablesList?.TableNames != null)
                 {
@@ -121,11 +121,11 @@ public partial class ibaha : UserControl, ibagl, iomeg, ibagm
                     // message.
                     if (tablesList.ServerVersion == null)
                     {
-                        MessageBox.Show(this, ClientResources.ibaei, connectionCtrl.iomf, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                        MessageBox.Show(this, ClientResources.ibaei, connectionCtrl.TestConnectionButtonText, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
                     else
                     {
-                        MessageBox.Show(this, string.Format(ClientResources.ibaej, tablesList.ServerVersion), connectionCtrl.iomf, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                        MessageBox.Show(this, string.Format(ClientResources.ibaej, tablesList.ServerVersion), connectionCtrl.TestConnectionButtonText, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
                 }
             }
@@ -133,7 +133,7 @@ public partial class ibaha : UserControl, ibagl, iomeg, ibagm
         catch (Exception ex)
         {
             qualeliaLogger.DebugFormat("Failed to test connection: {0}", ex);
-            MessageBox.Show(this, ex.Message, connectionCtrl.iomf, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+            MessageBox.Show(this, ex.Message, connectionCtrl.TestConnectionButtonText, MessageBoxButtons.OK, MessageBoxIcon.Hand);
         }
     }
     private void OnTimeTableClick(object sender, EventArgs e)
@@ -149,8 +149,8 @@ public partial class ibaha : UserControl, ibagl, iomeg, ibagm
     {
         this.diagnoseProviderSet = true;
         string[] protocols = provider.DoCommandEx(ArchiverDiagCommandType.GetDBNetworkProtocols, null) as string[];
-        connectionCtrl.ioms(protocols);
-        connectionCtrl.iomv += (sender, e) => 
+        connectionCtrl.AddServersToLastUsedList(protocols);
+        connectionCtrl.LoadingDbNameList += (sender, e) => 
         {
             // The handler saves the inputs before building the connection string, so the lookup
             // uses the values currently typed.
@@ -163,7 +163,7 @@ public partial class ibaha : UserControl, ibagl, iomeg, ibagm
                 ConnectionTimeout = this.configuration.DbExtra.ConnectionTimeout
             };
             string[] record = provider.DoCommandEx(ArchiverDiagCommandType.GetDatabaseNames, request) as string[];
-            connectionCtrl.iomq(record);
+            connectionCtrl.AddDbs(record);
         };
     }
     public void ibau(string text, int value, object[] args)
@@ -174,7 +174,7 @@ public partial class ibaha : UserControl, ibagl, iomeg, ibagm
         DbMsSqlServerConfiguration sqlConfig = this.configuration.DbExtra as DbMsSqlServerConfiguration;
         if (sqlConfig != null)
         {
-            sqlConfig.AuthenticationType = connectionCtrl.ioma;
+            sqlConfig.AuthenticationType = connectionCtrl.CredentialType;
         }
     }
     protected override void Dispose(bool disposing)

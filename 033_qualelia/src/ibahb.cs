@@ -37,13 +37,13 @@ public class ibahb : UserControl, ibagl, iomeg, ibagm
                 this.ibat(provider);
             }
             this.configuration = config;
-            this.connectionCtrl.ioma = this.configuration.DbAddress;
-            this.connectionCtrl.iomc = this.configuration.DbName;
-            this.connectionCtrl.iomb = this.configuration.DbUser;
-            this.connectionCtrl.iomd = this.configuration.DbPassword;
+            this.connectionCtrl.ServerAddress = this.configuration.DbAddress;
+            this.connectionCtrl.DatabaseName = this.configuration.DbName;
+            this.connectionCtrl.UserName = this.configuration.DbUser;
+            this.connectionCtrl.Password = this.configuration.DbPassword;
             var mysqlConfig = this.configuration.DbExtra as DbMysqlConfiguration;
             if (mysqlConfig != null)
-                this.connectionCtrl.ioma = mysqlConfig.Port;
+                this.connectionCtrl.Port = mysqlConfig.Port;
             this.timeTableCtrl.ibaa(ModifierKeys.HasFlag(Keys.Shift));
             this.timeTableCtrl.ibaa = this.configuration.TableName;
             this.timeTableCtrl.ibaa = (decimal)this.configuration.Timebase.TotalSeconds;
@@ -53,13 +53,13 @@ public class ibahb : UserControl, ibagl, iomeg, ibagm
     }
     public void iomay()
     {
-        this.configuration.DbAddress = this.connectionCtrl.ioma;
-        this.configuration.DbName = this.connectionCtrl.iomc;
-        this.configuration.DbUser = this.connectionCtrl.iomb;
-        this.configuration.DbPassword = this.connectionCtrl.iomd;
+        this.configuration.DbAddress = this.connectionCtrl.ServerAddress;
+        this.configuration.DbName = this.connectionCtrl.DatabaseName;
+        this.configuration.DbUser = this.connectionCtrl.UserName;
+        this.configuration.DbPassword = this.connectionCtrl.Password;
         var mysqlConfig = this.configuration.DbExtra as DbMysqlConfiguration;
         if (mysqlConfig != null)
-            mysqlConfig.Port = this.connectionCtrl.ioma;
+            mysqlConfig.Port = this.connectionCtrl.Port;
         this.configuration.TableName = this.timeTableCtrl.ibaa;
         // Seconds to ticks at 10,000,000 ticks per second, e.g. 2 s gives 20,000,000 ticks; any
         // fraction of a tick is cut off.
@@ -91,7 +91,7 @@ public class ibahb : UserControl, ibagl, iomeg, ibagm
                 if (!String.IsNullOrEmpty(tablesList?.ErrorMessage))
                 {
                     qualeliaLogger.DebugFormat("Failed to connect to DB at {0}: {1}", this.configuration.DbAddress, tablesList.ErrorMessage);
-                    MessageBox.Show(this, tablesList.ErrorMessage, this.connectionCtrl.iomf, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                    MessageBox.Show(this, tablesList.ErrorMessage, this.connectionCtrl.TestConnectionText, MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 }
                 else if (tablesList?.TableNames != null)
                 {
@@ -100,11 +100,11 @@ public class ibahb : UserControl, ibagl, iomeg, ibagm
                     this.timeTableCtrl.ibaa.AddRange(tablesList.TableNames.ToArray());
                     if (tablesList.ServerVersion == null)
                     {
-                        MessageBox.Show(this, qualelia.Client.ClientResources.ibaei, this.connectionCtrl.iomf, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                        MessageBox.Show(this, qualelia.Client.ClientResources.ibaei, this.connectionCtrl.TestConnectionText, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
                     else
                     {
-                        MessageBox.Show(this, string.Format(qualelia.Client.ClientResources.ibaej, tablesList.ServerVersion), this.connectionCtrl.iomf, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                        MessageBox.Show(this, string.Format(qualelia.Client.ClientResources.ibaej, tablesList.ServerVersion), this.connectionCtrl.TestConnectionText, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
                 }
             }
@@ -112,7 +112,7 @@ public class ibahb : UserControl, ibagl, iomeg, ibagm
         catch (Exception ex)
         {
             qualeliaLogger.DebugFormat("Failed to test connection: {0}", ex);
-            MessageBox.Show(this, ex.Message, this.connectionCtrl.iomf, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+            MessageBox.Show(this, ex.Message, this.connectionCtrl.TestConnectionText, MessageBoxButtons.OK, MessageBoxIcon.Hand);
         }
     }
     private void OnTimeTableClick(object sender, EventArgs e)
@@ -129,7 +129,7 @@ public class ibahb : UserControl, ibagl, iomeg, ibagm
         this.diagnoseProviderSet = true;
         // The handler saves the inputs before building the connection string so the lookup uses
         // the current values.
-        this.connectionCtrl.iomv += (sender, e) => 
+        this.connectionCtrl.UpdateCatalogs += (sender, e) => 
         {
             iomay();
             var connectionString = this.configuration.DbExtra.GetConnectionString(this.configuration.DbAddress, this.configuration.DbUser, this.configuration.DbPassword);
@@ -140,7 +140,7 @@ public class ibahb : UserControl, ibagl, iomeg, ibagm
                 ConnectionTimeout = this.configuration.DbExtra.ConnectionTimeout
             };
             string[] record = provider.DoCommandEx(ArchiverDiagCommandType.GetDatabaseNames, request) as string[];
-            connectionCtrl.iomq(record);
+            connectionCtrl.SetDatabaseNames(record);
         };
     }
     public void ibau(string text, int value, object[] args)
@@ -161,14 +161,14 @@ public class ibahb : UserControl, ibagl, iomeg, ibagm
         this.connectionCtrl = new iomdb();
         this.timeTableCtrl = new ibahx();
         this.SuspendLayout();
-        this.connectionCtrl.iomc = "";
+        this.connectionCtrl.DatabaseName = "";
         resources.ApplyResources(this.connectionCtrl, "ctConn");
         this.connectionCtrl.Name = "ctConn";
-        this.connectionCtrl.iomd = "";
-        this.connectionCtrl.ioma = 3306;
-        this.connectionCtrl.ioma = "";
-        this.connectionCtrl.iomb = "";
-        this.connectionCtrl.iomaf += new EventHandler(this.OnTestConnection);
+        this.connectionCtrl.Password = "";
+        this.connectionCtrl.Port = 3306;
+        this.connectionCtrl.ServerAddress = "";
+        this.connectionCtrl.UserName = "";
+        this.connectionCtrl.TestConnectionClicked += new EventHandler(this.OnTestConnection);
         this.timeTableCtrl.ibaa = 1;
         resources.ApplyResources(this.timeTableCtrl, "ctTimeTable");
         this.timeTableCtrl.ibaa = true;

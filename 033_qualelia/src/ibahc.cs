@@ -10,7 +10,7 @@ using qualelia.Utility;
 public partial class ibahc : UserControl, ibagl, iomeg, ibagm
 {
     #pragma warning disable 0169, 0649
-    private iomdc connectionCtrl;
+    private qualelia.Client.OracleConnectionCtrl connectionCtrl;
     private System.ComponentModel.IContainer components;
     #pragma warning restore 0169, 0649
     private DBTimeLevelConfiguration configuration;
@@ -33,53 +33,53 @@ public partial class ibahc : UserControl, ibagl, iomeg, ibagm
         if (config != null && config.DbType == DBType.Oracle && config.StoreType == DataStoreType.Database)
         {
             this.configuration = config;
-            this.connectionCtrl.iome = this.configuration.DbUser;
-            this.connectionCtrl.ioma = this.configuration.DbPassword;
+            this.connectionCtrl.DBUser = this.configuration.DbUser;
+            this.connectionCtrl.DBPassword = this.configuration.DbPassword;
             var oracleConfig = this.configuration.DbExtra as DbOracleConfiguration;
             if (oracleConfig != null)
             {
-                this.connectionCtrl.ioma = oracleConfig.AddressHandling;
-                this.connectionCtrl.ioma = oracleConfig.Port;
-                this.connectionCtrl.iomb = this.configuration.DbName;
+                this.connectionCtrl.DbOracleAddressHandling = oracleConfig.AddressHandling;
+                this.connectionCtrl.Port = oracleConfig.Port;
+                this.connectionCtrl.DatabaseName = this.configuration.DbName;
                 // The address is passed through a method call, not set as a property.
-                this.connectionCtrl.ioma(this.configuration.DbAddress);
+                this.connectionCtrl.SetAddressPart(this.configuration.DbAddress);
                 this.timeTableCtrl.ibaa(ModifierKeys.HasFlag(Keys.Shift));
                 this.timeTableCtrl.ibaa = this.configuration.TableName;
                 this.timeTableCtrl.ibaa = (decimal)this.configuration.Timebase.TotalSeconds;
                 this.timeTableCtrl.ibaa = this.configuration.BatchSize;
-                this.connectionCtrl.iomb = oracleConfig.UseOsAuthentication;
+                this.connectionCtrl.UseOsAuthentication = oracleConfig.UseOsAuthentication;
                 this.timeTableCtrl.ibaa = !this.configuration.Recording.SingleSampleOnSignalChange;
             }
         }
     }
     public void iomay()
     {
-        this.configuration.DbUser = this.connectionCtrl.iome;
-        this.configuration.DbPassword = this.connectionCtrl.ioma;
+        this.configuration.DbUser = this.connectionCtrl.DBUser;
+        this.configuration.DbPassword = this.connectionCtrl.DBPassword;
         var oracleConfig = this.configuration.DbExtra as DbOracleConfiguration;
         if (oracleConfig != null)
         {
-            oracleConfig.AddressHandling = this.connectionCtrl.ioma;
+            oracleConfig.AddressHandling = this.connectionCtrl.DbOracleAddressHandling;
             // The fields saved depend on the address mode. Easy Connect keeps name, address, port
             // and the SID flag separately, while TNS stores one value as both address and name.
-            switch (this.connectionCtrl.ioma)
+            switch (this.connectionCtrl.DbOracleAddressHandling)
             {
                 case DbOracleAddressHandling.Ez:
-                    this.configuration.DbName = this.connectionCtrl.iomb;
-                    this.configuration.DbAddress = this.connectionCtrl.iomc;
-                    oracleConfig.Port = this.connectionCtrl.ioma;
-                    oracleConfig.UseSid = this.connectionCtrl.ioma;
+                    this.configuration.DbName = this.connectionCtrl.DatabaseName;
+                    this.configuration.DbAddress = this.connectionCtrl.SimpleAddress;
+                    oracleConfig.Port = this.connectionCtrl.Port;
+                    oracleConfig.UseSid = this.connectionCtrl.UseSid;
                     break;
                 case DbOracleAddressHandling.Tns:
-                    this.configuration.DbAddress = this.connectionCtrl.iomd;
-                    this.configuration.DbName = this.connectionCtrl.iomd;
+                    this.configuration.DbAddress = this.connectionCtrl.DbTnsName;
+                    this.configuration.DbName = this.connectionCtrl.DbTnsName;
                     break;
                 default:
                     // For an unknown mode this returns early, so OS authentication, table name,
                     // timebase and batch size are not saved.
                     return;
             }
-            oracleConfig.UseOsAuthentication = this.connectionCtrl.iomb;
+            oracleConfig.UseOsAuthentication = this.connectionCtrl.UseOsAuthentication;
         }
         this.configuration.TableName = this.timeTableCtrl.ibaa;
         // Seconds to ticks at 10,000,000 ticks per second, e.g. 1.5 s gives 15,000,000 ticks.
@@ -105,7 +105,7 @@ public partial class ibahc : UserControl, ibagl, iomeg, ibagm
                 if (!String.IsNullOrEmpty(tablesList?.ErrorMessage))
                 {
                     qualeliaLogger.DebugFormat("Failed to connect to DB at {0}: {1}", this.configuration.DbAddress, tablesList.ErrorMessage);
-                    MessageBox.Show(this, tablesList.ErrorMessage, this.connectionCtrl.iomf, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                    MessageBox.Show(this, tablesList.ErrorMessage, this.connectionCtrl.TestConnectionButtonLabel, MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 }
                 else if (tablesList?.TableNames != null)
                 {
@@ -122,11 +122,11 @@ public partial class ibahc : UserControl, ibagl, iomeg, ibagm
                     this.timeTableCtrl.ibaa.AddRange(tablesList.TableNames.Where(IsUserTable).Select(this.StripOwnerPrefix).ToArray());
                     if (tablesList.ServerVersion == null)
                     {
-                        MessageBox.Show(this, qualelia.Client.ClientResources.ibaei, this.connectionCtrl.iomf, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                        MessageBox.Show(this, qualelia.Client.ClientResources.ibaei, this.connectionCtrl.TestConnectionButtonLabel, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
                     else
                     {
-                        MessageBox.Show(this, string.Format(qualelia.Client.ClientResources.ibaej, tablesList.ServerVersion), this.connectionCtrl.iomf, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                        MessageBox.Show(this, string.Format(qualelia.Client.ClientResources.ibaej, tablesList.ServerVersion), this.connectionCtrl.TestConnectionButtonLabel, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
                 }
             }
@@ -134,7 +134,7 @@ public partial class ibahc : UserControl, ibagl, iomeg, ibagm
         catch (Exception ex)
         {
             qualeliaLogger.DebugFormat("Failed to test connection: {0}", ex);
-            MessageBox.Show(this, ex.Message, this.connectionCtrl.iomf, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+            MessageBox.Show(this, ex.Message, this.connectionCtrl.TestConnectionButtonLabel, MessageBoxButtons.OK, MessageBoxIcon.Hand);
         }
     }
     private void OnTimeTableClick(object sender, EventArgs e)
@@ -149,7 +149,7 @@ public partial class ibahc : UserControl, ibagl, iomeg, ibagm
     public void ibat(IArchiverDiagnoseProvider provider)
     {
         string domain = provider.DoCommandEx(ArchiverDiagCommandType.GetOsUserDomain, null) as string;
-        this.connectionCtrl.iomb(domain);
+        this.connectionCtrl.SetDbClientInfo(domain);
     }
     public void ibau(string text, int value, object[] args)
     {
@@ -158,7 +158,7 @@ public partial class ibahc : UserControl, ibagl, iomeg, ibagm
     {
         DbOracleConfiguration oracleConfig = this.configuration.DbExtra as DbOracleConfiguration;
         if (oracleConfig != null)
-            oracleConfig.UseOsAuthentication = this.connectionCtrl.iomb;
+            oracleConfig.UseOsAuthentication = this.connectionCtrl.UseOsAuthentication;
     }
     protected override void Dispose(bool disposing)
     {

@@ -32,7 +32,7 @@ namespace qualelia.Client.View
     }
 
     /// <summary>Views that read several data providers get one AdvanceInfo per provider.</summary>
-    public interface IMultiSourceView
+    public interface IMultiSourceView : IView
     {
         void AdvanceTime(AdvanceInfo[] advanceInfos);
     }

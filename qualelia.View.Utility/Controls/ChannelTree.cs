@@ -38,6 +38,20 @@ namespace qualelia.View.Utility
             }
         }
 
+        /// <summary>
+        /// Puts a channel combo showing the filtered tree in the place of a designer placeholder. A
+        /// non-empty unassignedId adds an "Unassigned" node that sets ChannelId to that id.
+        /// </summary>
+        public static ChannelTreeCombobox ReplaceControl(Control placeholder, ChannelTreeFilter filter, string unassignedId, IViewHost host)
+        {
+            var combo = new ChannelTreeCombobox(host);
+            if (combo.Tree != null)
+                combo.Tree.Filter = filter;
+            if (!string.IsNullOrEmpty(unassignedId))
+                combo.AddSpecialNode(unassignedId, Properties.Resources.Unassigned, null);
+            return placeholder.ReplaceControl(combo);
+        }
+
         /// <summary>The ids carry their data source (views fed by several sources).</summary>
         [DefaultValue(false)]
         public bool MultiSource { get; set; }

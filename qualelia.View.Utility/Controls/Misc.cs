@@ -73,9 +73,11 @@ namespace qualelia.View.Utility
             if (e.Index >= 0)
             {
                 int x = e.Bounds.X + 1;
-                if (ImageList != null && e.Index < ImageList.Images.Count)
+                // An ImageComboItem names its own image (-1: none); other items use the image at their index.
+                int image = (Items[e.Index] as ImageComboItem)?.ImageIndex ?? e.Index;
+                if (ImageList != null && image >= 0 && image < ImageList.Images.Count)
                 {
-                    ImageList.Draw(e.Graphics, x, e.Bounds.Y + (e.Bounds.Height - ImageList.ImageSize.Height) / 2, e.Index);
+                    ImageList.Draw(e.Graphics, x, e.Bounds.Y + (e.Bounds.Height - ImageList.ImageSize.Height) / 2, image);
                     x += ImageList.ImageSize.Width + 3;
                 }
                 TextRenderer.DrawText(e.Graphics, GetItemText(Items[e.Index]), e.Font, new Rectangle(x, e.Bounds.Y, e.Bounds.Right - x, e.Bounds.Height),

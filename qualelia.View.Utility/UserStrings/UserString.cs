@@ -50,6 +50,14 @@ namespace qualelia.View.Utility.UserStrings.UI
             el.WriteAttribute("useDictionary", UseDictionary);
         }
 
+        public void SaveToXml(XmlWriter xmlOut, string name)
+        {
+            xmlOut.WriteStartElement(name);
+            xmlOut.WriteAttributeString("useDictionary", UseDictionary ? "1" : "0");
+            xmlOut.WriteString(Content ?? string.Empty);
+            xmlOut.WriteEndElement();
+        }
+
         public void LoadFromXml(XmlNode node)
         {
             if (node == null)

@@ -17,6 +17,10 @@ namespace qualelia.View.Standard.DigiMeter
         Custom,
         ShowSignal,
         NoTitle,
+        // Other names the meters use for the same modes.
+        ShowCustomTitle = Custom,
+        UserDefined = Custom,
+        Automatic = ShowSignal,
     }
 
     partial class DigiMeterSettingsControl : UserControl, IViewPropertyControl
