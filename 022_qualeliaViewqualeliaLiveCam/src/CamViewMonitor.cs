@@ -108,7 +108,7 @@ namespace qualelia.View.qualeliaLiveCam
 
         public bool MonitorRtspClientsInfo { get { return false; } }
 
-        public List<DiagnoseRequest> GetCameraStatisticsRequests() { return null; }
+        public List<qualelia.CaptureCAM.DiagnoseRequest> GetCameraStatisticsRequests() { return null; }
 
         #endregion
 

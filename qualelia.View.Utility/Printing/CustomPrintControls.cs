@@ -62,7 +62,7 @@ namespace qualelia.View.Utility
     /// <summary>A part of a view printed by its print parent; it counts as printing while the parent prints.</summary>
     public class CustomPrintControlChild : CustomPrintControlBase
     {
-        private readonly CustomPrintControlBase printParent;
+        private CustomPrintControlBase printParent;
 
         public CustomPrintControlChild() { }
 
@@ -72,6 +72,9 @@ namespace qualelia.View.Utility
         }
 
         public override bool Printing => base.Printing || (printParent?.Printing ?? false);
+
+        /// <summary>Sets the control whose printing this part takes part in (the print parent).</summary>
+        public void SetPrintParent(CustomPrintControlBase parent) => printParent = parent;
     }
 
     /// <summary>A designer user control (e.g. a table) printed as part of a view.</summary>
@@ -90,6 +93,12 @@ namespace qualelia.View.Utility
         protected bool allowTransparent;
 
         public List<PrintColor> PrintColors => printColors;
+
+        /// <summary>Stores the colours as the defaults of new views; these plain settings have no registry section of their own.</summary>
+        public virtual void SaveToRegistry() { }
+
+        /// <summary>True where the view can print with transparent colours.</summary>
+        public virtual bool SupportTransparency => false;
 
         /// <summary>Let colours stay transparent on paper.</summary>
         public bool AllowTransparent { get => allowTransparent; set => allowTransparent = value; }

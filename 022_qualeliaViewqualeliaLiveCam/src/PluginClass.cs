@@ -1,0 +1,3 @@
+using qualelia.Client.View;
+
+[assembly: ViewPluginClass(typeof(qualelia.View.qualeliaLiveCam.CamViewPlugin))]

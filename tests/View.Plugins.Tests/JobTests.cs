@@ -1,0 +1,77 @@
+using System;
+using System.Diagnostics;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using System.Xml;
+using CefSharp.WinForms;
+using qualelia.CaptureCAM;
+using qualelia.Client.View;
+using Xunit;
+
+namespace View.Plugins.Tests
+{
+    public class JobTests
+    {
+        static bool WaitFor(Func<bool> done, int ms = 5000)
+        {
+            var sw = Stopwatch.StartNew();
+            while (!done() && sw.ElapsedMilliseconds < ms) { Application.DoEvents(); System.Threading.Thread.Sleep(10); }
+            return done();
+        }
+
+        static T Find<T>(Control c) where T : Control
+            => c as T ?? c.Controls.Cast<Control>().Select(Find<T>).FirstOrDefault(x => x != null);
+
+        static XmlNode Xml(string xml) { var d = new XmlDocument(); d.LoadXml(xml); return d.DocumentElement; }
+
+        [Fact]
+        public void BrowserViewNavigatesToTheAddressOfItsSettings()
+        {
+            var host = new TestHost();
+            IViewPlugin2 plugin = host.LoadPlugin("View.WebBrowser.dll");
+            Assert.Equal("WebBrowser", plugin.GetViews().Single().Type);
+            const string address = "http://127.0.0.1/dashboard.html";
+            using (var form = new Form())
+            using (IView view = plugin.CreateView("WebBrowser", host))
+            {
+                view.MainControl.Dock = DockStyle.Fill;
+                form.Controls.Add(view.MainControl);
+                form.Show();
+                view.LoadFromXml(Xml("<View><BrowserSettings><ShowAddressBar>1</ShowAddressBar><MonitorSettings>" +
+                    "<MonitoringType>0</MonitoringType><AddressBase>" + address + "</AddressBase></MonitorSettings></BrowserSettings></View>"));
+                var browser = Find<ChromiumWebBrowser>(view.MainControl);
+                var addressBar = Find<TextBox>(view.MainControl);
+                Assert.True(WaitFor(() => addressBar.Text == address), "address bar shows: " + addressBar.Text);
+                Assert.Equal(address, browser.Address);
+                form.Close();
+            }
+        }
+
+        [Fact]
+        public void CamViewShowsItsCameraWithThePlayerNotInstalledNotice()
+        {
+            var host = new TestHost();
+            host.Channels["cam1"] = new CameraChannel { IdString = "cam1", Name = "Gate camera", Camera = "cam1", VideoServer = "127.0.0.1" };
+            CCPlayer.Initialize(false, null, false, "7.2");
+            IViewPlugin2 plugin = host.LoadPlugin("View.qualeliaLiveCam.dll");
+            Assert.Equal("CamView", plugin.GetViews().Single().Type);
+            var prefs = (qualelia.View.Utility.GenericViewProperties)plugin.GetPreferences(host);
+            Assert.IsType<qualelia.View.qualeliaLiveCam.ControlGeneral>(((qualelia.View.Utility.DynamicViewPropertiesNode)prefs.Nodes[0]).PreferencesControl);
+            using (IView view = plugin.CreateView("CamView", host))
+            {
+                view.LoadFromXml(Xml("<View><CamView><channelId>cam1</channelId><ShowCameraName>1</ShowCameraName></CamView></View>"));
+                var cc = Find<qualelia.View.qualeliaLiveCam.CamControl>(view.MainControl);
+                Assert.Equal("Gate camera", cc.CameraName);
+                Assert.Equal("127.0.0.1", cc.Server);
+                Image image = null;
+                string text = null;
+                cc.Player.GetErrorImageAndText(ref image, ref text);
+                Assert.Equal("The camera player (version 7.2) is not installed.", text);
+                var channels = new System.Collections.Generic.List<string>();
+                view.GetChannels(channels);
+                Assert.Equal(new[] { "cam1" }, channels);
+            }
+        }
+    }
+}
