@@ -204,6 +204,12 @@ namespace qualelia
             IsGroup = bIsGroup;
         }
 
+        /// <summary>A domain user (not a group), e.g. the current Windows account.</summary>
+        public CytaRioADUser(string domain, string name, string sid = "")
+            : this(domain, name, sid, false)
+        {
+        }
+
         /// <summary>
         /// Users are smaller than groups.<br/>
         /// AdminGroup is the smallest one, followed by AdminUser, all other groups follow up to the last one "Everyone"

@@ -36,7 +36,7 @@ namespace qualelia.HD.Common
 
     /// <summary>One event read from an event store, with its fields and acknowledgement.</summary>
     [Serializable]
-    public class EventReaderData
+    public class EventReaderData : IComparable<EventReaderData>
     {
         public string Server = "";
         public string Store = "";
@@ -62,6 +62,17 @@ namespace qualelia.HD.Common
         public List<KeyValuePair<string, float>> FloatFields = new List<KeyValuePair<string, float>>();
         public List<KeyValuePair<string, string>> TextFields = new List<KeyValuePair<string, string>>();
         public List<KeyValuePair<string, byte[]>> BlobFields = new List<KeyValuePair<string, byte[]>>();
+
+        /// <summary>Oldest first; events of one stamp are told apart by server, store and id.</summary>
+        public int CompareTo(EventReaderData other)
+        {
+            if (other == null) return 1;
+            int c = UtcTicks.CompareTo(other.UtcTicks);
+            if (c == 0) c = string.CompareOrdinal(Server, other.Server);
+            if (c == 0) c = string.CompareOrdinal(Store, other.Store);
+            if (c == 0) c = string.CompareOrdinal(Id, other.Id);
+            return c;
+        }
 
         /// <summary>Local time of the event.</summary>
         public DateTime Stamp { get { return new DateTime(UtcTicks, DateTimeKind.Utc).ToLocalTime(); } }

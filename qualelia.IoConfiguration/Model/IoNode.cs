@@ -18,6 +18,9 @@ namespace qualelia.IoConfiguration
     {
         /// <summary>The driver object that serves the device.</summary>
         public object Driver { get; set; }
+
+        /// <summary>State of the device's port as the diagnostics last reported it (0: unknown).</summary>
+        public int StatusPort { get; set; }
     }
 
     public enum SubModuleType

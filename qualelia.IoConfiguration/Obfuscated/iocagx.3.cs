@@ -5,8 +5,8 @@ using qualelia.Certificates;
 using qualelia.IoConfiguration;
 
 /// <summary>
-/// Base of the configuration document holding the methods iocab (make a module) and iocz (add
-/// it): iocagx also has settings named iocab and iocz, and a property hides only base members.
+/// Base of the configuration document holding the methods iocab (make a module), iocz (add it) and
+/// ioccx (hash): iocagx also has properties of these names, and a property hides only base members.
 /// </summary>
 public abstract class IoConfigurationDocument : IocBase
 {
@@ -16,8 +16,12 @@ public abstract class IoConfigurationDocument : IocBase
     /// <summary>Adds a module made by iocab and assigns its links to the connection points their addresses name.</summary>
     public void iocz(iocalv module) { AddNewModule(module); }
 
+    /// <summary>A hash of the whole configuration: a quick check whether it changed (equal hashes don't prove equality).</summary>
+    public int ioccx() { return Hash(); }
+
     protected abstract iocalv NewModule(ModuleType type);
     protected abstract void AddNewModule(iocalv module);
+    protected abstract int Hash();
 }
 
 // The rest of iocagx: the OPC UA server settings, module creation, connection point lookup and

@@ -73,6 +73,7 @@ public partial class iocagx : IoConfigurationDocument
             v.Save(w);
         iocat.Save(w);
         SaveTimeSync(w);
+        SaveParts(w);
         w.WriteEndElement();
     }
 
@@ -89,6 +90,8 @@ public partial class iocagx : IoConfigurationDocument
                 iocat.Load((XmlElement)n);
             else if (n.Name == "TimeSync")
                 LoadTimeSync((XmlElement)n);
+            else if (n is XmlElement)
+                LoadPart((XmlElement)n);
     }
 
     private readonly Dictionary<string, iocahq> values = new Dictionary<string, iocahq>();

@@ -15,7 +15,7 @@ public class iocals
     public iocahb iocc { get; set; }
     public ModuleType iocd { get; set; }
     public PhysId iocj { get; set; }
-    public iocbao[] iocag { get; set; } = new iocbao[0];
+    public iocbap[] iocag { get; set; } = new iocbap[0];
     public iocbao[] iocah { get; set; } = new iocbao[0];
 
     /// <summary>The connection point of an interface the link is assigned to (iock), or null.</summary>
@@ -66,12 +66,13 @@ public class iocals
         bool opcUa = module.iojn == ModuleType.OpcUAServerModule;
         foreach (XmlElement s in e.GetElementsByTagName("Signal"))
         {
-            iocbao signal = !opcUa ? iocbao.Load(s) : iocbao.Load(s, s.GetAttribute("Digital") == "1" ? (iocbao)new iocanl(link, 0) : new iocanj(link, 0));
+            bool isDigital = s.GetAttribute("Digital") == "1";
+            iocbao signal = iocbao.Load(s, opcUa ? (isDigital ? (iocbao)new iocanl(link, 0) : new iocanj(link, 0)) : isDigital ? new iocbao() : new iocbap());
             signal.Link = link;
             (signal.Digital ? digital : analog).Add(signal);
         }
         // The OPC UA server's write tag module keeps its signals as arrays of their own types.
-        link.iocag = opcUa ? analog.Cast<iocanj>().ToArray() : analog.ToArray();
+        link.iocag = opcUa ? analog.Cast<iocanj>().ToArray() : analog.Cast<iocbap>().ToArray();
         link.iocah = opcUa ? digital.Cast<iocanl>().ToArray() : digital.ToArray();
         return link;
     }

@@ -72,6 +72,42 @@ public class iocalv : IoModule
         return result.ToArray();
     }
 
+    /// <summary>
+    /// The analog signals of the links of a direction (as iocl). The array has the element type of
+    /// the links' analog arrays, so callers can cast it to the module's signal class.
+    /// </summary>
+    public iocbap[] iocj(iocahb mode, bool includeInactive)
+    {
+        List<iocbap> result = new List<iocbap>();
+        System.Type type = null;
+        foreach (iocals link in Links)
+        {
+            if ((mode == iocahb.Input || mode == iocahb.Output) && link.iocc != mode)
+                continue;
+            System.Type t = link.iocag.GetType().GetElementType();
+            type = type == null || type == t ? t : typeof(iocbap);
+            foreach (iocbap s in link.iocag)
+                if (includeInactive || s.Active)
+                    result.Add(s);
+        }
+        iocbap[] array = (iocbap[])System.Array.CreateInstance(type ?? typeof(iocbap), result.Count);
+        result.CopyTo(array);
+        return array;
+    }
+
+    /// <summary>The module is empty: it has no active signal.</summary>
+    public bool ioca()
+    {
+        return iocl(iocahb.All, false).Length == 0;
+    }
+
+    /// <summary>The module's layout changed (e.g. a hardware setting read back): checks the configuration again.</summary>
+    public virtual void iocar()
+    {
+        if (iocc != null)
+            iocc.ioci(false);
+    }
+
     internal void Save(XmlWriter w, bool full)
     {
         w.WriteStartElement("Module");

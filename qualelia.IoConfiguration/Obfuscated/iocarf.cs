@@ -43,6 +43,15 @@ public class iocarf
         }
     }
 
+    /// <summary>Releases the link from the point; false when it was not assigned here.</summary>
+    public bool iocad(iocals link)
+    {
+        if (!iocac.Remove(link))
+            return false;
+        link.ioch = null;
+        return true;
+    }
+
     internal void Assign(iocals link)
     {
         if (link.ioch != null)

@@ -105,6 +105,16 @@ public class iocarg
                 link.ioch = null;
     }
 
+    /// <summary>Removes a connection point (a module card) from the interface; releaseLinks also releases the links assigned to it.</summary>
+    public void ioky(iocarf point, bool releaseLinks)
+    {
+        if (!iocc.Remove(point) && !ioce.Remove(point))
+            return;
+        if (releaseLinks)
+            foreach (iocals l in point.iocac.ToArray())
+                point.iocad(l);
+    }
+
     internal void Save(XmlWriter w)
     {
         w.WriteStartElement("Interface");

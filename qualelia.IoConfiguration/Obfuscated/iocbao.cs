@@ -7,7 +7,17 @@ public class iocbao
     public string Name { get; set; }
     public int SignalNr { get; set; }
     public bool Digital { get; set; }
-    public bool IsText { get; set; }
+    /// <summary>A text signal: its data type is a text type.</summary>
+    public bool IsText
+    {
+        get { return iogt.IsText(); }
+        set { if (value != IsText) iogt = value ? DataType.Text : DataType.Float; }
+    }
+
+    /// <summary>Data type of the signal's value.</summary>
+    public DataType iogt { get; set; } = DataType.Float;
+
+    public string Unit { get; set; }
     public bool Active { get; set; } = true;
     public string Comment1 { get; set; }
     public string Comment2 { get; set; }
@@ -17,6 +27,45 @@ public class iocbao
 
     /// <summary>The link the signal belongs to.</summary>
     public iocals Link { get; internal set; }
+    public iocals iocfq { get { return Link; } }
+
+    public SignalId iocw { get { return Id; } }
+
+    /// <summary>
+    /// Takes the current value from a raw buffer: at the byte address, a digital signal its bit
+    /// (BitNr of an iocbav), an analog one its data type's value; null when the buffer is too short.
+    /// </summary>
+    public void SetCurrentValue(byte[] buffer, int address)
+    {
+        DataType type = Digital ? DataType.dtByte : iogt.ConvertToLittleEndian();
+        int size = type.IsText() ? type.GetStringLength() : type.GetSize();
+        if (buffer == null || address < 0 || size <= 0 || address + size > buffer.Length)
+        {
+            CurrentValue = null;
+            return;
+        }
+        byte[] b = new byte[System.Math.Max(size, 8)];
+        System.Array.Copy(buffer, address, b, 0, size);
+        if (!type.IsText() && iogt.IsBigEndian())
+            System.Array.Reverse(b, 0, size);
+        if (Digital)
+            CurrentValue = (b[0] >> (this is iocbav ? ((iocbav)this).BitNr & 7 : 0)) & 1;
+        else if (type.IsText())
+            CurrentValue = System.Text.Encoding.UTF8.GetString(b, 0, size).TrimEnd('\0');
+        else switch (type)
+        {
+            case DataType.dtByte: CurrentValue = b[0]; break;
+            case DataType.dtSInt8: CurrentValue = (sbyte)b[0]; break;
+            case DataType.dtInt16: CurrentValue = System.BitConverter.ToInt16(b, 0); break;
+            case DataType.dtUInt16: CurrentValue = System.BitConverter.ToUInt16(b, 0); break;
+            case DataType.dtInt32: CurrentValue = System.BitConverter.ToInt32(b, 0); break;
+            case DataType.dtUInt32: CurrentValue = System.BitConverter.ToUInt32(b, 0); break;
+            case DataType.dtInt64: CurrentValue = System.BitConverter.ToInt64(b, 0); break;
+            case DataType.dtFloat: CurrentValue = System.BitConverter.ToSingle(b, 0); break;
+            case DataType.dtDouble: CurrentValue = System.BitConverter.ToDouble(b, 0); break;
+            default: CurrentValue = null; break;
+        }
+    }
 
     public SignalId Id
     {
@@ -51,7 +100,8 @@ public class iocbao
         w.WriteAttributeString("Nr", SignalNr.ToString());
         w.WriteAttributeString("Digital", Digital ? "1" : "0");
         w.WriteAttributeString("Active", Active ? "1" : "0");
-        if (IsText) w.WriteAttributeString("Text", "1");
+        w.WriteAttributeString("DataType", ((int)iogt).ToString());
+        if (!string.IsNullOrEmpty(Unit)) w.WriteAttributeString("Unit", Unit);
         w.WriteAttributeString("Name", Name ?? "");
         if (full && !string.IsNullOrEmpty(Comment1)) w.WriteAttributeString("Comment1", Comment1);
         if (full && !string.IsNullOrEmpty(Comment2)) w.WriteAttributeString("Comment2", Comment2);
@@ -65,24 +115,11 @@ public class iocbao
         signal.SignalNr = iocagx.Int(e, "Nr");
         signal.Digital = e.GetAttribute("Digital") == "1";
         signal.Active = e.GetAttribute("Active") != "0";
-        signal.IsText = e.GetAttribute("Text") == "1";
+        if (e.HasAttribute("DataType")) signal.iogt = (DataType)iocagx.Int(e, "DataType");
+        signal.Unit = e.GetAttribute("Unit");
         signal.Name = e.GetAttribute("Name");
         signal.Comment1 = e.GetAttribute("Comment1");
         signal.Comment2 = e.GetAttribute("Comment2");
         return signal;
-    }
-
-    internal static iocbao Load(XmlElement e)
-    {
-        return new iocbao
-        {
-            SignalNr = iocagx.Int(e, "Nr"),
-            Digital = e.GetAttribute("Digital") == "1",
-            Active = e.GetAttribute("Active") != "0",
-            IsText = e.GetAttribute("Text") == "1",
-            Name = e.GetAttribute("Name"),
-            Comment1 = e.GetAttribute("Comment1"),
-            Comment2 = e.GetAttribute("Comment2"),
-        };
     }
 }

@@ -8,4 +8,10 @@ public static class iocbbk
     {
         return new PhysId(type, interfaceNr);
     }
+
+    /// <summary>The address of a link of an interface; the direction is not part of it (point lookups try inputs first).</summary>
+    public static PhysId ioca(PcInterfaceType type, int interfaceNr, iocahb direction, int linkNr)
+    {
+        return new PhysId(type, interfaceNr, linkNr);
+    }
 }

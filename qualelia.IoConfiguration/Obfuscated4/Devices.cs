@@ -66,7 +66,7 @@ public class iocxw : iocalv
     public void AddAnalogs(int linkNr, iocxv analog, int count)
     {
         iocals link = Links[linkNr];
-        List<iocbao> channels = new List<iocbao>(link.iocag);
+        List<iocbap> channels = new List<iocbap>(link.iocag);
         for (int i = 0; i < count; i++)
         {
             iocxx c = new iocxx { Link = link };
@@ -90,7 +90,7 @@ public class iocxw : iocalv
         iocals link = channel == null ? null : channel.Link;
         if (link == null || Array.IndexOf(Links, link) < 0)
             return;
-        List<iocbao> channels = new List<iocbao>(link.iocag);
+        List<iocbap> channels = new List<iocbap>(link.iocag);
         channels.Remove(channel);
         Store(link, channels);
     }
@@ -101,7 +101,7 @@ public class iocxw : iocalv
         iocals link = channel == null ? null : channel.Link;
         if (link == null || Array.IndexOf(Links, link) < 0)
             return;
-        List<iocbao> channels = new List<iocbao>(link.iocag);
+        List<iocbap> channels = new List<iocbap>(link.iocag);
         if (!channels.Remove(channel))
             return;
         channels.Insert(Math.Max(0, Math.Min(position, channels.Count)), channel);
@@ -115,7 +115,7 @@ public class iocxw : iocalv
         c.Min = -analog.Max;
     }
 
-    private static void Store(iocals link, List<iocbao> channels)
+    private static void Store(iocals link, List<iocbap> channels)
     {
         for (int i = 0; i < channels.Count; i++)
             channels[i].SignalNr = i;

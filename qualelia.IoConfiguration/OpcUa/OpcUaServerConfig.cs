@@ -117,7 +117,7 @@ public class iocaoe : ICertifiable, ICertificateInfoDisplayNode
 }
 
 /// <summary>An analog signal of the OPC UA server's write tag module: it reads the tag with the NodeId iojr.</summary>
-public class iocanj : iocbao
+public class iocanj : iocbap
 {
     public iocanj(iocals link, int number)
     {

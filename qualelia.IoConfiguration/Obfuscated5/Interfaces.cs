@@ -1,0 +1,200 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using qualelia.IoConfiguration;
+
+// PC interfaces (iocarg), their connection points (iocarf) and module links (iocals) of special kinds.
+
+/// <summary>An SSI interface: its mode (ioca) and the size of each of its memory regions (iocb).</summary>
+public class iocib : iocarg
+{
+    public iocib(iocagx config, PhysId id, int inputs, int outputs) : base(config, id, inputs, outputs) { }
+
+    public new iocia ioca { get; set; }
+    public new int[] iocb { get; set; } = new int[0];
+}
+
+/// <summary>A Simadyn interface: for each of its links the devices known on it (iocb).</summary>
+public class iocbcj : iocarg
+{
+    public iocbcj(iocagx config, PhysId id, int inputs, int outputs) : base(config, id, inputs, outputs)
+    {
+        iocb = new List<object>[outputs + inputs];
+        for (int i = 0; i < iocb.Length; i++)
+            iocb[i] = new List<object>();
+    }
+
+    public new List<object>[] iocb { get; private set; }
+}
+
+/// <summary>A database interface.</summary>
+public class iocbko : iocarg
+{
+    public iocbko(iocagx config, PhysId id, int inputs, int outputs) : base(config, id, inputs, outputs) { }
+}
+
+/// <summary>A rack interface; ioca makes the configuration's racks match their address book modules.</summary>
+public class ioccf : iocarg
+{
+    public ioccf(iocagx config, PhysId id, int inputs, int outputs) : base(config, id, inputs, outputs) { }
+
+    /// <summary>Shows the rack interfaces in the tree that have modules assigned.</summary>
+    public static void ioca(iocagx config)
+    {
+        if (config == null)
+            return;
+        foreach (iocarg itf in config.iocd)
+            if (itf is ioccf)
+                itf.iocg = itf.iocc.Exists(p => p.iocac.Count > 0) || itf.ioce.Exists(p => p.iocac.Count > 0);
+    }
+}
+
+/// <summary>A fibre-optic board of two variants: ioca selects the first (iocj true), iocb the second.</summary>
+public class iocxe : iocarl
+{
+    public iocxe(iocagx config, PhysId id, int inputs, int outputs) : base(config, id, inputs, outputs) { }
+
+    public bool iocj { get; private set; } = true;
+
+    public new void ioca() { iocj = true; }
+
+    public new void iocb() { iocj = false; }
+}
+
+/// <summary>A PCI board with a memory of ioca bytes shown in the hex view.</summary>
+public class iocrr : iocarl
+{
+    public iocrr(iocagx config, PhysId id, int inputs, int outputs) : base(config, id, inputs, outputs) { }
+
+    public new int ioca { get; set; }
+}
+
+/// <summary>
+/// A qualeliaNet interface: clear values when no data comes (iocad), stop on a broken connection
+/// (iocae), the network adapters it uses (iocaf), its debug channels (iocag) and the clock master (iocb).
+/// </summary>
+public class iocig : iocarg
+{
+    public iocig(iocagx config, PhysId id, int inputs, int outputs) : base(config, id, inputs, outputs)
+    {
+        iocag = new iocgi[16];
+        for (int i = 0; i < iocag.Length; i++)
+            iocag[i] = new iocgi();
+    }
+
+    public bool iocad { get; set; }
+    public bool iocae { get; set; }
+    public List<string> iocaf { get; } = new List<string>();
+    public iocgi[] iocag { get; private set; }
+    public new iocih iocb { get; } = new iocih();
+
+    /// <summary>The module type an order number names; None when it names none.</summary>
+    public static new ModuleType ioca(string orderNumber)
+    {
+        ModuleType type;
+        string name = (orderNumber ?? "").Replace("-", "_").Replace(" ", "");
+        return Enum.TryParse(name, true, out type) && Enum.IsDefined(typeof(ModuleType), type) ? type : ModuleType.None;
+    }
+}
+
+/// <summary>A debug channel of a qualeliaNet interface: active (iocb) and the colour it is shown in (ioca).</summary>
+public class iocgi
+{
+    public Color ioca { get; set; } = SystemColors.ControlText;
+    public bool iocb { get; set; }
+}
+
+/// <summary>The clock master of a qualeliaNet interface: ioca makes the device with the id the master and gives the command argument.</summary>
+public class iocih
+{
+    public int Device { get; private set; } = -1;
+
+    public object ioca(int deviceId)
+    {
+        Device = deviceId;
+        return deviceId;
+    }
+}
+
+/// <summary>A connection point of a module interface: its type (iocr).</summary>
+public class iocwv : iocarf
+{
+    public iocwv(iocarg owner, PhysId id, iocahb direction) : base(owner, id, direction) { }
+
+    public iocwp iocr { get; set; }
+}
+
+/// <summary>A link on a fibre-optic ring: the links of the devices at its positions (ioca).</summary>
+public class iocgn : iocals
+{
+    public iocgl[] ioca { get; set; } = new iocgl[0];
+}
+
+/// <summary>A module link on a ring position (iocaa) of the link iocq; iocg tries to select it (true: tried).</summary>
+public class iocgl
+{
+    public object iocq { get; set; }
+    public int iocaa { get; set; }
+    public bool Selected { get; private set; }
+
+    public bool iocg(bool select)
+    {
+        if (!(iocq is iocals))
+            return false;
+        Selected = select;
+        return true;
+    }
+}
+
+/// <summary>A fibre-optic link: its protocol (iojh sets it) and iocar, which re-reads it from its module.</summary>
+public class iocyb : iocals
+{
+    public int Protocol { get; private set; }
+
+    public void iojh(int protocol) { Protocol = protocol; }
+
+    public void iocar()
+    {
+        iocxh module = ioch as iocxh;
+        if (module != null)
+            Protocol = (int)module.ioeq;
+    }
+}
+
+/// <summary>A slot of a module hub: present (iodg) and its time base (iodl, 0: none).</summary>
+public class iocvj : iocals
+{
+    public bool iodg { get; set; } = true;
+    public int iodl { get; set; }
+}
+
+/// <summary>A slot at an address with its size (iodk).</summary>
+public class iocwy : iocvj
+{
+    public iocwy(int address) { Address = address; }
+
+    public int Address { get; private set; }
+    public int iodk { get; set; }
+}
+
+/// <summary>A scaling link of a Padu16M: minimum and maximum of each channel.</summary>
+public class iocxq : iocals
+{
+    public float[] MinValues { get; private set; } = new float[0];
+    public float[] MaxValues { get; private set; } = new float[0];
+
+    /// <summary>Takes the ranges read from the device: [channel] = { min, max }.</summary>
+    public void SetScaling(float[][] ranges)
+    {
+        if (ranges == null)
+            return;
+        MinValues = new float[ranges.Length];
+        MaxValues = new float[ranges.Length];
+        for (int i = 0; i < ranges.Length; i++)
+            if (ranges[i] != null && ranges[i].Length >= 2)
+            {
+                MinValues[i] = ranges[i][0];
+                MaxValues[i] = ranges[i][1];
+            }
+    }
+}

@@ -1,0 +1,97 @@
+using System.Collections.Generic;
+using qualelia.IoConfiguration;
+
+// Module kinds of the configuration (iocalv) whose controls and trees need more than iocalv holds.
+
+/// <summary>A DP slave module of a PCC: its slave number; iohc: its signals are read by S7 requests, not by operands.</summary>
+public class iocsn : iocalv
+{
+    public int SlaveNr { get; set; }
+    public bool iohc { get; set; }
+}
+
+/// <summary>A fibre-optic ring module: ioca holds the id of the device at each link position (the clock master and auto-detect target).</summary>
+public class iocgp : iocalv
+{
+    public int[] ioca { get; set; } = new int[0];
+}
+
+/// <summary>A module with 32 channel positions to which other modules (iodr) are connected.</summary>
+public class iocga : iocsd
+{
+    private readonly Dictionary<iocalv, int> channels = new Dictionary<iocalv, int>();
+
+    /// <summary>Connects the module to the channel; false when the channel is taken or the device is read-only.</summary>
+    public bool iocc(iocalv module, int channel)
+    {
+        if (module == null || IsReadOnly || channel < 0 || channel >= 32 || channels.ContainsValue(channel))
+            return false;
+        channels[module] = channel;
+        if (!iodr.Contains(module))
+            iodr.Add(module);
+        return true;
+    }
+
+    /// <summary>Disconnects the module; false when it was not connected.</summary>
+    public bool ioccj(iocalv module)
+    {
+        if (module == null || IsReadOnly || !channels.Remove(module))
+            return false;
+        iodr.Remove(module);
+        return true;
+    }
+}
+
+/// <summary>A module built from the acquisition channel ioca of the device iodi.</summary>
+public class iocbkc : iocalv
+{
+    public object ioca { get; set; }
+    public object iodi { get; set; }
+}
+
+/// <summary>A module that reads its data from an XPact link; iocbkr is its sub-module.</summary>
+public class iocbkq : iocalv { }
+
+public class iocbkr : iocbkq { }
+
+/// <summary>A module with a number (iocar) other modules refer to.</summary>
+public class iocbj : iocalv
+{
+    public int iocar { get; set; }
+}
+
+/// <summary>A module that is the first (iocyo) or second (iocgr) of a module pair; ioca: the pair is complete.</summary>
+public class iocyo : iocalv
+{
+    public iocalv Partner { get; set; }
+    public bool ioca() { return Partner != null && Partner.Enabled; }
+}
+
+public class iocgr : iocalv
+{
+    public iocalv Partner { get; set; }
+    public bool ioca() { return Partner != null && Partner.Enabled; }
+}
+
+/// <summary>A trigger module that writes to an HD store.</summary>
+public class iocbje : iocalv { }
+
+/// <summary>A sub-module with a value its outputs take on a timeout (DefaultValueOnTimeout) and its slot (ioca).</summary>
+public class iocqw : iocalv
+{
+    public int ioca { get; set; }
+    public float DefaultValueOnTimeout { get; set; }
+}
+
+/// <summary>A controller module whose dynamic addressing can be refreshed (ioca: re-reads the addresses of its signals).</summary>
+public class iocnp : iocbmv
+{
+    public void ioca()
+    {
+        if (!DynamicAddressing)
+            return;
+        foreach (iocals link in Links)
+            foreach (iocbao s in link.iocag)
+                s.Active = s.Valid;
+    }
+}
