@@ -119,7 +119,7 @@ namespace PhasorDiagram
             // The integer cast happens before the division by 2; a 251 px side gives a radius of
             // 125.
             Radius = (int)Math.Min(distance1, distance2) / 2;
-            Origin = rect.GetCenter();
+            Origin = Utility.GetCenter(rect);
 
             RightWithLabels = new Point(Origin.X + Radius, Origin.Y);
             LeftWithLabels = new Point(Origin.X - Radius, Origin.Y);

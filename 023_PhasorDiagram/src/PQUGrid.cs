@@ -296,7 +296,7 @@ namespace PhasorDiagram
                 return p;
 
             //Create a new phasor
-            p = new Phasor(gridManager, input);
+            p = new Phasor(gridManager, input, false);
             p.Enabled = true;
             phasors.Add(p);
 
@@ -411,7 +411,7 @@ namespace PhasorDiagram
                 return p;
 
             //Create a new powerVector
-            p = new PowerVector(gridManager, function, input);
+            p = new PowerVector(gridManager, function, input, false);
             p.Enabled = true;
             powerVectors.Add(p);
 
@@ -438,8 +438,8 @@ namespace PhasorDiagram
                         PQUInput input = inputs[j];
                         // Only SymmetryRatio is queried per input; every other value is always
                         // looked up under the SymmetryRatio input.
-                        string amplitudeId = this.clientInfo.GetSymmetryId(symValue, isAmplitude: true, input: symValue == SymmetryValue.SymmetryRatio ? input : PQUInput.SymmetryRatio);
-                        string phaseId = this.clientInfo.GetSymmetryId(symValue, isAmplitude: false, input: symValue == SymmetryValue.SymmetryRatio ? input : PQUInput.SymmetryRatio);
+                        string amplitudeId = this.clientInfo.GetSymmetryId(symValue, bAmplitude: true, input: symValue == SymmetryValue.SymmetryRatio ? input : PQUInput.SymmetryRatio);
+                        string phaseId = this.clientInfo.GetSymmetryId(symValue, bAmplitude: false, input: symValue == SymmetryValue.SymmetryRatio ? input : PQUInput.SymmetryRatio);
 
                         // Vectors are created even without ids, unlike power vectors, so the full
                         // set always exists.
@@ -483,7 +483,7 @@ namespace PhasorDiagram
                 return v;
 
             //Create a new vector
-            v = new SymmetryVector(gridManager, symmetryFunction, input);
+            v = new SymmetryVector(gridManager, symmetryFunction, input, false);
             v.Enabled = true;
             symmetryVectors.Add(v);
 
@@ -555,7 +555,7 @@ namespace PhasorDiagram
                 }
             }
 
-            symmValue = new SingleValue(gridManager, function, input);
+            symmValue = new SingleValue(gridManager, function, input, false);
             symmValue.Enabled = true;
             singleValues.Add(symmValue);
 

@@ -195,7 +195,7 @@ namespace PhasorDiagram
         /// 255 gets its own dictionary entry, though the pens it creates still use the resource's
         /// opaque base color.
         /// </summary>
-        public Pen ManagedSpecialPen(Color color, int width, bool transparent)
+        public Pen ManagedSpecialPen(Color color, int width, bool transparent = false)
         {
             if (dict.ContainsKey(color))
             {
@@ -207,7 +207,7 @@ namespace PhasorDiagram
             return r.ManagedSpecialPen(width, transparent);
         }
 
-        public Brush ManagedBrush(Color color, bool transparant)
+        public Brush ManagedBrush(Color color, bool transparant = false)
         {
             if (color.A != 255)
                 color = Color.FromArgb(255, color);

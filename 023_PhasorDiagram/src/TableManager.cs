@@ -138,7 +138,7 @@ namespace PhasorDiagram
         /// </summary>
         public Control GetTable(GraphType graphType)
         {
-            if (gridManager.ActiveGraphType == GraphType.Phasor)
+            if (gridManager.ActiveGraphType == GraphType.Phasors)
                 return phasorTable;
             else if (gridManager.ActiveGraphType == GraphType.Symmetry)
                 return symmetryTable;

@@ -256,7 +256,7 @@ namespace PhasorDiagram
                 return p;
 
             //Create a new powerVector
-            p = new PowerVector(gridManager, function, input);
+            p = new PowerVector(gridManager, function, input, false);
             p.Enabled = true;
             powerVectors.Add(p);
 

@@ -38,6 +38,23 @@ namespace cytaRio.Shared
         [Description("CycleAI")]
         CycleAI = 11,
         [Description("AnalogInput")]
-        AnalogInput = 12
+        AnalogInput = 12,
+        // named by View.Orbit (010)
+        [Description("Invalid")]
+        INVALID = -1,
+        [Description("Teach")]
+        TEACH = 13,
+        [Description("OrbitPC")]
+        OrbitPC = 14,
+        [Description("Teach")]
+        OrbitPcTeach = 15,
+        [Description("Orbit")]
+        OrbitOperatingChannels = 16,
+        [Description("Cycle")]
+        CycleOperatingChannels = 17,
+        [Description("IBD")]
+        IBD = 18,
+        [Description("Analyzed")]
+        Analyzed = 19
 	}
 }

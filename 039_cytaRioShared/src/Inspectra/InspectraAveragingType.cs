@@ -25,6 +25,8 @@ namespace cytaRio.Shared.Inspectra
         AveragingOfShape,
         [Description("%%%Averaging of residual")]
         AveragingOfResidual,
+        [Description("%%%Full 1260")]
+        Full1260,
         NoAveraging = None,
         [Description("InspectraNone")]
         NONE = None,

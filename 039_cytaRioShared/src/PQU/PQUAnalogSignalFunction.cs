@@ -1,0 +1,50 @@
+namespace cytaRio.Shared.PQU
+{
+    /// <summary>
+    /// Function of a PQU analog signal: the measured quantity (voltage, power, symmetry component,
+    /// ratio, ...) a signal carries. The phasor diagram (023) and the I/O manager (032) name these values.
+    /// </summary>
+    public enum PQUAnalogSignalFunction
+    {
+        None,
+        NotUsed,
+        NotApplicable,
+        User,
+        MultipleInputs,
+        Trend,
+        U,
+        Ampl,
+        Amplitude,
+        Freq,
+        NPhase,
+        mS,
+        P,
+        Q,
+        S,
+        RealPower,
+        ApparentPower,
+        ReactivePower,
+        PositivePowerP,
+        ApparentPowerS,
+        ReactivePowerQ,
+        ActivePowerFundamental,
+        ReactivePowerFundamental,
+        PowerFactor,
+        PowerFactorGrid,
+        UactiveRatio,
+        UreactiveRatio,
+        Symmetry,
+        SymmetryVector1,
+        SymmetryVector2,
+        U1Pos,
+        U2Neg,
+        U0Zero,
+        U2Unbalance,
+        SymmetryRatioPositive,
+        SymmetryRatioNegative,
+        NegativePhaseSequenceRatio,
+        ZeroPhaseSequenceRatio,
+        HarmonicsVoltageRelative,
+        HarmonicsCurrentRelative,
+    }
+}
