@@ -12,7 +12,7 @@ namespace qualelia.Client {
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "16.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
-    internal class ClientResources {
+    internal partial class ClientResources {
         
         private static global::System.Resources.ResourceManager resourceMan;
         

@@ -8,7 +8,7 @@ namespace qualelia.Client
 	/// <summary>
 	/// Provides easy access to resources
 	/// </summary>
-    class ClientResources
+    partial class ClientResources
     {
         /// <summary>
         /// Strings come from the "qualelia.Client.ClientResources" resource of this class's

@@ -58,15 +58,15 @@ namespace qualelia.Client
         {
             if (m.Msg == WmStatusClose)
             {
-                statusForm.stae();
+                statusForm.Quit();
             }
             else if (m.Msg == WmStatusCommand)
             {
-                statusForm.stad();
+                statusForm.Status();
             }
             else if (m.Msg == WmStatusCommand2)
             {
-                statusForm.staf();
+                statusForm.StartStop();
             }
 
             // Every message, handled or not, still goes to the default handling.
@@ -153,7 +153,7 @@ namespace qualelia.Client
                 if ((int)key.GetValue(@"isBusy", 0) == 1)
                 {
                     qualeliaLogger.Log(Level.Info, @"Uninstall isBusy is set to 1 -> closing server status program");
-                    statusForm.stae();
+                    statusForm.Quit();
                 }
             }
             catch (Exception)

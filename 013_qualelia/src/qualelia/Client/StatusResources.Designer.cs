@@ -10,7 +10,7 @@ namespace qualelia.Client
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "15.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
-    internal class StatusResources {
+    internal partial class StatusResources {
         
         private static global::System.Resources.ResourceManager resourceMan;
         

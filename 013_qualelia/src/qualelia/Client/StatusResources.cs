@@ -8,7 +8,7 @@ namespace qualelia.Client
 	/// <summary>
 	/// Provides access to status window resources
 	/// </summary>
-    class StatusResources
+    partial class StatusResources
     {
         /// <summary>
         /// Strings come from "qualelia.Client.StatusResources". Images and icons use the same

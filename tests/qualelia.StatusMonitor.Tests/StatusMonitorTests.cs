@@ -1,0 +1,25 @@
+using ChangeCfg;
+using qualelia.Client;
+using Xunit;
+
+public class StatusMonitorTests
+{
+    // The tray shows "not connected" with the disconnect icon until a server answers.
+    [Fact]
+    public void NotConnectedTextAndTrayImagesLoad()
+    {
+        Assert.Equal("Not connected", StatusResources.GetString("strNotConnected"));
+        using (var icon = StatusResources.LoadClientIconResource("ServerIconDisconnect.ico"))
+            Assert.Equal(16, icon.Width);
+        using (var strip = StatusResources.LoadClientImageResource("tabs.bmp"))
+            Assert.Equal(64, strip.Width); // four 16-pixel tab images
+    }
+
+    // Without the service's registry key the start mode reads as Disabled. (Mono's Unix
+    // ServiceController does not implement Close, so the test leaves it open.)
+    [Fact]
+    public void MissingServiceReadsAsDisabled()
+    {
+        Assert.Equal(ServiceStartType.Disabled, new PdaServiceControl().StartMode);
+    }
+}
