@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using Crownwood.DotNetMagic.Controls;
 using System.Collections.Generic;
 using qualelia.HD.Common;
+using qualelia.Utility;
 
 namespace qualelia.View.EventTable
 {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-using qualelia.HD.Common.EventQuery;
+using static qualelia.HD.Common.EventQuery;
 using qualelia.HD.Client;
 
 namespace qualelia.View.EventTable

@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using qualelia.HD.Common;
-using qualelia.HD.Common.EventQuery;
+using static qualelia.HD.Common.EventQuery;
 
 using qualelia.View.EventTable.Properties;
 using qualelia.View.Utility;

@@ -39,26 +39,26 @@ namespace qualelia.HD.Common
     public class EventReaderData : IComparable<EventReaderData>
     {
         public string Server = "";
-        public string Store = "";
-        public string Folder = "";
+        public string Store { get; set; } = "";
+        public string Folder { get; set; } = "";
         public string Id = "";
         public long UtcTicks;
         /// <summary>Duration in ticks; 0 for a single-stamp event.</summary>
         public long Duration;
-        public int Priority;
+        public int Priority { get; set; }
         public bool TriggerIn;
         public bool TriggerOut;
-        public string Message = "";
+        public string Message { get; set; } = "";
         public HdSegmentText Text = new HdSegmentText();
         public EventReaderSignal Signal;
         public bool Ack;
         /// <summary>0 not to acknowledge, 1 unacknowledged, 2 acknowledged.</summary>
-        public int AckState;
+        public int AckState { get; set; }
         public long AckUtcTicks;
-        public string AckComment;
-        public string UserClient = "";
-        public string UserHd = "";
-        public string UserOs = "";
+        public string AckComment { get; set; }
+        public string UserClient { get; set; } = "";
+        public string UserHd { get; set; } = "";
+        public string UserOs { get; set; } = "";
         public List<KeyValuePair<string, float>> FloatFields = new List<KeyValuePair<string, float>>();
         public List<KeyValuePair<string, string>> TextFields = new List<KeyValuePair<string, string>>();
         public List<KeyValuePair<string, byte[]>> BlobFields = new List<KeyValuePair<string, byte[]>>();
@@ -73,6 +73,11 @@ namespace qualelia.HD.Common
             if (c == 0) c = string.CompareOrdinal(Id, other.Id);
             return c;
         }
+
+        // The event table's grid binds its columns to the properties by name.
+        public string Name { get { return Text.Name; } }
+        public string Comment1 { get { return Text.Comment1; } }
+        public string Comment2 { get { return Text.Comment2; } }
 
         /// <summary>Local time of the event.</summary>
         public DateTime Stamp { get { return new DateTime(UtcTicks, DateTimeKind.Utc).ToLocalTime(); } }

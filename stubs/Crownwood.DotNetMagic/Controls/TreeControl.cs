@@ -429,6 +429,9 @@ namespace Crownwood.DotNetMagic.Controls
 
         public Node GetNodeAt(Point pt) { return GetNodeAt(pt.X, pt.Y); }
 
+        /// <summary>The node on the row at this client y, wherever x is.</summary>
+        public Node GetNodeAt(int y) { return GetNodeAt(DisplayRectangle.X, y); }
+
         public Node GetNodeAt(int x, int y)
         {
             EnsureLayout();

@@ -206,8 +206,11 @@ namespace DevExpress.XtraGrid.Views.Base
         // Filters and sorts the source rows into row handles; then groups them.
         void BuildRows()
         {
+            // the filter events still see the old handles, so the new list is swapped in afterwards
+            var visible = new List<int>();
+            for (int i = 0; i < source.Count; i++) if (RowVisible(i)) visible.Add(i);
             rows.Clear();
-            for (int i = 0; i < source.Count; i++) if (RowVisible(i)) rows.Add(i);
+            rows.AddRange(visible);
             var sort = new List<GridColumn>();
             foreach (GridColumn c in GroupedColumnsInternal()) sort.Add(c);
             foreach (GridColumn c in SortedColumns) if (!sort.Contains(c)) sort.Add(c);
