@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Collections;
 using System.Xml;
 using qualelia.View.Data;
-using qualelia.Processing;
 using qualelia.View.Utility;
 using qualelia.Client.View;
 using qualelia.Utility;

@@ -7,7 +7,7 @@ using qualelia.View.Utility;
 using qualelia.Utility;
 using System.ComponentModel;
 using qualelia.Logging;
-using qualelia.View.FFT.Utility;
+using static qualelia.View.FFT.Utility;
 using qualelia.Client.View;
 using qualelia.Client.Data;
 using System.Drawing.Drawing2D;

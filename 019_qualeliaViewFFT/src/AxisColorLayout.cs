@@ -69,7 +69,7 @@ namespace qualelia.View.FFT
             }
             else
             {
-                if (pos == Position.Left)
+                if (pos == Position.TopLeft)
                 {
                     rect = new Rectangle(new Point(rect.Right - ColorBarWidth, rect.Y),
                                          new Size(15, rect.Height));

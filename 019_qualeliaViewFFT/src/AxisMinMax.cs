@@ -251,7 +251,7 @@ namespace qualelia.View.FFT
         info = null;
       }
       IChannelInfo2[] channelInfo2Array = null;
-      provider.AddReferencesEx(new string[1]{ id }, ref channelInfo2Array);
+      provider.AddReferencesEx(new string[1]{ id }, out channelInfo2Array);
       // An unknown id leaves info null, so Advance skips that limit.
       if (channelInfo2Array.Length == 0)
         return;

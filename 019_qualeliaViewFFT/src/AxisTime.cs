@@ -9,7 +9,7 @@ using qualelia.View.Utility;
 using qualelia.Utility;
 using qualelia.Logging;
 using qualelia.Utility.Profiling;
-using qualelia.View.FFT.Utility;
+using static qualelia.View.FFT.Utility;
 
 namespace qualelia.View.FFT
 {

@@ -83,7 +83,7 @@ namespace qualelia.View.FFT
             }
             else
             {
-                if (pos == Position.Left)
+                if (pos == Position.TopLeft)
                 {
                     p[0] = new Point(firstX, firstY + pixPos - 10);
                     p[1] = new Point(firstX, firstY + pixPos + 10);

@@ -9,7 +9,6 @@ using qualelia.Client.View;
 using qualelia.Client.Data;
 
 using cytaRio.Shared.Inspectra;
-using cytaRio.Shared.Inspectra.QuadroCode;
 
 namespace qualelia.View.FFT
 {

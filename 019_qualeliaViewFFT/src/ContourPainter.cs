@@ -5,7 +5,7 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using System.Runtime.InteropServices;
-using qualelia.View.FFT.Utility;
+using static qualelia.View.FFT.Utility;
 using qualelia.View.Utility;
 
 namespace qualelia.View.FFT

@@ -1,3 +1,4 @@
+extern alias qualeliaBase;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -1082,7 +1083,7 @@ namespace qualelia.View.FFT
                         {
                             // Skips the first vertex and draws Length-2 points, which leaves out
                             // both baseline vertices of the closed polygon.
-                            FastGDI.Polyline(hdc, (IntPtr)pp, 1, polys[i].Length - 2);
+                            qualeliaBase::qualelia.Utility.FastGDI.Polyline(hdc, (IntPtr)pp, 1, polys[i].Length - 2);
                         }
                 }
             }
@@ -1139,7 +1140,7 @@ namespace qualelia.View.FFT
                         if (calcedrects.Length > 0)
                             fixed (RECT* pr = &calcedrects[0])
                             {
-                                FastGDI.Rectangles(hdc, (IntPtr)pr, calcedrects.Length);
+                                qualeliaBase::qualelia.Utility.FastGDI.Rectangles(hdc, (IntPtr)pr, calcedrects.Length);
                             }
                     }
                 }
@@ -1228,7 +1229,7 @@ namespace qualelia.View.FFT
                     if (polys[i].Length > 0)
                         fixed (POINT* pp = &polys[i][0])
                         {
-                            FastGDI.Polyline(hdc, (IntPtr)pp, 1, polys[i].Length - 2);
+                            qualeliaBase::qualelia.Utility.FastGDI.Polyline(hdc, (IntPtr)pp, 1, polys[i].Length - 2);
                         }
                 }
             }

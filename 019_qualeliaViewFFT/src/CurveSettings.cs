@@ -216,28 +216,28 @@ namespace qualelia.View.FFT
         /// </summary>
         public void SaveToXml(XmlTextWriter xmlOut, Client.View.IViewHost3 viewHost3)
         {
-            Utility.XmlHelper.AddElement(xmlOut, "Version", 2);
+            qualelia.View.Utility.XmlHelper.AddElement(xmlOut, "Version", 2);
             SaveToXmlInternal(xmlOut, viewHost3);
         }
         protected virtual void SaveToXmlInternal(XmlTextWriter xmlOut, Client.View.IViewHost3 viewHost3)
         {
-            Utility.XmlHelper.AddElement(xmlOut, "ChannelId", dataId);
+            qualelia.View.Utility.XmlHelper.AddElement(xmlOut, "ChannelId", dataId);
             // The calculation id is nested under Inspectra as a second ChannelId, so the XML holds
             // two ChannelId elements at different depths.
             xmlOut.WriteStartElement("Inspectra");
-            Utility.XmlHelper.AddElement(xmlOut, "ChannelId", inspectraId);
+            qualelia.View.Utility.XmlHelper.AddElement(xmlOut, "ChannelId", inspectraId);
             xmlOut.WriteEndElement();
-            Utility.XmlHelper.AddElement(xmlOut, "colorIndex", colorIndex);
-            Utility.XmlHelper.AddElement(xmlOut, "style", ((int)curveStyle));
-            Utility.XmlHelper.AddElement(xmlOut, "fill", ((int)fillStyle));
-            Utility.XmlHelper.AddElement(xmlOut, "improveVisibilityOfCurvesIfNoFill", improveVisibilityOfCurvesIfNoFill);
-            Utility.XmlHelper.AddElement(xmlOut, "hidden", hidden);
-            Utility.XmlHelper.AddElement(xmlOut, "id", curveId.ToString());
-            Utility.XmlHelper.AddElement(xmlOut, "EnableBandDifference", bandFunctionDifferenceConfig.Enable);
-            Utility.XmlHelper.AddElement(xmlOut, "EnableBandDifferencePercentage", bandFunctionDifferenceConfig.EnablePercentage);
-            Utility.XmlHelper.AddElement(xmlOut, "EnableBandDifferenceAbsoluteValues", bandFunctionDifferenceConfig.EnableAbsoluteValues);
-            Utility.XmlHelper.AddElement(xmlOut, "BandDifferenceReference", ((int)bandFunctionDifferenceConfig.Reference));
-            Utility.XmlHelper.AddElement(xmlOut, "OnlyExceededLimits", bandFunctionDifferenceConfig.OnlyExceededLimits);
+            qualelia.View.Utility.XmlHelper.AddElement(xmlOut, "colorIndex", colorIndex);
+            qualelia.View.Utility.XmlHelper.AddElement(xmlOut, "style", ((int)curveStyle));
+            qualelia.View.Utility.XmlHelper.AddElement(xmlOut, "fill", ((int)fillStyle));
+            qualelia.View.Utility.XmlHelper.AddElement(xmlOut, "improveVisibilityOfCurvesIfNoFill", improveVisibilityOfCurvesIfNoFill);
+            qualelia.View.Utility.XmlHelper.AddElement(xmlOut, "hidden", hidden);
+            qualelia.View.Utility.XmlHelper.AddElement(xmlOut, "id", curveId.ToString());
+            qualelia.View.Utility.XmlHelper.AddElement(xmlOut, "EnableBandDifference", bandFunctionDifferenceConfig.Enable);
+            qualelia.View.Utility.XmlHelper.AddElement(xmlOut, "EnableBandDifferencePercentage", bandFunctionDifferenceConfig.EnablePercentage);
+            qualelia.View.Utility.XmlHelper.AddElement(xmlOut, "EnableBandDifferenceAbsoluteValues", bandFunctionDifferenceConfig.EnableAbsoluteValues);
+            qualelia.View.Utility.XmlHelper.AddElement(xmlOut, "BandDifferenceReference", ((int)bandFunctionDifferenceConfig.Reference));
+            qualelia.View.Utility.XmlHelper.AddElement(xmlOut, "OnlyExceededLimits", bandFunctionDifferenceConfig.OnlyExceededLimits);
         }
 
         /// <summary>
@@ -417,25 +417,25 @@ namespace qualelia.View.FFT
             // When data ids are not loaded, the channel is cleared to an empty string rather than
             // kept, so the curve has no signal until one is assigned.
             if (loadDataId)
-                s.dataId = Utility.XmlHelper.LoadElementString(node, "ChannelId", s.dataId);
+                s.dataId = qualelia.View.Utility.XmlHelper.LoadElementString(node, "ChannelId", s.dataId);
             else
                 s.dataId = "";
 
-            s.colorIndex = Utility.XmlHelper.LoadElementInt(node, "colorIndex", s.colorIndex);
-            s.curveStyle = (CurveStyle)Utility.XmlHelper.LoadElementInt(node, "style", ((int)s.curveStyle));
-            s.fillStyle = (FillStyle)Utility.XmlHelper.LoadElementInt(node, "fill", ((int)s.fillStyle));
-            s.improveVisibilityOfCurvesIfNoFill = Utility.XmlHelper.LoadElementBool(node, "improveVisibilityOfCurvesIfNoFill", false);
-            s.hidden = Utility.XmlHelper.LoadElementBool(node, "hidden", false);
+            s.colorIndex = qualelia.View.Utility.XmlHelper.LoadElementInt(node, "colorIndex", s.colorIndex);
+            s.curveStyle = (CurveStyle)qualelia.View.Utility.XmlHelper.LoadElementInt(node, "style", ((int)s.curveStyle));
+            s.fillStyle = (FillStyle)qualelia.View.Utility.XmlHelper.LoadElementInt(node, "fill", ((int)s.fillStyle));
+            s.improveVisibilityOfCurvesIfNoFill = qualelia.View.Utility.XmlHelper.LoadElementBool(node, "improveVisibilityOfCurvesIfNoFill", false);
+            s.hidden = qualelia.View.Utility.XmlHelper.LoadElementBool(node, "hidden", false);
             // If the id is missing or cannot be parsed, TryParse writes Guid.Empty, which replaces
             // the id given to the constructor.
-            Guid.TryParse(Utility.XmlHelper.LoadElementString(node, "id", ""), out s.curveId);
-            s.bandFunctionDifferenceConfig.Enable = Utility.XmlHelper.LoadElementBool(node, "EnableBandDifference", false);
-            s.bandFunctionDifferenceConfig.EnablePercentage = Utility.XmlHelper.LoadElementBool(node, "EnableBandDifferencePercentage", false);
-            s.bandFunctionDifferenceConfig.EnableAbsoluteValues = Utility.XmlHelper.LoadElementBool(node, "EnableBandDifferenceAbsoluteValues", false);
+            Guid.TryParse(qualelia.View.Utility.XmlHelper.LoadElementString(node, "id", ""), out s.curveId);
+            s.bandFunctionDifferenceConfig.Enable = qualelia.View.Utility.XmlHelper.LoadElementBool(node, "EnableBandDifference", false);
+            s.bandFunctionDifferenceConfig.EnablePercentage = qualelia.View.Utility.XmlHelper.LoadElementBool(node, "EnableBandDifferencePercentage", false);
+            s.bandFunctionDifferenceConfig.EnableAbsoluteValues = qualelia.View.Utility.XmlHelper.LoadElementBool(node, "EnableBandDifferenceAbsoluteValues", false);
             // The stored int is cast without a range check, so an unknown number becomes an
             // undefined DifferenceReference value.
-            s.bandFunctionDifferenceConfig.Reference = (DifferenceReference)Utility.XmlHelper.LoadElementInt(node, "BandDifferenceReference", 0);
-            s.bandFunctionDifferenceConfig.OnlyExceededLimits = Utility.XmlHelper.LoadElementBool(node, "OnlyExceededLimits", false);
+            s.bandFunctionDifferenceConfig.Reference = (DifferenceReference)qualelia.View.Utility.XmlHelper.LoadElementInt(node, "BandDifferenceReference", 0);
+            s.bandFunctionDifferenceConfig.OnlyExceededLimits = qualelia.View.Utility.XmlHelper.LoadElementBool(node, "OnlyExceededLimits", false);
         }
 
         /// <summary>
@@ -447,7 +447,7 @@ namespace qualelia.View.FFT
             var loader = host.GetService(typeof(Client.View.IProtectedSaveAndLoad)) as Client.View.IProtectedSaveAndLoad;
             if (loader != null)
             {
-                string encryptedBandXml = Utility.XmlHelper.LoadElementString(node, "Bands", string.Empty);
+                string encryptedBandXml = qualelia.View.Utility.XmlHelper.LoadElementString(node, "Bands", string.Empty);
                 string decryptedBandXml = loader.LoadProtectedString(encryptedBandXml);
                 if (!string.IsNullOrEmpty(decryptedBandXml))
                 {
@@ -503,7 +503,7 @@ namespace qualelia.View.FFT
         /// </summary>
         protected static void LoadFromRegistryCommon(CurveSettings s, int colorIndex, string dataId, bool hidden,  Guid id)
         {
-            Utility.Profiler prof = ViewPlugin.GetMainProfile(s.Mode);
+            qualelia.View.Utility.Profiler prof = ViewPlugin.GetMainProfile(s.Mode);
             s.InspectraId = "";
             s.hidden = hidden;
             s.ColorIndex = colorIndex;

@@ -1,7 +1,6 @@
 using System;
 using System.Xml;
 using cytaRio.Shared.Inspectra;
-using cytaRio.Shared.Utils;
 
 namespace qualelia.View.FFT
 {

@@ -1,3 +1,4 @@
+extern alias qualeliaBase;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -359,7 +360,7 @@ namespace qualelia.View.FFT
                         // the collection is in memory.
                         fixed (RECT* rects = &recsArr[0])
                         {
-                            qualelia.Utility.FastGDI.Rectangles(hdc, (IntPtr)rects, recsArr.Length);
+                            qualeliaBase::qualelia.Utility.FastGDI.Rectangles(hdc, (IntPtr)rects, recsArr.Length);
                         }
                     }
 
@@ -375,7 +376,7 @@ namespace qualelia.View.FFT
                         {
                             fixed (RECT* rects = &recsArr[0])
                             {
-                                qualelia.Utility.FastGDI.Rectangles(hdc, (IntPtr)rects, recsArr.Length);
+                                qualeliaBase::qualelia.Utility.FastGDI.Rectangles(hdc, (IntPtr)rects, recsArr.Length);
                             }
                         }
                 }

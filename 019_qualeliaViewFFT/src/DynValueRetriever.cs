@@ -1,6 +1,5 @@
 using System;
 using qualelia.Client.Data;
-using qualelia.Client.Exceptions;
 using qualelia.Client.View;
 using qualelia.View.Utility;
 

@@ -1,5 +1,4 @@
 using System;
-using qualelia.DataFiles;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 

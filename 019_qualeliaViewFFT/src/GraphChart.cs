@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using qualelia.Client.View;
 using qualelia.Logging;
 using qualelia.Model;
-using qualelia.Processing;
 using qualelia.Utility;
 using qualelia.View.FFT.Properties;
 using qualelia.View.Utility;

@@ -1,6 +1,6 @@
+extern alias qualeliaBase;
 using System;
 using System.Collections.Generic;
-using qualelia.Processing;
 using System.Drawing;
 using qualelia.Utility;
 using qualelia.Data;
@@ -18,7 +18,6 @@ using qualelia.View.Utility;
 using qualelia.ViewInterfaces;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.Utils;
-using belneRaLib;
 using qualelia.Data.Signals;
 using DevExpress.XtraGrid.Repository;
 
@@ -583,7 +582,7 @@ namespace qualelia.View.FFT
                     // Pins the array so the pointer stays valid during the native call.
                     fixed (RECT* rectPointer = &rects[0])
                     {
-                        qualelia.Utility.FastGDI.Rectangles(hdc, (IntPtr)rectPointer, rects.Length);
+                        qualeliaBase::qualelia.Utility.FastGDI.Rectangles(hdc, (IntPtr)rectPointer, rects.Length);
                     }
                 }
 
@@ -612,7 +611,7 @@ namespace qualelia.View.FFT
                     {
                         fixed (RECT* rectPointer = &rects[0])
                         {
-                            qualelia.Utility.FastGDI.Rectangles(hdc, (IntPtr)rectPointer, rects.Length);
+                            qualeliaBase::qualelia.Utility.FastGDI.Rectangles(hdc, (IntPtr)rectPointer, rects.Length);
                         }
                     }
                 }
@@ -991,7 +990,7 @@ namespace qualelia.View.FFT
                 {
                     fixed (RECT* rectPointer = &rects[0])
                     {
-                        qualelia.Utility.FastGDI.Rectangles(hdc, (IntPtr)rectPointer, rects.Length);
+                        qualeliaBase::qualelia.Utility.FastGDI.Rectangles(hdc, (IntPtr)rectPointer, rects.Length);
                     }
                 }
                 for (int j = 1; j < colRectSet.Count; j++)
@@ -1007,7 +1006,7 @@ namespace qualelia.View.FFT
                     {
                         fixed (RECT* rectPointer = &rects[0])
                         {
-                            qualelia.Utility.FastGDI.Rectangles(hdc, (IntPtr)rectPointer, rects.Length);
+                            qualeliaBase::qualelia.Utility.FastGDI.Rectangles(hdc, (IntPtr)rectPointer, rects.Length);
                         }
                     }
                 }

@@ -11,7 +11,6 @@ using qualelia.Client.Data;
 
 using cytaRio.Shared.Inspectra;
 
-using cytaRio.Shared.FFT;
 
 namespace qualelia.View.FFT
 {

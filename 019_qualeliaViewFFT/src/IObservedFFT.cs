@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using cytaRio.Shared.FFT;
 using cytaRio.Shared.Inspectra;
 
 namespace qualelia.View.FFT

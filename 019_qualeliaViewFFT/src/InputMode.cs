@@ -4,13 +4,10 @@ using qualelia.Client.Data;
 using qualelia.Client.View;
 using qualelia.View.Utility;
 using qualelia.Logging;
-using qualelia.Threading;
-using qualelia.Processing;
 using qualelia.Utility;
 using cytaRio.Shared;
 
 using cytaRio.Shared.Inspectra;
-using cytaRio.Shared.FFT;
 
 namespace qualelia.View.FFT
 {

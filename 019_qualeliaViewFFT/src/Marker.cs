@@ -2,7 +2,6 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using qualelia.View.Utility;
 using System;
-using qualelia.DataFiles;
 
 namespace qualelia.View.FFT
 {

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using qualelia.View.FFT.Utility;
+using static qualelia.View.FFT.Utility;
 
 namespace qualelia.View.FFT
 {

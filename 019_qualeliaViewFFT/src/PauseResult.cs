@@ -3,13 +3,11 @@ using Microsoft.Win32;
 
 using qualelia.Utility;
 using qualelia.Client.Data;
-using qualelia.Processing;
 using qualelia.View.Utility;
 using qualelia.Client.View;
 using qualelia.Logging;
 
 using cytaRio.Shared.Inspectra;
-using cytaRio.Shared.FFT;
 using cytaRio.Shared.Output;
 
 using belneRa;

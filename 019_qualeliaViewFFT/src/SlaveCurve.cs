@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Xml;
 using cytaRio.Shared.Inspectra;
 using qualelia.Logging;
-using cytaRio.Shared.Utils;
 
 namespace qualelia.View.FFT
 {

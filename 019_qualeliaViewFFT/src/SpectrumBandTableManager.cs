@@ -6,7 +6,6 @@ using System.Diagnostics;
 using qualelia.View.Utility;  // XmlHelper
 using DevExpress.XtraGrid;
 using qualelia.Controls;
-using qualeliaAnalyzer;
 using cytaRio.Shared.Inspectra;
 
 namespace qualelia.View.FFT

@@ -1,4 +1,3 @@
-using qualelia.com.tellera;
 using qualelia.View.Utility;
 using System;
 using System.Collections.Generic;

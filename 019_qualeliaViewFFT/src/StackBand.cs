@@ -1,4 +1,3 @@
-using qualelia.com.tellera;
 using qualelia.View.Utility;
 
 namespace qualelia.View.FFT

@@ -1,6 +1,5 @@
 using System;
 using System.Xml;
-using qualelia.com.tellera;
 
 namespace qualelia.View.FFT
 {

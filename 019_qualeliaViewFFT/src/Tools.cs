@@ -7,7 +7,6 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
-using qualelia.View.FFT.Controls;
 using System.Security.Cryptography.X509Certificates;
 
 namespace qualelia.View.FFT
@@ -15,14 +14,14 @@ namespace qualelia.View.FFT
     public class OldLabelSettings
     {
         public Guid Id;
-        public Utility.DynValueSettings DynSettings;
+        public qualelia.View.Utility.DynValueSettings DynSettings;
         public string Text;
 
         public OldLabelSettings()
         {
             Id = Guid.NewGuid();
             Text = "";
-            DynSettings = new Utility.DynValueSettings(1.0);
+            DynSettings = new qualelia.View.Utility.DynValueSettings(1.0);
         }
         public static OldLabelSettings LoadFromXml(XmlNode node)
         {
@@ -61,7 +60,7 @@ namespace qualelia.View.FFT
                 }
                 // A missing ShowLabelsAsMarkers element counts as true, so old files turn their
                 // labels into markers by default.
-                if (Utility.XmlHelper.LoadElementBool(node, "ShowLabelsAsMarkers", true))
+                if (qualelia.View.Utility.XmlHelper.LoadElementBool(node, "ShowLabelsAsMarkers", true))
                 {
                     // Each legacy label becomes an active static marker with factor 1, zero
                     // sideband offset and the interactive marker's color, keeping the label's Id
@@ -72,7 +71,7 @@ namespace qualelia.View.FFT
                         MarkerDefinition md = new MarkerDefinition();
                         md.Id = la.Id;
                         md.Factor = 1;
-                        md.SidebandOffset = new Utility.DynValueSettings(0.0);
+                        md.SidebandOffset = new qualelia.View.Utility.DynValueSettings(0.0);
                         md.Name = la.Text;
                         md.Freq = la.DynSettings.Clone();
                         md.Active = true;
@@ -87,7 +86,7 @@ namespace qualelia.View.FFT
                 // was already turned into a marker above.
                 for (int i = labels.Count - 1; i >= 0; i--)
                 {
-                    if (!Utility.XmlHelper.LoadElementBool(labels[i], "showAxis", false))
+                    if (!qualelia.View.Utility.XmlHelper.LoadElementBool(labels[i], "showAxis", false))
                     {
                         labelsNew.RemoveAt(i);
                     }
@@ -280,17 +279,17 @@ namespace qualelia.View.FFT
             {
                 // Values missing from the file keep what the constructor read from the profile,
                 // except where a fixed default is given instead.
-                ls.baseAlign = (Alignment)Utility.XmlHelper.LoadElementInt(node, "baseAlign", (int)ls.baseAlign);
-                ls.bApplyBaseAlignmentToValueAxis = Utility.XmlHelper.LoadElementBool(node, "applyBaseAlignmentToValueAxis", false);
-                ls.valueFlipped = Utility.XmlHelper.LoadElementBool(node, "valueFlipped", ls.valueFlipped);
-                ls.baseFlipped = Utility.XmlHelper.LoadElementBool(node, "baseFlipped", ls.baseFlipped);
-                ls.timeFlipped = Utility.XmlHelper.LoadElementBool(node, "timeFlipped", ls.timeFlipped);
+                ls.baseAlign = (Alignment)qualelia.View.Utility.XmlHelper.LoadElementInt(node, "baseAlign", (int)ls.baseAlign);
+                ls.bApplyBaseAlignmentToValueAxis = qualelia.View.Utility.XmlHelper.LoadElementBool(node, "applyBaseAlignmentToValueAxis", false);
+                ls.valueFlipped = qualelia.View.Utility.XmlHelper.LoadElementBool(node, "valueFlipped", ls.valueFlipped);
+                ls.baseFlipped = qualelia.View.Utility.XmlHelper.LoadElementBool(node, "baseFlipped", ls.baseFlipped);
+                ls.timeFlipped = qualelia.View.Utility.XmlHelper.LoadElementBool(node, "timeFlipped", ls.timeFlipped);
                 // Same fallback as the profile: with no layoutMode element, the old showPlanes
                 // element supplies 1 or 0.
-                ls.LayoutMode = (LayoutMode)Utility.XmlHelper.LoadElementInt(node, "layoutMode", ReadOldShowPlanesFromXml(node));
-                ls.planeCount = Utility.XmlHelper.LoadElementInt(node, "planeCount", ls.planeCount);
-                ls.mainWindowInvisible = Utility.XmlHelper.LoadElementBool(node, "mainWindowInvisible", false);
-                ls.showCloseButtons = Utility.XmlHelper.LoadElementBool(node, "showCloseButtons", ShowCloseButtonsDefault);
+                ls.LayoutMode = (LayoutMode)qualelia.View.Utility.XmlHelper.LoadElementInt(node, "layoutMode", ReadOldShowPlanesFromXml(node));
+                ls.planeCount = qualelia.View.Utility.XmlHelper.LoadElementInt(node, "planeCount", ls.planeCount);
+                ls.mainWindowInvisible = qualelia.View.Utility.XmlHelper.LoadElementBool(node, "mainWindowInvisible", false);
+                ls.showCloseButtons = qualelia.View.Utility.XmlHelper.LoadElementBool(node, "showCloseButtons", ShowCloseButtonsDefault);
                 LoadPerspectives(ls, mode, node);
             }
 
@@ -301,7 +300,7 @@ namespace qualelia.View.FFT
         {
             try
             {
-                return (Utility.XmlHelper.LoadElementBool(node, "showPlanes", false) ? 1 : 0);
+                return (qualelia.View.Utility.XmlHelper.LoadElementBool(node, "showPlanes", false) ? 1 : 0);
             }
             catch (Exception)
             { } // ignore exception
@@ -311,19 +310,19 @@ namespace qualelia.View.FFT
         public void SaveToXml(XmlTextWriter xmlOut)
         {
             xmlOut.WriteStartElement(Section);
-            Utility.XmlHelper.AddElement(xmlOut, "baseAlign", (int)baseAlign);
-            Utility.XmlHelper.AddElement(xmlOut, "applyBaseAlignmentToValueAxis", bApplyBaseAlignmentToValueAxis);
-            Utility.XmlHelper.AddElement(xmlOut, "valueFlipped", valueFlipped);
-            Utility.XmlHelper.AddElement(xmlOut, "baseFlipped", baseFlipped);
-            Utility.XmlHelper.AddElement(xmlOut, "timeFlipped", timeFlipped);
-            Utility.XmlHelper.AddElement(xmlOut, "layoutMode", (int)LayoutMode);
-            Utility.XmlHelper.AddElement(xmlOut, "showPlanes", LayoutMode == LayoutMode.Waterfall); // for backwards compatibility
-            Utility.XmlHelper.AddElement(xmlOut, "planeCount", planeCount);
+            qualelia.View.Utility.XmlHelper.AddElement(xmlOut, "baseAlign", (int)baseAlign);
+            qualelia.View.Utility.XmlHelper.AddElement(xmlOut, "applyBaseAlignmentToValueAxis", bApplyBaseAlignmentToValueAxis);
+            qualelia.View.Utility.XmlHelper.AddElement(xmlOut, "valueFlipped", valueFlipped);
+            qualelia.View.Utility.XmlHelper.AddElement(xmlOut, "baseFlipped", baseFlipped);
+            qualelia.View.Utility.XmlHelper.AddElement(xmlOut, "timeFlipped", timeFlipped);
+            qualelia.View.Utility.XmlHelper.AddElement(xmlOut, "layoutMode", (int)LayoutMode);
+            qualelia.View.Utility.XmlHelper.AddElement(xmlOut, "showPlanes", LayoutMode == LayoutMode.Waterfall); // for backwards compatibility
+            qualelia.View.Utility.XmlHelper.AddElement(xmlOut, "planeCount", planeCount);
             // The perspective list is written before the two window flags; the reader finds
             // elements by name, so this order only matters to other readers.
             SavePerspectives(xmlOut);
-            Utility.XmlHelper.AddElement(xmlOut, "mainWindowInvisible", mainWindowInvisible);
-            Utility.XmlHelper.AddElement(xmlOut, "showCloseButtons", showCloseButtons);
+            qualelia.View.Utility.XmlHelper.AddElement(xmlOut, "mainWindowInvisible", mainWindowInvisible);
+            qualelia.View.Utility.XmlHelper.AddElement(xmlOut, "showCloseButtons", showCloseButtons);
 
             xmlOut.WriteEndElement();
         }
@@ -341,8 +340,8 @@ namespace qualelia.View.FFT
             }
             else // old layout file compatibility
             {
-                s.CurrentPerspective.fctBackPlaneCenterH = Utility.XmlHelper.LoadElementDouble(node, "fctPlaneH", PerspectiveSettings.fctBackPlaneCenterHDefault);
-                s.CurrentPerspective.fctBackPlaneCenterV = Utility.XmlHelper.LoadElementDouble(node, "fctPlaneV", PerspectiveSettings.fctBackPlaneCenterVDefault);
+                s.CurrentPerspective.fctBackPlaneCenterH = qualelia.View.Utility.XmlHelper.LoadElementDouble(node, "fctPlaneH", PerspectiveSettings.fctBackPlaneCenterHDefault);
+                s.CurrentPerspective.fctBackPlaneCenterV = qualelia.View.Utility.XmlHelper.LoadElementDouble(node, "fctPlaneV", PerspectiveSettings.fctBackPlaneCenterVDefault);
                 s.CurrentPerspective.Default = true;
             }
         }
@@ -469,9 +468,9 @@ namespace qualelia.View.FFT
         public void SaveToXml(XmlTextWriter xmlOut)
         {
             xmlOut.WriteStartElement("Perspective");
-            Utility.XmlHelper.AddElement(xmlOut, "fctPlaneH", fctBackPlaneCenterH);
-            Utility.XmlHelper.AddElement(xmlOut, "fctPlaneV", fctBackPlaneCenterV);
-            Utility.XmlHelper.AddElement(xmlOut, "name", name);
+            qualelia.View.Utility.XmlHelper.AddElement(xmlOut, "fctPlaneH", fctBackPlaneCenterH);
+            qualelia.View.Utility.XmlHelper.AddElement(xmlOut, "fctPlaneV", fctBackPlaneCenterV);
+            qualelia.View.Utility.XmlHelper.AddElement(xmlOut, "name", name);
             xmlOut.WriteEndElement();
         }
         public static void SaveToXml(XmlTextWriter xmlOut, List<PerspectiveSettings> settings)
@@ -489,11 +488,11 @@ namespace qualelia.View.FFT
             {
                 return ps;
             }
-            ps.FctBackPlaneCenterH = Utility.XmlHelper.LoadElementDouble(perspectiveNode, "fctPlaneH", fctBackPlaneCenterHDefault);
-            ps.FctBackPlaneCenterV = Utility.XmlHelper.LoadElementDouble(perspectiveNode, "fctPlaneV", fctBackPlaneCenterVDefault);
+            ps.FctBackPlaneCenterH = qualelia.View.Utility.XmlHelper.LoadElementDouble(perspectiveNode, "fctPlaneH", fctBackPlaneCenterHDefault);
+            ps.FctBackPlaneCenterV = qualelia.View.Utility.XmlHelper.LoadElementDouble(perspectiveNode, "fctPlaneV", fctBackPlaneCenterVDefault);
             // A missing name element falls back to the resource text for a perspective, not to an
             // empty string.
-            ps.Name = Utility.XmlHelper.LoadElementString(perspectiveNode, "name", Properties.Resources.Perspective);
+            ps.Name = qualelia.View.Utility.XmlHelper.LoadElementString(perspectiveNode, "name", Properties.Resources.Perspective);
             return ps;
         }
         public static List<PerspectiveSettings> LoadListFromXml(FFTView.ViewMode mode, XmlNode node)

@@ -1,4 +1,3 @@
-using qualelia.Client.Exceptions;
 using System.Windows.Forms;
 using System.Drawing;
 using DevExpress.XtraEditors;

@@ -51,7 +51,7 @@ namespace qualelia.View.FFT
         /// Any mode other than FFT falls through to the Cycle profiler; the same rule holds for
         /// every slave getter below.
         /// </summary>
-        public static Utility.Profiler GetMainProfile(FFTView.ViewMode mode)
+        public static qualelia.View.Utility.Profiler GetMainProfile(FFTView.ViewMode mode)
         {
             if (mode == FFTView.ViewMode.FFT)
                 return FFTProfiler;
@@ -59,7 +59,7 @@ namespace qualelia.View.FFT
                 return CycleProfiler;
         }
 
-        public static Utility.Profiler GetSpectrumSlaveProfile(FFTView.ViewMode mode)
+        public static qualelia.View.Utility.Profiler GetSpectrumSlaveProfile(FFTView.ViewMode mode)
         {
             if (mode == FFTView.ViewMode.FFT)
                 return FFTSpectrumSlaveProfiler;
@@ -67,7 +67,7 @@ namespace qualelia.View.FFT
                 return CycleSpectrumSlaveProfiler;
         }
 
-        public static Utility.Profiler GetTimeSlaveProfile(FFTView.ViewMode mode)
+        public static qualelia.View.Utility.Profiler GetTimeSlaveProfile(FFTView.ViewMode mode)
         {
             if (mode == FFTView.ViewMode.FFT)
                 return FFTTimeSlaveProfiler;
@@ -75,7 +75,7 @@ namespace qualelia.View.FFT
                 return CycleTimeSlaveProfiler;
         }
 
-        public static Utility.Profiler GetSliceSlaveProfile(FFTView.ViewMode mode)
+        public static qualelia.View.Utility.Profiler GetSliceSlaveProfile(FFTView.ViewMode mode)
         {
             if (mode == FFTView.ViewMode.FFT)
                 return FFTSliceSlaveProfiler;
@@ -83,7 +83,7 @@ namespace qualelia.View.FFT
                 return CycleSliceSlaveProfiler;
         }
 
-        public static Utility.Profiler GetScatterSlaveProfile(FFTView.ViewMode mode)
+        public static qualelia.View.Utility.Profiler GetScatterSlaveProfile(FFTView.ViewMode mode)
         {
             if (mode == FFTView.ViewMode.FFT)
                 return FFTScatterSlaveProfiler;
@@ -91,7 +91,7 @@ namespace qualelia.View.FFT
                 return CycleScatterSlaveProfiler;
         }
 
-        public static Utility.Profiler GetConfigDisplaySlaveProfile(FFTView.ViewMode mode)
+        public static qualelia.View.Utility.Profiler GetConfigDisplaySlaveProfile(FFTView.ViewMode mode)
         {
             if (mode == FFTView.ViewMode.FFT)
                 return FFTConfigDisplaySlaveProfiler;
@@ -107,38 +107,38 @@ namespace qualelia.View.FFT
         {
             if (bOffline)
             {
-                FFTProfiler = new Utility.Profiler(@"Software\qualelia\qualeliaAnalyzer\Views\Preferences\FFT");
-                FFTSpectrumSlaveProfiler = new Utility.Profiler(@"Software\qualelia\qualeliaAnalyzer\Views\Preferences\FFT\Slave\Spectrum");
-                FFTTimeSlaveProfiler = new Utility.Profiler(@"Software\qualelia\qualeliaAnalyzer\Views\Preferences\FFT\Slave\Time");
-                FFTSliceSlaveProfiler = new Utility.Profiler(@"Software\qualelia\qualeliaAnalyzer\Views\Preferences\FFT\Slave\Slice");
-                FFTScatterSlaveProfiler = new Utility.Profiler(@"Software\qualelia\qualeliaAnalyzer\Views\Preferences\FFT\Slave\Scatter");
-                FFTConfigDisplaySlaveProfiler = new Utility.Profiler(@"Software\qualelia\qualeliaAnalyzer\Views\Preferences\FFT\Slave\ConfigDisplay");
+                FFTProfiler = new qualelia.View.Utility.Profiler(@"Software\qualelia\qualeliaAnalyzer\Views\Preferences\FFT");
+                FFTSpectrumSlaveProfiler = new qualelia.View.Utility.Profiler(@"Software\qualelia\qualeliaAnalyzer\Views\Preferences\FFT\Slave\Spectrum");
+                FFTTimeSlaveProfiler = new qualelia.View.Utility.Profiler(@"Software\qualelia\qualeliaAnalyzer\Views\Preferences\FFT\Slave\Time");
+                FFTSliceSlaveProfiler = new qualelia.View.Utility.Profiler(@"Software\qualelia\qualeliaAnalyzer\Views\Preferences\FFT\Slave\Slice");
+                FFTScatterSlaveProfiler = new qualelia.View.Utility.Profiler(@"Software\qualelia\qualeliaAnalyzer\Views\Preferences\FFT\Slave\Scatter");
+                FFTConfigDisplaySlaveProfiler = new qualelia.View.Utility.Profiler(@"Software\qualelia\qualeliaAnalyzer\Views\Preferences\FFT\Slave\ConfigDisplay");
 
-                CycleProfiler = new Utility.Profiler(@"Software\qualelia\qualeliaAnalyzer\Views\Preferences\FFT_Cycle");
+                CycleProfiler = new qualelia.View.Utility.Profiler(@"Software\qualelia\qualeliaAnalyzer\Views\Preferences\FFT_Cycle");
                 // In offline mode the Cycle slave keys sit under the FFT\Slave key with a _Cycle
                 // suffix, while in the other branch they sit under FFT_Cycle\Slave; moving either
                 // set would orphan settings already stored.
-                CycleSpectrumSlaveProfiler = new Utility.Profiler(@"Software\qualelia\qualeliaAnalyzer\Views\Preferences\FFT\Slave\MainSlave_Cycle");
-                CycleTimeSlaveProfiler = new Utility.Profiler(@"Software\qualelia\qualeliaAnalyzer\Views\Preferences\FFT\Slave\Time_Cycle");
-                CycleSliceSlaveProfiler = new Utility.Profiler(@"Software\qualelia\qualeliaAnalyzer\Views\Preferences\FFT\Slave\Slice_Cycle");
-                CycleScatterSlaveProfiler = new Utility.Profiler(@"Software\qualelia\qualeliaAnalyzer\Views\Preferences\FFT\Slave\Scatter_Cycle");
-                CycleConfigDisplaySlaveProfiler = new Utility.Profiler(@"Software\qualelia\qualeliaAnalyzer\Views\Preferences\FFT\Slave\ConfigDisplay_Cycle");
+                CycleSpectrumSlaveProfiler = new qualelia.View.Utility.Profiler(@"Software\qualelia\qualeliaAnalyzer\Views\Preferences\FFT\Slave\MainSlave_Cycle");
+                CycleTimeSlaveProfiler = new qualelia.View.Utility.Profiler(@"Software\qualelia\qualeliaAnalyzer\Views\Preferences\FFT\Slave\Time_Cycle");
+                CycleSliceSlaveProfiler = new qualelia.View.Utility.Profiler(@"Software\qualelia\qualeliaAnalyzer\Views\Preferences\FFT\Slave\Slice_Cycle");
+                CycleScatterSlaveProfiler = new qualelia.View.Utility.Profiler(@"Software\qualelia\qualeliaAnalyzer\Views\Preferences\FFT\Slave\Scatter_Cycle");
+                CycleConfigDisplaySlaveProfiler = new qualelia.View.Utility.Profiler(@"Software\qualelia\qualeliaAnalyzer\Views\Preferences\FFT\Slave\ConfigDisplay_Cycle");
             }
             else
             {
-                FFTProfiler = new Utility.Profiler(@"Software\qualelia\cytaRio\Preferences\FFT");
-                FFTSpectrumSlaveProfiler = new Utility.Profiler(@"Software\qualelia\cytaRio\Preferences\FFT\Slave\Spectrum");
-                FFTTimeSlaveProfiler = new Utility.Profiler(@"Software\qualelia\cytaRio\Preferences\FFT\Slave\Time");
-                FFTSliceSlaveProfiler = new Utility.Profiler(@"Software\qualelia\cytaRio\Preferences\FFT\Slave\Slice");
-                FFTScatterSlaveProfiler = new Utility.Profiler(@"Software\qualelia\cytaRio\Preferences\FFT\Slave\Scatter");
-                FFTConfigDisplaySlaveProfiler = new Utility.Profiler(@"Software\qualelia\cytaRio\Preferences\FFT\Slave\ConfigDisplay");
+                FFTProfiler = new qualelia.View.Utility.Profiler(@"Software\qualelia\cytaRio\Preferences\FFT");
+                FFTSpectrumSlaveProfiler = new qualelia.View.Utility.Profiler(@"Software\qualelia\cytaRio\Preferences\FFT\Slave\Spectrum");
+                FFTTimeSlaveProfiler = new qualelia.View.Utility.Profiler(@"Software\qualelia\cytaRio\Preferences\FFT\Slave\Time");
+                FFTSliceSlaveProfiler = new qualelia.View.Utility.Profiler(@"Software\qualelia\cytaRio\Preferences\FFT\Slave\Slice");
+                FFTScatterSlaveProfiler = new qualelia.View.Utility.Profiler(@"Software\qualelia\cytaRio\Preferences\FFT\Slave\Scatter");
+                FFTConfigDisplaySlaveProfiler = new qualelia.View.Utility.Profiler(@"Software\qualelia\cytaRio\Preferences\FFT\Slave\ConfigDisplay");
 
-                CycleProfiler = new Utility.Profiler(@"Software\qualelia\cytaRio\Preferences\FFT_Cycle");
-                CycleSpectrumSlaveProfiler = new Utility.Profiler(@"Software\qualelia\cytaRio\Preferences\FFT_Cycle\Slave\MainSlave_Cycle");
-                CycleTimeSlaveProfiler = new Utility.Profiler(@"Software\qualelia\cytaRio\Preferences\FFT_Cycle\Slave\Time_Cycle");
-                CycleSliceSlaveProfiler = new Utility.Profiler(@"Software\qualelia\cytaRio\Preferences\FFT_Cycle\Slave\Slice_Cycle");
-                CycleScatterSlaveProfiler = new Utility.Profiler(@"Software\qualelia\cytaRio\Preferences\FFT_Cycle\Slave\Scatter_Cycle");
-                CycleConfigDisplaySlaveProfiler = new Utility.Profiler(@"Software\qualelia\cytaRio\Preferences\FFT_Cycle\Slave\ConfigDisplay_Cycle");
+                CycleProfiler = new qualelia.View.Utility.Profiler(@"Software\qualelia\cytaRio\Preferences\FFT_Cycle");
+                CycleSpectrumSlaveProfiler = new qualelia.View.Utility.Profiler(@"Software\qualelia\cytaRio\Preferences\FFT_Cycle\Slave\MainSlave_Cycle");
+                CycleTimeSlaveProfiler = new qualelia.View.Utility.Profiler(@"Software\qualelia\cytaRio\Preferences\FFT_Cycle\Slave\Time_Cycle");
+                CycleSliceSlaveProfiler = new qualelia.View.Utility.Profiler(@"Software\qualelia\cytaRio\Preferences\FFT_Cycle\Slave\Slice_Cycle");
+                CycleScatterSlaveProfiler = new qualelia.View.Utility.Profiler(@"Software\qualelia\cytaRio\Preferences\FFT_Cycle\Slave\Scatter_Cycle");
+                CycleConfigDisplaySlaveProfiler = new qualelia.View.Utility.Profiler(@"Software\qualelia\cytaRio\Preferences\FFT_Cycle\Slave\ConfigDisplay_Cycle");
             }
         }
 
@@ -378,18 +378,18 @@ namespace qualelia.View.FFT
         private IViewHost host;
         private bool plrHost;
 
-        private static Utility.Profiler FFTProfiler;
-        private static Utility.Profiler FFTSpectrumSlaveProfiler;
-        private static Utility.Profiler FFTTimeSlaveProfiler;
-        private static Utility.Profiler FFTSliceSlaveProfiler;
-        private static Utility.Profiler FFTScatterSlaveProfiler;
-        private static Utility.Profiler FFTConfigDisplaySlaveProfiler;
-        private static Utility.Profiler CycleProfiler;
-        private static Utility.Profiler CycleSpectrumSlaveProfiler;
-        private static Utility.Profiler CycleTimeSlaveProfiler;
-        private static Utility.Profiler CycleSliceSlaveProfiler;
-        private static Utility.Profiler CycleScatterSlaveProfiler;
-        private static Utility.Profiler CycleConfigDisplaySlaveProfiler;
+        private static qualelia.View.Utility.Profiler FFTProfiler;
+        private static qualelia.View.Utility.Profiler FFTSpectrumSlaveProfiler;
+        private static qualelia.View.Utility.Profiler FFTTimeSlaveProfiler;
+        private static qualelia.View.Utility.Profiler FFTSliceSlaveProfiler;
+        private static qualelia.View.Utility.Profiler FFTScatterSlaveProfiler;
+        private static qualelia.View.Utility.Profiler FFTConfigDisplaySlaveProfiler;
+        private static qualelia.View.Utility.Profiler CycleProfiler;
+        private static qualelia.View.Utility.Profiler CycleSpectrumSlaveProfiler;
+        private static qualelia.View.Utility.Profiler CycleTimeSlaveProfiler;
+        private static qualelia.View.Utility.Profiler CycleSliceSlaveProfiler;
+        private static qualelia.View.Utility.Profiler CycleScatterSlaveProfiler;
+        private static qualelia.View.Utility.Profiler CycleConfigDisplaySlaveProfiler;
         private ViewInfo[] views;
         private bool bOfflineHost;
     }

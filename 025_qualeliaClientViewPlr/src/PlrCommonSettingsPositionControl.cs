@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using qualelia.Client.View.Plr.Properties;
-using qualelia.Plr;
 using qualelia.Processing;
 using qualelia.Utility;
 using qualelia.View.Utility;

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using qualelia.Client.View.Plr.QPanelSettings;
-using qualelia.Plr;
 using qualelia.View.Utility;
 
 namespace qualelia.Client.View.Plr

@@ -12,8 +12,6 @@ using qualelia.Client.View.Plr.Dynamics;
 using qualelia.Client.View.Plr.PropertyModel;
 using qualelia.Client.View.Plr.QPanelSettings;
 using qualelia.Client.View.Plr.Utilities;
-using qualelia.Client.View.Plr.ViewObjects.StandardObjects;
-using qualelia.Client.View.Plr.ViewObjects.ViewContainer;
 using qualelia.View.Utility;
 
 namespace qualelia.Client.View.Plr

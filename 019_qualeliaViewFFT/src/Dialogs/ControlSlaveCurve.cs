@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
-using qualelia.View.Interface;
 using qualelia.View.Utility;
 using cytaRio.Shared.Inspectra;
 

@@ -1,5 +1,4 @@
 using qualelia.Client.View;
-using qualelia.View.Interface;
 using qualelia.View.Utility;
 using System;
 using System.ComponentModel;

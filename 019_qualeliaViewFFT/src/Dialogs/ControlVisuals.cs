@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using qualelia.View.Utility;
 using qualelia.View.FFT.Properties;
 using qualelia.Client.View;
-using belneRaLib;
 
 namespace qualelia.View.FFT.Dialogs
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using System.ComponentModel.Design;
-using qualelia.Client.View.Data;
 using System.Windows.Forms;
 using qualelia.Client.View.Plr.Designer.Undo;
 
@@ -265,7 +264,7 @@ namespace qualelia.Client.View.Plr.Designer
             /// </summary>
             public void Discard()
             {
-                (bRedo ? addControls : removeControls).ForEach(ctrl => { qualelia.Client.IView view = PlrSurface.GetViewFromControl(ctrl); if (view != null && !(view is PlrView)) ((IDisposable)view).Dispose(); });
+                (bRedo ? addControls : removeControls).ForEach(ctrl => { qualelia.Client.View.IView view = PlrSurface.GetViewFromControl(ctrl); if (view != null && !(view is PlrView)) ((IDisposable)view).Dispose(); });
             }
 
             /// <summary>

@@ -14,6 +14,8 @@ using qualelia.View.Utility.UserStrings.UI;
 
 namespace qualelia.Client.View.Plr.ViewObjects
 {
+    using Label = System.Windows.Forms.Label;
+
 	/// <summary>
 	/// Property page for one command button. Constructed with null settings it edits the stored
 	/// defaults instead.

@@ -1,6 +1,5 @@
 using System.Drawing;
 using System.Linq;
-using qualelia.Client.View.Data;
 using System.Xml;
 using System.IO;
 using System.Text;

@@ -7,7 +7,7 @@ using qualelia.Client.View.Plr.ViewObjects.Shape;
 using qualelia.Client.View.Plr.ViewObjects.SimplePicture;
 using qualelia.Client.View.Plr.ViewObjects.Flatness;
 using qualelia.Client.View.Plr.ViewObjects.Label;
-using qualelia.Client.View.Plr.PropertyModel.Core.Properties;
+using static qualelia.Client.View.Plr.PropertyModel.Core.Properties;
 using qualelia.Client.View.Plr.ViewObjects.CommandButton;
 using qualelia.Client.View.Plr.ViewObjects.FileScanner;
 

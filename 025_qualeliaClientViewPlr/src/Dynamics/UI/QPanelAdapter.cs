@@ -6,7 +6,6 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Windows.Forms.Design.Behavior;
 using DevExpress.Data.Utils;
-using qualelia.Client.Common.UI;
 using qualelia.Client.View.Plr.Designer;
 using qualelia.Client.View.Plr.Dynamics.Data;
 using qualelia.Client.View.Plr.Dynamics.Evaluate;

@@ -5,6 +5,8 @@ using qualelia.Client.View.Plr.ViewObjects.CommandButton;
 
 namespace qualelia.Client.View.Plr.PropertyModel.View
 {
+    using Properties = qualelia.Client.View.Plr.PropertyModel.Core.Properties;
+
     internal class Button : Persisters.IPropertyPersister
     {
         private readonly IView view;

@@ -5,6 +5,8 @@ using qualelia.Client.View.Plr.ViewObjects.ToggleButton.CheckBox;
 
 namespace qualelia.Client.View.Plr.PropertyModel.View
 {
+    using Properties = qualelia.Client.View.Plr.PropertyModel.Core.Properties;
+
     class CheckBox : Persisters.IPropertyPersister
     {
         private readonly IView view;

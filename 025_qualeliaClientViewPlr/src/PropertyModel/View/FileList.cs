@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using qualelia.Client.View.Plr.PropertyModel.Core;
-using qualelia.Client.View.Plr.ViewObjects.FileList;
 
 namespace qualelia.Client.View.Plr.PropertyModel.View
 {

@@ -5,6 +5,8 @@ using qualelia.Client.View.Plr.ViewObjects.Group;
 
 namespace qualelia.Client.View.Plr.PropertyModel.View
 {
+    using Properties = qualelia.Client.View.Plr.PropertyModel.Core.Properties;
+
     class Group : Persisters.IPropertyPersister2
     {
         private readonly IView view;

@@ -4,6 +4,8 @@ using qualelia.Client.View.Plr.ViewObjects.HDTimeAxis;
 
 namespace qualelia.Client.View.Plr.PropertyModel.View
 {
+    using Properties = qualelia.Client.View.Plr.PropertyModel.Core.Properties;
+
     class HDTimeAxis : Persisters.IPropertyPersister
     {
         private readonly IView view;

@@ -4,6 +4,8 @@ using qualelia.Client.View.Plr.ViewObjects.InputComboBox;
 
 namespace qualelia.Client.View.Plr.PropertyModel.View
 {
+    using Properties = qualelia.Client.View.Plr.PropertyModel.Core.Properties;
+
     class InputComboBox : Persisters.IPropertyPersister
     {
         private readonly IView view;

@@ -6,6 +6,8 @@ using qualelia.Client.View.Plr.ViewObjects.Label;
 
 namespace qualelia.Client.View.Plr.PropertyModel.View
 {
+    using Properties = qualelia.Client.View.Plr.PropertyModel.Core.Properties;
+
     class Label : Persisters.IPropertyPersister
     {
         private readonly IView view;

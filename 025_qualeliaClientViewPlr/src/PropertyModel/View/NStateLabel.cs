@@ -5,6 +5,8 @@ using qualelia.Client.View.Plr.ViewObjects.NStateLabel;
 
 namespace qualelia.Client.View.Plr.PropertyModel.View
 {
+    using Properties = qualelia.Client.View.Plr.PropertyModel.Core.Properties;
+
     class NStateLabel : Persisters.IPropertyPersister
     {
         private readonly IView view;

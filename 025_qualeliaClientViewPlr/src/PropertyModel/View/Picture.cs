@@ -5,6 +5,8 @@ using qualelia.Client.View.Plr.ViewObjects.SimplePicture;
 
 namespace qualelia.Client.View.Plr.PropertyModel.View
 {
+    using Properties = qualelia.Client.View.Plr.PropertyModel.Core.Properties;
+
     class Picture : Persisters.IPropertyPersister
     {
         private readonly IView view;

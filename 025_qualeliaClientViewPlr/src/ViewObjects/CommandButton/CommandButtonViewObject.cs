@@ -24,6 +24,8 @@ using System.Xml.Serialization;
 
 namespace qualelia.Client.View.Plr.ViewObjects.CommandButton
 {
+    using TimeRange = qualelia.Client.Data.TimeRange;
+
     internal class CommandButtonViewObject : IMultiSourceView, IViewWithProperties2, ICommandingView, IViewWithEnable, ITransparencyView
     {
         //fields

@@ -6,6 +6,8 @@ using System.Windows.Forms;
 
 namespace qualelia.Client.View.Plr.ViewObjects.FileScanner
 {
+    using Label = System.Windows.Forms.Label;
+
     /// <summary>
     /// Dialog page for scanner settings, used both for one element and for registry defaults.
     /// </summary>

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Xml;
-using qualelia.Client.View.Plr.ViewObjects.Settings;
-using qualelia.Client.View.Plr.ViewObjects.XpsDiagnostics;
 using qualelia.View.Utility;
 using qualelia.View.Utility.UserStrings.UI;
 

@@ -9,6 +9,8 @@ using qualelia.View.Utility.UserStrings.UI;
 
 namespace qualelia.Client.View.Plr.ViewObjects.Flatness
 {
+    using Label = System.Windows.Forms.Label;
+
     [ToolboxItem(false)]
     internal class ControlAxes : System.Windows.Forms.UserControl, IViewPropertyControl
     {

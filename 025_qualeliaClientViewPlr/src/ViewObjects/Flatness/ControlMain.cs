@@ -12,6 +12,8 @@ using qualelia.View.Utility;
 
 namespace qualelia.Client.View.Plr.ViewObjects.Flatness
 {
+    using Label = System.Windows.Forms.Label;
+
     [ToolboxItem(false)]
     class ControlMain : System.Windows.Forms.UserControl, IViewPropertyControl
     {

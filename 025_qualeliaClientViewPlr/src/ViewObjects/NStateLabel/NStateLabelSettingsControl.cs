@@ -21,6 +21,10 @@ using DevExpress.XtraEditors.Controls;
 
 namespace qualelia.Client.View.Plr.ViewObjects.NStateLabel
 {
+    using static qualelia.Client.View.Plr.ViewObjects.NStateLabel.NStateLabel;
+
+    using Label = System.Windows.Forms.Label;
+
 	[ToolboxItem(false)]
 	internal class NStateLabelSettingsControl : UserControl, IViewPropertyControl
 	{

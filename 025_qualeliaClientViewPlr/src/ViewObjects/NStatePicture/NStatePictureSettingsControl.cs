@@ -6,7 +6,6 @@ namespace qualelia.Client.View.Plr.ViewObjects.NStatePicture
     using System.Windows.Forms;
 
     using qualelia.Client.View.Plr.Properties;
-    using qualelia.View.UI.ChannelTree;
     using qualelia.View.Utility;
 
     using Font = System.Drawing.Font;

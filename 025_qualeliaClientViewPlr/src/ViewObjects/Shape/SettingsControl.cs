@@ -6,6 +6,8 @@ using qualelia.Client.View.Plr.PropertyModel.UI.Binder;
 
 namespace qualelia.Client.View.Plr.ViewObjects.Shape
 {
+    using Properties = qualelia.Client.View.Plr.PropertyModel.Core.Properties;
+
 	public partial class SettingsControl : UserControl, IViewPropertyControl
 	{
 		public SettingsControl()

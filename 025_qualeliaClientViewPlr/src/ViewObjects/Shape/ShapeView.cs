@@ -1,5 +1,4 @@
 using qualelia.Client.View.Plr.ViewObjects.Shared;
-using qualelia.Client.View.Plr.ViewObjects.Tools;
 using System;
 using System.Drawing;
 using System.Linq;

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Xml;
 using qualelia.Client.Data;
-using qualelia.Client.View.Plr.PropertyModel.UI.Wrapper;
 using qualelia.Client.View.Plr.Utilities;
 using qualelia.View.Utility;
 using qualelia.View.Utility.SettingSupport;

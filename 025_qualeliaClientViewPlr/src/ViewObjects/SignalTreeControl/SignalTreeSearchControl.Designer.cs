@@ -18,6 +18,8 @@ using ColumnSortOrder = DevExpress.Data.ColumnSortOrder;
 
 namespace qualelia.Client.View.Plr.ViewObjects.SignalTreeControl
 {
+    using Label = System.Windows.Forms.Label;
+
     internal class SignalTreeSearchControl : UserControl
     {
         private IViewHost3 viewHost = null;

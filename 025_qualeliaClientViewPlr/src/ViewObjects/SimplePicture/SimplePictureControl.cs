@@ -3,7 +3,7 @@ using System.IO;
 using System.Windows.Forms;
 using qualelia.Client.View.Plr.Properties;
 using qualelia.View.Utility;
-using qualeliaUtility;
+using static qualelia.Client.View.Plr.ViewObjects.SimplePicture.SimplePicture;
 
 namespace qualelia.Client.View.Plr.ViewObjects.SimplePicture
 {

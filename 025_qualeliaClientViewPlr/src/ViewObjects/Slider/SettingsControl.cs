@@ -1,18 +1,14 @@
 using System.ComponentModel;
 using System.Windows.Forms;
-using qualelia.Client.View.Plr.PropertyModel.Constraints;
 using qualelia.Client.View.Plr.PropertyModel.Core;
-using qualelia.Client.View.Plr.PropertyModel.Core.ValueConstraints;
-using qualelia.Client.View.Plr.PropertyModel.Data;
-using qualelia.Client.View.Plr.PropertyModel.Selectors;
 using qualelia.Client.View.Plr.PropertyModel.UI.Binder;
-using qualelia.Client.View.Plr.PropertyModel.UI.Grid.EditorControls;
-using qualelia.Client.View.Plr.PropertyModel.Utility;
 using qualelia.Client.View.Plr.ViewObjects.Shared;
 using qualelia.View.Utility;
 
 namespace qualelia.Client.View.Plr.ViewObjects.Slider
 {
+    using Label = System.Windows.Forms.Label;
+
     using Properties = qualelia.Client.View.Plr.PropertyModel.Core.Properties;
 
     /// <summary>

@@ -18,6 +18,10 @@ using TabPage = Crownwood.DotNetMagic.Controls.TabPage;
 
 namespace qualelia.Client.View.Plr.ViewObjects.TabbedLayout
 {
+    using TimeRange = qualelia.Client.Data.TimeRange;
+
+    using XmlHelper = qualelia.View.Utility.XmlHelper;
+
     class TabbedLayouts : IMultiSourceView, IView, IDisposable, IViewWithProperties2, IViewWithProperties, ILicensedView, ILicensedOptionsView, IInteractiveView, ICommandableView, IViewContainer, IInspectraView, IPrintable, ICommandingView, ITabbedView, IViewWithEnable
     {
         private sealed class LayoutTag

@@ -11,6 +11,8 @@ using qualelia.View.Utility.UserStrings.UI.GridEdit;
 
 namespace qualelia.Client.View.Plr.ViewObjects.TabbedLayout
 {
+    using XmlHelper = qualelia.View.Utility.XmlHelper;
+
     /// <summary>
     /// Holds the tab list and the tab view options, and reads and writes them under a
     /// TabbedLayoutsSettings XML element.

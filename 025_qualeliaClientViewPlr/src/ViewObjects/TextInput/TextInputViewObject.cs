@@ -14,6 +14,8 @@ using qualelia.Utility;
 
 namespace qualelia.Client.View.Plr.ViewObjects.TextInput
 {
+    using TimeRange = qualelia.Client.Data.TimeRange;
+
     internal class TextInputViewObject : IMultiSourceView, IViewWithProperties2, IViewWithEnable
     {
         public const string PluginViewType = "TextInput";

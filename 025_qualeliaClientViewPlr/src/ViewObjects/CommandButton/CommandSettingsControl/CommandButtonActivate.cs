@@ -4,6 +4,8 @@ using System.Diagnostics;
 
 namespace qualelia.Client.View.Plr.ViewObjects.CommandButton.CommandSettingsControl
 {
+    using Label = System.Windows.Forms.Label;
+
     /// <summary>
     /// Editor for the application window a command button brings forward.
     /// </summary>

@@ -3,6 +3,8 @@ using System.Windows.Forms;
 
 namespace qualelia.Client.View.Plr.ViewObjects.CommandButton.CommandSettingsControl
 {
+    using Label = System.Windows.Forms.Label;
+
     /// <summary>
     /// Editor for the display style a command button switches to.
     /// </summary>

@@ -4,6 +4,8 @@ using qualelia.Client.View.Plr.Properties;
 
 namespace qualelia.Client.View.Plr.ViewObjects.CommandButton.CommandSettingsControl
 {
+    using Label = System.Windows.Forms.Label;
+
     /// <summary>
     /// Editor for the display language a command button switches to.
     /// </summary>

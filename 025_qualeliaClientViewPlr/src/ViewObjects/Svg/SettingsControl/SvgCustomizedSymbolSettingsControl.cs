@@ -6,6 +6,8 @@ using qualelia.View.Utility;
 
 namespace qualelia.Client.View.Plr.ViewObjects.Svg.SettingsControl
 {
+    using Label = System.Windows.Forms.Label;
+
     public partial class SvgCustomizedSymbolSettingsControl : UserControl, IViewPropertyControl
     {
         private readonly IViewHost3 viewHost3;

@@ -7,6 +7,8 @@ using qualelia.View.Utility;
 
 namespace qualelia.Client.View.Plr.ViewObjects.ToggleButton.CheckBox
 {
+    using Label = System.Windows.Forms.Label;
+
     using Properties = qualelia.Client.View.Plr.PropertyModel.Core.Properties;
 
     /// <summary>

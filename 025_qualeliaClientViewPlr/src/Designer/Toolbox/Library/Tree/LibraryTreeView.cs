@@ -14,6 +14,8 @@ using qualelia.Client.View.Plr.Properties;
 
 namespace qualelia.Client.View.Plr.Designer.Toolbox.Library.Tree
 {
+    using LabelEditEventHandler = Crownwood.DotNetMagic.Controls.LabelEditEventHandler;
+
   /// <summary>
   /// Tree panel over the libraries held by a ControlLibraryStore. Each node's Tag holds its
   /// LibraryItem, and most lookups rely on that, so every node must be built through the
