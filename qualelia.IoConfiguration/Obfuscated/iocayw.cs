@@ -7,6 +7,9 @@ namespace qualelia.IoConfiguration
     public abstract class CSymbolObject
     {
         public string Name { get; set; } = "";
+
+        /// <summary>The name with the names of the objects that hold it, as the symbol is addressed.</summary>
+        public virtual string GetFullSymbolName() { return Name; }
     }
 }
 

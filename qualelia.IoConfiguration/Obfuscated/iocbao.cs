@@ -92,7 +92,7 @@ public class iocbao
     }
 
     /// <summary>Where the signal reads its value from, when it is not the module's hardware (an OPC UA tag's NodeId).</summary>
-    internal virtual string Source { get { return null; } set { } }
+    public virtual string Source { get; set; }
 
     internal void Save(XmlWriter w, bool full)
     {
@@ -105,7 +105,7 @@ public class iocbao
         w.WriteAttributeString("Name", Name ?? "");
         if (full && !string.IsNullOrEmpty(Comment1)) w.WriteAttributeString("Comment1", Comment1);
         if (full && !string.IsNullOrEmpty(Comment2)) w.WriteAttributeString("Comment2", Comment2);
-        if (Source != null) w.WriteAttributeString("Source", Source);
+        if (!string.IsNullOrEmpty(Source)) w.WriteAttributeString("Source", Source);
         w.WriteEndElement();
     }
 

@@ -1,7 +1,7 @@
 // Signal kinds of the module links: the address and scaling data the module controls' grids show.
 
 /// <summary>A signal addressed by a symbol of the controller's address book (empty: not addressed).</summary>
-public class iocbah : iocbao
+public class iocbah : iocbap
 {
     public string Symbol { get; set; } = "";
 }
@@ -233,7 +233,7 @@ public class iocblg { }
 /// An OPC tag signal: the resource and symbol it reads, its update time in ms; iomj marks rows
 /// that may not be edited from the symbol browser.
 /// </summary>
-public class iocbks : iocbao
+public class iocbks : iocbap
 {
     public iocblg Resource { get; set; }
     public string Symbol { get; set; } = "";

@@ -218,7 +218,7 @@ public class ioccx : CSymbolObject
     public List<ioccx> ioct { get; } = new List<ioccx>();
     public List<ioccz> iocu { get; } = new List<ioccz>();
 
-    public string GetFullSymbolName()
+    public override string GetFullSymbolName()
     {
         string prefix = parent == null ? "" : parent.GetFullSymbolName();
         return prefix.Length == 0 ? Name : prefix + "." + Name;
@@ -333,7 +333,7 @@ public class ioccz : CSymbolObject
 
     protected virtual string Index { get { return ""; } }
 
-    public string GetFullSymbolName()
+    public override string GetFullSymbolName()
     {
         string prefix = parent == null ? "" : parent.GetFullSymbolName();
         return (prefix.Length == 0 ? Name : prefix + "." + Name) + Index;

@@ -33,7 +33,7 @@ public class ioclw : CSymbolObject
     }
 
     /// <summary>"Domain/Variable", components of a structure joined with '$'.</summary>
-    public string GetFullSymbolName()
+    public override string GetFullSymbolName()
     {
         ioclw owner = parent as ioclw;
         return owner != null ? owner.GetFullSymbolName() + "$" + Name : parent == null ? Name : parent.Name + "/" + Name;

@@ -49,13 +49,11 @@ public class ioclt
 public class iocbbw : iocbap
 {
     public int ioca { get; set; } = 1;
-    public new string Source { get; set; } = "";
 }
 
 public class iocbbx : iocbao
 {
     public int ioca { get; set; } = 1;
-    public new string Source { get; set; } = "";
 }
 
 /// <summary>An interface the panels are given; iocdh: load it in the extended (Shift) mode.</summary>

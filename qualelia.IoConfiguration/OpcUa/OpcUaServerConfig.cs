@@ -127,7 +127,7 @@ public class iocanj : iocbap
 
     public NodeId iojr { get; private set; } = NodeId.Null;
 
-    internal override string Source { get { return iojr.IsNullNodeId ? null : iojr.ToString(); } set { iojr = NodeId.Parse(value); } }
+    public override string Source { get { return iojr.IsNullNodeId ? null : iojr.ToString(); } set { iojr = NodeId.Parse(value); } }
 
     /// <summary>Takes the tag's NodeId and type (from iocaoa.ioca(path, types)).</summary>
     public void iolq(System.Tuple<NodeId, OpcUAType> tag)
@@ -149,7 +149,7 @@ public class iocanl : iocbao
 
     public NodeId iojr { get; private set; } = NodeId.Null;
 
-    internal override string Source { get { return iojr.IsNullNodeId ? null : iojr.ToString(); } set { iojr = NodeId.Parse(value); } }
+    public override string Source { get { return iojr.IsNullNodeId ? null : iojr.ToString(); } set { iojr = NodeId.Parse(value); } }
 
     public void iolq(System.Tuple<NodeId, OpcUAType> tag)
     {

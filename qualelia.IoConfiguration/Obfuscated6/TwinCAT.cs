@@ -1,0 +1,65 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using Microsoft.Win32;
+using qualelia.IoConfiguration;
+
+// The TwinCAT modules: the ADS connection (ioce) their address book is named after, and the request
+// modules that read a request block over ADS, by EtherCAT net ids (iocbhs) or by UDP (iocbhr).
+
+/// <summary>A module that reads a TwinCAT controller over ADS (ioce: the connection).</summary>
+public class iocbih : iocalv
+{
+    public new CTwinCATConfig ioce { get; set; } = new CTwinCATConfig();
+}
+
+/// <summary>
+/// A TwinCAT request module: the comm variable that holds the request block (ioca), the block's
+/// maximum size in bytes (iocb), symbols not found may be kept (iocc), the controller's instance
+/// name (ioczj) and the data path its subclass uses.
+/// </summary>
+public abstract class iocbhq : iocbih
+{
+    public new string ioca { get; set; } = "";
+    public new int iocb { get; set; }
+    public new bool iocc { get; set; }
+    public string ioczj { get; set; } = "";
+    public bool AutoEnableDisable { get; set; }
+
+    public abstract TwinCATRequestDataPath DataPathType { get; }
+}
+
+/// <summary>Request data over EtherCAT net ids: the slot symbol of the request block (ioca).</summary>
+public class iocbhs : iocbhq
+{
+    public override TwinCATRequestDataPath DataPathType { get { return TwinCATRequestDataPath.NetIds; } }
+}
+
+/// <summary>Request data over UDP: the controller's IP (iocc), the server's IP (iocb) and port (ioca) it sends to.</summary>
+public class iocbhr : iocbhq
+{
+    public new string iocc { get; set; } = "";
+    public new string iocb { get; set; } = "";
+    public new int ioca { get; set; }
+
+    public override TwinCATRequestDataPath DataPathType { get { return TwinCATRequestDataPath.IpAddress; } }
+}
+
+/// <summary>A symbol of a TwinCAT address book (an EtherCAT slot of the request data).</summary>
+public class iocuh : CSymbolObject { }
+
+/// <summary>The route editor of the TwinCAT installation on this computer.</summary>
+public static class iocbio
+{
+    /// <summary>Starts the editor of the ADS router's routes; throws when TwinCAT is not installed here.</summary>
+    public static void ioca()
+    {
+        string dir = null;
+        using (RegistryKey key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Beckhoff\TwinCAT3\3.1"))
+            dir = key == null ? null : key.GetValue("InstallDir") as string;
+        string exe = dir == null ? null : Path.Combine(dir, "System", "TcAmsRemoteMgr.exe");
+        if (exe == null || !File.Exists(exe))
+            throw new InvalidOperationException("No TwinCAT route editor is installed on this computer.");
+        Process.Start(exe);
+    }
+}
