@@ -4,6 +4,7 @@ using qualelia.View.GraphMan.Utility;
 
 namespace qualelia.View.GraphMan
 {
+    using TimeRange = qualelia.Client.Data.TimeRange;
 	/// <summary>
 	/// Caches x-y samples for one channel over one time range. xValues must stay ascending and the
 	/// same length as yValues, because FindIndex and the iterators index both lists in step.

@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using qualelia.Client.View;
-using qualelia.HD.View.HdSignalTree;
+using static qualelia.HD.View.HdSignalTree;
 using qualelia.View;
 using qualelia.View.GraphMan.Traverse;
 using qualelia.View.GraphMan.Utility;

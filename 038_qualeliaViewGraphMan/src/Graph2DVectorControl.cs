@@ -7,7 +7,7 @@ using qualelia.Client;
 using qualelia.Client.View;
 using qualelia.View.Utility;
 using System.ComponentModel;
-using qualelia.HD.View.HdSignalTree;
+using static qualelia.HD.View.HdSignalTree;
 using qualelia.View.GraphMan.Utility;
 namespace qualelia.View.GraphMan
 {

@@ -6,6 +6,7 @@ using qualelia.HD.Client.ChannelData;
 
 namespace qualelia.View.GraphMan
 {
+    using TimeRange = qualelia.Client.Data.TimeRange;
   /// <summary>
   /// Provides iteration over data values in a length data channel to be painted.
   /// </summary>

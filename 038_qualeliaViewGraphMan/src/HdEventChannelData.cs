@@ -6,6 +6,7 @@ using qualelia.Logging;
 
 namespace qualelia.View.GraphMan
 {
+    using TimeRange = qualelia.Client.Data.TimeRange;
     /// <summary>
     /// Event channel wrapper; every value comes from the single field named by fieldId on the
     /// current event.

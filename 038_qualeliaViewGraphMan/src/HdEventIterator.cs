@@ -4,6 +4,7 @@ using qualelia.Client.Data;
 
 namespace qualelia.View.GraphMan
 {
+    using TimeRange = qualelia.Client.Data.TimeRange;
     /// <summary>
     /// Small IChannelDataIterator wrapper implementation that hides 'differences' IHdIteratorList make in certain cases
     /// </summary>

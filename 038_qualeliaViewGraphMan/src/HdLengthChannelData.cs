@@ -6,6 +6,7 @@ using qualelia.Client.Data;
 
 namespace qualelia.View.GraphMan
 {
+    using TimeRange = qualelia.Client.Data.TimeRange;
     /// <summary>
     /// Wrapper for length-based channel data; values are still looked up by an X coordinate.
     /// </summary>

@@ -4,6 +4,7 @@ using qualelia.Client.Data;
 
 namespace qualelia.View.GraphMan
 {
+    using TimeRange = qualelia.Client.Data.TimeRange;
     /// <summary>
     /// Text channel wrapper; values are read as strings, with no range check.
     /// </summary>

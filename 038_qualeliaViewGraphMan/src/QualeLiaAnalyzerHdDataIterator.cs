@@ -4,6 +4,7 @@ using qualelia.Client.Data;
 
 namespace qualelia.View.GraphMan
 {
+    using TimeRange = qualelia.Client.Data.TimeRange;
     #region Time Iterators
 
     /// <summary>

@@ -9,7 +9,7 @@ using System.Windows.Forms;
 using qualelia.View.Utility;
 using qualelia.Client.View;
 using qualelia.View.GraphMan.Utility;
-using qualelia.HD.View.HdSignalTree;
+using static qualelia.HD.View.HdSignalTree;
 
 namespace qualelia.View.GraphMan
 {

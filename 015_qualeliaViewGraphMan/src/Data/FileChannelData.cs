@@ -7,6 +7,7 @@ using qualelia.View.GraphMan.Logging;
 
 namespace qualelia.View.GraphMan.Data
 {
+    using TimeRange = qualelia.Client.Data.TimeRange;
     // Summary:
     //     Base class for IChannelData. provides indexed access to the underlying
     //     (cached) data.

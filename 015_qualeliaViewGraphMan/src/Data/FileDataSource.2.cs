@@ -10,6 +10,7 @@ using qualelia.IoConfiguration;
 
 namespace qualelia.View.GraphMan.Data
 {
+    using TimeRange = qualelia.Client.Data.TimeRange;
     /// <summary>
     /// Kind of channel a file signal id refers to.
     /// </summary>

@@ -2,6 +2,7 @@ using qualelia.Client.Data;
 
 namespace qualelia.View.GraphMan.Data
 {
+    using TimeRange = qualelia.Client.Data.TimeRange;
     /// <summary>
     /// Converts between wall-clock and file-relative time by a single offset. Example: with start
     /// 1000, system 1500 becomes sample 500.

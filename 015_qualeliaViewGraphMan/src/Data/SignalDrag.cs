@@ -143,11 +143,11 @@ namespace qualelia.View.GraphMan.Data
         {
             get
             {
-                return signalTree.Filter;
+                return (ChannelTreeFilter)signalTree.Filter;
             }
             set
             {
-                signalTree.Filter = value;
+                signalTree.Filter = (SignalTreeFilter)value;
             }
         }
 

@@ -6,6 +6,7 @@ using qualelia.Client.Transfer;
 using System;
 using qualelia.Processing.XmlObjects;
 using qualelia.IoConfiguration;
+using qualelia.DatFile;
 
 namespace qualelia.View.GraphMan.Data
 {

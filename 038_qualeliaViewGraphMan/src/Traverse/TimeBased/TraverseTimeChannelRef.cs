@@ -7,6 +7,7 @@ using qualelia.View.GraphMan.Traverse.LengthBased;
 
 namespace qualelia.View.GraphMan.Traverse.TimeBased
 {
+    using TimeRange = qualelia.Client.Data.TimeRange;
     internal class TraverseVectorChannelRefTime : TraverseVectorChannelRefBase
     {
         private class TraverseVectorChannelInfo : IVectorChannelInfo2
