@@ -44,7 +44,7 @@ internal class iomme : iomls
         if (moduleHost != null && !link.IsReadOnly)
         {
             ModuleType[] moduleTypes = moduleHost.iocaa();
-            this.ioma(moduleTypes, menu, true);
+            this.AddModuleMenu(moduleTypes, menu, true);
         }
 
         interfaceType = link.ioca.InterfaceType;

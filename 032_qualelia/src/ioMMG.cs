@@ -68,7 +68,7 @@ internal class iommg : iomls
         if (moduleHost != null)
         {
             ModuleType[] moduleTypes = moduleHost.iocaa();
-            this.ioma(moduleTypes, menu, true);
+            this.AddModuleMenu(moduleTypes, menu, true);
         }
         // Modules with the ioct flag skip replacement and the common entries; subclass entries
         // from iopg still appear.
@@ -106,7 +106,7 @@ internal class iommg : iomls
         }
         // Replacement types are the ones the interface allows in this slot.
         ModuleType[] moduleTypes = this.iomf.iocc.iocao(this.iomb as iocals);
-        this.ioma(moduleTypes, menu, false);
+        this.AddModuleMenu(moduleTypes, menu, false);
     }
 
     public override Control iopc()

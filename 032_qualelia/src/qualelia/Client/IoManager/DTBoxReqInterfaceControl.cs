@@ -6,6 +6,7 @@ using System.Text;
 using System.Windows.Forms;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid;
+using DevExpress.XtraGrid.Views.Base;
 using qualelia.Client.IoManager.DTBox;
 using qualelia.Drawing;
 using qualelia.Utility;

@@ -8,6 +8,7 @@ using qualelia.IoConfiguration;
 using qualelia.Shared.Library;
 using DevExpress.Utils;
 using DevExpress.XtraGrid.Views.Grid;
+using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.BandedGrid;
 using qualelia.IoSettings;
 

@@ -277,7 +277,7 @@ namespace qualelia.Client.IoManager
                         qualelia.Utility.TBHelper.Update(tbStatus, ResourceHelper.GetString("Disabled"));
                         qualelia.Utility.TBHelper.UpdateBackColor(tbStatus, Color.DarkGray);
                         break;
-                    case CameraState.ConfigCheck:
+                    case CameraState.CheckingConfig:
                         qualelia.Utility.TBHelper.Update(tbStatus, ResourceHelper.GetString("CheckingConfig"));
                         qualelia.Utility.TBHelper.UpdateBackColor(tbStatus, Color.Yellow);
                         break;
@@ -289,12 +289,12 @@ namespace qualelia.Client.IoManager
                         qualelia.Utility.TBHelper.Update(tbStatus, ResourceHelper.GetString("StorageError") + "\r\n" + stat.Error);
                         qualelia.Utility.TBHelper.UpdateBackColor(tbStatus, Color.Red);
                         break;
-                    case CameraState.StorageInitializing:
+                    case CameraState.StorageLoadingIndex:
                         // StorageInit is a fraction; 0.5 is shown as "50.00%".
                         qualelia.Utility.TBHelper.Update(tbStatus, ResourceHelper.GetString("StorageLoadingIndex") + "\r\n" + (stat.StorageInit * 100).ToString("f2") + "%");
                         qualelia.Utility.TBHelper.UpdateBackColor(tbStatus, Color.Yellow);
                         break;
-                    case CameraState.StorageCreateVideoFile:
+                    case CameraState.StorageCreatingVideo:
                         qualelia.Utility.TBHelper.Update(tbStatus, ResourceHelper.GetString("StorageCreatingVideo") + "\r\n" + (stat.StorageInit * 100).ToString("f2") + "%");
                         qualelia.Utility.TBHelper.UpdateBackColor(tbStatus, Color.Yellow);
                         break;
@@ -302,7 +302,7 @@ namespace qualelia.Client.IoManager
                         qualelia.Utility.TBHelper.Update(tbStatus, ResourceHelper.GetString("StorageInitialized"));
                         qualelia.Utility.TBHelper.UpdateBackColor(tbStatus, Color.Yellow);
                         break;
-                    case CameraState.RecordStart:
+                    case CameraState.StartRecording:
                         qualelia.Utility.TBHelper.Update(tbStatus, ResourceHelper.GetString("StartRecording"));
                         qualelia.Utility.TBHelper.UpdateBackColor(tbStatus, Color.Yellow);
                         break;
@@ -318,7 +318,7 @@ namespace qualelia.Client.IoManager
                         qualelia.Utility.TBHelper.Update(tbStatus, ResourceHelper.GetString("OK"));
                         qualelia.Utility.TBHelper.UpdateBackColor(tbStatus, Color.Lime);
                         break;
-                    case CameraState.RecordingStopped:
+                    case CameraState.Stopped:
                         qualelia.Utility.TBHelper.Update(tbStatus, ResourceHelper.GetString("Stopped"));
                         qualelia.Utility.TBHelper.UpdateBackColor(tbStatus, Color.Red);
                         break;

@@ -4,6 +4,7 @@ using System.Text;
 using DevExpress.Utils;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Repository;
+using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors.Popup;
 using System.Windows.Forms;
 using DevExpress.XtraGrid.Views.Grid;

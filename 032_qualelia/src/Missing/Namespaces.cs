@@ -1,0 +1,8 @@
+// UcoModuleControl.cs imports the namespace qualeliaCCPlayer, which no file of the tree fills;
+// a namespace only exists with a type in it, so this marker keeps that using valid.
+namespace qualeliaCCPlayer
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

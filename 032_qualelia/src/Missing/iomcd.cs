@@ -1,0 +1,31 @@
+using System;
+using qualelia.IoConfiguration;
+
+/// <summary>A cell of a channel grid was changed.</summary>
+public delegate void iomcc(object sender, iomcd e);
+
+/// <summary>
+/// Change of a channel grid cell: the signal of the row, the column's field name, the new value,
+/// whether the change came as a side effect (not typed by the user), the row handle, the row
+/// object and the value before the edit.
+/// </summary>
+public class iomcd : EventArgs
+{
+    public iocbao ioma;
+    public string iomb;
+    public object iomc;
+    public bool iomd;
+    public object iome;
+    public int iomf;
+    public object iomg;
+
+    public iomcd(iocbao signal, string fieldName, object value, bool indirect, int rowHandle, object row)
+    {
+        this.ioma = signal;
+        this.iomb = fieldName;
+        this.iomc = value;
+        this.iomd = indirect;
+        this.iomf = rowHandle;
+        this.iome = row;
+    }
+}

@@ -1,0 +1,205 @@
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+using Crownwood.DotNetMagic.Controls;
+using qualelia;
+using qualelia.IoConfiguration;
+
+/// <summary>
+/// Settings panel of a module (the generic module control): a tab control with the general page
+/// (property grid of the selected object, module picture) and the analog and binary channel pages;
+/// registers the module's diagnose requests while a provider is set. Subclasses add pages and
+/// requests (compare Padu16MModuleControl's ShowModule/ClearModule/DiagnoseResult).
+/// </summary>
+public class iomjl : UserControl, iomid, iomih
+{
+    protected Crownwood.DotNetMagic.Controls.TabControl iomcv;
+    protected Crownwood.DotNetMagic.Controls.TabPage iomcw;
+    protected PropertyGrid iomcx;
+    protected PictureBox iomcy;
+    protected Crownwood.DotNetMagic.Controls.TabPage iomdb;
+    protected Crownwood.DotNetMagic.Controls.TabPage iomdc;
+
+    /// <summary>The module shown.</summary>
+    protected iocalv iomcz;
+
+    /// <summary>Direction of the module's channels: Output for a module with output links only.</summary>
+    protected iocahb iomdf = iocahb.Input;
+
+    /// <summary>Id the provider gave the registered requests; answers with another id are not ours.</summary>
+    protected int iomdh = -1;
+
+    IDiagnoseProvider provider;
+
+    public iomjl()
+    {
+        this.iomcv = new Crownwood.DotNetMagic.Controls.TabControl();
+        this.iomcw = new Crownwood.DotNetMagic.Controls.TabPage();
+        this.iomcx = new PropertyGrid();
+        this.iomcy = new PictureBox();
+        this.iomdb = new Crownwood.DotNetMagic.Controls.TabPage();
+        this.iomdc = new Crownwood.DotNetMagic.Controls.TabPage();
+        this.iomcv.SuspendLayout();
+        this.iomcw.SuspendLayout();
+        ((System.ComponentModel.ISupportInitialize)this.iomcy).BeginInit();
+        this.SuspendLayout();
+        this.iomcv.Dock = DockStyle.Fill;
+        this.iomcv.Name = "xmcTab";
+        this.iomcv.TabPages.AddRange(new[] { this.iomcw, this.iomdb, this.iomdc });
+        this.iomcw.Title = iomf.ioma("General");
+        this.iomcw.Name = "generalPage";
+        this.iomcw.Controls.Add(this.iomcx);
+        this.iomcw.Controls.Add(this.iomcy);
+        this.iomcx.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left;
+        this.iomcx.Location = new Point(16, 10);
+        this.iomcx.Size = new Size(338, 497);
+        this.iomcx.Name = "propGrid";
+        this.iomcx.ToolbarVisible = false;
+        this.iomcx.PropertyValueChanged += this.iomae;
+        this.iomcv.SelectionChanged += (tabs, previous, current) => this.iomaj();
+        this.iomcy.Location = new Point(377, 10);
+        this.iomcy.Size = new Size(160, 160);
+        this.iomcy.SizeMode = PictureBoxSizeMode.Zoom;
+        this.iomcy.Name = "pictureBox1";
+        this.iomdb.Title = iomf.ioma("Analog");
+        this.iomdb.Name = "analogPage";
+        this.iomdc.Title = iomf.ioma("Digital");
+        this.iomdc.Name = "digitalPage";
+        this.Controls.Add(this.iomcv);
+        this.Name = "GenericModuleControl";
+        this.Size = new Size(560, 540);
+        ((System.ComponentModel.ISupportInitialize)this.iomcy).EndInit();
+        this.iomcw.ResumeLayout(false);
+        this.iomcv.ResumeLayout(false);
+        this.ResumeLayout(false);
+    }
+
+    /// <summary>Shows a module: the selected object (the module or one of its items) in the property grid.</summary>
+    public virtual void iomax(object selectedObject, object module)
+    {
+        this.iomcz = (module as iocalv) ?? (selectedObject as iocalv);
+        this.iomdf = this.iomcz != null && this.iomcz.iocb(iocahb.Input) == 0 && this.iomcz.iocb(iocahb.Output) > 0
+            ? iocahb.Output : iocahb.Input;
+        this.iomcx.SelectedObject = selectedObject ?? this.iomcz;
+        this.iomag(false);
+        this.ionk();
+        this.ioml();
+    }
+
+    /// <summary>Leaves the module: its diagnose requests are withdrawn.</summary>
+    public virtual void iomay()
+    {
+        if (this.provider != null && this.iomdh >= 0)
+            this.provider.ClearRequests();
+        this.iomdh = -1;
+    }
+
+    /// <summary>Read-only modules can't be edited in the property grid.</summary>
+    protected virtual void ionk()
+    {
+        this.iomcx.Enabled = this.iomcz == null || !this.iomcz.IsReadOnly;
+    }
+
+    /// <summary>A property of the selected object changed: the grid and the read-only state follow.</summary>
+    protected virtual void iomae(object sender, PropertyValueChangedEventArgs e)
+    {
+        this.iomcx.Refresh();
+        this.ionk();
+    }
+
+    /// <summary>
+    /// Lays out the pages: the general page first, then the analog and binary pages when the module
+    /// has such channels (subclasses place their own pages after this; the flag is theirs).
+    /// </summary>
+    protected virtual void iomag(bool flag = false)
+    {
+        bool analog = this.iomcz != null && this.iomcz.iocj(iocahb.All, true).Length > 0;
+        bool digital = this.iomcz != null && this.iomcz.iocl(iocahb.Digital, true).Length > 0;
+        if (this.iomcv.TabPages.IndexOf(this.iomcw) != 0)
+        {
+            this.iomcv.TabPages.Remove(this.iomcw);
+            this.iomcv.TabPages.Insert(0, this.iomcw);
+        }
+        ShowPage(this.iomdb, analog, 1);
+        ShowPage(this.iomdc, digital, analog ? 2 : 1);
+    }
+
+    void ShowPage(Crownwood.DotNetMagic.Controls.TabPage page, bool show, int index)
+    {
+        bool shown = this.iomcv.TabPages.Contains(page);
+        if (!show)
+        {
+            if (shown)
+                this.iomcv.TabPages.Remove(page);
+            return;
+        }
+        if (shown && this.iomcv.TabPages.IndexOf(page) == index)
+            return;
+        if (shown)
+            this.iomcv.TabPages.Remove(page);
+        this.iomcv.TabPages.Insert(System.Math.Min(index, this.iomcv.TabPages.Count), page);
+    }
+
+    /// <summary>Reloads what the pages show (after a setting that changes the lists).</summary>
+    public virtual void iong()
+    {
+        this.iomcx.Refresh();
+        this.iomag(false);
+    }
+
+    /// <summary>The module's channels were rebuilt: the pages follow.</summary>
+    public virtual void iomai()
+    {
+        this.iomag(false);
+        this.iomr();
+    }
+
+    /// <summary>Shows the values of the module again.</summary>
+    protected void iomr()
+    {
+        this.iomcx.Refresh();
+    }
+
+    /// <summary>Another page was selected: the requests depend on the shown page.</summary>
+    protected virtual void iomaj()
+    {
+        this.ioml();
+    }
+
+    /// <summary>Brings the page of a signal of the module to the front.</summary>
+    public virtual void iomak(iocbao signal)
+    {
+        Crownwood.DotNetMagic.Controls.TabPage page = signal.Digital ? this.iomdc : this.iomdb;
+        if (this.iomcv.TabPages.Contains(page))
+            this.iomcv.SelectedTab = page;
+    }
+
+    /// <summary>Diagnose provider set (null: none); the module's requests are registered with it.</summary>
+    public virtual void ionl(IDiagnoseProvider provider)
+    {
+        this.provider = provider;
+        this.ioml();
+    }
+
+    /// <summary>Registers the requests of the shown pages again (e.g. after a page change).</summary>
+    public void ioml()
+    {
+        if (this.provider == null || this.iomcz == null)
+            return;
+        List<DiagnoseRequest> requests = new List<DiagnoseRequest>();
+        int updateTime = 0;
+        this.iomar(this.provider, requests, ref updateTime);
+        this.provider.ClearRequests();
+        this.iomdh = requests.Count > 0 ? this.provider.SetRequests(requests.ToArray(), updateTime) : -1;
+    }
+
+    /// <summary>Adds the diagnose requests of the control; updateTime in ms, 0 leaves it unchanged.</summary>
+    protected virtual void iomar(IDiagnoseProvider provider, List<DiagnoseRequest> requests, ref int updateTime)
+    {
+    }
+
+    /// <summary>Answer to the requests registered under id (see iomdh); the base registers none.</summary>
+    public virtual void iomac(string name, int id, object[] results)
+    {
+    }
+}
