@@ -6,11 +6,11 @@ namespace cytaRio.Client.View;
 
 public class HdIdConverter
 {
-	private qualelia.IoConfiguration.CIoConfig _config;
+	private global::qualelia.IoConfiguration.CIoConfig _config;
 
 	private Dictionary<string, string> _pdaid2hdidcache;
 
-	public HdIdConverter(qualelia.IoConfiguration.CIoConfig cfg)
+	public HdIdConverter(global::qualelia.IoConfiguration.CIoConfig cfg)
 	{
 		_config = cfg;
 	}
@@ -36,8 +36,8 @@ public class HdIdConverter
 			return false;
 		}
 		// One name goes in, so the single result sits at index 0.
-		qualelia.SignalId sigid = _config.ConvertTechnostringSectionNamesToIds(strid.ToEnumerable(), false)[0];
-		if (sigid == qualelia.SignalId.Unassigned)
+		global::qualelia.SignalId sigid = _config.ConvertTechnostringSectionNamesToIds(strid.ToEnumerable(), false)[0];
+		if (sigid == global::qualelia.SignalId.Unassigned)
 		{
 			return false;
 		}

@@ -11,7 +11,7 @@ namespace qualelia.Client.View
     /// </summary>
     public class LayoutDockingManager : DockingManager
     {
-        public LayoutDockingManager(ScrollableControl container, VisualStyle style) : base(container, style) { }
+        public LayoutDockingManager(ScrollableControl container, Crownwood.DotNetMagic.Common.VisualStyle style) : base(container, style) { }
 
         private EventHandler layoutLoaded;
 
