@@ -50,8 +50,9 @@ namespace qualelia.IoConfiguration
     /// <summary>
     /// One operand word of a 512-bit digital S7 module: 16 digital signals, one per bit of the operand.
     /// </summary>
-    public class CS7Dig512Connector : S7SignalEntry
+    public class CS7Dig512Connector : S7SignalEntry, iocna
     {
+        public S7DisplayTypeEnum S7DisplayType { get; set; }
         private readonly IoSignalBase[] signals;
 
         public CS7Dig512Connector(IoSignalBase[] signals)

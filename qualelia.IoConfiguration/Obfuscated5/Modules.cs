@@ -79,7 +79,8 @@ public class iocbje : iocalv { }
 /// <summary>A sub-module with a value its outputs take on a timeout (DefaultValueOnTimeout) and its slot (ioca).</summary>
 public class iocqw : iocalv
 {
-    public int ioca { get; set; }
+    /// <summary>The driver data of the DDCS device the sub-module reads.</summary>
+    public iocqu ioca { get; set; }
     public float DefaultValueOnTimeout { get; set; }
 }
 

@@ -17,7 +17,7 @@ public interface iocbab
 /// <summary>
 /// A Codesys request module: the instance it requests (ReqInstance) or its address and port
 /// (UseAddress), symbols not found may be kept (ioca), whether the instance allows address requests
-/// (iogj) and its name (iogi); ioha takes over what was edited.
+/// (iogj), its name (iogi) and connection (ioce); ioha takes over what was edited.
 /// </summary>
 public interface iocps
 {
@@ -29,6 +29,7 @@ public interface iocps
     bool ioca { get; set; }
     bool iogj { get; set; }
     string iogi { get; }
+    CCodesysConfig ioce { get; }
     void ioha();
 }
 
