@@ -10,4 +10,3 @@ namespace qualelia.HD.Client.Data { internal static class NamespaceMarker { } }
 namespace qualelia.HD.Client.Data.Vector { internal static class NamespaceMarker { } }
 namespace qualelia.HD.Client.User { internal static class NamespaceMarker { } }
 namespace qualelia.HD.FileMap.Indexer { internal static class NamespaceMarker { } }
-namespace qualelia.HD.Common.GraphConfig { internal static class NamespaceMarker { } }

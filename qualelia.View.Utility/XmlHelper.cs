@@ -60,6 +60,15 @@ namespace qualelia.View.Utility
         public static void AddElement(this XmlWriter xmlOut, string name, Point value) => AddElement(xmlOut, name, value.X + ";" + value.Y);
         public static void AddElement(this XmlWriter xmlOut, string name, Size value) => AddElement(xmlOut, name, value.Width + ";" + value.Height);
         public static void AddElement(this XmlWriter xmlOut, string name, Font value) => AddElement(xmlOut, name, value == null ? string.Empty : new FontConverter().ConvertToInvariantString(value));
+        public static void AddElement(this XmlWriter xmlOut, string name, Image value)
+        {
+            if (value == null) { AddElement(xmlOut, name, string.Empty); return; }
+            using (var ms = new MemoryStream())
+            {
+                value.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
+                AddElement(xmlOut, name, Convert.ToBase64String(ms.ToArray()));
+            }
+        }
 
         public static XmlElement AddElement(this XmlNode parent, string name, Font value)
         {

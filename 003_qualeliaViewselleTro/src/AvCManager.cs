@@ -117,7 +117,7 @@ namespace qualelia.View.selleTro
             long timeSys = manager.Host.TimeSynchronizer.SampleToSystem(timeRef);
             foreach (AxisValue avalue in axes)
             {
-                if (avalue.Mode == AxisBaseMode.Mem) continue;
+                if (avalue.Mode == AxisValueMode.Manual) continue;
                 // Once a layout is required, later axes are neither laid out nor invalidated in
                 // this loop.
                 if (!avalue.IsZoomed && avalue.DynAutoScale(avalue.Mode, timeSys) && !layoutRequired)

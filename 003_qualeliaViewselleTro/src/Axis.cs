@@ -134,7 +134,7 @@ namespace qualelia.View.selleTro
 			if (ticks == null || ticks.Length == 0)
 				return;
 			Pen gridPen = ScopeManager.Res.gridPen;
-			if (Layout.Align == Orientation.Horizontal)
+			if (Layout.Align == Alignment.Horizontal)
 			{
 				// Only ticks inside the clip region are drawn, which keeps partial repaints cheap.
 				foreach (ScaleTick tick in ticks)

@@ -108,7 +108,7 @@ namespace qualelia.View.selleTro
 			{
 				channelId = "",
 				baseMode = AxisBaseMode.Time,
-                valueNotation = (AxisLayout.Notation)profiler.ReadProfileInt(section, "valueNotation", (int)AxisLayout.Notation.normal),
+                valueNotation = (AxisLayout.Notation)profiler.ReadProfileInt(section, "valueNotation", (int)AxisLayout.Notation.Auto),
                 valueMode = (AxisValueMode)profiler.ReadProfileInt(section, "valueMode", (int)AxisValueMode.Manual),
                 valueMin = profiler.ReadProfileDouble(section, "valueMin", -10),
                 valueMax = profiler.ReadProfileDouble(section, "valueMax", 10),
@@ -146,12 +146,12 @@ namespace qualelia.View.selleTro
                 channelId = XmlHelper.LoadElementString(node, "channelId", ""),
                 timeCenter = XmlHelper.LoadElementBool(node, "timeCenter", true),
                 baseMode = (AxisBaseMode)XmlHelper.LoadElementInt(node, "mode", (int)AxisBaseMode.Time),
-                valueNotation = (AxisLayout.Notation)XmlHelper.LoadElementInt(node, "valueNotation", (int)AxisLayout.Notation.normal),
+                valueNotation = (AxisLayout.Notation)XmlHelper.LoadElementInt(node, "valueNotation", (int)AxisLayout.Notation.Auto),
                 valueMode = (AxisValueMode)XmlHelper.LoadElementInt(node, "valueMode", (int)AxisValueMode.Manual),
                 valueMin = XmlHelper.LoadElementDouble(node, "valueMin", -10),
                 valueMax = XmlHelper.LoadElementDouble(node, "valueMax", 10),
                 memoryRange = XmlHelper.LoadElementInt(node, "memoryRange", 1000),
-                position = (Position)XmlHelper.LoadElementInt(node, "position", (int)Position.Bottom)
+                position = (Position)XmlHelper.LoadElementInt(node, "position", (int)Position.BottomRight)
 			};
         }
 

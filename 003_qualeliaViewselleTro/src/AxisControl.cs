@@ -82,7 +82,7 @@ namespace qualelia.View.selleTro
         {
             get
             {
-                if (parentAxis.Layout.Align == AxisAlignment.Horizontal)
+                if (parentAxis.Layout.Align == Alignment.Horizontal)
                 {
                     // Right and Bottom are one past the last pixel, hence the -1 so both ends fall
                     // on visible pixels.
@@ -106,7 +106,7 @@ namespace qualelia.View.selleTro
         {
             get
             {
-                if (parentAxis.Layout.Align == AxisAlignment.Horizontal)
+                if (parentAxis.Layout.Align == Alignment.Horizontal)
                 {
                     if (!parentAxis.Layout.Flipped)
                         return ClientRectangle.Right - 1;
@@ -135,7 +135,7 @@ namespace qualelia.View.selleTro
         {
             get
             {
-                if (parentAxis.Layout.Align == AxisAlignment.Horizontal)
+                if (parentAxis.Layout.Align == Alignment.Horizontal)
                     return ClientRectangle.Height;
                 else
                     return ClientRectangle.Width;
@@ -167,11 +167,11 @@ namespace qualelia.View.selleTro
 
             if (bZoom)
             {
-                lZoom = (parentAxis.Layout.Align == AxisAlignment.Horizontal) ? zoom_ar_hor : zoom_ar_ver;
-                lX2 = (parentAxis.Layout.Align == AxisAlignment.Horizontal) ? zoom_x2_hor : zoom_x2_ver;
+                lZoom = (parentAxis.Layout.Align == Alignment.Horizontal) ? zoom_ar_hor : zoom_ar_ver;
+                lX2 = (parentAxis.Layout.Align == Alignment.Horizontal) ? zoom_x2_hor : zoom_x2_ver;
                 // The center strip puts the horizontal pair at indices 0 and 1 and the vertical
                 // pair at 2 and 3; the odd index is the pressed frame.
-                int i = (parentAxis.Layout.Align == AxisAlignment.Horizontal) ? 0 : 2;
+                int i = (parentAxis.Layout.Align == Alignment.Horizontal) ? 0 : 2;
 
                 gfx.DrawImageUnscaled(lX2.Images[bDiv2 ? 1 : 0], rDiv2.Location);
                 gfx.DrawImageUnscaled(lZoom.Images[bZoomOut ? 1 : 0], rZoomOut.Location);
@@ -186,7 +186,7 @@ namespace qualelia.View.selleTro
 
         protected override void OnResize(EventArgs e)
         {
-            if (parentAxis.Layout.Align == AxisAlignment.Horizontal)
+            if (parentAxis.Layout.Align == Alignment.Horizontal)
             {
                 // Total strip length is two arrow buttons, two x2 buttons, the auto button and a 1
                 // pixel gap between each of the five, so 4 extra pixels.
@@ -330,7 +330,7 @@ namespace qualelia.View.selleTro
                         panGfx = CreateGraphics();
                         if (panning)
                         {
-                            if (parentAxis.Layout.Align == AxisAlignment.Horizontal)
+                            if (parentAxis.Layout.Align == Alignment.Horizontal)
                             {
                                 Cursor = QualeliaCursors.DragAxisHorz;
                                 pixFrom = e.X;
@@ -354,7 +354,7 @@ namespace qualelia.View.selleTro
         {
             if (panning)
             {
-                if (parentAxis.Layout.Align == AxisAlignment.Horizontal)
+                if (parentAxis.Layout.Align == Alignment.Horizontal)
                     pixTo = e.X;
                 else
                     pixTo = e.Y;
@@ -554,7 +554,7 @@ namespace qualelia.View.selleTro
             AxisBaseSettings newSettings = baseAxis.Settings.Clone();
             // Toggles between XY mode and plain time axis; the change goes through settings
             // actions rather than setting the mode directly.
-            newSettings.baseMode = newSettings.baseMode == AxisBaseMode.XAxis ? AxisBaseMode.Value : AxisBaseMode.XAxis;
+            newSettings.baseMode = newSettings.baseMode == AxisBaseMode.Value ? AxisBaseMode.Time : AxisBaseMode.Value;
             baseAxis.ApplySettings(newSettings, actions);
             baseAxis.ScopeManager.ApplyActions(actions);
         }

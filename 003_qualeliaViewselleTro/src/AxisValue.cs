@@ -58,11 +58,11 @@ namespace qualelia.View.selleTro
 			// Re-scaling only runs when the mode changes, or when a fixed range changes; in an
 			// auto mode the dialog's min and max are ignored, so editing them does nothing until
 			// the mode is Fixed.
-			if (mode != s.mode || (mode == AxisValueMode.Fixed && (s.min != scale.Min || s.max != scale.Max)))
+			if (mode != s.mode || (mode == AxisValueMode.Manual && (s.min != scale.Min || s.max != scale.Max)))
 			{
 				mode = s.mode;
 			    
-				if (mode == AxisValueMode.Fixed)
+				if (mode == AxisValueMode.Manual)
 				{
 					scale.SetRange(s.min, s.max);
 				}

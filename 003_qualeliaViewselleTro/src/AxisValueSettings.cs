@@ -52,7 +52,7 @@ namespace qualelia.View.selleTro
                 min = profiler.ReadProfileDouble(section, "min", DEF_MIN),
                 max = profiler.ReadProfileDouble(section, "max", DEF_MAX),
                 mode = (AxisValueMode)profiler.ReadProfileInt(section, "mode", (int)AxisValueMode.Manual),
-                notation = (AxisLayout.Notation)profiler.ReadProfileInt(section, "notation", (int)AxisLayout.Notation.normal),
+                notation = (AxisLayout.Notation)profiler.ReadProfileInt(section, "notation", (int)AxisLayout.Notation.Auto),
                 position = ScopeLayoutSettings.LoadFromRegistry().valueAxisPosition
             };
         }
@@ -80,9 +80,9 @@ namespace qualelia.View.selleTro
                 max = XmlHelper.LoadElementDouble(node, "max", DEF_MAX),
                 min = XmlHelper.LoadElementDouble(node, "min", DEF_MIN),
                 colorIndex = XmlHelper.LoadElementInt(node, "colorIndex", 0),
-                position = (Position)XmlHelper.LoadElementInt(node, "position", (int)Position.Right),
+                position = (Position)XmlHelper.LoadElementInt(node, "position", (int)Position.BottomRight),
                 mode = (AxisValueMode)XmlHelper.LoadElementInt(node, "mode", (int)AxisValueMode.Manual),
-                notation = (AxisLayout.Notation)XmlHelper.LoadElementInt(node, "notation", (int)AxisLayout.Notation.normal)
+                notation = (AxisLayout.Notation)XmlHelper.LoadElementInt(node, "notation", (int)AxisLayout.Notation.Auto)
 			};
         }
 

@@ -7,6 +7,7 @@ using qualelia.View.selleTro.Properties;
 
 namespace qualelia.View.selleTro
 {
+#if COPY // copy of ScopeView.2.cs, which is built
 	enum FixedTriggerMode
 	{
 		[EnumText(typeof(Resources), "TmLevelAutomatic")]
@@ -26,6 +27,7 @@ namespace qualelia.View.selleTro
 		[EnumText(typeof(Resources), "TmBoth")]
 		Both
 	}
+#endif
 
 	class FixedTriggerSettings
 	{
@@ -56,7 +58,7 @@ namespace qualelia.View.selleTro
 			{
 				fctBase = (float)profiler.ReadProfileDouble(section, "fctBase", 0.5),
 				value = profiler.ReadProfileDouble(section, "value", 0.0),
-				mode = (FixedTriggerMode)profiler.ReadProfileInt(section, "mode", (int)FixedTriggerMode.Level),
+				mode = (FixedTriggerMode)profiler.ReadProfileInt(section, "mode", (int)FixedTriggerMode.Normal),
 				slope = (TriggerSlope)profiler.ReadProfileInt(section, "slope", (int)TriggerSlope.Rising),
 				AutoIntervalMs = profiler.ReadProfileInt(section, "AutoIntervalMs", 1000),
 				HoldoffMs = profiler.ReadProfileInt(section, "HoldoffMs", 5),
@@ -83,7 +85,7 @@ namespace qualelia.View.selleTro
 			{
 				fctBase = (float)XmlHelper.LoadElementDouble(node, "fctBase", 0.5),
 				value = XmlHelper.LoadElementDouble(node, "value", 0),
-				mode = (FixedTriggerMode)XmlHelper.LoadElementInt(node, "mode", (int)FixedTriggerMode.Level),
+				mode = (FixedTriggerMode)XmlHelper.LoadElementInt(node, "mode", (int)FixedTriggerMode.Normal),
 				slope = (TriggerSlope)XmlHelper.LoadElementInt(node, "slope", (int)TriggerSlope.Rising),
 				AutoIntervalMs = XmlHelper.LoadElementInt(node, "AutoIntervalMs", 1000),
 				HoldoffMs = XmlHelper.LoadElementInt(node, "HoldoffMs", 5),

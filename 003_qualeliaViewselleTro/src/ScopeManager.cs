@@ -415,7 +415,7 @@ namespace qualelia.View.selleTro
 				curve.ClearPaintData();
 
 			int drawn = 0;
-			if (axisBase.Mode == AxisBase.ModeType.SampleBasedScrolling)
+			if (axisBase.Mode == AxisBaseMode.Time)
 			{
 				// collect different timebases
 				Dictionary<long, List<Curve>> dict = new Dictionary<long, List<Curve>>();
@@ -459,7 +459,7 @@ namespace qualelia.View.selleTro
 			else
 			{
 				long minExtremeTime;
-				int visibleCount;
+				long visibleCount;
 
 				axisBase.TransformToPixel(xPixList, out minExtremeTime, out visibleCount);
 				drawn += xPixList.Count;
@@ -499,7 +499,7 @@ namespace qualelia.View.selleTro
 				view.SignalGrid.UpdateBaseMarkerValues();
 
 			if (updateForcedHoldoff)
-				Trigger.ForcedHoldoff = (drawn > 50000) ? ((axisBase.Mode == AxisBase.ModeType.SampleBasedScrolling ? 250000L : 450000L) + (drawn / 5) * 25) : 0L;
+				Trigger.ForcedHoldoff = (drawn > 50000) ? ((axisBase.Mode == AxisBaseMode.Time ? 250000L : 450000L) + (drawn / 5) * 25) : 0L;
 		}
 
 		private void ApplyLayout(ScopeLayoutSettings ls)
@@ -560,7 +560,7 @@ namespace qualelia.View.selleTro
 			List<Axis> br = avcManager.BottomRightAxes.FindAll(delegate(Axis a) { return a != triggerAxis; });
 			if (triggerAxis != null)
 			{
-				if (triggerAxis.Layout.Pos == AxisLayout.PosType.TopOrLeft)
+				if (triggerAxis.Layout.Pos == Position.TopLeft)
 					tl.Add(triggerAxis);
 				else
 					br.Add(triggerAxis);
@@ -571,9 +571,9 @@ namespace qualelia.View.selleTro
 			// With a horizontal base axis, value axes stack as columns from the left and right
 			// edges inward, and the base axis takes the remaining width. Otherwise the value axes
 			// become rows and the base axis becomes a column.
-			if (axisBase.Layout.Align == AxisLayout.AlignType.Horizontal)
+			if (axisBase.Layout.Align == Alignment.Horizontal)
 			{
-				if (axisBase.Layout.Pos == AxisLayout.PosType.TopOrLeft)
+				if (axisBase.Layout.Pos == Position.TopLeft)
 					top += localSize;
 				else
 					bottom -= localSize;
@@ -597,7 +597,7 @@ namespace qualelia.View.selleTro
 					axis.Control.Left = right;
 				}
 
-				if (axisBase.Layout.Pos == AxisLayout.PosType.TopOrLeft)
+				if (axisBase.Layout.Pos == Position.TopLeft)
 					axisBase.Control.Bounds = new Rectangle(left, top - localSize, right - left, localSize);
 				else
 					axisBase.Control.Bounds = new Rectangle(left, bottom, right - left, localSize);
@@ -612,7 +612,7 @@ namespace qualelia.View.selleTro
 				top += localSize * avcManager.TopLeftAxes.Count;
 				bottom -= localSize * avcManager.BottomRightAxes.Count;
 
-				if (axisBase.Layout.Pos == AxisLayout.PosType.TopOrLeft)
+				if (axisBase.Layout.Pos == Position.TopLeft)
 				{
 					axisBase.Control.Location = new Point(left, top);
 					axisBase.Control.Height = bottom - top;

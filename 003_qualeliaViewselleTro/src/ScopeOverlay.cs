@@ -347,14 +347,14 @@ namespace qualelia.View.selleTro
                 {
                     olwTrigBase.Bounds = new Rectangle(
                         baseLength - imageHalf,
-                        basePos == Position.Low ? vLow : vHigh - imageLength,
+                        basePos == Position.TopLeft ? vLow : vHigh - imageLength,
                         imageLength,
                         imageLength);
                 }
                 else
                 {
                     olwTrigBase.Bounds = new Rectangle(
-                        basePos == Position.Low ? vLow : vHigh - imageLength,
+                        basePos == Position.TopLeft ? vLow : vHigh - imageLength,
                         baseLength - imageHalf,
                         imageLength,
                         imageLength);
@@ -381,7 +381,7 @@ namespace qualelia.View.selleTro
                 if (baseAlign == Alignment.Horizontal)
                 {
                     olwTrigValue.Bounds = new Rectangle(
-                        trigValuePos == Position.Low ? bLow : bHigh - imageLength,
+                        trigValuePos == Position.TopLeft ? bLow : bHigh - imageLength,
                         valueLength - imageHalf,
                         imageLength,
                         imageLength);
@@ -390,7 +390,7 @@ namespace qualelia.View.selleTro
                 {
                     olwTrigValue.Bounds = new Rectangle(
                         valueLength - imageHalf,
-                        trigValuePos == Position.Low ? bLow : bHigh - imageLength,
+                        trigValuePos == Position.TopLeft ? bLow : bHigh - imageLength,
                         imageLength,
                         imageLength);
                 }

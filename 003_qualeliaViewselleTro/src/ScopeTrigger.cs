@@ -34,7 +34,7 @@ namespace qualelia.View.selleTro
 		{
 			switch (settings.activeType)
 			{
-				case TriggerType.FixedLevelFreeRunning:
+				case TriggerType.Fixed:
 					return new FixedTrigger(manager, settings.fixedTriggerSettings);
 				case TriggerType.Delayed:
 					// Delayed and unknown types throw, so the settings must name

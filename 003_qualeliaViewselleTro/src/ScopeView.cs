@@ -293,7 +293,7 @@ namespace qualelia.View.selleTro
 
             ChannelType type = ChannelParser.GetChannelType(id);
             // Only sample and Dout channels become curves; other channel types are ignored.
-            if (type == ChannelType.SampleChannel || type == ChannelType.DoutChannel)
+            if (type == ChannelType.Analog || type == ChannelType.Digital)
                 manager.AxisCurveManager.AddCurve(id);
         }
 

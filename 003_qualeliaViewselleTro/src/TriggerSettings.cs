@@ -25,7 +25,7 @@ namespace qualelia.View.selleTro
 			var profiler = ScopeViewPlugin.Profiler;
 			return new TriggerSettings()
 			{
-				activeType = (TriggerType)profiler.ReadProfileInt(section, "activeType", (int)TriggerType.FixedLevelFreeRunning),
+				activeType = (TriggerType)profiler.ReadProfileInt(section, "activeType", (int)TriggerType.Fixed),
 				fixedTriggerSettings = FixedTriggerSettings.LoadFromRegistry()
 			};
 		}

@@ -18,19 +18,25 @@ namespace qualelia.View.Orbit
         /// <summary>
         /// Each axis is aligned vertically and has its own horizontal beginning and end.
         /// </summary>
-        Vertical
+        Vertical,
+        /// <summary>
+        /// Base axes on the left/right side, i.e. vertical.
+        /// </summary>
+        TopLeft = Vertical
     }
     internal enum FillStyle
     {
         None,
         Opaque,
-        Trans
+        Trans,
+        Empty
     }
   public enum AxisValueLabelType
     {
         None,
         Unit,
-        Custom
+        Custom,
+        Name
     }
   public enum CursorStyle
   {
@@ -42,7 +48,8 @@ namespace qualelia.View.Orbit
     {
         Foreground,
         Item,
-        Custom
+        Custom,
+        Color = Item
     }
     /// <summary>
     /// Chooses how an axis range is found; only the manual mode has its meaning stated here.
@@ -54,13 +61,16 @@ namespace qualelia.View.Orbit
         /// </summary>
         Manual,
         DynAuto,
-        DynAutoInc
+        DynAutoInc,
+        Dynamic = DynAuto
     }
     internal enum Notation
     {
         Auto,
         Standard,
-        Scientific
+        Scientific,
+        Intelligent,
+        Prefix
     }
   /// <summary>
   /// Unlike the framework's DashStyle, this one has a None value, so a line can be turned off
@@ -91,7 +101,16 @@ namespace qualelia.View.Orbit
     internal enum Position
     {
         TopLeft,
-        BottomRight
+        BottomRight,
+        Left = TopLeft,
+        Top = TopLeft,
+        Right = BottomRight,
+        Bottom = BottomRight,
+        /// <summary>
+        /// No preference: the axis takes the first side.
+        /// </summary>
+        None = TopLeft,
+        BottomShow = BottomRight
     }
     internal enum LegendArrow
     {

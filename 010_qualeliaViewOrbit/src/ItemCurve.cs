@@ -211,7 +211,7 @@ namespace qualelia.View.Orbit
             var host = manager.View.Host;
             qualelia.View.Utility.DelayProvider provider = manager.View.Provider;
             IChannelInfo2[] infos = null;
-            ((IDataProvider2)provider).AddReferencesEx(new string[] { settings.SpecificSettings.Id }, ref infos);
+            ((IDataProvider2)provider).AddReferencesEx(new string[] { settings.SpecificSettings.Id }, out infos);
             if (infos != null && infos.Length > 0)
                 iInspectra = infos[0];
         }

@@ -138,7 +138,7 @@ namespace qualelia.View.Orbit
             var host = manager.View.Host;
             qualelia.View.Utility.DelayProvider provider = manager.View.Provider;
             IChannelInfo2[] infos = null;
-            ((IDataProvider2)provider).AddReferencesEx(new string[] { SpecificOrbitSettings.SpeedStepResetSignal }, ref infos);
+            ((IDataProvider2)provider).AddReferencesEx(new string[] { SpecificOrbitSettings.SpeedStepResetSignal }, out infos);
             if (infos != null && infos.Length > 0)
                 iResetSpeedStepSignal = infos[0];
         }

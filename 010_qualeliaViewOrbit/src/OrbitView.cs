@@ -22,7 +22,9 @@ namespace qualelia.View.Orbit
 		public enum ViewMode
 		{
 			Orbit,
-			Circle
+			Circle,
+			Cycle,
+			Cross
 		}
 
 		//this timer fires after the form has been resized. 

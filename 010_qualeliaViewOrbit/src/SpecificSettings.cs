@@ -1,7 +1,6 @@
 using System;
 using System.Xml;
 using qualelia.View.Utility;
-using qualelia.View.Orbit.Utility;
 using System.Windows.Forms;
 
 namespace qualelia.View.Orbit

@@ -93,7 +93,7 @@ namespace FlexibleDiagram
                 LayoutManager lm = manager.LayoutManager;
                 for (int i = axes.Count - 1; i >= 0; --i)
                 {
-                    if (!lm.GetValuePos(axes[i].Layout.Position))
+                    if (lm.GetValuePos(axes[i].Layout.Position) == Position.TopLeft)
                         topLeftAxes.Add(axes[i]);
                 }
 
@@ -111,7 +111,7 @@ namespace FlexibleDiagram
                 LayoutManager lm = manager.LayoutManager;
                 for (int i = axes.Count - 1; i >= 0; --i)
                 {
-                    if (lm.GetValuePos(axes[i].Layout.Position))
+                    if (lm.GetValuePos(axes[i].Layout.Position) != Position.TopLeft)
                         bottomRightAxes.Add(axes[i]);
                 }
 
@@ -133,7 +133,7 @@ namespace FlexibleDiagram
         {
             // A false Position puts the axis in the top/left group, matching the split in
             // TopLeftAxes and BottomRightAxes.
-            if (!vAxis.Layout.Position)
+            if (vAxis.Layout.Position == Position.TopLeft)
                 return (TopLeftAxes.Count == 1);
             return (BottomRightAxes.Count == 1);
         }
@@ -405,7 +405,7 @@ namespace FlexibleDiagram
             }
 
             // if this was the last item, show no curves warning
-            manager.OnCurveRemoved();
+            manager.OnCurveRemoved(true);
         }
 
         // Removes an axis if it has no more items assigned to it
@@ -833,7 +833,7 @@ namespace FlexibleDiagram
             manager.View.MarkerGrid.UpdateRows(items);
             manager.View.HarmonicGrid.UpdateRowsAndColumns(items);
 
-            manager.OnCurveAdded();
+            manager.OnCurveAdded(true);
 
             actions.FullLayout = true;
         }

@@ -66,7 +66,7 @@ namespace FlexibleDiagram
             }
             else
             {
-                bShowLabel = ((AxisValue)Parent).CreateSettings().LabelType != AxisValue.AxisLabelTypeChoice.NoLabel;
+                bShowLabel = ((AxisValue)Parent).CreateSettings().LabelType != AxisValueLabelType.None;
             }
 
             if (bShowLabel && !string.IsNullOrEmpty(label))

@@ -402,13 +402,13 @@ using System.Xml;
             customLabel = settings.CustomLabel;
             dynamicZeroLabelSettings = settings.dynamicZeroLabel.Clone();
             dynamicZeroLabel = new DynValue();
-            dynamicZeroLabel.ApplyConfiguration(dynamicZeroLabelSettings, manager.View.Provider, (AdvanceInfo[])null);
+            dynamicZeroLabel.ApplyConfiguration(dynamicZeroLabelSettings, manager.View.Provider, null);
             dynamicMinSettings = settings.dynamicMin.Clone();
             dynamicMin = new DynValue();
-            dynamicMin.ApplyConfiguration(dynamicMinSettings, manager.View.Provider, (AdvanceInfo[])null);
+            dynamicMin.ApplyConfiguration(dynamicMinSettings, manager.View.Provider, null);
             dynamicMaxSettings = settings.dynamicMax.Clone();
             dynamicMax = new DynValue();
-            dynamicMax.ApplyConfiguration(dynamicMaxSettings, manager.View.Provider, (AdvanceInfo[])null);
+            dynamicMax.ApplyConfiguration(dynamicMaxSettings, manager.View.Provider, null);
 
             // Linear scale bounded only by the double range; settings.min/max are always -1 and 1
             // here.
@@ -475,11 +475,11 @@ using System.Xml;
             // this axis behind its back; ApplyConfiguration then re-binds each value to its
             // channel.
             dynamicZeroLabelSettings = settings.dynamicZeroLabel.Clone();
-            dynamicZeroLabel.ApplyConfiguration(dynamicZeroLabelSettings, manager.View.Provider, (AdvanceInfo[])null);
+            dynamicZeroLabel.ApplyConfiguration(dynamicZeroLabelSettings, manager.View.Provider, null);
             dynamicMinSettings = settings.dynamicMin.Clone();
-            dynamicMin.ApplyConfiguration(dynamicMinSettings, manager.View.Provider, (AdvanceInfo[])null);
+            dynamicMin.ApplyConfiguration(dynamicMinSettings, manager.View.Provider, null);
             dynamicMaxSettings = settings.dynamicMax.Clone();
-            dynamicMax.ApplyConfiguration(dynamicMaxSettings, manager.View.Provider, (AdvanceInfo[])null);
+            dynamicMax.ApplyConfiguration(dynamicMaxSettings, manager.View.Provider, null);
 
             this.decimalPlaces = settings.decimalPlaces;
             this.positiveSign = settings.positiveSign;
@@ -699,11 +699,11 @@ using System.Xml;
             // Unlike the constructor and ApplySettings, these settings objects are kept without
             // cloning; the freshly loaded settings object is not used anywhere else.
             loaded.dynamicZeroLabelSettings = settings.dynamicZeroLabel;
-            loaded.dynamicZeroLabel.ApplyConfiguration(settings.dynamicZeroLabel, manager.View.Provider, (AdvanceInfo[])null);
+            loaded.dynamicZeroLabel.ApplyConfiguration(settings.dynamicZeroLabel, manager.View.Provider, null);
             loaded.dynamicMinSettings = settings.dynamicMin;
-            loaded.dynamicMin.ApplyConfiguration(settings.dynamicMin, manager.View.Provider, (AdvanceInfo[])null);
+            loaded.dynamicMin.ApplyConfiguration(settings.dynamicMin, manager.View.Provider, null);
             loaded.dynamicMaxSettings = settings.dynamicMax;
-            loaded.dynamicMax.ApplyConfiguration(settings.dynamicMax, manager.View.Provider, (AdvanceInfo[])null);
+            loaded.dynamicMax.ApplyConfiguration(settings.dynamicMax, manager.View.Provider, null);
             loaded.bLabelZero = settings.bLabelZero;
             loaded.decimalPlaces = settings.decimalPlaces;
             loaded.positiveSign = settings.positiveSign;

@@ -8,26 +8,26 @@ using qualelia.View.Utility;
 
 namespace FlexibleDiagram
 {
-	internal enum Position {TopLeft, BottomRight};
+	internal enum Position {TopLeft, BottomRight, Left = TopLeft, LeftAbove = TopLeft, BelowLeft = BottomRight};
 	internal enum ScaleType {Linear, Logarithmic, Relative};
-	internal enum Alignment {Horizontal, Vertical};
+	internal enum Alignment {Horizontal, Vertical, Top = Vertical};
 	internal enum Notation {Auto, Standard, Scientific};
-	internal enum FillStyle {None, Opaque, Trans};
+	internal enum FillStyle {None, Opaque, Trans, Transparent = Trans, Notusable = None};
 	/// <summary>
 	/// Older set of curve styles, still holding Lines, which CurveStyle no longer has.
 	/// </summary>
-	internal enum OldCurveStyle {Bars, Dots, Lines, Curve};
-	internal enum CurveStyle {Bars, Dots, Curve};
+	internal enum OldCurveStyle {Bars, Dots, Lines, Curve, Columns = Bars};
+	internal enum CurveStyle {Bars, Dots, Curve, Bar = Bars};
 	internal enum ScalingMode {Manual, DynAuto, DynAutoInc};
 	internal enum LegendArrow {None, Top, Bottom};		
 	internal enum LegendNode {Single, First, Center, Last};
 	internal enum MarkerGridColType {Curve, XLabel, X, Y, Phase};
-	internal enum AxisValueColorStyle {Foreground, Item, Custom};
-	public enum AxisValueLabelType {None, Unit, Custom};
-	internal enum SizeMode {Enlarge, Original, Manual};
+	internal enum AxisValueColorStyle {Foreground, Item, Custom, Automatic = Item};
+	public enum AxisValueLabelType {None, Unit, Custom, Number = None};
+	internal enum SizeMode {Enlarge, Original, Manual, Undefined = -1, InChart = Enlarge};
 	public enum CursorStyle { Rectangle, Triangle, Bitmap};
-	public enum LimitType { NoLimits, ServerLimits, CustomLimits };
-	public enum BarAutomaticType { PixelsFixed, PixelsPercentage, PositionRange };
+	public enum LimitType { NoLimits, ServerLimits, CustomLimits, No_Limits = NoLimits };
+	public enum BarAutomaticType { PixelsFixed, PixelsPercentage, PositionRange, Automatic = PixelsFixed };
     public enum DynamicColorType { None, LimitsOverall, PQULimits };
     public enum DashStyleExtended { None, Solid, Dash, DashDot, DashDotDot, Dot};
     /// <summary>

@@ -1110,7 +1110,7 @@ namespace FlexibleDiagram
                 return;
 
             IChannelInfo2[] channelInfos = null;
-            iDataProvider.AddReferencesEx(new string[] { id }, ref channelInfos);
+            iDataProvider.AddReferencesEx(new string[] { id }, out channelInfos);
             if (channelInfos != null && channelInfos.Length > 0)
                 triggerChannel = channelInfos[0];
         }

@@ -115,27 +115,27 @@ namespace FlexibleDiagram
             // Page controls are created lazily through the factories; all pages under one view
             // share the same settings object loaded here.
             var pquView = properties.AddNode(views[1].DisplayName, FlexibleDiagram.Properties.Resources.smallPQU, null, () =>
-                new Settings.ControlGeneral(prefSettingsPQU, true, host, plrHost));
+                new Settings.ControlGeneral(prefSettingsPQU, true, host, plrHost), false);
             properties.AddNode(Properties.Resources.Visuals, Properties.Resources.palette, pquView,
-                () => new Settings.ControlVisuals(prefSettingsPQU, true, plrHost));
+                () => new Settings.ControlVisuals(prefSettingsPQU, true, plrHost), false);
             
             if (!plrHost)
             {
                 properties.AddNode(Properties.Resources.BaseAxes, Properties.Resources.x_axis, pquView, () =>
-                    new Settings.ControlAxisBase(host as IViewHost3, prefSettingsPQU, 0, true, true));
+                    new Settings.ControlAxisBase(host as IViewHost3, prefSettingsPQU, 0, true, true), false);
                 properties.AddNode(Properties.Resources.ValueAxes, Properties.Resources.y_axis, pquView, () =>
-                    new Settings.ControlAxisValue(prefSettingsPQU, 0, true, host));
+                    new Settings.ControlAxisValue(prefSettingsPQU, 0, true, host), false);
                 properties.AddNode(Properties.Resources.SpectrumTable, Properties.Resources.table, pquView, () =>
-                    new Settings.ControlHarmonicTable(prefSettingsPQU, true));
+                    new Settings.ControlHarmonicTable(prefSettingsPQU, true), false);
             }
 
             var prefSettingsNormal = ManagerSettings.LoadFromRegistry(plrHost, false);
             if (plrHost)
             {
                 var normalView = properties.AddNode(views[0].DisplayName, FlexibleDiagram.Properties.Resources.small, null,
-                    () => new Settings.ControlGeneral(prefSettingsNormal, true, host, plrHost));
+                    () => new Settings.ControlGeneral(prefSettingsNormal, true, host, plrHost), false);
                 properties.AddNode(Properties.Resources.Visuals, Properties.Resources.palette, normalView,
-                    () => new Settings.ControlVisuals(prefSettingsNormal, true, plrHost));
+                    () => new Settings.ControlVisuals(prefSettingsNormal, true, plrHost), false);
             }
             
             return properties;

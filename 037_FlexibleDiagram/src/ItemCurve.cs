@@ -435,7 +435,7 @@ namespace FlexibleDiagram
         return;
       DelayProvider pr = manager.View.Provider;
       IChannelInfo2[] resultChannels = null;
-      pr.AddReferencesEx(new[] { id }, ref resultChannels);
+      pr.AddReferencesEx(new[] { id }, out resultChannels);
       // The provider fills resultChannels; the guard assumes it is never left null.
       if (resultChannels.Length == 0) return;
       if (resultChannels[0] is IVectorChannelInfo2)
@@ -501,7 +501,7 @@ namespace FlexibleDiagram
         }
       }
       IChannelInfo2[] curveEntryChannelInfos = null;
-      provider.AddReferencesEx(newCurveEntryIds.ToArray(), ref curveEntryChannelInfos);
+      provider.AddReferencesEx(newCurveEntryIds.ToArray(), out curveEntryChannelInfos);
       foreach (IChannelInfo2 channelInfo in curveEntryChannelInfos)
       {
         if (channels.Count > 0)
@@ -510,7 +510,7 @@ namespace FlexibleDiagram
           channels.AddFirst(channelInfo);
       }
       IChannelInfo2[] curveEntryChannelInfosPhase = null;
-      provider.AddReferencesEx(newCurveEntryPhaseIds.ToArray(), ref curveEntryChannelInfosPhase);
+      provider.AddReferencesEx(newCurveEntryPhaseIds.ToArray(), out curveEntryChannelInfosPhase);
       foreach (IChannelInfo2 channelInfo in curveEntryChannelInfosPhase)
       {
         // Tests channels, not channelsPhase. Both branches append to an empty list in the same
@@ -524,7 +524,7 @@ namespace FlexibleDiagram
         return; // no THD available
       var thdIdentifiers = new[] { thdId };
       IChannelInfo2[] thdChannelInfos = null;
-      provider.AddReferencesEx(thdIdentifiers, ref thdChannelInfos);
+      provider.AddReferencesEx(thdIdentifiers, out thdChannelInfos);
       // thdChannel stays null when the THD id cannot be resolved, and AdvanceTime then records NaN
       // for THD.
       if (thdChannelInfos.Length == 0)

@@ -1570,7 +1570,7 @@ namespace FlexibleDiagram
 			    var managerSettingsCurveSettings = new List<IItemSettings>(managerSettings.acSettings.ItemSettingsList);
                 managerSettingsCurveSettings.Add(csHarmonics);
 
-			    csInterharmonics.DrawPosition = this.AcManager.GetNextDrawPosition(csInterharmonics, managerSettingsCurveSettings);
+			    csInterharmonics.DrawPosition = AcManager.GetNextDrawPosition(csInterharmonics, managerSettingsCurveSettings);
 			    csInterharmonics.ColorIndex = this.AcManager.UnusedCurveColorIndexNotUsing(csHarmonics.ColorIndex);
 
                 var loadCsHarmonics = LoadPQUCurveSettingAfterDrop(csHarmonics, clientInfo, true);

@@ -526,7 +526,7 @@ namespace FlexibleDiagram
                for (int j = 0; j < curveSettings.CurveEntries.Length; j++)
                {
                   var e = curveSettings.CurveEntries[j];
-                  if (e is CurveEntryPQU && e.Enabled)
+                  if (e is CurveEntryPQU && ((CurveEntryPQU)e).Enabled)
                      list.Add((CurveEntryPQU)e);
                }
             }

@@ -6,7 +6,7 @@ using System.Xml;
 
 namespace qualelia.Client.View
 {
-    public delegate void DynamicPropertiesEventHandler(object sender, IView view);
+    public delegate void DynamicPropertiesEventHandler(IViewPreferencesNode prefNode, IView view);
 
     /// <summary>A view shown by the client or a layout.</summary>
     public interface IView : IDisposable
@@ -266,13 +266,20 @@ namespace qualelia.Client.View
         /// <summary>Walks the containers below this view and returns all views of the type (all when empty).</summary>
         public static List<ContainedView> GetAllSubViews(string viewType, bool recursive, IViewContainer container)
         {
+            return GetAllSubViews(viewType, recursive, false, container);
+        }
+
+        /// <param name="includeRetrieved">Also lists the views only an IViewRetriever lists (e.g. hidden tabs).</param>
+        public static List<ContainedView> GetAllSubViews(string viewType, bool recursive, bool includeRetrieved, IViewContainer container)
+        {
             List<ContainedView> ret = new List<ContainedView>();
             if (container == null) return ret;
-            foreach (ContainedView cv in container.GetContainedViews(null))
+            IViewRetriever retriever = container as IViewRetriever;
+            foreach (ContainedView cv in includeRetrieved && retriever != null ? retriever.GetAllViews(null) : container.GetContainedViews(null))
             {
                 if (string.IsNullOrEmpty(viewType) || cv.View.ViewType == viewType) ret.Add(cv);
                 IViewContainer sub = cv.View as IViewContainer;
-                if (recursive && sub != null) ret.AddRange(GetAllSubViews(viewType, true, sub));
+                if (recursive && sub != null) ret.AddRange(GetAllSubViews(viewType, true, includeRetrieved, sub));
             }
             return ret;
         }

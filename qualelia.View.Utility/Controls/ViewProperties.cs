@@ -154,7 +154,7 @@ namespace qualelia.View.Utility
         public List<IViewPreferencesNode> Nodes { get; } = new List<IViewPreferencesNode>();
 
         /// <summary>Adds a page below parent (at the top when null).</summary>
-        public DynamicViewPropertiesNode AddNode(string name, Image image, IViewPreferencesNode parent, Func<Control> createControl, bool autoScroll)
+        public DynamicViewPropertiesNode AddNode(string name, Image image, IViewPreferencesNode parent, Func<Control> createControl, bool autoScroll = false)
         {
             var node = new DynamicViewPropertiesNode(name, image, createControl, autoScroll);
             (parent?.Nodes ?? Nodes).Add(node);

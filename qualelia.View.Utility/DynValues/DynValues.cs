@@ -36,7 +36,7 @@ namespace qualelia.View.Utility
         /// <summary>Static and without a number: the value is switched off.</summary>
         public bool IsDisabled() => IsStatic() && double.IsNaN(defaultValue);
 
-        public void SetStatic(double value)
+        public virtual void SetStatic(double value)
         {
             channelId = string.Empty;
             defaultValue = value;
@@ -48,7 +48,7 @@ namespace qualelia.View.Utility
             visitor.Visit("defaultValue", ref defaultValue);
         }
 
-        public void SaveToXml(XmlWriter xmlOut)
+        public virtual void SaveToXml(XmlWriter xmlOut)
         {
             xmlOut.WriteElementString("channelId", channelId);
             xmlOut.WriteElementString("defaultValue", defaultValue.ToString("R", CultureInfo.InvariantCulture));
@@ -66,10 +66,13 @@ namespace qualelia.View.Utility
             profiler.WriteProfileDouble(section, "defaultValue", defaultValue);
         }
 
-        public DynValueSettings Clone() => (DynValueSettings)MemberwiseClone();
+        public virtual DynValueSettings Clone() => (DynValueSettings)MemberwiseClone();
+
+        /// <summary>Orders by the static value (zone limits are sorted by it).</summary>
+        public int CompareTo(DynValueSettings other) => defaultValue.CompareTo(other.defaultValue);
 
         /// <summary>Equal in channel and static value.</summary>
-        public bool EqualsNotOverride(object obj)
+        public virtual bool EqualsNotOverride(object obj)
             => obj is DynValueSettings other && other.channelId == channelId && (other.defaultValue == defaultValue || double.IsNaN(other.defaultValue) && double.IsNaN(defaultValue));
 
         /// <summary>The text put on the clipboard: the channel id, or the static value.</summary>
@@ -137,7 +140,7 @@ namespace qualelia.View.Utility
         public double CurrentValue { get; private set; }
 
         /// <summary>Takes the settings; a channel that the parser does not know is treated as static.</summary>
-        public void ApplyConfiguration(DynValueSettings newSettings, IDataProvider provider, IChannelIdParser parser)
+        public void ApplyConfiguration(DynValueSettings newSettings, IDataProvider provider, IChannelIdParser parser = null)
         {
             Remove(provider);
             settings = newSettings ?? new DynValueSettings(0.0);

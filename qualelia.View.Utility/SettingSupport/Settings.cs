@@ -18,6 +18,26 @@ namespace qualelia.View.Utility.SettingSupport
             VisitAll(new SaveToXmlVisitor(xmlOut));
         }
 
+        /// <summary>Writes all values as elements at the writer's position.</summary>
+        public virtual void SaveToXml(XmlTextWriter xmlOut)
+        {
+            foreach (XmlNode child in ToXml().ChildNodes)
+                child.WriteTo(xmlOut);
+        }
+
+        XmlElement ToXml()
+        {
+            var doc = new XmlDocument();
+            XmlElement root = doc.CreateElement("Settings");
+            doc.AppendChild(root);
+            SaveToXml(root);
+            return root;
+        }
+
+        /// <summary>Whether other is of the same class and holds the same values.</summary>
+        public bool HasEqualSettings(Settings other)
+            => other != null && other.GetType() == GetType() && other.ToXml().InnerXml == ToXml().InnerXml;
+
         /// <summary>Reads all values from the child elements of xmlIn; missing values keep their current value.</summary>
         public virtual void LoadFromXml(XmlNode xmlIn)
         {
@@ -40,11 +60,17 @@ namespace qualelia.View.Utility.SettingSupport
         /// <summary>Copies all visited values into other (an instance of the same class).</summary>
         public virtual void CopyTo(Settings other)
         {
-            var doc = new XmlDocument();
-            XmlElement root = doc.CreateElement("Settings");
-            doc.AppendChild(root);
-            SaveToXml(root);
-            other.LoadFromXml(root);
+            other.LoadFromXml(ToXml());
+        }
+    }
+
+    public static class SettingsCopier
+    {
+        /// <summary>Copies all values of src into dst and returns dst.</summary>
+        public static T Copy<T>(T src, T dst) where T : Settings
+        {
+            src.CopyTo(dst);
+            return dst;
         }
     }
 

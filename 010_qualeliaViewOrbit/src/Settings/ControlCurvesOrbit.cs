@@ -556,7 +556,7 @@ namespace qualelia.View.Orbit.Settings
 
         #region IControlItem
 
-        public qualelia.Client.View.IItemSettings ItemSettings
+        public IItemSettings ItemSettings
         {
             get { return settings; }
         }

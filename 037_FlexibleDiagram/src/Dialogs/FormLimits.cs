@@ -102,7 +102,7 @@ namespace FlexibleDiagram.Dialogs
             this.colLineStyleUpper.ColumnEdit = this.repositoryItemLineStyle;
             // The line style combo lists the DashStyleExtended values with display names from the
             // DashStyles resource.
-            EnumNameRetriever<qualelia.Data.DashStyleExtended> enr =  new EnumNameRetriever<DashStyleExtended>(Properties.Resources.DashStyles);
+            EnumNameRetriever<DashStyleExtended> enr =  new EnumNameRetriever<DashStyleExtended>(Properties.Resources.DashStyles);
             repositoryItemLineStyle.Items.Add(new EnumWithName<DashStyleExtended>(DashStyleExtended.None, enr.GetName(DashStyleExtended.None)));
             repositoryItemLineStyle.Items.Add(new EnumWithName<DashStyleExtended>(DashStyleExtended.Solid, enr.GetName(DashStyleExtended.Solid)));
             repositoryItemLineStyle.Items.Add(new EnumWithName<DashStyleExtended>(DashStyleExtended.Dash, enr.GetName(DashStyleExtended.Dash)));

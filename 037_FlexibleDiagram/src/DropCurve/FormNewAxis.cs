@@ -11,7 +11,7 @@ namespace FlexibleDiagram.DropCurve
 	/// </summary>
 	internal class FormNewAxis : Form
 	{
-		private FlexibleDiagram.Settings.ManagerSettings settings;
+		private FlexibleDiagram.ManagerSettings settings;
 		private int index;
 		private Control ctrlSettings;
 
@@ -23,7 +23,7 @@ namespace FlexibleDiagram.DropCurve
 		/// <summary>
 		/// Returns the same instance passed to the constructor.
 		/// </summary>
-		public FlexibleDiagram.Settings.ManagerSettings MngrSettings { get { return settings; } }
+		public FlexibleDiagram.ManagerSettings MngrSettings { get { return settings; } }
 
 		public enum SettingsType
 		{
@@ -36,7 +36,7 @@ namespace FlexibleDiagram.DropCurve
 		/// type must be BaseAxis or ValueAxis: no other case assigns ctrlSettings, and the lines
 		/// after the switch use it.
 		/// </summary>
-		public FormNewAxis(FlexibleDiagram.Settings.ManagerSettings settings, int index, IViewHost host, SettingsType type, bool bPQUView)
+		public FormNewAxis(FlexibleDiagram.ManagerSettings settings, int index, IViewHost host, SettingsType type, bool bPQUView)
 		{
 			InitializeComponent();
 			switch (type)

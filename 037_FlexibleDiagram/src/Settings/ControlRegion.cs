@@ -5,7 +5,7 @@ using qualelia.View.Utility;
 
 namespace FlexibleDiagram.Settings
 {
-	internal partial class ControlRegion : System.Windows.Forms.UserControl, qualelia.View.Utility.IViewPropertyControl, FlexibleDiagram.Settings.IControlItem
+	internal partial class ControlRegion : System.Windows.Forms.UserControl, qualelia.View.Utility.IViewPropertyControl, FlexibleDiagram.IControlItem
 	{
 
 		private ManagerSettings managerSettings;

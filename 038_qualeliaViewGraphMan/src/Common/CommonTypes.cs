@@ -31,23 +31,6 @@ namespace qualelia.View.GraphMan.Common
         bool ValidateData();
     }
 
-    public enum ScientificMode
-    {
-        Auto,
-        Never,
-        Always,
-        SI
-    }
-
-    public enum ScaleModeEnum
-    {
-        Auto,
-        Manual,
-        DynamicAuto,
-        DynamicAutoIncrOnly,
-        VisualRange
-    }
-
     /// <summary>
     /// A node of the properties tree whose page (a control of the given type, made with the given
     /// arguments) is created when first shown and then loaded from the data source.

@@ -1,139 +1,237 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Drawing.Imaging;
 using System.Windows.Forms;
 
 namespace qualelia.Utility
 {
     /// <summary>
-    /// Paints overlay windows (rubber bands, markers, legends) on top of a host control after the
-    /// control has painted itself; higher layers paint last.
+    /// Draws overlay windows (markers, trigger lines, legends, rubber bands) over a control, in z order,
+    /// after the control has painted: on its Paint event and, for controls that paint without raising
+    /// it, once the message queue is idle after the control was invalidated. Overlays take no mouse
+    /// input, so the control keeps it.
     /// </summary>
     public class OverlayWindowManager : IDisposable
     {
-        readonly Control host;
-        readonly List<OverlayWindow> windows = new List<OverlayWindow>();
-        bool visible;
+        private readonly Control owner;
+        private readonly List<OverlayWindow> windows = new List<OverlayWindow>();
+        private bool visible = true;
+        private bool pending;
 
-        public OverlayWindowManager(Control host)
+        public OverlayWindowManager(Control owner)
         {
-            this.host = host;
-            host.Paint += OnHostPaint;
+            this.owner = owner;
+            owner.Paint += OwnerPaint;
+            owner.Invalidated += OwnerInvalidated;
+            Application.Idle += ApplicationIdle;
         }
 
+        /// <summary>Shows or hides all overlays at once.</summary>
         public bool Visible
         {
-            get { return visible; }
-            set { if (visible != value) { visible = value; host.Invalidate(); } }
+            get => visible;
+            set { if (visible != value) { visible = value; Invalidate(owner.ClientRectangle); } }
         }
 
-        public OverlayWindow CreateOverlayWindow(Rectangle bounds, Action<Graphics, Rectangle> paint, int layer)
+        /// <summary>A new overlay (bounds in owner coordinates); higher zLevels are drawn above lower ones.</summary>
+        public OverlayWindow CreateOverlayWindow(Rectangle bounds, PaintEventHandler paintHandler, int zLevel = 0)
         {
-            var w = new OverlayWindow(this, bounds, paint, layer);
-            windows.Add(w);
-            windows.Sort((a, b) => a.Layer.CompareTo(b.Layer));
-            host.Invalidate(bounds);
+            var w = new OverlayWindow(this, bounds, paintHandler, zLevel);
+            int i = windows.FindLastIndex(o => o.ZLevel <= zLevel);
+            windows.Insert(i + 1, w);
+            Invalidate(bounds);
             return w;
         }
 
+        /// <summary>An overlay painted by paint(graphics, bounds).</summary>
+        public OverlayWindow CreateOverlayWindow(Rectangle bounds, Action<Graphics, Rectangle> paint, int zLevel = 0)
+            => CreateOverlayWindow(bounds, (s, e) => paint(e.Graphics, e.ClipRectangle), zLevel);
+
         internal void Remove(OverlayWindow w)
         {
-            windows.Remove(w);
-            if (!host.IsDisposed) host.Invalidate(w.Bounds);
+            if (windows.Remove(w))
+                Invalidate(w.Bounds);
         }
+
+        /// <summary>Redraws the overlays after the owner moved or changed size.</summary>
+        public void UpdatePosition() => Invalidate(owner.ClientRectangle);
 
         internal void Invalidate(Rectangle r)
         {
-            if (!host.IsDisposed) host.Invalidate(r);
+            if (!r.IsEmpty && !owner.IsDisposed)
+                owner.Invalidate(r);
         }
 
-        void OnHostPaint(object sender, PaintEventArgs e)
+        internal void Update()
         {
-            if (!visible) return;
-            foreach (var w in windows.ToArray())
-                if (w.Visible && w.Bounds.IntersectsWith(e.ClipRectangle))
-                {
-                    var state = e.Graphics.Save();
-                    e.Graphics.SetClip(w.Bounds);
-                    w.Paint(e.Graphics, w.Bounds);
-                    e.Graphics.Restore(state);
-                }
+            if (!owner.IsDisposed)
+                owner.Update();
+        }
+
+        private void OwnerPaint(object sender, PaintEventArgs e)
+        {
+            PaintOverlays(e.Graphics, e.ClipRectangle);
+            pending = false;
+        }
+
+        private void OwnerInvalidated(object sender, InvalidateEventArgs e) => pending = true;
+
+        private void ApplicationIdle(object sender, EventArgs e)
+        {
+            if (!pending || owner.IsDisposed || !owner.IsHandleCreated || !owner.Visible)
+                return;
+            pending = false;
+            using (Graphics g = owner.CreateGraphics())
+                PaintOverlays(g, owner.ClientRectangle);
+        }
+
+        private void PaintOverlays(Graphics g, Rectangle clip)
+        {
+            if (!visible)
+                return;
+            foreach (OverlayWindow w in windows.ToArray())
+            {
+                Rectangle r = Rectangle.Intersect(w.Bounds, clip);
+                if (!w.Visible || r.IsEmpty)
+                    continue;
+                GraphicsState state = g.Save();
+                g.SetClip(r);
+                w.Paint(owner, g);
+                g.Restore(state);
+            }
         }
 
         public void Dispose()
         {
-            host.Paint -= OnHostPaint;
+            Application.Idle -= ApplicationIdle;
+            owner.Paint -= OwnerPaint;
+            owner.Invalidated -= OwnerInvalidated;
             windows.Clear();
         }
     }
 
-    public class OverlayWindow : IDisposable
+    /// <summary>One overlay: a rectangle of the owner (owner coordinates) painted by its handler.</summary>
+    public class OverlayWindow
     {
-        readonly OverlayWindowManager manager;
-        Rectangle bounds;
-        bool visible = true;
-        internal readonly Action<Graphics, Rectangle> Paint;
-        public int Layer { get; }
+        private readonly OverlayWindowManager manager;
+        private readonly PaintEventHandler paintHandler;
+        private Rectangle bounds;
+        private bool visible = true;
+        private int alpha = 255;
 
-        internal OverlayWindow(OverlayWindowManager manager, Rectangle bounds, Action<Graphics, Rectangle> paint, int layer)
+        internal OverlayWindow(OverlayWindowManager manager, Rectangle bounds, PaintEventHandler paintHandler, int zLevel)
         {
             this.manager = manager;
             this.bounds = bounds;
-            Paint = paint;
-            Layer = layer;
+            this.paintHandler = paintHandler;
+            ZLevel = zLevel;
         }
+
+        public int ZLevel { get; }
 
         public Rectangle Bounds
         {
-            get { return bounds; }
-            set { manager.Invalidate(bounds); bounds = value; manager.Invalidate(bounds); }
+            get => bounds;
+            set
+            {
+                if (bounds == value) return;
+                if (visible) manager.Invalidate(bounds);
+                bounds = value;
+                if (visible) manager.Invalidate(bounds);
+            }
         }
 
         public bool Visible
         {
-            get { return visible; }
-            set { visible = value; manager.Invalidate(bounds); }
+            get => visible;
+            set { if (visible != value) { visible = value; manager.Invalidate(bounds); } }
+        }
+
+        /// <summary>Opacity of the overlay, 0 (invisible) to 255 (opaque).</summary>
+        public int Alpha
+        {
+            get => alpha;
+            set
+            {
+                value = Math.Max(0, Math.Min(255, value));
+                if (alpha != value) { alpha = value; Invalidate(); }
+            }
         }
 
         public void Invalidate() => manager.Invalidate(bounds);
 
-        public void Dispose() => manager.Remove(this);
+        /// <summary>Repaints a part of the overlay, given in owner coordinates.</summary>
+        public void Invalidate(Rectangle rect) => manager.Invalidate(Rectangle.Intersect(rect, bounds));
+
+        /// <summary>Paints invalidated parts now.</summary>
+        public void Update() => manager.Update();
+
+        internal void Paint(object sender, Graphics g)
+        {
+            if (paintHandler == null || alpha == 0)
+                return;
+            if (alpha == 255)
+            {
+                paintHandler(sender, new PaintEventArgs(g, bounds));
+                return;
+            }
+            // Translucent: paint into a bitmap, then blend it onto the owner.
+            using (var bmp = new Bitmap(bounds.Width, bounds.Height))
+            {
+                using (Graphics bg = Graphics.FromImage(bmp))
+                {
+                    bg.TranslateTransform(-bounds.X, -bounds.Y);
+                    paintHandler(sender, new PaintEventArgs(bg, bounds));
+                }
+                using (var attr = new ImageAttributes())
+                {
+                    attr.SetColorMatrix(new ColorMatrix { Matrix33 = alpha / 255f });
+                    g.DrawImage(bmp, bounds, 0, 0, bmp.Width, bmp.Height, GraphicsUnit.Pixel, attr);
+                }
+            }
+        }
+
+        /// <summary>Takes the overlay off its manager for good.</summary>
+        public void Close() => manager.Remove(this);
     }
 
-    /// <summary>
-    /// A zoom frame drawn in an overlay window from the point where dragging started.
-    /// </summary>
+    /// <summary>A rectangle outline dragged from an origin within bounds, drawn as an overlay.</summary>
     public class RubberBand : IDisposable
     {
-        readonly OverlayWindow window;
-        readonly Rectangle clip;
-        readonly Color color;
-        readonly int width;
-        Rectangle frame;
+        private readonly Rectangle limits;
+        private readonly Pen pen;
+        private readonly OverlayWindow window;
+        private Rectangle rect;
 
-        public RubberBand(OverlayWindowManager manager, Rectangle clip, Point origin, Color color, int width)
+        public RubberBand(OverlayWindowManager manager, Rectangle bounds, Point origin, Color color, int width)
         {
-            this.clip = clip;
-            this.color = color;
-            this.width = width;
-            frame = new Rectangle(origin, Size.Empty);
-            window = manager.CreateOverlayWindow(Rectangle.Empty, PaintFrame, 100);
+            limits = bounds;
+            pen = new Pen(color, width);
+            rect = new Rectangle(origin, Size.Empty);
+            window = manager.CreateOverlayWindow(Rectangle.Empty, Paint, int.MaxValue);
         }
 
-        public Rectangle Frame => frame;
-
+        /// <summary>Moves the band to r, kept within the bounds given at creation.</summary>
         public void MoveTo(Rectangle r)
         {
-            frame = Rectangle.Intersect(r, clip);
-            window.Bounds = Rectangle.Inflate(frame, width, width);
+            rect = Rectangle.Intersect(r, limits);
+            Rectangle b = rect;
+            b.Inflate((int)pen.Width + 1, (int)pen.Width + 1);
+            window.Bounds = b;
         }
 
-        void PaintFrame(Graphics g, Rectangle bounds)
+        private void Paint(object sender, PaintEventArgs e)
         {
-            using (var pen = new Pen(color, width))
-                g.DrawRectangle(pen, frame);
+            if (rect.Width > 0 && rect.Height > 0)
+                e.Graphics.DrawRectangle(pen, rect);
         }
 
-        public void Dispose() => window.Dispose();
+        public void Dispose()
+        {
+            window.Close();
+            pen.Dispose();
+        }
     }
 }

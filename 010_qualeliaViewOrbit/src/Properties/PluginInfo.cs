@@ -1,0 +1,5 @@
+using qualelia.Client.View;
+
+// The client's ViewPluginManager finds the plug-in class of Plugins/View.Orbit.dll through this attribute.
+[assembly: ViewPluginClass(typeof(qualelia.View.Orbit.OrbitViewPlugin))]
+

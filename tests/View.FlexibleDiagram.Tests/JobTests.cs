@@ -1,0 +1,97 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using qualelia.Client.View;
+using Xunit;
+
+namespace View.FlexibleDiagram.Tests
+{
+    public class JobTests
+    {
+        static readonly string Dir = Path.GetDirectoryName(typeof(JobTests).Assembly.Location);
+
+        static IViewPlugin2 LoadPlugin(IViewHost host)
+        {
+            // what the client's ViewPluginManager does: the class named by the assembly's attribute
+            Assembly asm = Assembly.LoadFrom(Path.Combine(Dir, "View.FlexibleDiagram.dll"));
+            var attr = (ViewPluginClassAttribute)asm.GetCustomAttributes(typeof(ViewPluginClassAttribute), false).Single();
+            var plugin = (IViewPlugin2)Activator.CreateInstance(attr.PluginType);
+            plugin.SetHost(host);
+            return plugin;
+        }
+
+        [Fact]
+        public void LoaderFindsThePluginAndCreatesTheDiagramView()
+        {
+            IViewPlugin2 plugin = LoadPlugin(new TestHost());
+            ViewInfo info = plugin.GetViews().Single();
+            using (IView view = plugin.CreateView(info.Type))
+            {
+                Assert.Equal("FlexibleDiagramViewPQU", view.ViewType);
+                Assert.NotNull(view.MainControl);
+            }
+        }
+
+        /// <summary>
+        /// A channel of the host is dropped on the diagram. A plain curve needs the licence the host grants
+        /// (the client asks the server, whose stand-in refuses): unlicensed the drop adds no curve; licensed
+        /// the curve's plot data follows the value the host hands it at each time step. (Painting the curve
+        /// goes through gdi32, which Mono lacks, so the test reads the data the painter is given.)
+        /// </summary>
+        [Fact]
+        public void ViewPlotsTheHostsValues()
+        {
+            var host = new TestHost();
+            using (IView view = LoadPlugin(host).CreateView("FlexibleDiagramView", host))
+            {
+                view.MainControl.Size = new Size(600, 400);
+                host.Values["[1:0]"] = 10;
+                view.AddChannel("[1:0]");
+                Assert.Null(Curve(view));
+
+                ((ILicensedView)view).Licensed = true;
+                view.AddChannel("[1:0]");
+                object curve = Curve(view);
+                Assert.Equal(new[] { 10.0 }, Advance(view, curve));
+                host.Values["[1:0]"] = 90;
+                Assert.Equal(new[] { 90.0 }, Advance(view, curve));
+            }
+        }
+
+        static long t = 10000000;
+
+        static object Get(object o, string name)
+        {
+            for (Type ty = o.GetType(); ty != null; ty = ty.BaseType)
+            {
+                const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+                FieldInfo f = ty.GetField(name, all);
+                if (f != null) return f.GetValue(o);
+                PropertyInfo p = ty.GetProperty(name, all);
+                if (p != null) return p.GetValue(o);
+            }
+            throw new MissingMemberException(o.GetType().Name, name);
+        }
+
+        static object Curve(IView view)
+            => ((IEnumerable)Get(Get(Get(view, "manager"), "AcManager"), "Items")).Cast<object>().FirstOrDefault(i => i.GetType().Name == "ItemCurve");
+
+        /// <summary>Time steps until the diagram's update interval has passed; the values of the curve's newest plot data.</summary>
+        static double[] Advance(IView view, object curve)
+        {
+            for (int i = 0; i < 3; i++)
+            {
+                t += 10000000;
+                ((IMultiSourceView)view).AdvanceTime(new[] { new AdvanceInfo(t, false) });
+                Thread.Sleep(600);
+            }
+            object data = ((IEnumerable)Get(curve, "newData")).Cast<object>().Last();
+            return ((IEnumerable<double>)Get(data, "signalData")).ToArray();
+        }
+    }
+}
