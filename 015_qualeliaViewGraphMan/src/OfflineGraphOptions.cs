@@ -4,15 +4,7 @@ using Control=System.Windows.Forms.Control;
 
 namespace qualelia.View.GraphMan
 {
-    /// <summary>
-    /// Where offline data is read from.
-    /// </summary>
-    enum FileSourceMode
-    {
-        MonitorFile,
-        MonitorDirectory,
-        Technostring
-    }
+    // FileSourceMode, SignalMirrorMode, ClearGraphMode and LiveDataMode: see OfflineGraphConfig.cs.
     enum OfflineXAxisRangeMode
     {
         Full,
@@ -30,20 +22,6 @@ namespace qualelia.View.GraphMan
         Double
     }
 
-    enum SignalMirrorMode
-    {
-        Never,
-        Always,
-        OnSignal
-    }
-
-    enum ClearGraphMode
-    {
-        Never,
-        IfFileNotFound,
-        OnSignal
-    }
-
     /// <summary>
     /// Which column, if any, a text file uses as x base.
     /// </summary>
@@ -52,13 +30,5 @@ namespace qualelia.View.GraphMan
         None,
         Absolute,
         Relative
-    }
-    /// <summary>
-    /// Whether live data is shown in full or only up to the live position.
-    /// </summary>
-    enum LiveDataMode
-    {
-        Full,
-        UpToLivePos
     }
 }
