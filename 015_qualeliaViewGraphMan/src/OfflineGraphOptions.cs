@@ -4,7 +4,17 @@ using Control=System.Windows.Forms.Control;
 
 namespace qualelia.View.GraphMan
 {
-    // FileSourceMode, SignalMirrorMode, ClearGraphMode and LiveDataMode: see OfflineGraphConfig.cs.
+#if COPY // copy of OfflineGraphConfig.cs, which is built
+    /// <summary>
+    /// Where offline data is read from.
+    /// </summary>
+    enum FileSourceMode
+    {
+        MonitorFile,
+        MonitorDirectory,
+        Technostring
+    }
+#endif
     enum OfflineXAxisRangeMode
     {
         Full,
@@ -22,6 +32,24 @@ namespace qualelia.View.GraphMan
         Double
     }
 
+#if COPY // copy of OfflineGraphConfig.cs, which is built
+    enum SignalMirrorMode
+    {
+        Never,
+        Always,
+        OnSignal
+    }
+#endif
+
+#if COPY // copy of OfflineGraphConfig.cs, which is built
+    enum ClearGraphMode
+    {
+        Never,
+        IfFileNotFound,
+        OnSignal
+    }
+#endif
+
     /// <summary>
     /// Which column, if any, a text file uses as x base.
     /// </summary>
@@ -31,4 +59,14 @@ namespace qualelia.View.GraphMan
         Absolute,
         Relative
     }
+#if COPY // copy of OfflineGraphConfig.cs, which is built
+    /// <summary>
+    /// Whether live data is shown in full or only up to the live position.
+    /// </summary>
+    enum LiveDataMode
+    {
+        Full,
+        UpToLivePos
+    }
+#endif
 }

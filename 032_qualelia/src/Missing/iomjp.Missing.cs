@@ -1,0 +1,21 @@
+using System.Linq;
+using System.Windows.Forms;
+
+// Members of the main window that its callers use and no piece of iomjp declares.
+public partial class iomjp : Form
+{
+    /// <summary>The open main window of the I/O manager (the most recently opened one), or null.</summary>
+    public static iomjp ape => Application.OpenForms.OfType<iomjp>().LastOrDefault();
+
+    public static iomjp Instance => ape;
+
+    /// <summary>Takes a panel out of its parent and disposes it when <paramref name="dispose"/> is set; null is ignored.</summary>
+    public static void iomi(Control control, bool dispose)
+    {
+        if (control == null)
+            return;
+        control.Parent?.Controls.Remove(control);
+        if (dispose)
+            control.Dispose();
+    }
+}
