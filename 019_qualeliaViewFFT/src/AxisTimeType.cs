@@ -9,6 +9,9 @@ namespace qualelia.View.FFT
     public enum AxisTimeType
     {
         TimePlanes,
-        TimeStamps
+        TimeStamps,
+        RecordNumber,
+        BeforeTrigger,
+        NrPlanes = TimePlanes
     }
 }

@@ -3537,6 +3537,11 @@ namespace qualelia.View.FFT
         {
             FFT = 0,
             Cycle = 1,
+            Spectrum = FFT,
+            Main = FFT,
+            Classic = FFT,
+            Normal = FFT,
+            SingleCurve = FFT,
         }
     }
 }

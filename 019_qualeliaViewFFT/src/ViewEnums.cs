@@ -7,7 +7,9 @@ namespace qualelia.View.FFT
     {
         Both,
         Odd, 
-        Even
+        Even,
+        All = Both,
+        OddAndEven = Both
     }
 
     public enum OrderUnit
@@ -62,6 +64,8 @@ namespace qualelia.View.FFT
     public enum Position
     {
         TopLeft,
-        BottomRight
+        BottomRight,
+        Close = TopLeft,
+        Left = TopLeft
     }
 }

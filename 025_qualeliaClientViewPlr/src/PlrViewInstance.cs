@@ -415,7 +415,7 @@ namespace qualelia.Client.View.Plr
             var result = visibleConditionEvaluator.GetValueAt(advanceInfos);
 
             // An invalid signal result falls back to the condition's default value.
-            if (result == SignalResult.Invalid)
+            if (result == SignalResult.Unknown)
                 return VisibleCondition.DefaultValue;
 
             return result == SignalResult.True;
@@ -425,7 +425,7 @@ namespace qualelia.Client.View.Plr
         {
             var result = enableConditionEvaluator.GetValueAt(advanceInfos);
 
-            if (result == SignalResult.Invalid)
+            if (result == SignalResult.Unknown)
                 return this.EnableCondition.DefaultValue;
 
             return result == SignalResult.True;

@@ -8,6 +8,7 @@ using qualelia.Client.View.Plr.Dynamics;
 using qualelia.Client.View.Plr.PropertyModel;
 using qualelia.View.Utility;
 using qualelia.Client.View.Plr.QPanelSettings;
+using qualelia.Client.View.Plr.Properties;
 
 namespace qualelia.Client.View.Plr
 {
@@ -57,7 +58,7 @@ namespace qualelia.Client.View.Plr
         {
             foreach (var viewLoadTimeAveragerKeyValuePair in viewLoadTimeAveragers)
             {
-                System.Diagnostics.Debug.WriteLine($"{viewLoadTimeAveragerKeyValuePair.Key}={viewLoadTimeAveragerKeyValuePair.Value.Average}ms");
+                System.Diagnostics.Debug.WriteLine($"{viewLoadTimeAveragerKeyValuePair.Key}={viewLoadTimeAveragerKeyValuePair.Value.GetAverage()}ms");
             }
         }
     }

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using qualelia.View.Utility;
-using qualelia.Client.View.Plr.QPanelSettings.PlrSettings;
+using static qualelia.Client.View.Plr.QPanelSettings.PlrSettings;
 using qualelia.Client.View.Plr.Properties;
 using System.Windows.Forms;
 

@@ -58,6 +58,13 @@ namespace qualelia.View.Utility
             xmlOut.AddElement("NumberFormatter_PositiveSign", PositiveSign);
         }
 
+        public void SaveToXml(XmlWriter xmlOut)
+        {
+            xmlOut.AddElement("NumberFormatter_NrBeforePoint", NrBeforePoint);
+            xmlOut.AddElement("NumberFormatter_NrAfterPoint", NrAfterPoint);
+            xmlOut.AddElement("NumberFormatter_PositiveSign", PositiveSign);
+        }
+
         public void LoadFromXml(XmlNode xmlIn)
         {
             NrBeforePoint = xmlIn.LoadElementInt("NumberFormatter_NrBeforePoint", NrBeforePoint);

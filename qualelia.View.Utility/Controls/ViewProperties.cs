@@ -153,10 +153,10 @@ namespace qualelia.View.Utility
 
         public List<IViewPreferencesNode> Nodes { get; } = new List<IViewPreferencesNode>();
 
-        /// <summary>Adds a page below parent (at the top when null).</summary>
-        public DynamicViewPropertiesNode AddNode(string name, Image image, IViewPreferencesNode parent, Func<Control> createControl, bool autoScroll = false)
+        /// <summary>Adds a page below parent (at the top when null); dlg is the node's autoScroll (the page fills the properties area).</summary>
+        public DynamicViewPropertiesNode AddNode(string name, Image image, IViewPreferencesNode parent, Func<Control> createControl, bool dlg = false)
         {
-            var node = new DynamicViewPropertiesNode(name, image, createControl, autoScroll);
+            var node = new DynamicViewPropertiesNode(name, image, createControl, dlg);
             (parent?.Nodes ?? Nodes).Add(node);
             return node;
         }

@@ -1,10 +1,5 @@
 using qualelia.Client.View.Plr.ViewObjects.Group;
-using qualelia.Client.View.Plr.ViewObjects.Button;
 using qualelia.Client.View.Plr.ViewObjects.Label;
-using qualelia.Client.View.Plr.ViewObjects.Panel;
-using qualelia.Client.View.Plr.ViewObjects.TextBox;
-using qualelia.Client.View.Plr.ViewObjects.PictureBox;
-using qualelia.Client.View.Plr.ViewObjects.ComboBox;
 using System;
 using System.Windows.Forms;
 using System.Drawing;
@@ -14,7 +9,6 @@ using System.ComponentModel;
 using System.Windows.Forms.Design;
 using System.Collections.Generic;
 using System.Linq;
-using qualelia.Client.View.Plr.ViewObjects.Timer;
 using qualelia.Client.View.Plr.Properties;
 
 namespace qualelia.Client.View.Plr.Designer

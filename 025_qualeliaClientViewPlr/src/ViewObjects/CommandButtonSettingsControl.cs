@@ -14,8 +14,6 @@ using qualelia.View.Utility.UserStrings.UI;
 
 namespace qualelia.Client.View.Plr.ViewObjects
 {
-    using Label = System.Windows.Forms.Label;
-
 	/// <summary>
 	/// Property page for one command button. Constructed with null settings it edits the stored
 	/// defaults instead.
@@ -38,24 +36,24 @@ namespace qualelia.Client.View.Plr.ViewObjects
 
 		private System.ComponentModel.IContainer components;
 		private TextBox tbText;
-		private Label label1;
+		private System.Windows.Forms.Label label1;
 		private GroupBox groupBox;
 		private TextBox tbImageAlign;
-		private Label label5;
-		private Label label4;
+		private System.Windows.Forms.Label label5;
+		private System.Windows.Forms.Label label4;
 		private TextBox tbFont;
-		private Label label3;
+		private System.Windows.Forms.Label label3;
 		private TextBox tbTextAlign;
-		private Label label2;
+		private System.Windows.Forms.Label label2;
 		private PictureBox pbImage;
 		private OpenFileDialog fdImage;
 		private Button btClearImage;
 		private Button btOpenImage;
-		private Label path;
-		private Label label18;
-		private Label label17;
-		private Label label16;
-		private Label label15;
+		private System.Windows.Forms.Label path;
+		private System.Windows.Forms.Label label18;
+		private System.Windows.Forms.Label label17;
+		private System.Windows.Forms.Label label16;
+		private System.Windows.Forms.Label label15;
 		private ButtonColorEdit btBorderColor;
 		private ButtonColorEdit btBackground;
 		private ButtonColorEdit btForeground;
@@ -65,15 +63,15 @@ namespace qualelia.Client.View.Plr.ViewObjects
 		private NumericUpDown udBorderSize;
 		private CheckBox ckShowFrame;
 		private CheckBox ckChangeCursor;
-		private Label label21;
+		private System.Windows.Forms.Label label21;
 		private CheckBox ckShowBorderInDesignMode;
 		private GroupBox groupBox1;
 		private GroupBox groupBox3;
 		private NumericUpDown udChangeBackground;
 		private NumericUpDown udShowFrameBorderSize;
 		private ButtonColorEdit udShowFrameBorderColor;
-		private Label label6;
-		private Label label19;
+		private System.Windows.Forms.Label label6;
+		private System.Windows.Forms.Label label19;
 		private CheckBox ckSaveInLayout;
 		private TextBox tbTooltip;
 		private CheckBox ckShowTooltip;
@@ -283,7 +281,7 @@ namespace qualelia.Client.View.Plr.ViewObjects
 			{
 				// Image alignment applies only in the None and Normal size modes. In the other
 				// modes, or with no image, the alignment editor is disabled.
-				if (sizeMode == SizeMode.None || sizeMode == SizeMode.Normal)
+				if (sizeMode == SizeMode.None)
 				{
 					this.tbImageAlign.Enabled = true;
 					this.edImageAlign.Enabled = true;
@@ -534,7 +532,7 @@ namespace qualelia.Client.View.Plr.ViewObjects
 		{
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(CommandButtonSettingsControl));
 			this.tbText = new TextBox();
-			this.label1 = new Label();
+			this.label1 = new System.Windows.Forms.Label();
 			this.groupBox = new GroupBox();
 			this.ckAutoUpdateBackground = new CheckBox();
 			this.ckShowBorderInDesignMode = new CheckBox();
@@ -543,26 +541,26 @@ namespace qualelia.Client.View.Plr.ViewObjects
 			this.btBorderColor = new ButtonColorEdit();
 			this.btBackground = new ButtonColorEdit();
 			this.btForeground = new ButtonColorEdit();
-			this.label18 = new Label();
-			this.label17 = new Label();
-			this.label16 = new Label();
-			this.label15 = new Label();
-			this.label2 = new Label();
+			this.label18 = new System.Windows.Forms.Label();
+			this.label17 = new System.Windows.Forms.Label();
+			this.label16 = new System.Windows.Forms.Label();
+			this.label15 = new System.Windows.Forms.Label();
+			this.label2 = new System.Windows.Forms.Label();
 			this.tbTextAlign = new TextBox();
 			this.tbFont = new TextBox();
-			this.label3 = new Label();
-			this.path = new Label();
+			this.label3 = new System.Windows.Forms.Label();
+			this.path = new System.Windows.Forms.Label();
 			this.ckShowFrame = new CheckBox();
 			this.ckChangeCursor = new CheckBox();
 			this.cbSizeMode = new ComboBox();
 			this.ckChangeBackground = new CheckBox();
-			this.label21 = new Label();
+			this.label21 = new System.Windows.Forms.Label();
 			this.btOpenImage = new Button();
 			this.btClearImage = new Button();
 			this.pbImage = new PictureBox();
-			this.label5 = new Label();
+			this.label5 = new System.Windows.Forms.Label();
 			this.tbImageAlign = new TextBox();
-			this.label4 = new Label();
+			this.label4 = new System.Windows.Forms.Label();
 			this.fdImage = new OpenFileDialog();
 			this.groupBox1 = new GroupBox();
 			this.ckSaveInLayout = new CheckBox();
@@ -571,8 +569,8 @@ namespace qualelia.Client.View.Plr.ViewObjects
 			this.ckShowTooltip = new CheckBox();
 			this.udShowFrameBorderSize = new NumericUpDown();
 			this.udShowFrameBorderColor = new ButtonColorEdit();
-			this.label6 = new Label();
-			this.label19 = new Label();
+			this.label6 = new System.Windows.Forms.Label();
+			this.label19 = new System.Windows.Forms.Label();
 			this.udChangeBackground = new NumericUpDown();
 			this.groupBox.SuspendLayout();
 			((System.ComponentModel.ISupportInitialize)(this.udBorderSize)).BeginInit();

@@ -191,6 +191,9 @@ namespace cytaRio.Shared.Inspectra
         [Description("Invalid")]
         Invalid = 10000,
 
+        /// <summary>No band curve function chosen.</summary>
+        NO_BAND_CURVE = -1,
+
         [Description("Statistics1_RMSAcc")]
         Statistics1_RMSAcc = 20000,
         [Description("Statistics1_RMSVel")]

@@ -10,6 +10,8 @@ namespace cytaRio.Shared.Inspectra
     public enum InspectraConfigProperty
     {
         None = 0,
+        /// <summary>Every property (a config display showing all of them).</summary>
+        All = -1,
         NotSupported = None,
         SensorType = 100,
         SensorUnit = 101,

@@ -7,7 +7,6 @@ using qualelia.Client.View.Plr.ViewObjects.Shape;
 using qualelia.Client.View.Plr.ViewObjects.SimplePicture;
 using qualelia.Client.View.Plr.ViewObjects.Flatness;
 using qualelia.Client.View.Plr.ViewObjects.Label;
-using static qualelia.Client.View.Plr.PropertyModel.Core.Properties;
 using qualelia.Client.View.Plr.ViewObjects.CommandButton;
 using qualelia.Client.View.Plr.ViewObjects.FileScanner;
 
@@ -95,8 +94,8 @@ namespace qualelia.Client.View.Plr.Dynamics.Data
             },
             new SupportedEnum
             {
-                Name = nameof(ImageFileExtensionEnum),
-                Type = typeof(ImageFileExtensionEnum)
+                Name = nameof(PropertyModel.Core.Properties.ImageFileExtensionEnum),
+                Type = typeof(PropertyModel.Core.Properties.ImageFileExtensionEnum)
             },
             new SupportedEnum
             {

@@ -687,7 +687,7 @@ namespace qualelia.Client.View.Plr.ViewObjects.FileSelector
 
         private IEnumerable<FileInfo> FilterFileExtension(IEnumerable<FileInfo> files, FileExtension extension)
         {
-            if (extension == FileExtension.None)
+            if (extension == FileExtension.All)
             {
                 return files;
             }

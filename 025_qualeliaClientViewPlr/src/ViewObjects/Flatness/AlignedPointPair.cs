@@ -57,10 +57,10 @@ namespace qualelia.Client.View.Plr.ViewObjects.Flatness
         public double YAligned
         {
             // In vertical alignment the logical y is held in X.
-            get { return (align == Alignment.Horizontal) ? Y : X; }
+            get { return (align == Alignment.horizontal) ? Y : X; }
             set
             {
-                if (align == Alignment.Horizontal)
+                if (align == Alignment.horizontal)
                     Y = value;
                 else X = value;
             }
@@ -68,10 +68,10 @@ namespace qualelia.Client.View.Plr.ViewObjects.Flatness
 
         public double XAligned
         {
-            get { return (align == Alignment.Horizontal) ? X : Y; }
+            get { return (align == Alignment.horizontal) ? X : Y; }
             set
             {
-                if (align == Alignment.Horizontal)
+                if (align == Alignment.horizontal)
                     X = value;
                 else Y = value;
             }

@@ -96,7 +96,7 @@ namespace qualelia.Client.View.Plr.ViewObjects.Flatness
             numUpdateTime.Value = Math.Min(numUpdateTime.Maximum, Math.Max(numUpdateTime.Minimum, general.updateMilis));
             // SaveProperties casts the index straight back to Alignment, so the item order must
             // follow the enum values. Any value other than Horizontal shows as the second item.
-            comboAlign.SelectedIndex = general.alignment == Alignment.Horizontal ? 0 : 1;
+            comboAlign.SelectedIndex = general.alignment == Alignment.horizontal ? 0 : 1;
             // This assumes the Style values map one-to-one onto the three combo items. Setting the
             // index also fires comboStyle_SelectedIndexChanged, which shows or hides the dot size
             // controls.
@@ -162,7 +162,7 @@ namespace qualelia.Client.View.Plr.ViewObjects.Flatness
             // current visibility.
             if (comboStyle.SelectedItem == null)
                 return;
-            var dots = comboStyle.SelectedIndex == (int)Style.Dots;
+            var dots = comboStyle.SelectedIndex == (int)Style.dots;
             lbDotSize.Visible = dots;
             udDotSize.Visible = dots;
         }

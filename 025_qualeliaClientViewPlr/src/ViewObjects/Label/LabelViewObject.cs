@@ -8,7 +8,7 @@ using DevExpress.XtraEditors.Controls;
 using qualelia.Client.Data;
 using qualelia.Client.View.Plr.Properties;
 using qualelia.Client.View.Plr.Utilities;
-using qualelia.Client.View.Plr.Utilities.TransparencyHelper;
+using static qualelia.Client.View.Plr.Utilities.TransparencyHelper;
 using qualelia.View.Utility;
 using qualelia.View.Utility.UserStrings;
 
@@ -465,7 +465,7 @@ namespace qualelia.Client.View.Plr.ViewObjects.Label
         {
             switch (unitType)
             {
-                case UnitType.UseChannelUnit:
+                case UnitType.Default:
                     return channelUnit;
                 case UnitType.NoUnit:
                     return string.Empty;

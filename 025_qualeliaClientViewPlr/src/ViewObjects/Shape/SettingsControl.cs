@@ -105,7 +105,7 @@ namespace qualelia.Client.View.Plr.ViewObjects.Shape
 			// SelectedIndexChanged, which runs this method once more.
 			if (showControlPoints && blinkEnabled)
 			{
-				this.blinkMode.SelectedIndex = (int)BlinkMode.BlinkVisibility;
+				this.blinkMode.SelectedIndex = (int)BlinkMode.BlinkTransparent;
 			}
 
 			blinkPeriod.Enabled = blinkEnabled;

@@ -128,7 +128,7 @@ namespace qualelia.Client.View.Plr.ViewObjects.Svg
         /// </summary>
         private static SvgPaintServer ConvertFillColor(qualelia.Client.View.Plr.ViewObjects.Shape.FillColor fillColor)
         {
-            if (fillColor.FillColorType == qualelia.Client.View.Plr.ViewObjects.Shape.FillColorType.SolidColor)
+            if (fillColor.FillColorType == qualelia.Client.View.Plr.ViewObjects.Shape.FillColorType.Solid)
                 return new SvgColourServer(fillColor.SolidColor);
             
             var stops = fillColor.ColorBlend.Colors.Select((t, i) =>

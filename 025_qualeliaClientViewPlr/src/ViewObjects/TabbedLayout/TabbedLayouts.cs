@@ -583,7 +583,7 @@ namespace qualelia.Client.View.Plr.ViewObjects.TabbedLayout
                 {
                     TabPage tp = tabControl.SelectedTab;
                     if (tp != null)
-                        ((tp.Tag as LayoutTag).View.Hidden = bHidden);
+                        (tp.Tag as LayoutTag).View.Hidden = bHidden;
                 }
             }
         }
@@ -595,7 +595,7 @@ namespace qualelia.Client.View.Plr.ViewObjects.TabbedLayout
             {
                 bRealtime = value;
                 foreach (object tpo in tabControl.TabPages)
-                    ((((TabPage) tpo).Tag as LayoutTag).View.Realtime = bRealtime);
+                    (((TabPage) tpo).Tag as LayoutTag).View.Realtime = bRealtime;
             }
         }
 

@@ -86,7 +86,7 @@ namespace qualelia.Client.View.Plr.ViewObjects.TextInput
                 (ContentAlignment)profiler.ReadProfileInt(RegistrySection, "ButtonTextAlign",
                                                           (int)ContentAlignment.MiddleCenter);
             ButtonVisible = profiler.ReadProfileBool(RegistrySection, "ButtonVisible", true);
-            ButtonEvent = (CommandButtonEvent)profiler.ReadProfileInt(RegistrySection, "ButtonEvent", (int)CommandButtonEvent.OnClick);
+            ButtonEvent = (CommandButtonEvent)profiler.ReadProfileInt(RegistrySection, "ButtonEvent", (int)CommandButtonEvent.OnRelease);
             ButtonImage = null;
             ButtonImageAlign =
                 (ContentAlignment)profiler.ReadProfileInt(RegistrySection, "ButtonImageAlign",
@@ -110,7 +110,7 @@ namespace qualelia.Client.View.Plr.ViewObjects.TextInput
             TextBackColorIODifferent = profiler.ReadProfileColor(RegistrySection, "TextBackColorIODifferent", SystemColors.Window);
             // The key comes from nameof, so renaming the property changes the stored key.
             // SaveToRegistry writes the literal "IoMode".
-            IoMode = (IoMode)profiler.ReadProfileInt(RegistrySection, nameof(IoMode), (int)IoMode.InIo);
+            IoMode = (IoMode)profiler.ReadProfileInt(RegistrySection, nameof(IoMode), (int)IoMode.IO_Equal);
 
             // Channel links never come from user defaults. After a defaults load they are always
             // empty until a layout supplies them.
@@ -178,7 +178,7 @@ namespace qualelia.Client.View.Plr.ViewObjects.TextInput
             ButtonTextAlign = (ContentAlignment)XmlHelper.LoadElementInt(xmlNode, "ButtonTextAlign", (int)ButtonTextAlign);
             ButtonVisible = XmlHelper.LoadElementBool(xmlNode, "ButtonVisible", ButtonVisible);
             // A missing element falls back to OnClick, not to the value from user defaults.
-            ButtonEvent = (CommandButtonEvent)XmlHelper.LoadElementInt(xmlNode, "ButtonEvent", (int)CommandButtonEvent.OnClick);
+            ButtonEvent = (CommandButtonEvent)XmlHelper.LoadElementInt(xmlNode, "ButtonEvent", (int)CommandButtonEvent.OnRelease);
             ButtonImagePath = XmlHelper.LoadElementString(xmlNode, "ButtonImagePath", ButtonImagePath);
 
             ButtonImage = XmlHelper.LoadElementImage(xmlNode, "ButtonImage", ButtonImage);

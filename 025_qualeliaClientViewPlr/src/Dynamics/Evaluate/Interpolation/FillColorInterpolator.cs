@@ -19,8 +19,8 @@ namespace qualelia.Client.View.Plr.Dynamics.Evaluate.Interpolation
             FillColor lowerFillColor = (FillColor) lower;
             FillColor upperFillColor = (FillColor) upper;
 
-            if (lowerFillColor.FillColorType == FillColorTypeDef.SolidColor
-            && upperFillColor.FillColorType == FillColorTypeDef.SolidColor)
+            if (lowerFillColor.FillColorType == FillColorType.Solid
+            && upperFillColor.FillColorType == FillColorType.Solid)
             {
                 return InterpolateSolidFillColor(t, lowerFillColor, upperFillColor);
             }

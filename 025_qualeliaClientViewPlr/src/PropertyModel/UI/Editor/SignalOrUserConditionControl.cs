@@ -41,7 +41,7 @@ namespace qualelia.Client.View.Plr.PropertyModel.UI.Editor
                 // The item order is fixed: 0 is Visible or Enabled, 1 is Hidden or Disabled, 2 is
                 // Conditional. The getter and the handler rely on these indices.
                 comboBox.Items.Clear();
-                if (descriptor.Type == SignalOrUserConditionPropertyDescriptor.ConditionType.Visibility)
+                if (descriptor.Type == SignalOrUserConditionPropertyDescriptor.PropertyType.Visible)
                 {
                     comboBox.Items.Add(Properties.Visible);
                     comboBox.Items.Add(Properties.Hidden);

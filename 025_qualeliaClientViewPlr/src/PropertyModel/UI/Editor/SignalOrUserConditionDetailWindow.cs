@@ -30,7 +30,7 @@ namespace qualelia.Client.View.Plr.PropertyModel.UI.Editor
             signalOrUserCondition = (SignalOrUserCondition)property.Value;
 
             if (((SignalOrUserConditionPropertyDescriptor)property.Descriptor).Type ==
-                SignalOrUserConditionPropertyDescriptor.ConditionType.Visibility)
+                SignalOrUserConditionPropertyDescriptor.PropertyType.Visible)
                 control = new PlrCommonSettingsVisibilityControl(signalOrUserCondition, viewHost)
                     {Dock = DockStyle.Fill};
             else

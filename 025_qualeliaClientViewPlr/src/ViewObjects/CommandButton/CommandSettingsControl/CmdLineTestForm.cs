@@ -53,7 +53,7 @@ namespace qualelia.Client.View.Plr.ViewObjects.CommandButton.CommandSettingsCont
                 string val = "";
                 // Default mode uses the configured text as it stands; any other mode resolves it
                 // live once through the data provider.
-                if (ph.Mode == PlaceholderMode.Default)
+                if (ph.Mode == PlaceholderMode.Static)
                     val = ph.Value.DefaultText;
                 else
                 {

@@ -9,7 +9,7 @@ namespace qualelia.Client.View.Plr.ViewObjects.Shape.Painter
         public void Paint(Graphics graphics, ShapeDescription.ShapeDescription shape, Rectangle targetRectangle)
         {
             Rectangle drawingRectangle = shape.CreateBorderCorrectedRectangle(targetRectangle);
-            using (Brush fillBrush = shape.CreateBrushForRectangle(drawingRectangle))
+            using (Brush fillBrush = shape.CreateBrushForRectangle(drawingRectangle, 0))
             using (Pen linePen = shape.CreatePen())
             {
                 // Outwards fills a smaller ellipse in the grade rectangle; otherwise the full

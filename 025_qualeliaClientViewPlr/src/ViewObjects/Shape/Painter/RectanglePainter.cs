@@ -23,7 +23,7 @@ namespace qualelia.Client.View.Plr.ViewObjects.Shape.Painter
                     if (shape.FillGradeDirection == FillGradeDirection.Outwards)
                     {
                         using (GraphicsPath fillPath = CreateCornerRoundedPath(filledRectangle, shape.CornerRadius))
-                        using (Brush fillBrush = shape.CreateBrushForRectangle(filledRectangle))
+                        using (Brush fillBrush = shape.CreateBrushForRectangle(filledRectangle, 0))
                         {
                             graphics.FillPath(fillBrush, fillPath);
                         }
@@ -32,7 +32,7 @@ namespace qualelia.Client.View.Plr.ViewObjects.Shape.Painter
                     {
                         GraphicsState state = graphics.Save();
                         graphics.SetClip(filledRectangle);
-                        using (Brush fillBrush = shape.CreateBrushForRectangle(drawingRectangle))
+                        using (Brush fillBrush = shape.CreateBrushForRectangle(drawingRectangle, 0))
                         {
                             graphics.FillPath(fillBrush, backgroundPath);
                         }

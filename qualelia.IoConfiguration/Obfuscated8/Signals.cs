@@ -1,0 +1,59 @@
+using qualelia.IoConfiguration;
+
+// Signal rows of module grids that are addressed by a controller symbol or operand.
+
+/// <summary>A symbol of an MMC address book as its browser hands it over.</summary>
+public class iocakf { }
+
+/// <summary>A signal of an MMC module, addressed by a symbol of the controller.</summary>
+public class iocakk : iocbah
+{
+    /// <summary>Addresses the signal by the symbol and names it.</summary>
+    public void SetSymbol(string symbol, string name)
+    {
+        Symbol = symbol ?? "";
+        Name = name;
+    }
+
+    /// <summary>Addresses the signal by the symbol picked in the browser; the name is the symbol's.</summary>
+    public void SetSymbol(iocakf symbol, string name)
+    {
+        SetSymbol(name, name);
+    }
+}
+
+/// <summary>A signal of an HPCi module, addressed by a symbol of its address book (empty: not addressed).</summary>
+public class iocabq : iocbap
+{
+    public string HPCiSymbol { get; set; } = "";
+
+    /// <summary>Addresses the signal by the symbol; setName names a signal that has no name yet after it.</summary>
+    public void iokb(string symbol, bool setName, bool useComment)
+    {
+        HPCiSymbol = symbol ?? "";
+        if (setName && string.IsNullOrEmpty(Name))
+            Name = HPCiSymbol;
+    }
+}
+
+/// <summary>A signal of a GIDI input, addressed by a symbol.</summary>
+public class iocajf : iocbah { }
+
+/// <summary>A signal of a Melsec controller; iojh: its operand as text (empty: not addressed).</summary>
+public class iocajy : iocbap
+{
+    public string iojh { get; set; } = "";
+}
+
+/// <summary>
+/// A client module of a FLEX device (ioed) at a position (ioee; its service port is 62100 + ioee).
+/// ioctq: set while Shift is held when a sub-module result arrives (the result is taken as it is).
+/// </summary>
+public class iocapb : iocbjy
+{
+    public static bool ioctq;
+
+    public iocqg ioed { get; set; }
+    public int ioee { get; set; }
+    public string ParentIpAddress { get { return ioed != null ? ioed.IpAddress : ""; } }
+}

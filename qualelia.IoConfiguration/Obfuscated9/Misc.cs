@@ -1,0 +1,53 @@
+using qualelia.IoConfiguration;
+
+// Choices and module kinds of the import, MELSEC, OPC UA and S7 pages.
+
+/// <summary>What an import does with a module that exists already (Ask: ask the user each time).</summary>
+public enum iocagv
+{
+    Ask,
+    Replace,
+    Skip,
+    AddWithNew,
+    AddWithOld,
+    Cancel,
+}
+
+/// <summary>The number base MELSEC operands are shown in (stored as an int in the profile).</summary>
+public enum iocaju
+{
+    Octal,
+    Decimal,
+    Hexadecimal,
+}
+
+/// <summary>How the OPC UA browser names new signals: iod keep the name, ioe the full browse path, iof the tag name (the default, 2).</summary>
+public enum iocang
+{
+    iod = 0,
+    ioe = 1,
+    iof = 2,
+}
+
+/// <summary>
+/// An S7 module addressed through a CPU's address book: CPUName, iogz its signals are given by
+/// symbols of that address book, ioha only TIA address books may be chosen.
+/// </summary>
+public class iocaze : iocalv
+{
+    public string CPUName { get; set; } = "";
+    public bool iogz { get; set; }
+    public bool ioha { get; set; }
+}
+
+/// <summary>An S7 module reached through a CPU in a slot of its rack (DeviceSlot).</summary>
+public class iocasn : iocaze
+{
+    public int DeviceSlot { get; set; }
+}
+
+/// <summary>The server's network adapters (iocc), fetched once and kept for the pages that list them.</summary>
+public static class iocbmc
+{
+    public static NdisAdaptersList iocc;
+}

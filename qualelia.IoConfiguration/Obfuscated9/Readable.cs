@@ -1,0 +1,95 @@
+using System;
+
+// Readable qualelia.IoConfiguration types the I/O manager's pages use and no other folder declares.
+
+namespace qualelia.IoConfiguration
+{
+    /// <summary>
+    /// How an S7 connection is made. The values follow the connection mode combos' item order
+    /// ("TCP/IP", "PC/CP", "TCP/IP S7-1x00"), because their SelectedIndex is cast to and from it.
+    /// </summary>
+    public enum S7ConnMode
+    {
+        Direct = 0,
+        Ethernet = 1,
+        Universal = 2,
+        TcpIpS71x00 = Universal,
+        ConnectionMode1200_1500 = Universal,
+        Mpi = 3,
+        SoftNetServer = 4,
+        S5 = 5,
+    }
+
+    /// <summary>The network adapters of the server: display names and the NDIS names they are stored by, same order.</summary>
+    [Serializable]
+    public class NdisAdaptersList
+    {
+        public string[] Names = new string[0];
+        public string[] NdisNames = new string[0];
+    }
+
+    /// <summary>
+    /// The server's report on its clock synchronisation: the mode, whether it is active and the
+    /// clock is synchronised (Valid), the offset to the source (ms), the clock adjustment (ppm)
+    /// and the source's own diagnosis.
+    /// </summary>
+    [Serializable]
+    public class CTimeSyncInfo
+    {
+        public TimeSyncMode Mode;
+        public bool Active;
+        public bool Valid;
+        public double OffsetFromSource;
+        public double SysClockAdjustment;
+        public object SourceDiag;
+
+        public string GetStatus()
+        {
+            if (!Active)
+                return "Not active";
+            return Valid ? "Synchronized" : "Not synchronized";
+        }
+
+        /// <summary>A time of the report as the pages show it; none (MinValue) shows as "-".</summary>
+        public string FormatTime(DateTime time)
+        {
+            return time == DateTime.MinValue ? "-" : time.ToLocalTime().ToString("yyyy-MM-dd HH:mm:ss");
+        }
+    }
+
+    /// <summary>
+    /// A signal of an HPCi address book: its name, data type, comments, KKS name parts
+    /// (KName, KKName, SName) and, for CC100 signals, the time class and bit number.
+    /// </summary>
+    [Serializable]
+    public class CHPCiSignal
+    {
+        public string Name = "";
+        public DataType Type;
+        public string Comment1 = "";
+        public string Comment2 = "";
+        public string KName = "";
+        public string KKName = "";
+        public string SName = "";
+        public bool IsCC100Signal;
+        public int cc100TimeClass;
+        public int cc100BitNr;
+
+        public bool HasKKSName
+        {
+            get { return !string.IsNullOrEmpty(KName) || !string.IsNullOrEmpty(KKName) || !string.IsNullOrEmpty(SName); }
+        }
+
+        public string GetFullSymbolName()
+        {
+            return Name;
+        }
+    }
+
+    /// <summary>A module whose number of analog and digital signals the user sets.</summary>
+    public interface IVariableNrSignalsModule
+    {
+        int NrAnalogSignals { get; set; }
+        int NrDigitalSignals { get; set; }
+    }
+}
