@@ -58,6 +58,11 @@ namespace qualelia.Logging
             Log(new Event(level, message));
         }
 
+        public void Log(Exception ex)
+        {
+            Log(Level.Exception, ex.ToString());
+        }
+
         public virtual void Log(Event e)
         {
             if (e.Level.ID < Level.ID)

@@ -11,6 +11,7 @@ using System.Windows.Forms;
 using DevExpress.LookAndFeel;
 using qualelia;
 using qualelia.Client;
+using ChangeCfg;
 using qualelia.Logging;
 using qualelia.Utility;
 using Crownwood.DotNetMagic.Controls;
@@ -34,9 +35,9 @@ internal class staau : Form, staat
  private NotifyIcon notifyIcon;
  private System.ComponentModel.IContainer components;
  private staaf m_logfrm;
- private static stax serverStarter;
+ private static cytaRioServerManager serverStarter;
  private staas[] m_pages;
- private staax m_formQuit;
+ private StatusCloseWindow m_formQuit;
  private bool m_bIsLoaded;
  private Icon m_stoppedIcon;
  private Icon m_smallStoppedIcon;
@@ -156,13 +157,13 @@ internal class staau : Form, staat
  lookAndFeel.LookAndFeel.Style = LookAndFeelStyle.Flat;
  lookAndFeel.LookAndFeel.UseWindowsXPTheme = true;
  ToolStripManager.VisualStylesEnabled = true;
- ToolStripManager.Renderer = new stabe();
+ ToolStripManager.Renderer = new AppThemeRenderer();
  
  this.Text += " v"+Assembly.GetExecutingAssembly().GetName().Version.ToString(3);
  m_titleText = this.Text;
- m_stoppedIcon = stabh.gd("ServerIconStop.ico");
- m_runningIcon = stabh.gd("ServerIconRun.ico");
- m_notConnectedIcon = stabh.gd("ServerIconDisconnect.ico");
+ m_stoppedIcon = StatusResources.LoadClientIconResource("ServerIconStop.ico");
+ m_runningIcon = StatusResources.LoadClientIconResource("ServerIconRun.ico");
+ m_notConnectedIcon = StatusResources.LoadClientIconResource("ServerIconDisconnect.ico");
  // The tray and title bar need the small system icon size. The full-size icons stay for the form's
  // own Icon.
  m_smallStoppedIcon = new Icon(m_stoppedIcon, SystemInformation.SmallIconSize);
@@ -174,16 +175,16 @@ internal class staau : Form, staat
  notifyIcon.ContextMenuStrip = contextMenuStrip1;
  // The form starts in the not-connected state until the first connect attempt succeeds.
  notifyIcon.Icon = m_smallNotConnectedIcon;
- notifyIcon.Text = "cytaRio: " + stabh.staa("strNotConnected");
+ notifyIcon.Text = "cytaRio: " + StatusResources.GetString("strNotConnected");
  notifyIcon.DoubleClick +=new EventHandler(notifyIcon_Click);
  notifyIcon.Visible = true;
  Icon = m_notConnectedIcon;
- Text = m_titleText + " (" + stabh.staa("strNotConnected") + ")";
+ Text = m_titleText + " (" + StatusResources.GetString("strNotConnected") + ")";
  // Without admin rights these commands go through an elevated relaunch, so they carry the shield
  // image.
  if (!IsAdmin)
  {
- Bitmap shield = stabg.ga("shield.png");
+ Bitmap shield = ClientResources.LoadClientImageResource("shield.png");
  miStartService.Image = shield;
  miStopService.Image = shield;
  miRestartService.Image = shield;
@@ -192,20 +193,20 @@ internal class staau : Form, staat
  qualeliaLogger.Log(Level.Debug, "Before server instantiation");
  string strUser = System.Environment.UserName; 
  string strMachine = System.Environment.MachineName;
- stax.staas = string.Format(@"{0}\\{1} (Status)",strMachine, strUser);
- serverStarter = new stax(new ServerInfo("localhost", Settings.Port));
- serverStarter.stac+=new staq(this.StartServer);
- serverStarter.staa+=new staq(this.StopServer);
- serverStarter.stabq+=new ServerInitiatedEventHandler(this.startServer);
- serverStarter.stabr+=new ServerInitiatedEventHandler(this.stopServer);
- serverStarter.stabw+=new IoConfigChangedHandler(this.ioConfigChanged);
+ cytaRioServerManager.diagnoseOverrideUsername = string.Format(@"{0}\\{1} (Status)",strMachine, strUser);
+ serverStarter = new cytaRioServerManager(new ServerInfo("localhost", Settings.Port));
+ serverStarter.ServerConnected+=new ClientEventHandler(this.StartServer);
+ serverStarter.ServerDisconnected+=new ClientEventHandler(this.StopServer);
+ serverStarter.OnStarted_client+=new ServerInitiatedEventHandler(this.startServer);
+ serverStarter.OnStopped_client+=new ServerInitiatedEventHandler(this.stopServer);
+ serverStarter.IoConfigChanged_client+=new IoConfigChangedHandler(this.ioConfigChanged);
 
  // ImageSize attribute default value is 16, 16. 
  m_imageList = new ImageList();
  m_imageList.ColorDepth = ColorDepth.Depth24Bit;
  m_imageList.TransparentColor = Color.FromArgb(255,0,255);
  m_imageList.ImageSize = new Size(16,16);
- Bitmap bmp = stabh.gc("tabs.bmp");
+ Bitmap bmp = StatusResources.LoadClientImageResource("tabs.bmp");
  m_imageList.Images.AddStrip(bmp);
  tabControl1.ImageList = m_imageList;
 
@@ -215,22 +216,22 @@ internal class staau : Form, staat
  // Tab order here must match m_pages indices. StartServer and StopServer compare the index against
  // tabControl1.SelectedIndex. The third argument is the image index in the tabs.bmp strip.
  m_pages = new staas[4];
- staal sgfrm = new staal();
+ GeneralTab sgfrm = new GeneralTab();
  Size szgfrm = sgfrm.Size;
  m_pages[0] = sgfrm;
- TabPage tpgf = new TabPage(stabh.staa("strGeneral"), m_pages[0] as System.Windows.Forms.Control, 3);
+ TabPage tpgf = new TabPage(StatusResources.GetString("strGeneral"), m_pages[0] as System.Windows.Forms.Control, 3);
  //tweede tab is IoManager
  qualeliaLogger.Log(Level.Debug, "IoManager tab");
- m_pages[1] = new staap();
- TabPage tpIo = new TabPage(stabh.staa("strIoManager"), m_pages[1] as System.Windows.Forms.Control, 2);
+ m_pages[1] = new IoManagerTab();
+ TabPage tpIo = new TabPage(StatusResources.GetString("strIoManager"), m_pages[1] as System.Windows.Forms.Control, 2);
  //derde tab is Archiver
  qualeliaLogger.Log(Level.Debug, "Archiver tab");
  m_pages[2] = m_logfrm = new staaf();
- TabPage tparc = new TabPage(stabh.staa("strArchiver"), m_pages[2] as System.Windows.Forms.Control, 1);
+ TabPage tparc = new TabPage(StatusResources.GetString("strArchiver"), m_pages[2] as System.Windows.Forms.Control, 1);
  //vierde tab is Events
  qualeliaLogger.Log(Level.Debug, "Events tab");
- m_pages[3] = new staak();
- TabPage tpe = new TabPage(stabh.staa("strEventLog"), m_pages[3] as System.Windows.Forms.Control, 0);
+ m_pages[3] = new EventsTab();
+ TabPage tpe = new TabPage(StatusResources.GetString("strEventLog"), m_pages[3] as System.Windows.Forms.Control, 0);
  /*laatste tab eraan pakken*/
  tabControl1.TabPages.AddRange(new TabPage[]{tpgf,tpIo,tparc,tpe});
  //de size aanpassen zodat alles in 1 zicht komt tenzij er minder plaats voorzien is dan 
@@ -249,7 +250,7 @@ internal class staau : Form, staat
  if (maximize)
  WindowState = FormWindowState.Normal;
  qualeliaLogger.Log(Level.Debug, "Creating quit form");
- m_formQuit = new staax(this) ;
+ m_formQuit = new StatusCloseWindow(this) ;
  // Creates the quit form's handle without showing it. Dispose destroys it again.
  m_formQuit.CreateHandle(new CreateParams());
  //de timer starten om de er voor te zorgen dat er connectie gemaakt wordt met de server
@@ -515,7 +516,7 @@ private void miStatus_Click(object sender, EventArgs e)
  }
  private void miAbout_Click(object sender, EventArgs e)
  {
- using (stabd fom = new stabd(serverStarter, Assembly.GetExecutingAssembly().GetName().Version.ToString(3)))
+ using (AboutForm fom = new AboutForm(serverStarter, Assembly.GetExecutingAssembly().GetName().Version.ToString(3)))
  {
  fom.StartPosition = FormStartPosition.CenterScreen;
  fom.Icon = Icon;
@@ -539,7 +540,7 @@ private void contextMenuStrip1_Opening(object sender, CancelEventArgs e)
   return;
  //Controleren of renleNix(De service) gestart is.
 
- staan sc = new staan();
+ PdaServiceControl sc = new PdaServiceControl();
  try
  {
  // Every status other than Stopped, including pending states, counts as running. If the status
@@ -564,29 +565,29 @@ private void contextMenuStrip1_Opening(object sender, CancelEventArgs e)
  miStopService.Enabled = false;
  miRestartService.Enabled = false;
  }
- sc.stac();
+ sc.Close();
 }
- public static stax Client
+ public static cytaRioServerManager Client
  {
   get { return serverStarter; }
  }
 
- private void StartServer(object sender, stap st)
+ private void StartServer(object sender, EventArgsClient st)
  {//wordt tegelijk in main thread en in ev processing thread uitgevoerd
 
  if(serverStarter.IsRunning())
  {
  notifyIcon.Icon = m_smallRunningIcon;
  Icon = m_runningIcon;
- Text = m_titleText + " (" + stabh.staa("strAcquisitionRunning") + ")";
- notifyIcon.Text = "cytaRio: " + stabh.staa("strAcquisitionRunning");
+ Text = m_titleText + " (" + StatusResources.GetString("strAcquisitionRunning") + ")";
+ notifyIcon.Text = "cytaRio: " + StatusResources.GetString("strAcquisitionRunning");
  }
  else
  {
  notifyIcon.Icon = m_smallStoppedIcon;
  Icon = m_stoppedIcon;
- Text = m_titleText + " (" + stabh.staa("strAcquisitionStopped") + ")";
- notifyIcon.Text = "cytaRio: " + stabh.staa("strAcquisitionStopped");
+ Text = m_titleText + " (" + StatusResources.GetString("strAcquisitionStopped") + ")";
+ notifyIcon.Text = "cytaRio: " + StatusResources.GetString("strAcquisitionStopped");
  }
  bool bVisible = WindowState != FormWindowState.Minimized;
  if (m_pages != null)
@@ -597,19 +598,19 @@ private void contextMenuStrip1_Opening(object sender, CancelEventArgs e)
  }
  }
 }
-private void StopServer(object sender, stap st)
+private void StopServer(object sender, EventArgsClient st)
 {//wordt tegelijker tijd in main thread en in ev processing thread uitgevoerd
  // Called from the event thread too, so it is marshalled to the UI thread before touching
  // controls.
  if (this.InvokeRequired)
  {
- Invoke(new staq(this.StopServer), new object[] { sender, st });
+ Invoke(new ClientEventHandler(this.StopServer), new object[] { sender, st });
  return;
  }
  Icon = m_notConnectedIcon;
- Text = m_titleText + " (" + stabh.staa("strNotConnected") + ")";
+ Text = m_titleText + " (" + StatusResources.GetString("strNotConnected") + ")";
  notifyIcon.Icon = m_smallNotConnectedIcon;
- notifyIcon.Text = "cytaRio: " + stabh.staa("strNotConnected");
+ notifyIcon.Text = "cytaRio: " + StatusResources.GetString("strNotConnected");
  bool bVisible = WindowState!=FormWindowState.Minimized;
  for (int i = 0; i < m_pages.Length; ++i)
  {
@@ -622,17 +623,17 @@ private void StopServer(object sender, stap st)
 private void startServer(string sIpAdress, string sPort)
 {//wordt tegelijk in main thread en in ev processing thread uitgevoerd
  Icon = m_runningIcon;
- Text = m_titleText + " (" + stabh.staa("strAcquisitionRunning") + ")";
+ Text = m_titleText + " (" + StatusResources.GetString("strAcquisitionRunning") + ")";
  notifyIcon.Icon = m_smallRunningIcon;
- notifyIcon.Text = "cytaRio: " + stabh.staa("strAcquisitionRunning");
+ notifyIcon.Text = "cytaRio: " + StatusResources.GetString("strAcquisitionRunning");
 }
  
 private void stopServer(string sIpAdress, string sPort)
 {//wordt tegelijk in main thread en in ev processing thread uitgevoerd
  Icon = m_stoppedIcon;
- Text = m_titleText + " (" + stabh.staa("strAcquisitionStopped") + ")";
+ Text = m_titleText + " (" + StatusResources.GetString("strAcquisitionStopped") + ")";
  notifyIcon.Icon = m_smallStoppedIcon;
- notifyIcon.Text = "cytaRio: " + stabh.staa("strAcquisitionStopped");
+ notifyIcon.Text = "cytaRio: " + StatusResources.GetString("strAcquisitionStopped");
 }
  
 private void ioConfigChanged(string sIpAdress, string sPort,CIoConfig iocConfig)
@@ -810,7 +811,7 @@ private void tabControl1_SelectionChanging(TabControl sender, TabPage oldPage, T
   // first.
   if (isManual && (int)command >= 10)
   {
-   if(MessageBox.Show(this, stabh.staa("StopServiceMessage"), stabh.staa("StopServiceCaption"),
+   if(MessageBox.Show(this, StatusResources.GetString("StopServiceMessage"), StatusResources.GetString("StopServiceCaption"),
     MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.No)
     return false;
   }
@@ -822,13 +823,13 @@ private void tabControl1_SelectionChanging(TabControl sender, TabPage oldPage, T
    {
     // just change start mode
     bool success = false;
-    staan sc = new staan();
+    PdaServiceControl sc = new PdaServiceControl();
     try
     {
      if (command == staar.staf)
-      sc.StartMode = staam.stac;
+      sc.StartMode = ServiceStartType.Automatic;
      else
-      sc.StartMode = staam.stad;
+      sc.StartMode = ServiceStartType.Manual;
      success = true;
     }
     catch (Exception ex)
@@ -839,7 +840,7 @@ private void tabControl1_SelectionChanging(TabControl sender, TabPage oldPage, T
      MessageBox.Show(this, message, "",
       MessageBoxButtons.OK, MessageBoxIcon.Error);
     }
-    sc.stac();
+    sc.Close();
     return success;
    }
    else if (command == staar.stab || command == staar.stah)
@@ -914,8 +915,8 @@ private void tabControl1_SelectionChanging(TabControl sender, TabPage oldPage, T
     if (!IsVistaOrHigher() || m_showUserLogin)
     {
      staaj login = new staaj();
-     login.stae = stabh.staa("AdminCredentialsCaption");
-     login.stad = stabh.staa("AdminCredentialsMessage");
+     login.stae = StatusResources.GetString("AdminCredentialsCaption");
+     login.stad = StatusResources.GetString("AdminCredentialsMessage");
      if (login.ShowDialog() != DialogResult.OK)
      {
       return false;
@@ -945,7 +946,7 @@ private void tabControl1_SelectionChanging(TabControl sender, TabPage oldPage, T
    }
    catch (Exception)
    {
-    MessageBox.Show(this, stabh.staa("StopNoAdminError"), stabh.staa("ControlServiceCaption"),
+    MessageBox.Show(this, StatusResources.GetString("StopNoAdminError"), StatusResources.GetString("ControlServiceCaption"),
      MessageBoxButtons.OK, MessageBoxIcon.Error);
    }
    return false;
@@ -961,9 +962,9 @@ private void tabControl1_SelectionChanging(TabControl sender, TabPage oldPage, T
    // stored values.
    Settings = staaq.fx();
    Settings.Port = p;
-   Client.Port = p;
+   Client.PortNr = p;
    Settings.stab();
-   (ActivePage as staal)?.staf();
+   (ActivePage as GeneralTab)?.UpdatePortNumber();
    return true;
   }
   return false;

@@ -30,7 +30,7 @@ namespace qualelia.Client.Data
     {
         string Id { get; }
         IChannel Channel { get; }
-        bool Valid { get; }
+        bool Valid { get; set; }
         IChannelData Data { get; }
         /// <summary>Copy of the data that the caller may read while the original is written.</summary>
         IChannelData CloneData();

@@ -72,6 +72,29 @@ namespace qualelia.Client.View
         ComputerName
     }
 
+    /// <summary>Which server HostCommand.ConnectServer connects; ServerInfo.ServerType holds its value.</summary>
+    public enum ConnectionDataServerType
+    {
+        AnalogData = 0,
+        HistoricData = 1
+    }
+
+    /// <summary>The argument of HostCommand.ConnectServer: the server to connect and the login (empty user: keep the current login).</summary>
+    public class ServerInfo
+    {
+        public ServerInfo(ConnectionDataServerType serverType)
+        {
+            ServerType = (int)serverType;
+        }
+
+        /// <summary>0 online (analog data) server, 1 history (HD) server.</summary>
+        public int ServerType { get; set; }
+        public string Address { get; set; }
+        public int Port { get; set; }
+        public string UserName { get; set; }
+        public string Password { get; set; }
+    }
+
     public interface IHostCommand
     {
         /// <summary>Runs a command of the host application; returns the requested information or null.</summary>
@@ -158,6 +181,9 @@ namespace qualelia.Client.View
     /// <summary>A key that runs a handler of a view or of the host, registered with the host's IShortcutManager.</summary>
     public class Shortcut
     {
+        /// <summary>No key (Keys.None): a placeholder that is never registered.</summary>
+        public Shortcut() : this(Keys.None, null, null) { }
+
         public Shortcut(Keys key, EventHandler handler, string displayName, object tag = null)
         {
             Key = key;

@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel.Design;
 using System.Windows.Forms;
 using qualelia.Client.Data;
 
@@ -36,6 +37,12 @@ namespace qualelia.Client.View
     public static class ViewHostExtensions
     {
         public static T GetService<T>(this IViewHost3 host) where T : class
+        {
+            return host == null ? null : host.GetService(typeof(T)) as T;
+        }
+
+        /// <summary>The designer's service of type T, or null when it has none.</summary>
+        public static T GetService<T>(this IDesignerHost host) where T : class
         {
             return host == null ? null : host.GetService(typeof(T)) as T;
         }

@@ -177,7 +177,7 @@ namespace qualelia.Client.View
     /// <summary>A view inside a container, with its GUID and licence bookkeeping.</summary>
     public class ContainedView
     {
-        private readonly IView view;
+        protected IView view;
         private readonly Guid guid;
 
         public ContainedView(IView view)
@@ -218,20 +218,33 @@ namespace qualelia.Client.View
             if (ov != null) ov.SetOptionLicenseValues(values);
         }
 
+        /// <summary>Whether the view is enabled; views without IViewWithEnable always are.</summary>
+        public bool GetViewEnabled()
+        {
+            IViewWithEnable ev = view as IViewWithEnable;
+            return ev == null || ev.IsViewEnabled;
+        }
+
         public void SetViewEnabled(bool enabled)
         {
             IViewWithEnable ev = view as IViewWithEnable;
             if (ev != null) ev.IsViewEnabled = enabled;
         }
 
-        /// <summary>Finds the view with the GUID in the container and (recursive) in the containers below; null when absent.</summary>
-        public static ContainedView SearchAllSubViews(Guid viewGuid, bool recursive, IViewContainer container)
+        /// <summary>Finds the view with the GUID (string form) in the container and (recursive) in the containers below; null when absent or not a GUID.</summary>
+        public static ContainedView SearchAllSubViews(string viewGuid, bool recursive, IViewContainer container)
         {
             return SearchAllSubViews(viewGuid, recursive, false, container);
         }
 
         /// <param name="includeRetrieved">Also searches the views only an IViewRetriever lists (e.g. hidden tabs).</param>
-        public static ContainedView SearchAllSubViews(Guid viewGuid, bool recursive, bool includeRetrieved, IViewContainer container)
+        public static ContainedView SearchAllSubViews(string viewGuid, bool recursive, bool includeRetrieved, IViewContainer container)
+        {
+            Guid guid;
+            return Guid.TryParse(viewGuid, out guid) ? SearchAllSubViews(guid, recursive, includeRetrieved, container) : null;
+        }
+
+        private static ContainedView SearchAllSubViews(Guid viewGuid, bool recursive, bool includeRetrieved, IViewContainer container)
         {
             if (container == null) return null;
             IViewRetriever retriever = container as IViewRetriever;

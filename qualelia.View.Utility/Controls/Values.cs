@@ -164,12 +164,12 @@ namespace qualelia.View.Utility
         public ColorList(CLDefaultType type)
         {
             foreach (Color c in DefaultColors(type)) Colors.Add(c.ToArgb());
-            for (int i = 0; i < Colors.Count; i++) Positions.Add(Colors.Count > 1 ? (double)i / (Colors.Count - 1) : 0.0);
+            for (int i = 0; i < Colors.Count; i++) Positions.Add(Colors.Count > 1 ? (float)i / (Colors.Count - 1) : 0f);
             UseIntermediateColors = true;
         }
 
-        public List<int> Colors { get; private set; } = new List<int>();
-        public List<double> Positions { get; private set; } = new List<double>();
+        public List<int> Colors { get; set; } = new List<int>();
+        public List<float> Positions { get; set; } = new List<float>();
         public bool UseIntermediateColors { get; set; }
         public bool UsePositions { get; set; }
 
@@ -228,7 +228,7 @@ namespace qualelia.View.Utility
         public void LoadFromStrings(string colors, string positions, double min, double max)
         {
             var cl = new List<int>();
-            var pl = new List<double>();
+            var pl = new List<float>();
             string[] cs = (colors ?? string.Empty).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
             string[] ps = (positions ?? string.Empty).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
             for (int i = 0; i < cs.Length; i++)
@@ -236,7 +236,7 @@ namespace qualelia.View.Utility
                 if (!int.TryParse(cs[i], NumberStyles.HexNumber, CultureInfo.InvariantCulture, out int c)) continue;
                 cl.Add(c);
                 double p = i < ps.Length && double.TryParse(ps[i], NumberStyles.Float, CultureInfo.InvariantCulture, out double v) ? v : min + (max - min) * i / Math.Max(1, cs.Length - 1);
-                pl.Add(max > min ? (p - min) / (max - min) : 0.0);
+                pl.Add(max > min ? (float)((p - min) / (max - min)) : 0f);
             }
             if (cl.Count == 0) return;
             Colors = cl;
@@ -247,7 +247,7 @@ namespace qualelia.View.Utility
         {
             var c = (ColorList)MemberwiseClone();
             c.Colors = new List<int>(Colors);
-            c.Positions = new List<double>(Positions);
+            c.Positions = new List<float>(Positions);
             return c;
         }
 

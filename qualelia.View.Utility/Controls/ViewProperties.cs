@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
 using qualelia.Client.View;
@@ -53,6 +54,14 @@ namespace qualelia.View.Utility
         {
             control?.Dispose();
             control = null;
+        }
+
+        /// <summary>Sorts the child nodes alphabetically by their names (stable for equal names).</summary>
+        public void OrderBy()
+        {
+            List<IViewPreferencesNode> sorted = Nodes.OrderBy(n => n.NodeName, StringComparer.CurrentCultureIgnoreCase).ToList();
+            Nodes.Clear();
+            Nodes.AddRange(sorted);
         }
 
         public override string ToString() => NodeName;

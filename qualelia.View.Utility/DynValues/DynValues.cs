@@ -161,7 +161,7 @@ namespace qualelia.View.Utility
             }
         }
 
-        public void Remove(IDataProvider provider)
+        public virtual void Remove(IDataProvider provider)
         {
             if (info != null && provider != null)
                 provider.RemoveReferences(new[] { info.Id });
@@ -169,7 +169,7 @@ namespace qualelia.View.Utility
         }
 
         /// <summary>Reads the channel at the advance time of its data provider; returns whether the value changed.</summary>
-        public bool UpdateValue(AdvanceInfo[] advanceInfos)
+        public virtual bool UpdateValue(AdvanceInfo[] advanceInfos)
         {
             if (info == null || advanceInfos == null || info.ProviderId < 0 || info.ProviderId >= advanceInfos.Length)
                 return false;

@@ -53,7 +53,7 @@ namespace View.FlexibleDiagram.Tests
             public string Comment2 => "";
             public int DataType => 0;
             // an id without a value is a channel the host does not have: invalid, no data
-            public bool Valid => host.Values.ContainsKey(Id ?? "");
+            public bool Valid { get => host.Values.ContainsKey(Id ?? ""); set { } }
             public IChannelData Data => this;
             public IChannelData CloneData() => this;
             public int ProviderId => 0;

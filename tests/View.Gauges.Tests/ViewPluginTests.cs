@@ -38,7 +38,7 @@ namespace View.Gauges.Tests
             public ChannelInfo(string id, TestHost host) { Id = id; this.host = host; }
             public string Id { get; }
             public IChannel Channel => null;
-            public bool Valid => true;
+            public bool Valid { get => true; set { } }
             public IChannelData Data => this;
             public IChannelData CloneData() => this;
             public int ProviderId => 0;

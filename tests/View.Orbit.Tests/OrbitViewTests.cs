@@ -40,7 +40,7 @@ namespace View.Orbit.Tests
             public Signal(string id, Func<int, double> f) { Id = id; this.f = f; }
             public string Id { get; }
             public IChannel Channel => this;
-            public bool Valid => true;
+            public bool Valid { get => true; set { } }
             public IChannelData Data => this;
             public IChannelData CloneData() => this;
             public int ProviderId => 0;

@@ -66,7 +66,7 @@ namespace View.PhasorDiagram.Tests
             public string Id { get; }
             public IChannel Channel => null;
             // an id without a value (or an empty one) is a channel the host does not have: invalid, no data
-            public bool Valid => host.Values.ContainsKey(Id ?? "");
+            public bool Valid { get => host.Values.ContainsKey(Id ?? ""); set { } }
             public IChannelData Data => this;
             public IChannelData CloneData() => this;
             public int ProviderId => 0;

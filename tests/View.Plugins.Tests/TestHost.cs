@@ -34,7 +34,7 @@ namespace View.Plugins.Tests
             public Info(string id, IChannel channel) { Id = id; Channel = channel; }
             public string Id { get; }
             public IChannel Channel { get; }
-            public bool Valid => true;
+            public bool Valid { get => true; set { } }
             public IChannelData Data => null;
             public IChannelData CloneData() => null;
             public int ProviderId => 0;

@@ -182,7 +182,7 @@ namespace qualelia.Client
 			// 
 			this.AcceptButton = this.btOk;
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
-			this.BackgroundImage = global::qualelia.Client.Properties.Resources.AboutBackground;
+			this.BackgroundImage = global::qualelia.Client.Properties.Resources.about_background;
 			resources.ApplyResources(this, "$this");
 			this.CancelButton = this.btOk;
 			this.Controls.Add(this.tableLayoutPanel1);

@@ -8,13 +8,10 @@ using System.Diagnostics;
 using qualelia;
 using qualelia.Controls;
 using qualelia.Data;
-using qualelia.Processing;
-using qualelia.Packets;
 using qualelia.Logging;
 using qualelia.Plugins;
 using qualelia.Client.Properties;
 using qualelia.Dialogs;
-using qualelia.Services;
 
 namespace qualelia.Client
 {
@@ -24,7 +21,7 @@ namespace qualelia.Client
 		/// server may be null or disconnected; the dialog still opens and shows "?" for every
 		/// server-supplied value.
 		/// </summary>
-		public AboutForm(PDAInterface server, string version)
+		public AboutForm(cytaRioServerManager server, string version)
 		{
 			InitializeComponent();
 

@@ -10,13 +10,13 @@ namespace qualelia.Client
     {
         #region constructor
 
-        public StatusLoginForm(IPdaServer2 server, stax parentForm, StatusLoginInfo loginInfo)
+        public StatusLoginForm(IPdaServer2 server, cytaRioServerManager parentForm, StatusLoginInfo loginInfo)
             : base(loginInfo)
         {
             this.server = server;
             this.parentForm = parentForm;
             // The joined "a:b" text fills the {0} placeholder in the title.
-            var address = string.Concat(parentForm.staa, @":", parentForm.staa);
+            var address = string.Concat(parentForm.IpAddress, @":", parentForm.PortNr);
             // Text must contain {0}; any other unescaped brace makes Format throw.
             Text = string.Format(Text, address);
             pictureBox1.Image = Resources.img_login;
@@ -64,7 +64,7 @@ namespace qualelia.Client
             {
                 adSupportChecked = true;
                 if (parentForm.Connected)
-                    adSupported = parentForm.staa(Features.ADUsers);
+                    adSupported = parentForm.HaveFeature(Features.ADUsers);
                 else
                 {
                     // old analyzer, use IPdaServer7 to query features
@@ -85,7 +85,7 @@ namespace qualelia.Client
         #endregion
 
         private IPdaServer2 server;
-        private stax parentForm;
+        private cytaRioServerManager parentForm;
         private bool adSupported;
         private bool adSupportChecked;
     }

@@ -870,16 +870,16 @@ namespace qualelia.Client
 		{
 			PdaServerManagerEventFlag flags = 0;
 			if (m_eServerStarted != null)
-				flags |= PdaServerManagerEventFlag.IsStarted;
+				flags |= PdaServerManagerEventFlag.Start;
 			if (m_eServerStopped != null)
-				flags |= PdaServerManagerEventFlag.IsStopped;
-			flags |= PdaServerManagerEventFlag.IsShutDown;
+				flags |= PdaServerManagerEventFlag.Stop;
+			flags |= PdaServerManagerEventFlag.Shutdown;
 			if (m_eMessageLogged != null)
 				flags |= PdaServerManagerEventFlag.MessageLogged;
 			if (m_eAutoRestartChanged != null)
-				flags |= PdaServerManagerEventFlag.AutoRestartStatusChanged;
+				flags |= PdaServerManagerEventFlag.AutoRestart;
 			if (m_eProjectNameChanged != null)
-				flags |= PdaServerManagerEventFlag.ProjectNameChanged;
+				flags |= PdaServerManagerEventFlag.ProjectChanged;
 			if (m_eUserLayoutsChanged != null)
 				flags |= PdaServerManagerEventFlag.UserLayoutsChanged;
 			if (m_eServerNotificationChanged != null)
@@ -889,7 +889,7 @@ namespace qualelia.Client
 
 			IoManagerEventFlag ioFlags = 0;
 			if (m_eIoConfigChanged != null)
-				ioFlags |= IoManagerEventFlag.IoConfigurationChanged;
+				ioFlags |= IoManagerEventFlag.IoConfigChanged;
 			if (ioFlags != 0)
 				ConnectAdvise(m_oIKeepAlive, ioFlags);
 
@@ -944,16 +944,16 @@ namespace qualelia.Client
 		{
 			PdaServerManagerEventFlag flags = 0;
 			if (m_eServerStarted != null)
-				flags |= PdaServerManagerEventFlag.IsStarted;
+				flags |= PdaServerManagerEventFlag.Start;
 			if (m_eServerStopped != null)
-				flags |= PdaServerManagerEventFlag.IsStopped;
-			flags |= PdaServerManagerEventFlag.IsShutDown;
+				flags |= PdaServerManagerEventFlag.Stop;
+			flags |= PdaServerManagerEventFlag.Shutdown;
 			if (m_eMessageLogged != null)
 				flags |= PdaServerManagerEventFlag.MessageLogged;
 			if (m_eAutoRestartChanged != null)
-				flags |= PdaServerManagerEventFlag.AutoRestartStatusChanged;
+				flags |= PdaServerManagerEventFlag.AutoRestart;
 			if (m_eProjectNameChanged != null)
-				flags |= PdaServerManagerEventFlag.ProjectNameChanged;
+				flags |= PdaServerManagerEventFlag.ProjectChanged;
 			if (m_eUserLayoutsChanged != null)
 				flags |= PdaServerManagerEventFlag.UserLayoutsChanged;
 			if (m_eServerNotificationChanged != null)
@@ -963,7 +963,7 @@ namespace qualelia.Client
 
 			IoManagerEventFlag ioFlags = 0;
 			if (m_eIoConfigChanged != null)
-				ioFlags |= IoManagerEventFlag.IoConfigurationChanged;
+				ioFlags |= IoManagerEventFlag.IoConfigChanged;
 			if (ioFlags != 0)
 				ConnectUnadvise(m_oIKeepAlive, ioFlags);
 
@@ -1019,14 +1019,14 @@ namespace qualelia.Client
 			add
 			{
 				if (m_eServerStarted == null)
-					ConnectAdvise(m_oIKeepAlive, PdaServerManagerEventFlag.IsStarted);
+					ConnectAdvise(m_oIKeepAlive, PdaServerManagerEventFlag.Start);
 				m_eServerStarted += value;
 			}
 			remove
 			{
 				m_eServerStarted -= value;
 				if (m_eServerStarted == null)
-					ConnectUnadvise(m_oIKeepAlive, PdaServerManagerEventFlag.IsStarted);
+					ConnectUnadvise(m_oIKeepAlive, PdaServerManagerEventFlag.Start);
 			}
 		}
 
@@ -1035,14 +1035,14 @@ namespace qualelia.Client
 			add
 			{
 				if (m_eServerStopped == null)
-					ConnectAdvise(m_oIKeepAlive, PdaServerManagerEventFlag.IsStopped);
+					ConnectAdvise(m_oIKeepAlive, PdaServerManagerEventFlag.Stop);
 				m_eServerStopped += value;
 			}
 			remove
 			{
 				m_eServerStopped -= value;
 				if (m_eServerStopped == null)
-					ConnectUnadvise(m_oIKeepAlive, PdaServerManagerEventFlag.IsStopped);
+					ConnectUnadvise(m_oIKeepAlive, PdaServerManagerEventFlag.Stop);
 			}
 		}
 
@@ -1075,14 +1075,14 @@ namespace qualelia.Client
 			add
 			{
 				if (m_eAutoRestartChanged == null)
-					ConnectAdvise(m_oIKeepAlive, PdaServerManagerEventFlag.AutoRestartStatusChanged);
+					ConnectAdvise(m_oIKeepAlive, PdaServerManagerEventFlag.AutoRestart);
 				m_eAutoRestartChanged += value;
 			}
 			remove
 			{
 				m_eAutoRestartChanged -= value;
 				if (m_eAutoRestartChanged == null)
-					ConnectUnadvise(m_oIKeepAlive, PdaServerManagerEventFlag.AutoRestartStatusChanged);
+					ConnectUnadvise(m_oIKeepAlive, PdaServerManagerEventFlag.AutoRestart);
 			}
 		}
 
@@ -1091,14 +1091,14 @@ namespace qualelia.Client
 			add
 			{
 				if (m_eProjectNameChanged == null)
-					ConnectAdvise(m_oIKeepAlive, PdaServerManagerEventFlag.ProjectNameChanged);
+					ConnectAdvise(m_oIKeepAlive, PdaServerManagerEventFlag.ProjectChanged);
 				m_eProjectNameChanged += value;
 			}
 			remove
 			{
 				m_eProjectNameChanged -= value;
 				if (m_eProjectNameChanged == null)
-					ConnectUnadvise(m_oIKeepAlive, PdaServerManagerEventFlag.ProjectNameChanged);
+					ConnectUnadvise(m_oIKeepAlive, PdaServerManagerEventFlag.ProjectChanged);
 			}
 		}
 
@@ -1139,14 +1139,14 @@ namespace qualelia.Client
 			add
 			{
 				if (m_eIoConfigChanged == null)
-					ConnectAdvise(m_oIKeepAlive, IoManagerEventFlag.IoConfigurationChanged);
+					ConnectAdvise(m_oIKeepAlive, IoManagerEventFlag.IoConfigChanged);
 				m_eIoConfigChanged += value;
 			}
 			remove
 			{
 				m_eIoConfigChanged -= value;
 				if (m_eIoConfigChanged == null)
-					ConnectUnadvise(m_oIKeepAlive, IoManagerEventFlag.IoConfigurationChanged);
+					ConnectUnadvise(m_oIKeepAlive, IoManagerEventFlag.IoConfigChanged);
 			}
 		}
 

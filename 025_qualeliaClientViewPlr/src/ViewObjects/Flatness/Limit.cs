@@ -102,7 +102,7 @@ namespace qualelia.Client.View.Plr.ViewObjects.Flatness
             {
                 // Both end points get the same y so the line stays flat.
                 foreach (qualelia.Graph.PointPair p in points)
-                    (p as qualelia.View.Utility.AlignedPointPair).YAligned = dynValue.CurrentValue;
+                    (p as AlignedPointPair).YAligned = dynValue.CurrentValue;
                 return true;
             }
             return false;
@@ -119,12 +119,12 @@ namespace qualelia.Client.View.Plr.ViewObjects.Flatness
         {
             get
             {
-                return (points[0] as qualelia.View.Utility.AlignedPointPair).YAligned;
+                return (points[0] as AlignedPointPair).YAligned;
             }
             set
             {
-                (points[0] as qualelia.View.Utility.AlignedPointPair).YAligned = value;
-                (points[1] as qualelia.View.Utility.AlignedPointPair).YAligned = value;
+                (points[0] as AlignedPointPair).YAligned = value;
+                (points[1] as AlignedPointPair).YAligned = value;
             }
         }
         /// <summary>
