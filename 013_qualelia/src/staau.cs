@@ -22,6 +22,7 @@ using System.Reflection;
 using Microsoft.Win32;
 using System.Security.AccessControl;
 using qualelia.Utility.Win32;
+using cytaRio.Client.ServerManager;
 using TabControl = Crownwood.DotNetMagic.Controls.TabControl;
 using TabPage = Crownwood.DotNetMagic.Controls.TabPage;
 

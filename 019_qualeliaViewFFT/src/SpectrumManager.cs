@@ -11,7 +11,6 @@ using cytaRio.Shared;
 using cytaRio.Shared.Inspectra;
 using qualeliaShared;
 using qualeliaView;
-using OverlayWindow;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

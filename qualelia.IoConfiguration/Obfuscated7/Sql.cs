@@ -20,7 +20,7 @@ namespace qualelia.IoConfiguration.SqlDatabase
 /// statement (iocb), its parameters (iocc), the index of the connection (iocd, -1: none),
 /// the command timeout in seconds; ioch: signal values were edited, live values are not fetched.
 /// </summary>
-public class iocbmn : iocalv
+public partial class iocbmn : iocalv
 {
     public new iocahb ioca { get; set; } = iocahb.iomb;
     public new string iocb { get; set; } = "";

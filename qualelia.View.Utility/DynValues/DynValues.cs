@@ -269,6 +269,8 @@ namespace qualelia.View.Utility
             if (extra.Count > 0) p.RemoveReferences(extra.ToArray());
         }
 
+        public void RemoveReferences(string id) => RemoveReferences(new[] { id });
+
         public void RemoveReferences(string[] ids)
         {
             if (ids == null) return;

@@ -18,7 +18,7 @@ namespace qualelia
 	/// Tab that shows the signal tree and counts, acquisition and driver state, and interrupt
 	/// statistics; diagnostics are polled only while the provider is attached.
 	/// </summary>
-	public class IoManagerTab : UserControl, ITabInterface
+	public partial class IoManagerTab : UserControl, ITabInterface
 	{
 		private Label lblSignals;
 		private System.Windows.Forms.Timer statsTimer;

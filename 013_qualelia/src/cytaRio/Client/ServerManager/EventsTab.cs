@@ -14,7 +14,7 @@ namespace cytaRio.Client.ServerManager
     /// Hosts one BoundEventLog that fills the tab. Its Server is null whenever the log should show
     /// nothing.
     /// </summary>
-    public class EventsTab : UserControl, IOnlineTab
+    public partial class EventsTab : UserControl, IOnlineTab
     {
         private BoundEventLog evLog;
         private System.ComponentModel.Container components = null;
