@@ -7,12 +7,14 @@ using System.Windows.Forms;
 using qualelia;
 using qualelia.Utility;
 using qualelia.View.Utility;
+using qualelia.Client;
+using ChangeCfg;
 
 /// <summary>
 /// Status tab showing the local service state, web port, interface language, licence details and
 /// licensed versus active signals. It refreshes once a second while its timer runs.
 /// </summary>
-internal class GeneralTab : UserControl, IStatusTab
+internal partial class GeneralTab : UserControl
 {
     private System.Windows.Forms.Timer timerUpdate;
     private System.ComponentModel.IContainer components;
@@ -68,7 +70,7 @@ internal class GeneralTab : UserControl, IStatusTab
         InitializeComponent();
 
         //check if running in dongle less mode and hide "start as service" and related menus
-        bool dongleLess = ServerStatusForm.LocalServerIsDongleLess();
+        bool dongleLess = LocalServerIsDongleLess();
         // These controls are also hidden at runtime in dongle-less mode, so code that enables or
         // disables them must not rely on them being visible.
         btStart.Visible = !dongleLess;
@@ -80,10 +82,10 @@ internal class GeneralTab : UserControl, IStatusTab
         channelMgr.Dock = DockStyle.Fill;
         groupBox1.Controls.Add(channelMgr);
 
-        if (!ServerStatusForm.IsAdministrator)
+        if (!staau.IsAdmin)
         {
             // Without administrator rights, the service buttons show a shield icon.
-            btStart.Image = btStop.Image = btRestart.Image = ResourceLoader.LoadImage("shield.png");
+            btStart.Image = btStop.Image = btRestart.Image = qualelia.Client.ClientResources.LoadClientImageResource("shield.png");
         }
         // Keeps the checkbox at the Start button's x position unless that would push it past the
         // parent's right edge, leaving a 2 px margin. Example: parent 300, checkbox 120 and
@@ -437,7 +439,7 @@ internal class GeneralTab : UserControl, IStatusTab
     private void UpdateServiceStatus(bool firstTime)
     {
         bool error = false;
-        ServerController sc = new ServerController();
+        PdaServiceControl sc = new PdaServiceControl();
         ServiceControllerStatus status;
         try
         {
@@ -469,7 +471,7 @@ internal class GeneralTab : UserControl, IStatusTab
             if (firstTime || !serverRunning)
             {
                 serverRunning = true;
-                lblServiceStatus.Text = StringResources.GetString("strRunning");
+                lblServiceStatus.Text = StatusResources.GetString("strRunning");
                 lblServiceStatus.BackColor = Color.LimeGreen;
                 btStart.Enabled = false;
                 btStop.Enabled = true;
@@ -481,7 +483,7 @@ internal class GeneralTab : UserControl, IStatusTab
             if (firstTime || serverRunning) // status != running
             {
                 serverRunning = false;
-                lblServiceStatus.Text = StringResources.GetString("strStopped");
+                lblServiceStatus.Text = StatusResources.GetString("strStopped");
                 lblServiceStatus.BackColor = Color.Red;
                 btStart.Enabled = true;
                 btStop.Enabled = false;
@@ -497,7 +499,7 @@ internal class GeneralTab : UserControl, IStatusTab
     private void UpdateLicenseInfo()
     {
         // license
-        var licInfo = ServerStatusForm.LocalServer.GetLicenseInfo();
+        var licInfo = staau.Client.GetLicenseInfo();
         int dongle;
         if (licInfo != null)
         {
@@ -512,7 +514,7 @@ internal class GeneralTab : UserControl, IStatusTab
                 // is shown in local time, in red.
                 if (licInfo.QdrDongleReplaceTime != DateTime.MinValue)
                 {
-                    tbTimeLimit.Text = StringResources.GetString("strQDRTimeLimited", licInfo.QdrDongleReplaceTime.ToLocalTime().ToString("g"));
+                    tbTimeLimit.Text = StatusResources.Format("strQDRTimeLimited", licInfo.QdrDongleReplaceTime.ToLocalTime().ToString("g"));
                     TBHelper.UpdateBackColor(tbTimeLimit, Color.Red);
                 }
                 else
@@ -539,7 +541,7 @@ internal class GeneralTab : UserControl, IStatusTab
                 DateTime qdrTime = licInfo.QdrDongleReplaceTime;
                 if (qdrTime != DateTime.MinValue)
                 {
-                    tbTimeLimit.Text = StringResources.GetString("strQDRTimeLimited", qdrTime.ToLocalTime().ToString("g"));
+                    tbTimeLimit.Text = StatusResources.Format("strQDRTimeLimited", qdrTime.ToLocalTime().ToString("g"));
                     TBHelper.UpdateBackColor(tbTimeLimit, Color.Red);
                 }
                 else if (remainingDays == 0)     // unlimited
@@ -560,28 +562,28 @@ internal class GeneralTab : UserControl, IStatusTab
                     // shown as expired.
                     if (!hasDemo || demoDays == 0)
                     {
-                        tbTimeLimit.Text = " " + StringResources.GetString("StrLicenseUnlimited");
+                        tbTimeLimit.Text = " " + StatusResources.GetString("StrLicenseUnlimited");
                         TBHelper.UpdateBackColor(tbTimeLimit, tbLicenseNr.BackColor);
                     }
                     else if (demoDays < 0)
                     {
-                        tbTimeLimit.Text = " " + StringResources.GetString("StrDemoLicenseExpired");
+                        tbTimeLimit.Text = " " + StatusResources.GetString("StrDemoLicenseExpired");
                         TBHelper.UpdateBackColor(tbTimeLimit, Color.Red);
                     }
                     else
                     {
-                        tbTimeLimit.Text = " " + StringResources.GetString("StrDemoLicenseLimited", demoDays.ToString());
+                        tbTimeLimit.Text = " " + StatusResources.Format("StrDemoLicenseLimited", demoDays.ToString());
                         TBHelper.UpdateBackColor(tbTimeLimit, Color.Yellow);
                     }
                 }
                 else if (remainingDays < 0)
                 {
-                    tbTimeLimit.Text = " " + StringResources.GetString("StrLicenseExpired");
+                    tbTimeLimit.Text = " " + StatusResources.GetString("StrLicenseExpired");
                     TBHelper.UpdateBackColor(tbTimeLimit, Color.Red);
                 }
                 else
                 {
-                    tbTimeLimit.Text = " " + StringResources.GetString("StrLicenseLimited", remainingDays.ToString());
+                    tbTimeLimit.Text = " " + StatusResources.Format("StrLicenseLimited", remainingDays.ToString());
                     TBHelper.UpdateBackColor(tbTimeLimit, Color.Yellow);
                 }
 
@@ -593,7 +595,7 @@ internal class GeneralTab : UserControl, IStatusTab
                 {
                     if (licInfo.EupDays <= 0)
                     {
-                        TBHelper.Update(tbEupDate, StringResources.GetString("StrLicenseNoEupDate"));
+                        TBHelper.Update(tbEupDate, StatusResources.GetString("StrLicenseNoEupDate"));
                     }
                     else
                     {
@@ -607,17 +609,17 @@ internal class GeneralTab : UserControl, IStatusTab
                     {
                         if (licInfo.IsEupTrialActive)
                         {
-                            TBHelper.Update(tbTrialPeriod, StringResources.GetString("StrLicenseLimited", licInfo.EupTrialDays));
+                            TBHelper.Update(tbTrialPeriod, StatusResources.Format("StrLicenseLimited", licInfo.EupTrialDays));
                             TBHelper.UpdateBackColor(tbTrialPeriod, Color.Yellow);
                         }
                         else if (licInfo.EupTrialDays >= 0)
                         {
-                            TBHelper.Update(tbTrialPeriod, StringResources.GetString("StrLicenseLimitedInactive", licInfo.EupTrialDays));
+                            TBHelper.Update(tbTrialPeriod, StatusResources.Format("StrLicenseLimitedInactive", licInfo.EupTrialDays));
                             TBHelper.UpdateBackColor(tbTrialPeriod, Color.Orange);
                         }
                         else
                         {
-                            TBHelper.Update(tbTrialPeriod, StringResources.GetString("StrLicenseExpired"));
+                            TBHelper.Update(tbTrialPeriod, StatusResources.GetString("StrLicenseExpired"));
                             TBHelper.UpdateBackColor(tbTrialPeriod, Color.Red);
                         }
                     }
@@ -626,12 +628,12 @@ internal class GeneralTab : UserControl, IStatusTab
                         // eupdays >= eupbuilddays
                         if (licInfo.EupTrialDays >= 0)
                         {
-                            TBHelper.Update(tbTrialPeriod, StringResources.GetString("StrLicenseLimitedInactive", licInfo.EupTrialDays));
+                            TBHelper.Update(tbTrialPeriod, StatusResources.Format("StrLicenseLimitedInactive", licInfo.EupTrialDays));
                             TBHelper.UpdateBackColor(tbTrialPeriod, SystemColors.Control);
                         }
                         else
                         {
-                            TBHelper.Update(tbTrialPeriod, StringResources.GetString("StrLicenseNone"));
+                            TBHelper.Update(tbTrialPeriod, StatusResources.GetString("StrLicenseNone"));
                             TBHelper.UpdateBackColor(tbTrialPeriod, SystemColors.Control);
                         }
                     }
@@ -705,7 +707,7 @@ internal class GeneralTab : UserControl, IStatusTab
             lastDemoOptions = null;
         }
 
-        dongle = ServerStatusForm.LocalServer.LicensedSignals;
+        dongle = staau.Client.LicensedSignals;
         // 0 and -1 both mean unlimited. The bar then uses 2048 as its scale. Example: 500 licensed
         // gives MaxSignals 500; -1 gives 2048 with Unlimited set.
         bool unlimited = (dongle == 0 || dongle == -1);
@@ -759,7 +761,7 @@ internal class GeneralTab : UserControl, IStatusTab
 
     private void UpdateChannels()
     {
-        channelMgr.UpdateChannels(ServerStatusForm.LocalServer);
+        channelMgr.UpdateChannels(staau.Client);
     }
 
     private void OnIoConfigurationChanged(string eventName, string connectionName, qualelia.IoConfiguration.CIoConfig ioConfig)
@@ -778,10 +780,10 @@ internal class GeneralTab : UserControl, IStatusTab
     /// </summary>
     public void OnActivated()
     {
-        tbPortNr.Text = ServerStatusForm.GUI.HTTPPort.ToString();
+        tbPortNr.Text = staau.Settings.Port.ToString();
 
-        SelectLanguage(ServerStatusForm.GUI.Language);
-        if (ServerStatusForm.LocalServer.Connected)
+        SelectLanguage(staau.Settings.Language);
+        if (staau.Client.Connected)
         {
             SubscribeServerEvents();
         }
@@ -799,12 +801,12 @@ internal class GeneralTab : UserControl, IStatusTab
 
     private void SubscribeServerEvents()
     {
-        ServerStatusForm.LocalServer.IoConfigurationChanged += new IoConfigChangedHandler(OnIoConfigurationChanged);
+        staau.Client.IoConfigChanged_client += new IoConfigChangedHandler(OnIoConfigurationChanged);
         // Seeds activeSignals from the current configuration instead of waiting for the first
         // change event.
-        OnIoConfigurationChanged("", "", ServerStatusForm.LocalServer.Server.IoConfiguration);
+        OnIoConfigurationChanged("", "", staau.Client.IoManager.IoConfiguration);
 
-        ServerStatusForm.LocalServer.ClientsAlertChanged += new ServerInitiatedEventHandler(OnClientsAlertChanged);
+        staau.Client.ClientsAlertChanged += new ServerInitiatedEventHandler(OnClientsAlertChanged);
         // Refreshes the licence right away, just as a client alert would.
         OnClientsAlertChanged("", "");
 
@@ -821,8 +823,8 @@ internal class GeneralTab : UserControl, IStatusTab
             return;
         }
 
-        ServerStatusForm.LocalServer.IoConfigurationChanged -= new IoConfigChangedHandler(OnIoConfigurationChanged);
-        ServerStatusForm.LocalServer.ClientsAlertChanged -= new ServerInitiatedEventHandler(OnClientsAlertChanged);
+        staau.Client.IoConfigChanged_client -= new IoConfigChangedHandler(OnIoConfigurationChanged);
+        staau.Client.ClientsAlertChanged -= new ServerInitiatedEventHandler(OnClientsAlertChanged);
 
         --subscriptionCount;
     }
@@ -864,41 +866,41 @@ internal class GeneralTab : UserControl, IStatusTab
     {
         if (ckStartServiceAuto.Checked)
         {
-            ExecuteServerAction(ServerAction.TurnOnServiceAutoStart, false, null);
+            ExecuteServerAction(staar.staf, false, null);
         }
         else
         {
-            ExecuteServerAction(ServerAction.TurnOfServiceAutoStart, false, null);
+            ExecuteServerAction(staar.stag, false, null);
         }
     }
 
     private void btStart_Click(object sender, EventArgs e)
     {
-        ExecuteServerAction(ServerAction.StartServer, true, null);
+        ExecuteServerAction(staar.staa, true, null);
     }
 
     private void btStop_Click(object sender, EventArgs e)
     {
-        ExecuteServerAction(ServerAction.StopServer, true, null);
+        ExecuteServerAction(staar.stad, true, null);
     }
 
     private void btRestart_Click(object sender, EventArgs e)
     {
-        ExecuteServerAction(ServerAction.RestartServer, true, null);
+        ExecuteServerAction(staar.stae, true, null);
     }
 
     /// <summary>
     /// Runs an action through the parent form, then reloads the GUI settings so port and language
     /// reflect the result. Returns false when the form did not perform the action.
     /// </summary>
-    private bool ExecuteServerAction(ServerAction action, bool showExceptions, string param = null)
+    private bool ExecuteServerAction(staar action, bool showExceptions, string param = null)
     {
         // The timer is paused so a tick cannot query the service mid-action. Its previous state is
         // restored afterwards.
         bool timerActive = timerUpdate.Enabled;
         timerUpdate.Enabled = false;
 
-        if (!(ParentForm as ServerStatusForm).PerformServerAction(action, showExceptions, param))
+        if (!(ParentForm as staau).miStartService_Click(action, showExceptions, param))
         {
             return false; // the action was not performed
         }
@@ -906,8 +908,8 @@ internal class GeneralTab : UserControl, IStatusTab
         try
         {
             // Read errors are ignored, and the previously loaded settings stay in use.
-            ServerStatusForm.GUI = GUISerializerBase.ReadFromFile();
-            ServerStatusForm.LocalServer.HttpPort = ServerStatusForm.GUI.HTTPPort;
+            staau.Settings = staaq.fx();
+            staau.Client.PortNr = staau.Settings.Port;
         }
         catch (Exception)
         {
@@ -942,15 +944,15 @@ internal class GeneralTab : UserControl, IStatusTab
     {
         using (PortNumberForm form = new PortNumberForm())
         {
-            form.Port = ServerStatusForm.GUI.HTTPPort;
+            form.Port = staau.Settings.Port;
             if (form.ShowDialog(this) == DialogResult.OK)
             {
                 int newPort = form.Port;
                 // A port of 0 from the dialog means keep the current one.
                 if (newPort == 0)
-                    newPort = ServerStatusForm.GUI.HTTPPort;
+                    newPort = staau.Settings.Port;
 
-                if (newPort != ServerStatusForm.GUI.HTTPPort)
+                if (newPort != staau.Settings.Port)
                 {
                     // The question is only asked while the service runs. Any answer other than Yes
                     // uses the plain change action. Yes uses the variant that stops the service
@@ -958,13 +960,13 @@ internal class GeneralTab : UserControl, IStatusTab
                     DialogResult internalResult = DialogResult.No;
                     if (serverRunning)
                     {
-                        string message = StringResources.GetString("strChangedServerPortNr");
+                        string message = StatusResources.GetString("strChangedServerPortNr");
 
                         internalResult = MessageBox.Show(this, message, ParentForm.Text, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1);
                     }
                     try
                     {
-                        if (!ExecuteServerAction((internalResult == DialogResult.Yes ? ServerAction.StopInternallyAndChangePortNumber : ServerAction.ChangeServerPortNumber), true, newPort.ToString()))
+                        if (!ExecuteServerAction((internalResult == DialogResult.Yes ? staar.stah : staar.stab), true, newPort.ToString()))
                         {
                             return;
                         }
@@ -986,12 +988,12 @@ internal class GeneralTab : UserControl, IStatusTab
 
     public void UpdatePortNumber()
     {
-        tbPortNr.Text = ServerStatusForm.GUI.HTTPPort.ToString();
+        tbPortNr.Text = staau.Settings.Port.ToString();
     }
 
     private void InitLanguages()
     {
-        List<System.Globalization.CultureInfo> cultures = LanguageHelper.GetAvailableCultures(GUISerializerBase.GetLanguageDirectory());
+        List<System.Globalization.CultureInfo> cultures = LanguageHelper.GetAvailableCultures(GetLanguageDirectory());
         ImageList imgList = new ImageList();
         imgList.ImageSize = new Size(16, 16);
         imgList.ColorDepth = ColorDepth.Depth32Bit;
@@ -1000,7 +1002,7 @@ internal class GeneralTab : UserControl, IStatusTab
         // culture.
         List<ImageComboItem> items = new List<ImageComboItem>(1 + cultures.Count);
         imgList.Images.Add(qualelia.Client.ClientResources.SystemLanguageImage);
-        items.Add(new ImageComboItem(ResourceLoader.GetString("LangSystem"), imgList.Images.Count - 1));
+        items.Add(new ImageComboItem(qualelia.Client.ClientResources.GetString("LangSystem"), imgList.Images.Count - 1));
 
         foreach (var ci in cultures)
         {
@@ -1066,7 +1068,7 @@ internal class GeneralTab : UserControl, IStatusTab
         // The system language entry has no CultureInfo tag, so it maps to the empty culture
         // string.
         var culture = (item?.Tag as System.Globalization.CultureInfo)?.Name ?? "";
-        if (culture == ServerStatusForm.GUI.Language)
+        if (culture == staau.Settings.Language)
         {
             return;
         }
@@ -1075,13 +1077,13 @@ internal class GeneralTab : UserControl, IStatusTab
         DialogResult internalResult = DialogResult.No;
         if (serverRunning)
         {
-            string message = StringResources.GetString("strChangedLanguage");
+            string message = StatusResources.GetString("strChangedLanguage");
 
             internalResult = MessageBox.Show(this, message, ParentForm.Text, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1);
         }
         try
         {
-            if (!ExecuteServerAction((internalResult == DialogResult.Yes ? ServerAction.StopInternallyAndChangeLanguage : ServerAction.ChangeLanguage), true, culture))
+            if (!ExecuteServerAction((internalResult == DialogResult.Yes ? staar.stai : staar.stac), true, culture))
             {
                 return;
             }

@@ -105,7 +105,14 @@ namespace ChangeCfg
 			if (serviceController == null)
 				return;
 
-			serviceController.Close();
+			try
+			{
+				serviceController.Close();
+			}
+			catch (NotImplementedException)
+			{
+				// Mono's service controller has no handle to release
+			}
 			// Clearing the controller makes every later call a no-op and Status report Stopped.
 			serviceController = null;
 		}

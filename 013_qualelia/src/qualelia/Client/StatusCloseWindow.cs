@@ -51,7 +51,17 @@ namespace qualelia.Client
             // Needs the handle, so it must run after base.CreateHandle. Only WmStatusCommand is
             // let through the UIPI filter; the other two messages stay blocked for senders with a
             // lower integrity level.
-            ChangeWindowMessageFilterEx(Handle, WmStatusCommand, MessageFilterAction.Allow, IntPtr.Zero);
+            try
+            {
+                ChangeWindowMessageFilterEx(Handle, WmStatusCommand, MessageFilterAction.Allow, IntPtr.Zero);
+            }
+            catch (EntryPointNotFoundException)
+            {
+                // no user32 UIPI filter here (Mono): every message already gets through
+            }
+            catch (DllNotFoundException)
+            {
+            }
         }
 
         protected override void WndProc(ref Message m)

@@ -1134,6 +1134,15 @@ namespace qualelia.Client
 			}
 		}
 
+		/// <summary>
+		/// The licence state the clients are told about changes when the server starts or stops.
+		/// </summary>
+		public event ServerInitiatedEventHandler ClientsAlertChanged
+		{
+			add { OnStarted_client += value; OnStopped_client += value; }
+			remove { OnStarted_client -= value; OnStopped_client -= value; }
+		}
+
 		public event IoConfigChangedHandler IoConfigChanged_client
 		{
 			add
