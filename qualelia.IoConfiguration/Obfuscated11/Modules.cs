@@ -1,0 +1,112 @@
+using System.Collections.Generic;
+using cytaRio.Shared.PQU;
+using qualelia.IoConfiguration;
+
+/// <summary>
+/// The spectrum (harmonics) sub-module of a PQU unit. ioca: whether a channel function has an
+/// order among the spectrum's channels; a user function takes the voltage (iocxd) or current
+/// (iocxc) order.
+/// </summary>
+public class iocawo : iocawm
+{
+    public const int iocxd = 0;
+    public const int iocxc = 1;
+
+    public static bool ioca(PQUAnalogSignalFunction function)
+    {
+        return function == PQUAnalogSignalFunction.U || function == PQUAnalogSignalFunction.Ampl
+            || function == PQUAnalogSignalFunction.Amplitude || function == PQUAnalogSignalFunction.User
+            || function == PQUAnalogSignalFunction.HarmonicsVoltageRelative || function == PQUAnalogSignalFunction.HarmonicsCurrentRelative;
+    }
+}
+
+/// <summary>
+/// A PQU computing module fed by input modules of its unit (iocb). ioca(channel) finds the input
+/// module a channel is taken from; ioca(input, channel, old, new) renames the linked channels of
+/// that input. Hides iocawm's ioca/iocb; callers cast to reach those.
+/// </summary>
+public class iocath : iocawm
+{
+    public new List<iocawm> iocb { get; } = new List<iocawm>();
+
+    public iocawm ioca(object channel)
+    {
+        foreach (iocawm m in iocb)
+            foreach (iocbao c in m.iocl(iocahb.All, true))
+                if (Equals(c, channel) || Equals(c.Name, channel))
+                    return m;
+        return null;
+    }
+
+    public void ioca(iocawm input, object channel, string oldName, string newName)
+    {
+        if (input == null || oldName == newName)
+            return;
+        foreach (iocbao c in iocl(iocahb.All, true))
+            if (c.Name == oldName)
+                c.Name = newName;
+    }
+}
+
+/// <summary>A capture (camera) module: the capture server's host (iocnj), port (iocnk) and its preview settings (iocnl).</summary>
+public class iocach : iocalv
+{
+    public string iocnj { get; set; } = "localhost";
+    public int iocnk { get; set; }
+    public iocaci iocnl { get; set; } = new iocaci();
+}
+
+/// <summary>The preview of a capture module: the screen region it shows.</summary>
+public class iocaci
+{
+    public System.Drawing.Rectangle ScreenRegion { get; set; }
+}
+
+/// <summary>An Inspectra (Orbit) module; iocl resets its diagnostics.</summary>
+public class iocagb : iocalv
+{
+    public virtual void iocl() { }
+}
+
+/// <summary>A module in a slot of a rack: its slot type code (ioee) and slot number (ioef, -1: none).</summary>
+public class iocaos : iocalv
+{
+    public int ioee { get; set; }
+    public int ioef { get; set; } = -1;
+}
+
+/// <summary>An ANX device at an IP address holding its modules (iodr).</summary>
+public class iocoi : iocalv
+{
+    public string IpAddress { get; set; } = "";
+    public List<iocalv> iodr { get; } = new List<iocalv>();
+}
+
+/// <summary>An FPGA device interface: its removable module blocks (iocc). Hides iociu.iocc; callers cast to reach it.</summary>
+public class iocafu : iociu
+{
+    public iocafu(iocagx config, PhysId id, int inputs, int outputs) : base(config, id, inputs, outputs) { }
+
+    public new List<iocalv> iocc { get; } = new List<iocalv>();
+}
+
+namespace qualelia
+{
+    /// <summary>
+    /// The HAICMON/Inspectra parameters: data folder (ioca), password (iocb), user (iocc), backup
+    /// folder (iocd), memory in percent (ioce), snapshots (iocf), CMU snapshots (iocg), snapshots
+    /// written as real (ioch), synchronous FFT calculation (ioci).
+    /// </summary>
+    public class iocafu
+    {
+        public string ioca { get; set; } = "";
+        public string iocb { get; set; } = "";
+        public string iocc { get; set; } = "";
+        public string iocd { get; set; } = "";
+        public int ioce { get; set; } = 100;
+        public bool iocf { get; set; }
+        public bool iocg { get; set; }
+        public bool ioch { get; set; }
+        public bool ioci { get; set; }
+    }
+}
