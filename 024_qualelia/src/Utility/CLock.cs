@@ -4,7 +4,7 @@ using System.Threading;
 namespace qualelia.Utility
 {
     /// <summary>Holds the monitor of an object from construction until Dispose: <c>using (new CLock(obj)) { … }</c>.</summary>
-    internal sealed class CLock : IDisposable
+    public sealed class CLock : IDisposable
     {
         private object lockObject;
 
