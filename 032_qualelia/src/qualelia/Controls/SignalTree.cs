@@ -143,7 +143,7 @@ namespace qualelia.Controls
             {
                 // The separator has no text, so it is skipped and never looked up.
                 if (s.Text.Length > 0)
-                    s.Text = LocalizedText.Get(s.Text);
+                    s.Text = global::iomf.ioma(s.Text);
             }
         }
 

@@ -164,7 +164,7 @@ namespace qualelia.Address_Space
             this.Controls.Add(this.scIdSignal);
             this.scIdSignal.Visible = false;
             this.scIdSignal.Filter = cytaRio.Shared.Gui.Controls.Tree.SignalTreeFilter.Signals;
-            this.scIdSignal.AddSpecialItem(qualelia.SignalId.Unassigned.CompactNr, LocalizedText.Get("Unassigned"), 53);
+            this.scIdSignal.AddSpecialItem(qualelia.SignalId.Unassigned.CompactNr, Localizer.GetString("Unassigned"), 53);
             this.scIdSignal.IoConfiguration = cfg;
             this.scIdSignal.ValueChanged += new qualelia.View.Utility.CustomCombo.ValueChangedHandler(OnSignalChanged);
             // The item order must match the DBIdColumnValue numbering, since indices are cast to
