@@ -2,7 +2,6 @@ using System;
 using System.Runtime.Serialization.Formatters.Binary;
 
 using qualelia.View.Utility;
-using qualelia.View.Client.Charts;
 
 namespace qualelia.View.GraphMan
 {

@@ -2,7 +2,6 @@ using System;
 using System.Xml;
 
 using qualelia.View.Utility;
-using qualelia.View.Client.Charts;
 
 namespace qualelia.View.GraphMan
 {

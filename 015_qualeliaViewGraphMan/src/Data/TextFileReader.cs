@@ -103,7 +103,7 @@ namespace qualelia.View.GraphMan.Data
             actTimebase = settings.ManualXBase;
 
             // When there is an X column, column 0 holds it and signals start at column 1.
-            int xChannelOffset = settings.XBaseColumn == TextFileXBaseColumn.NoXChannel ? 0 : 1;
+            int xChannelOffset = settings.XBaseColumn == TextFileXBaseColumn.None ? 0 : 1;
             bool lengthBased = settings.Lengthbased;
             SignalId curSigId = new SignalId(0, 0, false);
             int infoFieldId = 0;
@@ -157,7 +157,7 @@ namespace qualelia.View.GraphMan.Data
             int infoRow = settings.HasInfoFields ? settings.RowInfoFields : -1;
             int row = settings.RowData; //will read all data anyway...
 
-            bool bHasX = settings.XBaseColumn != TextFileXBaseColumn.NoXChannel;
+            bool bHasX = settings.XBaseColumn != TextFileXBaseColumn.None;
             startTime = DateTime.MinValue;
             double firstSig = 0f;
             for (; signals != null; signals = ReadNextLine())
@@ -335,7 +335,7 @@ namespace qualelia.View.GraphMan.Data
                             List<CSignal> groupSignals = new List<CSignal>(ids.Length);
                             foreach (string id in ids)
                             {
-                                SignalId sigId = SignalId.Parse(id, ref b);
+                                SignalId sigId = SignalId.Parse(id, out b);
                                 if (b)
                                 {
                                     // Ids not found among the file's signals are skipped silently;

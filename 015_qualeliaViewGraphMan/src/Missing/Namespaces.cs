@@ -1,0 +1,29 @@
+// Namespaces the plug-in's files import (using directives) without using a type of them; the types
+// they use are declared elsewhere. An internal marker keeps each namespace present.
+namespace QualeliaAnalyzer { internal static class NamespaceMarker { } }
+namespace hdCommon { internal static class NamespaceMarker { } }
+namespace Overlay { internal static class NamespaceMarker { } }
+namespace cytaRioDatFileReader { internal static class NamespaceMarker { } }
+namespace qualeliaHdViewUtilities { internal static class NamespaceMarker { } }
+namespace qualelia.Client.Common { internal static class NamespaceMarker { } }
+namespace qualelia.Client.Helper.TypeConversion { internal static class NamespaceMarker { } }
+namespace qualelia.Client.Resources { internal static class NamespaceMarker { } }
+namespace qualelia.Client.Scale { internal static class NamespaceMarker { } }
+namespace qualelia.Client.Transfer { internal static class NamespaceMarker { } }
+namespace qualelia.Data.LengthBased { internal static class NamespaceMarker { } }
+namespace qualelia.Data.Utility { internal static class NamespaceMarker { } }
+namespace qualelia.DataChannel { internal static class NamespaceMarker { } }
+namespace qualelia.Exceptions { internal static class NamespaceMarker { } }
+namespace qualelia.HelperClasses { internal static class NamespaceMarker { } }
+namespace qualelia.IO { internal static class NamespaceMarker { } }
+namespace qualelia.IO.Data { internal static class NamespaceMarker { } }
+namespace qualelia.Processing { internal static class NamespaceMarker { } }
+namespace qualelia.Processing.XmlObjects { internal static class NamespaceMarker { } }
+namespace qualelia.Processing.XmlOperations.Helpers { internal static class NamespaceMarker { } }
+namespace qualelia.SafeInvoke { internal static class NamespaceMarker { } }
+namespace qualelia.View.Dialogs.TimeConfigDlg { internal static class NamespaceMarker { } }
+namespace qualelia.View.GraphMan.Extensions { internal static class NamespaceMarker { } }
+namespace qualelia.View.GraphMan.PropGrid { internal static class NamespaceMarker { } }
+namespace qualelia.View.GraphMan.Recorder { internal static class NamespaceMarker { } }
+namespace qualelia.View.GraphMan.Wrappers { internal static class NamespaceMarker { } }
+namespace qualelia.View.Utilities { internal static class NamespaceMarker { } }
