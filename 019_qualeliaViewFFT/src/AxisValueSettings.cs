@@ -1,6 +1,7 @@
 using System;
 using System.Xml;
 using System.Windows.Forms;
+using qualelia.View.Utility;
 
 namespace qualelia.View.FFT
 {
