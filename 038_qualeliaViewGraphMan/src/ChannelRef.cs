@@ -1421,7 +1421,7 @@ namespace qualelia.View.GraphMan
 				{
 					// A manual scale is kept as set, otherwise the current zoom is kept; both are
 					// cloned so the old axis's objects are not shared.
-					scaleNew = (oldAxis.ScaleMode == YAxis.YAxisScaleMode.Manual) ?
+					scaleNew = (oldAxis.ScaleMode == ScaleModeEnum.Manual) ?
 						oldAxis.ManualScale.Clone() :
 						oldAxis.Zoomed.Clone();
 

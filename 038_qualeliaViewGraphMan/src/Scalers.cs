@@ -182,7 +182,7 @@ namespace qualelia.View.GraphMan
 			int nMinor = 1;
 			int pos = 0;
 			double start;
-			if (yAxis != null && yAxis.ScaleMode == Common.YAxisScaleMode.Manual && yAxis.Config.UseManualTicks)
+			if (yAxis != null && yAxis.ScaleMode == Common.ScaleModeEnum.Manual && yAxis.Config.UseManualTicks)
 			{
 				rangeScale = yAxis.Config.ManualTickMajorStep;
 				nMinor = yAxis.Config.ManualTickNrMinor + 1;

@@ -71,6 +71,12 @@ namespace qualelia.View.GraphMan
 		int CurrentColor { get; }
 	}
 
+	/// <summary>Views whose channels can all be removed at once.</summary>
+	public interface IControlView
+	{
+		void DeleteAllChannels();
+	}
+
 	/// <summary>Called with the new time reference when an X axis advances.</summary>
 	public delegate void TimeAdvanceHandler(long timeRef);
 
