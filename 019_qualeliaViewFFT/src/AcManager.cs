@@ -146,8 +146,8 @@ namespace qualelia.View.FFT
          LayoutManager lm = manager.LayoutManager;
          for (int i = axes.Count - 1; i >= 0; i--)
          {
-            ValuePos vp = lm.GetValuePos(axes[i].Layout.Position);
-            if (vp == ValuePos.TopLeft)
+            Position vp = lm.GetValuePos(axes[i].Layout.Position);
+            if (vp == Position.TopLeft)
             {
                topLeftAxes.Add(axes[i]);
             }
@@ -206,7 +206,7 @@ namespace qualelia.View.FFT
       /// </summary>
       public bool IsAlone(AxisValue vAxis)
       {
-         if (vAxis.Layout.Position == ValuePos.TopLeft)
+         if (vAxis.Layout.Position == Position.TopLeft)
          {
             return TopLeftAxes.Count == 1;
          }
@@ -411,7 +411,7 @@ namespace qualelia.View.FFT
          int colorIndex = UnusedColorIndex();
          CurveSettings cs;
 
-         if (manager.View.Mode == ViewMode.FFT)
+         if (manager.View.Mode == FFTView.ViewMode.FFT)
          {
             cs = FFTCurveSettings.LoadFromRegistry(manager.MainInputMode, colorIndex, dataId, advanceId, false, Guid.NewGuid());
          }
@@ -426,11 +426,11 @@ namespace qualelia.View.FFT
          CurveSettings csInsp = null;
          if (!string.IsNullOrEmpty(inspectraId))
          {
-            if (manager.View.Mode == ViewMode.FFT)
+            if (manager.View.Mode == FFTView.ViewMode.FFT)
             {
                csInsp = FFTCurveSettings.LoadFromServer(
                   manager.View.ViewHost3, manager.ZoneManager.GetColorOfBand, dataId, inspectraId,
-                  InspectraAnalogSignalFunction.None, 
+                  InspectraAnalogSignalFunction.NO_BAND_CURVE, 
                   cs.ColorIndex, cs.CurveStyle,
                   cs.FillStyle, cs.ImproveVisibilityOfCurvesIfNoFill,
                   cs.Hidden, cs.CurveId, new List<ViewBandMetadata>(), cs.BandFunctionDifferenceConfig);
@@ -444,7 +444,7 @@ namespace qualelia.View.FFT
             {
                csInsp = CycleCurveSettings.LoadFromServer(
                   manager.View.ViewHost3, manager.View.GetColorOfBand, dataId, inspectraId,
-                  InspectraAnalogSignalFunction.None, cs.ColorIndex, cs.CurveStyle, cs.FillStyle,
+                  InspectraAnalogSignalFunction.NO_BAND_CURVE, cs.ColorIndex, cs.CurveStyle, cs.FillStyle,
                   cs.ImproveVisibilityOfCurvesIfNoFill, cs.Hidden, cs.CurveId,
                   new List<ViewBandMetadata>(), cs.BandFunctionDifferenceConfig);
                if (csInsp == null)
@@ -497,7 +497,7 @@ namespace qualelia.View.FFT
          CurveSettings cs;
          if (String.IsNullOrEmpty(inspectraId))
          {
-            if (manager.View.Mode == ViewMode.FFT)
+            if (manager.View.Mode == FFTView.ViewMode.FFT)
             {
                cs = FFTCurveSettings.LoadFromRegistry(manager.MainInputMode, UnusedColorIndex(), dataId, advanceId, hidden, Guid.NewGuid());
             }
@@ -508,11 +508,11 @@ namespace qualelia.View.FFT
          }
          else
          {
-            if (manager.View.Mode == ViewMode.FFT)
+            if (manager.View.Mode == FFTView.ViewMode.FFT)
             {
                cs = FFTCurveSettings.LoadFromServer(
                   manager.View.ViewHost3, manager.ZoneManager.GetColorOfBand, dataId, inspectraId,
-                  InspectraAnalogSignalFunction.None, UnusedColorIndex(), CurveStyle.Curve,
+                  InspectraAnalogSignalFunction.NO_BAND_CURVE, UnusedColorIndex(), CurveStyle.Curve,
                   FillStyle.None, false, hidden, Guid.NewGuid(),
                   new List<ViewBandMetadata>(), new DifferenceConfig());
             }
@@ -520,7 +520,7 @@ namespace qualelia.View.FFT
             {
                cs = CycleCurveSettings.LoadFromServer(
                   manager.View.ViewHost3, manager.View.GetColorOfBand, dataId, inspectraId,
-                  InspectraAnalogSignalFunction.None, UnusedColorIndex(), CurveStyle.Curve,
+                  InspectraAnalogSignalFunction.NO_BAND_CURVE, UnusedColorIndex(), CurveStyle.Curve,
                   FillStyle.None, false, hidden, Guid.NewGuid(), new List<ViewBandMetadata>(),
                   new DifferenceConfig());
             }
@@ -1163,7 +1163,7 @@ namespace qualelia.View.FFT
             if (checkPlanecount)
             {
                int numberOfValues = 0;
-               if (manager.View.Mode == ViewMode.FFT)
+               if (manager.View.Mode == FFTView.ViewMode.FFT)
                {
                   foreach (FFTCurveSettings fftSettings in settings.curveSettingsList)
                   {
@@ -1351,7 +1351,7 @@ namespace qualelia.View.FFT
          IChannelInfo2[] cil = null;
          // Channel references are matched to curves by index, and only up to the shorter of the
          // two lists.
-         manager.View.Provider.AddReferencesEx(dataIds.ToArray(), ref cil);
+         manager.View.Provider.AddReferencesEx(dataIds.ToArray(), out cil);
          for (int i = 0; i < dataIds.Count && i < cil.Length; i++)
          {
             curves[i].DataChannel = cil[i];
@@ -1361,7 +1361,7 @@ namespace qualelia.View.FFT
          if (!manager.View.OfflineHost)
          {
             cil = null;
-            manager.View.Provider.AddReferencesEx(inspectraIds.ToArray(), ref cil);
+            manager.View.Provider.AddReferencesEx(inspectraIds.ToArray(), out cil);
             for (int i = 0; i < inspectraIds.Count && i < cil.Length; i++)
             {
                curves[i].InspectraChannel = cil[i];
@@ -1378,7 +1378,7 @@ namespace qualelia.View.FFT
          // Advance channels are needed only when the main input mode is not Velocity.
          if (manager.MainInputMode != qualelia.FFT.Managed.FFTInputMode.Velocity)
          {
-            manager.View.Provider.AddReferencesEx(advanceIds.ToArray(), ref cil);
+            manager.View.Provider.AddReferencesEx(advanceIds.ToArray(), out cil);
             for (int i = 0; i < advanceIds.Count && i < cil.Length; i++)
             {
                curves[i].AdvanceChannel = cil[i];
@@ -1534,7 +1534,7 @@ namespace qualelia.View.FFT
                bool improveVisibility = c.GetImproveVisibilityOfCurvesIfNoFill();
                CurveSettings cs = null;
 
-               if (manager.View.Mode == ViewMode.FFT)
+               if (manager.View.Mode == FFTView.ViewMode.FFT)
                {
                   cs = FFTCurveSettings.LoadFromServer(
                      host, manager.ZoneManager.GetColorOfBand, c.InspectraId, c.BandCurveFunction, c.ColorIndex,

@@ -1826,22 +1826,22 @@ namespace qualelia.View.FFT
         }
         public void CalcPaintDataInSlaves()
         {
-            spectrumManager.CalcPaintData(null);
-            timeManager.CalcPaintData(null);
+            spectrumManager.CalcPaintData(null, false);
+            timeManager.CalcPaintData(null, false);
             foreach (var slm in sliceManagers)
             {
                 // Spectrum and time always calculate their data. Slices and scatters only do so
                 // while active.
                 if (slm.Active)
                 {
-                    slm.CalcPaintData(null);
+                    slm.CalcPaintData(null, false);
                 }
             }
             foreach (var scm in scatterManagers)
             {
                 if (scm.Active)
                 {
-                    scm.CalcPaintData(null);
+                    scm.CalcPaintData(null, false);
                 }
             }
         }
@@ -2239,7 +2239,7 @@ namespace qualelia.View.FFT
             {
                 ShowSpectrumSlaveGraph();
                 //The inspectras and the orders also have a timeslave graph display
-                if (view.Mode == FFTMode.fftViewMode)
+                if (view.Mode == FFTView.ViewMode.FFT)
                 {
                     ShowTimeSlaveGraph();
                 }
@@ -2736,7 +2736,7 @@ namespace qualelia.View.FFT
                 qualelia.View.FFT.AxisValue firstValueAxis = graph1.AcManager.GetFirstValueAxis();
                 if (firstValueAxis != null)
                 {
-                    if (firstValueAxis.Layout.Position == AxisPosition.APLeft)
+                    if (firstValueAxis.Layout.Position == Position.Left)
                     {
                         // A click left of a left-side value axis, within the axis height, selects
                         // that axis instead of the graph.

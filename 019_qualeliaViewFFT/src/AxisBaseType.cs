@@ -12,5 +12,6 @@ namespace qualelia.View.FFT
         Percentage,
         Angular360,
         Angular720,
+        Value,
     }
 }

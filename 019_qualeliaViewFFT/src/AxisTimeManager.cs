@@ -242,7 +242,7 @@ namespace qualelia.View.FFT
             // The position is taken along the axis: X when the axis is aligned to the bottom,
             // otherwise Y.
             int posAlongAxis;
-            if (axis.Layout.Align == Align.Bottom)
+            if (axis.Layout.Align == Alignment.Horizontal)
             {
                 posAlongAxis = p.X;
             }

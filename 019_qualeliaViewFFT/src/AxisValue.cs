@@ -39,7 +39,7 @@ namespace qualelia.View.FFT {
 		protected bool firstApplyDone;
 
 		protected cytaRio.Shared.Inspectra.InspectraAmplitudeScaling amplitudeScaling =
-			cytaRio.Shared.Inspectra.InspectraAmplitudeScaling.Off;
+			cytaRio.Shared.Inspectra.InspectraAmplitudeScaling.None;
 
 		/// <summary>
 		/// Unified current min and max values used in Layout
@@ -61,7 +61,7 @@ namespace qualelia.View.FFT {
 
 			ManualMinMax = new AxisMinMaxValue(this, manager);
 
-			amplitudeScaling = cytaRio.Shared.Inspectra.InspectraAmplitudeScaling.Off;
+			amplitudeScaling = cytaRio.Shared.Inspectra.InspectraAmplitudeScaling.None;
 
 			firstApplyDone = false;
 			//we have to use the ScaleFactory because otherwise we cannot derive our own scale...
@@ -886,7 +886,7 @@ namespace qualelia.View.FFT {
 				if (ColorMode != (layout is AxisColorLayout))
 				{
 					CreateAxisValueLayout(layout.ColorIndex);
-					Control controlParent = control.Parent;
+					Control controlParent = ((Control)control).Parent;
 					if (controlParent != null) controlParent.Controls.Remove(control);
 					control.Dispose();
 					CreateControl();
@@ -1104,7 +1104,7 @@ namespace qualelia.View.FFT {
 		/// </summary>
 		public static AxisBaseSettings LoadFromXml(FFTView.ViewMode mode, bool bMainAxis, XmlNode node, OldLabelSettings oldLabelSettings)
 		{
-			AxisBaseType aType = (AxisBaseType)XmlHelper.LoadElementInt(node, "axisType", bMainAxis ? (int)AxisBaseType.Frequency : (int)AxisBaseType.Value);
+			AxisBaseType aType = (AxisBaseType)XmlHelper.LoadElementInt(node, "axisType", bMainAxis ? (int)AxisBaseType.Main : (int)AxisBaseType.Value);
 			AxisBaseSettings settings = new AxisBaseSettings(mode, aType);
 
 			settings.notation = (Notation)XmlHelper.LoadElementInt(node, "notation", (int)settings.notation);

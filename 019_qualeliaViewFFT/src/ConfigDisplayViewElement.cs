@@ -131,7 +131,7 @@ namespace qualelia.View.FFT
             }
             else
             {
-                if (ConfigDisplayType == InspectraConfigProperty.Preprocessing)
+                if (ConfigDisplayType == InspectraConfigProperty.PreprocessingProfile)
                 {
                     if (string.IsNullOrEmpty(wrapper.PreprocessingProfile))
                     {
@@ -144,11 +144,11 @@ namespace qualelia.View.FFT
                 {
                     return ApplyNotAvailableString(wrapper.DeltaFrequency);
                 }
-                else if (ConfigDisplayType == InspectraConfigProperty.MaximumFrequency)
+                else if (ConfigDisplayType == InspectraConfigProperty.MaxFrequency)
                 {
                     return ApplyNotAvailableString(wrapper.MaxFrequency);
                 }
-                else if (ConfigDisplayType == InspectraConfigProperty.VisualUpdateRate)
+                else if (ConfigDisplayType == InspectraConfigProperty.UpdateRate)
                 {
                     return ApplyNotAvailableString(wrapper.VisualUpdateRate);
                 }

@@ -5,6 +5,7 @@ namespace qualelia.View.FFT
 	using qualelia.FFT.Managed;
 	using qualelia.Logging;
 	using qualelia.View.Utility;
+	using DoubleEx = qualelia.View.Utility.DoubleEx;
 	using cytaRio.Shared;
 	using cytaRio.Shared.Inspectra;
 	using System;
@@ -223,11 +224,11 @@ namespace qualelia.View.FFT
 		/// </summary>
 		public int MaximumBandNumber => this.SpectrumCalculationInfo?.MaximumBandNumber ?? this.CycleCalculationInfo?.MaximumBandNumber ?? 0;
 
-		public InspectraEventMode EventMode => informationFromServer?.EventMode ?? InspectraEventMode.Time;
+		public InspectraEventMode EventMode => informationFromServer?.EventMode ?? InspectraEventMode.LowerUpper;
 		/// <summary>
 		/// Reference to either the min or max curve.
 		///	</summary>
-		public InspectraTeachReferenceForLimits TeachReferenceForLimits => this.TeachCalculationInformation?.ReferenceForLimits ?? InspectraTeachReferenceForLimits.Max;
+		public InspectraTeachReferenceForLimits TeachReferenceForLimits => this.TeachCalculationInformation?.ReferenceForLimits ?? InspectraTeachReferenceForLimits.MinMax;
 
 		public IBandMetadata BandMetadata => informationFromServer as IBandMetadata;
 
@@ -795,16 +796,16 @@ namespace qualelia.View.FFT
 			if (showTeachLimitsOrEvalCurve)
 			{
 				// Time events use the X extremes and frequency events use the Y extremes.
-				if (EventMode == InspectraEventMode.Time)
+				if (EventMode == InspectraEventMode.LowerUpper)
 				{
-					var minEventNumber = TeachEventNumbers.GetInstance(cycleRelated).GetEventNumber(InspectraEventMode.Time, teachPr.MonitoringMode, BandEventType.MinimumX);
-					var maxEventNumber = TeachEventNumbers.GetInstance(cycleRelated).GetEventNumber(InspectraEventMode.Time, teachPr.MonitoringMode, BandEventType.MaximumX);
+					var minEventNumber = TeachEventNumbers.GetInstance(cycleRelated).GetEventNumber(InspectraEventMode.LowerUpper, teachPr.MonitoringMode, BandEventType.LOW);
+					var maxEventNumber = TeachEventNumbers.GetInstance(cycleRelated).GetEventNumber(InspectraEventMode.LowerUpper, teachPr.MonitoringMode, BandEventType.UPP);
 					list.AddRange(new int[] { minEventNumber, maxEventNumber });
 				}
 				else
 				{
-					var minEventNumber = TeachEventNumbers.GetInstance(cycleRelated).GetEventNumber(InspectraEventMode.Frequency, teachPr.MonitoringMode, BandEventType.MinimumY);
-					var maxEventNumber = TeachEventNumbers.GetInstance(cycleRelated).GetEventNumber(InspectraEventMode.Frequency, teachPr.MonitoringMode, BandEventType.MaximumY);
+					var minEventNumber = TeachEventNumbers.GetInstance(cycleRelated).GetEventNumber(InspectraEventMode.AlertAlarm, teachPr.MonitoringMode, BandEventType.ALERT);
+					var maxEventNumber = TeachEventNumbers.GetInstance(cycleRelated).GetEventNumber(InspectraEventMode.AlertAlarm, teachPr.MonitoringMode, BandEventType.ALARM);
 					list.AddRange(new int[] { minEventNumber, maxEventNumber });
 				}
 			}
@@ -1108,7 +1109,7 @@ namespace qualelia.View.FFT
 			}
 			IChannelInfo2[] chInfos = null;
 			// An empty id is still passed to the provider. If nothing comes back, info stays null.
-			provider.AddReferencesEx(new string[] { id }, ref chInfos);
+			provider.AddReferencesEx(new string[] { id }, out chInfos);
 			if (chInfos != null && chInfos.Length > 0)
 			{
 				info = chInfos[0];
@@ -2670,7 +2671,7 @@ namespace qualelia.View.FFT
 			if (CurveSettings.XMLContainsInspectra(node))
 			{
 				bool bInspectraIsAvailableAtServer = CurveSettings.InspectraIsAvailableAtServer(node, manager.View);
-				if (manager.View.Mode == ViewMode.FFT)
+				if (manager.View.Mode == FFTView.ViewMode.FFT)
 				{
 					if (bInspectraIsAvailableAtServer)
 					{
@@ -2697,7 +2698,7 @@ namespace qualelia.View.FFT
 			if (settings == null)
 			{
 				// old or new version
-				if (manager.View.Mode == ViewMode.FFT)
+				if (manager.View.Mode == FFTView.ViewMode.FFT)
 				{
 					settings = FFTCurveSettings.LoadFromXml(manager.View.ViewHost3, node, true);
 				}
@@ -3026,11 +3027,11 @@ namespace qualelia.View.FFT
 		{
 			if (FFTSettings != null)
 			{
-				lastProfileType = (this.IsTeach ? ProfileBaseType.TeachSpectrum : ProfileBaseType.NormalSpectrum);
+				lastProfileType = (this.IsTeach ? ProfileBaseType.SpectrumTeach : ProfileBaseType.Spectrum);
 			}
 			else
 			{
-				lastProfileType = (this.IsTeach ? ProfileBaseType.TeachCycle : ProfileBaseType.NormalCycle);
+				lastProfileType = (this.IsTeach ? ProfileBaseType.CycleTeach : ProfileBaseType.Cycle);
 			}
 		}
 
@@ -3309,7 +3310,7 @@ namespace qualelia.View.FFT
 			bandsOutput.NumberOfAverages = cs.AverageCount;
 			bandsOutput.AveragingType = cs.EnableAveraging ? FFTCurveSettings.ConvertFromAveragingType(cs.CalcSettings.AveragingType, cs.AverageCount) : InspectraAveragingType.NoAveraging;
 			bandsOutput.Normalized = cs.CalcSettings.ValueMode == FFTValueMode.Normalized;
-			bandsOutput.SpectrumMethod = cs.CalcSettings.Component == FFTComponent.Magnitude ? InspectraSpectrumMethod.Modulus : InspectraSpectrumMethod.ModulusSquared;
+			bandsOutput.SpectrumMethod = cs.CalcSettings.Component == FFTComponent.Magnitude ? InspectraSpectrumMethod.Magnitude : InspectraSpectrumMethod.Power;
 			bandsOutput.SuppressDC = cs.CalcSettings.SurpressDc;
 			// Overlap is stored as a fraction here and as a percentage in the properties. Example:
 			// 0.5 becomes 50. ApplySpectrumCalculationProperties does the reverse.
@@ -3351,7 +3352,7 @@ namespace qualelia.View.FFT
 			cs.EnableAveraging = prop.AveragingType != InspectraAveragingType.NoAveraging;
 			cs.CalcSettings.AveragingType = FFTCurveSettings.ConvertToAveragingType(prop.AveragingType);
 			cs.CalcSettings.ValueMode = prop.Normalized ? FFTValueMode.Normalized : FFTValueMode.NotNormalized;
-			cs.CalcSettings.Component = prop.SpectrumMethod == InspectraSpectrumMethod.Modulus ? FFTComponent.Magnitude : FFTComponent.ModulusSquare;
+			cs.CalcSettings.Component = prop.SpectrumMethod == InspectraSpectrumMethod.Magnitude ? FFTComponent.Magnitude : FFTComponent.ModulusSquare;
 			cs.CalcSettings.SurpressDc = prop.SuppressDC;
 			cs.CalcSettings.Overlap = (prop.OverlapPercentage / 100);
 			cs.NbDifferentiateOrIntegrate = prop.GetNumberOfTimesToIntegrateOrDifferentiate();
@@ -3386,13 +3387,13 @@ namespace qualelia.View.FFT
 		{
 			if (orderType == FFTOrderType.FFTOrder)
 			{
-				return InspectraSpeedType.Frequency;
+				return InspectraSpeedType.SpeedPulseTrain;
 			}
 			else if (orderType == FFTOrderType.Count)
 			{
-				return InspectraSpeedType.PulsPerTime;
+				return InspectraSpeedType.SpeedPulseCounter;
 			}
-			return InspectraSpeedType.AnalogSignal;
+			return InspectraSpeedType.SpeedAnalog;
 		}
 
 		/// <summary>
@@ -3402,11 +3403,11 @@ namespace qualelia.View.FFT
 		/// <returns></returns>
 		private static FFTOrderType GetSpeedOrderType(InspectraSpeedType speedType)
 		{
-			if (speedType == InspectraSpeedType.Frequency)
+			if (speedType == InspectraSpeedType.SpeedPulseTrain)
 			{
 				return FFTOrderType.FFTOrder;
 			}
-			else if (speedType == InspectraSpeedType.PulsPerTime)
+			else if (speedType == InspectraSpeedType.SpeedPulseCounter)
 			{
 				return FFTOrderType.Count;
 			}

@@ -19,7 +19,9 @@ namespace qualelia.View.FFT
         Lines,
         Curve,
         MainWindow,
-        Contour
+        Contour,
+        Filled,
+        Different
     }
     public enum FillStyle
     {

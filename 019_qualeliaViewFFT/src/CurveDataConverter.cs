@@ -73,7 +73,7 @@ namespace qualelia.View.FFT
             double[] output = new double[l.Count];
 
             // Max returns an array of zeros.
-            if (bandCurveFunction == InspectraAnalogSignalFunction.Max)
+            if (bandCurveFunction == InspectraAnalogSignalFunction.Maximum)
             {
                 return output; //should be handled already
             }
@@ -93,7 +93,7 @@ namespace qualelia.View.FFT
                 }
             }
             else if (bandCurveFunction == InspectraAnalogSignalFunction.PeakPosLastBand
-                     || bandCurveFunction == InspectraAnalogSignalFunction.PeakPos)
+                     || bandCurveFunction == InspectraAnalogSignalFunction.PeakFrequency)
             {
                 for (int i = 0; i < l.Count; i++)
                 {
@@ -105,7 +105,7 @@ namespace qualelia.View.FFT
                 }
             }
             else if (bandCurveFunction == InspectraAnalogSignalFunction.RmsLastBand
-                     || bandCurveFunction == InspectraAnalogSignalFunction.Rms)
+                     || bandCurveFunction == InspectraAnalogSignalFunction.RMSFreq)
             {
                 for (int i = 0; i < l.Count; i++)
                 {

@@ -508,7 +508,7 @@ namespace qualelia.View.FFT
             s.hidden = hidden;
             s.ColorIndex = colorIndex;
             s.dataId = dataId;
-            s.curveStyle = ((CurveStyle)(prof.ReadProfileInt(section, "style", ((int)CurveStyle.Line))));
+            s.curveStyle = ((CurveStyle)(prof.ReadProfileInt(section, "style", ((int)CurveStyle.Lines))));
             s.fillStyle = ((FillStyle)(prof.ReadProfileInt(section, "fill", ((int)FillStyle.None))));
             s.improveVisibilityOfCurvesIfNoFill = prof.ReadProfileBool(section, "improveVisibilityOfCurvesIfNoFill", false);
             // SensorUnit must already be set here, since the value is written into its EnumValue.

@@ -21,7 +21,7 @@ namespace qualelia.View.FFT
         /// Default band function used for new curves and whenever the layout or user profile holds
         /// no value.
         /// </summary>
-        public static InspectraAnalogSignalFunction BandFunctionCycleDefault = InspectraAnalogSignalFunction.IavgMax;
+        public static InspectraAnalogSignalFunction BandFunctionCycleDefault = InspectraAnalogSignalFunction.CycleMaximum;
 
         private InspectraCycleCalculationProperties properties;
         public InspectraCycleCalculationProperties Properties => properties;
@@ -79,31 +79,31 @@ namespace qualelia.View.FFT
             {
                 switch (bandCurveFunction)
                 {
-                    case InspectraAnalogSignalFunction.Iminavg:
+                    case InspectraAnalogSignalFunction.CycleMinimum:
                         str = "{band:min}";
                         break;
-                    case InspectraAnalogSignalFunction.IavgMax:
+                    case InspectraAnalogSignalFunction.CycleMaximum:
                         str = "{band:max}";
                         break;
-                    case InspectraAnalogSignalFunction.Iminmaxavg:
+                    case InspectraAnalogSignalFunction.CycleAverage:
                         str = "{band:avg}";
                         break;
-                    case InspectraAnalogSignalFunction.IminPos:
+                    case InspectraAnalogSignalFunction.CycleMinimumPosition:
                         str = "{band:min-pos}";
                         break;
-                    case InspectraAnalogSignalFunction.IavgMaxPos:
+                    case InspectraAnalogSignalFunction.CycleMaximumPosition:
                         str = "{band:max-pos}";
                         break;
-                    case InspectraAnalogSignalFunction.Irmsavg:
+                    case InspectraAnalogSignalFunction.CycleRMS:
                         str = "{band:rms}";
                         break;
-                    case InspectraAnalogSignalFunction.IstdDev:
+                    case InspectraAnalogSignalFunction.CycleStandardDeviation:
                         str = "{band:std}";
                         break;
-                    case InspectraAnalogSignalFunction.Irange:
+                    case InspectraAnalogSignalFunction.CycleMinMaxRange:
                         str = "{band:rng}";
                         break;
-                    case InspectraAnalogSignalFunction.Ichange:
+                    case InspectraAnalogSignalFunction.CycleChange:
                         str = "{band:chg}";
                         break;
                     default:

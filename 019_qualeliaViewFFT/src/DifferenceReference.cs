@@ -11,6 +11,9 @@ namespace qualelia.View.FFT
     public enum DifferenceReference
     {
         ReferenceCurve,
-        AlarmLimit
+        AlarmLimit,
+        FirstSelectedSpectrum,
+        ReferenceBand,
+        TeachReference
     }
 }

@@ -18,7 +18,7 @@ namespace qualelia.View.FFT
     /// </summary>
     public class FFTCurveSettings : CurveSettings
     {
-        static public InspectraAnalogSignalFunction BandFunctionFFTDefault = InspectraAnalogSignalFunction.PeakValue;
+        static public InspectraAnalogSignalFunction BandFunctionFFTDefault = InspectraAnalogSignalFunction.Peak;
 
         /// <summary>
         /// Marker value for the band function that means the function comes from the monitoring
@@ -108,7 +108,7 @@ namespace qualelia.View.FFT
                     AdvanceUnit == InspectraUnit.ukmPerH     || AdvanceUnit == InspectraUnit.unslash   || AdvanceUnit == InspectraUnit.umPerMin ||
                     AdvanceUnit == InspectraUnit.ukmPerHz    || AdvanceUnit == InspectraUnit.umPerRev)
                 {
-                    return InspectraOrderMode.Order;
+                    return InspectraOrderMode.Speed;
                 }
                 else
                 {
@@ -166,7 +166,7 @@ namespace qualelia.View.FFT
             else if (fftInputMode == FFTInputMode.Angle)
                 return InspectraInputMode.Angle;
             else
-                return InspectraInputMode.Distance;
+                return InspectraInputMode.Length;
         }
 
         /// <summary>
@@ -481,7 +481,7 @@ namespace qualelia.View.FFT
             // A missing factor defaults to 1, so a missing entry leaves values unscaled.
             s.calcSettings.Factor = profiler.ReadProfileDouble(section, "factor", 1);
             s.sensorType = (InspectraSensorType)profiler.ReadProfileInt(section, "sensorType", (int)InspectraSensorType.Acceleration);
-            s.spectrumType = (InspectraSpectrumType)profiler.ReadProfileInt(section, "spectrumType", (int)InspectraSpectrumType.LinSpectrum);
+            s.spectrumType = (InspectraSpectrumType)profiler.ReadProfileInt(section, "spectrumType", (int)InspectraSpectrumType.Lin);
             s.spectrumUnit = (InspectraUnit)profiler.ReadProfileInt(section, "spectrumUnit", (int)InspectraUnit.uforce);
             s.speedSignalUnit = (InspectraUnit)profiler.ReadProfileInt(section, "speedSignalUnit", (int)InspectraUnit.umS2);
             s.lengthSignalUnit = (InspectraUnit)profiler.ReadProfileInt(section, "lengthSignalUnit", (int)InspectraUnit.um);
@@ -765,7 +765,7 @@ namespace qualelia.View.FFT
             // integration number, so the stored nbDiffOrInt value is overwritten.
             settings.NbDifferentiateOrIntegrate = XmlHelper.LoadElementInt(node, "nbDiffOrInt", 0);
             settings.SensorType = (InspectraSensorType)XmlHelper.LoadElementInt(node, "sensorType", (int)InspectraSensorType.Acceleration);
-            settings.SpectrumType = (InspectraSpectrumType)XmlHelper.LoadElementInt(node, "spectrumType", (int)InspectraSpectrumType.LinSpectrum);
+            settings.SpectrumType = (InspectraSpectrumType)XmlHelper.LoadElementInt(node, "spectrumType", (int)InspectraSpectrumType.Lin);
             settings.SensorUnit.EnumValue = (InspectraUnit)XmlHelper.LoadElementInt(node, "sensorUnit", (int)InspectraUnit.uforce);
             settings.SpectrumUnit = (InspectraUnit)XmlHelper.LoadElementInt(node, "spectrumUnit", (int)InspectraUnit.uforce);
             settings.preprocessingProfile = XmlHelper.LoadElementString(node, "preprocessingProfile", "");
@@ -927,19 +927,19 @@ namespace qualelia.View.FFT
             {
                 switch (settings.bandCurveFunction)
                 {
-                    case InspectraAnalogSignalFunction.PeakValue:
+                    case InspectraAnalogSignalFunction.Peak:
                         desc = "{band:peak}";
                         break;
-                    case InspectraAnalogSignalFunction.PeakFrequencyLowerFrequency:
+                    case InspectraAnalogSignalFunction.PeakFrequency:
                         desc = "{band:pf}";
                         break;
-                    case InspectraAnalogSignalFunction.RMS:
+                    case InspectraAnalogSignalFunction.RMSFreq:
                         desc = "{band:rms}";
                         break;
-                    case InspectraAnalogSignalFunction.PhaseSpectrum_Phase:
+                    case InspectraAnalogSignalFunction.PeakPhaseFreq:
                         desc = "{band:phase}";
                         break;
-                    case InspectraAnalogSignalFunction.CrestFactor:
+                    case InspectraAnalogSignalFunction.Crest:
                         desc = "{band:crest}";
                         break;
                     default:
@@ -1065,7 +1065,7 @@ namespace qualelia.View.FFT
         {
             switch (inspectraSpectrumMethod)
             {
-                case InspectraSpectrumMethod.Amplitude:
+                case InspectraSpectrumMethod.Magnitude:
                     return FFTComponent.Amplitude;
                 case InspectraSpectrumMethod.Power:
                     return FFTComponent.Power;

@@ -23,7 +23,7 @@ namespace qualelia.View.FFT
     using qualelia.Client.Data;
     using cytaRio.Shared.Inspectra;
 
-    public class FFTView : CustomPrintControlChild, IMultiSourceView, IView, IInnerView, IDisplayResultsView, IInspectraView, IViewWithProperties2, IViewWithProperties, IObservedFFT, ILicensedOptionsView, IFFTViewBackwards, IMaxMemorySignal
+    public partial class FFTView : CustomPrintControlChild, IMultiSourceView, IView, IInnerView, IDisplayResultsView, IInspectraView, IViewWithProperties2, IViewWithProperties, IObservedFFT, ILicensedOptionsView, IFFTViewBackwards, IMaxMemorySignal
     {
         public static string PluginViewTypeFFT = "FFTView";
         public static string PluginViewTypeCycle = "CycleView";
@@ -2070,7 +2070,7 @@ namespace qualelia.View.FFT
             if (BeforePropertiesShown != null)
                 BeforePropertiesShown(null, this);
 
-            var prefs = new Utility.GenericViewProperties();
+            var prefs = new qualelia.View.Utility.GenericViewProperties();
             prefs.Save += this.Prop_Save;
             IViewPreferencesNode prefNode = null;
             managerSettingsForProperties = manager.GetProperties(prefs, null, propCaller, ref prefNode);
@@ -2460,7 +2460,7 @@ namespace qualelia.View.FFT
 
         public event ObserverResult NewResult;
 
-        public void FireObserverResult(qualelia.Data.ObserverData data)
+        public void FireObserverResult(ObserverData data)
         {
             if ( NewResult != null )
                 NewResult( data );
@@ -2732,7 +2732,7 @@ namespace qualelia.View.FFT
             Curve c = manager.AcManager.GetCurveWithCurveId( curveId );
             if ( c == null )
                 return candidateEvents;
-            if ( bf == InspectraAnalogSignalFunction.None )
+            if ( bf == InspectraAnalogSignalFunction.NO_BAND_CURVE )
                 bf = c.BandCurveFunction;
 
             return c.GetEventNumbersForShowingLimitCurves( bf );
@@ -3029,7 +3029,7 @@ namespace qualelia.View.FFT
             Axis valueAxis = manager.AcManager.GetValueAxis(c);
             if (valueAxis == null)
                 return null;
-            if (bandFunction == InspectraAnalogSignalFunction.None)
+            if (bandFunction == InspectraAnalogSignalFunction.NO_BAND_CURVE)
                 bandFunction = c.BandCurveFunction;
 
             ResultInformation resultInformation = new ResultInformation();

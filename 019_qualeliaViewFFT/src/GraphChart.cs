@@ -275,7 +275,7 @@ namespace qualelia.View.FFT
 					//GDI+ full detail
 					gfx.Transform = m;
 					gfx.Clip = new Region(new Rectangle(Point.Empty, planeSize));
-					curve.Paint(gfx, record, false);
+					curve.Paint(gfx, record, false, false);
 
 					gfx.Clip = originalRegion;
 					gfx.Transform = originalMatrix;
@@ -288,7 +288,7 @@ namespace qualelia.View.FFT
 					Gdi32.SetGraphicsMode(hDC, 2);
 					Gdi32.SetWorldTransform(hDC, m.Elements);
 					Gdi32.IntersectClipRect(hDC, 0, 0, planeSize.Width, planeSize.Height);
-					curve.Paint(hDC, record, false);
+					curve.Paint(hDC, record, false, false);
 					Gdi32.RestoreDC(hDC, iState);
 					gfx.ReleaseHdc(hDC);
 				}
@@ -1204,7 +1204,7 @@ namespace qualelia.View.FFT
 						perspectiveTimer.Stop();
 						//Realign the markers to their data points
 						paintData = true;
-						manager.CalcPaintData(null);
+						manager.CalcPaintData(null, false);
 					}
 					manager.MarkerManager.HideTemporarily = false;
 					manager.MarkerManager.TemporarilyHidePopup(false);
@@ -1427,7 +1427,7 @@ namespace qualelia.View.FFT
 		private void perspectiveTimer_Tick(object sender, EventArgs e)
 		{
 			perspectiveTimer.Stop();
-			manager.CalcPaintData(null);
+			manager.CalcPaintData(null, false);
 			paintData = true;
 			this.Invalidate();
 		}

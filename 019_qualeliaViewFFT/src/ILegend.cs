@@ -7,7 +7,7 @@ namespace qualelia.View.FFT
     /// Arrow and node position used when drawing grouped legend entries.
     /// </summary>
     public enum LegendArrow { None, Top, Bottom }
-    public enum LegendNode { Single, First, Center, Last }
+    public enum LegendNode { Single, First, Center, Last, NoAxis }
 
     public interface ILegend
     {

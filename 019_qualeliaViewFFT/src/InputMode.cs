@@ -18,6 +18,8 @@ namespace qualelia.View.FFT
     {
         Time,
         Speed,
-        Length
+        Length,
+        // named by View.Zaldalin (008): the speed-based (order) input, whose values need the speed channel
+        AC = Speed
     }
 }

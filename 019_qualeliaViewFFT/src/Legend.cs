@@ -241,7 +241,7 @@ namespace qualelia.View.FFT
             entries.Clear();
 
             Size s, sMax = new Size(0, size);
-            RtaChannelParser parser = manager.View.ChannelParser;
+            qualelia.Client.Data.IChannelIdParser parser = manager.View.ChannelParser;
 
             foreach (AxisValue a in manager.AcManager.ValueAxes)
             {
@@ -675,7 +675,7 @@ namespace qualelia.View.FFT
                         menu.Items.Add(itemVisualizeOnly);
                         if (!ReferenceEquals(c, manager.AcManager.GetSynchronizationCurve()))
                         {
-                            ToolStripMenuItem itemChangeMainCurve = new ToolStripMenuItem(manager.View.Mode == RuntimeDataMode.Fft
+                            ToolStripMenuItem itemChangeMainCurve = new ToolStripMenuItem(manager.View.Mode == FFTView.ViewMode.FFT
                                                                         ? Resources.ChangeMainSpectrum : Resources.ChangeMainCurve
                                                                         , null, OnSetMainCurve);
                             itemChangeMainCurve.Enabled = !manager.View.Locked;

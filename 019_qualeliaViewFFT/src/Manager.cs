@@ -228,13 +228,13 @@ namespace qualelia.View.FFT
         /// </summary>
         void CopyOldPreferences(bool plrHost)
         {
-            Profiler prof = ViewPlugin.GetMainProfile(view.Mode);
+            qualelia.View.Utility.Profiler prof = ViewPlugin.GetMainProfile(view.Mode);
             // plrHost reads and writes a separate set of keys ("_plr" / "FFTViewPlr"), so the two
             // hosts migrate independently.
             int settingsVersion = prof.ReadProfileInt(plrHost ? "Resources_plr" : "Resources", "version", 0);
             if (settingsVersion > 0)
                 return;
-            if (view.Mode != FFTMode.ModeFFT)
+            if (view.Mode != FFTView.ViewMode.FFT)
                 return;
 
             ManagerSettings s = ManagerSettings.LoadFromRegistry(plrHost, view.Mode);
@@ -556,8 +556,8 @@ namespace qualelia.View.FFT
 
                     string id = XmlHelper.LoadElementString(c, "id", "");
 
-                    InspectraAmplitudeScaling oldScaling = (InspectraAmplitudeScaling)XmlHelper.LoadElementInt(c, "amplitudeScaling", (int)InspectraAmplitudeScaling.Linear);
-                    if (oldScaling != InspectraAmplitudeScaling.Linear)
+                    InspectraAmplitudeScaling oldScaling = (InspectraAmplitudeScaling)XmlHelper.LoadElementInt(c, "amplitudeScaling", (int)InspectraAmplitudeScaling.None);
+                    if (oldScaling != InspectraAmplitudeScaling.None)
                     {
                         FFTCurveSettings match = acSettings.GetCurveSettings(id) as FFTCurveSettings;
                         if (match != null)
@@ -1266,7 +1266,7 @@ namespace qualelia.View.FFT
                         markerManager.Update();
 
                         view.AllSlavesManager.SourcePaintDataUpdated(acManager.GetAllCurveIds(), false, true, true);
-                        view.AllSlavesManager.FrequencyMarkerMoved(allowNavigateToSource: false);
+                        view.AllSlavesManager.FrequencyMarkerMoved();
 
                         if (doReqCalc)
                         {
@@ -1375,7 +1375,7 @@ namespace qualelia.View.FFT
                             // A value axis is re-laid out only when it is auto-scaling with
                             // dynamic limits and a manual scale, or when its dynamic autoscale
                             // reports a change.
-                            if ((axVal.Mode != ScalingMode.Autoscale || !axVal.ManualMinMax.IsDynamic || !axVal.ManualScale())
+                            if ((axVal.Mode != ScalingMode.DynAuto || !axVal.ManualMinMax.IsDynamic || !axVal.ManualScale())
                                 && !axVal.DynAutoScale(DateTime.Now.Ticks))
                                 continue;
                             baseExtremesChanged = axVal.Layout.DoLayout(gfx) || baseExtremesChanged;
@@ -1415,7 +1415,7 @@ namespace qualelia.View.FFT
                             c.FillObserverData(observerData);
                             markerManager.FillObserverData(observerData,
                                 c.GetCurveData(LayoutManager.PlaneCountSetting - 1));
-                            observerData.inputMode = c.InputMode;
+                            observerData.inputMode = (InputMode)c.InputMode;
                             AxisValue vAx = acManager.GetValueAxis(c);
                             ScaleDouble currentScale = vAx.Scale;
                             observerData.yMin = currentScale.Min;
@@ -1440,9 +1440,9 @@ namespace qualelia.View.FFT
                     List<Guid> changedCurves = new List<Guid>();
                     foreach (Curve curve in newDataCurves)
                         changedCurves.Add(curve.GetCurveId());
-                    View.MainPaintDataUpdated(curveIdsToCalc: changedCurves, paintDataUpdated: true, mainLayoutAlreadyDone: true, acceptHiddenUpdateSlave: false);
+                    View.MainPaintDataUpdated(changedCurves);
                     if (changedCurves.Count > 0)
-                        chart.CheckCursorAfterPainting = true;
+                        chart.CallOnMouseMoveAfterPaint = true;
 
                     // When no value axis changed scale, the curves may reuse their previous
                     // results.
@@ -1519,7 +1519,7 @@ namespace qualelia.View.FFT
             if (String.IsNullOrEmpty(id))
                 return false;
             ChannelType type = view.ChannelParser.GetChannelType(id);
-            if (view.Mode == FFTMode.ModeFFT) // fft mode, allows fft time series
+            if (view.Mode == FFTView.ViewMode.FFT) // fft mode, allows fft time series
             {
                 if (type == ChannelType.DataColumn || type == ChannelType.Constant) return true;
             }
@@ -1880,23 +1880,23 @@ namespace qualelia.View.FFT
             // With Ctrl held, the last argument is 1 instead of 0.
             bool ctrl = (Control.ModifierKeys & Keys.Control) == Keys.Control;
             MarkerManager.MoveInteractiveMarkerUpOrDown(false, stepsize, false, ctrl ? 1 : 0);
-            View.AllSlavesManager.FrequencyMarkerMoved(allowNavigateToSource: false);
+            View.AllSlavesManager.FrequencyMarkerMoved();
         }
         public void KeyLeftWithShift(int stepsize)
         {
             MarkerManager.MoveInteractiveMarkerUpOrDown(false, stepsize, false, 0);
-            View.AllSlavesManager.FrequencyMarkerMoved(allowNavigateToSource: false);
+            View.AllSlavesManager.FrequencyMarkerMoved();
         }
         public void KeyRightWithoutShift(int stepsize)
         {
             Boolean ctrl = (Control.ModifierKeys & Keys.Control) == Keys.Control;
             MarkerManager.MoveInteractiveMarkerUpOrDown(true, stepsize, false, ctrl ? 1 : 0);
-            View.AllSlavesManager.FrequencyMarkerMoved(allowNavigateToSource: false);
+            View.AllSlavesManager.FrequencyMarkerMoved();
         }
         public void KeyRightWithShift(int stepsize)
         {
             MarkerManager.MoveInteractiveMarkerUpOrDown(true, stepsize, false, 0);
-            View.AllSlavesManager.FrequencyMarkerMoved(allowNavigateToSource: false);
+            View.AllSlavesManager.FrequencyMarkerMoved();
         }
 
         public bool ProcessKeyDown(Keys keys)
@@ -1914,7 +1914,7 @@ namespace qualelia.View.FFT
                 case Keys.Up:
                     // Record stepping is ignored in graph layout, but the key is still reported as
                     // handled.
-                    if (LayoutManager.LayoutMode != LayoutMode.Graph)
+                    if (LayoutManager.LayoutMode != LayoutMode.SingleSpectrum)
                     {
                         if (shift == false)
                         {
@@ -1950,7 +1950,7 @@ namespace qualelia.View.FFT
                     }
                     return true;
                 case Keys.Down:
-                    if (LayoutManager.LayoutMode != LayoutMode.Graph)
+                    if (LayoutManager.LayoutMode != LayoutMode.SingleSpectrum)
                     {
                         if (shift == false)
                         {
@@ -2056,7 +2056,7 @@ namespace qualelia.View.FFT
                     if (markerManager.InteractiveMarkerEnabled == true)
                     {
                         markerManager.InteractiveMarkerGoToNearestPeak(false);
-                        View.AllSlavesManager.FrequencyMarkerMoved(allowNavigateToSource: false);
+                        View.AllSlavesManager.FrequencyMarkerMoved();
                     }
                     return true;
                 default:
@@ -2842,7 +2842,7 @@ namespace qualelia.View.FFT
             }
             IViewPreferencesNode generalNode = prop.AddNode(name, image, parent, delegate ()
             {
-                return new Dialogs.ControlGeneral(Dialogs.ControlDialogInfo.Get(this, forPrinting: false), PropSettingsForForm, view.ContourLicensed);
+                return new Dialogs.ControlGeneral(Dialogs.ControlDialogInfo.Get(this, bPreferences: false), PropSettingsForForm, view.ContourLicensed);
             }, dlg: false);
             if (propertyCaller == this || propertyCaller is PerspectiveSettings)
             {
@@ -2851,7 +2851,7 @@ namespace qualelia.View.FFT
             view.OnPropertiesShown(generalNode);
             prop.AddNode(qualelia.View.FFT.Properties.Resources.Visuals, qualelia.View.FFT.Properties.Resources.palette, generalNode, delegate ()
             {
-                return new Dialogs.ControlVisuals(Dialogs.ControlDialogInfo.Get(this, forPrinting: false), PropSettingsForForm);
+                return new Dialogs.ControlVisuals(Dialogs.ControlDialogInfo.Get(this, bPreferences: false), PropSettingsForForm);
             }, dlg: false);
             bool bandTableCaller = false;
             if (propertyCaller is object[])
@@ -2864,7 +2864,7 @@ namespace qualelia.View.FFT
             }
             IViewPreferencesNode bandEventsNode = prop.AddNode(qualelia.View.FFT.Properties.Resources.Bands, qualelia.View.FFT.Properties.Resources.img_zones, generalNode, delegate ()
             {
-                return new Dialogs.SpectrumSpecificBandsAndEventsControl(Dialogs.ControlDialogInfo.Get(this, forPrinting: false), PropSettingsForForm, view);
+                return new Dialogs.SpectrumSpecificBandsAndEventsControl(Dialogs.ControlDialogInfo.Get(this, bPreferences: false), PropSettingsForForm, view);
             }, dlg: false);
             if (bandTableCaller)
             {
@@ -2872,7 +2872,7 @@ namespace qualelia.View.FFT
             }
             IViewPreferencesNode markersNode = prop.AddNode(qualelia.View.FFT.Properties.Resources.Markers, qualelia.View.FFT.Properties.Resources.marker1, generalNode, delegate ()
             {
-                return new Dialogs.ControlMarkers(Dialogs.ControlDialogInfo.Get(this, forPrinting: false), PropSettingsForForm, view, allSlavesTableAllowed: false);
+                return new Dialogs.ControlMarkers(Dialogs.ControlDialogInfo.Get(this, bPreferences: false), PropSettingsForForm, view, false);
             }, dlg: false);
             if (propertyCaller == MarkerManager)
             {
@@ -2880,7 +2880,7 @@ namespace qualelia.View.FFT
             }
             IViewPreferencesNode baseNode = prop.AddNode(qualelia.View.FFT.Properties.Resources.BaseAxes, qualelia.View.FFT.Properties.Resources.x_axis, generalNode, delegate ()
             {
-                return new Dialogs.ControlAxesBase(Dialogs.ControlDialogInfo.Get(this, forPrinting: false), PropSettingsForForm);
+                return new Dialogs.ControlAxesBase(Dialogs.ControlDialogInfo.Get(this, bPreferences: false), PropSettingsForForm);
             }, dlg: false);
             if (propertyCaller is AxisBase && (propertyCaller as AxisBase).Manager == this || propertyCaller is AxisFactor && (propertyCaller as AxisFactor).Manager == this)
             {
@@ -2907,7 +2907,7 @@ namespace qualelia.View.FFT
                 int index = axisIdx;
                 IViewPreferencesNode curveNode = prop.AddNode(qualelia.View.FFT.Properties.Resources.AxisValue + " " + (axisIdx + 1).ToString(), qualelia.View.FFT.Properties.Resources.y_axis, generalNode, delegate ()
                 {
-                    return new Dialogs.ControlAxisValue(Dialogs.ControlDialogInfo.Get(this, forPrinting: false), PropSettingsForForm, index, curveIndexToSelect);
+                    return new Dialogs.ControlAxisValue(Dialogs.ControlDialogInfo.Get(this, bPreferences: false), PropSettingsForForm, index, curveIndexToSelect);
                 }, dlg: false);
                 if (propertyCaller == axisValueList[axisIdx])
                 {
@@ -2916,7 +2916,7 @@ namespace qualelia.View.FFT
             }
             IViewPreferencesNode tNode = prop.AddNode(qualelia.View.FFT.Properties.Resources.TimeAxis, qualelia.View.FFT.Properties.Resources.zaxis, generalNode, delegate ()
             {
-                return new Dialogs.ControlAxisTime(Dialogs.ControlDialogInfo.Get(this, forPrinting: false), PropSettingsForForm);
+                return new Dialogs.ControlAxisTime(Dialogs.ControlDialogInfo.Get(this, bPreferences: false), PropSettingsForForm);
             }, dlg: false);
             if (propertyCaller is AxisTime)
             {

@@ -1213,7 +1213,7 @@ namespace qualelia.View.FFT
             //
             // If the fundemantal channel is dynamic, this intersection changes for each plane.
 
-            AxisTickBase tickAxis = manager.AbManager.TickAxis;
+            Axis tickAxis = manager.AbManager.TickAxis;
             ScaleDouble tScale = tickAxis.CurrentScale;
 
             AxisBase baseAxis = manager.AbManager.BaseAxis;
@@ -2061,7 +2061,7 @@ namespace qualelia.View.FFT
 
 				if (valuePopup != null)
 				{
-				    AxisTickBase tAxis = manager.AbManager.TickAxis;
+				    Axis tAxis = manager.AbManager.TickAxis;
 				    AxisValue vAxis = manager.AcManager.GetValueAxis(curvePopup);
 
                     int xPrecision;
@@ -2337,7 +2337,7 @@ namespace qualelia.View.FFT
 
         public void GetPrecisions(out int xPrecision, out int yPrecision, Curve c)
         {
-            AxisTickBase tAxis = manager.AbManager.TickAxis;
+            Axis tAxis = manager.AbManager.TickAxis;
             AxisValue vAxis = manager.AcManager.GetValueAxis(c);
 
             // Same value-per-pixel rule as GetPrecisionSpecifier, without the extra digit.
@@ -3704,7 +3704,7 @@ namespace qualelia.View.FFT
 							continue; // no speed (e.g. ao or ai channel) available -> use other data adapter
 
                         IChannelInfo2[] channelInfoArray = null;
-                        provider.AddReferencesEx(new string[] { md.Freq.ChannelId }, ref channelInfoArray);
+                        provider.AddReferencesEx(new string[] { md.Freq.ChannelId }, out channelInfoArray);
 
                         if (channelInfoArray.Length > 0 && channelInfoArray[0] != null)
                         {
@@ -3762,7 +3762,7 @@ namespace qualelia.View.FFT
 							continue; // no speed (e.g. ao or ai channel) available -> use other data adapter
 
                         IChannelInfo2[] channelInfoArray = null;
-                        provider.AddReferencesEx(new string[] { md.SidebandOffset.ChannelId }, ref channelInfoArray);
+                        provider.AddReferencesEx(new string[] { md.SidebandOffset.ChannelId }, out channelInfoArray);
 
                         if (channelInfoArray != null && channelInfoArray.Length > 0 && channelInfoArray[0] != null)
                         {
@@ -4005,7 +4005,7 @@ namespace qualelia.View.FFT
 
 			bool flipVertical = this.manager.LayoutManager.ValueFlipped;
             bool horizontalOrientation = this.manager.LayoutManager.ValueAlign == Alignment.Vertical;
-            bool showPlanes = this.manager.LayoutManager.LayoutMode != LayoutMode.NoFrame3D;
+            bool showPlanes = this.manager.LayoutManager.LayoutMode != LayoutMode.SingleSpectrum;
             bool tickAxisOnOtherSide = this.manager.AbManager.TickAxis.Layout.Position == Position.TopLeft;
 
             // Runs backwards so with onlyOneMarker the last-drawn (topmost) marker wins.

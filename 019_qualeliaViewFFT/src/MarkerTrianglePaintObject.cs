@@ -35,7 +35,7 @@ namespace qualelia.View.FFT
                                     this.trianglePaintMetadata.FlipVertical,
                                     this.trianglePaintMetadata.VControlVertical,
                                     this.trianglePaintMetadata.TickaxisOnOtherSide,
-                                    this.trianglePaintMetadata.LayoutMode != LayoutMode.LayoutHorizontal,
+                                    this.trianglePaintMetadata.LayoutMode != LayoutMode.SingleSpectrum,
                                     this.MarkerTriangleStackObject.Marker.GetP1(),
                                     this.MarkerTriangleStackObject.Marker.GetP2(),
                                     this.HeightLevel);

@@ -111,7 +111,7 @@ namespace qualelia.View.FFT
 
                 int yTop;
                 Point pBottom;
-                MarkerManager.GetMarkerTriangleDirection(ref p1, ref p2, paintMd.FlipVertical, paintMd.VControlVertical, paintMd.TickaxisOnOtherSide, paintMd.LayoutMode != LayoutMode.LayoutHorizontal, pixelShift, out yTop, out pBottom, true);
+                MarkerManager.GetMarkerTriangleDirection(ref p1, ref p2, paintMd.FlipVertical, paintMd.VControlVertical, paintMd.TickaxisOnOtherSide, paintMd.LayoutMode != LayoutMode.SingleSpectrum, pixelShift, out yTop, out pBottom, true);
 
                 // The returned shift includes one symbol height, so level 0 gives
                 // HeightOfOneSymbol and not 0; p1 and p2 themselves are only changed by

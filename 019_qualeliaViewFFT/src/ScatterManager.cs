@@ -45,7 +45,7 @@ namespace qualelia.View.FFT
             AxisValueSettings settings = av.CreateSettings();
             settings.scalingMode = ScalingMode.DynAuto;
             settings.scaleType = ScaleType.Linear;
-            av.ApplySettings(settings, new SettingsActions());
+            av.ApplySettings(settings, new SettingsActions(false));
 
             olwManager = new OverlayWindowManager(chart);
             olwManager.Visible = true;
@@ -298,7 +298,7 @@ namespace qualelia.View.FFT
             legend.Update();
 
             if (calcPaintData)
-                CalcPaintData();
+                CalcPaintData(null, false);
 
             if (!doNotInvalidate)
             {
@@ -329,7 +329,7 @@ namespace qualelia.View.FFT
         {
             if (updatedObject.ResourceSettings)
             {
-                var settings = new SettingsActions();
+                var settings = new SettingsActions(false);
                 ApplyResources(view.GetResourceSettings().Clone(), settings);
             }
 
@@ -359,7 +359,7 @@ namespace qualelia.View.FFT
                             if (boostCurve.Hidden && !newSettings.Hidden)
                                 slaveSettings.Hidden = true;
                             if(slaveSettings != null)
-                                boostCurve.ApplySettings(slaveSettings, new SettingsActions());
+                                boostCurve.ApplySettings(slaveSettings, new SettingsActions(false));
                         }
                     }
                 }
@@ -465,11 +465,11 @@ namespace qualelia.View.FFT
             PropSettingsForForm = CreateSettings();
 
             //Basic properties
-            var nodeSlaveBase = prop.AddNode(qualelia.View.FFT.Properties.Resources.MarkerSpectrumSlave, null, null, () => new ControlScatterSlave(ControlDialogInfo.Get(this), PropSettingsForForm as SlaveGraphManagerSettings, managerSettings), !entireProperties);
+            var nodeSlaveBase = prop.AddNode(qualelia.View.FFT.Properties.Resources.MarkerSpectrumSlave, null, null, () => new ControlScatterSlave(ControlDialogInfo.Get(this, false), PropSettingsForForm as SlaveGraphManagerSettings, managerSettings), !entireProperties);
 
             if (propertyCaller == this) nodeToSelect = nodeSlaveBase;
 
-            var nodeAb = prop.AddNode(qualelia.View.FFT.Properties.Resources.BaseAxes, qualelia.View.FFT.Properties.Resources.x_axis, nodeSlaveBase, () => new ControlAxesBaseSlaveLimited(ControlDialogInfo.Get(this), PropSettingsForForm as SlaveGraphManagerSettings, this), false);
+            var nodeAb = prop.AddNode(qualelia.View.FFT.Properties.Resources.BaseAxes, qualelia.View.FFT.Properties.Resources.x_axis, nodeSlaveBase, () => new ControlAxesBaseSlaveLimited(ControlDialogInfo.Get(this, false), PropSettingsForForm as SlaveGraphManagerSettings, this), false);
 
             // Opening the properties from this manager's base or factor axis preselects the
             // base-axes page.
@@ -481,7 +481,7 @@ namespace qualelia.View.FFT
             var valueAxes = AcManager.ValueAxes;
             var axisValueSettings = (PropSettingsForForm as SlaveGraphManagerSettings).acSettings.slaveAxisValueSettings;
 
-            var nodeAv = prop.AddNode(qualelia.View.FFT.Properties.Resources.AxisValue, qualelia.View.FFT.Properties.Resources.y_axis, nodeSlaveBase, () => new ControlAxisValueSlave(ControlDialogInfo.Get(this), PropSettingsForForm as SlaveGraphManagerSettings, false), false);
+            var nodeAv = prop.AddNode(qualelia.View.FFT.Properties.Resources.AxisValue, qualelia.View.FFT.Properties.Resources.y_axis, nodeSlaveBase, () => new ControlAxisValueSlave(ControlDialogInfo.Get(this, false), PropSettingsForForm as SlaveGraphManagerSettings, false), false);
             
             // Assumes at least one value axis exists; valueAxes[0] throws on an empty list.
             if (propertyCaller == valueAxes[0])
@@ -666,7 +666,7 @@ namespace qualelia.View.FFT
                 if (HarmonicsNeedsChange)
                     scatterGenSettings.MarkerHarmonic = 1;
 
-                SettingsActions actions = new SettingsActions();
+                SettingsActions actions = new SettingsActions(false);
                 ApplyPropertiesSettings(newSettings, actions);
                 PerformActions(actions);
             }

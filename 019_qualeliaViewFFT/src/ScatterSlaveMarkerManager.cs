@@ -263,7 +263,7 @@ namespace qualelia.View.FFT
                 int precY;
 
 
-                AxisBase tickAxis = manager.AbManager.TickAxis;
+                Axis tickAxis = manager.AbManager.TickAxis;
                 AxisValue valueAxis = manager.AcManager.GetValueAxis(curvePopup);
 
 

@@ -107,7 +107,7 @@ namespace qualelia.View.FFT
 		}
 		private void PaintGrid(Graphics gfx)
 		{
-			LayoutManager lm = slaveManager.LayoutManager;
+			SlaveLayoutManager lm = slaveManager.LayoutManager;
 			Pen gridPen = slaveManager.ResourceManager.ManagedPen(slaveManager.ResourceSettings.gridColor);
 			int xOffset = ClientRectangle.X, yOffset = ClientRectangle.Y;
 			// Ticks are in client coordinates relative to the client rectangle; the translation is
@@ -137,14 +137,14 @@ namespace qualelia.View.FFT
 		}
 		private void FinishGrid(Graphics gfx)
 		{
-			LayoutManager lm = slaveManager.LayoutManager;
+			SlaveLayoutManager lm = slaveManager.LayoutManager;
 			return;
 		}
 		private void PaintCurves(Graphics gfx)
 		{
 			var oldClip = gfx.Clip.Clone();
 			Matrix oldOrigin = gfx.Transform;
-			LayoutManager lManager = slaveManager.LayoutManager;
+			SlaveLayoutManager lManager = slaveManager.LayoutManager;
 			Size planeSize = lManager.PlaneSize;
 			Matrix offset = oldOrigin.Clone();
 			// The curve origin is the plane offset of plane 0 shifted by the client rectangle
@@ -359,7 +359,7 @@ namespace qualelia.View.FFT
 				if (slaveManager.MarkerManager != null && 
 					slaveManager.MarkerManager.MouseOverInteractiveMarker(e))
 				{
-					newCursor = slaveManager.LayoutManager.BaseAlign == LayoutManager.Align.Horizontal ?
+					newCursor = slaveManager.LayoutManager.BaseAlign == Alignment.Horizontal ?
 						Cursors.SizeWE : Cursors.SizeNS;
 					return;
 				}

@@ -38,7 +38,7 @@ namespace qualelia.View.FFT
         {
             get
             {
-                GraphCurve curve = slaveManager.View.Manager.AcManager.GetCurveWithCurveId(GetCurveId());
+                Curve curve = slaveManager.View.Manager.AcManager.GetCurveWithCurveId(GetCurveId());
                 if (curve != null)
                     return curve.TeachCalculationInformation;
                 return null;
@@ -46,7 +46,7 @@ namespace qualelia.View.FFT
             }
         }
 
-        public virtual InspectraAnalogSignalFunction BandCurveFunction { get { return InspectraAnalogSignalFunction.NoFunction; } }
+        public virtual InspectraAnalogSignalFunction BandCurveFunction { get { return InspectraAnalogSignalFunction.NO_BAND_CURVE; } }
         public virtual InspectraAnalogSignalFunction RealBandCurveFunction { get { return this.BandCurveFunction; } }
 
         public SlaveGraphManager Manager

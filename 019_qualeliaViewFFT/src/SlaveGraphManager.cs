@@ -3,7 +3,7 @@ namespace qualelia.View.FFT {
   using qualelia.Utility;
   using qualelia.View.FFT.LayoutControls;
   using qualelia.View.Utility;
-  using qualelia.Utility.Math;
+  // using qualelia.Utility.Math; (no such namespace; declared it would hide System.Math in qualelia.Utility code of other parts)
   using cytaRio.Shared.Inspectra;
   using System;
   using System.Collections.Generic;
@@ -2053,13 +2053,13 @@ namespace qualelia.View.FFT {
       // and each returned ID is handled one by one.
       if (dragEvent.Data.GetData(typeof(ChannelDragObject)) is ChannelDragObject && dragStrings != null && dragStrings.Length != 0)
       {
-        Guid[] array = view.AddCurvesWithIds(dragStrings);
+        var array = view.AddCurvesWithIds(dragStrings);
         foreach (Guid curveId in array)
           OnDragDropFromLegendHelp(curveId);
       }
       else if (dragStrings != null && dragStrings.Length != 0)
       {
-        Guid[] array = view.AddCurvesWithIds(dragStrings);
+        var array = view.AddCurvesWithIds(dragStrings);
         foreach (Guid curveId in array)
           OnDragDropFromLegendHelp(curveId);
       }

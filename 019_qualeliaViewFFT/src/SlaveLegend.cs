@@ -160,7 +160,7 @@ namespace qualelia.View.FFT
                 gfx.DrawLine(p, r.X + r.Width / 2, r.Y + r.Height / 2, r.Right - 2, r.Y + r.Height / 2);
             }
 
-            if (e.arrow != LegendArrow.NoArrow)
+            if (e.arrow != LegendArrow.None)
             {
                 // vertical position
                 int x0 = r.X + r.Width / 2 + 2;

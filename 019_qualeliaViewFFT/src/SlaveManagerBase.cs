@@ -8,7 +8,7 @@ using System.Windows.Forms;
 using qualelia;
 using qualelia.Client.View;
 using qualelia.View.Interfaces;
-using qualelia.View.Resources;
+// using qualelia.View.Resources; (no such namespace; it would hide Properties.Resources)
 using qualelia.View.FFT;
 using qualelia.View.Utility;
 using System.Xml;

@@ -193,7 +193,7 @@ namespace qualelia.View.FFT
             }
             int recordIndex = allSlavesManager.View.GetSelectedRecord();
             List<Guid> allCurveWithValues = allSlavesManager.View.GetCurveIds();
-            System.Collections.Concurrent.ConcurrentDictionary<Guid, FFTCurveMetadata> curvesMetadata = allSlavesManager.View.GetCurvesMetadata();
+            var curvesMetadata = allSlavesManager.View.GetCurvesMetadata();
 
             List<Guid> noTimeInformationPresent = new List<Guid>();
             for (int n = 0; n < allCurveWithValues.Count; n++)
@@ -257,7 +257,7 @@ namespace qualelia.View.FFT
             legend.Update();
             if (calcPaintData)
             {
-                CalcPaintData(null);
+                CalcPaintData(null, false);
             }
 
             if (!doNotInvalidate)
@@ -426,13 +426,13 @@ namespace qualelia.View.FFT
             var isLocal = IsLocalPropertyCaller(propertyCaller);
             PropSettingsForForm = CreateSettings();
             var node = prop.AddNode(Resources.SliceSlave, null, null, 
-                () => new ControlSliceSlave(ControlDialogInfo.Get(this), PropSettingsForForm as SlaveGraphManagerSettings, managerSettings), 
+                () => new ControlSliceSlave(ControlDialogInfo.Get(this, false), PropSettingsForForm as SlaveGraphManagerSettings, managerSettings), 
                 !isLocal);
             if (propertyCaller == this) nodeToSelect = node;
 
             // Axes
             var axesNode = prop.AddNode(Resources.BaseAxes, Resources.x_axis, node,
-                () => new ControlAxesBaseSlaveLimited(ControlDialogInfo.Get(this), PropSettingsForForm as SlaveGraphManagerSettings, this), 
+                () => new ControlAxesBaseSlaveLimited(ControlDialogInfo.Get(this, false), PropSettingsForForm as SlaveGraphManagerSettings, this), 
                 false);
             if ((propertyCaller is AxisBase && (propertyCaller as AxisBase).Manager == this) ||
                 (propertyCaller is AxisFactor && (propertyCaller as AxisFactor).Manager == this))
@@ -443,7 +443,7 @@ namespace qualelia.View.FFT
             var axisValues = this.AcManager.ValueAxes;
             var valAxesProperties = ((SlaveGraphManagerSettings)PropSettingsForForm).acSettings.slaveAxisValueSettings;
             var axisValueNode = prop.AddNode(Resources.AxisValue, Resources.y_axis, node,
-                () => new ControlAxisValueSlave(ControlDialogInfo.Get(this), PropSettingsForForm as SlaveGraphManagerSettings, UsedAsContour: false),
+                () => new ControlAxisValueSlave(ControlDialogInfo.Get(this, false), PropSettingsForForm as SlaveGraphManagerSettings, false),
                 false);
 
             if (propertyCaller == axisValues[0]) nodeToSelect = axisValueNode;

@@ -18,6 +18,6 @@ namespace qualelia.View.FFT
     }
     public enum SliceMode
     {
-        Spectrum, Marker
+        Spectrum, Marker, XAxis
     }
 }

@@ -17,7 +17,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
-using DataView = qualeliaView.DataView;
+// using DataView = qualeliaView.DataView; (unused alias of a type no assembly declares)
 
 namespace qualelia.View.FFT
 {
@@ -298,9 +298,9 @@ namespace qualelia.View.FFT
                                                         newValues.EventsTimes.Add(currentEventResult.Time);
 
                                                         if (currentEventResult.Value)
-                                                            newValues.StatusBandEvents.Add(BandEventStatus.Alarm);
+                                                            newValues.StatusBandEvents.Add(BandEventStatus.ActiveHigh);
                                                         else
-                                                            newValues.StatusBandEvents.Add(BandEventStatus.NoAlarm);
+                                                            newValues.StatusBandEvents.Add(BandEventStatus.InActive);
 
                                                         // ValidEventMetadata is only ever set to false here.
                                                         // A single event with invalid metadata marks the
@@ -362,9 +362,9 @@ namespace qualelia.View.FFT
                                                         newValues.EventsTimes.Add(currentEventResult.Time);
 
                                                         if (currentEventResult.Value)
-                                                            newValues.StatusBandEvents.Add(BandEventStatus.Alarm);
+                                                            newValues.StatusBandEvents.Add(BandEventStatus.ActiveHigh);
                                                         else
-                                                            newValues.StatusBandEvents.Add(BandEventStatus.NoAlarm);
+                                                            newValues.StatusBandEvents.Add(BandEventStatus.InActive);
 
                                                         if (!currentEventResult.ValidMetadata)
                                                             newValues.ValidEventMetadata = false;
@@ -616,7 +616,7 @@ namespace qualelia.View.FFT
                 ValueSlaveCurveSettings oldSettings = acManager.GetCurveWithId(curve.GetCurveId()).CreateSettings() as ValueSlaveCurveSettings;
 
                 ValueSlaveCurveSettings newSettings;
-                if (view.Mode == ViewMode.FFT)
+                if (view.Mode == FFTView.ViewMode.FFT)
                     newSettings = FFTSlaveCurveSettings.GetFFTSlaveCurveSettings(fftCurveSettings as FFTCurveSettings, oldSettings as FFTSlaveCurveSettings, allSlavesManager.View, this, deltaBase, maxBase, true);
                 else
                     newSettings = CycleSlaveCurveSettings.GetCycleSlaveCurveSettings(fftCurveSettings as CycleCurveSettings, oldSettings as CycleSlaveCurveSettings, allSlavesManager.View, this, deltaBase, maxBase, true);
@@ -717,7 +717,7 @@ namespace qualelia.View.FFT
             SpectrumBandTableSettings tableSettings = ((SlaveGraphManagerSettings)PropSettingsForForm).BandTableSettings;
             GraphSlaveGeneralSettings genSettings = ((SlaveGraphManagerSettings)PropSettingsForForm).generalSettings as GraphSlaveGeneralSettings;
 
-            var node = prop.AddNode(view.Mode == ViewMode.FFT ? Resources.SpectrumSlave : Resources.CurveSlave, null, null, () =>
+            var node = prop.AddNode(view.Mode == FFTView.ViewMode.FFT ? Resources.SpectrumSlave : Resources.CurveSlave, null, null, () =>
             {
                 return new Dialogs.ControlSpectrumSlave(Dialogs.ControlDialogInfo.Get(this, false), ((SlaveGraphManagerSettings)PropSettingsForForm).acSettings, ((SlaveGraphManagerSettings)PropSettingsForForm).alSettings, genSettings, tableSettings);
             }, !localPropertyCaller);
@@ -872,7 +872,7 @@ namespace qualelia.View.FFT
             var maxBase = view.GetCurveMaxBase(id);
             var deltaBase = view.GetCurveDeltaBase(id);
             ValueSlaveCurveSettings newSettings;
-            if (view.Mode == ViewMode.FFT)
+            if (view.Mode == FFTView.ViewMode.FFT)
                 newSettings = FFTSlaveCurveSettings.GetFFTSlaveCurveSettings(fftCurveSettings as FFTCurveSettings, view, this, deltaBase, maxBase, false);
             else
                 newSettings = CycleSlaveCurveSettings.GetCycleSlaveCurveSettings(fftCurveSettings as CycleCurveSettings, view, this, deltaBase, maxBase, false);
@@ -959,7 +959,7 @@ namespace qualelia.View.FFT
             var maxBase = view.GetCurveMaxBase(curveId);
             var deltaBase = view.GetCurveDeltaBase(curveId);
             ValueSlaveCurveSettings newSettings;
-            if (view.Mode == ViewMode.FFT)
+            if (view.Mode == FFTView.ViewMode.FFT)
                 newSettings = FFTSlaveCurveSettings.GetFFTSlaveCurveSettings(fftCurveSettings as FFTCurveSettings, view, this, deltaBase, maxBase, false);
             else
                 newSettings = CycleSlaveCurveSettings.GetCycleSlaveCurveSettings(fftCurveSettings as CycleCurveSettings, view, this, deltaBase, maxBase, false);
@@ -1654,7 +1654,7 @@ namespace qualelia.View.FFT
         /// <see cref="SlaveGraphManager.GetSlaveDescription"/>
         public override string GetSlaveDescription()
         {
-            if (view.Mode == ViewMode.FFT)
+            if (view.Mode == FFTView.ViewMode.FFT)
                 return Resources.SpectrumSlave;
             return Resources.CurveSlave;
         }

@@ -6,6 +6,7 @@ using qualelia.View.FFT;
 using qualelia.View.FFT.Properties;
 using qualelia.View.Interfaces;
 using qualelia.View.Utility;
+using DoubleEx = qualelia.View.Utility.DoubleEx;
 using qualelia.View.Utility.Overlay;
 using qualeliaDataCommon;
 using cytaRio.Shared.Inspectra;
@@ -3073,9 +3074,9 @@ namespace qualelia.View.FFT
                                                                 }
                                                                 if (viewBandEventMetadata != null)
                                                                 {
-                                                                    if ((viewBandEventMetadata.Type != BandEventType.Alert && viewBandEventMetadata.Type != BandEventType.Lower) || settings.ShowAlertsOrLower)
+                                                                    if ((viewBandEventMetadata.Type != BandEventType.Alert && viewBandEventMetadata.Type != BandEventType.LOW) || settings.ShowAlertsOrLower)
                                                                     {
-                                                                        if ((viewBandEventMetadata.Type != BandEventType.Alarm && viewBandEventMetadata.Type != BandEventType.Upper) || settings.ShowAlarmsOrUpper)
+                                                                        if ((viewBandEventMetadata.Type != BandEventType.ALARM && viewBandEventMetadata.Type != BandEventType.UPP) || settings.ShowAlarmsOrUpper)
                                                                         {
                                                                             double limit = evInfo.Limit;
                                                                             int valuePixelType2 = valueScale.TransformToPixel(limit) + offset.Height;
@@ -3094,7 +3095,7 @@ namespace qualelia.View.FFT
                                                                                 bool highlight = false;
                                                                                 bool showOnHover = false;
                                                                                 BandPar bandPar = BandPar.Lower;
-                                                                                bool alarmOrUpper = viewBandEventMetadata.Type == BandEventType.Alarm || viewBandEventMetadata.Type == BandEventType.Upper;
+                                                                                bool alarmOrUpper = viewBandEventMetadata.Type == BandEventType.ALARM || viewBandEventMetadata.Type == BandEventType.UPP;
                                                                                 if (viewBandEventMetadata.ToMonitor == InspectraToMonitor.Peak)
                                                                                 {
                                                                                     if (alarmOrUpper)
@@ -3885,7 +3886,7 @@ namespace qualelia.View.FFT
                                         }
                                         else if (diffConfig.Reference == DifferenceReference.AlarmLimit)
                                         {
-                                            if (TeachEventNumbers.GetEventType(isCycle, eventNumber) == BandEventType.Alarm) // extra important limit is maximum
+                                            if (TeachEventNumbers.GetEventType(isCycle, eventNumber) == BandEventType.ALARM) // extra important limit is maximum
                                             {
                                                 continue;
                                             }
@@ -3921,14 +3922,14 @@ namespace qualelia.View.FFT
                                                         if (teachCalculationInformation != null)
                                                         {
                                                             var teachBandresult = bandInfo.Result as ITeachBandresult;
-                                                            if (teachCalculationInformation.ReferenceForLimits == InspectraTeachReferenceForLimits.Max)
+                                                            if (teachCalculationInformation.ReferenceForLimits == InspectraTeachReferenceForLimits.MinMax)
                                                             {
                                                                 if (teachBandresult != null && teachBandresult.ReferenceMaxActive)
                                                                 {
                                                                     limit -= teachBandresult.ReferenceMax;
                                                                 }
                                                             }
-                                                            else if (teachCalculationInformation.ReferenceForLimits == InspectraTeachReferenceForLimits.Avg)
+                                                            else if (teachCalculationInformation.ReferenceForLimits == InspectraTeachReferenceForLimits.Average)
                                                             {
                                                                 if (teachBandresult != null && teachBandresult.ReferenceAvgActive)
                                                                 {
@@ -3997,7 +3998,7 @@ namespace qualelia.View.FFT
 
         private Color GetColor(BandEventType t)
         {
-            if (t == BandEventType.Alarm)
+            if (t == BandEventType.ALARM)
             {
                 return SpectrumSlaveChart.AlarmColor;
             }
@@ -4005,7 +4006,7 @@ namespace qualelia.View.FFT
             {
                 return SpectrumSlaveChart.AlertColor;
             }
-            else if (t == BandEventType.Lower)
+            else if (t == BandEventType.LOW)
             {
                 return SpectrumSlaveChart.LowerColor;
             }

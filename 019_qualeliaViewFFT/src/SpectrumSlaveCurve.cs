@@ -392,15 +392,15 @@ namespace qualelia.View.FFT
 
                                     if (eventdata != null)
                                     {
-                                        bool wantsAlarm = eventdata.Type == cytaRio.Shared.Inspectra.BandEventType.Alarm;
+                                        bool wantsAlarm = eventdata.Type == cytaRio.Shared.Inspectra.BandEventType.ALARM;
                                         bool wantsAlert = eventdata.Type == cytaRio.Shared.Inspectra.BandEventType.Alert;
                                         // is this event an alarm or alert event marked to monitor, is the band overall active?
                                         if (((wantsAlarm && bandsAndEventsSettings.ShowAlarmsOrUpper) || (wantsAlert && bandsAndEventsSettings.ShowAlertsOrLower))
-                                            && eventdata.ToMonitor == cytaRio.Shared.Inspectra.InspectraToMonitor.Monitor
+                                            && eventdata.ToMonitor == cytaRio.Shared.Inspectra.InspectraToMonitor.Peak
                                             && resall.Result.PeakActive)
                                         {
                                             // get the alert and alarm level values
-                                            if (eventdata.Type == cytaRio.Shared.Inspectra.BandEventType.Alarm && bandsAndEventsSettings.ShowAdditionalPeakAlarmZones)
+                                            if (eventdata.Type == cytaRio.Shared.Inspectra.BandEventType.ALARM && bandsAndEventsSettings.ShowAdditionalPeakAlarmZones)
                                             {
                                                 preparationObject.AlarmLevel = evRes.Limit;
                                             }
@@ -446,7 +446,7 @@ namespace qualelia.View.FFT
                 dataChanged = dataChanged || newFFTSettings.CalculationSettings.InputMode != FFTSettings.CalculationSettings.InputMode;
                 // Any input mode other than Time always counts as a data change and forces a
                 // recalculation.
-                dataChanged = dataChanged || FFTSettings.CalculationSettings.InputMode != InputMode.Time;
+                dataChanged = dataChanged || FFTSettings.CalculationSettings.InputMode != qualelia.FFT.Managed.FFTInputMode.Time;
             }
             if (dataChanged)
             {
@@ -563,7 +563,7 @@ namespace qualelia.View.FFT
         public static SpectrumSlaveCurve LoadFromXml(SlaveGraphManager manager, XmlNode node)
         {
             ValueSlaveCurveSettings settings;
-            if (manager.View.Mode == ViewMode.FFT)
+            if (manager.View.Mode == FFTView.ViewMode.FFT)
                 settings = FFTSlaveCurveSettings.LoadFromXml(node);
             else
                 settings = CycleSlaveCurveSettings.LoadFromXml(node);

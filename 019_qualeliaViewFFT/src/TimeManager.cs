@@ -369,7 +369,7 @@ namespace qualelia.View.FFT
 
             if (calcPaintData)
             {
-                CalcPaintData(null);
+                CalcPaintData(null, false);
             }
             // A null set is passed to the view when no layout was done.
             if (!doNotInvalidate)
@@ -571,7 +571,7 @@ namespace qualelia.View.FFT
         {
             // Property pages exist only in viewing mode; otherwise null is returned and nothing is
             // subscribed.
-            if (view.Mode == ResourceMode.Viewing)
+            if (view.Mode == FFTView.ViewMode.FFT)
             {
                 bool isLocal = IsLocalPropertyCaller(propertyCaller);
 
@@ -580,14 +580,14 @@ namespace qualelia.View.FFT
 
                 // fill the form
                 IViewPreferencesNode parentNode = prop.AddNode(Properties.Resources.TimeSlave, null, parent,
-                    () => new ControlTimeSlave(ControlDialogInfo.Get(this), PropSettingsForForm.generalSettings as GraphSlaveGeneralSettings),
+                    () => new ControlTimeSlave(ControlDialogInfo.Get(this, false), PropSettingsForForm.generalSettings as GraphSlaveGeneralSettings),
                     !isLocal);
                 if (propertyCaller == this || acManager.Curves.Contains(propertyCaller))
                     nodeToSelect = parentNode;
 
 
                 IViewPreferencesNode baseNode = prop.AddNode(Properties.Resources.BaseAxes, Properties.Resources.x_axis, parentNode,
-                    () => new ControlAxesBaseSlaveLimited(ControlDialogInfo.Get(this), PropSettingsForForm as SlaveGraphManagerSettings, this),
+                    () => new ControlAxesBaseSlaveLimited(ControlDialogInfo.Get(this, false), PropSettingsForForm as SlaveGraphManagerSettings, this),
                     false);
                 if ((propertyCaller is AxisBase && (propertyCaller as AxisBase).Manager == this) ||
                     (propertyCaller is AxisFactor && (propertyCaller as AxisFactor).Manager == this))
@@ -595,7 +595,7 @@ namespace qualelia.View.FFT
 
                 var valueAxes = AcManager.ValueAxes;
                 IViewPreferencesNode valueNode = prop.AddNode(Properties.Resources.AxisValue, Properties.Resources.y_axis, parentNode,
-                    () => new ControlAxisValueSlave(ControlDialogInfo.Get(this), PropSettingsForForm as SlaveGraphManagerSettings, false),
+                    () => new ControlAxisValueSlave(ControlDialogInfo.Get(this, false), PropSettingsForForm as SlaveGraphManagerSettings, false),
                     false);
                 // Assumes at least one value axis exists; an empty list throws here.
                 if (propertyCaller == valueAxes[0])
@@ -605,7 +605,7 @@ namespace qualelia.View.FFT
 
                 //This should be the last one, since it can change all the other properties
                 IViewPreferencesNode timeNode = prop.AddNode(Properties.Resources.TimeParameters, Properties.Resources.tp, parentNode,
-                    () => new ControlTimeParametersSlave(ControlDialogInfo.Get(this), PropSettingsForForm as SlaveGraphManagerSettings, this),
+                    () => new ControlTimeParametersSlave(ControlDialogInfo.Get(this, false), PropSettingsForForm as SlaveGraphManagerSettings, this),
                     false);
                 if (propertyCaller == TimeTableManager)
                 {
@@ -628,7 +628,7 @@ namespace qualelia.View.FFT
         /// <param name="prop"></param>
         public override void StopGettingProperties(GenericViewProperties prop)
         {
-            if (view.Mode == ResourceMode.Viewing)
+            if (view.Mode == FFTView.ViewMode.FFT)
             {
                 prop.Save -= OnApplyProperties;
                 (PropSettingsForForm as SlaveGraphManagerSettings)?.resourceSettings?.Dispose();

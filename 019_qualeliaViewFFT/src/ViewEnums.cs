@@ -48,7 +48,8 @@ namespace qualelia.View.FFT
     {
         TopOfGraph,
         Peak,
-        RMS
+        RMS,
+        MaximumLine
     }
 
     public enum Notation

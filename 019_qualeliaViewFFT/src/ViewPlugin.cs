@@ -326,7 +326,7 @@ namespace qualelia.View.FFT
                         nodeMode,
                         delegate ()
                         {
-                            return new ControlAxisValue(info, prefSettingsAcquisition);
+                            return new ControlAxisValue(info, prefSettingsAcquisition, 0, -1);
                         });
                     prefs.AddNode(Properties.Resources.TimeAxis,
                         global::qualelia.View.FFT.Properties.Resources.zaxis,

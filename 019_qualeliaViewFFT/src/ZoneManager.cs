@@ -679,9 +679,9 @@ namespace qualelia.View.FFT
 					}
 					if (zone.Disabled == enable)
 					{
-						DeltaZoneSettings settings = zone.SettingsClone() as DeltaZoneSettings;
-						settings.Enabled = enable;
-						zone.ApplySettings(settings, manager.View.Provider);
+						DeltaZoneSettings zoneSettings = zone.SettingsClone() as DeltaZoneSettings;
+						zoneSettings.Enabled = enable;
+						zone.ApplySettings(zoneSettings, manager.View.Provider);
 					}
 				}
 			}

@@ -55,6 +55,11 @@ namespace cytaRio.Shared
         [Description("IBD")]
         IBD = 18,
         [Description("Analyzed")]
-        Analyzed = 19
+        Analyzed = 19,
+        // named by View.FFT (019)
+        [Description("Teach")]
+        TimeprofileTeach = 20,
+        [Description("Teach")]
+        FilterprofileTeach = 21,
 	}
 }

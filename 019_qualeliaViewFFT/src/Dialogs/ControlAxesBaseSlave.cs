@@ -19,7 +19,7 @@ namespace qualelia.View.FFT.Dialogs
             this.settings = settings;
             this.slaveManager = slaveManager;
             // Inversion is offered only in amplitude view.
-            if (info.ViewMode != FFTViewMode.Amplitudes)
+            if (info.ViewMode != FFTView.ViewMode.FFT)
                 cbInvertScale.Visible = false;
             // In preferences mode the manual limits cannot be edited here.
             if (info.Preferences)

@@ -109,7 +109,7 @@ namespace qualelia.View.FFT.Dialogs
             comboPosition.Items.Clear();
 
             // add items
-            if (layoutSettings.baseAlign == BaseAlign.Normal)
+            if (layoutSettings.baseAlign == Alignment.Horizontal)
             {
                 comboPosition.Items.Add(qualelia.View.FFT.Properties.Resources.Left);
                 comboPosition.Items.Add(qualelia.View.FFT.Properties.Resources.Right);
@@ -324,7 +324,7 @@ namespace qualelia.View.FFT.Dialogs
         private int GetMaximumPlanecount(bool applyToPreferences)
         {
             int nMaximumPlanecount;
-            if (info.ViewMode == BandType.BandFFT)
+            if (info.ViewMode == FFTView.ViewMode.FFT)
             {
                 // Preference defaults do not belong to the current acquisition, so they are not
                 // limited by its memory. They only use the fixed 500, which equals

@@ -106,9 +106,9 @@ namespace qualelia.View.FFT.Dialogs
 		{
 			comboAmplitudeScaling.Items.Clear();
 			
-			EnumWithName<cytaRio.Shared.Inspectra.InspectraAmplitudeScaling> item =  new EnumWithName<cytaRio.Shared.Inspectra.InspectraAmplitudeScaling>(cytaRio.Shared.Inspectra.InspectraAmplitudeScaling.Cc, cytaRio.Shared.EnumUtilityShared.GetStringByEnum(cytaRio.Shared.Inspectra.InspectraAmplitudeScaling.Cc));
+			EnumWithName<cytaRio.Shared.Inspectra.InspectraAmplitudeScaling> item =  new EnumWithName<cytaRio.Shared.Inspectra.InspectraAmplitudeScaling>(cytaRio.Shared.Inspectra.InspectraAmplitudeScaling.PeakToPeak, cytaRio.Shared.EnumUtilityShared.GetStringByEnum(cytaRio.Shared.Inspectra.InspectraAmplitudeScaling.PeakToPeak));
 			comboAmplitudeScaling.Items.Add(item);
-			if (inspectraAmplitudeScalingToSelect == cytaRio.Shared.Inspectra.InspectraAmplitudeScaling.Cc)
+			if (inspectraAmplitudeScalingToSelect == cytaRio.Shared.Inspectra.InspectraAmplitudeScaling.PeakToPeak)
 				comboAmplitudeScaling.SelectedItem = item;
 
 			item =  new EnumWithName<cytaRio.Shared.Inspectra.InspectraAmplitudeScaling>(cytaRio.Shared.Inspectra.InspectraAmplitudeScaling.SingleAmplitude, cytaRio.Shared.EnumUtilityShared.GetStringByEnum(cytaRio.Shared.Inspectra.InspectraAmplitudeScaling.SingleAmplitude));
@@ -116,9 +116,9 @@ namespace qualelia.View.FFT.Dialogs
 			if (inspectraAmplitudeScalingToSelect == cytaRio.Shared.Inspectra.InspectraAmplitudeScaling.SingleAmplitude)
 				comboAmplitudeScaling.SelectedItem = item;
 
-			item =  new EnumWithName<cytaRio.Shared.Inspectra.InspectraAmplitudeScaling>(cytaRio.Shared.Inspectra.InspectraAmplitudeScaling.PeakValue, cytaRio.Shared.EnumUtilityShared.GetStringByEnum(cytaRio.Shared.Inspectra.InspectraAmplitudeScaling.PeakValue));
+			item =  new EnumWithName<cytaRio.Shared.Inspectra.InspectraAmplitudeScaling>(cytaRio.Shared.Inspectra.InspectraAmplitudeScaling.Peak, cytaRio.Shared.EnumUtilityShared.GetStringByEnum(cytaRio.Shared.Inspectra.InspectraAmplitudeScaling.Peak));
 			comboAmplitudeScaling.Items.Add(item);
-			if (inspectraAmplitudeScalingToSelect == cytaRio.Shared.Inspectra.InspectraAmplitudeScaling.PeakValue)
+			if (inspectraAmplitudeScalingToSelect == cytaRio.Shared.Inspectra.InspectraAmplitudeScaling.Peak)
 				comboAmplitudeScaling.SelectedItem = item;
 		}
 
@@ -132,7 +132,7 @@ namespace qualelia.View.FFT.Dialogs
 
 		    AxisValueSettings avs = settings.acSettings.axisSettingsList[index];
 		    List<int> vec = settings.acSettings.order[index];
-			string prefix = info.ViewMode == ViewMode.Spectrum ? Properties.Resources.Spectrum : Properties.Resources.DataCycle;
+			string prefix = info.ViewMode == FFTView.ViewMode.Spectrum ? Properties.Resources.Spectrum : Properties.Resources.DataCycle;
 		    for (int i = 0; i < vec.Count; ++i)
 		    {
 		        int curveIndex = vec[i];
@@ -147,7 +147,7 @@ namespace qualelia.View.FFT.Dialogs
 
                     UserControl control;
 
-			    if (info.ViewMode == ViewMode.Spectrum)
+			    if (info.ViewMode == FFTView.ViewMode.Spectrum)
 		                control = new ControlCurve(info, settings, curveIndex);
 	                else
 	                    control = new ControlCurveCycle(info, settings, curveIndex);

@@ -73,7 +73,7 @@ namespace qualelia.View.FFT.Dialogs
         private void InitTabControl(List<int> curveVisualizationIndices, int curveIndexToSelect)
         {
             controlCurves.Clear();
-            string prefix = (info.ViewMode == ViewMode.spectrum) ? Properties.Resources.Spectrum : Properties.Resources.DataCycle;
+            string prefix = (info.ViewMode == FFTView.ViewMode.Spectrum) ? Properties.Resources.Spectrum : Properties.Resources.DataCycle;
             // Creates one tab per entry up to the shorter of the two lists. Null entries get no
             // tab but keep their index i, so a control always points at its own slot in
             // slaveCurveSettingsList.

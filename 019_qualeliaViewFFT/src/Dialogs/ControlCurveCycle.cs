@@ -181,7 +181,7 @@ namespace qualelia.View.FFT.Dialogs
 
             //only able to change this setting if style is a curve and fill is nonexistent
             if (((curveSettings.CurveStyle == CurveStyle.Different) || (curveSettings.CurveStyle == CurveStyle.Curve)) &&
-                (curveSettings.FillStyle == FillStyle.NoFill))
+                (curveSettings.FillStyle == FillStyle.None))
                 this.improveVisibiltyCheckbox.Enabled = true;
             else
                 this.improveVisibiltyCheckbox.Enabled = false;
@@ -286,7 +286,7 @@ namespace qualelia.View.FFT.Dialogs
         {
             // Same rule as in LoadPropertiesHelp: the checkbox is only enabled with no fill and
             // the Curve or Different style.
-            if ((curveSettings.FillStyle == FillStyle.NoFill) && ((curveSettings.CurveStyle == CurveStyle.Curve) || (curveSettings.CurveStyle == CurveStyle.Different)))
+            if ((curveSettings.FillStyle == FillStyle.None) && ((curveSettings.CurveStyle == CurveStyle.Curve) || (curveSettings.CurveStyle == CurveStyle.Different)))
                 this.improveVisibiltyCheckbox.Enabled = true;
             else
                 this.improveVisibiltyCheckbox.Enabled = false;

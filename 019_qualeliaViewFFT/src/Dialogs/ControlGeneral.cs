@@ -12,6 +12,7 @@ namespace qualelia.View.FFT.Dialogs
     using System.Drawing;
     using System.Runtime.InteropServices;
     using System.Windows.Forms;
+    using LayoutSettings = qualelia.View.FFT.LayoutSettings;
 
     /// <summary>
     /// Settings page for the FFT view. It fills its controls from ManagerSettings when selected and

@@ -145,7 +145,7 @@ namespace qualelia.View.FFT.Dialogs
         /// </summary>
         private void edit_Validating(object sender, CancelEventArgs e)
         {
-            DynamicValue value = offsetEditor.DynamicValue;
+            DynValueSettings value = offsetEditor.DynamicValue;
             double maxOffset = GetMaxOffset();
 
             // Only a static value is range-checked; a channel-bound value passes unchecked. A
@@ -222,7 +222,7 @@ namespace qualelia.View.FFT.Dialogs
             this.numericUpDownSidebandCountMarkers.Value = settings.markerSettings.InteractiveMarkerDefinition.SidebandCount;
             // The editor works on a clone, so edits do not reach the stored offset until
             // SaveProperties runs.
-            this.offsetEditor.DynamicValue = (DynamicValue)settings.markerSettings.InteractiveMarkerDefinition.SidebandOffset.Clone();
+            this.offsetEditor.DynamicValue = (DynValueSettings)settings.markerSettings.InteractiveMarkerDefinition.SidebandOffset.Clone();
 
             // get the global marker settings
             this.checkBoxEnabled.Checked = settings.markerSettings.InteractiveMarkerEnabled;
@@ -251,7 +251,7 @@ namespace qualelia.View.FFT.Dialogs
             if (this.offsetEditor.DynamicValue != null)
             {
                 // The value is cloned again so later editor changes do not alter the saved offset.
-                settings.markerSettings.InteractiveMarkerDefinition.SidebandOffset = (DynamicValue)this.offsetEditor.DynamicValue.Clone();
+                settings.markerSettings.InteractiveMarkerDefinition.SidebandOffset = (DynValueSettings)this.offsetEditor.DynamicValue.Clone();
             }
 
             // is the harmonic/sideband marker enabled

@@ -169,13 +169,13 @@ namespace qualelia.View.FFT.Dialogs
                 return;
 
             List<InspectraAnalogSignalFunction> functions = new List<InspectraAnalogSignalFunction>();
-            functions.Add(InspectraAnalogSignalFunction.NoFunction);
+            functions.Add(InspectraAnalogSignalFunction.NO_BAND_CURVE);
             // Cycle settings get the cycle functions, other value settings get Mean, Max and
             // MaxAbs; NoFunction is always first.
             if (ValueSlaveCurveSettings is CycleSlaveCurveSettings)
             {
-                functions.Add(InspectraAnalogSignalFunction.CycleMin);
-                functions.Add(InspectraAnalogSignalFunction.CycleMax);
+                functions.Add(InspectraAnalogSignalFunction.CycleMinimum);
+                functions.Add(InspectraAnalogSignalFunction.CycleMaximum);
                 functions.Add(InspectraAnalogSignalFunction.CyclePeakToPeak);
                 functions.Add(InspectraAnalogSignalFunction.CycleTrapezoid);
                 functions.Add(InspectraAnalogSignalFunction.CycleTrapezoidBerkeley);
@@ -184,8 +184,8 @@ namespace qualelia.View.FFT.Dialogs
             }
             else
             {
-                functions.Add(InspectraAnalogSignalFunction.Mean);
-                functions.Add(InspectraAnalogSignalFunction.Max);
+                functions.Add(InspectraAnalogSignalFunction.Average);
+                functions.Add(InspectraAnalogSignalFunction.Maximum);
                 functions.Add(InspectraAnalogSignalFunction.MaxAbs);
             }
             foreach (var f in functions)
@@ -201,7 +201,7 @@ namespace qualelia.View.FFT.Dialogs
                 return compareFunct.Function;
 
             // fallback: not existing function
-            return InspectraAnalogSignalFunction.NoFunction;
+            return InspectraAnalogSignalFunction.NO_BAND_CURVE;
         }
 
         protected override void Dispose(bool disposing)

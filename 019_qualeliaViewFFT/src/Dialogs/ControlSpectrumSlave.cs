@@ -87,7 +87,7 @@ namespace qualelia.View.FFT.Dialogs
                 string tt;
                 if (hasInspectraSignals)
                 {
-                    if (info.ViewMode == ViewModeType.Analyzer)
+                    if (info.ViewMode == FFTView.ViewMode.FFT)
                     {
                         tt = Properties.Resources.AdditionalLegendTooltipSpectrumManager1
                           + "\r\n"
@@ -118,7 +118,7 @@ namespace qualelia.View.FFT.Dialogs
                 }
                 else
                 {
-                    if (info.ViewMode == ViewModeType.Analyzer)
+                    if (info.ViewMode == FFTView.ViewMode.FFT)
                         tt = Properties.Resources.AdditionalLegendTooltipSpectrumManager1
                               + "\r\n" + "\r\n"
                               + Properties.Resources.AdditionalLegendTooltipSpectrumManager3

@@ -35,7 +35,7 @@ namespace qualelia.View.FFT.Placeholders
 			eventNumber = -1;
 			int number = -1;
 			int bandNumber = -1;
-			List<ICurve> curves = manager.GetCurves();
+			List<ICurve> curves = manager.GetCurves(null);
 			SpectrumManager sm = manager as SpectrumManager;
 			SpectrumSlaveChart ssc = null;
 			if (sm != null)

@@ -30,6 +30,12 @@ namespace cytaRio.Shared.Inspectra
     /// </summary>
     public abstract class TeachEventNumbers
 	{
+		// alert/alarm event numbers of the first two monitoring modes (peak = 0, RMS = 1): 2 x mode, +1 for alarm
+		public const int PeakAlert = 2 * (int)InspectraTeachMonitoringMode.PeakOrMaximum;
+		public const int PeakAlarm = PeakAlert + 1;
+		public const int RMSAlert = 2 * (int)InspectraTeachMonitoringMode.RMS;
+		public const int RMSAlarm = RMSAlert + 1;
+
 		/// <summary>The lowerupper event number for lower/upper event</summary>
 		public abstract int LowerUpperEventNumberOffset
 		{

@@ -11,6 +11,8 @@ namespace cytaRio.Shared.Inspectra
         InActive,
         ActiveLow,
         ActiveHigh,
+        // named by View.FFT (019): no event result received
+        NoInformation,
     }
 
     /// <summary>

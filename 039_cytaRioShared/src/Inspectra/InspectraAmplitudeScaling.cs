@@ -14,6 +14,13 @@ namespace cytaRio.Shared.Inspectra
         [Description("PeakToPeak")]
         PeakToPeak,
         [Description("RMS")]
-        RMS
+        RMS,
+        // named by View.FFT (019)
+        [Description("Peak")]
+        Peak,
+        [Description("SingleAmplitude")]
+        SingleAmplitude,
+        [Description("OnlyDisplay")]
+        OnlyDisplay,
     }
 }

@@ -184,6 +184,28 @@ namespace cytaRio.Shared.Inspectra
         [Description("TeachLastLearningTime")]
         TeachLastLearningTime,
 
+        // functions named by View.FFT (019) that the list above lacks; appended, later positions only
+        [Description("Inspectra.PeakLastBand")]
+        PeakLastBand,
+        [Description("Inspectra.PeakPosLastBand")]
+        PeakPosLastBand,
+        [Description("Inspectra.RmsLastBand")]
+        RmsLastBand,
+        [Description("Inspectra.MaxAbs")]
+        MaxAbs,
+        [Description("Inspectra.Synchro")]
+        Synchro,
+        [Description("IncyclePeakToPeak")]
+        CyclePeakToPeak,
+        [Description("IncycleTrapezoid")]
+        CycleTrapezoid,
+        [Description("IncycleTrapezoidBerkeley")]
+        CycleTrapezoidBerkeley,
+        [Description("IncycleRoof")]
+        CycleRoof,
+        [Description("IncycleRoofBerkeley")]
+        CycleRoofBerkeley,
+
         /// <summary>
         /// Invalid sits at 10000, well above the position-numbered members, so adding members
         /// before it does not collide with it.

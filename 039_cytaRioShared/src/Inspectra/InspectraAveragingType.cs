@@ -27,6 +27,11 @@ namespace cytaRio.Shared.Inspectra
         AveragingOfResidual,
         [Description("%%%Full 1260")]
         Full1260,
+        // named by View.FFT (019): energy (RMS) and probability averaging
+        [Description("InspectraRMS")]
+        RMS,
+        [Description("InspectraPossibility")]
+        Possibility,
         NoAveraging = None,
         [Description("InspectraNone")]
         NONE = None,

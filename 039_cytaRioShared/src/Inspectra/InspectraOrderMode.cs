@@ -16,6 +16,15 @@ namespace cytaRio.Shared.Inspectra
         [Description("UseSpeedSignal")]
         UseSpeedSignal,
         [Description("UseDTSignal")]
-        UseDTSignal
+        UseDTSignal,
+        // named by View.FFT (019)
+        [Description("Frequency")]
+        Frequency,
+        [Description("Spectrum")]
+        Spectrum,
+        [Description("Time")]
+        Time,
+        [Description("TimeInOrder")]
+        TimeInOrder,
     }
 }

@@ -39,7 +39,16 @@ namespace cytaRio.Shared.Inspectra
         [Description("IncycleMinMaxRange")]
         MinMaxRange,
         [Description("IncycleChange")]
-        Change
+        Change,
+        // named by View.FFT (019)
+        [Description("AbsoluteValues")]
+        AbsoluteValues,
+        [Description("PercentageDeviation")]
+        PercentageDeviation,
+        [Description("Evaluation")]
+        Evaluation,
+        [Description("ActionProfile")]
+        ActionProfile
     }
 
     /// <summary>
@@ -98,7 +107,10 @@ namespace cytaRio.Shared.Inspectra
         Speed,
         [Description("InputLength")]
         Length,
-        NotSpecified
+        NotSpecified,
+        // named by View.FFT (019)
+        [Description("InputAngle")]
+        Angle
     }
 
     /// <summary>

@@ -1,0 +1,30 @@
+// Namespaces the plug-in's files import (using directives) without using a type of them; the types
+// they use are declared elsewhere. An internal marker keeps each namespace present.
+namespace belneRa { internal static class NamespaceMarker { } }
+namespace belneRaDisplayComponent.SlaveGraph { internal static class NamespaceMarker { } }
+namespace cytaRio.Shared.Inspectra.RpcClient { internal static class NamespaceMarker { } }
+namespace cytaRio.Shared.Output { internal static class NamespaceMarker { } }
+namespace qualeliaController.Shared.Module { internal static class NamespaceMarker { } }
+namespace qualeliaDataCommon { internal static class NamespaceMarker { } }
+namespace qualeliaShared { internal static class NamespaceMarker { } }
+namespace qualeliaView { internal static class NamespaceMarker { } }
+namespace qualelia.Client.Common { internal static class NamespaceMarker { } }
+namespace qualelia.Client.Connector.ProxyServices { internal static class NamespaceMarker { } }
+namespace qualelia.Client.Properties { internal static class NamespaceMarker { } }
+namespace qualelia.DAL { internal static class NamespaceMarker { } }
+namespace qualelia.Data.Signals { internal static class NamespaceMarker { } }
+namespace qualelia.Extensions { internal static class NamespaceMarker { } }
+namespace qualelia.FFT.Calculation { internal static class NamespaceMarker { } }
+namespace qualelia.FFT.View.ContentConfig { internal static class NamespaceMarker { } }
+namespace qualelia.Menus { internal static class NamespaceMarker { } }
+namespace qualelia.Model { internal static class NamespaceMarker { } }
+namespace qualelia.PropertiesNode { internal static class NamespaceMarker { } }
+namespace qualelia.Providers { internal static class NamespaceMarker { } }
+namespace qualelia.TransferProtocol { internal static class NamespaceMarker { } }
+namespace qualelia.Utility.Profiling { internal static class NamespaceMarker { } }
+namespace qualelia.View.Data { internal static class NamespaceMarker { } }
+namespace qualelia.View.Dialogs { internal static class NamespaceMarker { } }
+namespace qualelia.View.FFT.CsvExport { internal static class NamespaceMarker { } }
+namespace qualelia.View.Layout { internal static class NamespaceMarker { } }
+namespace qualelia.View.Plugin { internal static class NamespaceMarker { } }
+namespace qualelia.ViewInterfaces { internal static class NamespaceMarker { } }

@@ -1,0 +1,65 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using qualelia.Client;
+using Xunit;
+
+public class StandInServerTests
+{
+    // The monitor's own server manager connects to the stand-in server (run as its program, on a free
+    // port) the way the tray does, reads the acquisition state, starts it and finds the licence refused.
+    [Fact]
+    public void MonitorReadsStateOfStandInServer()
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+
+        string exe = Path.Combine(Path.GetDirectoryName(typeof(StandInServerTests).Assembly.Location), "qualelia.Server.exe");
+        bool mono = Type.GetType("Mono.Runtime") != null;
+        var start = new ProcessStartInfo(mono ? "mono" : exe, (mono ? "\"" + exe + "\" " : "") + "/port:" + port + " /exitafter:60")
+        {
+            UseShellExecute = false,
+            RedirectStandardOutput = true,
+            RedirectStandardInput = true,
+        };
+        using (Process server = Process.Start(start))
+        {
+            try
+            {
+                string line;
+                while ((line = server.StandardOutput.ReadLine()) != null && !line.Contains("listening"))
+                {
+                }
+                Assert.NotNull(line);
+
+                var monitor = new cytaRioServerManager(new ServerInfo("localhost", port));
+                Assert.True(monitor.Connect(true));
+                Assert.False(monitor.IsRunning());
+                Assert.Equal(0, monitor.GetCurrentStatus());
+                Assert.Contains(monitor.GetClientInfos(), c => c.IPAddress == "127.0.0.1");
+
+                Assert.True(monitor.Start(null));
+                Assert.True(monitor.IsRunning());
+                Assert.True(monitor.Archiver.ArchiverStatus.Running);
+
+                Assert.False(monitor.GetLicenseInfo().DongleFound);
+                Assert.False(monitor.AcquireLicense(1));
+                var history = monitor.GetEventHistory();
+                Assert.Contains(history, e => e.Description.StartsWith("Acquisition started"));
+                Assert.Contains(history, e => e.Description.StartsWith("Licence 1 refused"));
+                monitor.Disconnect();
+                Assert.False(monitor.Connected);
+            }
+            finally
+            {
+                if (!server.HasExited)
+                    server.Kill();
+            }
+        }
+    }
+}
