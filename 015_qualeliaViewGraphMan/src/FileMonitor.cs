@@ -14,6 +14,7 @@ using Timer = System.Windows.Forms.Timer;
 
 namespace qualelia.View.GraphMan
 {
+    using TimeRange = qualelia.Client.Data.TimeRange;
     /// <summary>
     /// Chooses which measurement file the offline graph loads: a single watched file, the youngest
     /// loadable file in a directory, or a path built from a text signal. Loading happens through
@@ -149,7 +150,7 @@ namespace qualelia.View.GraphMan
                     {
                         fsWatcher = new FileSystemWatcher();
                         fsWatcher.NotifyFilter = NotifyFilters.LastWrite;
-                        if (config.FileSourceMode == FileSourceMode.SingleFile)
+                        if (config.FileSourceMode == FileSourceMode.MonitorFile)
                         {
                             dir = Path.GetDirectoryName(config.FileToMonitor);
                             fsWatcher.Path = dir;

@@ -13,6 +13,7 @@ using System.Xml;
 
 namespace qualelia.View.GraphMan
 {
+    using TimeRange = qualelia.Client.Data.TimeRange;
     internal class OfflineGraphManager : UserControl, IMultiSourceView, IViewWithProperties2, IInteractiveView, ILicensedView, IPrintable
     {
         private IDataProvider2 dataProvider = null;
@@ -772,7 +773,7 @@ namespace qualelia.View.GraphMan
             // records the time, so it never clears.
             if (lastAdvanceTime != 0)
             {
-                using var iterator = clearGraphChannel.Data.Read(ref newRange);
+                var iterator = clearGraphChannel.Data.Read(ref newRange);
                 if (iterator != null)
                 {
                     hasRisingEdge = HasRisingEdge(iterator);

@@ -5,6 +5,7 @@ using System.Xml;
 
 namespace qualelia.View.GraphMan
 {
+    using TimeRange = qualelia.Client.Data.TimeRange;
     /// <summary>
     /// Time axis limited to the loaded file's range. It can scroll, double or move to follow a live
     /// position, and uses length formatting when the manager is length-based.

@@ -1029,7 +1029,7 @@ namespace qualelia.View.GraphMan
             PlrLengthAxis axis = yAxis?.Graph?.xAxis as PlrLengthAxis;
 			if (axis != null)
 			{
-			    qualelia.Data.LengthBased.CachedXYData leng = axis.GetLengthBasedChannelData(this, timestamp);
+			    CachedXYData leng = axis.GetLengthBasedChannelData(this, timestamp);
 
 				if (leng != null)
                     return leng.GetYValue((float)scalePos, bInterpolate);

@@ -3,6 +3,7 @@ using qualelia.Client.Data;
 
 namespace qualelia.View.GraphMan
 {
+	using TimeRange = qualelia.Client.Data.TimeRange;
 	/// <summary>
 	/// X axis for profile-scanner files; it uses a file range instead of live time.
 	/// </summary>

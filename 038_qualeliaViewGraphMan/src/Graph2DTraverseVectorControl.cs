@@ -50,7 +50,7 @@ namespace qualelia.View.GraphMan
             InitializeComponent();
         }
 
-        public Graph2DTraverseVectorControl(IViewHost host, Properties hdProp)
+        public Graph2DTraverseVectorControl(IViewHost host, qualelia.HD.View.HdSignalTree.Properties hdProp)
         {
             InitializeComponent();
             IViewHost3 host3 = host as IViewHost3;

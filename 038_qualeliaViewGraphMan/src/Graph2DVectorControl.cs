@@ -35,7 +35,7 @@ namespace qualelia.View.GraphMan
             InitializeComponent();
         }
 
-        public Graph2DVectorControl(IViewHost host, Properties hdProp)
+        public Graph2DVectorControl(IViewHost host, qualelia.HD.View.HdSignalTree.Properties hdProp)
         {
             InitializeComponent();
             IViewHost3 host3 = host as IViewHost3;

@@ -11,7 +11,7 @@ namespace qualelia.View.GraphMan
     /// Event channel wrapper; every value comes from the single field named by fieldId on the
     /// current event.
     /// </summary>
-    class HdEventChannelData: IHdChannelData, ITextChannelData, INonEquidistantChannelData
+    class HdEventChannelData: IHdChannelData, IChannelData, ITextChannelData, INonEquidistantChannelData
     {
         private IHdEventIterator iterator;
         private string fieldId;

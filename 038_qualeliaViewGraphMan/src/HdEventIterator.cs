@@ -8,7 +8,7 @@ namespace qualelia.View.GraphMan
     /// <summary>
     /// Small IChannelDataIterator wrapper implementation that hides 'differences' IHdIteratorList make in certain cases
     /// </summary>
-    class HdEventIterator : IChannelDataIteratorMinMax
+    class HdEventIterator : IChannelDataIteratorMinMax, ITextChannelDataIterator
     {
         IHdEventIterator it;
         TimeRange range;

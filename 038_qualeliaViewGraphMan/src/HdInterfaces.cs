@@ -6,6 +6,8 @@ namespace qualelia.View.GraphMan
     public interface IHdAxis
     {
         bool IsPaused();
+        /// <summary>Last reference at which the axis was running; the manager catches up to it after a pause.</summary>
+        long PrevRefUnpaused { get; set; }
         bool OnChannelDataUpdated(HdChannel chan);
         void AdvanceChannels(long timeRef);
         void AddLiveChannels(ICollection<HdChannel> channels);

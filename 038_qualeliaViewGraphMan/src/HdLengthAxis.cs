@@ -16,6 +16,7 @@ using qualelia.View.Utility;
 
 namespace qualelia.View.GraphMan
 {
+	using TimeRange = qualelia.Client.Data.TimeRange;
 internal class HdLengthAxis : XAxis, IHdAxis, IZoomButtonAxis
 {
 	public HdLengthAxis(HdGraphManager manager, HdLengthScale scale)

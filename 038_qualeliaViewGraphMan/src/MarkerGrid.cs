@@ -18,6 +18,7 @@ using qualelia.View.Properties;
 using Math = System.Math;
 
 namespace qualelia.View.GraphMan {
+	using TimeRange = qualelia.Client.Data.TimeRange;
 	/// <summary>
 	/// Grid showing data from the markers.
 	/// </summary>

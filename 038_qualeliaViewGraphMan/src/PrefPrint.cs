@@ -2,12 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Xml;
-using Client = qualelia.Client.View;
 using qualelia.View.Utility;
 using qualelia.View.Properties;
 
 namespace qualelia.View.GraphMan
 {
+	using Client = qualelia.Client.View;
 	/// <summary>
 	/// Print colours as a list of five entries in a fixed order: background, chart, grid lines,
 	/// minor grid lines, axis. The colour properties below read them by index.

@@ -10,6 +10,7 @@ using qualelia.View.Utility;
 
 namespace qualelia.View.GraphMan
 {
+    using TimeRange = qualelia.Client.Data.TimeRange;
     [Serializable]
     internal class SegmentedScaleLength : Scale, IXScale
     {
@@ -703,9 +704,9 @@ namespace qualelia.View.GraphMan
             if (spanSoll < MinimumRange)
                 spanSoll = MinimumRange;
 
-            // The reference length follows the span unless the scroll mode is Length_to_time.
-            if (axis.Config.LengthScrollMode != LengthScrollMode.Length_to_time)
-                refLength += deltaD;
+            // The reference length follows the span (PlrLengthScrollMode has no Length_to_time
+            // mode that would keep it).
+            refLength += deltaD;
         }
 
         /// <summary>

@@ -9,6 +9,7 @@ using qualelia.HD.Client.Interfaces;
 
 namespace qualelia.View.GraphMan
 {
+    using Range = qualelia.Client.Data.TimeRange;
     class SignalIdDragList : IDragDropObject
     {
         private List<string> channelIds, vectorChannelIds;

@@ -11,6 +11,7 @@ using qualelia.View.Dialogs.TimeConfigDlg;
 
 namespace qualelia.View.GraphMan
 {
+	using TimeRange = qualelia.Client.Data.TimeRange;
 	/// <summary>
 	/// Time axis whose values are 100 ns ticks. It scrolls with live data, takes its span from a
 	/// dynamic value that may be a channel, and can freeze on a pause channel.

@@ -14,6 +14,7 @@ using qualelia.View.GraphMan.Common;
 
 namespace qualelia.View.GraphMan
 {
+	using TimeRange = qualelia.Client.Data.TimeRange;
     public class YAxis : Axis, IDragDropObject
     {
 		#region Data

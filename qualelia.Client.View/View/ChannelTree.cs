@@ -209,18 +209,15 @@ namespace qualelia.Client.View
     }
 
     /// <summary>Inspectra calculation results dragged from a tree; each id may name the data channel behind it.</summary>
-    public class InspectraChannelDragObject
+    public class InspectraChannelDragObject : ChannelDragObject
     {
-        private readonly string[] ids;
         private readonly Dictionary<string, string> dataIds;
 
         public InspectraChannelDragObject(string[] ids, Dictionary<string, string> dataIds)
+            : base(ids)
         {
-            this.ids = ids;
             this.dataIds = dataIds;
         }
-
-        public string[] Ids { get { return ids; } }
 
         public bool ContainsDataIds { get { return dataIds != null && dataIds.Count > 0; } }
 

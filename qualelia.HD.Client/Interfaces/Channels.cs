@@ -43,7 +43,8 @@ namespace qualelia.HD.Client.Interfaces
         long Timebase { get; }
         bool TimebaseFixed { get; }
         void AdvanceX(long x);
-        void NextY();
+        /// <summary>Moves to the next value and returns the time it spans.</summary>
+        long NextY();
         long GetTimebaseMin(long begin, long end);
         void GetValueRange(long begin, long end, out double min, out double max);
     }
@@ -57,7 +58,8 @@ namespace qualelia.HD.Client.Interfaces
         int Lengthbase { get; }
         void AdvanceX(long x);
         void GotoL(long l);
-        void NextY(out float valueStart, out float valueStop);
+        /// <summary>Moves to the next value; gives the time and the length it spans.</summary>
+        void NextY(out long xSpan, out long lengthSpan);
         int GetLengthbaseMin(long start, long stop);
         void GetValueRangeX(long begin, long end, out double min, out double max);
         void AddGapsL(List<long> gaps, long xLength, long yLength);
@@ -67,7 +69,8 @@ namespace qualelia.HD.Client.Interfaces
     public interface IHdEventIterator : IHdIterator
     {
         void AdvanceX(long x);
-        bool GetFieldValue(int fieldId, out bool isText, out float value, out string text);
+        /// <summary>The named field of the current event: its text, number or binary data; false when the event lacks it.</summary>
+        bool GetFieldValue(string name, out string text, out float value, out byte[] data);
     }
 
     /// <summary>A length range [Start, Stop].</summary>
@@ -77,10 +80,15 @@ namespace qualelia.HD.Client.Interfaces
         public long Stop;
 
         public LengthRange(long start, long stop) { Start = start; Stop = stop; }
+
+        /// <summary>A range that is not valid until both ends are set.</summary>
+        public static LengthRange Invalid { get { return new LengthRange(0, -1); } }
+
+        public bool IsValid() { return Start <= Stop; }
     }
 
     /// <summary>A product (a piece measured along its length) inside a length-based store.</summary>
-    public class ProductRangeInfo
+    public struct ProductRangeInfo
     {
         public long Start;
         public long Stop;

@@ -4,6 +4,16 @@ using System.Globalization;
 
 namespace qualelia.IoConfiguration
 {
+    /// <summary>Data types of S7 operands; the values are the S7 transport sizes.</summary>
+    public enum S7DataTypeEnum
+    {
+        None = 0,
+        BOOL = 1,
+        BYTE = 2,
+        WORD = 4,
+        DWORD = 6,
+    }
+
     public class S7OperandType
     {
         public readonly string Prefix;
@@ -79,6 +89,26 @@ namespace qualelia.IoConfiguration
 
         /// <summary>Data-block operands: 0 is the block number, 1 the byte address; others: 0 is the byte address.</summary>
         public int GetAddress(int index) { return address[index]; }
+
+        public string GetDataTypeAsString() { return DataType; }
+
+        /// <summary>The operand's data type as an S7DataTypeEnum value (0 for an invalid operand).</summary>
+        public int GetDataType()
+        {
+            return error != 0 ? (int)S7DataTypeEnum.None : S7OperandTable.Entries[type].TransportSize;
+        }
+
+        /// <summary>The operand in the mnemonics of the UI language: German E/A, otherwise I/Q.</summary>
+        public string GetLocalizedName()
+        {
+            if (error != 0 || CultureInfo.CurrentUICulture.TwoLetterISOLanguageName == "de")
+                return Text;
+            if (Text.StartsWith("E"))
+                return "I" + Text.Substring(1);
+            if (Text.StartsWith("A"))
+                return "Q" + Text.Substring(1);
+            return Text;
+        }
 
         public override string ToString() { return Text; }
 

@@ -20,4 +20,7 @@ public class iocaja
 public class iocavw : iocawm
 {
     public List<iocalv> iodr { get; } = new List<iocalv>();
+
+    /// <summary>How the power values are calculated (symmetrical components, per phase, delta).</summary>
+    public iocavc ioch { get; set; }
 }

@@ -109,7 +109,7 @@ public class iocajb
 /// that holds it, its type's name (iocy) and array dimension (0: scalar); digital (ioca),
 /// supported (iocb) and a text (iocc).
 /// </summary>
-public class iocaxc
+public class iocaxc : iocawz
 {
     public iocaxc(string owner, string name, string typeName, int dimension)
     {

@@ -29,7 +29,7 @@ public partial class iocagx : IProtectionManager
     /// <summary>The interface with the key's type and number, or null.</summary>
     public iocarg FindPcInterface(PcInterfaceKey key)
     {
-        return iocf(new PhysId(key.Type, key.Nr));
+        return this.iocf(new PhysId(key.Type, key.Nr));
     }
 
     private void SaveTimeSync(XmlWriter w)

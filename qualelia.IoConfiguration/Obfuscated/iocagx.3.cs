@@ -55,7 +55,7 @@ public partial class iocagx : IAcqIoConfig
     /// <summary>The connection point at the address (interface, link number; inputs first), or null.</summary>
     public iocarf iocg(PhysId id)
     {
-        iocarg itf = iocf(id);
+        iocarg itf = this.iocf(id);
         if (itf == null)
             return null;
         return itf.iocc.Find(p => p.ioca.LinkNr == id.LinkNr) ?? itf.ioce.Find(p => p.ioca.LinkNr == id.LinkNr);

@@ -29,6 +29,7 @@ public partial class iocagx
             w.WriteEndElement();
         }
         iocba.Save(w);
+        SaveMultiStation(w);
         foreach (Option o in options)
         {
             w.WriteStartElement("Option");
@@ -46,6 +47,7 @@ public partial class iocagx
             case "IecTime": SettingsXml.Read(e, iocaw); break;
             case "PTP": SettingsXml.Read(e, iocax); break;
             case "Snmp": iocba.ioca(e); break;
+            case "MultiStation": SettingsXml.Read(e, iocbe); break;
             case "Option":
                 XmlElement v = e["Value"];
                 if (v != null)

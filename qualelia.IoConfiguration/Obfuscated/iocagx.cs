@@ -117,11 +117,8 @@ public partial class iocagx : IoConfigurationDocument
     /// <summary>The signal groups (top level).</summary>
     public List<iocaaw> iocc { get; } = new List<iocaaw>();
 
-    /// <summary>The interface with the address (interface type and number), or null.</summary>
-    public iocarg iocf(PhysId id)
-    {
-        return iocd.Find(i => i.iocb.InterfaceType == id.InterfaceType && i.iocb.InterfaceNr == id.InterfaceNr);
-    }
+    /// <summary>The physical locations (PC slots) of the boards; iocf(id) (IoConfigurationCalls) finds an interface.</summary>
+    public iocbqk iocf { get; } = new iocbqk();
 
     /// <summary>True for the flex module types, whose channels sit on a linked partner module.</summary>
     public static bool iocfe(ModuleType type)
@@ -166,7 +163,7 @@ public partial class iocagx : IoConfigurationDocument
         foreach (iocalv m in modules)
             foreach (iocals l in m.Links)
             {
-                iocarg itf = l.iocj.Value == 0 ? null : iocf(l.iocj);
+                iocarg itf = l.iocj.Value == 0 ? null : this.iocf(l.iocj);
                 iocarf point = itf == null ? null : (l.iocc == iocahb.Output ? itf.ioce : itf.iocc).Find(p => p.ioca.LinkNr == l.iocj.LinkNr);
                 if (point != null && l.ioch != point)
                     point.Assign(l);

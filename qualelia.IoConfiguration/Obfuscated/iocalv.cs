@@ -1,3 +1,4 @@
+using qualelia;
 using System.Collections.Generic;
 using System.Xml;
 using qualelia.IoConfiguration;
@@ -70,6 +71,55 @@ public class iocalv : IoModule
                     result.Add(s);
         }
         return result.ToArray();
+    }
+
+    /// <summary>
+    /// The signals of type T of the links of a direction (as iocl): analog and/or digital ones,
+    /// inactive ones only when includeInactive.
+    /// </summary>
+    public IEnumerable<T> ioco<T>(iocahb mode, bool analog, bool digital, bool includeInactive) where T : class
+    {
+        foreach (iocals link in Links)
+        {
+            if ((mode == iocahb.Input || mode == iocahb.Output) && link.iocc != mode)
+                continue;
+            foreach (iocbao s in link.Signals)
+            {
+                T t = s as T;
+                if (t != null && (s.Digital ? digital : analog) && (includeInactive || s.Active))
+                    yield return t;
+            }
+        }
+    }
+
+    /// <summary>Link direction of the M1 request modules' data (iocaj: the second link).</summary>
+    public static iocahb iocry { get; set; } = iocahb.Input;
+
+    /// <summary>
+    /// Checks the module before it is written to a device: every active signal needs a name, and
+    /// names must be unique. Errors go to messages; with reportOk an ok message ends the check.
+    /// </summary>
+    public virtual bool ioccc(IQualeliaCallback messages, bool reportOk)
+    {
+        bool ok = true;
+        HashSet<string> names = new HashSet<string>(System.StringComparer.OrdinalIgnoreCase);
+        foreach (iocbao s in iocl(iocahb.All, false))
+        {
+            string error = null;
+            if (string.IsNullOrEmpty(s.Name))
+                error = DisplayName + ": signal " + s.SignalNr + " has no name.";
+            else if (!names.Add(s.Name))
+                error = DisplayName + ": the name " + s.Name + " is used twice.";
+            if (error != null)
+            {
+                ok = false;
+                if (messages != null)
+                    messages.Report(qualeliaMessageType.Error, error, false);
+            }
+        }
+        if (ok && reportOk && messages != null)
+            messages.Report(qualeliaMessageType.Info, DisplayName + ": ok", false);
+        return ok;
     }
 
     /// <summary>

@@ -31,6 +31,9 @@ public class iocarf
     public bool iocb { get; internal set; } = true;
     public string iocm { get; internal set; } = "";
 
+    /// <summary>The target (group\device) the link is assigned to.</summary>
+    public string iocaj { get; set; } = "";
+
     /// <summary>Read-only when a read-only module is assigned or the configuration may not be changed.</summary>
     public bool IsReadOnly
     {

@@ -23,6 +23,28 @@ public class iocayw : CSymbolObject
     public List<int> ioco { get; } = new List<int>();
     public bool iocg { get; set; }
     public bool ioci { get; set; }
+
+    /// <summary>Time (UTC) of the address book file.</summary>
+    public System.DateTime iocb { get; set; }
+
+    /// <summary>Size of the address book file in bytes.</summary>
+    public long iocc { get; set; }
+
+    /// <summary>The STEP 7 / TIA project the CPU belongs to.</summary>
+    public string iocd { get; set; } = "";
+
+    /// <summary>Makes the symbol data ready: orders the blocks of every folder, reporting progress per folder; sets iocg.</summary>
+    public void ioca(iocayt progress)
+    {
+        int n = iocda.Count;
+        for (int i = 0; i < n; i++)
+        {
+            iocda[i].ioca();
+            if (progress != null)
+                progress(i + 1, n);
+        }
+        iocg = true;
+    }
 }
 
 /// <summary>A folder of the CPU's symbols ("SYMBOL", data blocks, ...) with its blocks (iocdu).</summary>

@@ -76,10 +76,12 @@ public class iocaos : iocalv
 }
 
 /// <summary>An ANX device at an IP address holding its modules (iodr).</summary>
-public class iocoi : iocalv
+public class iocoi : iocalv, iocahf
 {
     public string IpAddress { get; set; } = "";
     public List<iocalv> iodr { get; } = new List<iocalv>();
+    public virtual bool iocci(iocalv module) { return SubModules.Add(this, iodr, module); }
+    public virtual bool ioccj(iocalv module) { return SubModules.Remove(this, iodr, module); }
 }
 
 /// <summary>An FPGA device interface: its removable module blocks (iocc). Hides iociu.iocc; callers cast to reach it.</summary>

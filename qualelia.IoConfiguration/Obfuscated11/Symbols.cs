@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// data type text (iocs), child symbols (ioct) and variables (iocu). ioca/iocb/iocc: it or one of
 /// its variables is digital, supported, a text.
 /// </summary>
-public class iocaxa
+public class iocaxa : iocawz
 {
     public iocaxa(string owner, string name, int image)
     {

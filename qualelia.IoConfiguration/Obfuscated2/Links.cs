@@ -6,27 +6,42 @@ using qualelia.IoConfiguration;
 // iocarg under the same names; callers cast to the base to reach those.
 
 /// <summary>
-/// A fibre-optic STe link: the names of its BGT (ioca), its own station (iocb) and partner (iocc),
-/// the partner's software version (iocd), whether it is disabled when the link breaks (ioce), the
-/// BGT restarts (iocf) and the link reconnects (iocg); ioch: the link is used; ioih: its index.
+/// A fibre-optic STe (Simadyn) link under its readable name: the names of its BGT, its own station
+/// and partner, the partner's software version; Used: the link is used, Index: its number.
 /// </summary>
-public class ioczp : iocarf
+public class CSDLink : iocarf
 {
-    public ioczp(iocarg owner, PhysId id, iocahb direction) : base(owner, id, direction)
+    public CSDLink(iocarg owner, PhysId id, iocahb direction) : base(owner, id, direction)
     {
         ioih = id.LinkNr;
     }
 
-    public new string ioca { get; set; } = "";
-    public new string iocb { get; set; } = "";
-    public new string iocc { get; set; } = "";
-    public string iocd { get; set; } = "";
+    public string BgtName { get; set; } = "";
+    public string OwnName { get; set; } = "";
+    public string PartnerName { get; set; } = "";
+    public string SoftwareVersion { get; set; } = "";
+    public bool ioch { get; set; }
+    public int ioih { get; set; }
+}
+
+/// <summary>
+/// CSDLink as the obfuscated callers see it: the names of its BGT (ioca), its own station (iocb)
+/// and partner (iocc), the partner's software version (iocd), whether it is disabled when the link
+/// breaks (ioce), the BGT restarts (iocf) and the link reconnects (iocg); ioch: the link is used;
+/// ioih: its index.
+/// </summary>
+public class ioczp : CSDLink
+{
+    public ioczp(iocarg owner, PhysId id, iocahb direction) : base(owner, id, direction) { }
+
+    public new string ioca { get { return BgtName; } set { BgtName = value ?? ""; } }
+    public new string iocb { get { return OwnName; } set { OwnName = value ?? ""; } }
+    public new string iocc { get { return PartnerName; } set { PartnerName = value ?? ""; } }
+    public string iocd { get { return SoftwareVersion; } set { SoftwareVersion = value ?? ""; } }
     public bool ioce { get; set; }
     public bool iocf { get; set; }
     public bool iocg { get; set; }
-    public bool ioch { get; set; }
     public bool ioci { get; set; }
-    public int ioih { get; set; }
 }
 
 /// <summary>

@@ -16,9 +16,11 @@ public class iocsa : iocalv
 }
 
 /// <summary>A bus master that holds slave modules (iodr).</summary>
-public class iocsd : iocalv
+public class iocsd : iocalv, iocahf
 {
     public List<iocalv> iodr { get; } = new List<iocalv>();
+    public virtual bool iocci(iocalv module) { return SubModules.Add(this, iodr, module); }
+    public virtual bool ioccj(iocalv module) { return SubModules.Remove(this, iodr, module); }
 }
 
 /// <summary>A redundant bus master: with RedundancyMode its slaves are on both buses.</summary>
@@ -33,7 +35,7 @@ public class ioccj : iocalv
     public string AdbName { get; set; } = "";
 }
 
-public class iocbdp : iocalv
+public class iocbdp : iocbdn
 {
     public string AdbName { get; set; } = "";
 }
@@ -150,9 +152,11 @@ public class iocbfo : iocarg
 }
 
 /// <summary>A device that holds client modules (iodr), e.g. a network client.</summary>
-public class iocqg : iocvq
+public class iocqg : iocvq, iocahf
 {
     public List<iocalv> iodr { get; } = new List<iocalv>();
+    public virtual bool iocci(iocalv module) { return SubModules.Add(this, iodr, module); }
+    public virtual bool ioccj(iocalv module) { return SubModules.Remove(this, iodr, module); }
 }
 
 /// <summary>A client module at a position (ioee) of its device.</summary>

@@ -22,7 +22,7 @@ public class iocl
 }
 
 /// <summary>A symbol of an MMS server's symbol table, inside a domain or structure (parent).</summary>
-public class ioclw : CSymbolObject
+public class ioclw : ioclv
 {
     private readonly CSymbolObject parent;
 

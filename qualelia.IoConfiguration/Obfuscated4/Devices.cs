@@ -30,6 +30,8 @@ public class ioctw : iocalv
 public static class iocmt
 {
     public static int iocd;
+    /// <summary>The S7 address books known to the I/O manager (name, TIA project).</summary>
+    public static iocayv[] iocc;
     public static event Func<ITypeDescriptorContext, IServiceProvider, object, object> ioca;
     public static event Func<object, Image> iocb;
 }

@@ -14,17 +14,19 @@ public class iocib : iocarg
     public new int[] iocb { get; set; } = new int[0];
 }
 
-/// <summary>A Simadyn interface: for each of its links the devices known on it (iocb).</summary>
+/// <summary>A Simadyn interface: its connection settings (ioca) and for each of its links the channels known on it (iocb).</summary>
 public class iocbcj : iocarg
 {
     public iocbcj(iocagx config, PhysId id, int inputs, int outputs) : base(config, id, inputs, outputs)
     {
-        iocb = new List<object>[outputs + inputs];
+        iocb = new List<CSDChannel>[outputs + inputs];
         for (int i = 0; i < iocb.Length; i++)
-            iocb[i] = new List<object>();
+            iocb[i] = new List<CSDChannel>();
     }
 
-    public new List<object>[] iocb { get; private set; }
+    public new SimadynSettings ioca { get; set; } = new SimadynSettings();
+
+    public new List<CSDChannel>[] iocb { get; private set; }
 }
 
 /// <summary>A database interface.</summary>

@@ -11,9 +11,12 @@ public class iocsn : iocalv
 }
 
 /// <summary>A fibre-optic ring module: ioca holds the id of the device at each link position (the clock master and auto-detect target).</summary>
-public class iocgp : iocalv
+public class iocgp : iocalv, iocahf
 {
-    public int[] ioca { get; set; } = new int[0];
+    public new int[] ioca { get; set; } = new int[0];
+    public List<iocalv> iodr { get; } = new List<iocalv>();
+    public virtual bool iocci(iocalv module) { return SubModules.Add(this, iodr, module); }
+    public virtual bool ioccj(iocalv module) { return SubModules.Remove(this, iodr, module); }
 }
 
 /// <summary>A module with 32 channel positions to which other modules (iodr) are connected.</summary>
@@ -33,7 +36,7 @@ public class iocga : iocsd
     }
 
     /// <summary>Disconnects the module; false when it was not connected.</summary>
-    public bool ioccj(iocalv module)
+    public override bool ioccj(iocalv module)
     {
         if (module == null || IsReadOnly || !channels.Remove(module))
             return false;

@@ -4,7 +4,7 @@ using qualelia.IoConfiguration;
 // The attributes of an IEC 61850 server's address book as the symbol browser lists them.
 
 /// <summary>An attribute of a data object (or the object itself): its name, functional constraint (ioir) and parent.</summary>
-public class iocadn
+public class iocadn : iocadj
 {
     public string Name { get; set; } = "";
     public Iec61850FC ioir { get; set; }

@@ -8,6 +8,7 @@ using qualelia.DatFile;
 
 namespace qualelia.View.GraphMan.Data
 {
+    using TimeRange = qualelia.Client.Data.TimeRange;
     /// <summary>
     /// Keeps one reference-counted entry per channel id for an opened file. Plain channels and
     /// vector channels sit in separate maps, and all map access is serialised on channelLock.

@@ -297,7 +297,11 @@ namespace qualelia.View.GraphMan
 						axis.scaleStack.Add(ScaleDouble.LoadFromXml(axisNode));
 						break;
 					case AxisType.Time:
-						axis = new TimeAxis(manager, ScaleTime.LoadFromXml(axisNode, manager));
+						// The PLR axes save as time axes; they are made from the PLR preferences.
+						if (manager.PlrMode && graph == null)
+							axis = manager.CreateDefaultXAxis(GraphType.YT);
+						else
+							axis = new TimeAxis(manager, ScaleTime.LoadFromXml(axisNode, manager));
 						break;
 					case AxisType.TimeLimited:
 						axis = new TimeAxis(manager, LimitedScaleTime.LoadFromXml(axisNode, manager));

@@ -21,7 +21,7 @@ namespace qualelia.View.GraphMan
 		public List<YAxis> yAxises = new List<YAxis>(2);
 		public GraphLegend legend;
 		public PrefGraph graphConfig;
-		public string titleString;
+		public qualelia.View.Utility.UserStrings.UI.UserString titleString;
 		public int forcedHeight;
 
 		public Rectangle rectAll;
@@ -135,12 +135,13 @@ namespace qualelia.View.GraphMan
 			if (manager != null) manager.OnChanged(true);
 		}
 
-		public void RemoveYAxis(YAxis axis, bool bDisposeChannels)
+		/// <summary>Removes the axis; the graph goes with its last axis unless bRemoveEmptyGraph is false (an axis replaces it).</summary>
+		public void RemoveYAxis(YAxis axis, bool bDisposeChannels, bool bRemoveEmptyGraph = true)
 		{
 			yAxises.Remove(axis);
 			axis.OnRemove(bDisposeChannels);
 			if (manager == null) return;
-			if (yAxises.Count == 0)
+			if (yAxises.Count == 0 && bRemoveEmptyGraph)
 				manager.RemoveGraph(this, bDisposeChannels);
 			else
 				manager.OnChanged(true);
@@ -438,7 +439,7 @@ namespace qualelia.View.GraphMan
 		{
 			Graph newGraph = newManager.CreateGraph(GraphType, newPosition);
 			newGraph.GraphConfig = GraphConfig;
-			newGraph.titleString = titleString;
+			newGraph.titleString = titleString != null ? titleString.Clone() : null;
 			newGraph.forcedHeight = forcedHeight;
 			foreach (YAxis y in yAxises)
 			{
@@ -463,7 +464,7 @@ namespace qualelia.View.GraphMan
 		{
 			XH.AddElement(xmlOut, "Type", (int)graphType);
 			XH.AddElement(xmlOut, "ForcedHeight", forcedHeight);
-			if (titleString != null) XH.AddElement(xmlOut, "Title", titleString);
+			if (titleString != null) titleString.SaveToXml(xmlOut, "Title");
 			XH.AddElement(xmlOut, "Color", graphConfig.Color.ToArgb());
 			xmlOut.WriteStartElement("YAxes");
 			foreach (YAxis y in yAxises)
@@ -478,7 +479,11 @@ namespace qualelia.View.GraphMan
 		protected virtual void InternalLoadFromXml(XmlNode graphNode, int version)
 		{
 			forcedHeight = XH.LoadElementInt(graphNode, "ForcedHeight", forcedHeight);
-			if (graphNode["Title"] != null) titleString = XH.LoadElementString(graphNode, "Title", titleString);
+			if (graphNode["Title"] != null)
+			{
+				titleString = new qualelia.View.Utility.UserStrings.UI.UserString(string.Empty);
+				titleString.LoadFromXml(graphNode["Title"]);
+			}
 			graphConfig.Color = Color.FromArgb(XH.LoadElementInt(graphNode, "Color", graphConfig.Color.ToArgb()));
 			XmlNode axesNode = graphNode["YAxes"];
 			if (axesNode != null)

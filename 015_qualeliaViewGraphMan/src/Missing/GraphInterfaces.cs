@@ -16,7 +16,7 @@ namespace qualelia.View.GraphMan
 	public interface IZoomButtonAxis
 	{
 		AxisZoomButtonOptions ZoomButtonOptions { get; }
-		ITimeScale ZoomedTimeScale { get; }
+		ITimeScale ZoomedTimeScale { get; set; }
 		void ButtonZoom(bool zoomout);
 		void ButtonPan(bool back, bool fast);
 	}

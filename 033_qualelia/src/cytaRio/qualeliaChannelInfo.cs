@@ -772,7 +772,7 @@ namespace cytaRio
                     {
                         if (m_eventField != "")
                         {
-                            eventIterator.GetFieldValue(m_eventField, ref str, ref floatValue, ref guid);
+                            eventIterator.GetFieldValue(m_eventField, out str, out floatValue, out guid);
 
                             // Event data of type qualelia_evm gives floats, which become text here;
                             // other types use the string field.
@@ -815,7 +815,7 @@ namespace cytaRio
                     {
                         if (m_eventField != "")
                         {
-                            eventIterator.GetFieldValue(m_eventField, ref str, ref floatValue, ref guid);
+                            eventIterator.GetFieldValue(m_eventField, out str, out floatValue, out guid);
 
                             if (m_isMda)
                             {

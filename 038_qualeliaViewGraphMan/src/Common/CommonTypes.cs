@@ -45,7 +45,7 @@ namespace qualelia.View.GraphMan.Common
         protected string helpTopic;
         protected bool bPreferences;
         protected object[] args;
-        protected Control control;
+        protected Control ctrl;
 
         public ViewPropertiesNode(string name, Image image, Type controlType, object dataSource,
             string helpTopic = "", bool bPreferences = true, params object[] args)
@@ -63,27 +63,27 @@ namespace qualelia.View.GraphMan.Common
         public Image NodeImage { get; set; }
         public List<IViewPreferencesNode> Nodes { get; } = new List<IViewPreferencesNode>();
 
-        public bool IsControlCreated => control != null;
+        public bool IsControlCreated => ctrl != null;
 
-        public Control PreferencesControl
+        public virtual Control PreferencesControl
         {
             get
             {
-                if (control == null && controlType != null)
+                if (ctrl == null && controlType != null)
                 {
-                    control = (Control)Activator.CreateInstance(controlType, args ?? new object[0]);
-                    (control as IViewPropertiesNode)?.LoadDatasource(dataSource, bPreferences);
+                    ctrl = (Control)Activator.CreateInstance(controlType, args ?? new object[0]);
+                    (ctrl as IViewPropertiesNode)?.LoadDatasource(dataSource, bPreferences);
                     if (HelpProvider != null)
                     {
-                        HelpProvider.SetShowHelp(control, true);
+                        HelpProvider.SetShowHelp(ctrl, true);
                         if (AllowContextSensitiveHelp && helpTopic != string.Empty)
                         {
-                            HelpProvider.SetHelpNavigator(control, HelpNavigator.Topic);
-                            HelpProvider.SetHelpKeyword(control, helpTopic);
+                            HelpProvider.SetHelpNavigator(ctrl, HelpNavigator.Topic);
+                            HelpProvider.SetHelpKeyword(ctrl, helpTopic);
                         }
                     }
                 }
-                return control;
+                return ctrl;
             }
         }
 
@@ -91,13 +91,13 @@ namespace qualelia.View.GraphMan.Common
         {
             dataSource = datasource;
             this.bPreferences = bPreferences;
-            (control as IViewPropertiesNode)?.LoadDatasource(datasource, bPreferences);
+            (ctrl as IViewPropertiesNode)?.LoadDatasource(datasource, bPreferences);
         }
 
         /// <summary>Saves the page if it was shown; a page never opened leaves its data source as it is.</summary>
-        public void SaveDatasource(bool bApplyToPreferences)
+        public virtual void SaveDatasource(bool bApplyToPreferences)
         {
-            (control as IViewPropertiesNode)?.SaveDatasource(bApplyToPreferences);
+            (ctrl as IViewPropertiesNode)?.SaveDatasource(bApplyToPreferences);
         }
 
         public override string ToString() => NodeName;

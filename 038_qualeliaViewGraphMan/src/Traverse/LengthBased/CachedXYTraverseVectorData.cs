@@ -4,6 +4,7 @@ using qualelia.View.GraphMan.Traverse.TimeBased;
 
 namespace qualelia.View.GraphMan.Traverse.LengthBased
 {
+    using TimeRange = qualelia.Client.Data.TimeRange;
     /// <summary>
     /// Class to cache data belonging to one xy point.
     /// </summary>

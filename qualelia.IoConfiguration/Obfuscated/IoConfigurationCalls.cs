@@ -1,0 +1,155 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using qualelia.IoConfiguration;
+
+/// <summary>
+/// Methods callers invoke under the name of a property of the same class (iocagx.iocf, iocarg.ioca,
+/// iocarf.ioca/iocab/iocac, iocalv.iocc): as extension methods a call finds them while a read finds
+/// the property.
+/// </summary>
+public static class IoConfigurationCalls
+{
+    /// <summary>The interface with the address (interface type and number), or null.</summary>
+    public static iocarg iocf(this iocagx config, PhysId id)
+    {
+        return config.iocd.Find(i => i.iocb.InterfaceType == id.InterfaceType && i.iocb.InterfaceNr == id.InterfaceNr);
+    }
+
+    /// <summary>Removes a module (one no longer used) from the configuration, releasing its links first.</summary>
+    public static void iocaa(this iocagx config, iocalv module)
+    {
+        if (module == null || !config.ioccm.Contains(module))
+            return;
+        foreach (iocals link in module.Links)
+            if (link.ioch != null)
+                link.ioch.iocad(link);
+        config.ioccm.Remove(module);
+        config.ioci(false);
+    }
+
+    /// <summary>
+    /// Applies the physical locations (iocf): a board whose wanted number differs from its current one
+    /// takes the wanted number when no other board of its type holds it; then the configuration is checked.
+    /// </summary>
+    public static void iocak(this iocagx config)
+    {
+        foreach (CPhysicalDevice device in config.iocf.iocl)
+        {
+            if (device == null || device.SollBoardNr == device.IstBoardNr)
+                continue;
+            if (config.iocf(new PhysId(device.ItfType, device.SollBoardNr)) != null)
+                continue;
+            device.IstBoardNr = device.SollBoardNr;
+        }
+        config.ioci(true);
+    }
+
+    /// <summary>The interface types a new PC interface may have.</summary>
+    public static PcInterfaceType[] iocah(this iocagx config)
+    {
+        return ((PcInterfaceType[])Enum.GetValues(typeof(PcInterfaceType))).Where(t => t != PcInterfaceType.None).Distinct().ToArray();
+    }
+
+    /// <summary>The module types that may replace the module of a link: those its interface takes in the link's direction.</summary>
+    public static ModuleType[] iocao(this iocagx config, iocals link)
+    {
+        iocarg itf = link == null || link.iocj.Value == 0 ? null : config.iocf(link.iocj);
+        return itf == null ? new ModuleType[0] : itf.iocaa(link.iocc);
+    }
+
+    /// <summary>The connection point of the interface with the link number (inputs first), or null.</summary>
+    public static iocarf ioca(this iocarg itf, int linkNr)
+    {
+        return itf.iocc.Concat(itf.ioce).FirstOrDefault(p => p.ioca.LinkNr == linkNr);
+    }
+
+    /// <summary>True when a link is assigned to one of the interface's points (only enabled modules unless includeDisabled).</summary>
+    public static bool ioca(this iocarg itf, bool includeDisabled)
+    {
+        return itf.iocc.Concat(itf.ioce).Any(p => p.ioca(includeDisabled));
+    }
+
+    /// <summary>True when a link of an enabled module is assigned to the point.</summary>
+    public static bool ioca(this iocarf point)
+    {
+        return point.ioca(false);
+    }
+
+    /// <summary>True when a link is assigned to the point (only of enabled modules unless includeDisabled).</summary>
+    public static bool ioca(this iocarf point, bool includeDisabled)
+    {
+        return point.iocac.Any(l => includeDisabled || l.ioca == null || l.ioca.Enabled);
+    }
+
+    /// <summary>True when the link can be assigned to the point at the position; else message says why.</summary>
+    public static bool iocab(this iocarf point, iocals link, int position, ref string message)
+    {
+        if (link == null)
+        {
+            message = "No link.";
+            return false;
+        }
+        if (point.IsReadOnly)
+        {
+            message = point.Name + " is read-only.";
+            return false;
+        }
+        if (link.iocc != point.iocab && (link.iocc == iocahb.Input || link.iocc == iocahb.Output))
+        {
+            message = point.Name + ": the link has the wrong direction.";
+            return false;
+        }
+        if (position < 0)
+        {
+            message = point.Name + ": invalid position " + position + ".";
+            return false;
+        }
+        return true;
+    }
+
+    /// <summary>True when the link can be assigned to the point; else message says why.</summary>
+    public static bool iocab(this iocarf point, iocals link, ref string message)
+    {
+        return point.iocab(link, 0, ref message);
+    }
+
+    /// <summary>The module types the point's interface takes in the point's direction (at any position).</summary>
+    public static ModuleType[] iocaa(this iocarf point, int position)
+    {
+        return point.iocax.iocaa(point.iocab);
+    }
+
+    /// <summary>The SD link (connection point) with the link number, or null.</summary>
+    public static ioczp ioca(this iocbcj itf, int linkNr)
+    {
+        return ((iocarg)itf).ioca(linkNr) as ioczp;
+    }
+
+    /// <summary>Assigns the link to the point; false when it can't be assigned there.</summary>
+    public static bool iocac(this iocarf point, iocals link)
+    {
+        string message = null;
+        if (!point.iocab(link, 0, ref message))
+            return false;
+        point.Assign(link);
+        return true;
+    }
+
+    /// <summary>Assigns the link to the point at the position (byte offset on the point).</summary>
+    public static bool iocac(this iocarf point, iocals link, int position)
+    {
+        string message = null;
+        if (!point.iocab(link, position, ref message))
+            return false;
+        point.Assign(link);
+        link.iocj = new PhysId(point.ioca.InterfaceType, point.ioca.InterfaceNr, point.ioca.LinkNr, position);
+        return true;
+    }
+
+    /// <summary>The index-th link of the module with the direction (All: of any direction), or null.</summary>
+    public static iocals iocc(this iocalv module, iocahb direction, int index)
+    {
+        return module.Links.Where(l => direction == iocahb.All || l.iocc == direction).ElementAtOrDefault(index);
+    }
+}

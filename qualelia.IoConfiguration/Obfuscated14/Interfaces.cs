@@ -1,0 +1,193 @@
+using System.Collections.Generic;
+using qualelia.IoConfiguration;
+
+// PC interfaces (boards, network devices) with settings of their own. Several hide iocarg.ioca
+// (the configuration) under the same name; callers cast to iocarg to reach it.
+
+namespace qualelia.IoConfiguration
+{
+    /// <summary>
+    /// A per-link setting read by index, which callers take as the value they need: the flag
+    /// (bool), the number (int) or the text (string) of the setting group.
+    /// </summary>
+    public struct LinkSettingValue
+    {
+        private readonly bool flag;
+        private readonly int number;
+        private readonly string text;
+
+        public LinkSettingValue(bool flag, int number, string text)
+        {
+            this.flag = flag;
+            this.number = number;
+            this.text = text ?? "";
+        }
+
+        public override string ToString() { return text; }
+
+        public static implicit operator bool(LinkSettingValue v) { return v.flag; }
+        public static implicit operator int(LinkSettingValue v) { return v.number; }
+        public static implicit operator string(LinkSettingValue v) { return v.text; }
+    }
+}
+
+/// <summary>The X-Pact advanced request interface: its request settings (iocbv) sent to the server on restart.</summary>
+public class iocblo : iocarg
+{
+    public iocblo(iocagx config, PhysId id, int inputs, int outputs) : base(config, id, inputs, outputs) { }
+
+    public CXPAdvRequestSettings iocbv { get; set; } = new CXPAdvRequestSettings();
+}
+
+/// <summary>The HPCi request interface: its request settings (iocbv); the TOC settings are the configuration's (iocarg.ioca.iocat).</summary>
+public class iocabm : iocarg
+{
+    public iocabm(iocagx config, PhysId id, int inputs, int outputs) : base(config, id, inputs, outputs) { }
+
+    public CHPCiRequestSettings iocbv { get; set; } = new CHPCiRequestSettings();
+}
+
+/// <summary>A serial (COM) interface; ioca() adds a Modbus COM port to it (its next link).</summary>
+public class iocakz : iocarg
+{
+    public iocakz(iocagx config, PhysId id) : base(config, id, 0, 0) { }
+
+    public iocala ioca()
+    {
+        iocala port = new iocala(this, new PhysId(iocb.InterfaceType, iocb.InterfaceNr, iocc.Count), iocahb.Input);
+        iocc.Add(port);
+        return port;
+    }
+}
+
+/// <summary>A Modbus COM port of a serial interface with its settings (iocaw); a new port starts inactive.</summary>
+public class iocala : iocarf
+{
+    public iocala(iocarg owner, PhysId id, iocahb direction) : base(owner, id, direction)
+    {
+        iocaw.Port = "COM" + (id.LinkNr + 1);
+    }
+
+    public ComPortSettings iocaw { get; } = new ComPortSettings();
+
+    /// <summary>The port's settings: in use, port name.</summary>
+    public class ComPortSettings
+    {
+        public bool Active { get; set; }
+        public string Port { get; set; } = "COM1";
+    }
+}
+
+/// <summary>
+/// The raw Ethernet interface: per link (index) whether it is in use and its address (ioca), the
+/// network adapter's NDIS name (iocb). ioca(index) gives the flag as bool, the address as string.
+/// </summary>
+public class iocaxq : iocarg
+{
+    private readonly List<Link> links = new List<Link>();
+
+    public iocaxq(iocagx config, PhysId id, int inputs, int outputs) : base(config, id, inputs, outputs) { }
+
+    private class Link
+    {
+        public bool Active;
+        public string Address = "";
+        public string NdisName = "";
+    }
+
+    private Link At(int index)
+    {
+        while (links.Count <= index)
+            links.Add(new Link());
+        return links[index];
+    }
+
+    public LinkSettingValue ioca(int index) { Link l = At(index); return new LinkSettingValue(l.Active, 0, l.Address); }
+    public void ioca(int index, bool active) { At(index).Active = active; }
+    public void ioca(int index, string address) { At(index).Address = address ?? ""; }
+    public string iocb(int index) { return At(index).NdisName; }
+    public void iocb(int index, string ndisName) { At(index).NdisName = ndisName ?? ""; }
+}
+
+/// <summary>A link of the raw Ethernet interface; its memory is read by its address (ioca).</summary>
+public class iocaxr : iocarf
+{
+    public iocaxr(iocarg owner, PhysId id, iocahb direction) : base(owner, id, direction) { }
+}
+
+/// <summary>
+/// The HMI data interface: the data port (ioca) clients connect to and whether channels that are
+/// not accessible are still offered (iocbw).
+/// </summary>
+public class iocacg : iocarg
+{
+    public iocacg(iocagx config, PhysId id) : base(config, id, 0, 0) { }
+
+    public new int ioca { get; set; }
+    public bool iocbw { get; set; }
+}
+
+/// <summary>The IEC 61850 sampled-values analyzer interface; its modules are found through the configuration (ioca).</summary>
+public class iocis : iocarg
+{
+    public iocis(iocagx config, PhysId id, int inputs, int outputs) : base(config, id, inputs, outputs) { }
+}
+
+/// <summary>
+/// The MELSEC interface: whether signals are cleared when a connection breaks (ioca), inaccessible
+/// signals (iocb) and inaccessible operands (iocat) are allowed.
+/// </summary>
+public class iocajw : iocarg
+{
+    public iocajw(iocagx config, PhysId id, int inputs, int outputs) : base(config, id, inputs, outputs) { }
+
+    public new bool ioca { get; set; }
+    public new bool iocb { get; set; }
+    public new bool iocat { get; set; }
+}
+
+namespace qualelia.Client
+{
+    /// <summary>
+    /// The GCOM interface: per link (index) in use and mode (ioca; also the adapter's NDIS name),
+    /// network id and message grouping (iocb), master id and logger MAC (iocc), logger id (iocd).
+    /// </summary>
+    public class iocaaa : iocarg
+    {
+        private readonly List<Link> links = new List<Link>();
+
+        public iocaaa(iocagx config, PhysId id, int inputs, int outputs) : base(config, id, inputs, outputs) { }
+
+        private class Link
+        {
+            public bool Active;
+            public int Mode;
+            public string NdisName = "";
+            public int NetId;
+            public string MsgGrouping = "";
+            public int MasterId;
+            public string LoggerMac = "";
+            public int LoggerId;
+        }
+
+        private Link At(int index)
+        {
+            while (links.Count <= index)
+                links.Add(new Link());
+            return links[index];
+        }
+
+        public LinkSettingValue ioca(int index) { Link l = At(index); return new LinkSettingValue(l.Active, l.Mode, l.NdisName); }
+        public void ioca(int index, bool active) { At(index).Active = active; }
+        public void ioca(int index, int mode) { At(index).Mode = mode; }
+        public void ioca(int index, string ndisName) { At(index).NdisName = ndisName ?? ""; }
+        public LinkSettingValue iocb(int index) { Link l = At(index); return new LinkSettingValue(false, l.NetId, l.MsgGrouping); }
+        public void iocb(int index, int netId) { At(index).NetId = netId; }
+        public void iocb(int index, string msgGrouping) { At(index).MsgGrouping = msgGrouping ?? ""; }
+        public LinkSettingValue iocc(int index) { Link l = At(index); return new LinkSettingValue(false, l.MasterId, l.LoggerMac); }
+        public void iocc(int index, int masterId) { At(index).MasterId = masterId; }
+        public void iocc(int index, string loggerMac) { At(index).LoggerMac = loggerMac ?? ""; }
+        public int iocd(int index) { return At(index).LoggerId; }
+        public void iocd(int index, int loggerId) { At(index).LoggerId = loggerId; }
+    }
+}

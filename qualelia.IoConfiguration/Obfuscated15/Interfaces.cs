@@ -1,0 +1,88 @@
+using qualelia.IoConfiguration;
+
+// PC interfaces with settings of their own, the B2I link's DIP settings and the texts of the
+// hardware states the module controls read back.
+
+/// <summary>
+/// An interface that reads a controller's variables: clear the values when the connection is lost
+/// (ioca), accept variables that can't be read (iocb) and operands that can't be reached (iocat).
+/// </summary>
+public class iocqo : iocarg
+{
+    public iocqo(iocagx config, PhysId id, int inputs, int outputs) : base(config, id, inputs, outputs) { }
+
+    public new bool ioca { get; set; }
+    public new bool iocb { get; set; }
+    public bool iocat { get; set; }
+}
+
+/// <summary>The ABB MMS interface (its settings are those of iocqo).</summary>
+public class iocll : iocqo
+{
+    public iocll(iocagx config, PhysId id, int inputs, int outputs) : base(config, id, inputs, outputs) { }
+}
+
+/// <summary>The Sinamics/Sinumerik interface: besides iocqo's settings ioca restarts the acquisition when a drive restarts (cast to iocqo for the clear setting).</summary>
+public class iocbmx : iocqo
+{
+    public iocbmx(iocagx config, PhysId id, int inputs, int outputs) : base(config, id, inputs, outputs) { }
+
+    public new bool ioca { get; set; }
+}
+
+/// <summary>The MMC interface: its settings (ioca); iocb stays its address.</summary>
+public class iocakh : iocarg
+{
+    public iocakh(iocagx config, PhysId id, int inputs, int outputs) : base(config, id, inputs, outputs) { }
+
+    public new MmcSettings ioca { get; set; } = new MmcSettings();
+}
+
+/// <summary>
+/// A link of a B2I card: the setting of the DIP switch (iocj, 0..15) of the module at each of its
+/// four positions (iocav), as the card reports it.
+/// </summary>
+public class iocaib : iocarf
+{
+    public iocaib(iocarg owner, PhysId id, iocahb direction) : base(owner, id, direction)
+    {
+        for (int i = 0; i < iocav.Length; i++)
+            iocav[i] = new Slot();
+    }
+
+    public Slot[] iocav { get; } = new Slot[4];
+
+    /// <summary>A position of the link.</summary>
+    public class Slot
+    {
+        public int iocj { get; set; }
+    }
+}
+
+/// <summary>
+/// Texts of hardware states read back: ioca(byte) the mode of a B2I card (high nibble; low nibble
+/// its DIP setting), ioca(uint) whether a relay's state byte reports it ok (bit 0), iocb(code) the
+/// text of an S7 request error. Texts come from the text table (iocah), else are built from the values.
+/// </summary>
+public static class iocahw
+{
+    public static string ioca(byte state)
+    {
+        int mode = state >> 4;
+        string key = "B2IMode." + mode;
+        string text = iocah.ioca(key);
+        return (text == key ? "Mode " + mode : text) + " (DIP " + (state & 0x0F) + ")";
+    }
+
+    public static bool ioca(uint state)
+    {
+        return (state & 1) != 0;
+    }
+
+    public static string iocb(uint code)
+    {
+        string key = "S7Error." + code;
+        string text = iocah.ioca(key);
+        return text == key ? string.Format("Error {0} (0x{0:X})", code) : text;
+    }
+}

@@ -1,0 +1,89 @@
+using System;
+
+// Read-back of configured signals for the diagnose grids: one entry per signal with its current
+// value as the server read it (Value holds the number, the grid formats it by Type).
+namespace qualelia.IoConfiguration
+{
+    [Serializable]
+    public abstract class CDiagSignalInfo
+    {
+        public bool Active { get; set; }
+        public string Name { get; set; }
+        public string Unit { get; set; }
+        public qualelia.DataType Type { get; set; }
+        public float Value { get; set; }
+    }
+
+    [Serializable]
+    public class CABEthSignalInfo : CDiagSignalInfo
+    {
+        public string Address { get; set; }
+    }
+
+    [Serializable]
+    public class CAbbMmsSignalInfo : CDiagSignalInfo
+    {
+        public string Symbol { get; set; }
+        /// <summary>Read error of the signal (empty when read).</summary>
+        public string Error { get; set; }
+        /// <summary>Value of a text signal.</summary>
+        public string TextValue { get; set; }
+    }
+
+    [Serializable]
+    public class CMelsecSignalInfo : CDiagSignalInfo
+    {
+        /// <summary>Bit of a bit signal in its word, -1 for a word signal.</summary>
+        public int BitNr { get; set; } = -1;
+    }
+
+    [Serializable]
+    public class CModbusMasterSignalInfo : CDiagSignalInfo
+    {
+        public int SlaveNr { get; set; }
+        public int Address { get; set; }
+        /// <summary>Bit in the register; -2 low byte, -3 high byte, -1 the whole register.</summary>
+        public int BitNr { get; set; } = -1;
+    }
+
+    [Serializable]
+    public class CTwinCATSignalInfo : CDiagSignalInfo
+    {
+        public string Symbol { get; set; }
+        public uint IndexGroup { get; set; }
+        public uint IndexOffset { get; set; }
+    }
+
+    [Serializable]
+    public class CTwinCATTextSignalInfo : CTwinCATSignalInfo
+    {
+        public string TextValue { get; set; }
+    }
+
+    /// <summary>Current value of an M1 signal, or the error that stopped its read.</summary>
+    [Serializable]
+    public class CM1XplorerDynamicSignalInfo
+    {
+        public int Error { get; set; }
+        public string ErrorMsg { get; set; }
+        public float Value { get; set; }
+    }
+
+    [Serializable]
+    public class CM1XplorerDynamicTextSignalInfo : CM1XplorerDynamicSignalInfo
+    {
+        public string TextValue { get; set; }
+    }
+
+    [Serializable]
+    public class CM1XplorerSignalInfo
+    {
+        public bool Active { get; set; }
+        public string Name { get; set; }
+        public string Unit { get; set; }
+        public qualelia.DataType Type { get; set; }
+        /// <summary>The M1 variable (symbol) read.</summary>
+        public string Parameter { get; set; }
+        public CM1XplorerDynamicSignalInfo Dynamic { get; set; } = new CM1XplorerDynamicSignalInfo();
+    }
+}
