@@ -216,6 +216,10 @@ namespace qualelia.View.FFT
         /// </summary>
         protected override void Dispose( bool disposing )
         {
+            // The split container disposes this view again as its child; Mono's Control.Dispose has
+            // no guard against that re-entry, so the second call stops here.
+            if ( disposing && DisposingOrDisposed )
+                return;
             this.CustomDispose( disposing );
          
             base.Dispose( disposing );

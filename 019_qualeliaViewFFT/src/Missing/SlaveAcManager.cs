@@ -18,9 +18,11 @@ namespace qualelia.View.FFT
         protected List<AxisValue> axes = new List<AxisValue>();
         protected List<SlaveCurve> curves = new List<SlaveCurve>();
 
+        /// <summary>The window's value axis exists from the start: the slave managers set it up right after creating this.</summary>
         protected SlaveAcManager(SlaveGraphManager slaveManager)
         {
             this.slaveManager = slaveManager;
+            AddAxisIfThereIsNone();
         }
 
         public SlaveGraphManager SlaveManager => slaveManager;
