@@ -26,7 +26,7 @@ namespace qualelia
 	/// The local server as the I/O manager tab sees it: connection state, the server's I/O manager
 	/// and the events the tab follows, relayed from the monitor's cytaRioServerManager.
 	/// </summary>
-	internal class ServerConnection
+	public class ServerConnection
 	{
 		ServerInitiatedEventHandler m_close;
 
@@ -39,6 +39,9 @@ namespace qualelia
 		public cytaRioServerManager Manager { get; }
 
 		public bool Connected => Manager.Connected;
+
+		/// <summary>The clients connected to the server; null when it reports none.</summary>
+		public ClientInfo[] GetClientInfos() => Manager.GetClientInfos();
 
 		public bool IsRunning() => Manager.IsRunning();
 

@@ -191,7 +191,7 @@ namespace qualelia.Client
             ((ISetSecuritySession)(m_secureChannel.ITransportContext)).SecuritySessionParameters = new SecuritySessionParameters(PdaCommDefaultSettings.SecureChannelName);
 
             // We use our own messages from the resource file, because the build-in are not complete for all supported languages
-            GenuineExceptions.IGenuineExceptionLocalizer = new CGenuineExceptionLocalizer();
+            Belikov.GenuineChannels.Exceptions.GenuineExceptions.IGenuineExceptionLocalizer = new CGenuineExceptionLocalizer();
 
             // The flag is set only after both channels are registered, so a throw part way through
             // leaves it false.
