@@ -197,6 +197,12 @@ namespace qualelia.View.GraphMan
 			}
 		}
 
+		/// <summary>Recomputes the mapping after a layout gave the axis its pixel range (the X axis' own OnLayout leaves it).</summary>
+		internal void RefreshScalingFactors()
+		{
+			UpdateScalingFactors();
+		}
+
 		public virtual void GetScalingFactors(out double gain, out double offset)
 		{
 			gain = scaleGain;

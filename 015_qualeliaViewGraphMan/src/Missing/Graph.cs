@@ -350,6 +350,8 @@ namespace qualelia.View.GraphMan
 
 		public virtual void OnEndLayout()
 		{
+			// The manager lays out the X axis just before; its pixel range is new, so its mapping is too.
+			if (xAxis != null) xAxis.RefreshScalingFactors();
 			CreateContent();
 			foreach (YAxis y in yAxises) y.OnEndLayout();
 			if (legend == null) legend = new GraphLegend(this);
