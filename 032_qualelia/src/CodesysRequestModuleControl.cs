@@ -1,6 +1,6 @@
 using System;
 
-internal class CodesysRequestModuleControl : iomys {
+internal class CodesysRequestModuleControl : qualelia.Client.CodesysAnalyzerModuleControl {
     /// <summary> 
     /// Required designer variable.
     /// </summary>
@@ -46,14 +46,14 @@ internal class CodesysRequestModuleControl : iomys {
 
     #endregion
 
-    protected override void ioqj()
+    protected override void ObjInit()
     {
         var mgr = new iomyo();
         // The handler is tied to this manager instance only. Any other manager later stored in
         // iomfa would raise no OnItemManagerChanged calls.
         mgr.ioma += this.OnItemManagerChanged;
-        this.iomfa = mgr;
-        this.iomal = new iomyl((iomjl)this);
+        this.m_handler = mgr;
+        this.m_diagPanelTabPage = new CodesysDiagnoseSymbols((iomjl)this);
     }
 
     public override void iomax(object stID, object device)
@@ -74,7 +74,7 @@ internal class CodesysRequestModuleControl : iomys {
     {
         var requestConfig = this.iomcz as iocps;
         bool haveChanged = requestConfig.ioca();
-        this.iomfa.ioqy();
+        this.m_handler.ioqy();
 
         // Name is overwritten with ReqInstance and iomh is called only when ioca reports a change,
         // so an unchanged config keeps its Name.
@@ -91,6 +91,6 @@ internal class CodesysRequestModuleControl : iomys {
     {
         base.ionk();
         // Runs after base.ionk, so the manager's read-only state follows iomcz.IsReadOnly.
-        this.iomfa.ioqz(this.iomcz.IsReadOnly);
+        this.m_handler.ioqz(this.iomcz.IsReadOnly);
     }
 }

@@ -172,7 +172,7 @@ class DpmsInspectorBusControl : System.Windows.Forms.UserControl, iomakt
     private DpmsInspectorControl inspector;
 
     //hex data dump
-    private iomaf hexPanel;
+    private HexViewer hexPanel;
     private byte[] hexData;
 
     private System.ComponentModel.IContainer components;
@@ -252,13 +252,13 @@ class DpmsInspectorBusControl : System.Windows.Forms.UserControl, iomakt
         hexData = new byte[sizeof(iomakj)];
 
         //put it in the container panel
-        hexPanel = new iomaf();
+        hexPanel = new HexViewer();
         hexPanel.Location = new Point(0, 3);
         // Combined with the y position of 3, this leaves a 3 pixel margin above and below the
         // panel.
         hexPanel.Height = this.tabHex.Height - 6;
         hexPanel.Anchor = AnchorStyles.Top | AnchorStyles.Bottom;
-        hexPanel.iomao(hexData);
+        hexPanel.SetData(hexData);
 
         tabHex.Controls.Add(hexPanel);
 

@@ -25,7 +25,7 @@ public class DebugInterfaceControl : UserControl, iomid, iomih
 	{
  	private System.ComponentModel.Container components; // required designer variable
 
-	private iomaf hexEditor;
+	private HexViewer hexEditor;
 
 	/// <summary>
 	/// Replaced by each ReadMemory result, so its size follows the read and may become null.
@@ -103,18 +103,18 @@ public class DebugInterfaceControl : UserControl, iomid, iomih
 			// Throws if iomax has not supplied an iocarg; the empty catch swallows that and leaves
 			// the view as it was.
 			int moduleId = (int)this.module.iocb;
-			this.buffer = a.ReadMemory(moduleId, hexEditor.iome, hexEditor.iomf);
+			this.buffer = a.ReadMemory(moduleId, hexEditor.FirstVisibleAddress, hexEditor.VisibleByteCount);
 			if (this.buffer != null)
-				hexEditor.iomap(this.buffer, hexEditor.iome, 10240);
+				hexEditor.SetData(this.buffer, hexEditor.FirstVisibleAddress, 10240);
 			else
-				hexEditor.iomao(this.buffer);
+				hexEditor.SetData(this.buffer);
 
 			this.requests = new DiagnoseRequest[1];
 			this.requests[0] = new DiagnoseRequest();
 			this.requests[0].RequestType = DiagnoseRequestType.ReadMemory;
 			this.requests[0].Id = moduleId;
-			this.requests[0].Offset = hexEditor.iome;
-			this.requests[0].Size = hexEditor.iomf;
+			this.requests[0].Offset = hexEditor.FirstVisibleAddress;
+			this.requests[0].Size = hexEditor.VisibleByteCount;
 			this.requestId = a.SetRequests(this.requests, 250);
 			}
 		catch (System.Exception)
@@ -130,17 +130,17 @@ public class DebugInterfaceControl : UserControl, iomid, iomih
 		byte[] data = by[0] as byte[];
 		if (data != null)
 			{
-			hexEditor.iomas(data, 0, data.Length, 0);
+			hexEditor.UpdateData(data, 0, data.Length, 0);
 			}
 		}
 
 	private void InitializeHexEditor()
 		{
-		hexEditor = new iomaf();
+		hexEditor = new HexViewer();
 		hexEditor.Anchor = AnchorStyles.Top | AnchorStyles.Bottom;
-		hexEditor.iomao(buffer);
-		hexEditor.ioma += new EventHandler(OnRefresh);
-		hexEditor.iomc += new iomae(OnBytesChanged); //byte was set by user, so write to memory
+		hexEditor.SetData(buffer);
+		hexEditor.ViewChanged += new EventHandler(OnRefresh);
+		hexEditor.WriteData += new iomae(OnBytesChanged); //byte was set by user, so write to memory
 		this.Controls.Add(hexEditor);
 		}
 	private void OnRefresh(object a, EventArgs @as)
@@ -157,14 +157,14 @@ public class DebugInterfaceControl : UserControl, iomid, iomih
 
 			// update local buffer
 			int c = (int)this.module.iocb;
-			buffer = provider.ReadMemory(c, hexEditor.iome, hexEditor.iomf);
+			buffer = provider.ReadMemory(c, hexEditor.FirstVisibleAddress, hexEditor.VisibleByteCount);
 			if (buffer != null)
-				hexEditor.iomat(buffer, 0, buffer.Length, 0, hexEditor.iome);
+				hexEditor.ReplaceData(buffer, 0, buffer.Length, 0, hexEditor.FirstVisibleAddress);
 
 			// Reuses the request from ionl, updated to the editor's current offset and size before
 			// being registered again.
-			requests[0].Offset = hexEditor.iome;
-			requests[0].Size = hexEditor.iomf;
+			requests[0].Offset = hexEditor.FirstVisibleAddress;
+			requests[0].Size = hexEditor.VisibleByteCount;
 			requestId = provider.SetRequests(requests, 250);
 		}
 	}

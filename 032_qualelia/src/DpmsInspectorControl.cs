@@ -145,7 +145,7 @@ partial class DpmsInspectorControl : System.Windows.Forms.UserControl, iomie
         ref int waitInterval)
     {
         //send out our request to get (fresh) rack configuration/diagnostics
-        int id = iomala.ioma(bus.iomq, DpDiagDeviceType.DP,
+        int id = qualelia.ServerConfig.DpmsDeviceControl.GetDeviceDiagIndex(bus.iomq, DpDiagDeviceType.DP,
             diagM as IDiagnoseProvider3); //the BUS or Card id
         // selectedId starts at -1, so the first call always flags a reselect.
         if (id != selectedId)

@@ -1002,7 +1002,7 @@ public partial class HexViewer : Control
         this.CursorOffset = this.cursor;
         if (this.writeForm != null)
         {
-            this.writeForm.ioma(this.GetCursorAddress (), this.SelectionBuffer);
+            this.writeForm.SetData(this.GetCursorAddress (), this.SelectionBuffer);
         }
 
         this.Invalidate();
@@ -1069,7 +1069,7 @@ public partial class HexViewer : Control
         this.CursorOffset = this.cursor;
         if (this.writeForm != null)
         {
-            this.writeForm.ioma(this.GetCursorAddress (), this.SelectionBuffer);
+            this.writeForm.SetData(this.GetCursorAddress (), this.SelectionBuffer);
         }
         Invalidate ();
     }
@@ -1532,7 +1532,7 @@ public partial class HexViewer : Control
                 this.cursor = offset;
                 if (this.writeForm != null)
                 {
-                    this.writeForm.ioma(this.GetCursorAddress (), this.SelectionBuffer);
+                    this.writeForm.SetData(this.GetCursorAddress (), this.SelectionBuffer);
                 }
                 Invalidate ();
 
@@ -1794,7 +1794,7 @@ public partial class HexViewer : Control
     {
         if (this.writeForm == null)
         {
-            this.writeForm = new iomag (this);
+            this.writeForm = new HexWriteForm (this);
             Form ownerForm = this.FindForm ();
 
             if (ownerForm != null)
@@ -1807,7 +1807,7 @@ public partial class HexViewer : Control
 
         // The write dialog opens 100 pixels to the left of the control's top left corner.
         this.writeForm.Location = this.PointToScreen (new Point (-100, 0));
-        this.writeForm.ioma(this.CursorOffset + baseAddress, this.SelectionBuffer);
+        this.writeForm.SetData(this.CursorOffset + baseAddress, this.SelectionBuffer);
         this.writeForm.Show ();
 
         Form form = this.FindForm ();
@@ -2393,7 +2393,7 @@ public partial class HexViewer : Control
 
                 if (this.writeForm != null)
                 {
-                    this.writeForm.iomc();
+                    this.writeForm.UpdateHexLabel();
                 }
 
                 Invalidate ();
@@ -2480,7 +2480,7 @@ public partial class HexViewer : Control
 
     #region UI Components
     #region Colors
-    protected iomag writeForm;
+    protected HexWriteForm writeForm;
 
 
     private Brush backgroundBrush;

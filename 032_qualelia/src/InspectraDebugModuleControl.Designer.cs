@@ -137,11 +137,11 @@ class InspectraDebugModuleControl : iomjl
     }
 
     // popup menu initialization
-    void iomdd_PopupMenuShowing(object sender, iomcb e)
+    void iomdd_PopupMenuShowing(object sender, qualelia.Controls.GridContextMenuEventArgs e)
     {
         if (!iomcz.IsReadOnly)
             // debugsignale k\u00f6nnen gel\u00f6scht werden
-            e.ioma.Items.Add(removeSignalMenuItem);
+            e.TopMenu.Items.Add(removeSignalMenuItem);
     }
 
     #region Database access methods

@@ -1015,7 +1015,7 @@ internal class InspectraEditOrbitProfilesForm : Form, IProfileManager, IProtecta
 		openFileDialog.Title = importButton.ToolTipText;
 		if (openFileDialog.ShowDialog(this) == DialogResult.OK)
 		{
-			iomapn iomapn = null;
+			InspectraProfileImportForm iomapn = null;
 			bool flag = false;
 			try
 			{
@@ -1026,9 +1026,9 @@ internal class InspectraEditOrbitProfilesForm : Form, IProfileManager, IProtecta
 				string fileName = openFileDialog.FileName;
 				if (!string.IsNullOrEmpty(fileName))
 				{
-					iomapn = new iomapn();
-					iomapn.ioma = ProfileBaseType.Orbit;
-					if (iomapn.ioma(this, protectionManager, fileName, false, true))
+					iomapn = new InspectraProfileImportForm();
+					iomapn.ProfileType = ProfileBaseType.Orbit;
+					if (iomapn.InitFromDat(this, protectionManager, fileName, false, true))
 					{
 						iomapn.StartPosition = FormStartPosition.CenterParent;
 						iomapn.ShowDialog(this);
@@ -1052,7 +1052,7 @@ internal class InspectraEditOrbitProfilesForm : Form, IProfileManager, IProtecta
 				// On OK the list is rebuilt from tempProfiles, keeping only orbit profiles. This
 				// includes imported ones, which are in neither copy map and so are treated as new
 				// on apply.
-				EndTemporaryProfiles(flag, iomapn.ioma as InspectraOrbitProfile);
+				EndTemporaryProfiles(flag, iomapn.LoadedProfile as InspectraOrbitProfile);
 				iomapn?.Dispose();
 			}
 		}

@@ -12,6 +12,7 @@ using DevExpress.XtraGrid.Views.Grid;
 using qualelia;
 using qualelia.Client.IoManager;
 using qualelia.IoConfiguration;
+using jallaNex;
 
 /// <summary>
 /// Settings panel for an MMS module: adds connection and diagnostics tabs, and assigns server
@@ -35,7 +36,7 @@ internal class MmsModuleControl : iomjl
 
 	protected bool initialized = false;
 
-	protected iomaod symbolForm = null;
+	protected qualelia.Dialogs.MmsSymbolBrowser symbolForm = null;
 
 	private bool firstRefresh = true;
 
@@ -120,7 +121,7 @@ internal class MmsModuleControl : iomjl
 	{
 		connectionControl = new iomanx();
 		diagnosticsControl = new iomanz(this);
-		diagnosticsControl.ioma.Dock = DockStyle.Fill;
+		diagnosticsControl.UserControl.Dock = DockStyle.Fill;
 	}
 
 	/// <summary>
@@ -145,7 +146,7 @@ internal class MmsModuleControl : iomjl
 		}
 		if (diagnosticsTabPage == null)
 		{
-			diagnosticsTabPage = new Crownwood.DotNetMagic.Controls.TabPage(iomf.ioma("Diagnostics"), diagnosticsControl.ioma, iomcv.ImageList, 56);
+			diagnosticsTabPage = new Crownwood.DotNetMagic.Controls.TabPage(iomf.ioma("Diagnostics"), diagnosticsControl.UserControl, iomcv.ImageList, 56);
 			iomcv.TabPages.Add(diagnosticsTabPage);
 		}
 		else if (iomcv.TabPages.IndexOf(diagnosticsTabPage) != iomcv.TabPages.Count - 1)
@@ -197,11 +198,11 @@ internal class MmsModuleControl : iomjl
 	/// Creates the browser once, offset 10 pixels from the parent form, and reuses it until it is
 	/// disposed; its module is refreshed on every call.
 	/// </summary>
-	public virtual iomaod GetSymbolForm()
+	public virtual qualelia.Dialogs.MmsSymbolBrowser GetSymbolForm()
 	{
 		if (symbolForm == null)
 		{
-			symbolForm = new iomaod(this);
+			symbolForm = new qualelia.Dialogs.MmsSymbolBrowser(this);
 			System.Drawing.Point location = ParentForm.Location;
 			location.Offset(10, 10);
 			symbolForm.Location = location;
@@ -209,7 +210,7 @@ internal class MmsModuleControl : iomjl
 			iomjp.ape.AddOwnedForm(symbolForm);
 		}
 		connectionControl.iomb();
-		symbolForm.ioma(iomcz as ioclo);
+		symbolForm.UpdateConnection(iomcz as ioclo);
 		return symbolForm;
 	}
 
@@ -443,9 +444,9 @@ internal class MmsModuleControl : iomjl
 			iomde.iomb.FocusedRowHandle = num;
 		}
 		GetIpAddress();
-		iomaod iomaod2 = GetSymbolForm();
-		iomaod2.ioma = true;
-		iomaod2.ioma = text;
+		qualelia.Dialogs.MmsSymbolBrowser iomaod2 = GetSymbolForm();
+		iomaod2.MultipleSelection = true;
+		iomaod2.SymbolName = text;
 		iomaod2.Show();
 		iomaod2.Activate();
 	}
@@ -464,7 +465,7 @@ internal class MmsModuleControl : iomjl
 	{
 		if (symbolForm != null)
 		{
-			symbolForm.iomc();
+			symbolForm.ResetSymbols();
 		}
 	}
 
@@ -480,7 +481,7 @@ internal class MmsModuleControl : iomjl
 		UpdateLinkEnabled();
 		firstRefresh = false;
 		connectionControl.ioma(iomcz as ioclo);
-		diagnosticsControl.ioma(iomcz as ioclo);
+		diagnosticsControl.SetModule(iomcz as ioclo);
 	}
 
 	public override void iomay()
@@ -504,7 +505,7 @@ internal class MmsModuleControl : iomjl
 	{
 		if (diagnosticsTabPage != null && diagnosticsTabPage.Selected)
 		{
-			diagnosticsControl.ioma(a, b, ref c);
+			diagnosticsControl.AddRequestedDiagInfo(a, b, ref c);
 		}
 		else if (connectionTabPage.Selected)
 		{
@@ -521,7 +522,7 @@ internal class MmsModuleControl : iomjl
 		}
 		if (diagnosticsTabPage != null && diagnosticsTabPage.Selected)
 		{
-			diagnosticsControl.ioma(c);
+			diagnosticsControl.UpdateRequestedDiagInfo(c);
 		}
 		else if (connectionTabPage.Selected)
 		{

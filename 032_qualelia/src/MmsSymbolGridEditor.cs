@@ -48,15 +48,15 @@ internal class MmsSymbolGridEditor
 				return;
 			}
 			bool ioma = grid.ioma;
-			iomaod iomaod2 = moduleControl.GetSymbolForm();
+			qualelia.Dialogs.MmsSymbolBrowser iomaod2 = moduleControl.GetSymbolForm();
 			if (iomaod2 == null)
 			{
 				return;
 			}
-			iomaod2.ioma = false;
+			iomaod2.MultipleSelection = false;
 			// Integer signal grids ask the browser for integer variables, others for floating
 			// point.
-			iomaod2.ioma = (ioma ? DataTypeMode.Integer : DataTypeMode.FloatingPoint);
+			iomaod2.DatatypeMode = (ioma ? DataTypeMode.Integer : DataTypeMode.FloatingPoint);
 			string text = ((BaseEdit)buttonEdit).Text;
 			if (text == "")
 			{
@@ -71,12 +71,12 @@ internal class MmsSymbolGridEditor
 					}
 				}
 			}
-			iomaod2.ioma = text;
+			iomaod2.SymbolName = text;
 			if (iomaod2.ShowDialog(grid) == System.Windows.Forms.DialogResult.OK)
 			{
-				((BaseEdit)buttonEdit).EditValue = iomaod2.ioma;
+				((BaseEdit)buttonEdit).EditValue = iomaod2.SymbolName;
 				((BaseEdit)buttonEdit).SelectAll();
-				if (ioclp2 != null && iomaod2.ioma is ioclz varSymbol)
+				if (ioclp2 != null && iomaod2.SelectedSymbol is ioclz varSymbol)
 				{
 					ioclp2.SetSymbol(varSymbol);
 				}

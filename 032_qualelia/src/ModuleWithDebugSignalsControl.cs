@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using DevExpress.XtraGrid.Views.Grid;
+using qualelia.Client.IoManager;
 
 internal class ModuleWithDebugSignalsControl : iomgd
 {

@@ -38,7 +38,7 @@ public class MqttLinkControl : UserControl
 		this.pnlStatus.Dispose();
 		this.btBrowse.Visible = false;
 		// The certificate selector likewise takes over cbDummy's place.
-		this.loginCertSelector = iomarj.ioma(this.cbDummy, "-Login");
+		this.loginCertSelector = qualelia.Client.CertificateComboBox.ReplaceComboBox(this.cbDummy, "-Login");
 	}
 
 	public Control GuiControl
@@ -128,7 +128,7 @@ public class MqttLinkControl : UserControl
 		this.tbUserName.Text = settings.UserName;
 		this.passwordEdit.Password = settings.Password;
 		this.ckPersistSession.Checked = settings.PersistentSession;
-		this.loginCertSelector.ioma(new iomdj(), settings.LoginCert);
+		this.loginCertSelector.Bind(new iomdj(), settings.LoginCert);
 		// Called explicitly because SelectedIndexChanged does not fire when the index is
 		// unchanged, which would leave the controls in the previous link's state.
 		this.UpdateLoginModeControls(settings.AuthenticationMode);
@@ -201,7 +201,7 @@ public class MqttLinkControl : UserControl
 		settings.KeepAlive = NumericUpDownHelper.GetIntValue(this.spKeepAlive);
 		if (!skipCertificate)
 		{
-			this.loginCertSelector.ioma();
+			this.loginCertSelector.Unbind();
 		}
 	}
 
@@ -708,7 +708,7 @@ public class MqttLinkControl : UserControl
 		base.ResumeLayout(false);
 	}
 
-	private iomarj loginCertSelector;
+	private qualelia.Client.CertificateComboBox loginCertSelector;
 
 	private iomaq statusText;
 

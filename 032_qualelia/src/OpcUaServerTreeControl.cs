@@ -854,14 +854,14 @@ public class OpcUaServerTreeControl : TreeControl
             int writeTagWidth = 32;
             int writeTagHeight = 32;
 
-            using (iomek dlg = new iomek())
+            using (qualelia.Module.Common.UserControls.OpcUAServerAddWritableTagsForm dlg = new qualelia.Module.Common.UserControls.OpcUAServerAddWritableTagsForm())
             {
-                dlg.ioma(writeTagName, writeTagWidth, writeTagHeight);
+                dlg.SetNames(writeTagName, writeTagWidth, writeTagHeight);
                 if (dlg.ShowDialog(this) == DialogResult.OK)
                 {
-                    writeTagName = dlg.ioma;
-                    writeTagWidth = dlg.ioma;
-                    writeTagHeight = dlg.iomb;
+                    writeTagName = dlg.TagName;
+                    writeTagWidth = dlg.NoAnalog;
+                    writeTagHeight = dlg.NoDigital;
                 }
                 else
                 {

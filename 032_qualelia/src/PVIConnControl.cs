@@ -237,7 +237,7 @@ class PVIConnControl : UserControl
 	ComboBox cbLine;
 	iocaxh ioList;
 	PVIStandardLine standardLine;
-	iomaax otherLine;
+	qualelia.Client.IoManager.TextCreator.PVICustomLine otherLine;
 	Panel pnlLine;
 	iomaaz currentLine;
 	bool updating = false;
@@ -405,7 +405,7 @@ class PVIConnControl : UserControl
 			lineControl = standardLine;
 		} else {
 			if (otherLine == null) {
-				otherLine = new iomaax();
+				otherLine = new qualelia.Client.IoManager.TextCreator.PVICustomLine();
 				otherLine.Dock = DockStyle.Fill;
 			}
 			lineControl = otherLine;

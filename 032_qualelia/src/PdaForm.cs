@@ -305,11 +305,11 @@ public partial class PdaForm : Form, iomie, iocamf, iocame, IEditPreprocessors
 
         // The property panel is refreshed from the current selection, because the rebuild may have
         // replaced the selected node.
-        iomkm wpc = aox.Controls[0] as iomkm;
+        qualelia.Manager.PanelHW wpc = aox.Controls[0] as qualelia.Manager.PanelHW;
         if (apc.SelectedNode != null)
         {
-            wpc.ioma = apc.SelectedNode.Text;
-            wpc.iomb(apc.SelectedNode.Tag as iomls);
+            wpc.HeaderText = apc.SelectedNode.Text;
+            wpc.SetHeader(apc.SelectedNode.Tag as iomls);
         }
     }
 
@@ -576,11 +576,11 @@ public partial class PdaForm : Form, iomie, iocamf, iocame, IEditPreprocessors
             // The property panel is refreshed only when a node's text has actually changed.
             if (flag)
             {
-                iomkm trk = aox.Controls[0] as iomkm;
+                qualelia.Manager.PanelHW trk = aox.Controls[0] as qualelia.Manager.PanelHW;
                 if (trk != null && apc.SelectedNode != null)
                 {
-                    trk.ioma = apc.SelectedNode.Text;
-                    trk.iomb(apc.SelectedNode.Tag as iomls);
+                    trk.HeaderText = apc.SelectedNode.Text;
+                    trk.SetHeader(apc.SelectedNode.Tag as iomls);
                 }
             }
         }
@@ -591,7 +591,7 @@ public partial class PdaForm : Form, iomie, iocamf, iocame, IEditPreprocessors
     void OnMouseDownNoteEvent(TreeControl sender, Crownwood.DotNetMagic.Controls.NodeEventArgs e)
     {
         // click to new
-        iomkm txtProp = aox.Controls[0] as iomkm;
+        qualelia.Manager.PanelHW txtProp = aox.Controls[0] as qualelia.Manager.PanelHW;
         if (txtProp == null)
             return;
 
@@ -642,7 +642,7 @@ public partial class PdaForm : Form, iomie, iocamf, iocame, IEditPreprocessors
             apc.SelectedNode = e.Node.Parent;    // displayed param is setting for parent node
             if ((wago.ioma as iocalv).IsReadOnly)
                 return;
-            WagoModuleControl wmc = txtProp.ioof() as WagoModuleControl;
+            WagoModuleControl wmc = txtProp.ActivePanelControl() as WagoModuleControl;
             if (wmc != null)
                 wmc.iomb();
             return;
@@ -659,14 +659,14 @@ public partial class PdaForm : Form, iomie, iocamf, iocame, IEditPreprocessors
         iomls Ls = e.Node.Tag as iomls;
         if (Ls != null)
         {
-            txtProp.ioma(Ls);
+            txtProp.SetPanel(Ls);
             // copy and modify the text from the tree to keep them in sync
             if (Ls is iomme)
             {
                 // The text is built from the tree so the property panel matches what the tree
                 // shows.
                 string nodetext = String.Format("{0} {1}", e.Node.Parent.Text, e.Node.Text);
-                txtProp.ioma = nodetext;
+                txtProp.HeaderText = nodetext;
             }
             else if (Ls is iommg)
             {
@@ -674,20 +674,20 @@ public partial class PdaForm : Form, iomie, iocamf, iocame, IEditPreprocessors
                 {
                     string nodetext = String.Format("{0} {1} {2} {3}", e.Node.Parent.Parent.Text, e.Node.Parent.Text,
                             global::iomf.ioma("Address"), e.Node.Text);
-                    txtProp.ioma = nodetext;
+                    txtProp.HeaderText = nodetext;
                 }
                 else
-                    txtProp.ioma = e.Node.Text;
+                    txtProp.HeaderText = e.Node.Text;
             }
             else if (Ls is iommp)
             {
-                txtProp.ioma = e.Node.Parent.Text;
+                txtProp.HeaderText = e.Node.Parent.Text;
             }
             else
-                txtProp.ioma = e.Node.Text;
+                txtProp.HeaderText = e.Node.Text;
         }
         else
-            txtProp.ioma = e.Node.Text;
+            txtProp.HeaderText = e.Node.Text;
         this.iomv(Ls);
         // Clicking outside the current highlight group clears that group first.
         if ( !aqe.Contains(e.Node) )
@@ -1081,7 +1081,7 @@ public partial class PdaForm : Form, iomie, iocamf, iocame, IEditPreprocessors
                     nIns = (int)trp.Id.SignalNr;
                 trt.ioca(irc, nIns);
                 this.OpenLink(trt);
-                ((apk["PanelHW"] as iomkm).ioof() as iomvz).ioma();
+                ((apk["PanelHW"] as qualelia.Manager.PanelHW).ActivePanelControl() as iomvz).ioma();
             }
         }
     }

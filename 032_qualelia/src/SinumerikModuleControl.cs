@@ -42,7 +42,7 @@ internal class SinumerikModuleControl : iomjl
 		this.iomde.iomh += this.OnGridContextMenu;
 		this.iomcv.SelectedIndex = 0;
 		this.iomcv.SelectionChanged += this.OnTabSelectionChanged;
-		this.diagnosticsControl = new iomacm(this);
+		this.diagnosticsControl = new SinumerikDiagnoseControl(this);
 		this.diagnosticsControl.Dock = DockStyle.Fill;
 		this.connectionControl = null;
 		this.AutoScaleMode = AutoScaleMode.None;
@@ -162,7 +162,7 @@ internal class SinumerikModuleControl : iomjl
 		this.suppressSignalEvents = false;
 		this.loadingModule = false;
 		this.cpuType = module.iogc;
-		this.diagnosticsControl.ioma(this.iomcz, this.iomdf);
+		this.diagnosticsControl.SetModule(this.iomcz, this.iomdf);
 		qualelia.IoConfiguration.S7Operand.English = this.iomcz.iocc.iocda;
 		iomads.ioma.ionw(this.firstLoad);
 		this.firstLoad = false;
@@ -253,7 +253,7 @@ internal class SinumerikModuleControl : iomjl
 		// the field is checked first.
 		if (this.symbolBrowser != null && this.symbolBrowser.Visible && signal != null)
 		{
-			this.SymbolBrowser.ioma(signal);
+			this.SymbolBrowser.LoadSignal(signal);
 			this.SymbolBrowser.Activate();
 		}
 	}
@@ -287,11 +287,11 @@ internal class SinumerikModuleControl : iomjl
 		{
 			if (this.iomdb.Selected)
 			{
-				this.SymbolBrowser.ioma = DataTypeMode.Analog;
+				this.SymbolBrowser.DataTypeMode = DataTypeMode.Analog;
 			}
 			else if (this.iomdc.Selected)
 			{
-				this.SymbolBrowser.ioma = DataTypeMode.Digital;
+				this.SymbolBrowser.DataTypeMode = DataTypeMode.Digital;
 			}
 		}
 	}
@@ -390,21 +390,21 @@ internal class SinumerikModuleControl : iomjl
 	/// Created lazily and only once the control is on a form: it opens 10 pixels right of and below
 	/// the parent form, and is owned by the main form so it stays in front of it.
 	/// </summary>
-	public virtual iomacg GetSymbolBrowser()
+	public virtual NckVariableEditForm GetSymbolBrowser()
 	{
 		if (this.symbolBrowser == null && this.ParentForm != null)
 		{
-			this.symbolBrowser = new iomacg();
+			this.symbolBrowser = new NckVariableEditForm();
 			Point location = this.ParentForm.Location;
 			location.Offset(10, 10);
 			this.symbolBrowser.Location = location;
 			this.symbolBrowser.Disposed += this.OnSymbolBrowserDisposed;
 			iomjp.ape.AddOwnedForm(this.symbolBrowser);
-			this.symbolBrowser.ioma += this.OnSymbolBrowserApplied;
+			this.symbolBrowser.SignalChanged += this.OnSymbolBrowserApplied;
 		}
 		if (this.symbolBrowser != null)
 		{
-			this.symbolBrowser.ioma(this);
+			this.symbolBrowser.Initialize(this);
 		}
 		return this.symbolBrowser;
 	}
@@ -440,13 +440,13 @@ internal class SinumerikModuleControl : iomjl
 		}
 	}
 
-	protected void OnGridContextMenu(object sender, iomcb e)
+	protected void OnGridContextMenu(object sender, qualelia.Controls.GridContextMenuEventArgs e)
 	{
 		if (!(this.iomcz is iocbmv))
 		{
 			return;
 		}
-		if (e.ioma.Column != null && e.ioma.Column.View.IsDetailView)
+		if (e.HitInfo.Column != null && e.HitInfo.Column.View.IsDetailView)
 		{
 			return;
 		}
@@ -455,7 +455,7 @@ internal class SinumerikModuleControl : iomjl
 		{
 			this.lookupTemplateItem = new ToolStripMenuItem(iomf.ioma("LookupNckTemplate"), null, new EventHandler(this.OnLookupTemplateClick));
 		}
-		e.ioma.Items.Add(this.lookupTemplateItem);
+		e.TopMenu.Items.Add(this.lookupTemplateItem);
 	}
 
 	protected void OnLookupTemplateClick(object sender, EventArgs e)
@@ -506,7 +506,7 @@ internal class SinumerikModuleControl : iomjl
 	/// Reading this property creates the browser if needed; it returns null until the control has a
 	/// parent form.
 	/// </summary>
-	public iomacg SymbolBrowser
+	public NckVariableEditForm SymbolBrowser
 	{
 		get
 		{
@@ -534,7 +534,7 @@ internal class SinumerikModuleControl : iomjl
 		}
 		if (this.diagnosticsTab.Selected)
 		{
-			this.diagnosticsControl.ioma(provider, requests, ref count);
+			this.diagnosticsControl.AddDiagnoseRequests(provider, requests, ref count);
 			return;
 		}
 		if (this.iomdb.Selected)
@@ -559,7 +559,7 @@ internal class SinumerikModuleControl : iomjl
 		}
 		if (this.diagnosticsTab.Selected)
 		{
-			this.diagnosticsControl.ioma(values);
+			this.diagnosticsControl.UpdateDiagnose(values);
 			return;
 		}
 		if (this.iomdb.Selected)
@@ -570,8 +570,8 @@ internal class SinumerikModuleControl : iomjl
 
 	private void OnSelectSymbolsClick(object sender, EventArgs e)
 	{
-		iomacg browser = this.GetSymbolBrowser();
-		browser.ioma = null;
+		NckVariableEditForm browser = this.GetSymbolBrowser();
+		browser.Signal = null;
 		browser.Show();
 	}
 
@@ -785,12 +785,12 @@ internal class SinumerikModuleControl : iomjl
 
 	internal static void ConfigureSourceEditors(z grid, CIoConfig config)
 	{
-		iomdx sourceEditor = grid.ioma.RepositoryItems[GridEditType.Sinumerik.ToString()] as iomdx;
+		qualelia.Client.Utility.Controls.Grid.RepositoryItemSignalTreeGridEdit sourceEditor = grid.ioma.RepositoryItems[GridEditType.Sinumerik.ToString()] as qualelia.Client.Utility.Controls.Grid.RepositoryItemSignalTreeGridEdit;
 		if (sourceEditor != null)
 		{
-			sourceEditor.ioma.Config = config;
-			sourceEditor.ioma.MultiSelect = false;
-			sourceEditor.ioma.Filter = SignalTreeFilter.Sinumerik;
+			sourceEditor.SignalTree.Config = config;
+			sourceEditor.SignalTree.MultiSelect = false;
+			sourceEditor.SignalTree.Filter = SignalTreeFilter.Sinumerik;
 			GridView gridView = grid.ioma.FocusedView as GridView;
 			if (gridView != null)
 			{
@@ -815,18 +815,18 @@ internal class SinumerikModuleControl : iomjl
 	private void OnSymbolBrowserApplied(object sender, EventArgs e)
 	{
 		this.RefreshGrids();
-		iomacg browser = sender as iomacg;
+		NckVariableEditForm browser = sender as NckVariableEditForm;
 		if (browser != null)
 		{
-			iocbao signal = browser.ioma as iocbao;
+			iocbao signal = browser.Signal as iocbao;
 			if (signal != null)
 			{
 				// The browser flag is saved before iomak and put back afterwards, so selecting the
 				// signal's tab does not change it.
-				bool flag = browser.ioma;
+				bool flag = browser.IsAddMode;
 				this.iomak(signal);
 				this.iomcv.SelectedTab = (signal.Digital ? this.iomdc : this.iomdb);
-				browser.ioma = flag;
+				browser.IsAddMode = flag;
 			}
 		}
 	}
@@ -854,7 +854,7 @@ internal class SinumerikModuleControl : iomjl
 
 	private iomacf connectionEditor;
 
-	private readonly iomacm diagnosticsControl;
+	private readonly SinumerikDiagnoseControl diagnosticsControl;
 
 	private iomw addPanel;
 
@@ -872,7 +872,7 @@ internal class SinumerikModuleControl : iomjl
 
 	protected S7CPUType cpuType;
 
-	private iomacg symbolBrowser;
+	private NckVariableEditForm symbolBrowser;
 
 	private ToolStripMenuItem lookupTemplateItem;
 

@@ -106,7 +106,7 @@ internal class SinumerikSymbolGridEditor
 			}
 			if (signal != null)
 			{
-				moduleControl.SymbolBrowser.ioma(signal);
+				moduleControl.SymbolBrowser.LoadSignal(signal);
 			}
 			moduleControl.SymbolBrowser.k_ = true;
 			moduleControl.SymbolBrowser.Activate();

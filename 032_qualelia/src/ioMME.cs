@@ -2,6 +2,7 @@ using System.Windows.Forms;
 using DevExpress.Utils;
 using DevExpress.XtraEditors;
 using qualelia.IoConfiguration;
+using belveRio;
 using DevExpress.XtraVerticalGrid;
 
 /// <summary>
@@ -151,7 +152,7 @@ internal class iomme : iomls
                     Control control = avj.iomt["PcmciaInterfaceControl"] as Control;
                     if (control == null)
                     {
-                        control = new iomkn();
+                        control = new qualelia.PcmciaInterfaceControl();
                         avj.iomt["PcmciaInterfaceControl"] = control;
                     }
                     return control;
@@ -161,7 +162,7 @@ internal class iomme : iomls
                     Control control = avj.iomt["L2BInterfaceLinkControl"] as Control;
                     if (control == null)
                     {
-                        control = new iomjx();
+                        control = new JallaNex.FormAddDialog.L2BInterfaceLinkControl();
                         avj.iomt["L2BInterfaceLinkControl"] = control;
                     }
                     return control;
@@ -201,7 +202,7 @@ internal class iomme : iomls
                     Control control = avj.iomt["ComPortLinkControl"] as Control;
                     if (control == null)
                     {
-                        control = new iomuw();
+                        control = new qualelia.Client.IoManager.Controls.ComPortLinkControl();
                         avj.iomt["ComPortLinkControl"] = control;
                     }
                     return control;
@@ -211,7 +212,7 @@ internal class iomme : iomls
                     Control control = avj.iomt["GcomInterfaceLinkControl"] as Control;
                     if (control == null)
                     {
-                        control = new iomwy();
+                        control = new qualelia.Client.GcomInterfaceLinkControl();
                         avj.iomt["GcomInterfaceLinkControl"] = control;
                     }
                     return control;
@@ -231,7 +232,7 @@ internal class iomme : iomls
                     Control control = avj.iomt["FobSDeInterfaceLinkControl"] as Control;
                     if (control == null)
                     {
-                        control = new iomyd(false);
+                        control = new qualelia.Plugins.FobSTeInterfaceLinkControl(false);
                         avj.iomt["FobSDeInterfaceLinkControl"] = control;
                     }
                     return control;
@@ -241,7 +242,7 @@ internal class iomme : iomls
                     Control control = avj.iomt["FobTDCeInterfaceLinkControl"] as Control;
                     if (control == null)
                     {
-                        control = new iomyd(true);
+                        control = new qualelia.Plugins.FobSTeInterfaceLinkControl(true);
                         avj.iomt["FobTDCeInterfaceLinkControl"] = control;
                     }
                     return control;
@@ -251,7 +252,7 @@ internal class iomme : iomls
                     Control control = avj.iomt["FobPlusControlInterfaceLinkControl"] as Control;
                     if (control == null)
                     {
-                        control = new iomzv();
+                        control = new qualelia.Controls.Config.FobPlusControlInterfaceLinkControl();
                         avj.iomt["FobPlusControlInterfaceLinkControl"] = control;
                     }
                     return control;

@@ -4,6 +4,7 @@ using DevExpress.Utils;
 using DevExpress.XtraEditors;
 using qualelia.IoConfiguration;
 using qualelia.Client.IoManager;
+using qualelia.Client;
 using DevExpress.XtraVerticalGrid;
 
 /// <summary>
@@ -154,7 +155,7 @@ internal class iommg : iomls
                 dummyControl = (avj.iomt["DummyModuleControl"] as Control);
                 if (dummyControl == null)
                 {
-                    dummyControl = new iomiv();
+                    dummyControl = new jallaNex.DummyModuleControl();
                     avj.iomt["DummyModuleControl"] = dummyControl;
                 }
             }

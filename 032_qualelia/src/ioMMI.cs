@@ -19,7 +19,7 @@ internal class iommi : iommg
         Control control = avj.iomt["UnknownInterfaceControl"] as Control;
         if (control == null)
         {
-            control = new iomfk();
+            control = new qualelia.Client.UnknownInterfaceControl();
             avj.iomt["UnknownInterfaceControl"] = control;
         }
         return control;

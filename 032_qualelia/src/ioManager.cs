@@ -457,7 +457,7 @@ class EtherCATModuleControl : iomjl, iomaiu
 		ioctw mod = this.iomcz as ioctw;
 		bool oldSourceFile = !String.IsNullOrEmpty(mod.ioca.SourcePath);
 
-		iomhi dialog = new iomhi(mod.ioca);
+		qualelia.Client.EthercatSymbolCreator dialog = new qualelia.Client.EthercatSymbolCreator(mod.ioca);
 		if (dialog.ShowDialog(owner) == DialogResult.OK)
 		{
 			ReloadSettings(true);

@@ -9,10 +9,10 @@ using System.Windows.Forms;
 /// </summary>
 internal class iomaaf : UserControl, iomaaj
 {
-    private iomau sourceCombo;
-    private iomaak owner;
+    private dorraDor.SignalTreeComboBox sourceCombo;
+    private TriggerExpressionEditor owner;
     private bool updating = default;
-    private iomaal trigger;
+    private TriggerExpression trigger;
     private System.ComponentModel.IContainer components = default;
     private Label label9;
     private Label label8;
@@ -29,33 +29,33 @@ internal class iomaaf : UserControl, iomaaj
     private Label lbUnit2;
 
 
-    public iomaaf(iomaak parent)
+    public iomaaf(TriggerExpressionEditor parent)
     {
         InitializeComponent();
         owner = parent;
 
-        sourceCombo = iomau.ioma(cbSourceDummy);
-        sourceCombo.ioma = parent.ioma;
+        sourceCombo = dorraDor.SignalTreeComboBox.Replace(cbSourceDummy);
+        sourceCombo.Config = parent.Configuration;
         sourceCombo.ValueChanged += OnSourceValueChanged;
         FunctionInfo info = FunctionTable.GetFunction(FunctionType.ConstantTrigger);
         pictureBox1.Image = info.HelpImage;
     }
 
-    public void iork(iomaal data)
+    public void iork(TriggerExpression data)
     {
         // While updating is set, OnValueChanged returns early, so filling the controls neither
         // writes back into trigger nor calls owner.iomb.
         updating = true;
         trigger = data;
 
-        sourceCombo.ioma = qualelia.SignalId.Parse(data.iomc);
-        spLevel.SetValue(data.iomd[0]);
+        sourceCombo.Value = qualelia.SignalId.Parse(data.Signal);
+        spLevel.SetValue(data.Values[0]);
         // Dead time is stored in seconds and shown in milliseconds: 0.25 s shows as 250.
-        spDead.SetValue(data.iomd[2] * 1000);
+        spDead.SetValue(data.Values[2] * 1000);
         // Tolerance is read only from data that already has brm 2. Otherwise spEpsilon keeps its
         // current value, and iorl stores that value.
-        if (data.brm == 2)
-            spEpsilon.SetValue(data.iomd[1]);
+        if (data.Type == 2)
+            spEpsilon.SetValue(data.Values[1]);
         updating = false;
     }
 
@@ -65,23 +65,23 @@ internal class iomaaf : UserControl, iomaaj
         if (trigger == null)
             return;
 
-        trigger.brm = 2;
-        trigger.iomc = sourceCombo.ioma.ToString();
-        trigger.iomd[0] = Convert.ToDouble(spLevel.Value);
-        trigger.iomd[1] = Convert.ToDouble(spEpsilon.Value);
-        trigger.iomd[2] = Convert.ToDouble(spDead.Value) / 1000;
-        trigger.ioma();
+        trigger.Type = 2;
+        trigger.Signal = sourceCombo.Value.ToString();
+        trigger.Values[0] = Convert.ToDouble(spLevel.Value);
+        trigger.Values[1] = Convert.ToDouble(spEpsilon.Value);
+        trigger.Values[2] = Convert.ToDouble(spDead.Value) / 1000;
+        trigger.UpdateText();
     }
 
     public void iorm(qualelia.IoConfiguration.CIoConfig config)
     {
-        sourceCombo.ioma = config;
+        sourceCombo.Config = config;
     }
 
     void OnSourceValueChanged(object sender, qualelia.View.Utility.CustomCombo.EventArgsValueChanged e)
     {
         OnValueChanged(sender, e);
-        qualelia.IoConfiguration.CSignal signal = sourceCombo.ioma.Search(sourceCombo.ioma);
+        qualelia.IoConfiguration.CSignal signal = sourceCombo.Config.Search(sourceCombo.Value);
         if (signal == null)
             lbUnit.Text = "";
         else
@@ -97,7 +97,7 @@ internal class iomaaf : UserControl, iomaaj
             return;
 
         iorl();
-        owner.iomb();
+        owner.UpdateSelectedItem();
     }
 
 

@@ -8,10 +8,10 @@ using System.Drawing;
 /// </summary>
 internal class iomaag : UserControl, iomaaj
 {
-    private iomau sourceCombo;
-    private iomaak owner;
+    private dorraDor.SignalTreeComboBox sourceCombo;
+    private TriggerExpressionEditor owner;
     private bool updating = default;
-    private iomaal trigger;
+    private TriggerExpression trigger;
     private System.ComponentModel.IContainer components = default;
     private Label label9;
     private Label label8;
@@ -27,13 +27,13 @@ internal class iomaag : UserControl, iomaaj
     private PictureBox pictureBox1;
     private ComboBox cbSourceDummy;
 
-    public iomaag(iomaak parent)
+    public iomaag(TriggerExpressionEditor parent)
     {
         InitializeComponent();
         owner = parent;
 
-        sourceCombo = iomau.ioma(cbSourceDummy);
-        sourceCombo.ioma = parent.ioma;
+        sourceCombo = dorraDor.SignalTreeComboBox.Replace(cbSourceDummy);
+        sourceCombo.Config = parent.Configuration;
         sourceCombo.ValueChanged += OnSourceValueChanged;
 
         qualelia.Expressions.Functions.FunctionInfo info = qualelia.Expressions.Functions.FunctionTable.GetFunction(qualelia.Expressions.Functions.FunctionType.LevelTrigger);
@@ -41,21 +41,21 @@ internal class iomaag : UserControl, iomaaj
     }
 
 
-    public void iork(iomaal data)
+    public void iork(TriggerExpression data)
     {
         updating = true;
         trigger = data;
 
-        sourceCombo.ioma = qualelia.SignalId.Parse(data.iomc);
+        sourceCombo.Value = qualelia.SignalId.Parse(data.Signal);
         // A digital source always loads a level of 0.5, whatever value is stored.
-        spLevel.SetValue(sourceCombo.ioma.Digital ? 0.5 : data.iomd[0]);
-        spDead.SetValue(data.iomd[2] * 1000);
+        spLevel.SetValue(sourceCombo.Value.Digital ? 0.5 : data.Values[0]);
+        spDead.SetValue(data.Values[2] * 1000);
         // Direction is read only from data that already has brm 1. Otherwise the radio buttons
         // keep their state, which is initially above.
-        if (data.brm == 1)
+        if (data.Type == 1)
         {
             // Zero or any positive value selects above.
-            if (data.iomd[1] < 0)
+            if (data.Values[1] < 0)
                 rbBelow.Checked = true;
             else
                 rbAbove.Checked = true;
@@ -69,29 +69,29 @@ internal class iomaag : UserControl, iomaaj
         if (trigger == null)
             return;
 
-        trigger.brm = 1;
-        trigger.iomc = sourceCombo.ioma.ToString();
-        trigger.iomd[0] = Convert.ToDouble(spLevel.Value);
+        trigger.Type = 1;
+        trigger.Signal = sourceCombo.Value.ToString();
+        trigger.Values[0] = Convert.ToDouble(spLevel.Value);
         if (rbBelow.Checked)
-            trigger.iomd[1] = -1;
+            trigger.Values[1] = -1;
         else
-            trigger.iomd[1] = 1;
+            trigger.Values[1] = 1;
         // Milliseconds back to seconds: 1500 becomes 1.5.
-        trigger.iomd[2] = Convert.ToDouble(spDead.Value) / 1000;
-        trigger.ioma();
+        trigger.Values[2] = Convert.ToDouble(spDead.Value) / 1000;
+        trigger.UpdateText();
     }
 
 
     public void iorm(qualelia.IoConfiguration.CIoConfig config)
     {
-        sourceCombo.ioma = config;
+        sourceCombo.Config = config;
     }
 
     void OnSourceValueChanged(object sender, qualelia.View.Utility.CustomCombo.EventArgsValueChanged e)
     {
         // With a digital source the level is fixed at 0.5 and cannot be edited. A non-digital
         // source re-enables it but keeps the 0.5.
-        if (sourceCombo.ioma.Digital)
+        if (sourceCombo.Value.Digital)
         {
             spLevel.Value = new decimal(0.5);
             spLevel.Enabled = false;
@@ -101,7 +101,7 @@ internal class iomaag : UserControl, iomaaj
             spLevel.Enabled = true;
         }
 
-        qualelia.IoConfiguration.CSignal signal = sourceCombo.ioma.Search(sourceCombo.ioma);
+        qualelia.IoConfiguration.CSignal signal = sourceCombo.Config.Search(sourceCombo.Value);
         if (signal == null)
             lbUnit.Text = "";
         else
@@ -117,7 +117,7 @@ internal class iomaag : UserControl, iomaaj
             return;
 
         iorl();
-        owner.iomb();
+        owner.UpdateSelectedItem();
     }
 
     void cbSourceDummy_SelectedIndexChanged(object sender, EventArgs e)

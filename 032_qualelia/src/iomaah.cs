@@ -8,10 +8,10 @@ using System.Drawing;
 /// </summary>
 internal class iomaah : UserControl, iomaaj
 {
-    private iomau sourceCombo;
-    private iomaak owner;
+    private dorraDor.SignalTreeComboBox sourceCombo;
+    private TriggerExpressionEditor owner;
     private bool updating = default;
-    private iomaal trigger;
+    private TriggerExpression trigger;
     private System.ComponentModel.IContainer components = default;
     private Label label9;
     private Label label8;
@@ -28,13 +28,13 @@ internal class iomaah : UserControl, iomaaj
     private PictureBox pictureBox1;
     private ComboBox cbSourceDummy;
 
-    public iomaah(iomaak parent)
+    public iomaah(TriggerExpressionEditor parent)
     {
         InitializeComponent();
         owner = parent;
 
-        sourceCombo = iomau.ioma(cbSourceDummy);
-        sourceCombo.ioma = parent.ioma;
+        sourceCombo = dorraDor.SignalTreeComboBox.Replace(cbSourceDummy);
+        sourceCombo.Config = parent.Configuration;
         sourceCombo.ValueChanged += OnSourceValueChanged;
 
         qualelia.Expressions.Functions.FunctionInfo info = qualelia.Expressions.Functions.FunctionTable.GetFunction(qualelia.Expressions.Functions.FunctionType.EdgeTrigger);
@@ -42,24 +42,24 @@ internal class iomaah : UserControl, iomaaj
     }
 
 
-    public void iork(iomaal data)
+    public void iork(TriggerExpression data)
     {
         updating = true;
         trigger = data;
 
-        sourceCombo.ioma = qualelia.SignalId.Parse(data.iomc);
+        sourceCombo.Value = qualelia.SignalId.Parse(data.Signal);
         // A digital source always loads a threshold of 0.5, whatever value is stored.
-        spLevel.SetValue(sourceCombo.ioma.Digital ? 0.5 : data.iomd[0]);
-        spDead.SetValue(data.iomd[2] * 1000);
+        spLevel.SetValue(sourceCombo.Value.Digital ? 0.5 : data.Values[0]);
+        spDead.SetValue(data.Values[2] * 1000);
         // The edge is read only from data that already has brm 0. Otherwise the radio buttons keep
         // their state, which is initially rising.
-        if (data.brm == 0)
+        if (data.Type == 0)
         {
             // Only exactly 0 means either edge. Any negative value means falling and any positive
             // value means rising.
-            if (data.iomd[1] == 0)
+            if (data.Values[1] == 0)
                 rbBoth.Checked = true;
-            else if (data.iomd[1] < 0)
+            else if (data.Values[1] < 0)
                 rbFalling.Checked = true;
             else
                 rbRising.Checked = true;
@@ -73,31 +73,31 @@ internal class iomaah : UserControl, iomaaj
         if (trigger == null)
             return;
 
-        trigger.brm = 0;
-        trigger.iomc = sourceCombo.ioma.ToString();
-        trigger.iomd[0] = Convert.ToDouble(spLevel.Value);
+        trigger.Type = 0;
+        trigger.Signal = sourceCombo.Value.ToString();
+        trigger.Values[0] = Convert.ToDouble(spLevel.Value);
         // Rising is the fallback when neither either nor falling is checked.
         if (rbBoth.Checked)
-            trigger.iomd[1] = 0;
+            trigger.Values[1] = 0;
         else if (rbFalling.Checked)
-            trigger.iomd[1] = -1;
+            trigger.Values[1] = -1;
         else
-            trigger.iomd[1] = 1;
+            trigger.Values[1] = 1;
         // Milliseconds back to seconds: 1500 becomes 1.5.
-        trigger.iomd[2] = Convert.ToDouble(spDead.Value) / 1000;
-        trigger.ioma();
+        trigger.Values[2] = Convert.ToDouble(spDead.Value) / 1000;
+        trigger.UpdateText();
     }
 
     public void iorm(qualelia.IoConfiguration.CIoConfig config)
     {
-        sourceCombo.ioma = config;
+        sourceCombo.Config = config;
     }
 
     void OnSourceValueChanged(object sender, qualelia.View.Utility.CustomCombo.EventArgsValueChanged e)
     {
         // A digital source fixes the threshold at 0.5 and disables editing. Switching back
         // re-enables the field but keeps the 0.5.
-        if (sourceCombo.ioma.Digital)
+        if (sourceCombo.Value.Digital)
         {
             spLevel.Value = new decimal(0.5);
             spLevel.Enabled = false;
@@ -107,7 +107,7 @@ internal class iomaah : UserControl, iomaaj
             spLevel.Enabled = true;
         }
 
-        qualelia.IoConfiguration.CSignal signal = sourceCombo.ioma.Search(sourceCombo.ioma);
+        qualelia.IoConfiguration.CSignal signal = sourceCombo.Config.Search(sourceCombo.Value);
         if (signal == null)
             lbUnit.Text = "";
         else
@@ -124,7 +124,7 @@ internal class iomaah : UserControl, iomaaj
             return;
 
         iorl();
-        owner.iomb();
+        owner.UpdateSelectedItem();
     }
 
     protected override void Dispose(bool disposing)

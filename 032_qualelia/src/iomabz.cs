@@ -60,7 +60,7 @@ internal class iomabz : iomjl
 	/// </summary>
 	private void CreateBufferTab()
 	{
-		bufferControl = new iomcw();
+		bufferControl = new FileBufferConfigControl();
 		bufferTabPage = new TabPage(Resources.iome, bufferControl, IoConfiguration.SignalTreeImageList.List, 299);
 	}
 
@@ -474,7 +474,7 @@ internal class iomabz : iomjl
 		ioma.iocb = sqlControl.ioma;
 		ioma.iocc.Clear();
 		ioma.iocc.AddRange(sqlControl.eep());
-		bufferControl?.ioma();
+		bufferControl?.ApplyChanges();
 
 		base.iomay();
 	}
@@ -692,24 +692,24 @@ internal class iomabz : iomjl
 			var fileSize = bufferSize.FileSizeGB > 0 ? bufferSize.FileSizeGB.ToString("F1") : "?";
 			var maxFileItems = bufferSize.MaxFileBufferHours > 0 ? bufferSize.MaxFileBufferHours.ToString() : "?";
 			var maxItems = bufferSize.MaxItems > 0 ? bufferSize.MaxItems.ToString() : "?";
-			bufferControl.ioma = string.Format(qualelia.Client.IOManagerResources.iomays, memSize, maxFileItems, maxItems);
+			bufferControl.CurMemBufferSizeText = string.Format(qualelia.Client.IOManagerResources.iomays, memSize, maxFileItems, maxItems);
 			if (bufferSize.FileSizeGB <= 0)
 			{
-				bufferControl.iomb = qualelia.Client.IOManagerResources.iomayt;
+				bufferControl.CurFileBufferSizeText = qualelia.Client.IOManagerResources.iomayt;
 			}
 			else
 			{
-				bufferControl.iomb = string.Format(qualelia.Client.IOManagerResources.iomayr, fileSize, maxFileItems, maxItems);
+				bufferControl.CurFileBufferSizeText = string.Format(qualelia.Client.IOManagerResources.iomayr, fileSize, maxFileItems, maxItems);
 			}
 
 
-			bufferControl.ioma = bufferSize.MemoryFillLevel;
-			bufferControl.iomb = bufferSize.FileFillLevel;
+			bufferControl.MemoryFillLevel = bufferSize.MemoryFillLevel;
+			bufferControl.FileFillLevel = bufferSize.FileFillLevel;
 
-			bufferControl.iomc = bufferSize.FileAllocatedSize;
+			bufferControl.FileAllocatedSize = bufferSize.FileAllocatedSize;
 
-			bufferControl.ioma = bufferSize.LastMemoryItemRemoved.ToLocalTime();
-			bufferControl.iomb = bufferSize.LastFileItemRemoved.ToLocalTime();
+			bufferControl.LastMemoryItemRemoved = bufferSize.LastMemoryItemRemoved.ToLocalTime();
+			bufferControl.LastFileItemRemoved = bufferSize.LastFileItemRemoved.ToLocalTime();
 		}
 		else if (results[diagnoseRequestIndex] is List<SqlSignalInfo> info)
 		{
@@ -773,7 +773,7 @@ internal class iomabz : iomjl
 		sqlControl.Enabled = !iomcz.Locked;
 		if (ioma.ioca == iocahb.iomc)
 		{
-			bufferControl?.ioma(ioma.iocg, iomcz.Locked);
+			bufferControl?.SetData(ioma.iocg, iomcz.Locked);
 		}
 	}
 
@@ -813,7 +813,7 @@ internal class iomabz : iomjl
 	}
 
 	private iomacb sqlControl;
-	private iomcw? bufferControl;
+	private FileBufferConfigControl? bufferControl;
 	private TabPage sqlPage;
 	private TabPage? bufferTabPage;
 	private System.Windows.Forms.Control sqlEditor;

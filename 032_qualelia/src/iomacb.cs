@@ -43,7 +43,7 @@ public partial class iomacb : UserControl, IDbSpecific
     /// <summary>
     /// The signal tree editor used for the signal column.
     /// </summary>
-    private iomdx signalTreeRepository;
+    private qualelia.Client.Utility.Controls.Grid.RepositoryItemSignalTreeGridEdit signalTreeRepository;
 
     /// <summary>
     /// Item to use for no connection.
@@ -74,12 +74,12 @@ public partial class iomacb : UserControl, IDbSpecific
         this.btGetparameters.Image = qualelia.View.Utility.Properties.Resources.green_arrow1;
         this.cbConnection.ioma = SignalTreeImageList.List;
 
-        this.signalTreeRepository = new iomdx();
-        this.signalTreeRepository.ioma = new CSignalTreeEx();
-        this.signalTreeRepository.ioma.Filter = SignalTreeFilter.Analog | SignalTreeFilter.Digital | SignalTreeFilter.Text;
+        this.signalTreeRepository = new qualelia.Client.Utility.Controls.Grid.RepositoryItemSignalTreeGridEdit();
+        this.signalTreeRepository.SignalTree = new CSignalTreeEx();
+        this.signalTreeRepository.SignalTree.Filter = SignalTreeFilter.Analog | SignalTreeFilter.Digital | SignalTreeFilter.Text;
         // This adds a special node for the unassigned signal, so a parameter can be bound to no
         // signal.
-        this.signalTreeRepository.ioma.AddSpecialNode(qualelia.SignalId.Unassigned.CompactNr, IOManagerResources.iombfa, 53);
+        this.signalTreeRepository.SignalTree.AddSpecialNode(qualelia.SignalId.Unassigned.CompactNr, IOManagerResources.iombfa, 53);
         this.gcPdaSignal.ColumnEdit = this.signalTreeRepository;
         // The editor has to be registered with the grid's repository as well as set as the column
         // editor.
@@ -137,7 +137,7 @@ public partial class iomacb : UserControl, IDbSpecific
     /// <param name="config">The IO configuration to display.</param>
     internal void SetIoConfig(CIoConfig config)
     {
-        signalTreeRepository.ioma.Config = config;
+        signalTreeRepository.SignalTree.Config = config;
     }
 
     /// <summary>

@@ -163,7 +163,7 @@ internal class iomacy : iomah
       return;
     if (Text == iomg.ioma)
     {
-      string created = iomada.ioma.efe();
+      string created = SimotionAddressBookManager.Instance.CreateAddressBook();
       if (!string.IsNullOrEmpty( created ))
       {
         FillItems();
@@ -199,10 +199,10 @@ internal class iomacy : iomah
     IWindowsFormsEditorService editorService = provider.GetService( typeof( IWindowsFormsEditorService ) ) as IWindowsFormsEditorService;
     if (editorService == null)
       return value;
-    using (iomn list = new iomn())
+    using (ImageListBox list = new ImageListBox())
     {
       list.BorderStyle = BorderStyle.None;
-      list.ioma = addressbookImages;
+      list.Images = addressbookImages;
       iomai noneItem = new iomai( iocah.ioca( "NoAddressbook" ), iomadt.ccr );
       iomai createItem = new iomai( iocah.ioca( "CreateAddressbook" ), iomadt.ccq );
       _ = context.Instance;
@@ -222,7 +222,7 @@ internal class iomacy : iomah
       list.Items.Add( createItem );
       Control editorControl = editorService as Control;
       // Half the editor control's width, or 200 when the service is not a Control.
-      list.ioma( editorControl != null ? editorControl.Width / 2 : 200 );
+      list.AdjustWidth( editorControl != null ? editorControl.Width / 2 : 200 );
       list.SelectedItem = selected;
       // Any pick closes the drop-down, so DropDownControl returns after one selection.
       list.SelectedValueChanged += (sender, e) => editorService.CloseDropDown();
@@ -232,7 +232,7 @@ internal class iomacy : iomah
         value = string.Empty;
       else if (list.SelectedItem == createItem)
       {
-        string created = iomada.ioma.efe();
+        string created = SimotionAddressBookManager.Instance.CreateAddressBook();
         if (!string.IsNullOrEmpty( created ))
           value = created;
       }
@@ -242,7 +242,7 @@ internal class iomacy : iomah
       }
 
       // Detach the shared static image list before the using block disposes the list.
-      list.ioma = null;
+      list.Images = null;
     }
 
     return value;

@@ -60,7 +60,7 @@ public partial class iomacz : UserControl, iomid
     config = data as iocagx;
     if (config == null)
       return;
-    iomada.ioma.ioon( true );
+    SimotionAddressBookManager.Instance.ioon( true );
     RefreshGrid();
   }
 
@@ -71,7 +71,7 @@ public partial class iomacz : UserControl, iomid
 
   private void OnCreateClick( object sender, EventArgs e )
   {
-    iomada.ioma.efe();
+    SimotionAddressBookManager.Instance.CreateAddressBook();
     RefreshGrid();
   }
 
@@ -99,13 +99,13 @@ public partial class iomacz : UserControl, iomid
       iomjp.ape.iomhl( (int)physId, names, null );
     }
 
-    iomada.ioma.ioon( true );
+    SimotionAddressBookManager.Instance.ioon( true );
     RefreshGrid();
   }
 
   private void RefreshGrid()
   {
-    iomada manager = iomada.ioma;
+    SimotionAddressBookManager manager = SimotionAddressBookManager.Instance;
     manager.ioon( false );
     List<iocbcz> addressbooks = manager.ioch;
     adbInfos = new List<SimotionAdbInfo>( addressbooks.Count );

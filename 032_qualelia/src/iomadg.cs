@@ -34,9 +34,9 @@ internal class iomadg : Form
     private Label label2;
     private Crownwood.DotNetMagic.Controls.TabControl tabControl1;
     private Crownwood.DotNetMagic.Controls.TabPage tabSymbol;
-    private iomadh treeSym;
+    private SymbolTree treeSym;
     private Crownwood.DotNetMagic.Controls.TabPage tabSearch;
-    private iomadh treeSearch;
+    private SymbolTree treeSearch;
     private Button btSearch;
     private TextBox tbSearch;
     private Button btCancel;
@@ -55,14 +55,14 @@ internal class iomadg : Form
         this.protocol = protocol;
 
         cytaRio.Shared.Gui.Controls.TabControlStyle.Style(this.tabControl1);
-        this.tabControl1.ImageList = iomadh.ioma;
+        this.tabControl1.ImageList = SymbolTree.StateImages;
 
         this.tabSymbol.ImageIndex = 6;
         this.tabSearch.ImageIndex = 7;
         this.tabSymbol.Selected = true;
 
-        this.treeSym.ioma = new iomadh.gr(this.ShowDataPoint);
-        this.treeSearch.ioma = new iomadh.gr(this.ShowDataPoint);
+        this.treeSym.SymbolSelected = new SymbolTree.SymbolSelectedHandler(this.ShowDataPoint);
+        this.treeSearch.SymbolSelected = new SymbolTree.SymbolSelectedHandler(this.ShowDataPoint);
 
         // Setting Checked here runs the CheckedChanged handler when the saved value differs from
         // the designer default.
@@ -148,8 +148,8 @@ internal class iomadg : Form
         // With no file name the tree stays empty, and the old symbolFile is still kept.
         if (String.IsNullOrEmpty(csffile)) return;
         symbolFile = iomada.ioma.ioca(csffile);
-        this.treeSym.ioma = symbolFile;
-        this.treeSearch.ioma = symbolFile;
+        this.treeSym.SymbolTable = symbolFile;
+        this.treeSearch.SymbolTable = symbolFile;
         // A hidden dialog loads later, in OnVisibleChanged, when it is shown.
         if (Visible)
             LoadSymbols();
@@ -193,7 +193,7 @@ internal class iomadg : Form
     
     private void FillSymbolTree()
         {
-        this.treeSym.ioma(false, "");
+        this.treeSym.Fill(false, "");
         }
 
     private void btOK_Click(object sender, EventArgs e)
@@ -236,9 +236,9 @@ internal class iomadg : Form
             // data point.
             if (datapoint != null && datapoint.iocc)
                 list.Add(datapoint);
-            else if (node.Tag is iomadi)
+            else if (node.Tag is NodeDim)
                 {
-                datapoint = (node.Tag as iomadi).ioma();
+                datapoint = (node.Tag as NodeDim).GetVar();
                 if (datapoint.iocc)
                     list.Add(datapoint);
                 }
@@ -270,7 +270,7 @@ internal class iomadg : Form
             // it must hold a data point to be chosen.
             if (node.Parent != null && node.Nodes.Count == 0)
                 {
-                if (node.Tag is iocbdc || node.Tag is iomadi)
+                if (node.Tag is iocbdc || node.Tag is NodeDim)
                     return node;
                 }
             node = node.NextNode;
@@ -298,7 +298,7 @@ internal class iomadg : Form
         Updating = true;
 
         Node node = null;
-        iomadh tree = this.tabSearch.Selected ? this.treeSearch : this.treeSym;
+        SymbolTree tree = this.tabSearch.Selected ? this.treeSearch : this.treeSym;
         try
             {
             this.treeSym.DeselectAll();
@@ -438,8 +438,8 @@ internal class iomadg : Form
             // Wraps the upper-cased text in wildcards, so "pos" searches for "*POS*".
             string search = "*" + this.tbSearch.Text.ToUpper() + "*";
 
-            this.treeSearch.ioma(true, search);
-            this.treeSearch.ioma();
+            this.treeSearch.Fill(true, search);
+            this.treeSearch.ExpandAllNodes();
             }
         }
 
@@ -449,8 +449,8 @@ internal class iomadg : Form
         this.lbDatatype.Visible = this.tbDatatype.Visible = true;
 
         iocbdc datapoint = tag as iocbdc;
-        if (datapoint == null && tag is iomadi)
-            datapoint = (tag as iomadi).ioma();
+        if (datapoint == null && tag is NodeDim)
+            datapoint = (tag as NodeDim).GetVar();
 
         this.selectedDataPoint = datapoint;
         // With no data point the fields are cleared and OK is disabled, so OK is never left on for
@@ -588,8 +588,8 @@ internal class iomadg : Form
         this.btSearch = new Button();
         this.tbSearch = new TextBox();
         this.btCancel = new Button();
-        this.treeSym = new iomadh();
-        this.treeSearch = new iomadh();
+        this.treeSym = new SymbolTree();
+        this.treeSearch = new SymbolTree();
         this.tabControl1.SuspendLayout();
         this.tabSymbol.SuspendLayout();
         this.tabSearch.SuspendLayout();
@@ -733,8 +733,8 @@ internal class iomadg : Form
         this.treeSym.SelectMode = SelectMode.Single;
         this.treeSym.SelectOnGotFocus = true;
         this.treeSym.SelectSameLevel = true;
-        this.treeSym.ioma = null;
-        this.treeSym.ioma = null;
+        this.treeSym.SymbolSelected = null;
+        this.treeSym.SymbolTable = null;
         this.treeSym.DoubleClick += new EventHandler(this.tree_DoubleClick);
         // 
         // treeSearch
@@ -756,8 +756,8 @@ internal class iomadg : Form
         this.treeSearch.SelectMode = SelectMode.Single;
         this.treeSearch.SelectOnGotFocus = true;
         this.treeSearch.SelectSameLevel = true;
-        this.treeSearch.ioma = null;
-        this.treeSearch.ioma = null;
+        this.treeSearch.SymbolSelected = null;
+        this.treeSearch.SymbolTable = null;
         this.treeSearch.DoubleClick += new EventHandler(this.tree_DoubleClick);
         // 
         // SimotionSymbolBrowser

@@ -280,10 +280,10 @@ internal class iomadr : iomah
         if (svc == null)
             return value;
 
-        using (iomn vb = new iomn())
+        using (ImageListBox vb = new ImageListBox())
         {
             vb.BorderStyle = BorderStyle.None;
-            vb.ioma = artwork;
+            vb.Images = artwork;
 
             iomai optionNone = new iomai(iocah.ioca("NoAddressbook"), iomadt.ccr);
             iomai optionCreate = new iomai(iocah.ioca("CreateAddressbook"), iomadt.ccq);
@@ -309,7 +309,7 @@ internal class iomadr : iomah
 
             Control svcCtrl = svc as Control;
             // Without a control from the editor service, a minimum width of 200 is used.
-            vb.ioma(svcCtrl?.Width / 2 ?? 200);       // minimum initial width
+            vb.AdjustWidth(svcCtrl?.Width / 2 ?? 200);       // minimum initial width
             vb.SelectedItem = selected;
 
             // Picking an entry closes the dropdown at once, so DropDownControl returns with the
@@ -329,7 +329,7 @@ internal class iomadr : iomah
                 value = vb.SelectedItem.ToString();
             // The shared static image list is detached before the list is disposed, so it stays
             // usable for later editors.
-            vb.ioma = null;
+            vb.Images = null;
         }
         return value;
     }

@@ -18,7 +18,7 @@ public class iomadu : Form
   private DevExpress.XtraEditors.ProgressBarControl progress;
   private System.ComponentModel.Container components;
   private iocayw symbols;
-  private iomcn worker;
+  private qualelia.Controls.AsyncWorker worker;
   private int progressOffset;
   private int progressRange;
 
@@ -75,16 +75,16 @@ public class iomadu : Form
   {
     base.OnLoad(e);
 
-    worker = new iomcn();
-    worker.iomc = true;
-    worker.iomb = false;
-    worker.ioma += worker_DoWork;
-    worker.iomc += worker_Completed;
-    worker.iomb += worker_ProgressChanged;
-    worker.ioma();
+    worker = new qualelia.Controls.AsyncWorker();
+    worker.WorkerReportsProgress = true;
+    worker.WorkerSupportsCancellation = false;
+    worker.DoWork += worker_DoWork;
+    worker.RunWorkerCompleted += worker_Completed;
+    worker.ProgressChanged += worker_ProgressChanged;
+    worker.RunWorkerAsync();
   }
 
-  private void worker_DoWork(object sender, iomcp e)
+  private void worker_DoWork(object sender, qualelia.Controls.WorkerDoWorkEventArgs e)
   {
     iocayt callback = delegate(int progress2, int max2)
     {
@@ -99,7 +99,7 @@ public class iomadu : Form
     progressOffset = progressRange;
   }
 
-  private void worker_Completed(object sender, iomcs e)
+  private void worker_Completed(object sender, qualelia.Controls.WorkerCompletedEventArgs e)
   {
     // Forces the bar to full even if the last callback was below max; setting DialogResult then
     // closes the modal dialog.
@@ -107,15 +107,15 @@ public class iomadu : Form
     DialogResult = DialogResult.OK;
   }
 
-  private void worker_ProgressChanged(object sender, iomcq e)
+  private void worker_ProgressChanged(object sender, qualelia.Controls.WorkerProgressEventArgs e)
   {
-    progress.Position = e.ioma;
+    progress.Position = e.ProgressPercentage;
   }
 
   private void UpdateProgress(int progress, int max)
   {
     // Scales a callback step into percent, e.g. progress 30 of max 60 gives 0 + 0.5 * 100 = 50.
     int prog = progressOffset + (int)((float)progress / (float)max * progressRange);
-    worker.ioma(prog);
+    worker.ReportProgress(prog);
   }
 }

@@ -24,7 +24,7 @@ class iomafa : iomjl
 		addRowPending = new bool[2];
 
 		this.InitializeComponent();
-		connectionControl = new iomaev();
+		connectionControl = new MelsecConnControl();
 
 		// make sure the first tab is statistics, the second connection etc.
 		iomcv.SelectedIndex = 0;
@@ -45,7 +45,7 @@ class iomafa : iomjl
 		iomde.iomb.RowCellStyle += OnGridRowCellStyle;
 
 		// diagnose tab
-		diagnosticsControl = new iomaey(this);
+		diagnosticsControl = new qualelia.Dynamic.Profinet.MelsecDiagnoseControl(this);
 		diagnosticsControl.Dock = DockStyle.Fill;
 
 		AutoScaleMode = AutoScaleMode.None;
@@ -86,11 +86,11 @@ class iomafa : iomjl
 		}
 	}
 		
-	protected iomaev connectionControl;
+	protected MelsecConnControl connectionControl;
 	protected TabPage connectionTab;
 	protected TabPage diagnosticsTab;
 
-	private iomaey diagnosticsControl;
+	private qualelia.Dynamic.Profinet.MelsecDiagnoseControl diagnosticsControl;
 
 	private ToolStripMenuItem operandModeMenu;
 	private ToolStripMenuItem octalMenu;
@@ -105,7 +105,7 @@ class iomafa : iomjl
 	protected bool[] addRowPending;
 	protected bool isLoading;
 
-	private iomafc browser;
+	private qualelia.Plugins.Mitsubishi.MelsecOperandEditForm browser;
 	#endregion
 
 	public void RefreshOperands()
@@ -123,7 +123,7 @@ class iomafa : iomjl
 		// connection
 		if (connectionTab == null)
 		{
-			connectionTab = new TabPage(global::iomf.ioma("Connection"), connectionControl.ioma, iomcv.ImageList, (int)AppIcons.Connection);
+			connectionTab = new TabPage(global::iomf.ioma("Connection"), connectionControl.ConfigControl, iomcv.ImageList, (int)AppIcons.Connection);
 			// The connection tab is kept at index 1. It is re-inserted if other tabs moved it.
 			iomcv.TabPages.Insert(1, connectionTab);
 		}
@@ -177,7 +177,7 @@ class iomafa : iomjl
 	{
 		base.ionk();
 		linkAddParams.Enabled = !iomcz.IsReadOnly;
-		connectionControl.ioma(iomcz.IsReadOnly);
+		connectionControl.SetReadOnly(iomcz.IsReadOnly);
 	}
 
 	public override void iomax(object config, object data)
@@ -187,13 +187,13 @@ class iomafa : iomjl
 		base.iomax(config, data);
 		isLoading = false;
 		moduleData = data as iocakb;
-		connectionControl.ioma(moduleData);
-		diagnosticsControl.ioma(iomcz, iomdf);
+		connectionControl.LoadData(moduleData);
+		diagnosticsControl.ShowConfigurationGroup(iomcz, iomdf);
 	}
 
 	public override void iomay()
 	{
-		connectionControl.ioma();
+		connectionControl.SaveData();
 		base.iomay();
 	}
 
@@ -203,11 +203,11 @@ class iomafa : iomjl
 		// and drops those whose id does not match iomdh.
 		if (connectionTab.Selected)
 		{
-			connectionControl.ioma(provider, requests, ref requestId);
+			connectionControl.AddDiagnoseRequests(provider, requests, ref requestId);
 		}
 		else if (diagnosticsTab.Selected)
 		{
-			diagnosticsControl.ioma(provider, requests, ref requestId);
+			diagnosticsControl.AddRequests(provider, requests, ref requestId);
 		}
 		else if (iomdb.Selected)
 		{
@@ -221,11 +221,11 @@ class iomafa : iomjl
 			return; // ignore result
 		if (connectionTab.Selected)
 		{
-			connectionControl.ioma(results);
+			connectionControl.HandleDiagnoseResults(results);
 		}
 		else if (diagnosticsTab.Selected)
 		{
-			diagnosticsControl.ioma(results);
+			diagnosticsControl.DiagnoseResponse(results);
 		}
 		else if (iomdb.Selected)
 		{
@@ -262,7 +262,7 @@ class iomafa : iomjl
 		{
 			if (dataRow.iojh != "")
 			{
-				browser.ioma(dataRow.Operand);
+				browser.SetOperand(dataRow.Operand);
 			}
 			else
 			{
@@ -278,7 +278,7 @@ class iomafa : iomjl
 					{
 						MelsecOperand op = new MelsecOperand(prevDataRow.Operand);
 						op.AdvanceAddress();
-						browser.ioma(op);
+						browser.SetOperand(op);
 					}
 				}
 			}
@@ -295,7 +295,7 @@ class iomafa : iomjl
 
 		if (tpOld == connectionTab)
 		{
-			connectionControl.ioma(); // stop status timer
+			connectionControl.SaveData(); // stop status timer
 			iomcx.Refresh(); // dunno why this is necessary
 		}
 
@@ -304,14 +304,14 @@ class iomafa : iomjl
 		{
 			if (tpNew == iomdb)
 			{
-				browser.ioma = DataTypeMode.Analog;
+				browser.DataType = DataTypeMode.Analog;
 				// The handler is called directly so the browser follows the focused row of the
 				// newly shown list. Handle -1 stands for "no previous row".
 				OnGridFocusedRowChanged(iomdd.iomb, new FocusedRowChangedEventArgs(-1, iomdd.iomb.FocusedRowHandle));
 			}
 			else if (tpNew == iomdc)
 			{
-				browser.ioma = DataTypeMode.Digital;
+				browser.DataType = DataTypeMode.Digital;
 				OnGridFocusedRowChanged(iomde.iomb, new FocusedRowChangedEventArgs(-1, iomde.iomb.FocusedRowHandle));
 			}
 		}
@@ -687,10 +687,10 @@ class iomafa : iomjl
 	}
 
 	/// <summary>Open context menu in browser when right-clicking gridcontrol.</summary>
-	protected void OnGridContextMenuNeeded(object sender, iomcb e)
+	protected void OnGridContextMenuNeeded(object sender, qualelia.Controls.GridContextMenuEventArgs e)
 	{
 		// not when in detail view
-		if (e.ioma.Column != null && ((BaseView) e.ioma.Column.View).IsDetailView)
+		if (e.HitInfo.Column != null && ((BaseView) e.HitInfo.Column.View).IsDetailView)
 			return;
 
 		if (operandModeMenu == null)
@@ -723,7 +723,7 @@ class iomafa : iomjl
 				break;
 		}
 
-		e.ioma.Items.Add(operandModeMenu);
+		e.TopMenu.Items.Add(operandModeMenu);
 	}
 
 	/// <summary>Handles context sensitive menu actions</summary>
@@ -905,11 +905,11 @@ class iomafa : iomjl
 			iomde.iomb.FocusedRowHandle = startRow;
 		}
 
-		iomafc dlg = GetBrowser();
-		dlg.ioma = true;
-		dlg.ioma = isAna ? DataTypeMode.Analog : DataTypeMode.Digital;
-		dlg.ioma = gen.iocc;
-		dlg.ioma(firstEmpty);
+		qualelia.Plugins.Mitsubishi.MelsecOperandEditForm dlg = GetBrowser();
+		dlg.AccessMode = true;
+		dlg.DataType = isAna ? DataTypeMode.Analog : DataTypeMode.Digital;
+		dlg.MelsecCmdType = gen.iocc;
+		dlg.SetOperand(firstEmpty);
 		dlg.Show();
 		dlg.Activate();
 	}
@@ -918,11 +918,11 @@ class iomafa : iomjl
 	/// Return the browser, creating it if necessary
 	/// </summary>
 	/// <returns></returns>
-	public virtual iomafc GetBrowser()
+	public virtual qualelia.Plugins.Mitsubishi.MelsecOperandEditForm GetBrowser()
 	{
 		if (browser == null)
 		{
-			browser = new iomafc(this);
+			browser = new qualelia.Plugins.Mitsubishi.MelsecOperandEditForm(this);
 			Point p = ParentForm.Location;
 			p.Offset(10, 10);
 			browser.Location = p;

@@ -609,10 +609,10 @@ public class iomafy : TreeControl {
         if (device != null) {
             // Zero means the dialog was cancelled or nothing was chosen.
             Iec61850ServerCfg_LN_Type lnType = 0;
-            using (iomafr dialog = new iomafr(imageList.Images[imageIndexLogicalNode] as Bitmap)) {
-                dialog.ioma = device.ioca();
+            using (Iec61850ServerAddLNForm dialog = new Iec61850ServerAddLNForm(imageList.Images[imageIndexLogicalNode] as Bitmap)) {
+                dialog.LNTypes = device.ioca();
                 if (dialog.ShowDialog() == DialogResult.OK) {
-                    lnType = dialog.ioma;
+                    lnType = dialog.SelectedLNType;
                 }
             }
 
@@ -630,10 +630,10 @@ public class iomafy : TreeControl {
         iockk logicalNode = node.Tag as iockk;
         if (logicalNode != null) {
             iocki dataObjectInfo = null;
-            using (iomafs dialog = new iomafs(imageList.Images[imageIndexDataObject] as Bitmap)) {
-                dialog.ioma = logicalNode.ioca();
+            using (Iec61850ServerAddNodeForm dialog = new Iec61850ServerAddNodeForm(imageList.Images[imageIndexDataObject] as Bitmap)) {
+                dialog.Nodes = logicalNode.ioca();
                 if (dialog.ShowDialog() == DialogResult.OK) {
-                    dataObjectInfo = dialog.ioma;
+                    dataObjectInfo = dialog.SelectedNode;
                 }
             }
 
@@ -648,10 +648,10 @@ public class iomafy : TreeControl {
         iockt dataObject = node.Tag as iockt;
         if (dataObject != null) {
             iockr attributeInfo = null;
-            using (iomaft dialog = new iomaft(imageList.Images[imageIndexAttribute] as Bitmap)) {
-                dialog.ioma = dataObject.ioca();
+            using (Iec61850ServerAddAttributeForm dialog = new Iec61850ServerAddAttributeForm(imageList.Images[imageIndexAttribute] as Bitmap)) {
+                dialog.Attributes = dataObject.ioca();
                 if (dialog.ShowDialog() == DialogResult.OK) {
-                    attributeInfo = dialog.ioma;
+                    attributeInfo = dialog.SelectedAttribute;
                 }
             }
 
@@ -666,10 +666,10 @@ public class iomafy : TreeControl {
         iockv attribute = node.Tag as iockv;
         if (attribute != null) {
             iocku subAttributeInfo = null;
-            using (iomafu dialog = new iomafu(imageList.Images[imageIndexAttribute] as Bitmap)) {
-                dialog.ioma = attribute.ioca();
+            using (Iec61850ServerAddCDCAttrForm dialog = new Iec61850ServerAddCDCAttrForm(imageList.Images[imageIndexAttribute] as Bitmap)) {
+                dialog.Attributes = attribute.ioca();
                 if (dialog.ShowDialog() == DialogResult.OK) {
-                    subAttributeInfo = dialog.ioma;
+                    subAttributeInfo = dialog.SelectedAttribute;
                 }
             }
 

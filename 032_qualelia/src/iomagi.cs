@@ -45,10 +45,10 @@ public class iomagi : UserControl, iomid, iomih, iomii
 	protected int iomaa;
 	protected int iomab;
 	protected int cko;
-	private iomaf hexEditor;
+	private HexViewer hexEditor;
 	protected int ckh = -1;
-	private iomau[] pda1LedSignals = new iomau[3];
-	private iomau[] pda2LedSignals = new iomau[3];
+	private dorraDor.SignalTreeComboBox[] pda1LedSignals = new dorraDor.SignalTreeComboBox[3];
+	private dorraDor.SignalTreeComboBox[] pda2LedSignals = new dorraDor.SignalTreeComboBox[3];
 	protected int[] iomu = new int[] { 62, 102, 143, 183 };
 	protected int[] iomv = new int[] { 1, 12, 23 };
 	protected Point iomw = new Point(402, 5);
@@ -161,11 +161,11 @@ public class iomagi : UserControl, iomid, iomih, iomii
 
 		for (int i = 0; i < pda1LedSignals.Length; i++)
 		{
-			ckg.ioca.ioce[i] = pda1LedSignals[i].ioma;
+			ckg.ioca.ioce[i] = pda1LedSignals[i].Value;
 		}
 		for (int i = 0; i < pda2LedSignals.Length; i++)
 		{
-			ckg.ioca.iocf[i] = pda2LedSignals[i].ioma;
+			ckg.ioca.iocf[i] = pda2LedSignals[i].Value;
 		}
 
 		hexEditor.iomac();
@@ -208,13 +208,13 @@ public class iomagi : UserControl, iomid, iomih, iomii
 
 		for (int i = 0; i < pda1LedSignals.Length; i++)
 		{
-			pda1LedSignals[i].ioma = ioConfig;
-			pda1LedSignals[i].ioma = ckg.ioca.ioce[i];
+			pda1LedSignals[i].Config = ioConfig;
+			pda1LedSignals[i].Value = ckg.ioca.ioce[i];
 		}
 		for (int i = 0; i < pda2LedSignals.Length; i++)
 		{
-			pda2LedSignals[i].ioma = ioConfig;
-			pda2LedSignals[i].ioma = ckg.ioca.iocf[i];
+			pda2LedSignals[i].Config = ioConfig;
+			pda2LedSignals[i].Value = ckg.ioca.iocf[i];
 		}
 
 		pnlDaqsEth2Settings.Visible = true;
@@ -376,13 +376,13 @@ public class iomagi : UserControl, iomid, iomih, iomii
 
 	private void InitLedSignalSelectors()
 	{
-		pda1LedSignals[0] = iomau.ioma(cbPDA1DummyGreen, AnalogFilter, true, null, 53);
-		pda1LedSignals[1] = iomau.ioma(cbPDA1DummyOrange, AnalogFilter, true, null, 53);
-		pda1LedSignals[2] = iomau.ioma(cbPDA1DummyRed, AnalogFilter, true, null, 53);
+		pda1LedSignals[0] = dorraDor.SignalTreeComboBox.Replace(cbPDA1DummyGreen, AnalogFilter, true, null, 53);
+		pda1LedSignals[1] = dorraDor.SignalTreeComboBox.Replace(cbPDA1DummyOrange, AnalogFilter, true, null, 53);
+		pda1LedSignals[2] = dorraDor.SignalTreeComboBox.Replace(cbPDA1DummyRed, AnalogFilter, true, null, 53);
 
-		pda2LedSignals[0] = iomau.ioma(cbPDA2DummyGreen, AnalogFilter, true, null, 53);
-		pda2LedSignals[1] = iomau.ioma(cbPDA2DummyOrange, AnalogFilter, true, null, 53);
-		pda2LedSignals[2] = iomau.ioma(cbPDA2DummyRed, AnalogFilter, true, null, 53);
+		pda2LedSignals[0] = dorraDor.SignalTreeComboBox.Replace(cbPDA2DummyGreen, AnalogFilter, true, null, 53);
+		pda2LedSignals[1] = dorraDor.SignalTreeComboBox.Replace(cbPDA2DummyOrange, AnalogFilter, true, null, 53);
+		pda2LedSignals[2] = dorraDor.SignalTreeComboBox.Replace(cbPDA2DummyRed, AnalogFilter, true, null, 53);
 	}
 
 	private void ReadStatusWorker(object data)
@@ -728,22 +728,22 @@ public class iomagi : UserControl, iomid, iomih, iomii
 			// The start address is clamped so a full editor page fits within the memory size: e.g.
 			// with size 4096, page 256 and saved offset 4000, reading starts at 3840; a negative
 			// result is raised to 0.
-			int addr = Math.Max(0, Math.Min(hexOffsets[physId.Position], ckg.iocb[physId.Position] - hexEditor.iomg));
+			int addr = Math.Max(0, Math.Min(hexOffsets[physId.Position], ckg.iocb[physId.Position] - hexEditor.PageByteCount));
 			// get data
-			hexBuffer = diagProvider.ReadMemory(id, addr, hexEditor.iomg);
+			hexBuffer = diagProvider.ReadMemory(id, addr, hexEditor.PageByteCount);
 			if (hexBuffer != null)
-				hexEditor.iomap(hexBuffer, addr, ckg.iocb[physId.Position]);
+				hexEditor.SetData(hexBuffer, addr, ckg.iocb[physId.Position]);
 			else
-				hexEditor.iomao(hexBuffer);
+				hexEditor.SetData(hexBuffer);
 
-			hexEditor.iomh = hexCursors[physId.Position];
+			hexEditor.CursorOffset = hexCursors[physId.Position];
 
 			cki = new DiagnoseRequest[1];
 			cki[0] = new DiagnoseRequest();
 			cki[0].RequestType = RequestPackage;
 			cki[0].Id = id;
-			cki[0].Offset = hexEditor.iome;
-			cki[0].Size = hexEditor.iomf;
+			cki[0].Offset = hexEditor.FirstVisibleAddress;
+			cki[0].Size = hexEditor.VisibleByteCount;
 			// The returned ticket is kept in ckh; iomac drops any data whose tag does not match
 			// it.
 			ckh = diagProvider.SetRequests(cki, 250);
@@ -796,7 +796,7 @@ public class iomagi : UserControl, iomid, iomih, iomii
 			byte[] package = data[0] as byte[];
 			if (package == null)
 				return;
-			hexEditor.iomas(package, 0, package.Length, 0);
+			hexEditor.UpdateData(package, 0, package.Length, 0);
 		}
 		else
 		{
@@ -895,12 +895,12 @@ public class iomagi : UserControl, iomid, iomih, iomii
 
 	private void CreateHexEditor()
 	{
-		hexEditor = new iomaf();
+		hexEditor = new HexViewer();
 
 		hexEditor.Anchor = AnchorStyles.Top | AnchorStyles.Bottom;
-		hexEditor.iomao(hexBuffer);
-		hexEditor.ioma += new EventHandler(hexEditor_RangeChanged);
-		hexEditor.iomc += new iomae(hexEditor_WriteBytes);
+		hexEditor.SetData(hexBuffer);
+		hexEditor.ViewChanged += new EventHandler(hexEditor_RangeChanged);
+		hexEditor.WriteData += new iomae(hexEditor_WriteBytes);
 
 		tabHex.Controls.Add(hexEditor);
 	}
@@ -920,12 +920,12 @@ public class iomagi : UserControl, iomid, iomih, iomii
 
 			// read new package of data
 			int id = cki[0].Id;
-			hexBuffer = diagProvider.ReadMemory(id, hexEditor.iome, hexEditor.iomf);
+			hexBuffer = diagProvider.ReadMemory(id, hexEditor.FirstVisibleAddress, hexEditor.VisibleByteCount);
 			if (hexBuffer != null)
-				hexEditor.iomat(hexBuffer, 0, hexBuffer.Length, 0, hexEditor.iome);
+				hexEditor.ReplaceData(hexBuffer, 0, hexBuffer.Length, 0, hexEditor.FirstVisibleAddress);
 
-			cki[0].Offset = hexEditor.iome;
-			cki[0].Size = hexEditor.iomf;
+			cki[0].Offset = hexEditor.FirstVisibleAddress;
+			cki[0].Size = hexEditor.VisibleByteCount;
 			ckh = diagProvider.SetRequests(cki, 250);
 		}
 	}
@@ -951,8 +951,8 @@ public class iomagi : UserControl, iomid, iomih, iomii
 		// Positions outside the 11 saved slots are ignored rather than stored.
 		if (connectorPid.Position >= 0 && connectorPid.Position < hexOffsets.Length)
 		{
-			hexOffsets[connectorPid.Position] = hexEditor.iome;
-			hexCursors[connectorPid.Position] = hexEditor.iomh;
+			hexOffsets[connectorPid.Position] = hexEditor.FirstVisibleAddress;
+			hexCursors[connectorPid.Position] = hexEditor.CursorOffset;
 		}
 	}
 	#endregion

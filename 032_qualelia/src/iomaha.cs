@@ -18,7 +18,7 @@ internal partial class iomaha : UserControl, iomahe
 
     const int Spacing = 10;
 
-    iomsj m_diagItem;
+    qualelia.Client.IoManager.PNDiagDeviceNodeControl m_diagItem;
 
     #endregion
 
@@ -53,8 +53,8 @@ internal partial class iomaha : UserControl, iomahe
 
     public void iosx(iomls item)
     {
-        m_diagItem = item as iomsj;
-        CPNDeviceInfo deviceInfo = m_diagItem.eaz();
+        m_diagItem = item as qualelia.Client.IoManager.PNDiagDeviceNodeControl;
+        CPNDeviceInfo deviceInfo = m_diagItem.GetDeviceInfo();
         UpdateDeviceInfo(deviceInfo);
     }
 
@@ -64,7 +64,7 @@ internal partial class iomaha : UserControl, iomahe
         // the same index.
         m_requestIndex = drList.Count;
         // If there is no item or key, the request carries key 0.
-        drList.Add(new DiagnoseRequest(DiagnoseRequestType.InitPNDeviceTable, first, 0, 0) { Extra = (object)(m_diagItem?.ioma?.Key ?? 0UL) });
+        drList.Add(new DiagnoseRequest(DiagnoseRequestType.InitPNDeviceTable, first, 0, 0) { Extra = (object)(m_diagItem?.Device?.Key ?? 0UL) });
     }
 
     public void iosz(object[] info)
@@ -78,7 +78,7 @@ internal partial class iomaha : UserControl, iomahe
         }
         UpdateDeviceInfo(deviceInfo);
         // The item is updated even when deviceInfo is null.
-        m_diagItem.ioma(deviceInfo);
+        m_diagItem.SetDeviceInfo(deviceInfo);
     }
 
     #endregion

@@ -18,7 +18,7 @@ public class iomaif : UserControl, iomid, iomih
 
 	private DiagnoseRequest[] requests;
 
-	protected iomaf iomf;
+	protected HexViewer iomf;
 
 	private IContainer components;
 
@@ -95,16 +95,16 @@ public class iomaif : UserControl, iomid, iomih
 			// Each link owns a window of iomd bytes above the base 131072, so link 2 with 32768
 			// bytes starts at 196608.
 			this.iome = 131072 + physId.LinkNr * this.iomd;
-			byte[] array = provider.ReadMemory(id, this.iome + this.iomf.iome, this.iomf.iomf);
+			byte[] array = provider.ReadMemory(id, this.iome + this.iomf.FirstVisibleAddress, this.iomf.VisibleByteCount);
 			if (array != null)
 			{
 				// A failed read passes null on, while a successful one loads the bytes at the
 				// editor's current offset.
-				this.iomf.iomap(array, this.iomf.iome, this.iomd);
+				this.iomf.SetData(array, this.iomf.FirstVisibleAddress, this.iomd);
 			}
 			else
 			{
-				this.iomf.iomao(array);
+				this.iomf.SetData(array);
 			}
 			this.requests = this.ioov(provider);
 			// The returned id is kept so that iomac can ignore answers belonging to an earlier
@@ -146,8 +146,8 @@ public class iomaif : UserControl, iomid, iomih
 			array[0] = new DiagnoseRequest();
 			array[0].RequestType = DiagnoseRequestType.Type1RawMemory;
 			array[0].Id = (int)physId;
-			array[0].Offset = this.iome + this.iomf.iome;
-			array[0].Size = this.iomf.iomf;
+			array[0].Offset = this.iome + this.iomf.FirstVisibleAddress;
+			array[0].Size = this.iomf.VisibleByteCount;
 		}
 		if (array == null)
 		{
@@ -226,7 +226,7 @@ public class iomaif : UserControl, iomid, iomih
 		}
 		else if (this.iomh.SelectedTab == this.iomj && values[0] is byte[] array2 && this.iomj.Visible)
 		{
-			this.iomf.iomas(array2, 0, array2.Length, 0);
+			this.iomf.UpdateData(array2, 0, array2.Length, 0);
 		}
 	}
 
@@ -267,14 +267,14 @@ public class iomaif : UserControl, iomid, iomih
 
 	private void CreateHexEditor()
 	{
-		this.iomf = new iomaf();
+		this.iomf = new HexViewer();
 		this.iomf.Height = Math.Min(this.iomf.Height, this.iomj.Height - 20);
 		this.iomf.Location = new Point((this.iomj.Width - this.iomf.Width) / 2, 10);
 		this.iomf.Anchor = AnchorStyles.Top | AnchorStyles.Bottom;
 		// The editor starts with a zero-filled buffer the size of one link window.
-		this.iomf.iomao(new byte[this.iomd]);
-		this.iomf.ioma += this.OnRefreshRequested;
-		this.iomf.iomc += this.OnWriteMemory;
+		this.iomf.SetData(new byte[this.iomd]);
+		this.iomf.ViewChanged += this.OnRefreshRequested;
+		this.iomf.WriteData += this.OnWriteMemory;
 		this.iomj.Controls.Add(this.iomf);
 	}
 
@@ -304,24 +304,24 @@ public class iomaif : UserControl, iomid, iomih
 			// answer cannot overwrite the fresh bytes.
 			this.requestId = -1;
 			iDiagnoseProvider.ClearRequests();
-			byte[] array = iDiagnoseProvider.ReadMemory(this.requests[0].Id, this.iome + this.iomf.iome, this.iomf.iomf);
+			byte[] array = iDiagnoseProvider.ReadMemory(this.requests[0].Id, this.iome + this.iomf.FirstVisibleAddress, this.iomf.VisibleByteCount);
 			if (array != null)
 			{
-				this.iomf.iomat(array, 0, array.Length, 0, this.iomf.iome);
+				this.iomf.ReplaceData(array, 0, array.Length, 0, this.iomf.FirstVisibleAddress);
 			}
 			// The poll request is moved to the editor's new offset and size before it is
 			// resubmitted.
-			this.requests[0].Offset = this.iome + this.iomf.iome;
-			this.requests[0].Size = this.iomf.iomf;
+			this.requests[0].Offset = this.iome + this.iomf.FirstVisibleAddress;
+			this.requests[0].Size = this.iomf.VisibleByteCount;
 			this.requestId = iDiagnoseProvider.SetRequests(this.requests, 250);
 			return;
 		}
 		PhysId physId = ((iocarf)this.module).ioca;
 		physId.Position = 1;
-		byte[] array2 = iDiagnoseProvider.ReadMemory((int)physId, this.iome + this.iomf.iome, this.iomf.iomf);
+		byte[] array2 = iDiagnoseProvider.ReadMemory((int)physId, this.iome + this.iomf.FirstVisibleAddress, this.iomf.VisibleByteCount);
 		if (array2 != null)
 		{
-			this.iomf.iomat(array2, 0, array2.Length, 0, this.iomf.iome);
+			this.iomf.ReplaceData(array2, 0, array2.Length, 0, this.iomf.FirstVisibleAddress);
 		}
 	}
 

@@ -80,10 +80,10 @@ public partial class iomaij : UserControl, iomid, iomih, iomii
     protected bool iomal;
     protected Image iomam;
     protected Image ioman;
-    private global::iomaf hexView;
+    private global::HexViewer hexView;
     protected int cqm = -1;
-    private global::iomau[] pda1LedSelectors = new global::iomau[3];
-    private global::iomau[] pda2LedSelectors = new global::iomau[3];
+    private global::dorraDor.SignalTreeComboBox[] pda1LedSelectors = new global::dorraDor.SignalTreeComboBox[3];
+    private global::dorraDor.SignalTreeComboBox[] pda2LedSelectors = new global::dorraDor.SignalTreeComboBox[3];
     protected int[] iomz = new int[] { 62, 102, 143, 183 };
     protected int[] iomaa = new int[] { 1, 12, 23 };
     protected int iomab = 30;
@@ -209,11 +209,11 @@ public partial class iomaij : UserControl, iomid, iomih, iomii
             // left. The watchdog flag is written back only for card types.
             for (int i = 0; i < pda1LedSelectors.Length; i++)
             {
-                cqj.ioco.ioce[i] = pda1LedSelectors[i].ioma;
+                cqj.ioco.ioce[i] = pda1LedSelectors[i].Value;
             }
             for (int i = 0; i < pda2LedSelectors.Length; i++)
             {
-                cqj.ioco.iocf[i] = pda2LedSelectors[i].ioma;
+                cqj.ioco.iocf[i] = pda2LedSelectors[i].Value;
             }
         }
         else
@@ -266,13 +266,13 @@ public partial class iomaij : UserControl, iomid, iomih, iomii
             // presumably so the signal resolves against that configuration.
             for (int i = 0; i < pda1LedSelectors.Length; i++)
             {
-                pda1LedSelectors[i].ioma = ioConfig;
-                pda1LedSelectors[i].ioma = cqj.ioco.ioce[i];
+                pda1LedSelectors[i].Config = ioConfig;
+                pda1LedSelectors[i].Value = cqj.ioco.ioce[i];
             }
             for (int i = 0; i < pda2LedSelectors.Length; i++)
             {
-                pda2LedSelectors[i].ioma = ioConfig;
-                pda2LedSelectors[i].ioma = cqj.ioco.iocf[i];
+                pda2LedSelectors[i].Config = ioConfig;
+                pda2LedSelectors[i].Value = cqj.ioco.iocf[i];
             }
             if (tabControl1.TabPages.Contains(tabDiag))
             {
@@ -608,12 +608,12 @@ public partial class iomaij : UserControl, iomid, iomih, iomii
 
     private void CreateLedSelectors()
     {
-        pda1LedSelectors[0] = global::iomau.ioma(cbPDA1DummyGreen, LedSignalFilter, true, (string)null, 53);
-        pda1LedSelectors[1] = global::iomau.ioma(cbPDA1DummyOrange, LedSignalFilter, true, (string)null, 53);
-        pda1LedSelectors[2] = global::iomau.ioma(cbPDA1DummyRed, LedSignalFilter, true, (string)null, 53);
-        pda2LedSelectors[0] = global::iomau.ioma(cbPDA2DummyGreen, LedSignalFilter, true, (string)null, 53);
-        pda2LedSelectors[1] = global::iomau.ioma(cbPDA2DummyOrange, LedSignalFilter, true, (string)null, 53);
-        pda2LedSelectors[2] = global::iomau.ioma(cbPDA2DummyRed, LedSignalFilter, true, (string)null, 53);
+        pda1LedSelectors[0] = global::dorraDor.SignalTreeComboBox.Replace(cbPDA1DummyGreen, LedSignalFilter, true, (string)null, 53);
+        pda1LedSelectors[1] = global::dorraDor.SignalTreeComboBox.Replace(cbPDA1DummyOrange, LedSignalFilter, true, (string)null, 53);
+        pda1LedSelectors[2] = global::dorraDor.SignalTreeComboBox.Replace(cbPDA1DummyRed, LedSignalFilter, true, (string)null, 53);
+        pda2LedSelectors[0] = global::dorraDor.SignalTreeComboBox.Replace(cbPDA2DummyGreen, LedSignalFilter, true, (string)null, 53);
+        pda2LedSelectors[1] = global::dorraDor.SignalTreeComboBox.Replace(cbPDA2DummyOrange, LedSignalFilter, true, (string)null, 53);
+        pda2LedSelectors[2] = global::dorraDor.SignalTreeComboBox.Replace(cbPDA2DummyRed, LedSignalFilter, true, (string)null, 53);
     }
 
     private void ReadDaqsStatus(object state)
@@ -925,23 +925,23 @@ public partial class iomaij : UserControl, iomid, iomih, iomii
         {
             // The saved offset is clamped so one view window fits in the region, with a minimum of
             // 0. Example: region 0x400, window 0x100, saved 0x380 gives 0x300.
-            int offset = Math.Max(0, Math.Min(regionOffsets[physId.Position], cqj.ioch[physId.Position] - hexView.iomg));
-            memBuffer = provider.ReadMemory(id, offset, hexView.iomg);
+            int offset = Math.Max(0, Math.Min(regionOffsets[physId.Position], cqj.ioch[physId.Position] - hexView.PageByteCount));
+            memBuffer = provider.ReadMemory(id, offset, hexView.PageByteCount);
             if (memBuffer != null)
             {
-                hexView.iomap(memBuffer, offset, cqj.ioch[physId.Position]);
+                hexView.SetData(memBuffer, offset, cqj.ioch[physId.Position]);
             }
             else
             {
-                hexView.iomao(memBuffer);
+                hexView.SetData(memBuffer);
             }
-            hexView.iomh = regionCursors[physId.Position];
+            hexView.CursorOffset = regionCursors[physId.Position];
             cqn = new DiagnoseRequest[1];
             cqn[0] = new DiagnoseRequest();
             cqn[0].RequestType = RequestMemory;
             cqn[0].Id = id;
-            cqn[0].Offset = hexView.iome;
-            cqn[0].Size = hexView.iomf;
+            cqn[0].Offset = hexView.FirstVisibleAddress;
+            cqn[0].Size = hexView.VisibleByteCount;
             // The memory window is polled every 250 ms under the returned request id.
             cqm = provider.SetRequests(cqn, 250);
             return;
@@ -1013,7 +1013,7 @@ public partial class iomaij : UserControl, iomid, iomih, iomii
         }
         if (tabHex.Selected)
         {
-            hexView.iomas(data, 0, data.Length, 0);
+            hexView.UpdateData(data, 0, data.Length, 0);
             return;
         }
         if (interfaceKind == DaqSInterface || interfaceKind == DaqInterface)
@@ -1352,11 +1352,11 @@ public partial class iomaij : UserControl, iomid, iomih, iomii
 
     private void CreateHexView()
     {
-        hexView = new global::iomaf();
+        hexView = new global::HexViewer();
         hexView.Anchor = AnchorStyles.Top | AnchorStyles.Bottom;
-        hexView.iomao(memBuffer);
-        hexView.ioma += new EventHandler(hexView_ViewChanged);
-        hexView.iomc += new global::iomae(hexView_WriteData);
+        hexView.SetData(memBuffer);
+        hexView.ViewChanged += new EventHandler(hexView_ViewChanged);
+        hexView.WriteData += new global::iomae(hexView_WriteData);
         ((Control)tabHex).Controls.Add(hexView);
     }
 
@@ -1374,13 +1374,13 @@ public partial class iomaij : UserControl, iomid, iomih, iomii
             cqm = -1;
             provider.ClearRequests();
             int id = cqn[0].Id;
-            memBuffer = provider.ReadMemory(id, hexView.iome, hexView.iomf);
+            memBuffer = provider.ReadMemory(id, hexView.FirstVisibleAddress, hexView.VisibleByteCount);
             if (memBuffer != null)
             {
-                hexView.iomat(memBuffer, 0, memBuffer.Length, 0, hexView.iome);
+                hexView.ReplaceData(memBuffer, 0, memBuffer.Length, 0, hexView.FirstVisibleAddress);
             }
-            cqn[0].Offset = hexView.iome;
-            cqn[0].Size = hexView.iomf;
+            cqn[0].Offset = hexView.FirstVisibleAddress;
+            cqn[0].Size = hexView.VisibleByteCount;
             cqm = provider.SetRequests(cqn, 250);
         }
     }
@@ -1403,8 +1403,8 @@ public partial class iomaij : UserControl, iomid, iomih, iomii
             // Only positions within the 11 saved slots are stored.
             if (physId.Position >= 0 && physId.Position < regionOffsets.Length)
             {
-                regionOffsets[physId.Position] = hexView.iome;
-                regionCursors[physId.Position] = hexView.iomh;
+                regionOffsets[physId.Position] = hexView.FirstVisibleAddress;
+                regionCursors[physId.Position] = hexView.CursorOffset;
             }
         }
     }
@@ -1492,7 +1492,7 @@ public partial class iomaij : UserControl, iomid, iomih, iomii
         }
         // "0" is passed when the board diagnosis is unavailable.
         fpgaType = boardDiag != null ? boardDiag.FPGAType.ToString() : "0";
-        iomaii dialog = new iomaii((iocarl)cqj, vendorId, deviceId, fpgaType);
+        qualelia.Client.FirmwareForm dialog = new qualelia.Client.FirmwareForm((iocarl)cqj, vendorId, deviceId, fpgaType);
         dialog.ShowDialog(this);
         dialog.Dispose();
         ionl(provider);

@@ -227,7 +227,7 @@ internal class iomajf : UserControl, iomid
 
 	private CEmailAccountSettings currentAccount;
 
-	private iomdx signalRepository;
+	private qualelia.Client.Utility.Controls.Grid.RepositoryItemSignalTreeGridEdit signalRepository;
 
 	private iomajj formatRepository;
 
@@ -268,8 +268,8 @@ internal class iomajf : UserControl, iomid
 			| SignalTreeFilter.Behavior;
 		CSignalTreeEx cSignalTreeEx2 = cSignalTreeEx;
 		cSignalTreeEx2.AddSpecialNode(SignalId.Unassigned.CompactNr, IOManagerResources.iombfa, 53);
-		signalRepository = new iomdx();
-		signalRepository.ioma = cSignalTreeEx;
+		signalRepository = new qualelia.Client.Utility.Controls.Grid.RepositoryItemSignalTreeGridEdit();
+		signalRepository.SignalTree = cSignalTreeEx;
 		colChannel.ColumnEdit = signalRepository;
 		gridFields.RepositoryItems.Add(signalRepository);
 		formatRepository = new iomajj(viewFields);
@@ -862,7 +862,7 @@ internal class iomajf : UserControl, iomid
 		// Static, so every EmailFieldViewModel resolves names and text flags against this
 		// configuration. It must be set before CreateFieldViewModels runs.
 		EmailFieldViewModel.IoConfig = ioConfig;
-		signalRepository.ioma.Config = ioConfig;
+		signalRepository.SignalTree.Config = ioConfig;
 		fields = CreateFieldViewModels(emailData.iocb);
 		gridFields.DataSource = fields;
 	}

@@ -27,12 +27,12 @@ public class iomalj : UserControl, iomih, iomid, iomii
         // This call is required by the Windows Form Designer
         InitializeComponent();
 
-        memoryView = new iomaf();
+        memoryView = new HexViewer();
         memoryView.Location = new System.Drawing.Point(0, 3);
         memoryView.Height = tabHex.Height - 6;
         memoryView.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left;
-        memoryView.ioma += memoryView_RefreshRequested;
-        memoryView.iomc += WriteMemory;
+        memoryView.ViewChanged += memoryView_RefreshRequested;
+        memoryView.WriteData += WriteMemory;
         tabHex.Controls.Add(memoryView);
         tabHex.Resize += tabHex_Resize;
 
@@ -77,7 +77,7 @@ public class iomalj : UserControl, iomih, iomid, iomii
     int requestId = -1;
     DiagnoseRequest[] requests = new DiagnoseRequest[1];
     iocbv link;
-    protected iomaf memoryView;
+    protected HexViewer memoryView;
     /// <summary>
     /// Starts true so the grid shows "?" until the first active diag result arrives.
     /// </summary>
@@ -151,20 +151,20 @@ public class iomalj : UserControl, iomih, iomid, iomii
                 int remote = (int)((iocarf)link).ioca;
                 // Clears the view before the synchronous read so a failed read does not leave old
                 // bytes on screen.
-                memoryView.iomap(null as byte[], memoryView.iome, memoryViewLength);
-                byte[] m = provider.ReadMemory(remote, memoryView.iome, memoryView.iomf);
+                memoryView.SetData(null as byte[], memoryView.FirstVisibleAddress, memoryViewLength);
+                byte[] m = provider.ReadMemory(remote, memoryView.FirstVisibleAddress, memoryView.VisibleByteCount);
                 if (m is not null) {
-                    memoryView.iomap(m, memoryView.iome, memoryViewLength);
+                    memoryView.SetData(m, memoryView.FirstVisibleAddress, memoryViewLength);
                 }
                 else {
-                    memoryView.iomao(m);
+                    memoryView.SetData(m);
                 }
 
                 requests[0] = new DiagnoseRequest();
                 requests[0].RequestType = DiagnoseRequestType.Memory;
                 requests[0].Id = remote;
-                requests[0].Offset = memoryView.iome;
-                requests[0].Size = memoryView.iomf;
+                requests[0].Offset = memoryView.FirstVisibleAddress;
+                requests[0].Size = memoryView.VisibleByteCount;
             }
             // Any exception from the provider is swallowed so a lost connection does not break the
             // panel.
@@ -194,7 +194,7 @@ public class iomalj : UserControl, iomih, iomid, iomii
             byte[] bytes = data[0] as byte[];
             // Skips updates while the hex page is hidden, even if it is still the selected tab.
             if (bytes is not null && tabHex.Visible) {
-                memoryView.iomas(bytes, 0, bytes.Length, 0);
+                memoryView.UpdateData(bytes, 0, bytes.Length, 0);
             }
         }
     }
@@ -305,12 +305,12 @@ public class iomalj : UserControl, iomih, iomid, iomii
             // Drops results of the running request while it is replaced with one for the new
             // offset and size.
             requestId = -1;
-            byte[] m = d.ReadMemory(requests[0].Id, memoryView.iome, memoryView.iomf);
+            byte[] m = d.ReadMemory(requests[0].Id, memoryView.FirstVisibleAddress, memoryView.VisibleByteCount);
             if (m is not null) {
-                memoryView.iomat(m, 0, m.Length, 0, memoryView.iome);
+                memoryView.ReplaceData(m, 0, m.Length, 0, memoryView.FirstVisibleAddress);
             }
-            requests[0].Offset = memoryView.iome;
-            requests[0].Size = memoryView.iomf;
+            requests[0].Offset = memoryView.FirstVisibleAddress;
+            requests[0].Size = memoryView.VisibleByteCount;
             requestId = d.SetRequests(requests, 250);
         }
     }

@@ -10,8 +10,8 @@ using System.Windows.Forms;
 /// </summary>
 internal class iomamk : UserControl, iomamh
 {
-	private iomau unixTimeTree;
-	private iomau microsecTree;
+	private dorraDor.SignalTreeComboBox unixTimeTree;
+	private dorraDor.SignalTreeComboBox microsecTree;
 	private int timeSyncInfoIndex;
 	private System.ComponentModel.IContainer components;
 	private Label lbMicrosecSignal;
@@ -33,8 +33,8 @@ internal class iomamk : UserControl, iomamh
 		InitializeComponent();
 		
 		// --- Add Signal Trees ---
-		unixTimeTree = iomau.ioma(lbUnixTimeSignal, SignalTreeFilter.AnalogAndDigital, true, iomf.ioma("Inactive"), 52);
-		microsecTree = iomau.ioma(lbMicrosecSignal, SignalTreeFilter.AnalogAndDigital, true, iomf.ioma("Inactive"), 52);
+		unixTimeTree = dorraDor.SignalTreeComboBox.Replace(lbUnixTimeSignal, SignalTreeFilter.AnalogAndDigital, true, iomf.ioma("Inactive"), 52);
+		microsecTree = dorraDor.SignalTreeComboBox.Replace(lbMicrosecSignal, SignalTreeFilter.AnalogAndDigital, true, iomf.ioma("Inactive"), 52);
 		
 		Dock = DockStyle.Fill;
 	}
@@ -51,15 +51,15 @@ internal class iomamk : UserControl, iomamh
 
 	public void iots(qualelia.IoConfiguration.CIoConfig a)
 	{
-		unixTimeTree.ioma = a;
-		microsecTree.ioma = a;
+		unixTimeTree.Config = a;
+		microsecTree.Config = a;
 	}
 
 	public void iott(iocagx a)
 	{
 		iocbhm conf = a.iocaw;
-		unixTimeTree.ioma = conf.ioca;
-		microsecTree.ioma = conf.iocb;
+		unixTimeTree.Value = conf.ioca;
+		microsecTree.Value = conf.iocb;
 		rbIECUtcTime.Checked = conf.iocc;
 		// Exactly one of the two radio buttons is checked, so the load always leaves a choice
 		// visible.
@@ -69,8 +69,8 @@ internal class iomamk : UserControl, iomamh
 	public void iotu(iocagx a)
 	{
 		iocbhm conf = a.iocaw;
-		conf.ioca = unixTimeTree.ioma;
-		conf.iocb = microsecTree.ioma;
+		conf.ioca = unixTimeTree.Value;
+		conf.iocb = microsecTree.Value;
 		// Only the UTC button is read back; local time is stored as false.
 		conf.iocc = rbIECUtcTime.Checked;
 	}

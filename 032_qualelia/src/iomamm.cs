@@ -82,7 +82,7 @@ internal static class iomamm
 			openFileDialog.Title = aDialogTitle;
 			if (openFileDialog.ShowDialog(owner) == DialogResult.OK)
 			{
-				iomapn importDialog = null;
+				InspectraProfileImportForm importDialog = null;
 				bool accepted = false;
 				try
 				{
@@ -91,11 +91,11 @@ internal static class iomamm
 					{
 						return;
 					}
-					importDialog = new iomapn();
-					importDialog.ioma = profileBaseType;
+					importDialog = new InspectraProfileImportForm();
+					importDialog.ProfileType = profileBaseType;
 					// The dialog is shown only if it loaded the file; otherwise a resource message
 					// is shown.
-					if (importDialog.ioma(autoProfManager, protectionManager, fileName, false, true))
+					if (importDialog.InitFromDat(autoProfManager, protectionManager, fileName, false, true))
 					{
 						importDialog.StartPosition = FormStartPosition.CenterParent;
 						importDialog.ShowDialog(owner);
@@ -119,7 +119,7 @@ internal static class iomamm
 					// dialog was confirmed; the dialog is disposed afterwards in every case.
 					if (accepted)
 					{
-						aActionNewProfile(importDialog.ioma);
+						aActionNewProfile(importDialog.LoadedProfile);
 					}
 					if (importDialog != null)
 					{

@@ -296,7 +296,7 @@ internal class iomanh : UserControl {
   }
 
   private void btDiscover_Click(object sender, EventArgs e) {
-    using (iomank addressbook = new iomank())
+    using (jallaNex.OpcUAClientDiscoveryForm addressbook = new jallaNex.OpcUAClientDiscoveryForm())
     {
       // warm start: if URL isn't empty, put it into the text field
       if (!string.IsNullOrEmpty(this.tbIPAddress.Text))
@@ -304,7 +304,7 @@ internal class iomanh : UserControl {
         Uri uri;
         if (Uri.TryCreate(this.tbIPAddress.Text, UriKind.Absolute, out uri))
         {
-          addressbook.ioma = uri.Scheme + Uri.SchemeDelimiter + uri.Authority;
+          addressbook.DiscoveryUrl = uri.Scheme + Uri.SchemeDelimiter + uri.Authority;
         }
       }
 
@@ -312,7 +312,7 @@ internal class iomanh : UserControl {
       if (DialogResult.OK == dlgRes)
       {
         // User selected a node to connect to
-        COpcUAEndpoint ep = addressbook.ioma;
+        COpcUAEndpoint ep = addressbook.SelectedEndpoint;
         if (ep != null)
         {
           this.tbIPAddress.Text = ep.EndpointURI.ToString();

@@ -13,12 +13,12 @@ using qualelia.Client.IoManager;
 /// <summary>Defines the GUI</summary>
 class iomanl : UserControl, iomid, iomih
 {
-    private iomarj certificateSelector;
+    private qualelia.Client.CertificateComboBox certificateSelector;
     private iocanf config;
 
 
     private bool isOutput;
-    protected iombk layoutSaver;
+    protected jallaNex.BandedGridLayoutManager layoutSaver;
     private int requestId = 0;
 
     OpcUA.OpcUAClientConnectionInfo[] connections;
@@ -110,7 +110,7 @@ class iomanl : UserControl, iomid, iomih
             col.Caption = col.Caption.Replace("\\r\\n", "\r\n");
         }
 
-        certificateSelector = iomarj.ioma(cbDummy, "");
+        certificateSelector = qualelia.Client.CertificateComboBox.ReplaceComboBox(cbDummy, "");
     }
 
     public void iomay()
@@ -121,7 +121,7 @@ class iomanl : UserControl, iomid, iomih
         config.iocb = ckAllowInaccessible.Checked;
         config.iock = ckAllowInaccessibleSymbols.Checked;
         config.ioccx = ckStackDebug.Checked;
-        certificateSelector.ioma();
+        certificateSelector.Unbind();
     }
 
     public void iomax(object data, object context)
@@ -141,24 +141,24 @@ class iomanl : UserControl, iomid, iomih
 
         // The layout key comes from config.iokf. When it changes, the old saver's ioma runs before
         // it is dropped and a new one is made for the new key.
-        if (layoutSaver != null && layoutSaver.ioma != layoutKey)
+        if (layoutSaver != null && layoutSaver.ProfileName != layoutKey)
         {
-            layoutSaver.ioma();
+            layoutSaver.Detach();
             layoutSaver = null;
         }
 
         if (layoutSaver == null)
         {
-            layoutSaver = new iombk(bandedGridView1, layoutKey, 1);
+            layoutSaver = new jallaNex.BandedGridLayoutManager(bandedGridView1, layoutKey, 1);
         }
         else
         {
             // The key is unchanged, so the existing saver's iomb is called instead of building a
             // new one.
-            layoutSaver.iomb();
+            layoutSaver.LoadLayout();
         }
 
-        certificateSelector.ioma(new iomdj(), config);
+        certificateSelector.Bind(new iomdj(), config);
     }
 
     public void ionl(qualelia.IDiagnoseProvider provider)

@@ -34,7 +34,7 @@ public class iomanr : UserControl, iomid, iomih
     /// clears it even when loading throws.
     /// </summary>
     private bool loading;
-    private iomarj certificateSelector;
+    private CertificateComboBox certificateSelector;
     private class OpcUAServerEndpoint
     {
         private int portNr;
@@ -214,7 +214,7 @@ public class iomanr : UserControl, iomid, iomih
     private Crownwood.DotNetMagic.Controls.TabPage tabTags;
     private System.Windows.Forms.SplitContainer scMain;
     private System.Windows.Forms.Panel panelTags;
-    private iomanc treeOpcUA;
+    private OpcUaServerTreeControl treeOpcUA;
     private System.Windows.Forms.ToolStrip tsTags;
     private System.Windows.Forms.ToolStripButton tsbNew;
     private System.Windows.Forms.ToolStripButton tsbImportNodeSet;
@@ -368,7 +368,7 @@ public class iomanr : UserControl, iomid, iomih
         this.subscriptionDiags = new List<OpcUaServerSubscriptionDiag>();
         this.gridCtrlSubscriptions.DataSource = this.subscriptionDiags;
 
-        this.certificateSelector = iomarj.ioma(cbDummy, "");
+        this.certificateSelector = CertificateComboBox.ReplaceComboBox(cbDummy, "");
     }
     public qualelia.IoConfiguration.NetworkConfiguration ioma
     {
@@ -392,8 +392,8 @@ public class iomanr : UserControl, iomid, iomih
             // the end of iomay.
             OpcUAServerTag_DataTypeEditor.ClientEditor = dataTypeEditorClient;
             iocaog.ioca = tagEditorClient;
-            treeOpcUA.ioma = ctl;
-            treeOpcUA.ioma = serverConfig;
+            treeOpcUA.IoConfig = ctl;
+            treeOpcUA.Configuration = serverConfig;
             this.treePDASignals.Config = ctl.CreateConfiguration();
             if (ctl.ioccx.ioca(138))
             {
@@ -508,7 +508,7 @@ public class iomanr : UserControl, iomid, iomih
             foreach (var endpointUri in serverConfig.ioco)
                 this.endpoints.Add(new iomanr.OpcUAServerEndpoint(endpointUri));
             this.btRemoveEndpoint.Enabled = this.endpoints.Count > 0;
-            this.treeOpcUA.ioma(serverConfig.iocu);
+            this.treeOpcUA.RestoreCheckedSignals(serverConfig.iocu);
             // Setting Checked to the value a box already has raises no CheckedChanged, so these
             // handlers are called directly to bring the dependent enabled states in line with the
             // loaded values.
@@ -537,7 +537,7 @@ public class iomanr : UserControl, iomid, iomih
                 catch (Exception)
                 { }
             }
-            certificateSelector.ioma(new iomdj(), serverConfig);
+            certificateSelector.Bind(new iomdj(), serverConfig);
         }
         finally
         {
@@ -569,7 +569,7 @@ public class iomanr : UserControl, iomid, iomih
             this.serverConfig.iocd = iocanr.Comment1And2;
         }
         this.serverConfig.iocu.Clear();
-        this.treeOpcUA.ioma(this.treeOpcUA.Nodes, serverConfig.iocu);
+        this.treeOpcUA.CollectCheckedSignals(this.treeOpcUA.Nodes, serverConfig.iocu);
         this.propGridCtrl.SelectedObject = null;
         TBHelper.Update(tbCurVal, "");
         // 0 marks the minimum publishing rate as unused.
@@ -619,7 +619,7 @@ public class iomanr : UserControl, iomid, iomih
             this.serverConfig.ioco.Add(ep.EndpointURI);
         OpcUAServerTag_DataTypeEditor.ClientEditor = null;
         iocaog.ioca = null;
-        this.certificateSelector.ioma();
+        this.certificateSelector.Unbind();
     }
     /// <summary>
     /// Enables toolbar buttons from the tree selection. Copy and paste need exactly one selected
@@ -640,7 +640,7 @@ public class iomanr : UserControl, iomid, iomih
             if (tag != null)
             {
                 canCopy = tag.iocp.HasFlag(iocant.TestReadEnabled);
-                canPaste = this.treeOpcUA.ioma(tag.GetType());
+                canPaste = this.treeOpcUA.CanPaste(tag.GetType());
             }
         }
         foreach (Crownwood.DotNetMagic.Controls.Node node in this.treeOpcUA.SelectedNodes)
@@ -831,7 +831,7 @@ public class iomanr : UserControl, iomid, iomih
         }
         else
         {
-            this.treeOpcUA.ioma(tag);
+            this.treeOpcUA.UpdateSelectedNode(tag);
             return;
         }
     }
@@ -1068,7 +1068,7 @@ public class iomanr : UserControl, iomid, iomih
             return;
         serverConfig.iocc = ckAutoPublish.Checked;
         propGridCtrl.SelectedObject = null;
-        treeOpcUA.ioma();
+        treeOpcUA.RebuildTree();
     }
     /// <summary>
     /// After confirmation, clears iocu, iocv and iocw together and rebuilds the tree. Declining
@@ -1081,7 +1081,7 @@ public class iomanr : UserControl, iomid, iomih
         serverConfig.iocu.Clear();
         serverConfig.iocv.Clear();
         serverConfig.iocw.Clear();
-        treeOpcUA.ioma();
+        treeOpcUA.RebuildTree();
     }
     private void tsbImportNodeSet_Click(object sender, EventArgs e)
     {
@@ -1102,7 +1102,7 @@ public class iomanr : UserControl, iomid, iomih
             { return; }
         }
         ImportNodeSet(filepath);
-        treeOpcUA.ioma();
+        treeOpcUA.RebuildTree();
     }
     /// <summary>
     /// Unassigns the signal of every selected node and of all its descendants. A node reached
@@ -1248,19 +1248,19 @@ public class iomanr : UserControl, iomid, iomih
     }
     private void tsbDelete_Click(object sender, EventArgs e)
     {
-        this.treeOpcUA.ioma(sender, e);
+        this.treeOpcUA.RemoveSelected(sender, e);
     }
     private void tsbCopy_Click(object sender, EventArgs e)
     {
-        this.treeOpcUA.iomc(sender, e);
+        this.treeOpcUA.CopySelected(sender, e);
     }
     private void tsbPaste_Click(object sender, EventArgs e)
     {
-        this.treeOpcUA.iomd(sender, e);
+        this.treeOpcUA.PasteCopied(sender, e);
     }
     private void tsbMapServerMod_Click(object sender, EventArgs e)
     {
-        this.treeOpcUA.iome(sender, e);
+        this.treeOpcUA.AssignToModules(sender, e);
     }
     private void ckBrowseNamesForNodeId_CheckedChanged(object sender, EventArgs e)
     {
@@ -1268,7 +1268,7 @@ public class iomanr : UserControl, iomid, iomih
             return;
         serverConfig.iocx = ckBrowseNamesForNodeId.Checked ? iocanu.NodeId : iocanu.BrowseNames;
         propGridCtrl.SelectedObject = null;
-        treeOpcUA.ioma();
+        treeOpcUA.RebuildTree();
     }
     protected override void Dispose(bool disposing)
     {
@@ -1310,7 +1310,7 @@ public class iomanr : UserControl, iomid, iomih
         this.tabTags = new Crownwood.DotNetMagic.Controls.TabPage();
         this.scMain = new System.Windows.Forms.SplitContainer();
         this.panelTags = new System.Windows.Forms.Panel();
-        this.treeOpcUA = new iomanc();
+        this.treeOpcUA = new OpcUaServerTreeControl();
         this.tsTags = new System.Windows.Forms.ToolStrip();
         this.tsbNew = new System.Windows.Forms.ToolStripButton();
         this.tsbImportNodeSet = new System.Windows.Forms.ToolStripButton();
@@ -1691,14 +1691,14 @@ public class iomanr : UserControl, iomid, iomih
         // 
         this.treeOpcUA.AllowDrop = true;
         this.treeOpcUA.CheckStates = Crownwood.DotNetMagic.Controls.CheckStates.Standard;
-        this.treeOpcUA.ioma = (iocaoe)null;
+        this.treeOpcUA.Configuration = (iocaoe)null;
         resources.ApplyResources(this.treeOpcUA, "treeOpcUA");
         this.treeOpcUA.FocusNode = null;
         this.treeOpcUA.HideLineNodes = null;
         this.treeOpcUA.HotBackColor = System.Drawing.Color.Empty;
         this.treeOpcUA.HotForeColor = System.Drawing.Color.Empty;
         this.treeOpcUA.HotTrack = false;
-        this.treeOpcUA.ioma = (iocagx)null;
+        this.treeOpcUA.IoConfig = (iocagx)null;
         this.treeOpcUA.LabelEdit = false;
         this.treeOpcUA.Name = "treeOpcUA";
         this.treeOpcUA.PathSeparator = "^";

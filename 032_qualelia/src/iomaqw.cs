@@ -14,7 +14,7 @@ public class iomaqw : UserControl, iomid, iomih, iomii
   /// </summary>
   protected int activeRequestId = -1;
   private const int MemoryRegionCount = 3;
-  private iomaf hexView;
+  private HexViewer hexView;
   private IContainer components;
   private ComboBox cbMemRegion;
   private Label lbMemRegion;
@@ -128,20 +128,20 @@ public class iomaqw : UserControl, iomid, iomih, iomii
       return;
     // The saved offset is clamped so a full window fits. With region 1024, window 256 and saved
     // 900, it reads from 768. A region smaller than the window starts at 0.
-    int num1 = Math.Max(0, Math.Min(this.regionOffsets[physId1.Position], this.currentInterface.iocb[physId1.Position] - this.hexView.iomg));
+    int num1 = Math.Max(0, Math.Min(this.regionOffsets[physId1.Position], this.currentInterface.iocb[physId1.Position] - this.hexView.PageByteCount));
     // An immediate read fills the view at once, and the cyclic request then keeps it updated.
-    this.memoryBuffer = provider.ReadMemory(id, num1, this.hexView.iomg);
+    this.memoryBuffer = provider.ReadMemory(id, num1, this.hexView.PageByteCount);
     if (this.memoryBuffer != null)
-      this.hexView.iomap(this.memoryBuffer, num1, this.currentInterface.iocb[physId1.Position]);
+      this.hexView.SetData(this.memoryBuffer, num1, this.currentInterface.iocb[physId1.Position]);
     else
-      this.hexView.iomao(this.memoryBuffer);
-    this.hexView.iomh = this.regionCursors[physId1.Position];
+      this.hexView.SetData(this.memoryBuffer);
+    this.hexView.CursorOffset = this.regionCursors[physId1.Position];
     this.diagnoseRequests = new qualelia.DiagnoseRequest[1];
     this.diagnoseRequests[0] = new qualelia.DiagnoseRequest();
     this.diagnoseRequests[0].RequestType = qualelia.DiagnoseRequestType.MemoryReadRequest;
     this.diagnoseRequests[0].Id = id;
-    this.diagnoseRequests[0].Offset = this.hexView.iome;
-    this.diagnoseRequests[0].Size = this.hexView.iomf;
+    this.diagnoseRequests[0].Offset = this.hexView.FirstVisibleAddress;
+    this.diagnoseRequests[0].Size = this.hexView.VisibleByteCount;
     // Only results carrying this id are accepted by iomac.
     this.activeRequestId = provider.SetRequests(this.diagnoseRequests, 250);
   }
@@ -168,7 +168,7 @@ public class iomaqw : UserControl, iomid, iomih, iomii
     if (data == null)
       return;
     if (this.tabHex.Selected)
-      this.hexView.iomas(data, 0, data.Length, 0);
+      this.hexView.UpdateData(data, 0, data.Length, 0);
   }
 
   public void iombb()
@@ -179,11 +179,11 @@ public class iomaqw : UserControl, iomid, iomih, iomii
 
   private void CreateHexView()
   {
-    this.hexView = new iomaf();
+    this.hexView = new HexViewer();
     this.hexView.Anchor = AnchorStyles.Top | AnchorStyles.Bottom;
-    this.hexView.iomao(this.memoryBuffer);
-    this.hexView.ioma += new EventHandler(this.HexView_ViewChanged);
-    this.hexView.iomc += new iomae(this.HexView_WriteMemory);
+    this.hexView.SetData(this.memoryBuffer);
+    this.hexView.ViewChanged += new EventHandler(this.HexView_ViewChanged);
+    this.hexView.WriteData += new iomae(this.HexView_WriteMemory);
     this.tabHex.Controls.Add((Control) this.hexView);
   }
 
@@ -199,11 +199,11 @@ public class iomaqw : UserControl, iomid, iomih, iomii
     this.activeRequestId = -1;
     provider.ClearRequests();
     int id = this.diagnoseRequests[0].Id;
-    this.memoryBuffer = provider.ReadMemory(id, this.hexView.iome, this.hexView.iomf);
+    this.memoryBuffer = provider.ReadMemory(id, this.hexView.FirstVisibleAddress, this.hexView.VisibleByteCount);
     if (this.memoryBuffer != null)
-      this.hexView.iomat(this.memoryBuffer, 0, this.memoryBuffer.Length, 0, this.hexView.iome);
-    this.diagnoseRequests[0].Offset = this.hexView.iome;
-    this.diagnoseRequests[0].Size = this.hexView.iomf;
+      this.hexView.ReplaceData(this.memoryBuffer, 0, this.memoryBuffer.Length, 0, this.hexView.FirstVisibleAddress);
+    this.diagnoseRequests[0].Offset = this.hexView.FirstVisibleAddress;
+    this.diagnoseRequests[0].Size = this.hexView.VisibleByteCount;
     this.activeRequestId = provider.SetRequests(this.diagnoseRequests, 250);
   }
 
@@ -226,8 +226,8 @@ public class iomaqw : UserControl, iomid, iomih, iomii
     qualelia.IoConfiguration.PhysId physId = new qualelia.IoConfiguration.PhysId((uint) this.diagnoseRequests[0].Id);
     if (physId.Position < 0 || physId.Position >= this.regionOffsets.Length)
       return;
-    this.regionOffsets[physId.Position] = this.hexView.iome;
-    this.regionCursors[physId.Position] = this.hexView.iomh;
+    this.regionOffsets[physId.Position] = this.hexView.FirstVisibleAddress;
+    this.regionCursors[physId.Position] = this.hexView.CursorOffset;
   }
 
   private void cbMemRegion_SelectedIndexChanged(object sender, EventArgs e)

@@ -48,7 +48,7 @@ internal class iomaqz : iomjl
       IDiagnoseProvider3 diagnoseProvider3 = iomjp.ape.iomhb(false) as IDiagnoseProvider3;
       if (diagnoseProvider3 != null)
       {
-        int num = iomala.ioma(deviceName, DpDiagDeviceType.ENIP, diagnoseProvider3);
+        int num = qualelia.ServerConfig.DpmsDeviceControl.GetDeviceDiagIndex(deviceName, DpDiagDeviceType.ENIP, diagnoseProvider3);
         this.connections = diagnoseProvider3.DoCommandEx(DiagCommandType.GetENIPConnections, (object) new DiagnoseRequest(DiagnoseRequestType.ENIPQueryConnectionsRequest, num, 0, 0)) as List<ENIPConnectionInfo>;
         this.refreshTimer.Restart();
       }

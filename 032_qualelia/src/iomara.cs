@@ -9,13 +9,13 @@ using System.Windows.Forms;
 /// </summary>
 internal class iomara : iomjl
 {
-  private iomarb diagnosticsControl;
+  private qualelia.Controls.ENIPDiagnoseControl diagnosticsControl;
   private Crownwood.DotNetMagic.Controls.TabPage diagnosticsPage;
 
   public iomara()
   {
-    this.diagnosticsControl = new iomarb();
-    this.diagnosticsControl.ioma += new EventHandler(this.DiagnosticsControl_Changed);
+    this.diagnosticsControl = new qualelia.Controls.ENIPDiagnoseControl();
+    this.diagnosticsControl.DiagnosePageChanged += new EventHandler(this.DiagnosticsControl_Changed);
     this.iomdd.iomc = false;
     this.iomde.iomc = false;
     this.iomcv.SelectionChanged += new Crownwood.DotNetMagic.Controls.SelectTabHandler(this.OnTabSelectionChanged);

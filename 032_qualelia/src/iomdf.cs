@@ -18,7 +18,7 @@ public class iomdf : Form, IValidateCallback, IProfibusValidateCallback, IHPCiVa
 
 	protected Button btOK;
 
-	protected iomcn worker;
+	protected qualelia.Controls.AsyncWorker worker;
 
 	protected ConcurrentQueue<ValidationMessage> messageQueue;
 
@@ -52,7 +52,7 @@ public class iomdf : Form, IValidateCallback, IProfibusValidateCallback, IHPCiVa
 
 	private iomvx hpciForm;
 
-	private iomuj sdcForm;
+	private qualelia.Client.IoManager.SDCpuDiagForm sdcForm;
 
 	private iomvc profinetForm;
 
@@ -70,9 +70,9 @@ public class iomdf : Form, IValidateCallback, IProfibusValidateCallback, IHPCiVa
 		subTrees = new Dictionary<int, NodeCollection>();
 		subTrees.Add(0, tree.Nodes);
 		succeeded = false;
-		worker = new iomcn();
-		worker.ioma += this.worker_DoWork;
-		worker.iomc += this.worker_Completed;
+		worker = new qualelia.Controls.AsyncWorker();
+		worker.DoWork += this.worker_DoWork;
+		worker.RunWorkerCompleted += this.worker_Completed;
 		Icon = global::iomf.dyf("pda.ico");
 		tree.ImageList = SignalTreeImageList.List;
 		btOK.Enabled = false;
@@ -134,7 +134,7 @@ public class iomdf : Form, IValidateCallback, IProfibusValidateCallback, IHPCiVa
 
 	protected override void OnLoad(EventArgs e)
 	{
-		worker.ioma(this.mode);
+		worker.RunWorkerAsync(this.mode);
 		base.OnLoad(e);
 	}
 
@@ -361,9 +361,9 @@ public class iomdf : Form, IValidateCallback, IProfibusValidateCallback, IHPCiVa
 	/// Runs on the worker. The compressed path round-trips the config through CompressedXml, and
 	/// the config returned by the server replaces ioConfig so that callers receive it.
 	/// </summary>
-	protected virtual void worker_DoWork(object sender, iomcp e)
+	protected virtual void worker_DoWork(object sender, qualelia.Controls.WorkerDoWorkEventArgs e)
 	{
-		switch ((int)e.iomb)
+		switch ((int)e.Argument)
 		{
 		case ModeSetConfiguration:
 		{
@@ -372,12 +372,12 @@ public class iomdf : Form, IValidateCallback, IProfibusValidateCallback, IHPCiVa
 			IIoManager ioManager = serverManager.GetIoManager();
 			if (!(ioManager is IIoManagerCompressedXml compressedManager))
 			{
-				e.ioma = ioManager.SetNewIOConfiguration(ref ioConfig, this);
+				e.Result = ioManager.SetNewIOConfiguration(ref ioConfig, this);
 			}
 			else
 			{
 				CompressedXml xml = ((iocagx)ioConfig).ioccc();
-				e.ioma = compressedManager.SetNewIOConfigurationCompressed(ref xml, this);
+				e.Result = compressedManager.SetNewIOConfigurationCompressed(ref xml, this);
 				ioConfig = iocagx.ioccd(xml);
 				compressedXml = xml;
 			}
@@ -389,11 +389,11 @@ public class iomdf : Form, IValidateCallback, IProfibusValidateCallback, IHPCiVa
 			IIoManager ioManager = serverManager.GetIoManager();
 			if (!(ioManager is IIoManagerCompressedXml compressedManager))
 			{
-				e.ioma = ioManager.ValidateIOConfiguration(ref ioConfig, true, this);
+				e.Result = ioManager.ValidateIOConfiguration(ref ioConfig, true, this);
 				break;
 			}
 			CompressedXml xml = ((iocagx)ioConfig).ioccc();
-			e.ioma = compressedManager.ValidateIOConfigurationCompressed(ref xml, true, this);
+			e.Result = compressedManager.ValidateIOConfigurationCompressed(ref xml, true, this);
 			ioConfig = iocagx.ioccd(xml);
 			compressedXml = xml;
 			break;
@@ -404,21 +404,21 @@ public class iomdf : Form, IValidateCallback, IProfibusValidateCallback, IHPCiVa
 	/// <summary>
 	/// The run succeeds only if the result is the boolean true and no exception occurred.
 	/// </summary>
-	protected void worker_Completed(object sender, iomcs e)
+	protected void worker_Completed(object sender, qualelia.Controls.WorkerCompletedEventArgs e)
 	{
-		succeeded = e.iomc is bool && (bool)e.iomc;
-		if (e.ioma != null)
+		succeeded = e.Result is bool && (bool)e.Result;
+		if (e.Error != null)
 		{
 			succeeded = false;
-			messageQueue.Enqueue(new ValidationMessage(0, qualeliaMessageType.ERROR, e.ioma.Message, 52));
+			messageQueue.Enqueue(new ValidationMessage(0, qualeliaMessageType.ERROR, e.Error.Message, 52));
 			// On stop protection, flush the messages first so the user sees them, then ask. The
 			// default button is No.
-			if (e.ioma is StopPreventionException)
+			if (e.Error is StopPreventionException)
 			{
 				ProcessMessages();
 				tree.Invalidate();
 				tree.Update();
-				string text = e.ioma.Message + "\r\n\r\n" + GetOverruleStopPreventionText();
+				string text = e.Error.Message + "\r\n\r\n" + GetOverruleStopPreventionText();
 				if (MessageBox.Show(this, text, MessageCaption ?? Text, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2) == DialogResult.Yes)
 				{
 					// Force deactivation through the diagnose provider, then restart the same
@@ -428,7 +428,7 @@ public class iomdf : Form, IValidateCallback, IProfibusValidateCallback, IHPCiVa
 						diagnoseProvider.DoCommand(DiagCommandType.ForceDeactivate, null);
 					}
 					serverManager.GetIoManager()?.DeleteDiagnoseProvider();
-					worker.ioma(mode);
+					worker.RunWorkerAsync(mode);
 					return;
 				}
 			}
@@ -570,7 +570,7 @@ public class iomdf : Form, IValidateCallback, IProfibusValidateCallback, IHPCiVa
 	private void ShowSDCDialog(bool value, ISDCRequestInfoProvider provider)
 	{
 		sdcForm?.Close();
-		sdcForm = new iomuj(value, provider, this);
+		sdcForm = new qualelia.Client.IoManager.SDCpuDiagForm(value, provider, this);
 		sdcForm.ShowDialog(this);
 	}
 
@@ -588,7 +588,7 @@ public class iomdf : Form, IValidateCallback, IProfibusValidateCallback, IHPCiVa
 
 	private void ShowSDCFatalError(string message)
 	{
-		sdcForm?.ioma(message);
+		sdcForm?.CurrentlyBusy(message);
 	}
 
 	public void SDCFormClosed(ContinueModeEnum continueMode, ISDCRequestInfoProvider provider)

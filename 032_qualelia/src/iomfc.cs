@@ -18,7 +18,7 @@ class iomfc
         get { return aer; }
     }
 
-    private iomdv signalDialog;
+    private qualelia.Client.Utility.Dialogs.BitSourceSignalsForm signalDialog;
     private ButtonEdit activeEdit;
     public z iomd;
     /// <summary>
@@ -57,23 +57,23 @@ class iomfc
 
         if (signalDialog == null)
         {
-            signalDialog = new iomdv();
+            signalDialog = new qualelia.Client.Utility.Dialogs.BitSourceSignalsForm();
             iome = true;
         }
 
         // The size is assigned before the one-time setup call and before the value, so both see
         // the current row's signal count.
-        signalDialog.ioma = row.ioca.Length;
+        signalDialog.NumberOfSignals = row.ioca.Length;
         if (iome)
         {
-            signalDialog.ioma();
+            signalDialog.ResetDataSource();
             iome = false;
         }
-        signalDialog.ioma = value;
+        signalDialog.CanReadLink = value;
 
         if (signalDialog.ShowDialog(view.GridControl) == DialogResult.OK)
         {
-            activeEdit.EditValue = signalDialog.ioma;
+            activeEdit.EditValue = signalDialog.CanReadLink;
             // Closing the editor pushes the chosen value into the row right away.
             view.CloseEditor();
         }

@@ -26,7 +26,7 @@ internal class iomhr {
 					// otherwise the cast yields null and the next line throws.
 					iocud infoItem = iomhd.ioma.ioca(etherCATModule.ioca);
 					if (infoItem != null && infoItem.ioib(false)) {
-						iomhf control = iomjp.ape.iomt["EtherCATModuleControl"] as iomhf;
+						EtherCATModuleControl control = iomjp.ape.iomt["EtherCATModuleControl"] as EtherCATModuleControl;
 						if (control != null) {
 							control.iomb();
 						}
@@ -207,9 +207,9 @@ internal class iomhr {
 				}
 				text4 = Path.GetFileName(text4);
 				PaduSFWUpdateArgs args2 = new PaduSFWUpdateArgs(device.IpAddress, devicePortNr, text4, text, transferProtocol, false);
-				iomhq updateForm = new iomhq(args2, diagnose);
+				qualelia.Controls.PaduSFirmwareLoader updateForm = new qualelia.Controls.PaduSFirmwareLoader(args2, diagnose);
 				updateForm.ShowDialog(iomjp.ape);
-				string errorString = updateForm.akh;
+				string errorString = updateForm.ErrorMessage;
 				updateForm.Dispose();
 				// An empty error string means success. "UserResetNeeded" is a success that still
 				// needs a restart, which is done automatically only for localhost.

@@ -600,7 +600,7 @@ public class iomiy : UserControl, iomih, iomid, iomii {
 		}
 	}
 	private void btWriteFW_Click(object sender, EventArgs e) {
-		iomaii flash = new iomaii(this.board, this.firmwareTarget);
+		FirmwareForm flash = new FirmwareForm(this.board, this.firmwareTarget);
 		flash.ShowDialog(this);
 		flash.Dispose();
 		IDiagnoseProvider3 provider = iomjp.ape.iomhb(false) as IDiagnoseProvider3;

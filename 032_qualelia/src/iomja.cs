@@ -21,7 +21,7 @@ internal class iomja : UserControl, iomih, iomid
 
     protected TabPage iomc;
 
-    protected iomaf iomd;
+    protected HexViewer iomd;
 
     private Panel linkInfoPanel;
 
@@ -66,7 +66,7 @@ internal class iomja : UserControl, iomih, iomid
 
     protected iomiw iomx;
 
-    protected iomjd iomy;
+    protected qualelia.Plugins.Fob.FobProcControl iomy;
 
     #endregion
 
@@ -88,14 +88,14 @@ internal class iomja : UserControl, iomih, iomid
         // otherwise 0x10000 (65,536 bytes).
         iomn = largeMemory ? 0x140000 : 0x10000;
 
-        iomd = new iomaf();
+        iomd = new HexViewer();
         // Keeps the hex view at least 20 pixels shorter than its tab page.
         iomd.Height = Math.Min(iomd.Height, iomc.Height - 20);
         iomd.Location = new Point(95, 10);
         iomd.Anchor = (AnchorStyles.Top | AnchorStyles.Bottom);
-        iomd.iomao(iomp);
-        iomd.ioma += OnHexViewRefresh;
-        iomd.iomc += WriteHexBytes;
+        iomd.SetData(iomp);
+        iomd.ViewChanged += OnHexViewRefresh;
+        iomd.WriteData += WriteHexBytes;
         iomc.Controls.Add(iomd);
 
         iomv = new iomjb();
@@ -104,7 +104,7 @@ internal class iomja : UserControl, iomih, iomid
         // The standard link panel is the starting panel until the interface type is read.
         iomu = iomv;
 
-        iomy = new iomjd();
+        iomy = new qualelia.Plugins.Fob.FobProcControl();
         iomy.Dock = DockStyle.Fill;
         procInfoPanel.Controls.Add(iomy);
 
@@ -253,17 +253,17 @@ internal class iomja : UserControl, iomih, iomid
     {
         try
         {
-            iomy.ioma(iomm, provider);
+            iomy.SetModuleItem(iomm, provider);
             int id = iomm.ioca;
             // Fills the hex view with the window it currently shows before polling starts.
-            iomp = provider.ReadMemory(id, iomd.iome, iomd.iomf);
+            iomp = provider.ReadMemory(id, iomd.FirstVisibleAddress, iomd.VisibleByteCount);
             if (iomp != null)
             {
-                iomd.iomap(iomp, iomd.iome, iomn);
+                iomd.SetData(iomp, iomd.FirstVisibleAddress, iomn);
             }
             else
             {
-                iomd.iomao(iomp);
+                iomd.SetData(iomp);
             }
             iomq = ioov(provider);
             // Registers the request set for the selected tab with a 250 value and keeps the
@@ -283,7 +283,7 @@ internal class iomja : UserControl, iomih, iomid
         if (selectedTab == amu)
         {
             ArrayList list = new ArrayList();
-            iomy.ioma(list);
+            iomy.UpdateInfo(list);
             iomu.iooq(iomm, list);
             ioma(list);
             requests = (DiagnoseRequest[])list.ToArray(typeof(DiagnoseRequest));
@@ -298,7 +298,7 @@ internal class iomja : UserControl, iomih, iomid
         else if (selectedTab == procInfoTab)
         {
             ArrayList list = new ArrayList();
-            iomy.ioma(list);
+            iomy.UpdateInfo(list);
             requests = (DiagnoseRequest[])list.ToArray(typeof(DiagnoseRequest));
         }
         else if (selectedTab == iomc)
@@ -307,8 +307,8 @@ internal class iomja : UserControl, iomih, iomid
             requests[0] = new DiagnoseRequest();
             requests[0].RequestType = DiagnoseRequestType.ReadBytes;
             requests[0].Id = iomm.ioca;
-            requests[0].Offset = iomd.iome;
-            requests[0].Size = iomd.iomf;
+            requests[0].Offset = iomd.FirstVisibleAddress;
+            requests[0].Size = iomd.VisibleByteCount;
         }
 
         if (requests == null)
@@ -332,7 +332,7 @@ internal class iomja : UserControl, iomih, iomid
         TabPage selectedTab = amt.SelectedTab;
         if (selectedTab == amu)
         {
-            iomy.ioma(results);
+            iomy.OnHandleInfo(results);
             iomu.ioor(results);
             ioma(results);
             return;
@@ -347,7 +347,7 @@ internal class iomja : UserControl, iomih, iomid
 
         if (selectedTab == procInfoTab)
         {
-            iomy.ioma(results);
+            iomy.OnHandleInfo(results);
             return;
         }
 
@@ -357,7 +357,7 @@ internal class iomja : UserControl, iomih, iomid
             // entry.
             if (results[0] is byte[] bytes && iomc.Visible)
             {
-                iomd.iomas(bytes, 0, bytes.Length, 0);
+                iomd.UpdateData(bytes, 0, bytes.Length, 0);
             }
         }
     }
@@ -453,24 +453,24 @@ internal class iomja : UserControl, iomih, iomid
                 // offset and size while memory is read directly.
                 iomo = -1;
                 provider.ClearRequests();
-                iomp = provider.ReadMemory(iomq[0].Id, iomd.iome, iomd.iomf);
+                iomp = provider.ReadMemory(iomq[0].Id, iomd.FirstVisibleAddress, iomd.VisibleByteCount);
                 if (iomp != null)
                 {
-                    iomd.iomat(iomp, 0, iomp.Length, 0, iomd.iome);
+                    iomd.ReplaceData(iomp, 0, iomp.Length, 0, iomd.FirstVisibleAddress);
                 }
 
                 // The stored request is updated in place so later polling follows the hex view's
                 // new window.
-                iomq[0].Offset = iomd.iome;
-                iomq[0].Size = iomd.iomf;
+                iomq[0].Offset = iomd.FirstVisibleAddress;
+                iomq[0].Size = iomd.VisibleByteCount;
                 iomo = provider.SetRequests(iomq, 250);
             }
             else
             {
-                iomp = provider.ReadMemory(iomm.ioca, iomd.iome, iomd.iomf);
+                iomp = provider.ReadMemory(iomm.ioca, iomd.FirstVisibleAddress, iomd.VisibleByteCount);
                 if (iomp != null)
                 {
-                    iomd.iomat(iomp, 0, iomp.Length, 0, iomd.iome);
+                    iomd.ReplaceData(iomp, 0, iomp.Length, 0, iomd.FirstVisibleAddress);
                 }
             }
         }

@@ -102,7 +102,7 @@ public class iomjj : UserControl, iomih, iomid
 		fobPage.Dock = DockStyle.Fill;
 		tabInterfaces.Controls.Add(fobPage);
 
-		timingPage = new iomen();
+		timingPage = new qualelia.IOManager.Controls.GeneralTimingControl();
 		timingPage.Dock = DockStyle.Fill;
 		tabTiming.Controls.Add(timingPage);
 
@@ -2287,7 +2287,7 @@ public class iomjj : UserControl, iomih, iomid
            
 
            fobPage.ioma();
-           timingPage.ioma();
+           timingPage.CloseConfig();
 	    // Address book fields are written only while the tab is shown, because iomax loads them
 	    // only then.
 	    if (tabControl1.TabPages.Contains(tabHPCi))
@@ -2414,7 +2414,7 @@ public class iomjj : UserControl, iomih, iomid
            }
 
            fobPage.ioma(config);
-           timingPage.ioma(config);
+           timingPage.ActivatedConfig(config);
 
            // Auto-restart is refreshed on every call, unlike the fields below the isDifferent
            // check.
@@ -2976,7 +2976,7 @@ public class iomjj : UserControl, iomih, iomid
                // If the change is rejected, the spinner text is reverted to the stored interval.
                if (iomep.ioma(this, config, interval))
                {
-                   timingPage.ioma(config);
+                   timingPage.ActivatedConfig(config);
                }
                else
                {
@@ -3432,7 +3432,7 @@ public class iomjj : UserControl, iomih, iomid
        private System.Windows.Forms.NumericUpDown spWDCycle;
        private System.Windows.Forms.NumericUpDown spSlow;
        private iomfn fobPage;
-       private iomen timingPage;
+       private qualelia.IOManager.Controls.GeneralTimingControl timingPage;
 
 
 

@@ -27,7 +27,7 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
 		this.iomu(apl, storeCollapsed, restoreCollapsed, true);
 
 		// Runs only after the tree is rebuilt, so these resets see the new view and configuration.
-		iomkh.eas();
+		OPCModuleControl.ClearDiagList();
 		iomyg.ioma();
 		RepositoryItemExpressionEdit.ClearLastSelectedBuffers();
 
@@ -82,13 +82,13 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
 				apc.LabelEdit = false;
 				apc.SelectMode = SelectMode.MultiSimple;
 
-				iomkm hardwarePanel = apk["PanelHW"] as iomkm;
+				qualelia.Manager.PanelHW hardwarePanel = apk["PanelHW"] as qualelia.Manager.PanelHW;
 				if (hardwarePanel == null)
 				{
-					hardwarePanel = new iomkm();
+					hardwarePanel = new qualelia.Manager.PanelHW();
 					hardwarePanel.Dock = DockStyle.Fill;
-					hardwarePanel.ioma = aqm;
-					hardwarePanel.iomb = aqq;
+					hardwarePanel.IOManager = aqm;
+					hardwarePanel.SubHeaderText = aqq;
 
 					apk["PanelHW"] = hardwarePanel;
 				}
@@ -124,19 +124,19 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
 				apc.LabelEdit = false;
 				apc.SelectMode = SelectMode.MultiExtended;
 
-				iomkl groupsPanel = apk["PanelGroups"] as iomkl;
+				qualelia.Manager.PanelGroups groupsPanel = apk["PanelGroups"] as qualelia.Manager.PanelGroups;
 				if (groupsPanel == null)
 				{
-					groupsPanel = new iomkl();
+					groupsPanel = new qualelia.Manager.PanelGroups();
 					groupsPanel.Dock = DockStyle.Fill;
-					groupsPanel.iomb = aqq;
+					groupsPanel.SubHeaderText = aqq;
 
 					apk["PanelGroups"] = groupsPanel;
 				}
 
 				// The groups panel is reused but gets a new configuration from CreateConfiguration
 				// on every switch into this view.
-				groupsPanel.ioma = apr.CreateConfiguration();
+				groupsPanel.Config = apr.CreateConfiguration();
 
 				System.Windows.Forms.Control currentGroupsControl = null;
 				if (aox.Controls.Count > 0)

@@ -257,11 +257,11 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
             return;
         node2.Text = group.iocg;
 
-        iomkm panel = aox.Controls[0] as iomkm;
+        qualelia.Manager.PanelHW panel = aox.Controls[0] as qualelia.Manager.PanelHW;
         if (apc.SelectedNode != null)
         {
-            panel.ioma = apc.SelectedNode.Text;
-            panel.iomb(apc.SelectedNode.Tag as iomls);
+            panel.HeaderText = apc.SelectedNode.Text;
+            panel.SetHeader(apc.SelectedNode.Tag as iomls);
         }
     }
 

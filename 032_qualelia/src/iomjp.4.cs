@@ -1020,7 +1020,7 @@ public partial class iomjp : Form, iomie, iocamf, iocame, cytaRio.Shared.Gui.Con
     #region Edithandling für Signalnamen / Modulnamen
     void iomdx(TreeControl sender, NodeEventArgs e)
     {
-        iomkl editor = aox.Controls[0] as iomkl;
+        qualelia.Manager.PanelGroups editor = aox.Controls[0] as qualelia.Manager.PanelGroups;
         if (editor == null)
         {
             return;
@@ -1038,7 +1038,7 @@ public partial class iomjp : Form, iomie, iocamf, iocame, cytaRio.Shared.Gui.Con
             item = (e.Node.Parent.Tag as iomls);
         }
         iocaaw group = item.ioma as iocaaw;
-        editor.iomb(group);
+        editor.Renew(group);
         iomik();
     }
     /// <summary>
@@ -1073,14 +1073,14 @@ public partial class iomjp : Form, iomie, iocamf, iocame, cytaRio.Shared.Gui.Con
         {
             iocaaw group = ((iomls)e.Node.Tag).ioma as iocaaw;
             group.iocn = e.Label;
-            iomkl editor = aox.Controls[0] as iomkl;
+            qualelia.Manager.PanelGroups editor = aox.Controls[0] as qualelia.Manager.PanelGroups;
             if (editor == null)
             {
                 return;
             }
-            editor.iomay();
+            editor.ApplyChangesToObject();
             group.iocn = e.Label;
-            editor.iomax(group, null);
+            editor.SetObject(group, null);
         }
         // Label editing and the dialog buttons are restored whether or not the new name was taken.
         apc.LabelEdit = false;
@@ -1112,10 +1112,10 @@ public partial class iomjp : Form, iomie, iocamf, iocame, cytaRio.Shared.Gui.Con
                 {
                     signalInfo.iocg = e.Label;
                     e.Cancel = false;
-                    iomapt owner = signalItem.iopc() as iomapt;
+                    qualelia.Controls.InspectraNodeControl owner = signalItem.iopc() as qualelia.Controls.InspectraNodeControl;
                     if (owner != null)
                     {
-                        owner.ioma();
+                        owner.InitControl();
                     }
                 }
             }

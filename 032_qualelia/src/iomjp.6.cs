@@ -408,18 +408,18 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
         }
         if (!e.Cancel)
         {
-            iomkm iomkm = this.apk["PanelHW"] as iomkm;
+            qualelia.Manager.PanelHW iomkm = this.apk["PanelHW"] as qualelia.Manager.PanelHW;
             if (iomkm != null)
             {
-                iomkm.ioma = null;
+                iomkm.IOManager = null;
             }
-            iomkh.eas();
+            OPCModuleControl.ClearDiagList();
             if (this.aqm != null)
             {
                 this.aqm.DeleteOPCDiagnoseProvider();
             }
             iomyg.ioma();
-            iomala.ehm();
+            qualelia.ServerConfig.DpmsDeviceControl.ClearDeviceCache();
             iomzc.edm();
             iomagf.iomaj();
             global::iomgr.ioma();

@@ -46,6 +46,7 @@ using System.Xml;
 using System.Xml.Linq;
 using System.Xml.Serialization;
 using HDCommonEventArgs = hdCommon.HDCommonEventArgs;
+using qualelia.HD.PlugIn;
 
 public partial class iomjp : System.Windows.Forms.Form, iomie, iocamf, iocame, cytaRio.Shared.Gui.Controls.IEditPreprocessors {
 

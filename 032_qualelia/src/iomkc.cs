@@ -26,7 +26,7 @@ internal class iomkc: Form
 	private DevExpress.XtraEditors.Repository.RepositoryItemTextEdit readonlyTextEdit;
 	private DevExpress.XtraGrid.Columns.GridColumn colItem;
 	private TreeView m_tvwFolders;
-	private iomke m_tree;
+	private iOpcBrowseTreeView m_tree;
 	private System.ComponentModel.Container components = null;
 	private bool m_isCapture;
 	private IOPCServerProxy m_client;
@@ -559,9 +559,9 @@ internal class iomkc: Form
 			Cursor = Cursors.WaitCursor;
 			try
 			{
-				m_tree = new iomke(m_client, m_tvwFolders);
-				m_tree.ioma += new iomkd(this.OnSelectionChange);
-				m_tree.ioma(m_channelName);
+				m_tree = new iOpcBrowseTreeView(m_client, m_tvwFolders);
+				m_tree.TreeNodeSelected += new OnTreeNodeSelectedHandler(this.OnSelectionChange);
+				m_tree.InitAndDisplayRoot(m_channelName);
 			}
 			catch(Exception)
 			{
@@ -793,21 +793,21 @@ internal class iomkc: Form
 	/// </summary>
 	private TreeNode FindFolderNode(string itemName, TreeNode node)
 	{
-		iomkf folder = node.Tag as iomkf;
+		iOpcTreeTag folder = node.Tag as iOpcTreeTag;
 		if (folder == null)
 			return node;
 		
 		// first time expand
-		if (folder.iomb == null)
-			m_tree.ioma(node);
+		if (folder.m_olaSubItems == null)
+			m_tree.GetChildItemsAndNodes(node);
 		
 		foreach (TreeNode n in node.Nodes)
 		{
-			iomkf fold = n.Tag as iomkf;
+			iOpcTreeTag fold = n.Tag as iOpcTreeTag;
 			
 			if (fold != null)
 			{
-				if (itemName.StartsWith(fold.ioma))
+				if (itemName.StartsWith(fold.m_strLocalID))
 					return FindFolderNode(itemName, n);
 			}
 		}
@@ -827,7 +827,7 @@ internal class iomkc: Form
 	}
 
 	#region ------------ tree, grid related events ------------------------------------
-	private void OnSelectionChange(iomkf folder)
+	private void OnSelectionChange(iOpcTreeTag folder)
 	{
 		// Multi-select is switched off while the data source and focus are reset, so resetting
 		// focus does not add rows to the old selection. The original setting is restored
@@ -838,13 +838,13 @@ internal class iomkc: Form
 		gridView1.FocusedRowHandle = 0;
 		gridView1.ClearSelection();
 		
-		if (folder.iomb == null)
+		if (folder.m_olaSubItems == null)
 		{
 			gridControl1.DataSource = new OPCItem[] { };
 		}
 		else
 		{
-			gridControl1.DataSource = folder.iomb;
+			gridControl1.DataSource = folder.m_olaSubItems;
 		}
 		
 		gridView1.FocusedRowHandle = 0;

@@ -57,11 +57,11 @@ public class iomla : UserControl, iomid, iomih, iomii
         tbDiagOffset.DataBindings.Add("Enabled", ckEnableDiagCounters, "Checked");
         tbResetOffset.DataBindings.Add("Enabled", ckEnableDiagCounters, "Checked");
 
-        warningControl = new iomak();
+        warningControl = new LabelWithHeader();
         warningControl.Location = lbWarning.Location;
         warningControl.Size = lbWarning.Size;
         warningControl.Text = lbWarning.Text;
-        warningControl.ioma = iomaj.iome;
+        warningControl.IconType = iomaj.iome;
 
         // The designer label only supplies position, size and text, and is swapped out for the
         // warning control in the same parent.
@@ -1041,25 +1041,25 @@ public class iomla : UserControl, iomid, iomih, iomii
                 tbNodeID.Text = "??";
             }
 
-            memoryBuffer = provider.ReadMemory(id, hexViewer.iome, hexViewer.iomf);
+            memoryBuffer = provider.ReadMemory(id, hexViewer.FirstVisibleAddress, hexViewer.VisibleByteCount);
             // Geheugenoffset naar viewer sturen
             if (memoryBuffer != null)
             {
                 // When the read fails, the viewer is given the null buffer instead of an offset
                 // update.
-                hexViewer.iomap(memoryBuffer, hexViewer.iome, rmInterface.ioce);
+                hexViewer.SetData(memoryBuffer, hexViewer.FirstVisibleAddress, rmInterface.ioce);
             }
             else
             {
-                hexViewer.iomao(memoryBuffer);
+                hexViewer.SetData(memoryBuffer);
             }
 
             List<DiagnoseRequest> requests = new List<DiagnoseRequest>(3);
             DiagnoseRequest request = new DiagnoseRequest();
             request.RequestType = DiagnoseRequestType.RequestReset;
             request.Id = id;
-            request.Offset = hexViewer.iome;
-            request.Size = hexViewer.iomf;
+            request.Offset = hexViewer.FirstVisibleAddress;
+            request.Size = hexViewer.VisibleByteCount;
             requests.Add(request);
 
             if (hasDiagCounters)
@@ -1206,15 +1206,15 @@ public class iomla : UserControl, iomid, iomih, iomii
 
     private void InitHexViewer()
     {
-        hexViewer = new iomaf();
+        hexViewer = new HexViewer();
         hexViewer.Height = tabHex.Height - 8;
         // The viewer is centred horizontally in the hex tab. It is anchored top and bottom only,
         // so it keeps its width and grows in height.
         hexViewer.Location = new Point(tabHex.Width / 2 - hexViewer.Width / 2, 6);
         hexViewer.Anchor = AnchorStyles.Top | AnchorStyles.Bottom;
-        hexViewer.iomao(memoryBuffer);
-        hexViewer.ioma += HexViewer_Refresh;
-        hexViewer.iomc += new iomae(HexViewer_WriteMemory);
+        hexViewer.SetData(memoryBuffer);
+        hexViewer.ViewChanged += HexViewer_Refresh;
+        hexViewer.WriteData += new iomae(HexViewer_WriteMemory);
         tabHex.Controls.Add(hexViewer);
     }
 
@@ -1230,15 +1230,15 @@ public class iomla : UserControl, iomid, iomih, iomii
             requestId = -1;
             provider.ClearRequests();
             int id = (int)((iocarg)rmInterface).iocb;
-            memoryBuffer = provider.ReadMemory(id, hexViewer.iome, hexViewer.iomf);
+            memoryBuffer = provider.ReadMemory(id, hexViewer.FirstVisibleAddress, hexViewer.VisibleByteCount);
             if (memoryBuffer != null)
             {
-                hexViewer.iomat(memoryBuffer, 0, memoryBuffer.Length, 0, hexViewer.iome);
+                hexViewer.ReplaceData(memoryBuffer, 0, memoryBuffer.Length, 0, hexViewer.FirstVisibleAddress);
             }
             // Only the memory request is changed; the diagnostic requests at later indices keep
             // their slots, so rfmDiagIndex and dmaDiagIndex stay valid.
-            diagRequests[0].Offset = hexViewer.iome;
-            diagRequests[0].Size = hexViewer.iomf;
+            diagRequests[0].Offset = hexViewer.FirstVisibleAddress;
+            diagRequests[0].Size = hexViewer.VisibleByteCount;
             requestId = provider.SetRequests(diagRequests, 250);
         }
 
@@ -1394,7 +1394,7 @@ public class iomla : UserControl, iomid, iomih, iomii
     private CheckBox ckInuse;
     private ComboBox cbSwapMode;
     private System.ComponentModel.Container components = null;
-    private iomaf hexViewer = null;
+    private HexViewer hexViewer = null;
     private iocayb rmInterface = null;
     private int requestId;
     private byte[] memoryBuffer;
@@ -1458,7 +1458,7 @@ public class iomla : UserControl, iomid, iomih, iomii
     private DevExpress.XtraGrid.Columns.GridColumn gridColumn6;
     private CheckBox ckEnableStatusLed;
     private CheckBox ckForceAlignment;
-    private iomak warningControl;
+    private LabelWithHeader warningControl;
 
     bool hasDiagCounters;
     qualelia.DiagnoseRequest[] diagRequests;

@@ -433,7 +433,7 @@ class MinMaxEditor
         if (signal == null)
             return;
 
-        using (iombv form = new iombv(signal))
+        using (qualelia.Plugins.MinMaxForm form = new qualelia.Plugins.MinMaxForm(signal))
         {
             form.Location = owner.PointToScreen(new Point(edit.Right - form.Width, edit.Bottom + 2));
             if (form.ShowDialog(owner) == DialogResult.OK)

@@ -37,7 +37,7 @@ public class iomva : UserControl, iomih, iomid
 	private qualelia.DiagnoseRequest[] requests;
 	private byte[] memory;
 	private iocaxr link;
-	protected iomaf hexView;
+	protected HexViewer hexView;
 
 	public iomva()
 	{
@@ -49,14 +49,14 @@ public class iomva : UserControl, iomih, iomid
 
 		InitializeComponent();
 
-		hexView = new iomaf();
+		hexView = new HexViewer();
 
 		hexView.Location = new Point(0, 0);
 		hexView.Height = pnlHex.Height;
 		hexView.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left; // width should be automatic
-		hexView.iomao(memory);
-		hexView.ioma += hexView_RangeChanged;
-		hexView.iomc += hexView_DataChanged;
+		hexView.SetData(memory);
+		hexView.ViewChanged += hexView_RangeChanged;
+		hexView.WriteData += hexView_DataChanged;
 
 		pnlHex.Controls.Add(hexView);
 	}
@@ -240,7 +240,7 @@ public class iomva : UserControl, iomih, iomid
 			if (data == null)
 				data = new byte[MemorySize];
 			// Fills the hex view from its current offset, not from zero.
-			hexView.iomap(data, hexView.iome, MemorySize);
+			hexView.SetData(data, hexView.FirstVisibleAddress, MemorySize);
 
 			// get specific info
 			qualelia.IoConfiguration.CRawEtherLinkInfo info = (provider as qualelia.IDiagnoseProvider3).DoCommandEx(qualelia.DiagCommandType.GetRawEtherLinkInfo, link.ioca.LinkNr) as qualelia.IoConfiguration.CRawEtherLinkInfo;
@@ -267,8 +267,8 @@ public class iomva : UserControl, iomih, iomid
 			requests[0].Id = memoryId;
 			// Only the range visible in the hex view is polled, which keeps the cyclic request
 			// small.
-			requests[0].Offset = hexView.iome;
-			requests[0].Size = hexView.iomf;
+			requests[0].Offset = hexView.FirstVisibleAddress;
+			requests[0].Size = hexView.VisibleByteCount;
 			requests[1] = new qualelia.DiagnoseRequest();
 			requests[1].RequestType = qualelia.DiagnoseRequestType.REDiag;
 			requests[1].Id = link.ioca.LinkNr;
@@ -300,7 +300,7 @@ public class iomva : UserControl, iomih, iomid
 			data = new byte[MemorySize];
 		// Results already cover only the requested window, so they are placed at position 0 of the
 		// view's data.
-		hexView.iomas(data, 0, data.Length, 0);
+		hexView.UpdateData(data, 0, data.Length, 0);
 
 		// set specific info
 		qualelia.Driver.CREDiag diag = results[1] as qualelia.Driver.CREDiag;
@@ -360,13 +360,13 @@ public class iomva : UserControl, iomih, iomid
 			requestId = -1; // ignore responses until the new request is set
 			// Only the visible range is read; a null answer leaves the hex view as it was but
 			// still updates the request.
-			memory = provider.ReadMemory(requests[0].Id, hexView.iome, hexView.iomf);
+			memory = provider.ReadMemory(requests[0].Id, hexView.FirstVisibleAddress, hexView.VisibleByteCount);
 			if (memory != null)
 			{
-				hexView.iomat(memory, 0, memory.Length, 0, hexView.iome);
+				hexView.ReplaceData(memory, 0, memory.Length, 0, hexView.FirstVisibleAddress);
 			}
-			requests[0].Offset = hexView.iome;
-			requests[0].Size = hexView.iomf;
+			requests[0].Offset = hexView.FirstVisibleAddress;
+			requests[0].Size = hexView.VisibleByteCount;
 			requestId = provider.SetRequests(requests, 250);
 		}
 	}

@@ -12,6 +12,7 @@ using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 using DevExpress.XtraGrid.Views.Base;
 using qualelia.Utility.Win32;
+using qualelia.HD.PlugIn;
 
 
 //--------------------------------------------------------------------------------
@@ -848,12 +849,12 @@ internal class iomvt : iomjl
 	}
 
 	//--------------------------------------------------------------------------------
-	private void OnGridPopupMenu(object sender, iomcb e)
+	private void OnGridPopupMenu(object sender, qualelia.Controls.GridContextMenuEventArgs e)
 	{
 		if (!iomcz.IsReadOnly)
 		{
-			e.ioma.Items.Add(menuUpdateSignalNames);
-			e.ioma.Items.Add(menuUpdateSignalNamesWithSymbols);
+			e.TopMenu.Items.Add(menuUpdateSignalNames);
+			e.TopMenu.Items.Add(menuUpdateSignalNamesWithSymbols);
 		}
 	}
 

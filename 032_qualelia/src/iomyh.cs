@@ -29,7 +29,7 @@ internal class iomyh : ScrollableControl
 
 	private static readonly int ScrollSpeed = 3;
 
-	private iomyj magnifier;
+	private qualelia.Client.PreviewZoomForm magnifier;
 
 	private Timer scrollTimer;
 
@@ -213,7 +213,7 @@ internal class iomyh : ScrollableControl
 		Point p = new Point(num - this.AutoScrollPosition.X, num2 - this.AutoScrollPosition.Y);
 		if (this.magnifier != null)
 		{
-			this.magnifier.ioma(p);
+			this.magnifier.UpdatePosition(p);
 		}
 		if (this.isDragging && this.dragEnd != p)
 		{
@@ -290,8 +290,8 @@ internal class iomyh : ScrollableControl
 		// A minimum scroll size equal to the image gives scrollbars for the 1:1 view.
 		this.AutoScrollMinSize = this.image.Size;
 		this.scrollTimer.Start();
-		this.magnifier = new iomyj(this.image);
-		this.magnifier.ioma(this.PointToClient(Control.MousePosition));
+		this.magnifier = new qualelia.Client.PreviewZoomForm(this.image);
+		this.magnifier.UpdatePosition(this.PointToClient(Control.MousePosition));
 		this.magnifier.Location = Screen.FromControl(this).Bounds.Location;
 		this.magnifier.Show(this.FindForm());
 		this.Invalidate();

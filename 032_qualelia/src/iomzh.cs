@@ -46,8 +46,8 @@ internal class iomzh : UserControl, iomzp
     private Label                                      label11;
     private TextBox                                    tbUdpTcIp;
     private iocbhq                                     m_device;
-    private iomzj                                      m_ecatSlotSelector;
-    private iomzi                                      m_commVarSelector;
+    private qualelia.Plugin.CtxEthercatSymbolDropDown                                      m_ecatSlotSelector;
+    private qualelia.Plugin.CTxSymbolDropDown                                      m_commVarSelector;
     private CheckBox                                   ckAllowInvalidSymbols;
     private CheckBox                                   ckAutoEnableDisable;
     private Button                                     btOpenLogFile;
@@ -78,11 +78,11 @@ internal class iomzh : UserControl, iomzp
 
         this.pnlUdp.Location = this.pnlEcat.Location;
 
-        this.m_commVarSelector = iomzi.ioma(this.cbDummyCommVar);
-        this.m_commVarSelector.ioma += this.commVarSelector_Changed;
+        this.m_commVarSelector = qualelia.Plugin.CTxSymbolDropDown.FromControl(this.cbDummyCommVar);
+        this.m_commVarSelector.OnSymbolDialogClick += this.commVarSelector_Changed;
         
-        this.m_ecatSlotSelector = iomzj.ioma(this.cbDummyEcatSlot);
-        this.m_ecatSlotSelector.ioma += this.ecatSlotSelector_Changed;
+        this.m_ecatSlotSelector = qualelia.Plugin.CtxEthercatSymbolDropDown.FromControl(this.cbDummyEcatSlot);
+        this.m_ecatSlotSelector.OnSymbolDialogClick += this.ecatSlotSelector_Changed;
     }
     
     protected override void Dispose( bool disposing )
@@ -487,8 +487,8 @@ internal class iomzh : UserControl, iomzp
 
         NumericUpDownHelper.SetIntValue( spTimeout, config.ConnectTimeout );
         btRoutes.Enabled = iomjp.ape.iomht( );
-        m_commVarSelector.ioma = iomzs.ioma.ioca(config.AddressbookName);
-        m_commVarSelector.ioma = m_device.ioca;
+        m_commVarSelector.SymbolConfiguration = iomzs.ioma.ioca(config.AddressbookName);
+        m_commVarSelector.Symbol = m_device.ioca;
         ckAutoEnableDisable.Checked = m_device.AutoEnableDisable;
         ckAllowInvalidSymbols.Checked = m_device.iocc;
 
@@ -499,15 +499,15 @@ internal class iomzh : UserControl, iomzp
         {
             NumericUpDownHelper.SetIntValue(spEcatSize, m_device.iocb);
             iocbhs tcNetids = m_device as iocbhs;
-            m_ecatSlotSelector.ioma = iomhd.ioma.ioca(tcNetids.iocb);
-            m_ecatSlotSelector.ioma = tcNetids.ioca;
+            m_ecatSlotSelector.SymbolConfiguration = iomhd.ioma.ioca(tcNetids.iocb);
+            m_ecatSlotSelector.Symbol = tcNetids.ioca;
             // With no slot stored yet, the selector's default symbol is taken as the initial
             // value.
             if (string.IsNullOrEmpty(tcNetids.ioca))
             {
-                iocuh sym = m_ecatSlotSelector.edo();
+                iocuh sym = m_ecatSlotSelector.GetFirstMappedVariable();
                 if (sym != null)
-                    m_ecatSlotSelector.ioma = sym.GetFullSymbolName();
+                    m_ecatSlotSelector.Symbol = sym.GetFullSymbolName();
             }
         }
         else if (m_dataPath == TwinCATRequestDataPath.IpAddress)
@@ -552,14 +552,14 @@ internal class iomzh : UserControl, iomzp
         config.AdsPort = ParsePort(cbPort.Text);
         config.ConnectTimeout = NumericUpDownHelper.GetIntValue(spTimeout);
         
-        m_device.ioca = m_commVarSelector.ioma;
+        m_device.ioca = m_commVarSelector.Symbol;
         m_device.AutoEnableDisable = ckAutoEnableDisable.Checked;
         m_device.iocc = ckAllowInvalidSymbols.Checked;
 
         if (m_dataPath == TwinCATRequestDataPath.NetIds)
         {
             m_device.iocb = NumericUpDownHelper.GetIntValue(spEcatSize);
-            (m_device as iocbhs).ioca = m_ecatSlotSelector.ioma;
+            (m_device as iocbhs).ioca = m_ecatSlotSelector.Symbol;
         }
         else if (m_dataPath == TwinCATRequestDataPath.IpAddress)
         {
@@ -702,7 +702,7 @@ internal class iomzh : UserControl, iomzp
                 case DiagCommandType.ShowRoutes:
                 case DiagCommandType.ReconnectADS:
                     iomzs.ioma.iopk( true );
-                    m_commVarSelector.ioma = iomzs.ioma.ioca( m_device.ioce.AddressbookName );
+                    m_commVarSelector.SymbolConfiguration = iomzs.ioma.ioca( m_device.ioce.AddressbookName );
                     break;
             }
         }
@@ -794,7 +794,7 @@ internal class iomzh : UserControl, iomzp
 
         if (name == "RequestBlock" && value is string)
         {
-            m_commVarSelector.ioma = value as string;
+            m_commVarSelector.Symbol = value as string;
         }
         else if (name == "MaxSize" && value is ushort)
         {
@@ -953,7 +953,7 @@ internal class iomzh : UserControl, iomzp
             CTwinCATConfig config = m_device.ioce;
             config.AdsAddress = cbAddress.Text;
             
-            m_commVarSelector.ioma = iomzs.ioma.ioca( config.AddressbookName );
+            m_commVarSelector.SymbolConfiguration = iomzs.ioma.ioca( config.AddressbookName );
         }
     }
     
@@ -964,7 +964,7 @@ internal class iomzh : UserControl, iomzp
             CTwinCATConfig config = m_device.ioce;
             config.AdsPort = ParsePort(cbPort.Text);
 
-            m_commVarSelector.ioma = iomzs.ioma.ioca(config.AddressbookName);
+            m_commVarSelector.SymbolConfiguration = iomzs.ioma.ioca(config.AddressbookName);
         }
     }
     
@@ -997,12 +997,12 @@ internal class iomzh : UserControl, iomzp
         // selection falls back to the default symbol.
         if (iomhj.ioma(tcNetids.iocb))
         {
-            m_ecatSlotSelector.ioma = iomhd.ioma.ioca(tcNetids.iocb);
-            if (string.IsNullOrEmpty(m_ecatSlotSelector.ioma))
+            m_ecatSlotSelector.SymbolConfiguration = iomhd.ioma.ioca(tcNetids.iocb);
+            if (string.IsNullOrEmpty(m_ecatSlotSelector.Symbol))
             {
-                iocuh sym = m_ecatSlotSelector.edo();
+                iocuh sym = m_ecatSlotSelector.GetFirstMappedVariable();
                 if (sym != null)
-                    m_ecatSlotSelector.ioma = sym.GetFullSymbolName();
+                    m_ecatSlotSelector.Symbol = sym.GetFullSymbolName();
             }
         }
     }

@@ -35,7 +35,7 @@ public class ArchiverLevelPost : UserControl, ibagl, iomeg
 
 	private TextBox tbUser;
 
-	private iomak infoHelper;
+	private LabelWithHeader infoHelper;
 
 	private PasswordEdit passwordEdit;
 
@@ -48,8 +48,8 @@ public class ArchiverLevelPost : UserControl, ibagl, iomeg
 	public ArchiverLevelPost()
 	{
 		this.InitializeComponent();
-		this.infoHelper = iomak.ioma(lbInfoDummy);
-		this.infoHelper.ioma = iomaj.ytb;
+		this.infoHelper = LabelWithHeader.FromControl(lbInfoDummy);
+		this.infoHelper.IconType = iomaj.ytb;
 		// From here on the password is read and written only through passwordEdit, never through
 		// tbPassDummy.
 		this.passwordEdit = PasswordEdit.ReplaceControl(this.tbPassDummy);

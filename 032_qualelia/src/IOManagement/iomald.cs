@@ -263,7 +263,7 @@ namespace IOManagement
 			// Diagnostic data reaches the request-info view only while its tab is shown.
 			if (iomig != null && iomcv.TabPages.Contains(iomic))
 			{
-				iomig.ioma(provider, iomcz);
+				iomig.Update(provider, iomcz);
 			}
 		}
 
@@ -271,7 +271,7 @@ namespace IOManagement
 		{
 			if (iomig != null && iomcv.TabPages.Contains(iomic))
 			{
-				iomig.ioma(code, values);
+				iomig.Update(code, values);
 			}
 		}
 

@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using qualelia.IoConfiguration;
 using qualelia.Utility;
 using qualelia;
+using jallaNex;
 using System.Drawing;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraGrid.Views.Base;
@@ -12,22 +13,22 @@ namespace belveRio
 {
     public partial class iomjg : UserControl, iomih, iomid
     {
-        protected iomaf l_diagView;
+        protected HexViewer l_diagView;
         private int m_viewSize;
         private int m_lastHandle = -1;
         private byte[] l_areaBuffer = new byte[0x20000];
         private DiagnoseRequest[] m_diagRequests = new DiagnoseRequest[2];
         protected ioczp m_config;
         private byte[] l_buffer = new byte[128];
-        private ioml l_report;
+        private BitmaskControl l_report;
         private ushort[] l_info = new ushort[64];
         private TextBox[] l_fobBcChecksumFields;
 
-        private ioml l_command;
+        private BitmaskControl l_command;
         private ushort[] l_commandInfo = new ushort[64];
         private ushort[] l_commandReqAckStatus = new ushort[64];
 
-        private ioml l_data;
+        private BitmaskControl l_data;
         private ushort[] l_dataInfo = new ushort[64];
         private iomjh l_configTree;
 
@@ -47,31 +48,31 @@ namespace belveRio
             tabControl1.SelectedIndex = 0;
             tabControl1.ImageList = SignalTreeImageList.List;
 
-            l_diagView = new iomaf();
+            l_diagView = new HexViewer();
             // The view is kept at least 20 px shorter than the hex tab.
             l_diagView.Height = Math.Min(l_diagView.Height, tabHex.Height - 20);
             l_diagView.Location = new Point(95, 10);
             l_diagView.Anchor = AnchorStyles.Top | AnchorStyles.Bottom;
             // The view starts on the full 0x20000-byte buffer until the first read replaces it.
-            l_diagView.iomao(l_areaBuffer);
-            l_diagView.ioma += _diagView_DiagnosisRangeChanged;
-            l_diagView.iomc += _diagView_MemoryChanged;
+            l_diagView.SetData(l_areaBuffer);
+            l_diagView.ViewChanged += _diagView_DiagnosisRangeChanged;
+            l_diagView.WriteData += _diagView_MemoryChanged;
             tabHex.Controls.Add(l_diagView);
             tabControl1.PageGotFocus += tabControl1_PageGotFocus;
 
-            l_report = new ioml();
+            l_report = new BitmaskControl();
             l_report.Location = new Point(0, 0);
-            l_report.ioma += _report_PropertyChanged;
+            l_report.SignalIndexChanged += _report_PropertyChanged;
             this.pnlReport.Controls.Add(l_report);
 
-            l_command = new ioml();
+            l_command = new BitmaskControl();
             l_command.Location = new Point(0, 0);
-            l_command.ioma += _command_PropertyChanged;
+            l_command.SignalIndexChanged += _command_PropertyChanged;
             this.pnlCmd.Controls.Add(l_command);
 
-            l_data = new ioml();
+            l_data = new BitmaskControl();
             l_data.Location = new Point(0, 0);
-            l_data.ioma += _data_PropertyChanged;
+            l_data.SignalIndexChanged += _data_PropertyChanged;
             this.pnlData.Controls.Add(l_data);
 
             l_fobBcChecksumFields = new TextBox[]{tbCDM, tbCDA, tbNCP, tbQTS, tbENO, tbEZU,
@@ -138,13 +139,13 @@ namespace belveRio
                 m_lastHandle = -1;
                 diag.ClearRequests();
                 l_areaBuffer = diag.ReadMemory(
-                    m_diagRequests[0].Id, l_diagView.iome, l_diagView.iomf);
+                    m_diagRequests[0].Id, l_diagView.FirstVisibleAddress, l_diagView.VisibleByteCount);
                 if (l_areaBuffer != null) {
-                    l_diagView.iomat(l_areaBuffer, 0, l_areaBuffer.Length, 0, l_diagView.iome);
+                    l_diagView.ReplaceData(l_areaBuffer, 0, l_areaBuffer.Length, 0, l_diagView.FirstVisibleAddress);
                 }
 
-                m_diagRequests[0].Offset = l_diagView.iome;
-                m_diagRequests[0].Size = l_diagView.iomf;
+                m_diagRequests[0].Offset = l_diagView.FirstVisibleAddress;
+                m_diagRequests[0].Size = l_diagView.VisibleByteCount;
                 // The range requested cyclically follows the new view range.
                 m_lastHandle = diag.SetRequests(m_diagRequests, 250);
             }
@@ -271,7 +272,7 @@ namespace belveRio
                 requests = new DiagnoseRequest[1];
                 // The request follows the entry currently selected in the data view, so a new
                 // selection must rebuild the requests.
-                int dataIndex = l_data.ioma;
+                int dataIndex = l_data.SignalIndex;
                 requests[0] = new DiagnoseRequest();
                 requests[0].RequestType = DiagnoseRequestType.Memory;
                 requests[0].Id = fileId;
@@ -286,8 +287,8 @@ namespace belveRio
                 requests[0] = new DiagnoseRequest();
                 requests[0].RequestType = DiagnoseRequestType.Memory;
                 requests[0].Id = fileId;
-                requests[0].Offset = l_diagView.iome;
-                requests[0].Size = l_diagView.iomf;
+                requests[0].Offset = l_diagView.FirstVisibleAddress;
+                requests[0].Size = l_diagView.VisibleByteCount;
             } else if (tabConfig.Selected) {
                 cycleTime = 250;
                 requests = new DiagnoseRequest[1];
@@ -320,11 +321,11 @@ namespace belveRio
             } else if (tabData.Selected) {
                 ReadData(provider);
             } else if (tabHex.Selected) {
-                l_areaBuffer = provider.ReadMemory(fileId, l_diagView.iome, l_diagView.iomf);
+                l_areaBuffer = provider.ReadMemory(fileId, l_diagView.FirstVisibleAddress, l_diagView.VisibleByteCount);
                 if (l_areaBuffer != null)
-                    l_diagView.iomap(l_areaBuffer, l_diagView.iome, m_viewSize);
+                    l_diagView.SetData(l_areaBuffer, l_diagView.FirstVisibleAddress, m_viewSize);
                 else
-                    l_diagView.iomao(l_areaBuffer);
+                    l_diagView.SetData(l_areaBuffer);
             }
         }
 
@@ -376,7 +377,7 @@ namespace belveRio
 
                 // Cyclic hex data is applied only while the page is actually visible.
                 if (tabHex.Visible)
-                    l_diagView.iomas(buffer, 0, buffer.Length, 0);
+                    l_diagView.UpdateData(buffer, 0, buffer.Length, 0);
             } else if (tabConfig.Selected) {
                 // A null result is passed on to the tree as it is.
                 l_configTree.ioma(results[0] as SDConfigDiag);
@@ -525,9 +526,9 @@ namespace belveRio
             if (data == null) return;
 
             TBHelper.Update(tbRpValid, BitConverter.ToInt16(data, 0));
-            l_report.ioma = BitConverter.ToUInt64(data, 8);
-            l_report.iomb = BitConverter.ToUInt64(data, 16);
-            l_report.iomc = BitConverter.ToUInt64(data, 24);
+            l_report.ValidMask = BitConverter.ToUInt64(data, 8);
+            l_report.OkMask = BitConverter.ToUInt64(data, 16);
+            l_report.ErrorMask = BitConverter.ToUInt64(data, 24);
 
             for (int i = 0; i < l_fobBcChecksumFields.Length; ++i) {
                 TBHelper.UpdateHex(l_fobBcChecksumFields[i], BitConverter.ToInt16(data, 176 + i * 2), 4);
@@ -553,7 +554,7 @@ namespace belveRio
 
             // Shows the entry that was selected when the report was read, without waiting for a
             // selection change.
-            _report_PropertyChanged(this, l_report.ioma);
+            _report_PropertyChanged(this, l_report.SignalIndex);
         }
 
         private void _report_PropertyChanged(object sender, int index)
@@ -569,9 +570,9 @@ namespace belveRio
             if (data == null) return;
 
             TBHelper.Update(tbCmdValid, BitConverter.ToInt16(data, 0));
-            l_command.ioma = BitConverter.ToUInt64(data, 8);
-            l_command.iomb = BitConverter.ToUInt64(data, 16);
-            l_command.iomc = BitConverter.ToUInt64(data, 24);
+            l_command.ValidMask = BitConverter.ToUInt64(data, 8);
+            l_command.OkMask = BitConverter.ToUInt64(data, 16);
+            l_command.ErrorMask = BitConverter.ToUInt64(data, 24);
             System.Buffer.BlockCopy(data, 32, l_commandInfo, 0, 128);
             System.Buffer.BlockCopy(data, 160, l_commandReqAckStatus, 0, 128);
 
@@ -580,7 +581,7 @@ namespace belveRio
             data = provider.ReadMemory(fileId, 1008, 128);
             if (data != null) l_buffer = data;
 
-            _command_PropertyChanged((object)this, l_command.ioma);
+            _command_PropertyChanged((object)this, l_command.SignalIndex);
         }
 
         private void _command_PropertyChanged(object sender, int index)
@@ -634,15 +635,15 @@ namespace belveRio
 
             TBHelper.Update(tbDataValid, BitConverter.ToInt16(data, 0));
             TBHelper.Update(tbDataTimebase, BitConverter.ToInt16(data, 2));
-            l_data.ioma = BitConverter.ToUInt64(data, 8);
-            l_data.iomb = BitConverter.ToUInt64(data, 16);
-            l_data.iomc = BitConverter.ToUInt64(data, 24);
+            l_data.ValidMask = BitConverter.ToUInt64(data, 8);
+            l_data.OkMask = BitConverter.ToUInt64(data, 16);
+            l_data.ErrorMask = BitConverter.ToUInt64(data, 24);
             System.Buffer.BlockCopy(data, 32, l_dataInfo, 0, 128);
 
             data = provider.ReadMemory(fileId, 1008, 128);
             if (data != null) l_buffer = data;
 
-            int index = l_data.ioma;
+            int index = l_data.SignalIndex;
 
             // Same address formula as the cyclic request in CreateDiagnoseRequests, so the first
             // status shown matches the later cyclic updates.

@@ -281,10 +281,10 @@ namespace iomjn
 
         private iocals iomej(iocals ill, ModuleType mt)
         {
-            iomka dlg = new iomka(ill.ioca.iojn, mt);
+            ModuleSplitForm dlg = new ModuleSplitForm(ill.ioca.iojn, mt);
 
             DialogResult dr = dlg.ShowDialog(this);
-            int res = dlg.ioma;
+            int res = dlg.Nr;
             dlg.Dispose();
             // Cancelling returns null, so the caller skips selecting a node; the old module is
             // left untouched because removal only happens after this check.
@@ -634,7 +634,7 @@ namespace iomjn
                 }
 
                 if (mMod is iocamj)
-                    iomkh.ioma((iocamj)mMod);
+                    OPCModuleControl.RemoveItemsList((iocamj)mMod);
                 else if (mMod is iocach)
                     iomyg.ioma((iocach)mMod);
                 else if (mMod is iocagb)
@@ -668,7 +668,7 @@ namespace iomjn
                     {
                         iombx(apc.SelectedNode.Parent, true, false);
                         (bag as iocbjy)?.ioca();
-                        ((((apk[("PanelHW")] as iomkm).ioof()) as qualelia.Client.IoManager.WagoModuleControl)).iopm();
+                        ((((apk[("PanelHW")] as qualelia.Manager.PanelHW).ActivePanelControl()) as qualelia.Client.IoManager.WagoModuleControl)).iopm();
                     }
                 }
                 else if (ilTag.ioma is iocxx)    // sbk
@@ -679,7 +679,7 @@ namespace iomjn
                     iocxx sbkold = (iocxx)ilTag.ioma;
                     ((iocxw)((iocbao)sbkold).iocfq.ioca).ioca(sbkold);
                     iombx(apc.SelectedNode.Parent, true, false);
-                    (((apk[("PanelHW")] as iomkm).ioof()) as iomvz)?.ioma();
+                    (((apk[("PanelHW")] as qualelia.Manager.PanelHW).ActivePanelControl()) as iomvz)?.ioma();
                 }
             }
         }
@@ -892,7 +892,7 @@ namespace iomjn
 
         public void iomew(iocbgp eq)
         {
-            iomkm iopnl = apk[("PanelHW")] as iomkm;
+            qualelia.Manager.PanelHW iopnl = apk[("PanelHW")] as qualelia.Manager.PanelHW;
             if (iopnl == null)
                 return;
 
@@ -907,7 +907,7 @@ namespace iomjn
 
             iombx(nr, false, false);
 
-            qualelia.Client.IoManager.WagoModuleControl ctrl = (((iopnl).ioof())) as WagoModuleControl;
+            qualelia.Client.IoManager.WagoModuleControl ctrl = (((iopnl).ActivePanelControl())) as WagoModuleControl;
 
             if (eq != null && ctrl != null && !eq.iocg.iocy)
             {
@@ -959,7 +959,7 @@ namespace iomjn
             if (nrSelected != null)
             {
                 // set selected data in datagridview editor
-                iomkl inp = aox.Controls[0] as iomkl;
+                qualelia.Manager.PanelGroups inp = aox.Controls[0] as qualelia.Manager.PanelGroups;
                 if (inp == null)
                     return;
                 iomoo iltag = nrSelected.Tag as iomoo;
@@ -968,7 +968,7 @@ namespace iomjn
                 iocaaw mpcg = iltag.ioma as iocaaw;
                 if (mpcg == null)
                     return;
-                inp.ioma(mpcg, true);
+                inp.ApplyChangesToObject(mpcg, true);
             }
         }
 

@@ -152,11 +152,11 @@ namespace lorderel
             // fetched. If nothing is selected, selectedNode is null and the Parent access throws.
             Crownwood.DotNetMagic.Controls.Node selectedNode = iomjp.ape.ioma.SelectedNode;
             iomjp.ape.ioma.SelectedNode = selectedNode.Parent;
-            iomala content = iomjp.ape.iomgn() as iomala;
+            qualelia.ServerConfig.DpmsDeviceControl content = iomjp.ape.iomgn() as qualelia.ServerConfig.DpmsDeviceControl;
             if (content == null)
                 return;
             // Passes along the same data buffer that this panel holds, which may still be null.
-            content.ioma(new iomakr(address, result, (object)null), data);
+            content.ShowInProfibusBrowser(new iomakr(address, result, (object)null), data);
         }
 
         public bool ShowVoltage

@@ -44,7 +44,7 @@ namespace qualelia
 			this.linkEditSymbols.Text = global::iomf.ioma("SelectSymbols");
 			this.linkEditSymbols.LinkArea = new LinkArea(0, this.linkEditSymbols.Text.Length);
 			this.ioqj();
-			this.diag_tab_page.ioma.Dock = DockStyle.Fill;
+			this.diag_tab_page.DiagnoseControl.Dock = DockStyle.Fill;
 			((GridView)iomdd.iomb).FocusedRowChanged += new FocusedRowChangedEventHandler(SymbolGridView_FocusedRowChanged);
 			((GridView)iomde.iomb).FocusedRowChanged += new FocusedRowChangedEventHandler(SymbolGridView_FocusedRowChanged);
 			this.iomcv.SelectedIndex = 0;
@@ -156,7 +156,7 @@ namespace qualelia
 
 			if (pageDiagnostics == null)
 			{
-				pageDiagnostics = new Crownwood.DotNetMagic.Controls.TabPage(global::iomf.ioma("Diagnostics"), diag_tab_page.ioma, iomcv.ImageList, 56);
+				pageDiagnostics = new Crownwood.DotNetMagic.Controls.TabPage(global::iomf.ioma("Diagnostics"), diag_tab_page.DiagnoseControl, iomcv.ImageList, 56);
 				iomcv.TabPages.Add(pageDiagnostics);
 			}
 			else if (iomcv.TabPages.IndexOf(pageDiagnostics) != iomcv.TabPages.Count - 1)
@@ -721,7 +721,7 @@ namespace qualelia
 			linkEditSymbols_Click();
 			m_bFirstModuleLoaded = false;
 			proto_tab_page.ioma((iocalv)m_xl_variable_params);
-			diag_tab_page.ioma = (iocalv)m_xl_variable_params;
+			diag_tab_page.Module = (iocalv)m_xl_variable_params;
 		}
 		
 		public override void iomay()
@@ -744,7 +744,7 @@ namespace qualelia
 		{
 			if (pageDiagnostics.Selected)
 			{
-				diag_tab_page.ioma(a, b, ref c);
+				diag_tab_page.AddRequests(a, b, ref c);
 				return;
 			}
 
@@ -760,7 +760,7 @@ namespace qualelia
 			
 			if (pageDiagnostics.Selected)
 			{	
-				diag_tab_page.ioma(c);
+				diag_tab_page.SetResults(c);
 				return;
 			}
 

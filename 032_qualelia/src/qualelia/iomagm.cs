@@ -172,7 +172,7 @@ namespace qualelia
             using (new WaitCursor())
             {
                 // The search runs for 5 when btSearch.ioma is true, and for 1 otherwise.
-                var responses = BrowseServers(this.btSearch.ioma == true ? 5 : 1);
+                var responses = BrowseServers(this.btSearch.SearchOutside == true ? 5 : 1);
                 if (responses == null || responses.Length == 0)
                     return;
                 // This suppresses the selection handler while rows are added, so filling the grid
@@ -396,7 +396,7 @@ namespace qualelia
             this.gbConn = new System.Windows.Forms.GroupBox();
             this.cbCaptureVersion = new System.Windows.Forms.ComboBox();
             this.label3 = new System.Windows.Forms.Label();
-            this.btSearch = new iomo();
+            this.btSearch = new NetworkSearchButton();
             this.serversGrid = new System.Windows.Forms.DataGridView();
             this.colComputer = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.colIp = new System.Windows.Forms.DataGridViewTextBoxColumn();
@@ -463,7 +463,7 @@ namespace qualelia
             // 
             resources.ApplyResources(this.btSearch, "btSearch");
             this.btSearch.Name = "btSearch";
-            this.btSearch.ioma += new System.EventHandler(this.OnSearchClick);
+            this.btSearch.SearchClick += new System.EventHandler(this.OnSearchClick);
             // 
             // serversGrid
             // 
@@ -680,7 +680,7 @@ namespace qualelia
         #endregion
 
         private System.Windows.Forms.GroupBox gbConn;
-        private iomo btSearch;
+        private NetworkSearchButton btSearch;
         private System.Windows.Forms.DataGridView serversGrid;
         private DataGridViewTextBoxColumn colComputer;
         private DataGridViewTextBoxColumn colIp;

@@ -100,7 +100,7 @@ namespace qualelia
             this.btUpdateSimParams = new System.Windows.Forms.Button();
             this.gbFlexMirror = new System.Windows.Forms.GroupBox();
             this.ckAllowStartWithoutMaster = new System.Windows.Forms.CheckBox();
-            this.cbMirrorMode = new iomm();
+            this.cbMirrorMode = new TooltipComboBox();
             this.label14 = new System.Windows.Forms.Label();
             this.ckReserveBW = new System.Windows.Forms.CheckBox();
             this.spReserveBW = new qualelia.View.Utility.ImmediateNumericUpDown();
@@ -555,7 +555,7 @@ namespace qualelia
             resources.GetString("cbMirrorMode.Items2")});
             resources.ApplyResources(this.cbMirrorMode, "cbMirrorMode");
             this.cbMirrorMode.Name = "cbMirrorMode";
-            this.cbMirrorMode.ioma = null;
+            this.cbMirrorMode.ToolTip = null;
             this.cbMirrorMode.SelectedIndexChanged += new System.EventHandler(this.OnMirrorModeChanged);
             // 
             // label14
@@ -728,7 +728,7 @@ namespace qualelia
 		private System.Windows.Forms.GroupBox gbFlexMirror;
 		private System.Windows.Forms.Panel pnlLinkInfo;
         private System.Windows.Forms.CheckBox ckAllowStartWithoutMaster;
-        private iomm cbMirrorMode;
+        private TooltipComboBox cbMirrorMode;
         private System.Windows.Forms.Label label14;
 		private System.Windows.Forms.ToolTip toolTip;
 		private System.Windows.Forms.GroupBox groupBox3;

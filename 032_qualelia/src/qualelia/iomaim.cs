@@ -34,7 +34,7 @@ namespace qualelia
 		}
 		
 		private SlotSize[] slots;
-		protected iomaf crk;
+		protected HexViewer crk;
 		private bool lowBandwidth;
 		private iomail linkInfoControl;
 		private bool updating = false;
@@ -62,8 +62,8 @@ namespace qualelia
 
 			CreateHexEditor();
 			
-			cbMirrorMode.ioma = toolTip;
-			cbMirrorMode.ioma(new string[] {
+			cbMirrorMode.ToolTip = toolTip;
+			cbMirrorMode.SetTooltips(new string[] {
 				global::iomf.ioma("MirrorModeDescriptionDisabled"),
 				global::iomf.ioma("MirrorModeDescriptionMaster"),
 				global::iomf.ioma("MirrorModeDescriptionSlave") });
@@ -131,11 +131,11 @@ namespace qualelia
 				// Example: index 2 gives 0x20000 + 0x10000 = 0x30000.
 				crj = 0x20000 + device.iocaa * cri;
 
-			    byte[] buffer = device.iocaw( dp, crj + crk.iome, crk.iomf );
+			    byte[] buffer = device.iocaw( dp, crj + crk.FirstVisibleAddress, crk.VisibleByteCount );
 				if ( buffer != null )
-					crk.iomap( buffer, crk.iome, cri );
+					crk.SetData( buffer, crk.FirstVisibleAddress, cri );
 				else
-					crk.iomao( buffer );
+					crk.SetData( buffer );
 
 				requests = ioov( dp );
 				requestId = dp.SetRequests( requests, 250 );
@@ -160,8 +160,8 @@ namespace qualelia
 			{
 				req = new DiagnoseRequest[1];
 				req[0] = device.iocbd( iocws.Link2 );
-				req[0].Offset = crj + crk.iome;
-				req[0].Size = crk.iomf;
+				req[0].Offset = crj + crk.FirstVisibleAddress;
+				req[0].Size = crk.VisibleByteCount;
 			}
 			
 			if ( req == null )
@@ -284,7 +284,7 @@ namespace qualelia
 				{
 					// Ignores results while the hex page is hidden, so the editor is not written
 					// to when it is not shown.
-					crk.iomas( data, 0, data.Length, 0 );
+					crk.UpdateData( data, 0, data.Length, 0 );
 				}
 			}
 		}
@@ -324,13 +324,13 @@ namespace qualelia
 
 		void CreateHexEditor()
 		{
-			crk = new iomaf();
+			crk = new HexViewer();
 			crk.Height = Math.Min( crk.Height, iomt.Height - 20 );
 			crk.Location = new Point( ( iomt.Width - crk.Width ) / 2, 10 );
 			crk.Anchor = AnchorStyles.Bottom | AnchorStyles.Top;
-			crk.iomao( new byte[ cri ] );
-			crk.ioma += OnHexRefresh;
-			crk.iomc += OnHexWrite;
+			crk.SetData( new byte[ cri ] );
+			crk.ViewChanged += OnHexRefresh;
+			crk.WriteData += OnHexWrite;
 			iomt.Controls.Add( crk );
 			
 		}
@@ -356,21 +356,21 @@ namespace qualelia
 					requestId = -1;
 					dp.ClearRequests();
 
-					buffer = dp.ReadMemory( requests[ 0 ].Id, crj + crk.iome, crk.iomf );
+					buffer = dp.ReadMemory( requests[ 0 ].Id, crj + crk.FirstVisibleAddress, crk.VisibleByteCount );
 				    if ( buffer != null )
-					    crk.iomat( buffer, 0, buffer.Length, 0, crk.iome );
+					    crk.ReplaceData( buffer, 0, buffer.Length, 0, crk.FirstVisibleAddress );
 
 					// The scroll position may have changed, so the periodic request is moved to
 					// the new window before it is re-registered.
-					requests[0].Offset = crj + crk.iome;
-					requests[0].Size = crk.iomf;
+					requests[0].Offset = crj + crk.FirstVisibleAddress;
+					requests[0].Size = crk.VisibleByteCount;
 					requestId = dp.SetRequests( requests, 250 );
 				}
 				else
 				{
-					buffer = device.iocaw( dp, crj + crk.iome, crk.iomf );
+					buffer = device.iocaw( dp, crj + crk.FirstVisibleAddress, crk.VisibleByteCount );
 					if ( buffer != null )
-						crk.iomat( buffer, 0, buffer.Length, 0, crk.iome );
+						crk.ReplaceData( buffer, 0, buffer.Length, 0, crk.FirstVisibleAddress );
 				}
 			}
 		}

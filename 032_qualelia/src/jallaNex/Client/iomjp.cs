@@ -12,6 +12,7 @@ using System.IO;
 using System.Net;
 using System.Threading;
 using System.Windows.Forms;
+using qualelia.HD.PlugIn;
 
 namespace jallaNex.Client
 {
@@ -385,12 +386,12 @@ namespace jallaNex.Client
 				return;
 			}
 			apc.SelectedNode = nodeAddressbooks;
-			iomfm ucAddressbookModule = iomgn() as iomfm;
+			qualelia.Client.AddressbooksControl ucAddressbookModule = iomgn() as qualelia.Client.AddressbooksControl;
 			if (ucAddressbookModule == null)
 			{
 				return;
 			}
-			ucAddressbookModule.ioma(physid);
+			ucAddressbookModule.ShowPage(physid);
 		}
 
 		public void iomho(string sKey)
@@ -585,10 +586,10 @@ namespace jallaNex.Client
 		{
 			try
 			{
-				iomkh.eas();
+				OPCModuleControl.ClearDiagList();
 				iomyg.ioma();
 
-				iomala.ehm();
+				qualelia.ServerConfig.DpmsDeviceControl.ClearDeviceCache();
 				iomzc.edm();
 				iomagf.iomaj();
 			}

@@ -16,7 +16,7 @@ namespace qualelia.Client
 	/// <summary>The HaicmonControl is used by the Device Configurator.</summary>
 	public class HaicmonControl : UserControl
 	{
-		private iomapl snapshotDiagnoseControl;
+		private qualelia.SnapshotDiagnoseControl snapshotDiagnoseControl;
 		private bool updatingBackupDir, isLocal;
 		private string serverName;
 
@@ -71,7 +71,7 @@ namespace qualelia.Client
 			labelMax.Visible = false;
 
 			// Created in code and filled from diagnose replies through HandleDiagnose.
-			snapshotDiagnoseControl = new iomapl();
+			snapshotDiagnoseControl = new qualelia.SnapshotDiagnoseControl();
 			snapshotDiagnoseControl.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
 			snapshotDiagnoseControl.Dock = DockStyle.Fill;
 			groupboxDiagnoseFiles.Controls.Add(snapshotDiagnoseControl);
@@ -307,7 +307,7 @@ namespace qualelia.Client
 			if (diagnose.ModuleDiagnoseObjects == null)
 				return;
 
-			snapshotDiagnoseControl.ioma(diagnose);
+			snapshotDiagnoseControl.UpdateSnapshotDiagnoseValues(diagnose);
 
 			UpdateBufferFill(diagnose);
 		}

@@ -43,7 +43,7 @@ internal partial class iomaix : System.Windows.Forms.UserControl, iomie {
         // array passed to ioma(object[]); that method reads index providerOffset and
         // providerOffset + 1.
         providerOffset = requests.Count;
-        int id = iomala.ioma(owner.iomq, DpDiagDeviceType.eCAT, diagsource as IDiagnoseProvider3);
+        int id = qualelia.ServerConfig.DpmsDeviceControl.GetDeviceDiagIndex(owner.iomq, DpDiagDeviceType.eCAT, diagsource as IDiagnoseProvider3);
         
         var req = new DiagnoseRequest();
         req.RequestType = DiagnoseRequestType.EthercatRttMin;
@@ -89,7 +89,7 @@ internal partial class iomaix : System.Windows.Forms.UserControl, iomie {
             var d = iomjp.ape.iomhb(false) as IDiagnoseProvider3;
             if (d is null)
                 return;
-            var command = new CECATDiagCommand(iomala.ioma(owner.iomq, DpDiagDeviceType.eCAT, d), ECATDiagCommandType.RecreateTelegram) {
+            var command = new CECATDiagCommand(qualelia.ServerConfig.DpmsDeviceControl.GetDeviceDiagIndex(owner.iomq, DpDiagDeviceType.eCAT, d), ECATDiagCommandType.RecreateTelegram) {
                 Argument = index
             };
             var reply = d.DoCommandEx(DiagCommandType.EthercatCommand, command) as CECATDiagCommandReply;
@@ -146,7 +146,7 @@ internal partial class iomaix : System.Windows.Forms.UserControl, iomie {
 
             for (int j = 0; j < telegram.Datagrams.Length; j++) {
                 var dg = telegram.Datagrams[j];
-                var text = string.Format("{0}: {1}", j, iomaiz.ioma(dg.Cmd, dg.Address));
+                var text = string.Format("{0}: {1}", j, EthercatTelegramControl.FormatCommand(dg.Cmd, dg.Address));
                 Node dgNode;
                 if (j < tgNode.Nodes.Count) {
                     dgNode = tgNode.Nodes[j];
@@ -247,11 +247,11 @@ internal partial class iomaix : System.Windows.Forms.UserControl, iomie {
     public Hashtable iomt { get { return controlCache; } }
 
     public iomaiw ioma() {
-        return ((ActiveTelegramControl as iomaiz)?.ego()) ?? iomaiw.iomg;
+        return ((ActiveTelegramControl as EthercatTelegramControl)?.GetCurrentDefinition()) ?? iomaiw.iomg;
     }
 
     public void egn() {
-        (ActiveTelegramControl as iomaiz)?.iome();
+        (ActiveTelegramControl as EthercatTelegramControl)?.ClearSelection();
     }
 }
 
@@ -278,7 +278,7 @@ class iomaiy : iomls {
             // kind shares a single instance.
             var ctrl = avj.iomt["EthercatTelegramDeviceControl"] as Control;
             if(ctrl == null) {
-                ctrl = new iomaja();
+                ctrl = new EthercatTelegramDeviceControl();
                 avj.iomt["EthercatTelegramDeviceControl"] = ctrl;
             }
             return ctrl;

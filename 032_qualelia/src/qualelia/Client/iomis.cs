@@ -29,7 +29,7 @@ namespace qualelia.Client
 		/// Required designer variable.
 		/// </summary>
 		private System.ComponentModel.Container components = null;
-        private iomaf hexView;
+        private HexViewer hexView;
 		private iocrr interfaceInfo;
 		private System.Windows.Forms.GroupBox gbDiag;
 		private System.Windows.Forms.Panel pnlHex;
@@ -601,14 +601,14 @@ namespace qualelia.Client
 				// X8 pads to eight hex digits, so 0x1F000 shows as 0x0001F000.
 				this.tbMemAddr.Text = "0x" + pciInfo.Mem_Address.ToString("X8");
 				this.tbMemLength.Text = "0x" + pciInfo.Mem_Length.ToString("X8");
-				this.memory = iap.ReadMemory(num, this.hexView.iome, this.hexView.iomf);
+				this.memory = iap.ReadMemory(num, this.hexView.FirstVisibleAddress, this.hexView.VisibleByteCount);
 				if (this.memory != null)
 				{
-					this.hexView.iomap(this.memory, this.hexView.iome, this.interfaceInfo.ioca);
+					this.hexView.SetData(this.memory, this.hexView.FirstVisibleAddress, this.interfaceInfo.ioca);
 				}
 				else
 				{
-					this.hexView.iomao(this.memory);
+					this.hexView.SetData(this.memory);
 				}
 				// Order matters: iomac reads results[0] as the memory bytes and results[1] as the
 				// DiagDgm200P record.
@@ -616,8 +616,8 @@ namespace qualelia.Client
 				this.requests[0] = new DiagnoseRequest();
 				this.requests[0].RequestType = DiagnoseRequestType.ReadFlashMem;
 				this.requests[0].Id = num;
-				this.requests[0].Offset = this.hexView.iome;
-				this.requests[0].Size = this.hexView.iomf;
+				this.requests[0].Offset = this.hexView.FirstVisibleAddress;
+				this.requests[0].Size = this.hexView.VisibleByteCount;
 				this.requests[1] = new DiagnoseRequest();
 				this.requests[1].RequestType = DiagnoseRequestType.GetDgm200pData;
 				this.requests[1].Id = num;
@@ -643,7 +643,7 @@ namespace qualelia.Client
 				byte[] array = results[0] as byte[];
 				if (array != null)
 				{
-					this.hexView.iomas(array, 0, array.Length, 0);
+					this.hexView.UpdateData(array, 0, array.Length, 0);
 				}
 			}
 			// results[1] may be null or another type; ioma ignores null.
@@ -706,11 +706,11 @@ namespace qualelia.Client
 
 		private void CreateHexView()
 		{
-			this.hexView = new iomaf();
+			this.hexView = new HexViewer();
 			this.hexView.Dock = DockStyle.Fill;
-			this.hexView.iomao(this.memory);
-			this.hexView.ioma += new EventHandler(this.OnHexViewChanged);
-			this.hexView.iomc += new iomae(this.OnHexViewWrite);
+			this.hexView.SetData(this.memory);
+			this.hexView.ViewChanged += new EventHandler(this.OnHexViewChanged);
+			this.hexView.WriteData += new iomae(this.OnHexViewWrite);
 			// Resizing can change the visible range, so it triggers the same re-read as a scroll.
 			this.hexView.Resize += new EventHandler(this.OnHexViewChanged);
 			this.pnlHex.Controls.Add(this.hexView);
@@ -730,14 +730,14 @@ namespace qualelia.Client
 				iDiagnoseProvider.ClearRequests();
 				int num = (int)((iocarg)this.interfaceInfo).iocb;
 				// Reads the new range at once so the view does not stay blank until the next poll.
-				this.memory = iDiagnoseProvider.ReadMemory(num, this.hexView.iome, this.hexView.iomf);
+				this.memory = iDiagnoseProvider.ReadMemory(num, this.hexView.FirstVisibleAddress, this.hexView.VisibleByteCount);
 				if (this.memory != null)
 				{
-					this.hexView.iomat(this.memory, 0, this.memory.Length, 0, this.hexView.iome);
+					this.hexView.ReplaceData(this.memory, 0, this.memory.Length, 0, this.hexView.FirstVisibleAddress);
 				}
 				// Only the memory request changes; the status request stays as it was.
-				this.requests[0].Offset = this.hexView.iome;
-				this.requests[0].Size = this.hexView.iomf;
+				this.requests[0].Offset = this.hexView.FirstVisibleAddress;
+				this.requests[0].Size = this.hexView.VisibleByteCount;
 				this.requestId = iDiagnoseProvider.SetRequests(this.requests, 250);
 			}
 		}

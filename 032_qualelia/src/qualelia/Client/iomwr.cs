@@ -72,7 +72,7 @@ namespace qualelia.Client
         private iocakh m_data;
         private DevExpressGridBinder m_binder;
         private Control m_panelControl;
-        private iomww simpleVeControl;
+        private MmcVeControl simpleVeControl;
         private iomwo veControl;
         private iomwl bgtControl;
         private iomwp overViewControl;
@@ -1123,24 +1123,24 @@ namespace qualelia.Client
                 // CNODE number.
                 if (ind >= 10000)
                 {
-                    iomww c = GetMmcSimpleVeControl();
+                    MmcVeControl c = GetMmcSimpleVeControl();
                     if (c.Parent == null)
                     {
                         pnlControls.Controls.Clear();
                         pnlControls.Controls.Add(c);
                     }
-                    c.ioma(ind - 10000, diagProvider);
+                    c.UpdateMmcInfo(ind - 10000, diagProvider);
                     m_panelControl = c;
                 }
                 else if (ind < 0)
                 {
-                    iomww c = GetMmcSimpleVeControl();
+                    MmcVeControl c = GetMmcSimpleVeControl();
                     if (c.Parent == null)
                     {
                         pnlControls.Controls.Clear();
                         pnlControls.Controls.Add(c);
                     }
-                    c.ioma(e.Node.Text);
+                    c.UpdateMmcNone(e.Node.Text);
                     m_panelControl = c;
                 }
                 else
@@ -1159,7 +1159,7 @@ namespace qualelia.Client
         }
 
 
-        private iomww GetMmcSimpleVeControl()
+        private MmcVeControl GetMmcSimpleVeControl()
         {
             if (simpleVeControl == null)
             {

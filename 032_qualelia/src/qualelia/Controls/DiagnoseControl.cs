@@ -134,7 +134,7 @@ namespace qualelia.Controls
             // The reply array lines up with the request list, so the slot this request takes is
             // where its reply is read in ioma(object[]).
             replyIndex = requests.Count;
-            int requestId = iomala.ioma(device.IpAddress, qualelia.Client.IoManager.Dpms.DpDiagDeviceType.ENIP, provider as IDiagnoseProvider3);
+            int requestId = qualelia.ServerConfig.DpmsDeviceControl.GetDeviceDiagIndex(device.IpAddress, qualelia.Client.IoManager.Dpms.DpDiagDeviceType.ENIP, provider as IDiagnoseProvider3);
             DiagnoseRequest request = new DiagnoseRequest();
             request.RequestType = DiagnoseRequestType.IpEthernetSnifferRequestCode;
             request.Id = requestId;

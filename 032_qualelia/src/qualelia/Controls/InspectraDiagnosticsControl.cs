@@ -34,7 +34,7 @@ namespace qualelia.Controls
 
       private iomapw status;
 
-		private iomapi info;
+		private qualelia.Client.EditedInspectraProfile info;
 
 		public InspectraDiagnosticsControl(iomaqj mainform)
 		{
@@ -99,7 +99,7 @@ namespace qualelia.Controls
 			get { return status; }
 		}
 
-		public iomapi Info
+		public qualelia.Client.EditedInspectraProfile Info
 		{
 			get { return info; }
 		}
@@ -126,7 +126,7 @@ namespace qualelia.Controls
 			UpdateContent(info);
 		}
 
-		public void UpdateContent(iomapi info)
+		public void UpdateContent(qualelia.Client.EditedInspectraProfile info)
 		{
 			// Order matters: store info, compute status, then the multi control reads that status,
 			// then the layout is swapped.
@@ -146,7 +146,7 @@ namespace qualelia.Controls
 				status = iomapw.iomc;
 				return;
 			}
-			if (info.ioma == null)
+			if (info.Profile == null)
 			{
 				status = iomapw.iomc;
 				return;
@@ -156,25 +156,25 @@ namespace qualelia.Controls
 				status = iomapw.iomc;
 				return;
 			}
-			if (!moduleProfile.HasEqualCalculationProperties(info.ioma))
+			if (!moduleProfile.HasEqualCalculationProperties(info.Profile))
 			{
 				status = iomapw.iomc;
 				return;
 			}
-			if (!moduleProfile.HasEqualBands(info.ioma))
+			if (!moduleProfile.HasEqualBands(info.Profile))
 			{
 				status = iomapw.iomc;
 				return;
 			}
-			if (!moduleProfile.HasEqualMarkers(info.ioma))
+			if (!moduleProfile.HasEqualMarkers(info.Profile))
 			{
 				status = iomapw.iomc;
 				return;
 			}
-			if (info.ioma != Guid.Empty)
+			if (info.SessionGuid != Guid.Empty)
 			{
 				CProtectionScheme scheme = Module.iocc.GetProtectionScheme(moduleProfile);
-				if (scheme == null || scheme.Identifier.FullId != info.ioma)
+				if (scheme == null || scheme.Identifier.FullId != info.SessionGuid)
 				{
 					status = iomapw.iomc;
 					return;
@@ -221,7 +221,7 @@ namespace qualelia.Controls
 			{
 				iocafq spectrumFolder = mainForm.iomt() as iocafq;
 				InspectraSpectrumProfile spectrumProfile = spectrumFolder.ioco();
-				CProtectionScheme protection = (info == null ? null : spectrumFolder.iocc.GetProtectionScheme(info.ioma));
+				CProtectionScheme protection = (info == null ? null : spectrumFolder.iocc.GetProtectionScheme(info.Profile));
 				// With no scheme found, the current layout is left unchanged.
 				if (protection != null)
 				{

@@ -38,7 +38,7 @@ namespace qualelia.Controls
 
       private IContainer             components     = null;
       private Crownwood.DotNetMagic.Controls.TabControl tabControl;
-      public  qualelia.Controls.iomapy             realDiagnosticsControl;
+      public  qualelia.Client.iomapy             realDiagnosticsControl;
       private cytaRio.Shared.Gui.Controls.TabPageEx        realDiagnosticsTabPage;
       private cytaRio.Shared.Gui.Controls.TabPageEx        bandsTabPage;
       private cytaRio.Shared.Gui.Controls.TabPageEx        markersTabPage;
@@ -53,7 +53,7 @@ namespace qualelia.Controls
       protected PropertyGrid             calculationsGrid;
       private qualelia.Controls.iomw                configurecalculationspanel;
       protected System.Windows.Forms.LinkLabel editcalculationslabel;
-      protected qualelia.Controls.iomapj linkedModulesControl;
+      protected qualelia.Client.InspectraLinkedModulesControl linkedModulesControl;
 
 		public InspectraDiagnosticsMultiControl(InspectraDiagnosticsControl ownerControl)
 		{
@@ -201,13 +201,13 @@ namespace qualelia.Controls
 				tabControl.TabPages.RemoveAt(index);
 		}
 
-		internal void UpdateInfoTabPages(iomapi info)
+		internal void UpdateInfoTabPages(qualelia.Client.EditedInspectraProfile info)
 		{
 			if (info != null)
 			{
-				linkedModulesControl.ioma(mainForm, info);
+				linkedModulesControl.ConfigurationControlLink(mainForm, info);
 
-            InspectraSpectrumProfile profile = info.ioma;
+            InspectraSpectrumProfile profile = info.Profile;
 
 				if (module.iojn == ModuleType.Spectrum)
 				{
@@ -229,7 +229,7 @@ namespace qualelia.Controls
 			// info and its profile to be non-null.
 			if (Status != iomapw.iomc)
 			{
-				profileGridObject.Profile = info.ioma;
+				profileGridObject.Profile = info.Profile;
 				calculationsGrid.SelectedObject = profileGridObject;
 				if (module.iojn == ModuleType.Spectrum)
 				{
@@ -298,7 +298,7 @@ namespace qualelia.Controls
          this.markersettingspanel = new iomw();
          this.configuremarkersettingslabel = new System.Windows.Forms.LinkLabel();
          this.markerControl = new cytaRio.Shared.Gui.Inspectra.Controls.InspectraMarkerTableControl();
-         this.linkedModulesControl = new iomapj();
+         this.linkedModulesControl = new qualelia.Client.InspectraLinkedModulesControl();
          this.linkedModulesTabPage = new cytaRio.Shared.Gui.Controls.TabPageEx();
          this.calculationsTabPage = new cytaRio.Shared.Gui.Controls.TabPageEx();
          this.calculationsGrid = new System.Windows.Forms.PropertyGrid();

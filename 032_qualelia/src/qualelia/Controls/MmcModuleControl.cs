@@ -22,7 +22,7 @@ namespace qualelia.Controls
     /// </summary>
     internal class MmcModuleControl : iomjl
     {
-        private iomws symbolForm = null;
+        private qualelia.iomanager.MmcSymbolBrowser symbolForm = null;
         private bool endOfRowsReached = false;
         private System.ComponentModel.IContainer components;
 
@@ -70,7 +70,7 @@ namespace qualelia.Controls
         /// Creates the form lazily, placed 10 pixels right of and below the parent form, and resets
         /// the end-of-rows flag on every request so a new selection pass starts fresh.
         /// </summary>
-        public iomws GetSymbolForm()
+        public qualelia.iomanager.MmcSymbolBrowser GetSymbolForm()
         {
             if (this.symbolForm == null)
             {
@@ -193,12 +193,12 @@ namespace qualelia.Controls
             }
 
 
-            iomws frm = GetSymbolForm();
-            frm.ioma = true;
+            qualelia.iomanager.MmcSymbolBrowser frm = GetSymbolForm();
+            frm.AddMode = true;
             if (lastRow != null)
-                frm.ioma = ((iocbah)lastRow).Symbol;
+                frm.SymbolName = ((iocbah)lastRow).Symbol;
             else
-                frm.ioma = "";
+                frm.SymbolName = "";
             frm.Show();
 
             frm.Activate();

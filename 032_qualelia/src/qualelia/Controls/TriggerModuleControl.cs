@@ -9,7 +9,7 @@ namespace qualelia.Controls
         private System.Drawing.Color hideSelectionBackColor;
         private System.Drawing.Color hideSelectionForeColor;
 
-        private iomaak triggerEditorForm;
+        private TriggerExpressionEditor triggerEditorForm;
         private bool suppressRowEvents;
         private bool hasTemporaryRow;
 
@@ -98,7 +98,7 @@ namespace qualelia.Controls
         {
             if (a)
             {
-                iomaab sharedReader = iocbji.ioca as iomaab;
+                IoManagerSigmatek.PlusControl.FolderTreeForm sharedReader = iocbji.ioca as IoManagerSigmatek.PlusControl.FolderTreeForm;
                 if (sharedReader != null)
                 {
                     sharedReader.Dispose();
@@ -118,7 +118,7 @@ namespace qualelia.Controls
             base.iomax(a, b);
             // Clears the editor's ioma after the base iomax so that eed later binds it to
             // this.iomcz.iocc again.
-            if (this.triggerEditorForm != null) { this.triggerEditorForm.ioma = null; }
+            if (this.triggerEditorForm != null) { this.triggerEditorForm.ConfigurationDescriptor = null; }
         }
 
         public override void iomay()
@@ -132,10 +132,10 @@ namespace qualelia.Controls
         /// hide-selection colours are set to the normal highlight colours so the chosen row stays
         /// visible when focus moves to the editor.
         /// </summary>
-        public iomaak eed()
+        public TriggerExpressionEditor eed()
         {
             if (this.triggerEditorForm == null) {
-                this.triggerEditorForm = new iomaak(this.iomcz.iocc, this);
+                this.triggerEditorForm = new TriggerExpressionEditor(this.iomcz.iocc, this);
                 System.Drawing.Point a = this.ParentForm.Location;
                 a.Offset(10, 10);
                 this.triggerEditorForm.Location = a;
@@ -144,8 +144,8 @@ namespace qualelia.Controls
                 this.triggerEditorForm.Disposed += new System.EventHandler(this.OnEditorFormDisposed);
                 iomjp.ape.AddOwnedForm(this.triggerEditorForm);
             }
-            else if (this.triggerEditorForm.ioma == null) {
-                this.triggerEditorForm.ioma = this.iomcz.iocc;
+            else if (this.triggerEditorForm.ConfigurationDescriptor == null) {
+                this.triggerEditorForm.ConfigurationDescriptor = this.iomcz.iocc;
             }
             DevExpress.Utils.AppearanceObject hsr = this.iomde.iomb.Appearance.HideSelectionRow;
             hsr.BackColor = System.Drawing.SystemColors.Highlight;
@@ -229,9 +229,9 @@ namespace qualelia.Controls
             view.Focus();
             view.FocusedRowHandle = num;
             view.ShowEditor();
-            iomaak form = this.eed();
-            form.ioma = true;
-            form.ioma(trigger, previousTrigger);
+            TriggerExpressionEditor form = this.eed();
+            form.Modeless = true;
+            form.SetTrigger(trigger, previousTrigger);
             form.Show();
             form.Activate();
         }
@@ -240,7 +240,7 @@ namespace qualelia.Controls
         /// Called when the editor applies a result. It writes the result to the focused row and
         /// then moves on, so several triggers can be entered in sequence.
         /// </summary>
-        public void ioma(iomaak a)
+        public void ioma(TriggerExpressionEditor a)
         {
             DevExpress.XtraGrid.Views.Grid.GridView view = this.iomde.iomb;
             int focusedRowHandle = view.FocusedRowHandle;
@@ -250,9 +250,9 @@ namespace qualelia.Controls
             }
             // The row now holds real data and must no longer be deleted as a placeholder.
             hasTemporaryRow = false;
-            trigger.ioea = a.ioma();
-            trigger.NameWithoutPrefix = a.ioma;
-            trigger.Comment1 = a.iomb;
+            trigger.ioea = a.GetExpression();
+            trigger.NameWithoutPrefix = a.TriggerName;
+            trigger.Comment1 = a.TriggerComment;
             view.SetRowCellValue(focusedRowHandle, view.Columns["Expression"], trigger.ioea);
             view.SetRowCellValue(focusedRowHandle, view.Columns["NameWithoutPrefix"], trigger.NameWithoutPrefix);
             // After filling the last row, another blank placeholder is appended so the editor can
@@ -348,7 +348,7 @@ namespace qualelia.Controls
             // row above it as its previous trigger.
             if (focusedRow.ioea != "")
             {
-                this.triggerEditorForm.ioma(focusedRow, null);
+                this.triggerEditorForm.SetTrigger(focusedRow, null);
             }
             else
             {
@@ -357,7 +357,7 @@ namespace qualelia.Controls
                 {
                     previousTrigger = view.GetRow(focusedIndex - 1) as iocbjm;
                 }
-                this.triggerEditorForm.ioma(focusedRow, previousTrigger);
+                this.triggerEditorForm.SetTrigger(focusedRow, previousTrigger);
             }
             this.triggerEditorForm.Activate();
         }
@@ -391,7 +391,7 @@ namespace qualelia.Controls
                     hdReader.ShowConnectionError = false;
                     hdReader.UserLoginOptions = qualelia.HD.Client.Interfaces.HdUserLoginOptions.ShowOnAuthenticationFailure;
                 }
-                iocbji.ioca = new iomaab(hdReader);
+                iocbji.ioca = new IoManagerSigmatek.PlusControl.FolderTreeForm(hdReader);
             }
         }
 

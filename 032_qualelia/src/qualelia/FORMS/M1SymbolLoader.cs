@@ -17,7 +17,7 @@ namespace qualelia.Forms
 		private DevExpress.XtraEditors.ProgressBarControl progress;
 		private System.ComponentModel.Container components = null;
 		iocajl m1;
-		iomcn worker;
+		qualelia.Controls.AsyncWorker worker;
 		int progressOffset, progressRange;
 
 		public M1SymbolLoader(iocajl M1)
@@ -85,16 +85,16 @@ namespace qualelia.Forms
 		protected override void OnLoad(EventArgs e)
 		{
 			base.OnLoad(e);
-			worker = new iomcn();
-			worker.iomc = true;
-			worker.iomb = false;
-			worker.ioma += new iomct(OnDoWork);
-			worker.iomc += new iomcv(OnWorkCompleted);
-			worker.iomb += new iomcu(OnProgressChanged);
-			worker.ioma();
+			worker = new qualelia.Controls.AsyncWorker();
+			worker.WorkerReportsProgress = true;
+			worker.WorkerSupportsCancellation = false;
+			worker.DoWork += new qualelia.Controls.WorkerDoWorkEventHandler(OnDoWork);
+			worker.RunWorkerCompleted += new qualelia.Controls.WorkerCompletedEventHandler(OnWorkCompleted);
+			worker.ProgressChanged += new qualelia.Controls.WorkerProgressEventHandler(OnProgressChanged);
+			worker.RunWorkerAsync();
 		}
 
-		private void OnDoWork(object sender, iomcp e)
+		private void OnDoWork(object sender, qualelia.Controls.WorkerDoWorkEventArgs e)
 		{
 			iocajj callback = new iocajj(this.OnLoadProgress);
 
@@ -106,16 +106,16 @@ namespace qualelia.Forms
 			progressOffset = progressRange;
 		}
 
-		private void OnWorkCompleted(object sender, iomcs e)
+		private void OnWorkCompleted(object sender, qualelia.Controls.WorkerCompletedEventArgs e)
 		{
 			progress.Position = 100;
 			// Setting DialogResult closes the modal dialog, so completion also dismisses it.
 			DialogResult = DialogResult.OK;
 		}
 
-		private void OnProgressChanged(object sender, iomcq e)
+		private void OnProgressChanged(object sender, qualelia.Controls.WorkerProgressEventArgs e)
 		{
-			progress.Position = e.ioma;
+			progress.Position = e.ProgressPercentage;
 		}
 
 		private void OnLoadProgress(int current, int total)
@@ -124,7 +124,7 @@ namespace qualelia.Forms
 			// total 40 with range 25 gives 0 + 25 * 0.25 = 6; a total of zero gives a float
 			// infinity or NaN before the int cast.
 			int value = progressOffset + (int)((float)current / (float)total * progressRange);
-			worker.ioma(value);
+			worker.ReportProgress(value);
 		}
 	}
 }

@@ -14,7 +14,7 @@ namespace qualelia.Plugins
 	// device control with reading of the configuration from the device and a diagnostics page
 	internal class PaduSitDeviceControl : iomjl
 	{
-		private iomeh diagnosticsControl;
+		private qualelia.UserControls.ModuleDiagControls.GenericDeviceModuleDiag.GenericDeviceModuleDiagCtrl diagnosticsControl;
 		private Crownwood.DotNetMagic.Controls.TabPage diagnosticsPage;
 		private int diagnoseResultIndex;
 		private System.ComponentModel.IContainer components;
@@ -39,7 +39,7 @@ namespace qualelia.Plugins
 			iomde.iomb.OptionsView.EnableAppearanceOddRow = false;
 			iomde.iomb.RowStyle += new RowStyleEventHandler(OnGridRowStyle);
 
-			diagnosticsControl = new iomeh(this);
+			diagnosticsControl = new qualelia.UserControls.ModuleDiagControls.GenericDeviceModuleDiag.GenericDeviceModuleDiagCtrl(this);
 			iomcv.SelectionChanged += new Crownwood.DotNetMagic.Controls.SelectTabHandler(OnTabSelectionChanged);
 			iomde.ioma += GetFirstGroupRowType;
 			iomdd.ioma += GetSecondGroupRowType;
@@ -87,7 +87,7 @@ namespace qualelia.Plugins
 		public override void iomay()
 		{
 			base.iomay();
-			diagnosticsControl.ioma();
+			diagnosticsControl.Deactivate();
 		}
 		#endregion
 
@@ -194,7 +194,7 @@ namespace qualelia.Plugins
 			// Fails if diagnostics were never enabled, because diagnosticsPage is then still null.
 			if (diagnosticsPage.Selected)
 			{
-				diagnosticsControl.ioma(iomcz);
+				diagnosticsControl.SelectModuleType(iomcz);
 			}
 		}
 
@@ -236,12 +236,12 @@ namespace qualelia.Plugins
 			{
 				if (newPage == diagnosticsPage)
 				{
-					diagnosticsControl.ioma(iomcz);
+					diagnosticsControl.SelectModuleType(iomcz);
 					return;
 				}
 				// Leaving the diagnostics tab stops its updates; entering it starts them for the
 				// current device.
-				diagnosticsControl.ioma();
+				diagnosticsControl.Deactivate();
 			}
 		}
 		#endregion

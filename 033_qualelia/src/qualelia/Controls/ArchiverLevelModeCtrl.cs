@@ -22,7 +22,7 @@ namespace qualelia.Controls
 		private System.Windows.Forms.GroupBox groupBox1;
 		private RadioButton rbStartTrigger;
 		private RadioButton rbStartUncond;
-		private iomau startSignalSelector;
+		private dorraDor.SignalTreeComboBox startSignalSelector;
 		private System.Windows.Forms.ComboBox cbStartType;
 		private System.Windows.Forms.Label label2;
 		private System.Windows.Forms.GroupBox groupBox2;
@@ -30,7 +30,7 @@ namespace qualelia.Controls
 		private RadioButton rbStopUncond;
 		private ComboBox cbStopType;
 		private Label label4;
-		private iomau stopSignalSelector;
+		private dorraDor.SignalTreeComboBox stopSignalSelector;
 		private Label label3;
 		private Panel panel1;
 		private RadioButton rbSTIgnore;
@@ -76,7 +76,7 @@ namespace qualelia.Controls
 		private System.Windows.Forms.Label label15;
 		private System.Windows.Forms.Label label16;
 		private System.Windows.Forms.ToolTip toolTip1;
-		private iomau technoSelector;
+		private dorraDor.SignalTreeComboBox technoSelector;
 		private decimal lastSeconds;
 		private decimal lastMinutes;
 
@@ -85,7 +85,7 @@ namespace qualelia.Controls
 			InitializeComponent();
 
 			// create the controls
-			startSignalSelector = iomau.ioma(cbDummyStart, SignalTreeFilter.Digital | SignalTreeFilter.Analog, true, null, 53);
+			startSignalSelector = dorraDor.SignalTreeComboBox.Replace(cbDummyStart, SignalTreeFilter.Digital | SignalTreeFilter.Analog, true, null, 53);
 			startSignalSelector.ValueChanged += startSignalSelector_ValueChanged;
 
 			TriggerTypeComboItem[] levels = new TriggerTypeComboItem[]
@@ -99,7 +99,7 @@ namespace qualelia.Controls
 			cbStartType.ValueMember = "ValueItem";
 			cbStartType.DisplayMember = "DisplayItem";
 
-			stopSignalSelector = iomau.ioma(cbDummyStop, SignalTreeFilter.Digital | SignalTreeFilter.Analog, true, null, 53);
+			stopSignalSelector = dorraDor.SignalTreeComboBox.Replace(cbDummyStop, SignalTreeFilter.Digital | SignalTreeFilter.Analog, true, null, 53);
 			stopSignalSelector.ValueChanged += stopSignalSelector_ValueChanged;
 
 			// The stop list reuses the first two start items, so it offers only Above and Below.
@@ -108,7 +108,7 @@ namespace qualelia.Controls
 			cbStopType.ValueMember = "ValueItem";
 			cbStopType.DisplayMember = "DisplayItem";
 
-			technoSelector = iomau.ioma(cbDummyTechno, SignalTreeFilter.Text, true, null, 53);
+			technoSelector = dorraDor.SignalTreeComboBox.Replace(cbDummyTechno, SignalTreeFilter.Text, true, null, 53);
 			
 			// The limit spinners are enabled only while their handling mode is checked.
 			spExpandLimit.DataBindings.Add("Enabled", rbSTExpand, "Checked");
@@ -691,7 +691,7 @@ namespace qualelia.Controls
 		/// </summary>
 		private void startSignalSelector_ValueChanged(object sender, CustomCombo.EventArgsValueChanged e)
 		{
-			SignalId startsignal = startSignalSelector.ioma;
+			SignalId startsignal = startSignalSelector.Value;
 			CSignal sign = ioConfig.Search(startsignal);
 			// Search can return null when the signal is not in the current I/O configuration; it
 			// is treated like a digital signal.
@@ -717,7 +717,7 @@ namespace qualelia.Controls
 		/// </summary>
 		private void stopSignalSelector_ValueChanged(object sender, CustomCombo.EventArgsValueChanged e)
 		{
-			SignalId stopsignal = stopSignalSelector.ioma;
+			SignalId stopsignal = stopSignalSelector.Value;
 			CSignal sign = ioConfig.Search(stopsignal);
 			if (sign != null && !sign.Digital)
 			{
@@ -781,8 +781,8 @@ namespace qualelia.Controls
 
 			// The I/O configuration is given to the selector before the signal, so the signal can
 			// be resolved against it.
-			startSignalSelector.ioma = ioConfig;
-			startSignalSelector.ioma = config.StartTrigger.TriggerSignal;
+			startSignalSelector.Config = ioConfig;
+			startSignalSelector.Value = config.StartTrigger.TriggerSignal;
 			// The start combo holds all four trigger types in enum order, so the stored type is
 			// used directly as the index with no clamping.
 			cbStartType.SelectedIndex = (int)config.StartTrigger.Type;
@@ -806,8 +806,8 @@ namespace qualelia.Controls
 			rbStopTechno.Checked = !config.UnconditionalStop && config.StopTrigger.UseTechno;
 			rbStopPool.Checked = !config.UnconditionalStop && config.StopTrigger.UseTriggerPool;
 
-			stopSignalSelector.ioma = ioConfig;
-			stopSignalSelector.ioma = config.StopTrigger.TriggerSignal;
+			stopSignalSelector.Config = ioConfig;
+			stopSignalSelector.Value = config.StopTrigger.TriggerSignal;
 			// StopTrigger.Type is clamped into the list because the stop combo holds only the two
 			// strict types (Above, Below); a stored level type would otherwise give an index out
 			// of range.
@@ -815,8 +815,8 @@ namespace qualelia.Controls
 			iomao.ioma(spStopLevel, config.StopTrigger.Level);
 			iomao.ioma(spPost, config.PostTriggerTime.TotalSeconds);
 
-			technoSelector.ioma = ioConfig;
-			technoSelector.ioma = config.StopTrigger.TechnoId;
+			technoSelector.Config = ioConfig;
+			technoSelector.Value = config.StopTrigger.TechnoId;
 		}
 
 		public void iomay()
@@ -843,10 +843,10 @@ namespace qualelia.Controls
 			config.StartTrigger.UsePeriodicTrigger = rbPeriodicTrigger.Checked;
             config.StartTrigger.UseTriggerPool = rbStartPool.Checked;
 
-			config.StartTrigger.TriggerSignal = startSignalSelector.ioma;
-			config.StopTrigger.TriggerSignal = stopSignalSelector.ioma;
+			config.StartTrigger.TriggerSignal = startSignalSelector.Value;
+			config.StopTrigger.TriggerSignal = stopSignalSelector.Value;
 
-			config.StopTrigger.TechnoId = technoSelector.ioma;
+			config.StopTrigger.TechnoId = technoSelector.Value;
 
             config.StopTrigger.UseTriggerPool = rbStopPool.Checked;
 

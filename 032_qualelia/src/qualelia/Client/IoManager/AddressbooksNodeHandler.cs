@@ -17,7 +17,7 @@ namespace qualelia.Client.IoManager
 			Control ctrl = (_main.iomt["AddressbooksControl"] as Control);
 			if (ctrl == null)
 			{
-				ctrl = new iomfm();
+				ctrl = new qualelia.Client.AddressbooksControl();
 				_main.iomt["AddressbooksControl"] = ctrl;
 			}
 			return ctrl;

@@ -16,7 +16,7 @@ namespace qualelia.Client.IoManager
             Control ctrl = (_main.iomt["Iec61850ServerConfigControl"] as Control);
             if (ctrl == null)
             {
-                ctrl = new iomafw();
+                ctrl = new Iec61850ServerConfigControl();
                 _main.iomt["Iec61850ServerConfigControl"] = ctrl;
             }
             return ctrl;

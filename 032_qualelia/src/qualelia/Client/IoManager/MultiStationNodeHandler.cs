@@ -17,7 +17,7 @@ namespace qualelia.Client.IoManager
 			Control ctrl = (_main.iomt["MultiStationControl"] as Control);
 			if (ctrl == null)
 			{
-				ctrl = new iomxw();
+				ctrl = new qualelia.Controls.MultiStationControl();
 				_main.iomt["MultiStationControl"] = ctrl;
 			}
 			return ctrl;

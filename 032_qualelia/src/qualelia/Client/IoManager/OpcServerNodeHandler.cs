@@ -17,7 +17,7 @@ namespace qualelia.Client.IoManager
 			Control ctrl = (_main.iomt["OPCServerControl"] as Control);
 			if (ctrl == null)
 			{
-				ctrl = new iomkk();
+				ctrl = new qualelia.OPCServerControl();
 				_main.iomt["OPCServerControl"] = ctrl;
 			}
 			return ctrl;

@@ -321,16 +321,16 @@ namespace qualelia.Client.IoManager
             iomdd.iombw();
         }
 
-        private void AnalogGrid_ContextMenuOpening(object sender, iomcb e)
+        private void AnalogGrid_ContextMenuOpening(object sender, qualelia.Controls.GridContextMenuEventArgs e)
         {
             iocawo moduleInSetup = iomcz as iocawo;
             // Menus are offered only for a writable module whose iojk is false. The same item
             // instances are added again each time the menu opens.
             if (!iomcz.IsReadOnly && !((iocawm)moduleInSetup).iojk)
             {
-                e.ioma.Items.Add(new ToolStripSeparator());
-                e.ioma.Items.Add(harmonicsMenuItem);
-                e.ioma.Items.Add(interharmonicsMenuItem);
+                e.TopMenu.Items.Add(new ToolStripSeparator());
+                e.TopMenu.Items.Add(harmonicsMenuItem);
+                e.TopMenu.Items.Add(interharmonicsMenuItem);
             }
         }
 

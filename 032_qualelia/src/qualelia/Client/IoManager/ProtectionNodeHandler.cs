@@ -17,7 +17,7 @@ namespace qualelia.Client.IoManager
 			Control ctrl = (_main.iomt["ProtectionConfigurationControl"] as Control);
 			if (ctrl == null)
 			{
-				ctrl = new iomamt();
+				ctrl = new ProtectionConfigurationControl();
 				_main.iomt["ProtectionConfigurationControl"] = ctrl;
 			}
 			return ctrl;

@@ -17,7 +17,7 @@ namespace qualelia.Client.IoManager
 			Control ctrl = (_main.iomt["TimeSyncControl"] as Control);
 			if (ctrl == null)
 			{
-				ctrl = new iomami();
+				ctrl = new cytaRio.TimeSyncControl();
 				_main.iomt["TimeSyncControl"] = ctrl;
 			}
 			return ctrl;

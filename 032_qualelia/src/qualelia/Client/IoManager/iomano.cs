@@ -53,12 +53,12 @@ namespace qualelia.Client.IoManager
                 iocanh row = gridView.GetRow(gridView.FocusedRowHandle) as iocanh;
                 if (row == null)
                     return;
-                iomanp dialog = manager.iooi();
+                OpcUAClientSymbolBrowser dialog = manager.iooi();
                 if (dialog != null)
                 {
-                    dialog.iomd = false;
-                    dialog.iome = manager.iomb;
-                    dialog.ioma = manager.ioma ? DataTypeMode.Tags : (iomb.ioma ? DataTypeMode.Monitored : DataTypeMode.Symbols);
+                    dialog.AddMode = false;
+                    dialog.ExtendedSupport = manager.iomb;
+                    dialog.TypeMode = manager.ioma ? DataTypeMode.Tags : (iomb.ioma ? DataTypeMode.Monitored : DataTypeMode.Symbols);
                     bool id = false;
                     string text = buttonEdit.Text;
                     // An empty cell presets the dialog from the row above, so consecutive rows can
@@ -71,7 +71,7 @@ namespace qualelia.Client.IoManager
                             iocanh previousRow = gridView.GetRow(previousRowHandle) as iocanh;
                             if (previousRow != null && previousRow.iojr != "")
                             {
-                                dialog.iomb(previousRow.iojr, previousRow.iojs, previousRow.iojt);
+                                dialog.SelectNode(previousRow.iojr, previousRow.iojs, previousRow.iojt);
                                 id = true;
                             }
                         }
@@ -85,20 +85,20 @@ namespace qualelia.Client.IoManager
                         OpcUAStructMember[] structMembers = null;
 
                         OpcUATag.TryParse(text, true, true, ref nodeId, ref indices, ref structMembers);
-                        dialog.iomb(nodeId, indices, structMembers);
+                        dialog.SelectNode(nodeId, indices, structMembers);
                     }
                     if (dialog.ShowDialog(iomb) == DialogResult.OK)
                     {
-                        buttonEdit.EditValue = dialog.ioma;
+                        buttonEdit.EditValue = dialog.NodeIdText;
                         buttonEdit.SelectAll();
                         // A null selection only sets DisplayName to null; iolq is called only with
                         // a non-null result.
-                        if (dialog.ioma != null)
+                        if (dialog.NodeIdText != null)
                         {
-                            row.iolq(dialog.ioma);
+                            row.iolq(dialog.NodeIdText);
                         }
                         else
-                            row.DisplayName = dialog.ioma;
+                            row.DisplayName = dialog.NodeIdText;
                         // Closing the editor commits the new value to the grid right after the
                         // dialog returns.
                         gridView.CloseEditor();

@@ -68,10 +68,10 @@ namespace qualelia.Controls.GridControls
 				iocakk row = gridview.GetRow(gridview.FocusedRowHandle) as iocakk;
 				if (row == null) return; // only channels have a buttonedit
 
-				iomws symbolForm = toolbox.GetSymbolForm();
+				qualelia.iomanager.MmcSymbolBrowser symbolForm = toolbox.GetSymbolForm();
 				if (symbolForm != null)
 				{
-					symbolForm.ioma = false; // select unit to false;
+					symbolForm.AddMode = false; // select unit to false;
 
 					// when the channel has no symbol yet => take the symbol of the previous channel
 					string symbol = edit.Text;
@@ -88,16 +88,16 @@ namespace qualelia.Controls.GridControls
 								symbol = ((iocbah)prevrow).Symbol;
 						}
 					}
-					symbolForm.ioma = symbol;
+					symbolForm.SymbolName = symbol;
 
 					// The dialog is modal here, owned by the grid, unlike the modeless use from
 					// the "Select symbols" link.
 					if (symbolForm.ShowDialog(grid) == DialogResult.OK)
 					{
-						edit.EditValue = symbolForm.ioma;
+						edit.EditValue = symbolForm.SymbolName;
 						edit.SelectAll();
 
-						row.SetSymbol(symbolForm.ioma, symbolForm.ioma);
+						row.SetSymbol(symbolForm.SymbolName, symbolForm.SymbolName);
 
 						// Closing the editor after the row was updated makes the grid show the new
 						// value instead of the text still held in the open editor.

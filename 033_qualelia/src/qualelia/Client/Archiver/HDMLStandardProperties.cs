@@ -16,9 +16,9 @@ namespace qualelia.Client.Archiver
     /// </summary>
     internal class HDMLStandardProperties : UserControl, ibaho, iomii
     {
-        private iomau selCoilId;
-        private iomau selSpeed;
-        private iomau selCoilPresent;
+        private dorraDor.SignalTreeComboBox selCoilId;
+        private dorraDor.SignalTreeComboBox selSpeed;
+        private dorraDor.SignalTreeComboBox selCoilPresent;
         private qualelia.Server.Archiver.HDMeasuringLocation location;
         private bool readOnly;
 
@@ -41,9 +41,9 @@ namespace qualelia.Client.Archiver
         {
             InitializeComponent();
 
-            selCoilId = iomau.ioma(lbCoilID, SignalTreeFilter.AnalogDigital, true, null, 0x35);
-            selSpeed = iomau.ioma(lbSpeed, SignalTreeFilter.Analog, true, null, 0x35);
-            selCoilPresent = iomau.ioma(lbCoilPresent, SignalTreeFilter.Digital, true, null, 0x35);
+            selCoilId = dorraDor.SignalTreeComboBox.Replace(lbCoilID, SignalTreeFilter.AnalogDigital, true, null, 0x35);
+            selSpeed = dorraDor.SignalTreeComboBox.Replace(lbSpeed, SignalTreeFilter.Analog, true, null, 0x35);
+            selCoilPresent = dorraDor.SignalTreeComboBox.Replace(lbCoilPresent, SignalTreeFilter.Digital, true, null, 0x35);
         }
 
         /// <summary>
@@ -56,20 +56,20 @@ namespace qualelia.Client.Archiver
 
             // The signal source is assigned only on the first bind. The three selectors always get
             // it together, so checking one of them is enough.
-            if (selSpeed.ioma == null)
+            if (selSpeed.Config == null)
             {
-                selSpeed.ioma = config.amk;
-                selCoilPresent.ioma = config.amk;
-                selCoilId.ioma = config.amk;
+                selSpeed.Config = config.amk;
+                selCoilPresent.Config = config.amk;
+                selCoilId.Config = config.amk;
             }
 
             // Throws if ibag is not an HDMeasuringLocation.
             location = (qualelia.Server.Archiver.HDMeasuringLocation)config.ibag;
 
             ckActive.Checked = location.Active;
-            selCoilId.ioma = location.CoilId;
-            selSpeed.ioma = location.Speed;
-            selCoilPresent.ioma = location.CoilPresent;
+            selCoilId.Value = location.CoilId;
+            selSpeed.Value = location.Speed;
+            selCoilPresent.Value = location.CoilPresent;
 
             selCoilId.Enabled = !readOnly;
             selSpeed.Enabled = !readOnly;
@@ -85,9 +85,9 @@ namespace qualelia.Client.Archiver
             if (readOnly) return;
 
             location.Active = ckActive.Checked;
-            location.CoilId = selCoilId.ioma;
-            location.Speed = selSpeed.ioma;
-            location.CoilPresent = selCoilPresent.ioma;
+            location.CoilId = selCoilId.Value;
+            location.Speed = selSpeed.Value;
+            location.CoilPresent = selCoilPresent.Value;
         }
 
         public Control ibai => this;

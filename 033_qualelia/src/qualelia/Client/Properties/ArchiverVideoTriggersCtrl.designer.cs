@@ -35,7 +35,7 @@ namespace qualelia.Client.Properties
 		{
 			InitializeComponent() ;
 
-			startSignalCombo = iomau.ioma(lbStartTrig, SignalTreeFilter.Analog, true, null, 53);
+			startSignalCombo = dorraDor.SignalTreeComboBox.Replace(lbStartTrig, SignalTreeFilter.Analog, true, null, 53);
 			startSignalCombo.ValueChanged += startSignalCombo_ValueChanged;
 			TriggerTypeComboItem[] members = new TriggerTypeComboItem[] {
 				new TriggerTypeComboItem(TriggerType.Off),
@@ -48,7 +48,7 @@ namespace qualelia.Client.Properties
 
 			spPre.DataBindings.Add("Enabled", rbStartSignal, "Checked");
 
-			stopSignalCombo = iomau.ioma(lbStopTrig, SignalTreeFilter.Analog, true, null, 53);
+			stopSignalCombo = dorraDor.SignalTreeComboBox.Replace(lbStopTrig, SignalTreeFilter.Analog, true, null, 53);
 			stopSignalCombo.ValueChanged += stopSignalCombo_ValueChanged;
 			TriggerTypeComboItem[] membersStop = (TriggerTypeComboItem[])members.Clone();
 			cbStopType.DataSource = membersStop;
@@ -108,8 +108,8 @@ namespace qualelia.Client.Properties
 			// not modified, we don't need an update ...
 			if (!modified) return;
 
-			startSignalCombo.ioma = ioConfig; // configuration
-			stopSignalCombo.ioma = ioConfig; // configuration
+			startSignalCombo.Config = ioConfig; // configuration
+			stopSignalCombo.Config = ioConfig; // configuration
 			FillTree();
 
 			if (levelConfig.VideoChannels.Count > 0)
@@ -309,7 +309,7 @@ namespace qualelia.Client.Properties
 
 		private void startSignalCombo_ValueChanged(object sender, CustomCombo.EventArgsValueChanged e)
 		{
-			SignalId signalId = startSignalCombo.ioma;
+			SignalId signalId = startSignalCombo.Value;
 			CSignal signal = ioConfig.Search(signalId);
 			if (signal != null && !signal.Digital)
 			{
@@ -328,7 +328,7 @@ namespace qualelia.Client.Properties
 		}
 		private void stopSignalCombo_ValueChanged(object sender, CustomCombo.EventArgsValueChanged e)
 		{
-			SignalId signalId = stopSignalCombo.ioma;
+			SignalId signalId = stopSignalCombo.Value;
 			CSignal signal = ioConfig.Search(signalId);
 			if (signal != null && !signal.Digital)
 			{
@@ -407,13 +407,13 @@ namespace qualelia.Client.Properties
 			spIndex.Value = ac.Id.SignalNr;
 			spIndex.EndInit();
 			SetMaxVideoTime(ac.MaxVideoTime);
-			startSignalCombo.ioma = ac.StartTrigger.TriggerSignal;
+			startSignalCombo.Value = ac.StartTrigger.TriggerSignal;
 			rbStartOnFile.Checked = ac.StartTrigger.TriggerOnFile;
 			rbStartSignal.Checked = !rbStartOnFile.Checked;
 			cbStartType.SelectedIndex = (int)ac.StartTrigger.Type;
 			spStartLevel.Value = (decimal)ac.StartTrigger.Level;
 			spPre.Value = (decimal)ac.PreTriggerTime.TotalSeconds;
-			stopSignalCombo.ioma = ac.StopTrigger.TriggerSignal;
+			stopSignalCombo.Value = ac.StopTrigger.TriggerSignal;
 			rbStopUncond.Checked = ac.UnconditionalStop;
 			rbStopOnFile.Checked = ac.StopTrigger.TriggerOnFile;
 			rbStopSignal.Checked = !rbStopUncond.Checked && !rbStopOnFile.Checked;
@@ -434,13 +434,13 @@ namespace qualelia.Client.Properties
 			video.Id = new SignalId((int)video.Id.ModuleNr, Convert.ToInt32(spIndex.Value), true);
 			video.MaxVideoTime = new TimeSpan(Convert.ToInt32(spMin.Value) * TimeSpan.TicksPerMinute + (Int64)(Convert.ToDouble(spSec.Value) * TimeSpan.TicksPerSecond));
 			video.StartTrigger.TriggerOnFile = rbStartOnFile.Checked;
-			video.StartTrigger.TriggerSignal = startSignalCombo.ioma;
+			video.StartTrigger.TriggerSignal = startSignalCombo.Value;
 			video.StartTrigger.Type = (TriggerType)cbStartType.SelectedIndex;
 			if (spStartLevel.Visible) video.StartTrigger.Level = Convert.ToDouble(spStartLevel.Value);
 			video.PreTriggerTime = TimeSpanEx.FromSeconds(Convert.ToDouble(spPre.Value));
 			video.UnconditionalStop = rbStopUncond.Checked;
 			video.StopTrigger.TriggerOnFile = rbStopOnFile.Checked;
-			video.StopTrigger.TriggerSignal = stopSignalCombo.ioma;
+			video.StopTrigger.TriggerSignal = stopSignalCombo.Value;
 			video.StopTrigger.Type = (TriggerType)cbStopType.SelectedIndex;
 			if (spStopLevel.Visible) video.StopTrigger.Level = Convert.ToDouble(spStopLevel.Value);
 			video.PostTriggerTime = TimeSpanEx.FromSeconds(Convert.ToDouble(spPost.Value));
@@ -1154,8 +1154,8 @@ namespace qualelia.Client.Properties
 		#endregion types/classes
 
 		#region Unknown
-		private iomau startSignalCombo;
-		private iomau stopSignalCombo;
+		private dorraDor.SignalTreeComboBox startSignalCombo;
+		private dorraDor.SignalTreeComboBox stopSignalCombo;
 
 		/// <summary>
 		/// The hardware configuration object.

@@ -17,7 +17,7 @@ namespace qualelia.Client.IoManager.DTBox
        private iomw addPanel;
 
        protected System.Windows.Forms.LinkLabel iombm;
-       private iomajt m_symbolBrowser = null;
+       private DTBoxSymbolBrowser m_symbolBrowser = null;
        protected bool iomcm = false;
        protected bool[] iombl = new bool[2] {false, false};
        /// <summary>
@@ -116,11 +116,11 @@ namespace qualelia.Client.IoManager.DTBox
         /// Creates the symbol browser once, owned by the main form and offset 10 pixels from the
         /// parent form, and refreshes its AdbName on every call.
         /// </summary>
-        public iomajt egx()
+        public DTBoxSymbolBrowser egx()
         {
             if (m_symbolBrowser == null)
             {
-                m_symbolBrowser = new iomajt(this);
+                m_symbolBrowser = new DTBoxSymbolBrowser(this);
                 System.Drawing.Point p = ParentForm.Location;
                 p.Offset(10, 10);
                 m_symbolBrowser.Location = p;
@@ -129,7 +129,7 @@ namespace qualelia.Client.IoManager.DTBox
             }
             ioccj block = this.iomcz as ioccj;
             if(block != null)
-               m_symbolBrowser.ioma(block.AdbName);
+               m_symbolBrowser.LoadSymbols(block.AdbName);
             return m_symbolBrowser;
         }
        /// <summary>
@@ -554,10 +554,10 @@ namespace qualelia.Client.IoManager.DTBox
 
           this.iomcv.SelectedTab = digi ? iomdc : iomdb;
 
-          iomajt dlg = egx();
-          dlg.ioma = iomajt.jj.iomb;
-          dlg.ioma = DataTypeMode.Auto;
-          dlg.ioma = digi ? strDigiSymbol : strAnaSymbol;
+          DTBoxSymbolBrowser dlg = egx();
+          dlg.Mode = DTBoxSymbolBrowser.BrowserMode.Add;
+          dlg.DataTypeMode = DataTypeMode.Auto;
+          dlg.SymbolText = digi ? strDigiSymbol : strAnaSymbol;
           dlg.Show();
           dlg.Activate();
        }
@@ -565,7 +565,7 @@ namespace qualelia.Client.IoManager.DTBox
        public void iook()
        {
           if (m_symbolBrowser != null)
-             m_symbolBrowser.iomc();
+             m_symbolBrowser.RefreshSymbols();
        }
        public void iory(qualelia.IQualeliaCallback3 a)
        {
@@ -626,7 +626,7 @@ namespace qualelia.Client.IoManager.DTBox
              if (m_symbolBrowser.Visible)
              {
                 if (source.Symbol != "")
-                   m_symbolBrowser.ioma = source.Symbol;
+                   m_symbolBrowser.SymbolText = source.Symbol;
                 else
                 {
                    // An empty row presets the browser with the symbol of the row above, or with
@@ -639,7 +639,7 @@ namespace qualelia.Client.IoManager.DTBox
                       if (prevSource != null && prevSource.Symbol != "")
                          strPrevSymoble = prevSource.Symbol;
                    }
-                   m_symbolBrowser.ioma = strPrevSymoble;
+                   m_symbolBrowser.SymbolText = strPrevSymoble;
                 }
                m_symbolBrowser.Activate();
             }

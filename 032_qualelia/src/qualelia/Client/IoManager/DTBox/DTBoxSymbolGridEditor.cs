@@ -46,12 +46,12 @@ namespace qualelia.Client.IoManager.DTBox
             if (source2 == null)
                return;
 
-            iomajt dlg = myForm.egx();
+            DTBoxSymbolBrowser dlg = myForm.egx();
             if (dlg != null)
             {
-               dlg.ioma = iomajt.jj.iomc;
+               dlg.Mode = DTBoxSymbolBrowser.BrowserMode.Select;
                // The browser is limited to the data type of the grid it was opened from.
-               dlg.ioma = iomb.ioma ? qualelia.Client.IoManager.DataTypeMode.Digital : qualelia.Client.IoManager.DataTypeMode.Analog;
+               dlg.DataTypeMode = iomb.ioma ? qualelia.Client.IoManager.DataTypeMode.Digital : qualelia.Client.IoManager.DataTypeMode.Analog;
                string strPrevSymbol = source.Text;
                // An empty cell presets the browser with the symbol of the row above, if there is
                // one.
@@ -68,18 +68,18 @@ namespace qualelia.Client.IoManager.DTBox
                   }
                }
 
-               dlg.ioma = strPrevSymbol;
+               dlg.SymbolText = strPrevSymbol;
                if (dlg.ShowDialog(iomb) == System.Windows.Forms.DialogResult.OK)
                {
-                  source.EditValue = dlg.ioma;
+                  source.EditValue = dlg.SymbolText;
                   source.SelectAll();
                   // A picked source sets the whole row; a null result writes null into Symbol.
-                  if (dlg.ioma != null)
+                  if (dlg.SymbolText != null)
                   {
-                     source2.iodw(dlg.ioma, true, true);
+                     source2.iodw(dlg.SymbolText, true, true);
                   }
                   else
-                     source2.Symbol = dlg.ioma;
+                     source2.Symbol = dlg.SymbolText;
                   // Closes the editor so the new value is committed to the row.
                   grid.CloseEditor();
                }

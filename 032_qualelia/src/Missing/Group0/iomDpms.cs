@@ -1,0 +1,178 @@
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+using qualelia;
+
+// The PROFIBUS (DP) bus diagnostics of the DP request module: the bus the inspector looks at, its
+// info panels, the addresses of slaves and the bus parameter block.
+
+/// <summary>The DP bus a DpmsInspectorControl inspects: its diagnose device name, its configuration, and a way to renew the requests.</summary>
+public interface iomakz
+{
+    /// <summary>Name of the diagnose device (card) of the bus.</summary>
+    string iomq { get; }
+
+    /// <summary>The configuration item of the bus (null when none is shown).</summary>
+    object ioni { get; }
+
+    /// <summary>Registers the diagnose requests again (the selection in the inspector changed).</summary>
+    void iooc();
+}
+
+/// <summary>Info panel of the DP inspector: gets the inspector, the selected node, then the answers.</summary>
+internal interface iomakt
+{
+    void iotk(DpmsInspectorControl owner);
+
+    void iotl(string title, int imageIndex, SlaveAddress slaveInfo, string busId, string text);
+
+    /// <summary>An answer: data[0] the rack data, data[1] the data of the selected slave (either may be null).</summary>
+    void iotm(object[] data);
+}
+
+/// <summary>Info panel that monitors a slave live: which slave it shows, and stopping the monitoring.</summary>
+internal interface iomakv : iomakt
+{
+    SelectedSlave ehj();
+
+    void iomb();
+}
+
+/// <summary>Tag of a tree node of the DP inspector: the node's image, and whether it is an in/out node that blinks.</summary>
+public class iompa
+{
+    public iompa(int imageIndex, bool inOut)
+    {
+        this.iomm = imageIndex;
+        this.ioml = inOut;
+    }
+
+    /// <summary>Whether the node is an in/out node (its image alternates with the in/out image).</summary>
+    public bool ioml { get; }
+
+    /// <summary>The node's own image index.</summary>
+    public int iomm { get; }
+}
+
+/// <summary>Address of a DP slave: the bus (master) it is on, its number, and what the sender attaches.</summary>
+public class iomakr
+{
+    public iomakr(int master, int slave, object tag)
+    {
+        this.ioma = master;
+        this.iomb = slave;
+        this.iomc = tag;
+    }
+
+    public int ioma { get; }
+
+    public int iomb { get; }
+
+    public object iomc { get; }
+
+    public override string ToString()
+    {
+        return this.ioma + "/" + this.iomb;
+    }
+}
+
+/// <summary>
+/// The DP bus parameter block the card answers (sequential, packed): baud rate, cycle time, own
+/// master address, bus state, slave counts (offline, phantom, active, online), DP version, timeout,
+/// corrupt telegrams and the highest station address.
+/// </summary>
+[StructLayout(LayoutKind.Sequential, Pack = 1)]
+public struct iomakj
+{
+    public uint Baudrate;
+    public uint CycleTime;
+    public byte Master;
+    public byte Status;
+    public byte Offline;
+    public byte Phantom;
+    public byte Active;
+    public byte Online;
+    public byte DpVersion;
+    public byte HighAddress;
+    public uint Timeout;
+    public uint Corrupt;
+}
+
+/// <summary>
+/// Base of iomakb holding the methods named like its property ioma (a call finds these, a read the
+/// derived property): the requests and the answers of the inspector.
+/// </summary>
+internal class DpmsBusInspectorPanel : UserControl
+{
+    protected DpmsInspectorControl Inspector;
+
+    /// <summary>Adds the inspector's requests (only while the panel is shown).</summary>
+    public void ioma(IDiagnoseProvider provider, List<DiagnoseRequest> requests, ref int waitInterval)
+    {
+        if (this.Inspector != null && this.Inspector.Active)
+            this.Inspector.UpdateRequests(provider, requests, ref waitInterval);
+    }
+
+    /// <summary>Hands an answer to the inspector.</summary>
+    public void ioma(string name, int id, object[] data)
+    {
+        if (this.Inspector != null)
+            this.Inspector.UpdateData(data);
+    }
+}
+
+/// <summary>
+/// Diagnostics page of the DP request module: hosts the DP inspector for the module's bus (ioma,
+/// an ioctb) and is the bus the inspector asks for its device name and configuration.
+/// </summary>
+internal class iomakb : DpmsBusInspectorPanel, iomakz
+{
+    ioctb module;
+
+    public iomakb()
+    {
+        this.Inspector = new DpmsInspectorControl(this) { Dock = DockStyle.Fill };
+        this.Controls.Add(this.Inspector);
+    }
+
+    /// <summary>The DP module shown (null: none).</summary>
+    public new ioctb ioma
+    {
+        get { return this.module; }
+        set
+        {
+            this.module = value;
+            this.Inspector.StopMonitoring();
+        }
+    }
+
+    public string iomq
+    {
+        get { return this.module == null ? "" : this.module.Name ?? ""; }
+    }
+
+    public object ioni
+    {
+        get { return this.module; }
+    }
+
+    /// <summary>The owning module control registers its requests again.</summary>
+    public void iooc()
+    {
+        for (Control c = this.Parent; c != null; c = c.Parent)
+        {
+            iomjl owner = c as iomjl;
+            if (owner != null)
+            {
+                owner.ioml();
+                return;
+            }
+        }
+    }
+
+    protected override void OnVisibleChanged(System.EventArgs e)
+    {
+        this.Inspector.Active = this.Visible;
+        base.OnVisibleChanged(e);
+    }
+}

@@ -1,0 +1,171 @@
+using System.Drawing;
+using System.Windows.Forms;
+using cytaRio.Shared;
+using cytaRio.Shared.Inspectra;
+using qualelia.IoConfiguration;
+
+// Settings panels of the Inspectra (profile analysis) modules: the page a profile editor opens on,
+// the common panel base, and the container that shows a profile's protection.
+
+/// <summary>
+/// Page a profile editor opens on: band settings, marker settings, calculations, the profiles, the
+/// teach page (the orbit editor opens its calculations page for iomc, else its signals page).
+/// </summary>
+public enum iomaqh
+{
+    ioma,
+    iomb,
+    iomc,
+    iomd,
+    iome
+}
+
+/// <summary>
+/// Settings panel of an Inspectra module (compare InspectraModuleControl): the general page with the
+/// "configure profiles" link (iouc) and the "configure preprocessors" link (iomja); opens the
+/// profile editor of the module (ioma) and refreshes when profiles changed (iome, ioud). iomjf hides
+/// the binary (output) page, for panels that have none.
+/// </summary>
+internal class iomaqj : iomjl
+{
+    /// <summary>The binary (output) page is not shown.</summary>
+    protected bool iomjf;
+
+    /// <summary>The "configure preprocessors" link.</summary>
+    protected LinkLabel iomja;
+
+    /// <summary>The "configure profiles" link.</summary>
+    protected LinkLabel iomjb;
+
+    public iomaqj()
+    {
+        this.iomjb = new LinkLabel { AutoSize = true, Location = new Point(377, 180), Text = iomf.ioma("ConfigureProfiles") };
+        this.iomjb.LinkArea = new LinkArea(0, this.iomjb.Text.Length);
+        this.iomjb.LinkClicked += (s, e) => this.iouc(s, e);
+        this.iomja = new LinkLabel { AutoSize = true, Location = new Point(377, 204), Text = iomf.ioma("ConfigurePreprocessors") };
+        this.iomja.LinkArea = new LinkArea(0, this.iomja.Text.Length);
+        this.iomcw.Controls.Add(this.iomjb);
+        this.iomcw.Controls.Add(this.iomja);
+    }
+
+    /// <summary>The item the panel shows (the module).</summary>
+    public object iomt()
+    {
+        return this.iomcz;
+    }
+
+    /// <summary>The profiles were changed (by an editor): the pages show them again.</summary>
+    public void iome()
+    {
+        this.iong();
+    }
+
+    /// <summary>
+    /// Opens the profile editor of the module on the given page for the module's profile manager;
+    /// afterwards the panel shows the profiles again (ioud).
+    /// </summary>
+    public virtual void ioma(iomaqh start, object profiles)
+    {
+        iocjx manager = profiles as iocjx;
+        iocagd module = this.iomcz as iocagd;
+        if (manager == null || module == null)
+            return;
+        using (InspectraEditOrbitProfilesForm form = new InspectraEditOrbitProfilesForm(this, manager, module, false, null, start))
+        {
+            form.StartPosition = FormStartPosition.CenterParent;
+            form.ShowDialog(this);
+            if (form.ProfilesChanged)
+                this.ioud(this, null, null);
+        }
+    }
+
+    /// <summary>"Configure profiles" was clicked; panels open their editor (the base has none).</summary>
+    protected virtual void iouc(object sender, LinkLabelLinkClickedEventArgs e)
+    {
+    }
+
+    /// <summary>A profile of the module (or the diagnosed one) changed: the values are shown again.</summary>
+    protected virtual void ioud(object sender, InspectraProfileBase profile, InspectraProfileBase diagnosedProfile, int overruleEvent = -1)
+    {
+        this.iomr();
+        this.iomcx.ExpandAllGridItems();
+    }
+
+    protected override void ionk()
+    {
+        base.ionk();
+        bool editable = this.iomcz != null && !this.iomcz.IsReadOnly;
+        this.iomjb.Enabled = editable;
+        this.iomja.Enabled = editable;
+    }
+
+    protected override void iomag(bool flag = false)
+    {
+        base.iomag(flag);
+        if (this.iomjf && this.iomcv.TabPages.Contains(this.iomdc))
+            this.iomcv.TabPages.Remove(this.iomdc);
+    }
+}
+
+/// <summary>
+/// Container of a profile editor's or panel's controls that shows the protection of a profile: a
+/// locked protected profile (see the manager) gets a banner naming its protection scheme, and the
+/// contained controls are disabled; iomb sets the profile shown.
+/// </summary>
+internal class iomamr : Panel
+{
+    readonly IProtectionManager manager;
+    readonly Label banner;
+    IProtectableElement element;
+
+    public iomamr(IProtectionManager manager, IProtectableElement element)
+    {
+        this.manager = manager;
+        this.banner = new Label
+        {
+            Dock = DockStyle.Top,
+            Height = 24,
+            TextAlign = ContentAlignment.MiddleLeft,
+            BackColor = SystemColors.Info,
+            ForeColor = SystemColors.InfoText,
+            Visible = false
+        };
+        this.Controls.Add(this.banner);
+        this.iomb(element);
+    }
+
+    /// <summary>Shows the protection of the profile (null: none).</summary>
+    public void iomb(IProtectableElement profile)
+    {
+        this.element = profile;
+        this.UpdateState();
+    }
+
+    protected override void OnControlAdded(ControlEventArgs e)
+    {
+        base.OnControlAdded(e);
+        if (e.Control == this.banner)
+            return;
+        // Docking goes from the back: the banner takes the top before a filling control.
+        this.banner.SendToBack();
+        this.UpdateState();
+    }
+
+    void UpdateState()
+    {
+        CProtectionScheme scheme = this.element == null || this.manager == null || !this.manager.IsProtected(this.element)
+            ? null : this.manager.GetProtectionScheme(this.element);
+        bool locked = scheme != null && !this.element.Unlocked;
+        if (locked)
+        {
+            string text = iomf.ioma("ProfileProtected") + ": " + scheme.Name;
+            if (!string.IsNullOrEmpty(scheme.Copyright))
+                text += " (" + scheme.Copyright + ")";
+            this.banner.Text = text;
+        }
+        this.banner.Visible = locked;
+        foreach (Control c in this.Controls)
+            if (c != this.banner)
+                c.Enabled = !locked;
+    }
+}

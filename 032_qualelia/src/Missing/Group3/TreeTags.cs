@@ -1,0 +1,134 @@
+using System.Collections.Generic;
+using qualelia.IoConfiguration;
+
+/// <summary>Handler of a signal group node (item: iocaaw); a group may be dragged unless it is fixed (ioco).</summary>
+public class iomoo : iomls
+{
+    public iomoo(iomie manager, iocaaw group) : base(manager, group)
+    {
+    }
+
+    public override bool iomz
+    {
+        get { return this.iomb is iocaaw group && !group.ioco; }
+    }
+}
+
+/// <summary>Handler of a signal node inside a group (item: iocbao); signals may be dragged between groups.</summary>
+public class iomop : iomls
+{
+    public iomop(iomie manager, iocbao signal) : base(manager, signal)
+    {
+    }
+
+    public override bool iomz
+    {
+        get { return true; }
+    }
+}
+
+/// <summary>Handler of an interface chain node (item: iocix) of the interface view.</summary>
+public class iomqx : iomls
+{
+    public iomqx(iomie manager, iocix chain) : base(manager, chain)
+    {
+    }
+}
+
+/// <summary>Handler of a protocol holder node (item: iociu) of the interface view; its chains hang below it.</summary>
+public class iomqh : iomls
+{
+    public iomqh(iomie manager, iociu holder) : base(manager, holder)
+    {
+    }
+}
+
+/// <summary>Handler of a fieldbus group node (item: iocarg) that can be hidden or emptied from its menu.</summary>
+public class iommd : iomls
+{
+    public iommd(iomie manager, iocarg fieldbus) : base(manager, fieldbus)
+    {
+    }
+}
+
+/// <summary>
+/// Handler of a sub-module node (item: iocxx); it shows the device that owns the sub-module's link,
+/// so entries dropped on it are checked against that device.
+/// </summary>
+public class iomms : iomls
+{
+    public iomms(iomie manager, iocxx subModule) : base(manager, subModule)
+    {
+    }
+
+    public override object iomx
+    {
+        get { return (this.iomb as iocxx)?.Link?.ioca; }
+    }
+}
+
+/// <summary>
+/// Handler of a linked module's node. ioma() is called after the module's settings dialog was
+/// accepted: the shared settings panel reloads the (changed) item. It hides the inherited item
+/// property ioma, which callers of this class don't use.
+/// </summary>
+public class iompr : iomls
+{
+    public iompr(iomie manager, object item) : base(manager, item)
+    {
+    }
+
+    public new void ioma()
+    {
+        if (this.iopc() is iomid panel)
+            panel.iomax(this.iopa(), null);
+    }
+}
+
+/// <summary>A free slot (iomb) of a module (ioma) that a node offers for inserting a module.</summary>
+public class iomhv
+{
+    public iomhv(iocalv module, int slot)
+    {
+        this.ioma = module;
+        this.iomb = slot;
+    }
+
+    public iocalv ioma { get; private set; }
+
+    public int iomb { get; private set; }
+}
+
+/// <summary>
+/// A module link on a ring position of a measurement module (ioma: the iocgl): its position (iocaa),
+/// image (iomb: the linked module's image) and the links that belong to it (iocac).
+/// </summary>
+public class iomaoi
+{
+    public iomaoi(iocgl moduleLink)
+    {
+        this.ioma = moduleLink;
+    }
+
+    public iocgl ioma { get; private set; }
+
+    public int iocaa
+    {
+        get { return this.ioma.iocaa; }
+    }
+
+    public int iomb
+    {
+        get { return (this.ioma.iocq as iocals)?.ioca?.iocv ?? 0; }
+    }
+
+    public IEnumerable<iocals> iocac
+    {
+        get
+        {
+            if (this.ioma.iocq is iocals link)
+                return new[] { link };
+            return this.ioma.iocq as IEnumerable<iocals> ?? new iocals[0];
+        }
+    }
+}

@@ -1,0 +1,10 @@
+// These classes are in the tree under the very names their callers use, but inside a namespace
+// that the calling files do not import (the obfuscated callers name them without it). An alias for
+// the whole project points those callers at them; no class is written twice.
+global using iomvm = qualelia.HD.PlugIn.iomvm;
+global using iomwp = qualelia.MMC.iomwp;
+global using iomwr = qualelia.Client.iomwr;
+global using iomaff = qualelia.LogixXplorer.IO.iomaff;
+global using iomaig = qualelia.Gui.iomaig;
+global using iomaih = qualelia.Gui.iomaih;
+global using iomaim = qualelia.iomaim;
