@@ -1,74 +1,66 @@
-using System;
-using System.Drawing;
 using System.Windows.Forms;
+using qualelia;
 using qualelia.Client;
-using qualelia.Server.Archiver;
+using qualelia.Plugins;
 
 /// <summary>
-/// Archiver tab of the status window, in its plain form: whether the local server's archiver
-/// runs and how many levels it reports. (The full ArchiverStatusControl tree does not build yet.)
+/// Archiver tab of the status window: the archiver status tree of the local server. The tree
+/// polls the server's archiver itself while it is shown; this tab hands it the connection.
 /// </summary>
 internal class staaf : UserControl, staas
 {
-	readonly Label m_state;
-	readonly Label m_levels;
+	readonly ArchiverStatusControl m_status;
 
 	public staaf()
 	{
-		m_state = new Label { Left = 12, Top = 12, AutoSize = true, Font = new Font(Font, FontStyle.Bold) };
-		m_levels = new Label { Left = 12, Top = 36, AutoSize = true };
-		Controls.Add(m_state);
-		Controls.Add(m_levels);
-		ShowNotConnected();
+		m_status = new ArchiverStatusControl { Dock = DockStyle.Fill };
+		Controls.Add(m_status);
 	}
 
-	void ShowNotConnected()
-	{
-		m_state.Text = StatusResources.GetString("strArchiver") + ": " + StatusResources.GetString("strNotConnected");
-		m_levels.Text = "";
-	}
-
-	/// <summary>Reads the archiver's status from the server; a failed call counts as not connected.</summary>
-	void UpdateStatus()
+	/// <summary>The tree's connection to the local server, or null while it is not connected.</summary>
+	void Connect()
 	{
 		cytaRioServerManager server = staau.Client;
-		ArchStatus status = null;
+		IArchiver archiver = null;
 		try
 		{
-			if (server != null && server.Connected && server.Archiver != null)
-				status = server.Archiver.ArchiverStatus;
+			if (server != null && server.Connected)
+				archiver = server.Archiver;
 		}
-		catch (Exception)
+		catch (System.Exception)
 		{
-			status = null;
+			archiver = null;
 		}
-		if (status == null)
+		if (archiver == null)
 		{
-			ShowNotConnected();
+			m_status.Connection = null;
 			return;
 		}
-		m_state.Text = StatusResources.GetString("strArchiver") + ": " +
-			StatusResources.GetString(status.Running ? "strRunning" : "strStopped");
-		int levels = (status.Levels?.Length ?? 0) + (status.HDLevels?.Length ?? 0) + (status.DBLevels?.Length ?? 0)
-			+ (status.KafkaLevels?.Length ?? 0) + (status.MindSphereLevels?.Length ?? 0) + (status.MqttLevels?.Length ?? 0)
-			+ (status.QdrLevel != null ? 1 : 0);
-		m_levels.Text = "Levels: " + levels;
+		// The monitor runs on the server machine as its administrator (UserContext starts both
+		// sides as Admin), so it holds the admin client rights.
+		m_status.Connection = new ArchiverConnection
+		{
+			Connected = true,
+			Archiver = new ServerArchiver(archiver),
+			ServerName = server.ServerName,
+			Rights = new hdd(PdaClientRightsFlag.Admin)
+		};
 	}
 
 	public void stac(bool visible)
 	{
-		if (visible)
-			UpdateStatus();
+		Connect();
 	}
 
 	public void stab(bool visible)
 	{
-		ShowNotConnected();
+		m_status.Connection = null;
 	}
 
 	public void stah()
 	{
-		UpdateStatus();
+		if (m_status.Connection == null)
+			Connect();
 	}
 
 	public void stai()

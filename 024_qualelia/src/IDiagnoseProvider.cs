@@ -409,8 +409,9 @@ namespace qualelia
 		PMMTerminalInfo = 207,
 		GetCertificateUsage = 208,
 		qualeliaNetEUpdateFlexRoutingEntry = 209,
-		RestartDevice = 210
+		RestartDevice = 210,
 #endif
+		UpdateDriverFromPda = 211 // the status monitor's driver update from the server (30 minute call)
 	}
 
 	public enum DAQSResetMode

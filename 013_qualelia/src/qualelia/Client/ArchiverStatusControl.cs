@@ -34,7 +34,7 @@ namespace qualelia.Client
 
             // The resource strip is cut into 16x16 images, and the stai indices used throughout
             // refer to positions in this strip.
-            imageList.Images.AddStrip(Properties.Resources.staf);
+            imageList.Images.AddStrip(Properties.Resources.ArchiverConfigTreeImage);
 
             connection = null;
             UpdateTree(null);
@@ -644,7 +644,7 @@ namespace qualelia.Client
                     case ArchiverFileStatusEnum.Copied:
                         node.ImageIndex = stai.staj;
                         break;
-                    case ArchiverFileStatusEnum.Incomplete:
+                    case ArchiverFileStatusEnum.Recording:
                         node.ImageIndex = stai.stak;
                         break;
                     case ArchiverFileStatusEnum.Error:
@@ -657,7 +657,7 @@ namespace qualelia.Client
                     case ArchiverFileStatusEnum.WaitingForData:
                         node.ImageIndex = stai.stao;
                         break;
-                    case ArchiverFileStatusEnum.WaitingForTrigger:
+                    case ArchiverFileStatusEnum.WaitForTrigger:
                         node.ImageIndex = stai.stap;
                         break;
 
@@ -804,7 +804,7 @@ namespace qualelia.Client
                     case ArchiverFileStatusEnum.Copied:
                         node4.ImageIndex = stai.staj;
                         break;
-                    case ArchiverFileStatusEnum.Incomplete:
+                    case ArchiverFileStatusEnum.Recording:
                         node4.ImageIndex = stai.stak;
                         break;
                     case ArchiverFileStatusEnum.Error:
@@ -817,7 +817,7 @@ namespace qualelia.Client
                     case ArchiverFileStatusEnum.WaitingForData:
                         node4.ImageIndex = stai.stao;
                         break;
-                    case ArchiverFileStatusEnum.WaitingForTrigger:
+                    case ArchiverFileStatusEnum.WaitForTrigger:
                         node4.ImageIndex = stai.stap;
                         break;
 
@@ -1039,7 +1039,7 @@ namespace qualelia.Client
                     node.ImageIndex = stai.staj;
                     node.Text = $"{table} ({FormatTime(status.RecordedTime)})";
                     break;
-                case ArchiverFileStatusEnum.Incomplete:
+                case ArchiverFileStatusEnum.Recording:
                     node.ImageIndex = stai.stak;
                     // An unconditional start records continuously, so no recorded time is shown
                     // while it runs.
@@ -1073,8 +1073,8 @@ namespace qualelia.Client
             }
 
             string name = status.DbType == DBType.SapHana
-                ? string.Format(ClientResources.staeh, "SAP HANA", status.DbAddress)
-                : string.Format(ClientResources.staeh, status.DbType.ToString(), status.DbAddress);
+                ? string.Format(ClientResources.DBAddress, "SAP HANA", status.DbAddress)
+                : string.Format(ClientResources.DBAddress, status.DbType.ToString(), status.DbAddress);
 
             // database connection
             if (status.Connected)
@@ -1132,20 +1132,20 @@ namespace qualelia.Client
             {
                 case ArchiverFileStatusEnum.Copied:
                     node.ImageIndex = stai.staj;
-                    node.Text = $"{ClientResources.statb} ({FormatTime(status.RecordedTime)})";
+                    node.Text = $"{ClientResources.RecordingWaitingForTrigger} ({FormatTime(status.RecordedTime)})";
                     break;
-                case ArchiverFileStatusEnum.Incomplete:
+                case ArchiverFileStatusEnum.Recording:
                     node.ImageIndex = stai.stak;
-                    node.Text = status.UnconditionalStart ? ClientResources.stasz : $"{ClientResources.stasz} ({FormatTime(status.RecordedTime)})";
+                    node.Text = status.UnconditionalStart ? ClientResources.Recording : $"{ClientResources.Recording} ({FormatTime(status.RecordedTime)})";
                     break;
                 case ArchiverFileStatusEnum.Error:
                     node.ImageIndex = stai.stam;
-                    node.Text = $"{ClientResources.stasy} ({FormatTime(status.RecordedTime)})";
+                    node.Text = $"{ClientResources.WaitingForTrigger} ({FormatTime(status.RecordedTime)})";
                     break;
 
                 default: // stopped
                     node.ImageIndex = stai.stal;
-                    node.Text = ClientResources.stata;
+                    node.Text = ClientResources.NotConnected;
                     break;
             }
 
@@ -1165,7 +1165,7 @@ namespace qualelia.Client
                 levelNode.Expand();
             }
 
-            string name = string.Format(ClientResources.staeh, "Kafka cluster", status.ClusterAddress);
+            string name = string.Format(ClientResources.DBAddress, "Kafka cluster", status.ClusterAddress);
 
             // cluster connection
             if (status.Connected)
@@ -1219,20 +1219,20 @@ namespace qualelia.Client
             {
                 case ArchiverFileStatusEnum.Copied:
                     node.ImageIndex = stai.staj;
-                    node.Text = $"{ClientResources.statb} ({FormatTime(status.RecordedTime)})";
+                    node.Text = $"{ClientResources.RecordingWaitingForTrigger} ({FormatTime(status.RecordedTime)})";
                     break;
-                case ArchiverFileStatusEnum.Incomplete:
+                case ArchiverFileStatusEnum.Recording:
                     node.ImageIndex = stai.stak;
-                    node.Text = status.UnconditionalStart ? ClientResources.stasz : $"{ClientResources.stasz} ({FormatTime(status.RecordedTime)})";
+                    node.Text = status.UnconditionalStart ? ClientResources.Recording : $"{ClientResources.Recording} ({FormatTime(status.RecordedTime)})";
                     break;
                 case ArchiverFileStatusEnum.Error:
                     node.ImageIndex = stai.stam;
-                    node.Text = $"{ClientResources.stasy} ({FormatTime(status.RecordedTime)})";
+                    node.Text = $"{ClientResources.WaitingForTrigger} ({FormatTime(status.RecordedTime)})";
                     break;
 
                 default: // stopped
                     node.ImageIndex = stai.stal;
-                    node.Text = ClientResources.stata;
+                    node.Text = ClientResources.NotConnected;
                     break;
             }
 
@@ -1252,7 +1252,7 @@ namespace qualelia.Client
                 levelNode.Expand();
             }
 
-            string name = string.Format(ClientResources.staeh, "MindSphere archive", status.DbAddress);
+            string name = string.Format(ClientResources.DBAddress, "MindSphere archive", status.DbAddress);
 
             // archive connection
             if (status.Connected)
@@ -1305,20 +1305,20 @@ namespace qualelia.Client
             {
                 case ArchiverFileStatusEnum.Copied:
                     node.ImageIndex = stai.staj;
-                    node.Text = $"{ClientResources.statb} ({FormatTime(status.RecordedTime)})";
+                    node.Text = $"{ClientResources.RecordingWaitingForTrigger} ({FormatTime(status.RecordedTime)})";
                     break;
-                case ArchiverFileStatusEnum.Incomplete:
+                case ArchiverFileStatusEnum.Recording:
                     node.ImageIndex = stai.stak;
-                    node.Text = status.UnconditionalStart ? ClientResources.stasz : $"{ClientResources.stasz} ({FormatTime(status.RecordedTime)})";
+                    node.Text = status.UnconditionalStart ? ClientResources.Recording : $"{ClientResources.Recording} ({FormatTime(status.RecordedTime)})";
                     break;
                 case ArchiverFileStatusEnum.Error:
                     node.ImageIndex = stai.stam;
-                    node.Text = $"{ClientResources.stasy} ({FormatTime(status.RecordedTime)})";
+                    node.Text = $"{ClientResources.WaitingForTrigger} ({FormatTime(status.RecordedTime)})";
                     break;
 
                 default: // stopped
                     node.ImageIndex = stai.stal;
-                    node.Text = ClientResources.stata;
+                    node.Text = ClientResources.NotConnected;
                     break;
             }
 
@@ -1338,7 +1338,7 @@ namespace qualelia.Client
                 levelNode.Expand();
             }
 
-            string name = string.Format(ClientResources.staeh, "Mqtt broker", status.BrokerAddress);
+            string name = string.Format(ClientResources.DBAddress, "Mqtt broker", status.BrokerAddress);
 
             // broker connection
             if (status.Connected)
@@ -1388,7 +1388,7 @@ namespace qualelia.Client
 
                     // open analyzer
                     ToolStripMenuItem openBtn = new ToolStripMenuItem(stabg.staa("OpenAnalyzer"), null, OnOpenAnalyzer);
-                    openBtn.Image = ClientResources.staio;
+                    openBtn.Image = ClientResources.img_qualeliaAnalyzer;
                     openBtn.Tag = text;
                     contextMenu.Items.Add(openBtn);
 
@@ -1400,12 +1400,12 @@ namespace qualelia.Client
                     // File nodes under regular levels have a LevelTag parent; product file and
                     // measuring location rows do not, so they only get the open items.
                     LevelTag levelTag = nodeAt.Parent.Tag as LevelTag;
-                    if (levelTag != null && stop && HasRight(PdaClientRightsFlag.RemoteQualeliaAnalyzer))
+                    if (levelTag != null && stop && HasRight(PdaClientRightsFlag.SendManualTriggers))
                     {
                         // send stop trigger to this level and open analyzer
                         ToolStripMenuItem menuitem =
                             new ToolStripMenuItem(levelTag.UnconditionalStop ? stabg.staa("StartNewFile_Analyze") : stabg.staa("SendStopTrigger_Analyze"), null, OnSendStopTriggerAndAnalyze);
-                        menuitem.Image = ClientResources.staio;
+                        menuitem.Image = ClientResources.img_qualeliaAnalyzer;
                         menuitem.Tag = new AnalyzeTag(text, levelTag.DataIndex);
                         contextMenu.Items.Add(menuitem);
                     }
@@ -1421,7 +1421,7 @@ namespace qualelia.Client
                     // Trigger items are offered only for active levels in triggered mode, and only
                     // with the remote analyzer right: start while the last recording is finished,
                     // stop while one is running.
-                    if (dbTag.Active && HasRight(PdaClientRightsFlag.RemoteQualeliaAnalyzer) && !dbTag.UnconditionalStart)
+                    if (dbTag.Active && HasRight(PdaClientRightsFlag.SendManualTriggers) && !dbTag.UnconditionalStart)
                     {
                         if (dbTag.RecordingStatus == ArchiverFileStatusEnum.Copied)
                         {
@@ -1429,7 +1429,7 @@ namespace qualelia.Client
                             menuitem.Tag = dbTag.TriggerIndex;
                             contextMenu.Items.Add(menuitem);
                         }
-                        else if (dbTag.RecordingStatus == ArchiverFileStatusEnum.Incomplete)
+                        else if (dbTag.RecordingStatus == ArchiverFileStatusEnum.Recording)
                         {
                             ToolStripMenuItem menuitem = new ToolStripMenuItem(stabg.staa("SendStopTrigger"), null, OnSendStopTrigger);
                             menuitem.Tag = dbTag.TriggerIndex;
@@ -1439,7 +1439,7 @@ namespace qualelia.Client
                 }
                 else if (nodeAt.Tag is KafkaLevelTag kafkaTag)
                 {
-                    if (kafkaTag.Active && HasRight(PdaClientRightsFlag.RemoteQualeliaAnalyzer) && !kafkaTag.UnconditionalStart)
+                    if (kafkaTag.Active && HasRight(PdaClientRightsFlag.SendManualTriggers) && !kafkaTag.UnconditionalStart)
                     {
                         if (kafkaTag.RecordingStatus == ArchiverFileStatusEnum.Copied)
                         {
@@ -1447,7 +1447,7 @@ namespace qualelia.Client
                             menuitem.Tag = kafkaTag.TriggerIndex;
                             contextMenu.Items.Add(menuitem);
                         }
-                        else if (kafkaTag.RecordingStatus == ArchiverFileStatusEnum.Incomplete)
+                        else if (kafkaTag.RecordingStatus == ArchiverFileStatusEnum.Recording)
                         {
                             ToolStripMenuItem menuitem = new ToolStripMenuItem(stabg.staa("SendStopTrigger"), null, OnSendStopTrigger);
                             menuitem.Tag = kafkaTag.TriggerIndex;
@@ -1457,7 +1457,7 @@ namespace qualelia.Client
                 }
                 else if (nodeAt.Tag is MindSphereLevelTag mindSphereTag)
                 {
-                    if (mindSphereTag.Active && HasRight(PdaClientRightsFlag.RemoteQualeliaAnalyzer) && !mindSphereTag.UnconditionalStart)
+                    if (mindSphereTag.Active && HasRight(PdaClientRightsFlag.SendManualTriggers) && !mindSphereTag.UnconditionalStart)
                     {
                         if (mindSphereTag.RecordingStatus == ArchiverFileStatusEnum.Copied)
                         {
@@ -1465,7 +1465,7 @@ namespace qualelia.Client
                             menuitem.Tag = mindSphereTag.TriggerIndex;
                             contextMenu.Items.Add(menuitem);
                         }
-                        else if (mindSphereTag.RecordingStatus == ArchiverFileStatusEnum.Incomplete)
+                        else if (mindSphereTag.RecordingStatus == ArchiverFileStatusEnum.Recording)
                         {
                             ToolStripMenuItem menuitem = new ToolStripMenuItem(stabg.staa("SendStopTrigger"), null, OnSendStopTrigger);
                             menuitem.Tag = mindSphereTag.TriggerIndex;
@@ -1475,7 +1475,7 @@ namespace qualelia.Client
                 }
                 else if (nodeAt.Tag is LevelTag tag)
                 {
-                    if (tag.Active && HasRight(PdaClientRightsFlag.RemoteQualeliaAnalyzer))
+                    if (tag.Active && HasRight(PdaClientRightsFlag.SendManualTriggers))
                     {
                         // A level that starts unconditionally has no start trigger; its stop item
                         // starts a new file when the level also stops unconditionally.

@@ -36,6 +36,8 @@ namespace qualelia.Server.Archiver
 		KafkaTime = 1 << 6,
 		MindSphereTime = 1 << 7,
 		Mqtt = 1 << 8,
+		DiadProtocol = 1 << 9, // store types the status monitor draws with their own level image
+		BaseX = 1 << 10,
 
 		/// <summary>
 		/// Other names: DB is the value of a store element without a type (no store type),

@@ -35,7 +35,12 @@ namespace qualelia.Server.Archiver
 		PostTrigger,
 		PausedWaitForTrigger,
 		PausedRecording,
-		PausedPostTrigger
+		PausedPostTrigger,
+		// file states of the status monitor's archiver tree (a file finished and copied, failed, paused, waiting for data)
+		Copied = 7,
+		Error = 8,
+		Paused = 9,
+		WaitingForData = 10
 	}
 
 	public enum DBValueColumnName

@@ -1,0 +1,89 @@
+using System.Collections.Generic;
+using qualelia;
+using qualelia.Client;
+using qualelia.Server.Archiver;
+using qualelia.Utility;
+
+/// <summary>Positions of the images in the archiver status strip (16x16 each).</summary>
+internal static class stai
+{
+	public const int stah = 0;  // not connected, no servers
+	public const int stag = 1;  // server running
+	public const int stal = 2;  // server stopped, file stopped
+	public const int stav = 3;  // level
+	public const int staas = 4; // HD level
+	public const int staay = 5; // database level
+	public const int staaz = 6; // Kafka level
+	public const int stabb = 7; // MindSphere level
+	public const int stabd = 8; // MQTT level
+	public const int stac = 9;  // overlay: inactive
+	public const int staa = 10; // overlay: active
+	public const int stak = 11; // file being recorded
+	public const int staj = 12; // file copied
+	public const int stam = 13; // file error
+	public const int stan = 14; // file paused
+	public const int stao = 15; // file waiting for data
+	public const int stap = 16; // file waiting for trigger
+	public const int staah = 17; // QDR drive
+	public const int staar = 18; // last product files
+	public const int staai = 19; // current measuring location files
+	public const int al = 20;    // QDR file
+	public const int staat = 21; // DiadProtocol level
+	public const int staax = 22; // BaseX level
+}
+
+/// <summary>The archiver status texts of "qualelia.Client.ClientResources"; a missing text is its name.</summary>
+internal static class stabg
+{
+	static readonly GenericLocalizer textProvider = new GenericLocalizer(typeof(stabg).Assembly, "qualelia.Client.ClientResources");
+
+	public static string staa(string name, params object[] args)
+	{
+		return args == null || args.Length == 0 ? textProvider.GetString(name) : textProvider.Format(name, args);
+	}
+}
+
+namespace qualelia.Client
+{
+	/// <summary>ArchStatus.MultiStationMode values (as the I/O configuration's multi-station mode list).</summary>
+	internal static class MultiStationMode
+	{
+		public const int Master = 1;
+		public const int Slave = 2;
+		public const int SlaveWithoutMaster = 3;
+	}
+
+	/// <summary>The archiver of a connected server as the archiver status panel polls it.</summary>
+	public class ServerArchiver : stbe
+	{
+		readonly IArchiver m_archiver;
+
+		public ServerArchiver(IArchiver archiver)
+		{
+			m_archiver = archiver;
+		}
+
+		public ArchStatus ArchiverStatus => m_archiver.ArchiverStatus;
+
+		public void ManualTrigger(int levelIndex, bool bStart) => m_archiver.ManualTrigger(levelIndex, bStart);
+
+		public bool SetNewArchiverConfiguration(ref ArchiverConfiguration newConfig, IValidateCallback callback)
+			=> m_archiver.SetNewArchiverConfiguration(ref newConfig, callback);
+
+		public bool ValidateArchiverConfiguration(ref ArchiverConfiguration newConfig, IValidateCallback callback)
+			=> m_archiver.ValidateArchiverConfiguration(ref newConfig, callback);
+
+		public bool TestPath(string path, string username, string password, bool bCreatePath, out string errorMsg)
+			=> m_archiver.TestPath(path, username, password, bCreatePath, out errorMsg);
+
+		public void Advise(IArchiverEventHandler eventHandler, ArchiverEventFlag flag) => m_archiver.Advise(eventHandler, flag);
+
+		public void Unadvise(IArchiverEventHandler eventHandler, ArchiverEventFlag flag) => m_archiver.Unadvise(eventHandler, flag);
+
+		public List<Share> GetShares(string path, out string localPath, string userName, string passWord, out string errorMsg, bool doNotCloseConnection)
+			=> m_archiver.GetShares(path, out localPath, userName, passWord, out errorMsg, doNotCloseConnection);
+
+		public bool SetShares(string path, string localPath, string userName, string passWord, out string errorMsg, bool doNotCloseConnection, List<Share> shareInfos)
+			=> m_archiver.SetShares(path, localPath, userName, passWord, out errorMsg, doNotCloseConnection, shareInfos);
+	}
+}
