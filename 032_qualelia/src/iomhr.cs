@@ -38,7 +38,7 @@ internal class iomhr {
 		// The iomhs scope registers this device as the global iocwu.iocl for the duration of the
 		// check, and clears it again on exit.
 		using (new iomhs(device)) {
-			using (iomib form = new iomib(iomf.ioma("PaduSitValidation"), iomf.dyf("padusit.ico"))) {
+			using (SimpleValidationForm form = new SimpleValidationForm(iomf.ioma("PaduSitValidation"), iomf.dyf("padusit.ico"))) {
 				// The module controls are refreshed whether or not the check passed; the result
 				// form is shown only when it failed.
 				bool flag = (device as iocalv).ioccc(form, true);

@@ -421,7 +421,7 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
             iomyg.ioma();
             qualelia.ServerConfig.DpmsDeviceControl.ClearDeviceCache();
             iomzc.edm();
-            iomagf.iomaj();
+            Iec61850SymbolBrowser.DisposeConnections();
             global::iomgr.ioma();
             if (this.apk.ContainsKey("qualeliaCaptureCAMModuleControl"))
             {

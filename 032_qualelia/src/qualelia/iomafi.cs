@@ -23,12 +23,12 @@ namespace qualelia
 		private System.ComponentModel.IContainer components;
 		iomw addPanel;
 		protected System.Windows.Forms.LinkLabel linkEditSymbols;
-		protected iomafl proto_tab_page;
+		protected qualelia.Plugins.LogixXplorerConnControl proto_tab_page;
 		protected Crownwood.DotNetMagic.Controls.TabPage pageProtocol;
 		protected iomaff diag_tab_page;
 		protected Crownwood.DotNetMagic.Controls.TabPage pageDiagnostics;
 		
-		private iomafk m_dlgSymbolNameForm;
+		private LogixXplorerSymbolBrowser m_dlgSymbolNameForm;
 		protected bool m_bIgnoreFocusedRowChanged;
 		protected bool[] m_bAISIStopped;
 		private bool m_bFirstModuleLoaded;
@@ -133,7 +133,7 @@ namespace qualelia
 
 		protected virtual void ioqj()
 		{
-			this.proto_tab_page = new iomafl();
+			this.proto_tab_page = new qualelia.Plugins.LogixXplorerConnControl();
 			this.diag_tab_page = new iomaff(this);
 		}
 		
@@ -144,7 +144,7 @@ namespace qualelia
 			{
 				// The connection tab is kept at index 1. Leaving this out would let
 				// re-initialisation move it.
-				pageProtocol = new Crownwood.DotNetMagic.Controls.TabPage(global::iomf.ioma("Connection"), proto_tab_page.ioma, iomcv.ImageList, 89);
+				pageProtocol = new Crownwood.DotNetMagic.Controls.TabPage(global::iomf.ioma("Connection"), proto_tab_page.ControlHandle, iomcv.ImageList, 89);
 				iomcv.TabPages.Insert(1, pageProtocol);
 			}
 			else if (iomcv.TabPages.IndexOf(pageProtocol) != 1)
@@ -182,7 +182,7 @@ namespace qualelia
 		{
 			base.ionk();
 			linkEditSymbols.Enabled = !iomcz.IsReadOnly;
-			proto_tab_page.ioma(iomcz.IsReadOnly);
+			proto_tab_page.SetReadOnly(iomcz.IsReadOnly);
 		}
 
 		protected void linkEditSymbols_Click()
@@ -199,12 +199,12 @@ namespace qualelia
 		/// Creates the symbol dialog once, offset 10 pixels from the parent form and owned by the
 		/// main form. Each call reloads its variable parameters.
 		/// </summary>
-		public virtual iomafk iooi()
+		public virtual LogixXplorerSymbolBrowser iooi()
 		{
-			proto_tab_page.iomb();
+			proto_tab_page.GetParameters();
 			if (m_dlgSymbolNameForm == null)
 			{
-				m_dlgSymbolNameForm = new iomafk(this);
+				m_dlgSymbolNameForm = new LogixXplorerSymbolBrowser(this);
 				Point location = this.ParentForm.Location;
 				location.Offset(10, 10);
 				m_dlgSymbolNameForm.Location = location;
@@ -213,7 +213,7 @@ namespace qualelia
 				iomjp xpact = iomjp.ape;
 				xpact.AddOwnedForm(m_dlgSymbolNameForm);
 			}
-			m_dlgSymbolNameForm.ioma(m_xl_variable_params.iocf);
+			m_dlgSymbolNameForm.SetController(m_xl_variable_params.iocf);
 			return m_dlgSymbolNameForm;
 		}
 
@@ -661,10 +661,10 @@ namespace qualelia
 
             // show the dialog
 			this.iomcv.SelectedTab = (digital ? this.iomdc : iomdb);
-			iomafk dialog = iooi();
-			dialog.ioma = true;
-			dialog.ioma = qualelia.Client.IoManager.DataTypeMode.Auto;
-			dialog.ioma = (digital ? lastSISymbol : lastAISymbol);
+			LogixXplorerSymbolBrowser dialog = iooi();
+			dialog.AddMode = true;
+			dialog.DataTypeMode = qualelia.Client.IoManager.DataTypeMode.Auto;
+			dialog.TagName = (digital ? lastSISymbol : lastAISymbol);
 			dialog.Show();
 			dialog.Activate();
 		}
@@ -673,7 +673,7 @@ namespace qualelia
 		{
 			if (m_dlgSymbolNameForm != null)
 			{
-				m_dlgSymbolNameForm.iomc();
+				m_dlgSymbolNameForm.Reload();
 			}
 		}
 
@@ -720,13 +720,13 @@ namespace qualelia
 				iomc();
 			linkEditSymbols_Click();
 			m_bFirstModuleLoaded = false;
-			proto_tab_page.ioma((iocalv)m_xl_variable_params);
+			proto_tab_page.SetParameters((iocalv)m_xl_variable_params);
 			diag_tab_page.Module = (iocalv)m_xl_variable_params;
 		}
 		
 		public override void iomay()
 		{
-			proto_tab_page.iomb();
+			proto_tab_page.GetParameters();
 			base.iomay();
 		}
 		
@@ -749,7 +749,7 @@ namespace qualelia
 			}
 
 			if (pageProtocol.Selected)
-				proto_tab_page.ioma(a, b, ref c);	        
+				proto_tab_page.AddDiagnoseRequests(a, b, ref c);	        
 		}
 
 		public override void iomac(string a, int b, object[] c)
@@ -765,7 +765,7 @@ namespace qualelia
 			}
 
 			if (pageProtocol.Selected)
-				proto_tab_page.ioma(c);
+				proto_tab_page.SetQualeliaHandle(c);
 		}
 
 		protected virtual void OnModuleConfigTab_Changed(Crownwood.DotNetMagic.Controls.TabControl tabControl, Crownwood.DotNetMagic.Controls.TabPage tabPageOld, Crownwood.DotNetMagic.Controls.TabPage tabPageNew)
@@ -798,7 +798,7 @@ namespace qualelia
 			if (m_dlgSymbolNameForm != null && m_dlgSymbolNameForm.Visible)
 			{
 				if (iFace.Symbol != "")
-					m_dlgSymbolNameForm.ioma = iFace.Symbol;
+					m_dlgSymbolNameForm.TagName = iFace.Symbol;
 				else
 				{
 					string symbol = "";
@@ -809,7 +809,7 @@ namespace qualelia
 						if (prevIface != null && prevIface.Symbol != "")
 							symbol = prevIface.Symbol;
 					}
-					m_dlgSymbolNameForm.ioma = symbol;
+					m_dlgSymbolNameForm.TagName = symbol;
 				}
 				m_dlgSymbolNameForm.Activate();
 			}
@@ -853,12 +853,12 @@ namespace qualelia
                 if (signal == null)
                     return;
 
-                iomafk dialog = pModCtrl.iooi();
+                LogixXplorerSymbolBrowser dialog = pModCtrl.iooi();
                 if (dialog != null)
                 {
-                    dialog.ioma = false;
+                    dialog.AddMode = false;
                     // Passes mode 1 or 2 depending on iomb.ioma, unlike the link, which uses Auto.
-                    dialog.ioma = (qualelia.Client.IoManager.DataTypeMode)((iomb.ioma)  ? 1 : 2);
+                    dialog.DataTypeMode = (qualelia.Client.IoManager.DataTypeMode)((iomb.ioma)  ? 1 : 2);
                     string symbol = ButtonEditSender.Text;
                     if (symbol == "")
                     {
@@ -870,16 +870,16 @@ namespace qualelia
                                 symbol = prevSignal.Symbol;
                         }
                     }
-                    dialog.ioma = symbol;
+                    dialog.TagName = symbol;
 
                     // The symbol is written to both the editor and the row only on OK. Any
                     // exception during the dialog is swallowed.
                     if (dialog.ShowDialog(iomb) == DialogResult.OK)
                     {
-                        ButtonEditSender.EditValue = dialog.ioma;
+                        ButtonEditSender.EditValue = dialog.TagName;
                         ButtonEditSender.SelectAll();
 
-                        signal.Symbol = dialog.ioma;
+                        signal.Symbol = dialog.TagName;
                         view.CloseEditor();
                     }
                 }

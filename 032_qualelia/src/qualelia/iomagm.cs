@@ -12,7 +12,7 @@ namespace qualelia
 {
     internal class iomagm : UserControl
     {
-        iomago owner;
+        qualelia.Client.IoManager.qualeliaCaptureCAMModuleControl owner;
         bool updatingControls;
         bool fillingGrid;
         Dictionary<string, CibaCaptureCAMServerInfo> serverInfos;
@@ -20,10 +20,10 @@ namespace qualelia
 
         ToolStripControlHost cameraIndexHost;
         NumericUpDown cameraIndexUpDown;
-        iomagq previewControl;
+        qualelia.Manager.VideoMosaic previewControl;
         ToolStripButton[] layoutButtons;
 
-        public iomagm(iomago owner)
+        public iomagm(qualelia.Client.IoManager.qualeliaCaptureCAMModuleControl owner)
         {
             InitializeComponent();
             
@@ -47,7 +47,7 @@ namespace qualelia
             this.btSixteen.Tag = 16;
             this.layoutButtons = new[] { btOne, btFour, btNine, btSixteen };
 
-            this.previewControl = new iomagq();
+            this.previewControl = new qualelia.Manager.VideoMosaic();
             this.previewControl.Dock = DockStyle.Fill;
             this.pnlPreview.Controls.Add(this.previewControl);
             // Index 0 puts the preview first in the z-order. Fill docking then gives it the space
@@ -94,7 +94,7 @@ namespace qualelia
                 CibaCaptureCAMServerInfo serverInfo = null;
                 if (serverInfos.TryGetValue(key, out serverInfo))
                 {
-                    this.previewControl.ioma(settings.iocnc, serverInfo.Cameras, settings.ioca);
+                    this.previewControl.EstablishConnection(settings.iocnc, serverInfo.Cameras, settings.ioca);
                     connectedServer = key;
                     this.btConnect.Text = iomf.ioma("Disconnect");
                     this.tsConnect.Text = this.btConnect.Text;
@@ -104,7 +104,7 @@ namespace qualelia
                 }
                 else
                 {
-                    this.previewControl.ioma(settings.iocnc, null, settings.ioca);
+                    this.previewControl.EstablishConnection(settings.iocnc, null, settings.ioca);
                     connectedServer = null;
                     this.btConnect.Text = iomf.ioma("Connect");
                     this.tsConnect.Text = this.btConnect.Text;
@@ -271,7 +271,7 @@ namespace qualelia
         {
             // Only edits made by the user reach the owner; loading settings does not.
             if (!updatingControls)
-                owner.ioma(this.tbAddress.Text);
+                owner.SetName(this.tbAddress.Text);
         }
 
         private void Connect()
@@ -295,9 +295,9 @@ namespace qualelia
                     {
                         this.connectedServer = key;
                         this.serverInfos[this.connectedServer] = serverInfo;
-                        this.previewControl.ioma(this.tbAddress.Text, serverInfo.Cameras, serverInfo.IsQualelia);
+                        this.previewControl.EstablishConnection(this.tbAddress.Text, serverInfo.Cameras, serverInfo.IsQualelia);
                         // The owner is told about the server info only after a successful connect.
-                        this.owner.ioma(serverInfo);
+                        this.owner.UpdateNetworkInfo(serverInfo);
                         this.btConnect.Text = iomf.ioma("Disconnect");
                         this.tsConnect.Text = this.btConnect.Text;
                         this.btConnect.Image = iomf.dye("disconnect.png");
@@ -322,7 +322,7 @@ namespace qualelia
             // information.
             this.serverInfos.Remove(this.connectedServer);
             // A combo index above 0 means a capture version of 3 or newer.
-            this.previewControl.ioma(this.tbAddress.Text, null, this.cbCaptureVersion.SelectedIndex > 0);
+            this.previewControl.EstablishConnection(this.tbAddress.Text, null, this.cbCaptureVersion.SelectedIndex > 0);
             this.connectedServer = null;
             this.btConnect.Text = iomf.ioma("Connect");
             this.tsConnect.Text = this.btConnect.Text;
@@ -334,11 +334,11 @@ namespace qualelia
         private void OnCameraIndexChanged(object sender, EventArgs e)
         {
             int index = Convert.ToInt32(this.cameraIndexUpDown.Value);
-            this.previewControl.iomb = index;
+            this.previewControl.StartIndex = index;
             // The preview may clamp or adjust the index. Writing its value back fires ValueChanged
             // once more, and that second pass finds the values equal and stops.
-            if (this.previewControl.iomb != index)
-                this.cameraIndexUpDown.Value = this.previewControl.iomb;
+            if (this.previewControl.StartIndex != index)
+                this.cameraIndexUpDown.Value = this.previewControl.StartIndex;
         }
 
         private void OnLayoutButtonClick(object sender, EventArgs e)
@@ -349,14 +349,14 @@ namespace qualelia
                 if (button == clicked)
                 {
                     button.Checked = true;
-                    this.previewControl.ioma = (int)button.Tag;
+                    this.previewControl.CameraCount = (int)button.Tag;
                     // The handler is detached so that setting the value below does not push it
                     // back into the preview.
                     this.cameraIndexUpDown.ValueChanged -= this.OnCameraIndexChanged;
-                    this.cameraIndexUpDown.Value = this.previewControl.iomb;
+                    this.cameraIndexUpDown.Value = this.previewControl.StartIndex;
                     // The step equals the tile count, so with 4 tiles the arrows move the index by
                     // 4, one full page of cameras at a time.
-                    this.cameraIndexUpDown.Increment = this.previewControl.ioma;
+                    this.cameraIndexUpDown.Increment = this.previewControl.CameraCount;
                     this.cameraIndexUpDown.ValueChanged += this.OnCameraIndexChanged;
                 }
                 else
@@ -366,12 +366,12 @@ namespace qualelia
 
         public void iomc()
         {
-            this.previewControl.iomd();
+            this.previewControl.StopPlaying();
         }
 
         public void iomd()
         {
-            this.previewControl.iome();
+            this.previewControl.Cleanup();
         }
 
 

@@ -327,22 +327,22 @@ namespace velviDor
 		public string CreateAddressbook(string name, NetworkFile solution, System.Text.Encoding encoding, NetworkFile library, bool forceLoadDefault, qualelia.IQualeliaCallback3 callback)
 		{
 			// determine name, solution and codepage
-			using(iomahv createDialog = new  iomahv())
+			using(MicroSigmaImportSolutionForm createDialog = new  MicroSigmaImportSolutionForm())
 			{
-				createDialog.ioma = name;
-				createDialog.ioma = solution;
-				createDialog.iomb = library;
-				createDialog.ioma = encoding;
-				createDialog.ioma = forceLoadDefault;
+				createDialog.AddressBookName = name;
+				createDialog.SolutionFile = solution;
+				createDialog.LibraryFiles = library;
+				createDialog.TextEncoding = encoding;
+				createDialog.IsEdit = forceLoadDefault;
 				if(DialogResult.OK != createDialog.ShowDialog())
 				{
 					return null;
 				}
 
-				name = createDialog.ioma;
-				solution = createDialog.ioma;
-				library = createDialog.iomb;
-				encoding = createDialog.ioma;
+				name = createDialog.AddressBookName;
+				solution = createDialog.SolutionFile;
+				library = createDialog.LibraryFiles;
+				encoding = createDialog.TextEncoding;
 			}
 
 			// A name already present in iocf sets forceLoad.

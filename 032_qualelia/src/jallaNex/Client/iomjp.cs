@@ -591,7 +591,7 @@ namespace jallaNex.Client
 
 				qualelia.ServerConfig.DpmsDeviceControl.ClearDeviceCache();
 				iomzc.edm();
-				iomagf.iomaj();
+				Iec61850SymbolBrowser.DisposeConnections();
 			}
 			catch (Exception ex)
 			{

@@ -286,7 +286,7 @@ class iomaiy : iomls {
         else {
             var ctrl = avj.iomt["EthercatTelegramControl"] as Control;
             if (ctrl == null) {
-                ctrl = new iomaiz(browser);
+                ctrl = new EthercatTelegramControl(browser);
                 avj.iomt["EthercatTelegramControl"] = ctrl;
             }
             return ctrl;

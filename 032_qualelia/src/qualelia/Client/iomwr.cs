@@ -1163,7 +1163,7 @@ namespace qualelia.Client
         {
             if (simpleVeControl == null)
             {
-                simpleVeControl = new iomww(this);
+                simpleVeControl = new MmcVeControl(this);
                 simpleVeControl.Dock = DockStyle.Fill;
             }
             return simpleVeControl;

@@ -74,7 +74,7 @@ namespace qualelia.Controls
         {
             if (this.symbolForm == null)
             {
-                 this.symbolForm = new iomws(this);
+                 this.symbolForm = new qualelia.iomanager.MmcSymbolBrowser(this);
 
                 Point loc = ParentForm.Location;
                 loc.Offset(10, 10);

@@ -46,7 +46,7 @@ namespace qualelia.Dialogs
           error = message;
       }
     }
-    private iomaob owner;
+    private MmsModuleControl owner;
     private bool multipleSelection = false;
     /// <summary>
     /// Set while code changes tbSymbol.Text itself, so OnSymbolTextChanged does not react to its
@@ -92,7 +92,7 @@ namespace qualelia.Dialogs
     private readonly int imgReserved15 = 15;
     private readonly int imgReserved16 = 16;
 
-    public MmsSymbolBrowser(iomaob owner)
+    public MmsSymbolBrowser(MmsModuleControl owner)
     {
       InitializeComponent();
       this.owner = owner;
@@ -498,7 +498,7 @@ namespace qualelia.Dialogs
           ioclz variable = symbol as ioclz;
           // Unsupported variables are skipped. Adding stops at the first variable the owner
           // rejects, so later selected nodes are not added.
-          if(variable != null && variable.iocb && !owner.ioql(variable, variable.ioca))
+          if(variable != null && variable.iocb && !owner.AssignSymbol(variable, variable.ioca))
             break;
         }
       }
@@ -558,7 +558,7 @@ namespace qualelia.Dialogs
       // restores them.
       Cursor = Cursors.WaitCursor;
       btUpdateSymbols.Enabled = false;
-      owner.ioma(new UpdateCallback(this));
+      owner.TestConnection(new UpdateCallback(this));
     }
     public void ResetSymbols()
     {

@@ -3,7 +3,7 @@ using System.Windows.Forms;
 
 namespace qualelia.Manager
 {
-    class iomve : iomvg
+    class iomve : qualelia.Client.IoManager.PcLinkModuleControlBase
     {
         public iomve()
             : base()
@@ -13,7 +13,7 @@ namespace qualelia.Manager
 
             // The handlers are detached before disposal so the old control no longer calls into
             // this dialog.
-            this.iomde.iomh -= this.ioma;
+            this.iomde.iomh -= this.parameter_PropertyChanged;
             this.iomde.iomf -= this.iombh;
 
             this.iomde.Dispose();
@@ -25,7 +25,7 @@ namespace qualelia.Manager
 
             // The same handlers are reattached, so the new control feeds the dialog as the old one
             // did.
-            this.iomde.iomh += this.ioma;
+            this.iomde.iomh += this.parameter_PropertyChanged;
             this.iomde.iomf += this.iombh;
 
         }

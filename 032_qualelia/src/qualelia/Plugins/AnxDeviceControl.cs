@@ -154,16 +154,16 @@ namespace qualelia.Plugins
                         break;
                     else
                     {
-                        iomvi symbolCtrl = iomjp.ape.iomt["PcLinkSymbolModuleControl"] as iomvi;
+                        qualelia.Client.IoManager.PcLinkSymbolModuleControl symbolCtrl = iomjp.ape.iomt["PcLinkSymbolModuleControl"] as qualelia.Client.IoManager.PcLinkSymbolModuleControl;
                         if (symbolCtrl == null)
                             break;
                         else
-                            symbolCtrl.iomb();
+                            symbolCtrl.CloseBrowser();
                     }
                     break;
                 }
             }
-            using (iomib cb = new iomib(global::iomf.ioma("AnxValidation"), global::iomf.dyf("anx.ico")))
+            using (qualelia.Client.IoManager.SimpleValidationForm cb = new qualelia.Client.IoManager.SimpleValidationForm(global::iomf.ioma("AnxValidation"), global::iomf.dyf("anx.ico")))
             {
 
                 // Validation always runs, even when the module loop stopped early.
@@ -213,7 +213,7 @@ namespace qualelia.Plugins
 
                 using (new qualelia.Utility.WaitCursor())
                 {
-                    using (iomib z = new iomib(global::iomf.ioma("AnxValidation"), global::iomf.dyf("anx.ico")))
+                    using (qualelia.Client.IoManager.SimpleValidationForm z = new qualelia.Client.IoManager.SimpleValidationForm(global::iomf.ioma("AnxValidation"), global::iomf.dyf("anx.ico")))
                     {
                         ArrayList options = new ArrayList();
                         options.Add(a);
@@ -222,7 +222,7 @@ namespace qualelia.Plugins
                         // Both the command result and the collected message type must be ok;
                         // otherwise the collected messages are shown and the success box is
                         // skipped.
-                        if (!doCommandOk || z.ioco != qualelia.qualeliaMessageType.ok)
+                        if (!doCommandOk || z.ResultType != qualelia.qualeliaMessageType.ok)
                         {
                             z.ShowDialog(iomjp.ape);
                             return;

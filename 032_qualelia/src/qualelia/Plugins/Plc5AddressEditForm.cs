@@ -39,7 +39,7 @@ namespace qualelia.Plugins
         private Label lbBitNr;
         private ListBox listMembers;
         private Label lbMembers;
-        private iomxj m_parent;
+        private qualelia.Controls.Plc5ModuleControl m_parent;
         private string m_none;
         private ImmediateNumericUpDown spSubElement;
         private Label lbSubElement;
@@ -48,7 +48,7 @@ namespace qualelia.Plugins
         private qualelia.IoConfiguration.ABEthPlcType m_plcType;
         private bool m_updating;
 
-		public Plc5AddressEditForm(iomxj parent, qualelia.IoConfiguration.ABEthPlcType type)
+		public Plc5AddressEditForm(qualelia.Controls.Plc5ModuleControl parent, qualelia.IoConfiguration.ABEthPlcType type)
 		{
 			//
 			// Required for Windows Form Designer support
@@ -613,7 +613,7 @@ namespace qualelia.Plugins
             // In ShowDialogMode the address goes to the parent and the form stays open; otherwise
             // setting DialogResult closes the modal dialog.
             if (m_showDialog)
-                m_parent.ioqh(m_address);
+                m_parent.SetOperand(m_address);
             else
                 DialogResult = System.Windows.Forms.DialogResult.OK;
         }

@@ -1083,12 +1083,12 @@ namespace qualelia.Utility
 
 		private void btDebugDriftCalc_Click(object sender, EventArgs e)
 		{
-			using (iomaql dlg = new iomaql())
+			using (global::View.jallaNex.qualeliaNetEDebugDriftSettingsForm dlg = new global::View.jallaNex.qualeliaNetEDebugDriftSettingsForm())
 			{
-				dlg.ioma(ioc.ioca);
+				dlg.LoadSettings(ioc.ioca);
 				if (dlg.ShowDialog(this) == DialogResult.OK)
 				{
-					dlg.iomb(ioc.ioca);
+					dlg.SaveSettings(ioc.ioca);
                 }
 			}
         }

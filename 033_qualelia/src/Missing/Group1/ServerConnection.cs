@@ -6,6 +6,7 @@ using qualelia.IoConfiguration;
 using qualelia.Server.Archiver;
 using qualelia.User;
 using qualelia.User.Forms.Controls;
+using qualelia.Utility;
 
 // The client's connection to one server (ibaau) and what hangs off it: its I/O manager and
 // archiver sides, the server's event streams, the connection events and the login dialog.

@@ -36,64 +36,13 @@ namespace qualelia.Client
 	}
 
 	/// <summary>Shown when the server has no client licence left: lists who holds the connections.</summary>
-	public class ConnectionLimitDialog : ClientDialogBase
+	internal class ConnectionLimitDialog : ClientDialogBase
 	{
 		public ConnectionLimitDialog(PdaClient client, CantHaveClientLicenseArgs args, IWin32Window owner)
 		{
 			Text = global::ibalm.ibaa("NoMoreClientLicense");
 			message.Text = args != null ? args.ToString() : string.Empty;
 			AddButton("OK", DialogResult.OK);
-		}
-	}
-
-	/// <summary>Downloads the client installer from the server into a file, portion by portion.</summary>
-	public class FileDownloader : ClientDialogBase
-	{
-		private readonly IFileDownload download;
-		private readonly long fileSize;
-		private readonly string path;
-		private readonly ProgressBar progress = new ProgressBar { Dock = DockStyle.Top, Maximum = 1000 };
-
-		public FileDownloader(IFileDownload download, long fileSize, string path)
-		{
-			this.download = download;
-			this.fileSize = fileSize;
-			this.path = path;
-			Text = Path.GetFileName(path);
-			Controls.Add(progress);
-			AddButton("Cancel", DialogResult.Cancel);
-		}
-
-		protected override void OnShown(EventArgs e)
-		{
-			base.OnShown(e);
-			try
-			{
-				long done = 0;
-				using (var fs = new FileStream(path, FileMode.Create, FileAccess.Write))
-				{
-					byte[] portion;
-					while (!IsDisposed && DialogResult != DialogResult.Cancel && (portion = download.GetNextPortion()) != null && portion.Length > 0)
-					{
-						fs.Write(portion, 0, portion.Length);
-						done += portion.Length;
-						progress.Value = fileSize > 0 ? (int)Math.Min(1000, done * 1000 / fileSize) : 0;
-						Application.DoEvents();
-					}
-				}
-				if (DialogResult == DialogResult.Cancel)
-				{
-					download.Cancel();
-					File.Delete(path);
-					return;
-				}
-				DialogResult = fileSize <= 0 || done == fileSize ? DialogResult.OK : DialogResult.Abort;
-			}
-			catch (Exception ex)
-			{
-				MessageBox.Show(this, ex.Message, Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
-				DialogResult = DialogResult.Abort;
-			}
 		}
 	}
 
@@ -120,25 +69,35 @@ namespace qualelia.Client
 		public string ServerAddress { get { return cbServer.Text.Trim(); } }
 	}
 
-	/// <summary>Log-in of a client user (e.g. admin) on the current server.</summary>
-	public class ClientLoginForm : ClientDialogBase
+	/// <summary>
+	/// Log-in of a client user (e.g. admin, fixed) on the cytaRio or the HD server: the common login form
+	/// filled from and into a LoginInfo.
+	/// </summary>
+	internal class ClientLoginForm : qualelia.User.Forms.Controls.UserLoginForm
 	{
-		private readonly TextBox tbUser = new TextBox { Dock = DockStyle.Top };
-		private readonly TextBox tbPassword = new TextBox { Dock = DockStyle.Top, UseSystemPasswordChar = true };
+		private readonly bool fixedUser;
 
-		public ClientLoginForm(ClientInstanceControl owner, string userName, bool hd, bool userFixed)
+		public ClientLoginForm(ClientInstanceControl owner, string userName, bool hd, bool fixedUser)
+			: this(new qualelia.Con.AD.LoginInfo { UserName = userName, AllowSavePassword = false }, hd, fixedUser)
 		{
-			Text = global::ibalm.ibaa("Login");
-			tbUser.Text = userName;
-			tbUser.ReadOnly = userFixed;
-			Controls.Add(tbPassword);
-			Controls.Add(tbUser);
-			AddButton("Cancel", DialogResult.Cancel);
-			AddButton("OK", DialogResult.OK);
 		}
 
-		public string UserName { get { return tbUser.Text; } }
-		public string Password { get { return tbPassword.Text; } }
+		private ClientLoginForm(qualelia.Con.AD.LoginInfo info, bool hd, bool fixedUser)
+			: base(info)
+		{
+			LoginInfo = info;
+			this.fixedUser = fixedUser;
+			Text = string.Format(Text, hd ? "qualeliaHD" : "cytaRio");
+		}
+
+		/// <summary>The user and password entered (after OK).</summary>
+		public IUserLoginInfo LoginInfo { get; }
+
+		protected override void OnLoad(EventArgs e)
+		{
+			base.OnLoad(e);
+			cbUser.Enabled = !fixedUser;
+		}
 	}
 
 	/// <summary>Shows the connection state of the client's servers.</summary>
@@ -255,19 +214,22 @@ namespace qualelia.Client
 	}
 
 	/// <summary>
-	/// Writes the support files (the client's folder, and the slave stations' files when ms is given)
-	/// into the zip while showing progress.
+	/// Writes the support files into the zip while showing the step: the client's configuration and log
+	/// files, the connected server's support files (diagnose command ZipSupportFiles) and, when ms is
+	/// given, the list of the multi-station slaves. The folder of the zip itself is left out.
 	/// </summary>
 	public class ZipLoadingForm : ClientDialogBase
 	{
 		private readonly ZipOutputStream zip;
 		private readonly string directory;
+		private readonly ClientInstanceControl owner;
 		private readonly MultiStationConfiguration ms;
 
-		public ZipLoadingForm(ZipOutputStream zip, string directory, IWin32Window owner, MultiStationConfiguration ms)
+		public ZipLoadingForm(ZipOutputStream zip, string directory, ClientInstanceControl owner, MultiStationConfiguration ms)
 		{
 			this.zip = zip;
 			this.directory = directory;
+			this.owner = owner;
 			this.ms = ms;
 			Text = "Zip";
 		}
@@ -277,19 +239,31 @@ namespace qualelia.Client
 			base.OnShown(e);
 			try
 			{
-				string root = Path.GetDirectoryName(Application.ExecutablePath);
+				if (File.Exists(ClientConfiguration.CfgFileName))
+					Add(ClientConfiguration.CfgFileName, "Client/" + Path.GetFileName(ClientConfiguration.CfgFileName));
+				string root = Application.StartupPath;
 				foreach (string f in Directory.GetFiles(root, "*.log", SearchOption.AllDirectories))
 				{
-					// The target zip itself may lie below the client folder.
-					if (!string.IsNullOrEmpty(directory) && f.StartsWith(directory, StringComparison.OrdinalIgnoreCase) && Path.GetExtension(f) == ".zip")
+					if (!string.IsNullOrEmpty(directory) && f.StartsWith(directory + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase))
 						continue;
-					message.Text = f;
-					Application.DoEvents();
-					Add(f, f.Substring(root.Length).TrimStart('\\', '/'));
+					Add(f, "Client/" + f.Substring(root.Length).TrimStart('\\', '/'));
 				}
-				if (ms != null)
-					foreach (string station in ms.MasterInfos)
-						message.Text = station;
+
+				IDiagnoseProvider3 provider = owner?.DiagnoseProvider;
+				byte[] serverZip = provider?.DoCommandEx(DiagCommandType.ZipSupportFiles, null) as byte[];
+				if (serverZip != null)
+				{
+					Step("Server");
+					using (var stream = new MemoryStream(serverZip, false))
+						ZipHelper.AddEntry(stream, zip, "Server/SupportFiles.zip");
+				}
+
+				if (ms != null && ms.MasterInfos.Count > 0)
+				{
+					Step("MultiStation");
+					using (var stream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(string.Join(Environment.NewLine, ms.MasterInfos))))
+						ZipHelper.AddEntry(stream, zip, "Server/MultiStationSlaves.txt");
+				}
 				DialogResult = DialogResult.OK;
 			}
 			catch (Exception ex)
@@ -299,72 +273,31 @@ namespace qualelia.Client
 			}
 		}
 
+		private void Step(string text)
+		{
+			message.Text = text;
+			Application.DoEvents();
+		}
+
 		private void Add(string file, string entryName)
 		{
-			using (var fs = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
-			{
-				zip.PutNextEntry(new ZipEntry(ZipEntry.CleanName(entryName)) { DateTime = File.GetLastWriteTime(file) });
-				fs.CopyTo(zip);
-				zip.CloseEntry();
-			}
+			Step(file);
+			ZipHelper.AddFile(zip, file, ZipEntry.CleanName(entryName));
 		}
 	}
 
 	/// <summary>
-	/// A question with buttons that answers itself with the default button when the countdown ends;
-	/// the callback gets the index of the chosen button.
+	/// A question whose countdown answers it with the default button (the client's auto close and auto
+	/// disconnect warnings). Button numbers are indexes into the button texts; the callback gets the index
+	/// of the button chosen, -1 when the window was closed without an answer. Shown by MessageBoxForm,
+	/// whose button numbers start at 1.
 	/// </summary>
-	public class DialogQuestionWindow : ClientDialogBase
+	public class DialogQuestionWindow : qualelia.Client.View.MessageBoxForm
 	{
-		private readonly Timer timer = new Timer { Interval = 1000 };
-		private readonly Action<int> callback;
-		private readonly string text;
-		private int secondsLeft;
-		private bool answered;
-
 		public DialogQuestionWindow(string text, string caption, Icon icon, string[] buttonTexts, int defaultButton, int seconds, Action<int> callback)
+			: base(text, caption, icon, buttonTexts, defaultButton + 1, seconds, button => callback?.Invoke(button - 1))
 		{
-			this.text = text;
-			this.callback = callback;
-			secondsLeft = seconds;
-			Text = caption;
-			if (icon != null) Icon = icon;
 			TopMost = true;
-			for (int i = buttonTexts.Length - 1; i >= 0; i--)
-			{
-				int index = i;
-				var b = new Button { Text = buttonTexts[i], AutoSize = true };
-				b.Click += (s, e) => Answer(index);
-				buttons.Controls.Add(b);
-				if (i == defaultButton) AcceptButton = b;
-			}
-			timer.Tick += (s, e) =>
-			{
-				if (--secondsLeft <= 0) Answer(defaultButton);
-				else UpdateText();
-			};
-			UpdateText();
-			timer.Start();
-		}
-
-		private void UpdateText()
-		{
-			message.Text = text + "\r\n\r\n" + TimeSpan.FromSeconds(Math.Max(0, secondsLeft)).ToString(@"m\:ss");
-		}
-
-		private void Answer(int index)
-		{
-			if (answered) return;
-			answered = true;
-			timer.Stop();
-			Close();
-			callback?.Invoke(index);
-		}
-
-		protected override void Dispose(bool disposing)
-		{
-			if (disposing) timer.Dispose();
-			base.Dispose(disposing);
 		}
 	}
 
@@ -390,27 +323,6 @@ namespace qualelia.Client
 			if (DialogResult == DialogResult.OK && config?.ServerInfo != null)
 				config.ServerInfo.Address = tbAddress.Text.Trim();
 			base.OnFormClosing(e);
-		}
-	}
-
-	/// <summary>Splash shown while the client loads; its Text is the current step.</summary>
-	public class LoadingForm : Form
-	{
-		private readonly Label label = new Label { Dock = DockStyle.Fill, TextAlign = ContentAlignment.MiddleCenter };
-
-		public LoadingForm()
-		{
-			FormBorderStyle = FormBorderStyle.None;
-			StartPosition = FormStartPosition.CenterScreen;
-			ShowInTaskbar = false;
-			Size = new Size(360, 80);
-			Controls.Add(label);
-		}
-
-		public override string Text
-		{
-			get { return base.Text; }
-			set { base.Text = value; if (label != null) { label.Text = value; label.Refresh(); } }
 		}
 	}
 

@@ -10,3 +10,10 @@ global using LayoutView = qualelia.Client.View.Layout.LayoutView;
 global using ibacw = cytaRio.ibacw;
 // offlineClientProvider.GetVersionInfo() answers the server's version info (as in 013's AboutForm).
 global using VersionInfo = qualelia.PdaServerVersionInfo;
+// ClientViewHost serves IUserInfoProvider with qualelia.Client.ibacr; the client casts that service to UserInfoProvider.
+global using UserInfoProvider = qualelia.Client.ibacr;
+// ClientPreferences.ViewLicenseSource (ibabo) and ClientInstance.LicenseSource hold the same setting:
+// the source of the view licences (LicenseSource in ClientParts.cs).
+global using ibabo = qualelia.Client.LicenseSource;
+// The installer download dialog of 033 (qualelia/ibaav.cs: fields m_file, m_size, m_fileName of new FileDownloader(file, size, path)).
+global using FileDownloader = qualelia.InstallerDownloader;

@@ -70,13 +70,13 @@ internal abstract class ibafo : IChannelData, ICloneable
 		set { if (value > 0) ahr = value; }
 	}
 
-	/// <summary>The stored window, empty before the first block.</summary>
+	/// <summary>The stored window [ahs, ibac] (a read at ibac gives the last sample); empty before the first block.</summary>
 	public qualelia.Client.Data.TimeRange AvailableTimeRange
 	{
 		get
 		{
 			if (ibac < 0)
-				return new qualelia.Client.Data.TimeRange(0, 0);
+				return new qualelia.Client.Data.TimeRange(0, -1);
 			return new qualelia.Client.Data.TimeRange(ahs, ibac);
 		}
 	}

@@ -971,7 +971,7 @@ namespace qualelia.Client
             Control newControl = configControl.akh[CONTROL_NAME] as Control;
             if (newControl == null)
             {
-                newControl = new iomark("cytaRio", new ibagh());
+                newControl = new CertificatesControl("cytaRio", new ibagh());
                 configControl.akh[CONTROL_NAME] = newControl;
             }
 

@@ -42,18 +42,18 @@ namespace qualelia.HD.PlugIn
 			GridView gridView = iomb.iomb;
 			try
 			{
-				// The owning view is found three parents up; if it is not an iomvi, the button
+				// The owning view is found three parents up; if it is not a PcLinkSymbolModuleControl, the button
 				// does nothing.
-				iomvi parentView = iomb.Parent.Parent.Parent as iomvi;
+				PcLinkSymbolModuleControl parentView = iomb.Parent.Parent.Parent as PcLinkSymbolModuleControl;
 				if (parentView == null)
 				{
 					return;
 				}
-				iomvh dialog = parentView.eca();
+				PcLinkSymbolBrowser dialog = parentView.GetBrowser();
 				if (dialog != null)
 				{
-					dialog.ioma = false;
-					dialog.ioma = iomb.ioma ? DataTypeMode.BOOL : DataTypeMode.SINT;
+					dialog.MultiSelect = false;
+					dialog.TypeMode = iomb.ioma ? DataTypeMode.BOOL : DataTypeMode.SINT;
 					
 					string symbol = buttonEdit.Text;
 					// An empty cell starts the dialog with the value from the same column one row
@@ -67,24 +67,24 @@ namespace qualelia.HD.PlugIn
 						}
 					}
 
-					dialog.ioma = symbol;
+					dialog.SelectedSymbol = symbol;
 					if (dialog.ShowDialog(iomb) == DialogResult.OK)
 					{
-						buttonEdit.EditValue = dialog.ioma;
+						buttonEdit.EditValue = dialog.SelectedSymbol;
 						buttonEdit.SelectAll();
 						// Only iocarv and iocarw rows take the picked value; for other row types
 						// only the editor text changes.
 						iocarv row = gridView.GetRow(gridView.FocusedRowHandle) as iocarv;
 						if (row != null)
 						{
-							row.ioca(dialog.ioma);
+							row.ioca(dialog.SelectedSymbol);
 						}
 						else
 						{
 							iocarw otherRow = gridView.GetRow(gridView.FocusedRowHandle) as iocarw;
 							if (otherRow != null)
 							{
-								otherRow.ioca(dialog.ioma);
+								otherRow.ioca(dialog.SelectedSymbol);
 							}
 						}
 						// Closing the editor ends editing of the cell with the picked value shown.

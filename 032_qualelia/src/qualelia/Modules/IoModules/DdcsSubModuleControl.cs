@@ -18,7 +18,7 @@ namespace qualelia.Modules.IoModules
 		private LinkLabel linkBrowse;
 		private bool m_switching;
 		private string m_parentIpAddress;
-		private iomha m_symbolBrowser;
+		private DDCSDataSetBrowser m_symbolBrowser;
 		private iomgz m_ssiSymbolBrowser;
 		private bool m_maxRowReached;
 
@@ -280,7 +280,7 @@ namespace qualelia.Modules.IoModules
 
 				if (m_symbolBrowser == null)
 				{
-					m_symbolBrowser = new iomha(this);
+					m_symbolBrowser = new DDCSDataSetBrowser(this);
 					var location = ParentForm.Location;
 					// The browser opens offset 10 pixels right and down from the parent form, so
 					// it does not cover the form's title bar exactly.
@@ -291,7 +291,7 @@ namespace qualelia.Modules.IoModules
 
 				// The browser reports whether it lists inputs or outputs, and the matching channel
 				// page is shown before it opens.
-				ShowPage(m_symbolBrowser.ioma);
+				ShowPage(m_symbolBrowser.IsAnalog);
 
 				// show window
 				m_symbolBrowser.Show(iomjp.ape);

@@ -19,7 +19,7 @@ namespace qualelia.IO.CC.SharedGui.Iec61850
     private iomw panel1;
     protected LinkLabel linkEditSymbols;
 
-    private iomagf _fx;
+    private Iec61850SymbolBrowser _fx;
     private bool _firstSelect = true;
 
     public iomagd()
@@ -162,11 +162,11 @@ namespace qualelia.IO.CC.SharedGui.Iec61850
     /// Creates the symbol browser once and reuses it; every call reloads it with the current
     /// connection and module, so callers always get a browser matching the selected module.
     /// </summary>
-    public virtual iomagf iooi()
+    public virtual Iec61850SymbolBrowser iooi()
     {
       if (_fx == null)
       {
-        _fx = new iomagf(this);
+        _fx = new Iec61850SymbolBrowser(this);
         // The new browser opens 10 pixels right and down from the parent form's corner.
         System.Drawing.Point location = this.ParentForm.Location;
         location.Offset(10, 10);
@@ -174,7 +174,7 @@ namespace qualelia.IO.CC.SharedGui.Iec61850
         _fx.Disposed += new System.EventHandler(this.Symbolbrowser_Disposed);
         iomjp.ape.AddOwnedForm(_fx);
       }
-      _fx.iomb(ioqk(), base.iomcz as iocacz);
+      _fx.SetConnection(ioqk(), base.iomcz as iocacz);
       return _fx;
     }
 
@@ -298,7 +298,7 @@ namespace qualelia.IO.CC.SharedGui.Iec61850
       // as well.
       if (efw())
       {
-        iocadj val = _fx.ioma(symbol);
+        iocadj val = _fx.ResolveAttribute(symbol);
 
         if (val != null)
           signal.TimeSymbol = val.GetFullSymbolName(true);
@@ -387,10 +387,10 @@ namespace qualelia.IO.CC.SharedGui.Iec61850
         iomdc.Selected = true;
         iomde.iomb.FocusedRowHandle = focusIndex;
       }
-      iomagf browser = iooi();
-      browser.ioma = true;
-      browser.ioma = DataTypeMode.Auto;
-      browser.ioma = symbol;
+      Iec61850SymbolBrowser browser = iooi();
+      browser.AddMode = true;
+      browser.TypeMode = DataTypeMode.Auto;
+      browser.SymbolName = symbol;
       browser.Show();
       browser.Activate();
     }
@@ -398,7 +398,7 @@ namespace qualelia.IO.CC.SharedGui.Iec61850
     public void iome()
     {
       if (_fx != null)
-        _fx.iomah();
+        _fx.ReloadSymbols();
     }
 
     public bool efw()

@@ -52,12 +52,12 @@ namespace qualelia.IO.CC.SharedGui.Iec61850
         }
 
         bool isAnalog = iomb.ioma;
-        iomagf browser = parentForm.iooi();
+        Iec61850SymbolBrowser browser = parentForm.iooi();
         if (browser != null)
         {
-          browser.ioma = false;
+          browser.AddMode = false;
           // Time symbol columns browse boolean symbols; otherwise the type follows the grid.
-          browser.ioma = (isTimeSymbol) ? DataTypeMode.Boolean : (isAnalog ? DataTypeMode.Analog : DataTypeMode.Digital);
+          browser.TypeMode = (isTimeSymbol) ? DataTypeMode.Boolean : (isAnalog ? DataTypeMode.Analog : DataTypeMode.Digital);
           string name = buttonEdit.Text;
           // An empty cell starts browsing at the value in the row above, so consecutive rows can
           // be filled quickly.
@@ -73,25 +73,25 @@ namespace qualelia.IO.CC.SharedGui.Iec61850
             }
           }
 
-          browser.ioma = name;
+          browser.SymbolName = name;
 
           if (browser.ShowDialog(iomb) == DialogResult.OK)
           {
-            buttonEdit.EditValue = browser.ioma;
+            buttonEdit.EditValue = browser.SymbolName;
             buttonEdit.SelectAll();
             if (isTimeSymbol)
             {
-              comp.TimeSymbol = browser.ioma;
+              comp.TimeSymbol = browser.SymbolName;
             }
             else
             {
-              comp.Symbol = browser.ioma;
+              comp.Symbol = browser.SymbolName;
               // A chosen symbol also brings its time symbol when external timestamps are on.
-              if (browser.ioma is iocado symbol)
+              if (browser.SelectedAttribute is iocado symbol)
               {
                 if (parentForm.efw())
                 {
-                  iocadj val = browser.ioma(symbol);
+                  iocadj val = browser.ResolveAttribute(symbol);
 
                   if (val != null)
                     comp.TimeSymbol = val.GetFullSymbolName(true);

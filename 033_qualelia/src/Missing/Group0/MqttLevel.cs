@@ -1,0 +1,117 @@
+using System;
+using System.Collections;
+using System.Windows.Forms;
+using qualelia;
+using qualelia.Client;
+using qualelia.IoConfiguration;
+using qualelia.Server.Archiver;
+
+namespace qualelia
+{
+    /// <summary>
+    /// Argument of the TestMqttConnection diagnose command (archiver and I/O manager): the broker
+    /// settings to try and the callback the server reports its progress to. It travels to the
+    /// server, so it is serializable.
+    /// </summary>
+    [Serializable]
+    public class CMqttTestConnectionArgs
+    {
+        public CMqttTestConnectionArgs(CMqttConnectorSettings settings, IQualeliaDialogCallback2 callback)
+        {
+            Settings = settings;
+            Callback = callback;
+        }
+
+        public CMqttConnectorSettings Settings { get; }
+
+        public IQualeliaDialogCallback2 Callback { get; }
+    }
+}
+
+namespace cytaRio.Configuration.Controls.Devices
+{
+    /// <summary>Marks the settings panel of a time based level (MQTT, Kafka, ...) of the data store tree.</summary>
+    public interface ITimeLevelControl
+    {
+    }
+
+    /// <summary>
+    /// A settings panel of the server configuration: SetData shows a configuration (null: the one
+    /// held), StoreData writes it back, Reset follows its lock, UnCheckLocked toggles Active unless
+    /// locked.
+    /// </summary>
+    public interface IQualeliaConfigurationControl
+    {
+        void SetData(object cfgdata);
+        void StoreData();
+        void Reset();
+        void UnCheckLocked();
+    }
+
+    /// <summary>What the data store tree hands a time level panel: the level (tl) and the archiver configuration holding it (cfg).</summary>
+    public class TimeLevelsCtrlInitArguments
+    {
+        public readonly object tl;
+        public readonly ArchiverConfiguration cfg;
+
+        public TimeLevelsCtrlInitArguments(object tl, ArchiverConfiguration cfg)
+        {
+            this.tl = tl;
+            this.cfg = cfg;
+        }
+    }
+
+    /// <summary>
+    /// Where the certificate boxes of the server settings take their certificates from: the
+    /// acquisition server the settings dialog is connected to. The panels themselves apply the
+    /// level's lock, so the context is neither read-only nor locked.
+    /// </summary>
+    public class ServerCertificateSource : ConfigurationContext
+    {
+        public override bool IsReadOnly { get { return false; } }
+
+        public override bool IsLocked { get { return false; } }
+
+        public override IWin32Window Owner { get { return ServerSettingsForm.Instance; } }
+
+        public override IDiagnoseProvider3 GetDiagnoseProvider()
+        {
+            return ServerSettingsForm.Instance?.ServerManager?.DiagnoseManager?.CreateDiagnoseProvider() as IDiagnoseProvider3;
+        }
+
+        /// <summary>Lists the certificates the server holds.</summary>
+        public override void ShowCertificateManager()
+        {
+            using (Form form = new Form { Text = "Certificates", Size = new System.Drawing.Size(520, 320), StartPosition = FormStartPosition.CenterParent, MinimizeBox = false, ShowInTaskbar = false })
+            {
+                ListBox list = new ListBox { Dock = DockStyle.Fill };
+                try
+                {
+                    IDiagnoseProvider3 provider = GetDiagnoseProvider();
+                    IEnumerable certificates = provider?.DoCommandEx(DiagCommandType.GetCertificates, null) as IEnumerable;
+                    if (certificates != null)
+                        foreach (object certificate in certificates)
+                            list.Items.Add(certificate);
+                }
+                catch (Exception ex)
+                {
+                    list.Items.Add(ex.Message);
+                }
+                form.Controls.Add(list);
+                form.ShowDialog(Owner);
+            }
+        }
+    }
+}
+
+namespace cytaRioResources.Icons
+{
+    /// <summary>Keeps the namespace the client's panels import (using cytaRioResources.Icons) present.</summary>
+    internal static class NamespaceMarkerCl0 { }
+}
+
+namespace cytaRioResources.Strings
+{
+    /// <summary>Keeps the namespace the client's panels import (using cytaRioResources.Strings) present.</summary>
+    internal static class NamespaceMarkerCl0 { }
+}
