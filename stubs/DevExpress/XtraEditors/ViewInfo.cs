@@ -66,6 +66,8 @@ namespace DevExpress.XtraEditors.ViewInfo
     public class MemoEditViewInfo : TextEditViewInfo
     {
         public MemoEditViewInfo(RepositoryItem item) : base(item) { }
+        /// <summary>The tooltip of the memo: none of its own; a subclass may show the text.</summary>
+        protected virtual string GetToolTipText() => string.Empty;
     }
 
     public class ButtonEditViewInfo : TextEditViewInfo
