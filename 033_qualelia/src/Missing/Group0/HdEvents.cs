@@ -12,8 +12,9 @@ using cytaRio.Shared.Gui.Data;
 namespace qualelia.Client
 {
     /// <summary>
-    /// What the data store tree hands an HD level panel (IHDArchiverLevelControl.SetIoConfiguration):
-    /// the I/O configuration and the level.
+    /// The I/O manager's configuration as its editors see it: the I/O configuration, the level an
+    /// HD level panel edits (IHDArchiverLevelControl.SetIoConfiguration) and the e-mail accounts and
+    /// fields the e-mail messages use (I/O manager's EmailModuleMsgCtrl).
     /// </summary>
     public class IOManagerConfiguration
     {
@@ -27,6 +28,19 @@ namespace qualelia.Client
 
         /// <summary>The level the panel edits, e.g. an HDEventArchiverLevelConfiguration.</summary>
         public object LevelConfig { get; }
+
+        public List<CEmailAccountSettings> EmailAccounts { get; } = new List<CEmailAccountSettings>();
+
+        public List<EmailField> EmailFields { get; } = new List<EmailField>();
+
+        /// <summary>The account messages without an own account use.</summary>
+        public Guid DefaultAccountId { get; set; }
+
+        /// <summary>The account with the GUID; the default account for an unknown one, null without accounts.</summary>
+        public CEmailAccountSettings GetEmailAccount(Guid id)
+        {
+            return EmailAccounts.Find(a => a.GUID == id) ?? EmailAccounts.Find(a => a.GUID == DefaultAccountId);
+        }
     }
 }
 

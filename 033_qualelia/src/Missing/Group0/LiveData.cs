@@ -58,8 +58,8 @@ internal abstract class LiveSignalChannel : IChannelInfo2, ITextChannelInfo
         string address = signalId.ToString();
         if (signal.IsText)
         {
-            if (!(data is TextChannelData))
-                data = new TextChannelData(new CircularBuffer<TextSample>(DataBufferSettings.ListCapacity));
+            if (!(data is cytaRio.Client.View.TextChannelData))
+                data = new cytaRio.Client.View.TextChannelData(new CircularBuffer<TextSample>(DataBufferSettings.ListCapacity));
         }
         else if (signal.Digital)
         {
@@ -90,7 +90,7 @@ internal abstract class LiveSignalChannel : IChannelInfo2, ITextChannelInfo
     {
         if (data is ibafo buffer)
             buffer.ibaq(block, range);
-        else if (data is TextChannelData text)
+        else if (data is cytaRio.Client.View.TextChannelData text)
             text.AddData(block);
     }
 
@@ -211,7 +211,7 @@ internal class ibafv : IVectorChannelInfo2
 {
     public int ibab = 1;
     private readonly string id;
-    private VectorChannel vector;
+    private qualelia.Client.VectorChannel vector;
     private IChannelInfo2[] subChannels = new IChannelInfo2[0];
 
     public ibafv(string id)
@@ -243,7 +243,7 @@ internal class ibafv : IVectorChannelInfo2
         // New members first, so signals in both groups keep a reference and stay requested.
         Release(store, ref removedSignals);
         subChannels = members;
-        vector = new VectorChannel(group);
+        vector = new qualelia.Client.VectorChannel(group);
     }
 
     private void Release(ibafi store, ref List<SignalId> removedSignals)

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Windows.Forms;
 using qualelia;
+using qualelia.Certificates;
 using qualelia.Client;
 using qualelia.IoConfiguration;
 using qualelia.Server.Archiver;
@@ -58,6 +59,49 @@ namespace cytaRio.Configuration.Controls.Devices
         {
             this.tl = tl;
             this.cfg = cfg;
+        }
+    }
+
+    /// <summary>
+    /// The certificate box of a login (qualelia.Client.CertificateComboBox of the I/O manager) in the
+    /// names the server settings panels use: ReplaceControl puts it in the designer's combo box
+    /// place, SetCertificate binds it to a certificate of the configuration.
+    /// </summary>
+    public class CertificateLoginCombo
+    {
+        private readonly CertificateComboBox box;
+
+        private CertificateLoginCombo(CertificateComboBox box)
+        {
+            this.box = box;
+        }
+
+        public static CertificateLoginCombo ReplaceControl(ComboBox placeholder, string suffix)
+        {
+            return new CertificateLoginCombo(CertificateComboBox.ReplaceComboBox(placeholder, suffix));
+        }
+
+        public void SetCertificate(ConfigurationContext source, ICertificateInfo certificate)
+        {
+            box.Bind(source, certificate);
+        }
+
+        public System.Drawing.Point Location
+        {
+            get { return box.Location; }
+            set { box.Location = value; }
+        }
+
+        public bool Enabled
+        {
+            get { return box.Enabled; }
+            set { box.Enabled = value; }
+        }
+
+        public bool Visible
+        {
+            get { return box.Visible; }
+            set { box.Visible = value; }
         }
     }
 

@@ -69,3 +69,72 @@ public class ibahl : List<ArchiverSignal>
         Insert(pos, signal);
     }
 }
+
+/// <summary>The type specific part of a measuring location page (ArchiverMLCtrl shows it above the signals).</summary>
+public interface ibaho
+{
+    /// <summary>The page's own control, placed into the location page.</summary>
+    System.Windows.Forms.Control ibai { get; }
+    /// <summary>The name box of the location.</summary>
+    System.Windows.Forms.TextBox ibaj { get; }
+    /// <summary>The location's name.</summary>
+    string ibak { get; set; }
+    /// <summary>Shows the location of the node; readOnly locks the editors.</summary>
+    void ibbi(ibagr config, bool readOnly);
+    /// <summary>Writes the edits back into the location.</summary>
+    void ibbj();
+}
+
+/// <summary>Editor of the type specific settings of an archiver profile.</summary>
+public interface ibahq
+{
+    /// <summary>Shows the profile.</summary>
+    void ibbk(Profile profile);
+    /// <summary>Writes the edits back into the profile.</summary>
+    void ibbl(Profile profile);
+}
+
+/// <summary>
+/// Editor of process data profiles (ibahr: ProcessData with compression, ParallelProcessing as
+/// batch without): the time profile editor qualelia.Client.Docking.ProfileCtrl under the names the
+/// profiles page calls.
+/// </summary>
+internal class ibajm : qualelia.Client.Docking.ProfileCtrl, ibahq
+{
+    public ibajm(bool batch)
+        : base(batch)
+    {
+    }
+
+    public void ibbk(Profile profile)
+    {
+        ProfileToUI(profile);
+    }
+
+    public void ibbl(Profile profile)
+    {
+        UIToProfile(profile);
+    }
+}
+
+/// <summary>
+/// Editor of OPC UA history access profiles: their settings are the time reduction of
+/// ProfileCtrl; ibahr hands over its I/O configuration, which these settings do not use.
+/// </summary>
+internal class ibajl : qualelia.Client.Docking.ProfileCtrl, ibahq
+{
+    public ibajl(qualelia.IoConfiguration.CIoConfig ioConfig)
+        : base(false)
+    {
+    }
+
+    public void ibbk(Profile profile)
+    {
+        ProfileToUI(profile);
+    }
+
+    public void ibbl(Profile profile)
+    {
+        UIToProfile(profile);
+    }
+}

@@ -7,7 +7,7 @@ using qualelia.Server.Archiver;
 /// configuration and the one level, file set, trigger side, location or topic the node stands for.
 /// The tree builds a new one on every refresh; the panels read the parts that apply to them.
 /// </summary>
-internal class ibagr
+public class ibagr
 {
     /// <summary>I/O configuration the signals are picked from.</summary>
     public CIoConfig amk;

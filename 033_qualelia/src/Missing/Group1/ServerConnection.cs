@@ -245,14 +245,18 @@ public class ibar : ArchiverConnectionBase, IArchiver
         => Remote.SetShares(path, localPath, userName, passWord, out errorMsg, doNotCloseConnection, shareInfos);
 }
 
-/// <summary>How a connection attempt was started; ibac (the program itself) shows no dialog.</summary>
+/// <summary>
+/// How a connect is asked for (the client's ConnectMode under its obfuscated name): anything but
+/// ibaa sends the stored login with the first attempt; ibac, the program's own silent connect,
+/// shows no dialog.
+/// </summary>
 public enum ibaat
 {
-    /// <summary>the user asked for it</summary>
+    /// <summary>normal: the server asks for a login when it needs one</summary>
     ibaa,
-    /// <summary>the login dialog</summary>
+    /// <summary>the user name was given with the server: the stored login is sent</summary>
     ibab,
-    /// <summary>the program, without dialogs</summary>
+    /// <summary>the program connects by itself, without dialogs</summary>
     ibac,
 }
 
@@ -265,6 +269,12 @@ public class ibaam : EventArgs
     }
 
     public ibaau ibaa { get; }
+
+    /// <summary>The connection (name used by the readable callers).</summary>
+    public ibaau Client
+    {
+        get { return ibaa; }
+    }
 }
 
 public delegate void ibaan(object sender, ibaam e);
@@ -303,6 +313,11 @@ public class ibaaq : EventArgs
     public IWin32Window ibac { get; }
     /// <summary>Set by a handler that freed a licence: connect again.</summary>
     public bool ibae { get; set; }
+
+    public override string ToString()
+    {
+        return ibab != null ? ibab.Message : base.ToString();
+    }
 }
 
 public delegate void ibaar(object sender, ibaaq e);

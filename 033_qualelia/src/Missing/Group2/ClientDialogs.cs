@@ -46,10 +46,14 @@ namespace qualelia.Client
 		}
 	}
 
-	/// <summary>Asks for the server to log on to; the servers used before are offered in the list.</summary>
+	/// <summary>
+	/// Asks for the server to log on to (the servers used before are offered) and writes the choice into
+	/// the configuration's ServerInfo; with showAdvanced (Shift held) the port can be changed too.
+	/// </summary>
 	public class Log4Server : ClientDialogBase
 	{
 		private readonly ComboBox cbServer = new ComboBox { Dock = DockStyle.Top };
+		private readonly NumericUpDown spPort = new NumericUpDown { Dock = DockStyle.Top, Minimum = 1, Maximum = 65535 };
 		private readonly ClientConfiguration config;
 
 		public Log4Server(ClientConfiguration config, IEnumerable<string> serverHistory, bool showAdvanced)
@@ -59,7 +63,12 @@ namespace qualelia.Client
 			if (serverHistory != null)
 				foreach (string s in serverHistory)
 					cbServer.Items.Add(s);
-			cbServer.Text = config?.ServerInfo?.ToString();
+			ServerInfo info = config?.ServerInfo;
+			cbServer.Text = info?.Address;
+			if (info != null && info.PortNr >= 1 && info.PortNr <= 65535)
+				spPort.Value = info.PortNr;
+			spPort.Visible = showAdvanced;
+			Controls.Add(spPort);
 			Controls.Add(cbServer);
 			AddButton("Cancel", DialogResult.Cancel);
 			AddButton("OK", DialogResult.OK);
@@ -67,6 +76,17 @@ namespace qualelia.Client
 
 		/// <summary>The address chosen; empty when the user left the box empty.</summary>
 		public string ServerAddress { get { return cbServer.Text.Trim(); } }
+
+		protected override void OnFormClosing(FormClosingEventArgs e)
+		{
+			if (DialogResult == DialogResult.OK && config?.ServerInfo != null && ServerAddress.Length > 0)
+			{
+				config.ServerInfo.Address = ServerAddress;
+				if (spPort.Visible)
+					config.ServerInfo.PortNr = (int)spPort.Value;
+			}
+			base.OnFormClosing(e);
+		}
 	}
 
 	/// <summary>
@@ -91,7 +111,7 @@ namespace qualelia.Client
 		}
 
 		/// <summary>The user and password entered (after OK).</summary>
-		public IUserLoginInfo LoginInfo { get; }
+		public qualelia.User.IUserLoginInfo LoginInfo { get; }
 
 		protected override void OnLoad(EventArgs e)
 		{
@@ -100,13 +120,15 @@ namespace qualelia.Client
 		}
 	}
 
-	/// <summary>Shows the connection state of the client's servers.</summary>
+	/// <summary>Shows the server the client is configured for and whether it is connected.</summary>
 	public class ConnectionDialog : ClientDialogBase
 	{
 		public ConnectionDialog(ClientInstanceControl owner)
 		{
 			Text = global::ibalm.ibaa("Menu.Connection");
-			message.Text = owner != null ? owner.Text : string.Empty;
+			ServerInfo info = owner?.Configuration?.ServerInfo;
+			message.Text = info == null ? string.Empty : string.Format("{0}:{1}\r\n{2}", info.Address, info.PortNr,
+				global::ibalm.ibaa(owner.ServerConnected ? "ConnectionOk" : "ConnectionFailed"));
 			AddButton("OK", DialogResult.OK);
 		}
 	}

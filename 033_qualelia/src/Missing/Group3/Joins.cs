@@ -9,14 +9,11 @@ global using ibafx = qualelia.Client.WagoInfoProvider;
 global using ibafb = cytaRio.Client.View.ChannelPropertiesProvider;
 global using ibafa = cytaRio.Client.View.ChannelDataWriter;
 
-namespace cytaRio.Client.View
+/// <summary>ClientViewHost.ReleaseServices closes the data writer by its obfuscated name ibaa().</summary>
+internal static class ChannelDataWriterNames
 {
-	/// <summary>ClientViewHost.ReleaseServices closes the data writer by its obfuscated name ibaa().</summary>
-	internal static class ChannelDataWriterNames
+	public static void ibaa(this cytaRio.Client.View.ChannelDataWriter writer)
 	{
-		public static void ibaa(this ChannelDataWriter writer)
-		{
-			writer.Close();
-		}
+		writer.Close();
 	}
 }

@@ -39,9 +39,8 @@ internal class ArchiverFormPanel : UserControl
 		if (textKey != null)
 			table.Controls.Add(new Label { Text = ibalm.ibaa(textKey), AutoSize = true, Anchor = AnchorStyles.Left, Margin = new Padding(3, 6, 3, 3) }, 0, row);
 		editor.Anchor = AnchorStyles.Left | AnchorStyles.Right;
-		table.Controls.Add(editor, 1, row);
-		if (textKey == null)
-			table.SetColumn(editor, 0);
+		// An editor without a label (a check box) spans both columns.
+		table.Controls.Add(editor, textKey == null ? 0 : 1, row);
 		if (textKey == null)
 			table.SetColumnSpan(editor, 2);
 		return editor;
@@ -403,9 +402,9 @@ internal class ibaim : ibahk
 
 /// <summary>
 /// "PerformanceControl": load, write speed and buffer use of every data store, polled from the
-/// archiver's diagnose provider (ibagm).
+/// archiver's diagnose provider (ibagm). It edits nothing, so it is no ibagl editor.
 /// </summary>
-internal class ibagx : UserControl, ibagl, ibagm
+internal class ibagx : UserControl, ibagm
 {
 	readonly Label lbAcq = new Label { Dock = DockStyle.Top, Height = 22, TextAlign = ContentAlignment.MiddleLeft };
 	readonly ListView list = new ListView { Dock = DockStyle.Fill, View = System.Windows.Forms.View.Details, FullRowSelect = true, GridLines = true };
@@ -418,18 +417,6 @@ internal class ibagx : UserControl, ibagl, ibagm
 		Controls.Add(list);
 		Controls.Add(lbAcq);
 		Size = new Size(600, 400);
-	}
-
-	public void iomax(object data)
-	{
-	}
-
-	public void iomay()
-	{
-	}
-
-	public void ibaby()
-	{
 	}
 
 	public void ibat(IArchiverDiagnoseProvider provider)

@@ -35,8 +35,6 @@ global using ibagj = qualelia.KafkaSSLSettingsCtrl;
 global using ibaic = qualelia.KafkaEventHubSettingsCtrl;
 // Profile list of the profiles page (ibahr).
 global using ibamp = ProfileListBox;
-// 032's certificate page (CertificatesControl(string name, IOManagerData data)).
-global using iomark = qualelia.Client.CertificatesControl;
 // The layout view (cytaRio/ibacw.cs: new ibacx(client, host, guid, locked); ibaq = GetGuiResourceCount).
 global using ibacx = qualelia.Client.View.Layout.LayoutView;
 // Inspectra channel of the data store (cytaRio/ibafi.cs: new ibafc(moduleId), getModuleId, Valid ...).
@@ -46,3 +44,13 @@ global using ibafc = cytaRio.Client.View.InspectraChannelInfo;
 global using ServerConnection = ibaau;
 // ConfigureFixedSize.cs declares the settings in qualelia.FixedSizeAX; ibaaz.cs (namespace qualelia) uses them.
 global using FixedSizeSettings = qualelia.FixedSizeAX.FixedSizeSettings;
+// The view preferences node (ViewPreferences.cs: new iban(clientInstanceControl); ibab loads, ibac stores).
+global using iban = qualelia.Client.ClientPreferencesTab;
+// The client's print colours (viapptool/Printing.cs), stored under Preferences\Print.
+global using PdaPrintColorSettings = viapptool.ColorPrintSettings;
+// Upload of local files to a server folder (Missing/Group3 ClientForms.cs).
+global using ServerFileUploadDialog = qualelia.Client.FileUploadForm;
+// The HD event trigger editor (qualelia/HDEventTriggerCtrl.cs) on the HD events page (ibaia).
+global using TriggeringControl = qualelia.HDEventTriggerCtrl;
+// The float format editor of the HD events grid (qualelia/Client/EventFloatFormat.cs).
+global using CommentPatternPresenter = qualelia.Client.RepositoryItemEventFloatFormatEdit;

@@ -43,11 +43,11 @@ namespace qualelia
 		void SaveData();
 	}
 
-	/// <summary>Owner of the image trigger editor: the server the triggers are edited for.</summary>
+	/// <summary>Owner of the image trigger editor: whether its server is connected, and the tree text of the trigger being renamed.</summary>
 	public interface IImageTriggerOwner
 	{
-		ServerConnection Server { get; }
 		bool IsConnected { get; }
+		void UpdateTriggerName(string name);
 	}
 
 	/// <summary>What the image server page asks its owner: the server connection, the login kind and the recorder of a camera server.</summary>

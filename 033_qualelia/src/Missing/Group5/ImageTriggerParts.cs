@@ -55,6 +55,7 @@ namespace qualelia
 		private ImageTriggerChannelConfiguration trigger;
 		private CIoConfig ioConfig;
 		private bool locked;
+		private bool loading;
 		private readonly TextBox tbName = new TextBox();
 		private readonly Label lbSignal = new Label { AutoSize = true };
 		private readonly NumericUpDown spCamera = new NumericUpDown { Minimum = 0, Maximum = 1000 };
@@ -74,6 +75,12 @@ namespace qualelia
 			AddRow(table, "Dead time [ms]", spDeadTime);
 			AddRow(table, "Retries", spRetries);
 			Controls.Add(table);
+			// The tree shows the new name while it is typed; the trigger gets it with ApplyChanges.
+			tbName.TextChanged += (s, e) =>
+			{
+				if (trigger != null && !locked && !loading && owner != null)
+					owner.UpdateTriggerName(tbName.Text);
+			};
 		}
 
 		private static void AddRow(TableLayoutPanel table, string text, Control control)
@@ -101,9 +108,11 @@ namespace qualelia
 			Enabled = config != null && !locked;
 			if (config == null)
 				return;
-			CSignal signal = ioConfig == null ? null : ioConfig.GetSignal(config.Id);
+			CSignal signal = ioConfig == null ? null : ioConfig.Search(config.Id);
 			lbSignal.Text = config.Id + (signal != null ? ": " + signal.Name : "");
+			loading = true;
 			tbName.Text = config.Name;
+			loading = false;
 			spCamera.Value = Math.Max(spCamera.Minimum, Math.Min(spCamera.Maximum, config.CameraIndex));
 			spPreTrigger.Value = Clamp(spPreTrigger, config.PreTriggerTime.TotalMilliseconds);
 			spDeadTime.Value = Clamp(spDeadTime, config.TriggerDeadTime.TotalMilliseconds);

@@ -1,6 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
-using System.Runtime.InteropServices.ComTypes;
+
 using System.Text;
 
 // COM interop of the Windows shell link object used by qualelia.ShellShortcut (ShellShortcut.cs).
@@ -12,9 +12,9 @@ using System.Text;
 public struct ibalq
 {
 	public uint dwFileAttributes;
-	public FILETIME ftCreationTime;
-	public FILETIME ftLastAccessTime;
-	public FILETIME ftLastWriteTime;
+	public System.Runtime.InteropServices.ComTypes.FILETIME ftCreationTime;
+	public System.Runtime.InteropServices.ComTypes.FILETIME ftLastAccessTime;
+	public System.Runtime.InteropServices.ComTypes.FILETIME ftLastWriteTime;
 	public uint nFileSizeHigh;
 	public uint nFileSizeLow;
 	public uint dwReserved0;
