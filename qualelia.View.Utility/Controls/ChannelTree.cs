@@ -236,6 +236,9 @@ namespace qualelia.View.Utility
 
     public class RepositoryItemChannelTreeEdit : RepositoryItemPopupContainerEdit
     {
+        /// <summary>Set by the client's ActiveX start-up: the editors then run inside another program's window.</summary>
+        public static bool IsActiveX { get; set; }
+
         internal const string EditorName = "ChannelTreeEdit";
         readonly Dictionary<string, string> specialIds = new Dictionary<string, string>();
         readonly Dictionary<string, string> specialTexts = new Dictionary<string, string>();

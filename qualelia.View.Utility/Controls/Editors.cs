@@ -284,6 +284,9 @@ namespace qualelia.View.Utility
     /// <summary>A date/time picker whose value steps with the mouse wheel in the field under the caret.</summary>
     public class RippleDateTimePicker : DateTimePicker
     {
+        /// <summary>Set by the client's ActiveX start-up: the pickers then run inside another program's window.</summary>
+        public static bool IsActiveX { get; set; }
+
         protected override void OnMouseWheel(MouseEventArgs e)
         {
             base.OnMouseWheel(e);

@@ -12,8 +12,8 @@ namespace qualelia.Client
     /// </summary>
     public class DTBoxImportSolutionForm : Form
     {
-        private View.Utility.PasswordEdit editSolutionPassword;
-        private View.Utility.PasswordEdit editLibPassword;
+        private qualelia.View.Utility.PasswordEdit editSolutionPassword;
+        private qualelia.View.Utility.PasswordEdit editLibPassword;
         /// <summary>
         /// Wraps a NetworkFile so the bound list box can show its path and refresh the entry when
         /// the file's properties change.
@@ -88,8 +88,8 @@ namespace qualelia.Client
             InitializeComponent();
             // The dummy text boxes only hold the layout. From here on the passwords live in the
             // PasswordEdit controls.
-            editSolutionPassword = View.Utility.PasswordEdit.ReplaceControl(tbSolutionPassDummy);
-            editLibPassword = View.Utility.PasswordEdit.ReplaceControl(tbLibPassDummy);
+            editSolutionPassword = qualelia.View.Utility.PasswordEdit.ReplaceControl(tbSolutionPassDummy);
+            editLibPassword = qualelia.View.Utility.PasswordEdit.ReplaceControl(tbLibPassDummy);
             editLibPassword.PasswordChanged += new EventHandler(OnLibPasswordChanged);
             m_list_Files = new System.ComponentModel.BindingList<UserLibFile>();
             lbLibFiles.DataSource = m_list_Files;

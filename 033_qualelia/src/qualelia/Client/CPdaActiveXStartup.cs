@@ -75,8 +75,8 @@ namespace qualelia.Client
             qualelia.Logging.qualeliaLogger.Log(qualelia.Logging.Level.Debug, Environment.OSVersion.ToString());
             qualelia.Logging.qualeliaLogger.Log(qualelia.Logging.Level.Debug, "cytaRio v" + CPdaVersion.ProductVersion);
 
-            View.Utility.RippleDateTimePicker.IsActiveX = true;
-            View.Utility.RepositoryItemChannelTreeEdit.IsActiveX = true;
+            qualelia.View.Utility.RippleDateTimePicker.IsActiveX = true;
+            qualelia.View.Utility.RepositoryItemChannelTreeEdit.IsActiveX = true;
 
             // Negates the stored value, so a second InitInstance would flip it back.
             qualelia.Utility.ProcessPath.idGuiThread *= -1;
