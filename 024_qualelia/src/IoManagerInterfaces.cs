@@ -87,7 +87,8 @@ namespace qualelia
 		/// All.
 		/// </summary>
 		IoConfigChanged = 0x01,
-		All = 0x01
+		All = 0x01,
+		None = 0
 	}
 
 	public interface IIoManagerCompressedXml

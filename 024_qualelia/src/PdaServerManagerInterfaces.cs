@@ -173,7 +173,8 @@ namespace qualelia
 		/// 0xFF covers exactly the eight bits 0x01 to 0x80. A ninth flag (0x100) would fall outside
 		/// All.
 		/// </summary>
-		All = 0xFF //do not add other to flag field!!  All == size of field
+		All = 0xFF, //do not add other to flag field!!  All == size of field
+		None = 0
 	}
 
 	[Serializable]

@@ -21,7 +21,7 @@ using qualelia.Utility;
 using qualelia.Logging;
 using qualelia.IoConfiguration;
 
-public class ibaau : ISponsor, ibaal, IPdaServerManager7, IPdaServerManager6, IPdaServerManager5, IPdaServerManager4, IPdaServerManager3, IPdaServerManager2, IPdaServerManager, IPdaProjectManager5, IPdaProjectManager4, IPdaProjectManager3, IPdaProjectManager2, IPdaProjectManager, IPdaLicenseManager, IPdaSignalWriter, qualelia.User.IPdaUserManager
+public partial class ibaau : ISponsor, ibaal, IPdaServerManager7, IPdaServerManager6, IPdaServerManager5, IPdaServerManager4, IPdaServerManager3, IPdaServerManager2, IPdaServerManager, IPdaProjectManager5, IPdaProjectManager4, IPdaProjectManager3, IPdaProjectManager2, IPdaProjectManager, IPdaLicenseManager, IPdaSignalWriter, qualelia.User.IPdaUserManager
 {
     #region Protected members
 
@@ -794,14 +794,14 @@ public class ibaau : ISponsor, ibaal, IPdaServerManager7, IPdaServerManager6, IP
             // The server is advised only when the first handler is added and unadvised when the
             // last one is removed, so each flag is sent once however many subscribers there are.
             if (OnStart == null)
-                AdvisePdaServerEvent(m_connToMe, PdaServerManagerEventFlag.OnStart);
+                AdvisePdaServerEvent(m_connToMe, PdaServerManagerEventFlag.Start);
             OnStart += value;
         }
         remove
         {
             OnStart -= value;
             if (OnStart == null)
-                UnadvisePdaServerEvent(m_connToMe, PdaServerManagerEventFlag.OnStart);
+                UnadvisePdaServerEvent(m_connToMe, PdaServerManagerEventFlag.Start);
         }
     }
 
@@ -813,14 +813,14 @@ public class ibaau : ISponsor, ibaal, IPdaServerManager7, IPdaServerManager6, IP
         add
         {
             if (OnStop == null)
-                AdvisePdaServerEvent(m_connToMe, PdaServerManagerEventFlag.OnStop);
+                AdvisePdaServerEvent(m_connToMe, PdaServerManagerEventFlag.Stop);
             OnStop += value;
         }
         remove
         {
             OnStop -= value;
             if (OnStop == null)
-                UnadvisePdaServerEvent(m_connToMe, PdaServerManagerEventFlag.OnStop);
+                UnadvisePdaServerEvent(m_connToMe, PdaServerManagerEventFlag.Stop);
         }
     }
 
@@ -834,14 +834,14 @@ public class ibaau : ISponsor, ibaal, IPdaServerManager7, IPdaServerManager6, IP
         add
         {
             if (OnPdaMessageLogged == null)
-                AdvisePdaServerEvent(m_connToMe, PdaServerManagerEventFlag.OnMessageLogged);
+                AdvisePdaServerEvent(m_connToMe, PdaServerManagerEventFlag.MessageLogged);
             OnPdaMessageLogged += value;
         }
         remove
         {
             OnPdaMessageLogged -= value;
             if (OnPdaMessageLogged == null)
-                UnadvisePdaServerEvent(m_connToMe, PdaServerManagerEventFlag.OnMessageLogged);
+                UnadvisePdaServerEvent(m_connToMe, PdaServerManagerEventFlag.MessageLogged);
         }
     }
 
@@ -853,14 +853,14 @@ public class ibaau : ISponsor, ibaal, IPdaServerManager7, IPdaServerManager6, IP
         add
         {
             if (OnAutoRestartStatusChanged == null)
-                AdvisePdaServerEvent(m_connToMe, PdaServerManagerEventFlag.OnAutoRestartStatusChanged);
+                AdvisePdaServerEvent(m_connToMe, PdaServerManagerEventFlag.AutoRestart);
             OnAutoRestartStatusChanged += value;
         }
         remove
         {
             OnAutoRestartStatusChanged -= value;
             if (OnAutoRestartStatusChanged == null)
-                UnadvisePdaServerEvent(m_connToMe, PdaServerManagerEventFlag.OnAutoRestartStatusChanged);
+                UnadvisePdaServerEvent(m_connToMe, PdaServerManagerEventFlag.AutoRestart);
         }
     }
 
@@ -872,14 +872,14 @@ public class ibaau : ISponsor, ibaal, IPdaServerManager7, IPdaServerManager6, IP
         add
         {
             if (OnProjectNameChanged == null)
-                AdvisePdaServerEvent(m_connToMe, PdaServerManagerEventFlag.OnProjectNameChanged);
+                AdvisePdaServerEvent(m_connToMe, PdaServerManagerEventFlag.ProjectChanged);
             OnProjectNameChanged += value;
         }
         remove
         {
             OnProjectNameChanged -= value;
             if (OnProjectNameChanged == null)
-                UnadvisePdaServerEvent(m_connToMe, PdaServerManagerEventFlag.OnProjectNameChanged);
+                UnadvisePdaServerEvent(m_connToMe, PdaServerManagerEventFlag.ProjectChanged);
         }
     }
 
@@ -891,14 +891,14 @@ public class ibaau : ISponsor, ibaal, IPdaServerManager7, IPdaServerManager6, IP
         add
         {
             if (OnUserLayoutsChanged == null)
-                AdvisePdaServerEvent(m_connToMe, PdaServerManagerEventFlag.OnUserLayoutsChanged);
+                AdvisePdaServerEvent(m_connToMe, PdaServerManagerEventFlag.UserLayoutsChanged);
             OnUserLayoutsChanged += value;
         }
         remove
         {
             OnUserLayoutsChanged -= value;
             if (OnUserLayoutsChanged == null)
-                UnadvisePdaServerEvent(m_connToMe, PdaServerManagerEventFlag.OnUserLayoutsChanged);
+                UnadvisePdaServerEvent(m_connToMe, PdaServerManagerEventFlag.UserLayoutsChanged);
         }
     }
 
@@ -910,14 +910,14 @@ public class ibaau : ISponsor, ibaal, IPdaServerManager7, IPdaServerManager6, IP
         add
         {
             if (OnServerNotification == null)
-                AdvisePdaServerEvent(m_connToMe, PdaServerManagerEventFlag.OnServerNotification);
+                AdvisePdaServerEvent(m_connToMe, PdaServerManagerEventFlag.ServerNotification);
             OnServerNotification += value;
         }
         remove
         {
             OnServerNotification -= value;
             if (OnServerNotification == null)
-                UnadvisePdaServerEvent(m_connToMe, PdaServerManagerEventFlag.OnServerNotification);
+                UnadvisePdaServerEvent(m_connToMe, PdaServerManagerEventFlag.ServerNotification);
         }
     }
 
@@ -929,14 +929,14 @@ public class ibaau : ISponsor, ibaal, IPdaServerManager7, IPdaServerManager6, IP
         add
         {
             if (OnIoConfigChanged == null)
-                AdviseIoManagerEvent(m_connToMe, IoManagerEventFlag.OnIoConfigChanged);
+                AdviseIoManagerEvent(m_connToMe, IoManagerEventFlag.IoConfigChanged);
             OnIoConfigChanged += value;
         }
         remove
         {
             OnIoConfigChanged -= value;
             if (OnIoConfigChanged == null)
-                UnadviseIoManagerEvent(m_connToMe, IoManagerEventFlag.OnIoConfigChanged);
+                UnadviseIoManagerEvent(m_connToMe, IoManagerEventFlag.IoConfigChanged);
         }
     }
 
@@ -1161,22 +1161,22 @@ public class ibaau : ISponsor, ibaal, IPdaServerManager7, IPdaServerManager6, IP
         PdaServerManagerEventFlag flag = PdaServerManagerEventFlag.None;
 
         if (OnStart != null)
-            flag |= PdaServerManagerEventFlag.OnStart;
+            flag |= PdaServerManagerEventFlag.Start;
         if (OnStop != null)
-            flag |= PdaServerManagerEventFlag.OnStop;
+            flag |= PdaServerManagerEventFlag.Stop;
         // Shutdown is always advised, whatever the subscribers, because OnShutDown drives the
         // lost-connection teardown.
-        flag |= PdaServerManagerEventFlag.OnShutdown;
+        flag |= PdaServerManagerEventFlag.Shutdown;
         if (OnPdaMessageLogged != null)
-            flag |= PdaServerManagerEventFlag.OnMessageLogged;
+            flag |= PdaServerManagerEventFlag.MessageLogged;
         if (OnAutoRestartStatusChanged != null)
-            flag |= PdaServerManagerEventFlag.OnAutoRestartStatusChanged;
+            flag |= PdaServerManagerEventFlag.AutoRestart;
         if (OnProjectNameChanged != null)
-            flag |= PdaServerManagerEventFlag.OnProjectNameChanged;
+            flag |= PdaServerManagerEventFlag.ProjectChanged;
         if (OnUserLayoutsChanged != null)
-            flag |= PdaServerManagerEventFlag.OnUserLayoutsChanged;
+            flag |= PdaServerManagerEventFlag.UserLayoutsChanged;
         if (OnServerNotification != null)
-            flag |= PdaServerManagerEventFlag.OnServerNotification;
+            flag |= PdaServerManagerEventFlag.ServerNotification;
         // other events cannot be subscribed here
 
         if (flag != PdaServerManagerEventFlag.None)
@@ -1184,7 +1184,7 @@ public class ibaau : ISponsor, ibaal, IPdaServerManager7, IPdaServerManager6, IP
 
         var newFlag = IoManagerEventFlag.None;
         if(OnIoConfigChanged != null)
-            newFlag |= IoManagerEventFlag.OnIoConfigChanged;
+            newFlag |= IoManagerEventFlag.IoConfigChanged;
         if (newFlag != IoManagerEventFlag.None)
             AdviseIoManagerEvent(m_connToMe, newFlag);
 
@@ -1243,20 +1243,20 @@ public class ibaau : ISponsor, ibaal, IPdaServerManager7, IPdaServerManager6, IP
         PdaServerManagerEventFlag flag = PdaServerManagerEventFlag.None;
 
         if (OnStart != null)
-            flag |= PdaServerManagerEventFlag.OnStart;
+            flag |= PdaServerManagerEventFlag.Start;
         if (OnStop != null)
-            flag |= PdaServerManagerEventFlag.OnStop;
-        flag |= PdaServerManagerEventFlag.OnShutdown;
+            flag |= PdaServerManagerEventFlag.Stop;
+        flag |= PdaServerManagerEventFlag.Shutdown;
         if (OnPdaMessageLogged != null)
-            flag |= PdaServerManagerEventFlag.OnMessageLogged;
+            flag |= PdaServerManagerEventFlag.MessageLogged;
         if (OnAutoRestartStatusChanged != null)
-            flag |= PdaServerManagerEventFlag.OnAutoRestartStatusChanged;
+            flag |= PdaServerManagerEventFlag.AutoRestart;
         if (OnProjectNameChanged != null)
-            flag |= PdaServerManagerEventFlag.OnProjectNameChanged;
+            flag |= PdaServerManagerEventFlag.ProjectChanged;
         if (OnUserLayoutsChanged != null)
-            flag |= PdaServerManagerEventFlag.OnUserLayoutsChanged;
+            flag |= PdaServerManagerEventFlag.UserLayoutsChanged;
         if (OnServerNotification != null)
-            flag |= PdaServerManagerEventFlag.OnServerNotification;
+            flag |= PdaServerManagerEventFlag.ServerNotification;
         // other events cannot be subscribed here
 
         if (flag != PdaServerManagerEventFlag.None)
@@ -1264,7 +1264,7 @@ public class ibaau : ISponsor, ibaal, IPdaServerManager7, IPdaServerManager6, IP
 
         var newFlag = IoManagerEventFlag.None;
         if (OnIoConfigChanged != null)
-            newFlag |= IoManagerEventFlag.OnIoConfigChanged;
+            newFlag |= IoManagerEventFlag.IoConfigChanged;
         if (newFlag != IoManagerEventFlag.None)
             UnadviseIoManagerEvent(m_connToMe, newFlag);
 

@@ -342,7 +342,7 @@ public class ibagk : UserControl, ibagm, iomeg
 		// This action only runs while Shift is held.
 		if (Control.ModifierKeys.HasFlag(Keys.Shift))
 		{
-			ibagn.akr.ibaaq();
+			ibagn.Instance.ShowPerformanceNode();
 		}
 	}
 
@@ -391,31 +391,31 @@ public class ibagk : UserControl, ibagm, iomeg
 				switch (storePerformanceViewModel.StoreType)
 				{
 				case DataStoreType.DS_Dta:
-					image = ibagn.akr.ibaa.Images[ibai.ibav];
+					image = ibagn.Instance.TreeImages.Images[ibai.ibav];
 					break;
 				case DataStoreType.DS_Dat:
-					image = ibagn.akr.ibaa.Images[ibai.ibaah];
+					image = ibagn.Instance.TreeImages.Images[ibai.ibaah];
 					break;
 				case DataStoreType.DS_Scv:
-					image = ibagn.akr.ibaa.Images[ibai.ibaas];
+					image = ibagn.Instance.TreeImages.Images[ibai.ibaas];
 					break;
 				case DataStoreType.DS_Ihd:
-					image = ibagn.akr.ibaa.Images[ibai.ibaat];
+					image = ibagn.Instance.TreeImages.Images[ibai.ibaat];
 					break;
 				case DataStoreType.DS_Xdr:
-					image = ibagn.akr.ibaa.Images[ibai.ibaax];
+					image = ibagn.Instance.TreeImages.Images[ibai.ibaax];
 					break;
 				case DataStoreType.DS_Hdd:
-					image = ibagn.akr.ibaa.Images[ibai.ibaay];
+					image = ibagn.Instance.TreeImages.Images[ibai.ibaay];
 					break;
 				case DataStoreType.DS_Swm:
-					image = ibagn.akr.ibaa.Images[ibai.ibaaz];
+					image = ibagn.Instance.TreeImages.Images[ibai.ibaaz];
 					break;
 				case DataStoreType.DS_Mxm:
-					image = ibagn.akr.ibaa.Images[ibai.ibabb];
+					image = ibagn.Instance.TreeImages.Images[ibai.ibabb];
 					break;
 				case DataStoreType.DS_Convert:
-					image = ibagn.akr.ibaa.Images[ibai.ibabd];
+					image = ibagn.Instance.TreeImages.Images[ibai.ibabd];
 					break;
 				}
 				if (image != null)
@@ -505,7 +505,7 @@ public class ibagk : UserControl, ibagm, iomeg
 
 	private void btReset_Click(object sender, EventArgs e)
 	{
-		IArchiverDiagnoseProvider obj = ibagn.akr.ibada();
+		IArchiverDiagnoseProvider obj = ibagn.Instance.CreateDiagnoseProvider();
 		// The reset command is sent only if a provider is available. With no provider, nothing
 		// happens.
 		obj?.DoCommandEx(ArchiverDiagCommandType.ResetPerformanceDiagnose, null);

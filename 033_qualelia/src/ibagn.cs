@@ -151,7 +151,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 			config = LoadConfigFromServer();
 			if (config == null)
 				throw new System.NullReferenceException("Data storage configuration is null");
-			ioConfig = server.ibaa.IoConfiguration;
+			ioConfig = server.IoManager.IoConfiguration;
 		}
 		catch (Exception ex)
 		{
@@ -220,7 +220,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 		hdReader.ShowConnectionError = false;
 		hdReader.UserLoginOptions = HdUserLoginOptions.SkipLogin;
 
-		rightsProvider = server.tq;
+		rightsProvider = server.PropertyStore;
 
 		// rights
 		var writeRights = rightsProvider.ibaa.HasRight(PdaServerRightsFlag.WriteDataStorageConfiguration);
@@ -253,7 +253,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 				// Editing is only started when the user may write. On close StopEditing runs only
 				// while isReadOnly is false, so every path that fails to start editing must set
 				// isReadOnly to true.
-				started = ((IArchiverCompressedXml)server.ibaa).StartEditing(out message);
+				started = ((IArchiverCompressedXml)server.Archiver).StartEditing(out message);
 			}
 			catch (Exception ex)
 			{
@@ -545,7 +545,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 	/// </summary>
 	private ArchiverConfiguration LoadConfigFromServer()
 	{
-		CompressedXml compressed = ((Server.ibaa as IArchiverCompressedXml)?.GetArchiverConfigXmlCompressed());
+		CompressedXml compressed = ((Server.Archiver as IArchiverCompressedXml)?.GetArchiverConfigXmlCompressed());
 		if (compressed != null)
 			return ArchiverConfiguration.Uncompress(compressed);
 
@@ -570,7 +570,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 		}
 
 		//initialize resource managed graphics
-		Image treeImages = Resources.ibai;
+		Image treeImages = Resources.ArchiverConfigTreeImage;
 		this.treeImageList.Images.AddStrip(treeImages);
 
 		// The context menu is created here rather than in InitializeComponent because its icons
@@ -578,7 +578,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 		this.contextMenu = new ContextMenuStrip(components);
 		this.menuAddDataStore = new ToolStripMenuItem(ibalm.ibaa("archAddRecLevel"), this.treeImageList.Images[ibai.ibar], new System.EventHandler(this.OnAddDataStoreClick));
 		this.menuRemove = new ToolStripMenuItem(ibalm.ibaa("archRemove"), this.treeImageList.Images[ibai.ibas], new System.EventHandler(this.OnRemoveClick));
-		this.menuCopy = new ToolStripMenuItem(ibalm.ibaa("archCopyRecLevel"), Resources.ibam, new System.EventHandler(this.OnCopyClick));
+		this.menuCopy = new ToolStripMenuItem(ibalm.ibaa("archCopyRecLevel"), Resources.copy, new System.EventHandler(this.OnCopyClick));
 		this.menuAddProductFile = new ToolStripMenuItem(ibalm.ibaa("ClickToAddProductFile"), this.treeImageList.Images[ibai.ibaar], new System.EventHandler(this.OnAddProductFileClick));
 
 		var diag = CreateDiagnoseProvider();
@@ -688,7 +688,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 				Directory.CreateDirectory(dir);
 
 			var oldconfig = config.Compress();
-			var reconfig = ((CompressedXml)(Server.ibaa as IArchiverCompressedXml)?.GetArchiverConfigXmlCompressed());
+			var reconfig = ((CompressedXml)(Server.Archiver as IArchiverCompressedXml)?.GetArchiverConfigXmlCompressed());
 			SaveUncompressed(oldconfig, Path.Combine(dir, "modified_config.ds"));
 			SaveUncompressed(reconfig, Path.Combine(dir, "original_config.ds"));
 		}
@@ -899,7 +899,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 			MLConfiguration ml = null;
 			if (this.tree.SelectedNode != null && this.tree.SelectedNode.Tag is ibaki)
 			{
-				ml = ((ibaki)this.tree.SelectedNode.Tag).ibaa.ibac as MLConfiguration;
+				ml = ((ibaki)this.tree.SelectedNode.Tag).Data.ibac as MLConfiguration;
 			}
 			this.FillQdrMeasuringLocations(treeNode.Nodes[0], ml);
 		}
@@ -924,7 +924,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 					{
 						ibakn selectedMl = tree.SelectedNode.Tag as ibakn;
 						if (selectedMl != null)
-							hdml = selectedMl.ibaa.ibag as HDMeasuringLocation;
+							hdml = selectedMl.Data.ibag as HDMeasuringLocation;
 					}
 				}
 				this.FillHdMeasuringLocations(node.Nodes[0], hdl as HDLengthArchiverLevelConfiguration, hdml);
@@ -960,7 +960,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 					ibaky node2 = this.tree.SelectedNode?.Tag as ibaky;
 					if (node2 != null)
 					{
-						selectedTopic = node2?.ibaa?.ibak;
+						selectedTopic = node2?.Data?.ibak;
 					}
 
 					//update topics
@@ -974,7 +974,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 							ibaky tabnode = n.Tag as ibaky;
 							if (tabnode != null)
 							{
-								if (tabnode?.ibaa?.ibak == selectedTopic)
+								if (tabnode?.Data?.ibak == selectedTopic)
 								{
 									tree.SelectedNode = n;
 									break;
@@ -1022,7 +1022,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 					ibale node2 = this.tree.SelectedNode?.Tag as ibale;
 					if (node2 != null)
 					{
-						selectedTopic = node2?.ibaa?.ibam;
+						selectedTopic = node2?.Data?.ibam;
 					}
 
 					//update topics
@@ -1036,7 +1036,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 							ibale tabnode = n.Tag as ibale;
 							if (tabnode != null)
 							{
-								if (tabnode?.ibaa?.ibam == selectedTopic)
+								if (tabnode?.Data?.ibam == selectedTopic)
 								{
 									tree.SelectedNode = n;
 									break;
@@ -1370,7 +1370,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 		// fixedNodeCount counts the four root nodes that exist regardless of configuration.
 		// RefreshTree uses it as the offset to the first level node.
 		this.fixedNodeCount++;
-		Crownwood.DotNetMagic.Controls.Node node2 = new Crownwood.DotNetMagic.Controls.Node(ClientResources.ibavb, config.IsStopPreventionEnabled() ? ibai.ibabf : ibai.ibabg);
+		Crownwood.DotNetMagic.Controls.Node node2 = new Crownwood.DotNetMagic.Controls.Node(ClientResources.StopPrevention, config.IsStopPreventionEnabled() ? ibai.ibabf : ibai.ibabg);
 		node2.Tag = new ibakb(this, new ibagr(ioConfig, config));
 		this.tree.Nodes.Add(node2);
 		this.fixedNodeCount++;
@@ -1813,7 +1813,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 		//zuerst reset machen
 		if (panel is iomeg editor)
 		{
-			editor.iomax(node.ibaa);
+			editor.iomax(node.Data);
 			ibagl panel2 = (panel as ibagl);
 			if (panel2 != null)
 			{
@@ -1916,7 +1916,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 				}
 			}
 			//the control
-			Control control2 = selectedItem.ibbn();
+			Control control2 = selectedItem.CreateControl();
 			//initializing it
 			if (control2 != null)
 				ShowPanel(selectedItem, control2, diagnoseProvider);
@@ -1951,7 +1951,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 		ibajq item = node.Tag as ibajq;
 		if (item != null)
 		{
-			style = item.ibbq();
+			style = item.GetState();
 		}
 		this.lblTitle.ioma = style;
 	}
@@ -2024,7 +2024,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 			ibakj productFileNode = node.Tag as ibakj;
 			if (productFileNode != null)
 			{
-				if (productFileNode?.ibaa?.ibag == (object)productFile)
+				if (productFileNode?.Data?.ibag == (object)productFile)
 				{
 					return node;
 				}
@@ -2064,7 +2064,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 			if (ibakwnode != null)
 			{
 				//prüfen ob tag null ist...
-				ibagr ibagrmodel = ibakwnode.ibaa;
+				ibagr ibagrmodel = ibakwnode.Data;
 				// A level node without a model ends the whole search, not just this node.
 				if (ibagrmodel == null)
 					return;
@@ -2117,7 +2117,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 			if (ibalcnode != null)
 			{
 				//prüfen und danach messreihe prüfen
-				ibagr ibagrmodel = ibalcnode.ibaa;
+				ibagr ibagrmodel = ibalcnode.Data;
 				if ((ibagrmodel != null) && (ibagrmodel.ibal == level))
 				{
 					if (mqttlevelnode.Nodes == null || mqttlevelnode.Nodes.Count < 1)
@@ -2185,7 +2185,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 			TNode treeItem = node.Tag as TNode;
 			if (treeItem != null)
 			{
-				ibagr model = treeItem.ibaa;
+				ibagr model = treeItem.Data;
 				if (model != null && selector.Invoke(model) == item)
 				{
 					node.Select();
@@ -2246,11 +2246,11 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 			return;
 
 		//Ask the users to choose the option they want
-		string choose = Resources.ibabf + "|" + Resources.ibabe;
+		string choose = Resources.NewConfigEmpty + "|" + Resources.NewConfigDefault;
 		// The resource text stores line breaks as literal backslash-n sequences, so they are
 		// turned into real newlines for the command box.
 		choose = choose.Replace("\\n", "\n");
-		int x = cTaskDialog.ShowCommandBox(this, tbNew.Text, Resources.ibabg, "", "", "", "", choose, true, eSysIcons.Question, eSysIcons.Warning);
+		int x = cTaskDialog.ShowCommandBox(this, tbNew.Text, Resources.NewConfigTaskMain, "", "", "", "", choose, true, eSysIcons.Question, eSysIcons.Warning);
 
 		//if it wasn't cancelled, then create the desired option
 		if (x >= 0)
@@ -2459,37 +2459,37 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 		ibajr levelNode = node.Tag as ibajr;
 		if (levelNode != null)
 		{
-			this.MoveLevel<ArchiverLevelConfiguration>(levelNode.ibaa.ibab.Levels, levelNode.ibaa.ibac, node, flag);
+			this.MoveLevel<ArchiverLevelConfiguration>(levelNode.Data.ibab.Levels, levelNode.Data.ibac, node, flag);
 			return;
 		}
 		ibakk hdLevelNode = node.Tag as ibakk;
 		if (hdLevelNode != null)
 		{
-			this.MoveLevel<HDArchiverLevelConfiguration>(hdLevelNode.ibaa.ibab.HDLevels, hdLevelNode.ibaa.ibaf, node, flag);
+			this.MoveLevel<HDArchiverLevelConfiguration>(hdLevelNode.Data.ibab.HDLevels, hdLevelNode.Data.ibaf, node, flag);
 			return;
 		}
 		ibakr dbLevelNode = node.Tag as ibakr;
 		if (dbLevelNode != null)
 		{
-			this.MoveLevel<DBLevelConfiguration>(dbLevelNode.ibaa.ibab.DBLevels, dbLevelNode.ibaa.ibah, node, flag);
+			this.MoveLevel<DBLevelConfiguration>(dbLevelNode.Data.ibab.DBLevels, dbLevelNode.Data.ibah, node, flag);
 			return;
 		}
 		ibakv kafkaLevelNode = node.Tag as ibakv;
 		if (kafkaLevelNode != null)
 		{
-			this.MoveLevel<KafkaLevelConfiguration>(kafkaLevelNode.ibaa.ibab.KafkaLevels, kafkaLevelNode.ibaa.ibaj, node, flag);
+			this.MoveLevel<KafkaLevelConfiguration>(kafkaLevelNode.Data.ibab.KafkaLevels, kafkaLevelNode.Data.ibaj, node, flag);
 			return;
 		}
 		ibala mindSphereLevelNode = node.Tag as ibala;
 		if (mindSphereLevelNode != null)
 		{
-			this.MoveLevel<MindSphereLevelConfiguration>(mindSphereLevelNode.ibaa.ibab.MindSphereLevels, mindSphereLevelNode.ibaa.ibai, node, flag);
+			this.MoveLevel<MindSphereLevelConfiguration>(mindSphereLevelNode.Data.ibab.MindSphereLevels, mindSphereLevelNode.Data.ibai, node, flag);
 			return;
 		}
 		ibalc mqttLevelNode = node.Tag as ibalc;
 		if (mqttLevelNode != null)
 		{
-			this.MoveLevel<MqttLevelConfiguration>(mqttLevelNode.ibaa.ibab.MqttLevels, mqttLevelNode.ibaa.ibal, node, flag);
+			this.MoveLevel<MqttLevelConfiguration>(mqttLevelNode.Data.ibab.MqttLevels, mqttLevelNode.Data.ibal, node, flag);
 		}
 	}
 
@@ -2534,52 +2534,52 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 			ibajr levelNode = selectedNode.Tag as ibajr;
 			if (levelNode != null)
 			{
-				int index = Array.IndexOf(levelNode.ibaa.ibab.Levels, levelNode.ibaa.ibac);
+				int index = Array.IndexOf(levelNode.Data.ibab.Levels, levelNode.Data.ibac);
 				this.tbMoveUp.Enabled = (index > 0);
-				this.tbMoveDown.Enabled = (index >= 0 && index < levelNode.ibaa.ibab.Levels.Length - 1);
+				this.tbMoveDown.Enabled = (index >= 0 && index < levelNode.Data.ibab.Levels.Length - 1);
 				return;
 			}
 			//hd level
 			ibakk hdLevelNode = selectedNode.Tag as ibakk;
 			if (hdLevelNode != null)
 			{
-				int index2 = hdLevelNode.ibaa.ibab.HDLevels.IndexOf(hdLevelNode.ibaa.ibaf);
+				int index2 = hdLevelNode.Data.ibab.HDLevels.IndexOf(hdLevelNode.Data.ibaf);
 				this.tbMoveUp.Enabled = (index2 > 0);
-				this.tbMoveDown.Enabled = (index2 >= 0 && index2 < hdLevelNode.ibaa.ibab.HDLevels.Count - 1);
+				this.tbMoveDown.Enabled = (index2 >= 0 && index2 < hdLevelNode.Data.ibab.HDLevels.Count - 1);
 				return;
 			}
 			//db level
 			ibakr dbLevelNode = selectedNode.Tag as ibakr;
 			if (dbLevelNode != null)
 			{
-				int index3 = dbLevelNode.ibaa.ibab.DBLevels.IndexOf(dbLevelNode.ibaa.ibah);
+				int index3 = dbLevelNode.Data.ibab.DBLevels.IndexOf(dbLevelNode.Data.ibah);
 				this.tbMoveUp.Enabled = (index3 > 0);
-				this.tbMoveDown.Enabled = (index3 >= 0 && index3 < dbLevelNode.ibaa.ibab.DBLevels.Count - 1);
+				this.tbMoveDown.Enabled = (index3 >= 0 && index3 < dbLevelNode.Data.ibab.DBLevels.Count - 1);
 				return;
 			}
 			//kafka level
 			ibakv kafkaLevelNode = selectedNode.Tag as ibakv;
 			if (kafkaLevelNode != null)
 			{
-				int index4 = kafkaLevelNode.ibaa.ibab.KafkaLevels.IndexOf(kafkaLevelNode.ibaa.ibaj);
+				int index4 = kafkaLevelNode.Data.ibab.KafkaLevels.IndexOf(kafkaLevelNode.Data.ibaj);
 				this.tbMoveUp.Enabled = (index4 > 0);
-				this.tbMoveDown.Enabled = (index4 >= 0 && index4 < kafkaLevelNode.ibaa.ibab.KafkaLevels.Count - 1);
+				this.tbMoveDown.Enabled = (index4 >= 0 && index4 < kafkaLevelNode.Data.ibab.KafkaLevels.Count - 1);
 				return;
 			}
 			ibala mindSphereLevelNode = selectedNode.Tag as ibala;
 			if (mindSphereLevelNode != null)
 			{
-				int index4 = mindSphereLevelNode.ibaa.ibab.MindSphereLevels.IndexOf(mindSphereLevelNode.ibaa.ibai);
+				int index4 = mindSphereLevelNode.Data.ibab.MindSphereLevels.IndexOf(mindSphereLevelNode.Data.ibai);
 				this.tbMoveUp.Enabled = (index4 > 0);
-				this.tbMoveDown.Enabled = (index4 >= 0 && index4 < mindSphereLevelNode.ibaa.ibab.MindSphereLevels.Count - 1);
+				this.tbMoveDown.Enabled = (index4 >= 0 && index4 < mindSphereLevelNode.Data.ibab.MindSphereLevels.Count - 1);
 				return;
 			}
 			ibalc mqttLevelNode = selectedNode.Tag as ibalc;
 			if (mqttLevelNode != null)
 			{
-				int index4 = mqttLevelNode.ibaa.ibab.MqttLevels.IndexOf(mqttLevelNode.ibaa.ibal);
+				int index4 = mqttLevelNode.Data.ibab.MqttLevels.IndexOf(mqttLevelNode.Data.ibal);
 				this.tbMoveUp.Enabled = (index4 > 0);
-				this.tbMoveDown.Enabled = (index4 >= 0 && index4 < mqttLevelNode.ibaa.ibab.MqttLevels.Count - 1);
+				this.tbMoveDown.Enabled = (index4 >= 0 && index4 < mqttLevelNode.Data.ibab.MqttLevels.Count - 1);
 				return;
 			}
 		}
@@ -2735,7 +2735,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 			// Ends the server-side edit session started in the constructor. It only runs while
 			// editing actually started.
 			if (!isReadOnly)
-				(Server.ibaa as IArchiverCompressedXml).StopEditing();
+				(Server.Archiver as IArchiverCompressedXml).StopEditing();
 
 			this.ReleaseDiagnoseProvider();
 		}
@@ -2801,7 +2801,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 		if (pnlContainer.Controls[0] is iomeg editor)
 		{
 			editor.iomay();
-			editor.iomax(selectedItem.ibaa);
+			editor.iomax(selectedItem.Data);
 		}
 	}
 
@@ -2847,7 +2847,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 			{
 				return false;
 			}
-			selectedType = dialog.ibaa;
+			selectedType = dialog.SelectedType;
 		}
 		string text2 = "";
 		switch (selectedType)
@@ -3133,14 +3133,14 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 			return false;
 		}
 
-		int num = addDialog.ibaa;
+		int num = addDialog.Amount;
 		List<MLConfiguration> liMLs = this.config.QdrLevel.MLs;
 		List<MLConfiguration> list2 = new List<MLConfiguration>();
 		int num2 = 0;
 
-		if (addDialog.ibab)
+		if (addDialog.Offset)
 		{
-			MLConfiguration mlconfig = addDialog.ibaa;
+			MLConfiguration mlconfig = addDialog.ReferrenceML;
 			if (mlconfig == null)
 			{
 				return false;
@@ -3176,7 +3176,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 				list2.Add(mloffsetConfiguration);
 			}
 		}
-		else if (addDialog.ibac)
+		else if (addDialog.PreWelder)
 		{
 			num2 = 0;
 
@@ -3185,7 +3185,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 				list2.Add(new MLPreWelderConfiguration(i));
 			}
 		}
-		else if (addDialog.ibad)
+		else if (addDialog.Reversing)
 		{
 			// Reversing, dividing and plain locations go in before the last entry, so the end
 			// location stays last. An empty list inserts at 0.
@@ -3196,7 +3196,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 				list2.Add(new MLReversingConfiguration(num2 + i));
 			}
 		}
-		else if (addDialog.ibae)
+		else if (addDialog.Dividing)
 		{
 			//dividing
 			num2 = Math.Max(0, liMLs.Count - 1);
@@ -3234,7 +3234,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 	{
 		Crownwood.DotNetMagic.Controls.Node selectedNode = this.tree.SelectedNode;
 		ibaki mlNode = selectedNode.Tag as ibaki;
-		MLConfiguration mlconfig = mlNode?.ibaa.ibac as MLConfiguration;
+		MLConfiguration mlconfig = mlNode?.Data.ibac as MLConfiguration;
 		if (mlconfig == null)
 		{
 			return;
@@ -3270,7 +3270,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 		{
 			return false;
 		}
-		HDLengthArchiverLevelConfiguration hdlengthArchiverLevelConfiguration = mlsNode.ibaa.ibaf as HDLengthArchiverLevelConfiguration;
+		HDLengthArchiverLevelConfiguration hdlengthArchiverLevelConfiguration = mlsNode.Data.ibaf as HDLengthArchiverLevelConfiguration;
 		if (hdlengthArchiverLevelConfiguration == null)
 		{
 			return false;
@@ -3329,30 +3329,30 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 		CommitActivePanel();
 
 		string text = null;
-		ArchiverConfiguration archiverConfig = selectedItem.ibaa.ibab;
-		if (selectedItem.ibaa.ibac != null)
+		ArchiverConfiguration archiverConfig = selectedItem.Data.ibab;
+		if (selectedItem.Data.ibac != null)
 		{
-			text = this.CopyLevel(archiverConfig, selectedItem.ibaa.ibac);
+			text = this.CopyLevel(archiverConfig, selectedItem.Data.ibac);
 		}
-		else if (selectedItem.ibaa.ibaf != null)
+		else if (selectedItem.Data.ibaf != null)
 		{
-			text = this.CopyHdLevel(archiverConfig, selectedItem.ibaa.ibaf);
+			text = this.CopyHdLevel(archiverConfig, selectedItem.Data.ibaf);
 		}
-		else if (selectedItem.ibaa.ibah != null)
+		else if (selectedItem.Data.ibah != null)
 		{
-			text = this.CopyDbLevel(archiverConfig, selectedItem.ibaa.ibah);
+			text = this.CopyDbLevel(archiverConfig, selectedItem.Data.ibah);
 		}
-		else if (selectedItem.ibaa.ibaj != null)
+		else if (selectedItem.Data.ibaj != null)
 		{
-			text = this.CopyKafkaLevel(archiverConfig, selectedItem.ibaa.ibaj);
+			text = this.CopyKafkaLevel(archiverConfig, selectedItem.Data.ibaj);
 		}
-		else if (selectedItem.ibaa.ibai != null)
+		else if (selectedItem.Data.ibai != null)
 		{
-			text = this.CopyMindSphereLevel(archiverConfig, selectedItem.ibaa.ibai);
+			text = this.CopyMindSphereLevel(archiverConfig, selectedItem.Data.ibai);
 		}
-		else if (selectedItem.ibaa.ibal != null)
+		else if (selectedItem.Data.ibal != null)
 		{
-			text = this.CopyMqttLevel(archiverConfig, selectedItem.ibaa.ibal);
+			text = this.CopyMqttLevel(archiverConfig, selectedItem.Data.ibal);
 		}
 		if (text == null)
 		{
@@ -3828,7 +3828,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 		ibajq selectedItem = selectedNode.Tag as ibajq;
 		if (selectedItem is ibajr)
 		{
-			ArchiverLevelConfiguration archiverLevelConfiguration = selectedItem.ibaa.ibac;
+			ArchiverLevelConfiguration archiverLevelConfiguration = selectedItem.Data.ibac;
 			if (archiverLevelConfiguration.Locked)
 				return;
 
@@ -3844,8 +3844,8 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 		}
 		else if (selectedItem is ibaki)
 		{
-			ArchiverLevelConfiguration archiverLevelConfiguration = selectedItem.ibaa.ibac;
-			if (selectedItem.ibaa.ibab.QdrLevel.Locked)
+			ArchiverLevelConfiguration archiverLevelConfiguration = selectedItem.Data.ibac;
+			if (selectedItem.Data.ibab.QdrLevel.Locked)
 				return;
 
 			if (!this.CanRemoveMeasuringLocation(archiverLevelConfiguration as MLConfiguration))
@@ -3880,7 +3880,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 		}
 		else if (selectedItem is ibakk)
 		{
-			HDArchiverLevelConfiguration hdLevel = selectedItem.ibaa.ibaf;
+			HDArchiverLevelConfiguration hdLevel = selectedItem.Data.ibaf;
 			if (hdLevel.Locked)
 				return;
 
@@ -3896,7 +3896,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 		}
 		else if (selectedItem is ibakn)
 		{
-			HDLengthArchiverLevelConfiguration hdlengthArchiverLevelConfiguration = selectedItem.ibaa.ibaf as HDLengthArchiverLevelConfiguration;
+			HDLengthArchiverLevelConfiguration hdlengthArchiverLevelConfiguration = selectedItem.Data.ibaf as HDLengthArchiverLevelConfiguration;
 			if (hdlengthArchiverLevelConfiguration.Locked)
 				return;
 
@@ -3904,7 +3904,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 			{
 				return;
 			}
-			HDMeasuringLocation hdMeasuringLocation = selectedItem.ibaa.ibag as HDMeasuringLocation;
+			HDMeasuringLocation hdMeasuringLocation = selectedItem.Data.ibag as HDMeasuringLocation;
 			hdlengthArchiverLevelConfiguration.MLs.Remove(hdMeasuringLocation);
 			this.tree.SelectedNode = ((selectedNode.PreviousSiblingNode != null) ? selectedNode.PreviousSiblingNode : selectedNode.Parent);
 			selectedNode.Remove();
@@ -3912,7 +3912,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 		}
 		else if (selectedItem is ibaks)
 		{
-			var dbLevel = selectedItem.ibaa.ibah;
+			var dbLevel = selectedItem.Data.ibah;
 			if (dbLevel.Locked)
 				return;
 
@@ -3927,7 +3927,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 		}
 		else if (selectedItem is ibakw)
 		{
-			KafkaLevelConfiguration kafkaLevel = selectedItem.ibaa.ibaj;
+			KafkaLevelConfiguration kafkaLevel = selectedItem.Data.ibaj;
 			if (kafkaLevel.Locked)
 				return;
 
@@ -3942,7 +3942,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 		}
 		else if (selectedItem is ibala)
 		{
-			MindSphereLevelConfiguration mindSphereLevel = selectedItem.ibaa.ibai;
+			MindSphereLevelConfiguration mindSphereLevel = selectedItem.Data.ibai;
 			if (mindSphereLevel.Locked)
 				return;
 
@@ -3957,8 +3957,8 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 		}
 		else if (selectedItem is ibakj)
 		{
-			QdrProductFileConfig qdrProductFileConfig = selectedItem.ibaa.ibag as QdrProductFileConfig;
-			MLConfiguration archiverLevelConfiguration3 = selectedItem.ibaa.ibac as MLConfiguration;
+			QdrProductFileConfig qdrProductFileConfig = selectedItem.Data.ibag as QdrProductFileConfig;
+			MLConfiguration archiverLevelConfiguration3 = selectedItem.Data.ibac as MLConfiguration;
 			if (archiverLevelConfiguration3.Locked)
 				return;
 
@@ -3972,7 +3972,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 		}
 		else if (selectedItem is ibalc)
 		{
-			MqttLevelConfiguration mqttLevel = selectedItem.ibaa.ibal;
+			MqttLevelConfiguration mqttLevel = selectedItem.Data.ibal;
 			if (mqttLevel.Locked)
 				return;
 
@@ -3998,7 +3998,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 			{
 				ibajq item = nodeAt.Tag as ibajq;
 				if (item != null)
-					item.ibbo(ref commands);
+					item.GetOfflineVisibility(ref commands);
 				else
 					return;
 			}
@@ -4128,7 +4128,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 
 	private void UpdateHelpKeyword(ibajq item)
 	{
-		SetHelpKeyword(item != null ? item.ibbp() : "");
+		SetHelpKeyword(item != null ? item.GetHelpFile() : "");
 	}
 
 	public void SetHelpKeyword(string keyword)
@@ -4164,7 +4164,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 		object dragData = null;
 		if (node.Tag is ibaki)
 		{
-			MLConfiguration ml = (node.Tag as ibaki).ibaa.ibac as MLConfiguration;
+			MLConfiguration ml = (node.Tag as ibaki).Data.ibac as MLConfiguration;
 			// Pre-welders cannot be dragged. Nothing can be dragged inside a locked level.
 			if (ml == null || ml is MLPreWelderConfiguration)
 				return;
@@ -4174,7 +4174,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 		}
 		else if (node.Tag is ibakn)
 		{
-			ibagr model = (node.Tag as ibakn).ibaa;
+			ibagr model = (node.Tag as ibakn).Data;
 			HDMeasuringLocation hdMl = model.ibag as HDMeasuringLocation;
 			if (hdMl == null)
 				return;
@@ -4184,7 +4184,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 		}
 		else if (node.Tag is ibakj)
 		{
-			ibagr model = (node.Tag as ibakj).ibaa;
+			ibagr model = (node.Tag as ibakj).Data;
 			QdrProductFileConfig productFile = model.ibag as QdrProductFileConfig;
 			if (productFile == null)
 				return;
@@ -4245,14 +4245,14 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 			ibaki targetMlNode = targetNode.Tag as ibaki;
 			if (targetMlNode == null)
 				return;
-			MLConfiguration targetMl = targetMlNode.ibaa.ibac as MLConfiguration;
+			MLConfiguration targetMl = targetMlNode.Data.ibac as MLConfiguration;
 			QdrMlDragData dragData = (QdrMlDragData)e.Data.GetData(typeof(QdrMlDragData));
 			MLConfiguration draggedMl = dragData.MeasuringLocation;
 			Crownwood.DotNetMagic.Controls.Node draggedNode = dragData.Node;
 			if (draggedMl == targetMl)
 				return;
 
-			List<MLConfiguration> liMLs = targetMlNode.ibaa.ibab.QdrLevel.MLs;
+			List<MLConfiguration> liMLs = targetMlNode.Data.ibab.QdrLevel.MLs;
 			int oldIndex = liMLs.IndexOf(draggedMl);
 			int newIndex = liMLs.IndexOf(targetMl);
 			// A dragged offset is placed directly after the base location of the target, or after
@@ -4295,8 +4295,8 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 			ibakn targetMlNode = targetNode.Tag as ibakn;
 			if (targetMlNode == null)
 				return;
-			HDLengthArchiverLevelConfiguration targetLevel = targetMlNode.ibaa.ibaf as HDLengthArchiverLevelConfiguration;
-			HDMeasuringLocation targetMl = targetMlNode.ibaa.ibag as HDMeasuringLocation;
+			HDLengthArchiverLevelConfiguration targetLevel = targetMlNode.Data.ibaf as HDLengthArchiverLevelConfiguration;
+			HDMeasuringLocation targetMl = targetMlNode.Data.ibag as HDMeasuringLocation;
 			HdMlDragData dragData = (HdMlDragData)e.Data.GetData(typeof(HdMlDragData));
 			HDMeasuringLocation draggedMl = dragData.MeasuringLocation;
 			Crownwood.DotNetMagic.Controls.Node draggedNode = dragData.Node;
@@ -4336,13 +4336,13 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 				ibakj targetFileNode = targetNode.Tag as ibakj;
 				if (targetFileNode == null)
 					return;
-				targetFile = targetFileNode.ibaa.ibag as QdrProductFileConfig;
-				targetMl = targetFileNode.ibaa.ibac as MLConfiguration;
+				targetFile = targetFileNode.Data.ibag as QdrProductFileConfig;
+				targetMl = targetFileNode.Data.ibac as MLConfiguration;
 				mlNode = targetNode.Parent;
 			}
 			else
 			{
-				targetMl = targetMlNode.ibaa.ibac as MLConfiguration;
+				targetMl = targetMlNode.Data.ibac as MLConfiguration;
 			}
 
 			ProductFileDragData dragData = (ProductFileDragData)e.Data.GetData(typeof(ProductFileDragData));
@@ -4391,7 +4391,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 			if (targetNode.Tag is ibaki)
 			{
 				QdrMlDragData dragData = (QdrMlDragData)e.Data.GetData(typeof(QdrMlDragData));
-				MLConfiguration targetMl = ((ibaki)targetNode.Tag).ibaa.ibac as MLConfiguration;
+				MLConfiguration targetMl = ((ibaki)targetNode.Tag).Data.ibac as MLConfiguration;
 				if (targetMl == null)
 					return;
 
@@ -4428,9 +4428,9 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 		{
 			MLConfiguration targetMl = null;
 			if (targetNode.Tag is ibaki)
-				targetMl = ((ibaki)targetNode.Tag).ibaa.ibac as MLConfiguration;
+				targetMl = ((ibaki)targetNode.Tag).Data.ibac as MLConfiguration;
 			else if (targetNode.Tag is ibakj)
-				targetMl = ((ibakj)targetNode.Tag).ibaa.ibac as MLConfiguration;
+				targetMl = ((ibakj)targetNode.Tag).Data.ibac as MLConfiguration;
 
 			// Product files cannot be dropped on pre-welder or reversing locations.
 			if (targetMl != null && targetMl.MLType != MLType.PreWelder && targetMl.MLType != MLType.Reversing)
@@ -4450,9 +4450,9 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 		tbLoadSimulation.DisplayStyle = ToolStripItemDisplayStyle.Image;
 		tbSave = (ToolStripButton)toolBar.Items.Add(ibalm.ibaa("ArchiverMenu.Save"), toolbarImageList.Images[3], new EventHandler(this.OnSaveClick));
 		tbSave.DisplayStyle = ToolStripItemDisplayStyle.Image;
-		tbMoveUp = (ToolStripButton)toolBar.Items.Add(ibalm.ibaa("ArchiverMenu.MoveUp"), Resources.ibaeq, new EventHandler(this.OnMoveClick));
+		tbMoveUp = (ToolStripButton)toolBar.Items.Add(ibalm.ibaa("ArchiverMenu.MoveUp"), Resources.up, new EventHandler(this.OnMoveClick));
 		tbMoveUp.DisplayStyle = ToolStripItemDisplayStyle.Image;
-		tbMoveDown = (ToolStripButton)toolBar.Items.Add(ibalm.ibaa("ArchiverMenu.MoveDown"), Resources.ibao, new EventHandler(this.OnMoveClick));
+		tbMoveDown = (ToolStripButton)toolBar.Items.Add(ibalm.ibaa("ArchiverMenu.MoveDown"), Resources.down, new EventHandler(this.OnMoveClick));
 		tbMoveDown.DisplayStyle = ToolStripItemDisplayStyle.Image;
 	}
 
@@ -4665,7 +4665,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 
 	public IArchiverDiagnoseProvider CreateDiagnoseProvider()
 	{
-		IArchiverCompressedXml archiver = Server.ibaa as IArchiverCompressedXml;
+		IArchiverCompressedXml archiver = Server.Archiver as IArchiverCompressedXml;
 		if (archiver != null)
 			return archiver.CreateDiagnoseProvider();
 		return null;
@@ -4683,7 +4683,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 		catch (Exception)
 		{
 		}
-		IArchiverCompressedXml archiver = Server.ibaa as IArchiverCompressedXml;
+		IArchiverCompressedXml archiver = Server.Archiver as IArchiverCompressedXml;
 		if (archiver != null)
 			archiver.DeleteDiagnoseProvider();
 	}
@@ -4841,7 +4841,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 			node = node.Parent;
 
 		ibajq rootItem = node.Tag as ibajq;
-		LicenseCategory = rootItem != null ? rootItem.ibal : ibago.ibaa;
+		LicenseCategory = rootItem != null ? rootItem.LevelType : ibago.ibaa;
 	}
 
 	private void UpdateLicenseBar()
@@ -4868,7 +4868,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 				config.CountActiveLicenses(dataStoreLicenses, logicStoreLicenses, out int datastores, out int logicStores);
 				available = dataStoreLicenses + logicStoreLicenses;
 				used = datastores + logicStores;
-				toolTipText = ClientResources.ibaap;
+				toolTipText = ClientResources.ArchiverLicenseDataStores;
 				break;
 			case ibago.ibac:
 				available = qdrLicenses;
@@ -4880,22 +4880,22 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 					if (!ml.IsDisabled)
 						used += ml.NrSubMLs;
 				}
-				toolTipText = ClientResources.ibaaw;
+				toolTipText = ClientResources.ArchiverLicenseMeasuringLocations;
 				break;
 			case ibago.ibad:
 				available = sqlServerLicenses;
 				used = CountDbSignals(DBType.SqlServer);
-				toolTipText = string.Format(ClientResources.ibaat);
+				toolTipText = string.Format(ClientResources.ArchiverLicenseDbSqlServer);
 				break;
 			case ibago.ibai:
 				available = mySqlLicenses;
 				used = CountDbSignals(DBType.MySql);
-				toolTipText = string.Format(ClientResources.ibaar);
+				toolTipText = string.Format(ClientResources.ArchiverLicenseDbMysql);
 				break;
 			case ibago.ibaj:
 				available = postgreSqlLicenses;
 				used = CountDbSignals(DBType.PostgreSql);
-				toolTipText = string.Format(ClientResources.ibaas);
+				toolTipText = string.Format(ClientResources.ArchiverLicenseDbPostgres);
 				break;
 			case ibago.ibak:
 				available = mariaDbLicenses;
@@ -4905,7 +4905,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 			case ibago.ibah:
 				available = oracleLicenses;
 				used = CountDbSignals(DBType.Oracle);
-				toolTipText = string.Format(ClientResources.ibaau);
+				toolTipText = string.Format(ClientResources.ArchiverLicenseDbOracle);
 				break;
 			case ibago.ibae:
 				available = kafkaLicenses;
@@ -4925,7 +4925,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 						}
 					}
 				}
-				toolTipText = ClientResources.ibaav;
+				toolTipText = ClientResources.ArchiverLicenseKafkaStores;
 				break;
 			case ibago.ibaf:
 				available = mindSphereLicenses;
@@ -4935,7 +4935,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 					if (mindSphereLevel.Active && mindSphereLevel != null)
 						used += mindSphereLevel.Signals.Count;
 				}
-				toolTipText = ClientResources.ibaax;
+				toolTipText = ClientResources.ArchiverLicenseMindSphereStores;
 				break;
 			case ibago.ibag:
 				available = mqttLicenses;
@@ -4951,7 +4951,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 						}
 					}
 				}
-				toolTipText = ClientResources.ibaay;
+				toolTipText = ClientResources.ArchiverLicenseMqttStores;
 				break;
 		}
 

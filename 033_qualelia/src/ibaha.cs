@@ -37,7 +37,7 @@ public partial class ibaha : UserControl, ibagl, iomeg, ibagm
             {
                 // The provider is fetched lazily on the first matching load rather than in the
                 // constructor.
-                IArchiverDiagnoseProvider provider = ibagn.akr.ibada();
+                IArchiverDiagnoseProvider provider = ibagn.Instance.CreateDiagnoseProvider();
                 this.ibat(provider);
             }
             this.configuration = config;
@@ -98,7 +98,7 @@ public partial class ibaha : UserControl, ibagl, iomeg, ibagm
         this.iomay();
         try
         {
-            IArchiverDiagnoseProvider provider = ibagn.akr.ibada();
+            IArchiverDiagnoseProvider provider = ibagn.Instance.CreateDiagnoseProvider();
             if (provider == null)
                 return;
             using (new WaitCursor())

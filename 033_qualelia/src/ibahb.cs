@@ -33,7 +33,7 @@ public class ibahb : UserControl, ibagl, iomeg, ibagm
             // handler being attached twice.
             if (!this.diagnoseProviderSet)
             {
-                IArchiverDiagnoseProvider provider = ibagn.akr.ibada();
+                IArchiverDiagnoseProvider provider = ibagn.Instance.CreateDiagnoseProvider();
                 this.ibat(provider);
             }
             this.configuration = config;
@@ -79,7 +79,7 @@ public class ibahb : UserControl, ibagl, iomeg, ibagm
         this.iomay();
         try
         {
-            IArchiverDiagnoseProvider provider = ibagn.akr.ibada();
+            IArchiverDiagnoseProvider provider = ibagn.Instance.CreateDiagnoseProvider();
             if (provider == null)
                 return;
             using (new WaitCursor())

@@ -22,7 +22,7 @@ public partial class ibahc : UserControl, ibagl, iomeg, ibagm
     public ibahc()
     {
         this.ibaa();
-        IArchiverDiagnoseProvider provider = ibagn.akr.ibada();
+        IArchiverDiagnoseProvider provider = ibagn.Instance.CreateDiagnoseProvider();
         this.ibat(provider);
     }
     public void iomax(object data)
@@ -95,7 +95,7 @@ public partial class ibahc : UserControl, ibagl, iomeg, ibagm
         this.iomay();
         try
         {
-            IArchiverDiagnoseProvider provider = ibagn.akr.ibada();
+            IArchiverDiagnoseProvider provider = ibagn.Instance.CreateDiagnoseProvider();
             if (provider == null)
                 return;
             using (new WaitCursor())

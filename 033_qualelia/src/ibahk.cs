@@ -390,9 +390,9 @@ internal class ibahk : UserControl, ibagl, iomeg, ibagp
 		signalTree.ModeChanged += OnTreeModeChanged;
 
 		signalTree.AddContextMenuItem(new ToolStripSeparator());
-		importMenuItem = new ToolStripMenuItem(ibalm.ibaa("Import"), ibagn.akr.ibab.Images[13], OnImportClick);
+		importMenuItem = new ToolStripMenuItem(ibalm.ibaa("Import"), ibagn.Instance.ToolbarImages.Images[13], OnImportClick);
 		signalTree.AddContextMenuItem(importMenuItem);
-		signalTree.AddContextMenuItem(new ToolStripMenuItem(ibalm.ibaa("Export"), ibagn.akr.ibab.Images[14], OnExportClick));
+		signalTree.AddContextMenuItem(new ToolStripMenuItem(ibalm.ibaa("Export"), ibagn.Instance.ToolbarImages.Images[14], OnExportClick));
 	}
 	#endregion Initialize
 
@@ -887,7 +887,7 @@ internal class ibahk : UserControl, ibagl, iomeg, ibagp
 		else if (p.ProfileType == ProfileType.Length)
 		{
 			// Lengthbase is divided by 1000, so 2500 shows as 2.5 in the unit from ibagn.akr.ibaa.
-			lbTimebase.Text = string.Format("{0} {1}, {2}: {3}", (p.Lengthbase/1000.0).ToString(), ibagn.akr.ibaa, ibalm.ibaa("StrFilter"), ibalm.ibaa("Str" + p.LengthFilterMode));
+			lbTimebase.Text = string.Format("{0} {1}, {2}: {3}", (p.Lengthbase/1000.0).ToString(), ibagn.Instance.UnitOfLength, ibalm.ibaa("StrFilter"), ibalm.ibaa("Str" + p.LengthFilterMode));
 
 			lbCompression.Text = ibalm.ibaa("StrStandard");
 		}
@@ -957,7 +957,7 @@ internal class ibahk : UserControl, ibagl, iomeg, ibagp
 		    DialogResult result =
 		        iomh.ioma("Software\\qualelia\\cytaRio\\Client\\MessageBoxes",
 		            "DoNotShowDataStoreProfileOverwriteConfirmation", lastOverwriteAnswer, ibalm.ibaa("DoNotAskMeAgain"), this,
-		            string.Format(Resources.ibaev, CurrentProfile.Name), ibagn.akr.ibac, MessageBoxButtons.YesNo,
+		            string.Format(Resources.ibaev, CurrentProfile.Name), ibagn.Instance.TitleText, MessageBoxButtons.YesNo,
 		            MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2, forceOverwritePrompt);
 
 		    forceOverwritePrompt = false;

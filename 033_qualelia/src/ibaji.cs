@@ -68,7 +68,7 @@ internal class ibaji : ibahk, iomii
 
         topicConfiguration.Active = !topicConfiguration.Active;
         // The tree is rebuilt after toggling so it reflects the new active state.
-        ibagn.akr.ibal();
+        ibagn.Instance.RefreshTree();
     }
 
     #endregion

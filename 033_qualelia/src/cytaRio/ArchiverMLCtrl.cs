@@ -41,12 +41,12 @@ namespace cytaRio
             groupBox2.Height = lengthbase.ibai.Height + 14;
             heightDiff -= groupBox2.Height;
             lengthbase.ibai.Dock = DockStyle.Fill;
-            apc.Top -= heightDiff;
-            apc.Height += heightDiff;
-            ibaj.Top = apc.Top;
+            lblSignalTree.Top -= heightDiff;
+            lblSignalTree.Height += heightDiff;
+            gridControl1.Top = lblSignalTree.Top;
             // Keep a 5 px gap between the list and the top of groupBox1.
-            ibaj.Height = iban.Top - ibaj.Top - 5;
-            ibau = true;
+            gridControl1.Height = groupBox1.Top - gridControl1.Top - 5;
+            showLengthProfiles = true;
             aph = false;
             apj = false;
         }
@@ -73,45 +73,45 @@ namespace cytaRio
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ArchiverMLCtrl));
             this.groupBox2 = new System.Windows.Forms.GroupBox();
             this.lbLengthbase = new System.Windows.Forms.Label();
-            this.iban.SuspendLayout();
-            ((System.ComponentModel.ISupportInitialize)(ibas)).BeginInit();
+            this.groupBox1.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)(repositoryItemTextEdit1)).BeginInit();
             this.SuspendLayout();
 
-            resources.ApplyResources(apa, "label3");
-            resources.ApplyResources(apb, "label4");
-            resources.ApplyResources(apc, "lblSignalTree");
-            resources.ApplyResources(apg, "cbDefProfile");
-            resources.ApplyResources(ibai, "ckDefProfile");
+            resources.ApplyResources(lbProfiles, "label3");
+            resources.ApplyResources(lbSignals, "label4");
+            resources.ApplyResources(lblSignalTree, "lblSignalTree");
+            resources.ApplyResources(cbDefProfile, "cbDefProfile");
+            resources.ApplyResources(ckDefProfile, "ckDefProfile");
             // 
             // groupBox1
             // 
-            this.iban.Controls.Add(this.lbLengthbase);
-            resources.ApplyResources(this.iban, "groupBox1");
-            this.iban.Controls.SetChildIndex(this.lbLengthbase, 0);
-            this.iban.Controls.SetChildIndex(this.ibao, 0);
-            this.iban.Controls.SetChildIndex(this.ibap, 0);
-            this.iban.Controls.SetChildIndex(this.ibaq, 0);
-            this.iban.Controls.SetChildIndex(this.ibar, 0);
+            this.groupBox1.Controls.Add(this.lbLengthbase);
+            resources.ApplyResources(this.groupBox1, "groupBox1");
+            this.groupBox1.Controls.SetChildIndex(this.lbLengthbase, 0);
+            this.groupBox1.Controls.SetChildIndex(this.label1, 0);
+            this.groupBox1.Controls.SetChildIndex(this.label2, 0);
+            this.groupBox1.Controls.SetChildIndex(this.lbTimebase, 0);
+            this.groupBox1.Controls.SetChildIndex(this.lbCompression, 0);
             // 
             // label1
             // 
-            resources.ApplyResources(this.ibao, "label1");
+            resources.ApplyResources(this.label1, "label1");
             // 
             // label2
             // 
-            resources.ApplyResources(this.ibap, "label2");
+            resources.ApplyResources(this.label2, "label2");
             // 
             // lbTimebase
             // 
-            resources.ApplyResources(this.ibaq, "lbTimebase");
+            resources.ApplyResources(this.lbTimebase, "lbTimebase");
             // 
             // lbCompression
             // 
-            resources.ApplyResources(this.ibar, "lbCompression");
+            resources.ApplyResources(this.lbCompression, "lbCompression");
             // 
             // ckTextSignalValueAtStart
             // 
-            resources.ApplyResources(ibaae, "ckTextSignalValueAtStart");
+            resources.ApplyResources(ckTextSignalValueAtStart, "ckTextSignalValueAtStart");
             // 
             // groupBox2
             // 
@@ -129,33 +129,33 @@ namespace cytaRio
             resources.ApplyResources(this, "$this");
             this.Controls.Add(this.groupBox2);
             this.Name = "ArchiverMLCtrl";
-            this.Controls.SetChildIndex(ibaae, 0);
-            this.Controls.SetChildIndex(apc, 0);
-            this.Controls.SetChildIndex(apa, 0);
-            this.Controls.SetChildIndex(apb, 0);
-            this.Controls.SetChildIndex(ibai, 0);
-            this.Controls.SetChildIndex(apg, 0);
-            this.Controls.SetChildIndex(this.iban, 0);
+            this.Controls.SetChildIndex(ckTextSignalValueAtStart, 0);
+            this.Controls.SetChildIndex(lblSignalTree, 0);
+            this.Controls.SetChildIndex(lbProfiles, 0);
+            this.Controls.SetChildIndex(lbSignals, 0);
+            this.Controls.SetChildIndex(ckDefProfile, 0);
+            this.Controls.SetChildIndex(cbDefProfile, 0);
+            this.Controls.SetChildIndex(this.groupBox1, 0);
             this.Controls.SetChildIndex(this.groupBox2, 0);
-            this.iban.ResumeLayout(false);
-            this.iban.PerformLayout();
-            ((System.ComponentModel.ISupportInitialize)(ibas)).EndInit();
+            this.groupBox1.ResumeLayout(false);
+            this.groupBox1.PerformLayout();
+            ((System.ComponentModel.ISupportInitialize)(repositoryItemTextEdit1)).EndInit();
             this.ResumeLayout(false);
             this.PerformLayout();
         }
 
-        protected override void ibaw()
+        protected override void CreateSignalTree()
         {
-            base.ibaw();
+            base.CreateSignalTree();
             // Inputs are hidden from the signal tree in this control.
-            apd.Filter = apd.Filter & ~SignalTreeFilter.ShowInputs;
+            signalTree.Filter = signalTree.Filter & ~SignalTreeFilter.ShowInputs;
         }
 
         public override void iomax(object data)
         {
             base.iomax(data);
-            lengthbaseCtrl.ibaj.Enabled = !ibaai;
-            lengthbaseCtrl.ibbi((ibagr)data, ibaai);
+            lengthbaseCtrl.ibaj.Enabled = !locked;
+            lengthbaseCtrl.ibbi((ibagr)data, locked);
             lengthbaseCtrl.ibaj.Text = lengthbaseCtrl.ibak;
         }
 
@@ -163,11 +163,11 @@ namespace cytaRio
         {
             // Tell the measuring-locations panel to rebuild its cross-reference table on its next
             // load, then clear the flag so it is passed only once.
-            ArchiverMeasuringLocationsCtrl.ReloadXref = ibaaj;
-            ibaaj = false;
+            ArchiverMeasuringLocationsCtrl.ReloadXref = dirty;
+            dirty = false;
             // When ibaai is set nothing is written back, neither base settings nor length-base
             // settings.
-            if (ibaai)
+            if (locked)
             {
                 return;
             }
@@ -177,16 +177,16 @@ namespace cytaRio
         }
 
 
-        protected override void ibaz()
+        protected override void UpdateProfileInfo()
         {
-            base.ibaz();
-            var prof = this.c_;
+            base.UpdateProfileInfo();
+            var prof = this.CurrentProfile;
             if (prof == null)
                 return;
             if (prof.LengthBased)
             {
                 // Lengthbase is divided by 1000 for display, e.g. 2500 shows as "2.5".
-                lbLengthbase.Text = string.Format("{0} {1}, {2}: {3}", new object[]{(prof.Lengthbase / 1000.0).ToString(), ibagn.akr.ibaa, 
+                lbLengthbase.Text = string.Format("{0} {1}, {2}: {3}", new object[]{(prof.Lengthbase / 1000.0).ToString(), ibagn.Instance.UnitOfLength, 
                     ibalm.ibaa("StrFilter"), ibalm.ibaa("Str" + prof.LengthFilterMode.ToString())});
             }
             else
@@ -195,16 +195,16 @@ namespace cytaRio
             }
         }
 
-        public override void ibay(List<qualelia.Server.Archiver.Profile> list)
+        public override void ibay(List<global::qualelia.Server.Archiver.Profile> list)
         {
             base.ibay(list);
             // Focus the row whose name is "1" followed by ibagn.akr.ibaa, if there is one.
-            string name1 = "1" + ibagn.akr.ibaa;
-            for (int i = 0; i < ibaal.Length; i++)
+            string name1 = "1" + ibagn.Instance.UnitOfLength;
+            for (int i = 0; i < profileDescriptors.Length; i++)
             {
-                if (ibaal[i].Name == name1)
+                if (profileDescriptors[i].Name == name1)
                 {
-                    ibak.FocusedRowHandle = i;
+                    gridView1.FocusedRowHandle = i;
                     return;
                 }
             }
@@ -217,24 +217,24 @@ namespace cytaRio
             {
                 // While ibaai is set, edits are reverted to the stored name instead of being
                 // accepted.
-                if (ibaai)
+                if (locked)
                 {
                     t.Text = lengthbaseCtrl.ibak;
                     return;
                 }
                 // The name is stored trimmed; the text box keeps what was typed.
                 lengthbaseCtrl.ibak = t.Text.Trim();
-                ibagn.akr.ibal();
+                ibagn.Instance.RefreshTree();
             }
         }
 
-        protected override bool ibaf { get { return false; } }
+        protected override bool SupportsDefaultProfile { get { return false; } }
 
         #region iomii Members
 
         public void iombb()
         {
-            if (ibaai)
+            if (locked)
             {
                 return;
             }

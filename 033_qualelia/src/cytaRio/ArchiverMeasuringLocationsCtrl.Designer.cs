@@ -435,13 +435,13 @@ namespace cytaRio
                 isLocalServer = false;
                 try
                 {
-                    string name = value.ibaa;
+                    string name = value.ServerName;
                     serverName = name;
-                    isLocalServer = value.ibap();
+                    isLocalServer = value.IsLocalhost();
                 }
                 catch (Exception)
                 {
-                    serverName = value.ibaa;
+                    serverName = value.ServerName;
                 }
                 if (isLocalServer)
                     qualelia.Utility.Win32.WindowsAPI.SHAutoComplete(tbDir.Handle, qualelia.Utility.Win32.SHAutoCompleteFlags.SHACF_FILESYS_DIRS);
@@ -455,7 +455,7 @@ namespace cytaRio
 
         private string BrowseFolder(string path)
         {
-            ibagn mainForm = ibagn.akr;
+            ibagn mainForm = ibagn.Instance;
             string result = path;
             try
             {
@@ -470,7 +470,7 @@ namespace cytaRio
                 }
                 else
                 {
-                    qualelia.IPdaServerManager2 serverManager = mainForm.akc;
+                    qualelia.IPdaServerManager2 serverManager = mainForm.Server;
                     iomar serverDlg = new iomar(serverManager);
                     serverDlg.iomb = true;
                     serverDlg.ioma = false;
@@ -538,7 +538,7 @@ namespace cytaRio
                     xrefSource.ibaa(dlg.FileName, mlManager.amk, mlManager.ibab);
                     xrefGrid.DataSource = xrefSource.azs;
                     colId.BestFit();
-                    ibagn.akr.ibacn();
+                    ibagn.Instance.RefreshCachedPanels();
                 }
                 catch (Exception ex)
                 {

@@ -30,13 +30,13 @@ namespace cytaRio
         private ToolStripButton btCopy;
         private ToolStripButton btDelete;
         private ToolStripButton btPreview;
-        private qualelia.View.Utility.ImmediateNumericUpDown spToolbarWidth;
+        private global::qualelia.View.Utility.ImmediateNumericUpDown spToolbarWidth;
         private Label label6;
         private SplitContainer splitContainer1;
         private Panel pnlPreview;
         private Label lbPreview;
-        private qualelia.View.Utility.ButtonColorEdit btBack;
-        private qualelia.View.Utility.ButtonColorEdit btFore;
+        private global::qualelia.View.Utility.ButtonColorEdit btBack;
+        private global::qualelia.View.Utility.ButtonColorEdit btFore;
         private Button btCancel;
         private Button btOk;
         private CheckBox ckSetAsStartup;
@@ -53,22 +53,22 @@ namespace cytaRio
             InitializeComponent();
 
             this.layouts = list;
-            this.newLayoutName = current.bbx();
-            this.newLayoutParam = current.ibaa;
-            this.splitContainer1.SplitterDistance = list.ibab;
+            this.newLayoutName = current.RemovedFloatingAndTabbedGroups();
+            this.newLayoutParam = current.VersionNumber;
+            this.splitContainer1.SplitterDistance = list.LayoutComboboxWidth;
 
             // A negative ibac means no startup layout, so Guid.Empty stands for "none" from here
             // on.
-            this.startupId = (list.ibac < 0 ? Guid.Empty : list.ibaa[list.ibac].ibaa);
+            this.startupId = (list.StartupLayoutNr < 0 ? Guid.Empty : list.Layouts[list.StartupLayoutNr].Guid);
 
             // The list is owner-drawn with a fixed item height, so the height is taken from the
             // font's real text height rather than the default.
             Size size = TextRenderer.MeasureText("Ag", lbLayouts.Font);
             lbLayouts.ItemHeight = size.Height;
-            this.lbLayouts.Items.AddRange(list.ibaa.ToArray());
+            this.lbLayouts.Items.AddRange(list.Layouts.ToArray());
             // Items are added before anything is selected, so the selection can resolve to an
             // existing entry.
-            this.lbLayouts.SelectedItem = list.ibab();
+            this.lbLayouts.SelectedItem = list.CurrentSelectedLayout();
 
             // These fonts are used when drawing list items and are released in Dispose.
             this.boldFont = new Font(lbLayouts.Font, FontStyle.Bold);
@@ -83,7 +83,7 @@ namespace cytaRio
             ibaay sel = this.lbLayouts.SelectedItem as ibaay;
             // Toggles the startup flag: if the selected layout is already the startup layout it is
             // cleared, otherwise it becomes the only startup layout.
-            this.startupId = (sel == null || this.startupId == sel.ibaa) ? Guid.Empty : sel.ibaa;
+            this.startupId = (sel == null || this.startupId == sel.Guid) ? Guid.Empty : sel.Guid;
             this.lbLayouts.Invalidate();
         }
 
@@ -115,7 +115,7 @@ namespace cytaRio
 
             // Holding Shift while the dialog opens skips restoring the saved size and position.
             if ((ModifierKeys & Keys.Shift) != Keys.Shift)
-                qualelia.Utility.FormStateSerializer.LoadSettings(this, "ManageLayouts");
+                global::qualelia.Utility.FormStateSerializer.LoadSettings(this, "ManageLayouts");
         }
 
         /// <summary>
@@ -124,7 +124,7 @@ namespace cytaRio
         /// <param name="e">A <see cref="T:System.ComponentModel.CancelEventArgs" /> that contains the event data.</param>
         protected override void OnClosing(System.ComponentModel.CancelEventArgs e)
         {
-            qualelia.Utility.FormStateSerializer.SaveSettings(this, "ManageLayouts");
+            global::qualelia.Utility.FormStateSerializer.SaveSettings(this, "ManageLayouts");
             base.OnClosing(e);
         }
 
@@ -152,22 +152,22 @@ namespace cytaRio
 
         private void btOk_Click(object sender, EventArgs e)
         {
-            this.layouts.ibab = this.splitContainer1.SplitterDistance;
+            this.layouts.LayoutComboboxWidth = this.splitContainer1.SplitterDistance;
             // FindIndex returns -1 when no layout matches, which is the same "none" value the
             // constructor reads.
-            this.layouts.ibac = this.layouts.ibaa.FindIndex(this.IsStartupLayout);
+            this.layouts.StartupLayoutNr = this.layouts.Layouts.FindIndex(this.IsStartupLayout);
 
             // The list is never left empty on OK: if every layout was deleted, one new layout is
             // created from the current layout's name and parameter.
-            if (layouts.ibaa.Count == 0)
-                layouts.ibaa(newLayoutName, newLayoutParam);
+            if (layouts.Layouts.Count == 0)
+                layouts.AddLayout(newLayoutName, newLayoutParam);
 
             this.DialogResult = DialogResult.OK;
         }
 
         private void lbLayouts_DrawItem(object sender, DrawItemEventArgs e)
         {
-            int count = this.layouts.ibaa.Count;
+            int count = this.layouts.Layouts.Count;
 
             // The list may briefly hold more or fewer rows than the layout collection, so indexes
             // outside that collection are not drawn.
@@ -177,12 +177,12 @@ namespace cytaRio
 
             // The startup layout is drawn bold, and a layout with the flag set is drawn italic, so
             // a startup layout with the flag is drawn bold italic.
-            if (startupId != Guid.Empty && layout.ibaa == startupId)
-                e = new DrawItemEventArgs(e.Graphics, layout.ibaa ? boldItalicFont : boldFont, e.Bounds, e.Index, e.State);
-            else if (layout.ibaa)
+            if (startupId != Guid.Empty && layout.Guid == startupId)
+                e = new DrawItemEventArgs(e.Graphics, layout.OnlyAddSigRefWhenVisible ? boldItalicFont : boldFont, e.Bounds, e.Index, e.State);
+            else if (layout.OnlyAddSigRefWhenVisible)
                 e = new DrawItemEventArgs(e.Graphics, italicFont, e.Bounds, e.Index, e.State);
 
-            this.layouts.ibaa[e.Index].ibaa(e, e.Index, count);
+            this.layouts.Layouts[e.Index].DrawLayouts(e, e.Index, count);
         }
 
         private void lbLayouts_SelectedIndexChanged(object sender, EventArgs e)
@@ -191,7 +191,7 @@ namespace cytaRio
             // back to the layouts.
             this.updating = true;
 
-            if (this.lbLayouts.SelectedIndex < 0 || this.lbLayouts.SelectedIndex >= this.layouts.ibaa.Count)
+            if (this.lbLayouts.SelectedIndex < 0 || this.lbLayouts.SelectedIndex >= this.layouts.Layouts.Count)
             {
                 this.tbName.Text = "";
                 this.btFore.SelectedColor = Color.Transparent;
@@ -201,13 +201,13 @@ namespace cytaRio
             }
             else
             {
-                this.layouts.ibaa = this.lbLayouts.SelectedIndex;
+                this.layouts.SelectedLayoutNr = this.lbLayouts.SelectedIndex;
                 // Names are stored with "&&" so the ampersand is not read as a mnemonic; the box
                 // shows a single "&", so "A&&B" is shown as "A&B".
-                this.tbName.Text = this.layouts.ibaa[this.lbLayouts.SelectedIndex].ibaa.Replace("&&", "&");
-                ibaay current = this.layouts.ibaa[this.lbLayouts.SelectedIndex];
+                this.tbName.Text = this.layouts.Layouts[this.lbLayouts.SelectedIndex].Name.Replace("&&", "&");
+                ibaay current = this.layouts.Layouts[this.lbLayouts.SelectedIndex];
 
-                this.ckSetAsStartup.Checked = current.ibaa == startupId;
+                this.ckSetAsStartup.Checked = current.Guid == startupId;
 
                 Color foreColor = Color.Transparent, backColor = Color.Transparent;
                 int loadCount = 0, noLoadCount = 0;
@@ -217,16 +217,16 @@ namespace cytaRio
                 foreach (ibaay layout in this.lbLayouts.SelectedItems)
                 {
                     if (foreColor == Color.Transparent)
-                        foreColor = layout.ibab;
-                    else if (foreColor.ToArgb() != layout.ibab.ToArgb())
+                        foreColor = layout.ForegroundColor;
+                    else if (foreColor.ToArgb() != layout.ForegroundColor.ToArgb())
                     { foreColor = Color.FromArgb(1, 1, 1, 1); break; }
 
                     if (backColor == Color.Transparent)
-                        backColor = layout.ibaa;
-                    else if (backColor.ToArgb() != layout.ibaa.ToArgb())
+                        backColor = layout.BackgroundColor;
+                    else if (backColor.ToArgb() != layout.BackgroundColor.ToArgb())
                     { backColor = Color.FromArgb(1, 1, 1, 1); break; }
 
-                    if (layout.ibaa) loadCount++; else noLoadCount++;
+                    if (layout.OnlyAddSigRefWhenVisible) loadCount++; else noLoadCount++;
                 }
 
                 this.btFore.SelectedColor = foreColor;
@@ -250,7 +250,7 @@ namespace cytaRio
         {
             if (this.updating) return;
 
-            qualelia.View.Utility.ButtonColorEdit edit = sender as qualelia.View.Utility.ButtonColorEdit;
+            global::qualelia.View.Utility.ButtonColorEdit edit = sender as global::qualelia.View.Utility.ButtonColorEdit;
             Color color = edit.SelectedColor;
             // Only opaque colors are applied, so the mixed marker and Transparent never reach the
             // layouts.
@@ -258,10 +258,10 @@ namespace cytaRio
 
             if (edit == this.btFore)
                 foreach (ibaay layout in this.lbLayouts.SelectedItems)
-                    layout.ibab = color;
+                    layout.ForegroundColor = color;
             else
                 foreach (ibaay layout in this.lbLayouts.SelectedItems)
-                    layout.ibaa = color;
+                    layout.BackgroundColor = color;
 
             this.lbLayouts.Invalidate();
         }
@@ -274,7 +274,7 @@ namespace cytaRio
             if (layout != null)
             {
                 // The reverse of the display escape: "A&B" is stored as "A&&B".
-                layout.ibaa = this.tbName.Text.Replace("&", "&&");
+                layout.Name = this.tbName.Text.Replace("&", "&&");
                 this.lbLayouts.Invalidate();
             }
         }
@@ -285,7 +285,7 @@ namespace cytaRio
 
             bool load = this.ckLoadDataWhenVisible.Checked;
             foreach (ibaay layout in this.lbLayouts.SelectedItems)
-                layout.ibaa = load;
+                layout.OnlyAddSigRefWhenVisible = load;
 
             this.lbLayouts.Invalidate();
         }
@@ -298,7 +298,7 @@ namespace cytaRio
         {
             updating = true;
             lbLayouts.Items.Clear();
-            this.lbLayouts.Items.AddRange(layouts.ibaa.ToArray());
+            this.lbLayouts.Items.AddRange(layouts.Layouts.ToArray());
 
             if (sel != null)
                 sel.ForEach(this.SelectIndex);
@@ -324,9 +324,9 @@ namespace cytaRio
             for (int i = 0; i < sel.Count; i++)
             {
                 int index = sel[i];
-                ibaay layout = layouts.ibaa[index - 1];
-                layouts.ibaa[index - 1] = layouts.ibaa[index];
-                layouts.ibaa[index] = layout;
+                ibaay layout = layouts.Layouts[index - 1];
+                layouts.Layouts[index - 1] = layouts.Layouts[index];
+                layouts.Layouts[index] = layout;
                 sel[i] = index - 1;
             }
 
@@ -338,7 +338,7 @@ namespace cytaRio
             System.Collections.Generic.List<int> sel = new System.Collections.Generic.List<int>(lbLayouts.SelectedIndices.Count);
             foreach (int item in lbLayouts.SelectedIndices)
             {
-                if (item == this.layouts.ibaa.Count - 1) return;
+                if (item == this.layouts.Layouts.Count - 1) return;
                 sel.Add(item);
             }
 
@@ -349,9 +349,9 @@ namespace cytaRio
             for (int i = 0; i < sel.Count; i++)
             {
                 int index = sel[i];
-                ibaay layout = layouts.ibaa[index + 1];
-                layouts.ibaa[index + 1] = layouts.ibaa[index];
-                layouts.ibaa[index] = layout;
+                ibaay layout = layouts.Layouts[index + 1];
+                layouts.Layouts[index + 1] = layouts.Layouts[index];
+                layouts.Layouts[index] = layout;
                 sel[i] = index + 1;
             }
 
@@ -360,10 +360,10 @@ namespace cytaRio
 
         private void btNew_Click(object sender, EventArgs e)
         {
-            ibaay layout = this.layouts.ibaa(newLayoutName, newLayoutParam);
+            ibaay layout = this.layouts.AddLayout(newLayoutName, newLayoutParam);
 
             System.Collections.Generic.List<int> sel = new System.Collections.Generic.List<int>();
-            sel.Add(layouts.ibaa.Count - 1);
+            sel.Add(layouts.Layouts.Count - 1);
             this.RefreshList(sel);
         }
 
@@ -373,10 +373,10 @@ namespace cytaRio
 
             foreach (int item in this.lbLayouts.SelectedIndices)
             {
-                ibaay layout = this.layouts.ibaa[item].ibab();
-                layout.ibaa();
-                layouts.ibaa.Add(layout);
-                sel.Add(layouts.ibaa.Count - 1);
+                ibaay layout = this.layouts.Layouts[item].Clone();
+                layout.UpdateXmlHeader();
+                layouts.Layouts.Add(layout);
+                sel.Add(layouts.Layouts.Count - 1);
             }
 
             this.RefreshList(sel);
@@ -399,10 +399,10 @@ namespace cytaRio
             foreach (int index in sel)
             {
                 // Deleting the startup layout clears the startup choice.
-                if (layouts.ibaa[index].ibaa == this.startupId)
+                if (layouts.Layouts[index].Guid == this.startupId)
                     this.startupId = Guid.Empty;
 
-                layouts.ibaa.RemoveAt(index);
+                layouts.Layouts.RemoveAt(index);
             }
 
             if (sel.Count > 0)
@@ -411,8 +411,8 @@ namespace cytaRio
                 // reselected, clamped to the new end: deleting indexes 4 and 5 from 6 layouts
                 // reselects index 3.
                 int selIndex = sel[0]; sel.Clear();
-                if (layouts.ibaa.Count > 0)
-                    sel.Add(Math.Max(0, Math.Min(selIndex, layouts.ibaa.Count - 1)));
+                if (layouts.Layouts.Count > 0)
+                    sel.Add(Math.Max(0, Math.Min(selIndex, layouts.Layouts.Count - 1)));
                 else
                     sel = null;
             }
@@ -439,13 +439,13 @@ namespace cytaRio
             this.splitContainer1 = new System.Windows.Forms.SplitContainer();
             this.ckLoadDataWhenVisible = new System.Windows.Forms.CheckBox();
             this.ckSetAsStartup = new System.Windows.Forms.CheckBox();
-            this.btBack = new qualelia.View.Utility.ButtonColorEdit();
-            this.btFore = new qualelia.View.Utility.ButtonColorEdit();
+            this.btBack = new global::qualelia.View.Utility.ButtonColorEdit();
+            this.btFore = new global::qualelia.View.Utility.ButtonColorEdit();
             this.pnlPreview = new System.Windows.Forms.Panel();
             this.lbPreview = new System.Windows.Forms.Label();
             this.btCancel = new System.Windows.Forms.Button();
             this.btOk = new System.Windows.Forms.Button();
-            this.spToolbarWidth = new qualelia.View.Utility.ImmediateNumericUpDown();
+            this.spToolbarWidth = new global::qualelia.View.Utility.ImmediateNumericUpDown();
             this.toolTip1 = new System.Windows.Forms.ToolTip();
             this.toolStrip1.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.splitContainer1)).BeginInit();
@@ -506,7 +506,7 @@ namespace cytaRio
             // 
             resources.ApplyResources(this.btUp, "btUp");
             this.btUp.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
-            this.btUp.Image = global::qualelia.Client.Properties.Resources.ibaeq;
+            this.btUp.Image = global::qualelia.Client.Properties.Resources.up;
             this.btUp.Name = "btUp";
             this.btUp.Click += new System.EventHandler(this.btUp_Click);
             // 
@@ -514,7 +514,7 @@ namespace cytaRio
             // 
             resources.ApplyResources(this.btDown, "btDown");
             this.btDown.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
-            this.btDown.Image = global::qualelia.Client.Properties.Resources.ibao;
+            this.btDown.Image = global::qualelia.Client.Properties.Resources.down;
             this.btDown.Name = "btDown";
             this.btDown.Click += new System.EventHandler(this.btDown_Click);
             // 
@@ -522,7 +522,7 @@ namespace cytaRio
             // 
             resources.ApplyResources(this.btNew, "btNew");
             this.btNew.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
-            this.btNew.Image = global::qualelia.Client.Properties.Resources.ibabb;
+            this.btNew.Image = global::qualelia.Client.Properties.Resources.layoutNew;
             this.btNew.Name = "btNew";
             this.btNew.Click += new System.EventHandler(this.btNew_Click);
             // 
@@ -530,7 +530,7 @@ namespace cytaRio
             // 
             resources.ApplyResources(this.btCopy, "btCopy");
             this.btCopy.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
-            this.btCopy.Image = global::qualelia.Client.Properties.Resources.ibam;
+            this.btCopy.Image = global::qualelia.Client.Properties.Resources.copy;
             this.btCopy.Name = "btCopy";
             this.btCopy.Click += new System.EventHandler(this.btCopy_Click);
             // 
@@ -545,7 +545,7 @@ namespace cytaRio
             // 
             resources.ApplyResources(this.btPreview, "btPreview");
             this.btPreview.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
-            this.btPreview.Image = global::qualelia.Client.Properties.Resources.ibabc;
+            this.btPreview.Image = global::qualelia.Client.Properties.Resources.layoutPreview;
             this.btPreview.Name = "btPreview";
             // 
             // label6
@@ -686,7 +686,7 @@ namespace cytaRio
         /// <summary>
         /// Match predicate for FindIndex when OK is pressed.
         /// </summary>
-        private bool IsStartupLayout(ibaay x) { return x.ibaa == this.startupId; }
+        private bool IsStartupLayout(ibaay x) { return x.Guid == this.startupId; }
         private void SelectIndex(int i) { this.lbLayouts.SetSelected(i, true); }
     }
 }

@@ -95,11 +95,11 @@ namespace cytaRio
 			// mask 0x05, for example, subscribes to started and config changed. Handlers go to
 			// owner's local events, not to the remote archiver.
 			if ((((int)mask) & 0x01) == 0x01)
-				owner.ibabx += handler.OnArchiverStarted;
+				owner.OnPdaArchiverStarted += handler.OnArchiverStarted;
 			if ((((int)mask) & 0x02) == 0x02)
-				owner.ibaby += handler.OnArchiverStopped;
+				owner.OnPdaArchiverStopped += handler.OnArchiverStopped;
 			if ((((int)mask) & 0x04) == 0x04)
-				owner.ibabz += handler.OnArchiverConfigChanged;
+				owner.OnPdaArchiverConfigChanged += handler.OnArchiverConfigChanged;
 		}
 
 		/// <summary>
@@ -108,11 +108,11 @@ namespace cytaRio
 		public void Unadvise(IArchiverEventHandler handler, ArchiverEventFlag mask)
 		{
 			if ((((int)mask) & 0x01) == 0x01)
-				owner.ibabx -= handler.OnArchiverStarted;
+				owner.OnPdaArchiverStarted -= handler.OnArchiverStarted;
 			if ((((int)mask) & 0x02) == 0x02)
-				owner.ibaby -= handler.OnArchiverStopped;
+				owner.OnPdaArchiverStopped -= handler.OnArchiverStopped;
 			if ((((int)mask) & 0x04) == 0x04)
-				owner.ibabz -= handler.OnArchiverConfigChanged;
+				owner.OnPdaArchiverConfigChanged -= handler.OnArchiverConfigChanged;
 		}
 
 		public qualelia.Server.Archiver.ArchStatus ArchiverStatus
@@ -142,7 +142,7 @@ namespace cytaRio
 				{
 					// Configuration writes run inside a password-authenticated security session
 					// with a 3-minute timeout, which covers long server-side validation.
-					SecuritySessionParameters ssp = new SecuritySessionParameters(owner.password, SecuritySessionAttributes.None, TimeSpan.FromMinutes(3));
+					SecuritySessionParameters ssp = new SecuritySessionParameters(owner.ClientName, SecuritySessionAttributes.None, TimeSpan.FromMinutes(3));
 					using (SecurityContextKeeper sck = new SecurityContextKeeper(ssp))
 					{
 						b = ar.SetNewArchiverConfiguration(ref config, status_handler);
@@ -209,7 +209,7 @@ namespace cytaRio
 			{
 				// The session is opened even when ar is null; in that case the method then returns
 				// false with an empty errorText.
-				SecuritySessionParameters ssp = new SecuritySessionParameters(owner.password,
+				SecuritySessionParameters ssp = new SecuritySessionParameters(owner.ClientName,
 					SecuritySessionAttributes.None,
 					TimeSpan.FromMinutes(2)
 					);
@@ -301,7 +301,7 @@ namespace cytaRio
 				IArchiverXml iax = ar as IArchiverXml;
 				if (iax != null)
 				{
-					SecuritySessionParameters ssp = new SecuritySessionParameters(owner.password, SecuritySessionAttributes.None, TimeSpan.FromMinutes(3));
+					SecuritySessionParameters ssp = new SecuritySessionParameters(owner.ClientName, SecuritySessionAttributes.None, TimeSpan.FromMinutes(3));
 					using (SecurityContextKeeper sck = new SecurityContextKeeper(ssp))
 					{
 						b = iax.SetNewArchiverConfiguration(ref config, status_handler);
@@ -328,7 +328,7 @@ namespace cytaRio
 			try
 			{
 				// 60-second session for reading the compressed configuration.
-				SecuritySessionParameters ssp = new SecuritySessionParameters(owner.password, SecuritySessionAttributes.None, TimeSpan.FromSeconds(60));
+				SecuritySessionParameters ssp = new SecuritySessionParameters(owner.ClientName, SecuritySessionAttributes.None, TimeSpan.FromSeconds(60));
 				using (SecurityContextKeeper sck = new SecurityContextKeeper(ssp))
 				{
 					IArchiverCompressedXml iaxcomp = ar as IArchiverCompressedXml;
@@ -354,7 +354,7 @@ namespace cytaRio
 		{
 			try
 			{
-				SecuritySessionParameters ssp = new SecuritySessionParameters(owner.password, SecuritySessionAttributes.None, TimeSpan.FromMinutes(3));
+				SecuritySessionParameters ssp = new SecuritySessionParameters(owner.ClientName, SecuritySessionAttributes.None, TimeSpan.FromMinutes(3));
 				using (SecurityContextKeeper sck = new SecurityContextKeeper(ssp))
 				{
 					IArchiverCompressedXml iaxcomp = ar as IArchiverCompressedXml;
@@ -530,11 +530,11 @@ namespace cytaRio
 
 				// Uses a named connection keyed by owner's ibaa, so diagnose traffic travels over
 				// its own channel instead of the default one.
-				ssp = new SecuritySessionParameters(parent.password,
+				ssp = new SecuritySessionParameters(parent.ClientName,
 				   SecuritySessionAttributes.None,
 				   TimeSpan.MinValue,
 				   GenuineConnectionType.Named,
-				   string.Concat("/ArchiverDiagnoseConnection/", parent.ibaa.ToString()),
+				   string.Concat("/ArchiverDiagnoseConnection/", parent.ConnectionID.ToString()),
 				   TimeSpan.MinValue,
 				   String.Empty
 				  );
@@ -602,12 +602,12 @@ namespace cytaRio
 		/// </summary>
 		public void Advise(IArchiverDiagnoseEventHandler handler)
 		{
-			owner.ibah += handler.OnNewArchiverDiagnoseInfo;
+			owner.OnPdaArchiverDiagnoseInfo += handler.OnNewArchiverDiagnoseInfo;
 		}
 
 		public void Unadvise(IArchiverDiagnoseEventHandler handler)
 		{
-			owner.ibah -= handler.OnNewArchiverDiagnoseInfo;
+			owner.OnPdaArchiverDiagnoseInfo -= handler.OnNewArchiverDiagnoseInfo;
 		}
 
 		public int SetRequests(ArchiverDiagnoseRequest[] requests, int cycle)
@@ -654,7 +654,7 @@ namespace cytaRio
 				if (remote != null)
 				{
 					// Longer 10-minute session, since diagnose commands can run a long time.
-					SecuritySessionParameters ssp = new SecuritySessionParameters(owner.password, SecuritySessionAttributes.None, TimeSpan.FromMinutes(10));
+					SecuritySessionParameters ssp = new SecuritySessionParameters(owner.ClientName, SecuritySessionAttributes.None, TimeSpan.FromMinutes(10));
 					using (SecurityContextKeeper sck = new SecurityContextKeeper(ssp))
 					{
 						return remote.DoCommandEx(type, data);

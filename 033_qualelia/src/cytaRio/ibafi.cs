@@ -12,6 +12,7 @@ using cytaRio.Shared.Inspectra;
 using cytaRio.Shared.PQU;
 using cytaRio.Shared.Wago;
 using cytaRio.Shared.Gui.Data;
+using TimeRange = qualelia.TimeRange;
 
 namespace cytaRio
 {
@@ -90,7 +91,7 @@ namespace cytaRio
 			this.pendingRemovals = new Dictionary<string, string[]>();
 			this.afm = 1.25;
 			this.afi = defaultUpdateTime;
-			CIoConfig ioConfig = (server == null) ? null : server.ibaa.IoConfiguration;
+			CIoConfig ioConfig = (server == null) ? null : server.IoManager.IoConfiguration;
 			this.afj = ((ioConfig != null) ? ioConfig.GetMinimumTimebase() : 0);
 			this.inspectraConnectAttempted = false;
 			this.calcInfoConnectAttempted = false;
@@ -193,7 +194,7 @@ namespace cytaRio
 		public override bool ibabp(string id)
 		{
 			bool flag = false;
-			SignalId signalId = SignalId.Parse(id, ref flag);
+			SignalId signalId = SignalId.Parse(id, out flag);
 			return flag && signalId.Digital;
 		}
 
@@ -226,7 +227,7 @@ namespace cytaRio
 					List<ibaea> list = null;
 					List<ibafc> list2 = null;
 					
-					CIoConfig ioConfig = this.server.ibaa.IoConfiguration;
+					CIoConfig ioConfig = this.server.IoManager.IoConfiguration;
 					
 					for (int i = 0; i < channelIds.Length; i++)
 					{
@@ -246,7 +247,7 @@ namespace cytaRio
 						    {
 							    array[i] = this.GetOrCreateVectorChannel(text, ioConfig, ref list);
 						    }
-						    else if (PdaId.ParseSignalId(text, ref signalId))
+						    else if (PdaId.ParseSignalId(text, out signalId))
 						    {
 							    array[i] = this.GetOrCreateSignalChannel(text, signalId, ioConfig, ref list);
 						    }
@@ -551,7 +552,7 @@ namespace cytaRio
 						} else
 						{
 							SignalId signalId = default(SignalId);
-							if (PdaId.ParseSignalId(text, ref signalId))
+							if (PdaId.ParseSignalId(text, out signalId))
 							{
 								this.ReleaseSignalChannel(signalId, ref list);
 							}
@@ -726,7 +727,7 @@ namespace cytaRio
 		#region ioconfig interface
 		public CSignal FindSignal(string id)
 		{
-			CIoConfig ioConfig = (this.server != null) ? this.server.ibaa.IoConfiguration : null;
+			CIoConfig ioConfig = (this.server != null) ? this.server.IoManager.IoConfiguration : null;
 			if (ioConfig == null)
 			{
 				return null;
@@ -736,7 +737,7 @@ namespace cytaRio
 
 		public CSignal FindSignal(SignalId signalId)
 		{
-			CIoConfig ioConfig = (this.server != null) ? this.server.ibaa.IoConfiguration : null;
+			CIoConfig ioConfig = (this.server != null) ? this.server.IoManager.IoConfiguration : null;
 			if (ioConfig == null)
 			{
 				return null;
@@ -747,9 +748,9 @@ namespace cytaRio
 		public CGroup FindGroup(string groupName)
 		{
 			CGroup result = null;
-			if (this.server != null && this.server.ibaa != null && this.server.ibaa.IoConfiguration != null)
+			if (this.server != null && this.server.IoManager != null && this.server.IoManager.IoConfiguration != null)
 			{
-				CGroup[] groups = this.server.ibaa.IoConfiguration.Groups;
+				CGroup[] groups = this.server.IoManager.IoConfiguration.Groups;
 				try
 				{
 					// Array.Find throws ArgumentNullException on a null array. A config without
@@ -765,7 +766,7 @@ namespace cytaRio
 
 		public CModule FindModule(int moduleNr)
 		{
-			CIoConfig ioConfig = (this.server != null) ? this.server.ibaa.IoConfiguration : null;
+			CIoConfig ioConfig = (this.server != null) ? this.server.IoManager.IoConfiguration : null;
 			if (ioConfig != null)
 			{
 				CModule[] modules = ioConfig.Modules;
@@ -848,12 +849,12 @@ namespace cytaRio
 				default:
 					{
 						SignalId signalId = default(SignalId);
-						if (PdaId.ParseSignalId(id, ref signalId))
+						if (PdaId.ParseSignalId(id, out signalId))
 						{
 							CSignal csignal = this.FindSignal(signalId);
 							if (csignal != null)
 							{
-								return ibadx.ibaa(csignal);
+								return Channel.Create(csignal);
 							}
 						}
 						else if (PdaId.IsTechnostring(id))
@@ -948,11 +949,11 @@ namespace cytaRio
 			{
 				return;
 			}
-			this.server.ibac += new ibaan(this.OnServerConnected);
-			this.server.ibaa += new ibaan(this.OnServerDisconnected);
-			this.server.ibabw += new IoConfigChangedHandler(this.OnIoConfigChanged);
-			this.server.ibabq += new ServerInitiatedEventHandler(this.OnServerStarted);
-			this.server.ibabr += new ServerInitiatedEventHandler(this.OnServerStopped);
+			this.server.ConnectionChanged += new ibaan(this.OnServerConnected);
+			this.server.AfterDisconnect += new ibaan(this.OnServerDisconnected);
+			this.server.OnPdaIoConfigChanged += new IoConfigChangedHandler(this.OnIoConfigChanged);
+			this.server.OnPdaServerStarted += new ServerInitiatedEventHandler(this.OnServerStarted);
+			this.server.OnPdaServerStopped += new ServerInitiatedEventHandler(this.OnServerStopped);
 		}
 
 		private void UnsubscribeServerEvents()
@@ -961,11 +962,11 @@ namespace cytaRio
 			{
 				return;
 			}
-			this.server.ibac -= new ibaan(this.OnServerConnected);
-			this.server.ibaa -= new ibaan(this.OnServerDisconnected);
-			this.server.ibabw -= new IoConfigChangedHandler(this.OnIoConfigChanged);
-			this.server.ibabq -= new ServerInitiatedEventHandler(this.OnServerStarted);
-			this.server.ibabr -= new ServerInitiatedEventHandler(this.OnServerStopped);
+			this.server.ConnectionChanged -= new ibaan(this.OnServerConnected);
+			this.server.AfterDisconnect -= new ibaan(this.OnServerDisconnected);
+			this.server.OnPdaIoConfigChanged -= new IoConfigChangedHandler(this.OnIoConfigChanged);
+			this.server.OnPdaServerStarted -= new ServerInitiatedEventHandler(this.OnServerStarted);
+			this.server.OnPdaServerStopped -= new ServerInitiatedEventHandler(this.OnServerStopped);
 		}
 
 		private void OnServerConnected(object sender, ibaam e)
@@ -985,7 +986,7 @@ namespace cytaRio
 
 		private void OnServerStarted(string source, string detail)
 		{
-			this.HandleIoConfigChanged(this.server.ibaa.IoConfiguration);
+			this.HandleIoConfigChanged(this.server.IoManager.IoConfiguration);
 			this.HandleServerStart();
 		}
 
@@ -1084,7 +1085,7 @@ namespace cytaRio
 			qualeliaLogger.Log(Level.Debug, "datastore : server start event");
 			this.ConnectToDataServer(true);
 			this.UpdateInspectraChannelsOnConnect();
-			CIoConfig ioConfig = this.server.ibaa.IoConfiguration;
+			CIoConfig ioConfig = this.server.IoManager.IoConfiguration;
 			this.afj = ((ioConfig != null) ? ioConfig.GetMinimumTimebase() : 0);
 		}
 
@@ -1123,7 +1124,7 @@ namespace cytaRio
 					{
 						if (running)
 						{
-							this.dataProvider = this.server.ibaa.CreateIoDataProvider(ibafi.defaultUpdateTime);
+							this.dataProvider = this.server.IoManager.CreateIoDataProvider(ibafi.defaultUpdateTime);
 							if (this.dataProvider == null)
 							{
 								string text = "Datastore : Connect to data server : dataprovider is null!!!!!";
@@ -1140,7 +1141,7 @@ namespace cytaRio
 							}
 							// The data handler is subscribed before AddChannelsOnConnect sends
 							// requests.
-							this.server.ibacb += new NewIoDataEventHandler(this.OnNewIoData);
+							this.server.OnPdaIoData += new NewIoDataEventHandler(this.OnNewIoData);
 							this.AddChannelsOnConnect();
 						}
 						else
@@ -1183,13 +1184,13 @@ namespace cytaRio
 					{
 						if (this.server.IsRunning())
 						{
-							this.inspectraDataProvider = this.server.ibaa.CreateInspectraDataProvider();
+							this.inspectraDataProvider = this.server.IoManager.CreateInspectraDataProvider();
 							if (this.inspectraDataProvider == null)
 							{
 								qualeliaLogger.Log(Level.Debug, "Data store : Connect to inspectra data server : inspectra data provider is null!!!!!");
 							}
 							// The handler is subscribed even when the created provider is null.
-							this.server.ibacc += new NewInspectraDataEventHandler(this.OnNewInspectraData);
+							this.server.OnPdaInspectraData += new NewInspectraDataEventHandler(this.OnNewInspectraData);
 						}
 						else
 						{
@@ -1216,7 +1217,7 @@ namespace cytaRio
 				{
 					if (this.server.Connected && this.calcInfoProvider == null)
 					{
-						this.calcInfoProvider = this.server.ibaa.CreateInspectraCalculationInformationProvider();
+						this.calcInfoProvider = this.server.IoManager.CreateInspectraCalculationInformationProvider();
 						if (this.calcInfoProvider == null)
 						{
 							qualeliaLogger.Log(Level.Debug, "Data store : Connect to inspectra calculation information server : inspectra calculation provider is null!!!!!");
@@ -1241,7 +1242,7 @@ namespace cytaRio
 				{
 					if (this.server.Connected && this.pquInfoProvider == null)
 					{
-						this.pquInfoProvider = this.server.ibaa.CreatePQUInformationProvider();
+						this.pquInfoProvider = this.server.IoManager.CreatePQUInformationProvider();
 						if (this.pquInfoProvider == null)
 						{
 							qualeliaLogger.Log(Level.Debug, "Data store : Connect to pqu/wago info server : pqu info provider is null!");
@@ -1264,10 +1265,10 @@ namespace cytaRio
 				qualeliaLogger.DebugFormat("disconnect from data server");
 				// Unsubscribing an absent handler has no effect, so this is safe to call
 				// repeatedly.
-				this.server.ibacb -= new NewIoDataEventHandler(this.OnNewIoData);
+				this.server.OnPdaIoData -= new NewIoDataEventHandler(this.OnNewIoData);
 				if (this.server.Connected)
 				{
-					this.server.ibaa.DeleteIoDataProvider();
+					this.server.IoManager.DeleteIoDataProvider();
 				}
 				this.dataProvider = null;
 				this.InvalidateSignals();
@@ -1287,10 +1288,10 @@ namespace cytaRio
 			{
 				try
 				{
-					this.server.ibacc -= new NewInspectraDataEventHandler(this.OnNewInspectraData);
+					this.server.OnPdaInspectraData -= new NewInspectraDataEventHandler(this.OnNewInspectraData);
 					if (this.server.Connected)
 					{
-						this.server.ibaa.DeleteInspectraDataProvider();
+						this.server.IoManager.DeleteInspectraDataProvider();
 					}
 					this.inspectraDataProvider = null;
 					this.InvalidateInspectraChannels();
@@ -1316,7 +1317,7 @@ namespace cytaRio
 				{
 					if (this.server.Connected)
 					{
-						this.server.ibaa.DeleteInspectraCalculationInformationProvider();
+						this.server.IoManager.DeleteInspectraCalculationInformationProvider();
 					}
 				}
 				catch (Exception ex)
@@ -1337,7 +1338,7 @@ namespace cytaRio
 				{
 					if (this.server.Connected)
 					{
-						this.server.ibaa.DeletePQUInformationProvider();
+						this.server.IoManager.DeletePQUInformationProvider();
 					}
 				}
 				catch (Exception ex)
@@ -1358,7 +1359,7 @@ namespace cytaRio
 		{
 			lock (this.inspectraLock)
 			{
-				CIoConfig ioConfig = this.server.ibaa.IoConfiguration;
+				CIoConfig ioConfig = this.server.IoManager.IoConfiguration;
 				if (this.inspectraChannels.Count == 0)
 				{
 					return;
@@ -1413,7 +1414,7 @@ namespace cytaRio
 			qualeliaLogger.DebugFormat("Add channels : count = {0}", this.signals.Count);
 			lock (this.signalLock)
 			{
-				CIoConfig ioConfig = this.server.ibaa.IoConfiguration;
+				CIoConfig ioConfig = this.server.IoManager.IoConfiguration;
 				List<ibaea> m = null;
 				List<SignalId> x = null;
 				foreach (ibafv ibafv in this.vectorChannels.Values)
@@ -1485,7 +1486,7 @@ namespace cytaRio
 		{
 			lock (this.inspectraLock)
 			{
-				CIoConfig ioConfig = this.server.ibaa.IoConfiguration;
+				CIoConfig ioConfig = this.server.IoManager.IoConfiguration;
 				foreach (ibafc ibafc in this.inspectraChannels)
 				{
 					if (ioConfig == null)
@@ -1513,7 +1514,7 @@ namespace cytaRio
 		{
 			lock (this.signalLock)
 			{
-				CIoConfig ioConfig = this.server.ibaa.IoConfiguration;
+				CIoConfig ioConfig = this.server.IoManager.IoConfiguration;
 				foreach (ibaea ibaea in this.signals)
 				{
 					if (ioConfig == null)

@@ -210,7 +210,7 @@ namespace qualelia.Client
 			try
 			{
 				// A failed request leaves status as null, so the tree shows the "no servers" node.
-				status = _client.Server.ArchiverStatus;
+				status = _client.Archiver.ArchiverStatus;
 			}
 			catch (Exception ex)
 			{
@@ -244,7 +244,7 @@ namespace qualelia.Client
 		private bool HasProperty(PdaClientRightsFlag flag)
 		{
 			// Without a client or without rights, every right is treated as not granted.
-			return _client?.PdaClientRights != null && _client.PdaClientRights.HasProperty(flag);
+			return _client?.PropertyStore != null && _client.PropertyStore.HasRight(flag);
 		}
 
 		private void Client_OnArchiverStatusChanged(ArchStatus status)
@@ -1429,7 +1429,7 @@ namespace qualelia.Client
 			try
 			{
 				int subindex = (int)item.Tag;
-				_client.Server.ManualTrigger(subindex, true);
+				_client.Archiver.ManualTrigger(subindex, true);
 			}
 			catch (Exception ex)
 			{
@@ -1443,7 +1443,7 @@ namespace qualelia.Client
 			try
 			{
 				int subindex = (int)item.Tag;
-				_client.Server.ManualTrigger(subindex, false);
+				_client.Archiver.ManualTrigger(subindex, false);
 			}
 			catch (Exception ex)
 			{
@@ -1462,7 +1462,7 @@ namespace qualelia.Client
 				//and then wait one second until setting next start trigger 
 				//otherwise users may not notice if analyzer has opened correct file
 
-				_client.Server.ManualTrigger(tuple.Subindex, false);
+				_client.Archiver.ManualTrigger(tuple.Subindex, false);
 
 				//delay 1000 ms 
 				await Task.Delay(1000);

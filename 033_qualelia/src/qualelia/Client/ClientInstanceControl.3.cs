@@ -91,7 +91,7 @@ namespace qualelia.Client
 			ha.DisableAutoReconnect = true;
 			if(showServerPicker)
 			{
-				using (HdFormServerPicker dlg = new HdFormServerPicker(ibaa.HdServerInfo.Address, ibaa.HdServerInfo.PortNr))
+				using (HdFormServerPicker dlg = new HdFormServerPicker(gs.HdServerInfo.Address, gs.HdServerInfo.PortNr))
 				{
 					dlg.SetCheckedFeatures(ReaderFeature.PdaClient, new List<WriterFeature>{});
 					string s = Profiler.ReadProfileString("Client", "HdServersMRUList", "");
@@ -123,7 +123,7 @@ namespace qualelia.Client
 					if (MessageBox.Show(this, s1, s2, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.Yes)
 						ibadh(new List<string>() { gy.ibaa.LayoutDirectory }, true);
 				}
-				if (ibaa.HdServerInfo.Enabled)
+				if (gs.HdServerInfo.Enabled)
 				{
 					using (new WaitCursor())
 					{
@@ -194,12 +194,12 @@ namespace qualelia.Client
 				}
 
 				ibaw();
-				ibaa.WriteCfg();
+				gs.WriteCfg();
 			}
 			ha.DisableAutoReconnect = false;
 			// Auto-reconnect restarts only when the historical data server is enabled; when it is
 			// disabled the client stays disconnected.
-			if(ibaa.HdServerInfo.Enabled) ha.StartAutoReconnect();
+			if(gs.HdServerInfo.Enabled) ha.StartAutoReconnect();
 			iback();
 		}
 
@@ -569,7 +569,7 @@ namespace qualelia.Client
 		{
 			// The selected layout is captured before re-arranging so the selection can be restored
 			// afterwards.
-			global::ibaay selectedLayout = ibaa.ibaa();
+			global::ibaay selectedLayout = ik.CurrentSelectedLayout();
 
 			ArrangeDefaultLayout();
 
@@ -842,9 +842,9 @@ namespace qualelia.Client
 
 		public bool LoadCurrentLayout()
 		{
-			bool bRetVal = this.LoadLayout(ibaa.LayoutFile);
+			bool bRetVal = this.LoadLayout(gs.LayoutFile);
 			// Once a layout older than version 7 has loaded, a copy of it is kept for going back.
-			if (bRetVal && ibaa.ibad < 7)
+			if (bRetVal && ik.Version < 7)
 			{
 				BackupV6Layout();
 			}
@@ -859,7 +859,7 @@ namespace qualelia.Client
 			{
 				ibaa.ibaa(layoutFile, new global::ibaer(hj?.ibaa?.IoConfiguration));
 				// A load counts as successful only when at least one layout was read.
-				return ibaa.ibaa.Count > 0;
+				return ik.Layouts.Count > 0;
 			}
 			catch (Exception s)
 			{
@@ -904,7 +904,7 @@ namespace qualelia.Client
 			{
 				// Backups go to the "backup" folder under the "Currentlayout" name; the 10, 10 and
 				// true arguments belong to FileBackup.Backup.
-				FileBackup.Backup(ibaa.LayoutFile, ClientPath.GetAbsolutePath("backup"), "Currentlayout", 10, 10, true);
+				FileBackup.Backup(gs.LayoutFile, ClientPath.GetAbsolutePath("backup"), "Currentlayout", 10, 10, true);
 			}
 			catch (Exception se)
 			{
@@ -923,7 +923,7 @@ namespace qualelia.Client
 				// The version-6 copy is written only once; later loads never overwrite the first
 				// backup.
 				if (!File.Exists(layout6backfile))
-					File.Copy(ibaa.LayoutFile, layout6backfile);
+					File.Copy(gs.LayoutFile, layout6backfile);
 			}
 			catch (Exception se)
 			{
@@ -947,7 +947,7 @@ namespace qualelia.Client
 							   });
 				qualeliaLogger.Log(Level.Info, "Restoring layout file {0}", backups[0].FullName);
 				// The live layout file is overwritten; any error is only logged.
-				File.Copy(backups[0].FullName, ibaa.LayoutFile, true);
+				File.Copy(backups[0].FullName, gs.LayoutFile, true);
 			}
 			catch (Exception s)
 			{
@@ -955,13 +955,13 @@ namespace qualelia.Client
 			}
 		}
 
-		public bool SaveCurrentLayout() { return this.SaveLayout(ibaa.LayoutFile); }
+		public bool SaveCurrentLayout() { return this.SaveLayout(gs.LayoutFile); }
 
 		public bool SaveLayout(string layoutFile)
 		{
 			try
 			{
-				ibaa.ibaa(layoutFile);
+				ik.Save(layoutFile);
 				return true;
 			}
 			catch (Exception s)
@@ -981,7 +981,7 @@ namespace qualelia.Client
 				le.SelectedItem = layout;
 		}
 
-		internal void SelectLayoutByName(string name) { this.SelectLayout(this.ibaa.bcd(name)); }
+		internal void SelectLayoutByName(string name) { this.SelectLayout(this.ik.GetLayoutByName(name)); }
 
 		#endregion Contextmenu on layoutbox
 	}

@@ -36,7 +36,7 @@ namespace qualelia.Client
                 return;
             }
 
-            ibaay workspace = ibaa.ibaa.Find(w => w.Guid == viewGuid);
+            ibaay workspace = ik.Layouts.Find(w => w.Guid == viewGuid);
 
             if (workspace != null)
             {
@@ -77,14 +77,14 @@ namespace qualelia.Client
 			// The outgoing workspace is pushed onto jo unless jp is set. The push happens before
 			// the null check on the new selection, so it also occurs when nothing valid is
 			// selected.
-			if (ibaa.ibaa != null && !jp)
-				jo.Push(ibaa.ibaa.ibaa);
+			if (ik.SelectedLayout != null && !jp)
+				jo.Push(ik.SelectedLayout.ibaa);
 
 			ibaay w = le.SelectedItem as ibaay;
             if (w == null)
                 return;
 
-            ibaa.ibaa = w;
+            ik.SelectedLayout = w;
             ibafo();
             ResetViewContainerGui();
         }
@@ -99,7 +99,7 @@ namespace qualelia.Client
             }
 
             // this->Parent is not yet the MDI parent, so search the handle anyway
-            IntPtr mdi = ibacj(Handle, 2u);
+            IntPtr mdi = GetAncestor(Handle, 2u);
             if (mdi != IntPtr.Zero)
                 WindowsAPI.SetForegroundWindow(mdi);
             Focus();
@@ -107,9 +107,9 @@ namespace qualelia.Client
 
         internal string[] GetWorkspaces()
         {
-			string[] workspaces = new string[ibaa.ibaa.Count];
+			string[] workspaces = new string[ik.Layouts.Count];
 			for (int i = 0; i < workspaces.Length; i++)
-				workspaces[i] = ibaa.ibaa[i].ibaa;
+				workspaces[i] = ik.Layouts[i].ibaa;
             return workspaces;
         }
 
@@ -119,13 +119,13 @@ namespace qualelia.Client
 			// ik.ibaa. Empty text is ignored, so a workspace never gets an empty name.
 			if (le.SelectedItem != null && le.SelectedItem != (object)ik.ibaa)
 				return;
-			if (ibaa.ibaa == null)
+			if (ik.SelectedLayout == null)
 				return;
 			string name = le.Text;
 			if (name == string.Empty)
 				return;
 
-			ibaa.ibaa.ibaa = name;
+			ik.SelectedLayout.ibaa = name;
 		}
 
         private void UpdateWorkspaceToolStrip_Click(object sender, EventArgs e)
@@ -136,17 +136,17 @@ namespace qualelia.Client
         private void EditWorkspaces_Click(object sender, EventArgs e)
         {
             ibacc();
-            if (ibaa.ibaa != null)
-                jo.Push(ibaa.ibaa.ibaa);
+            if (ik.SelectedLayout != null)
+                jo.Push(ik.SelectedLayout.ibaa);
 
-            ibaaz workspaces = ibaa.bcc();
-            using (ibabf dlg = new ibabf(workspaces, ibaa.ibaa))
+            ibaaz workspaces = ik.Clone();
+            using (ibabf dlg = new ibabf(workspaces, ik.SelectedLayout))
             {
                 if (dlg.ShowDialog(this) != DialogResult.OK)
                     return;
 
                 ibaca();
-                ibaa.ibaa(workspaces);
+                ik.Replace(workspaces);
                 string selectedWorkspace = ibabp.ibai;
                 // ibai is cleared for the duration of ConfigurationChanged, so the workspace comes
                 // from ibab() instead of a stored name. The name is then put back.
@@ -163,11 +163,11 @@ namespace qualelia.Client
 			if (dr != DialogResult.Yes)
 				return;
 
-			ibaay q = ibaa.ibab();
+			ibaay q = ik.CurrentSelectedLayout();
 			if (q != null)
 				q.ibac(this);
 			ibaa.ibaa(true, true);
-			ibaay newAY = ibaa.ibaa();
+			ibaay newAY = ik.CurrentSelectedLayout();
 
 			UpdateWorkspaceToolStrip();
 
@@ -181,13 +181,13 @@ namespace qualelia.Client
             le.TextChanged -= _WorkspaceSelector_TextChanged;
             le.SelectedIndexChanged -= SelectWorkspaceCB;
 
-            le.ComboBox.Width = ibaa.ibab;
+            le.ComboBox.Width = ik.LayoutComboboxWidth;
             le.Items.Clear();
 
-			foreach (ibaay w in ibaa.ibaa)
+			foreach (ibaay w in ik.Layouts)
                 le.Items.Add(w);
 
-			le.SelectedItem = ibaa.ibaa;
+			le.SelectedItem = ik.SelectedLayout;
 
 			le.SelectedIndexChanged += SelectWorkspaceCB;
 			le.TextChanged += _WorkspaceSelector_TextChanged;
@@ -198,10 +198,10 @@ namespace qualelia.Client
 			le.TextChanged -= _WorkspaceSelector_TextChanged;
 			le.SelectedIndexChanged -= SelectWorkspaceCB;
 
-			le.ComboBox.Width = ibaa.ibab;
+			le.ComboBox.Width = ik.LayoutComboboxWidth;
 			le.Items.Clear();
 
-			foreach (ibaay item in ibaa.ibaa)
+			foreach (ibaay item in ik.Layouts)
 				le.Items.Add(item);
 
 			le.SelectedItem = w;
@@ -278,8 +278,8 @@ namespace qualelia.Client
 
                 ibacc();
                 ibaca();
-                if (ibabz(ofd.FileName))
-					UpdateWorkspaceToolStrip(ibaa.ibaa);
+                if (LoadXmlLayout(ofd.FileName))
+					UpdateWorkspaceToolStrip(ik.SelectedLayout);
             }
         }
 
@@ -502,10 +502,10 @@ namespace qualelia.Client
             ibaay wp = null;
             if (!String.IsNullOrEmpty(ibabp.ibai))
             {
-                wp = ibaa.bcd(ibabp.ibai);
+                wp = ik.GetLayoutByName(ibabp.ibai);
             }
             if (wp == null)
-                wp = ibaa.ibab();
+                wp = ik.CurrentSelectedLayout();
             if (wp != null)
                 ibace(wp);
 
@@ -604,7 +604,7 @@ namespace qualelia.Client
 					ServerFileInfo[] files = handler.GetFilesInfo("%serverpath%Users\\" + username, "currentlayout.lay");
 					if (files != null && files.Length > 0)
 					{
-						string destFile = ibaa.LayoutFile;
+						string destFile = gs.LayoutFile;
 						using (iomb dlg = new iomb(files, destFile, handler, true))
 						{
 							bool ok = dlg.ShowDialog() == DialogResult.OK;
@@ -640,7 +640,7 @@ namespace qualelia.Client
 					if (handler == null)
 						return;
 
-					string[] filenameLocal = new string[] { ibaa.LayoutFile };
+					string[] filenameLocal = new string[] { gs.LayoutFile };
 					string[] filenameServer = new string[usernames.Count];
 					for (int i = 0; i < usernames.Count; i++)
 						filenameServer[i] = "%serverpath%Users\\" + usernames[i];
@@ -674,7 +674,7 @@ namespace qualelia.Client
 				using (new WaitCursor())
 				{
 					// FileShare.Read lets other readers open the layout file while it uploads.
-					using (FileStream f = new FileStream(ibaa.LayoutFile, FileMode.Open, FileAccess.Read, FileShare.Read))
+					using (FileStream f = new FileStream(gs.LayoutFile, FileMode.Open, FileAccess.Read, FileShare.Read))
 						ha.UserManager.SetLayout(this, usernames, f);
 				}
 			}

@@ -177,7 +177,7 @@ namespace qualelia.Client
                         // address with a localized "not connected" note.
                         ibaau reader = _parent.ibaa;
                         if (reader != null && reader.Connected)
-                            return reader.ibaa;
+                            return reader.ServerName;
                         else return _parent.ibaa.ServerInfo.Address + " (" + ibalm.ibaa("NotConnected") + ")";
                     }
                 case SystemInfo.OnlineServerUser:

@@ -56,25 +56,25 @@ namespace qualelia.Client
             if (levelConfig != null)
             {
                 if (!levelConfig.IsVersionCompatible)
-                    return iomx.ibac;
+                    return iomx.iomc;
                 // A store type that akr rejects hides the level as ibad even if it is also locked,
                 // because this check comes before Locked.
-                if (!ibagn.akr.ibadd(levelConfig.StoreType))
-                    return iomx.ibad;
+                if (!ibagn.Instance.IsStoreTypeLicensed(levelConfig.StoreType))
+                    return iomx.iomd;
                 // Only database levels have a DbType, so the second support check applies only to
                 // them.
                 var dbLevelConfig = levelConfig as qualelia.Server.Archiver.DBLevelConfiguration;
-                if (dbLevelConfig != null && !ibagn.akr.ibade(dbLevelConfig.DbType))
-                    return iomx.ibad;
+                if (dbLevelConfig != null && !ibagn.Instance.IsDbTypeLicensed(dbLevelConfig.DbType))
+                    return iomx.iomd;
                 if (levelConfig.Locked)
-                    return iomx.ibab;
-                return iomx.ibaa;
+                    return iomx.iomb;
+                return iomx.ioma;
             }
             else if (data?.ibab != null && !data.ibab.IsVersionCompatible)
             {
-                return iomx.ibac;
+                return iomx.iomc;
             }
-            return iomx.ibaa;
+            return iomx.ioma;
         }
 
         public virtual ibago LevelType
@@ -93,11 +93,11 @@ namespace qualelia.Client
         {
             // The panel is created the first time it is needed and kept under "Level", so all
             // level nodes share one instance and its state lives on when the selection changes.
-            Control newControl = configControl.akh["Level"] as Control;
+            Control newControl = configControl.PanelCache["Level"] as Control;
             if (newControl == null)
             {
                 newControl = new ibagv();
-                configControl.akh["Level"] = newControl;
+                configControl.PanelCache["Level"] = newControl;
             }
 
             return newControl;
@@ -133,11 +133,11 @@ namespace qualelia.Client
 
         public override Control CreateControl()
         {
-            Control newControl = configControl.akh["Mode"] as Control;
+            Control newControl = configControl.PanelCache["Mode"] as Control;
             if (newControl == null)
             {
                 newControl = new ibahh();
-                configControl.akh["Mode"] = newControl;
+                configControl.PanelCache["Mode"] = newControl;
             }
 
             return newControl;
@@ -157,11 +157,11 @@ namespace qualelia.Client
 
         public override Control CreateControl()
         {
-            Control newControl = configControl.akh["TriggerPool"] as Control;
+            Control newControl = configControl.PanelCache["TriggerPool"] as Control;
             if (newControl == null)
             {
                 newControl = new ibaht();
-                configControl.akh["TriggerPool"] = newControl;
+                configControl.PanelCache["TriggerPool"] = newControl;
             }
 
             return newControl;
@@ -176,11 +176,11 @@ namespace qualelia.Client
 
         public override Control CreateControl()
         {
-            Control newControl = configControl.akh["Advanced"] as Control;
+            Control newControl = configControl.PanelCache["Advanced"] as Control;
             if (newControl == null)
             {
                 newControl = new ibagt();
-                configControl.akh["Advanced"] = newControl;
+                configControl.PanelCache["Advanced"] = newControl;
             }
 
             return newControl;
@@ -195,11 +195,11 @@ namespace qualelia.Client
 
         public override Control CreateControl()
         {
-            Control newControl = configControl.akh["Signals"] as Control;
+            Control newControl = configControl.PanelCache["Signals"] as Control;
             if (newControl == null)
             {
                 newControl = new ibahk();
-                configControl.akh["Signals"] = newControl;
+                configControl.PanelCache["Signals"] = newControl;
             }
 
             return newControl;
@@ -219,11 +219,11 @@ namespace qualelia.Client
 
         public override Control CreateControl()
         {
-            Control newControl = configControl.akh["Buffer"] as Control;
+            Control newControl = configControl.PanelCache["Buffer"] as Control;
             if (newControl == null)
             {
                 newControl = new ibahy();
-                configControl.akh["Buffer"] = newControl;
+                configControl.PanelCache["Buffer"] = newControl;
             }
 
             return newControl;
@@ -238,11 +238,11 @@ namespace qualelia.Client
 
         public override Control CreateControl()
         {
-            Control newControl = configControl.akh["HDTimeSignals"] as Control;
+            Control newControl = configControl.PanelCache["HDTimeSignals"] as Control;
             if (newControl == null)
             {
                 newControl = new ibaiv();
-                configControl.akh["HDTimeSignals"] = newControl;
+                configControl.PanelCache["HDTimeSignals"] = newControl;
             }
 
             return newControl;
@@ -262,11 +262,11 @@ namespace qualelia.Client
 
         public override Control CreateControl()
         {
-            Control newControl = configControl.akh["Video"] as Control;
+            Control newControl = configControl.PanelCache["Video"] as Control;
             if (newControl == null)
             {
                 newControl = new ibahu();
-                configControl.akh["Video"] = newControl;
+                configControl.PanelCache["Video"] = newControl;
             }
 
             return newControl;
@@ -288,11 +288,11 @@ namespace qualelia.Client
 
         public override Control CreateControl()
         {
-            Control newControl = configControl.akh["Image"] as Control;
+            Control newControl = configControl.PanelCache["Image"] as Control;
             if (newControl == null)
             {
                 newControl = new ibags();
-                configControl.akh["Image"] = newControl;
+                configControl.PanelCache["Image"] = newControl;
                 ((ibags)newControl).ibaa = helpEngine;
             }
 
@@ -311,11 +311,11 @@ namespace qualelia.Client
 
         public override Control CreateControl()
         {
-            Control newControl = configControl.akh["Files"] as Control;
+            Control newControl = configControl.PanelCache["Files"] as Control;
             if (newControl == null)
             {
                 newControl = new ibagw();
-                configControl.akh["Files"] = newControl;
+                configControl.PanelCache["Files"] = newControl;
                 ((ibagw)newControl).ibaa = helpEngine;
             }
 
@@ -336,11 +336,11 @@ namespace qualelia.Client
 
         public override Control CreateControl()
         {
-            Control newControl = configControl.akh["ArchiverGlobalStopPreventionControl"] as Control;
+            Control newControl = configControl.PanelCache["ArchiverGlobalStopPreventionControl"] as Control;
             if (newControl == null)
             {
                 newControl = new ibagz();
-                configControl.akh["ArchiverGlobalStopPreventionControl"] = newControl;
+                configControl.PanelCache["ArchiverGlobalStopPreventionControl"] = newControl;
             }
 
             return newControl;
@@ -355,11 +355,11 @@ namespace qualelia.Client
 
         public override Control CreateControl()
         {
-            Control newControl = configControl.akh["Profiles"] as Control;
+            Control newControl = configControl.PanelCache["Profiles"] as Control;
             if (newControl == null)
             {
                 newControl = new ibahr();
-                configControl.akh["Profiles"] = newControl;
+                configControl.PanelCache["Profiles"] = newControl;
             }
 
             return newControl;
@@ -377,7 +377,7 @@ namespace qualelia.Client
         public override iomx GetState()
         {
             // This throws if ibab is null, unlike the base version, which copes with null.
-            return (data.ibab.IsVersionCompatible) ? iomx.ibaa : iomx.ibac;
+            return (data.ibab.IsVersionCompatible) ? iomx.ioma : iomx.iomc;
         }
     }
 
@@ -389,11 +389,11 @@ namespace qualelia.Client
 
         public override Control CreateControl()
         {
-            Control newControl = configControl.akh["TechnoFields"] as Control;
+            Control newControl = configControl.PanelCache["TechnoFields"] as Control;
             if (newControl == null)
             {
                 newControl = new ibahm();
-                configControl.akh["TechnoFields"] = newControl;
+                configControl.PanelCache["TechnoFields"] = newControl;
             }
 
             return newControl;
@@ -419,11 +419,11 @@ namespace qualelia.Client
 
         public override Control CreateControl()
         {
-            Control newControl = configControl.akh["Cleanup"] as Control;
+            Control newControl = configControl.PanelCache["Cleanup"] as Control;
             if (newControl == null)
             {
                 newControl = new ibagu();
-                configControl.akh["Cleanup"] = newControl;
+                configControl.PanelCache["Cleanup"] = newControl;
             }
 
             return newControl;
@@ -443,11 +443,11 @@ namespace qualelia.Client
 
         public override Control CreateControl()
         {
-            Control newControl = configControl.akh["PostProc"] as Control;
+            Control newControl = configControl.PanelCache["PostProc"] as Control;
             if (newControl == null)
             {
                 newControl = new ibahi();
-                configControl.akh["PostProc"] = newControl;
+                configControl.PanelCache["PostProc"] = newControl;
             }
 
             return newControl;
@@ -467,11 +467,11 @@ namespace qualelia.Client
 
         public override Control CreateControl()
         {
-            Control newControl = configControl.akh["QDRLevel"] as Control;
+            Control newControl = configControl.PanelCache["QDRLevel"] as Control;
             if (newControl == null)
             {
                 newControl = new ibahs();
-                configControl.akh["QDRLevel"] = newControl;
+                configControl.PanelCache["QDRLevel"] = newControl;
             }
 
             return newControl;
@@ -503,11 +503,11 @@ namespace qualelia.Client
 
         public override Control CreateControl()
         {
-            Control newControl = configControl.akh["MeasuringLocations"] as Control;
+            Control newControl = configControl.PanelCache["MeasuringLocations"] as Control;
             if (newControl == null)
             {
                 newControl = new ibahn();
-                configControl.akh["MeasuringLocations"] = newControl;
+                configControl.PanelCache["MeasuringLocations"] = newControl;
                 ((ibahn)newControl).ibaa = helpEngine;
             }
 
@@ -532,44 +532,44 @@ namespace qualelia.Client
             switch (mlConfig.MLType)
             {
                 case (qualelia.Server.Archiver.MLType.Offset):
-                    newControl = configControl.akh["MLOffset"] as Control;
+                    newControl = configControl.PanelCache["MLOffset"] as Control;
                     if (newControl == null)
                     {
                         newControl = new ibahp(new ibajb());
-                        configControl.akh["MLOffset"] = newControl;
+                        configControl.PanelCache["MLOffset"] = newControl;
                     }
                     break;
                 case (qualelia.Server.Archiver.MLType.PreWelder):
-                    newControl = configControl.akh["MLPreWelder"] as Control;
+                    newControl = configControl.PanelCache["MLPreWelder"] as Control;
                     if (newControl == null)
                     {
                         newControl = new ibahp(new ibajc());
-                        configControl.akh["MLPreWelder"] = newControl;
+                        configControl.PanelCache["MLPreWelder"] = newControl;
                     }
                     break;
                 case (qualelia.Server.Archiver.MLType.Reversing):
-                    newControl = configControl.akh["MLReversing"] as Control;
+                    newControl = configControl.PanelCache["MLReversing"] as Control;
                     if (newControl == null)
                     {
                         newControl = new ibahp(new ibajd());
-                        configControl.akh["MLReversing"] = newControl;
+                        configControl.PanelCache["MLReversing"] = newControl;
                     }
                     break;
                 case (qualelia.Server.Archiver.MLType.Dividing):
-                    newControl = configControl.akh["MLDividing"] as Control;
+                    newControl = configControl.PanelCache["MLDividing"] as Control;
                     if (newControl == null)
                     {
                         newControl = new ibahp(new ibaje());
-                        configControl.akh["MLDividing"] = newControl;
+                        configControl.PanelCache["MLDividing"] = newControl;
                     }
                     break;
                 // Types with no case of their own all share the "ML" panel built with ibajf.
                 default:
-                    newControl = configControl.akh["ML"] as Control;
+                    newControl = configControl.PanelCache["ML"] as Control;
                     if (newControl == null)
                     {
                         newControl = new ibahp(new ibajf());
-                        configControl.akh["ML"] = newControl;
+                        configControl.PanelCache["ML"] = newControl;
                     }
                     break;
             }
@@ -591,7 +591,7 @@ namespace qualelia.Client
             if (mlType != qualelia.Server.Archiver.MLType.PreWelder)
                 offlineVisibility |= ibajp.ibae;
             // ibac is added only when ibak accepts this configuration.
-            if (configControl.ibak(data.ibac as qualelia.Server.Archiver.MLConfiguration))
+            if (configControl.CanRemoveMeasuringLocation(data.ibac as qualelia.Server.Archiver.MLConfiguration))
                 offlineVisibility |= ibajp.ibac;
         }
 
@@ -603,12 +603,12 @@ namespace qualelia.Client
             if (data.ibac.IsVersionCompatible)
             {
                 if (!data.ibab.QdrLevel.Locked)
-                    return iomx.ibaa;
+                    return iomx.ioma;
                 else
-                    return iomx.ibab;
+                    return iomx.iomb;
             }
             else
-                return iomx.ibac;
+                return iomx.iomc;
         }
     }
 
@@ -620,11 +620,11 @@ namespace qualelia.Client
 
         public override Control CreateControl()
         {
-            Control newControl = configControl.akh["ProductFileControl"] as Control;
+            Control newControl = configControl.PanelCache["ProductFileControl"] as Control;
             if (newControl == null)
             {
                 newControl = new ibagy();
-                configControl.akh["ProductFileControl"] = newControl;
+                configControl.PanelCache["ProductFileControl"] = newControl;
             }
 
             return newControl;
@@ -643,9 +643,9 @@ namespace qualelia.Client
         public override iomx GetState()
         {
             if (!data.ibab.QdrLevel.Locked)
-                return iomx.ibaa;
+                return iomx.ioma;
             else
-                return iomx.ibab;
+                return iomx.iomb;
         }
     }
 
@@ -664,11 +664,11 @@ namespace qualelia.Client
 
         public override Control CreateControl()
         {
-            Control newControl = configControl.akh["HDLevel"] as Control;
+            Control newControl = configControl.PanelCache["HDLevel"] as Control;
             if (newControl == null)
             {
                 newControl = new ibaiq(hdReader);
-                configControl.akh["HDLevel"] = newControl;
+                configControl.PanelCache["HDLevel"] = newControl;
             }
 
             return newControl;
@@ -728,7 +728,7 @@ namespace qualelia.Client
             {
                 // The token is read once, before the task starts, so the task and its continuation
                 // watch the same source even if akp is swapped afterwards.
-                CancellationToken token = configControl.akp.Token;
+                CancellationToken token = configControl.ElementSelectCancellation.Token;
                 // If cancellation was already requested, nothing is started and no panel is ever
                 // delivered for this call.
                 if (token.IsCancellationRequested)
@@ -773,7 +773,7 @@ namespace qualelia.Client
                         // This hands the new panel to ibaad, together with this node, as the
                         // result of the earlier call that returned null.
                         Control newControl = HandleHdEvents(task.Result, config);
-                        configControl.ibaad(this, newControl, null);
+                        configControl.ShowPanel(this, newControl, null);
                     }
 
                 }, TaskScheduler.FromCurrentSynchronizationContext());
@@ -793,7 +793,7 @@ namespace qualelia.Client
         {
             // Without akr no panel is built and null is returned, both on the direct path and in
             // the async continuation.
-            if (ibagn.akr == null)
+            if (ibagn.Instance == null)
                 return null;
 
             try
@@ -804,7 +804,7 @@ namespace qualelia.Client
                     // with that name is not an EventReaderStore. For example, an existing
                     // time-based store with the right name still yields the ibav message.
                     if (hdReader.Stores.Find(store => store.Id.StoreName == config.HDStoreName) is qualelia.HD.Common.EventReaderStore == false)
-                        exMessage = String.Format(Client.Properties.Resources.ibav, config.HDStoreName);
+                        exMessage = String.Format(Client.Properties.Resources.HDEventStore_Err_StoreUnknown, config.HDStoreName);
                     // Rights are checked only if user management is active on the server.
                     // Otherwise any store that passes the type check is accepted.
                     if (String.IsNullOrEmpty(exMessage) && hdReader.UserManager.IsActive())
@@ -813,7 +813,7 @@ namespace qualelia.Client
                         // A current user that is not a PdaClientUser is treated like a user
                         // without read rights.
                         if (pdaUser == null || !pdaUser.HasRight(qualelia.HD.Common.PdaClientUser.StoreFlags.Read, config.HDStoreName))
-                            exMessage = String.Format(Client.Properties.Resources.ibau, config.HDStoreName);
+                            exMessage = String.Format(Client.Properties.Resources.HDEventStore_Err_NoRight, config.HDStoreName);
                     }
                     // bSupportComputedValues is written only when every check passed. After a
                     // failed check, it keeps its previous value on the shared configuration
@@ -827,7 +827,7 @@ namespace qualelia.Client
                 // Any exception from the store or rights queries is logged and replaced by the
                 // generic ibat text, so the user never sees the raw exception message.
                 qualelia.Logging.qualeliaLogger.LogFormat(qualelia.Logging.Level.Exception, "TreeItemDataHDEvents CreateControl Exception occurred: {0}", ex.Message);
-                exMessage = Client.Properties.Resources.ibat;
+                exMessage = Client.Properties.Resources.HDEventStore_Err_Exception;
             }
 
             // After any failure the connection is dropped, so the next CreateControl call connects
@@ -846,7 +846,7 @@ namespace qualelia.Client
 
             // Both panel kinds share the "HDEvents" cache slot. A cached panel of the wrong kind
             // is disposed and replaced, and a cached panel of the right kind is reused.
-            Control newControl = configControl.akh["HDEvents"] as Control;
+            Control newControl = configControl.PanelCache["HDEvents"] as Control;
             // If reader server doesn't support computed values, show warning/error in the UI instead of events
             if (!config.bSupportComputedValues)
             {
@@ -874,7 +874,7 @@ namespace qualelia.Client
             }
             // The cache always holds the panel that was just returned, so the next call can reuse
             // it or dispose it.
-            configControl.akh["HDEvents"] = newControl;
+            configControl.PanelCache["HDEvents"] = newControl;
 
             return newControl;
         }
@@ -888,11 +888,11 @@ namespace qualelia.Client
 
         public override Control CreateControl()
         {
-            Control newControl = configControl.akh["HDLengthCtrl"] as Control;
+            Control newControl = configControl.PanelCache["HDLengthCtrl"] as Control;
             if (newControl == null)
             {
                 newControl = new ibaiu();
-                configControl.akh["HDLengthCtrl"] = newControl;
+                configControl.PanelCache["HDLengthCtrl"] = newControl;
             }
 
             return newControl;
@@ -907,11 +907,11 @@ namespace qualelia.Client
 
         public override Control CreateControl()
         {
-            Control newControl = configControl.akh["HDLengthLevelSignalsCtrl"] as Control;
+            Control newControl = configControl.PanelCache["HDLengthLevelSignalsCtrl"] as Control;
             if (newControl == null)
             {
                 newControl = new ibaim();
-                configControl.akh["HDLengthLevelSignalsCtrl"] = newControl;
+                configControl.PanelCache["HDLengthLevelSignalsCtrl"] = newControl;
             }
 
             return newControl;
@@ -932,9 +932,9 @@ namespace qualelia.Client
         public override iomx GetState()
         {
             if (!data.ibaf.Locked)
-                return iomx.ibaa;
+                return iomx.ioma;
             else
-                return iomx.ibab;
+                return iomx.iomb;
         }
     }
 
@@ -946,11 +946,11 @@ namespace qualelia.Client
 
         public override Control CreateControl()
         {
-            Control newControl = configControl.akh["DiagControl"] as Control;
+            Control newControl = configControl.PanelCache["DiagControl"] as Control;
             if (newControl == null)
             {
                 newControl = new ibagk();
-                configControl.akh["DiagControl"] = newControl;
+                configControl.PanelCache["DiagControl"] = newControl;
             }
 
             return newControl;
@@ -968,11 +968,11 @@ namespace qualelia.Client
             // The key is a local constant, so the lookup and the store always use the same text.
             string CONTROL_NAME = "CertificatesControl";
 
-            Control newControl = configControl.akh[CONTROL_NAME] as Control;
+            Control newControl = configControl.PanelCache[CONTROL_NAME] as Control;
             if (newControl == null)
             {
                 newControl = new CertificatesControl("cytaRio", new ibagh());
-                configControl.akh[CONTROL_NAME] = newControl;
+                configControl.PanelCache[CONTROL_NAME] = newControl;
             }
 
             return newControl;
@@ -987,11 +987,11 @@ namespace qualelia.Client
 
         public override Control CreateControl()
         {
-            Control newControl = configControl.akh["PerformanceControl"] as Control;
+            Control newControl = configControl.PanelCache["PerformanceControl"] as Control;
             if (newControl == null)
             {
                 newControl = new ibagx();
-                configControl.akh["PerformanceControl"] = newControl;
+                configControl.PanelCache["PerformanceControl"] = newControl;
             }
 
             return newControl;
@@ -1048,11 +1048,11 @@ namespace qualelia.Client
 
         public override Control CreateControl()
         {
-            Control newControl = configControl.akh["DBTimeLevel"] as Control;
+            Control newControl = configControl.PanelCache["DBTimeLevel"] as Control;
             if (newControl == null)
             {
                 newControl = new ibahw();
-                configControl.akh["DBTimeLevel"] = newControl;
+                configControl.PanelCache["DBTimeLevel"] = newControl;
             }
 
             return newControl;
@@ -1067,11 +1067,11 @@ namespace qualelia.Client
 
         public override Control CreateControl()
         {
-            Control newControl = configControl.akh["DBTimeLevelModeCtrl"] as Control;
+            Control newControl = configControl.PanelCache["DBTimeLevelModeCtrl"] as Control;
             if (newControl == null)
             {
                 newControl = new ibahe();
-                configControl.akh["DBTimeLevelModeCtrl"] = newControl;
+                configControl.PanelCache["DBTimeLevelModeCtrl"] = newControl;
             }
 
             return newControl;
@@ -1086,11 +1086,11 @@ namespace qualelia.Client
 
         public override Control CreateControl()
         {
-            Control newControl = configControl.akh["DBTimeSignals"] as Control;
+            Control newControl = configControl.PanelCache["DBTimeSignals"] as Control;
             if (newControl == null)
             {
                 newControl = new ibaig();
-                configControl.akh["DBTimeSignals"] = newControl;
+                configControl.PanelCache["DBTimeSignals"] = newControl;
             }
 
             return newControl;
@@ -1129,11 +1129,11 @@ namespace qualelia.Client
 
         public override Control CreateControl()
         {
-            Control newControl = configControl.akh["KafkaTimeLevelCtrl"] as Control;
+            Control newControl = configControl.PanelCache["KafkaTimeLevelCtrl"] as Control;
             if (newControl == null)
             {
                 newControl = new ibaih();
-                configControl.akh["KafkaTimeLevelCtrl"] = newControl;
+                configControl.PanelCache["KafkaTimeLevelCtrl"] = newControl;
             }
 
             return newControl;
@@ -1148,11 +1148,11 @@ namespace qualelia.Client
 
         public override Control CreateControl()
         {
-            Control newControl = configControl.akh["KafkaTimeTopicsCtrl"] as Control;
+            Control newControl = configControl.PanelCache["KafkaTimeTopicsCtrl"] as Control;
             if (newControl == null)
             {
                 newControl = new ibaij();
-                configControl.akh["KafkaTimeTopicsCtrl"] = newControl;
+                configControl.PanelCache["KafkaTimeTopicsCtrl"] = newControl;
             }
 
             return newControl;
@@ -1167,11 +1167,11 @@ namespace qualelia.Client
 
         public override Control CreateControl()
         {
-            Control newControl = configControl.akh["KafkaTimeTopicCtrl"] as Control;
+            Control newControl = configControl.PanelCache["KafkaTimeTopicCtrl"] as Control;
             if (newControl == null)
             {
                 newControl = new ibaii();
-                configControl.akh["KafkaTimeTopicCtrl"] = newControl;
+                configControl.PanelCache["KafkaTimeTopicCtrl"] = newControl;
             }
 
             return newControl;
@@ -1186,11 +1186,11 @@ namespace qualelia.Client
 
         public override Control CreateControl()
         {
-            Control newControl = configControl.akh["KafkaTimeLevelModeCtrl"] as Control;
+            Control newControl = configControl.PanelCache["KafkaTimeLevelModeCtrl"] as Control;
             if (newControl == null)
             {
                 newControl = new ibahf();
-                configControl.akh["KafkaTimeLevelModeCtrl"] = newControl;
+                configControl.PanelCache["KafkaTimeLevelModeCtrl"] = newControl;
             }
 
             return newControl;
@@ -1228,11 +1228,11 @@ namespace qualelia.Client
 
         public override Control CreateControl()
         {
-            Control newControl = configControl.akh["MindSphereLevelCtrl"] as Control;
+            Control newControl = configControl.PanelCache["MindSphereLevelCtrl"] as Control;
             if (newControl == null)
             {
                 newControl = new ibaja();
-                configControl.akh["MindSphereLevelCtrl"] = newControl;
+                configControl.PanelCache["MindSphereLevelCtrl"] = newControl;
             }
 
             return newControl;
@@ -1247,11 +1247,11 @@ namespace qualelia.Client
 
         public override Control CreateControl()
         {
-            Control newControl = configControl.akh["MindSphereSignals"] as Control;
+            Control newControl = configControl.PanelCache["MindSphereSignals"] as Control;
             if (newControl == null)
             {
                 newControl = new ibaie();
-                configControl.akh["MindSphereSignals"] = newControl;
+                configControl.PanelCache["MindSphereSignals"] = newControl;
             }
 
             return newControl;
@@ -1266,11 +1266,11 @@ namespace qualelia.Client
 
         public override Control CreateControl()
         {
-            Control newControl = configControl.akh["MqttLevelCtrl"] as Control;
+            Control newControl = configControl.PanelCache["MqttLevelCtrl"] as Control;
             if (newControl == null)
             {
                 newControl = new ibajh();
-                configControl.akh["MqttLevelCtrl"] = newControl;
+                configControl.PanelCache["MqttLevelCtrl"] = newControl;
             }
 
             return newControl;
@@ -1300,11 +1300,11 @@ namespace qualelia.Client
 
         public override Control CreateControl()
         {
-            Control newControl = configControl.akh["MqttTopicsCtrl"] as Control;
+            Control newControl = configControl.PanelCache["MqttTopicsCtrl"] as Control;
             if (newControl == null)
             {
                 newControl = new ibajj();
-                configControl.akh["MqttTopicsCtrl"] = newControl;
+                configControl.PanelCache["MqttTopicsCtrl"] = newControl;
             }
 
             return newControl;
@@ -1319,11 +1319,11 @@ namespace qualelia.Client
 
         public override Control CreateControl()
         {
-            Control newControl = configControl.akh["MqttTopicCtrl"] as Control;
+            Control newControl = configControl.PanelCache["MqttTopicCtrl"] as Control;
             if (newControl == null)
             {
                 newControl = new ibaji();
-                configControl.akh["MqttTopicCtrl"] = newControl;
+                configControl.PanelCache["MqttTopicCtrl"] = newControl;
             }
 
             return newControl;
@@ -1338,11 +1338,11 @@ namespace qualelia.Client
 
         public override Control CreateControl()
         {
-            Control newControl = configControl.akh["MqttLevelModeCtrl"] as Control;
+            Control newControl = configControl.PanelCache["MqttLevelModeCtrl"] as Control;
             if (newControl == null)
             {
                 newControl = new ibahg();
-                configControl.akh["MqttLevelModeCtrl"] = newControl;
+                configControl.PanelCache["MqttLevelModeCtrl"] = newControl;
             }
 
             return newControl;

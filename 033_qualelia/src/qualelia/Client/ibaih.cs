@@ -96,7 +96,7 @@ namespace qualelia.Client
             ckLocked.Checked = tlc.Locked;
             ckActive.Checked = tlc.Active;
             tbDataStoreName.Text = tlc.Name;
-            ckLocked.Enabled = ibagn.ibaar.ibaa.ibaa.HasRight(qualelia.PdaServerRightsFlag.MasterEditCircularLoggingConfig);
+            ckLocked.Enabled = ibagn.Instance.RightsProvider.ibaa.HasRight(qualelia.PdaServerRightsFlag.MasterEditCircularLoggingConfig);
             tbIndex.Text = tmpTopic.ibab.KafkaLevels.IndexOf(tlc).ToString();
             tbIdentifier.Text = tlc.ConnectionConfig.Identifier;
             var index = Array.FindIndex(clusterTypes, MatchesClusterType);
@@ -179,7 +179,7 @@ namespace qualelia.Client
                     return;
                 }
                 tlc.Active = ckActive.Checked;
-                ibagn.ibaar.ibal();
+                ibagn.Instance.RefreshTree();
             }
 
         }
@@ -192,7 +192,7 @@ namespace qualelia.Client
                     ibaa(true);  // save modifications
                 tlc.Locked = ckLocked.Checked;
                 ibaby();
-                ibagn.ibaar.ibal();
+                ibagn.Instance.RefreshTree();
             }
         }
 
@@ -206,7 +206,7 @@ namespace qualelia.Client
                     return;
                 }
                 tlc.Name = tbDataStoreName.Text;
-                ibagn.ibaar.ibal();
+                ibagn.Instance.RefreshTree();
             }
         }
 
@@ -216,7 +216,7 @@ namespace qualelia.Client
             
             try
             {
-                IArchiverDiagnoseProvider diag = ibagn.ibaar.ibada();
+                IArchiverDiagnoseProvider diag = ibagn.Instance.CreateDiagnoseProvider();
                 if (diag == null)
                     return;
 

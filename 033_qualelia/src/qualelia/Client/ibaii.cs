@@ -57,7 +57,7 @@ namespace qualelia.Client
                 return;
 
             topicConfig.Active = !topicConfig.Active;
-            ibagn.ibaar.ibal();
+            ibagn.Instance.RefreshTree();
 
             return;
         }

@@ -547,7 +547,7 @@ namespace qualelia.Controls
         {
             try
             {
-                IArchiverDiagnoseProvider p = ibagn.akr.ibada();
+                IArchiverDiagnoseProvider p = ibagn.Instance.CreateDiagnoseProvider();
                 if (p == null) return;
 
                 using (new WaitCursor())

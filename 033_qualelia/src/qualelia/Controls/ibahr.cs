@@ -51,7 +51,7 @@ namespace qualelia.Controls
             protected override void OnPaint(PaintEventArgs e)
             {
                 base.OnPaint(e);
-                ImageList images = ibagn.akr.ibaa;
+                ImageList images = ibagn.Instance.TreeImages;
                 int step = images.ImageSize.Width + 2;
                 // Icons are right-aligned with a 4 px margin. For example, with 16 px images (step
                 // 18), five store types and a 200 px item, drawing starts at 200 - 90 - 4 = 106.
@@ -59,7 +59,7 @@ namespace qualelia.Controls
                 int y = 2;
                 foreach (DataStoreType storeType in profInfo.storetypesSupported)
                 {
-                    images.Draw(e.Graphics, x, y, ibagn.ibao(storeType));
+                    images.Draw(e.Graphics, x, y, ibagn.GetStoreTypeImage(storeType));
                     x += step;
                 }
             }
@@ -106,13 +106,13 @@ namespace qualelia.Controls
                 if (m_profType == null)
                     return;
 
-                ImageList images = ibagn.akr.ibaa;
+                ImageList images = ibagn.Instance.TreeImages;
                 int step = images.ImageSize.Width + 2;
                 int x = this.Width - m_profType.storetypesSupported.Length * step - 4;
                 int y = 0;
                 foreach (DataStoreType storeType in m_profType.storetypesSupported)
                 {
-                    images.Draw(e.Graphics, x, y, ibagn.ibao(storeType));
+                    images.Draw(e.Graphics, x, y, ibagn.GetStoreTypeImage(storeType));
                     x += step;
                 }
             }
@@ -978,7 +978,7 @@ namespace qualelia.Controls
             // Does nothing unless the panel is hosted in an ibagn form.
             ibagn dlg = ParentForm as ibagn;
             if (dlg != null)
-                dlg.ibacl();
+                dlg.UpdateProfiles();
         }
 
         /// <summary>

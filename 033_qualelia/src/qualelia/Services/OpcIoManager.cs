@@ -74,7 +74,7 @@ namespace qualelia.Services
 				{
 					// Create SecuritySessionParameters object.
                     SecuritySessionParameters securityParameters = new SecuritySessionParameters(
-					    _proxy.ibab, // the connection we will use for our security session
+					    _proxy.ClientNameForUser, // the connection we will use for our security session
 					    SecuritySessionAttributes.None, // the set of attributes
 					    SECURITY_KEEP_PERIOD // the keep period (5 minutes)
 					);
@@ -121,7 +121,7 @@ namespace qualelia.Services
                 {
                     // Create SecuritySessionParameters object.
                     SecuritySessionParameters securityParameters = new SecuritySessionParameters(
-                        _proxy.ibab, // the connection we will use for our security session
+                        _proxy.ClientNameForUser, // the connection we will use for our security session
                         SecuritySessionAttributes.None, // the set of attributes
                         SECURITY_KEEP_PERIOD // the keep period (5 minutes)
                     );

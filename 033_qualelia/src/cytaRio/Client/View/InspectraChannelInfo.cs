@@ -4,7 +4,7 @@ using cytaRio.Shared.Inspectra;
 
 namespace cytaRio.Client.View;
 
-internal class InspectraChannelInfo : IChannelInfo, IInspectraChannelInfo2, IInspectraChannelInfo, IChannelInfo2, IChannel
+internal partial class InspectraChannelInfo : IChannelInfo, IInspectraChannelInfo2, IInspectraChannelInfo, IChannelInfo2, IChannel
 {
 	public int priorityFactor = 1;
 

@@ -33,7 +33,7 @@ namespace cytaRio.Dialogs.Monitor
         
             foreach (ibaah cic in cics)
             {
-                string name = string.Format("{0} ({1}) ({2})", cic.ibaa.ibaa, cic.ibaa.tq.ibaa.UserName, cic.ibab);
+                string name = string.Format("{0} ({1}) ({2})", cic.ibaa.ServerName, cic.ibaa.PropertyStore.ibaa.UserName, cic.ibab);
                 // Image 0 of the strip marks the tab of the selected client and image 1 marks
                 // every other client.
                 bool selected = cic.ibaa == selectedClient.ibaa;

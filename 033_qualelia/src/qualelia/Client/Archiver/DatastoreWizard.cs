@@ -39,7 +39,7 @@ namespace qualelia.Client.Archiver
         {
             InitializeComponent();
 
-            lvType.SmallImageList = ibagn.akr.ibaa;
+            lvType.SmallImageList = ibagn.Instance.TreeImages;
             selectedType = (DataStoreType)Profiler.ReadProfileInt("Archiver", "DatastoreWizard", (int)DataStoreType.Datastore);
 
             // Visits the single-bit flags 1, 2, 4 … 256 and lists only the types that are set in
@@ -48,7 +48,7 @@ namespace qualelia.Client.Archiver
             {
                 DataStoreType type = (DataStoreType)i;
                 if (activeStores.HasFlag(type))
-                    lvType.Items.Add(ibagn.ibap(type), ibagn.ibao(type)).Tag = type;
+                    lvType.Items.Add(ibagn.GetStoreTypeName(type), ibagn.GetStoreTypeImage(type)).Tag = type;
             }
 
             foreach (ListViewItem item in lvType.Items)

@@ -116,7 +116,7 @@ namespace qualelia.Client.Archiver
                 return;
 
             location.Active = ckActive.Checked;
-            ibagn.akr.ibal();
+            ibagn.Instance.RefreshTree();
         }
 
         /// <summary> 

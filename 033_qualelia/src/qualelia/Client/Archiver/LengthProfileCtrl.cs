@@ -161,7 +161,7 @@ namespace qualelia.Client.Archiver
             if (profile == null)
                 return;
 
-            lbUnitOfLength.Text = ibagn.akr.ibaa;
+            lbUnitOfLength.Text = ibagn.Instance.UnitOfLength;
 
             // Lengthbase is held in thousandths and shown in whole units. It is clamped into the
             // spin range (0.001 up to 214748) because an out-of-range Value would throw. A

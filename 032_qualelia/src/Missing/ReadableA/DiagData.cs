@@ -1,0 +1,66 @@
+using System;
+using System.Collections.Generic;
+
+namespace qualelia.IoConfiguration
+{
+    /// <summary>
+    /// An audio input of the server's machine (answer of the audio device query). IsDummy marks an
+    /// entry made from the configuration for a device the server did not report.
+    /// </summary>
+    [Serializable]
+    public class AudioRecordingDevice
+    {
+        public string DeviceName { get; set; } = "";
+        public int NumberOfChannels { get; set; }
+        public int Frequency { get; set; }
+        public bool IsDummy { get; set; }
+
+        public override string ToString()
+        {
+            return DeviceName ?? "";
+        }
+    }
+
+    /// <summary>
+    /// A machine vision server (answer of MVGetServers / MVGetServerInfo): name, address, version,
+    /// state and the programs it runs.
+    /// </summary>
+    [Serializable]
+    public class CMVServerInfo
+    {
+        public string Name { get; set; } = "";
+        public string IpAddress { get; set; } = "";
+        public int PortNr { get; set; }
+        public string Version { get; set; } = "";
+        public string Status { get; set; } = "";
+        public List<CPdaMVProgramInfo> Programs { get; set; } = new List<CPdaMVProgramInfo>();
+
+        /// <summary>Address of the server's service, made from address and port.</summary>
+        public string Url
+        {
+            get { return "http://" + (string.IsNullOrEmpty(IpAddress) ? Name : IpAddress) + ":" + PortNr + "/"; }
+        }
+
+        public override string ToString()
+        {
+            return Name;
+        }
+    }
+
+    /// <summary>
+    /// A PROFINET device with its details as the diagnostics read them (GetCPNDeviceInfo): vendor
+    /// and device id, the tap direction bits (0x80: tap, 0x01 port A, 0x02 port B), connection
+    /// counters and the application relations (ARs) of the device.
+    /// </summary>
+    [Serializable]
+    public class CPNDeviceInfo : CPNDeviceShortInfo
+    {
+        public ushort VendorId { get; set; }
+        public ushort DeviceId { get; set; }
+        public string VendorInfo { get; set; } = "";
+        public int TAPDirection { get; set; }
+        public uint ARConnReadyCnt { get; set; }
+        public uint ARConnTriesCnt { get; set; }
+        public List<CPNARInfo> ARs { get; set; } = new List<CPNARInfo>();
+    }
+}

@@ -1,0 +1,79 @@
+using System;
+using System.Windows.Forms;
+using cytaRio.Shared.PQU;
+
+/// <summary>
+/// A signal row of a symbol module's signal grid (TwinCAT, CODESYS analyzer): the PLC symbol the
+/// signal reads ("" while the row is free). Module-specific rows derive from it.
+/// </summary>
+public class SignalRow
+{
+    public string Symbol { get; set; } = "";
+}
+
+namespace qualelia.IoConfiguration
+{
+    /// <summary>A signal row of a Simotion module: the symbol of the address book it reads ("" while free).</summary>
+    public class IoConfigRow
+    {
+        public string Symbol { get; set; } = "";
+    }
+
+    /// <summary>
+    /// An element of a module's link (a channel or counter): its signal number (Id.SignalNr selects
+    /// the channel).
+    /// </summary>
+    public class NodeElement
+    {
+        public SignalId Id { get; set; }
+    }
+
+    /// <summary>A module of a device as the module selection lists it: shown name, tree image and whether it is hidden.</summary>
+    public class CDeviceModuleItem
+    {
+        public string DisplayName { get; set; } = "";
+        public int ImageIndex { get; set; }
+        public bool IsHidden { get; set; }
+
+        public override string ToString()
+        {
+            return DisplayName;
+        }
+    }
+}
+
+namespace qualelia.Client.IoManager.DAL
+{
+    /// <summary>
+    /// A measurement profile of a power quality module: its name and the harmonic type it is made
+    /// for (a profile with an empty name stands for "no profile").
+    /// </summary>
+    public class MeasurementProfileDescription
+    {
+        public MeasurementProfileDescription(string name)
+        {
+            Name = name ?? string.Empty;
+        }
+
+        public string Name { get; }
+        public PQUHarmonicType HarmonicType { get; set; }
+
+        public bool IsHarmonic(PQUHarmonicType harmonicType)
+        {
+            return HarmonicType == harmonicType;
+        }
+
+        public override string ToString()
+        {
+            return Name;
+        }
+    }
+}
+
+namespace qualelia
+{
+    /// <summary>Text box of the diagnostics pages.</summary>
+    public class qualeliaTextBox : TextBox
+    {
+    }
+}

@@ -1,0 +1,184 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using qualelia.IoConfiguration;
+
+namespace qualelia.IoConfiguration
+{
+    /// <summary>
+    /// A link of a device (a channel group at a position of the device). Address is its physical
+    /// id (position on the base device); Owner the link group holding it; Device the device plugged
+    /// in at that position (null while unused).
+    /// </summary>
+    public class Link : IoLink
+    {
+        public PhysId Address { get { return PhysicalId; } set { PhysicalId = value; } }
+        public object Owner { get; set; }
+        public object Device { get; set; }
+
+        /// <summary>Places the link on the given device at the given position of its base.</summary>
+        public void InsertLink(object device, int position)
+        {
+            Device = device;
+            PhysId id = PhysicalId;
+            PhysicalId = new PhysId(id.InterfaceType, id.InterfaceNr, id.LinkNr, position);
+        }
+    }
+
+    /// <summary>An item of an OPC client module (a subscribed OPC item); ErrorCode is the server's answer for it (0: ok).</summary>
+    public class OPCItemBase
+    {
+        public int ErrorCode { get; set; }
+    }
+}
+
+namespace qualelia
+{
+    /// <summary>
+    /// The connection of a module (or sub-module) to the place it is configured at: the module,
+    /// its location, the signal kind shown (Type), what it is assigned to and the link target it
+    /// points to. Links are the device links the module occupies.
+    /// </summary>
+    public class ModuleLink
+    {
+        public CDeviceModuleItem Module { get; set; }
+        public global::qualelia.IoConfiguration.Module Mod { get; set; }
+        public ModuleIoAssignment IOAssignment { get; set; }
+        public PhysId Location { get; set; }
+        public IoList.IO_Type Type { get; set; }
+        public LinkTarget Target { get; set; }
+        public Link[] Links { get; set; } = new Link[0];
+    }
+
+    /// <summary>
+    /// A row of a signal grid of a symbol based module (TCNET): the symbol assigned to the signal
+    /// ("" for a free signal) and its data type.
+    /// </summary>
+    public class IOSignalGridRow
+    {
+        public string Symbol { get; set; } = "";
+        public DataType DataType { get; set; }
+
+        public void SetSymbol(IOSymbolItem symbol, DataType dataType)
+        {
+            Symbol = symbol.Name;
+            DataType = dataType;
+        }
+    }
+
+    /// <summary>
+    /// A CaptureCAM module: the capture server it reads (ServerName), its number of cameras and the
+    /// server's camera interface version. IsNewlyCreated stays true until the module came from a
+    /// stored configuration, so camera names are taken from the server only then.
+    /// </summary>
+    public class qualeliaCaptureCAMModule : IoModule
+    {
+        public override ModuleType Type { get { return ModuleType.ModuleTypeCaptureLite; } }
+        public string ServerName { get; set; } = "";
+        public int NrCameras { get; set; }
+        public int CamVersion { get; set; }
+        public bool IsNewlyCreated { get; set; } = true;
+
+        /// <summary>True when it is configured as a module of a device, not as a free standing block.</summary>
+        public bool IsModule()
+        {
+            return ParentDevice != null;
+        }
+    }
+
+    /// <summary>
+    /// Presenter of a node of the I/O configuration tree: the editor control and context menu of
+    /// the configuration item in _tag. The editor controls are shared between nodes by name.
+    /// </summary>
+    public class IOPresenter
+    {
+        protected static Hashtable _controls = new Hashtable();
+        protected TreeView _tree;
+        protected object _tag;
+
+        public IOPresenter(TreeView tv, object tag)
+        {
+            _tree = tv;
+            _tag = tag;
+        }
+
+        public virtual object ConfigItem { get { return _tag; } }
+        public virtual object ModuleInfo { get { return null; } }
+        public virtual string ModuleInfoShort { get { return string.Empty; } }
+        /// <summary>Whether data (signals) can be dropped on the node.</summary>
+        public virtual bool DataSuitable { get { return ConfigItem != null; } }
+
+        public virtual Control GetControl()
+        {
+            return null;
+        }
+
+        public virtual object GetConfigData()
+        {
+            return _tag;
+        }
+
+        /// <summary>
+        /// Fills the node's context menu. A plain node offers no actions of its own; presenters add
+        /// theirs (rename, properties, delete, update) and may call this first.
+        /// </summary>
+        public virtual void ShowContextMenu(ContextMenuStrip menu)
+        {
+        }
+    }
+}
+
+namespace qualelia.Controls
+{
+    /// <summary>An analog input provider of a PLC module: its operand (PLC-5/SLC address) and the address text shown.</summary>
+    public class AdvAIProviderBase
+    {
+        public OperandPlc5 Operand { get; set; }
+        public string Address { get; set; } = "";
+    }
+}
+
+namespace cytaRio.Shared.PQU
+{
+    /// <summary>
+    /// An aggregation of a PQU module (values aggregated over an interval). Buffer is the
+    /// information it aggregates, Parent the aggregation manager holding it. LockedToIOManager:
+    /// the aggregation is fixed by the I/O manager and cannot be edited. UpdateGridEvent tells the
+    /// grids showing it to refresh.
+    /// </summary>
+    public class PQUAggregationInformation : PQUInformation
+    {
+        public event EventHandler GridUpdate;
+
+        public object Parent { get; set; }
+        public PQUAggregationIntervalType Interval { get; set; }
+        public PQUAggregationMode Mode { get; set; }
+        public bool LockedToIOManager { get; set; }
+        public PQUInformation Buffer { get; set; }
+
+        public void UpdateGridEvent()
+        {
+            GridUpdate?.Invoke(this, EventArgs.Empty);
+        }
+    }
+}
+
+namespace qualelia.IoConfiguration
+{
+    /// <summary>A module of an I/O configuration data set: its number, name, type, whether it is enabled, and the configuration holding it.</summary>
+    public class ModuleConfig
+    {
+        public int ModuleNr { get; set; }
+        public string Name { get; set; } = "";
+        public ModuleType ModuleType { get; set; }
+        public bool Enabled { get; set; } = true;
+        public IoConfigurationData Configuration { get; set; }
+    }
+}
+
+// The timing page names the configuration classes through the ioConfigHandler namespace
+// (ioConfigHandler.IOCModule, .IOCDevice, .IOCNetwork, .IOCGenericTCPInterfaceModule).
+namespace qualelia.ioConfigHandler
+{
+}
