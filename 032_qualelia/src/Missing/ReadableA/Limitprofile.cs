@@ -1,4 +1,3 @@
-global using iocavq = qualelia.Processing.SignalOperations.Limitprofile;
 using System;
 using System.Globalization;
 using System.Xml;
