@@ -24,8 +24,8 @@ internal class iomwk : iomwj
         qualelia.Utility.Controls.Grid.Dig512SignalGrid grid = new qualelia.Utility.Controls.Grid.Dig512SignalGrid();
         // Views created later are hooked when they register and unhooked when they go, so dropped
         // views keep no handlers.
-        grid.ioma += new DevExpress.XtraGrid.ViewOperationEventHandler(this.OnViewRegistered);
-        grid.iomb += new DevExpress.XtraGrid.ViewOperationEventHandler(this.OnViewUnregistered);
+        grid.ViewRegistered += new DevExpress.XtraGrid.ViewOperationEventHandler(this.OnViewRegistered);
+        grid.ViewRemoved += new DevExpress.XtraGrid.ViewOperationEventHandler(this.OnViewUnregistered);
         return grid;
     }
 

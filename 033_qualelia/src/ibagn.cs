@@ -223,7 +223,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 		rightsProvider = server.PropertyStore;
 
 		// rights
-		var writeRights = rightsProvider.ibaa.HasRight(PdaServerRightsFlag.WriteDataStorageConfiguration);
+		var writeRights = rightsProvider.ibaa.HasRight(PdaServerRightsFlag.SetNewDataStoreConfig);
 		// The dialog is read-only without the write right or when the server configuration is from
 		// an incompatible version. The incompatible case already showed its own warning, so the
 		// read-only warning below is shown only when the version is fine.
@@ -915,7 +915,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 		{
 			Crownwood.DotNetMagic.Controls.Node node = nodes[num++];
 			this.UpdateLevelNode(node, hdl);
-			if (hdl.StoreType == DataStoreType.HdLengthArchiver)
+			if (hdl.StoreType == DataStoreType.HdLength)
 			{
 				HDMeasuringLocation hdml = null;
 				if (tree.SelectedNode != null)
@@ -1089,23 +1089,23 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 	{
 		switch (storeType)
 		{
-			case DataStoreType.HdLengthArchiver:
+			case DataStoreType.HdLength:
 				return ibai.ibaax;
-			case DataStoreType.HdTimeArchiver:
+			case DataStoreType.HdTime:
 				return ibai.ibaas;
-			case DataStoreType.HdEventArchiver:
+			case DataStoreType.HdEvent:
 				return ibai.ibaat;
-			case DataStoreType.Qdr:
+			case DataStoreType.Normal:
 				return ibai.ibav;
-			case DataStoreType.TableBased:
+			case DataStoreType.Qdr:
 				return ibai.ibaah;
-			case DataStoreType.DBTimeArchiver:
+			case DataStoreType.DbTime:
 				return ibai.ibaay;
-			case DataStoreType.KafkaTimeArchiver:
+			case DataStoreType.KafkaTime:
 				return ibai.ibaaz;
-			case DataStoreType.MindSphereTimeArchiver:
+			case DataStoreType.MindSphereTime:
 				return ibai.ibabb;
-			case DataStoreType.MqttTimeArchiver:
+			case DataStoreType.Mqtt:
 				return ibai.ibabd;
 			default:
 				return 0;
@@ -1116,23 +1116,23 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 	{
 		switch (storeType)
 		{
-			case DataStoreType.HdLengthArchiver:
+			case DataStoreType.HdLength:
 				return ibalm.ibaa("HdLengthDatastore");
-			case DataStoreType.HdTimeArchiver:
+			case DataStoreType.HdTime:
 				return ibalm.ibaa("HdTimeDatastore");
-			case DataStoreType.HdEventArchiver:
+			case DataStoreType.HdEvent:
 				return ibalm.ibaa("HdEventDatastore");
-			case DataStoreType.Qdr:
+			case DataStoreType.Normal:
 				return ibalm.ibaa("NormalDatastore");
-			case DataStoreType.TableBased:
+			case DataStoreType.Qdr:
 				return ibalm.ibaa("QdrDatastore");
-			case DataStoreType.DBTimeArchiver:
+			case DataStoreType.DbTime:
 				return ibalm.ibaa("DBTimeDatastore");
-			case DataStoreType.KafkaTimeArchiver:
+			case DataStoreType.KafkaTime:
 				return ibalm.ibaa("KafkaTimeDatastore");
-			case DataStoreType.MindSphereTimeArchiver:
+			case DataStoreType.MindSphereTime:
 				return ibalm.ibaa("MindSphereTimeDataStore");
-			case DataStoreType.MqttTimeArchiver:
+			case DataStoreType.Mqtt:
 				return ibalm.ibaa("MqttTimeDatastore");
 			default:
 				return storeType.ToString();
@@ -1460,19 +1460,19 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 			Crownwood.DotNetMagic.Controls.Node node5 = new Crownwood.DotNetMagic.Controls.Node(hdarchiverLevelConfiguration.Name, this.GetLevelImage(hdarchiverLevelConfiguration));
 			node5.OverlayImageIndex = this.GetOverlayImage(hdarchiverLevelConfiguration);
 			node5.Tag = new ibakk(this, new ibagr(ioConfig, config, hdarchiverLevelConfiguration), hdReader);
-			if (hdarchiverLevelConfiguration.StoreType == DataStoreType.HdTimeArchiver)
+			if (hdarchiverLevelConfiguration.StoreType == DataStoreType.HdTime)
 			{
 				Crownwood.DotNetMagic.Controls.Node node18 = new Crownwood.DotNetMagic.Controls.Node(ibalm.ibaa("ArchiverSignals"), ibai.ibaw);
 				node18.Tag = new ibajx(this, new ibagr(ioConfig, config, hdarchiverLevelConfiguration));
 				node5.Nodes.Add(node18);
 			}
-			else if (hdarchiverLevelConfiguration.StoreType == DataStoreType.HdEventArchiver)
+			else if (hdarchiverLevelConfiguration.StoreType == DataStoreType.HdEvent)
 			{
 				Crownwood.DotNetMagic.Controls.Node node19 = new Crownwood.DotNetMagic.Controls.Node(ibalm.ibaa("HDEvents"), ibai.ibaau);
 				node19.Tag = new ibakl(this, new ibagr(ioConfig, config, hdarchiverLevelConfiguration), hdReader);
 				node5.Nodes.Add(node19);
 			}
-			else if (hdarchiverLevelConfiguration.StoreType == DataStoreType.HdLengthArchiver)
+			else if (hdarchiverLevelConfiguration.StoreType == DataStoreType.HdLength)
 			{
 				HDLengthArchiverLevelConfiguration hdlengthArchiverLevelConfiguration = hdarchiverLevelConfiguration as HDLengthArchiverLevelConfiguration;
 
@@ -2218,7 +2218,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 	{
 		if (config.HasLockedLevels())
 		{
-			if (this.rightsProvider.ibaa.HasRight(PdaServerRightsFlag.UnlockDataStorage))
+			if (this.rightsProvider.ibaa.HasRight(PdaServerRightsFlag.ChangeLockedDataStores))
 			{
 				bool yes = (MessageBox.Show(this, ibalm.ibaa("ErrCommandNotAllowedAskUnlockDataStores"), Text, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes);
 				if (!yes)
@@ -2650,7 +2650,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 	private bool ConfirmClose()
 	{
 		ApplyActivePanel();
-		bool writeRights = this.rightsProvider.ibaa.HasRight(PdaServerRightsFlag.WriteDataStorageConfiguration);
+		bool writeRights = this.rightsProvider.ibaa.HasRight(PdaServerRightsFlag.SetNewDataStoreConfig);
 		// Only asks about unapplied changes when they could actually be applied: connected, with
 		// write right, editable, and not in simulation.
 		if (this.Server.Connected && writeRights && !this.isReadOnly && !this.SimulationMode && this.IsConfigurationModified())
@@ -2828,8 +2828,8 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 		config.CountActiveLicenses(dataStoreLicenses, logicStoreLicenses, out int datastores, out int logicStores);
 
 		DataStoreType active = allTypes
-			? (DataStoreType.Qdr | DataStoreType.TableBased | DataStoreType.HdTimeArchiver | DataStoreType.HdEventArchiver | DataStoreType.HdLengthArchiver
-				| DataStoreType.DBTimeArchiver | DataStoreType.KafkaTimeArchiver | DataStoreType.MindSphereTimeArchiver | DataStoreType.MqttTimeArchiver)
+			? (DataStoreType.Normal | DataStoreType.Qdr | DataStoreType.HdTime | DataStoreType.HdEvent | DataStoreType.HdLength
+				| DataStoreType.DbTime | DataStoreType.KafkaTime | DataStoreType.MindSphereTime | DataStoreType.Mqtt)
 			: 0;
 		//add the licensed types
 		foreach (DataStoreType y in Enum.GetValues(typeof(DataStoreType)))
@@ -2838,7 +2838,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 
 		// Only one table-based (QDR) level can exist, so that type is removed once one is present.
 		if (this.config.QdrLevel != null)
-			active &= ~DataStoreType.TableBased;
+			active &= ~DataStoreType.Qdr;
 
 		DataStoreType selectedType;
 		using (ibain dialog = new ibain(active, datastores, dataStoreLicenses, logicStores, logicStoreLicenses))
@@ -2852,31 +2852,31 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 		string text2 = "";
 		switch (selectedType)
 		{
-			case DataStoreType.Qdr:
+			case DataStoreType.Normal:
 				text2 = this.AddStandardLevel();
 				break;
-			case DataStoreType.TableBased:
+			case DataStoreType.Qdr:
 				text2 = this.AddQdrLevel();
 				break;
-			case DataStoreType.HdTimeArchiver:
+			case DataStoreType.HdTime:
 				text2 = this.AddHdTimeLevel();
 				break;
-			case DataStoreType.HdEventArchiver:
+			case DataStoreType.HdEvent:
 				text2 = this.AddHdEventLevel();
 				break;
-			case DataStoreType.HdLengthArchiver:
+			case DataStoreType.HdLength:
 				text2 = this.AddHdLengthLevel();
 				break;
-			case DataStoreType.DBTimeArchiver:
+			case DataStoreType.DbTime:
 				text2 = this.AddDbTimeLevel();
 				break;
-			case DataStoreType.KafkaTimeArchiver:
+			case DataStoreType.KafkaTime:
 				text2 = this.AddKafkaLevel();
 				break;
-			case DataStoreType.MindSphereTimeArchiver:
+			case DataStoreType.MindSphereTime:
 				text2 = this.AddMindSphereLevel();
 				break;
-			case DataStoreType.MqttTimeArchiver:
+			case DataStoreType.Mqtt:
 				text2 = this.AddMqttLevel();
 				break;
 		}
@@ -2900,7 +2900,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 		{
 			node.Expand();
 
-			if (selectedType == DataStoreType.TableBased || selectedType == DataStoreType.HdLengthArchiver)
+			if (selectedType == DataStoreType.Qdr || selectedType == DataStoreType.HdLength)
 			{
 				if (node.Nodes.Count > 0)
 					node.Nodes[0].Expand();
@@ -2930,7 +2930,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 
 		if (config.GetProfile(textLength) == null)
 		{
-			Profile profile = Profile.CreateProfile(textLength, qualelia.Server.Archiver.ProfileType.LengthArchiver, false);
+			Profile profile = Profile.CreateProfile(textLength, qualelia.Server.Archiver.ProfileType.Length, false);
 			profile.TimeBased = false;
 			profile.LengthBased = true;
 			// Lengthbase is 1000 for every auto-created profile.
@@ -2942,7 +2942,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 		string text2 = "1" + UnitOfLength + " + As is";
 		if (config.GetProfile(text2) == null)
 		{
-			Profile profile2 = Profile.CreateProfile(text2, qualelia.Server.Archiver.ProfileType.LengthArchiver, false);
+			Profile profile2 = Profile.CreateProfile(text2, qualelia.Server.Archiver.ProfileType.Length, false);
 			profile2.TimeBased = true;
 			profile2.LengthBased = true;
 			profile2.Lengthbase = 1000f;
@@ -2967,7 +2967,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 		int num = 0;
 		foreach (HDArchiverLevelConfiguration hdarchiverLevelConfiguration2 in config.HDLevels)
 		{
-			if (hdarchiverLevelConfiguration2.StoreType == DataStoreType.HdTimeArchiver)
+			if (hdarchiverLevelConfiguration2.StoreType == DataStoreType.HdTime)
 			{
 				num++;
 			}
@@ -2985,7 +2985,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 		int num = 0;
 		foreach (HDArchiverLevelConfiguration hdarchiverLevelConfiguration2 in config.HDLevels)
 		{
-			if (hdarchiverLevelConfiguration2.StoreType == DataStoreType.HdEventArchiver)
+			if (hdarchiverLevelConfiguration2.StoreType == DataStoreType.HdEvent)
 			{
 				num++;
 			}
@@ -3036,7 +3036,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 		int num = 0;
 		foreach (HDArchiverLevelConfiguration hdArchiverLevelConfiguration2 in config.HDLevels)
 		{
-			if (hdArchiverLevelConfiguration2.StoreType == DataStoreType.HdLengthArchiver)
+			if (hdArchiverLevelConfiguration2.StoreType == DataStoreType.HdLength)
 			{
 				num++;
 			}
@@ -3054,7 +3054,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 		int num = 0;
 		foreach (DBLevelConfiguration hdarchiverLevelConfiguration2 in config.DBLevels)
 		{
-			if (hdarchiverLevelConfiguration2.StoreType == DataStoreType.DBTimeArchiver)
+			if (hdarchiverLevelConfiguration2.StoreType == DataStoreType.DbTime)
 			{
 				num++;
 			}
@@ -3072,7 +3072,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 		int num = 0;
 		foreach (KafkaLevelConfiguration hdarchiverLevelConfiguration2 in config.KafkaLevels)
 		{
-			if (hdarchiverLevelConfiguration2.StoreType == DataStoreType.KafkaTimeArchiver)
+			if (hdarchiverLevelConfiguration2.StoreType == DataStoreType.KafkaTime)
 			{
 				num++;
 			}
@@ -3090,7 +3090,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 		int num = 0;
 		foreach (MindSphereLevelConfiguration mindarchiverLevelConfiguration2 in config.MindSphereLevels)
 		{
-			if (mindarchiverLevelConfiguration2.StoreType == DataStoreType.MindSphereTimeArchiver)
+			if (mindarchiverLevelConfiguration2.StoreType == DataStoreType.MindSphereTime)
 			{
 				num++;
 			}
@@ -3108,7 +3108,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 		int num = 0;
 		foreach (MqttLevelConfiguration mdServerarchiverLevelConfiguration2 in config.MqttLevels)
 		{
-			if (mdServerarchiverLevelConfiguration2.StoreType == DataStoreType.MqttTimeArchiver)
+			if (mdServerarchiverLevelConfiguration2.StoreType == DataStoreType.Mqtt)
 			{
 				num++;
 			}
@@ -3452,13 +3452,13 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 		HDArchiverLevelConfiguration archiverLevelConfiguration = null;
 		switch (level.StoreType)
 		{
-			case DataStoreType.HdTimeArchiver:
+			case DataStoreType.HdTime:
 				archiverLevelConfiguration = new HDTimeArchiverLevelConfiguration();
 				break;
-			case DataStoreType.HdEventArchiver:
+			case DataStoreType.HdEvent:
 				archiverLevelConfiguration = new HDEventArchiverLevelConfiguration();
 				break;
-			case DataStoreType.HdLengthArchiver:
+			case DataStoreType.HdLength:
 				archiverLevelConfiguration = new HDLengthArchiverLevelConfiguration();
 				break;
 		}
@@ -3529,7 +3529,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 		DBLevelConfiguration newL = null;
 		switch (level.StoreType)
 		{
-			case DataStoreType.DBTimeArchiver:
+			case DataStoreType.DbTime:
 				newL = new DBTimeLevelConfiguration();
 				break;
 		}
@@ -3598,7 +3598,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 		MqttLevelConfiguration mqttLevelConfiguration = null;
 		switch (level.StoreType)
 		{
-			case DataStoreType.MqttTimeArchiver:
+			case DataStoreType.Mqtt:
 				mqttLevelConfiguration = new MqttLevelConfiguration();
 				break;
 		}
@@ -3673,7 +3673,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 		KafkaLevelConfiguration kafkaLevelConfiguration = null;
 		switch (level.StoreType)
 		{
-			case DataStoreType.KafkaTimeArchiver:
+			case DataStoreType.KafkaTime:
 				kafkaLevelConfiguration = new KafkaTimeLevelConfiguration();
 				break;
 		}
@@ -3746,7 +3746,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 		MindSphereLevelConfiguration newL = null;
 		switch (level.StoreType)
 		{
-			case DataStoreType.MindSphereTimeArchiver:
+			case DataStoreType.MindSphereTime:
 				newL = new MindSphereLevelConfiguration();
 				break;
 		}
@@ -4730,22 +4730,22 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 
 		switch (storeType)
 		{
-			case DataStoreType.HdTimeArchiver:
-			case DataStoreType.HdEventArchiver:
-			case DataStoreType.HdLengthArchiver:
+			case DataStoreType.HdTime:
+			case DataStoreType.HdEvent:
+			case DataStoreType.HdLength:
 				// HD stores need no license here.
 				return true;
-			case DataStoreType.DBTimeArchiver:
+			case DataStoreType.DbTime:
 				return sqlServerLicenses > 0 || mySqlLicenses > 0 || postgreSqlLicenses > 0 || mariaDbLicenses > 0 || oracleLicenses > 0;
-			case DataStoreType.Qdr:
+			case DataStoreType.Normal:
 				return dataStoreLicenses > 0;
-			case DataStoreType.TableBased:
+			case DataStoreType.Qdr:
 				return qdrLicenses > 0;
-			case DataStoreType.KafkaTimeArchiver:
+			case DataStoreType.KafkaTime:
 				return kafkaLicenses > 0;
-			case DataStoreType.MindSphereTimeArchiver:
+			case DataStoreType.MindSphereTime:
 				return mindSphereLicenses > 0;
-			case DataStoreType.MqttTimeArchiver:
+			case DataStoreType.Mqtt:
 				return mqttLicenses > 0;
 			default:
 				return false;
@@ -4765,7 +4765,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 				return mySqlLicenses > 0;
 			case DBType.PostgreSql:
 				return postgreSqlLicenses > 0;
-			case DBType.SqlServer:
+			case DBType.MsSqlServer:
 				return sqlServerLicenses > 0;
 			case DBType.Oracle:
 				return oracleLicenses > 0;
@@ -4884,7 +4884,7 @@ internal class ibagn : Form, IArchiverDiagnoseEventHandler
 				break;
 			case ibago.ibad:
 				available = sqlServerLicenses;
-				used = CountDbSignals(DBType.SqlServer);
+				used = CountDbSignals(DBType.MsSqlServer);
 				toolTipText = string.Format(ClientResources.ArchiverLicenseDbSqlServer);
 				break;
 			case ibago.ibai:

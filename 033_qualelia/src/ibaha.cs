@@ -31,7 +31,7 @@ public partial class ibaha : UserControl, ibagl, iomeg, ibagm
     public void iomax(object data)
     {
         var config = data as DBTimeLevelConfiguration;
-        if (config != null && config.DbType == DBType.SqlServer && config.StoreType == DataStoreType.Database)
+        if (config != null && config.DbType == DBType.MsSqlServer && config.StoreType == DataStoreType.DbTime)
         {
             if (!this.diagnoseProviderSet)
             {

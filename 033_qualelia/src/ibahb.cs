@@ -27,7 +27,7 @@ public class ibahb : UserControl, ibagl, iomeg, ibagm
     public void iomax(object data)
     {
         var config = data as DBTimeLevelConfiguration;
-        if (config != null && config.DbType == DBType.MySQL && config.StoreType == DataStoreType.Database)
+        if (config != null && config.DbType == DBType.MySql && config.StoreType == DataStoreType.DbTime)
         {
             // The provider is fetched on the first MySQL load only; the flag stops the lookup
             // handler being attached twice.

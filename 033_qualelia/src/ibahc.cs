@@ -30,7 +30,7 @@ public partial class ibahc : UserControl, ibagl, iomeg, ibagm
         var config = data as DBTimeLevelConfiguration;
         // Only Oracle database configurations are loaded; everything from address handling onward
         // is set only when the extra settings are Oracle ones.
-        if (config != null && config.DbType == DBType.Oracle && config.StoreType == DataStoreType.Database)
+        if (config != null && config.DbType == DBType.Oracle && config.StoreType == DataStoreType.DbTime)
         {
             this.configuration = config;
             this.connectionCtrl.DBUser = this.configuration.DbUser;

@@ -11,7 +11,7 @@ using qualelia.IoConfiguration;
 /// registers the module's diagnose requests while a provider is set. Subclasses add pages and
 /// requests (compare Padu16MModuleControl's ShowModule/ClearModule/DiagnoseResult).
 /// </summary>
-public class iomjl : UserControl, iomid, iomih
+public partial class iomjl : UserControl, iomid, iomih
 {
     protected Crownwood.DotNetMagic.Controls.TabControl iomcv;
     protected Crownwood.DotNetMagic.Controls.TabPage iomcw;

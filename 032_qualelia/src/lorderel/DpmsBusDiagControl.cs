@@ -1,4 +1,6 @@
+#if COPY // the project-wide alias in src/Missing/Wave2C/ioman.cs names the same class
 using ioman = lorderel.iomaa;
+#endif
 using System;
 using System.CodeDom.Compiler;
 using System.Collections.Generic;

@@ -73,7 +73,7 @@ namespace qualelia
 			var assembly = typeof(PcmciaInterfaceControl).Assembly;
 			var resourceNames = assembly.GetManifestResourceNames();
 
-			Bitmap pcmciaPic = Shared.LoadEmbeddedImage("PCMCIA-F.jpg");
+			Bitmap pcmciaPic = qualelia.Client.IoManager.Shared.LoadEmbeddedImage("PCMCIA-F.jpg");
 
 			pictureBox1.Image = pcmciaPic;
 

@@ -38,7 +38,7 @@ namespace cytaRio
             {
                 ibaay ownLayout = clientControl.ibaa.ibaa;
                 if (ownLayout == null) return null;
-                return new Dictionary<Guid, string> { { ownLayout.ibaa, ownLayout.ibaa } };
+                return new Dictionary<Guid, string> { { ownLayout.Guid, ownLayout.Name } };
             }
             // The nesting map is rebuilt on every call, so the answer reflects both the saved
             // layout XML and the views open right now.
@@ -102,8 +102,8 @@ namespace cytaRio
                         if (layout == null)
                             continue;
                         // Layouts with an empty name are not listed.
-                        if (layout.ibaa != string.Empty)
-                            result.Add(entry.Key, layout.ibaa);
+                        if (layout.Name != string.Empty)
+                            result.Add(entry.Key, layout.Name);
                     }
                     selectable = true;
                 }
@@ -147,7 +147,7 @@ namespace cytaRio
             {
                 // The layout already open at the top level is never loaded again as a nested view,
                 // which keeps it from containing itself.
-                if (candidate.ibaa == layoutGuid && candidate != currentLayout)
+                if (candidate.Guid == layoutGuid && candidate != currentLayout)
                 {
                     layout = candidate;
                     break;
@@ -172,12 +172,12 @@ namespace cytaRio
             bool restore = clientControl.ibaa.ibaa();
             try
             {
-                if (layout.ibaa)
+                if (layout.OnlyAddSigRefWhenVisible)
                 {
                     List<string> references = new List<string>();
                     // References the layout needs are added before parsing, so its views can
                     // resolve them.
-                    layout.ibaa(references, true);
+                    layout.GetReferences(references, true);
                     if (references.Count > 0)
                     {
                         clientControl.ibaa.bdc();
@@ -185,7 +185,7 @@ namespace cytaRio
                         clientControl.ibaa.ibaa();
                     }
                 }
-                XmlTextReader reader = new XmlTextReader(layout.ibab, XmlNodeType.Element,
+                XmlTextReader reader = new XmlTextReader(layout.XmlData, XmlNodeType.Element,
                     new XmlParserContext(null, null, "", XmlSpace.None, Encoding.UTF8));
                 // A null resolver stops external entities in the stored layout XML from being
                 // fetched.
@@ -371,13 +371,13 @@ namespace cytaRio
             }
             // Add throws if currentLayout.ibaa is already a key, which includes an empty GUID
             // being reused.
-            tabbedLayouts.Add(currentLayout.ibaa, currentTabbed);
+            tabbedLayouts.Add(currentLayout.Guid, currentTabbed);
             foreach (ibaay layout in layouts)
             {
                 if (currentLayout != layout)
                 {
                     XmlDocument document = new XmlDocument();
-                    document.LoadXml(layout.ibab);
+                    document.LoadXml(layout.XmlData);
                     // Only View nodes with a Guid attribute, a named PlrView child and a
                     // TabbedLayouts descendant are considered, so the attribute and element
                     // lookups below are present.
@@ -410,12 +410,12 @@ namespace cytaRio
                     }
                     // Saved layouts with an empty GUID, or a GUID that is already mapped, are
                     // skipped. The first one seen wins.
-                    if (layout.ibaa != Guid.Empty && !tabbedLayouts.ContainsKey(layout.ibaa))
-                        tabbedLayouts.Add(layout.ibaa, layoutTabbed);
+                    if (layout.Guid != Guid.Empty && !tabbedLayouts.ContainsKey(layout.Guid))
+                        tabbedLayouts.Add(layout.Guid, layoutTabbed);
                 }
             }
             Dictionary<Guid, List<ibacy>> openTabbed = new Dictionary<Guid, List<ibacy>>();
-            CollectOpenTabbedLayouts(currentLayout.ibaa, clientControl.ibaa, openTabbed);
+            CollectOpenTabbedLayouts(currentLayout.Guid, clientControl.ibaa, openTabbed);
             foreach (KeyValuePair<Guid, List<ibacy>> entry in openTabbed)
             {
                 // Views that are open now replace the saved XML data, because they may hold

@@ -536,13 +536,13 @@ namespace qualelia
                 foreach (KeyValuePair<Guid,Guid> pair in guidsToReplace)
                 {
                     foreach(qualeliaLayout layout in layouts)
-                        layout.ReplaceAllGuids(pair.Key.ToString(), pair.Value.ToString());
+                        layout.replaceString(pair.Key.ToString(), pair.Value.ToString());
 
                 }
 
                 foreach(Guid originalGuid in guidsToReplace.Values)
                 {
-                    if (selectedLayout != null && selectedLayout.Ibalogic.Contains(originalGuid.ToString()))
+                    if (selectedLayout != null && selectedLayout.XmlData.Contains(originalGuid.ToString()))
                     {
                         nameOfEmptyLayout = selectedLayout.Guid;
                         break;
@@ -573,7 +573,7 @@ namespace qualelia
                 // Guid, so it becomes the shown one.
                 selectedLayout = layouts.Find(layout => layout.Guid == nameOfEmptyLayout);
                 if (selectedLayout != null)
-                    selectedLayout.EnableLayout(cytaRioInstance);
+                    selectedLayout.UpdateLayout(cytaRioInstance);
             }
 
             return needToSave;
@@ -610,7 +610,7 @@ namespace qualelia
                 if (selectedLayout != null)
                 {
                     selectedLayout.SaveToMemory(this.cytaRioInstance);
-                    if (selectedLayout.ToBeDeleted)
+                    if (selectedLayout.OnlyAddSigRefWhenVisible)
                     {
                         removedSignals = new List<string>();
                         selectedLayout.GetReferences(removedSignals, true);
@@ -620,14 +620,14 @@ namespace qualelia
                 selectedLayout = value;
 
                 //add the channels again
-                if (selectedLayout.ToBeDeleted)
+                if (selectedLayout.OnlyAddSigRefWhenVisible)
                 {
                     List<string> newRefs = new List<string>();
                     selectedLayout.GetReferences(newRefs, true);
                     cytaRioInstance.DriverInterface.AddReferences(newRefs.ToArray());
                 }
 
-                selectedLayout.EnableLayout(this.cytaRioInstance);
+                selectedLayout.UpdateLayout(this.cytaRioInstance);
                 selectedLayoutNr = layouts.IndexOf(selectedLayout);
 
                 if (removedSignals != null && removedSignals.Count > 0)
@@ -691,7 +691,7 @@ namespace qualelia
             if (selectedLayout != null)
                 selectedLayout.SaveToMemory(this.cytaRioInstance);
             if (selectedLayout != null)
-                selectedLayout.EnableLayout(this.cytaRioInstance);
+                selectedLayout.UpdateLayout(this.cytaRioInstance);
         }
 
         /// <summary>

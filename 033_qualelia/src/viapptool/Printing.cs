@@ -82,7 +82,7 @@ namespace viapptool
                 SizeF mSSize = a.Graphics.MeasureString(mText, mFont);
                 a.Graphics.DrawString(mText, mFont, Brushes.Black, mPageRectangle.X + (mPageRectangle.Width - mSSize.Width) / 2, mPageRectangle.Y + 1);
 
-                mText = "cytaRio v" + AppVersion.GetVersion();
+                mText = "cytaRio v" + qualelia.Client.ClientVersion.GetVersionString();
                 mSSize = a.Graphics.MeasureString(mText, mFont);
                 a.Graphics.DrawString(mText, mFont, Brushes.Black, mPageRectangle.Right - mSSize.Width, mPageRectangle.Y + 1);
                 

@@ -60,8 +60,8 @@ namespace DeviceTasks.LevelConfiguration
 
             // Always and Never are fixed entries, keyed by their compact numbers, offered next to
             // the bool and number signals. FlashEnable only toggles between these two.
-            Enable.Add(MLConfiguration.AlwaysEnable.CompactNr, Strings.GetString("strAlways"), StyleId.EnableAlways);
-            Enable.Add(MLConfiguration.NeverEnable.CompactNr, Strings.GetString("strNever"), StyleId.EnableNever);            
+            Enable.Add(MLConfiguration.AlwaysEnable.CompactNr, qualelia.Localizer.GetString("strAlways"), StyleId.EnableAlways);
+            Enable.Add(MLConfiguration.NeverEnable.CompactNr, qualelia.Localizer.GetString("strNever"), StyleId.EnableNever);            
 
             // The handler is attached only after the fixed entries exist, so adding them never
             // writes back to a configuration.

@@ -64,8 +64,8 @@ namespace DeviceTasks.LevelConfiguration
             // Init Enable Selector
             Enable = SignalSelector.Create(lbEnable, SignalTreeFilter.BoolAndNumbers, false, null);
 
-            Enable.Add(MLConfiguration.AlwaysEnable.CompactNr, Strings.GetString("strAlways"), StyleId.EnableAlways);
-            Enable.Add(MLConfiguration.NeverEnable.CompactNr, Strings.GetString("strNever"), StyleId.EnableNever);
+            Enable.Add(MLConfiguration.AlwaysEnable.CompactNr, qualelia.Localizer.GetString("strAlways"), StyleId.EnableAlways);
+            Enable.Add(MLConfiguration.NeverEnable.CompactNr, qualelia.Localizer.GetString("strNever"), StyleId.EnableNever);
 
            
             // Attached after the fixed Always/Never entries, so adding them never triggers a

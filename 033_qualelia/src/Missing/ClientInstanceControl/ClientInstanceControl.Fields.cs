@@ -106,8 +106,12 @@ namespace qualelia.Client
 
 		#region Menus and toolbars of the obfuscated pieces
 
-		private ToolStripComboBox le, li;
-		private ToolStripButton lj, lm;
+		/// <summary>The layouts combo of the layouts toolbar.</summary>
+		private ToolStripComboBox le { get { return layoutsComboButton; } }
+		/// <summary>The manual trigger levels of the archiver and its start/stop buttons (the designer's data store combo and trigger buttons).</summary>
+		private ToolStripComboBox li { get { return dataStoresComboButton; } }
+		private ToolStripButton lj { get { return startTriggerButton; } }
+		private ToolStripButton lm { get { return stopTriggerButton; } }
 		private ToolStrip go, km, lo, mo, lf, lp, ll;
 		private ToolStripMenuItem la, lb, ks, kx, om, ou, nc, nd, no, nf, kz, ny, ku, kv, kw, nm, nn, lw, ng, lu, oc, mi, op, mw, mz;
 
@@ -168,8 +172,10 @@ namespace qualelia.Client
 		private ToolStripItem layoutListItem, dataStoreListItem, windowsMenuButton;
 		private ToolStripMenuItem languageMenuItem, toolbarsMenuItem, windowLayoutMenuItem, windowsMenuItem, addViewMenuItem;
 		private ToolStripMenuItem menuLayoutMenuItem, fullScreenMenuItem, tools;
-		private ToolStripMenuItem acqStart, acqStop, miStart, miStop, miIoManager, miDiagnostics, miServerSettings;
-		private ToolStripButton tbIoManager, tbDiagnostics;
+		private ToolStripMenuItem acqStart, acqStop, miStart, miStop, miDiagnostics, miServerSettings;
+		private ToolStripButton tbDiagnostics;
+		private ToolStripMenuItem miIoManager { get { return ioManagerMenu; } }
+		private ToolStripButton tbIoManager { get { return ioManagerButton; } }
 		private ToolStripMenuItem miNewLayout, miEditLayout, miAddView, miAddTrendView, miAddDigitalView, miAddTextView,
 			miAddTableView, miAddGaugeView, miAddBarView, miOpenLayout, miSaveLayout, miSaveLayoutAs, miImportLayout,
 			miExportLayout, miRecentLayouts, miCloseView, miCloseAllViews, miViewProperties, miVirtualSignals,

@@ -594,7 +594,7 @@ namespace qualelia.Client
 					case ArchiverFileStatusEnum.WaitingForJob:
 						file.ImageIndex = ArchiverImages.WaitingForJob;
 						break;
-					case ArchiverFileStatusEnum.WaitingForTrigger:
+					case ArchiverFileStatusEnum.WaitForTrigger:
 						file.ImageIndex = ArchiverImages.WaitingForTrigger;
 						break;
 					case ArchiverFileStatusEnum.CopyingFile:
@@ -759,7 +759,7 @@ namespace qualelia.Client
 					case ArchiverFileStatusEnum.WaitingForJob:
 						file.ImageIndex = ArchiverImages.WaitingForJob;
 						break;
-					case ArchiverFileStatusEnum.WaitingForTrigger:
+					case ArchiverFileStatusEnum.WaitForTrigger:
 						file.ImageIndex = ArchiverImages.WaitingForTrigger;
 						break;
 					case ArchiverFileStatusEnum.CopyingFile:
@@ -1007,7 +1007,7 @@ namespace qualelia.Client
 				level.Expand();
 			}
 			// HANA gets a readable product name. Other database types use their enum name.
-			var statusDescription = status.DbType == DBType.HanaDb ? "SAP HANA" : status.DbType.ToString();
+			var statusDescription = status.DbType == DBType.SAPHana ? "SAP HANA" : status.DbType.ToString();
 			var text = string.Format(ClientResources.DBAddress, statusDescription, status.DbAddress);
 			if (status.Connected)
 			{
@@ -1315,7 +1315,7 @@ namespace qualelia.Client
 					// Only file nodes under an ordinary level have an ArchiverLevelStatusSnapshot
 					// parent. Files under QDR nodes get no trigger item.
 					var group = node.Parent.Tag as ArchiverLevelStatusSnapshot;
-					if (group != null && isRecording && HasProperty(PdaClientRightsFlag.CanManualTrigger)) //check right for trigger
+					if (group != null && isRecording && HasProperty(PdaClientRightsFlag.SendManualTriggers)) //check right for trigger
 					{
 						// The stop trigger needs the level index, and the file must then be
 						// opened, so both travel together in the item tag.
@@ -1338,7 +1338,7 @@ namespace qualelia.Client
                 if (node.Tag is DBArchiverLevelStatusSnapshot)
                 {
                     DBArchiverLevelStatusSnapshot group = node.Tag as DBArchiverLevelStatusSnapshot;
-                    if (group != null && group.Active && HasProperty(PdaClientRightsFlag.CanManualTrigger) && !group.UnconditionalStart)
+                    if (group != null && group.Active && HasProperty(PdaClientRightsFlag.SendManualTriggers) && !group.UnconditionalStart)
                     {
                         if (group.RecordingStatus == ArchiverFileStatusEnum.RecordingWaitingForJob)
                         {
@@ -1360,7 +1360,7 @@ namespace qualelia.Client
                 else if (node.Tag is KafkaArchiverLevelStatusSnapshot)
                 {
                     KafkaArchiverLevelStatusSnapshot group = node.Tag as KafkaArchiverLevelStatusSnapshot;
-                    if (group != null && group.Active && HasProperty(PdaClientRightsFlag.CanManualTrigger) && !group.UnconditionalStart)
+                    if (group != null && group.Active && HasProperty(PdaClientRightsFlag.SendManualTriggers) && !group.UnconditionalStart)
                     {
                         if (group.RecordingStatus == ArchiverFileStatusEnum.RecordingWaitingForJob)
                         {
@@ -1379,7 +1379,7 @@ namespace qualelia.Client
                 else if (node.Tag is MindSphereArchiverLevelStatusSnapshot)
                 {
                     MindSphereArchiverLevelStatusSnapshot group = node.Tag as MindSphereArchiverLevelStatusSnapshot;
-                    if (group != null && group.Active && HasProperty(PdaClientRightsFlag.CanManualTrigger) && !group.UnconditionalStart)
+                    if (group != null && group.Active && HasProperty(PdaClientRightsFlag.SendManualTriggers) && !group.UnconditionalStart)
                     {
                         if (group.RecordingStatus == ArchiverFileStatusEnum.RecordingWaitingForJob)
                         {
@@ -1398,7 +1398,7 @@ namespace qualelia.Client
                 else if (node.Tag is ArchiverLevelStatusSnapshot) //Level selected
 				{
 					ArchiverLevelStatusSnapshot group = node.Tag as ArchiverLevelStatusSnapshot;
-                    if (group != null && group.Active && HasProperty(PdaClientRightsFlag.CanManualTrigger))
+                    if (group != null && group.Active && HasProperty(PdaClientRightsFlag.SendManualTriggers))
                     {
                         if (!group.UnconditionalStart)
                         {

@@ -14,7 +14,7 @@ namespace qualelia.Client
 	/// Configuration containing all info to write to / read from config file
 	/// </summary>
 	[Serializable]
-	public class ClientConfiguration : ICloneable
+	public partial class ClientConfiguration : ICloneable
 	{
 		/// <summary>
 		/// Starts with one server connection, an HD server connection on port 9180, automatic

@@ -129,11 +129,11 @@ namespace qualelia.Client
 		private void HandleIoConfigChanged(string eventOrigin, string eventCreator, CIoConfig iocconfig)
 		{
 			ItemEditorInfo.IoConfig = ClientInstance.ClientCallBack.IoConfiguration;
-			ItemEditorInfo.IoMetadata = CreateIoMetaData();
+			ItemEditorInfo.IoMetadata = ibahe();
 			onIoConfigChanged(eventOrigin, eventCreator, iocconfig);
 			qualeliaLogger.Log(qualelia.Logging.Level.Info, String.Format("IO configuration of {0} changed", ClientInstance.ServerName));
 			if (eventCreator != "" && eventCreator != ClientInstance.UserName)
-				LogInformationResult(Strings.GetString("IoConfigChanged", eventCreator));
+				LogInformationResult(Localizer.Format("IoConfigChanged", eventCreator));
 		}
 
 		/// <summary>
@@ -163,7 +163,7 @@ namespace qualelia.Client
 			miStop.Enabled = true;
 			acqStop.Enabled = true;
 			ItemEditorInfo.IoConfig = ClientInstance.ClientCallBack.IoConfiguration;
-			ItemEditorInfo.IoMetadata = CreateIoMetaData();
+			ItemEditorInfo.IoMetadata = ibahe();
 			
 			CIoConfig ioconfig = ClientInstance.ClientCallBack.IoConfiguration;
 			onIoConfigChanged(eventOrigin, eventCreator, ioconfig);
@@ -177,7 +177,7 @@ namespace qualelia.Client
 			if (eventCreator != "" && eventCreator != ClientInstance.UserName
 				&& eventCreator != "AutoRestartTimer")
 			{
-				LogInformationResult(Strings.GetString("AcquisitionStarted", eventCreator));
+				LogInformationResult(Localizer.Format("AcquisitionStarted", eventCreator));
 			}
 		}
 
@@ -203,7 +203,7 @@ namespace qualelia.Client
 			m_DevicesView.UpdateServerState();
 			if (eventCreator != "" && eventCreator != ClientInstance.UserName)
 			{
-				LogInformationResult(Strings.GetString("AcquisitionStopped", eventCreator));
+				LogInformationResult(Localizer.Format("AcquisitionStopped", eventCreator));
 			}
 		}
 
@@ -225,7 +225,7 @@ namespace qualelia.Client
 
 			PdaClient client = e.Client;
 			ItemEditorInfo.IoConfig = client.ClientCallBack.IoConfiguration;
-			ItemEditorInfo.IoMetadata = CreateIoMetaData();
+			ItemEditorInfo.IoMetadata = ibahe();
 			onIoConfigChanged("", "", client.ClientCallBack.IoConfiguration);
 			if (!IsActiveX)
 			{
@@ -261,7 +261,7 @@ namespace qualelia.Client
 			if (userInfo.PdaUser.HasRight(PdaClientRightsFlag.UseLayoutCenterAfterLogin))
 			{
 				bool loaded;
-				applyLayout = LoadServerLayout(client, userInfo.PdaUser.LayoutDirectory, out loaded);
+				applyLayout = LoadLayoutFromPdaServer(client, userInfo.PdaUser.LayoutDirectory, out loaded);
 			}
 			else if (!m_bKeepLayout && m_LayoutManager.HasLocalLayout)
 			{
@@ -298,22 +298,22 @@ namespace qualelia.Client
 
 			if (license.EupDays < license.EupBuildDays)
 			{
-				string message = Strings.GetString(license.EupDays == 0 ? "ServerNoEup" : "ServerInvalidEup",
+				string message = Localizer.Format(license.EupDays == 0 ? "ServerNoEup" : "ServerInvalidEup",
 					client.ServerAddress, license.EupBuildDate.ToString("d"), license.EupDate.ToString("d"), license.SerialNr);
 				if (license.EupTrialDays > 0 && !license.EupTrialActivated)
 				{
-					if (MessageBox.Show(Form.ActiveForm, message + "\r\n\r\n" + Strings.GetString("ActivateTrialPeriod", license.EupTrialDays),
-						Strings.GetString("ServerInvalidEupCaption"), MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
+					if (MessageBox.Show(Form.ActiveForm, message + "\r\n\r\n" + Localizer.Format("ActivateTrialPeriod", license.EupTrialDays),
+						Localizer.GetString("ServerInvalidEupCaption"), MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
 					{
-						IDiagnoseProvider3 provider = client.Server.CreateDiagnoseProvider() as IDiagnoseProvider3;
+						IDiagnoseProvider3 provider = client.IoManager.CreateDiagnoseProvider() as IDiagnoseProvider3;
 						if (provider != null)
 							provider.DoCommandEx(DiagCommandType.ActivateEupTrial, client.UserName);
-						client.Server.DeleteDiagnoseProvider();
+						client.IoManager.DeleteDiagnoseProvider();
 					}
 				}
 				else if (license.EupTrialDays <= 0)
 				{
-					MessageBox.Show(Form.ActiveForm, message, Strings.GetString("ServerInvalidEupCaption"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+					MessageBox.Show(Form.ActiveForm, message, Localizer.GetString("ServerInvalidEupCaption"), MessageBoxButtons.OK, MessageBoxIcon.Error);
 				}
 			}
 		}
@@ -323,8 +323,8 @@ namespace qualelia.Client
 			PdaClient client = e.Client;
 			if (userInfo.PdaUser.HasRight(PdaClientRightsFlag.SaveLayoutOnServer) && !m_bSkipSaveLayoutQuestion)
 			{
-				string question = Strings.GetString("AskSaveLayoutOnPdaServer");
-				string caption = Strings.GetString("Disconnecting", client.ServerAddress);
+				string question = Localizer.GetString("AskSaveLayoutOnPdaServer");
+				string caption = Localizer.Format("Disconnecting", client.ServerAddress);
 				if (MessageBox.Show(this, question, caption, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.Yes)
 				{
 					m_sLoadedFromServer = client.UserName;
@@ -537,7 +537,7 @@ namespace qualelia.Client
 		{
 			if (m_MainForm == null)
 				return;
-			string title = "cytaRio v" + AppVersion.GetVersionString();
+			string title = "cytaRio v" + ClientVersion.GetVersionString();
 			if (!String.IsNullOrEmpty(projectName))
 				title = title + "  -  " + projectName;
 			if (ClientConfiguration.CfgFileName != ClientConfiguration.GetDefaultCfgFileName())
@@ -599,7 +599,7 @@ namespace qualelia.Client
 
 			DialogResult res = qualelia.qualeliaMessageBox.Show(
 				owner, 
-				Strings.GetString("UserLayoutChangedAskReload", layoutName, creator), 
+				Localizer.Format("UserLayoutChangedAskReload", layoutName, creator), 
 				DateTime.Now.ToString("G"),
 				MessageBoxButtons.YesNo, 
 				MessageBoxIcon.Warning, 
@@ -610,7 +610,7 @@ namespace qualelia.Client
 			{
 				qualeliaLogger.DebugFormat("User decided to load changed layout");
 				bool loaded;
-				LoadServerLayout(ClientInstance, layoutName, out loaded);
+				LoadLayoutFromPdaServer(ClientInstance, layoutName, out loaded);
 				if (!loaded) qualeliaLogger.DebugFormat("Changed layout wasn't loaded");
 				UpdateLayoutCenter();
 			}
@@ -644,8 +644,8 @@ namespace qualelia.Client
 
 				MessageBox.Show(
 					Form.ActiveForm,
-					Strings.GetString("WarningLicenseExpiring", ClientInstance.ServerAddress, days),
-					Strings.GetString("WarningLicenseExpiringCaption"),
+					Localizer.Format("WarningLicenseExpiring", ClientInstance.ServerAddress, days),
+					Localizer.GetString("WarningLicenseExpiringCaption"),
 					MessageBoxButtons.OK,
 					MessageBoxIcon.Warning);
 			}
@@ -659,7 +659,7 @@ namespace qualelia.Client
 			IWin32Window owner = ownerForm ?? (IWin32Window)this;
 
 
-			if (MessageBox.Show(owner, Strings.GetString("StrUpgradeClient", e.ServerName), ownerForm != null ? ownerForm.Text : "",
+			if (MessageBox.Show(owner, Localizer.Format("StrUpgradeClient", e.ServerName), ownerForm != null ? ownerForm.Text : "",
 				MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
 			{
 				return;
@@ -694,7 +694,7 @@ namespace qualelia.Client
 
 		void client_CantHaveClientLicenseEvent(object sender, CantHaveClientLicenseArgs e)
 		{
-			if (MessageBox.Show(this, Strings.GetString("NoMoreClientLicense"), "", MessageBoxButtons.YesNo, MessageBoxIcon.Warning) != DialogResult.Yes)
+			if (MessageBox.Show(this, Localizer.GetString("NoMoreClientLicense"), "", MessageBoxButtons.YesNo, MessageBoxIcon.Warning) != DialogResult.Yes)
 				return;
 
 			using (ConnectionLimitDialog d = new ConnectionLimitDialog(sender as PdaClient, e, this))

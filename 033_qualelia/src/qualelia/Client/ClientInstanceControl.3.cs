@@ -70,7 +70,7 @@ namespace qualelia.Client
 		{
 			// Users without the remote-login right must first log in through the admin dialog;
 			// cancelling that dialog aborts the connect.
-			if (!gy.ibaa.HasRight(PdaClientUser.ClientFlags.AllowRemoteLogin))
+			if (!gy.HdUser.HasRight(PdaClientUser.ClientFlags.AllowRemoteLogin))
 			{
 				using (global::ibagb x = new global::ibagb(this, PdaClientUser.Admin.UserName, true, true))
 				{
@@ -116,7 +116,7 @@ namespace qualelia.Client
 			{
 				// Before leaving the current server, the user may save the layout directory to it,
 				// but only when connected and holding the right to save layouts there.
-				if (ha.IsConnected() && gy.ibaa.HasRight(PdaClientUser.ClientFlags.SaveLayoutOnHD))
+				if (ha.IsConnected() && gy.HdUser.HasRight(PdaClientUser.ClientFlags.SaveLayoutOnHD))
 				{
 					string s1 = global::ibalm.ibaa("AskSaveLayoutOnHdServer");
 					string s2 = global::ibalm.ibaa("Disconnecting", ha.ServerHost);
@@ -178,9 +178,9 @@ namespace qualelia.Client
 						// "save password" ticked; otherwise an empty string is stored.
 						gs.HdServerInfo.Password = loginInfo.SavePassword ? loginInfo.Password : "";
 						ClientConfiguration.SavePasswordHd = loginInfo.SavePassword;
-						if (!ha.IsConnected() && ((HdUser)ibaa.ibaa).UserName != loginInfo.UserName)
+						if (!ha.IsConnected() && gy.HdUser.UserName != loginInfo.UserName)
 						{
-							ibaa.ibab(gs.HdServerInfo);
+							gy.UpdateCurrentUserName(gs.HdServerInfo);
 						}
 					}
 					if (showServerPicker)
@@ -266,12 +266,12 @@ namespace qualelia.Client
 						if (MessageBox.Show(this, s, ClientResources.ibavb, MessageBoxButtons.YesNo,
 								MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2) == DialogResult.Yes)
 						{
-							IDiagnoseProvider2 iDiagProv2 = hj.ibaa.CreateDiagnoseProvider() as IDiagnoseProvider2;
+							IDiagnoseProvider2 iDiagProv2 = hj.IoManager.CreateDiagnoseProvider() as IDiagnoseProvider2;
 							if (iDiagProv2 != null)
 							{
 								iDiagProv2.DoCommand(DiagCommandType.AllowStopOverrule, null);
 							}
-							hj.ibaa.DeleteDiagnoseProvider();
+							hj.IoManager.DeleteDiagnoseProvider();
 							tryagain = true;
 						}
 					}
@@ -336,7 +336,7 @@ namespace qualelia.Client
 			li.Items.Clear();
 			List<ArchiverManualTriggerDiag> ls = null;
 			if (server != null)
-				ls = (server.ibaa as IArchiverCompressedXml).DoCommandEx(
+				ls = (server.Archiver as IArchiverCompressedXml).DoCommandEx(
 					qualelia.ServerControlInterface.ArchiverDiagCommandType.GetManualTriggerServers, null) 
 					as List<qualelia.ServerControlInterface.ArchiverManualTriggerDiag>;
 			if (ls == null)
@@ -388,7 +388,7 @@ namespace qualelia.Client
 				{
 					// The same handler serves both buttons: the start button passes true, the stop
 					// button passes false.
-					hj.ibaa.ManualTrigger(diag.LevelIndex, sender == lj);
+					hj.Archiver.ManualTrigger(diag.LevelIndex, sender == lj);
 				}
 			}
 			catch (Exception ex)
@@ -450,7 +450,7 @@ namespace qualelia.Client
 			cytaRio.Shared.Gui.Controls.Tree.CSignalTreeEx.SignalNameMode = global::ibabp.ibae;
 
 			ic = new global::ibabw(this);
-			ic.ibaa += new EventHandler(OnSignalTreeModeChanged);
+			ic.ModeChanged += new EventHandler(OnSignalTreeModeChanged);
 			hv = hu.Contents.Add(ic, global::ibalm.ibaa("SignalTree"));
 			hv.FullTitle = hv.Title;
 			hv.ImageList = ke;
@@ -469,7 +469,7 @@ namespace qualelia.Client
 
 			
 			ie = new global::ibac();
-			ie.ibaa = null;
+			ie.Client = null;
 			hx = hu.Contents.Add(ie, global::ibalm.ibaa("ArchiverStatus"));
 			hx.DisplaySize = new System.Drawing.Size(150,200);
 			hx.FullTitle = hx.Title;
@@ -511,8 +511,8 @@ namespace qualelia.Client
 			ii.EndStateChange();
 
 			ii.DoubleClick += ibadu;
-			ii.BeforeDrag += () => ht.ibav();
-			ii.AfterDrag += () => ht.ibaw();
+			ii.BeforeDrag += () => ht.BeginDragOperation();
+			ii.AfterDrag += () => ht.EndDragOperation();
 			ii.WriteStatusFilterChanged += OnWriteStatusFilterChanged;
 			ia = hu.Contents.Add(ii.Control, GetHdSignalTreeTitle());
 			ia.FullTitle = ia.Title;
@@ -560,7 +560,7 @@ namespace qualelia.Client
 			hz.FullTitle = hz.Title = global::ibalm.ibaa("DigitalMeters");
 			ia.FullTitle = ia.Title = GetHdSignalTreeTitle();
 
-			ic.ibae();
+			ic.ApplyResources();
 			ii.UpdateLocalization();
 			ib.ibad();
 		}
@@ -569,7 +569,7 @@ namespace qualelia.Client
 		{
 			// The selected layout is captured before re-arranging so the selection can be restored
 			// afterwards.
-			global::ibaay selectedLayout = ik.CurrentSelectedLayout();
+			ibaay selectedLayout = ik.CurrentSelectedLayout();
 
 			ArrangeDefaultLayout();
 
@@ -588,8 +588,8 @@ namespace qualelia.Client
 			lu.Checked = hy.Visible;
 			kz.Checked = hz.Visible;
 			ny.Checked = ia.Visible;
-			nc.Checked = ht.ibaa == DisplayTabModes.TabsOnBottom;
-			nd.Checked = !ht.ibac;
+			nc.Checked = ht.DisplayTabMode == DisplayTabModes.TabsOnBottom;
+			nd.Checked = !ht.ShowTabBorder;
 			ku.Checked = lp.Visible;
 			kv.Checked = lf.Visible;
 			kw.Checked = ll.Visible;
@@ -606,7 +606,7 @@ namespace qualelia.Client
 					if (mi.Tag != hv && mi.Tag != hz && mi.Tag != ia) mi.Enabled = false;
 				}
 			}
-			e.Cancel = ht.ibaa;
+			e.Cancel = ht.Locked;
 		}
 
 		private void OnTabControlCreated(Crownwood.DotNetMagic.Controls.TabControl tabControl)
@@ -682,15 +682,15 @@ namespace qualelia.Client
 
 		private void OnToggleTabPosition(object sender, EventArgs e)
 		{
-			if (ht.ibaa == DisplayTabModes.TabsOnTop)
+			if (ht.DisplayTabMode == DisplayTabModes.TabsOnTop)
 			{
-				ht.ibaa = DisplayTabModes.TabsOnBottom;
+				ht.DisplayTabMode = DisplayTabModes.TabsOnBottom;
 				nc.Checked = true;
 				no.Checked = false;
 			}
 			else
 			{
-				ht.ibaa = DisplayTabModes.TabsOnTop;
+				ht.DisplayTabMode = DisplayTabModes.TabsOnTop;
 				nc.Checked = false;
 				no.Checked = true;
 			}
@@ -699,14 +699,14 @@ namespace qualelia.Client
 		private void OnToggleShowTabs(object sender, EventArgs e)
 		{
 			gs.ActiveXConfig.ShowTabs = !gs.ActiveXConfig.ShowTabs;
-			ht.ibaa = gs.ActiveXConfig.ShowTabs ? DisplayTabModes.TabsOnTop : DisplayTabModes.TabsOnBottom;
-			ht.ibac = gs.ActiveXConfig.ShowTabs;
+			ht.DisplayTabMode = gs.ActiveXConfig.ShowTabs ? DisplayTabModes.TabsOnTop : DisplayTabModes.TabsOnBottom;
+			ht.ShowTabBorder = gs.ActiveXConfig.ShowTabs;
 			no.Checked = gs.ActiveXConfig.ShowTabs;
 		}
 
 		private void OnHideTabsClick(object sender, EventArgs e)
 		{
-			ht.ibac = !nd.Checked;
+			ht.ShowTabBorder = !nd.Checked;
 		}
 
 		private void OnToolbarMenuItemClick(object sender, EventArgs e)
@@ -743,7 +743,7 @@ namespace qualelia.Client
 
 		private void OnSignalTreeModeChanged(object sender, EventArgs e)
 		{
-			Profiler.WriteProfileInt("Client", "SignalTreeMode", (int) ic.ibaa.Mode);
+			Profiler.WriteProfileInt("Client", "SignalTreeMode", (int) ic.SignalTree.Mode);
 		}
 
 
@@ -838,7 +838,7 @@ namespace qualelia.Client
 
 		public global::ibaaz LayoutController { get { return ik; } }
 
-		public global::ibabr ViewContainer { get { return ht; } }
+		public RecorderContainer ViewContainer { get { return ht; } }
 
 		public bool LoadCurrentLayout()
 		{
@@ -857,7 +857,7 @@ namespace qualelia.Client
 				return false;
 			try
 			{
-				ibaa.ibaa(layoutFile, new global::ibaer(hj?.ibaa?.IoConfiguration));
+				ibaa.ibaa(layoutFile, new global::ibaer(hj?.IoManager?.IoConfiguration));
 				// A load counts as successful only when at least one layout was read.
 				return ik.Layouts.Count > 0;
 			}
@@ -887,7 +887,7 @@ namespace qualelia.Client
 				return false;
 			try
 			{
-				return ibaa.bcf(layoutFile, new global::ibaer(hj?.ibaa?.IoConfiguration));
+				return ibaa.bcf(layoutFile, new global::ibaer(hj?.IoManager?.IoConfiguration));
 			}
 			catch (Exception s)
 			{
@@ -975,7 +975,7 @@ namespace qualelia.Client
 
 		#region Contextmenu on layoutbox
 
-		internal void SelectLayout(global::ibaay layout)
+		internal void SelectLayout(ibaay layout)
 		{
 			if (layout != null)
 				le.SelectedItem = layout;

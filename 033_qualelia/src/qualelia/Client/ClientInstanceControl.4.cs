@@ -78,7 +78,7 @@ namespace qualelia.Client
 			// the null check on the new selection, so it also occurs when nothing valid is
 			// selected.
 			if (ik.SelectedLayout != null && !jp)
-				jo.Push(ik.SelectedLayout.ibaa);
+				jo.Push(ik.SelectedLayout.Name);
 
 			ibaay w = le.SelectedItem as ibaay;
             if (w == null)
@@ -109,7 +109,7 @@ namespace qualelia.Client
         {
 			string[] workspaces = new string[ik.Layouts.Count];
 			for (int i = 0; i < workspaces.Length; i++)
-				workspaces[i] = ik.Layouts[i].ibaa;
+				workspaces[i] = ik.Layouts[i].Name;
             return workspaces;
         }
 
@@ -125,7 +125,7 @@ namespace qualelia.Client
 			if (name == string.Empty)
 				return;
 
-			ik.SelectedLayout.ibaa = name;
+			ik.SelectedLayout.Name = name;
 		}
 
         private void UpdateWorkspaceToolStrip_Click(object sender, EventArgs e)
@@ -137,7 +137,7 @@ namespace qualelia.Client
         {
             ibacc();
             if (ik.SelectedLayout != null)
-                jo.Push(ik.SelectedLayout.ibaa);
+                jo.Push(ik.SelectedLayout.Name);
 
             ibaaz workspaces = ik.Clone();
             using (ibabf dlg = new ibabf(workspaces, ik.SelectedLayout))
@@ -165,7 +165,7 @@ namespace qualelia.Client
 
 			ibaay q = ik.CurrentSelectedLayout();
 			if (q != null)
-				q.ibac(this);
+				q.Clear(this);
 			ibaa.ibaa(true, true);
 			ibaay newAY = ik.CurrentSelectedLayout();
 
@@ -216,7 +216,7 @@ namespace qualelia.Client
 			// DrawItem can arrive with Index -1 or an index past the rebuilt list, so those are
 			// not drawn.
 			if (e.Index >= 0 && e.Index < count)
-				((ibaay)le.ComboBox.Items[e.Index]).ibaa(e, e.Index, count);
+				((ibaay)le.ComboBox.Items[e.Index]).DrawLayouts(e, e.Index, count);
 		}
 
         #endregion
@@ -237,7 +237,7 @@ namespace qualelia.Client
 				return;
 			}
 
-			ht.ibaf(viewdef);
+			ht.AddView(viewdef);
         }
 
         private void LoadLayoutMenu(object sender, EventArgs e)
@@ -295,7 +295,7 @@ namespace qualelia.Client
                 userName = gy.ibaa.LayoutDirectory;
                 hasPdaAdmin = gy.ibaa.HasRight(PdaServerRightsFlag.CanAdministratePdaServer);
                 if (hasPdaAdmin && canReadPda)
-                    pdaServerUserNames.AddRange(hj.ibaak().Select(u => u.Name));
+                    pdaServerUserNames.AddRange(hj.GetUsers().Select(u => u.UserName));
                 else if (gy.ibaa.HasRight(PdaClientRightsFlag.CanSetLayoutInSettings))
                     pdaServerUserNames.Add(gy.ibaa.LayoutDirectory);
             }
@@ -304,20 +304,20 @@ namespace qualelia.Client
             string hdUserName = null;
             if (ha.IsConnected())
             {
-                hdUserName = ((HdUser)gy.ibaa).UserName;
-                hasHdAdmin = gy.ibaa.HasRight(PdaClientUser.ServerFlags.CanAdministratePdaServer);
+                hdUserName = gy.HdUser.UserName;
+                hasHdAdmin = gy.HdUser.HasRight(PdaClientUser.ServerFlags.CanAdministratePdaServer);
                 if (hasHdAdmin && canReadPda)
                 {
                     try
                     {
-                        hdServerUserNames.AddRange(ha.UserManager.GetAllUsers().Cast<PdaClientUser>().Select(u => u.Name));
+                        hdServerUserNames.AddRange(ha.UserManager.GetAllUsers().Cast<PdaClientUser>().Select(u => u.UserName));
                     }
                     catch
                     {
                     }
                 }
-                else if (gy.ibaa.HasRight(PdaClientUser.ClientFlags.CanRetrieveLayoutfromLayoutfile))
-                    hdServerUserNames.Add(gy.ibaa.LayoutDirectory);
+                else if (gy.HdUser.HasRight(PdaClientUser.ClientFlags.CanRetrieveLayoutfromLayoutfile))
+                    hdServerUserNames.Add(gy.HdUser.LayoutDirectory);
             }
 
             int nTotal = pdaServerUserNames.Count + hdServerUserNames.Count;
@@ -405,7 +405,7 @@ namespace qualelia.Client
             {
                 hasPdaAdmin = gy.ibaa.HasRight(PdaServerRightsFlag.CanAdministratePdaServer);
                 if (hasPdaAdmin)
-					pdaServerUserNames.AddRange(hj.ibaak().Select(u => u.Name));
+					pdaServerUserNames.AddRange(hj.GetUsers().Select(u => u.UserName));
                 else if (gy.ibaa.HasRight(PdaClientRightsFlag.CanWriteLayout))
                     pdaServerUserNames.Add(gy.ibaa.LayoutDirectory);
             }
@@ -417,19 +417,19 @@ namespace qualelia.Client
             bool hasHdAdmin = false;
             if (ha.IsConnected())
             {
-                hasHdAdmin = gy.ibaa.HasRight(PdaClientUser.ServerFlags.CanAdministratePdaServer);
+                hasHdAdmin = gy.HdUser.HasRight(PdaClientUser.ServerFlags.CanAdministratePdaServer);
                 if (hasHdAdmin)
                 {
                     try
                     {
-                        hdServerUserNames.AddRange(ha.UserManager.GetAllUsers().Cast<PdaClientUser>().Select(u => u.Name));
+                        hdServerUserNames.AddRange(ha.UserManager.GetAllUsers().Cast<PdaClientUser>().Select(u => u.UserName));
                     }
                     catch
                     {
                     }
                 }
-                else if (gy.ibaa.HasRight(PdaClientUser.ClientFlags.CanSaveLayoutToLayoutFile))
-                    hdServerUserNames.Add(gy.ibaa.LayoutDirectory);
+                else if (gy.HdUser.HasRight(PdaClientUser.ClientFlags.CanSaveLayoutToLayoutFile))
+                    hdServerUserNames.Add(gy.HdUser.LayoutDirectory);
             }
             else
             {
@@ -739,7 +739,7 @@ namespace qualelia.Client
 		{
 			// Choosing the style already active toggles back to the Escape style (ibab). When the
 			// active style is the default, the choice is ignored.
-			if (newStyle == ibaa.ibaa)
+			if (newStyle == DisplayStyleSetting)
 			{
 				if (newStyle == default(ibaas))
 					return;
@@ -747,13 +747,13 @@ namespace qualelia.Client
 				newStyle = ibaas.ibab;
 			}
 
-			ibaa.ibaa = newStyle;
+			DisplayStyleSetting = newStyle;
 			UpdateDisplayStyle(true);
 		}
 
 		private void DisplayStyleMenu_DropDownOpening(object sender, EventArgs e)
 		{
-			ibaas style = ibaa.ibaa;
+			ibaas style = DisplayStyleSetting;
 
 			lb.Checked = style == ibaas.ibab;
 			la.Checked = style == ibaas.ibac;
@@ -784,13 +784,13 @@ namespace qualelia.Client
 
 			// The enum's first value (ibaa) means the configuration defines no display style, so
 			// nothing is applied.
-			if (gy.ibaa == ibaas.ibaa)
+			if (DisplayStyleSetting == ibaas.ibaa)
 				return false;
 
-			ibaas newStyle = gy.ibaa;
+			ibaas newStyle = DisplayStyleSetting;
 			if (newStyle != CurrentDisplayStyle)
 			{
-				ibaa.ibaa = newStyle;
+				DisplayStyleSetting = newStyle;
 				UpdateDisplayStyle(false);
 			}
 
@@ -812,7 +812,7 @@ namespace qualelia.Client
 			if (gq == null)
 				return;
 
-			ibaas newStyle = ibaa.ibaa;
+			ibaas newStyle = DisplayStyleSetting;
 			if (newStyle == iq)
 				return;
 
@@ -843,11 +843,11 @@ namespace qualelia.Client
 			{
 				if (newStyle != default(ibaas))
 				{
-					ibaa.ibaa = ibaas.ibab;
+					DisplayStyleSetting = ibaas.ibab;
 					UpdateDisplayStyle(false);
 
 					repollMinSize = false;
-					ibaa.ibaa = newStyle;
+					DisplayStyleSetting = newStyle;
 				}
 			}
 
@@ -871,7 +871,7 @@ namespace qualelia.Client
 						// The view area is detached from its container while the form relayouts.
 						// It is re-parented afterwards, either back into ht or into this control
 						// for the chrome-less styles.
-						ht.wk.Parent = null;
+						ht.tabbedGroups1.Parent = null;
 
 						mo.Show();
 						km.Show();
@@ -905,7 +905,7 @@ namespace qualelia.Client
 						}
 						ip = null;
 						gq.ResumeLayout(true);
-						ht.wk.Parent = ht;
+						ht.tabbedGroups1.Parent = ht;
 					}
 					break;
 
@@ -918,7 +918,7 @@ namespace qualelia.Client
 					}
 
 					gq.SuspendLayout();
-					ht.wk.Parent = null;
+					ht.tabbedGroups1.Parent = null;
 
 					if (gq.WindowState == FormWindowState.Maximized)
 						gq.WindowState = FormWindowState.Normal;
@@ -933,15 +933,15 @@ namespace qualelia.Client
 					gq.TopMost = true;
 					gq.ResumeLayout(true);
 
-					Controls.Add(ht.wk);
-					ht.wk.Show();
+					Controls.Add(ht.tabbedGroups1);
+					ht.tabbedGroups1.Show();
 					break;
 
 				case ibaas.ibac:	// Fullscreen
 				case ibaas.ibae:	// Presenter
 				case ibaas.ibaf:	// Full Area
 					gq.SuspendLayout();
-					ht.wk.Parent = null;
+					ht.tabbedGroups1.Parent = null;
 
 					mo.Hide();
 					km.Hide();
@@ -984,13 +984,13 @@ namespace qualelia.Client
 					gq.TopMost = (newStyle != ibaas.ibac);
 					gq.ResumeLayout(true);
 
-					Controls.Add(ht.wk);
-					ht.wk.Show();
+					Controls.Add(ht.tabbedGroups1);
+					ht.tabbedGroups1.Show();
 					break;
 				case ibaas.ibag:
 					{
 						gq.SuspendLayout();
-						ht.wk.Parent = null;
+						ht.tabbedGroups1.Parent = null;
 						// The layout of hu is saved so it can be reloaded when leaving this style
 						// (see the block after the switch).
 						iu = hu.SaveConfigToArray();
@@ -1028,23 +1028,23 @@ namespace qualelia.Client
 
 						// The current tab mode and ht.ibac are remembered here and put back when
 						// this style is left.
-						ir = ht.ibaa;
+						ir = ht.DisplayTabMode;
 						if (bs.ibaa)
 						{
-							ht.ibaa = DisplayTabModes.ShowOnlyMultipleTabs;
+							ht.DisplayTabMode = DisplayTabModes.ShowOnlyMultipleTabs;
 						}
 						else
 						{
-							ht.ibaa = DisplayTabModes.ShowAll;
+							ht.DisplayTabMode = DisplayTabModes.ShowAll;
 						}
-						it = ht.ibac;
+						it = ht.ShowTabBorder;
 						if (bs.bbp)
 						{
-							ht.ibac = false;
+							ht.ShowTabBorder = false;
 						}
 						else
 						{
-							ht.ibac = true;
+							ht.ShowTabBorder = true;
 						}
 						SetScrollbarsAndMoveable(bs.ibac, bs.ibad);
 
@@ -1052,8 +1052,8 @@ namespace qualelia.Client
 						gq.TopMost = (newStyle != ibaas.ibac);
 						gq.ResumeLayout(true);
 
-						Controls.Add(ht.wk);
-						ht.wk.Show();
+						Controls.Add(ht.tabbedGroups1);
+						ht.tabbedGroups1.Show();
 						break;
 					}
 			}
@@ -1062,8 +1062,8 @@ namespace qualelia.Client
 			// is cleared so a later exit does not reload a stale layout.
 			if (iq == ibaas.ibag)	// from DataViewerMode
 			{
-				ht.ibaa = ir;
-				ht.ibac = it;
+				ht.DisplayTabMode = ir;
+				ht.ShowTabBorder = it;
 				if (iu != null)
 				{
 					hu.LoadConfigFromArray(iu);
@@ -1106,7 +1106,7 @@ namespace qualelia.Client
 		private void SignalTree_ItemDropped(IChannelTree sender, string path)
 		{
 			if (ii.AllowDrag)
-				ht.ibam(path);
+				ht.AddChannelAndCreateViewIfNeeded(path);
 		}
 		#endregion
 

@@ -43,7 +43,7 @@ namespace qualelia.Client
 			bool option = false;
 			if (isConnected_)
 			{
-				option = m_clientSession.User.HasRight(PdaServerRightsFlag.Read) && m_clientSession.User.HasRight(PdaServerRightsFlag.Write);
+				option = gy.PdaUser.HasRight(PdaServerRightsFlag.Read) && gy.PdaUser.HasRight(PdaServerRightsFlag.Write);
 			}
 			m_menuNewProject.Enabled = option;
 			m_menuOpenProject.Enabled = option;
@@ -80,7 +80,7 @@ namespace qualelia.Client
 
 		private void Security_Click(object sender, EventArgs e)
 		{
-			bool runsAsAdminAlready = m_clientSession.User.IsAdmin;
+			bool runsAsAdminAlready = gy.PdaUser.IsAdmin;
 			if (!runsAsAdminAlready)
 			{
 				// Logged in as restricted user, ask if he wants to switch to admin
@@ -104,7 +104,7 @@ namespace qualelia.Client
 					}
 
 					// Check if we are now logged in as admin
-					runsAsAdminAlready = m_clientSession.User.IsAdmin;
+					runsAsAdminAlready = gy.PdaUser.IsAdmin;
 				}
 			}
 
@@ -156,7 +156,7 @@ namespace qualelia.Client
 			// server version can be asked for.
 			if (!m_ClientInfoControl.ServerInfo.Enabled || !isConnected_)
 			{
-				MessageBox.Show(this, ResourceUtil.GetString("UpdateClientNotConnected"), m_menuUpdateClient.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+				MessageBox.Show(this, Localizer.GetString("UpdateClientNotConnected"), m_menuUpdateClient.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
 				return;
 			}
 
@@ -169,11 +169,11 @@ namespace qualelia.Client
 			}
 			catch (Exception)
 			{
-				MessageBox.Show(this, ResourceUtil.GetString("UpdateClientNotConnected"), m_menuUpdateClient.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+				MessageBox.Show(this, Localizer.GetString("UpdateClientNotConnected"), m_menuUpdateClient.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
 				return;
 			}
 
-			string clientVersion = AppVersion.GetCurrentVersion();
+			string clientVersion = ClientVersion.GetVersionString();
 			string serverVersion = vi.MainVersion;
 
 			// If a server is registered on this machine, the client is not updated from here.
@@ -196,7 +196,7 @@ namespace qualelia.Client
 			int delta = CompareVersions(clientVersion, serverVersion);
 			if (delta == 0)
 			{
-				MessageBox.Show(this, ResourceUtil.GetString("UpdateClientSameVersion", clientVersion), m_menuUpdateClient.Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
+				MessageBox.Show(this, Localizer.Format("UpdateClientSameVersion", clientVersion), m_menuUpdateClient.Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
 				return;
 			}
 
@@ -204,19 +204,19 @@ namespace qualelia.Client
 			// would really change the version.
 			if (serverInstalled)
 			{
-				MessageBox.Show(this, ResourceUtil.GetString("UpdateClientServerInstalled", clientVersion, serverVersion), m_menuUpdateClient.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+				MessageBox.Show(this, Localizer.Format("UpdateClientServerInstalled", clientVersion, serverVersion), m_menuUpdateClient.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
 				return;
 			}
 
 			if (delta < 0)
 			{
-				if (MessageBox.Show(this, ResourceUtil.GetString("UpdateClientToNewerVersion", clientVersion, serverVersion), m_menuUpdateClient.Text, 
+				if (MessageBox.Show(this, Localizer.Format("UpdateClientToNewerVersion", clientVersion, serverVersion), m_menuUpdateClient.Text, 
 					MessageBoxButtons.YesNo, MessageBoxIcon.Information) != DialogResult.Yes)
 					return;
 			}
 			else
 			{
-				if (MessageBox.Show(this, ResourceUtil.GetString("UpdateClientToOlderVersion", clientVersion, serverVersion), m_menuUpdateClient.Text, 
+				if (MessageBox.Show(this, Localizer.Format("UpdateClientToOlderVersion", clientVersion, serverVersion), m_menuUpdateClient.Text, 
 					MessageBoxButtons.YesNo, MessageBoxIcon.Warning) != DialogResult.Yes)
 					return;
 			}
@@ -288,7 +288,7 @@ namespace qualelia.Client
 		private void About_Click(object sender, EventArgs e)
 		{
 			using (new WaitCursor())
-			using (AboutForm dlgA = new AboutForm(offlineClientProvider, AppVersion.GetCurrentVersion()))
+			using (AboutForm dlgA = new AboutForm(offlineClientProvider, ClientVersion.GetVersionString()))
 			{
 				if (m_parentForm != null)
 					dlgA.Icon = m_parentForm.Icon;
@@ -428,14 +428,14 @@ namespace qualelia.Client
 			// partial support file.
 			if (m_ClientInfoControl.ServerInfo.Enabled && !isConnected_)
 			{
-				if (MessageBox.Show(this, ResourceUtil.GetString("SupportFilePdaNotConnected", m_ClientInfoControl.ServerInfo.Address), this.m_menuSupportFile.Text, MessageBoxButtons.YesNo, 
+				if (MessageBox.Show(this, Localizer.Format("SupportFilePdaNotConnected", m_ClientInfoControl.ServerInfo.Address), this.m_menuSupportFile.Text, MessageBoxButtons.YesNo, 
 					MessageBoxIcon.Warning) != DialogResult.Yes)
 					return;
 			}
 
 			if (m_ClientInfoControl.HdServerInfo.Enabled && !hdControl.IsConnected())
 			{
-				if (MessageBox.Show(this, ResourceUtil.GetString("SupportFileHdNotConnected", m_ClientInfoControl.HdServerInfo.Address), this.m_menuSupportFile.Text, MessageBoxButtons.YesNo, 
+				if (MessageBox.Show(this, Localizer.Format("SupportFileHdNotConnected", m_ClientInfoControl.HdServerInfo.Address), this.m_menuSupportFile.Text, MessageBoxButtons.YesNo, 
 					MessageBoxIcon.Warning) != DialogResult.Yes)
 					return;		
 			}
@@ -468,7 +468,7 @@ namespace qualelia.Client
 			// add slave files?
 			if (ms != null && ms.MultiStationMode == MultiStationMode.master && ms.MasterInfos.Count > 0)
 			{
-				export = (MessageBox.Show(this, ResourceUtil.GetString("AddMsSlavesSupportFiles"), m_menuSupportFile.Text,
+				export = (MessageBox.Show(this, Localizer.GetString("AddMsSlavesSupportFiles"), m_menuSupportFile.Text,
 					MessageBoxButtons.YesNo, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1) == DialogResult.Yes);
 			}
 
@@ -504,7 +504,7 @@ namespace qualelia.Client
 						}
 					}
 
-					if (succeeded && MessageBox.Show(this, ResourceUtil.GetString("SupportFilesOk", fileName), m_menuSupportFile.Text,
+					if (succeeded && MessageBox.Show(this, Localizer.Format("SupportFilesOk", fileName), m_menuSupportFile.Text,
 						MessageBoxButtons.YesNo, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1) == DialogResult.Yes)
 					{
 						// Runs of forward or back slashes collapse to one backslash, because
@@ -516,7 +516,7 @@ namespace qualelia.Client
 				}
 				catch (Exception ex)
 				{
-					MessageBox.Show(this, ResourceUtil.GetString("SupportFilesError", fileName, ex.Message), m_menuSupportFile.Text,
+					MessageBox.Show(this, Localizer.Format("SupportFilesError", fileName, ex.Message), m_menuSupportFile.Text,
 						MessageBoxButtons.OK, MessageBoxIcon.Error);
 				}
 			}
@@ -530,7 +530,7 @@ namespace qualelia.Client
             {
                 dlg.DefaultExt = "zip";
                 dlg.AddExtension = true;
-                dlg.Filter = ResourceUtil.GetString("ZipFileFilter");
+                dlg.Filter = Localizer.GetString("ZipFileFilter");
                 dlg.OverwritePrompt = true;
                 DateTime now = DateTime.Now;
 
@@ -923,8 +923,8 @@ namespace qualelia.Client
 				m_viewConnServer.Checked = conn_server.Visible;
 				m_viewHdClient.Checked = hd_client.Visible;
 
-				m_docManager.PageTabMode = m_activeX_.ActiveXConfig.ShowTabs ? DisplayTabModes.Show : DisplayTabModes.None;
-				m_docManager.ShowPageTabs = m_activeX_.ActiveXConfig.ShowTabs;
+				m_docManager.DisplayTabMode = m_activeX_.ActiveXConfig.ShowTabs ? DisplayTabModes.Show : DisplayTabModes.None;
+				m_docManager.ShowTabBorder = m_activeX_.ActiveXConfig.ShowTabs;
 				m_viewPageTabs.Checked = m_activeX_.ActiveXConfig.ShowTabs;
 
 				// In embedded mode, user handling waits until a provider exists.
@@ -941,14 +941,14 @@ namespace qualelia.Client
 		private void LoadImages()
 		{
 			m_imageList = new UserImageList();
-			m_imageConnecting = ResourceUtil.GetIcon("network.ico").ToBitmap();
-			m_imageLocked = ResourceUtil.GetBitmap("lock.png");
-			m_imageLockedGreen = ResourceUtil.GetBitmap("lockGreen.png");
-			m_imageUnLocked = ResourceUtil.GetBitmap("unlock.png");
-			m_imageNotConnected = ResourceUtil.GetIcon("networkError.ico").ToBitmap();
+			m_imageConnecting = Localizer.GetIcon("network.ico").ToBitmap();
+			m_imageLocked = Localizer.GetBitmap("lock.png");
+			m_imageLockedGreen = Localizer.GetBitmap("lockGreen.png");
+			m_imageUnLocked = Localizer.GetBitmap("unlock.png");
+			m_imageNotConnected = Localizer.GetIcon("networkError.ico").ToBitmap();
 
-            m_consoleHdDown.Image = ResourceUtil.GetIcon("upload.ico").ToBitmap();
-			m_statusThroughput.Image = m_consoleHdUp.Image = ResourceUtil.GetIcon("download.ico").ToBitmap();
+            m_consoleHdDown.Image = Localizer.GetIcon("upload.ico").ToBitmap();
+			m_statusThroughput.Image = m_consoleHdUp.Image = Localizer.GetIcon("download.ico").ToBitmap();
 			
 			LoadToolStripImages();
 		}

@@ -352,14 +352,14 @@ namespace qualelia.Client
 		private void CreateShortCutManager()
 		{
 			shortcutManager = new ShortcutManager();
-			shortcutManager.RegisterShortcut(new Shortcut(Keys.F1, HandleTopicShortcut, Translator.Translate("Menu.Help").Replace("&", "")));
-			shortcutManager.RegisterShortcut(new Shortcut(Keys.F11, HandleLayoutShortcut, Translator.Translate("SwitchLayout")));
-			shortcutManager.RegisterShortcut(new Shortcut(Keys.F11 | Keys.Shift, HandleLayoutShortcut, Translator.Translate("SwitchLayout")));
-			shortcutManager.RegisterShortcut(new Shortcut(Keys.F10, HandleDisplayStyleShortcut, Translator.Translate(IsActiveX ? "ToggleToolbars" : "SwitchDisplayStyle")));
-			shortcutManager.RegisterShortcut(new Shortcut(Keys.P | Keys.Control, HandlePrintShortcut, Translator.Translate("Menu.Print")));
-			shortcutManager.RegisterShortcut(new Shortcut(Keys.U | Keys.Control, HandleUserMgrShortcut, Translator.Translate("Menu.UserManagement")));
-			shortcutManager.RegisterShortcut(new Shortcut(Keys.U | Keys.Shift | Keys.Control, HandleCustomizeShortcut, Translator.Translate("Menu.Customize")));
-			shortcutManager.RegisterShortcut(new Shortcut(Keys.Back | Keys.Control, HandlePrevLayoutShortcut, Translator.Translate("PreviousLayout")));
+			shortcutManager.RegisterShortcut(new Shortcut(Keys.F1, HandleTopicShortcut, Localizer.GetString("Menu.Help").Replace("&", "")));
+			shortcutManager.RegisterShortcut(new Shortcut(Keys.F11, HandleLayoutShortcut, Localizer.GetString("SwitchLayout")));
+			shortcutManager.RegisterShortcut(new Shortcut(Keys.F11 | Keys.Shift, HandleLayoutShortcut, Localizer.GetString("SwitchLayout")));
+			shortcutManager.RegisterShortcut(new Shortcut(Keys.F10, HandleDisplayStyleShortcut, Localizer.GetString(IsActiveX ? "ToggleToolbars" : "SwitchDisplayStyle")));
+			shortcutManager.RegisterShortcut(new Shortcut(Keys.P | Keys.Control, HandlePrintShortcut, Localizer.GetString("Menu.Print")));
+			shortcutManager.RegisterShortcut(new Shortcut(Keys.U | Keys.Control, HandleUserMgrShortcut, Localizer.GetString("Menu.UserManagement")));
+			shortcutManager.RegisterShortcut(new Shortcut(Keys.U | Keys.Shift | Keys.Control, HandleCustomizeShortcut, Localizer.GetString("Menu.Customize")));
+			shortcutManager.RegisterShortcut(new Shortcut(Keys.Back | Keys.Control, HandlePrevLayoutShortcut, Localizer.GetString("PreviousLayout")));
 		}
 
 		protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
@@ -384,7 +384,7 @@ namespace qualelia.Client
 			if (userRights.HasRight(PdaClientRightsFlag.ChangeView))
 			{
 				// With fewer than two layouts there is nothing to switch to.
-				if (layoutManager.Layouts.Count <= 1)
+				if (ShortCutManager.Layouts.Count <= 1)
 				{
 					return;
 				}
@@ -593,11 +593,11 @@ namespace qualelia.Client
 		{
 			foreach (var it in translatableMenus)
 			{
-				it.Key.Text = Translator.Translate(it.Value);
+				it.Key.Text = Localizer.GetString(it.Value);
 			}
 			foreach (var it in ToolbarTooltips)
 			{
-				it.Key.ToolTipText = Translator.Translate(it.Value);
+				it.Key.ToolTipText = Localizer.GetString(it.Value);
 			}
 			// The add-view entries are indexed in parallel with ViewInfoRegistry's infos. The
 			// combined lists are updated only once they have been filled.
@@ -606,7 +606,7 @@ namespace qualelia.Client
 				ViewInfo[] all = ViewInfoRegistry.Instance.GetInfos();
 				for (int i = 0; i < all.Length; i++)
 				{
-					string text = Translator.Translate("AddView", all[i].DisplayName);
+					string text = Localizer.Format("AddView", all[i].DisplayName);
 					addViewMenuItems[i].Text = text;
 					addViewToolbarItems[i].Text = text;
 					if (combinedWindows.Count > 0)
@@ -628,7 +628,7 @@ namespace qualelia.Client
 		private void CreateLanguageMenu()
 		{
 			languageMenuItem.DropDownItems.Clear();
-			ToolStripMenuItem toolStripMenuItem = new ToolStripMenuItem(Translator.Translate("LangSystem"),
+			ToolStripMenuItem toolStripMenuItem = new ToolStripMenuItem(Localizer.GetString("LangSystem"),
 				ClientResources.flag, OnLanguageMenuClick);
 			toolStripMenuItem.Name = "do not translate";
 			toolStripMenuItem.Tag = null;
@@ -670,7 +670,7 @@ namespace qualelia.Client
 			{
 				if (!LicenseAllowsLanguage(licenseChecker, cultureInfo))
 				{
-					MessageBox.Show(this, Translator.Translate("NoLicenseForLanguage", cultureInfo.NativeName), languageMenuItem.Text, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+					MessageBox.Show(this, Localizer.Format("NoLicenseForLanguage", cultureInfo.NativeName), languageMenuItem.Text, MessageBoxButtons.OK, MessageBoxIcon.Hand);
 					return;
 				}
 				UserPreferences.Language = cultureInfo.Name;
@@ -678,7 +678,7 @@ namespace qualelia.Client
 			qualelia.Utility.Profiler.WriteProfileString("Client", "Language", UserPreferences.Language);
 			// A restart is offered only when the culture really differs from the current one. If
 			// the user declines, the culture is applied in the running client.
-			if (cultureInfo.Name != CultureInfo.CurrentUICulture.Name && MessageBox.Show(this, Translator.Translate("SwitchLanguageRestartRequired"), languageMenuItem.Text, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1) == DialogResult.Yes)
+			if (cultureInfo.Name != CultureInfo.CurrentUICulture.Name && MessageBox.Show(this, Localizer.GetString("SwitchLanguageRestartRequired"), languageMenuItem.Text, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1) == DialogResult.Yes)
 			{
 				CloseClient(true);
 			}
@@ -916,7 +916,7 @@ namespace qualelia.Client
 						// The last argument to MessageBoxProvider.Show is passed through
 						// unchanged, so the box can end with a result other than Yes or No, which
 						// is logged as cancelled.
-						DialogResult result = MessageBoxProvider.Show(owner, Translator.Translate("UserLayoutChangedAskReload", currentHdUser, notif.Source), DateTime.Now.ToString("G"), 
+						DialogResult result = MessageBoxProvider.Show(owner, Localizer.Format("UserLayoutChangedAskReload", currentHdUser, notif.Source), DateTime.Now.ToString("G"), 
 							MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1, 10);
 						if (result == DialogResult.Yes)
 						{
@@ -948,10 +948,10 @@ namespace qualelia.Client
 				var params_ = notif.Strings;
 				if (params_ != null && params_.Count >= 1)
 				{
-					string text = Translator.Translate("HdServerIntermediateStorageOverflow", params_[0],
-						Translator.Translate("HdServer", connectionSettings.HdServerInfo.Address));
+					string text = Localizer.Format("HdServerIntermediateStorageOverflow", params_[0],
+						Localizer.Format("HdServer", connectionSettings.HdServerInfo.Address));
 
-					MessageBoxProvider.Show(owner, text, Translator.Translate("HdServerIntermediateStorageOverflow_Title", params_[0]),
+					MessageBoxProvider.Show(owner, text, Localizer.Format("HdServerIntermediateStorageOverflow_Title", params_[0]),
 						MessageBoxButtons.OK, MessageBoxIcon.Exclamation, 30);
 				}
 			}
@@ -1007,11 +1007,11 @@ namespace qualelia.Client
 					try
 					{
 						qualeliaLogger.DebugFormat("Showing autoclose = {0}", num);
-						new DialogQuestionWindow(Translator.Translate("AutoCloseClient", num / 60), Translator.Translate("AutoCloseClientTitle"), SystemIcons.Exclamation, 
+						new DialogQuestionWindow(Localizer.Format("AutoCloseClient", num / 60), Localizer.GetString("AutoCloseClientTitle"), SystemIcons.Exclamation, 
 													new string[2]
 													{
-														Translator.Translate("No"),
-														Translator.Translate("Yes")
+														Localizer.GetString("No"),
+														Localizer.GetString("Yes")
 													}, 1, autoCloseSeconds - num, AutoActionTimer_AutoCloseEnd)
 													.Show(this);
 						// This is set only after Show succeeds. If the dialog throws, the flag
@@ -1040,12 +1040,12 @@ namespace qualelia.Client
 					try
 					{
 						qualeliaLogger.DebugFormat("Showing autodisconnect for PDA = {0}", num);
-						new DialogQuestionWindow(Translator.Translate("AutoDisconnectClient", "cytaRio", num / 60), 
-							Translator.Translate("AutoDisconnectClientTitle"), SystemIcons.Exclamation, 
+						new DialogQuestionWindow(Localizer.Format("AutoDisconnectClient", "cytaRio", num / 60), 
+							Localizer.GetString("AutoDisconnectClientTitle"), SystemIcons.Exclamation, 
 							new string[2]
 							{
-								Translator.Translate("No"),
-								Translator.Translate("Yes")
+								Localizer.GetString("No"),
+								Localizer.GetString("Yes")
 							}, 1, pdaDisconnectSeconds - num, AutoActionTimer_PdaAutoDisconnectEnd)
 							.Show(this);
 						pdaDisconnectPending = true;
@@ -1074,13 +1074,13 @@ namespace qualelia.Client
 					{
 						qualeliaLogger.DebugFormat("Showing autodisconnect for HD = {0}", num);
 						new DialogQuestionWindow(
-							Translator.Translate("AutoDisconnectClient", "qualeliaHD", num / 60),
-							Translator.Translate("AutoDisconnectClientTitle"), 
+							Localizer.Format("AutoDisconnectClient", "qualeliaHD", num / 60),
+							Localizer.GetString("AutoDisconnectClientTitle"), 
 							SystemIcons.Exclamation, 
 							new string[2]
 							{
-								Translator.Translate("No"),
-								Translator.Translate("Yes")
+								Localizer.GetString("No"),
+								Localizer.GetString("Yes")
 							}, 1, hdDisconnectSeconds - num, AutoActionTimer_HdAutoDisconnectEnd)
 							.Show(this);
 						hdDisconnectPending = true;

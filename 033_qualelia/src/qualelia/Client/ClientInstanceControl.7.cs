@@ -102,10 +102,10 @@ namespace qualelia.Client
 		/// </summary>
 		private CIoMetadata ibahe()
 		{
-			if (hj?.ibaa == null) return null;
+			if (hj?.IoManager == null) return null;
 
 			// Each step may yield null; callers must handle a null result.
-			var metadataProvider = hj.ibaa.CreateInspectraCalculationInformationProvider();
+			var metadataProvider = hj.IoManager.CreateInspectraCalculationInformationProvider();
 			if (metadataProvider == null) return null;
 
 			var metadata = metadataProvider.GetMetadata() as CIoMetadata;

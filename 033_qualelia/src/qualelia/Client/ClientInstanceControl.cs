@@ -156,15 +156,21 @@ namespace qualelia.Client
 
 		#region Designer controls
 
+#if COPY // also declared in ClientInstanceControl.Designer.cs, which is built
 		private IContainer components;
+#endif
+#if COPY // also declared in ClientInstanceControl.Designer.cs, which is built
 		private ToolStripMenuItem toolStripMenuItem1;
+#endif
 		private ImageList iconImages16;
 		private ToolStripMenuItem toolStripMenuItem2;
 		private ToolStripMenuItem toolStripMenuItem3;
 		private ToolStripMenuItem toolStripMenuItem4;
 		private ToolStripMenuItem toolStripMenuItem5;
 		private ToolStripMenuItem toolStripMenuItem6;
+#if COPY // also declared in ClientInstanceControl.Designer.cs, which is built
 		private ToolStripSeparator toolStripSeparator1;
+#endif
 		private ToolStripMenuItem toolStripMenuItem7;
 		private StatusStrip statusStrip1;
 		private ToolStripStatusLabel toolStripStatusLabel1;
@@ -194,7 +200,9 @@ namespace qualelia.Client
 		private ClientToolStrip toolStrip2;
 		private ToolStripButton toolStripButton6;
 		private ToolStripButton toolStripButton7;
+#if COPY // also declared in ClientInstanceControl.Designer.cs, which is built
 		private ToolStripContainer toolStripContainer1;
+#endif
 		private ClientToolStrip toolStrip3;
 		private ToolStripButton toolStripButton8;
 		private ToolStripButton toolStripButton9;
@@ -204,18 +212,26 @@ namespace qualelia.Client
 		private ToolStripMenuItem toolStripMenuItem19;
 		private ToolStripMenuItem toolStripMenuItem20;
 		private ToolStripMenuItem toolStripMenuItem21;
+#if COPY // also declared in ClientInstanceControl.Designer.cs, which is built
 		private ToolStripSeparator toolStripSeparator3;
+#endif
+#if COPY // also declared in ClientInstanceControl.Designer.cs, which is built
 		private ToolStripSeparator toolStripSeparator4;
+#endif
 		private ToolStripMenuItem toolStripMenuItem22;
 		private ToolStripMenuItem toolStripMenuItem23;
 		private ToolStripMenuItem toolStripMenuItem24;
 		private ToolStripMenuItem toolStripMenuItem25;
 		private ToolStripMenuItem toolStripMenuItem26;
 		private ToolStripMenuItem toolStripMenuItem27;
+#if COPY // also declared in ClientInstanceControl.Designer.cs, which is built
 		private ToolStripSeparator toolStripSeparator5;
+#endif
 		private ToolStripMenuItem toolStripMenuItem28;
 		private ToolStripMenuItem toolStripMenuItem29;
+#if COPY // also declared in ClientInstanceControl.Designer.cs, which is built
 		private ToolStripSeparator toolStripSeparator6;
+#endif
 		private ToolStripMenuItem toolStripMenuItem30;
 		private ToolStripMenuItem toolStripMenuItem31;
 		private Timer m_actionTimer;
@@ -223,19 +239,27 @@ namespace qualelia.Client
 		private ToolStripMenuItem toolStripMenuItem32;
 		private ToolStripMenuItem toolStripMenuItem33;
 		private ToolStripMenuItem toolStripMenuItem34;
+#if COPY // also declared in ClientInstanceControl.Designer.cs, which is built
 		private ToolStripSeparator toolStripSeparator7;
+#endif
 		private ToolStripMenuItem toolStripMenuItem35;
 		private ToolStripMenuItem toolStripMenuItem36;
 		private ToolStripMenuItem toolStripMenuItem37;
 		private ToolStripMenuItem toolStripMenuItem38;
+#if COPY // also declared in ClientInstanceControl.Designer.cs, which is built
 		private ToolStripSeparator toolStripSeparator8;
+#endif
 		private ToolStripMenuItem toolStripMenuItem39;
 		private ToolStripMenuItem toolStripMenuItem40;
 		private ToolStripMenuItem toolStripMenuItem41;
+#if COPY // also declared in ClientInstanceControl.Designer.cs, which is built
 		private ToolStripSeparator toolStripSeparator9;
+#endif
 		private ToolStripMenuItem toolStripMenuItem42;
 		private ToolStripMenuItem toolStripMenuItem43;
+#if COPY // also declared in ClientInstanceControl.Designer.cs, which is built
 		private ToolStripSeparator toolStripSeparator10;
+#endif
 		private ToolStripMenuItem toolStripMenuItem44;
 		private ToolStripMenuItem toolStripMenuItem45;
 		private ImageList iconImages24;
@@ -246,23 +270,33 @@ namespace qualelia.Client
 		private ToolStripButton toolStripButton15;
 		private ToolStripButton toolStripButton16;
 		private ToolStripButton toolStripButton17;
+#if COPY // also declared in ClientInstanceControl.Designer.cs, which is built
 		private ToolStripSeparator toolStripSeparator11;
+#endif
 		private ToolStripMenuItem toolStripMenuItem46;
 		private ToolStripMenuItem toolStripMenuItem47;
 		private ToolStripMenuItem toolStripMenuItem48;
 		private ToolStripMenuItem toolStripMenuItem49;
 		private ToolStripMenuItem toolStripMenuItem50;
 		private ToolStripMenuItem toolStripMenuItem51;
+#if COPY // also declared in ClientInstanceControl.Designer.cs, which is built
 		private ContextMenuStrip contextMenuStrip1;
+#endif
 		private ToolStripMenuItem toolStripMenuItem52;
 		private ToolStripMenuItem toolStripMenuItem53;
 		private ToolStripButton toolStripButton18;
+#if COPY // also declared in ClientInstanceControl.Designer.cs, which is built
 		private ToolStripSeparator toolStripSeparator12;
+#endif
 		private ToolStripButton toolStripButton19;
 		private ToolStripButton toolStripButton20;
+#if COPY // also declared in ClientInstanceControl.Designer.cs, which is built
 		private ToolStripSeparator toolStripSeparator13;
+#endif
 		private ToolStripMenuItem toolStripMenuItem54;
+#if COPY // also declared in ClientInstanceControl.Designer.cs, which is built
 		private ToolStripSeparator toolStripSeparator14;
+#endif
 		private ToolStripMenuItem toolStripMenuItem55;
 		private ToolStripStatusLabel toolStripStatusLabel6;
 		private ToolStripStatusLabel toolStripStatusLabel7;
@@ -276,7 +310,9 @@ namespace qualelia.Client
 		private ToolStripMenuItem toolStripMenuItem60;
 		private ToolStripMenuItem toolStripMenuItem61;
 		private ToolStripMenuItem toolStripMenuItem62;
+#if COPY // also declared in ClientInstanceControl.Designer.cs, which is built
 		private ToolStripSeparator toolStripSeparator15;
+#endif
 		private ToolStripMenuItem toolStripMenuItem63;
 
 		#endregion
@@ -378,16 +414,16 @@ namespace qualelia.Client
 			m_dockSerializer = new DockSerializer(m_ui, DockSettings.Default);
 
 			m_serviceHost = new ClientViewHost(this);
-			ViewManager.Instance.RegisterViewHost(m_serviceHost);
+			ViewPluginManager.Instance.SetHost(m_serviceHost);
 
 			//Attach to language manager
 			m_lcMgr = m_serviceHost.GetService(typeof(ILanguageManager)) as LCManager;
 			m_lcMgr.LanguageChanged += OnLanguageChanged;
 
 			m_userTreeState = new UserTreeState(this);
-			Bitmap img = Helpers.GetBitmap("Toolbars24.bmp");
+			Bitmap img = Localizer.GetBitmap("Toolbars24.bmp");
 			iconImages24.Images.AddStrip(img);
-			img = Helpers.GetBitmap("Toolbars16.bmp");
+			img = Localizer.GetBitmap("Toolbars16.bmp");
 			iconImages16.Images.AddStrip(img);
 
 			//Update visual style
@@ -458,11 +494,11 @@ namespace qualelia.Client
 		{
 			LoadSettings();
 			if (m_loadForm != null)
-				m_loadForm.Text = Helpers.TryTranslate("LoadingViews");
-			ViewManager.Instance.LoadViews();
+				m_loadForm.Text = Localizer.GetString("LoadingViews");
+			ViewPluginManager.Instance.LoadPlugins();
 			CreateViews();
 			if (m_loadForm != null)
-				m_loadForm.Text = Helpers.TryTranslate("LoadingDock");
+				m_loadForm.Text = Localizer.GetString("LoadingDock");
 			LoadDocking();
 			UpdateMenus();
 			UpdateArchiveToolbar(null, null);
@@ -475,7 +511,7 @@ namespace qualelia.Client
 				{
 					string address = m_config.ServerInfo.Address;
 					if (m_loadForm != null)
-						m_loadForm.Text = Helpers.TryTranslate("Connecting", address);
+						m_loadForm.Text = Localizer.Format("Connecting", address);
 					bool canceled = false;
 					ConnectServer(false, m_loadForm?.Form, m_loadForm != null ? ConnectFeedback.LoadForm : ConnectFeedback.Dialog, ref canceled);
 					// A cancel in the loading form stops the rest of the initialization.
@@ -483,12 +519,12 @@ namespace qualelia.Client
 					if (m_loadCanceled)
 						return;
 					if (m_loadForm != null)
-						m_loadForm.Text = Helpers.TryTranslate(m_ioHolder.Connected ? "ConnectionOk" : "ConnectionFailed");
+						m_loadForm.Text = Localizer.GetString(m_ioHolder.Connected ? "ConnectionOk" : "ConnectionFailed");
 				}
 				if (m_config.HdServerInfo.Enabled)
 				{
 					if (m_loadForm != null)
-						m_loadForm.Text = Helpers.TryTranslate("HdConnecting", m_config.HdServerInfo.Address);
+						m_loadForm.Text = Localizer.Format("HdConnecting", m_config.HdServerInfo.Address);
 					HdUserLoginInfo loginInfo = m_client.UserLoginInfo;
 					ServerInfo hdServer = m_config.HdServerInfo;
 					loginInfo.SavePassword = ClientConfiguration.SavePasswordHd;
@@ -515,7 +551,7 @@ namespace qualelia.Client
 					// allowed. Otherwise it is stored as an empty string.
 					hdServer.Password = ClientConfiguration.SavePasswordHd ? loginInfo.Password : "";
 					if (m_loadForm != null)
-						m_loadForm.Text = Helpers.TryTranslate(m_client.IsConnected() ? "ConnectionOk" : "ConnectionFailed");
+						m_loadForm.Text = Localizer.GetString(m_client.IsConnected() ? "ConnectionOk" : "ConnectionFailed");
 				}
 				UpdateConnectionState();
 			}
@@ -837,8 +873,8 @@ namespace qualelia.Client
 				// there to answer it. No is the default button.
 				if (m_rights.ServerRights.HasRight(global::qualelia.HD.Common.PdaClientUser.ClientFlags.SaveLayout) && !m_isClosingDueToInactivity)
 				{
-					string msg = Helpers.TryTranslate("AskSaveLayoutOnHdServer");
-					string caption = Helpers.TryTranslate("Disconnecting", m_client.ServerHost);
+					string msg = Localizer.GetString("AskSaveLayoutOnHdServer");
+					string caption = Localizer.Format("Disconnecting", m_client.ServerHost);
 					var res = MessageBox.Show(this, msg, caption, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2);
 					if (res == DialogResult.Yes)
 						SaveAndDownloadLayoutLocal(new List<string>() { m_rights.ServerRights.LayoutDirectory }, true);

@@ -459,7 +459,7 @@ namespace qualelia.Client
                     cbStartupLayout.SelectedItem = obj;
             }
 
-            rbSignalDefault.Checked = ClientInstance.SignalNameOption == SignalNameMode.Original;
+            rbSignalDefault.Checked = ClientInstance.SignalNameOption == SignalNameMode.Default;
             rbSignalComment1.Checked = ClientInstance.SignalNameOption == SignalNameMode.Comment1;
             rbSignalComment2.Checked = ClientInstance.SignalNameOption == SignalNameMode.Comment2;
 
@@ -505,7 +505,7 @@ namespace qualelia.Client
 
             SignalNameMode oldMode = ClientInstance.SignalNameOption;
             if (rbSignalDefault.Checked)
-                ClientInstance.SignalNameOption = SignalNameMode.Original;
+                ClientInstance.SignalNameOption = SignalNameMode.Default;
             else if (rbSignalComment1.Checked)
                 ClientInstance.SignalNameOption = SignalNameMode.Comment1;
             else if (rbSignalComment2.Checked)

@@ -13,7 +13,7 @@ namespace qualelia.Client
     /// This class glues implementations of the client API
     /// to the client.
     /// </summary>
-    internal class ClientViewHost : IViewHost3, IViewHost2, IViewHost, IViewHostNameProvider
+    internal partial class ClientViewHost : IViewHost3, IViewHost2, IViewHost, IViewHostNameProvider
     {
         private ClientInstanceControl _parent;
         private HostDataProvider _dataProvider;

@@ -52,17 +52,17 @@ namespace qualelia.Client
             // Clamp the stored timeout into the spin box range 0..500 so setting Value cannot
             // throw.
             udTimeout.Value = Math.Max(udTimeout.Minimum, Math.Min(udTimeout.Maximum, m_level.DefaultTimeout));
-            if (m_level.StoreType == DataStoreType.HDTime)
+            if (m_level.StoreType == DataStoreType.HdTime)
             {
                 storePicker.StoreTypeFilter = HdStoreType.Time;
                 storePicker.SetCheckedFeatures(new List<ReaderFeature>(), new List<WriterFeature> { WriterFeature.Time });
             }
-            else if (m_level.StoreType == DataStoreType.HDEvent)
+            else if (m_level.StoreType == DataStoreType.HdEvent)
             {
                 storePicker.StoreTypeFilter = HdStoreType.Event;
                 storePicker.SetCheckedFeatures(new List<ReaderFeature>(), new List<WriterFeature> { WriterFeature.Event });
             }
-            else if (m_level.StoreType == DataStoreType.HDLength)
+            else if (m_level.StoreType == DataStoreType.HdLength)
             {
                 storePicker.StoreTypeFilter = HdStoreType.Length;
                 storePicker.SetCheckedFeatures(new List<ReaderFeature>(), new List<WriterFeature> { WriterFeature.Length });

@@ -143,9 +143,9 @@ namespace qualelia.Client
             // Even for upcoming views, the dialog should reflect the properties of
             // the current view to provide maximum compatibility:
             else if (addDisplayElseAddXYDisplay)
-                _parent.ibaa.ibaas();
+                _parent.ViewContainer.ibaas();
             else
-                _parent.ibaa.ibaar();
+                _parent.ViewContainer.ibaar();
         }
 
         /// <summary>
@@ -169,7 +169,7 @@ namespace qualelia.Client
                     // ibak.ibaa().
                     return "cytaRio v" + ibak.ibaa();
                 case SystemInfo.OnlineServerName:
-                    if (!_parent.ibaa.ServerInfo.Enabled)
+                    if (!_parent.clientConfiguration.ServerInfo.Enabled)
                         return ibalm.ibaa("NotConnected");
                     else
                     {
@@ -178,10 +178,10 @@ namespace qualelia.Client
                         ibaau reader = _parent.ibaa;
                         if (reader != null && reader.Connected)
                             return reader.ServerName;
-                        else return _parent.ibaa.ServerInfo.Address + " (" + ibalm.ibaa("NotConnected") + ")";
+                        else return _parent.clientConfiguration.ServerInfo.Address + " (" + ibalm.ibaa("NotConnected") + ")";
                     }
                 case SystemInfo.OnlineServerUser:
-                    if (!_parent.ibaa.ServerInfo.Enabled)
+                    if (!_parent.clientConfiguration.ServerInfo.Enabled)
                         return string.Empty;
                     else if (_parent.ibaa?.ibaa != null)
                         return _parent.ibaa.ibaa.UserName;
@@ -189,18 +189,18 @@ namespace qualelia.Client
                         return string.Empty;
                 case SystemInfo.HistoryServerOrOfflineFile:
                     {
-                        if (!_parent.ibaa.HdServerInfo.Enabled)
+                        if (!_parent.clientConfiguration.HdServerInfo.Enabled)
                             return ibalm.ibaa("NotConnected");
                         // The reader may not implement IHdReader, so the "not connected" text is
                         // the fallback when the cast fails.
                         IHdReader hdConnection = _parent.ibaa as IHdReader;
                         if (hdConnection != null && hdConnection.IsConnected())
                             return hdConnection.ServerHost;
-                        return _parent.ibaa.HdServerInfo.Address + " (" +
+                        return _parent.clientConfiguration.HdServerInfo.Address + " (" +
                                ibalm.ibaa("NotConnected") + ")";
                     }
                 case SystemInfo.HistoryUser:
-                    if (!_parent.ibaa.HdServerInfo.Enabled)
+                    if (!_parent.clientConfiguration.HdServerInfo.Enabled)
                         return string.Empty;
 
                     if (_parent.ibaa?.ibaa != null)
@@ -273,15 +273,15 @@ namespace qualelia.Client
             }
             else if (isHistoryServer)
             {
-                newInfo.UseCurrentWindowsUser = _parent.ibaa.HdServerInfo.UseCurrentWindowsUser;
-                newInfo.UserName = _parent.ibaa.HdServerInfo.UserName;
-                newInfo.Password = _parent.ibaa.HdServerInfo.Password;
+                newInfo.UseCurrentWindowsUser = _parent.clientConfiguration.HdServerInfo.UseCurrentWindowsUser;
+                newInfo.UserName = _parent.clientConfiguration.HdServerInfo.UserName;
+                newInfo.Password = _parent.clientConfiguration.HdServerInfo.Password;
             }
             else
             {
-                newInfo.UseCurrentWindowsUser = _parent.ibaa.ServerInfo.UseCurrentWindowsUser;
-                newInfo.UserName = _parent.ibaa.ServerInfo.UserName;
-                newInfo.Password = _parent.ibaa.ServerInfo.Password;
+                newInfo.UseCurrentWindowsUser = _parent.clientConfiguration.ServerInfo.UseCurrentWindowsUser;
+                newInfo.UserName = _parent.clientConfiguration.ServerInfo.UserName;
+                newInfo.Password = _parent.clientConfiguration.ServerInfo.Password;
             }
 
             // Values are captured now, but the connection is made later on the UI thread through
@@ -307,25 +307,25 @@ namespace qualelia.Client
             switch (style)
             {
                 case DisplayStyle.PPM:
-                    _parent.ibaa.ibaa = ibaas.ibaa;
+                    _parent.DisplayStyleSetting = ibaas.ibaa;
                     break;
                 case DisplayStyle.PostPulse:
-                    _parent.ibaa.ibaa = ibaas.ibab;
+                    _parent.DisplayStyleSetting = ibaas.ibab;
                     break;
                 case DisplayStyle.PrePulse:
-                    _parent.ibaa.ibaa = ibaas.ibac;
+                    _parent.DisplayStyleSetting = ibaas.ibac;
                     break;
                 case DisplayStyle.Trending:
-                    _parent.ibaa.ibaa = ibaas.ibad;
+                    _parent.DisplayStyleSetting = ibaas.ibad;
                     break;
                 case DisplayStyle.Messages:
-                    _parent.ibaa.ibaa = ibaas.ibae;
+                    _parent.DisplayStyleSetting = ibaas.ibae;
                     break;
                 case DisplayStyle.GridChannelHistory:
-                    _parent.ibaa.ibaa = ibaas.ibaf;
+                    _parent.DisplayStyleSetting = ibaas.ibaf;
                     break;
                 case DisplayStyle.Raw:
-                    _parent.ibaa.ibaa = ibaas.ibag;
+                    _parent.DisplayStyleSetting = ibaas.ibag;
                     break;
                 default:
                     break;

@@ -21,7 +21,7 @@ using Timer = System.Windows.Forms.Timer;
 
 namespace qualelia.Client
 {
-	public class RecorderContainer : UserControl, IExternalViewManager, IPrintable, IViewContainer, IViewRetriever
+	public partial class RecorderContainer : UserControl, IExternalViewManager, IPrintable, IViewContainer, IViewRetriever
 	{
 		private const string trendView = "TrendGraph";
 

@@ -106,7 +106,7 @@ namespace qualelia.Client
 				if (!config.IsVersionCompatible)
 				{
 					string version = cli.GetVersionInfo()?.MainVersion ?? "";
-					MessageBox.Show(owner, StringTable.GetString("ErrorConfigIncompatible", version), Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+					MessageBox.Show(owner, Localizer.Format("ErrorConfigIncompatible", version), Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 					mod = false;
 				}
 
@@ -348,7 +348,7 @@ namespace qualelia.Client
 			gridViewRanges.CloseEditor();
 
 			SACNetworkRange range = new SACNetworkRange();
-			range.Name = StringTable.GetString("IPAddressRangeName", config.AllowedClients.Count + 1);
+			range.Name = Localizer.Format("IPAddressRangeName", config.AllowedClients.Count + 1);
 			config.AllowedClients.Add(range);
 			SACNetworkRangeVM vm = new SACNetworkRangeVM(range);
 			allowedClientsVMs.Add(vm);
@@ -531,12 +531,12 @@ namespace qualelia.Client
 					// check for max number of reserved licenses
 					if (reservedLicsMax > -1)
 					{
-						int num = config.GetReservedLicenses(ReservedLicenseType.RESERVED_CLIENT).Count;
+						int num = config.GetReservedLicenses(ReservedLicenseType.Client).Count;
 						if (num > reservedLicsMax)
 						{
 							// Exceeding the licensed count is allowed after confirmation. No is
 							// the default button, so pressing Enter aborts the apply.
-							if (MessageBox.Show(this, StringTable.GetString("SACConfigTooManyReservedClients", num, reservedLicsMax), gbReserved.Text,
+							if (MessageBox.Show(this, Localizer.Format("SACConfigTooManyReservedClients", num, reservedLicsMax), gbReserved.Text,
 								MessageBoxButtons.YesNo, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2) != DialogResult.Yes)
 							{
 								return false;
@@ -547,10 +547,10 @@ namespace qualelia.Client
 					// check for max number of reserved licenses
 					if (reservedQPanelLicsMax > -1)
 					{
-						int num = config.GetReservedLicenses(ReservedLicenseType.RESERVED_QPANEL).Count;
+						int num = config.GetReservedLicenses(ReservedLicenseType.QPanel).Count;
 						if (num > reservedQPanelLicsMax)
 						{
-							if (MessageBox.Show(this, StringTable.GetString("SACConfigTooManyReservedQPanels", num, reservedQPanelLicsMax), gbReserved.Text,
+							if (MessageBox.Show(this, Localizer.Format("SACConfigTooManyReservedQPanels", num, reservedQPanelLicsMax), gbReserved.Text,
 								MessageBoxButtons.YesNo, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2) != DialogResult.Yes)
 							{
 								return false;
@@ -578,7 +578,7 @@ namespace qualelia.Client
 			}
 			catch (Exception x)
 			{
-				MessageBox.Show(this, StringTable.GetString("SACSetConfigFailed", x.Message), Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+				MessageBox.Show(this, Localizer.Format("SACSetConfigFailed", x.Message), Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 				return false;
 			}
 		}
@@ -690,7 +690,7 @@ namespace qualelia.Client
 			{
 				if (HasChanged())
 				{
-					string message = StringTable.GetString("ConfigurationModifiedApply");
+					string message = Localizer.GetString("ConfigurationModifiedApply");
 					DialogResult result = MessageBox.Show(this, message, Text, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Warning);
 					if (result == DialogResult.Yes)
 					{
@@ -1205,12 +1205,12 @@ namespace qualelia.Client
 			{
 				if (string.IsNullOrEmpty(Name))
 				{
-					ErrorMessage = StringTable.GetString("SACLicenseEmptyClientName");
+					ErrorMessage = Localizer.GetString("SACLicenseEmptyClientName");
 					return;
 				}
 				if (!LocalClientUsingQPanel && QPanelLicense && IsLocalClient)
 				{
-					ErrorMessage = StringTable.GetString("SACQPanelReservedButClientDoNotUseIt");
+					ErrorMessage = Localizer.GetString("SACQPanelReservedButClientDoNotUseIt");
 					return;
 				}
 				ErrorMessage = null;
@@ -1258,7 +1258,7 @@ namespace qualelia.Client
 						break;
 					if (fromBytes[index] > toBytes[index])
 					{
-						ErrorMessage = StringTable.GetString("SACRangeFromBiggerThanTo");
+						ErrorMessage = Localizer.GetString("SACRangeFromBiggerThanTo");
 						return;
 					}
 				}

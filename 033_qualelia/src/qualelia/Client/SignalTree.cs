@@ -284,14 +284,14 @@ namespace qualelia.Client
 
 			#region ordering of cytaRio signals
 
-			pdaShowGroupsItem = new ToolStripMenuItem(Translator.Translate("treeShowGroups"), null, OnPdaShowGroupsClick);
-			pdaShowModulesItem = new ToolStripMenuItem(Translator.Translate("treeShowModules"), null, OnPdaShowModulesClick);
-			pdaShowSignalsItem = new ToolStripMenuItem(Translator.Translate("treeShowSignals"), null, OnPdaShowSignalsClick);
-			pdaDisplayModeItem = new ToolStripMenuItem(Translator.Translate("treeDisplayMode"));
+			pdaShowGroupsItem = new ToolStripMenuItem(Localizer.GetString("treeShowGroups"), null, OnPdaShowGroupsClick);
+			pdaShowModulesItem = new ToolStripMenuItem(Localizer.GetString("treeShowModules"), null, OnPdaShowModulesClick);
+			pdaShowSignalsItem = new ToolStripMenuItem(Localizer.GetString("treeShowSignals"), null, OnPdaShowSignalsClick);
+			pdaDisplayModeItem = new ToolStripMenuItem(Localizer.GetString("treeDisplayMode"));
 			pdaDisplayModeItem.DropDownItems.Add(pdaShowGroupsItem);
 			pdaDisplayModeItem.DropDownItems.Add(pdaShowModulesItem);
 			pdaDisplayModeItem.DropDownItems.Add(pdaShowSignalsItem);
-			pdaShowInvalidSignalsItem = new ToolStripMenuItem(Translator.Translate("treeShowInvalidSignals"), null, OnShowInvalidSignalsClick);
+			pdaShowInvalidSignalsItem = new ToolStripMenuItem(Localizer.GetString("treeShowInvalidSignals"), null, OnShowInvalidSignalsClick);
 
 			#endregion
 
@@ -304,25 +304,25 @@ namespace qualelia.Client
 
 			#region ordering of qualeliaHD signals
 
-			hdShowGroupsItem = new ToolStripMenuItem(Translator.Translate("treeShowGroups"), null, OnHdShowGroupsClick);
-			hdShowModulesItem = new ToolStripMenuItem(Translator.Translate("treeShowModules"), null, OnHdShowModulesClick);
-			hdShowSignalsItem = new ToolStripMenuItem(Translator.Translate("treeShowSignals"), null, OnHdShowSignalsClick);
-			hdDisplayModeItem = new ToolStripMenuItem(Translator.Translate("treeDisplayMode"));
+			hdShowGroupsItem = new ToolStripMenuItem(Localizer.GetString("treeShowGroups"), null, OnHdShowGroupsClick);
+			hdShowModulesItem = new ToolStripMenuItem(Localizer.GetString("treeShowModules"), null, OnHdShowModulesClick);
+			hdShowSignalsItem = new ToolStripMenuItem(Localizer.GetString("treeShowSignals"), null, OnHdShowSignalsClick);
+			hdDisplayModeItem = new ToolStripMenuItem(Localizer.GetString("treeDisplayMode"));
 			hdDisplayModeItem.DropDownItems.Add(hdShowGroupsItem);
 			hdDisplayModeItem.DropDownItems.Add(hdShowModulesItem);
 			hdDisplayModeItem.DropDownItems.Add(hdShowSignalsItem);
 
-			hdAllSignalsItem = new ToolStripMenuItem(Translator.Translate("treeAllSignals"), null, OnHdAllSignalsClick);
-			hdActiveSignalsItem = new ToolStripMenuItem(Translator.Translate("treeActiveSignals"), null, OnHdActiveSignalsClick);
-			hdInactiveSignalsItem = new ToolStripMenuItem(Translator.Translate("treeInactiveSignals"), null, OnHdInactiveSignalsClick);
-			hdLastConfigSignalsItem = new ToolStripMenuItem(Translator.Translate("treeLastConfigSignals"), null, OnHdLastConfigSignalsClick);
-			hdSignalFilterItem = new ToolStripMenuItem(Translator.Translate("treeSignalFilter"));
+			hdAllSignalsItem = new ToolStripMenuItem(Localizer.GetString("treeAllSignals"), null, OnHdAllSignalsClick);
+			hdActiveSignalsItem = new ToolStripMenuItem(Localizer.GetString("treeActiveSignals"), null, OnHdActiveSignalsClick);
+			hdInactiveSignalsItem = new ToolStripMenuItem(Localizer.GetString("treeInactiveSignals"), null, OnHdInactiveSignalsClick);
+			hdLastConfigSignalsItem = new ToolStripMenuItem(Localizer.GetString("treeLastConfigSignals"), null, OnHdLastConfigSignalsClick);
+			hdSignalFilterItem = new ToolStripMenuItem(Localizer.GetString("treeSignalFilter"));
 			hdSignalFilterItem.DropDownItems.Add(hdAllSignalsItem);
 			hdSignalFilterItem.DropDownItems.Add(hdActiveSignalsItem);
 			hdSignalFilterItem.DropDownItems.Add(hdInactiveSignalsItem);
 			hdSignalFilterItem.DropDownItems.Add(hdLastConfigSignalsItem);
 
-			hdShowSubSignalsItem = new ToolStripMenuItem(Translator.Translate("treeShowSubSignals"), null, OnHdShowSubSignalsClick);
+			hdShowSubSignalsItem = new ToolStripMenuItem(Localizer.GetString("treeShowSubSignals"), null, OnHdShowSubSignalsClick);
 
 			#endregion
 
@@ -1371,7 +1371,7 @@ namespace qualelia.Client
 				// Designer texts are translation keys; items with empty text are skipped, and
 				// submenus are translated recursively.
 				if (toolStripItem.Text.Length > 0)
-					toolStripItem.Text = Translator.Translate(toolStripItem.Text);
+					toolStripItem.Text = Localizer.GetString(toolStripItem.Text);
 				if (toolStripItem is ToolStripMenuItem menuItem)
 				{
 					TranslateItems(menuItem.DropDownItems);

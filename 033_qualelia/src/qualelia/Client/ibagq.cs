@@ -1024,7 +1024,7 @@ namespace qualelia.Client
                 // Database types not listed here map to ibaa, the base level type.
                 switch (data.ibah.DbType)
                 {
-                    case qualelia.Server.Archiver.DBType.SqlServer:
+                    case qualelia.Server.Archiver.DBType.MsSqlServer:
                         return ibago.ibad;
                     case qualelia.Server.Archiver.DBType.InfluxDB:
                         return ibago.ibah;
@@ -1219,7 +1219,7 @@ namespace qualelia.Client
             {
                 // Only MSSQLMindSphere gets its own level type. Every other DbType falls back to
                 // ibaa.
-                if (data.ibai.DbType == qualelia.Server.Archiver.DBType.MSSQLMindSphere)
+                if (data.ibai.DbType == qualelia.Server.Archiver.DBType.MindSphere)
                     return ibago.ibaf;
                 else
                     return ibago.ibaa;

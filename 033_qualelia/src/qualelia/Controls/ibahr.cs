@@ -128,8 +128,8 @@ namespace qualelia.Controls
                                 qualelia.Client.Properties.Resources.ibabw, 
                                 qualelia.Client.Properties.Resources.ibabv, 
                                 new DataStoreType[]{    DataStoreType.File,
-                                                        DataStoreType.HDTime,
-                                                        DataStoreType.Kafka,
+                                                        DataStoreType.HdTime,
+                                                        DataStoreType.KafkaTime,
                                                         DataStoreType.MindSphere,
                                                         DataStoreType.Mqtt,
                                 }
@@ -159,7 +159,7 @@ namespace qualelia.Controls
                 new profileType(    ProfileType.PlantCommander,
                                 qualelia.Client.Properties.Resources.ibabq,
                                 qualelia.Client.Properties.Resources.ibabp,
-                                new DataStoreType[]{    DataStoreType.HDLength
+                                new DataStoreType[]{    DataStoreType.HdLength
                                 }
                 ),
 
@@ -649,7 +649,7 @@ namespace qualelia.Controls
                 {
                     switch (level.StoreType)
                     {
-                        case DataStoreType.HDTime:
+                        case DataStoreType.HdTime:
                             var hdTimeLevel = level as HDTimeArchiverLevelConfiguration;
                             foreach (ArchiverSignal signal in hdTimeLevel.Signals)
                             {
@@ -657,7 +657,7 @@ namespace qualelia.Controls
                                     return true;
                             }
                             break;
-                        case DataStoreType.HDLength:
+                        case DataStoreType.HdLength:
                             var hdLengthLevel = level as HDLengthArchiverLevelConfiguration;
                             foreach (var ml in hdLengthLevel.MLs)
                             {
@@ -736,11 +736,11 @@ namespace qualelia.Controls
 
                 switch (level.StoreType)
                 {
-                    case DataStoreType.HDTime:
+                    case DataStoreType.HdTime:
                         HDTimeArchiverLevelConfiguration lvl = level as HDTimeArchiverLevelConfiguration;
                         CountLinks(currentProfile, lvl.Signals, out nAnalogCount, out nDigitalCount);
                         break;
-                    case DataStoreType.HDLength:
+                    case DataStoreType.HdLength:
 
                         HDLengthArchiverLevelConfiguration mllvl = level as HDLengthArchiverLevelConfiguration;
                         // An HDLength level is reported as one line summed over its MLs. For
@@ -817,7 +817,7 @@ namespace qualelia.Controls
             foreach (var level in m_currentConfig.KafkaLevels)
             {
                 //deal with timelevel
-                if (level.StoreType == DataStoreType.Kafka)
+                if (level.StoreType == DataStoreType.KafkaTime)
                 {
                     var kafkaTimeLevel = level as KafkaTimeLevelConfiguration;
                     // Kafka levels that are not time levels are skipped.
@@ -936,7 +936,7 @@ namespace qualelia.Controls
             {
                 switch (level.StoreType)
                 {
-                    case DataStoreType.HDTime:
+                    case DataStoreType.HdTime:
                         HDTimeArchiverLevelConfiguration lvl = level as HDTimeArchiverLevelConfiguration;
                         List<ArchiverSignal> list = new List<ArchiverSignal>(lvl.Signals.Count);
                         foreach (ArchiverSignal signal in lvl.Signals)
@@ -946,7 +946,7 @@ namespace qualelia.Controls
                         }
                         lvl.Signals = list;
                         break;
-                    case DataStoreType.HDLength:
+                    case DataStoreType.HdLength:
 
                         HDLengthArchiverLevelConfiguration mllvl = level as HDLengthArchiverLevelConfiguration;
                         foreach (var ml in mllvl.MLs)

@@ -16,7 +16,7 @@ namespace qualelia.Data
     /// Class <c>qualeliaLayout</c>
     /// contains all the data for a layout
     /// </summary>
-    public class qualeliaLayout
+    public partial class qualeliaLayout
     {
         /// <summary>Version of the layout</summary>
         public static int VERSION = 4;

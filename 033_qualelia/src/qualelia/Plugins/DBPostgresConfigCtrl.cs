@@ -27,7 +27,7 @@ namespace qualelia.Plugins
             // remaining methods need one accepted load first.
             if (sqlConfig != null
                 && sqlConfig.DbType == DBType.Postgres
-                && sqlConfig.StoreType == DataStoreType.DbTimeBased)
+                && sqlConfig.StoreType == DataStoreType.DbTime)
             {
                 // SetDiagnoseProvider adds a SettingsChanged handler on every call, so the flag
                 // keeps repeated loads from stacking handlers.

@@ -336,7 +336,7 @@ namespace qualelia.Client.IoManager
                 {
                     // Without a current diagnose provider the click does nothing and shows no
                     // message.
-                    IDiagnoseProvider3 diag = qualelia.Client.MainForm.Instance.GetCurrentPadu(false) as IDiagnoseProvider3;
+                    IDiagnoseProvider3 diag = MainForm.Instance.GetCurrentPadu(false) as IDiagnoseProvider3;
                     if (diag == null)
                         return;
 
@@ -350,12 +350,12 @@ namespace qualelia.Client.IoManager
                     // exception from it shows the failure box with the exception message.
                     diag.DoCommandEx(DiagCommandType.SendXmlFile, args);
 
-                    MessageBox.Show(qualelia.Client.MainForm.Instance, Translator.Translate("ChannelsResetOk"), repItemButtonManualReset.Buttons[0].Caption, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    MessageBox.Show(MainForm.Instance, Translator.Translate("ChannelsResetOk"), repItemButtonManualReset.Buttons[0].Caption, MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
             }
             catch (Exception exc)
             {
-                MessageBox.Show(qualelia.Client.MainForm.Instance, Translator.Translate("ChannelsResetFailed", new object[] { exc.Message }), repItemButtonManualReset.Buttons[0].Caption, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(MainForm.Instance, Translator.Translate("ChannelsResetFailed", new object[] { exc.Message }), repItemButtonManualReset.Buttons[0].Caption, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 

@@ -40,7 +40,7 @@ namespace qualelia.Client.Archiver
             InitializeComponent();
 
             lvType.SmallImageList = ibagn.Instance.TreeImages;
-            selectedType = (DataStoreType)Profiler.ReadProfileInt("Archiver", "DatastoreWizard", (int)DataStoreType.Datastore);
+            selectedType = (DataStoreType)Profiler.ReadProfileInt("Archiver", "DatastoreWizard", (int)DataStoreType.Normal);
 
             // Visits the single-bit flags 1, 2, 4 … 256 and lists only the types that are set in
             // activeStores.
@@ -224,7 +224,7 @@ namespace qualelia.Client.Archiver
         {
             // Defaults to Datastore when nothing is selected, so the stored profile value is
             // always a valid type.
-            selectedType = DataStoreType.Datastore;
+            selectedType = DataStoreType.Normal;
             if (lvType.SelectedItems.Count > 0)
                 selectedType = (DataStoreType)lvType.SelectedItems[0].Tag;
             Profiler.WriteProfileInt("Archiver", "DatastoreWizard", (int)selectedType);
@@ -253,35 +253,35 @@ namespace qualelia.Client.Archiver
             DataStoreType selected = (DataStoreType)lvType.SelectedItems[0].Tag;
             // Both count panels belong only to the Datastore type. The lite panel also needs a
             // positive lite limit.
-            pnlLiteStores.Visible = (selected == DataStoreType.Datastore) && showLiteStores;
-            pnlNormalStores.Visible = selected == DataStoreType.Datastore;
+            pnlLiteStores.Visible = (selected == DataStoreType.Normal) && showLiteStores;
+            pnlNormalStores.Visible = selected == DataStoreType.Normal;
             switch (selected)
             {
-                case DataStoreType.Datastore:
+                case DataStoreType.Normal:
                     lbDataStoreInfo.Text = ibalm.ibaa("ArchiverInfoDatastore");
                     break;
-                case DataStoreType.QDR:
+                case DataStoreType.Qdr:
                     lbDataStoreInfo.Text = ibalm.ibaa("ArchiverInfoQDRDatastore");
                     break;
-                case DataStoreType.HDTimeCyclic:
+                case DataStoreType.HdTime:
                     lbDataStoreInfo.Text = ibalm.ibaa("ArchiverInfoHDTime");
                     break;
-                case DataStoreType.HDEvent:
+                case DataStoreType.HdEvent:
                     lbDataStoreInfo.Text = ibalm.ibaa("ArchiverInfoHDEvent");
                     break;
-                case DataStoreType.HDLength:
+                case DataStoreType.HdLength:
                     lbDataStoreInfo.Text = ibalm.ibaa("ArchiverInfoHDLength");
                     break;
-                case DataStoreType.DatabaseTimeCyclic:
+                case DataStoreType.DbTime:
                     lbDataStoreInfo.Text = ibalm.ibaa("ArchiverInfoDBTime");
                     break;
-                case DataStoreType.KafkaTimeCyclic:
+                case DataStoreType.KafkaTime:
                     lbDataStoreInfo.Text = ibalm.ibaa("ArchiverInfoKafkaTime");
                     break;
                 case DataStoreType.MindSphere:
                     lbDataStoreInfo.Text = ibalm.ibaa("ArchiverInfoMindSphereTime");
                     break;
-                case DataStoreType.MqttTimeCyclic:
+                case DataStoreType.Mqtt:
                     lbDataStoreInfo.Text = ibalm.ibaa("ArchiverInfoMqttTime");
                     break;
                 default:

@@ -364,7 +364,7 @@ namespace qualelia.Client.View.Layout
       xmlTextWriter.Close();
       foreach (ibaay layout in this.clientInstance.ibaa.ibaa)
       {
-        if (layout.ibaa == this.guid)
+        if (layout.Guid == this.guid)
         {
           layout.ibaa(builder.ToString());
           return;
@@ -490,10 +490,10 @@ namespace qualelia.Client.View.Layout
 
       // References held only by this layout's data are removed, with the call pair on the client
       // instance wrapped around the removal.
-      if (this.LayoutData != null && this.LayoutData.ibaa)
+      if (this.LayoutData != null && this.LayoutData.OnlyAddSigRefWhenVisible)
       {
         List<string> list = new List<string>();
-        this.LayoutData.ibaa(list, true);
+        this.LayoutData.GetReferences(list, true);
         if (list.Count > 0)
         {
           this.clientInstance.ibaa.bdc();
