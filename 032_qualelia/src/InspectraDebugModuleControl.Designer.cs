@@ -104,7 +104,7 @@ class InspectraDebugModuleControl : iomjl
         if (asm != null)
         {
             string text = global::iomf.ioma("RemoveSignals");
-            removeSignalMenuItem = new ToolStripMenuItem(text, asm.ioma.Images[0]);
+            removeSignalMenuItem = new ToolStripMenuItem(text, asm.ToolbarImages.Images[0]);
             removeSignalMenuItem.Click += removeSignalMenuItem_Click;
         }
 

@@ -226,10 +226,10 @@ internal class InspectraEditOrbitProfilesForm : Form, IProfileManager, IProtecta
 
 	private void InitializeToolStripImages()
 	{
-		exportSplitButton.Image = iomjp.ape.ioma.Images[14];
-		exportCurrentItem.Image = iomjp.ape.ioma.Images[3];
+		exportSplitButton.Image = iomjp.ape.ToolbarImages.Images[14];
+		exportCurrentItem.Image = iomjp.ape.ToolbarImages.Images[3];
 		exportCurrentItem.Tag = 3;
-		importButton.Image = iomjp.ape.ioma.Images[13];
+		importButton.Image = iomjp.ape.ToolbarImages.Images[13];
 	}
 
 	private void UpdateExportButton()

@@ -40,7 +40,7 @@ internal class iommj : iommg
                 }
                 base.iopb(menu);
                 // The check mark reflects the global interface setting at the time the menu opens.
-                iomjp.apt.iombl.Checked = iomjp.ape.ioma.iocao;
+                iomjp.apt.iombl.Checked = iomjp.ape.IoConfig.iocao;
                 menu.Items.Add(iomjp.apt.iombl);
                 return;
             }
@@ -55,7 +55,7 @@ internal class iommj : iommg
 
         if (slot.ioch is iocxh)
         {
-            iomjp.apt.iombl.Checked = iomjp.ape.ioma.iocao;
+            iomjp.apt.iombl.Checked = iomjp.ape.IoConfig.iocao;
             menu.Items.Add(iomjp.apt.iombl);
         }
     }

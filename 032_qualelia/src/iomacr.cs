@@ -56,8 +56,8 @@ internal class iomacr : UserControl
 
         _pccpEditor = new iomaed(a ? iomaed.hf.Sinumerik : iomaed.hf.S7isoonTCP);
         _pccpEditor.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
-        _pccpEditor.iomb.Click += OnTestButtonClick;
-        _pccpEditor.ioma += OnPccpEditorResized;
+        _pccpEditor.btDescription.Click += OnTestButtonClick;
+        _pccpEditor.ControlChanged += OnPccpEditorResized;
         pnlPccpConfig.Size = _pccpEditor.Size;
         pnlPccpConfig.Controls.Add(_pccpEditor);
         cbConnMode.Items.Clear();
@@ -90,7 +90,7 @@ internal class iomacr : UserControl
         // remainder, so 2500 ms shows as 2.
         numTimeout.Value = (decimal)(_pccpConfig.Timeout / 1000);
         _statusBox.Clear();
-        _pccpEditor.ioma(_pccpConfig);
+        _pccpEditor.SetValues(_pccpConfig);
         _loading = false;
     }
 
@@ -109,7 +109,7 @@ internal class iomacr : UserControl
             if (adb != null)
                 adb.AdbName = _adbSelector.ioma;
         }
-        _pccpEditor.iomb(_pccpConfig);
+        _pccpEditor.GetValues(_pccpConfig);
     }
 
     public void ioma(bool a)
@@ -117,7 +117,7 @@ internal class iomacr : UserControl
         cbConnMode.Enabled = !a;
         iomjm.ioma(numTimeout, a, 1);
         _adbSelector.Enabled = !a;
-        _pccpEditor.ioma(a);
+        _pccpEditor.SetReadOnly(a);
     }
 
     public void ioma(string a)
@@ -149,8 +149,8 @@ internal class iomacr : UserControl
         S7ConnMode mode = (S7ConnMode)cbConnMode.SelectedIndex;
         if (_loading)
             return;
-        if (_pccpEditor.ioma != mode)
-            _pccpEditor.ioma = mode;
+        if (_pccpEditor.connMode != mode)
+            _pccpEditor.connMode = mode;
     }
 
     /// <summary>
@@ -179,8 +179,8 @@ internal class iomacr : UserControl
         }
         _testRunning = false;
         iomi = false;
-        _pccpEditor.iomb.Enabled = true;
-        _pccpEditor.iomb.Text = global::iomf.ioma("StrTest");
+        _pccpEditor.btDescription.Enabled = true;
+        _pccpEditor.btDescription.Text = global::iomf.ioma("StrTest");
         iomjp.ape.Cursor = Cursors.Default;
         _statusBox.Cursor = Cursors.Default;
     }
@@ -201,8 +201,8 @@ internal class iomacr : UserControl
             return;
         iomi = false;
         _testRunning = true;
-        _pccpEditor.iomb.Enabled = true;
-        _pccpEditor.iomb.Text = global::iomf.ioma("StrAbort");
+        _pccpEditor.btDescription.Enabled = true;
+        _pccpEditor.btDescription.Text = global::iomf.ioma("StrAbort");
         RunDiagnostics();
     }
 

@@ -38,9 +38,9 @@ internal partial class iomady : UserControl, iomaeh, IQualeliaCallback2
     tab2 = new iomaed(true);
     tab2.Anchor = pnlConfig.Anchor;
     tab2.Size = pnlConfig.Size;
-    tab2.iomb.Click += buttonTest_Click;
-    tab2.ioma.Click += buttonScan_Click;
-    tab2.ioma += tab2_SizeChanged;
+    tab2.btDescription.Click += buttonTest_Click;
+    tab2.btConfig.Click += buttonScan_Click;
+    tab2.ControlChanged += tab2_SizeChanged;
     pnlConfig.Controls.Add(tab2);
     textModuleInfo = new iomaq();
     textModuleInfo.Dock = DockStyle.Fill;
@@ -94,7 +94,7 @@ internal partial class iomady : UserControl, iomaeh, IQualeliaCallback2
     // timeout
     spTimeout.Value = currentConfig.Timeout/1000;
 
-    tab2.ioma(currentConfig);
+    tab2.SetValues(currentConfig);
 
     updating = false;
   }
@@ -112,7 +112,7 @@ internal partial class iomady : UserControl, iomaeh, IQualeliaCallback2
     // The spinner holds seconds and the config holds milliseconds, e.g. 5 becomes 5000.
     currentConfig.Timeout = Convert.ToInt32(spTimeout.Value) * 1000;
 
-    tab2.iomb(currentConfig);
+    tab2.GetValues(currentConfig);
 
     // Device Id
     currentModule.CPUName = txDeviceId.ioma;
@@ -124,7 +124,7 @@ internal partial class iomady : UserControl, iomaeh, IQualeliaCallback2
     cbConnMode.Enabled = !readOnly;
     cbConnType.Enabled = !readOnly;
     iomjm.ioma(spTimeout, readOnly, 1);
-    tab2.ioma(readOnly);
+    tab2.SetReadOnly(readOnly);
     btLoadAdb.Enabled = !readOnly;
   }
 
@@ -166,10 +166,10 @@ internal partial class iomady : UserControl, iomaeh, IQualeliaCallback2
           txDeviceId.ioma = foundAddressbook;
       }
     }
-    tab2.iomb.Enabled = true;
-    tab2.ioma.Enabled = true;
-    tab2.ioma.Text = iomf.ioma("StrScan");
-    tab2.iomb.Text = iomf.ioma("StrTest");
+    tab2.btDescription.Enabled = true;
+    tab2.btConfig.Enabled = true;
+    tab2.btConfig.Text = iomf.ioma("StrScan");
+    tab2.btDescription.Text = iomf.ioma("StrTest");
     btLoadAdb.Enabled = true;
     iomjp.ape.Cursor = Cursors.Default;
     textModuleInfo.Cursor = Cursors.Default;
@@ -236,9 +236,9 @@ internal partial class iomady : UserControl, iomaeh, IQualeliaCallback2
     testRunning = true;
     // The Test button stays enabled as the Abort button, while Scan and address book loading are
     // locked.
-    tab2.iomb.Enabled = true;
-    tab2.iomb.Text = iomf.ioma("StrAbort");
-    tab2.ioma.Enabled = false;
+    tab2.btDescription.Enabled = true;
+    tab2.btDescription.Text = iomf.ioma("StrAbort");
+    tab2.btConfig.Enabled = false;
     btLoadAdb.Enabled = false;
 
     textModuleInfo.Text = "";
@@ -283,8 +283,8 @@ internal partial class iomady : UserControl, iomaeh, IQualeliaCallback2
 
     abortRequested = false;
     scanRunning = true;
-    tab2.iomb.Enabled = false;
-    tab2.ioma.Text = iomf.ioma("StrAbort");
+    tab2.btDescription.Enabled = false;
+    tab2.btConfig.Text = iomf.ioma("StrAbort");
     btLoadAdb.Enabled = false;
 
     textModuleInfo.Text = "";
@@ -326,8 +326,8 @@ internal partial class iomady : UserControl, iomaeh, IQualeliaCallback2
     if (param.Length < 3)
       return;
 
-    tab2.ioma(param[0], param[1], param[2]);
-    if (!tab2.iomb.Enabled || testRunning || scanRunning)
+    tab2.ConnectToShortName(param[0], param[1], param[2]);
+    if (!tab2.btDescription.Enabled || testRunning || scanRunning)
       return;
 
     if (MessageBox.Show(iomjp.ape,
@@ -340,7 +340,7 @@ internal partial class iomady : UserControl, iomaeh, IQualeliaCallback2
   {
     base.OnLoad(e);
     // needs visible panels:
-    tab2.ioma = cbConnMode.Left - pnlConfig.Left;
+    tab2.InputLeft = cbConnMode.Left - pnlConfig.Left;
   }
 
   void tab2_SizeChanged(object sender, EventArgs e)
@@ -375,9 +375,9 @@ internal partial class iomady : UserControl, iomaeh, IQualeliaCallback2
     // user change.
     if (updating)
       return;
-    if (tab2.ioma != mode)
+    if (tab2.connMode != mode)
     {
-      tab2.ioma = mode;
+      tab2.connMode = mode;
       txDeviceId.ioma = mode == S7ConnMode.Universal ?
         S7ProjectType.Universal : S7ProjectType.Automation;
       if (ioma != null)
@@ -395,8 +395,8 @@ internal partial class iomady : UserControl, iomaeh, IQualeliaCallback2
       return;
 
     abortRequested = false;
-    tab2.iomb.Enabled = false;
-    tab2.ioma.Enabled = false;
+    tab2.btDescription.Enabled = false;
+    tab2.btConfig.Enabled = false;
     btLoadAdb.Enabled = false;
 
     textModuleInfo.Text = "";

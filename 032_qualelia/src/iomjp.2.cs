@@ -6,6 +6,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Crownwood.DotNetMagic.Controls;
 using cytaRio.Shared.Gui.Controls;
+using LabelEditEventArgs = Crownwood.DotNetMagic.Controls.LabelEditEventArgs;
 
 public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
 {
@@ -185,7 +186,7 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
 		this.iomik();
 	}
 
-	public HelpProvider ioma
+	public HelpProvider HelpProvider
 	{
 		get { return apz; }
 		set
@@ -218,15 +219,15 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
 
 	public void iomw(string keyword)
 	{
-		if (this.ioma == null || !aqa)
+		if (this.HelpProvider == null || !aqa)
 			return;
 
 		// An empty keyword falls back to "596.htm", the topic iomv also gets when no item is
 		// selected.
 		if (keyword != "")
-			this.ioma.SetHelpKeyword(this, keyword);
+			this.HelpProvider.SetHelpKeyword(this, keyword);
 		else
-			this.ioma.SetHelpKeyword(this, "596.htm");
+			this.HelpProvider.SetHelpKeyword(this, "596.htm");
 	}
 
 	public string iomx()

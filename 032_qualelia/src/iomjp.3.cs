@@ -148,7 +148,7 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
         }
         else if (item is iocxh)
         {
-            bool hideFixedInputs = ioma.iocao;
+            bool hideFixedInputs = IoConfig.iocao;
             List<iocals> clients = new List<iocals>();
             // Fixed inputs are buffered so that each run of consecutive ones becomes one range
             // node; any other link flushes the pending run first so display order follows link
@@ -511,7 +511,7 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
 
     private void iombj(Node parent, ioczw module)
     {
-        bool hideFixedInputs = ioma.iocao;
+        bool hideFixedInputs = IoConfig.iocao;
         string str = global::iomf.ioma("Link") + ' ';
         // Always shows exactly 8 links, numbered 0 to 7.
         for (int i = 0; i < 8; i++)
@@ -542,7 +542,7 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
 
     private void iombk(Node parent, iocgn module)
     {
-        bool hideFixedInputs = ioma.iocao;
+        bool hideFixedInputs = IoConfig.iocao;
         string str = global::iomf.ioma("Link") + ' ';
         foreach (iocgl moduleLink in module.ioca)
         {
@@ -648,7 +648,7 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
 
     private void iombn(Node parent, iocga module, iocahb linkKind)
     {
-        bool hideFixedInputs = ioma.iocao;
+        bool hideFixedInputs = IoConfig.iocao;
         bool flag = false;
         int j = 0;
         List<iocgd> clients = new List<iocgd>();

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Crownwood.DotNetMagic.Controls;
 using Crownwood.DotNetMagic.Docking;
+using LabelEditEventArgs = Crownwood.DotNetMagic.Controls.LabelEditEventArgs;
 
 using qualelia.IoConfiguration;
 using qualelia.Controls;
@@ -876,7 +877,7 @@ public partial class iomjp : Form, iomie, iocamf, iocame, cytaRio.Shared.Gui.Con
                     Node parentGroupNode = null;
                     if (targetGroup != null)
                     {
-                        parentGroupNode = iomcb(this.ioma.Nodes, targetGroup);
+                        parentGroupNode = iomcb(this.Tree.Nodes, targetGroup);
                     }
                     int index;
                     Node newGroupNode = iomeq(newGroup, parentGroupNode, out index);

@@ -466,7 +466,7 @@ public partial class iomjp : System.Windows.Forms.Form, iomie, iocamf, iocame, I
 		}
 		
 		//update I/O configuration tree
-		iomt(true, true);
+		RefreshView(true, true);
 
 		//select the submit interface
 		fieldbus = apr.iocf(submitInterface.ioca);
@@ -596,7 +596,7 @@ public partial class iomjp : System.Windows.Forms.Form, iomie, iocamf, iocame, I
 		}
 
 		//update I/O configuration tree
-		iomt(true, true);
+		RefreshView(true, true);
 
 		//select the submit interface
 		var fc = apr.ioca(codeModuleNr) as iocgp;
@@ -803,7 +803,7 @@ public partial class iomjp : System.Windows.Forms.Form, iomie, iocamf, iocame, I
 
 	private void iomft(object sender, EventArgs e)
 	{
-		ioma.iocao = !ioma.iocao;
+		IoConfig.iocao = !IoConfig.iocao;
 		iomcl();
 	}
 
@@ -1005,7 +1005,7 @@ public partial class iomjp : System.Windows.Forms.Form, iomie, iocamf, iocame, I
 				// A pending start is cleared before the tree is rebuilt, then run after it.
 				bool pendingStart = arl;
 				arl = false;
-				iomt(true, false);
+				RefreshView(true, false);
 
 				if (pendingStart)
 				{
@@ -1014,7 +1014,7 @@ public partial class iomjp : System.Windows.Forms.Form, iomie, iocamf, iocame, I
 				}
 
 				// A new configuration has no file name, so the next save asks for one.
-				ioma = "";
+				configPath = "";
 			}
 		}
 		catch (Exception exc)
@@ -1067,14 +1067,14 @@ public partial class iomjp : System.Windows.Forms.Form, iomie, iocamf, iocame, I
 
 					bool pendingStart = arl;
 					arl = false;
-					iomt(true, false);
+					RefreshView(true, false);
 
 					if (pendingStart)
 					{
 						iomgf();
 						iomp();
 					}
-					ioma = aoo.FileName;			//new name
+					configPath = aoo.FileName;			//new name
 				}
 			}
 			catch (Exception exc)
@@ -1160,14 +1160,14 @@ public partial class iomjp : System.Windows.Forms.Form, iomie, iocamf, iocame, I
 		// Holding Shift or Ctrl while saving sets save_relative.
 		bool save_relative = (ModifierKeys & (Keys.Shift|Keys.Control)) != 0;
 
-		aop.FileName = ioma;
+		aop.FileName = configPath;
 		aop.OverwritePrompt = false;
 		if (aop.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)
 		{
 			try
 			{
 				iomgd(aop.FileName, save_relative );
-				ioma = aop.FileName;			//new name
+				configPath = aop.FileName;			//new name
 			}
 			catch (Exception exc)
 			{

@@ -96,11 +96,11 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
             string text;
             if (string.Compare(Path.GetExtension(fileName), ".zip", true) == 0)
             {
-                text = iomf.ioma("OverwriteIoInProject", fileName);
+                text = global::iomf.ioma("OverwriteIoInProject", fileName);
             }
             else
             {
-                text = iomf.ioma("OverwriteFile", fileName);
+                text = global::iomf.ioma("OverwriteFile", fileName);
             }
             if (MessageBox.Show(this, text, this.aop.Title, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1) == DialogResult.No)
             {
@@ -131,7 +131,7 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
             // No discards the changes, and Cancel keeps the form open.
             if (!this.aqn.Connected)
             {
-                string text = iomf.ioma("ConfigurationModifiedApplyNotConnected");
+                string text = global::iomf.ioma("ConfigurationModifiedApplyNotConnected");
                 DialogResult dialogResult = MessageBox.Show(this, text, this.Text, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Exclamation);
                 if (dialogResult == DialogResult.Yes)
                 {
@@ -149,7 +149,7 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
             }
             else
             {
-                string text2 = iomf.ioma("ConfigurationModifiedApply");
+                string text2 = global::iomf.ioma("ConfigurationModifiedApply");
                 DialogResult dialogResult2 = MessageBox.Show(this, text2, this.Text, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Exclamation);
                 if (dialogResult2 == DialogResult.Yes)
                 {
@@ -169,7 +169,7 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
                     }
                     // Applying failed. The form stays open with the edited configuration and the
                     // view is refreshed.
-                    this.iomt(true, true);
+                    this.RefreshView(true, true);
                     return false;
                 }
                 else
@@ -221,7 +221,7 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
             // Nothing was modified and the server is running. Unless the user explicitly chooses
             // to apply anyway (the prompt can be suppressed through the registry and defaults to
             // No), skip applying.
-            if (this.aqn.IsRunning() && !this.iomk() && global::iomh.ioma(@"Software\qualelia\cytaRio\Client\MessageBoxes", "DoNotShowConfigurationNotModifiedOnOK", DialogResult.No, iomf.ioma("DoNotAskMeAgain"), this, iomf.ioma("ConfigurationNotModifiedStillApply"), this.Text, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2, false) != DialogResult.Yes)
+            if (this.aqn.IsRunning() && !this.iomk() && global::iomh.ioma(@"Software\qualelia\cytaRio\Client\MessageBoxes", "DoNotShowConfigurationNotModifiedOnOK", DialogResult.No, global::iomf.ioma("DoNotAskMeAgain"), this, global::iomf.ioma("ConfigurationNotModifiedStillApply"), this.Text, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2, false) != DialogResult.Yes)
             {
                 if (closeOnSuccess)
                 {
@@ -312,12 +312,12 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
             // apn and apo are indexed by the current view apl. They remember the selected node
             // path and the expanded-node states, which are persisted when the form closes.
             this.apn[(int)this.apl] = absoluteNodePath;
-            this.apo[(int)this.apl] = iomi.ioma(this.apc).ToArray();
+            this.apo[(int)this.apl] = global::iomi.ioma(this.apc).ToArray();
             if (this.aqi != null)
             {
                 this.aqi(this, EventArgs.Empty);
             }
-            this.iomt(false, true);
+            this.RefreshView(false, true);
         }
     }
 
@@ -479,7 +479,7 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
             {
                 string absoluteNodePath = (this.apc.SelectedNode != null) ? this.apc.SelectedNode.FullPath : null;
                 this.apn[(int)this.apl] = absoluteNodePath;
-                this.apo[(int)this.apl] = iomi.ioma(this.apc).ToArray();
+                this.apo[(int)this.apl] = global::iomi.ioma(this.apc).ToArray();
                 this.apc.ImageList = null;
             }
             // Slot 0 of apn/apo is never written to the profile; saving starts at view index 1. A
@@ -601,7 +601,7 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
     {
         OpenFileDialog openFileDialog = new OpenFileDialog();
         openFileDialog.DefaultExt = "txt";
-        openFileDialog.Filter = iomf.ioma("IoImportFileFilter");
+        openFileDialog.Filter = global::iomf.ioma("IoImportFileFilter");
         openFileDialog.AddExtension = true;
         openFileDialog.Title = this.aqw.Text;
         if (openFileDialog.ShowDialog(this) == DialogResult.OK)
@@ -614,8 +614,8 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
             try
             {
                 this.apr.iocch(openFileDialog.FileName, true);
-                this.ioma = openFileDialog.FileName;
-                this.iomt(true, true);
+                this.configPath = openFileDialog.FileName;
+                this.RefreshView(true, true);
             }
             catch (Exception ex)
             {
@@ -625,7 +625,7 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
                 }
                 // On failure the view is still refreshed, because the import may have partly
                 // changed the configuration.
-                this.iomt(false, true);
+                this.RefreshView(false, true);
             }
             this.apr.ioca -= this.iomgt;
             this.apr.iocb -= this.iomgu;
@@ -656,12 +656,12 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
         StringBuilder stringBuilder = new StringBuilder();
         if (!flag)
         {
-            stringBuilder.Append(iomf.ioma("ModuleImportConflictReplace", existing.Name, imported.Name));
+            stringBuilder.Append(global::iomf.ioma("ModuleImportConflictReplace", existing.Name, imported.Name));
             stringBuilder.Append("|");
         }
-        stringBuilder.Append(iomf.ioma("ModuleImportConflictSkip", imported.Name));
+        stringBuilder.Append(global::iomf.ioma("ModuleImportConflictSkip", imported.Name));
         stringBuilder.Append("|");
-        stringBuilder.Append(iomf.ioma("ModuleImportConflictAddWithNew", new object[]
+        stringBuilder.Append(global::iomf.ioma("ModuleImportConflictAddWithNew", new object[]
         {
             existing.Name,
             imported.Name,
@@ -669,7 +669,7 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
             imported.ModuleNr
         }));
         stringBuilder.Append("|");
-        stringBuilder.Append(iomf.ioma("ModuleImportConflictAddWithOld", new object[]
+        stringBuilder.Append(global::iomf.ioma("ModuleImportConflictAddWithOld", new object[]
         {
             existing.Name,
             imported.Name,
@@ -677,13 +677,13 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
             imported.ModuleNr
         }));
         string options = stringBuilder.ToString().Replace("\\n", "\n");
-        int num = qualelia.View.Utility.TaskDialog.cTaskDialog.ShowCommandBox(this, this.aqw.Text, iomf.ioma("ModuleImportConflictMain", existing.ModuleNr), iomf.ioma("ModuleImportConflictContent", new object[]
+        int num = qualelia.View.Utility.TaskDialog.cTaskDialog.ShowCommandBox(this, this.aqw.Text, global::iomf.ioma("ModuleImportConflictMain", existing.ModuleNr), global::iomf.ioma("ModuleImportConflictContent", new object[]
         {
             existing.Name,
             existing.ModTypeAsString,
             imported.Name,
             imported.ModTypeAsString
-        }), "", "", iomf.ioma("ModuleImportConflictVerification"), options, true, qualelia.View.Utility.TaskDialog.eSysIcons.Warning, qualelia.View.Utility.TaskDialog.eSysIcons.Information);
+        }), "", "", global::iomf.ioma("ModuleImportConflictVerification"), options, true, qualelia.View.Utility.TaskDialog.eSysIcons.Warning, qualelia.View.Utility.TaskDialog.eSysIcons.Information);
         // In that case the Replace option was left out, so the chosen index is shifted by one to
         // line up with the enum cases. For example, index 0 (Skip) becomes 1. A negative result
         // means the dialog was cancelled and maps to Cancel.
@@ -791,7 +791,7 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
         using (SaveFileDialog saveFileDialog = new SaveFileDialog())
         {
             saveFileDialog.DefaultExt = "txt";
-            saveFileDialog.Filter = iomf.ioma("TextFileFilter");
+            saveFileDialog.Filter = global::iomf.ioma("TextFileFilter");
             saveFileDialog.AddExtension = true;
             saveFileDialog.Title = this.aqx.Text;
             saveFileDialog.OverwritePrompt = true;
@@ -869,7 +869,7 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
         using (SaveFileDialog saveFileDialog = new SaveFileDialog())
         {
             saveFileDialog.DefaultExt = "txt";
-            saveFileDialog.Filter = iomf.ioma("TextFileFilter");
+            saveFileDialog.Filter = global::iomf.ioma("TextFileFilter");
             saveFileDialog.AddExtension = true;
             saveFileDialog.Title = this.aqx.Text;
             saveFileDialog.OverwritePrompt = true;
@@ -914,7 +914,7 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
         using (SaveFileDialog saveFileDialog = new SaveFileDialog())
         {
             saveFileDialog.DefaultExt = "txt";
-            saveFileDialog.Filter = iomf.ioma("TextFileFilter");
+            saveFileDialog.Filter = global::iomf.ioma("TextFileFilter");
             saveFileDialog.AddExtension = true;
             saveFileDialog.Title = this.aqx.Text;
             saveFileDialog.OverwritePrompt = true;
@@ -962,17 +962,17 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
     {
         if (!this.ioma.HasRight(PdaServerRightsFlag.WriteRights))
         {
-            MessageBox.Show(this.ParentForm, iomf.ioma("ErrNoRight"), this.Text, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+            MessageBox.Show(this.ParentForm, global::iomf.ioma("ErrNoRight"), this.Text, MessageBoxButtons.OK, MessageBoxIcon.Hand);
             return false;
         }
         if (this.iomhv())
         {
             if (!this.ioma.HasRight(PdaServerRightsFlag.Start))
             {
-                MessageBox.Show(this.ParentForm, iomf.ioma("ErrNoRight"), this.Text, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                MessageBox.Show(this.ParentForm, global::iomf.ioma("ErrNoRight"), this.Text, MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 return false;
             }
-            if (MessageBox.Show(this.ParentForm, iomf.ioma("RequestServerStop"), this.Text, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1) == DialogResult.Yes)
+            if (MessageBox.Show(this.ParentForm, global::iomf.ioma("RequestServerStop"), this.Text, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1) == DialogResult.Yes)
             {
                 bool flag = false;
                 do
@@ -985,7 +985,7 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
                     }
                     catch (qualelia.IoConfiguration.StopPreventionException ex)
                     {
-                        string text = ex.Message + "\r\n\r\n" + iomf.ioma("OverruleStopPrevention");
+                        string text = ex.Message + "\r\n\r\n" + global::iomf.ioma("OverruleStopPrevention");
                         if (MessageBox.Show(this, text, qualelia.Client.IOManagerResources.iombab, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2) == DialogResult.Yes)
                         {
                             (this.aqm.CreateDiagnoseProvider() as qualelia.IDiagnoseProvider2)?.DoCommand(qualelia.DiagCommandType.EnableStopPrevention, null);

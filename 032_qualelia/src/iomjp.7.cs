@@ -455,8 +455,8 @@ public partial class iomjp : Form, iomie, iocamf, iocame, cytaRio.Shared.Gui.Con
                 config.ioccx = this.apr.ioccx;
                 this.iomd = true;
                 this.apr = config;
-                this.iomt(false, false);
-                this.ioma = fileName;
+                this.RefreshView(false, false);
+                this.configPath = fileName;
             }
         }
         catch (Exception e)
@@ -647,7 +647,7 @@ public partial class iomjp : Form, iomie, iocamf, iocame, cytaRio.Shared.Gui.Con
         {
             return true;
         }
-        var existing = ioma.ioca(newValue);
+        var existing = IoConfig.ioca(newValue);
         if (existing != null)
         {
             if (!existing.iojm)
@@ -669,7 +669,7 @@ public partial class iomjp : Form, iomie, iocamf, iocame, cytaRio.Shared.Gui.Con
         {
             return true;
         }
-        foreach (iocik other in ioma.ioccm.OfType<iocik>())
+        foreach (iocik other in IoConfig.ioccm.OfType<iocik>())
         {
             if (other.OwnId == newValue)
             {
@@ -803,8 +803,8 @@ public partial class iomjp : Form, iomie, iocamf, iocame, cytaRio.Shared.Gui.Con
 
     public bool OpenPreprocessorManager(string position)
     {
-        var devSettings = ioma.iocdi.ioca(position);
-        var form = new iomapc(ioma.iocdi, false, devSettings) { StartPosition = FormStartPosition.CenterParent };
+        var devSettings = IoConfig.iocdi.ioca(position);
+        var form = new iomapc(IoConfig.iocdi, false, devSettings) { StartPosition = FormStartPosition.CenterParent };
         form.ShowDialog(this);
         var result = form.DialogResult == DialogResult.OK;
         // The modal form is disposed by hand because ShowDialog does not dispose it on close.

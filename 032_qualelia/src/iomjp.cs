@@ -47,6 +47,7 @@ using System.Xml.Linq;
 using System.Xml.Serialization;
 using HDCommonEventArgs = hdCommon.HDCommonEventArgs;
 using qualelia.HD.PlugIn;
+using Profiler = qualelia.Utility.Profiler;
 
 public partial class iomjp : System.Windows.Forms.Form, iomie, iocamf, iocame, cytaRio.Shared.Gui.Controls.IEditPreprocessors {
 
@@ -132,8 +133,8 @@ public partial class iomjp : System.Windows.Forms.Form, iomie, iocamf, iocame, c
 	//initialize the static resource manager to the one from the form
 	static iomjp() {
 		// Set only when no resource manager is assigned yet, so one set elsewhere is kept.
-		if (iomdf.ioms == null) {
-			iomdf.ioms = IOManagerResources.iombab;
+		if (global::iomdf.ioms == null) {
+			global::iomdf.ioms = IOManagerResources.iombab;
 		}
 	}
 	
@@ -185,7 +186,7 @@ public partial class iomjp : System.Windows.Forms.Form, iomie, iocamf, iocame, c
 			catch (Exception) {
 				serverVersion = "";
 			}
-			MessageBox.Show(owner, iomf.ioma("ErrorConfigPossiblyIncompatible", ex.Message, serverVersion), Text,
+			MessageBox.Show(owner, global::iomf.ioma("ErrorConfigPossiblyIncompatible", ex.Message, serverVersion), Text,
 							MessageBoxButtons.OK, MessageBoxIcon.Error);
 
 			// Loading failed, so ioConfig stays null and the rest of the setup is skipped. The
@@ -196,7 +197,7 @@ public partial class iomjp : System.Windows.Forms.Form, iomie, iocamf, iocame, c
 		// A null version info gives an empty version string in the messages.
 		serverVersion = manager.GetVersionInfo()?.MainVersion ?? "";
 		if (!ioConfig.iocdk) {
-			MessageBox.Show(owner, iomf.ioma("ErrorConfigIncompatible", serverVersion), Text,
+			MessageBox.Show(owner, global::iomf.ioma("ErrorConfigIncompatible", serverVersion), Text,
 							MessageBoxButtons.OK, MessageBoxIcon.Warning);
 		}
 
@@ -266,7 +267,7 @@ public partial class iomjp : System.Windows.Forms.Form, iomie, iocamf, iocame, c
 		// Warns only for a compatible config; an incompatible one already got its own warning
 		// above, so the user is not warned twice.
 		if (!canModifyIos && ioConfig.iocdk) {
-			MessageBox.Show(owner, iomf.ioma("IoConfigReadonlyWarning"), this.Text,
+			MessageBox.Show(owner, global::iomf.ioma("IoConfigReadonlyWarning"), this.Text,
 			                System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning);
 		}
 
@@ -307,7 +308,7 @@ public partial class iomjp : System.Windows.Forms.Form, iomie, iocamf, iocame, c
 				if (!editingStarted) {
 					// Cancel closes the dialog through ReopenDialog. OK keeps it open, read-only,
 					// with the save buttons disabled.
-					if (MessageBox.Show(owner, iomf.ioma("ErrorStartEditingIoconfig", error), Text,
+					if (MessageBox.Show(owner, global::iomf.ioma("ErrorStartEditingIoconfig", error), Text,
 					                    MessageBoxButtons.OKCancel, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1) != DialogResult.OK) {
 						isReadOnly = true;
 						reopenDialog = true;  //close IoConfiguratorDlg (hard!)
@@ -425,7 +426,7 @@ public partial class iomjp : System.Windows.Forms.Form, iomie, iocamf, iocame, c
 
 	[Conditional("IOCONFIGURATOR")]
 	private void InitIoConfiguratorMode() {
-		string title = iomf.ioma("TitleIOConfigurator");
+		string title = global::iomf.ioma("TitleIOConfigurator");
 		// Drops the last six characters of the localized title, so the resource string must be at
 		// least six characters long or Remove throws.
 		this.Text = title.Remove(title.Length - 6, 6);
@@ -897,7 +898,7 @@ this.PerformLayout();
 	protected void UpdateCaption() {
 		//set window caption
 		string title;
-		title = iomf.ioma("TitleIOManager");
+		title = global::iomf.ioma("TitleIOManager");
 		if (caption != "") {
 			// Simulation mode adds its prefix only when a caption is set.
 			this.Text = string.Format(title, (Simulation ? "SIMULATION: " : "") + caption);
@@ -909,10 +910,10 @@ this.PerformLayout();
 		// An incompatible version takes precedence, so the read-only suffix is never added on top
 		// of the incompatibility note.
 		if (ioConfig != null && !ioConfig.iocdk) {
-			Text = Text + " (" + iomf.ioma("VersionIncompatibleTitle") + ")";
+			Text = Text + " (" + global::iomf.ioma("VersionIncompatibleTitle") + ")";
 		} else {
 			if (isReadOnly) {
-				Text = Text + ' ' + iomf.ioma("ReadOnly");
+				Text = Text + ' ' + global::iomf.ioma("ReadOnly");
 			}
 		}
 	}

@@ -29,7 +29,7 @@ using qualeliaUser;
 /// <summary>
 /// user control for adding/removing/configuring signals in an archiver level
 /// </summary>
-internal class ibahk : UserControl, ibagl, iomeg, ibagp
+internal partial class ibahk : UserControl, ibagl, iomeg, ibagp
 {
 	#region Fields
 

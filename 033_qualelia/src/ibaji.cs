@@ -27,13 +27,13 @@ internal class ibaji : ibahk, iomii
 
     #region Overrides ibahk
 
-    protected override void ibaw()
+    protected override void CreateSignalTree()
     {
-        base.ibaw();
+        base.CreateSignalTree();
         apd.Filter = SignalTreeFilter.Outputs;
     }
 
-    protected override void ibax(ibagr node, ref bool changed)
+    protected override void UpdateLevel(ibagr node, ref bool changed)
     {
         var signals = node.ibam;
         // Reference comparison, so reselecting the same configuration object alone does not

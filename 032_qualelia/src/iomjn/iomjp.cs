@@ -25,8 +25,6 @@ using qualeliaRemoteIoLib;
 using DevExpress.XtraEditors;
 using System.ComponentModel;
 
-namespace iomjn
-{
     public partial class iomjp : System.Windows.Forms.Form, iomie, iocamf, iocame, IEditPreprocessors
     {
         private void iomef(ModuleType mt, Crownwood.DotNetMagic.Controls.Node nSel, string name)
@@ -126,7 +124,7 @@ namespace iomjn
             if (mod is ioccj)
                 ioccf.ioca(apr);
 
-            ioma.ioci(false);
+            IoConfig.ioci(false);
         }
 
         /// <summary>
@@ -205,7 +203,7 @@ namespace iomjn
                     apc.SelectedNode = nr;
             }
 
-            ioma.ioci(false);
+            IoConfig.ioci(false);
         }
 
         private void iomei(iocals ilOld, iocals ilNew)
@@ -1087,4 +1085,3 @@ namespace iomjn
         }
         #endregion
     }
-}

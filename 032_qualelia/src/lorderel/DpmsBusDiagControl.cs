@@ -152,8 +152,8 @@ namespace lorderel
                 return;
             // Moves the tree selection to the parent of the current node before the content is
             // fetched. If nothing is selected, selectedNode is null and the Parent access throws.
-            Crownwood.DotNetMagic.Controls.Node selectedNode = iomjp.ape.ioma.SelectedNode;
-            iomjp.ape.ioma.SelectedNode = selectedNode.Parent;
+            Crownwood.DotNetMagic.Controls.Node selectedNode = iomjp.ape.Tree.SelectedNode;
+            iomjp.ape.Tree.SelectedNode = selectedNode.Parent;
             qualelia.ServerConfig.DpmsDeviceControl content = iomjp.ape.iomgn() as qualelia.ServerConfig.DpmsDeviceControl;
             if (content == null)
                 return;

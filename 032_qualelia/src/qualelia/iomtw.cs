@@ -162,7 +162,7 @@ namespace qualelia
 
 			bool comment = Profiler.ReadProfileBool("XPactConfig", "UseComment", false);
 
-			iocbko editor = iomjp.ape.ioma.iocf(iocbbk.ioca(PcInterfaceType.XPact, 0)) as iocbko;
+			iocbko editor = iomjp.ape.IoConfig.iocf(iocbbk.ioca(PcInterfaceType.XPact, 0)) as iocbko;
 			if (editor == null)
 				return;
 
@@ -263,11 +263,11 @@ namespace qualelia
 							continue;
 						}
 
-						iocbkq moduleInfo = iomjp.ape.ioma.iocab(ModuleType.XPactLink) as iocbkq;
+						iocbkq moduleInfo = iomjp.ape.IoConfig.iocab(ModuleType.XPactLink) as iocbkq;
 						link = ((iocalv)moduleInfo).Links[0];
 						((iocarg)editor).ioca(0).iocac(link, xpactLink.InterfacePos);
 
-						iomjp.ape.ioma.iocz((iocalv)moduleInfo);
+						iomjp.ape.IoConfig.iocz((iocalv)moduleInfo);
 					}
 					iocbks tag = null;
 					if (input)

@@ -14,8 +14,6 @@ using System.Threading;
 using System.Windows.Forms;
 using qualelia.HD.PlugIn;
 
-namespace jallaNex.Client
-{
 	public partial class iomjp : Form, iomie, iocamf, iocame, cytaRio.Shared.Gui.Controls.IEditPreprocessors
 	{
 		/// <summary>
@@ -1022,4 +1020,3 @@ namespace jallaNex.Client
 			ark.Left = left;
 		}
 	}
-}

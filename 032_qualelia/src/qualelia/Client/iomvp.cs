@@ -978,7 +978,7 @@ namespace qualelia.Client
                 dataInterfaceItems = new qualelia.Client.IoManager.HPCi.HPCiDataInterfaceItem[a.Length];
             }
             int mapped = 0;
-            iocagx d = iomjp.ape.ioma;
+            iocagx d = iomjp.ape.IoConfig;
             // d comes from shared state and is passed to every item update.
             bool changed = false;
             for (int h = 0; h < a.Length; h++)

@@ -990,7 +990,7 @@ namespace qualelia.Utility
 				if (modType == ModuleType.Undefined)
 					return;
 
-				fc = iomjp.ape.ioma.iocab(modType);
+				fc = iomjp.ape.IoConfig.iocab(modType);
 				if (fc == null)
 					return;
 
@@ -1019,7 +1019,7 @@ namespace qualelia.Utility
 				}
 				if (!add)
 					return;
-				iomjp.ape.ioma.iocz(fc);
+				iomjp.ape.IoConfig.iocz(fc);
 			}
 
 			iomhr adder = new iomhr(devCfg);
@@ -1041,12 +1041,12 @@ namespace qualelia.Utility
 			if (!read)
 			{
 				if (blank)
-					iomjp.ape.ioma.iocaa(fc);
+					iomjp.ape.IoConfig.iocaa(fc);
 			}
 			else
 			{
 				// A successful read refreshes the configuration and the application.
-				iomjp.ape.ioma.ioci(false);
+				iomjp.ape.IoConfig.ioci(false);
 				iomjp.ape.iomcl();
 			}
 		}
@@ -1105,7 +1105,7 @@ namespace qualelia.Utility
             if (ba.Length != 4 || ba[2] < 100)
                 return; // address not in qualeliaNetE range
             
-            iocig cfg = iomjp.ape.ioma.iocf(iocbbk.ioca(PcInterfaceType.qualeliaNet, 0)) as iocig;
+            iocig cfg = iomjp.ape.IoConfig.iocf(iocbbk.ioca(PcInterfaceType.qualeliaNet, 0)) as iocig;
             if (cfg == null)
                 return;
                 
@@ -1113,7 +1113,7 @@ namespace qualelia.Utility
         }
         public static void ioma(IDiagnoseProvider3 provider, iocgl dev0)
         {
-            iocig cfg = iomjp.ape.ioma.iocf(iocbbk.ioca(PcInterfaceType.qualeliaNet, 0)) as iocig;
+            iocig cfg = iomjp.ape.IoConfig.iocf(iocbbk.ioca(PcInterfaceType.qualeliaNet, 0)) as iocig;
             if (cfg == null)
                 return;
 

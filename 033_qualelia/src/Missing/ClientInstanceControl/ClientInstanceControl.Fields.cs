@@ -126,7 +126,13 @@ namespace qualelia.Client
 		private ILicenseChecker licenseChecker;
 		private ClientConfiguration connectionSettings { get { return m_config; } }
 		private bool m_bOpen2003OrHigher;
-		private ShortcutManager shortcutManager;
+		private ShortcutManager m_shortcutManager;
+		/// <summary>The client's keyboard shortcuts; setting it makes this control the manager's owner (ClientShortcuts).</summary>
+		private ShortcutManager shortcutManager
+		{
+			get { return m_shortcutManager; }
+			set { m_shortcutManager = value; ClientShortcuts.SetOwner(value, this); }
+		}
 		private Timer autoActionTimer;
 		private int autoCloseSeconds, pdaDisconnectSeconds, hdDisconnectSeconds;
 		private bool autoClosePending, pdaDisconnectPending, hdDisconnectPending, closedByAutoAction;

@@ -273,4 +273,16 @@ public partial class ibaau
         if (e != null && e.Event != null)
             EventInvoker.Invoke(m_loggingText, src, e.Event.Description);
     }
+
+    /// <summary>The password the client connected with (the connection dialog saves it when asked to).</summary>
+    public string clientPassword
+    {
+        get { return Password; }
+    }
+
+    /// <summary>The server object of this connection's host and port (GetIPdaServer3).</summary>
+    public IPdaServer3 GetPdaServer()
+    {
+        return GetIPdaServer3();
+    }
 }

@@ -9,7 +9,6 @@ using Crownwood.DotNetMagic.Controls;
 using qualelia.Client.View;
 using qualelia.HD.Client;
 using qualelia.IoConfiguration;
-using Shortcut = qualelia.Client.View.Shortcut;
 
 namespace qualelia.Client
 {

@@ -366,9 +366,9 @@ namespace qualelia.Client
 		{
 			// Escape leaves a non-None display style. It runs before the shortcut manager so that
 			// it cannot be taken over by a registered shortcut.
-			if (keyData == Keys.Escape && userRights.HasRight(PdaClientRightsFlag.FullScreenMode) && ShortCutManager.DisplayStyle != DisplayStyle.None)
+			if (keyData == Keys.Escape && userRights.HasRight(PdaClientRightsFlag.FullScreenMode) && ShortCutManager.DisplayStyle != ibaas.ibaa)
 			{
-				ShortCutManager.DisplayStyle = DisplayStyle.Normal;
+				ShortCutManager.DisplayStyle = ibaas.ibab;
 				UpdateDisplayStyle(true);
 				return true;
 			}

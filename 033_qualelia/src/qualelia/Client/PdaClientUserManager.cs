@@ -21,7 +21,7 @@ namespace qualelia.Client
         public PdaClientUserManager(ClientInstanceControl parent)
         {
             m_parent = parent;
-            SetReader(parent.m_config);
+            SetReader(parent.Configuration);
         }
 
         public override string Name { get { return "qualeliaHD (" + ConnectedServer + ")"; } }
@@ -31,7 +31,7 @@ namespace qualelia.Client
         /// </summary>
         public override IUser GetLoggedInUser()
         {
-            PdaClientUser ibaser = m_parent.m_config.CurrentClientUser;
+            PdaClientUser ibaser = m_parent.Configuration.CurrentClientUser;
             if (ibaser is PdaClientADUser adu)
                 return new HdADUser(adu);
             else
@@ -49,7 +49,7 @@ namespace qualelia.Client
             base.AfterLoginUser(owner, loginInfo);
             // The client user is taken from the user manager before the credentials are copied, so
             // later steps see the new user.
-            m_parent.m_config.SetCurrentClientUser(m_parent.m_config.UserManager.GetCurrentUser() as PdaClientUser);
+            m_parent.Configuration.SetCurrentClientUser(m_parent.Configuration.UserManager.GetCurrentUser() as PdaClientUser);
 
             hdReader.UserLoginInfo.UseCurrentWindowsUser = loginInfo.UseCurrentWindowsUser;
             hdReader.UserLoginInfo.UserName = loginInfo.UserName;
@@ -58,18 +58,18 @@ namespace qualelia.Client
             hdReader.UserLoginInfo.Password = loginInfo.SavePassword ? loginInfo.Password : "";
             ClientConfiguration.SavePasswordHd = loginInfo.SavePassword;
 
-            m_parent.m_config.HdServerInfo.UseCurrentWindowsUser = loginInfo.UseCurrentWindowsUser;
-            m_parent.m_config.HdServerInfo.UserName = loginInfo.UserName;
-            m_parent.m_config.HdServerInfo.Password = loginInfo.SavePassword ? loginInfo.Password : "";
+            m_parent.Configuration.HdServerInfo.UseCurrentWindowsUser = loginInfo.UseCurrentWindowsUser;
+            m_parent.Configuration.HdServerInfo.UserName = loginInfo.UserName;
+            m_parent.Configuration.HdServerInfo.Password = loginInfo.SavePassword ? loginInfo.Password : "";
             // Marks the configuration as modified so the changed credentials get written out.
-            if (m_parent.m_config != null) m_parent.m_config.SetModifiedFlag();
+            if (m_parent.Configuration != null) m_parent.Configuration.SetModifiedFlag();
 
             m_parent.OnUserChanged();
-            PdaClientUser qualeliaUser = m_parent.m_config.CurrentClientUser;
+            PdaClientUser qualeliaUser = m_parent.Configuration.CurrentClientUser;
 
             // Asks to remove stored layouts only when the user has the layouts right and layouts
             // already exist in their directory.
-            bool removeLayouts = qualeliaUser.HasRight(PdaClientUser.ClientFlags.Layouts) && m_parent.m_config.UserManager.HasLayout(qualeliaUser.LayoutDirectory);
+            bool removeLayouts = qualeliaUser.HasRight(PdaClientUser.ClientFlags.Layouts) && m_parent.Configuration.UserManager.HasLayout(qualeliaUser.LayoutDirectory);
             if (removeLayouts)
             {
                 if (MessageBox.Show(owner, LocalizedMessages.GetString("UserLostLayoutsWarning", ((qualelia.HD.Common.HdUser)qualeliaUser).UserName), "",
@@ -99,6 +99,6 @@ namespace qualelia.Client
             return (factory as HdUser)?.User.HasRight(right) ?? false;
         }
 
-        public bool HdAllowed { get { return m_parent.m_config.HdServerInfo.Enabled; } }
+        public bool HdAllowed { get { return m_parent.Configuration.HdServerInfo.Enabled; } }
     }
 }

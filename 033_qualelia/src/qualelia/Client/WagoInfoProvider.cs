@@ -41,16 +41,16 @@ namespace qualelia.Client
 
         public object GetWagoInfo(int id)
         {
-            if (parent.m_config == null)
+            if (parent.Configuration == null)
                 return null;
 
-            return parent.m_config.GetWagoInfo(id);
+            return parent.Configuration.GetWagoInfo(id);
         }
 
 
         public bool IsWagoSignalId(string id)
         {
-            return parent.m_config != null && parent.m_config.IsWagoSignalId(id);
+            return parent.Configuration != null && parent.Configuration.IsWagoSignalId(id);
         }
 
 
@@ -58,10 +58,10 @@ namespace qualelia.Client
         {
             // With no configuration this returns a boxed false rather than null, so callers have
             // to check the type of the result.
-            if (parent.m_config == null)
+            if (parent.Configuration == null)
                 return (object) false;
 
-            return (object) parent.m_config.GetAllWagoGrids();
+            return (object) parent.Configuration.GetAllWagoGrids();
         }
 
 

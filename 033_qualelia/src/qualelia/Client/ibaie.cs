@@ -24,9 +24,9 @@ namespace qualelia.Client
             showProfileDescription = false;
         }
 
-        protected override void ibaw()
+        protected override void CreateSignalTree()
         {
-            base.ibaw();
+            base.CreateSignalTree();
             signalTree.Filter = SignalTreeFilter.Analog | SignalTreeFilter.Binary |
                 SignalTreeFilter.Server | SignalTreeFilter.Expert;
         }
@@ -74,7 +74,7 @@ namespace qualelia.Client
             inRefresh = false;
         }
 
-        protected override void ibax(ibagr a, ref bool m)
+        protected override void UpdateLevel(ibagr a, ref bool m)
         {
             qualelia.Server.Archiver.MindSphereLevelConfiguration lc = a.ibai;
             if (levelConfig != lc)
@@ -91,7 +91,7 @@ namespace qualelia.Client
             }
         }
 
-        protected override bool ibaf
+        protected override bool SupportsDefaultProfile
         {
             get
             {
@@ -99,7 +99,7 @@ namespace qualelia.Client
             }
         }
 
-        protected override Server.Archiver.Profile ibag
+        protected override Server.Archiver.Profile DefaultProfile
         {
             get { return null; }
             set { }

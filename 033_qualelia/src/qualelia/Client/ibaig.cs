@@ -27,9 +27,9 @@ namespace qualelia.Client
             ibar.AutoSize = true;
         }
 
-        protected override void ibaw()
+        protected override void CreateSignalTree()
         {
-            base.ibaw();
+            base.CreateSignalTree();
             signalTree.Filter = SignalTreeFilter.Analog | SignalTreeFilter.Binary |
                 SignalTreeFilter.Server | SignalTreeFilter.Expert;
         }
@@ -77,7 +77,7 @@ namespace qualelia.Client
             inRefresh = false;
         }
 
-        protected override void ibax(ibagr a, ref bool m)
+        protected override void UpdateLevel(ibagr a, ref bool m)
         {
             Server.Archiver.DBTimeLevelConfiguration lc = a.ibah as Server.Archiver.DBTimeLevelConfiguration;
             if (levelConfig != lc)
@@ -96,7 +96,7 @@ namespace qualelia.Client
             }
         }
 
-        protected override bool ibaf
+        protected override bool SupportsDefaultProfile
         {
             get
             {
@@ -104,13 +104,13 @@ namespace qualelia.Client
             }
         }
 
-        protected override qualelia.Server.Archiver.Profile ibag
+        protected override qualelia.Server.Archiver.Profile DefaultProfile
         {
             get { return null; }
             set {; }
         }
 
-        protected override void ibaz()
+        protected override void UpdateProfileInfo()
         {
             Server.Archiver.DBTimeProfile tp = currentProfile as Server.Archiver.DBTimeProfile;
             if (tp != null)
@@ -168,7 +168,7 @@ namespace qualelia.Client
             }
             else
             {
-                base.ibaz();
+                base.UpdateProfileInfo();
             }
         }
     }

@@ -22,15 +22,15 @@ namespace qualelia.Client
             showProfileDescription = false;
         }
 
-        protected override void ibaw()
+        protected override void CreateSignalTree()
         {
-            base.ibaw();
+            base.CreateSignalTree();
             signalTree.Filter = SignalTreeFilter.Analog | SignalTreeFilter.Binary |
                 SignalTreeFilter.Server | SignalTreeFilter.Expert | SignalTreeFilter.Circular;
         }
         #endregion construction and init
 
-        protected override void ibax(ibagr a, ref bool m)
+        protected override void UpdateLevel(ibagr a, ref bool m)
         {
             Server.Archiver.KafkaTimeTopicConfiguration tt = a.ibak;
             if (topicConfig != tt)

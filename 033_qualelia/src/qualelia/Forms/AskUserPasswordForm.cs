@@ -121,25 +121,25 @@ namespace qualelia.Forms
                         // unchanged.
                         if (m_justVerify)
                         {
-                            if (!m_parent.m_config.UserManager.VerifyUser(m_user, tbPass.Text))
+                            if (!m_parent.Configuration.UserManager.VerifyUser(m_user, tbPass.Text))
                                 throw new Exception(LocalizedMessages.GetString("strInvalidPassword"));
                         }
                         else
                         {
-                            m_parent.m_config.UserManager.LoginUser(m_user, tbPass.Text);
-                            m_parent.m_config.SetCurrentClientUser(m_parent.m_config.UserManager.GetCurrentUser() as PdaClientUser);
+                            m_parent.Configuration.UserManager.LoginUser(m_user, tbPass.Text);
+                            m_parent.Configuration.SetCurrentClientUser(m_parent.Configuration.UserManager.GetCurrentUser() as PdaClientUser);
                         }
                     }
                     else if (m_justVerify)
                     {
-                        if (!m_parent.m_config.CheckPassword(tbPass.Text))
+                        if (!m_parent.Configuration.CheckPassword(tbPass.Text))
                             throw new Exception(LocalizedMessages.GetString("strInvalidPassword"));
                     }
                     else
                     {
-                        m_parent.m_config.LoginPdaUser(m_user, tbPass.Text, false);
-                        if (m_parent.m_config != null) m_parent.m_config.SetModifiedFlag();
-                        m_parent.m_config.UpdateCurrentClientUser();
+                        m_parent.Configuration.LoginPdaUser(m_user, tbPass.Text, false);
+                        if (m_parent.Configuration != null) m_parent.Configuration.SetModifiedFlag();
+                        m_parent.Configuration.UpdateCurrentClientUser();
                     }
                     // Listeners are told about a user change only after an actual login, not after
                     // a verification.

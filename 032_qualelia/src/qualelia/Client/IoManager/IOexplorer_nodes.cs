@@ -481,6 +481,7 @@ namespace qualelia.Client.IoManager
         }
     }
 
+#if COPY // copy of 032_qualelia/src/qualelia/Client/IoManager/IepeModuleControl.cs
     class IepeModuleControl : ServerNodeControl
     {
         public IepeModuleControl(IoExplorerTreeView tree, IoNode data) :
@@ -498,6 +499,7 @@ namespace qualelia.Client.IoManager
             return ctrl;
         }
     }
+#endif
 
     class PNBusNodeControl : ModulePropertyControl, IIsModuleBrowseable
     {

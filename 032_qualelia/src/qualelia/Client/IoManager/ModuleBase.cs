@@ -1189,6 +1189,7 @@ namespace qualelia.Client.IoManager
         #endregion
     }
 
+#if COPY // copy of 032_qualelia/src/qualelia/Client/IoManager/SMFlexModuleControl.cs
     class SMFlexModuleControl : ControlIoModule
     {
         public SMFlexModuleControl(ModuleBase module, IocBase lorderelObject) :
@@ -1212,6 +1213,7 @@ namespace qualelia.Client.IoManager
         }
         #endregion
     }
+#endif
 
     class GroupModuleControl : GroupModuleControlBase
     {

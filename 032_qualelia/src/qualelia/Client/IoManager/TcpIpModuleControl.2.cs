@@ -1,5 +1,6 @@
 namespace qualelia.Client.IoManager
 {
+#if COPY // copy of 032_qualelia/src/qualelia/Client/IoManager/TcpIpModuleControl.cs
     /// <summary>
     /// Module control whose only extra behaviour is rebuilding the I/O variables when the channel
     /// number changes.
@@ -117,4 +118,5 @@ namespace qualelia.Client.IoManager
             }
         }
 	}
+#endif
 }

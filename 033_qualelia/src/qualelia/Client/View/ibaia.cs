@@ -367,11 +367,11 @@ namespace qualelia.Client.View
 				}
 				this.ctrlTrigger.SetEnabled(num);
 				this.hProperties.Enabled = (false);
-				this.ctrlTrigger.SetActiveState(this.getActive(list2));
+				this.ctrlTrigger.SetCheckState(this.getActive(list2));
 				this.ctrlTrigger.Slope = EventSignalConfig.TriggerSlope.DONTCARE;
 				this.ctrlTrigger.Signal = SignalId.Unassigned;
 				this.ctrlTrigger.Level = 0f;
-				this.ctrlTrigger.HoldoffMs = 1;
+				this.ctrlTrigger.DeadTime = 1;
 				this.cbPriority.Text = "";
 				this.tbName.Text = "";
 				this.tbComment1.Text = "";
@@ -392,11 +392,11 @@ namespace qualelia.Client.View
 			{
 				this.ctrlTrigger.SetEnabled(1);
 				EventSignalConfig eventSignalConfig = this.m_prevPropVals[0];
-				this.ctrlTrigger.SetActiveState(eventSignalConfig.Active ? CheckState.Checked : CheckState.Unchecked);
+				this.ctrlTrigger.SetCheckState(eventSignalConfig.Active ? CheckState.Checked : CheckState.Unchecked);
 				this.ctrlTrigger.Slope = eventSignalConfig.Slope;
 				this.ctrlTrigger.Signal = eventSignalConfig.TriggerSignalId;
 				this.ctrlTrigger.Level = eventSignalConfig.Level;
-				this.ctrlTrigger.HoldoffMs = eventSignalConfig.HoldoffMs;
+				this.ctrlTrigger.DeadTime = eventSignalConfig.HoldoffMs;
 				this.cbPriority.Text = eventSignalConfig.Priority;
 				this.tbName.Text = eventSignalConfig.Name;
 				this.tbName.Enabled = (true);
@@ -467,11 +467,11 @@ namespace qualelia.Client.View
 			else
 			{
 				this.ctrlTrigger.SetEnabled(1);
-				this.ctrlTrigger.SetActiveState(this.getActive(this.m_prevPropVals));
+				this.ctrlTrigger.SetCheckState(this.getActive(this.m_prevPropVals));
 				this.ctrlTrigger.Slope = EventSignalConfig.TriggerSlope.DONTCARE;
 				this.ctrlTrigger.Signal = SignalId.Unassigned;
 				this.ctrlTrigger.Level = 0f;
-				this.ctrlTrigger.HoldoffMs = 1;
+				this.ctrlTrigger.DeadTime = 1;
 				this.cbPriority.Text = this.getPriority(this.m_prevPropVals);
 				this.tbName.Text = "";
 				this.tbName.Enabled = (false);
@@ -1356,7 +1356,7 @@ namespace qualelia.Client.View
 				// The trigger control reports the hold-off under the property name "DeadTime".
 				if (e.PropertyName == "DeadTime")
 				{
-					eventSignalConfig.HoldoffMs = (this.ctrlTrigger.HoldoffMs);
+					eventSignalConfig.HoldoffMs = (this.ctrlTrigger.DeadTime);
 					return;
 				}
 				if (e.PropertyName == "Level")
@@ -2660,7 +2660,7 @@ namespace qualelia.Client.View
 			this.hTrigger.TabStop = false;
 			this.hTrigger.TextColor = Color.FromArgb(0, 70, 213);
 			this.ctrlTrigger.AllowDrop = true;
-			this.ctrlTrigger.HoldoffMs = 1000;
+			this.ctrlTrigger.DeadTime = 1000;
 			resources.ApplyResources(this.ctrlTrigger, "ctrlTrigger");
 			this.ctrlTrigger.Level = 0f;
 			this.ctrlTrigger.Name = "ctrlTrigger";

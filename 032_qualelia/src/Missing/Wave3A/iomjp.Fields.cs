@@ -1,0 +1,91 @@
+using System;
+using System.Collections;
+using System.Drawing;
+using System.Windows.Forms;
+using Crownwood.DotNetMagic.Controls;
+using qualelia;
+using qualelia.IoConfiguration;
+using qualelia.Client.Plugin;
+using qualelia.Server.Archiver;
+
+// The main window's state under the short names its obfuscated pieces (iomjp.2.cs … iomjp.7.cs,
+// iomjn/iomjp.cs, jallaNex/Client/iomjp.cs) use. Where the readable piece iomjp.cs holds the same
+// thing under a readable name, the short name hands on to it; the rest is the pieces' own state.
+public partial class iomjp
+{
+    // Same things as the readable fields of iomjp.cs.
+    private TreeControl apc { get => tree; set => tree = value; }
+    private iocagx apr { get => ioConfig; set => ioConfig = value; }
+    private IIoManager aqm { get => ioManager; set => ioManager = value; }
+    private IPdaServerManager aqn { get => serverManager; set => serverManager = value; }
+    private HelpProvider apz { get => helpProvider; set => helpProvider = value; }
+    private OpenFileDialog aoo => openFileDialog;
+    private SaveFileDialog aop => saveFileDialog;
+    private ToolTip aoq => toolTip;
+    private ToolTip aph => toolTip2;
+    private ToolStrip apg => toolBar;
+    private ImageList aoy => barList;
+    private ContextMenuStrip api => contextMenu;
+    private Panel aox => mainContainer;
+    private Panel aoz => pnlTree;
+    private Button aov => btOK;
+    private Button aou => btCancel;
+    private Button apf => btApply;
+    private System.Windows.Forms.Timer aos => timer;
+    private iomz apd => signalCount;
+    private Pen apv => highlightPen;
+    private Brush apw => pressedBrush;
+    private cytaRioUser apx => loggedOnUser;
+    private Node apm { get => currentNode; set => currentNode = value; }
+    private cp apl { get => ActiveView; set => ActiveView = value; }
+    private int app { get => configHash; set => configHash = value; }
+    private CompressedXml apq { get => originalConfigXml; set => originalConfigXml = value; }
+    private iocagv aqk { get => selectedItem; set => selectedItem = value; }
+    private bool aqo { get => isLocalConfig; set => isLocalConfig = value; }
+    // Simulation mode (a configuration loaded in simulation mode, iomd): OK and Apply are off.
+    private bool arl { get => Simulation; set => Simulation = value; }
+    // The cache of editor panels, keyed by control name.
+    private Hashtable apk => editorControls;
+    private static bool arp { get => staticInitDone; set => staticInitDone = value; }
+    private static Type arq { get => pluginType; set => pluginType = value; }
+    private IIoConfigValidationPlugin arr { get => validationPlugin; set => validationPlugin = value; }
+
+    /// <summary>The toolbar and menu manager of the window (static, shared by its dialogs).</summary>
+    public static iomkz apt { get => ToolbarManager; set => ToolbarManager = value; }
+
+    // Per view (indexed by cp): the selected node's path and the expanded node paths, kept while
+    // another view is shown and written to the profile on close.
+    private readonly string[] apn = new string[5];
+    private readonly string[][] apo = new string[5][];
+    // Nodes of the current view; emptied when the view changes.
+    private readonly Hashtable aqe = new Hashtable();
+
+    // Toolbar: file buttons, the export split button with its entries, the view buttons, copy/paste.
+    private ToolStripButton aqs, aqt, aqu, aqv, aqw, arc, ard, are, arf, arg;
+    private ToolStripSplitButton aqx;
+    private ToolStripMenuItem aqy, aqz, ara, arb;
+    // The group buttons at the tree's right edge: up, down, delete, delete invalid.
+    private Button arh, ari, arj, ark;
+
+    private EventHandler aqi;   // ConfigurationApplied
+    private EventHandler aqr;   // iomb
+    private EventHandler<HDConflictEventArgs> aro;  // iomc
+
+    private string aqp = "";    // server name
+    private string aqq;         // sub header text of the groups and hardware panels
+    private string aqf;         // a signal's name before a label edit
+    private Node aqc;           // node under the mouse
+    private Control aqd;        // group button under the mouse
+    private int aql;            // the server's rate, cached (0 = not fetched)
+    private bool aqa;           // help opens topics chosen from the selection
+    private bool aqb;           // node handling suppressed while nodes are moved
+    private bool aqg, ars;      // flag for the next delete / signal reduction confirmation only
+    private bool aqh;           // unapplied changes already settled on closing
+    private bool aqj;           // swallow the next close request
+    private bool arm, arn;
+
+    private bool iomk() => IsModified();
+
+    // The caption shows the simulation prefix, so it follows iomd.
+    private void iomp() => UpdateCaption();
+}

@@ -1,0 +1,30 @@
+// Namespaces ClientInstanceControl's pieces import (using directives) whose types are not in the tree; an
+// internal marker keeps each namespace present so the directives compile.
+namespace qualelia.Client.Dialogs { internal static class NamespaceMarker { } }
+namespace qualelia.Client.Filters { internal static class NamespaceMarker { } }
+namespace qualelia.Client.Forms { internal static class NamespaceMarker { } }
+namespace qualelia.Client.Plugins { internal static class NamespaceMarker { } }
+namespace qualelia.Client.ViewUtilities { internal static class NamespaceMarker { } }
+namespace qualelia.Controls.BusinessTrans { internal static class NamespaceMarker { } }
+namespace qualelia.Controls.Tasks { internal static class NamespaceMarker { } }
+namespace qualelia.Controls.plot { internal static class NamespaceMarker { } }
+namespace qualelia.Diagnostics { internal static class NamespaceMarker { } }
+namespace qualelia.Entities { internal static class NamespaceMarker { } }
+namespace qualelia.Enums.PlotLayout { internal static class NamespaceMarker { } }
+namespace qualelia.Events.Controls { internal static class NamespaceMarker { } }
+namespace qualelia.HTML { internal static class NamespaceMarker { } }
+namespace qualelia.Hosting.JobCreator.Utility { internal static class NamespaceMarker { } }
+namespace qualelia.IOManagement { internal static class NamespaceMarker { } }
+namespace qualelia.LogicEngine.Data { internal static class NamespaceMarker { } }
+namespace qualelia.LogicEngine.Objects { internal static class NamespaceMarker { } }
+namespace qualelia.Plot.Controls { internal static class NamespaceMarker { } }
+namespace qualelia.Processing.CSV { internal static class NamespaceMarker { } }
+namespace qualelia.Processing.Events { internal static class NamespaceMarker { } }
+namespace qualelia.Profiles { internal static class NamespaceMarker { } }
+namespace qualelia.ServerControlInterface { internal static class NamespaceMarker { } }
+namespace qualelia.drivers { internal static class NamespaceMarker { } }
+namespace qualelia.events { internal static class NamespaceMarker { } }
+namespace qualelia.user.client.Controls { internal static class NamespaceMarker { } }
+namespace qualelia.user.client.Dialogs { internal static class NamespaceMarker { } }
+namespace qualelia.user.interfaces { internal static class NamespaceMarker { } }
+namespace qualelia.Client.Controls { internal static class NamespaceMarker { } }
