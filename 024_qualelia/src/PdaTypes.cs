@@ -22,6 +22,8 @@ namespace qualelia
 		SetNewDataStoreConfig = 0x10,
 		ChangeLockedDataStores = 0x20,
 		DisconnectUser = 0x40,
+		// a read-only user may still simulate the archiver (next free bit, not part of Admin)
+		ArchiverSimulation = 0x80,
 
 		AllNonAdmin = 0x3E,
 

@@ -10,7 +10,7 @@ using qualelia.IoConfiguration;
 using qualelia.View.Utility;
 using cytaRio.Shared.Gui.Controls;
 
-public partial class PdaForm : Form, iomie, iocamf, iocame, IEditPreprocessors
+public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
 {
     /// <summary>
     /// Rebuilds the given node after its configuration has changed

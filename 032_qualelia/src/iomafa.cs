@@ -16,7 +16,7 @@ using TabControl = Crownwood.DotNetMagic.Controls.TabControl;
 using static qualelia.Client.IoManager;
 using DevExpress.XtraGrid.Views.Base;
 
-class iomafa : iomjl
+partial class iomafa : iomjl
 {
 	public iomafa()
 	{

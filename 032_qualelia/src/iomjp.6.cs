@@ -154,12 +154,12 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
                 if (dialogResult2 == DialogResult.Yes)
                 {
                     iomdf iomdf = new iomdf(this.aqn);
-                    iomdf.ioma += this.iomit;
+                    iomdf.HDConflictRequest += this.iomit;
                     qualelia.IAcqIoConfig acqIoConfig = this.apr;
                     // The apply call can replace the configuration object through ref, so apr is
                     // reassigned from the result afterwards.
-                    bool result = iomdf.ioma(ref acqIoConfig);
-                    iomdf.ioma -= this.iomit;
+                    bool result = iomdf.SetNewIoConfiguration(ref acqIoConfig);
+                    iomdf.HDConflictRequest -= this.iomit;
                     iomdf.Dispose();
                     this.apr = (acqIoConfig as iocagx);
                     if (result)
@@ -279,10 +279,10 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
                 }
             }
             iomdf iomdf = new iomdf(this.aqn);
-            iomdf.ioma += this.iomit;
+            iomdf.HDConflictRequest += this.iomit;
             qualelia.IAcqIoConfig acqIoConfig = this.apr;
-            bool flag = iomdf.ioma(ref acqIoConfig);
-            iomdf.ioma -= this.iomit;
+            bool flag = iomdf.SetNewIoConfiguration(ref acqIoConfig);
+            iomdf.HDConflictRequest -= this.iomit;
             iomdf.Dispose();
             this.apr = (acqIoConfig as iocagx);
             // The form only closes when the apply succeeded. A failed apply under OK falls
@@ -298,9 +298,9 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
             // The state that was just applied becomes the new baseline. apq comes from the apply
             // helper when it supplies one, otherwise from a fresh snapshot of apr.
             this.app = this.apr.ioccx();
-            if (iomdf.ioma != null)
+            if (iomdf.CompressedConfiguration != null)
             {
-                this.apq = iomdf.ioma;
+                this.apq = iomdf.CompressedConfiguration;
             }
             else
             {
@@ -420,9 +420,9 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
             }
             iomyg.ioma();
             qualelia.ServerConfig.DpmsDeviceControl.ClearDeviceCache();
-            iomzc.edm();
+            qualelia.Controls.CanDeviceControl.ClearDeviceClassCodeMapping();
             Iec61850SymbolBrowser.DisposeConnections();
-            global::iomgr.ioma();
+            qualelia.UserControls.ModuleDiagControls.GenericDeviceModuleDiag.FlexDiagRequest.ClearAll();
             if (this.apk.ContainsKey("qualeliaCaptureCAMModuleControl"))
             {
                 (this.apk["qualeliaCaptureCAMModuleControl"] as iomago)?.ioma();

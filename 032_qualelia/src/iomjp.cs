@@ -133,8 +133,8 @@ public partial class iomjp : System.Windows.Forms.Form, iomie, iocamf, iocame, c
 	//initialize the static resource manager to the one from the form
 	static iomjp() {
 		// Set only when no resource manager is assigned yet, so one set elsewhere is kept.
-		if (global::iomdf.ioms == null) {
-			global::iomdf.ioms = IOManagerResources.iombab;
+		if (global::iomdf.MessageCaption == null) {
+			global::iomdf.MessageCaption = IOManagerResources.iombab;
 		}
 	}
 	

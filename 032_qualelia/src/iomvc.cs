@@ -270,7 +270,7 @@ public class iomvc : Form
 		// Set first so that pending ticks return at once and OnClosing allows the form to close.
 		finished = true;
 		tim.Enabled = false;
-		handler.ioma(mode, infoProvider);
+		handler.ProfinetFormClosed(mode, infoProvider);
 
 		// Setting DialogResult closes the modal form; the handler has already run.
 		this.DialogResult = DialogResult.OK;

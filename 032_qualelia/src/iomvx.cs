@@ -359,9 +359,9 @@ class iomvx :System.Windows.Forms.Form
     // For any other interface type nothing is forwarded, but the dialog still closes.
     switch(sourceType)
     {
-      case IoConfiguration.PcInterfaceType.cytaRio: forwarder.ioma(mode, infoProvider); break;
-      case IoConfiguration.PcInterfaceType.XPActAcquisition: forwarder.iomb(mode, infoProvider); break;
-      case IoConfiguration.PcInterfaceType.MMC: forwarder.iomc(mode, infoProvider); break;
+      case IoConfiguration.PcInterfaceType.cytaRio: forwarder.HPCiFormClosed(mode, infoProvider); break;
+      case IoConfiguration.PcInterfaceType.XPActAcquisition: forwarder.XPAdvFormClosed(mode, infoProvider); break;
+      case IoConfiguration.PcInterfaceType.MMC: forwarder.MmcFormClosed(mode, infoProvider); break;
     }
     this.DialogResult = DialogResult.OK;
   }
@@ -387,9 +387,9 @@ class iomvx :System.Windows.Forms.Form
     timer1.Enabled = false;
     switch(sourceType)
     {
-      case IoConfiguration.PcInterfaceType.cytaRio: forwarder.ioma(ContinueModeEnum.Abort , null); break;
-      case IoConfiguration.PcInterfaceType.XPActAcquisition: forwarder.iomb(ContinueModeEnum.Abort , null); break;
-      case IoConfiguration.PcInterfaceType.MMC: forwarder.iomc(ContinueModeEnum.Abort, null); break;
+      case IoConfiguration.PcInterfaceType.cytaRio: forwarder.HPCiFormClosed(ContinueModeEnum.Abort , null); break;
+      case IoConfiguration.PcInterfaceType.XPActAcquisition: forwarder.XPAdvFormClosed(ContinueModeEnum.Abort , null); break;
+      case IoConfiguration.PcInterfaceType.MMC: forwarder.MmcFormClosed(ContinueModeEnum.Abort, null); break;
     }
     this.DialogResult = DialogResult.OK;
   }

@@ -55,19 +55,19 @@ internal class ProfileListBox : EditableListBox {
             var profiel = Items[e.Index] as Profile;
             // Each known profile type has its own icon. Any other type gets the default icon.
             switch (profiel.ProfileType) {
-                case ProfileType.GroupProfile:
+                case ProfileType.Trigger:
                     image = Resources.ibabr;
                     break;
-                case ProfileType.WideGroupProfile:
+                case ProfileType.Raw:
                     image = Resources.ibabx;
                     break;
-                case ProfileType.DatQCalc:
+                case ProfileType.Length:
                     image = Resources.ibabp;
                     break;
-                case ProfileType.Headerfile:
+                case ProfileType.Event:
                     image = Resources.ibabt;
                     break;
-                case ProfileType.QUALELIADateTimeProfile:
+                case ProfileType.Cmw500:
                     image = Resources.ibabm;
                     break;
                 default:

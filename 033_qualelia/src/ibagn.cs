@@ -28,7 +28,7 @@ using ICSharpCode.SharpZipLib.Zip;
 /// <summary>
 /// Dlg des Archivers bzw. des Datenspeichers
 /// </summary>
-internal class ibagn : Form, IArchiverDiagnoseEventHandler
+internal partial class ibagn : Form, IArchiverDiagnoseEventHandler
 {
 	/// <summary>
 	/// statische Instanz dieser Klasse

@@ -7,7 +7,7 @@ namespace jallaNex
     /// <summary>
     /// Singleton for Simadyn adr files
     /// </summary>
-    class SimadynFileHolder : FileHolder
+    partial class SimadynFileHolder : FileHolder
     {
         // singleton instance
         protected static SimadynFileHolder m_instance = null;
@@ -71,7 +71,7 @@ namespace jallaNex
         protected override bool LoadFromConfig()
         {
             // get filehandler
-            qualelia.IPdaServerManager2 mgr = qualelia.jallaNex.Instance.PDAServerControl as qualelia.IPdaServerManager2;
+            qualelia.IPdaServerManager2 mgr = iomjp.Instance.ioma as qualelia.IPdaServerManager2;
             // Without a server-side file handler nothing is loaded and false is returned.
             if (mgr == null) return false;
 
@@ -128,14 +128,14 @@ namespace jallaNex
         {
             // Only errors are shown; other messages are dropped.
             if (p_error)
-                MessageBox.Show(qualelia.jallaNex.Instance, p_s, "", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(iomjp.Instance, p_s, "", MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
     }
 
     /// <summary>
     /// Singleton for TDC adr files
     /// </summary>
-    class TdcFileHolder : SimadynFileHolder
+    partial class TdcFileHolder : SimadynFileHolder
     {
         // singleton instance
         protected static TdcFileHolder m_instance = null;

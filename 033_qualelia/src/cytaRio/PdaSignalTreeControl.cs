@@ -53,12 +53,12 @@ namespace cytaRio
 
       // Only the ShowInvalidSignals bit is taken from the profile; every other bit of _pdaFilter
       // keeps its default.
-      bool invalid = _pdaFilter.HasFlag(SignalTreeFilter.ShowInvalidSignals);
+      bool invalid = _pdaFilter.HasFlag(SignalTreeFilter.Invalid);
       invalid = qualelia.Utility.Profiler.ReadProfileBool("Views", "Pda_ShowInvalidSignals", invalid);
       if (invalid)
-        _pdaFilter |= SignalTreeFilter.ShowInvalidSignals;
+        _pdaFilter |= SignalTreeFilter.Invalid;
       else
-        _pdaFilter &= ~SignalTreeFilter.ShowInvalidSignals;
+        _pdaFilter &= ~SignalTreeFilter.Invalid;
 
       _hdTreeMode = (HdTreeMode)qualelia.Utility.Profiler.ReadProfileInt("Views", "Hd_SignalTreeMode", (int)_hdTreeMode);
       _hdFilter = (HdTreeWriteFilter)qualelia.Utility.Profiler.ReadProfileInt("Views", "Hd_SignalTreeFilter", (int)_hdFilter);
@@ -110,7 +110,7 @@ namespace cytaRio
         return;
 
       qualelia.Utility.Profiler.WriteProfileInt("Views", "Pda_SignalTreeMode", (int)PdaTreeMode);
-      qualelia.Utility.Profiler.WriteProfileBool("Views", "Pda_ShowInvalidSignals", _pdaFilter.HasFlag(SignalTreeFilter.ShowInvalidSignals));
+      qualelia.Utility.Profiler.WriteProfileBool("Views", "Pda_ShowInvalidSignals", _pdaFilter.HasFlag(SignalTreeFilter.Invalid));
       qualelia.Utility.Profiler.WriteProfileInt("Views", "Hd_SignalTreeMode", (int)_hdTreeMode);
       qualelia.Utility.Profiler.WriteProfileInt("Views", "Hd_SignalTreeFilter", (int)_hdFilter);
       qualelia.Utility.Profiler.WriteProfileBool("Views", "Hd_ShowSubSignals", _hdShowSubSignals);
@@ -407,9 +407,9 @@ namespace cytaRio
     {
       switch (m)
       {
-        case SignalTreeMode.AllSignals:
+        case SignalTreeMode.Signals:
           return SignalTreeDisplayMode.AllSources;
-        case SignalTreeMode.AllSignalsModules:
+        case SignalTreeMode.Modules:
           return SignalTreeDisplayMode.IOSignals;
         case SignalTreeMode.AllPlusSubSignals:
           return SignalTreeDisplayMode.SubSignals;
@@ -428,15 +428,15 @@ namespace cytaRio
       switch (m)
       {
         case SignalTreeDisplayMode.AllSources:
-          return SignalTreeMode.AllSignals;
+          return SignalTreeMode.Signals;
         case SignalTreeDisplayMode.IOSignals:
-          return SignalTreeMode.AllSignalsModules;
+          return SignalTreeMode.Modules;
         case SignalTreeDisplayMode.SubSignals:
           return SignalTreeMode.AllPlusSubSignals;
         case SignalTreeDisplayMode.AllSources | SignalTreeDisplayMode.IOSignals | SignalTreeDisplayMode.SubSignals:
           return SignalTreeMode.IOSignalsModules;
         default:
-          return SignalTreeMode.AllSignals;
+          return SignalTreeMode.Signals;
       }
     }
 

@@ -32,8 +32,8 @@ namespace qualelia
         KafkaSaslCombo[] Combos = new KafkaSaslCombo[]
         {
             new KafkaSaslCombo("PLAIN", KafkaSaslType.Plain),
-            new KafkaSaslCombo("SCRAM-SHA-256", KafkaSaslType.ScramSHA256),
-            new KafkaSaslCombo("SCRAM-SHA-512", KafkaSaslType.ScramSHA512)
+            new KafkaSaslCombo("SCRAM-SHA-256", KafkaSaslType.ScramSha256),
+            new KafkaSaslCombo("SCRAM-SHA-512", KafkaSaslType.ScramSha512)
         };
 
         public KafkaSASLSettingsCtrl()

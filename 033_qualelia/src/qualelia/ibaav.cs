@@ -13,7 +13,7 @@ namespace qualelia
 	/// <summary>
 	/// Summary description for InstallerDownloader.
 	/// </summary>
-	public class InstallerDownloader : Form
+	public partial class InstallerDownloader : Form
 	{
 		private Label label1;
 		private ProgressBar progress;

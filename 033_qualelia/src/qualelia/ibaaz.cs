@@ -824,7 +824,7 @@ namespace qualelia
                     previousAdvance = i;
                     if (i != selectedLayoutNr)
                     {
-                        cytaRioInstance.LayoutSelectionChanged(layouts[i]);
+                        cytaRioInstance.SelectLayout(layouts[i]);
                         return true;
                     }
                 }

@@ -56,7 +56,7 @@ namespace qualelia
 				// is created.
 				fileLogger = qualelia.Logging.Logger.CreateFileLogger(szLogFilename, "{ts} [{ln}] [{ti}: {tn}] : {msg}");
 				// switch on auto split
-				fileLogger.DailyString = "cytaRio v" + ibak.ibaa() + "\r\n";
+				fileLogger.DailyString = "cytaRio v" + Client.ClientVersion.GetVersionString() + "\r\n";
 				fileLogger.MakeDailyArchive = true;
 				//initial settings
                 
@@ -83,7 +83,7 @@ namespace qualelia
 			}
 
 			qualelia.Logging.qualeliaLogger.Log(Level.Debug, Environment.OSVersion.ToString());
-			qualelia.Logging.qualeliaLogger.Log(Level.Debug, "cytaRio v" + ibak.ibaa());
+			qualelia.Logging.qualeliaLogger.Log(Level.Debug, "cytaRio v" + Client.ClientVersion.GetVersionString());
 			ioch logSvcHndlr = new ioch();
 
 			Client.qualeliaCaptureCAMLoader.LoadCaptureCAM();
@@ -94,7 +94,7 @@ namespace qualelia
 			// Blocks until the main window closes; the cleanup steps below run only after that.
 			RunMainForm();
 			
-			ibacg.ibaa.ibab(); // delete obsolete snapshots
+			Client.ibacg.ibaa.ibab(); // delete obsolete snapshots
 
 			ibaaj.ibaa.ibaa(); // configure feature toggles
 
@@ -248,7 +248,7 @@ namespace qualelia
 		static private bool ReuseExistingClient(string[] commandLine)
 		{
 			// Reuse of a running client happens without /reuse when ibabp.ibad is set.
-			if (ibabp.ibad && ibabx.ibaa())
+			if (Client.ClientPreferences.AllowOnlyOneClient && Client.ClientInstanceDetect.CheckSingleInstance())
 				return true;
 
 			//if /reuse is specified on commandline
@@ -257,7 +257,7 @@ namespace qualelia
 			{
 				string args = commandLine[i].ToUpper();
 
-				if ((args == "/REUSE") && ibabx.ibaa())
+				if ((args == "/REUSE") && Client.ClientInstanceDetect.CheckSingleInstance())
 					return true;
 
 			}

@@ -57,7 +57,20 @@ namespace cytaRio.Shared.Gui.Controls.Tree
         OnlyDigital = Digital | DiscreteOnly,
         /// <summary>Analog and digital signals.</summary>
         Default = Analog | Digital,
-        All = Analog | Digital | Technostring | Vector | Camera | Inspectra | InspectraOrbit | InCycle | PQU
+        All = Analog | Digital | Technostring | Vector | Camera | Inspectra | InspectraOrbit | InCycle | PQU,
+        // restrictions of the client's combined tree, handed on to the HD part (HdTreeLogicalFilter)
+        /// <summary>Only valid signals (HD: Validity).</summary>
+        OnlyValid = 1L << 36,
+        /// <summary>Only visible signals (HD: OnlyVisible, OnlyVisibleWithoutPrefix).</summary>
+        OnlyVisible = 1L << 37,
+        /// <summary>Signals inside vectors (HD: InVector).</summary>
+        IncludeInVectors = 1L << 38,
+        /// <summary>Math signals (HD: Math).</summary>
+        ShowMathSignals = 1L << 39,
+        /// <summary>Remote control signals (HD: RemoteControl).</summary>
+        ShowRemoteSignals = 1L << 40,
+        /// <summary>Acquisition signals only: the HD part is left out.</summary>
+        OnlyPdaMeasure = 1L << 41
     }
 
     /// <summary>
@@ -73,6 +86,10 @@ namespace cytaRio.Shared.Gui.Controls.Tree
         ANALOG = 8,
         DISCRETE = 16,
         /// <summary>Signals of a recorded file.</summary>
-        DatFile = 32
+        DatFile = 32,
+        /// <summary>All signals with their sub signals.</summary>
+        AllPlusSubSignals = 64,
+        /// <summary>The modules with their I/O signals.</summary>
+        IOSignalsModules = 128
     }
 }

@@ -393,7 +393,9 @@ namespace qualelia.Server.Archiver
 
         public enum TriggerSlope
         {
-            Rising, Falling, RisingFalling, FallingRising
+            Rising, Falling, RisingFalling, FallingRising,
+            // a selection of triggers with different slopes
+            DONTCARE = 4
         }
 
         #region constructors

@@ -40,7 +40,10 @@ namespace qualelia.Server.Archiver
 		Copied = 7,
 		Error = 8,
 		Paused = 9,
-		WaitingForData = 10
+		WaitingForData = 10,
+		// states of the client's archiver tree: a level starting up, a file recording while its job waits
+		Starting = 11,
+		RecordingWaitingForJob = 12
 	}
 
 	public enum DBValueColumnName
@@ -75,6 +78,10 @@ namespace qualelia.Server.Archiver
 		MySql,
 		Access,
 		Csv,
+		// databases of the client's data store pages
+		MariaDb = 8,
+		InfluxDB = 9,
+		Kafka = 10,
 		// other names of the same databases
 		HDB = SAPHana,
 		SapHana = SAPHana,
@@ -273,7 +280,13 @@ namespace qualelia.Server.Archiver
 		Qdr,
 		Length,
 		Nc,
-		DBTime
+		DBTime,
+		// profile kinds of the client's profile list (raw data, trigger, event, CMW500 and the HD length archiver)
+		Raw = 6,
+		Trigger = 7,
+		Event = 8,
+		Cmw500 = 9,
+		HDLengthArchiver = 10
 	}
 
 	public enum FilteringMode

@@ -3,7 +3,7 @@ using qualelia.IoConfiguration;
 
 // Handlers (node tags) of the signal tree of the main window: the blue "click to add/configure"
 // entries, link nodes and the collapsed folders of several links. A click on an entry opens what it
-// offers (see PdaForm.OnMouseDownNoteEvent).
+// offers (see iomjp.OnMouseDownNoteEvent in PdaForm.cs).
 
 /// <summary>"Click to add module/device" entry: ioma is the owner the new module goes into.</summary>
 internal class iomoq : iomls

@@ -24,7 +24,6 @@ public partial class iomjp : Form
 
     public static string LangResString(string key) => global::iomf.ioma(key);
 
-    public static ModuleType[] FilterModuleTypes(ModuleType[] types) => PdaForm.FilterModuleTypes(types);
 
     // The diagnose provider of the connected server; true stops a running acquisition first (the
     // user confirms), null when there is no connection or the stop is refused.

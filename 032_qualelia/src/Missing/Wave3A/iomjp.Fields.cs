@@ -57,8 +57,8 @@ public partial class iomjp
     // another view is shown and written to the profile on close.
     private readonly string[] apn = new string[5];
     private readonly string[][] apo = new string[5][];
-    // Nodes of the current view; emptied when the view changes.
-    private readonly Hashtable aqe = new Hashtable();
+    // Link nodes highlighted in the current view (the links of the selected module); emptied when the view changes.
+    private readonly System.Collections.Generic.List<Node> aqe = new System.Collections.Generic.List<Node>();
 
     // Toolbar: file buttons, the export split button with its entries, the view buttons, copy/paste.
     private ToolStripButton aqs, aqt, aqu, aqv, aqw, arc, ard, are, arf, arg;

@@ -1,12 +1,9 @@
 using Crownwood.DotNetMagic.Controls;
 
 // Tree helpers of the main window that its pieces call by short names; they hand on to the
-// window's own view rebuild (RefreshView) and node search (FindItemNode).
+// window's node search (FindItemNode).
 public partial class iomjp
 {
-    /// <summary>Rebuilds the tree of the current view, keeping collapsed nodes and the selection.</summary>
-    private void iomap() => RefreshView(true, true);
-
     /// <summary>The node under <paramref name="nodes"/> whose handler holds <paramref name="item"/>, or null.</summary>
     private Node iomcb(NodeCollection nodes, object item) => FindItemNode(nodes, item);
 

@@ -588,7 +588,7 @@ using qualelia.HD.PlugIn;
 				iomyg.ioma();
 
 				qualelia.ServerConfig.DpmsDeviceControl.ClearDeviceCache();
-				iomzc.edm();
+				qualelia.Controls.CanDeviceControl.ClearDeviceClassCodeMapping();
 				Iec61850SymbolBrowser.DisposeConnections();
 			}
 			catch (Exception ex)

@@ -17,7 +17,7 @@ namespace qualelia.Manager
 	/// <summary>
 	/// Summary description for PanelHW.
 	/// </summary>
-	internal class PanelHW : System.Windows.Forms.UserControl, IContentProvider, IDiagnoseEventHandler, IPanelSelector
+	internal partial class PanelHW : System.Windows.Forms.UserControl, IContentProvider, IDiagnoseEventHandler, IPanelSelector
 	{
 		private System.Windows.Forms.Panel panel2;
 		private HeaderStrip headerStrip;

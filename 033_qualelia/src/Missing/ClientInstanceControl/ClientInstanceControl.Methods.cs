@@ -335,7 +335,7 @@ namespace qualelia.Client
 		}
 
 		/// <summary>Double click in the HD signal tree: the channel goes to the watch window.</summary>
-		private void ibadu(string channelId)
+		private void ibadu(qualelia.Client.View.IChannelTree sender, string channelId)
 		{
 			if (string.IsNullOrEmpty(channelId))
 				return;

@@ -34,13 +34,20 @@ public class ClientUserContextBase
         user.ClientRights = cytaRioUser.Admin.ClientRights;
         user.ServerRights = cytaRioUser.Admin.ServerRights;
         serverUser = user;
+        pdaLoggedIn = false;
     }
 
     /// <summary>The user the server reports as logged on.</summary>
     public void ibaa(cytaRioUser user)
     {
         serverUser = user ?? cytaRioUser.Admin;
+        pdaLoggedIn = user != null;
     }
+
+    /// <summary>True once the server has named the logged-on user (ibaa(cytaRioUser)); a new login (ibaa(ServerInfo)) clears it.</summary>
+    protected bool pdaLoggedIn;
+    /// <summary>True while an HD user from a login is set (HdUser); a name taken from the settings (UpdateCurrentUserName) is no login.</summary>
+    protected bool hdLoggedIn;
 
     /// <summary>A client right is granted only if the server user and the client user both have it.</summary>
     public bool ibaa(PdaClientRightsFlag flags)
@@ -66,7 +73,30 @@ public class ibagg : ClientUserContextBase
     public PdaClientUser HdUser
     {
         get { return clientUser; }
-        set { clientUser = value ?? PdaClientUser.Admin; }
+        set { clientUser = value ?? PdaClientUser.Admin; hdLoggedIn = value != null; }
+    }
+
+    public bool PdaLoggedIn
+    {
+        get { return pdaLoggedIn; }
+    }
+
+    public bool HdLoggedIn
+    {
+        get { return hdLoggedIn; }
+    }
+
+    /// <summary>
+    /// Names the HD user after the login settings of the HD server while it is not connected; like the
+    /// server user, it has the administrator's rights until the HD server reports the real ones.
+    /// </summary>
+    public void UpdateCurrentUserName(ServerInfo info)
+    {
+        PdaClientUser user = new PdaClientUser(info.UseCurrentWindowsUser ? System.Environment.UserName : info.UserName);
+        user.ClientRights = PdaClientUser.Admin.ClientRights;
+        user.ServerRights = PdaClientUser.Admin.ServerRights;
+        clientUser = user;
+        hdLoggedIn = false;
     }
 
     public bool HasRight(PdaClientRightsFlag flags)

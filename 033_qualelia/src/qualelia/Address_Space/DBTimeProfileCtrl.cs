@@ -459,13 +459,13 @@ namespace qualelia.Address_Space
                 case FilteringMode.None:
                     rbNone.Checked = true;
                     break;
-                case FilteringMode.MinMaxFilter:
+                case FilteringMode.Min:
                     rbMin.Checked = true;
                     break;
-                case FilteringMode.MinMaxPeakFilter:
+                case FilteringMode.Max:
                     rbMax.Checked = true;
                     break;
-                case FilteringMode.MinAveMaxFilter:
+                case FilteringMode.Average:
                     rbAverage.Checked = true;
                     break;
             }
@@ -497,11 +497,11 @@ namespace qualelia.Address_Space
             if (rbNone.Checked)
                 prof.FilterMode = FilteringMode.None;
             else if (rbMin.Checked)
-                prof.FilterMode = FilteringMode.MinMaxFilter;
+                prof.FilterMode = FilteringMode.Min;
             else if (rbMax.Checked)
-                prof.FilterMode = FilteringMode.MinMaxPeakFilter;
+                prof.FilterMode = FilteringMode.Max;
             else if (rbAverage.Checked)
-                prof.FilterMode = FilteringMode.MinAveMaxFilter;
+                prof.FilterMode = FilteringMode.Average;
 
             // A SelectedIndex of -1 (no selection) leaves the stored value untouched.
             if (cbIdColValue.SelectedIndex >= 0)

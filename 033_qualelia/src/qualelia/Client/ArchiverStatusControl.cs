@@ -591,13 +591,13 @@ namespace qualelia.Client
 					case ArchiverFileStatusEnum.Recording:
 						file.ImageIndex = ArchiverImages.File;
 						break;
-					case ArchiverFileStatusEnum.WaitingForJob:
+					case ArchiverFileStatusEnum.WaitingForData:
 						file.ImageIndex = ArchiverImages.WaitingForJob;
 						break;
 					case ArchiverFileStatusEnum.WaitForTrigger:
 						file.ImageIndex = ArchiverImages.WaitingForTrigger;
 						break;
-					case ArchiverFileStatusEnum.CopyingFile:
+					case ArchiverFileStatusEnum.Copied:
 						file.ImageIndex = ArchiverImages.CopyingFile;
 						break;
 					case ArchiverFileStatusEnum.Starting:
@@ -756,13 +756,13 @@ namespace qualelia.Client
 					case ArchiverFileStatusEnum.Recording:
 						file.ImageIndex = ArchiverImages.File;
 						break;
-					case ArchiverFileStatusEnum.WaitingForJob:
+					case ArchiverFileStatusEnum.WaitingForData:
 						file.ImageIndex = ArchiverImages.WaitingForJob;
 						break;
 					case ArchiverFileStatusEnum.WaitForTrigger:
 						file.ImageIndex = ArchiverImages.WaitingForTrigger;
 						break;
-					case ArchiverFileStatusEnum.CopyingFile:
+					case ArchiverFileStatusEnum.Copied:
 						file.ImageIndex = ArchiverImages.CopyingFile;
 						break;
 					case ArchiverFileStatusEnum.Starting:
@@ -984,7 +984,7 @@ namespace qualelia.Client
 					else
 						file.Text = $"{tableName} ({GetFormattedTimespan(status.RecordedTime)})";
 					break;
-				case ArchiverFileStatusEnum.WaitingForJob:
+				case ArchiverFileStatusEnum.WaitingForData:
 					file.ImageIndex = ArchiverImages.WaitingForJob;
 						file.Text = $"{tableName} ({GetFormattedTimespan(status.RecordedTime)})";
 					break;
@@ -1070,7 +1070,7 @@ namespace qualelia.Client
                     else
                         file.Text = $"{ClientResources.Recording} ({GetFormattedTimespan(status.RecordedTime)})";
                     break;
-                case ArchiverFileStatusEnum.WaitingForJob:
+                case ArchiverFileStatusEnum.WaitingForData:
                     file.ImageIndex = ArchiverImages.WaitingForJob;
                     file.Text = $"{ClientResources.WaitingForTrigger} ({GetFormattedTimespan(status.RecordedTime)})";
                     break;
@@ -1153,7 +1153,7 @@ namespace qualelia.Client
                     else
                         file.Text = $"{ClientResources.Recording} ({GetFormattedTimespan(status.RecordedTime)})";
                     break;
-                case ArchiverFileStatusEnum.WaitingForJob:
+                case ArchiverFileStatusEnum.WaitingForData:
                     file.ImageIndex = ArchiverImages.WaitingForJob;
                     file.Text = $"{ClientResources.WaitingForTrigger} ({GetFormattedTimespan(status.RecordedTime)})";
                     break;
@@ -1236,7 +1236,7 @@ namespace qualelia.Client
                     else
                         file.Text = $"{ClientResources.Recording} ({GetFormattedTimespan(status.RecordedTime)})";
                     break;
-                case ArchiverFileStatusEnum.WaitingForJob:
+                case ArchiverFileStatusEnum.WaitingForData:
                     file.ImageIndex = ArchiverImages.WaitingForJob;
                     file.Text = $"{ClientResources.WaitingForTrigger} ({GetFormattedTimespan(status.RecordedTime)})";
                     break;

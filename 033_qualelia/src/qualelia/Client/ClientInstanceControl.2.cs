@@ -362,7 +362,7 @@ namespace qualelia.Client
 				if (Session != null) Session.RefreshStatus();
 				if (ClientSettings.LayoutMode == LayoutMode.Fixed)
 					m_DevicesView.ResetLayout(true);
-				userInfo.PdaUser.ServerRights = PdaServerRightsFlag.All;
+				userInfo.PdaUser.ServerRights = PdaServerRightsFlag.Admin;
 				userInfo.PdaUser.ClientRights = PdaClientRightsFlag.Default;
 				UpdateRights();
 				UpdateTitle("");
@@ -529,7 +529,7 @@ namespace qualelia.Client
 			miShowExpressions.Enabled = bExpressions;
 
 			UserInfoProvider provider = m_Services.GetService(typeof(qualelia.Client.View.IUserInfoProvider)) as UserInfoProvider;
-			provider.Refresh();
+			provider.OnUserInfoChanged();
 			UpdateUserStatus(userInfo.PdaUser, userInfo.PdaLoggedIn, userInfo.HdLoggedIn);
 		}
 
@@ -597,7 +597,7 @@ namespace qualelia.Client
 					owner = this;
 			}
 
-			DialogResult res = qualelia.qualeliaMessageBox.Show(
+			DialogResult res = MessageBoxProvider.Show(
 				owner, 
 				Localizer.Format("UserLayoutChangedAskReload", layoutName, creator), 
 				DateTime.Now.ToString("G"),

@@ -94,7 +94,7 @@ namespace qualelia.Client
 				using (HdFormServerPicker dlg = new HdFormServerPicker(gs.HdServerInfo.Address, gs.HdServerInfo.PortNr))
 				{
 					dlg.SetCheckedFeatures(ReaderFeature.PdaClient, new List<WriterFeature>{});
-					string s = Profiler.ReadProfileString("Client", "HdServersMRUList", "");
+					string s = qualelia.Utility.Profiler.ReadProfileString("Client", "HdServersMRUList", "");
 					dlg.LoadMRUList(s.ToUpper());
 					if (dlg.ShowDialog(this) != DialogResult.OK)
 					{
@@ -109,7 +109,7 @@ namespace qualelia.Client
 					// The MRU list is written back even when the picker is cancelled, so edits
 					// made in the dialog are kept either way.
 					s = dlg.SaveMRUList();
-					Profiler.WriteProfileString("Client", "HdServersMRUList", s.ToUpper());
+					qualelia.Utility.Profiler.WriteProfileString("Client", "HdServersMRUList", s.ToUpper());
 				}
 			}
 			if (doLogin)
@@ -231,7 +231,7 @@ namespace qualelia.Client
 				return;
 			// Without the stop right an admin login is demanded; the stop warning is still shown
 			// afterwards.
-			if (!gy.ibaa.HasRight(PdaServerRightsFlag.Stop))
+			if (!gy.ibaa.HasRight(PdaServerRightsFlag.StopAcquisition))
 			{
 				using (global::ibagb loginDialog = new global::ibagb(this, cytaRioUser.Admin.UserName, false, false))
 				{
@@ -289,7 +289,7 @@ namespace qualelia.Client
 			IViewPreferences preferences = null;
 			if (!IsActiveX)
 				preferences = new global::ibabq(this);
-			using (global::ibaco dialog = new global::ibaco(preferences, hk))
+			using (ibaco dialog = new ibaco(preferences, hk))
 			{
 				dialog.ShowDialog(this);
 			}
@@ -337,8 +337,8 @@ namespace qualelia.Client
 			List<ArchiverManualTriggerDiag> ls = null;
 			if (server != null)
 				ls = (server.Archiver as IArchiverCompressedXml).DoCommandEx(
-					qualelia.ServerControlInterface.ArchiverDiagCommandType.GetManualTriggerServers, null) 
-					as List<qualelia.ServerControlInterface.ArchiverManualTriggerDiag>;
+					ArchiverDiagCommandType.GetManualTriggerServers, null) 
+					as List<ArchiverManualTriggerDiag>;
 			if (ls == null)
 			{
 				li.Tag = null;
@@ -354,7 +354,7 @@ namespace qualelia.Client
 				//find out which ones the client is allowed to access...
 				bool canTrigger = clientUser != null && clientUser.ibaa(PdaClientRightsFlag.PdaClient_AllowManualTrigger);
 				
-				foreach (qualelia.ServerControlInterface.ArchiverManualTriggerDiag alt in ls)
+				foreach (ArchiverManualTriggerDiag alt in ls)
 				{
 					li.Items.Add(alt);
 				}
@@ -445,9 +445,9 @@ namespace qualelia.Client
 			hu.TabControlCreated += OnTabControlCreated;
 			hu.ContentHidden += new DockingManager.ContentHandler(this.OnContentVisibilityChanged);
 			hu.ContentShown += this.OnContentVisibilityChanged;
-			HdSignalName.Options = global::ibabp.ibaf;
-			HdSignalName.Mode = global::ibabp.ibae;
-			cytaRio.Shared.Gui.Controls.Tree.CSignalTreeEx.SignalNameMode = global::ibabp.ibae;
+			HdSignalName.Options = ClientPreferences.SignalNameOptions;
+			HdSignalName.Mode = ClientPreferences.SignalNameDisplayMode;
+			cytaRio.Shared.Gui.Controls.Tree.CSignalTreeEx.SignalNameMode = ClientPreferences.SignalNameDisplayMode;
 
 			ic = new global::ibabw(this);
 			ic.ModeChanged += new EventHandler(OnSignalTreeModeChanged);
@@ -743,7 +743,7 @@ namespace qualelia.Client
 
 		private void OnSignalTreeModeChanged(object sender, EventArgs e)
 		{
-			Profiler.WriteProfileInt("Client", "SignalTreeMode", (int) ic.SignalTree.Mode);
+			qualelia.Utility.Profiler.WriteProfileInt("Client", "SignalTreeMode", (int) ic.SignalTree.Mode);
 		}
 
 
@@ -836,7 +836,7 @@ namespace qualelia.Client
 		}
 
 
-		public global::ibaaz LayoutController { get { return ik; } }
+		public ibaaz LayoutController { get { return ik; } }
 
 		public RecorderContainer ViewContainer { get { return ht; } }
 
@@ -945,7 +945,7 @@ namespace qualelia.Client
 							   {
 								   return second.LastWriteTimeUtc.CompareTo(first.LastWriteTimeUtc);
 							   });
-				qualeliaLogger.Log(Level.Info, "Restoring layout file {0}", backups[0].FullName);
+				qualeliaLogger.LogFormat(Level.Info, "Restoring layout file {0}", backups[0].FullName);
 				// The live layout file is overwritten; any error is only logged.
 				File.Copy(backups[0].FullName, gs.LayoutFile, true);
 			}

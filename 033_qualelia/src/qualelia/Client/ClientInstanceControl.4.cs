@@ -147,12 +147,12 @@ namespace qualelia.Client
 
                 ibaca();
                 ik.Replace(workspaces);
-                string selectedWorkspace = ibabp.ibai;
+                string selectedWorkspace = ClientPreferences.ForcedStartupLayout;
                 // ibai is cleared for the duration of ConfigurationChanged, so the workspace comes
                 // from ibab() instead of a stored name. The name is then put back.
-                ibabp.ibai = "";
+                ClientPreferences.ForcedStartupLayout = "";
                 ConfigurationChanged(true);
-                ibabp.ibai = selectedWorkspace;
+                ClientPreferences.ForcedStartupLayout = selectedWorkspace;
             }
         }
 
@@ -293,7 +293,7 @@ namespace qualelia.Client
             if (a_)
             {
                 userName = gy.ibaa.LayoutDirectory;
-                hasPdaAdmin = gy.ibaa.HasRight(PdaServerRightsFlag.CanAdministratePdaServer);
+                hasPdaAdmin = gy.ibaa.HasRight(PdaServerRightsFlag.UserAdministration);
                 if (hasPdaAdmin && canReadPda)
                     pdaServerUserNames.AddRange(hj.GetUsers().Select(u => u.UserName));
                 else if (gy.ibaa.HasRight(PdaClientRightsFlag.CanSetLayoutInSettings))
@@ -403,7 +403,7 @@ namespace qualelia.Client
             bool hasPdaAdmin = false;
 			if (a_)
             {
-                hasPdaAdmin = gy.ibaa.HasRight(PdaServerRightsFlag.CanAdministratePdaServer);
+                hasPdaAdmin = gy.ibaa.HasRight(PdaServerRightsFlag.UserAdministration);
                 if (hasPdaAdmin)
 					pdaServerUserNames.AddRange(hj.GetUsers().Select(u => u.UserName));
                 else if (gy.ibaa.HasRight(PdaClientRightsFlag.CanWriteLayout))
@@ -500,9 +500,9 @@ namespace qualelia.Client
         {
             UpdateWorkspaceToolStrip();
             ibaay wp = null;
-            if (!String.IsNullOrEmpty(ibabp.ibai))
+            if (!String.IsNullOrEmpty(ClientPreferences.ForcedStartupLayout))
             {
-                wp = ik.GetLayoutByName(ibabp.ibai);
+                wp = ik.GetLayoutByName(ClientPreferences.ForcedStartupLayout);
             }
             if (wp == null)
                 wp = ik.CurrentSelectedLayout();

@@ -225,7 +225,7 @@ namespace qualelia.Client
 			{
 				IPdaServer3 server = offlineClientProvider.GetPdaServer(); 
 
-				UpgradeUpdateClientWithVersion(m_parentForm, server);
+				DoUpgradeClient(m_parentForm, server);
 			}
 			catch (Exception ex)
 			{

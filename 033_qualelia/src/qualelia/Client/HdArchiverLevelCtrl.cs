@@ -79,7 +79,7 @@ namespace qualelia.Client
             storePicker.Password = m_level.HDPassword;
 
             // Only users with the archiving configuration right may change the lock.
-            ckLocked.Enabled = ClientMain.m_documentmanager.Connection.PdaClient.HasRight(PdaServerRightsFlag.ArchivingConfiguration);
+            ckLocked.Enabled = ClientMain.m_documentmanager.Connection.PdaClient.HasRight(PdaServerRightsFlag.ChangeLockedDataStores);
             // The index shown is the level's position in HDLevels; -1 means it is not in the list.
             tbIndex.Text = data.ArchiverData.HDLevels.IndexOf(m_level).ToString();
         }

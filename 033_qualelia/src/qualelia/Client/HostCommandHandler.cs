@@ -167,7 +167,7 @@ namespace qualelia.Client
                 case SystemInfo.CytaRioVersionString:
                     // Version string built as a "cytaRio v" prefix plus the value from
                     // ibak.ibaa().
-                    return "cytaRio v" + ibak.ibaa();
+                    return "cytaRio v" + ClientVersion.GetVersionString();
                 case SystemInfo.OnlineServerName:
                     if (!_parent.clientConfiguration.ServerInfo.Enabled)
                         return ibalm.ibaa("NotConnected");

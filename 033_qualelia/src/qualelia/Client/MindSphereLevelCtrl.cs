@@ -52,7 +52,7 @@ namespace qualelia.Client
 			tbTenant.Text = m_config.DbUser;
 			tbDatabasePort.Text = m_config.Port.ToString();
 			NumericUpDownHelper.SetIntValue(spBulkSize, m_config.BatchSize);
-			ckLocked.Enabled = ClientGlobals.MainForm.Connection.UserRights.HasRight(PdaServerRightsFlag.ChangeLevelLocked);
+			ckLocked.Enabled = ClientGlobals.MainForm.Connection.UserRights.HasRight(PdaServerRightsFlag.ChangeLockedDataStores);
 		}
 
 		public void SaveData()

@@ -391,7 +391,7 @@ namespace qualelia.Client
 		{
 			try
 			{
-				IView view = ibada.ibaa.ibaa(viewtype, clientInstanceControl.ibaa);
+				IView view = ibada.ibaa.ibaa(viewtype, clientInstanceControl.ServiceHost);
 				if (view is IInteractiveView)
 					((IInteractiveView)view).AllowInteraction = allowInteraction;
 				view.BeginDrag += new EventHandler(this.ChildBeginDrag);
@@ -617,7 +617,7 @@ namespace qualelia.Client
 		{
 			try
 			{
-				IView view = ibada.ibaa.ibaa(viewType, clientInstanceControl.ibaa);
+				IView view = ibada.ibaa.ibaa(viewType, clientInstanceControl.ServiceHost);
 				view.Locked = locked;
 				if (view is IInteractiveView)
 					((IInteractiveView)view).AllowInteraction = allowInteraction;
@@ -715,7 +715,7 @@ namespace qualelia.Client
 					return;
 				}
 			}
-			else if (MessageBoxEx.Show("Software\\qualelia\\cytaRio\\Client\\MessageBoxes", "DoNotShowViewDeleteConfirmation",
+			else if (iomh.ioma("Software\\qualelia\\cytaRio\\Client\\MessageBoxes", "DoNotShowViewDeleteConfirmation",
 				   DialogResult.Yes, ibalm.ibaa("DoNotAskMeAgain"), this,
 				   ibalm.ibaa("WarningCloseView", e.TabPage.Title), ibalm.ibaa("WarningCloseViewCaption"),
 				   MessageBoxButtons.YesNo, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2, false) != DialogResult.Yes)
@@ -726,7 +726,7 @@ namespace qualelia.Client
 
 			RemoveView(e.TabPage);
 
-			IViewLayoutManager layouter = clientInstanceControl.ibaa.GetService(typeof(IViewLayoutManager)) as IViewLayoutManager;
+			IViewLayoutManager layouter = clientInstanceControl.ServiceHost.GetService(typeof(IViewLayoutManager)) as IViewLayoutManager;
 			if (layouter != null) layouter.RefreshLayout();
 		}
 
@@ -850,7 +850,7 @@ namespace qualelia.Client
 
 			tabbedGroups1.LoadConfigFromXml(reader);
 
-			IViewLayoutManager layouter = clientInstanceControl.ibaa.GetService(typeof(IViewLayoutManager)) as IViewLayoutManager;
+			IViewLayoutManager layouter = clientInstanceControl.ServiceHost.GetService(typeof(IViewLayoutManager)) as IViewLayoutManager;
 			if (layouter != null) layouter.RefreshLayout();
 
 			clientInstanceControl.ibaa.UpdateChannelInfo(false);
@@ -945,7 +945,7 @@ namespace qualelia.Client
 				viewXml = reader.ReadInnerXml();
 
 				// create view
-				view = ibada.ibaa.ibaa(viewtype, clientInstanceControl.ibaa);
+				view = ibada.ibaa.ibaa(viewtype, clientInstanceControl.ServiceHost);
 
 				if (!String.IsNullOrEmpty(viewXml))
 				{
@@ -1290,7 +1290,7 @@ namespace qualelia.Client
 			// indexing throws.
 			AdvanceInfo[] info = new AdvanceInfo[2]; // default to 2 sources
 			long time = 0;
-			DateTime call = plrInspectraMarkers.bch();
+			DateTime call = plrInspectraMarkers.GetTimeMilliseconds();
 			bool ok = false;
 			for (int src = 0; src < info.Length; src++)
 			{
@@ -1455,7 +1455,7 @@ namespace qualelia.Client
 					}
 					else if (request == LicenseRequest.HdAccess)
 					{
-						IHdReader hdReader = this.clientInstanceControl.ibaa;
+						IHdReader hdReader = this.clientInstanceControl.HdControl;
 						if (hdReader != null)
 						{
 							hdReader.ReleaseLicense(pair.Key);
@@ -1576,7 +1576,7 @@ namespace qualelia.Client
 					}
 					else if (TransferController.Default.CurrentLicenseReqType == LicenseRequest.HdAccess)
 					{
-						IHdReader hdReader = this.clientInstanceControl.ibaa;
+						IHdReader hdReader = this.clientInstanceControl.HdControl;
 						if (hdReader != null)
 						{
 							obj = hdReader.AcquireLicense(id);
@@ -1651,7 +1651,7 @@ namespace qualelia.Client
 					}
 					else if (TransferController.Default.CurrentLicenseReqType == LicenseRequest.HdAccess)
 					{
-						IHdReader hdReader = this.clientInstanceControl.ibaa;
+						IHdReader hdReader = this.clientInstanceControl.HdControl;
 						if (hdReader != null)
 						{
 							if (!hdReader.TryReadLicense(num, ref b2))
@@ -1861,7 +1861,7 @@ namespace qualelia.Client
 					// views get an empty prefix.
 					if (view is IViewContainer)
 					{
-						commandingView.ParentGUIDPrefix = guid.ToString() + "+";
+						commandingView.ParentGUIDPrefix = Guid.ToString() + "+";
 						return;
 					}
 					commandingView.ParentGUIDPrefix = "";

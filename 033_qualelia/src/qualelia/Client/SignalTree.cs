@@ -149,13 +149,13 @@ namespace qualelia.Client
 		private List<Node> optionalNodes = new List<Node>();
 
 		// current config for cytaRio signals (analog, digital, modules, groups)
-		private SignalTreeMode pdaMode = SignalTreeMode.ModuleGroupSignal;
+		private SignalTreeMode pdaMode = SignalTreeMode.Modules;
 
 		// current config for qualeliaHD signals
 		private HdTreeMode hdMode;
 
 		// display modes that are offered for cytaRio signals
-		private SignalTreeMode availablePdaModes = SignalTreeMode.ModuleGroupSignal | SignalTreeMode.Categorized | SignalTreeMode.Searchable;
+		private SignalTreeMode availablePdaModes = SignalTreeMode.Modules | SignalTreeMode.Groups | SignalTreeMode.Signals;
 
 		private HdTreeWriteFilter hdWriteFilter;
 
@@ -397,7 +397,7 @@ namespace qualelia.Client
 		/// <summary>
 		/// Determines which display modes for the cytaRio signals are offered
 		/// </summary>
-		[DefaultValue(SignalTreeMode.ModuleGroupSignal | SignalTreeMode.Categorized | SignalTreeMode.Searchable)]
+		[DefaultValue(SignalTreeMode.Modules | SignalTreeMode.Groups | SignalTreeMode.Signals)]
 		public SignalTreeMode AvailablePdaModes
 		{
 			get => availablePdaModes;
@@ -407,17 +407,17 @@ namespace qualelia.Client
 
 				// The "show groups" item belongs to the Categorized mode and "show modules" to
 				// ModuleGroupSignal, matching the click handlers below.
-				if ((availablePdaModes & SignalTreeMode.Categorized) == SignalTreeMode.Categorized)
+				if ((availablePdaModes & SignalTreeMode.Groups) == SignalTreeMode.Groups)
 					pdaShowGroupsItem.Visible = true;
 				else
 					pdaShowGroupsItem.Visible = false;
 
-				if ((availablePdaModes & SignalTreeMode.ModuleGroupSignal) == SignalTreeMode.ModuleGroupSignal)
+				if ((availablePdaModes & SignalTreeMode.Modules) == SignalTreeMode.Modules)
 					pdaShowModulesItem.Visible = true;
 				else
 					pdaShowModulesItem.Visible = false;
 
-				if ((availablePdaModes & SignalTreeMode.Searchable) == SignalTreeMode.Searchable)
+				if ((availablePdaModes & SignalTreeMode.Signals) == SignalTreeMode.Signals)
 					pdaShowSignalsItem.Visible = true;
 				else
 					pdaShowSignalsItem.Visible = false;
@@ -519,10 +519,10 @@ namespace qualelia.Client
 				// the modules item.
 				switch (PdaMode)
 				{
-					case SignalTreeMode.Categorized:
+					case SignalTreeMode.Groups:
 						pdaShowGroupsItem.Checked = true;
 						break;
-					case SignalTreeMode.Searchable:
+					case SignalTreeMode.Signals:
 						pdaShowSignalsItem.Checked = true;
 						break;
 					default:
@@ -682,7 +682,7 @@ namespace qualelia.Client
 				hdNodes.LogicalFilter = ToHdLogicalFilter(value);
 				// The menu check reflects IgnoreValidity, and OnShowInvalidSignalsClick toggles
 				// the filter from that same check state.
-				pdaShowInvalidSignalsItem.Checked = (Filter & SignalTreeFilter.IgnoreValidity) == SignalTreeFilter.IgnoreValidity;
+				pdaShowInvalidSignalsItem.Checked = (Filter & SignalTreeFilter.Invalid) == SignalTreeFilter.Invalid;
 				if (updateEnabled) RebuildTree();
 			}
 		}
@@ -775,7 +775,7 @@ namespace qualelia.Client
 
 			#region optional nodes
 			// optional nodes always come first 
-			if ((filter & SignalTreeFilter.OptionalSignals) == SignalTreeFilter.OptionalSignals)
+			if ((filter & SignalTreeFilter.SpecialNodes) == SignalTreeFilter.SpecialNodes)
 			{
 				foreach (var n in optionalNodes)
 				{
@@ -1079,7 +1079,7 @@ namespace qualelia.Client
 		{
 			// The signal is a placeholder with fixed type and values; only its id and name come
 			// from the caller.
-			var cSignal = new CSignal(new SignalId(aId), aName, string.Empty, DataType.Float32, 10000, false, false, string.Empty, string.Empty);
+			var cSignal = new CSignal(new SignalId(aId), aName, string.Empty, DataType.dtFloat, 10000, false, false, string.Empty, string.Empty);
 			var node = new Node(aName, aImageIndex)
 			{
 				Tag = cSignal,
@@ -1089,7 +1089,7 @@ namespace qualelia.Client
 
 			// This overload does not rebuild the tree, so the node appears only after the next
 			// rebuild; the Image overload rebuilds at once.
-			filter |= SignalTreeFilter.OptionalSignals;
+			filter |= SignalTreeFilter.SpecialNodes;
 		}
 
 		/// <summary>
@@ -1100,7 +1100,7 @@ namespace qualelia.Client
 		/// <param name="aImage">Image</param>
 		public void AddOptionalNode(ulong aId, string aName, Image aImage)
 		{
-			var cSignal = new CSignal(new SignalId(aId), aName, string.Empty, DataType.Float32, 10000, false, false, string.Empty, string.Empty);
+			var cSignal = new CSignal(new SignalId(aId), aName, string.Empty, DataType.dtFloat, 10000, false, false, string.Empty, string.Empty);
 			var node = new Node(aName)
 			{
 				Image = aImage,
@@ -1109,7 +1109,7 @@ namespace qualelia.Client
 			};
 			optionalNodes.Add(node);
 
-			filter |= SignalTreeFilter.OptionalSignals;
+			filter |= SignalTreeFilter.SpecialNodes;
 
 			RebuildTree();
 		}
@@ -1384,7 +1384,7 @@ namespace qualelia.Client
 		/// </summary>
 		private void OnPdaShowSignalsClick(object sender, EventArgs e)
 		{
-			PdaMode = SignalTreeMode.Searchable;
+			PdaMode = SignalTreeMode.Signals;
 			OnFilterChanged();
 		}
 
@@ -1393,7 +1393,7 @@ namespace qualelia.Client
 		/// </summary>
 		private void OnPdaShowModulesClick(object sender, EventArgs e)
 		{
-			PdaMode = SignalTreeMode.ModuleGroupSignal;
+			PdaMode = SignalTreeMode.Modules;
 			OnFilterChanged();
 		}
 
@@ -1402,7 +1402,7 @@ namespace qualelia.Client
 		/// </summary>
 		private void OnPdaShowGroupsClick(object sender, EventArgs e)
 		{
-			PdaMode = SignalTreeMode.Categorized;
+			PdaMode = SignalTreeMode.Groups;
 			OnFilterChanged();
 		}
 
@@ -1450,9 +1450,9 @@ namespace qualelia.Client
 			// Reads the check state before the Filter setter updates it, so the click flips the
 			// IgnoreValidity flag.
 			if (pdaShowInvalidSignalsItem.Checked)
-				Filter &= ~SignalTreeFilter.IgnoreValidity;
+				Filter &= ~SignalTreeFilter.Invalid;
 			else
-				Filter |= SignalTreeFilter.IgnoreValidity;
+				Filter |= SignalTreeFilter.Invalid;
 
 			OnFilterChanged();
 		}
@@ -1580,13 +1580,13 @@ namespace qualelia.Client
 			if (a.HasFlag(SignalTreeFilter.OnlyVisible))
 				hdTreeLogicalFilter |= HdTreeLogicalFilter.OnlyVisible | HdTreeLogicalFilter.OnlyVisibleWithoutPrefix;
 
-			if (a.HasFlag(SignalTreeFilter.IncludeVector))
+			if (a.HasFlag(SignalTreeFilter.Vector))
 				hdTreeLogicalFilter |= HdTreeLogicalFilter.Vector;
 
 			if (a.HasFlag(SignalTreeFilter.IncludeInVectors))
 				hdTreeLogicalFilter |= HdTreeLogicalFilter.InVector;
 
-			if (a.HasFlag(SignalTreeFilter.ShowOnInspectra))
+			if (a.HasFlag(SignalTreeFilter.Inspectra))
 				hdTreeLogicalFilter |= HdTreeLogicalFilter.Inspectra;
 
 			if (a.HasFlag(SignalTreeFilter.ShowMathSignals))

@@ -183,7 +183,7 @@ namespace qualelia.Client
                 return true;
 
             if (provider == pdaUserProvider)
-                return pdaUserProvider.HasRight(prov_user, PdaClientRightsFlag.UserManagement_SaveLayout);
+                return pdaUserProvider.HasRight(prov_user, PdaClientRightsFlag.SaveLayoutOnServer);
             if (provider == hdUserProvider)
                 return hdUserProvider.HasRight(prov_user, hd.PdaClientUser.ClientFlags.UserManagement_SaveLayout);
 
@@ -215,34 +215,34 @@ namespace qualelia.Client
             if (!m_icc.m_ipcClient.Connected)
             {
                 picInfoPda.Image = qualelia.Client.Properties.Resources.UMConnectIcon;
-                lblInfoPda.Text = qualelia.Client.Resources.ResXResources.GetResString("UMPdaNotConnected");
+                lblInfoPda.Text = ClientResources.GetResString("UMPdaNotConnected");
             }
-            else if (m_icc.m_ipcClient.m_user.HasRight(PdaServerRightsFlag.UserManagement_Administration))
+            else if (m_icc.m_ipcClient.m_user.HasRight(PdaServerRightsFlag.UserAdministration))
             {
                 if (m_icc.m_ipcClient.IsPasswordProtected())
                 {
                     picInfoPda.Image = qualelia.Client.Properties.Resources.UMLock;
-                    lblInfoPda.Text = qualelia.Client.Resources.ResXResources.getFormat("UMActiveAdmin", "cytaRio");
+                    lblInfoPda.Text = ClientResources.getFormat("UMActiveAdmin", "cytaRio");
                 }
                 else
                 {
                     picInfoPda.Image = qualelia.Client.Properties.Resources.UMConnectIcon;
-                    lblInfoPda.Text = qualelia.Client.Resources.ResXResources.getFormat("UMNotActive", "cytaRio");
+                    lblInfoPda.Text = ClientResources.getFormat("UMNotActive", "cytaRio");
                 }
             }
             else
             {
                 picInfoPda.Image = qualelia.Client.Properties.Resources.UMConnectIcon;
                 if (m_icc.m_ipcClient.m_user is CytaRioADFinalUser)
-                    lblInfoPda.Text = qualelia.Client.Resources.ResXResources.getFormat("UMActiveDomainUser", "cytaRio", m_icc.m_ipcClient.m_user.UserName, qualelia.Client.Properties.Resources.UMActiveDomainUsersName);
+                    lblInfoPda.Text = ClientResources.getFormat("UMActiveDomainUser", "cytaRio", m_icc.m_ipcClient.m_user.UserName, qualelia.Client.Properties.Resources.UMActiveDomainUsersName);
                 else
-                    lblInfoPda.Text = qualelia.Client.Resources.ResXResources.getFormat("UMActiveNormalUser", "cytaRio", m_icc.m_ipcClient.m_user.UserName, qualelia.Client.Properties.Resources.UMActiveDomainUsersName);
+                    lblInfoPda.Text = ClientResources.getFormat("UMActiveNormalUser", "cytaRio", m_icc.m_ipcClient.m_user.UserName, qualelia.Client.Properties.Resources.UMActiveDomainUsersName);
             }
 
             if (!m_icc.m_ipcClient.IsConnected())
             {
                 picInfoHd.Image = qualelia.Client.Properties.Resources.UMConnectIcon;
-                lblInfoHd.Text = qualelia.Client.Resources.ResXResources.GetResString("UMHdNotConnected");
+                lblInfoHd.Text = ClientResources.GetResString("UMHdNotConnected");
             }
             else if (m_icc.m_ipcClient.m_user.HasRight(hd.PdaClientUser.ServerFlags.UserManagement_Administration))
             {
@@ -258,21 +258,21 @@ namespace qualelia.Client
                 if (locked)
                 {
                     picInfoHd.Image = qualelia.Client.Properties.Resources.UMLock;
-                    lblInfoHd.Text = qualelia.Client.Resources.ResXResources.getFormat("UMActiveAdmin", "qualeliaHD");
+                    lblInfoHd.Text = ClientResources.getFormat("UMActiveAdmin", "qualeliaHD");
                 }
                 else
                 {
                     picInfoHd.Image = qualelia.Client.Properties.Resources.UMConnectIcon;
-                    lblInfoHd.Text = qualelia.Client.Resources.ResXResources.getFormat("UMNotActive", "qualeliaHD");
+                    lblInfoHd.Text = ClientResources.getFormat("UMNotActive", "qualeliaHD");
                 }
             }
             else
             {
                 picInfoHd.Image = qualelia.Client.Properties.Resources.UMConnectIcon;
                 if (m_icc.m_ipcClient.m_user is hd.PdaClientADFinalUser)
-                    lblInfoHd.Text = qualelia.Client.Resources.ResXResources.getFormat("UMActiveDomainUser", "qualeliaHD", ((hd.HdUser)m_icc.m_ipcClient.m_user).UserName, qualelia.Client.Properties.Resources.UMActiveDomainUsersName);
+                    lblInfoHd.Text = ClientResources.getFormat("UMActiveDomainUser", "qualeliaHD", ((hd.HdUser)m_icc.m_ipcClient.m_user).UserName, qualelia.Client.Properties.Resources.UMActiveDomainUsersName);
                 else
-                    lblInfoHd.Text = qualelia.Client.Resources.ResXResources.getFormat("UMActiveNormalUser", "qualeliaHD", ((hd.HdUser)m_icc.m_ipcClient.m_user).UserName, qualelia.Client.Properties.Resources.UMActiveDomainUsersName);
+                    lblInfoHd.Text = ClientResources.getFormat("UMActiveNormalUser", "qualeliaHD", ((hd.HdUser)m_icc.m_ipcClient.m_user).UserName, qualelia.Client.Properties.Resources.UMActiveDomainUsersName);
             }
         }
 

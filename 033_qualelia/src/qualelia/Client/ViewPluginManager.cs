@@ -14,7 +14,7 @@ namespace qualelia.Client
     /// <summary>
     /// Singleton class thats loads the DLL's to be loaded to the available views to the client
     /// </summary>
-	class ViewPluginManager
+	partial class ViewPluginManager
 	{
 		#region member variables
 

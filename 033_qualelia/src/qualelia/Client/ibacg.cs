@@ -15,7 +15,7 @@ namespace qualelia.Client
 	/// <summary>
 	/// Class for printing through Windows Printing API
 	/// </summary>
-	class ibacg : IPrinter
+	partial class ibacg : IPrinter
 	{
 		[DllImport("kernel32.dll", CharSet = CharSet.Auto, SetLastError = true)]
 		static extern IntPtr GlobalLock(IntPtr hMem);

@@ -45,16 +45,16 @@ namespace qualelia.Client
         /// </summary>
         private static readonly ComboItem<RequiredAcks>[] acks = new[]
         {
-            new ComboItem<RequiredAcks>(ClientResources.ibawc, RequiredAcks.Minimal),
-            new ComboItem<RequiredAcks>(ClientResources.ibakb, RequiredAcks.WaitForLeader),
-            new ComboItem<RequiredAcks>(ClientResources.ibaq, RequiredAcks.WaitForAll),
+            new ComboItem<RequiredAcks>(ClientResources.ibawc, RequiredAcks.None),
+            new ComboItem<RequiredAcks>(ClientResources.ibakb, RequiredAcks.Leader),
+            new ComboItem<RequiredAcks>(ClientResources.ibaq, RequiredAcks.All),
         };
 
         private static readonly ComboItem<KafkaSecurityType>[] securityTypes = new[]
         {
-            new ComboItem<KafkaSecurityType>("PLAINTEXT", KafkaSecurityType.PLAINTEXT),
+            new ComboItem<KafkaSecurityType>("PLAINTEXT", KafkaSecurityType.Plaintext),
             new ComboItem<KafkaSecurityType>("SSL", KafkaSecurityType.SSL),
-            new ComboItem<KafkaSecurityType>("SASL/PLAINTEXT", KafkaSecurityType.SASL_PLAINTEXT),
+            new ComboItem<KafkaSecurityType>("SASL/PLAINTEXT", KafkaSecurityType.SASL_Plaintext),
             new ComboItem<KafkaSecurityType>("SASL/SSL", KafkaSecurityType.SASL_SSL),
         };
 
@@ -64,9 +64,9 @@ namespace qualelia.Client
         /// </summary>
         private static readonly ComboItem<KafkaSecurityType>[] securityTypesSchemReg = new[]
         {
-            new ComboItem<KafkaSecurityType>("HTTP", KafkaSecurityType.PLAINTEXT),
+            new ComboItem<KafkaSecurityType>("HTTP", KafkaSecurityType.Plaintext),
             new ComboItem<KafkaSecurityType>("HTTPS", KafkaSecurityType.SSL),
-            new ComboItem<KafkaSecurityType>("HTTP + Authentication", KafkaSecurityType.SASL_PLAINTEXT),
+            new ComboItem<KafkaSecurityType>("HTTP + Authentication", KafkaSecurityType.SASL_Plaintext),
             new ComboItem<KafkaSecurityType>("HTTPS + Authentication", KafkaSecurityType.SASL_SSL),
         };
 
@@ -216,8 +216,8 @@ namespace qualelia.Client
                 cbClusterSecurity.SelectedIndex = index;
             }
 
-            ksscCluster.ibaa(connector.ConnectionConfig.ClusterSecurity.SSLConfig);
-            ksaslCluster.ibaa(connector.ConnectionConfig.ClusterSecurity.SASLConfig);
+            ksscCluster.Init(connector.ConnectionConfig.ClusterSecurity.SSLConfig);
+            ksaslCluster.Init(connector.ConnectionConfig.ClusterSecurity.SASLConfig);
 
             index = Array.FindIndex(securityTypesSchemReg, IsCurrentSchemaRegistrySecurity);
             // If no entry matches, the previous selection stays and its value is written back on
@@ -227,7 +227,7 @@ namespace qualelia.Client
                 cbSchemRegSecurity.SelectedIndex = index;
             }
 
-            ksscSchemReg.ibaa(connector.ConnectionConfig.SchemaRegistrySecurity.SSLConfig);
+            ksscSchemReg.Init(connector.ConnectionConfig.SchemaRegistrySecurity.SSLConfig);
             tbSchemRegUsername.Text = connector.ConnectionConfig.SchemaRegistrySecurity.SASLConfig.Username;
             _schemaRegPassword.Password = connector.ConnectionConfig.SchemaRegistrySecurity.SASLConfig.Password;
 
@@ -273,14 +273,14 @@ namespace qualelia.Client
                 connector.ConnectionConfig.ClusterSecurity.SecurityType = (cbClusterSecurity.SelectedItem as ComboItem<KafkaSecurityType>).Value;
             }
 
-            ksscCluster.ibaa(validate);
-            ksaslCluster.ibaa(validate);
+            ksscCluster.OnSave(validate);
+            ksaslCluster.OnSave(validate);
 
             if (cbSchemRegSecurity.SelectedItem != null)
             {
                 connector.ConnectionConfig.SchemaRegistrySecurity.SecurityType = (cbSchemRegSecurity.SelectedItem as ComboItem<KafkaSecurityType>).Value;
             }
-            ksscSchemReg.ibaa(validate);
+            ksscSchemReg.OnSave(validate);
 
             connector.ConnectionConfig.SchemaRegistrySecurity.SASLConfig.Username = tbSchemRegUsername.Text;
             connector.ConnectionConfig.SchemaRegistrySecurity.SASLConfig.Password = _schemaRegPassword.Password;
@@ -454,11 +454,11 @@ namespace qualelia.Client
             // leaves the panels as they were.
             switch((cbClusterSecurity.SelectedItem as ComboItem<KafkaSecurityType>).Value)
             {
-                case KafkaSecurityType.PLAINTEXT:
+                case KafkaSecurityType.Plaintext:
                     pnlClusterSSL.Visible = false;
                     pnlClusterSASL.Visible = false;
                     break;
-                case KafkaSecurityType.SASL_PLAINTEXT:
+                case KafkaSecurityType.SASL_Plaintext:
                     pnlClusterSSL.Visible = false;
                     pnlClusterSASL.Visible = true;
                     break;
@@ -481,11 +481,11 @@ namespace qualelia.Client
             // to SSL, and the authenticated variants to SASL_PLAINTEXT and SASL_SSL.
             switch ((cbSchemRegSecurity.SelectedItem as ComboItem<KafkaSecurityType>).Value)
             {
-                case KafkaSecurityType.PLAINTEXT:
+                case KafkaSecurityType.Plaintext:
                     pnlSchemRegSSL.Visible = false;
                     pnlSchemRegSASL.Visible = false;
                     break;
-                case KafkaSecurityType.SASL_PLAINTEXT:
+                case KafkaSecurityType.SASL_Plaintext:
                     pnlSchemRegSSL.Visible = false;
                     pnlSchemRegSASL.Visible = true;
                     break;

@@ -38,11 +38,11 @@ namespace qualelia.Client
         public override void iomax(object a)
         {
             ibagr tlc = (ibagr)a;
-            bool profileFound = tlc.ibab.Profiles.Exists(profile => profile.ProfileType == Server.Archiver.ProfileType.DBTimeLevel);
+            bool profileFound = tlc.ibab.Profiles.Exists(profile => profile.ProfileType == Server.Archiver.ProfileType.DBTime);
             if (!profileFound)
             {
                 Server.Archiver.DBTimeProfile p = Server.Archiver.Profile.CreateProfile(
-                    "profile " + tlc.ibab.Profiles.Count, Server.Archiver.ProfileType.DBTimeLevel,
+                    "profile " + tlc.ibab.Profiles.Count, Server.Archiver.ProfileType.DBTime,
                     false) as Server.Archiver.DBTimeProfile;
                 tlc.ibab.Profiles.Add(p);
 

@@ -96,7 +96,7 @@ namespace qualelia.Client
             ckLocked.Checked = tlc.Locked;
             ckActive.Checked = tlc.Active;
             tbDataStoreName.Text = tlc.Name;
-            ckLocked.Enabled = ibagn.Instance.RightsProvider.ibaa.HasRight(qualelia.PdaServerRightsFlag.MasterEditCircularLoggingConfig);
+            ckLocked.Enabled = ibagn.Instance.RightsProvider.ibaa.HasRight(qualelia.PdaServerRightsFlag.ChangeLockedDataStores);
             tbIndex.Text = tmpTopic.ibab.KafkaLevels.IndexOf(tlc).ToString();
             tbIdentifier.Text = tlc.ConnectionConfig.Identifier;
             var index = Array.FindIndex(clusterTypes, MatchesClusterType);

@@ -90,8 +90,8 @@ namespace qualelia.Controls
 
 			TriggerTypeComboItem[] levels = new TriggerTypeComboItem[]
 			{
-				new TriggerTypeComboItem(TriggerType.Above),
-				new TriggerTypeComboItem(TriggerType.Below),
+				new TriggerTypeComboItem(TriggerType.RisingEdge),
+				new TriggerTypeComboItem(TriggerType.FallingEdge),
 				new TriggerTypeComboItem(TriggerType.AboveLevel),
 				new TriggerTypeComboItem(TriggerType.BelowLevel)
 			};
@@ -796,7 +796,7 @@ namespace qualelia.Controls
             iomao.ioma(spDead, config.StartTriggerDeadTime.TotalSeconds);
 			rbSTIgnore.Checked = config.StartTriggerHandlingMode == TriggerHandlingMode.Ignore;
 			rbSTOverlapped.Checked = config.StartTriggerHandlingMode == TriggerHandlingMode.Overlapped;
-			rbSTExpand.Checked = config.StartTriggerHandlingMode == TriggerHandlingMode.Expand;
+			rbSTExpand.Checked = config.StartTriggerHandlingMode == TriggerHandlingMode.Extend;
 			rbSTStartNew.Checked = config.StartTriggerHandlingMode == TriggerHandlingMode.StartNew;
 			iomao.ioma(spExpandLimit, config.ExtensionLimit);
 			iomao.ioma(spMaxOverlappedFiles, config.MaxOverlappedFiles);
@@ -877,7 +877,7 @@ namespace qualelia.Controls
 			else if (rbSTOverlapped.Checked)
 				config.StartTriggerHandlingMode = TriggerHandlingMode.Overlapped;
 			else if (rbSTExpand.Checked)
-				config.StartTriggerHandlingMode = TriggerHandlingMode.Expand;
+				config.StartTriggerHandlingMode = TriggerHandlingMode.Extend;
 			else if (rbSTStartNew.Checked)
 				config.StartTriggerHandlingMode = TriggerHandlingMode.StartNew;
 		}
@@ -963,8 +963,8 @@ namespace qualelia.Controls
 			// Stop combos get only Above and Below; start combos also get the level variants,
 			// matching the lists built in the constructor.
 			TriggerTypeComboItem[] items = new TriggerTypeComboItem[onlyStrict ? 2 : 4];
-			items[0] = new TriggerTypeComboItem(TriggerType.Above);
-			items[1] = new TriggerTypeComboItem(TriggerType.Below);
+			items[0] = new TriggerTypeComboItem(TriggerType.RisingEdge);
+			items[1] = new TriggerTypeComboItem(TriggerType.FallingEdge);
 
 			if (!onlyStrict)
 			{

@@ -124,7 +124,7 @@ namespace qualelia.Controls
         /// or icons.
         /// </summary>
         private profileType[] m_profileArr = new profileType[] 
-            {   new profileType(  ProfileType.ProcessData, 
+            {   new profileType(  ProfileType.Normal, 
                                 qualelia.Client.Properties.Resources.ibabw, 
                                 qualelia.Client.Properties.Resources.ibabv, 
                                 new DataStoreType[]{    DataStoreType.File,
@@ -135,28 +135,28 @@ namespace qualelia.Controls
                                 }
                 ),
 
-                new profileType(    ProfileType.IEC61850,
+                new profileType(    ProfileType.Trigger,
                                 qualelia.Client.Properties.Resources.ibabs,
                                 qualelia.Client.Properties.Resources.ibabr,
                                 new DataStoreType[]{    DataStoreType.File
                                 }
                 ),
 
-                new profileType(    ProfileType.OPCUAHistoryAccess,
+                new profileType(    ProfileType.Cmw500,
                                 qualelia.Client.Properties.Resources.ibabn,
                                 qualelia.Client.Properties.Resources.ibabm,
                                 new DataStoreType[]{    DataStoreType.ODBC
                                 }
                 ),
 
-                new profileType(    ProfileType.ODBC,
+                new profileType(    ProfileType.Raw,
                                 qualelia.Client.Properties.Resources.ibaby,
                                 qualelia.Client.Properties.Resources.ibabx,
                                 new DataStoreType[]{    DataStoreType.Database
                                 }
                 ),
 
-                new profileType(    ProfileType.PlantCommander,
+                new profileType(    ProfileType.Length,
                                 qualelia.Client.Properties.Resources.ibabq,
                                 qualelia.Client.Properties.Resources.ibabp,
                                 new DataStoreType[]{    DataStoreType.HdLength
@@ -435,7 +435,7 @@ namespace qualelia.Controls
         private ArchiverConfiguration m_currentConfig;
         private CIoConfig m_iocfg;
 
-        private ProfileType m_profileType = ProfileType.ProcessData;
+        private ProfileType m_profileType = ProfileType.Normal;
 
         #region iomeg Members
 
@@ -510,7 +510,7 @@ namespace qualelia.Controls
                 // Editors are created on first use and then cached, one per type. ProcessData and
                 // ParallelProcessing use the same editor class but separate instances, each built
                 // with its own flag.
-                case ProfileType.ProcessData:
+                case ProfileType.Normal:
                     // create ctrl
                     if (m_proc == null)
                         m_proc = new ibajm(false);
@@ -518,7 +518,7 @@ namespace qualelia.Controls
                     profCtrl = m_proc;
                     break;
 
-                case ProfileType.IEC61850:
+                case ProfileType.Trigger:
                     // create ctrl
                     if (m_eip == null)
                         m_eip = new ibajk(m_iocfg);
@@ -526,7 +526,7 @@ namespace qualelia.Controls
                     profCtrl = m_eip;
                     break;
 
-                case ProfileType.ODBC:
+                case ProfileType.Raw:
                     // create ctrl
                     if (m_odbc == null)
                         m_odbc = new ibajo();
@@ -534,7 +534,7 @@ namespace qualelia.Controls
                     profCtrl = m_odbc;
                     break;
 
-                case ProfileType.PlantCommander:
+                case ProfileType.Length:
                     // create ctrl
                     if (m_plant == null)
                         m_plant = new ibaik();
@@ -542,7 +542,7 @@ namespace qualelia.Controls
                     profCtrl = m_plant;
                     break;
 
-                case ProfileType.ParallelProcessing:
+                case ProfileType.Nc:
                     // create ctrl
                     if (m_pp == null)
                         m_pp = new ibajm(true);
@@ -550,7 +550,7 @@ namespace qualelia.Controls
                     profCtrl = m_pp;
                     break;
 
-                case ProfileType.OPCUAHistoryAccess:
+                case ProfileType.Cmw500:
                     if (m_opc == null)
                         m_opc = new ibajl(m_iocfg);
 

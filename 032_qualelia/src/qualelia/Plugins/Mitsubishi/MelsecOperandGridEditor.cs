@@ -103,7 +103,7 @@ namespace qualelia.Plugins.Mitsubishi
                     // false puts the dialog in modal mode: OK closes it with DialogResult.OK
                     // instead of adding rows and staying open.
                     form.AccessMode = false;
-                    form.DataType = Owner.IsBinary ? DataTypeMode.Binary : DataTypeMode.Analog;
+                    form.DataType = Owner.IsBinary ? DataTypeMode.Digital : DataTypeMode.Analog;
 
                     MelsecPLC plc = pardc.GetPlc() as MelsecPLC;
                     if (plc == null)

@@ -97,8 +97,8 @@ namespace cytaRio.Gui.Archiver
             TriggerTypeComboItem[] startItems = new TriggerTypeComboItem[4];
             startItems[0] = new TriggerTypeComboItem(TriggerType.AboveLevel);
             startItems[1] = new TriggerTypeComboItem(TriggerType.BelowLevel);
-            startItems[2] = new TriggerTypeComboItem(TriggerType.ChangingUpwards);
-            startItems[3] = new TriggerTypeComboItem(TriggerType.ChangingDownwards);
+            startItems[2] = new TriggerTypeComboItem(TriggerType.RisingEdge);
+            startItems[3] = new TriggerTypeComboItem(TriggerType.FallingEdge);
             cbStartType.DataSource = startItems;
             cbStartType.ValueMember = "ValueItem";
             cbStartType.DisplayMember = "DisplayItem";
@@ -758,7 +758,7 @@ namespace cytaRio.Gui.Archiver
             NumericControlHelper.SetNumericdControl_Value(spPre, cfgRecording.PreTriggerTime.TotalSeconds);
             NumericControlHelper.SetNumericdControl_Value(spDead, cfgRecording.StartTriggerDeadTime.TotalSeconds);
             rbSTIgnore.Checked = cfgRecording.StartTriggerHandlingMode == TriggerHandlingMode.Ignore;
-            rbSTExpand.Checked = cfgRecording.StartTriggerHandlingMode == TriggerHandlingMode.Expand;
+            rbSTExpand.Checked = cfgRecording.StartTriggerHandlingMode == TriggerHandlingMode.Extend;
             NumericControlHelper.SetNumericdControl_Value(spExpandLimit, cfgRecording.ExtensionLimit);
 
             rbStopUncond.Checked = cfgRecording.UnconditionalStop;
@@ -841,7 +841,7 @@ namespace cytaRio.Gui.Archiver
             if (rbSTIgnore.Checked)
                 cfgRecording.StartTriggerHandlingMode = TriggerHandlingMode.Ignore;
             else if (rbSTExpand.Checked)
-                cfgRecording.StartTriggerHandlingMode = TriggerHandlingMode.Expand;
+                cfgRecording.StartTriggerHandlingMode = TriggerHandlingMode.Extend;
 
             //signal change trigger mode
             cfgRecording.SingleSampleOnSignalChange = rbSignalChangeTrigger.Checked;
@@ -1022,8 +1022,8 @@ namespace cytaRio.Gui.Archiver
             items[1] = new TriggerTypeComboItem(TriggerType.BelowLevel);
             if (OnlyLevel == false)
             {
-                items[2] = new TriggerTypeComboItem(TriggerType.ChangingUpwards, ShowAnalogSignals ? "AboveLevel" : "AboveLevelDigital");
-                items[3] = new TriggerTypeComboItem(TriggerType.ChangingDownwards, ShowAnalogSignals ? "BelowLevel" : "BelowLevelDigital");
+                items[2] = new TriggerTypeComboItem(TriggerType.RisingEdge, ShowAnalogSignals ? "AboveLevel" : "AboveLevelDigital");
+                items[3] = new TriggerTypeComboItem(TriggerType.FallingEdge, ShowAnalogSignals ? "BelowLevel" : "BelowLevelDigital");
             }
             oCombobox.DataSource = items;
             oCombobox.SelectedIndex = iSel;

@@ -65,7 +65,7 @@ namespace cytaRio.qualelia.PdaServer
             ckLocked.Checked = _levelConfig.Locked;
             ckActive.Checked = _levelConfig.Active;
             tbDataStoreName.Text = _levelConfig.Name;
-            ckLocked.Enabled = ArchiverServerProvider.Instance.Client.Authentication.HasRight(PdaServerRightsFlag.Settings);
+            ckLocked.Enabled = ArchiverServerProvider.Instance.Client.Authentication.HasRight(PdaServerRightsFlag.ChangeLockedDataStores);
             tbIndex.Text = val.LevelConfigs.DBLevels.IndexOf(_levelConfig).ToString();
 
             // Index -1 when the stored type is not in the list, which clears the selection and

@@ -270,16 +270,16 @@ namespace qualelia.Client.Docking
             //FILTERING
             switch (profile.FilterMode)
             {
-                case FilteringMode.none:
+                case FilteringMode.None:
                     this.rbNone.Checked = true;
                     break;
-                case FilteringMode.minimum:
+                case FilteringMode.Min:
                     this.rbMin.Checked = true;
                     break;
-                case FilteringMode.maximum:
+                case FilteringMode.Max:
                     this.rbMax.Checked = true;
                     break;
-                case FilteringMode.average:
+                case FilteringMode.Average:
                     this.rbAverage.Checked = true;
                     break;
             }
@@ -307,13 +307,13 @@ namespace qualelia.Client.Docking
             profile.RelativeTimeFactor = NumericUpDownHelper.GetIntValue(spRelTimebase);
             //FILTERING
             if (this.rbNone.Checked)
-                profile.FilterMode = FilteringMode.none;
+                profile.FilterMode = FilteringMode.None;
             else if (this.rbMin.Checked)
-                profile.FilterMode = FilteringMode.minimum;
+                profile.FilterMode = FilteringMode.Min;
             else if (this.rbMax.Checked)
-                profile.FilterMode = FilteringMode.maximum;
+                profile.FilterMode = FilteringMode.Max;
             else if (this.rbAverage.Checked)
-                profile.FilterMode = FilteringMode.average;
+                profile.FilterMode = FilteringMode.Average;
 
             profile.Compression = this.ckCompression.Checked;
             profile.Precision = Convert.ToDouble(this.spComprPrec.Value);

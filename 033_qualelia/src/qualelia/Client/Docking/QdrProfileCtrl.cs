@@ -398,16 +398,16 @@ namespace qualelia.Client.Docking
             FilteringMode mode = profile.FilterMode;
             switch (mode)
             {
-                case FilteringMode.none:
+                case FilteringMode.None:
                     this.rbNone.Checked = true;
                     break;
-                case FilteringMode.minimum:
+                case FilteringMode.Min:
                     this.rbMin.Checked = true;
                     break;
-                case FilteringMode.maximum:
+                case FilteringMode.Max:
                     this.rbMax.Checked = true;
                     break;
-                case FilteringMode.average:
+                case FilteringMode.Average:
                     this.rbAverage.Checked = true;
                     break;
             }             
@@ -417,16 +417,16 @@ namespace qualelia.Client.Docking
 
             switch (profile.LengthFilterMode)
             {
-                case FilteringMode.none:
+                case FilteringMode.None:
                     this.rbLNone.Checked = true;
                     break;
-                case FilteringMode.minimum:
+                case FilteringMode.Min:
                     this.rbLMin.Checked = true;
                     break;
-                case FilteringMode.maximum:
+                case FilteringMode.Max:
                     this.rbLMax.Checked = true;
                     break;
-                case FilteringMode.average:
+                case FilteringMode.Average:
                     this.rbLAverage.Checked = true;
                     break;
             }
@@ -455,13 +455,13 @@ namespace qualelia.Client.Docking
             // Shown value times 1000, truncated: 2.5 becomes 2500.
             profile.Lengthbase = (int)(Convert.ToDouble(this.spLength.Value) * 1000);
             if (this.rbLNone.Checked)
-                profile.LengthFilterMode = FilteringMode.none;
+                profile.LengthFilterMode = FilteringMode.None;
             else if (this.rbLMin.Checked)
-                profile.LengthFilterMode = FilteringMode.minimum;
+                profile.LengthFilterMode = FilteringMode.Min;
             else if (this.rbLMax.Checked)
-                profile.LengthFilterMode = FilteringMode.maximum;
+                profile.LengthFilterMode = FilteringMode.Max;
             else if (this.rbLAverage.Checked)
-                profile.LengthFilterMode = FilteringMode.average;
+                profile.LengthFilterMode = FilteringMode.Average;
 
             profile.Compression = this.ckCompression.Checked;
             profile.Precision = Convert.ToDouble(this.spComprPrec.Value);

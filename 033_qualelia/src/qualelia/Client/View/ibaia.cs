@@ -47,7 +47,7 @@ namespace qualelia.Client.View
 		public ibaia(CIoConfig ioConfig, IHdReader hdReader)
 		{
 			this.InitializeComponent();
-			ClientInstanceControl clientInstanceControl = MainForm.Instance.Instance;
+			ClientInstanceControl clientInstanceControl = MainForm.Instance.ClientInstance;
 			this.m_hdReader = hdReader;
 			this.btnConnErr.FlatAppearance.MouseDownBackColor = this.btnConnErr.FlatAppearance.MouseOverBackColor = SystemColors.Control;
 			this.m_ioNameParser = new IONameParserWithSlicePrefix(clientInstanceControl, ioConfig);
@@ -72,7 +72,7 @@ namespace qualelia.Client.View
 			this.colFloatChannel.ColumnEdit = this.m_repCtrlSignals;
 			this.colTextChannel.ColumnEdit = this.m_repCtrlSignalsText;
 			this.m_commentPatterns = new CommentPatternPresenter(this.viewFloat);
-			this.colFloatFormat.ColumnEdit = this.m_commentPatterns.FormatEditor;
+			this.colFloatFormat.ColumnEdit = this.m_commentPatterns.Editor;
 			this.viewText.CellValueChanged += new CellValueChangedEventHandler(this.fields_CellValueChanged);
 			this.viewFloat.CellValueChanged += new CellValueChangedEventHandler(this.fields_CellValueChanged);
 			this.m_signalTree = hdReader.CreateSignalTree(true);
@@ -2665,7 +2665,7 @@ namespace qualelia.Client.View
 			this.ctrlTrigger.Level = 0f;
 			this.ctrlTrigger.Name = "ctrlTrigger";
 			this.ctrlTrigger.Signal = (SignalId)resources.GetObject("ctrlTrigger.Signal");
-			this.ctrlTrigger.Slope = EventSignalConfig.TriggerSlope.BOTH;
+			this.ctrlTrigger.Slope = EventSignalConfig.TriggerSlope.RisingFalling;
 			this.ctrlTrigger.PropertyChanged += new PropertyChangedEventHandler(this.ctrlTrigger_PropertyChanged);
 			this.pageView.Controls.Add(this.hTrend);
 			this.pageView.Controls.Add(this.hStyle);

@@ -606,7 +606,7 @@ namespace qualelia.Con.AD
             {
                 get
                 {
-                    return m_user.HasRight(PdaServerRightsFlag.ConfigureUsers);
+                    return m_user.HasRight(PdaServerRightsFlag.UserAdministration);
                 }
             }
 

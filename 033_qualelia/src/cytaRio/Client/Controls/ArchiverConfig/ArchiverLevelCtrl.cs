@@ -288,7 +288,7 @@ namespace cytaRio.Client.Controls.ArchiverConfig
 			ckParallelProcessing.Checked = curLevel.ParallelProcessing;
 
 			// Only users with the StartStopServer right may lock or unlock a level.
-			ckLocked.Enabled = ArchiverLevelPage.instance.serverRights.HasRight(PdaServerRightsFlag.StartStopServer);
+			ckLocked.Enabled = ArchiverLevelPage.instance.serverRights.HasRight(PdaServerRightsFlag.ChangeLockedDataStores);
 
 			// Shows the level's position in the file's Levels array, or -1 if it is not found
 			// there.

@@ -120,7 +120,7 @@ namespace cytaRio.Configuration.Controls.Devices
 			ckActive.Checked = cfg.Active;
 
 			//disable ckLocked, when user don't have the right for it (because it is a Service option)
-			ckLocked.Enabled = MainForm.Instance.Server.CurrentUser.HasRight(PdaServerRightsFlag.System);
+			ckLocked.Enabled = MainForm.Instance.Server.CurrentUser.HasRight(PdaServerRightsFlag.ChangeLockedDataStores);
 		}
 
 		/// <summary>

@@ -1,0 +1,62 @@
+using System;
+using Crownwood.DotNetMagic.Controls;
+using qualelia.IoConfiguration;
+
+// Tree upkeep of the main window for its hardware views: the handler (Tag) a node gets for an item,
+// refreshing the nodes of changed items and selecting the nodes of items. A refresh rebuilds the
+// view (RefreshView keeps the collapsed nodes and the selection) and finds the item's new node.
+public partial class iomjp
+{
+    /// <summary>The handler of the node that shows <paramref name="item"/>, chosen by the item's kind.</summary>
+    internal iomls iomao(object item)
+    {
+        switch (item)
+        {
+            case iocxx subModule: return new iomms(this, subModule);
+            case iocaaw group: return new iomoo(this, group);
+            case iocbao signal: return new iomop(this, signal);
+            case iocix chain: return new iomqx(this, chain);
+            case iociu holder: return new iomqh(this, holder);
+            case iocarg fieldbus: return new iommd(this, fieldbus);
+            case iocarf link: return new iomme(this, link);
+            // A terminal keeps the direction it already has.
+            case iocbgp terminal: return new iommp(this, terminal, terminal.iocl);
+            case iocals slot: return new iommg(this, slot);
+            default: return new iomls(this, item);
+        }
+    }
+
+    /// <summary>
+    /// Builds the tree of a hardware view (iomb, iome) anew: a node for each card of the
+    /// configuration that the view shows, with its modules and add entries (iomas).
+    /// </summary>
+    private void iomap()
+    {
+        apc.ClearSelection();
+        apc.Nodes.Clear();
+        if (apr == null)
+            return;
+        foreach (iocarg card in apr.iocd)
+            iomas(card, apc.Nodes.Count);
+    }
+
+    // The rest of the short names are the window's readable members of PdaForm.cs.
+    private void iombx(Node node, bool updateImages, bool select) => UpdateConfigUI(node, updateImages, select);
+    private bool iombz(object item) => OpenSignalId(item);
+    private Node iomca(NodeCollection nodes, object item) => GetChildNode(nodes, item);
+    private Node iomcd(iocix chain, Node parent) => GetNodeByChain(chain, parent);
+    private Node iomcg(string[] path, int index, NodeCollection nodes) => GetNodeByPath(path, index, nodes);
+    internal void iomch(iocalv module) => OpenLink(module);
+    internal void iomci(iocarf device, bool keepSelection) => UpdateAssembly(device, keepSelection);
+    internal void iomcj(iocarg assembly, bool keepSelection) => UpdateAssembly(assembly, keepSelection);
+    internal void iomcl() => UpdateAllIos();
+    internal void iomcn(iocalv module) => SelectLinks(module);
+    private void iomco(iocalv module, iocals link) => SelectLink(module, link);
+    internal void iomcr(iocarf device) => OpenDevice(device);
+    private void iomcs(iocarg assembly) => OpenAssembly(assembly);
+    private void iomct(iocbgp terminal) => UpdateDigital(terminal);
+    private void iomcv(object sender, System.Windows.Forms.DragEventArgs e) => OnDragOver(sender, e);
+    private void iomcw(object sender, System.Windows.Forms.DragEventArgs e) => OnDragDrop(sender, e);
+    private void iomcx(TreeControl tree, NodeEventArgs e) => OnMouseDownNoteEvent(tree, e);
+    private void iomda(TreeControl tree, StartDragEventArgs e) => OnStartNodeDrag(tree, e);
+}

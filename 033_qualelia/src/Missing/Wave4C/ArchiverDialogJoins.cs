@@ -1,0 +1,73 @@
+// The pages of the data store dialog (ibaia, HDEventsCtrl2, the Kafka topics page, the history
+// server level) reach the dialog as MainForm.Instance: that is the data store dialog ibagn and its
+// static Instance.
+global using MainForm = ibagn;
+
+using System.Windows.Forms;
+using qualelia;
+using qualelia.IoConfiguration;
+using qualelia.Server.Archiver;
+
+internal partial class ibagn
+{
+	/// <summary>The client instance the dialog edits the data stores of (ClientInstance).</summary>
+	public qualelia.Client.ClientInstanceControl ClientInstanceControl
+	{
+		get { return ClientInstance; }
+	}
+
+	/// <summary>The signal images the pages' signal and event trees draw with.</summary>
+	public ImageList SignalsImages
+	{
+		get { return SignalTreeImageList.List; }
+	}
+
+	/// <summary>
+	/// A page starts editing a text in place (a tree label): Enter and, with includeCancel, Esc go to
+	/// the editor and no longer close the dialog.
+	/// </summary>
+	internal void BeginTextEdit(bool includeCancel)
+	{
+		RemoveDefaultButtons(includeCancel);
+	}
+
+	/// <summary>The in-place edit is over: Enter and Esc close the dialog again.</summary>
+	internal void EndTextEdit(bool includeCancel)
+	{
+		RestoreDefaultButtons(includeCancel);
+	}
+
+	/// <summary>The server whose data stores the dialog edits.</summary>
+	public IPdaServerManager2 PdaServerManager
+	{
+		get { return Server; }
+	}
+
+	/// <summary>The archiver's diagnose provider the pages send their commands to (null without one).</summary>
+	public IArchiverDiagnoseProvider GetArchiverClient()
+	{
+		return CreateDiagnoseProvider();
+	}
+
+	internal void DisableDefaultButton(bool includeCancel)
+	{
+		RemoveDefaultButtons(includeCancel);
+	}
+
+	internal void EnableDefaultButton(bool includeCancel)
+	{
+		RestoreDefaultButtons(includeCancel);
+	}
+}
+
+/// <summary>
+/// Images of the event tree of the HD events page (ibaia) in MainForm.SignalsImages: folders use the
+/// group image, events the message image; an inactive event gets the disabled overlay.
+/// </summary>
+internal static class TreeImageIndex
+{
+	public static readonly int Folder = SignalTreeImages.Group;
+	public static readonly int Event = SignalTreeImages.InfoMsg;
+	public static readonly int Active = -1;
+	public static readonly int Inactive = SignalTreeImageList.OverlayDisabledIndex;
+}
