@@ -186,7 +186,7 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
 		this.iomik();
 	}
 
-	public HelpProvider HelpProvider
+	public HelpProvider ioma
 	{
 		get { return apz; }
 		set
@@ -219,15 +219,15 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
 
 	public void iomw(string keyword)
 	{
-		if (this.HelpProvider == null || !aqa)
+		if (this.ioma == null || !aqa)
 			return;
 
 		// An empty keyword falls back to "596.htm", the topic iomv also gets when no item is
 		// selected.
 		if (keyword != "")
-			this.HelpProvider.SetHelpKeyword(this, keyword);
+			this.ioma.SetHelpKeyword(this, keyword);
 		else
-			this.HelpProvider.SetHelpKeyword(this, "596.htm");
+			this.ioma.SetHelpKeyword(this, "596.htm");
 	}
 
 	public string iomx()
