@@ -35,11 +35,9 @@ internal static class stai
 /// <summary>The archiver status texts of "qualelia.Client.ClientResources"; a missing text is its name.</summary>
 internal static class stabg
 {
-	static readonly GenericLocalizer textProvider = new GenericLocalizer(typeof(stabg).Assembly, "qualelia.Client.ClientResources");
-
 	public static string staa(string name, params object[] args)
 	{
-		return args == null || args.Length == 0 ? textProvider.GetString(name) : textProvider.Format(name, args);
+		return args == null || args.Length == 0 ? ClientResources.GetString(name) : ClientResources.Format(name, args);
 	}
 }
 

@@ -12,7 +12,7 @@ using System.Resources;
 internal static class iomf
 {
     static readonly Assembly own = typeof(iomf).Assembly;
-    static readonly ResourceManager texts = new ResourceManager("qualelia.Client.IOManagerResources", own);
+    static ResourceManager texts => qualelia.Client.IOManagerResources.ResourceManager;
 
     public static string ioma(string key)
     {
