@@ -18,6 +18,7 @@ for dll in tests/*/bin/Debug/*.Tests.dll; do
   log=$(mktemp)
   timeout 900 xvfb-run -a mono "$runner" "$dll" -noappdomain 2>&1 | tee "$log"
   [ "${PIPESTATUS[0]}" -eq 0 ] || status=1
+  grep -qE 'Total: 0$' "$log" && { rm -f "$log"; continue; }   # a test project with no test yet
   line=$(grep -E 'Total: [0-9]+, Errors' "$log" | tail -1)
   if [ -z "$line" ]; then status=1; failed=$((failed + 1)); continue; fi
   total=$(sed -E 's/.*Total: ([0-9]+).*/\1/' <<<"$line")
