@@ -142,6 +142,53 @@ namespace qualelia.IoConfiguration
 			File.WriteAllText(fileName, ini.ToString(), Encoding.GetEncoding(1252));
 		}
 
+		/// <summary>Reads back a table of contents written by SaveIniFile.</summary>
+		public static CXPAdvProject LoadIniFile(string fileName)
+		{
+			Dictionary<string, Dictionary<string, string>> sections = new Dictionary<string, Dictionary<string, string>>();
+			Dictionary<string, string> section = null;
+			foreach (string line in File.ReadAllLines(fileName, Encoding.GetEncoding(1252)))
+			{
+				string l = line.Trim();
+				if (l.StartsWith("[") && l.EndsWith("]"))
+					sections[l.Substring(1, l.Length - 2)] = section = new Dictionary<string, string>();
+				else if (section != null && l.IndexOf('=') > 0)
+					section[l.Substring(0, l.IndexOf('='))] = l.Substring(l.IndexOf('=') + 1);
+			}
+			Func<Dictionary<string, string>, string, string> get = (s, key) => s.ContainsKey(key) ? s[key] : "";
+			Func<string, DateTime> time = t => { DateTime d; return DateTime.TryParse(t, null, System.Globalization.DateTimeStyles.RoundtripKind, out d) ? d : DateTime.MinValue; };
+
+			CXPAdvProject project = new CXPAdvProject();
+			Dictionary<string, string> proj;
+			if (!sections.TryGetValue("Project", out proj))
+				return project;
+			int n;
+			int.TryParse(get(proj, "NrLocations"), out n);
+			project.Locations = new CXPAdvProjectLocation[n];
+			for (int i = 0; i < n; i++)
+				project.Locations[i] = new CXPAdvProjectLocation(get(proj, "Location" + i));
+			project.ExtraLanguage = get(proj, "ExtraLanguage");
+			int.TryParse(get(proj, "NrConfigurations"), out n);
+			for (int c = 0; c < n; c++)
+			{
+				Dictionary<string, string> s;
+				if (!sections.TryGetValue("Configuration" + c, out s))
+					continue;
+				int id, projectNr, nrRes;
+				int.TryParse(get(s, "Id"), out id);
+				int.TryParse(get(s, "ProjectNr"), out projectNr);
+				int.TryParse(get(s, "NrResources"), out nrRes);
+				CXPAdvConfig cfg = new CXPAdvConfig(get(s, "Name"), id, projectNr);
+				for (int r = 0; r < nrRes; r++)
+					cfg.Resources.Add(new CXPAdvResource(cfg, get(s, "Resource" + r))
+						{ FileName = get(s, "Resource" + r + "File"), LastModifiedTime = time(get(s, "Resource" + r + "Time")) });
+				if (s.ContainsKey("RfmFile"))
+					cfg.RfmVars = new CXPAdvRfmVars(cfg) { FileName = get(s, "RfmFile"), LastModifiedTime = time(get(s, "RfmTime")) };
+				project.Configurations.Add(cfg);
+			}
+			return project;
+		}
+
 		const int RESOURCETYPE_DISK = 1;
 
 		[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
