@@ -86,14 +86,13 @@ namespace RalsaVik
             buttonSave.Enabled = false;
             buttonSave.Visible = true;
 
-            ReadGeneralInfo();
-
             // step 2: Device common parameters
             rbEncoderIncremental.Checked = true;
             buttonNext2.Visible = true;
             buttonNext3.Visible = true;
             buttonNextAbs4.Visible = true;
             ChangeActivePanel(null, buttonNext2, null, panelDeviceCommon);
+            ReadGeneralInfo();
 
             panelVendorAndDeviceName.Enabled = true;
 

@@ -70,18 +70,18 @@ public static class Module1
     private static readonly Dictionary<int, string> s_deviceAddress = new Dictionary<int, string>();
     private static int s_nextConnNr = 1, s_nextHandle = 1;
 
-    /// <summary>A station on the bus every device reaches: bus address, Ethernet address, order number, data blocks.</summary>
+    /// <summary>A station on the bus every device reaches: bus address, whether it has an Ethernet port, order number, data blocks.</summary>
     private sealed class Station
     {
         public int Address;
-        public string IpAddress;
+        public bool Ethernet;
         public string Mlfb;
         public Dictionary<int, byte[]> DataBlocks = new Dictionary<int, byte[]>();
 
-        public Station(int address, string ip, string mlfb, params int[] dbSizes)
+        public Station(int address, bool ethernet, string mlfb, params int[] dbSizes)
         {
             Address = address;
-            IpAddress = ip;
+            Ethernet = ethernet;
             Mlfb = mlfb;
             // DB n holds n * 16 + i in byte i
             for (int n = 1; n <= dbSizes.Length; n++)
@@ -96,8 +96,8 @@ public static class Module1
 
     private static readonly Station[] s_bus =
     {
-        new Station(2, "192.168.0.2", "CPU 315-2 PN/DP 2EH14", 64, 16),
-        new Station(3, "192.168.0.3", "CPU 224 1AG40", 16),
+        new Station(2, true, "CPU 315-2 PN/DP 2EH14", 64, 16),
+        new Station(3, false, "CPU 224 1AG40", 16),
     };
 
     // the access points of the PC's communication processors and their protocol types (0 TCP/IP, 1 MPI, 2 PROFIBUS)
@@ -176,7 +176,7 @@ public static class Module1
 
     /// <summary>
     /// Connects to station plcNr of the device's bus; plcNr 0 is the Ethernet partner named by the device's
-    /// "Address" parameter.
+    /// "Address" parameter: the Ethernet station answers at whatever address that parameter names.
     /// </summary>
     public static int AGL_PLCConnect(int deviceNr, int plcNr, ref int connNr, int sync, int userData)
     {
@@ -186,7 +186,7 @@ public static class Module1
             if (result != AGL_SUCCESS)
                 return result;
             string address = s_deviceAddress[deviceNr];
-            Station station = Array.Find(s_bus, s => plcNr != 0 ? s.Address == plcNr : s.IpAddress == address);
+            Station station = Array.Find(s_bus, s => plcNr != 0 ? s.Address == plcNr : s.Ethernet && !string.IsNullOrEmpty(address));
             if (station == null)
                 return AGL_ERR_NO_PARTNER;
             connNr = s_nextConnNr++;

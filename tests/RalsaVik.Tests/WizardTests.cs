@@ -14,6 +14,16 @@ namespace RalsaVik.Tests
             o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
 
         [Fact]
+        public void NextStaysDisabledWhileTheFileNameIsIncomplete()
+        {
+            using (var form = new FormMain(false))
+            {
+                form.Show();
+                Assert.False(((Button)Member(form, "buttonNext2")).Enabled);
+            }
+        }
+
+        [Fact]
         public void WizardChoicesAreSavedToXmlAndOpenedAgain()
         {
             var dir = Path.Combine(Path.GetTempPath(), "RalsaVik.Tests");

@@ -156,11 +156,11 @@ namespace qualelia.Client.IoManager.S7Symbol.Tests
         public void Online_PrintsAdbPathThroughAgLink()
         {
             using (RegistryKey key = Registry.CurrentUser.CreateSubKey("Software\\AGLink\\Device5"))
-                key.SetValue("Address", "192.168.0.2");
-            Process p = Start("/device:5 /address:192.168.0.2 /destpath:" + dir + " /parameterdir:" + dir);
+                key.SetValue("Address", "127.0.0.1");
+            Process p = Start("/device:5 /address:127.0.0.1 /destpath:" + dir + " /parameterdir:" + dir);
             string output = p.StandardOutput.ReadToEnd();
             Assert.Equal(0, p.ExitCode);
-            string adb = Path.Combine(dir, "192.168.0.2.adr");
+            string adb = Path.Combine(dir, "127.0.0.1.adr");
             Assert.Contains("ADBPATH: " + adb, output);
             Assert.Contains("DB1\t64\t0", File.ReadAllText(adb));
         }

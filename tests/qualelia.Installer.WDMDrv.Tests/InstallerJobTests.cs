@@ -31,6 +31,15 @@ namespace qualelia.Installer.WDMDrv.Tests
         }
 
         [Fact]
+        public void NoGuiRemoveRunsTheWorkOnTheCallingThread()
+        {
+            object installer = Activator.CreateInstance(T("Installer"), false, true, true, "");
+            try { T("Installer").GetMethod("Run").Invoke(installer, null); }
+            catch (TargetInvocationException) { }   // cfgmgr32 is missing under Mono
+            Assert.NotEqual("Uninitialized", Prop(installer, "State").ToString());
+        }
+
+        [Fact]
         public void DriverInfFromThePayloadIsParsed()
         {
             string path = Path.Combine(Path.GetTempPath(), "WDMDrv.Tests.inf");
@@ -46,6 +55,14 @@ namespace qualelia.Installer.WDMDrv.Tests
                 Assert.Equal(@"PCI\VEN_167F&DEV_0001", Prop(devices[0], "DeviceID"));
                 Assert.Equal("qualelia PCI card (placeholder)", Prop(devices[0], "Description"));
             }
+        }
+
+        [Fact]
+        public void PublisherCertificateShipsUnderTheNameTheInstallReads()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "WDMDrv.Tests.cer");
+            Assert.True((bool)T("Program").GetMethod("ExtractResource").Invoke(null, new object[] { "Certificates.DigiCert_qualeliaAG_SHA2.cer", path }));
+            Assert.Contains("Placeholder", new System.Security.Cryptography.X509Certificates.X509Certificate2(path).Subject);
         }
 
         [Fact]

@@ -68,7 +68,7 @@ namespace qualelia.S7Adb.Tests
         public void CreatesAddressbookFromPlc()
         {
             using (RegistryKey key = Registry.CurrentUser.CreateSubKey("Software\\AGLink\\Device7"))
-                key.SetValue("Address", "192.168.0.2");
+                key.SetValue("Address", "127.0.0.1");
             S7AddressbookGenerator gen = new S7AddressbookGenerator(new Reporter());
             int conn;
             string mlfb;
@@ -76,11 +76,11 @@ namespace qualelia.S7Adb.Tests
             Assert.Equal("CPU 315-2 PN/DP 2EH14", mlfb);
             string created = "";
             bool cancel = false;
-            gen.CreateAddressbookFromPLC(conn, "192.168.0.2", null, dir, ref created, ref cancel);
+            gen.CreateAddressbookFromPLC(conn, "127.0.0.1", null, dir, ref created, ref cancel);
             gen.DisconnectFromPlc(7, conn);
 
             Assert.False(cancel);
-            Assert.Equal(Path.Combine(dir, "192.168.0.2.adr"), created);
+            Assert.Equal(Path.Combine(dir, "127.0.0.1.adr"), created);
             string adr = File.ReadAllText(created);
             Assert.Contains("DB1\t64\t0", adr);
             Assert.Contains("DB2\t16\t0", adr);

@@ -359,7 +359,7 @@ namespace qualelia.Installer.WDMDrv
 
             if (bUninstall)
             {
-                this.backgroundWorker.RunWorkerAsync(DoUninstall);
+                StartWork(DoUninstall);
                 return;
             }
 
@@ -379,7 +379,20 @@ namespace qualelia.Installer.WDMDrv
                 }
             }
 
-            this.backgroundWorker.RunWorkerAsync(DoInstall);
+            StartWork(DoInstall);
+        }
+
+        // Without a GUI the work runs on the calling thread, so Run returns when it is done.
+        private void StartWork(int work)
+        {
+            if (!bNoGUI)
+            {
+                this.backgroundWorker.RunWorkerAsync(work);
+                return;
+            }
+            DoWorkEventArgs _args = new DoWorkEventArgs(work);
+            OnDoWork(this.backgroundWorker, _args);
+            OnRunWorkerCompleted(this.backgroundWorker, new RunWorkerCompletedEventArgs(_args.Result, null, _args.Cancel));
         }
 
         public void Abort()

@@ -64,8 +64,8 @@ namespace qualelia.Installer.WDMDrv
                     try
                     {
                         Installer installer = new Installer(bAutorun, bNoGui, bRemove, instPath);
-                        // Without a GUI, Run is called directly on this thread; with a GUI, the
-                        // form drives it and Application.Run returns when the window closes.
+                        // Without a GUI, Run does the work on this thread and returns when it is done;
+                        // with a GUI, the form drives it and Application.Run returns when the window closes.
                         if (bNoGui)
                             installer.Run();
                         else
