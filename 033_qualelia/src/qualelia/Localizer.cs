@@ -12,6 +12,11 @@ namespace qualelia
             return localizer.GetString(key);
         }
 
+        public static string GetText(string key)
+        {
+            return localizer.GetString(key);
+        }
+
         public static bool TryGetString(string key, out string value)
         {
             return localizer.TryGetString(key, out value);

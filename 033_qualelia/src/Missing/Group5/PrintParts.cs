@@ -1,3 +1,5 @@
+// viapptool's Translations is the client's Localizer under another name (GetText by resource key).
+global using Translations = qualelia.Localizer;
 using System;
 using System.Drawing;
 using System.Drawing.Printing;
@@ -12,6 +14,9 @@ public enum PrintUnit
 
 namespace qualelia
 {
+	/// <summary>How the view fills the printable area: fitted keeping its proportions, stretched over it, or at full width and cut.</summary>
+	internal enum PrintScaleMode { Fit = 0, Stretch = 1, Crop = 2 }
+
 	/// <summary>Print options chosen in the print dialog (PrintForm); margins in hundredths of an inch.</summary>
 	internal class PrintSettings
 	{
@@ -96,3 +101,6 @@ namespace qualelia
 		}
 	}
 }
+
+// Namespace Printing.cs imports (using qualelia.View.Fileformats;) that holds no type the tree declares.
+namespace qualelia.View.Fileformats { internal static class NamespaceMarker { } }

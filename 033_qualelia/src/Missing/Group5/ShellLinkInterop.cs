@@ -25,6 +25,15 @@ public struct ibalq
 	public string cAlternateFileName;
 }
 
+/// <summary>SLGP_* flags of the link's GetPath: short path, UNC priority, raw path.</summary>
+[Flags]
+public enum ibalo
+{
+	ibaa = 0x1,
+	ibab = 0x2,
+	ibac = 0x4
+}
+
 /// <summary>IPersistFile of the shell link: ibbt loads a .lnk file, ibbu saves it.</summary>
 [ComImport, Guid("0000010B-0000-0000-C000-000000000046"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
 public interface ibalr
