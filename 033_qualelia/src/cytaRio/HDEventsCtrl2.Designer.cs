@@ -7,7 +7,7 @@ namespace cytaRio
         private void InitializeComponent()
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(HDEventsCtrl2));
-            this.ctlEvent = new qualelia.HD.Client.Dialogs.ControlEventConfig();
+            this.ctlEvent = new global::qualelia.HD.Client.Dialogs.ControlEventConfig();
             this.SuspendLayout();
             // 
             // ctrlEvent
@@ -25,6 +25,6 @@ namespace cytaRio
             this.ResumeLayout(false);
         }
 
-        private qualelia.HD.Client.Dialogs.ControlEventConfig ctlEvent;
+        private global::qualelia.HD.Client.Dialogs.ControlEventConfig ctlEvent;
     }
 }

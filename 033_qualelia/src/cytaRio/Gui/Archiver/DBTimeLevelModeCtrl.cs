@@ -65,7 +65,7 @@ namespace cytaRio.Gui.Archiver
         private ComboBox cbDummySignalChangeTrigger;
         private RadioButton rbSignalChangeTrigger;
         private SignalCombo iSignalChangeTrigger;
-        protected qualelia.IoConfiguration.CIoConfig m_ioConfig;
+        protected global::qualelia.IoConfiguration.CIoConfig m_ioConfig;
         private decimal m_dSec;
         private decimal m_dMin;
         private GroupBoxLine gbStartTrigger;
@@ -958,7 +958,7 @@ namespace cytaRio.Gui.Archiver
         private void OnStartValueChanged(object sender, CustomCombo.EventArgsValueChanged e)
         {
             SignalId sid = iStart.SignalId;
-            qualelia.IoConfiguration.CSignal sig = this.m_ioConfig.Search(sid);
+            global::qualelia.IoConfiguration.CSignal sig = this.m_ioConfig.Search(sid);
             if (sig != null && !sig.Digital)
             {
                 spStartLevel.Visible = true;
@@ -978,7 +978,7 @@ namespace cytaRio.Gui.Archiver
         void OnStopValueChanged(object sender, CustomCombo.EventArgsValueChanged e)
 		{
 			SignalId sid = iStop.SignalId;
-			qualelia.IoConfiguration.CSignal sig = this.m_ioConfig.Search(sid);
+			global::qualelia.IoConfiguration.CSignal sig = this.m_ioConfig.Search(sid);
             if (sig != null && !sig.Digital)
             {
                 spStopLevel.Visible = true;
