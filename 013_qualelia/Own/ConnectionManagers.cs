@@ -120,7 +120,8 @@ namespace qualelia.Client
 		public IOPCDiagnoseProvider CreateOPCDiagnoseProvider() => Remote.CreateOPCDiagnoseProvider();
 		public void DeleteOPCDiagnoseProvider() => Remote.DeleteOPCDiagnoseProvider();
 		public void Advise(IIoManagerEventHandler eventHandler, IoManagerEventFlag flag) => Remote.Advise(eventHandler, flag);
-		public void Unadvise(IIoManagerEventHandler eventHandler, IoManagerEventFlag flag) => Remote.Unadvise(eventHandler, flag);
+		// The server manager drops the remote object before it unsubscribes: the session's Disconnect then ends the subscriptions.
+		public void Unadvise(IIoManagerEventHandler eventHandler, IoManagerEventFlag flag) => m_remote?.Unadvise(eventHandler, flag);
 	}
 
 	/// <summary>The client's side of the server's archiver: forwards to the remote object of the current connection.</summary>
@@ -165,7 +166,7 @@ namespace qualelia.Client
 		public bool TestPath(string path, string username, string password, bool bCreatePath, out string errorMsg) => Remote.TestPath(path, username, password, bCreatePath, out errorMsg);
 		public ArchStatus ArchiverStatus => Remote.ArchiverStatus;
 		public void Advise(IArchiverEventHandler eventHandler, ArchiverEventFlag flag) => Remote.Advise(eventHandler, flag);
-		public void Unadvise(IArchiverEventHandler eventHandler, ArchiverEventFlag flag) => Remote.Unadvise(eventHandler, flag);
+		public void Unadvise(IArchiverEventHandler eventHandler, ArchiverEventFlag flag) => m_remote?.Unadvise(eventHandler, flag);
 		public List<Share> GetShares(string path, out string localPath, string userName, string passWord, out string errorMsg, bool doNotCloseConnection)
 			=> Remote.GetShares(path, out localPath, userName, passWord, out errorMsg, doNotCloseConnection);
 		public bool SetShares(string path, string localPath, string userName, string passWord, out string errorMsg, bool doNotCloseConnection, List<Share> shareInfos)

@@ -41,7 +41,7 @@ public class ArchiverStatusTests
                 var monitor = new cytaRioServerManager(new ServerInfo("localhost", port));
                 Assert.True(monitor.Connect(true));
                 TreeControl tree = control.Controls.OfType<TreeControl>().Single();
-                Assert.NotEqual(monitor.ServerName, tree.Nodes[0].Text);
+                Assert.Equal("No servers", tree.Nodes[0].Text);
 
                 ArchiverConnection Connection() => new ArchiverConnection
                 {

@@ -38,6 +38,7 @@ public class StandInServerTests
                 Assert.NotNull(line);
 
                 var monitor = new cytaRioServerManager(new ServerInfo("localhost", port));
+                monitor.OnArchiverStarted += delegate { };
                 Assert.True(monitor.Connect(true));
                 Assert.False(monitor.IsRunning());
                 Assert.Equal(0, monitor.GetCurrentStatus());
@@ -54,6 +55,10 @@ public class StandInServerTests
                 Assert.Contains(history, e => e.Description.StartsWith("Licence 1 refused"));
                 monitor.Disconnect();
                 Assert.False(monitor.Connected);
+                var next = new cytaRioServerManager(new ServerInfo("localhost", port));
+                Assert.True(next.Connect(true));
+                Assert.Contains(next.GetEventHistory(), e => e.Description.EndsWith(" disconnected"));
+                next.Disconnect();
             }
             finally
             {

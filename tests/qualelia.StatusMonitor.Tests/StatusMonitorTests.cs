@@ -15,6 +15,14 @@ public class StatusMonitorTests
             Assert.Equal(64, strip.Width); // four 16-pixel tab images
     }
 
+    // The tray menu's About box opens without a server and shows "?" for what the server would tell.
+    [Fact]
+    public void AboutBoxOpensWithoutServer()
+    {
+        using (var about = new AboutForm(null, "1.2.3"))
+            Assert.Equal("cytaRio v1.2.3", about.Controls.Find("lblProduct", true)[0].Text);
+    }
+
     // Without the service's registry key the start mode reads as Disabled. (Mono's Unix
     // ServiceController does not implement Close, so the test leaves it open.)
     [Fact]
