@@ -5,7 +5,7 @@ namespace qualelia
 {
 	[Serializable]
 	[Obfuscation]
-	public enum qualeliaMessageType { Debug, Info, Warning, Error }
+	public enum qualeliaMessageType { Debug, Info, Warning, Error, Information = Info }
 
 	[Flags]
 	public enum PdaServerRightsFlag

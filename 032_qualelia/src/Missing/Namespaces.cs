@@ -6,3 +6,11 @@ namespace qualeliaCCPlayer
     {
     }
 }
+
+// ImageMan.cs and ImageManDiagList.cs import qualelia.FileSystemWatcherWithSuspend, which no file of the tree fills.
+namespace qualelia.FileSystemWatcherWithSuspend
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
