@@ -191,6 +191,11 @@ namespace qualelia
 		HPCiInfo = HPCiCtrlDiag,
 		GroupDevice = XPAdvCPUList,
 		XPAdvInfo = XPAdvCPUDiag,
+		Direct = RawAbsMemory,
+		Indirect = RawRelMemory,
+		TwinCAT = TwinCATModDiag,
+		ModulesLocaleM1X1IdObj_GetValues = M1XplorerModDiag,
+		XCTDevDiag = 174,
 	}
 
 	public enum DiagCommandType

@@ -66,7 +66,8 @@ namespace qualelia
 	public enum OPCEventFlag
 	{
 		Shutdown = 0x01,
-		DataChange = 0x02
+		DataChange = 0x02,
+		OPCDataChange = DataChange
 	}
 
 	/// <summary>

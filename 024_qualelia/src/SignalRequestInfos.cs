@@ -134,6 +134,9 @@ namespace qualelia
 		IoDigital		= dtBool,
 		IoEvent			= dtBool,
 		// no type chosen yet
-		Unassigned		= dtDummy
+		Unassigned		= dtDummy,
+		// the names of the I/O manager's diagnose grids
+		UInt32			= dtUInt32,
+		Int32			= dtInt32
     }
 }

@@ -33,6 +33,19 @@ public class iocayw : CSymbolObject
     /// <summary>The STEP 7 / TIA project the CPU belongs to.</summary>
     public string iocd { get; set; } = "";
 
+    public bool IsTia { get { return ioci; } set { ioci = value; } }
+    public string ProjectFile { get { return iocd; } set { iocd = value; } }
+    public string ProgramName { get; set; } = "";
+    public string TiaProgramName { get; set; } = "";
+    public int CpuNumber { get; set; }
+    public string HwConfigFile { get; set; } = "";
+
+    /// <summary>The project folder of a TIA CPU (a TIA project is a folder); null for a project file.</summary>
+    public string GetProjectFilePath()
+    {
+        return ioci && System.IO.Directory.Exists(iocd) ? iocd : null;
+    }
+
     /// <summary>Makes the symbol data ready: orders the blocks of every folder, reporting progress per folder; sets iocg.</summary>
     public void ioca(iocayt progress)
     {
