@@ -37,7 +37,7 @@ internal class iomaaf : UserControl, iomaaj
         sourceCombo = dorraDor.SignalTreeComboBox.Replace(cbSourceDummy);
         sourceCombo.Config = parent.Configuration;
         sourceCombo.ValueChanged += OnSourceValueChanged;
-        FunctionInfo info = FunctionTable.GetFunction(FunctionType.ConstantTrigger);
+        FunctionInfo info = FunctionTable.GetFunction(FunctionType.TriggerConstant);
         pictureBox1.Image = info.HelpImage;
     }
 

@@ -36,7 +36,7 @@ internal class iomaag : UserControl, iomaaj
         sourceCombo.Config = parent.Configuration;
         sourceCombo.ValueChanged += OnSourceValueChanged;
 
-        qualelia.Expressions.Functions.FunctionInfo info = qualelia.Expressions.Functions.FunctionTable.GetFunction(qualelia.Expressions.Functions.FunctionType.LevelTrigger);
+        qualelia.Expressions.Functions.FunctionInfo info = qualelia.Expressions.Functions.FunctionTable.GetFunction(qualelia.Expressions.Functions.FunctionType.TriggerLevel);
         pictureBox1.Image = info.HelpImage;
     }
 

@@ -37,7 +37,7 @@ internal class iomaah : UserControl, iomaaj
         sourceCombo.Config = parent.Configuration;
         sourceCombo.ValueChanged += OnSourceValueChanged;
 
-        qualelia.Expressions.Functions.FunctionInfo info = qualelia.Expressions.Functions.FunctionTable.GetFunction(qualelia.Expressions.Functions.FunctionType.EdgeTrigger);
+        qualelia.Expressions.Functions.FunctionInfo info = qualelia.Expressions.Functions.FunctionTable.GetFunction(qualelia.Expressions.Functions.FunctionType.TriggerEdge);
         pictureBox1.Image = info.HelpImage;
     }
 
