@@ -137,6 +137,10 @@ namespace qualelia
 		Unassigned		= dtDummy,
 		// the names of the I/O manager's diagnose grids
 		UInt32			= dtUInt32,
-		Int32			= dtInt32
+		Int32			= dtInt32,
+		// the PLC's 64-bit real
+		LReal			= dtDouble,
+		// an XML document (a text result marked as XML) travels as unbounded Unicode text
+		XmlDocument		= dtWString
     }
 }

@@ -31,6 +31,9 @@ public class iocalv : IoModule
     /// <summary>The module needs a licence (is counted by the licence check).</summary>
     public bool ioce { get; set; } = true;
 
+    /// <summary>Text results of the module's expressions are XML documents (their channels get DataType.XmlDocument).</summary>
+    public bool ioij { get; set; }
+
     /// <summary>A fixed module of the system: it can't be edited, replaced or removed.</summary>
     public bool ioct { get; set; }
 

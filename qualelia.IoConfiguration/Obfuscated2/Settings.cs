@@ -15,6 +15,12 @@ public class iocdl
     public string iocy { get; set; } = "";
     public int iocz { get; set; }
 
+    /// <summary>Replaces missing (null) addresses and adapter names by empty text before they are shown.</summary>
+    public void ioca()
+    {
+        ioct = ioct ?? ""; iocu = iocu ?? ""; iocv = iocv ?? ""; iocw = iocw ?? ""; iocx = iocx ?? ""; iocy = iocy ?? "";
+    }
+
     /// <summary>The first local address in the subnet of the X1 or F1 port, or null.</summary>
     public string ioca(List<string> localIps)
     {

@@ -29,9 +29,9 @@ namespace View.jallaNex
                 // Anything other than an explicit Yes, including a timeout, means no retry; the
                 // default button is No.
                 if (result != DialogResult.Yes)
-                    return QualeliaNetEConflictResult.NoRetry;
+                    return QualeliaNetEConflictResult.No;
                 else
-                    return QualeliaNetEConflictResult.Retry;
+                    return QualeliaNetEConflictResult.Yes;
             }
             // Any other conflict type gets the enum's zero value without prompting.
             return default(QualeliaNetEConflictResult);
