@@ -66,6 +66,24 @@ namespace qualelia
         DiscoverSqlDatabases = 21,
         GetKafkaBufferSize = 22,
         GetHdBufferSize = 23,
+        // the names the client's data store panels use for the commands above
+        GetTableList = GetDBTables,
+        GetDatabaseTables = GetDBTables,
+        GetTableNames = GetDBTables,
+        TableCheck = CheckDBTable,
+        TableCreate = AlterDBTable,
+        DiscoverDatabase = DiscoverSqlDatabases,
+        GetDatabaseNames = DiscoverSqlDatabases,
+        GetDatabaseCapabilities = GetHanaClientVersion,
+        KafkaGetTopics = GetKafkaTopics,
+        MS_GetLibVer = GetMindSphereLibraryVersion,
+        MS_TestConnection = TestMindSphereConnection,
+        DiagTechno = GetSignalValue,
+        Triggers = ManualTriggerList,
+        // commands the client's panels send that have no number above
+        GetDBNetworkProtocols = 25,
+        GetOsUserDomain = 26,
+        DiagHDDShareSet = 27,
 	}
 
 	public delegate void AutoRestartStatusChangedHandler(string src, int serverStatus);

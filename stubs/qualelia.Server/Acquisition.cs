@@ -1,6 +1,6 @@
 // Stand-in for the acquisition server: its I/O manager, diagnose provider and archiver as one client sees
 // them. No acquisition hardware or driver is present: the I/O configuration is empty, the driver reports
-// itself not loaded, diagnose requests get no answers and the archiver has no levels.
+// itself not loaded, diagnose requests get no answers; the archiver's configuration is held by ArchiverStore.cs.
 using System;
 using System.Collections.Generic;
 using qualelia.IoConfiguration;
@@ -130,7 +130,7 @@ namespace qualelia.Server.Host
 		public void ResetProcessor(int id) { throw new NotSupportedException("The stand-in server has no acquisition boards."); }
 	}
 
-	public class ArchiverObject : MarshalByRefObject, IArchiver
+	public partial class ArchiverObject : MarshalByRefObject, IArchiver
 	{
 		readonly ServerState m_state;
 		readonly Subscriptions<IArchiverEventHandler> m_events = new Subscriptions<IArchiverEventHandler>();
@@ -175,8 +175,6 @@ namespace qualelia.Server.Host
 			return new NotSupportedException("The stand-in server has no archiver configuration.");
 		}
 
-		public bool SetNewArchiverConfiguration(ref ArchiverConfiguration newConfig, IValidateCallback callback) { throw NoArchive(); }
-		public bool ValidateArchiverConfiguration(ref ArchiverConfiguration newConfig, IValidateCallback callback) { throw NoArchive(); }
 		public void ManualTrigger(int levelIndex, bool bStart) { throw NoArchive(); }
 		public bool TestPath(string path, string username, string password, bool bCreatePath, out string errorMsg) { throw NoArchive(); }
 		public List<Share> GetShares(string path, out string localPath, string userName, string passWord, out string errorMsg, bool doNotCloseConnection) { throw NoArchive(); }

@@ -156,7 +156,12 @@ namespace qualelia.Server.Host
 		/// <summary>The archiver records while the acquisition runs; it has no levels configured.</summary>
 		public ArchStatus ArchiverStatus
 		{
-			get { return new ArchStatus { Running = Running }; }
+			get
+			{
+				var status = new ArchStatus { Running = Running };
+				ArchiverStore.Get(this).FillStatus(status);
+				return status;
+			}
 		}
 
 		/// <summary>Tells every client that the server goes away, then drops them.</summary>
@@ -174,6 +179,11 @@ namespace qualelia.Server.Host
 		{
 			foreach (ServerManager session in Sessions)
 				session.Send(flag, send);
+		}
+
+		public void NotifyArchiverConfigChanged(string initiator)
+		{
+			NotifyArchiver(ArchiverEventFlag.ConfigChanged, h => h.OnArchiverConfigChanged(ServerName, initiator));
 		}
 
 		void NotifyArchiver(ArchiverEventFlag flag, Action<IArchiverEventHandler> send)
