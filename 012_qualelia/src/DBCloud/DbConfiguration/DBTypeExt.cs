@@ -108,7 +108,9 @@ namespace qualelia.Server.Archiver
     {
         TnsName,
         ServerName,
-        TnsContent
+        TnsContent,
+        // the name the client's data base time level page gives the connect descriptor
+        ConnectionString = TnsContent
     }
 
     public enum MsSqlServerAuthenticationType
@@ -117,6 +119,8 @@ namespace qualelia.Server.Archiver
         SqlServerAuthentication,
         AzureAuthentication,
         ActiveDirectoryPassword,
-        ActiveDirectoryIntegrated
+        ActiveDirectoryIntegrated,
+        // the name the client's data base time level page gives the user and password login
+        Standard = SqlServerAuthentication
     }
 }

@@ -2,6 +2,9 @@
 // server level) reach the dialog as MainForm.Instance: that is the data store dialog ibagn and its
 // static Instance.
 global using MainForm = ibagn;
+// The data base level pages (DBTimeLevelCtrl, DBHanaConfigCtrl, the data base panels) reach the dialog as
+// ArchiverServerProvider.Instance, the PostgreSQL page as ArchManager.Provider.
+global using ArchiverServerProvider = ibagn;
 
 using System.Windows.Forms;
 using qualelia;
@@ -57,6 +60,92 @@ internal partial class ibagn
 	internal void EnableDefaultButton(bool includeCancel)
 	{
 		RestoreDefaultButtons(includeCancel);
+	}
+
+	/// <summary>The archiver's diagnose provider the data base pages test their connection with.</summary>
+	public IArchiverDiagnoseProvider GetServerHandle()
+	{
+		return CreateDiagnoseProvider();
+	}
+
+	public IArchiverDiagnoseProvider GetDiagnoseProvider()
+	{
+		return CreateDiagnoseProvider();
+	}
+
+	/// <summary>The rights of the user editing the data stores (Client.Authentication.HasRight).</summary>
+	public ArchiverEditorRights Client
+	{
+		get { return new ArchiverEditorRights(RightsProvider); }
+	}
+
+	/// <summary>A page changed its level (name, active, locked): the selected node and the licence bar follow it.</summary>
+	public void SetSomethingChanged()
+	{
+		Crownwood.DotNetMagic.Controls.Node node = tree.SelectedNode;
+		ibagr data = (node?.Tag as ibajq)?.Data;
+		IArchiverLevelConfiguration level = (IArchiverLevelConfiguration)data?.ibah ?? data?.ibac;
+		if (level != null)
+			UpdateLevelNode(node, level);
+		UpdateSelectionState();
+	}
+
+	/// <summary>A data base page changed its data base type: the licence bar counts the new type.</summary>
+	public void InitializeCtrl()
+	{
+		UpdateSelectionState();
+	}
+
+	/// <summary>Sends the configuration being edited to the server (as the Apply button does).</summary>
+	internal void UploadConfiguration()
+	{
+		ApplyConfiguration(false);
+	}
+}
+
+/// <summary>The user who edits the data stores: his server rights (Authentication).</summary>
+internal class ArchiverEditorRights
+{
+	public ArchiverEditorRights(ibagg rights)
+	{
+		Authentication = rights?.ibaa;
+	}
+
+	public cytaRioUser Authentication { get; }
+}
+
+/// <summary>The data store dialog as the PostgreSQL page names it (ArchManager.Provider).</summary>
+internal static class ArchManager
+{
+	public static ibagn Provider
+	{
+		get { return ibagn.Instance; }
+	}
+}
+
+/// <summary>Upload button of a data base page: the level goes to the server with the whole data store configuration.</summary>
+internal static class ConfigUploadHelper
+{
+	public static void UploadConfiguration(DBLevelConfiguration level, IWin32Window owner)
+	{
+		ibagn.Instance?.UploadConfiguration();
+	}
+}
+
+/// <summary>
+/// The data base types a data base time level can write to, in the order of the type picker
+/// (FillComboBox); a picker index is a position in DatabaseTypes.
+/// </summary>
+internal static class ServerUtilities
+{
+	public static readonly DBType[] DatabaseTypes = { DBType.SapHana, DBType.MsSqlServer, DBType.Oracle, DBType.PostgreSql, DBType.MySql };
+
+	static readonly string[] names = { "SAP HANA", "Microsoft SQL Server", "Oracle", "PostgreSQL", "MySQL, MariaDB" };
+
+	public static void FillComboBox(ComboBox box)
+	{
+		box.Items.Clear();
+		box.Items.AddRange(names);
 	}
 }
 
