@@ -10,6 +10,7 @@ using System.Linq;
 using qualelia.DBCloud;
 using qualelia.DBCloud.Commands;
 using qualelia.Server.Archiver;
+using qualelia.Utility;
 
 namespace qualelia.Server.Host
 {
@@ -28,6 +29,8 @@ namespace qualelia.Server.Host
 			m_state = state;
 			m_path = path;
 			DBLevelConfiguration.ProvideDbLevelConfigurationService(new DbConfigurationService());
+			// the passwords of the configuration travel and are kept encoded as the client decodes them
+			CryptBase64.Install();
 			try
 			{
 				if (File.Exists(path))

@@ -22,7 +22,7 @@ namespace qualelia
     /// they are reused, replacement text for colons and points, and which signals are info fields,
     /// taken from the tree check marks.
     /// </summary>
-    public class ArchiverLevelTechnostring : UserControl, ibagl, iomeg
+    public partial class ArchiverLevelTechnostring : UserControl, ibagl, iomeg
     {
         #region Fields
         private Label label7;
