@@ -179,7 +179,13 @@ namespace qualelia.Server.Archiver
 		Hour = 1,
 		Day = 2,
 		Month = 3,
-		Week = 4
+		Week = 4,
+		// the names the image server page of the client uses
+		NoSubdirs = None,
+		SubdirPerHour = Hour,
+		SubdirPerDay = Day,
+		SubdirPerMonth = Month,
+		SubdirPerWeek = Week
 	}
 
 	public enum MLType
