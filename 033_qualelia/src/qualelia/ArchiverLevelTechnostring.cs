@@ -22,7 +22,7 @@ namespace qualelia
     /// they are reused, replacement text for colons and points, and which signals are info fields,
     /// taken from the tree check marks.
     /// </summary>
-    public partial class ArchiverLevelTechnostring : UserControl, ibagl, iomeg
+    public class ArchiverLevelTechnostring : UserControl, ibagl, iomeg
     {
         #region Fields
         private Label label7;
@@ -256,6 +256,11 @@ namespace qualelia
             this.tree.Tree.Locked = locked;
         }
         #endregion
+
+        // the data store dialog calls its pages through ibagl and iomeg
+        void iomeg.iomax(object data) { DataToControls(data); }
+        void iomeg.iomay() { ControlsToData(); }
+        void ibagl.ibaby() { GroupLocked(); }
 
         #region UpdateTreeChecks
         private void UpdateTreeChecks()

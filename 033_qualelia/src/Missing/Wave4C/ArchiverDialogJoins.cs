@@ -3,8 +3,11 @@
 // static Instance.
 global using MainForm = ibagn;
 // The data base level pages (DBTimeLevelCtrl, DBHanaConfigCtrl, the data base panels) reach the dialog as
-// ArchiverServerProvider.Instance, the PostgreSQL page as ArchManager.Provider.
+// ArchiverServerProvider.Instance, the PostgreSQL page as ArchManager.Provider and its upload button as
+// ConfigUploadHelper.
 global using ArchiverServerProvider = ibagn;
+global using ArchManager = ibagn;
+global using ConfigUploadHelper = ibagn;
 
 using System.Windows.Forms;
 using qualelia;
@@ -73,10 +76,22 @@ internal partial class ibagn
 		return CreateDiagnoseProvider();
 	}
 
-	/// <summary>The rights of the user editing the data stores (Client.Authentication.HasRight).</summary>
-	public ArchiverEditorRights Client
+	/// <summary>The dialog as the data base pages ask it for the user's rights (Client.Authentication.HasRight).</summary>
+	public ibagn Client
 	{
-		get { return new ArchiverEditorRights(RightsProvider); }
+		get { return this; }
+	}
+
+	/// <summary>The server user editing the data stores.</summary>
+	public cytaRioUser Authentication
+	{
+		get { return RightsProvider?.ibaa; }
+	}
+
+	/// <summary>The open data store dialog (ArchManager.Provider).</summary>
+	public static ibagn Provider
+	{
+		get { return Instance; }
 	}
 
 	/// <summary>A page changed its level (name, active, locked): the selected node and the licence bar follow it.</summary>
@@ -96,56 +111,10 @@ internal partial class ibagn
 		UpdateSelectionState();
 	}
 
-	/// <summary>Sends the configuration being edited to the server (as the Apply button does).</summary>
-	internal void UploadConfiguration()
-	{
-		ApplyConfiguration(false);
-	}
-}
-
-/// <summary>The user who edits the data stores: his server rights (Authentication).</summary>
-internal class ArchiverEditorRights
-{
-	public ArchiverEditorRights(ibagg rights)
-	{
-		Authentication = rights?.ibaa;
-	}
-
-	public cytaRioUser Authentication { get; }
-}
-
-/// <summary>The data store dialog as the PostgreSQL page names it (ArchManager.Provider).</summary>
-internal static class ArchManager
-{
-	public static ibagn Provider
-	{
-		get { return ibagn.Instance; }
-	}
-}
-
-/// <summary>Upload button of a data base page: the level goes to the server with the whole data store configuration.</summary>
-internal static class ConfigUploadHelper
-{
+	/// <summary>Upload button of a data base page: the level goes to the server with the whole configuration (as Apply does).</summary>
 	public static void UploadConfiguration(DBLevelConfiguration level, IWin32Window owner)
 	{
-		ibagn.Instance?.UploadConfiguration();
-	}
-}
-
-/// <summary>
-/// The data base types a data base time level can write to, in the order of the type picker
-/// (FillComboBox); a picker index is a position in DatabaseTypes.
-/// </summary>
-internal static class ServerUtilities
-{
-	public static readonly DBType[] DatabaseTypes = { DBType.SapHana, DBType.MsSqlServer, DBType.Oracle, DBType.PostgreSql, DBType.MySql };
-
-	static readonly string[] names = { "SAP HANA", "Microsoft SQL Server", "Oracle", "PostgreSQL", "MySQL, MariaDB" };
-
-	public static void FillComboBox(ComboBox box)
-	{
-		box.Items.Clear();
-		box.Items.AddRange(names);
+		Instance?.ApplyConfiguration(false);
 	}
 }
 
