@@ -23,6 +23,15 @@ public class StatusMonitorTests
             Assert.Equal("cytaRio v1.2.3", about.Controls.Find("lblProduct", true)[0].Text);
     }
 
+    // Exit disposes the status form, which destroys its hidden control window; under Mono that must not throw.
+    [Fact]
+    public void HiddenControlWindowIsDestroyed()
+    {
+        var window = new StatusCloseWindow(null);
+        window.CreateHandle(new System.Windows.Forms.CreateParams());
+        window.DestroyHandle();
+    }
+
     // Without the service's registry key the start mode reads as Disabled. (Mono's Unix
     // ServiceController does not implement Close, so the test leaves it open.)
     [Fact]

@@ -89,7 +89,14 @@ namespace qualelia.Client
             // after the window is destroyed.
             StopUninstallMonitor();
 
-            base.DestroyHandle();
+            try
+            {
+                base.DestroyHandle();
+            }
+            catch (InvalidCastException)
+            {
+                // Mono looks the handle up as a control's window, which this window is not; the window goes with the process
+            }
         }
 
         /// <summary>
