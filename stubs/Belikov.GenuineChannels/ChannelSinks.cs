@@ -1,5 +1,6 @@
 // Stand-in for Belikov.GenuineChannels' client side: turns transport failures of the TCP channel into
-// OperationException and host events, applies call time-outs and counts the bytes carried.
+// OperationException and host events, notices a host that goes away between calls, applies call time-outs and
+// counts the bytes carried.
 using System;
 using System.Collections;
 using System.IO;
@@ -83,8 +84,51 @@ namespace Belikov.GenuineChannels.ChannelHelpers
             {
                 host.Connected = true;
                 GenuineGlobalEventProvider.Fire(new GenuineEventArgs(GenuineEventType.ConnectionSucceeded, null, host));
+                Watch(host);
             }
             return reply;
+        }
+
+        /// <summary>
+        /// Like the channel's own lasting connection, a connection held open to a host that answered tells when the
+        /// host goes away (its process ends, the network drops it) without waiting for the next call: the host has
+        /// failed. Releasing the host closes it.
+        /// </summary>
+        private void Watch(HostInformation host)
+        {
+            Uri address = new Uri(m_toTcpUrl(m_hostUri) ?? m_hostUri);
+            TcpClient watch = new TcpClient();
+            try
+            {
+                watch.Connect(address.Host, address.Port);
+            }
+            catch (SocketException)
+            {
+                watch.Close();
+                return;
+            }
+            TcpClient previous = host.Watch;
+            host.Watch = watch;
+            if (previous != null)
+                previous.Close();
+            NetworkStream stream = watch.GetStream();
+            stream.BeginRead(new byte[1], 0, 1, result =>
+            {
+                try
+                {
+                    stream.EndRead(result);
+                }
+                catch (Exception)
+                {
+                }
+                watch.Close();
+                if (host.Watch != watch || !host.Connected)
+                    return;
+                host.Watch = null;
+                host.Connected = false;
+                GenuineGlobalEventProvider.Fire(new GenuineEventArgs(GenuineEventType.HostFailed, new OperationException(
+                    "GenuineChannels.Exception.Receive.ConnectionClosed", "The connection to {0} was closed.", null, m_hostUri), host));
+            }, null);
         }
 
         public IMessageCtrl AsyncProcessMessage(IMessage msg, IMessageSink replySink)

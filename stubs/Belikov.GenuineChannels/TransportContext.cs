@@ -64,6 +64,9 @@ namespace Belikov.GenuineChannels.TransportContext
         /// <summary>Set once a call to the host went through.</summary>
         internal bool Connected { get; set; }
 
+        /// <summary>The connection held open to the host while it is connected, to notice when it goes away.</summary>
+        internal System.Net.Sockets.TcpClient Watch { get; set; }
+
         public object this[string name]
         {
             get { return m_properties[name]; }
@@ -100,6 +103,10 @@ namespace Belikov.GenuineChannels.TransportContext
                     m_hosts.Remove(host.Uri);
             }
             host.Connected = false;
+            System.Net.Sockets.TcpClient watch = host.Watch;
+            host.Watch = null;
+            if (watch != null)
+                watch.Close();
         }
     }
 }

@@ -67,4 +67,35 @@ public class StandInServerTests
             }
         }
     }
+
+    // A monitor that makes no call notices that the server process ended: it disconnects as from a dead connection.
+    [Fact]
+    public void MonitorNoticesServerProcessEnd()
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        string exe = Path.Combine(Path.GetDirectoryName(typeof(StandInServerTests).Assembly.Location), "qualelia.Server.exe");
+        bool mono = Type.GetType("Mono.Runtime") != null;
+        var start = new ProcessStartInfo(mono ? "mono" : exe, (mono ? "\"" + exe + "\" " : "") + "/port:" + port + " /exitafter:60")
+        {
+            UseShellExecute = false,
+            RedirectStandardOutput = true,
+            RedirectStandardInput = true,
+        };
+        using (Process server = Process.Start(start))
+        {
+            while (!server.StandardOutput.ReadLine().Contains("listening"))
+            {
+            }
+            var monitor = new cytaRioServerManager(new ServerInfo("localhost", port));
+            var lost = new System.Threading.ManualResetEvent(false);
+            monitor.ServerDisconnected += delegate { lost.Set(); };
+            Assert.True(monitor.Connect(true));
+            server.Kill();
+            Assert.True(lost.WaitOne(30000));
+            Assert.False(monitor.Connected);
+        }
+    }
 }
