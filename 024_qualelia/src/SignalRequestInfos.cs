@@ -159,6 +159,18 @@ namespace qualelia
 		// the PLC's 64-bit real
 		LReal			= dtDouble,
 		// an XML document (a text result marked as XML) travels as unbounded Unicode text
-		XmlDocument		= dtWString
+		XmlDocument		= dtWString,
+		// the field types of the I/O manager's hex viewer
+		Bit				= dtBool,
+		Byte			= dtByte,
+		Word			= dtUInt16,
+		WordBigEndian	= dtUInt16Big,
+		Int				= dtInt16,
+		IntBigEndian	= dtInt16Big,
+		DWord			= dtUInt32,
+		DWordBigEndian	= dtUInt32Big,
+		DInt			= dtInt32,
+		DIntBigEndian	= dtInt32Big,
+		FloatBigEndian	= dtFloatBig
     }
 }

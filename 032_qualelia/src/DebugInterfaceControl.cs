@@ -88,7 +88,7 @@ public class DebugInterfaceControl : UserControl, iomid, iomih
 
 	public void iomay()
 		{
-	   hexEditor.iomac();
+	   hexEditor.CloseWriteForm();
 		}
 
 	public void iomax(object a, object @as)

@@ -128,7 +128,7 @@ public partial class iomacb : UserControl, IDbSpecific
     {
         // The rich edit's highlighting service is replaced by one built for this control's
         // document.
-        richEditSql.ReplaceService<ISyntaxHighlightService>(iomabw.ioma(this, richEditSql.Document));
+        richEditSql.ReplaceService<ISyntaxHighlightService>(SqlSyntaxHighlighting.CreateSyntaxHighlightService(this, richEditSql.Document));
     }
 
     /// <summary>

@@ -271,7 +271,7 @@ public class HexWriteForm : Form
 		int offset = 0;
 		try
 		{
-			if (owner.OffsetInHex)
+			if (owner.ShowHexAddress)
 				offset = int.Parse(tbOffset.Text,System.Globalization.NumberStyles.HexNumber);
 			else
                 offset = int.Parse(tbOffset.Text);
@@ -288,7 +288,7 @@ public class HexWriteForm : Form
 			return;
 
         if (owner != null)
-            owner.WriteData(offset, data);
+            owner.RaiseWriteData(offset, data);
 	}
 
 	#region external interface
@@ -296,7 +296,7 @@ public class HexWriteForm : Form
 	public void SetData(int offset, byte[] data)
 	{
 		// X8 pads to eight hex digits, e.g. 255 shows as 000000FF.
-		tbOffset.Text = owner.OffsetInHex ? offset.ToString("X8") : offset.ToString();
+		tbOffset.Text = owner.ShowHexAddress ? offset.ToString("X8") : offset.ToString();
 		// The bytes are shown as the currently selected type, so data must hold at least that
 		// type's size or BitConverter throws.
 		tbData.Text = BytesToText(data,dataType);
@@ -513,7 +513,7 @@ public class HexWriteForm : Form
 
 	public void UpdateHexLabel()
 	{
-		lbHex.Visible = owner.OffsetInHex;
+		lbHex.Visible = owner.ShowHexAddress;
 	}
 }
 

@@ -168,7 +168,7 @@ public class iomagi : UserControl, iomid, iomih, iomii
 			ckg.ioca.iocf[i] = pda2LedSignals[i].Value;
 		}
 
-		hexEditor.iomac();
+		hexEditor.CloseWriteForm();
 
 		// Stops LED and switch redraws while no board is shown.
 		diagTimer.Enabled = false; // stop timer if it is running

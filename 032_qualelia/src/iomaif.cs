@@ -236,7 +236,7 @@ public class iomaif : UserControl, iomid, iomih
 		// set for the new tab.
 		if (c != this.iomj && this.iomf != null)
 		{
-			this.iomf.iomac();
+			this.iomf.CloseWriteForm();
 		}
 		if (b != null && c != null)
 		{

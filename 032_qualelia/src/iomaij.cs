@@ -220,7 +220,7 @@ public partial class iomaij : UserControl, iomid, iomih, iomii
         {
             cqj.iocl = ckWatchdog.Checked;
         }
-        hexView.iomac();
+        hexView.CloseWriteForm();
         timer.Enabled = false;
     }
 

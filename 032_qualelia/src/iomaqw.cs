@@ -69,7 +69,7 @@ public class iomaqw : UserControl, iomid, iomih, iomii
   {
     // Position is saved before refresh stops, so the next visit restores it.
     this.SaveRegionPosition();
-    this.hexView.iomac();
+    this.hexView.CloseWriteForm();
     this.quickDiagnoseTimer.Enabled = false;
   }
 

@@ -82,6 +82,8 @@ namespace qualelia.Server.Archiver
 		MariaDb = 8,
 		InfluxDB = 9,
 		Kafka = 10,
+		// no database chosen yet (the I/O manager's SQL page)
+		NotSpecified = 11,
 		// other names of the same databases
 		HDB = SAPHana,
 		SapHana = SAPHana,
@@ -89,7 +91,10 @@ namespace qualelia.Server.Archiver
 		PostgreSql = Postgres,
 		MSSQLServer = MsSqlServer,
 		OracleSQLServer = Oracle,
-		PostgreSQL = Postgres
+		PostgreSQL = Postgres,
+		SAP_HANA = SAPHana,
+		SQL_Server = MsSqlServer,
+		MySQL = MySql
 	}
 	
 	public enum TimingMode

@@ -1,2 +1,5 @@
 // Names the files directly under src/ use for classes the tree holds under another name or namespace.
 global using iomjm = qualeliaLogic.iomjm;
+
+// The hex viewer's write form names the viewer it belongs to HexView.
+global using HexView = HexViewer;

@@ -1,0 +1,2 @@
+// Namespaces the files directly under src/ import that hold none of the types they use (markers).
+namespace qualelia.Client.IoManager.XPAdv { }
