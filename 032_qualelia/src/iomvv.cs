@@ -145,7 +145,7 @@ public class iomvv : Form
 
 	private void LoadSettings()
 	{
-		rbKKS.Checked = Profiler.ReadProfileBool("HPCiSignalSearch", "UseKKSFilter", value: false);
+		rbKKS.Checked = Profiler.ReadProfileBool("HPCiSignalSearch", "UseKKSFilter", false);
 		// The two radio buttons are mutually exclusive; the global one is set explicitly because
 		// only the per-field flag is stored.
 		rbGlobal.Checked = !rbKKS.Checked;
@@ -153,7 +153,7 @@ public class iomvv : Form
 		tbKAcc.Text = Profiler.ReadProfileString("HPCiSignalSearch", "KAccFilter", "");
 		tbS.Text = Profiler.ReadProfileString("HPCiSignalSearch", "SFilter", "");
 		tbGlobal.Text = Profiler.ReadProfileString("HPCiSignalSearch", "GlobalFilter", "");
-		ckComments.Checked = Profiler.ReadProfileBool("HPCiSignalSearch", "SearchInComments", value: false);
+		ckComments.Checked = Profiler.ReadProfileBool("HPCiSignalSearch", "SearchInComments", false);
 	}
 
 	private void SaveSettings()

@@ -3,3 +3,6 @@ global using iomjm = qualeliaLogic.iomjm;
 
 // The hex viewer's write form names the viewer it belongs to HexView.
 global using HexView = HexViewer;
+
+// The image list box draws the image combo entries (text, image index) its callers add.
+global using ImageListBoxItem = iomai;

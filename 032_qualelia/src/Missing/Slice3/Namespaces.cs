@@ -1,2 +1,3 @@
 // Namespaces the files directly under src/ import that hold none of the types they use (markers).
 namespace qualelia.Client.IoManager.XPAdv { }
+namespace qualelia.client.iomanager { }
