@@ -171,6 +171,16 @@ namespace qualelia
 		DWordBigEndian	= dtUInt32Big,
 		DInt			= dtInt32,
 		DIntBigEndian	= dtInt32Big,
-		FloatBigEndian	= dtFloatBig
+		FloatBigEndian	= dtFloatBig,
+		// the IEC 61131 type names of the drive diagnose grids
+		BOOL			= dtBool,
+		BYTE			= dtByte,
+		SINT			= dtSInt8,
+		INT				= dtInt16,
+		WORD			= dtUInt16,
+		DINT			= dtInt32,
+		DWORD			= dtUInt32,
+		REAL			= dtFloat,
+		LREAL			= dtDouble
     }
 }

@@ -86,4 +86,16 @@ namespace qualelia.IoConfiguration
         public string Parameter { get; set; }
         public CM1XplorerDynamicSignalInfo Dynamic { get; set; } = new CM1XplorerDynamicSignalInfo();
     }
+
+    [Serializable]
+    public class CSinamicsSignalInfo : CDiagSignalInfo
+    {
+        /// <summary>The drive parameter the signal reads (e.g. "r21").</summary>
+        public string Parameter { get; set; }
+        /// <summary>Bit of a bit signal in the parameter, -1 for the whole parameter.</summary>
+        public int BitNr { get; set; } = -1;
+        /// <summary>Read error code, 0 when read.</summary>
+        public int Error { get; set; }
+        public string ErrorMsg { get; set; }
+    }
 }
