@@ -164,4 +164,18 @@ namespace qualelia.IoConfiguration
         public string Name { get; private set; }
         public IQualeliaCallback Callback { get; private set; }
     }
+
+    /// <summary>Arguments of a diagnose command on an OPC UA client module (test connection, browse, address book).</summary>
+    [Serializable]
+    public class COpcUAClientConnectionArgs
+    {
+        public COpcUAClientConnectionArgs(iocanq module, IQualeliaCallback callback)
+        {
+            Module = module;
+            Callback = callback;
+        }
+
+        public iocanq Module { get; private set; }
+        public IQualeliaCallback Callback { get; private set; }
+    }
 }

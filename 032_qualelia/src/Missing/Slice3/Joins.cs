@@ -6,3 +6,6 @@ global using HexView = HexViewer;
 
 // The image list box draws the image combo entries (text, image index) its callers add.
 global using ImageListBoxItem = iomai;
+
+// Files that name the configuration types as IoConfiguration.X without being inside namespace qualelia.
+global using IoConfiguration = qualelia.IoConfiguration;
