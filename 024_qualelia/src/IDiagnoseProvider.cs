@@ -194,6 +194,8 @@ namespace qualelia
 		Direct = RawAbsMemory,
 		Indirect = RawRelMemory,
 		TwinCAT = TwinCATModDiag,
+		TimeSyncInfo = TimeSync,
+		PTPDiag = PTPMasterDiag,
 		ModulesLocaleM1X1IdObj_GetValues = M1XplorerModDiag,
 		XCTDevDiag = 174,
 		// the names 032's files use: the same commands under their names, then commands this enum did not hold

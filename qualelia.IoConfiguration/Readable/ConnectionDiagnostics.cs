@@ -260,6 +260,17 @@ namespace qualelia.IoConfiguration
         public uint PeerDelayRespFollowupMsgCounter { get; set; }
     }
 
+    /// <summary>The server's Windows time service as the source of its clock (CTimeSyncInfo.SourceDiag in NTP mode).</summary>
+    [Serializable]
+    public class CNTPWindowsDiag
+    {
+        public bool ServiceRunning { get; set; }
+        /// <summary>Time (UTC) of the last synchronisation; MinValue: none yet.</summary>
+        public DateTime LastSyncTime { get; set; } = DateTime.MinValue;
+        /// <summary>The time source the service follows.</summary>
+        public string Source { get; set; } = "";
+    }
+
     /// <summary>Raw Ethernet link of the server (adapter and multicast address).</summary>
     [Serializable]
     public class CRawEtherLinkInfo

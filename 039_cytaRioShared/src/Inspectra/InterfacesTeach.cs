@@ -58,7 +58,10 @@ namespace cytaRio.Shared.Inspectra
     {
         Spectrum = 0,
         Cycle = 1,
-        Record = 2
+        Record = 2,
+        // the names of the I/O manager's envelope panel: band begin/end (cycle) or centre/delta frequency (spectrum)
+        CONFIG_TREE = Cycle,
+        PROFILE_DAT = Spectrum
     }
 
     /// <summary>

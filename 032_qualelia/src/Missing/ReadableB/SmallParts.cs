@@ -125,25 +125,6 @@ namespace qualelia.Utility.Controls.Grid
 
 namespace qualelia
 {
-    /// <summary>Settings page of a time synchronisation mode (PTP master, NTP, ...) in the time sync panel.</summary>
-    public interface ITimeSyncControl
-    {
-        TimeSyncMode Mode { get; }
-        void SetIoConfig(CIoConfig ioConfig);
-        void LoadData(TimeSyncConfig config);
-        void SaveData(TimeSyncConfig config);
-        void AddDiagnoseRequests(List<DiagnoseRequest> requests);
-        void UpdateDiagnostics(object[] results);
-    }
-
-    /// <summary>A control of the hardware panel that shows diagnose information of the selected item.</summary>
-    public interface IDiagnoseControl
-    {
-        /// <summary>Removes the control's requests from the provider.</summary>
-        void ClearDiagnose(IDiagnoseProvider provider);
-        void UpdateDiagnoseInfo(string text, int type, object[] args);
-    }
-
     /// <summary>A link of a FOB that can be fused with a visualisation link (VisiFusion).</summary>
     public interface IVisiFusionPartner
     {

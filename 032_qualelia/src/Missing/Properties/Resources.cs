@@ -1,0 +1,19 @@
+namespace qualelia.Properties
+{
+    /// <summary>
+    /// Texts of the I/O manager's dialogs under the qualelia.Properties namespace (the PROFINET device name
+    /// check); they are kept in Resources/IOManagerResources.resx.
+    /// </summary>
+    internal class Resources
+    {
+        static string S(string name) => global::qualelia.Client.IOManagerResources.GetString(name);
+
+        internal static string PNName_InvalidChar => S("PNName_InvalidChar");
+        internal static string PNName_InvalidLabelLength => S("PNName_InvalidLabelLength");
+        internal static string PNName_InvalidLabelStart => S("PNName_InvalidLabelStart");
+        internal static string PNName_InvalidLength => S("PNName_InvalidLength");
+        internal static string PNName_LabelEndsWithHyphen => S("PNName_LabelEndsWithHyphen");
+        internal static string PNName_LabelIsPortName => S("PNName_LabelIsPortName");
+        internal static string PNName_LikeIpAddress => S("PNName_LikeIpAddress");
+    }
+}
