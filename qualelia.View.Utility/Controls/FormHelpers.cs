@@ -8,7 +8,8 @@ namespace qualelia.View.Utility
     {
         /// <summary>
         /// Puts ctrl in the place of a designer placeholder: same parent, bounds, anchor, dock,
-        /// tab index and z-order; the placeholder is removed and disposed.
+        /// tab index and z-order; the placeholder is taken out of the parent but not disposed: its owner
+        /// may still switch it (e.g. the SQL Server panel shows or hides its password placeholder).
         /// </summary>
         public static T ReplaceControl<T>(this Control placeholder, T ctrl) where T : Control
         {
@@ -35,7 +36,6 @@ namespace qualelia.View.Utility
                 }
                 parent.Controls.SetChildIndex(ctrl, index);
             }
-            placeholder.Dispose();
             return ctrl;
         }
     }

@@ -17,5 +17,15 @@ namespace qualelia.Driver
         public uint RecLen { get; set; }
         public bool UseMulticast { get; set; }
         public uint JoinMultiCastErrorCounter { get; set; }
+        /// <summary>The server produces the connection's data (else it consumes them).</summary>
+        public bool IsProduced { get; set; }
+        /// <summary>Connection ids of the originator-to-target and target-to-originator directions.</summary>
+        public uint ConnectionID_OT { get; set; }
+        public uint ConnectionID_TO { get; set; }
+        /// <summary>Data lengths (bytes) of the two directions.</summary>
+        public uint DataLength_OT { get; set; }
+        public uint DataLength_TO { get; set; }
+        /// <summary>The server's own IP address on the connection.</summary>
+        public uint PdaIpAddress { get; set; }
     }
 }

@@ -75,16 +75,16 @@ namespace qualelia.Controls
             AuthenticationPlatformChanged?.Invoke(this, e);
             switch (authType)
             {
-                case MsSqlServerAuthenticationType.sspi_windows:
-                case MsSqlServerAuthenticationType.sspi_win_integrated:
+                case MsSqlServerAuthenticationType.WindowsAuthentication:
+                case MsSqlServerAuthenticationType.ActiveDirectoryIntegrated:
                     tbUser.Enabled = false;
                     pwPasswordEdit.Enabled = false;
                     pwPasswordEdit.Visible = true;
                     tbPassDummy.Visible = true;
                     lblPassword.Visible = true;
                     break;
-                case MsSqlServerAuthenticationType.azure_username:
-                case MsSqlServerAuthenticationType.sql:
+                case MsSqlServerAuthenticationType.ActiveDirectoryPassword:
+                case MsSqlServerAuthenticationType.SqlServerAuthentication:
                     tbUser.Enabled = true;
                     pwPasswordEdit.Enabled = true;
                     pwPasswordEdit.Visible = true;
@@ -92,7 +92,7 @@ namespace qualelia.Controls
                     tbPassDummy.Visible = true;
                     lblPassword.Visible = true;
                     break;
-                case MsSqlServerAuthenticationType.azure_managed_indentity:
+                case MsSqlServerAuthenticationType.AzureAuthentication:
                     tbUser.Enabled = true;
                     pwPasswordEdit.Enabled = false;
                     pwPasswordEdit.Visible = false;
