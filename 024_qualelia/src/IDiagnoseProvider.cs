@@ -196,6 +196,7 @@ namespace qualelia
 		TwinCAT = TwinCATModDiag,
 		TimeSyncInfo = TimeSync,
 		PTPDiag = PTPMasterDiag,
+		LogixXplorer = LogixModDiag,
 		ModulesLocaleM1X1IdObj_GetValues = M1XplorerModDiag,
 		XCTDevDiag = 174,
 		// the names 032's files use: the same commands under their names, then commands this enum did not hold

@@ -181,6 +181,19 @@ namespace qualelia
 		DINT			= dtInt32,
 		DWORD			= dtUInt32,
 		REAL			= dtFloat,
-		LREAL			= dtDouble
+		LREAL			= dtDouble,
+		t_BYTE			= dtByte,
+		t_SINT			= dtSInt8,
+		t_BOOL			= dtBool,
+		t_INT			= dtInt16,
+		t_WORD			= dtUInt16,
+		t_DINT			= dtInt32,
+		t_DWORD			= dtUInt32,
+		t_REAL			= dtFloat,
+		t_LREAL			= dtDouble,
+		// the C type names of the TwinCAT diagnose grid
+		SBYTE			= dtSInt8,
+		FLOAT			= dtFloat,
+		DOUBLE			= dtDouble
     }
 }

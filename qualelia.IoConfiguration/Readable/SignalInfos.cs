@@ -54,6 +54,20 @@ namespace qualelia.IoConfiguration
         public uint IndexOffset { get; set; }
     }
 
+    /// <summary>A signal of a Logix controller request: the tag (symbol) it reads.</summary>
+    [Serializable]
+    public class CLogixSignalInfo : CDiagSignalInfo
+    {
+        public string Symbol { get; set; }
+    }
+
+    /// <summary>A Logix text signal (string tag) with its text.</summary>
+    [Serializable]
+    public class CLogixTextSignalInfo : CLogixSignalInfo
+    {
+        public string TextValue { get; set; }
+    }
+
     [Serializable]
     public class CTwinCATTextSignalInfo : CTwinCATSignalInfo
     {

@@ -14,3 +14,11 @@ namespace qualelia.FileSystemWatcherWithSuspend
     {
     }
 }
+
+// iomit.cs imports qualelia.Data.Dgm512, which no file of the tree fills.
+namespace qualelia.Data.Dgm512
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

@@ -492,9 +492,9 @@ namespace qualelia.Client
                         case qualelia.DataType.BYTE: return "BYTE";
                         case qualelia.DataType.SBYTE: return "SINT";
                         case qualelia.DataType.BOOL: return "BOOL";
-                        case qualelia.DataType.SHORT: return "INT";
+                        case qualelia.DataType.INT: return "INT";
                         case qualelia.DataType.WORD: return "WORD";
-                        case qualelia.DataType.INT: return "DINT";
+                        case qualelia.DataType.DINT: return "DINT";
                         case qualelia.DataType.DWORD: return "DWORD";
                         case qualelia.DataType.FLOAT: return "REAL";
                         case qualelia.DataType.DOUBLE: return "LREAL";
@@ -522,9 +522,9 @@ namespace qualelia.Client
                         // Values below 0.5 show "0" and others show "1"; for example, 0.4 shows
                         // "0" and 0.7 shows "1".
                         case qualelia.DataType.BOOL: vs = info.Value < 0.5 ? "0" : "1"; break;
-                        case qualelia.DataType.SHORT: vs = ((short)info.Value).ToString(); break;
+                        case qualelia.DataType.INT: vs = ((short)info.Value).ToString(); break;
                         case qualelia.DataType.WORD: vs = ((ushort)info.Value).ToString(); break;
-                        case qualelia.DataType.INT: vs = ((int)info.Value).ToString(); break;
+                        case qualelia.DataType.DINT: vs = ((int)info.Value).ToString(); break;
                         case qualelia.DataType.DWORD: vs = ((uint)info.Value).ToString(); break;
                         // Six significant digits: 3.14159265 shows "3.14159".
                         case qualelia.DataType.FLOAT: vs = ((float)info.Value).ToString("g6"); break;
