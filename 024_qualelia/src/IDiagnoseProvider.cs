@@ -197,6 +197,7 @@ namespace qualelia
 		TimeSyncInfo = TimeSync,
 		PTPDiag = PTPMasterDiag,
 		LogixXplorer = LogixModDiag,
+		Client_SigmatekDiag = SigmatekModDiag,
 		ModulesLocaleM1X1IdObj_GetValues = M1XplorerModDiag,
 		XCTDevDiag = 174,
 		// the names 032's files use: the same commands under their names, then commands this enum did not hold

@@ -194,6 +194,11 @@ namespace qualelia
 		// the C type names of the TwinCAT diagnose grid
 		SBYTE			= dtSInt8,
 		FLOAT			= dtFloat,
-		DOUBLE			= dtDouble
+		DOUBLE			= dtDouble,
+		// the .NET type names of the Sigmatek diagnose grid
+		Byte			= dtByte,
+		SByte			= dtSInt8,
+		Int16			= dtInt16,
+		UInt16			= dtUInt16
     }
 }

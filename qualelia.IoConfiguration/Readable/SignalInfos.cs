@@ -54,6 +54,16 @@ namespace qualelia.IoConfiguration
         public uint IndexOffset { get; set; }
     }
 
+    /// <summary>A signal of a Sigmatek request: the variable (symbol) read, its memory address and type name.</summary>
+    [Serializable]
+    public class CSigmatekSignalInfo : CDiagSignalInfo
+    {
+        public string Symbol { get; set; }
+        public uint Address { get; set; }
+        /// <summary>The controller's name of the variable's type.</summary>
+        public string DType { get; set; }
+    }
+
     /// <summary>A signal of a Logix controller request: the tag (symbol) it reads.</summary>
     [Serializable]
     public class CLogixSignalInfo : CDiagSignalInfo
