@@ -555,6 +555,7 @@ namespace qualelia
 		qualelia_CaptureServerFindHosts,
 		tcp_list,
 		tcp_open,
+		GetS7RequestSystemDiag, // the S7 request system diagnosis of a module (CS7UdpRequestSystemDiag)
 		AUDIO_GETDEVICES = AudioGetDevices,
 		AbbMmsCreateAddressBook = MmsCreateAddressBook,
 		AbbMmsTestConnection = MmsTestConnection,

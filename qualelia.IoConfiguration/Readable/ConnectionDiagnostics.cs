@@ -260,6 +260,30 @@ namespace qualelia.IoConfiguration
         public uint PeerDelayRespFollowupMsgCounter { get; set; }
     }
 
+    /// <summary>
+    /// The S7 request system of a PLC as the server reads it for a module: the versions of its data and
+    /// function block, how many operands and bytes it can request and uses, and the operands requested.
+    /// </summary>
+    [Serializable]
+    public class CS7UdpRequestSystemDiag
+    {
+        public string DBVersion { get; set; } = "";
+        public string FBVersion { get; set; } = "";
+        public int MaxOperands { get; set; }
+        public int UsedOperands { get; set; }
+        public int MaxBytes { get; set; }
+        public int UsedBytes { get; set; }
+        public List<CS7UdpRequestOperand> Operands { get; set; } = new List<CS7UdpRequestOperand>();
+    }
+
+    /// <summary>An operand of the S7 request system and its size in bits.</summary>
+    [Serializable]
+    public class CS7UdpRequestOperand
+    {
+        public string Operand { get; set; } = "";
+        public int Size { get; set; }
+    }
+
     /// <summary>The server's Windows time service as the source of its clock (CTimeSyncInfo.SourceDiag in NTP mode).</summary>
     [Serializable]
     public class CNTPWindowsDiag

@@ -2,7 +2,7 @@ namespace qualelia.Properties
 {
     /// <summary>
     /// Texts of the I/O manager's dialogs under the qualelia.Properties namespace (the PROFINET device name
-    /// check); they are kept in Resources/IOManagerResources.resx.
+    /// check, operand sizes); they are kept in Resources/IOManagerResources.resx.
     /// </summary>
     internal class Resources
     {
@@ -15,5 +15,7 @@ namespace qualelia.Properties
         internal static string PNName_LabelEndsWithHyphen => S("PNName_LabelEndsWithHyphen");
         internal static string PNName_LabelIsPortName => S("PNName_LabelIsPortName");
         internal static string PNName_LikeIpAddress => S("PNName_LikeIpAddress");
+        internal static string SizeBit => S("SizeBit");
+        internal static string SizeByte => S("SizeByte");
     }
 }

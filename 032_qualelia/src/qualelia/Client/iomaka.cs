@@ -127,9 +127,9 @@ namespace qualelia.Client
                 // Sizes arrive in bits, and whole bytes are shown as bytes: 16 shows as 2 bytes,
                 // 12 as 12 bits, and 0 as 0 bytes.
                 if (val % 8 == 0)
-                    e.DisplayText = Resources.SizeByte.qualeliaFormat(val / 8);
+                    e.DisplayText = qualelia.Properties.Resources.SizeByte.qualeliaFormat(val / 8);
                 else
-                    e.DisplayText = Resources.SizeBit.qualeliaFormat(val);
+                    e.DisplayText = qualelia.Properties.Resources.SizeBit.qualeliaFormat(val);
             }
         }
     }
