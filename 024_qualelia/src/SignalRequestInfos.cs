@@ -195,8 +195,7 @@ namespace qualelia
 		SBYTE			= dtSInt8,
 		FLOAT			= dtFloat,
 		DOUBLE			= dtDouble,
-		// the .NET type names of the Sigmatek diagnose grid
-		Byte			= dtByte,
+		// the .NET type names of the Sigmatek diagnose grid (Byte is above)
 		SByte			= dtSInt8,
 		Int16			= dtInt16,
 		UInt16			= dtUInt16
