@@ -103,7 +103,8 @@ namespace qualelia
 	public enum ArchiverDiagnoseRequestType
 	{
 		DataStoresPerformance = 0,
-		FileBufferStatus
+		FileBufferStatus,
+		ArchiverPerformance = DataStoresPerformance
 	}
 
 	public enum ContinueModeEnum

@@ -576,6 +576,8 @@ namespace qualelia
 		dctSendTestEmail = SendTestEmail,
 		qualelia_AddFirewallPortException = AddFirewallPortException,
 		qualelia_CaptureServerIsConnected = CaptureIsConnected,
+		ActivateEupTrial = ActivateEupTrialPeriod,
+		AllowStopOverrule = OverruleStopPrevention,
 	}
 
 	public enum DAQSResetMode

@@ -43,6 +43,23 @@ namespace qualelia
 		AutoDisconnectOnInactivity = 0xE0000,
 		HdAnnotation = 0x100000,
 
-		HdAnnotationConfig = 0x200000
+		HdAnnotationConfig = 0x200000,
+
+		// the names the client's main window uses
+		Default = AllNonAdmin,
+		SelectLayout = SwitchBetweenLayouts,
+		LoadSaveLayout = ChangeLayout,
+		ChangeView = ChangeLayout,
+		CanReadLayout = LoadLayoutFromServer,
+		CanWriteLayout = SaveLayoutOnServer,
+		Interaction = InteractWithViews,
+		PdaClient_AllowManualTrigger = SendManualTriggers,
+		FullScreenMode = ForceDisplayStyle,
+		PdaSettings = UseMenuAndToolbar,
+		// rights of the layout center and the expression editor (next free bits, not part of Admin)
+		LayoutCenter = 0x400000,
+		UseLayoutCenterAfterLogin = 0x800000,
+		CanSetLayoutInSettings = 0x1000000,
+		EditExpressions = 0x2000000
 	};
 }

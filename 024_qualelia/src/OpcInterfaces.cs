@@ -67,7 +67,9 @@ namespace qualelia
 	{
 		Shutdown = 0x01,
 		DataChange = 0x02,
-		OPCDataChange = DataChange
+		OPCDataChange = DataChange,
+		Event_Shutdown = Shutdown,
+		Event_DataChange = DataChange
 	}
 
 	/// <summary>

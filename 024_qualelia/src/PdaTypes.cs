@@ -24,6 +24,9 @@ namespace qualelia
 		DisconnectUser = 0x40,
 		// a read-only user may still simulate the archiver (next free bit, not part of Admin)
 		ArchiverSimulation = 0x80,
+		// the client's names for reading and changing the server's settings
+		Read = AllNonAdmin,
+		Write = SetNewIoConfig | SetNewDataStoreConfig,
 
 		AllNonAdmin = 0x3E,
 
@@ -35,7 +38,8 @@ namespace qualelia
 		/// <summary>
 		/// Starts at 1, so 0 is no notification type.
 		/// </summary>
-		DongleExpiring = 1
+		DongleExpiring = 1,
+		License_ExpiringSoon = 2
 	}
 
 	public enum PdaUserDiagCommandType

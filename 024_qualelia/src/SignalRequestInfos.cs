@@ -84,6 +84,11 @@ namespace qualelia
         GetDBNetworkProtocols = 25,
         GetOsUserDomain = 26,
         DiagHDDShareSet = 27,
+        // the names the client's archiver panels use
+        ResetPerformanceDiagnose = ResetPerformanceStats,
+        GetManualTriggerServers = ManualTriggerList,
+        GetKafkaLibVer = GetKafkaLibraryVersion,
+        GetKafkaStatus = 24,
 	}
 
 	public delegate void AutoRestartStatusChangedHandler(string src, int serverStatus);

@@ -30,6 +30,9 @@ namespace Crownwood.DotNetMagic.Docking
 
         public DockingManager DockingManager { get; }
         public string Title { get { return Page.Title; } set { Page.Title = value; } }
+        public string FullTitle { get; set; }
+        public string UniqueName { get; set; }
+        public bool IsDocked { get { return State != State.Floating; } }
         public ImageList ImageList { get { return Page.ImageList; } set { Page.ImageList = value; } }
         public int ImageIndex { get { return Page.ImageIndex; } set { Page.ImageIndex = value; } }
         public Size DisplaySize { get; set; } = new Size(200, 200);
@@ -56,6 +59,16 @@ namespace Crownwood.DotNetMagic.Docking
 
     public class ContentCollection : CollectionWithEvents<Content>
     {
+        internal DockingManager Manager { get; set; }
+
+        /// <summary>Creates a content of the owning docking manager for the control and adds it.</summary>
+        public Content Add(Control control, string title)
+        {
+            Content c = new Content(Manager, control, title);
+            Add(c);
+            return c;
+        }
+
         public Content this[string title] { get { return this.FirstOrDefault(c => c.Title == title); } }
     }
 
@@ -112,6 +125,7 @@ namespace Crownwood.DotNetMagic.Docking
         {
             _container = container;
             Style = style;
+            Contents.Manager = this;
         }
 
         public VisualStyle Style { get; set; }

@@ -101,7 +101,10 @@ namespace qualelia.Server.Archiver
 	{
 		Original,
 		Absolute,
-		Relative
+		Relative,
+		original = Original,
+		absolute = Absolute,
+		relative = Relative
 	}
 	
 	public interface IArchiverLevelConfiguration
