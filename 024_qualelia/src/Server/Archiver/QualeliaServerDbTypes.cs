@@ -101,10 +101,7 @@ namespace qualelia.Server.Archiver
 	{
 		Original,
 		Absolute,
-		Relative,
-		original = Original,
-		absolute = Absolute,
-		relative = Relative
+		Relative
 	}
 	
 	public interface IArchiverLevelConfiguration

@@ -256,9 +256,9 @@ namespace qualelia.Client.Docking
                 return;
                         
             //TIMING
-            this.rbOrigTB.Checked = profile.TimeMode == TimingMode.original;
-            this.rbAbsTB.Checked = profile.TimeMode == TimingMode.absolute;
-            this.rbRelTB.Checked = profile.TimeMode == TimingMode.relative;
+            this.rbOrigTB.Checked = profile.TimeMode == TimingMode.Original;
+            this.rbAbsTB.Checked = profile.TimeMode == TimingMode.Absolute;
+            this.rbRelTB.Checked = profile.TimeMode == TimingMode.Relative;
 
             // Timebase is in 100 ns ticks and the field is in ms, so 10000 ticks per ms; 150000
             // ticks shows as 15.000. The value is clamped to the field's range because setting
@@ -296,11 +296,11 @@ namespace qualelia.Client.Docking
 
             //TIMING
             if(this.rbOrigTB.Checked)
-                profile.TimeMode = TimingMode.original;
+                profile.TimeMode = TimingMode.Original;
             else if(this.rbAbsTB.Checked)
-                profile.TimeMode = TimingMode.absolute;
+                profile.TimeMode = TimingMode.Absolute;
             else if (this.rbRelTB.Checked)
-                profile.TimeMode = TimingMode.relative;
+                profile.TimeMode = TimingMode.Relative;
 
             // ms back to 100 ns ticks: 2.5 ms gives 25000. The cast truncates any fraction.
             profile.Timebase = (int) (Convert.ToDouble(this.spAbsTimebase.Value) * 10000.0);//from ms to 100 ns ticks

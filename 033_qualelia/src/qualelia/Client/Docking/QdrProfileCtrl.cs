@@ -387,9 +387,9 @@ namespace qualelia.Client.Docking
             this.ckLengthBased.Checked = profile.LengthBased;
 
             //TIMING
-            this.rbOrigTB.Checked = profile.TimeMode == TimingMode.original;
-            this.rbAbsTB.Checked = profile.TimeMode == TimingMode.absolute;
-            this.rbRelTB.Checked = profile.TimeMode == TimingMode.relative;
+            this.rbOrigTB.Checked = profile.TimeMode == TimingMode.Original;
+            this.rbAbsTB.Checked = profile.TimeMode == TimingMode.Absolute;
+            this.rbRelTB.Checked = profile.TimeMode == TimingMode.Relative;
 
             this.spAbsTimebase.Value = Math.Min(spAbsTimebase.Maximum, Math.Max(this.spAbsTimebase.Minimum, (decimal)(((double)profile.Timebase) / 10000.0))); //from 100 ns ticks to ms
 
@@ -443,11 +443,11 @@ namespace qualelia.Client.Docking
 
             //TIMING
             if(this.rbOrigTB.Checked)
-                profile.TimeMode = TimingMode.original;
+                profile.TimeMode = TimingMode.Original;
             else if(this.rbAbsTB.Checked)
-                profile.TimeMode = TimingMode.absolute;
+                profile.TimeMode = TimingMode.Absolute;
             else if (this.rbRelTB.Checked)
-                profile.TimeMode = TimingMode.relative;
+                profile.TimeMode = TimingMode.Relative;
             profile.Timebase = (int)(Convert.ToDouble(this.spAbsTimebase.Value) * 10000.0);//from ms to 100 ns ticks
             profile.RelativeTimeFactor = NumericUpDownHelper.GetIntValue(spRelTimebase);
 
