@@ -9,6 +9,7 @@ using qualelia.Utility.Win32;
 using qualelia.Client;
 using qualelia.View.Utility;
 using qualelia.Logging;
+using Profiler = qualelia.Utility.Profiler;
 
 /// <summary>
 /// Dialog that saves the current project on the server and optionally copies the resulting zip to a

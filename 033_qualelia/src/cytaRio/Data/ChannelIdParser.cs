@@ -12,12 +12,12 @@ using qualelia.IoConfiguration;
 
 using cytaRio.Shared.Gui.Data;
 
-using IoConfig=qualelia.IoConfiguration.CIoConfig;
-using Module=qualelia.IoConfiguration.CModule;
-using Group=qualelia.IoConfiguration.CGroup;
 
 namespace cytaRio.Data
 {
+using IoConfig=qualelia.IoConfiguration.CIoConfig;
+using Module=qualelia.IoConfiguration.CModule;
+using Group=qualelia.IoConfiguration.CGroup;
     /// <summary>
     /// Enables Probe to interpret a Spy channel id.
     /// </summary>
@@ -236,7 +236,7 @@ namespace cytaRio.Data
 
                 default: // assume standard signal
                     qualelia.SignalId sigId = new qualelia.SignalId();
-                    if (PdaId.ParseSignalId(id, ref sigId) == true)
+                    if (PdaId.ParseSignalId(id, out sigId) == true)
                     {
                         // Unlike the module cases above, a module found here returns its name even
                         // when that name is empty or null.

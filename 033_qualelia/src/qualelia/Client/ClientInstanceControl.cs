@@ -23,6 +23,7 @@ using qualelia.View.Utility;
 using DialogResult = System.Windows.Forms.DialogResult;
 using Level = qualelia.Logging.Level;
 using MessageBox = System.Windows.Forms.MessageBox;
+using Profiler = qualelia.Utility.Profiler;
 
 namespace qualelia.Client
 {

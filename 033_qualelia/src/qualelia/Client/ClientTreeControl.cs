@@ -2,6 +2,7 @@ namespace qualelia.Client
 {
     using Crownwood.DotNetMagic.Common;
     using Crownwood.DotNetMagic.Controls;
+    using VisualStyle = Crownwood.DotNetMagic.Common.VisualStyle;
     using qualelia;
     using qualelia.IoConfiguration;
     using qualelia.Utility;

@@ -40,7 +40,7 @@ internal class ChannelDataWriter : IChannelDataWriter
 	public float GetCurrentValue(string id)
 	{
 		SignalId s = default;
-		if (PdaId.ParseSignalId(id, ref s))
+		if (PdaId.ParseSignalId(id, out s))
 		{
 			try
 			{
@@ -65,7 +65,7 @@ internal class ChannelDataWriter : IChannelDataWriter
 	public void FlipDigitalChannel(string id)
 	{
 		SignalId s = default;
-		if (PdaId.ParseSignalId(id, ref s))
+		if (PdaId.ParseSignalId(id, out s))
 		{
 			lock (_lock)
 			{
@@ -83,7 +83,7 @@ internal class ChannelDataWriter : IChannelDataWriter
 	public void WriteChannelValue(string id, float value)
 	{
 		SignalId s = default;
-		if (PdaId.ParseSignalId(id, ref s))
+		if (PdaId.ParseSignalId(id, out s))
 		{
 			lock (_lock)
 			{
@@ -99,7 +99,7 @@ internal class ChannelDataWriter : IChannelDataWriter
 	public void WriteTextChannelValue(string id, string value)
 	{
 		SignalId s = default;
-		if (PdaId.ParseSignalId(id, ref s))
+		if (PdaId.ParseSignalId(id, out s))
 		{
 			lock (_lock)
 			{

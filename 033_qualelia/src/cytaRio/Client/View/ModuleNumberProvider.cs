@@ -32,7 +32,7 @@ public class ModuleNumberProvider : IModuleNumberProvider
 			return mod;
 		}
 		SignalId sigid = default;
-		if (PdaId.ParseSignalId(id, ref sigid))
+		if (PdaId.ParseSignalId(id, out sigid))
 		{
 			return (int)sigid.ModuleNr;
 		}
