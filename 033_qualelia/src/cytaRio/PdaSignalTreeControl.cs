@@ -49,20 +49,20 @@ namespace cytaRio
       SaveSettingsToRegistry = true;
       // PdaTreeMode is assigned before the filter and HD values are read; the stored int is cast
       // without range checking, so an unknown value reaches the enum unchanged.
-      PdaTreeMode = (SignalTreeMode)qualelia.Utility.Profiler.ReadProfileInt("Views", "Pda_SignalTreeMode", (int)PdaTreeMode);
+      PdaTreeMode = (SignalTreeMode)global::qualelia.Utility.Profiler.ReadProfileInt("Views", "Pda_SignalTreeMode", (int)PdaTreeMode);
 
       // Only the ShowInvalidSignals bit is taken from the profile; every other bit of _pdaFilter
       // keeps its default.
       bool invalid = _pdaFilter.HasFlag(SignalTreeFilter.Invalid);
-      invalid = qualelia.Utility.Profiler.ReadProfileBool("Views", "Pda_ShowInvalidSignals", invalid);
+      invalid = global::qualelia.Utility.Profiler.ReadProfileBool("Views", "Pda_ShowInvalidSignals", invalid);
       if (invalid)
         _pdaFilter |= SignalTreeFilter.Invalid;
       else
         _pdaFilter &= ~SignalTreeFilter.Invalid;
 
-      _hdTreeMode = (HdTreeMode)qualelia.Utility.Profiler.ReadProfileInt("Views", "Hd_SignalTreeMode", (int)_hdTreeMode);
-      _hdFilter = (HdTreeWriteFilter)qualelia.Utility.Profiler.ReadProfileInt("Views", "Hd_SignalTreeFilter", (int)_hdFilter);
-      _hdShowSubSignals = qualelia.Utility.Profiler.ReadProfileBool("Views", "Hd_ShowSubSignals", _hdShowSubSignals);
+      _hdTreeMode = (HdTreeMode)global::qualelia.Utility.Profiler.ReadProfileInt("Views", "Hd_SignalTreeMode", (int)_hdTreeMode);
+      _hdFilter = (HdTreeWriteFilter)global::qualelia.Utility.Profiler.ReadProfileInt("Views", "Hd_SignalTreeFilter", (int)_hdFilter);
+      _hdShowSubSignals = global::qualelia.Utility.Profiler.ReadProfileBool("Views", "Hd_ShowSubSignals", _hdShowSubSignals);
     }
 
     /// <summary>
@@ -109,11 +109,11 @@ namespace cytaRio
       if (!_saveSettingsToRegistry)
         return;
 
-      qualelia.Utility.Profiler.WriteProfileInt("Views", "Pda_SignalTreeMode", (int)PdaTreeMode);
-      qualelia.Utility.Profiler.WriteProfileBool("Views", "Pda_ShowInvalidSignals", _pdaFilter.HasFlag(SignalTreeFilter.Invalid));
-      qualelia.Utility.Profiler.WriteProfileInt("Views", "Hd_SignalTreeMode", (int)_hdTreeMode);
-      qualelia.Utility.Profiler.WriteProfileInt("Views", "Hd_SignalTreeFilter", (int)_hdFilter);
-      qualelia.Utility.Profiler.WriteProfileBool("Views", "Hd_ShowSubSignals", _hdShowSubSignals);
+      global::qualelia.Utility.Profiler.WriteProfileInt("Views", "Pda_SignalTreeMode", (int)PdaTreeMode);
+      global::qualelia.Utility.Profiler.WriteProfileBool("Views", "Pda_ShowInvalidSignals", _pdaFilter.HasFlag(SignalTreeFilter.Invalid));
+      global::qualelia.Utility.Profiler.WriteProfileInt("Views", "Hd_SignalTreeMode", (int)_hdTreeMode);
+      global::qualelia.Utility.Profiler.WriteProfileInt("Views", "Hd_SignalTreeFilter", (int)_hdFilter);
+      global::qualelia.Utility.Profiler.WriteProfileBool("Views", "Hd_ShowSubSignals", _hdShowSubSignals);
     }
 
     #endregion Constructors
@@ -140,7 +140,7 @@ namespace cytaRio
     /// </summary>
     protected override void OnTreeDragBeginData(object dragObj, object dragData)
     {
-      qualelia.View.Utility.DragImage dragImage = dragData as qualelia.View.Utility.DragImage;
+      global::qualelia.View.Utility.DragImage dragImage = dragData as global::qualelia.View.Utility.DragImage;
       if (dragImage == null)
         return;
 

@@ -20,7 +20,7 @@ namespace cytaRio
 	/// false, 0) instead of throwing. Event subscriptions are kept on owner, not on the remote
 	/// side.
 	/// </summary>
-	class ArchiverProxy : IArchiver, qualelia.IArchiverXml, qualelia.IArchiverCompressedXml
+	class ArchiverProxy : IArchiver, global::qualelia.IArchiverXml, global::qualelia.IArchiverCompressedXml
 	{
 		protected static readonly TimeSpan valTimeout = TimeSpan.FromMinutes(15);
 
@@ -115,7 +115,7 @@ namespace cytaRio
 				owner.OnPdaArchiverConfigChanged -= handler.OnArchiverConfigChanged;
 		}
 
-		public qualelia.Server.Archiver.ArchStatus ArchiverStatus
+		public global::qualelia.Server.Archiver.ArchStatus ArchiverStatus
 		{
 			get
 			{
@@ -133,7 +133,7 @@ namespace cytaRio
 			}
 		}
 
-		public bool SetNewArchiverConfiguration(ref qualelia.Server.Archiver.ArchiverConfiguration config, IValidateCallback status_handler)
+		public bool SetNewArchiverConfiguration(ref global::qualelia.Server.Archiver.ArchiverConfiguration config, IValidateCallback status_handler)
 		{
 			try
 			{
@@ -162,7 +162,7 @@ namespace cytaRio
 			return false;
 		}
 
-		public bool ValidateArchiverConfiguration(ref qualelia.Server.Archiver.ArchiverConfiguration config, IValidateCallback status_handler)
+		public bool ValidateArchiverConfiguration(ref global::qualelia.Server.Archiver.ArchiverConfiguration config, IValidateCallback status_handler)
 		{
 			try
 			{
@@ -416,7 +416,7 @@ namespace cytaRio
 			}
 		}
 
-		public object DoCommandEx(qualelia.ArchiverDiagCommandType type, object data)
+		public object DoCommandEx(global::qualelia.ArchiverDiagCommandType type, object data)
 		{
 			try
 			{
@@ -435,7 +435,7 @@ namespace cytaRio
 			return null;
 		}
 
-		public qualelia.IArchiverDiagnoseProvider CreateDiagnoseProvider()
+		public global::qualelia.IArchiverDiagnoseProvider CreateDiagnoseProvider()
 		{
 			// Cached: repeated calls return the same provider until Release or
 			// DeleteDiagnoseProvider clears it.

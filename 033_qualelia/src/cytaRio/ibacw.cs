@@ -19,7 +19,7 @@ namespace cytaRio
     {
         private ClientInstanceControl clientControl;
         private Dictionary<Guid, List<ibacy>> tabbedLayouts;
-        public qualelia.Client.View.ILayoutTree GetLayoutTree()  // IViewLayoutManager
+        public global::qualelia.Client.View.ILayoutTree GetLayoutTree()  // IViewLayoutManager
         {
             RebuildTabbedLayouts();
             ibacz tree = new ibacz(clientControl, tabbedLayouts);

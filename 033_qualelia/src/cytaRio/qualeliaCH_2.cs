@@ -552,7 +552,7 @@ namespace cytaRio
         #region References management
         public IChannelInfo[] AddReferences(string[] ids)
         {
-            qualelia.Client.Data.IChannelInfo2[] items;
+            global::qualelia.Client.Data.IChannelInfo2[] items;
 
             AddReferencesEx(ids, out items);
 
@@ -628,7 +628,7 @@ namespace cytaRio
         /// <summary>
         /// infos keeps the order of ids even when the ids go to different handlers.
         /// </summary>
-        public void AddReferencesEx(string[] ids, out qualelia.Client.Data.IChannelInfo2[] infos)
+        public void AddReferencesEx(string[] ids, out global::qualelia.Client.Data.IChannelInfo2[] infos)
         {
             // Returns an empty array before reading ids[0].
             if (ids.Length == 0)

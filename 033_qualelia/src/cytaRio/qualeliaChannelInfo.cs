@@ -32,7 +32,7 @@ namespace cytaRio
             get { return m_id; }
         }
 
-        public qualelia.Client.Data.IChannel Channel
+        public global::qualelia.Client.Data.IChannel Channel
         {
             get { return null; }
         }
@@ -44,7 +44,7 @@ namespace cytaRio
             set { }
         }
 
-        public qualelia.Client.Data.IChannelData Data
+        public global::qualelia.Client.Data.IChannelData Data
         {
             get { return null; }
         }
@@ -335,9 +335,9 @@ namespace cytaRio
         protected HdChannel m_channel;
         protected object m_data;
         protected bool m_bValid;
-        protected qualelia.HD.Client.Interfaces.IHdTimeSynchronizer m_ts;
+        protected global::qualelia.HD.Client.Interfaces.IHdTimeSynchronizer m_ts;
 
-        public HdChannelInfo(string id, qualelia.HD.Client.Interfaces.IHdTimeSynchronizer ts)
+        public HdChannelInfo(string id, global::qualelia.HD.Client.Interfaces.IHdTimeSynchronizer ts)
         {
             m_id = id;
             m_ts = ts;
@@ -349,7 +349,7 @@ namespace cytaRio
             get { return m_id; }
         }
 
-        public qualelia.Client.Data.IChannel Channel
+        public global::qualelia.Client.Data.IChannel Channel
         {
             get { return m_channel; }
         }
@@ -379,12 +379,12 @@ namespace cytaRio
             }
         }
 
-        public virtual qualelia.Client.Data.IChannelData Data
+        public virtual global::qualelia.Client.Data.IChannelData Data
         {
-            get { return m_data as qualelia.Client.Data.IChannelData; }            
+            get { return m_data as global::qualelia.Client.Data.IChannelData; }            
         }
 
-        public virtual qualelia.Client.Data.IChannelData CloneData()
+        public virtual global::qualelia.Client.Data.IChannelData CloneData()
         {
             var cloneable = m_data as ICloneable;
             if (cloneable == null)
@@ -392,7 +392,7 @@ namespace cytaRio
                 return null;
             }
 
-            return cloneable.Clone() as qualelia.Client.Data.IChannelData;
+            return cloneable.Clone() as global::qualelia.Client.Data.IChannelData;
         }
 
         public int ProviderId
@@ -413,7 +413,7 @@ namespace cytaRio
                 }
                 else
                 {
-                    return IdHelper.GetBaseType(m_id) == qualelia.Client.Data.ChannelType.text;
+                    return IdHelper.GetBaseType(m_id) == global::qualelia.Client.Data.ChannelType.text;
                 }
             }
         }
@@ -426,7 +426,7 @@ namespace cytaRio
             }
         }
 
-        public qualelia.Client.Data.ITextChannelData GetTextData()
+        public global::qualelia.Client.Data.ITextChannelData GetTextData()
         {
             return m_data as ITextChannelData;                       
         }
@@ -439,7 +439,7 @@ namespace cytaRio
                 return null;
             }
 
-            return cloneable.Clone() as qualelia.Client.Data.ITextChannelData;            
+            return cloneable.Clone() as global::qualelia.Client.Data.ITextChannelData;            
         }
 
         
@@ -457,7 +457,7 @@ namespace cytaRio
         /// Resets the flag and the buffer; only Init, run by RefreshChannel or a load, makes the
         /// channel valid again.
         /// </summary>
-        public virtual void InitChannel(qualelia.HD.Client.Interfaces.IHdChannel hdChannel)
+        public virtual void InitChannel(global::qualelia.HD.Client.Interfaces.IHdChannel hdChannel)
         {
             m_bValid = false;
             m_data = null;
@@ -476,7 +476,7 @@ namespace cytaRio
         /// Refreshes channel, keeping valid property, just refreshes channel and syncs
         /// </summary>
         /// <param name="hdChannel"></param>
-        public virtual void RefreshChannel(qualelia.HD.Client.Interfaces.IHdChannel hdChannel)
+        public virtual void RefreshChannel(global::qualelia.HD.Client.Interfaces.IHdChannel hdChannel)
         {
             // Unlike InitChannel, a non-null channel keeps the existing buffer when Init finds its
             // type still fits.
@@ -525,7 +525,7 @@ namespace cytaRio
             {
                 // Event channels of type qualelia_evm store float points; other event channels store
                 // text.
-                if (qualelia.HD.Client.HdId.GetType(m_id) == qualelia.HD.Client.HdIdType.qualelia_evm)
+                if (global::qualelia.HD.Client.HdId.GetType(m_id) == global::qualelia.HD.Client.HdIdType.qualelia_evm)
                 {
                     if (m_data == null || !(m_data is qualeliaCH_Float))
                     {
@@ -550,7 +550,7 @@ namespace cytaRio
         /// <summary>
         /// Refreshes id to correspond with new version of channel (for example after initialization)
         /// </summary>
-        protected virtual void InitData(qualelia.HD.Client.Interfaces.IHdChannel hdChannel)
+        protected virtual void InitData(global::qualelia.HD.Client.Interfaces.IHdChannel hdChannel)
         {
             if (hdChannel != null)
             {
@@ -561,7 +561,7 @@ namespace cytaRio
         /// <summary>
         /// Without a channel the callback still runs at once, with a null channel and LastX -1.
         /// </summary>
-        public virtual void LoadData(qualelia.Client.Data.TimeRange newRange, bool withMarks, Action<PlaybackDataLoadResult> result)
+        public virtual void LoadData(global::qualelia.Client.Data.TimeRange newRange, bool withMarks, Action<PlaybackDataLoadResult> result)
         {
             if (m_channel != null)
             {
@@ -610,7 +610,7 @@ namespace cytaRio
                         // Each record is a leading 1 followed by the value bytes; for a digital
                         // sample the value byte is 192 for true and 64 for false.
                         data[0] = 1;
-                        qualelia.TimeRange itRange = new qualelia.TimeRange();
+                        global::qualelia.TimeRange itRange = new global::qualelia.TimeRange();
                         // Each sample covers the span up to the next sample's X, so Next must run
                         // before End is read.
                         while (iterator.X < iterator.XStop && !iterator.IsEob())
@@ -627,7 +627,7 @@ namespace cytaRio
                     {
                         var data = new byte[1 + sizeof(float)];
                         data[0] = 1;
-                        qualelia.TimeRange itRange = new qualelia.TimeRange();
+                        global::qualelia.TimeRange itRange = new global::qualelia.TimeRange();
                         while (iterator.X < iterator.XStop && !iterator.IsEob())
                         {
                             itRange.Begin = iterator.X;
@@ -699,18 +699,18 @@ namespace cytaRio
 
         protected bool m_isMda;
 
-        public HdEventChannelInfo(string id, qualelia.HD.Client.Interfaces.IHdTimeSynchronizer ts)
+        public HdEventChannelInfo(string id, global::qualelia.HD.Client.Interfaces.IHdTimeSynchronizer ts)
             :base(id, ts) // for channels where no eventField is given, id is event column id
         {
             // The id is assigned again after the base constructor, and the field name and type are
             // taken from it.
             m_id = id;
             //get event field name and type from id            
-            m_eventField = qualelia.HD.Client.HdId.GetEventFieldName(id);
-            m_isMda = qualelia.HD.Client.HdId.GetType(id) == qualelia.HD.Client.HdIdType.qualelia_evm;
+            m_eventField = global::qualelia.HD.Client.HdId.GetEventFieldName(id);
+            m_isMda = global::qualelia.HD.Client.HdId.GetType(id) == global::qualelia.HD.Client.HdIdType.qualelia_evm;
         }
 
-        protected override void InitData(qualelia.HD.Client.Interfaces.IHdChannel hdChannel)
+        protected override void InitData(global::qualelia.HD.Client.Interfaces.IHdChannel hdChannel)
         {
             if (hdChannel != null)
             {
@@ -718,9 +718,9 @@ namespace cytaRio
                 // given.
                 if (m_eventField != "")
                 {
-                    m_id = qualelia.HD.Client.HdId.GetEventFieldId(qualelia.HD.Client.HdId.GetServerName(hdChannel.Id),
-                        qualelia.HD.Client.HdId.GetStoreName(hdChannel.Id),
-                        qualelia.HD.Client.HdId.GetSubId(hdChannel.Id), m_isMda, m_eventField);
+                    m_id = global::qualelia.HD.Client.HdId.GetEventFieldId(global::qualelia.HD.Client.HdId.GetServerName(hdChannel.Id),
+                        global::qualelia.HD.Client.HdId.GetStoreName(hdChannel.Id),
+                        global::qualelia.HD.Client.HdId.GetSubId(hdChannel.Id), m_isMda, m_eventField);
                 }
                 else
                 {
@@ -755,7 +755,7 @@ namespace cytaRio
                 qualeliaTextChannelPDA text = m_data as qualeliaTextChannelPDA;
                 // The event iterator is used only when a field name is set; a null result there
                 // throws.
-                qualelia.HD.Client.Interfaces.IHdEventIterator eventIterator = iterator as qualelia.HD.Client.Interfaces.IHdEventIterator;
+                global::qualelia.HD.Client.Interfaces.IHdEventIterator eventIterator = iterator as global::qualelia.HD.Client.Interfaces.IHdEventIterator;
                 if (text != null)
                 {
                     long index = text.XLastAdded;

@@ -15,9 +15,9 @@ using cytaRio.Shared.Gui.Data;
 
 namespace cytaRio.Data
 {
-using IoConfig=qualelia.IoConfiguration.CIoConfig;
-using Module=qualelia.IoConfiguration.CModule;
-using Group=qualelia.IoConfiguration.CGroup;
+using IoConfig=global::qualelia.IoConfiguration.CIoConfig;
+using Module=global::qualelia.IoConfiguration.CModule;
+using Group=global::qualelia.IoConfiguration.CGroup;
     /// <summary>
     /// Enables Probe to interpret a Spy channel id.
     /// </summary>
@@ -123,7 +123,7 @@ using Group=qualelia.IoConfiguration.CGroup;
                             return inspectraModule.Name;
 
                         // Fallback when no module has this number or the module has no name.
-                        return qualelia.Client.Properties.Resources.ibaba + " " + inspectraNr.ToString();
+                        return global::qualelia.Client.Properties.Resources.ibaba + " " + inspectraNr.ToString();
 
                     case ChannelType.Pqu:
                         int pquNr;
@@ -235,7 +235,7 @@ using Group=qualelia.IoConfiguration.CGroup;
                     break;
 
                 default: // assume standard signal
-                    qualelia.SignalId sigId = new qualelia.SignalId();
+                    global::qualelia.SignalId sigId = new global::qualelia.SignalId();
                     if (PdaId.ParseSignalId(id, out sigId) == true)
                     {
                         // Unlike the module cases above, a module found here returns its name even

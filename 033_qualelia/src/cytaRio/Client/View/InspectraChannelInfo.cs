@@ -157,7 +157,7 @@ internal partial class InspectraChannelInfo : IChannelInfo, IInspectraChannelInf
 		{
 			if (PdaId.ParseInspectraId(_id, out var modnr))
 			{
-				return qualelia.Client.ClientResources.ibaix + " " + modnr;
+				return global::qualelia.Client.ClientResources.ibaix + " " + modnr;
 			}
 			return "-";
 		}
