@@ -36,7 +36,7 @@ namespace cytaRio
             // null when no layout is open.
             if (nestedPath == "OWN")
             {
-                ibaay ownLayout = clientControl.ibaa.ibaa;
+                ibaay ownLayout = clientControl.LayoutController.SelectedLayout;
                 if (ownLayout == null) return null;
                 return new Dictionary<Guid, string> { { ownLayout.Guid, ownLayout.Name } };
             }
@@ -51,7 +51,7 @@ namespace cytaRio
             // empty string splits into one empty part, which fails to parse and is skipped.
             if (nestedPath != null)
                 pathParts = nestedPath.Split(new char[] { '+' });
-            IViewContainer container = clientControl.ibaa;
+            IViewContainer container = clientControl.ViewContainer;
             ibacx layoutView = null;
             for (int i = 0; i < pathParts.Length; i++)
             {
@@ -67,13 +67,13 @@ namespace cytaRio
                     layoutView = contained.View as ibacx;
                 }
                 if (layoutView != null)
-                    excluded.Add(layoutView.ibaa);
+                    excluded.Add(layoutView.LayoutGuid);
                 // The walk stops once a path element is not itself a container, because nothing
                 // deeper can be resolved.
                 if (container == null)
                     break;
             }
-            excluded.Add(clientControl.ibaa.ibaa.ibaa);
+            excluded.Add(clientControl.LayoutController.SelectedLayout.Guid);
             Dictionary<Guid, string> result = new Dictionary<Guid, string>();
             // Reset after each candidate; within one candidate, a false from the tab check ends
             // the reference loop early.
@@ -96,7 +96,7 @@ namespace cytaRio
                     }
                     if (selectable)
                     {
-                        ibaay layout = clientControl.ibaa.ibaa.Find(delegate(ibaay candidate) { return candidate.ibaa == entry.Key; });
+                        ibaay layout = clientControl.LayoutController.Layouts.Find(delegate(ibaay candidate) { return candidate.Guid == entry.Key; });
                         // Entries in the nesting map that have no matching saved layout are
                         // dropped.
                         if (layout == null)
@@ -116,7 +116,7 @@ namespace cytaRio
             HashSet<Guid> openLayouts = new HashSet<Guid>();
             // The walk fills openLayouts with every layout open anywhere in the view tree. It also
             // fills result with the children of the container whose GUID is containerGuid.
-            CollectEditableLayouts(clientControl.ibaa, openLayouts, containerGuid, result);
+            CollectEditableLayouts(clientControl.ViewContainer, openLayouts, containerGuid, result);
             foreach (Guid layoutGuid in layoutGuids)
             {
                 List<ibacy> tabbed;
@@ -134,14 +134,14 @@ namespace cytaRio
         }
         public IView LoadLayout(Guid layoutGuid, Guid viewGuid)  // IViewLayoutManager
         {
-            return LoadLayout(layoutGuid, viewGuid, clientControl.ibaa, true);
+            return LoadLayout(layoutGuid, viewGuid, clientControl.Services, true);
         }
         public IView LoadLayout(Guid layoutGuid, Guid viewGuid, IViewHost3 host, bool option)  // IViewLayoutManager
         {
             // An empty GUID never loads; null is returned.
             if (layoutGuid == Guid.Empty) return null;
-            List<ibaay> layouts = clientControl.ibaa.ibaa;
-            ibaay currentLayout = clientControl.ibaa.ibaa;
+            List<ibaay> layouts = clientControl.LayoutController.Layouts;
+            ibaay currentLayout = clientControl.LayoutController.SelectedLayout;
             ibaay layout = null;
             foreach (ibaay candidate in layouts)
             {
@@ -163,13 +163,13 @@ namespace cytaRio
                 handleQuota = Convert.ToInt32(windowsKey.GetValue("USERProcessHandleQuota", 10000));
             // Refuses to load once the handle count is within 1000 of the quota, so a large layout
             // cannot push the process past its limit. With the default quota, the limit is 9000.
-            if (ibacx.ibaq() > handleQuota - 1000)
+            if (ibacx.GetGuiResourceCount() > handleQuota - 1000)
             {
                 throw new Exception(ibalm.ibaa("NotEnoughResources"));
             }
             // The state returned here is restored after loading, on both success and failure,
             // because any exception is caught below.
-            bool restore = clientControl.ibaa.ibaa();
+            bool restore = clientControl.DriverInterface.ibaa();
             try
             {
                 if (layout.OnlyAddSigRefWhenVisible)
@@ -180,9 +180,9 @@ namespace cytaRio
                     layout.GetReferences(references, true);
                     if (references.Count > 0)
                     {
-                        clientControl.ibaa.bdc();
-                        clientControl.ibaa.AddReferences(references.ToArray());
-                        clientControl.ibaa.ibaa();
+                        clientControl.DriverInterface.bdc();
+                        clientControl.DriverInterface.AddReferences(references.ToArray());
+                        clientControl.DriverInterface.ibaa();
                     }
                 }
                 XmlTextReader reader = new XmlTextReader(layout.XmlData, XmlNodeType.Element,
@@ -196,20 +196,20 @@ namespace cytaRio
                 // children for TabbedGroups.
                 reader.Read();
                 if (reader.ReadToNextSibling("TabbedGroups"))
-                    view.ibab(reader);
-                else view.ibaa();
-                view.aby = layout;
+                    view.LoadLayout(reader);
+                else view.ClearLayout();
+                view.LayoutData = layout;
             }
             catch (System.Exception)
             {
                 view = null;
             }
-            if (restore) clientControl.ibaa.bdc();
+            if (restore) clientControl.DriverInterface.bdc();
             return view;
         }
         public void RefreshLayout()  // IViewLayoutManager
         {
-            RefreshNestedLayouts(clientControl.ibaa);
+            RefreshNestedLayouts(clientControl.ViewContainer);
         }
         private void RefreshNestedLayouts(IViewContainer container)
         {
@@ -225,7 +225,7 @@ namespace cytaRio
         }
         public void SaveCurrentSubLayouts()
         {
-            SaveNestedLayouts(clientControl.ibaa);
+            SaveNestedLayouts(clientControl.ViewContainer);
         }
         public void GetNestedLayoutPath(string nestedPath, out string layoutGuid, out string fullPath)
         {
@@ -235,8 +235,8 @@ namespace cytaRio
             // Trailing '+' separators are trimmed so that the path does not end in an empty part.
             // The same trimmed text is used to build fullPath.
             string[] pathParts = nestedPath.TrimEnd(new char[] { '+' }).Split(new char[] { '+' });
-            Guid rootLayoutGuid = clientControl.ibaa.ibaa.ibaa;
-            IViewContainer container = clientControl.ibaa;
+            Guid rootLayoutGuid = clientControl.LayoutController.SelectedLayout.Guid;
+            IViewContainer container = clientControl.ViewContainer;
             ContainedView contained = null;
             for (int i = 0; i < pathParts.Length; i++)
             {
@@ -257,7 +257,7 @@ namespace cytaRio
                 ibacx layoutView = contained.View as ibacx;
                 if (layoutView != null)
                 {
-                    layoutGuid = layoutView.ibaa.ToString();
+                    layoutGuid = layoutView.LayoutGuid.ToString();
                     fullPath = rootLayoutGuid.ToString() + "+" + nestedPath.TrimEnd(new char[] { '+' });
                 }
             }
@@ -275,7 +275,7 @@ namespace cytaRio
             {
                 ibacx layoutView = contained.View as ibacx;
                 if (layoutView != null)
-                    openLayouts.Add(layoutView.ibaa);
+                    openLayouts.Add(layoutView.LayoutGuid);
                 IViewContainer childContainer = contained.View as IViewContainer;
                 if (childContainer != null)
                 {
@@ -298,8 +298,8 @@ namespace cytaRio
                             ibacx childLayoutView = child.View as ibacx;
                             // The first occurrence of a layout wins when the same layout appears
                             // in several tabs.
-                            if (childLayoutView != null && !editable.ContainsKey(childLayoutView.ibaa))
-                                editable.Add(childLayoutView.ibaa, childLayouts);
+                            if (childLayoutView != null && !editable.ContainsKey(childLayoutView.LayoutGuid))
+                                editable.Add(childLayoutView.LayoutGuid, childLayouts);
                         }
                     }
                 }
@@ -346,10 +346,10 @@ namespace cytaRio
             // saved XML of the other layouts, then the live nested views, which override the saved
             // data.
             tabbedLayouts.Clear();
-            List<ibaay> layouts = clientControl.ibaa.ibaa;
-            ibaay currentLayout = clientControl.ibaa.ibaa;
+            List<ibaay> layouts = clientControl.LayoutController.Layouts;
+            ibaay currentLayout = clientControl.LayoutController.SelectedLayout;
             List<ibacy> currentTabbed = new List<ibacy>();
-            foreach (ContainedView plrView in clientControl.ibaa.GetContainedViews("PLR view"))
+            foreach (ContainedView plrView in clientControl.ViewContainer.GetContainedViews("PLR view"))
             {
                 // Assumes every "PLR view" is a container and that every TabbedLayouts view's main
                 // control is a DotNetMagic TabControl; otherwise this throws.
@@ -415,7 +415,7 @@ namespace cytaRio
                 }
             }
             Dictionary<Guid, List<ibacy>> openTabbed = new Dictionary<Guid, List<ibacy>>();
-            CollectOpenTabbedLayouts(currentLayout.Guid, clientControl.ibaa, openTabbed);
+            CollectOpenTabbedLayouts(currentLayout.Guid, clientControl.ViewContainer, openTabbed);
             foreach (KeyValuePair<Guid, List<ibacy>> entry in openTabbed)
             {
                 // Views that are open now replace the saved XML data, because they may hold
@@ -469,10 +469,10 @@ namespace cytaRio
                                 {
                                     // Add throws if two tab views share a GUID within one tab
                                     // container.
-                                    tabs.Add(tabView.Guid, layoutView.ibaa);
+                                    tabs.Add(tabView.Guid, layoutView.LayoutGuid);
                                     IViewContainer nestedContainer = tabView.View as IViewContainer;
                                     if (nestedContainer != null)
-                                        CollectOpenTabbedLayouts(layoutView.ibaa, nestedContainer, result);
+                                        CollectOpenTabbedLayouts(layoutView.LayoutGuid, nestedContainer, result);
                                 }
                             }
                             tabbedList.Add(new ibacy(tabbedGuid, tabbedName, plrGuid, plrName, tabs));

@@ -53,7 +53,7 @@ internal class ibacz : ILayoutTree
     private string LayoutName(Guid layoutGuid)
     {
         // The client's saved layouts, as cytaRio/ibacw.cs reaches them.
-        ibaay layout = clientControl.ibaa.ibaa.Find(delegate (ibaay candidate) { return candidate.Guid == layoutGuid; });
+        ibaay layout = clientControl.LayoutController.Layouts.Find(delegate (ibaay candidate) { return candidate.Guid == layoutGuid; });
         return layout != null ? layout.Name : layoutGuid.ToString();
     }
 

@@ -88,7 +88,7 @@ using Group=global::qualelia.IoConfiguration.CGroup;
                 // reaches the Spy parsing below.
                 if (client.ibaa != null)
                 {
-                    displayName = client.ibaa.GetDisplayName(id, HdSignalNamePermissions.Name, HdSignalNamePermissions.Name, true);
+                    displayName = client.DriverInterface.GetDisplayName(id, HdSignalNamePermissions.Name, HdSignalNamePermissions.Name, true);
                 }
 
                 // An empty name from the history connection counts as missing, like null.
@@ -194,7 +194,7 @@ using Group=global::qualelia.IoConfiguration.CGroup;
             {
                 // For an HD id this branch is only taken when a history connection exists;
                 // otherwise the id is parsed as a Spy id below.
-                return client.ibaa.GetModuleName(id);
+                return client.DriverInterface.GetModuleName(id);
             }
 
             ChannelType channelType = PdaId.GetType(id);

@@ -233,7 +233,7 @@ namespace qualelia.Client
 			if (viewdef == "DigiMeter" || viewdef == "TextDigiMeter")
 			{
 				ibabr();
-				ibaa.AddViews(viewdef, new string[] { "" });
+				ih.AddViews(viewdef, new string[] { "" });
 				return;
 			}
 

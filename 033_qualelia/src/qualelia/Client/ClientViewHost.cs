@@ -40,14 +40,14 @@ namespace qualelia.Client
             // The entry may hold null; GetService then returns null for IHdReader just as if it
             // were not registered.
             services.Add(typeof(IHdReader).ToString(), clientInstance.ibaa as IHdReader); // NOTE: can be null if the HDServer is not present.
-            services.Add(typeof(IViewCommander).ToString(), new ibacu(clientInstance.ibaa));
+            services.Add(typeof(IViewCommander).ToString(), new ibacu(clientInstance.ViewContainer));
             services.Add(typeof(IShortcutManager).ToString(), clientInstance.ibaa);
             services.Add(typeof(IInspectraInfoProvider).ToString(), new ibaey(clientInstance));
             services.Add(typeof(ILayoutFileBackupSaving).ToString(), clientInstance.ibaa);
             services.Add(typeof(ILayoutFileBackupStorage).ToString(), new ibadg(clientInstance.ibaa));
             services.Add(typeof(IViewLayoutManager).ToString(), new ibacw(clientInstance));
             services.Add(typeof(IUserInfoProvider).ToString(), new ibacr(clientInstance));
-            services.Add(typeof(IJoystickManager).ToString(), new JoystickViewManager(clientInstance.ibaa));
+            services.Add(typeof(IJoystickManager).ToString(), new JoystickViewManager(clientInstance.ViewContainer));
             services.Add(typeof(IModuleNumberProvider).ToString(), new ibaeu(clientInstance));
             services.Add(typeof(IModuleIdProvider).ToString(), new ibaev(clientInstance));
             services.Add(typeof(IModuleChannelsProvider).ToString(), new ibaew(clientInstance));
@@ -214,8 +214,8 @@ namespace qualelia.Client
                 if (!ReferencesBlocked && _parent.ibaa != null)
                 {
                     if (_parent.ibaa != null)
-                        _parent.ibaa.ibaaz();
-                    _parent.ibaa.RemoveReferences(ids);
+                        _parent.DriverInterface.ibaaz();
+                    _parent.DriverInterface.RemoveReferences(ids);
                 }
             }
 
@@ -242,14 +242,14 @@ namespace qualelia.Client
                 }
 
                 if (_parent.ibaa != null)
-                    _parent.ibaa.ibaaz();
-                _parent.ibaa.AddReferencesEx(ids, out infos);
+                    _parent.DriverInterface.ibaaz();
+                _parent.DriverInterface.AddReferencesEx(ids, out infos);
             }
 
             public TimeRange SystemToSample(TimeRange range)
             {
                 if (_parent.ibaa != null)
-                    return _parent.ibaa.SystemToSample(range);
+                    return _parent.DriverInterface.SystemToSample(range);
                 // Without a connection, times pass through unchanged, so sample time and system
                 // time are treated as the same.
                 return range;
@@ -258,49 +258,49 @@ namespace qualelia.Client
             public long SystemToSample(long time)
             {
                 if (_parent.ibaa != null)
-                    return _parent.ibaa.SystemToSample(time);
+                    return _parent.DriverInterface.SystemToSample(time);
                 return time;
             }
 
             public TimeRange SampleToSystem(TimeRange range)
             {
                 if (_parent.ibaa != null)
-                    return _parent.ibaa.SampleToSystem(range);
+                    return _parent.DriverInterface.SampleToSystem(range);
                 return range;
             }
 
             public long SampleToSystem(long time)
             {
                 if (_parent.ibaa != null)
-                    return _parent.ibaa.SampleToSystem(time);
+                    return _parent.DriverInterface.SampleToSystem(time);
                 return time;
             }
 
             public TimeRange SystemToSample(TimeRange range, int timebase)
             {
                 if (_parent.ibaa != null)
-                    return _parent.ibaa.SystemToSample(range, timebase);
+                    return _parent.DriverInterface.SystemToSample(range, timebase);
                 return range;
             }
 
             public long SystemToSample(long time, int timebase)
             {
                 if (_parent.ibaa != null)
-                    return _parent.ibaa.SystemToSample(time, timebase);
+                    return _parent.DriverInterface.SystemToSample(time, timebase);
                 return time;
             }
 
             public TimeRange SampleToSystem(TimeRange range, int timebase)
             {
                 if (_parent.ibaa != null)
-                    return _parent.ibaa.SampleToSystem(range, timebase);
+                    return _parent.DriverInterface.SampleToSystem(range, timebase);
                 return range;
             }
 
             public long SampleToSystem(long time, int timebase)
             {
                 if (_parent.ibaa != null)
-                    return _parent.ibaa.SampleToSystem(time, timebase);
+                    return _parent.DriverInterface.SampleToSystem(time, timebase);
                 return time;
             }
         }

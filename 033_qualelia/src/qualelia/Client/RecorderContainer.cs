@@ -456,7 +456,7 @@ namespace qualelia.Client
 			RemoveFromObservers(cv);
 			// Disposal runs between DisplayStartThread and DisplayEndThread; the finally makes
 			// sure End always follows Start.
-			clientInstanceControl.ibaa.DisplayStartThread();
+			clientInstanceControl.DriverInterface.DisplayStartThread();
 			try
 			{
 				IView v = cv.View;
@@ -467,7 +467,7 @@ namespace qualelia.Client
 			}
 			finally
 			{
-				clientInstanceControl.ibaa.DisplayEndThread();
+				clientInstanceControl.DriverInterface.DisplayEndThread();
 			}
 			containedViews.Remove(cv);
 			RebuildLicenses(false);
@@ -648,7 +648,7 @@ namespace qualelia.Client
 		/// <param name="views">Views to remove.</param>
 		public void RemoveExternalViews(IView[] views)
 		{
-			clientInstanceControl.ibaa.DisplayStartThread();
+			clientInstanceControl.DriverInterface.DisplayStartThread();
 			foreach (IView v in views)
 			{
 				LicensedContainedView cv = this.externalViews.Find(delegate(LicensedContainedView c) { return c.View == v; });
@@ -671,7 +671,7 @@ namespace qualelia.Client
 					}
 				}
 			}
-			clientInstanceControl.ibaa.DisplayEndThread();
+			clientInstanceControl.DriverInterface.DisplayEndThread();
 		}
 
 		private void tabbedGroups1_TabControlCreated(TabbedGroups c, TabControl tc)
@@ -817,7 +817,7 @@ namespace qualelia.Client
 			{
 				cv.View.OnChannelsUpdated();
 			}
-			clientInstanceControl.ibaa.UpdateChannelInfo(false);
+			clientInstanceControl.DriverInterface.UpdateChannelInfo(false);
 		}
 
 		private TabPage GetTab(LicensedContainedView cv)
@@ -853,7 +853,7 @@ namespace qualelia.Client
 			IViewLayoutManager layouter = clientInstanceControl.ServiceHost.GetService(typeof(IViewLayoutManager)) as IViewLayoutManager;
 			if (layouter != null) layouter.RefreshLayout();
 
-			clientInstanceControl.ibaa.UpdateChannelInfo(false);
+			clientInstanceControl.DriverInterface.UpdateChannelInfo(false);
 			RebuildLicenses(false);
 			StartSyncronize();
 		}
@@ -1240,8 +1240,8 @@ namespace qualelia.Client
 			else
 				refreshTimer.Interval = updateTimerIntervalStop;
 
-			clientInstanceControl.ibaa.UpdateDataWidget();
-			clientInstanceControl.ibaa.UpdateChannelInfo(true);
+			clientInstanceControl.DriverInterface.UpdateDataWidget();
+			clientInstanceControl.DriverInterface.UpdateChannelInfo(true);
 		}
 
 		/// <summary>
@@ -1249,7 +1249,7 @@ namespace qualelia.Client
 		/// </summary>
 		public void ClearTimeInfo()
 		{
-			clientInstanceControl.ibaa.AdvanceTime(0);
+			clientInstanceControl.DriverInterface.AdvanceTime(0);
 		}
 
 		/// <summary>
@@ -1261,7 +1261,7 @@ namespace qualelia.Client
 		{
 			this.refreshTimer.Enabled = false;
 
-			PlayerServer player = clientInstanceControl.ibaa.Player;
+			PlayerServer player = clientInstanceControl.DriverInterface.Player;
 
 			if (player != null && player.IsConnected())
 			{
@@ -1294,7 +1294,7 @@ namespace qualelia.Client
 			bool ok = false;
 			for (int src = 0; src < info.Length; src++)
 			{
-				IMultiSource ips = clientInstanceControl.ibaa.Sources[src];
+				IMultiSource ips = clientInstanceControl.DriverInterface.Sources[src];
 				bool success;
 				bool unusedFlag;
 				long tmp = ips.ibaa(call, refreshTimer.Interval, out success, out unusedFlag);
@@ -1375,8 +1375,8 @@ namespace qualelia.Client
 			// The refresh timer is held off while time is set by hand so a tick cannot interleave
 			// with the two AdvanceTime calls.
 			refreshTimer.Enabled = false;
-			clientInstanceControl.ibaa.AdvanceTime(value);
-			clientInstanceControl.ibaa.AdvanceTime(value, true);
+			clientInstanceControl.DriverInterface.AdvanceTime(value);
+			clientInstanceControl.DriverInterface.AdvanceTime(value, true);
 			refreshTimer.Enabled = refreshTimerIsEnabled;
 		}
 
@@ -1744,7 +1744,7 @@ namespace qualelia.Client
 					}
 				}
 			}
-			num += this.clientInstanceControl.ibaa.GetMultisourceCount();
+			num += this.clientInstanceControl.DriverInterface.GetMultisourceCount();
 			this.canUsePlrView = (num < 2);
 		}
 

@@ -179,7 +179,7 @@ namespace qualelia.Client.View.Layout
     {
       // Sub-views are forced into the locked state when this layout is locked, or when another
       // LayoutView with the same guid appears anywhere in the client's view tree.
-      bool val = this.locked || this.ContainsLayout(this.clientInstance.ibaa);
+      bool val = this.locked || this.ContainsLayout(this.clientInstance.ViewContainer);
 
       foreach (ViewEntry entry in this.views)
       {
@@ -362,7 +362,7 @@ namespace qualelia.Client.View.Layout
       xmlTextWriter.Formatting = Formatting.Indented;
       this.tabbedGroups.SaveConfigToXml(xmlTextWriter);
       xmlTextWriter.Close();
-      foreach (ibaay layout in this.clientInstance.ibaa.ibaa)
+      foreach (ibaay layout in this.clientInstance.LayoutController.Layouts)
       {
         if (layout.Guid == this.guid)
         {
@@ -486,7 +486,7 @@ namespace qualelia.Client.View.Layout
     {
       // The flag taken at the start decides whether the closing call is made after all sub-views
       // are disposed.
-      bool flag = this.clientInstance.ibaa.ibaa();
+      bool flag = this.clientInstance.DriverInterface.ibaa();
 
       // References held only by this layout's data are removed, with the call pair on the client
       // instance wrapped around the removal.
@@ -496,9 +496,9 @@ namespace qualelia.Client.View.Layout
         this.LayoutData.GetReferences(list, true);
         if (list.Count > 0)
         {
-          this.clientInstance.ibaa.bdc();
-          this.clientInstance.ibaa.RemoveReferences(list.ToArray());
-          this.clientInstance.ibaa.ibaa();
+          this.clientInstance.DriverInterface.bdc();
+          this.clientInstance.DriverInterface.RemoveReferences(list.ToArray());
+          this.clientInstance.DriverInterface.ibaa();
         }
 
         this.LayoutData = null;
@@ -521,7 +521,7 @@ namespace qualelia.Client.View.Layout
 
       if (flag)
       {
-        this.clientInstance.ibaa.bdc();
+        this.clientInstance.DriverInterface.bdc();
       }
     }
 
