@@ -1,6 +1,6 @@
 // Stand-in for the acquisition server: its I/O manager, diagnose provider and archiver as one client sees
-// them. No acquisition hardware or driver is present: the I/O configuration is empty, the driver reports
-// itself not loaded, diagnose requests get no answers; the archiver's configuration is held by ArchiverStore.cs.
+// them. No acquisition hardware or driver is present: the I/O configuration is the one in the file beside the
+// server, its signals' values are computed (LiveData.cs), the driver reports itself not loaded, diagnose requests get no answers; the archiver's configuration is held by ArchiverStore.cs.
 using System;
 using System.Collections.Generic;
 using qualelia.IoConfiguration;
@@ -14,6 +14,7 @@ namespace qualelia.Server.Host
 		readonly ServerState m_state;
 		readonly Subscriptions<IIoManagerEventHandler> m_events = new Subscriptions<IIoManagerEventHandler>();
 		DiagnoseProvider m_diagnose;
+		IoDataProvider m_data;
 
 		public IoManager(ServerState state)
 		{
@@ -29,6 +30,7 @@ namespace qualelia.Server.Host
 		{
 			m_events.Clear();
 			DeleteDiagnoseProvider();
+			DeleteIoDataProvider();
 		}
 
 		public CIoConfig IoConfiguration
@@ -72,8 +74,24 @@ namespace qualelia.Server.Host
 		public bool ValidateIOConfiguration(ref IAcqIoConfig newConfig, bool bLoading, IValidateCallback callback) { throw NoHardware(); }
 		public IAcqIoConfig AutoDetectIOConfiguration() { throw NoHardware(); }
 		public void AutoDetectOnInterface(ref IAcqIoConfig config, int itfId) { throw NoHardware(); }
-		public IIoDataProvider CreateIoDataProvider(TimeSpan updateTime) { throw NoHardware(); }
-		public void DeleteIoDataProvider() { }
+		public IIoDataProvider CreateIoDataProvider(TimeSpan updateTime)
+		{
+			lock (this)
+				return m_data ?? (m_data = new IoDataProvider(m_state, updateTime));
+		}
+
+		public void DeleteIoDataProvider()
+		{
+			lock (this)
+			{
+				if (m_data != null)
+				{
+					m_data.Close();
+					System.Runtime.Remoting.RemotingServices.Disconnect(m_data);
+				}
+				m_data = null;
+			}
+		}
 		public IInspectraDataProvider CreateInspectraDataProvider() { throw NoHardware(); }
 		public void DeleteInspectraDataProvider() { }
 		public IInspectraCalculationInformationProvider CreateInspectraCalculationInformationProvider() { throw NoHardware(); }

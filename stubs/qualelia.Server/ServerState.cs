@@ -21,13 +21,45 @@ namespace qualelia.Server.Host
 		public ServerState()
 		{
 			ServerName = Environment.MachineName;
-			// no I/O configuration has been loaded: no modules, no signals
-			IoConfig = new CIoConfig();
+			IoConfig = LoadIoConfig(IoConfigPath);
 		}
 
 		public string ServerName { get; }
 
+		/// <summary>The I/O configuration file beside the server (qualelia.IoConfiguration's format), read at start.</summary>
+		public static string IoConfigPath
+		{
+			get { return System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "qualelia.Server.IoConfig.xml"); }
+		}
+
 		public CIoConfig IoConfig { get; }
+
+		/// <summary>The modules and signals of the configuration file; none when there is no file or it cannot be read.</summary>
+		static CIoConfig LoadIoConfig(string path)
+		{
+			if (!System.IO.File.Exists(path))
+				return new CIoConfig();
+			try
+			{
+				return iocagx.iocbu(path).CreateConfiguration();
+			}
+			catch (Exception ex)
+			{
+				Console.WriteLine("I/O configuration " + path + " not read: " + ex.Message);
+				return new CIoConfig();
+			}
+		}
+
+		/// <summary>The signal of the I/O configuration with this id; null when it has none.</summary>
+		public CSignal FindSignal(SignalId id)
+		{
+			foreach (CModule module in IoConfig.Modules)
+				foreach (CSignal[] signals in new[] { module.Analog, module.Digital })
+					foreach (CSignal signal in signals)
+						if (signal.Id == id)
+							return signal;
+			return null;
+		}
 
 		public bool Running
 		{
