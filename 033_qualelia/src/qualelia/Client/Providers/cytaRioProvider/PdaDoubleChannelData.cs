@@ -1,6 +1,7 @@
 using System;
 using qualelia.Utility;
 using qualelia.Logging;
+using Win32 = qualelia.Utility.Win32;
 using qualelia.Client.Data;
 
 namespace qualelia.Client.Providers.cytaRioProvider
