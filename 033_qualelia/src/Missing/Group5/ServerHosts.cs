@@ -136,16 +136,6 @@ namespace qualelia
 	}
 }
 
-namespace qualelia.Client.View
-{
-	/// <summary>The user strings of the layouts (texts per language), offered to views as a service.</summary>
-	public interface IUserStringDictionary
-	{
-		string GetString(string key);
-		string GetString(string culture, string key);
-	}
-}
-
 namespace Chart3
 {
 	/// <summary>Display style stored with the layouts (kept as a number); Default is the style of a new layout set.</summary>
