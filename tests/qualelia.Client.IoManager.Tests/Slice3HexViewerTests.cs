@@ -1,0 +1,53 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace qualelia.Client.IoManager.Tests
+{
+    public class Slice3HexViewerTests
+    {
+        static T Find<T>(Control parent, string name) where T : Control
+        {
+            return (T)parent.Controls.Find(name, true).Single();
+        }
+
+        // the viewer's address radix (set from the profile and its context menu)
+        static void ShowHexAddress(HexViewer viewer, bool hex)
+        {
+            typeof(HexViewer).GetProperty("ShowHexAddress", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(viewer, hex);
+        }
+
+        [Fact]
+        public void WriteFormWritesTheShownValueBackAtItsOffset()
+        {
+            using (HexViewer viewer = new HexViewer())
+            using (HexWriteForm form = new HexWriteForm(viewer))
+            {
+                viewer.SetData(new byte[32]);
+                int address = -1;
+                byte[] written = null;
+                viewer.WriteData += (a, b) => { address = a; written = b; };
+                form.Show();
+
+                // the viewer's selection as a signed double word, shown in hex
+                ShowHexAddress(viewer, true);
+                form.SetData(0x10, BitConverter.GetBytes(-2));
+                Assert.Equal("FFFFFFFE", Find<TextBox>(form, "tbData").Text);
+                Find<Button>(form, "btApply").PerformClick();
+                Assert.Equal(0x10, address);
+                Assert.Equal(BitConverter.GetBytes(-2), written);
+
+                // a decimal float entered by the user at a decimal offset
+                ShowHexAddress(viewer, false);
+                Find<RadioButton>(form, "rbFloat").Checked = true;
+                Find<RadioButton>(form, "rbDec").Checked = true;
+                Find<TextBox>(form, "tbOffset").Text = "20";
+                Find<TextBox>(form, "tbData").Text = "1.5";
+                Find<Button>(form, "btApply").PerformClick();
+                Assert.Equal(20, address);
+                Assert.Equal(BitConverter.GetBytes(1.5f), written);
+            }
+        }
+    }
+}
