@@ -4,7 +4,4 @@
 global using iomvm = qualelia.HD.PlugIn.iomvm;
 global using iomwp = qualelia.MMC.iomwp;
 global using iomwr = qualelia.Client.iomwr;
-global using iomaff = qualelia.LogixXplorer.IO.iomaff;
-global using iomaig = qualelia.Gui.iomaig;
-global using iomaih = qualelia.Gui.iomaih;
 global using iomaim = qualelia.iomaim;
