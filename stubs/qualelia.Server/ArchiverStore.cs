@@ -142,10 +142,23 @@ namespace qualelia.Server.Host
 			}
 		}
 
-		/// <summary>The data base levels of the configuration, none of them recording.</summary>
+		/// <summary>The file, HD and data base levels of the configuration, none of them recording.</summary>
 		public void FillStatus(ArchStatus status)
 		{
 			ArchiverConfiguration config = Configuration;
+			status.Levels = (config.Levels ?? new ArchiverLevelConfiguration[0]).Select(level => new ArchiverLevelStatus
+			{
+				Name = level.Name,
+				Active = level.Active,
+				UnconditionalStart = level.UnconditionalStart,
+				UnconditionalStop = level.UnconditionalStop,
+				Files = new ArchiverFileStatus[0],
+			}).ToArray();
+			status.HDLevels = (config.HDLevels ?? new List<HDArchiverLevelConfiguration>()).Select(level => new HDArchiverLevelStatus
+			{
+				Name = level.Name,
+				Active = level.Active,
+			}).ToArray();
 			status.DBLevels = (config.DBLevels ?? new List<DBLevelConfiguration>()).Select(level => new DBArchiverLevelStatus
 			{
 				Name = level.Name,
