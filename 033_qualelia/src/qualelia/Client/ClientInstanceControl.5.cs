@@ -860,7 +860,7 @@ namespace qualelia.Client
 			lstLayoutItems = new List<ToolStripMenuItem>();
 			
 
-			ViewInfo[] viewInfos = ViewFactory.Instance.GetViews();
+			ViewInfo[] viewInfos = ViewPluginManager.Instance.GetViewInfos();
 			// The separator and the Add View menu appear only when at least one view type exists.
 			if (viewInfos.Length > 0)
 			{

@@ -603,7 +603,7 @@ namespace qualelia.Client
 			// combined lists are updated only once they have been filled.
 			if (addViewMenuItems != null)
 			{
-				ViewInfo[] all = ViewInfoRegistry.Instance.GetInfos();
+				ViewInfo[] all = ViewPluginManager.Instance.GetViewInfos();
 				for (int i = 0; i < all.Length; i++)
 				{
 					string text = Localizer.Format("AddView", all[i].DisplayName);
@@ -990,7 +990,7 @@ namespace qualelia.Client
 
 		private void AutoActionTimer_Tick(object sender, EventArgs e)
 		{
-			int num = IdleTimeHelper.GetSessionIdleTime();
+			int num = IdleTime.GetIdleSeconds();
 			if (!autoClosePending)
 			{
 				if (autoCloseSeconds > 0 && num >= autoCloseSeconds)
