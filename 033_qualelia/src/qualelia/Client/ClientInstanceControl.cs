@@ -397,7 +397,7 @@ namespace qualelia.Client
 
 			if(IsActiveX)
 				m_client.ConnectionInfoSuffix = "(cytaRio ActiveX)";
-			m_client.ClientVersion = VersionHelper.GetClientVersion();
+			m_client.ClientVersion = ClientVersion.GetVersionString();
 
 			// prepare hd reply handler
 			m_session.ReplyHandler = new HdReplyHandler(m_client);
