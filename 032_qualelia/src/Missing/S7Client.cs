@@ -2,6 +2,11 @@
 // in the folder adbPath. S7AdbClientBase (iomads) derives from it and keeps that folder in step with the server.
 global using S7Cpu = iocayw;
 global using S7SymbolInfo = iocayz;
+// The download and upload dialogs of the address books are the server file transfer dialogs iomb and iomc
+// (same constructors); the client's texts are the I/O manager's (IOManagerResources.GetString).
+global using DownloadProgressForm = iomb;
+global using FileDownloadProgressForm = iomc;
+global using S7AdbClientRes = qualelia.Client.IOManagerResources;
 
 using System;
 using System.Collections.Generic;
