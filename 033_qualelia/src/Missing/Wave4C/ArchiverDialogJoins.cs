@@ -8,6 +8,9 @@ global using MainForm = ibagn;
 global using ArchiverServerProvider = ibagn;
 global using ArchManager = ibagn;
 global using ConfigUploadHelper = ibagn;
+// The QDR level page and the image trigger page name it ArchiverClient (and its rights AppConfig).
+global using ArchiverClient = ibagn;
+global using AppConfig = ibagn;
 
 using System.Windows.Forms;
 using qualelia;
@@ -103,6 +106,18 @@ internal partial class ibagn
 		if (level != null)
 			UpdateLevelNode(node, level);
 		UpdateSelectionState();
+	}
+
+	/// <summary>A page (QDR level) changed its level: the selected node and the licence bar follow it.</summary>
+	public static void FireConfigChanged()
+	{
+		Instance?.SetSomethingChanged();
+	}
+
+	/// <summary>Whether the user may lock and unlock data stores (the QDR level page's lock box).</summary>
+	public bool Right_Level2
+	{
+		get { return Authentication != null && Authentication.HasRight(PdaServerRightsFlag.ChangeLockedDataStores); }
 	}
 
 	/// <summary>A data base page changed its data base type: the licence bar counts the new type.</summary>
