@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using qualelia.Utility;
 using qualelia.Utility.Win32;
 using qualelia.View.Utility;
+using Profiler = qualelia.Utility.Profiler;
 
 namespace qualelia.Client
 {
