@@ -65,6 +65,28 @@ namespace cytaRio.Shared
 		_InspectraCycleTeachCalculationConfiguration_ = 12,
 
         [Description("None")]
-		_InspectraCycleAICalculationConfiguration_ = 17
+		_InspectraCycleAICalculationConfiguration_ = 17,
+
+		// elements of a protected configuration the I/O manager lists under their type (ProtectableElement)
+		[Description("DigitalInput")]
+		DigitalInput = 18,
+		[Description("InputChannel")]
+		InputChannel = 19,
+		[Description("DisplayGroup")]
+		DisplayGroup = 20,
+		[Description("Measures")]
+		Measures = 21,
+		[Description("Dashboard")]
+		Dashboard = 22,
+		[Description("ScriptFiles")]
+		ScriptFiles = 23,
+		[Description("GeneralSettings")]
+		GeneralSettings = 24,
+		[Description("Reports")]
+		Reports = 25,
+		[Description("EventLogging")]
+		EventLogging = 26,
+		[Description("GlobalSettings")]
+		GlobalSettings = 27
     }
 }

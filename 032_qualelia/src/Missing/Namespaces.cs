@@ -22,3 +22,11 @@ namespace qualelia.Data.Dgm512
     {
     }
 }
+
+// PVICustomLine.cs, SDCpuDiagForm.cs, SDDataModuleControl.cs and SDCpuEditForm.cs import qualelia.Client.IoManager.Properties, which no file of the tree fills.
+namespace qualelia.Client.IoManager.Properties
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

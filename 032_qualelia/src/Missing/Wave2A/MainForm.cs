@@ -1,9 +1,6 @@
-// MainForm, IOManagerMainForm and IoConfigMainForm are the readable names of the I/O manager's main
-// window iomjp: callers use its static Current and OpenPreprocessorManager under the name MainForm,
-// reach it through Instance, show dialogs over it and ask it for the diagnose provider (iomhb).
-global using MainForm = iomjp;
-global using IOManagerMainForm = iomjp;
-global using IoConfigMainForm = iomjp;
+// The readable members of the main window iomjp (its readable names are aliased in ../MainForm.cs):
+// callers use its static Current and OpenPreprocessorManager, reach it through Instance, show
+// dialogs over it and ask it for the diagnose provider (iomhb).
 
 using System;
 using System.Collections;
