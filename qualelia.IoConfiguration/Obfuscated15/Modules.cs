@@ -58,9 +58,11 @@ public class iocacx : iocalv
     public new CIec61850ConnectionConfig ioca { get; set; } = new CIec61850ConnectionConfig();
 }
 
-/// <summary>The remote configuration of the I/O configuration: the tree entry for the remote configuration page.</summary>
+/// <summary>The remote configuration of the I/O configuration: the tree entry for the remote configuration page;
+/// Enabled: remote clients may change the configuration.</summary>
 public class iocayh
 {
+    public bool Enabled { get; set; }
 }
 
 /// <summary>
