@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using Crownwood.DotNetMagic.Controls;
 
 using qualelia;
-using qualelia.View.Utility.CustomCombo;
+using static qualelia.View.Utility.CustomCombo;
 
 using cytaRio.Shared.Gui.Controls.Tree;
 using qualelia.IoConfiguration;

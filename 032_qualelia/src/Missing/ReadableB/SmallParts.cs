@@ -134,20 +134,6 @@ namespace qualelia
     }
 }
 
-namespace cytaRio
-{
-    /// <summary>Settings page of a time synchronisation source (DCF77, IRIG, ...) of a FOB clock.</summary>
-    public interface ITimeSyncControl
-    {
-        global::qualelia.IoConfiguration.TimeSyncMode TimeSyncMode { get; }
-        void OnSetConfig(global::qualelia.IoConfiguration.CIoConfig config);
-        void OnSetObject(iocagx cfgw);
-        void OnSaveObject(iocagx cfgw);
-        void AddDiagRequests(List<global::qualelia.DiagnoseRequest> diag_requests);
-        void OnReceiveDiagnose(object[] diag_values);
-    }
-}
-
 namespace qualelia.IoConfiguration
 {
     /// <summary>A configuration object that holds an I/O configuration whose address books can be copied.</summary>

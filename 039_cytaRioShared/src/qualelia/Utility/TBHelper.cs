@@ -14,7 +14,7 @@ namespace qualelia.Utility {
 		/// </summary>
 		/// <param name="tb">TextBox to write in</param>
 		/// <param name="newText">string to write in the textbox</param>
-		public static void Update(TextBox tb, string newText) {
+		public static void Update(this TextBox tb, string newText) {
 			// Compares first, so repeated updates with an unchanged value leave the control
 			// untouched.
 			if(tb.Text != newText) {
@@ -243,7 +243,7 @@ namespace qualelia.Utility {
 		/// </summary>
 		/// <param name="tb">TextBox of which backcolor is to be changed.</param>
 		/// <param name="backColor">New backcolor of the tetxbox.</param>
-		public static void UpdateBackColor(TextBox tb, Color backColor) {
+		public static void UpdateBackColor(this TextBox tb, Color backColor) {
 			// Same guard as for text, so an unchanged color causes no write.
 			if(tb.BackColor == backColor) {
 				return;
