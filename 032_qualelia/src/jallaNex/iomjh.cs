@@ -19,7 +19,7 @@ namespace jallaNex
         public iomjh(TreeControl treeControl)
         {
             tree = treeControl;
-            treeControl.ImageList = iomuk.ioma;
+            treeControl.ImageList = qualelia.Client.IoManager.ImageManDiagList.Images;
             assignments = new Dictionary<string, string>();
         }
 
@@ -64,7 +64,7 @@ namespace jallaNex
                         "{0} : 0x{1}",
                         iomf.ioma("error"),
                         diag.ConfigError.ToString("X4"));
-                    errorNode.ImageIndex = iomuk.iomk;
+                    errorNode.ImageIndex = qualelia.Client.IoManager.ImageManDiagList.iError;
                     errorNode.Nodes.Clear();
 
                     while (tree.Nodes.Count > 1)
@@ -128,7 +128,7 @@ namespace jallaNex
 
                     if (groupNode == null)
                     {
-                        groupNode = new Node(bg.BgtName, iomuk.iomb);
+                        groupNode = new Node(bg.BgtName, qualelia.Client.IoManager.ImageManDiagList.ivEditableParent);
                         tree.Nodes.Add(groupNode);
                         groupNode.Expand();
                     }
@@ -153,7 +153,7 @@ namespace jallaNex
 
                 if (childNode == null)
                 {
-                    childNode = new Node(bg.BgName, iomuk.iomc);
+                    childNode = new Node(bg.BgName, qualelia.Client.IoManager.ImageManDiagList.ivRouting);
                     childNode.Key = key;
                     groupNode.Nodes.Add(childNode);
                     childIndex++;
