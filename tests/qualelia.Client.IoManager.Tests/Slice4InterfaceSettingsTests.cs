@@ -3,6 +3,10 @@ using qualelia.IoConfiguration.qualeliaNetE;
 using View.jallaNex;
 using Xunit;
 
+// The forms of these tests draw text through libgdiplus, which crashes when two test classes build
+// forms at the same time: the test classes run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 public class Slice4InterfaceSettingsTests
 {
     // Editing a qualeliaNet-E connection's flags (the interface settings the I/O manager opens this
