@@ -47,6 +47,17 @@ namespace qualelia.Server.Archiver
 		DBTime = DbTime,
 		MindSphere = MindSphereTime,
 
+		// the kinds of data store files the archiver's performance view lists (not part of All)
+		DS_Dat = 1 << 11,
+		DS_Dta = 1 << 12,
+		DS_Scv = 1 << 13,
+		DS_Xdr = 1 << 14,
+		DS_Ihd = 1 << 15,
+		DS_Hdd = 1 << 16,
+		DS_Swm = 1 << 17,
+		DS_Mxm = 1 << 18,
+		DS_Convert = 1 << 19,
+
 		/// <summary>
 		/// All is 0x1FF (bits 0 to 8). A new store type must also be added here.
 		/// </summary>
