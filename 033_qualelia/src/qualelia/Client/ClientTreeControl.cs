@@ -592,7 +592,7 @@ namespace qualelia.Client
                 if (SearchHelper.MatchString(m_searchStr, Signal.Comment2))
                     return true;
 
-            if (SignalTreeOptions.SignalNameMode != SignalNameMode.None)
+            if (CSignalTreeEx.SignalNameMode != SignalNameMode.None)
             {
                 if (SearchHelper.MatchString(m_searchStr, Signal.Name))
                     return true;
@@ -760,12 +760,12 @@ namespace qualelia.Client
                 string comment1 = signal.Comment1;
                 string comment2 = signal.Comment2;
 
-                if (SignalTreeOptions.SignalNameMode == SignalNameMode.Comment)
+                if (CSignalTreeEx.SignalNameMode == SignalNameMode.Comment)
                 {
                     if (!string.IsNullOrEmpty(comment1))
                         comment1 = signal.Name;
                 }
-                else if (SignalTreeOptions.SignalNameMode == SignalNameMode.Comment2)
+                else if (CSignalTreeEx.SignalNameMode == SignalNameMode.Comment2)
                 {
                     if (!string.IsNullOrEmpty(comment2))
                         comment2 = signal.Name;
