@@ -1,6 +1,8 @@
 // Stand-in for the acquisition server: its I/O manager, diagnose provider and archiver as one client sees
-// them. No acquisition hardware or driver is present: the I/O configuration is the one in the file beside the
-// server, its signals' values are computed (LiveData.cs), the driver reports itself not loaded, diagnose requests get no answers; the archiver's configuration is held by ArchiverStore.cs.
+// them. No acquisition hardware or driver is present: the I/O configuration is the one last applied by an
+// I/O manager, kept in a file beside the server (ServerState.cs), its signals' values are computed (LiveData.cs),
+// the driver reports itself not loaded, diagnose requests get no answers; the archiver's configuration is held by
+// ArchiverStore.cs.
 using System;
 using System.Collections.Generic;
 using qualelia.IoConfiguration;
@@ -9,12 +11,13 @@ using qualelia.Utility;
 
 namespace qualelia.Server.Host
 {
-	public class IoManager : MarshalByRefObject, IIoManager
+	public class IoManager : MarshalByRefObject, IIoManager, IIoManagerCompressedXml
 	{
 		readonly ServerState m_state;
 		readonly Subscriptions<IIoManagerEventHandler> m_events = new Subscriptions<IIoManagerEventHandler>();
 		DiagnoseProvider m_diagnose;
 		IoDataProvider m_data;
+		bool m_editing;
 
 		public IoManager(ServerState state)
 		{
@@ -67,6 +70,70 @@ namespace qualelia.Server.Host
 		static Exception NoHardware()
 		{
 			return new NotSupportedException("The stand-in server has no acquisition hardware to configure.");
+		}
+
+		/// <summary>The configuration the I/O manager opens: the one last applied.</summary>
+		public CompressedXml GetIoConfigXmlCompressed()
+		{
+			return m_state.IoDocument.ioccc();
+		}
+
+		/// <summary>Applies the I/O manager's configuration, keeps it beside the server and tells the clients.</summary>
+		public bool SetNewIOConfigurationCompressed(ref CompressedXml newConfig, IValidateCallback callback)
+		{
+			iocagx document = iocagx.ioccd(newConfig);
+			m_state.ApplyIoConfig(document, "I/O manager");
+			CIoConfig config = m_state.IoConfig;
+			m_events.Send((int)IoManagerEventFlag.IoConfigChanged, h => h.OnIoConfigChanged(m_state.ServerName, "I/O manager", config));
+			return true;
+		}
+
+		/// <summary>A configuration is valid when it can be read; there is no hardware to check it against.</summary>
+		public bool ValidateIOConfigurationCompressed(ref CompressedXml newConfig, bool bLoading, IValidateCallback callback)
+		{
+			try
+			{
+				iocagx.ioccd(newConfig);
+				return true;
+			}
+			catch (Exception ex)
+			{
+				Console.WriteLine("I/O configuration not valid: " + ex.Message);
+				return false;
+			}
+		}
+
+		/// <summary>No hardware answers an auto detection: the detected configuration is empty.</summary>
+		public CompressedXml AutoDetectIOConfigurationXmlCompressed(bool bEmpty)
+		{
+			return new iocagx().ioccc();
+		}
+
+		public void AutoDetectOnInterfaceCompressed(ref CompressedXml config, int itfId)
+		{
+			// no interface of the stand-in has devices to detect: the configuration stays as it is
+		}
+
+		/// <summary>One I/O manager at a time may edit the configuration.</summary>
+		public bool StartEditing(out string errorMsg)
+		{
+			lock (this)
+			{
+				if (m_editing)
+				{
+					errorMsg = "The I/O configuration is being edited by another client.";
+					return false;
+				}
+				m_editing = true;
+				errorMsg = null;
+				return true;
+			}
+		}
+
+		public void StopEditing()
+		{
+			lock (this)
+				m_editing = false;
 		}
 
 		public IAcqIoConfig GetAcqIoConfig() { throw NoHardware(); }

@@ -21,7 +21,8 @@ namespace qualelia.Server.Host
 		public ServerState()
 		{
 			ServerName = Environment.MachineName;
-			IoConfig = LoadIoConfig(IoConfigPath);
+			IoDocument = LoadIoConfig(IoConfigPath);
+			IoConfig = IoDocument.CreateConfiguration();
 		}
 
 		public string ServerName { get; }
@@ -32,22 +33,38 @@ namespace qualelia.Server.Host
 			get { return System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "qualelia.Server.IoConfig.xml"); }
 		}
 
-		public CIoConfig IoConfig { get; }
+		/// <summary>The I/O configuration last applied (the file's at start), as the I/O manager edits it.</summary>
+		public iocagx IoDocument { get; private set; }
 
-		/// <summary>The modules and signals of the configuration file; none when there is no file or it cannot be read.</summary>
-		static CIoConfig LoadIoConfig(string path)
+		/// <summary>The modules and signals of that configuration, as the clients see them.</summary>
+		public CIoConfig IoConfig { get; private set; }
+
+		/// <summary>The configuration of the file; an empty one when there is no file or it cannot be read.</summary>
+		static iocagx LoadIoConfig(string path)
 		{
 			if (!System.IO.File.Exists(path))
-				return new CIoConfig();
+				return new iocagx();
 			try
 			{
-				return iocagx.iocbu(path).CreateConfiguration();
+				return iocagx.iocbu(path);
 			}
 			catch (Exception ex)
 			{
 				Console.WriteLine("I/O configuration " + path + " not read: " + ex.Message);
-				return new CIoConfig();
+				return new iocagx();
 			}
+		}
+
+		/// <summary>Makes the configuration the server's own and keeps it in the file, so the next start reads it again.</summary>
+		public void ApplyIoConfig(iocagx document, string initiator)
+		{
+			lock (m_lock)
+			{
+				document.iocbo(IoConfigPath, true);
+				IoDocument = document;
+				IoConfig = document.CreateConfiguration();
+			}
+			Log("New I/O configuration applied by " + initiator, qualeliaMessageType.Info);
 		}
 
 		/// <summary>The signal of the I/O configuration with this id; null when it has none.</summary>
