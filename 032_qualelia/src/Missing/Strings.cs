@@ -1,4 +1,4 @@
-/// <summary>The I/O manager's texts by key, and the few the pages read as properties (the texts of iomf).</summary>
+/// <summary>The I/O manager's texts by key, the few the pages read as properties, and its images (the texts and embedded images of iomf).</summary>
 internal static class Strings
 {
     public static string GetString(string key)
@@ -9,6 +9,11 @@ internal static class Strings
     public static string GetString(string key, params object[] args)
     {
         return iomf.ioma(key, args);
+    }
+
+    public static System.Drawing.Bitmap GetBitmap(string fileName)
+    {
+        return iomf.iomb(fileName);
     }
 
     public static string NoMoreFreeSignals => iomf.ioma("NoMoreFreeSignals");
