@@ -1,3 +1,7 @@
+// How a connect is asked for: ibaat is the client's ConnectMode under its obfuscated name (its values in the
+// same order: ibaa normal, ibab user name given, ibac the program's own connect without dialogs).
+global using ibaat = qualelia.Client.ConnectMode;
+
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
@@ -243,21 +247,6 @@ public class ibar : ArchiverConnectionBase, IArchiver
         => Remote.GetShares(path, out localPath, userName, passWord, out errorMsg, doNotCloseConnection);
     public bool SetShares(string path, string localPath, string userName, string passWord, out string errorMsg, bool doNotCloseConnection, List<Share> shareInfos)
         => Remote.SetShares(path, localPath, userName, passWord, out errorMsg, doNotCloseConnection, shareInfos);
-}
-
-/// <summary>
-/// How a connect is asked for (the client's ConnectMode under its obfuscated name): anything but
-/// ibaa sends the stored login with the first attempt; ibac, the program's own silent connect,
-/// shows no dialog.
-/// </summary>
-public enum ibaat
-{
-    /// <summary>normal: the server asks for a login when it needs one</summary>
-    ibaa,
-    /// <summary>the user name was given with the server: the stored login is sent</summary>
-    ibab,
-    /// <summary>the program connects by itself, without dialogs</summary>
-    ibac,
 }
 
 /// <summary>Connection state change of a server.</summary>

@@ -20,7 +20,11 @@ namespace qualelia.Client
 		/// <summary>The user name was given with the server (command line, ServerInfo): no login prompt first.</summary>
 		UserNameProvided,
 		/// <summary>A new connection to the local server, replacing the current one.</summary>
-		NEWCONNECT
+		NEWCONNECT,
+		// the obfuscated names of the server connection (ibaau): the same values in the same order
+		ibaa = Normal,
+		ibab = UserNameProvided,
+		ibac = NEWCONNECT
 	}
 
 	public class UpgradeAvailableArgs : EventArgs
