@@ -186,7 +186,7 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
 		this.iomik();
 	}
 
-	public HelpProvider ioma
+	public HelpProvider HelpProvider
 	{
 		get { return apz; }
 		set
@@ -219,15 +219,15 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
 
 	public void iomw(string keyword)
 	{
-		if (this.ioma == null || !aqa)
+		if (this.HelpProvider == null || !aqa)
 			return;
 
 		// An empty keyword falls back to "596.htm", the topic iomv also gets when no item is
 		// selected.
 		if (keyword != "")
-			this.ioma.SetHelpKeyword(this, keyword);
+			this.HelpProvider.SetHelpKeyword(this, keyword);
 		else
-			this.ioma.SetHelpKeyword(this, "596.htm");
+			this.HelpProvider.SetHelpKeyword(this, "596.htm");
 	}
 
 	public string iomx()
