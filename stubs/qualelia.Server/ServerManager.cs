@@ -68,7 +68,7 @@ namespace qualelia.Server.Host
 			get { return m_connected; }
 		}
 
-		/// <summary>There is no I/O configuration to validate: the acquisition just starts.</summary>
+		/// <summary>The I/O configuration has no hardware to be checked against: the acquisition just starts.</summary>
 		public bool Start(IValidateCallback callback)
 		{
 			m_state.SetRunning(true, Info.UserName);
