@@ -646,6 +646,17 @@ namespace qualelia
 		ResetScanControlCounters = 312,
 		ResetStatistics = 313,
 		Test = 314,
+		// the I/O manager's main window: the commands above under its names, and commands of its own
+		SetFobMode = SetFobLinkMode,
+		SetScramnetMode = SetScramnetSwapMode,
+		SimadynDetectChannels = AutodetectSDChannels,
+		DeleteAddressbook = DeleteAddressbooks,
+		GetPluginFunctionInfos = GetPluginFunctions,
+		PcaResupplyApplyConfig = 315,
+		PcaResupplySelectDataRecordingMethod = 316,
+		SetMmcSettings = 317,
+		SaveAddressbook = 318,
+		GetUDPPacketRate = 319,
 	}
 
 	public enum DAQSResetMode

@@ -27,6 +27,14 @@ namespace qualelia
 		// the client's names for reading and changing the server's settings
 		Read = AllNonAdmin,
 		Write = SetNewIoConfig | SetNewDataStoreConfig,
+		// the I/O manager's main window's names
+		ModifyIos = SetNewIoConfig,
+		EditConfiguration = SetNewIoConfig,
+		ModifyAll = SetNewIoConfig | SetNewDataStoreConfig,
+		WriteRights = SetNewIoConfig,
+		UnlockModules = ChangeLockedModules,
+		AllowDbChange = SetNewDataStoreConfig,
+		Start = StopAcquisition,
 
 		AllNonAdmin = 0x3E,
 
