@@ -33,7 +33,7 @@ namespace qualelia.Client.IoManager.Protection
     private void btnOkClick()
     {
       CPasswordHasher hasher = CPasswordHasher.GetHasher(ProtectionHashType.SHA256); //always the new one, otherwise everything breaks.
-      string hash = hasher.HashPassword(textBox1.Text);
+      byte[] hash = hasher.HashPassword(textBox1.Text);
       // On a wrong password, DialogResult is left unset, so the form stays open for another try.
       if (CheckOk(hash) != ProtectionProblem.NoProblem)
       {
