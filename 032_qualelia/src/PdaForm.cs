@@ -105,7 +105,7 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
         bool blShift =
             (Control.ModifierKeys & Keys.Shift) == Keys.Shift || ape.iomd;
 
-        iocg config = ape.ioma.ioccx;
+        iocg config = ape.apr.ioccx;
         List<ModuleType> ll = new List<ModuleType>(mts.Length);
         for (int i = 0; i < mts.Length; ++i)
         {
@@ -1012,7 +1012,7 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
                 // rebuilt next anyway.
                 if (sim != null && sim.iocax != iln)  // Update assembly only
                     UpdateAssembly(sim.iocax, false);
-                ioma.ioci(false);
+                apr.ioci(false);
                 UpdateAssembly(iln, false);
 
                 // reset selection properly

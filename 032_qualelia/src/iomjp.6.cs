@@ -153,7 +153,7 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
                 DialogResult dialogResult2 = MessageBox.Show(this, text2, this.Text, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Exclamation);
                 if (dialogResult2 == DialogResult.Yes)
                 {
-                    iomdf iomdf = new iomdf(this.aqn);
+                    global::iomdf iomdf = new global::iomdf(this.aqn);
                     iomdf.HDConflictRequest += this.iomit;
                     qualelia.IAcqIoConfig acqIoConfig = this.apr;
                     // The apply call can replace the configuration object through ref, so apr is
@@ -278,7 +278,7 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
                     return;
                 }
             }
-            iomdf iomdf = new iomdf(this.aqn);
+            global::iomdf iomdf = new global::iomdf(this.aqn);
             iomdf.HDConflictRequest += this.iomit;
             qualelia.IAcqIoConfig acqIoConfig = this.apr;
             bool flag = iomdf.SetNewIoConfiguration(ref acqIoConfig);
@@ -765,7 +765,7 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
         // an empty list is exported.
         if (iocagu == iocagu.InspectraProfiles && list.Count > 0)
         {
-            using (iomapd iomapd = new iomapd(list))
+            using (global::iomapd iomapd = new global::iomapd(list))
             {
                 iomapd.StartPosition = FormStartPosition.CenterParent;
                 if (iomapd.ShowDialog(this) != DialogResult.OK)
@@ -778,7 +778,7 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
         List<iocalv> list3 = null;
         if (iocagu == iocagu.Modules)
         {
-            using (iomei iomei = new iomei())
+            using (global::iomei iomei = new global::iomei())
             {
                 iomei.ioma(this.ioma, null);
                 if (iomei.ShowDialog(this) != DialogResult.OK)
@@ -900,7 +900,7 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
     {
         this.iomfv();
         List<iocalv> list;
-        using (iomei iomei = new iomei())
+        using (global::iomei iomei = new global::iomei())
         {
             // The selected node's module, when there is one, is handed to the picker together with
             // ioma.
@@ -945,7 +945,7 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
         {
             return null;
         }
-        IOPCDiagnoseProvider iopcDiagnoseProvider = this.ioma.CreateOPCDiagnoseProvider();
+        IOPCDiagnoseProvider iopcDiagnoseProvider = this.aqm.CreateOPCDiagnoseProvider();
         if (iopcDiagnoseProvider != null)
         {
             return iopcDiagnoseProvider.BrowseOPCServers(host, account);
@@ -960,14 +960,14 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
     /// </summary>
     public bool iomha()
     {
-        if (!this.ioma.HasRight(PdaServerRightsFlag.WriteRights))
+        if (!this.LoggedOnUser.HasRight(PdaServerRightsFlag.WriteRights))
         {
             MessageBox.Show(this.ParentForm, global::iomf.ioma("ErrNoRight"), this.Text, MessageBoxButtons.OK, MessageBoxIcon.Hand);
             return false;
         }
         if (this.iomhv())
         {
-            if (!this.ioma.HasRight(PdaServerRightsFlag.Start))
+            if (!this.LoggedOnUser.HasRight(PdaServerRightsFlag.Start))
             {
                 MessageBox.Show(this.ParentForm, global::iomf.ioma("ErrNoRight"), this.Text, MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 return false;

@@ -309,7 +309,7 @@ using qualelia.HD.PlugIn;
 				{
 					return;
 				}
-				if (!ioma.HasRight(PdaServerRightsFlag.EditConfiguration))
+				if (!LoggedOnUser.HasRight(PdaServerRightsFlag.EditConfiguration))
 				{
 					return;
 				}
@@ -353,7 +353,7 @@ using qualelia.HD.PlugIn;
 				{
 					return false;
 				}
-				if (!ioma.HasRight(PdaServerRightsFlag.EditConfiguration))
+				if (!LoggedOnUser.HasRight(PdaServerRightsFlag.EditConfiguration))
 				{
 					return false;
 				}
