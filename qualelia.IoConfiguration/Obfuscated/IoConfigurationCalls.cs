@@ -152,4 +152,10 @@ public static class IoConfigurationCalls
     {
         return module.Links.Where(l => direction == iocahb.All || l.iocc == direction).ElementAtOrDefault(index);
     }
+
+    /// <summary>The count of active signals of all modules: what the signal licence counts.</summary>
+    public static int ioccr(this iocagx config)
+    {
+        return config.ioccm.Sum(m => m.iocl(iocahb.All, false).Length);
+    }
 }

@@ -178,6 +178,18 @@ public partial class iocagx : IoConfigurationDocument
 
     public List<iocalv> ioccm { get { return modules; } }
 
+    /// <summary>True when a module of the configuration is locked.</summary>
+    public bool ioccs()
+    {
+        return modules.Exists(m => m.Locked);
+    }
+
+    /// <summary>True when the configuration has active output signals (whose output cycle a change of timing affects).</summary>
+    public bool iocff()
+    {
+        return modules.Exists(m => m.iocl(iocahb.Output, false).Length > 0);
+    }
+
     public IEnumerable<IoModule> Modules { get { return modules; } }
 
     /// <summary>The module with the given number, or null.</summary>
