@@ -169,7 +169,7 @@ namespace cytaRio
             }
             // The state returned here is restored after loading, on both success and failure,
             // because any exception is caught below.
-            bool restore = clientControl.DriverInterface.ibaa();
+            bool restore = clientControl.DriverInterface.SyncIsPointBegin();
             try
             {
                 if (layout.OnlyAddSigRefWhenVisible)
@@ -180,9 +180,9 @@ namespace cytaRio
                     layout.GetReferences(references, true);
                     if (references.Count > 0)
                     {
-                        clientControl.DriverInterface.bdc();
+                        clientControl.DriverInterface.SyncIsPointEnd();
                         clientControl.DriverInterface.AddReferences(references.ToArray());
-                        clientControl.DriverInterface.ibaa();
+                        clientControl.DriverInterface.SyncIsPointBegin();
                     }
                 }
                 XmlTextReader reader = new XmlTextReader(layout.XmlData, XmlNodeType.Element,
@@ -204,7 +204,7 @@ namespace cytaRio
             {
                 view = null;
             }
-            if (restore) clientControl.DriverInterface.bdc();
+            if (restore) clientControl.DriverInterface.SyncIsPointEnd();
             return view;
         }
         public void RefreshLayout()  // IViewLayoutManager

@@ -294,7 +294,7 @@ namespace cytaRio
     /// <summary>
     /// Synchronizes time for both, PDA and HD/ACE files
     /// </summary>
-    class qualeliaTS : ITimeSynchronizer2, IDataProvider2, IDisposable
+    partial class qualeliaTS : ITimeSynchronizer2, IDataProvider2, IDisposable
     {
 
         #region Members

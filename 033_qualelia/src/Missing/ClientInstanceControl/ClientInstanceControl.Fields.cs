@@ -48,7 +48,9 @@ namespace qualelia.Client
 		internal ibaau m_ipcClient { get { return ibaa; } }
 		internal ibaau PdafileClientControl { get { return ibaa; } }
 		internal ibaau Client { get { return ibaa; } }
-		internal ibaau DriverInterface { get { return ibaa; } }
+		/// <summary>The client's data manager: references of the views, time synchronization of the PDA and HD data.</summary>
+		private readonly cytaRio.qualeliaTS m_dataManager = new cytaRio.qualeliaTS();
+		internal cytaRio.qualeliaTS DriverInterface { get { return m_dataManager; } }
 		/// <summary>The server connection the about, support file and update dialogs read from.</summary>
 		private ibaau offlineClientProvider { get { return ibaa; } }
 		internal IPdaSignalWriter _pdaWriter { get { return ibaa; } }

@@ -86,9 +86,9 @@ using Group=global::qualelia.IoConfiguration.CGroup;
                 string displayName = null;
                 // With no history connection the name falls back to the sub id, so an HD id never
                 // reaches the Spy parsing below.
-                if (client.ibaa != null)
+                if (client.HdControl != null)
                 {
-                    displayName = client.DriverInterface.GetDisplayName(id, HdSignalNamePermissions.Name, HdSignalNamePermissions.Name, true);
+                    displayName = client.HdControl.GetDisplayName(id, HdSignalNamePermissions.Name, HdSignalNamePermissions.Name, true);
                 }
 
                 // An empty name from the history connection counts as missing, like null.
@@ -190,11 +190,11 @@ using Group=global::qualelia.IoConfiguration.CGroup;
                 return id;
 
             // test hd id first (is also a spy id so do it first!)
-            if (HdId.IsHdId(id) && client.ibaa != null)
+            if (HdId.IsHdId(id) && client.HdControl != null)
             {
                 // For an HD id this branch is only taken when a history connection exists;
                 // otherwise the id is parsed as a Spy id below.
-                return client.DriverInterface.GetModuleName(id);
+                return client.HdControl.GetModuleName(id);
             }
 
             ChannelType channelType = PdaId.GetType(id);
@@ -269,7 +269,7 @@ using Group=global::qualelia.IoConfiguration.CGroup;
                     if (HdId.IsHdId(id))
                     {
                         // HD vector
-                        var hd = client.ibaa;
+                        var hd = client.HdControl;
                         if (hd == null)
                             return 0;
                         // The dimension is taken from the channel manager of the history

@@ -486,7 +486,7 @@ namespace qualelia.Client.View.Layout
     {
       // The flag taken at the start decides whether the closing call is made after all sub-views
       // are disposed.
-      bool flag = this.clientInstance.DriverInterface.ibaa();
+      bool flag = this.clientInstance.DriverInterface.SyncIsPointBegin();
 
       // References held only by this layout's data are removed, with the call pair on the client
       // instance wrapped around the removal.
@@ -496,9 +496,9 @@ namespace qualelia.Client.View.Layout
         this.LayoutData.GetReferences(list, true);
         if (list.Count > 0)
         {
-          this.clientInstance.DriverInterface.bdc();
+          this.clientInstance.DriverInterface.SyncIsPointEnd();
           this.clientInstance.DriverInterface.RemoveReferences(list.ToArray());
-          this.clientInstance.DriverInterface.ibaa();
+          this.clientInstance.DriverInterface.SyncIsPointBegin();
         }
 
         this.LayoutData = null;
@@ -521,7 +521,7 @@ namespace qualelia.Client.View.Layout
 
       if (flag)
       {
-        this.clientInstance.DriverInterface.bdc();
+        this.clientInstance.DriverInterface.SyncIsPointEnd();
       }
     }
 
