@@ -158,4 +158,11 @@ public static class IoConfigurationCalls
     {
         return config.ioccm.Sum(m => m.iocl(iocahb.All, false).Length);
     }
+
+    /// <summary>The signal of the configuration with the id (its module's number and the signal's number), or null.</summary>
+    public static iocbao iocb(this iocagx config, qualelia.SignalId id)
+    {
+        iocalv module = config.ioca((int)id.ModuleNr);
+        return module?.iocl(iocahb.All, true).FirstOrDefault(s => s.Id == id);
+    }
 }

@@ -143,6 +143,14 @@ namespace Crownwood.DotNetMagic.Controls
         public void ExpandAll() { foreach (Node n in new List<Node>(Nodes)) n.ExpandAll(); }
         public void CollapseAll() { foreach (Node n in new List<Node>(Nodes)) n.CollapseAll(); }
 
+        /// <summary>The node shown in the top row (the first row scrolled into view), or null when the tree is empty.</summary>
+        public Node GetFirstDisplayedNode()
+        {
+            EnsureLayout();
+            int top = VScroll.Visible ? VScroll.Value : 0;
+            return top < _rows.Count ? _rows[top] : null;
+        }
+
         /// <summary>Expands the parents of a node and scrolls it into view.</summary>
         public void EnsureDisplayed(Node node)
         {
