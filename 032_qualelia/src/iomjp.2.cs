@@ -6,6 +6,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Crownwood.DotNetMagic.Controls;
 using cytaRio.Shared.Gui.Controls;
+using RepositoryItemExpressionEdit = cytaRio.Shared.Gui.Controls.Grid.RepositoryItemExpressionEdit;
 using LabelEditEventArgs = Crownwood.DotNetMagic.Controls.LabelEditEventArgs;
 
 public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
