@@ -46,6 +46,22 @@ public partial class iocagx : IAcqIoConfig
         return m;
     }
 
+    /// <summary>
+    /// A copy of the module (settings, links and signals) under the next free module number, its links
+    /// not yet assigned to a connection point; iocz adds it.
+    /// </summary>
+    public iocalv iocap(iocalv module)
+    {
+        System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+        using (System.Xml.XmlWriter w = doc.CreateNavigator().AppendChild())
+            module.Save(w, true);
+        iocalv copy = iocalv.Load(doc.DocumentElement, this);
+        copy.ModuleNr = CreateModule(module.iojn).ModuleNr;
+        foreach (iocals link in copy.Links)
+            link.iocj = new PhysId();
+        return copy;
+    }
+
     protected override void AddNewModule(iocalv module)
     {
         AddModule(module);
