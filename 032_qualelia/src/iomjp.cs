@@ -345,7 +345,7 @@ public partial class iomjp : System.Windows.Forms.Form, iomie, iocamf, iocame, c
 			return;
 		}
 		//toolbar first
-		Bitmap bar = iomf.dye("IoConfiguratorToolbar.png");
+		Bitmap bar = global::iomf.dye("IoConfiguratorToolbar.png");
 		barList.Images.AddStrip(bar);
 		//tree next
 		ImageList barlist = qualelia.IoConfiguration.SignalTreeImageList.List;

@@ -280,7 +280,7 @@ namespace qualelia.Client
         public static string iombed => S("iombed");
         public static string iombfa => S("iombfa");
         public static string iombfe => S("iombfe");
-        public static string iombfl => S("iombfl");
+        public static Bitmap iombfl => B("iombfl");
         public static string iombgo => S("iombgo");
         public static string iombu => S("iombu");
         public static string iombx => S("iombx");
@@ -306,11 +306,11 @@ namespace qualelia.Client
         public static string iomia => S("iomia");
         public static string iomjv => S("iomjv");
         public static Bitmap iomjw => B("iomjw");
-        public static string iomjx => S("iomjx");
+        public static Bitmap iomjx => B("iomjx");
         public static string iomjy => S("iomjy");
         public static string iomka => S("iomka");
         public static string iomkg => S("iomkg");
-        public static string iomkr => S("iomkr");
+        public static Bitmap iomkr => B("iomkr");
         public static string iomkt => S("iomkt");
         public static string iomm => S("iomm");
         public static Bitmap iomn => B("iomn");
