@@ -165,4 +165,39 @@ public static class IoConfigurationCalls
         iocalv module = config.ioca((int)id.ModuleNr);
         return module?.iocl(iocahb.All, true).FirstOrDefault(s => s.Id == id);
     }
+
+    /// <summary>
+    /// Writes the configuration as text, tab separated: the modules (all of them, or those of the list)
+    /// with the signals of their links, and for All and ModuleGroups the signal groups with their members.
+    /// </summary>
+    public static void ioccn(this iocagx config, System.IO.TextWriter writer, iocagu what, List<iocalv> modules)
+    {
+        if (what != iocagu.ModuleGroups)
+            foreach (iocalv m in modules ?? config.ioccm)
+            {
+                writer.WriteLine(string.Join("\t", "Module", m.ModuleNr, m.Name, m.iojn, m.Enabled ? "1" : "0"));
+                foreach (iocals link in m.Links)
+                    foreach (iocbao sig in link.Signals)
+                        writer.WriteLine(string.Join("\t", "", sig.Id, sig.Name, sig.Digital ? "Digital" : sig.iogt.ToString(), sig.Unit, sig.Active ? "1" : "0", sig.Comment1, sig.Comment2));
+            }
+        if (what == iocagu.All || what == iocagu.ModuleGroups)
+            foreach (iocaaw g in config.iocc)
+                WriteGroup(writer, g, g.iocn);
+    }
+
+    static void WriteGroup(System.IO.TextWriter writer, iocaaw group, string path)
+    {
+        writer.WriteLine(string.Join("\t", "Group", path));
+        foreach (iocbao sig in group.iocv)
+            writer.WriteLine(string.Join("\t", "", sig.Id, sig.Name));
+        foreach (iocaaw child in group.ioct)
+            WriteGroup(writer, child, path + "/" + child.iocn);
+    }
+
+    /// <summary>Writes the text of ioccn to a file (UTF-8).</summary>
+    public static void ioccl(this iocagx config, string fileName, iocagu what, List<iocalv> modules)
+    {
+        using (System.IO.StreamWriter writer = new System.IO.StreamWriter(fileName, false, System.Text.Encoding.UTF8))
+            config.ioccn(writer, what, modules);
+    }
 }
