@@ -3,3 +3,4 @@
 namespace qualelia.Client.View.Display.Charts { internal static class NamespaceMarker { } }
 namespace qualelia.Client.View.Tabs { internal static class NamespaceMarker { } }
 namespace qualelia.Client.View.UI { internal static class NamespaceMarker { } }
+namespace qualelia.Data.cytaRio.Client.Interfaces { internal static class NamespaceMarker { } }
