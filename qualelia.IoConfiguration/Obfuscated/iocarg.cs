@@ -7,7 +7,7 @@ using qualelia.IoConfiguration;
 /// address (iocb), type (iokf), its input (iocc) and output (ioce) connection points to which the
 /// module links are assigned, and its state in the tree.
 /// </summary>
-public class iocarg
+public class iocarg : iocahe
 {
     public iocarg(iocagx config, PhysId id, int inputs, int outputs)
     {
@@ -103,6 +103,25 @@ public class iocarg
         foreach (iocarf p in All())
             if (p.iocac.Remove(link))
                 link.ioch = null;
+    }
+
+    // As a link host (iocahe): the module types of both directions; assigning reports whether a free
+    // point took the link, releasing whether a point of this interface held it.
+    ModuleType[] iocahe.iocaa() { return iocaa(iocahb.All); }
+
+    bool iocahe.iocac(iocals link)
+    {
+        if (FreePoint(link) == null)
+            return false;
+        iocac(link);
+        return true;
+    }
+
+    bool iocahe.iocad(iocals link)
+    {
+        bool held = link.ioch != null && link.ioch.iocax == this;
+        iocad(link);
+        return held;
     }
 
     /// <summary>Removes a connection point (a module card) from the interface; releaseLinks also releases the links assigned to it.</summary>
