@@ -4,3 +4,6 @@ namespace qualelia.Client.View.Display.Charts { internal static class NamespaceM
 namespace qualelia.Client.View.Tabs { internal static class NamespaceMarker { } }
 namespace qualelia.Client.View.UI { internal static class NamespaceMarker { } }
 namespace qualelia.Data.cytaRio.Client.Interfaces { internal static class NamespaceMarker { } }
+namespace qualelia.Client.Commanding { internal static class NamespaceMarker { } }
+namespace qualelia.Dlg.Wago { internal static class NamespaceMarker { } }
+namespace qualelia.Client.DataTreeView { internal static class NamespaceMarker { } }

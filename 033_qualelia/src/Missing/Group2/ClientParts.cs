@@ -9,6 +9,7 @@ using Crownwood.DotNetMagic.Controls;
 using qualelia.Client.View;
 using qualelia.HD.Client;
 using qualelia.IoConfiguration;
+using cytaRio.Shared.Gui.Controls.Tree;
 
 namespace qualelia.Client
 {
