@@ -84,7 +84,7 @@ namespace qualeliaVision
 		public void UpdateTreeViewChannels(ClientConfiguration config)
 		{
 			CIoConfig io = client != null && client.Client != null && client.Client.IoManager != null && client.Client.IoManager.IoConfiguration != null
-				? client.Client.IoManager.IoConfiguration.IoConfiguration : Config;
+				? client.Client.IoManager.IoConfiguration : Config;
 			_iocfg = io;
 		}
 

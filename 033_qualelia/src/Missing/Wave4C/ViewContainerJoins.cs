@@ -134,5 +134,11 @@ namespace qualelia
 				name = key.Replace('.', '_');
 			return ibalm.ibaa(name, args);
 		}
+
+		/// <summary>The client's icon of the given file name (the main window's taskbar icon).</summary>
+		public static System.Drawing.Icon LoadIcon(string name)
+		{
+			return Localizer.GetIcon(name);
+		}
 	}
 }
