@@ -217,7 +217,7 @@ namespace cytaRio
             foreach (ContainedView contained in container.GetContainedViews(null))
             {
                 ibacx layoutView = contained.View as ibacx;
-                if (layoutView != null) layoutView.ibad();
+                if (layoutView != null) layoutView.UpdateLocked();
                 IViewContainer childContainer = contained.View as IViewContainer;
                 if (childContainer != null)
                     RefreshNestedLayouts(childContainer);
