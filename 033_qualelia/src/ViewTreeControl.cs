@@ -86,7 +86,7 @@ internal class ViewTreeControl : UserControl, IViewTree2, IViewTree
 			Node node = new Node(Resources.ibabi);
 			node.Image = Resources.ibaas;
 			node.Key = string.Empty;
-			node.Indicator = Indicator.Bullet;
+			node.Indicator = Crownwood.DotNetMagic.Controls.Indicator.Bullet;
 			this.tree.Nodes.Add(node);
 		}
 		// When the current container is a commanding view, its parent prefix minus the trailing
