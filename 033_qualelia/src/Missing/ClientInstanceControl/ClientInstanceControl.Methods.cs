@@ -557,7 +557,7 @@ namespace qualelia.Client
 			#region Called by the helpers of the client
 
 		private readonly Dictionary<object, ControlAdapter> m_controlAdapters = new Dictionary<object, ControlAdapter>();
-		private ibaci m_fullScreenDocking;
+		private ibacj m_fullScreenDocking;
 
 		/// <summary>Registers an object of the client with the adapter that handles it as a control.</summary>
 		internal void RegisterControl(object control, ControlAdapter adapter)
@@ -567,7 +567,7 @@ namespace qualelia.Client
 		}
 
 		/// <summary>The docking window shown in the full screen styles (null: none).</summary>
-		internal void SetShowInFullScreen(ibaci docking)
+		internal void SetShowInFullScreen(ibacj docking)
 		{
 			m_fullScreenDocking = docking;
 			UpdateDisplayStyle(false);
