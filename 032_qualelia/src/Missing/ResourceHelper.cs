@@ -1,6 +1,9 @@
 using System.Drawing;
 
-/// <summary>The I/O manager's texts and images as its pages name the lookup (the texts and embedded images of iomf).</summary>
+/// <summary>
+/// The I/O manager's texts and images (the texts and embedded images of iomf), under every name and method its
+/// pages call the lookup by; the other names are aliases of this class (TextLookupAliases.cs).
+/// </summary>
 internal static class ResourceHelper
 {
     public static string GetString(string key)
@@ -13,6 +16,14 @@ internal static class ResourceHelper
         return iomf.ioma(key, args);
     }
 
+    public static string Get(string key) => GetString(key);
+    public static string GetText(string key) => GetString(key);
+    public static string GetText(string key, params object[] args) => GetString(key, args);
+    public static string Translate(string key) => GetString(key);
+    public static string Translate(string key, object[] args) => GetString(key, args);
+    public static string Format(string key, params object[] args) => GetString(key, args);
+    public static string FormatString(string key, params object[] args) => GetString(key, args);
+
     public static Image GetImage(string fileName)
     {
         return iomf.iomb(fileName);
@@ -22,4 +33,12 @@ internal static class ResourceHelper
     {
         return iomf.iomb(fileName);
     }
+
+    public static string NoMoreFreeSignals => iomf.ioma("NoMoreFreeSignals");
+    public static string Connection => iomf.ioma("Connection");
+    public static string BrowserOverwiteSignals => iomf.ioma("BrowserOverwiteSignals");
+    public static string error => iomf.ioma("error");
+    public static string RangeEndLargerThanBegin => iomf.ioma("RangeEndLargerThanBegin");
+    public static string PlusControlWrongId => iomf.ioma("PlusControlWrongId");
+    public static string PlusControlTimeout => iomf.ioma("PlusControlTimeout");
 }
