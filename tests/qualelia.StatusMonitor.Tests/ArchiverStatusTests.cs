@@ -17,27 +17,11 @@ public class ArchiverStatusTests
     [Fact]
     public void ArchiverTreeShowsStandInServer()
     {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        string exe = Path.Combine(Path.GetDirectoryName(typeof(ArchiverStatusTests).Assembly.Location), "qualelia.Server.exe");
-        bool mono = Type.GetType("Mono.Runtime") != null;
-        var start = new ProcessStartInfo(mono ? "mono" : exe, (mono ? "\"" + exe + "\" " : "") + "/port:" + port + " /exitafter:60")
-        {
-            UseShellExecute = false,
-            RedirectStandardOutput = true,
-            RedirectStandardInput = true,
-        };
-        using (Process server = Process.Start(start))
+        using (Process server = StandInServer.Start(out int port))
         using (var control = new ArchiverStatusControl())
         {
             try
             {
-                string line;
-                while ((line = server.StandardOutput.ReadLine()) != null && !line.Contains("listening"))
-                {
-                }
                 var monitor = new cytaRioServerManager(new ServerInfo("localhost", port));
                 Assert.True(monitor.Connect(true));
                 TreeControl tree = control.Controls.OfType<TreeControl>().Single();

@@ -14,29 +14,10 @@ public class StandInServerTests
     [Fact]
     public void MonitorReadsStateOfStandInServer()
     {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-
-        string exe = Path.Combine(Path.GetDirectoryName(typeof(StandInServerTests).Assembly.Location), "qualelia.Server.exe");
-        bool mono = Type.GetType("Mono.Runtime") != null;
-        var start = new ProcessStartInfo(mono ? "mono" : exe, (mono ? "\"" + exe + "\" " : "") + "/port:" + port + " /exitafter:60")
-        {
-            UseShellExecute = false,
-            RedirectStandardOutput = true,
-            RedirectStandardInput = true,
-        };
-        using (Process server = Process.Start(start))
+        using (Process server = StandInServer.Start(out int port))
         {
             try
             {
-                string line;
-                while ((line = server.StandardOutput.ReadLine()) != null && !line.Contains("listening"))
-                {
-                }
-                Assert.NotNull(line);
-
                 var monitor = new cytaRioServerManager(new ServerInfo("localhost", port));
                 monitor.OnArchiverStarted += delegate { };
                 Assert.True(monitor.Connect(true));
@@ -72,23 +53,8 @@ public class StandInServerTests
     [Fact]
     public void MonitorNoticesServerProcessEnd()
     {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        string exe = Path.Combine(Path.GetDirectoryName(typeof(StandInServerTests).Assembly.Location), "qualelia.Server.exe");
-        bool mono = Type.GetType("Mono.Runtime") != null;
-        var start = new ProcessStartInfo(mono ? "mono" : exe, (mono ? "\"" + exe + "\" " : "") + "/port:" + port + " /exitafter:60")
+        using (Process server = StandInServer.Start(out int port))
         {
-            UseShellExecute = false,
-            RedirectStandardOutput = true,
-            RedirectStandardInput = true,
-        };
-        using (Process server = Process.Start(start))
-        {
-            while (!server.StandardOutput.ReadLine().Contains("listening"))
-            {
-            }
             var monitor = new cytaRioServerManager(new ServerInfo("localhost", port));
             var lost = new System.Threading.ManualResetEvent(false);
             monitor.ServerDisconnected += delegate { lost.Set(); };
