@@ -4,7 +4,7 @@ using System.Linq;
 using qualelia.IoConfiguration;
 
 /// <summary>
-/// Methods callers invoke under the name of a property of the same class (iocagx.iocf, iocarg.ioca,
+/// Methods callers invoke under the name of a property of the same class (iocagx.iocf/iocaf/iocaw, iocarg.ioca,
 /// iocarf.ioca/iocab/iocac, iocalv.iocc): as extension methods a call finds them while a read finds
 /// the property.
 /// </summary>
@@ -14,6 +14,24 @@ public static class IoConfigurationCalls
     public static iocarg iocf(this iocagx config, PhysId id)
     {
         return config.iocd.Find(i => i.iocb.InterfaceType == id.InterfaceType && i.iocb.InterfaceNr == id.InterfaceNr);
+    }
+
+    /// <summary>Removes a PC interface from the configuration, releasing the links assigned to its connection points first.</summary>
+    public static void iocaf(this iocagx config, iocarg itf)
+    {
+        if (itf == null || !config.iocd.Contains(itf))
+            return;
+        foreach (iocarf p in itf.iocc.Concat(itf.ioce))
+            foreach (iocals link in p.iocac.ToList())
+                itf.iocad(link);
+        config.iocd.Remove(itf);
+        config.ioci(false);
+    }
+
+    /// <summary>The number of signal groups at the top of the configuration.</summary>
+    public static int iocaw(this iocagx config)
+    {
+        return config.iocc.Count;
     }
 
     /// <summary>Removes a module (one no longer used) from the configuration, releasing its links first.</summary>

@@ -2,11 +2,52 @@ using System.Collections.Generic;
 using System.Xml;
 
 /// <summary>
+/// Base of the signal group iocaaw holding the methods iocp/iocq (insert signals) and iocr (where a
+/// signal comes from): iocaaw has properties of these names, and a property hides only base members.
+/// </summary>
+public abstract class SignalGroupBase
+{
+    protected abstract List<iocbao> Signals { get; }
+    protected abstract List<iocaav> Sources { get; }
+
+    /// <summary>Inserts count signals of the array from start at the index, skipping null entries and those already in the group.</summary>
+    public void iocp(iocbao[] signals, int start, int count, int index)
+    {
+        int inserted = 0;
+        iocq(signals, start, count, index, ref inserted);
+    }
+
+    /// <summary>As iocp; inserted is raised by the number of signals inserted.</summary>
+    public void iocq(iocbao[] signals, int start, int count, int index, ref int inserted)
+    {
+        index = System.Math.Max(0, System.Math.Min(index, Signals.Count));
+        for (int i = start; i < start + count && i < signals.Length; i++)
+            if (signals[i] != null && !Signals.Contains(signals[i]))
+            {
+                Signals.Insert(index++, signals[i]);
+                inserted++;
+            }
+    }
+
+    /// <summary>The object of iocp the signal comes from (its module or link), or null when it was added by hand.</summary>
+    public object iocr(iocbao signal)
+    {
+        foreach (iocaav e in Sources)
+            if (signal.Link != null && (e.iocb == signal.Link || e.iocb == signal.Link.ioca))
+                return e.iocb;
+        return null;
+    }
+}
+
+/// <summary>
 /// A signal group of the configuration: its name (iocn), image (iocq), child groups (ioct), its
 /// signals (iocv), the parent group (iocu) and the objects it was made from (iocp).
 /// </summary>
-public class iocaaw
+public class iocaaw : SignalGroupBase
 {
+    protected override List<iocbao> Signals { get { return iocv; } }
+    protected override List<iocaav> Sources { get { return iocp; } }
+
     public iocaaw(string name)
     {
         iocn = name;
@@ -73,14 +114,8 @@ public class iocaaw
                 g.iocm(signal, true);
     }
 
-    /// <summary>The object of iocp the signal comes from (its module or link), or null when it was added by hand.</summary>
-    public object iocr(iocbao signal)
-    {
-        foreach (iocaav e in iocp)
-            if (signal.Link != null && (e.iocb == signal.Link || e.iocb == signal.Link.ioca))
-                return e.iocb;
-        return null;
-    }
+    /// <summary>A group made from objects (a module or link): its signals follow them, so no group is dropped into it.</summary>
+    public bool iocr { get { return iocp.Count > 0; } }
 
     /// <summary>Sorts the child groups and the signals by name.</summary>
     public void iocy()
