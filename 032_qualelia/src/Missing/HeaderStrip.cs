@@ -1,0 +1,67 @@
+// The header strip above the content pages of the main window's panels (PanelHW, PanelGroups): the
+// page's title (Text) in bold, followed by a normal text, on the panel's colour.
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace qualelia.Controls
+{
+    /// <summary>What the header shows after its texts.</summary>
+    public enum HeaderExtraTextDisplayInfo
+    {
+        None,
+    }
+
+    public class HeaderStrip : Control
+    {
+        private string normalText = "";
+        private bool hot;
+        private bool pressed;
+
+        public HeaderStrip()
+        {
+            SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw | ControlStyles.UserPaint, true);
+        }
+
+        public Border3DStyle Border3DStyle { get; set; } = Border3DStyle.Flat;
+        public Color HotTrackingColor { get; set; } = SystemColors.HotTrack;
+        public Color PressedForeColor { get; set; } = SystemColors.ControlText;
+        public HeaderExtraTextDisplayInfo ExtraTextInfo { get; set; }
+
+        /// <summary>The text shown in the normal font after the title.</summary>
+        public string NormalText
+        {
+            get { return normalText; }
+            set { normalText = value ?? ""; Invalidate(); }
+        }
+
+        protected override void OnTextChanged(EventArgs e)
+        {
+            base.OnTextChanged(e);
+            Invalidate();
+        }
+
+        protected override void OnMouseEnter(EventArgs e) { hot = true; Invalidate(); base.OnMouseEnter(e); }
+        protected override void OnMouseLeave(EventArgs e) { hot = false; pressed = false; Invalidate(); base.OnMouseLeave(e); }
+        protected override void OnMouseDown(MouseEventArgs e) { pressed = true; Invalidate(); base.OnMouseDown(e); }
+        protected override void OnMouseUp(MouseEventArgs e) { pressed = false; Invalidate(); base.OnMouseUp(e); }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            Rectangle r = ClientRectangle;
+            using (Brush back = new SolidBrush(hot ? HotTrackingColor : BackColor))
+                e.Graphics.FillRectangle(back, r);
+            ControlPaint.DrawBorder3D(e.Graphics, r, Border3DStyle);
+            Color fore = pressed ? PressedForeColor : ForeColor;
+            TextFormatFlags flags = TextFormatFlags.VerticalCenter | TextFormatFlags.SingleLine | TextFormatFlags.EndEllipsis;
+            Rectangle textArea = Rectangle.Inflate(r, -4, 0);
+            TextRenderer.DrawText(e.Graphics, Text, Font, textArea, fore, flags);
+            if (normalText.Length > 0)
+            {
+                int width = TextRenderer.MeasureText(e.Graphics, Text, Font, textArea.Size, flags).Width;
+                using (Font normal = new Font(Font, FontStyle.Regular))
+                    TextRenderer.DrawText(e.Graphics, normalText, normal, new Rectangle(textArea.X + width, textArea.Y, Math.Max(0, textArea.Width - width), textArea.Height), fore, flags);
+            }
+        }
+    }
+}
