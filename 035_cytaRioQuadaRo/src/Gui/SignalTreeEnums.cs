@@ -70,7 +70,16 @@ namespace cytaRio.Shared.Gui.Controls.Tree
         /// <summary>Remote control signals (HD: RemoteControl).</summary>
         ShowRemoteSignals = 1L << 40,
         /// <summary>Acquisition signals only: the HD part is left out.</summary>
-        OnlyPdaMeasure = 1L << 41
+        OnlyPdaMeasure = 1L << 41,
+        // the names the client's level and archiver panels use for the same filters
+        Binary = Digital,
+        BoolSignal = Digital,
+        Cameras = Camera,
+        TechnoOnly = Technostring,
+        AnalogDigital = AnalogAndDigital,
+        ShowAnalogAndDigital = AnalogAndDigital,
+        ShowInputs = Inputs,
+        Valid = OnlyValid
     }
 
     /// <summary>
