@@ -14,9 +14,9 @@ namespace qualelia.HD.Client.Interfaces
         public HdNotificationType NotificationType;
         /// <summary>Who caused it (user or client name).</summary>
         public string Source = "";
-        public string[] Strings;
+        public List<string> Strings;
         /// <summary>The users it concerns, or null for all.</summary>
-        public string[] UserNames;
+        public List<string> UserNames;
     }
 
     /// <summary>The credentials the reader logs in with; the login dialog fills them.</summary>
