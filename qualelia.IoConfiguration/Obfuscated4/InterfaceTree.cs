@@ -68,7 +68,7 @@ public class iociw
 /// A chain of a device interface's route (iocj): its name (iocg), child chains (ioch) and module
 /// entries (ioci), in the order the device reads them.
 /// </summary>
-public class iocix
+public class iocix : InterfaceChainBase
 {
     public iocix(iociy route, string name)
     {
@@ -76,7 +76,17 @@ public class iocix
         iocg = name ?? "";
     }
 
-    public iociy iocj { get; private set; }
+    /// <summary>The chain above this one; null for the route's root chain and a chain not yet added.</summary>
+    public iocix ioca { get { return Parent; } }
+}
+
+/// <summary>
+/// Base of the chain iocix holding its members, among them the methods ioca (entries, add a
+/// chain, move an entry up): iocix also has a property of that name, and a property hides only base members.
+/// </summary>
+public abstract class InterfaceChainBase
+{
+    public iociy iocj { get; protected set; }
     public string iocg { get; set; }
     public List<iocix> ioch { get; } = new List<iocix>();
     public List<iociw> ioci { get; } = new List<iociw>();
@@ -87,7 +97,7 @@ public class iocix
     {
         List<KeyValuePair<iociw, iocix>> result = new List<KeyValuePair<iociw, iocix>>();
         foreach (iociw e in ioci)
-            result.Add(new KeyValuePair<iociw, iocix>(e, this));
+            result.Add(new KeyValuePair<iociw, iocix>(e, (iocix)this));
         foreach (iocix c in ioch)
             result.AddRange(c.ioca());
         return result;
@@ -104,11 +114,11 @@ public class iocix
         if (chain.Parent == null && chain != chain.iocj.iocd && chain.iocj == iocj)
         {
             ioch.Add(chain);
-            chain.Parent = this;
+            chain.Parent = (iocix)this;
             return false;
         }
         for (iocix c = chain; c != null; c = c.Parent)
-            if (c == this)
+            if (c == (object)this)
                 return true;
         return false;
     }
@@ -155,7 +165,7 @@ public class iocix
     internal iocix Find(iocalv module)
     {
         if (ioci.Exists(e => e.iocb == module))
-            return this;
+            return (iocix)this;
         foreach (iocix c in ioch)
         {
             iocix found = c.Find(module);
