@@ -31,6 +31,9 @@ public class iocbao
 
     public SignalId iocw { get { return Id; } }
 
+    /// <summary>The signal's id as text (module and signal number), as the signal trees show it before the name.</summary>
+    public string iolj { get { return Id.IdString; } }
+
     /// <summary>
     /// Takes the current value from a raw buffer: at the byte address, a digital signal its bit
     /// (BitNr of an iocbav), an analog one its data type's value; null when the buffer is too short.
