@@ -131,6 +131,12 @@ namespace qualelia.HD.Common
             return (ServerRights & flags) == flags;
         }
 
+        /// <summary>The user administrates the HD server (the client shows it with the admin icon).</summary>
+        public bool IsAdmin
+        {
+            get { return HasRight(ServerFlags.Admin); }
+        }
+
         public bool HasRight(StoreFlags flag, string storeName)
         {
             if ((ServerRights & ServerFlags.Admin) != 0) return true;
