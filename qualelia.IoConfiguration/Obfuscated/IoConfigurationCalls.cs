@@ -34,6 +34,23 @@ public static class IoConfigurationCalls
         return config.iocc.Count;
     }
 
+    /// <summary>
+    /// Brings the signal groups up to date before the groups are shown or the configuration is
+    /// applied: signals whose module is no longer in the configuration leave every group.
+    /// </summary>
+    public static void iocay(this iocagx config)
+    {
+        foreach (iocaaw group in config.iocc)
+            RemoveGone(config, group);
+    }
+
+    static void RemoveGone(iocagx config, iocaaw group)
+    {
+        group.iocv.RemoveAll(s => s == null || s.Link == null || s.Link.ioca == null || !config.ioccm.Contains(s.Link.ioca));
+        foreach (iocaaw child in group.ioct)
+            RemoveGone(config, child);
+    }
+
     /// <summary>Removes a module (one no longer used) from the configuration, releasing its links first.</summary>
     public static void iocaa(this iocagx config, iocalv module)
     {
