@@ -2934,7 +2934,7 @@ internal partial class ibagn : Form, IArchiverDiagnoseEventHandler
 			profile.TimeBased = false;
 			profile.LengthBased = true;
 			// Lengthbase is 1000 for every auto-created profile.
-			profile.Lengthbase = 1000f;
+			profile.Lengthbase = 1000;
 			config.Profiles.Add(profile);
 			profileAdded = true;
 		}
@@ -2945,7 +2945,7 @@ internal partial class ibagn : Form, IArchiverDiagnoseEventHandler
 			Profile profile2 = Profile.CreateProfile(text2, qualelia.Server.Archiver.ProfileType.Length, false);
 			profile2.TimeBased = true;
 			profile2.LengthBased = true;
-			profile2.Lengthbase = 1000f;
+			profile2.Lengthbase = 1000;
 			config.Profiles.Add(profile2);
 			profileAdded = true;
 		}
@@ -3018,7 +3018,7 @@ internal partial class ibagn : Form, IArchiverDiagnoseEventHandler
 				Profile profile = Profile.CreateProfile(text, qualelia.Server.Archiver.ProfileType.HDLengthArchiver, false);
 				profile.TimeBased = false;
 				profile.LengthBased = true;
-				profile.Lengthbase = 1000f;
+				profile.Lengthbase = 1000;
 				config.Profiles.Add(profile);
 				this.UpdateProfiles();
 			}
