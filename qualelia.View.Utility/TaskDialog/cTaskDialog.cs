@@ -60,6 +60,14 @@ namespace qualelia.View.Utility.TaskDialog
             return chosen;
         }
 
+        /// <summary>The command box without expanded info, footer and verification check box, asking a question.</summary>
+        public static int ShowCommandBox(IWin32Window owner, string title, string mainInstruction, string content,
+            string commandButtons, bool showCancelButton)
+        {
+            return ShowCommandBox(owner, title, mainInstruction, content, "", "", "", commandButtons, showCancelButton,
+                eSysIcons.Question, eSysIcons.Question);
+        }
+
         /// <summary>Shows the dialog with standard buttons and optional radio buttons (separated by '|').</summary>
         public static DialogResult ShowTaskDialogBox(IWin32Window owner, string title, string mainInstruction, string content,
             string expandedInfo, string footer, string verificationText, string radioButtons, string commandButtons,
