@@ -299,7 +299,7 @@ public partial class iomjp : System.Windows.Forms.Form, iomie, iocamf, iocame, c
 				try {
 					// A thrown exception is treated the same as a refused lock, and its message is
 					// shown to the user.
-					editingStarted = compressedXmlManager.StartEditing(ref error);
+					editingStarted = compressedXmlManager.StartEditing(out error);
 				}
 				catch (Exception ex) {
 					error = ex.Message;
