@@ -7,6 +7,8 @@ using LPBObjectDBAccessLib;
 using qualelia.IoConfiguration;
 using Xunit;
 
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace qualelia.Client.XPactAdb.Tests
 {
     public class Slice3XPactAdbFormTests
