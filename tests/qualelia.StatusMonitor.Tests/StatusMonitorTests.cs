@@ -2,6 +2,8 @@ using ChangeCfg;
 using qualelia.Client;
 using Xunit;
 
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 public class StatusMonitorTests
 {
     // The tray shows "not connected" with the disconnect icon until a server answers.
