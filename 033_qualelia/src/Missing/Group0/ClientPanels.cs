@@ -110,47 +110,6 @@ internal class ibajn
     }
 }
 
-namespace eldeRo
-{
-    /// <summary>
-    /// The tree view that shows the image trigger panel: the panel renames (UpdateNodeText) and
-    /// re-keys (UpdateNodeKey) the selected trigger node. The image trigger page of the data store
-    /// settings is such a view.
-    /// </summary>
-    public abstract class ArchiverConfigView
-    {
-        public abstract void UpdateNodeText(string text);
-
-        public abstract void UpdateNodeKey(string key);
-
-        public static implicit operator ArchiverConfigView(qualelia.UI.ArchiverImageTriggersCtrl page)
-        {
-            return page == null ? null : new ImageTriggersPageView(page);
-        }
-
-        /// <summary>The image trigger page: its node text is the trigger name, its key the trigger id.</summary>
-        private sealed class ImageTriggersPageView : ArchiverConfigView
-        {
-            private readonly qualelia.UI.ArchiverImageTriggersCtrl page;
-
-            public ImageTriggersPageView(qualelia.UI.ArchiverImageTriggersCtrl page)
-            {
-                this.page = page;
-            }
-
-            public override void UpdateNodeText(string text)
-            {
-                page.UpdateTriggerName(text);
-            }
-
-            public override void UpdateNodeKey(string key)
-            {
-                page.ReselectTrigger(key);
-            }
-        }
-    }
-}
-
 namespace qualelia.Client.Data
 {
     /// <summary>An Inspectra channel that also hands out a copy of its results (CloneInspectraData).</summary>

@@ -301,30 +301,7 @@ namespace qualelia.Client
 				this.ibahc(false);
 		}
 
-		private void ShowServerDialog()
-		{
-			ht.ibaat(true);
-			Cursor = Cursors.WaitCursor;
-			try
-			{
-				using (global::ibagn psd = new global::ibagn(hj, this))
-				{
-					if (psd.ibab)
-						return;
-					psd.ald = jc;
-					psd.ibaa = ibaeu();
-					if (psd.ibaa)
-					{
-						psd.ShowDialog(this);
-					}
-				}
-			}
-			finally
-			{
-				Cursor = Cursors.Default;
-				ht.ibaat(false);
-			}
-		}
+		partial void ShowServerDialog(); // opens the data store dialog ibagn: Missing/Wave5A/ClientInstanceControl.DataStore.cs (archiver group)
 
 		protected void UpdateArchiveToolbar(global::ibaau server, global::ibagg clientUser)
 		{

@@ -1,0 +1,129 @@
+// Names the client's join files gave to classes of the data store (archiver) pages, and the pieces of
+// the client's missing classes that use those pages. Moved here from Missing/Group0/ClientPanels.cs,
+// Group1/Joins.cs and Group4/Joins.cs so that the client builds without the archiver group; this file
+// is compiled with that group.
+
+// The data store dialog (ibagn) builds its panels through ibagq.cs; each panel below is the
+// readable class of the same page (same cache key / constructor / panel interfaces).
+global using ibahp = cytaRio.ArchiverMLCtrl;                                // ML page, (ibaho page); ibad() from ibahk
+global using DBMySqlConfigCtrl = ibahb;                                     // ibahb names itself "DBMySqlConfigCtrl"
+global using ibain = qualelia.Client.Archiver.DatastoreWizard;              // (types, ds, maxDs, lite, maxLite); callers' ibaa = SelectedType
+global using ibajg = qualeliaHd.Gui.Controls.Level_Configuration.MLWizard;  // (QdrLevelConfiguration); ibaa = Amount / ReferrenceML, ibab = a bool choice
+global using ibahw = cytaRio.qualelia.PdaServer.DBTimeLevelCtrl;            // "DBTimeLevel" panel; static ibaa(config, owner) = CheckTable
+global using ibaht = qualelia.Controls.ArchiverTriggerPoolCtrl;                 // "TriggerPool"
+global using ibahh = qualelia.Controls.ArchiverLevelModeCtrl;                   // "Mode"
+global using ibahm = qualelia.ArchiverLevelTechnostring;                        // "TechnoFields"
+global using ibahu = qualelia.Client.Properties.ArchiverVideoTriggersCtrl;      // "Video"
+global using ibahi = ArchiverLevelPost;                                         // "PostProc"
+global using ibahn = cytaRio.ArchiverMeasuringLocationsCtrl;                    // "MeasuringLocations" (ibaa = help engine)
+global using ibags = qualelia.UI.ArchiverImageTriggersCtrl;                     // "Image"
+global using ibagw = qualelia.Client.Admin.ArchiverLevelFilesCtrl;              // "Files" (static ibaa = removeInvalidFilenameChars)
+global using ibahe = cytaRio.Gui.Archiver.DBTimeLevelModeCtrl;                  // "DBTimeLevelModeCtrl"
+global using ibaja = qualelia.Client.MindSphereLevelCtrl;                       // "MindSphereLevelCtrl"
+global using ibaiq = qualelia.Client.HDArchiverLevelCtrl;                       // "HDLevel", (IHdReader)
+global using ibahz = cytaRio.HDEventsCtrl2;                                     // HD events, (CIoConfig, IHdReader)
+global using ibaij = qualelia.Client.qualeliaKafkaTimeTopicsCtrl;               // Kafka time topics
+global using ibajj = qualelia.Client.MqttTimeTopicsCtrl;                        // MQTT topics
+global using ibajh = cytaRio.Configuration.Controls.Devices.MqttTimeLevelCtrl;  // MQTT level
+global using ibagv = cytaRio.Client.Controls.ArchiverConfig.ArchiverLevelCtrl;  // "Level"
+global using ibagt = cytaRio.Client.Controls.ArchiverConfig.ArchiverLevelAdvanced; // "Advanced"
+global using ibagu = cytaRio.Client.Controls.ArchiverConfig.ArchiverLevelCleanup;  // "Cleanup"
+global using ibahs = qualelia.Server.GUI.Config.ArchiverQDRLevelCtrl;           // "QDRLevel"
+// ML property pages handed to ibahp (ibagq.cs TreeItemDataML).
+global using ibaje = DeviceTasks.LevelConfiguration.MLDividingPreProperties;
+global using ibajf = DeviceTasks.LevelConfiguration.MLStandardProperties;
+// Kafka time level (ibaih) sub panels.
+global using ibagj = qualelia.KafkaSSLSettingsCtrl;
+global using ibaic = qualelia.KafkaEventHubSettingsCtrl;
+// The HD event trigger editor (qualelia/HDEventTriggerCtrl.cs) on the HD events page (ibaia).
+global using TriggeringControl = qualelia.HDEventTriggerCtrl;
+
+global using ibahr = qualelia.Controls.ibahr;                                   // "Profiles"
+global using ibaia = qualelia.Client.View.ibaia;                                // HD diagnostics
+// The data store tree's node items: the readable classes of qualelia/Client/ibagq.cs, in the same
+// order (the tree builds them in ibagn.BuildTree). The dialog calls them with ibaa = Data,
+// ibbn() = CreateControl, ibbo(ref ibajp) = GetOfflineVisibility, ibbp() = GetHelpFile,
+// ibbq() = GetState, ibal = LevelType.
+global using ibajq = qualelia.Client.TreeItemData;
+global using ibajr = qualelia.Client.TreeItemDataLevel;
+global using ibajs = qualelia.Client.TreeItemDataMode;
+global using ibajt = qualelia.Client.TreeItemDataTriggerPool;
+global using ibaju = qualelia.Client.TreeItemDataAdvanced;
+global using ibajv = qualelia.Client.TreeItemDataSignals;
+global using ibajw = qualelia.Client.TreeItemDataBuffer;
+global using ibajx = qualelia.Client.TreeItemDataHDTimeSignals;
+global using ibajy = qualelia.Client.TreeItemDataVideo;
+global using ibajz = qualelia.Client.TreeItemDataImage;
+global using ibaka = qualelia.Client.TreeItemDataFiles;
+global using ibakb = qualelia.Client.TreeItemDataStopPrevention;
+global using ibakc = qualelia.Client.TreeItemDataProfiles;
+global using ibakd = qualelia.Client.TreeItemDataTechnoFields;
+global using ibake = qualelia.Client.TreeItemDataCleanup;
+global using ibakf = qualelia.Client.TreeItemDataPostProc;
+global using ibakg = qualelia.Client.TreeItemDataQDRLevel;
+global using ibakh = qualelia.Client.TreeItemDataMeasuringLocations;
+global using ibaki = qualelia.Client.TreeItemDataML;
+global using ibakj = qualelia.Client.TreeItemDataProductFile;
+global using ibakk = qualelia.Client.TreeItemDataHDLevel;
+global using ibakl = qualelia.Client.TreeItemDataHDEvents;
+global using ibakm = qualelia.Client.TreeItemDataHDLength;
+global using ibakn = qualelia.Client.TreeItemDataHDLengthLevelSignals;
+global using ibako = qualelia.Client.TreeItemDataDiag;
+global using ibakp = qualelia.Client.TreeItemDataCertificates;
+global using ibakq = qualelia.Client.TreeItemDataPerformance;
+global using ibakr = qualelia.Client.TreeItemDataDBLevelBase;
+global using ibaks = qualelia.Client.TreeItemDataDBTimeLevel;
+global using ibakt = qualelia.Client.TreeItemDataDBTimeLevelMode;
+global using ibaku = qualelia.Client.TreeItemDataDBTimeSignals;
+global using ibakv = qualelia.Client.TreeItemDataKafkaLevelBase;
+global using ibakw = qualelia.Client.TreeItemDataKafkaTimeLevel;
+global using ibakx = qualelia.Client.TreeItemDataKafkaTimeTopics;
+global using ibaky = qualelia.Client.TreeItemDataKafkaTimeTopic;
+global using ibakz = qualelia.Client.TreeItemDataKafkaTimeLevelMode;
+global using ibala = qualelia.Client.TreeItemDataMindSphereLevel;
+global using ibalb = qualelia.Client.TreeItemDataMindSphereSignals;
+global using ibalc = qualelia.Client.TreeItemDataMqttLevel;
+global using ibald = qualelia.Client.TreeItemDataMqttTopics;
+global using ibale = qualelia.Client.TreeItemDataMqttTopic;
+global using ibalf = qualelia.Client.TreeItemDataMqttLevelMode;
+
+namespace eldeRo
+{
+    /// <summary>
+    /// The tree view that shows the image trigger panel: the panel renames (UpdateNodeText) and
+    /// re-keys (UpdateNodeKey) the selected trigger node. The image trigger page of the data store
+    /// settings is such a view.
+    /// </summary>
+    public abstract class ArchiverConfigView
+    {
+        public abstract void UpdateNodeText(string text);
+
+        public abstract void UpdateNodeKey(string key);
+
+        public static implicit operator ArchiverConfigView(qualelia.UI.ArchiverImageTriggersCtrl page)
+        {
+            return page == null ? null : new ImageTriggersPageView(page);
+        }
+
+        /// <summary>The image trigger page: its node text is the trigger name, its key the trigger id.</summary>
+        private sealed class ImageTriggersPageView : ArchiverConfigView
+        {
+            private readonly qualelia.UI.ArchiverImageTriggersCtrl page;
+
+            public ImageTriggersPageView(qualelia.UI.ArchiverImageTriggersCtrl page)
+            {
+                this.page = page;
+            }
+
+            public override void UpdateNodeText(string text)
+            {
+                page.UpdateTriggerName(text);
+            }
+
+            public override void UpdateNodeKey(string key)
+            {
+                page.ReselectTrigger(key);
+            }
+        }
+    }
+}
