@@ -7,7 +7,7 @@ using qualelia.IoConfiguration;
 /// A link of a module: its number (iocb), direction (iocc), the board type it carries (iocd), the
 /// physical address (iocj) and its analog (iocag) and digital (iocah) signals.
 /// </summary>
-public class iocals
+public partial class iocals
 {
     /// <summary>The module that owns the link.</summary>
     public iocalv ioca { get; internal set; }

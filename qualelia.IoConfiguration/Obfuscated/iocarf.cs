@@ -5,7 +5,7 @@ using qualelia.IoConfiguration;
 /// A connection point (link) of a PC interface (iocax): its address (ioca), direction (iocab)
 /// and the module links assigned to it (iocac).
 /// </summary>
-public class iocarf
+public partial class iocarf : qualelia.IoConfiguration.IoDevice
 {
     public iocarf(iocarg owner, PhysId id, iocahb direction)
     {
@@ -19,7 +19,7 @@ public class iocarf
     public iocahb iocab { get; private set; }
     public List<iocals> iocac { get; } = new List<iocals>();
 
-    public string Name { get { return iocax.ioccz + " / " + (iocab == iocahb.Output ? "Out " : "In ") + (ioca.LinkNr + 1); } }
+    public new string Name { get { return iocax.ioccz + " / " + (iocab == iocahb.Output ? "Out " : "In ") + (ioca.LinkNr + 1); } }
 
     /// <summary>Tree image index.</summary>
     public int iocv { get; set; }

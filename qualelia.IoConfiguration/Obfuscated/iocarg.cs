@@ -7,7 +7,7 @@ using qualelia.IoConfiguration;
 /// address (iocb), type (iokf), its input (iocc) and output (ioce) connection points to which the
 /// module links are assigned, and its state in the tree.
 /// </summary>
-public class iocarg : iocahe
+public partial class iocarg : iocahe
 {
     public iocarg(iocagx config, PhysId id, int inputs, int outputs)
     {

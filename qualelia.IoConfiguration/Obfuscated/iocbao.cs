@@ -2,7 +2,7 @@ using System.Xml;
 using qualelia;
 
 /// <summary>A signal of a module link: number, name, comments, state and its last live value.</summary>
-public class iocbao
+public partial class iocbao
 {
     public string Name { get; set; }
     public int SignalNr { get; set; }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 // Module kinds of the configuration: the settings their module controls edit beyond iocalv's.
 
 /// <summary>A Wago terminal bus coupler; EcoMode offers the reduced terminal set.</summary>
-public class iocbkb : iocalv
+public partial class iocbkb : iocbgr
 {
     public bool EcoMode { get; set; }
 }

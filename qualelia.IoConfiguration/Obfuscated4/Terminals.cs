@@ -10,7 +10,7 @@ using qualelia.IoConfiguration;
 /// iocl: configurable, each use gets its own copy; iocm: listed with the configurable terminals;
 /// iocy: its channels are acquisition modules of their own.
 /// </summary>
-public class iocbgn
+public partial class iocbgn
 {
     public iocbgn(iocbgg kind, string number, string description, iocahb direction, int inputs, int outputs)
     {
@@ -121,7 +121,7 @@ public class iocbgj
 /// A terminal of a module (ioca): its type (iocg, replaced by iocb), the direction its node shows
 /// (iocl), its position on the bus (iocj, ushort.MaxValue: not shown), text (iocf) and image (iock).
 /// </summary>
-public class iocbgp
+public partial class iocbgp
 {
     public iocbgp(iocbgq module, iocbgn type)
     {

@@ -9,3 +9,16 @@ global using IoModule = qualelia.IoConfiguration.IoModule;
 global using IoHardwareNode = qualelia.IoConfiguration.IoModule;
 // Inspectra.X in qualelia.Client names the classes of cytaRio.Shared.Inspectra (InspectraCycleProfile, ...).
 global using Inspectra = cytaRio.Shared.Inspectra;
+// The Wago names of WagoModuleControl are the classes of its obfuscated twin iomtg and of the main
+// window's Wago nodes (ioMMN/ioMMP): the coupler iocbkb (EcoMode, terminals, ConnectionMode), its
+// bus terminals iocbgp (terminal.iocg.ioca is the grid kind) and the terminal signal rows.
+global using WagoBaseModule = iocbkb;
+global using WagoEthernetModule = iocbkb;
+global using WagoCouplerModule = iocbkb;
+global using WagoTerminalModule = iocalv;
+global using MapModule = iocbgp;
+global using WagoBaseSignal = iocbao;
+global using WagoAnalogSignal = iocbkk;
+global using WagoDigitalSignal = iocbkl;
+// Master: the main window (Master.Instance shows owned forms over it and selects modules in its tree).
+global using Master = iomjp;

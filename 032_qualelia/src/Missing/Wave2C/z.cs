@@ -16,7 +16,7 @@ using qualelia.IoConfiguration;
 /// or per row the ioma handler). Edits are reported through iomh, status columns are asked for with
 /// iomf, a right click offers the iomj menu, iomk replaces cell texts and iomm may lock a cell.
 /// </summary>
-public class z : UserControl
+public partial class z : UserControl
 {
     /// <summary>Type whose columns a row (signal) shows; null leaves the grid's row type.</summary>
     public delegate Type aa(object item);
