@@ -27,7 +27,12 @@ namespace qualelia.Certificates
 		Valid = 1,
 		PrivateKey = 2,
 		Trusted = 4,
-		AuthenticationDude = 8
+		AuthenticationDude = 8,
+		// the names the I/O manager's certificate box gives the same requirements
+		RequireValid = Valid,
+		RequireKey = PrivateKey,
+		CurrentUser = Trusted,
+		OPCAuthenticate = AuthenticationDude
 	}
 
 	public interface ICertificateInfo
