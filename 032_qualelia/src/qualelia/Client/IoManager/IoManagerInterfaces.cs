@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using qualelia.Certificates;
 using qualelia.IoConfiguration;
 using cytaRio.Shared;
+using qualelia.Client.IoManager.MultiStation;
 
 namespace qualelia.Client.IoManager
 {
