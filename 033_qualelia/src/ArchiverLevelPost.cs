@@ -49,7 +49,7 @@ public class ArchiverLevelPost : UserControl, ibagl, iomeg
 	{
 		this.InitializeComponent();
 		this.infoHelper = LabelWithHeader.FromControl(lbInfoDummy);
-		this.infoHelper.IconType = iomaj.ytb;
+		this.infoHelper.IconType = InfoIconType.Information;
 		// From here on the password is read and written only through passwordEdit, never through
 		// tbPassDummy.
 		this.passwordEdit = PasswordEdit.ReplaceControl(this.tbPassDummy);

@@ -139,7 +139,7 @@ public partial class ibaha : UserControl, ibagl, iomeg, ibagm
     private void OnTimeTableClick(object sender, EventArgs e)
     {
         this.iomay();
-        ibahw.ibaa(this.configuration, this);
+        ibahw.CheckTable(this.configuration, this);
     }
     /// <summary>
     /// Attaches the network protocol list and the database-lookup handler; this runs once per

@@ -118,7 +118,7 @@ public class ibahb : UserControl, ibagl, iomeg, ibagm
     private void OnTimeTableClick(object sender, EventArgs e)
     {
         this.iomay();
-        ibahw.ibaa(this.configuration, this);
+        ibahw.CheckTable(this.configuration, this);
     }
     /// <summary>
     /// Only the database-lookup handler is attached here; unlike the SQL Server panel, no protocol

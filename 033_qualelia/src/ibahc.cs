@@ -140,7 +140,7 @@ public partial class ibahc : UserControl, ibagl, iomeg, ibagm
     private void OnTimeTableClick(object sender, EventArgs e)
     {
         this.iomay();
-        ibahw.ibaa(this.configuration, this);
+        ibahw.CheckTable(this.configuration, this);
     }
     /// <summary>
     /// Only shows the OS user domain; unlike the other panels it attaches no database-lookup

@@ -23,7 +23,10 @@ namespace qualelia.IoConfiguration
         {
             None = 0,
             Password = 1,
-            Certificate = 2
+            Certificate = 2,
+            // the names of the MQTT level page
+            UsernamePassword = Password,
+            ClientCertificate = Certificate
         }
 
         /// <summary>

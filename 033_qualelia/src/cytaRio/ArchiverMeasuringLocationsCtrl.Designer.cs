@@ -444,7 +444,7 @@ namespace cytaRio
                     serverName = value.ServerName;
                 }
                 if (isLocalServer)
-                    qualelia.Utility.Win32.WindowsAPI.SHAutoComplete(tbDir.Handle, qualelia.Utility.Win32.SHAutoCompleteFlags.SHACF_FILESYS_DIRS);
+                    global::qualelia.Utility.Win32.WindowsAPI.SHAutoComplete(tbDir.Handle, global::qualelia.Utility.Win32.SHAutoCompleteFlags.SHACF_FILESYS_DIRS);
             }
         }
 
@@ -461,16 +461,16 @@ namespace cytaRio
             {
                 if (isLocalServer)
                 {
-                    qualelia.View.Utility.FolderBrowserDialogEx folderDlg = new qualelia.View.Utility.FolderBrowserDialogEx();
+                    global::qualelia.View.Utility.FolderBrowserDialogEx folderDlg = new global::qualelia.View.Utility.FolderBrowserDialogEx();
                     folderDlg.ShowNewFolderButton = true;
                     folderDlg.SelectedPath = path;
                     if (folderDlg.ShowDialog(mainForm) == System.Windows.Forms.DialogResult.OK)
-                        result = qualelia.Utility.Shares.PathToUnc(folderDlg.SelectedPath, false);
+                        result = global::qualelia.Utility.Shares.PathToUnc(folderDlg.SelectedPath, false);
                     folderDlg.Dispose();
                 }
                 else
                 {
-                    qualelia.IPdaServerManager2 serverManager = mainForm.Server;
+                    global::qualelia.IPdaServerManager2 serverManager = mainForm.Server;
                     iomar serverDlg = new iomar(serverManager);
                     serverDlg.iomb = true;
                     serverDlg.ioma = false;
@@ -551,7 +551,7 @@ namespace cytaRio
         {
             if (tbDirUpdating)
                 return;
-            ibagw.ibaa(tbDir, true, ref tbDirUpdating);
+            ibagw.removeInvalidFilenameChars(tbDir, true, ref tbDirUpdating);
         }
 
         private void ckMaxEntryCoils_CheckedChanged(object sender, EventArgs e)

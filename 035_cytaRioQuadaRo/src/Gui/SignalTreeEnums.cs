@@ -79,7 +79,19 @@ namespace cytaRio.Shared.Gui.Controls.Tree
         AnalogDigital = AnalogAndDigital,
         ShowAnalogAndDigital = AnalogAndDigital,
         ShowInputs = Inputs,
-        Valid = OnlyValid
+        Valid = OnlyValid,
+        // the names of the data store pages
+        Signals = AnalogAndDigital,
+        BoolAndNumbers = AnalogAndDigital,
+        AnalogDigitalMeasurements = AnalogAndDigital,
+        IOChannel = AnalogAndDigital,
+        Tool = AnalogAndDigital,
+        Readable = AnalogAndDigital,
+        /// <summary>Text signals besides the analog and digital ones (coil ids and lengths).</summary>
+        StringSignals = Analog | Digital | Technostring,
+        Hidden = TempDisabled,
+        Info = GlobalInfoFields | ChannelInfoFields,
+        Events = Technostring
     }
 
     /// <summary>
@@ -99,6 +111,7 @@ namespace cytaRio.Shared.Gui.Controls.Tree
         /// <summary>All signals with their sub signals.</summary>
         AllPlusSubSignals = 64,
         /// <summary>The modules with their I/O signals.</summary>
-        IOSignalsModules = 128
+        IOSignalsModules = 128,
+        AnalogAndDigital = ANALOG | DISCRETE
     }
 }

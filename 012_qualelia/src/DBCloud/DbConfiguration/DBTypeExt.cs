@@ -110,7 +110,10 @@ namespace qualelia.Server.Archiver
         ServerName,
         TnsContent,
         // the name the client's data base time level page gives the connect descriptor
-        ConnectionString = TnsContent
+        ConnectionString = TnsContent,
+        // the names of the Oracle connection page: a TNS name, or Easy Connect (server, port, service)
+        Tns = TnsName,
+        Ez = ServerName
     }
 
     public enum MsSqlServerAuthenticationType

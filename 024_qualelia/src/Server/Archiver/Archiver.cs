@@ -395,7 +395,9 @@ namespace qualelia.Server.Archiver
         {
             Rising, Falling, RisingFalling, FallingRising,
             // a selection of triggers with different slopes
-            DONTCARE = 4
+            DONTCARE = 4,
+            // the names of the HD event trigger page (its two edge lists)
+            RisingOrFalling = RisingFalling, BothNoInterim = FallingRising, All = DONTCARE
         }
 
         #region constructors

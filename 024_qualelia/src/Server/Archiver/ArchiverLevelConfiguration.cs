@@ -38,6 +38,18 @@ namespace qualelia.Server.Archiver
         public SignalId PauseSignal;
         public bool ParallelProcessing;
         int extensionLimit;
+        /// <summary>Keeps the pre-trigger data in memory instead of in a file.</summary>
+        public bool PreTriggerInMemory;
+        /// <summary>How many files of overlapping recordings may be open at once.</summary>
+        public int MaxOverlappedFiles;
+        /// <summary>The profile of signals added without one; null for none.</summary>
+        public Profile DefaultProfile;
+        /// <summary>Writes the text signals' values at the start of each file.</summary>
+        public bool StoreTextValueAtStart;
+        /// <summary>The video channels recorded with the level.</summary>
+        public List<VideoTriggerChannelConfiguration> VideoChannels;
+        /// <summary>The image servers whose cameras the level triggers.</summary>
+        public ImageTriggerServersConfiguration ImageTriggerConfiguration;
 
         public ArchiverStopPreventionConfig StopPrevention { get; private set; }
         public bool IsVersionCompatible { get; set; }
@@ -61,6 +73,9 @@ namespace qualelia.Server.Archiver
             PauseSignal = SignalId.Unassigned;
             StopPrevention = new ArchiverStopPreventionConfig();
             IsVersionCompatible = true;
+            MaxOverlappedFiles = 1;
+            VideoChannels = new List<VideoTriggerChannelConfiguration>();
+            ImageTriggerConfiguration = new ImageTriggerServersConfiguration();
         }
 
         /// <summary>A new level of a setup; ioConfig may be null (no I/O configuration known yet).</summary>
@@ -130,6 +145,15 @@ namespace qualelia.Server.Archiver
 
             xmlOut.AddElement("PauseSignal", PauseSignal);
             xmlOut.AddElement("ParallelProcessing", ParallelProcessing);
+            xmlOut.AddElement("PreTriggerInMemory", PreTriggerInMemory);
+            xmlOut.AddElement("MaxOverlappedFiles", MaxOverlappedFiles);
+            xmlOut.AddElement("DefaultProfile", DefaultProfile?.Name ?? "");
+            xmlOut.AddElement("StoreTextValueAtStart", StoreTextValueAtStart);
+            xmlOut.WriteStartElement("VideoChannels");
+            foreach (VideoTriggerChannelConfiguration video in VideoChannels)
+                video.SaveToXml(xmlOut);
+            xmlOut.WriteEndElement();
+            ImageTriggerConfiguration.SaveToXml(xmlOut, bFull);
             StopPrevention.SaveToXml(xmlOut);
             FileConfig.SaveToXml(xmlOut, "FileConfiguration", bFull);
             SaveSignalsToXml(xmlOut, Signals);
@@ -146,6 +170,16 @@ namespace qualelia.Server.Archiver
             xmlOut.AddElement("PeriodicPeriod", trigger.PeriodicTrigger.PeriodMinutes);
             xmlOut.AddElement("PeriodicStartHours", trigger.PeriodicTrigger.StartHours);
             xmlOut.AddElement("PeriodicStartMinutes", trigger.PeriodicTrigger.StartMinutes);
+            xmlOut.AddElement("UseTechno", trigger.UseTechno);
+            xmlOut.AddElement("TechnoId", trigger.TechnoId);
+            xmlOut.WriteStartElement("TriggerPool");
+            xmlOut.AddElement("Use", trigger.UseTriggerPool);
+            xmlOut.AddElement("LevelTrigger", trigger.TriggerPool.LevelTrigger);
+            foreach (SignalId id in trigger.TriggerPool.Signals)
+                xmlOut.AddElement("Signal", id);
+            foreach (ExternalTrigger external in trigger.TriggerPool.ExternalTriggers)
+                external.SaveToXml(xmlOut);
+            xmlOut.WriteEndElement();
         }
 
         static void LoadTrigger(XmlNode node, TriggerConfiguration trigger)
@@ -158,6 +192,22 @@ namespace qualelia.Server.Archiver
             trigger.PeriodicTrigger.PeriodMinutes = node.LoadElementInt("PeriodicPeriod", trigger.PeriodicTrigger.PeriodMinutes);
             trigger.PeriodicTrigger.StartHours = node.LoadElementInt("PeriodicStartHours", trigger.PeriodicTrigger.StartHours);
             trigger.PeriodicTrigger.StartMinutes = node.LoadElementInt("PeriodicStartMinutes", trigger.PeriodicTrigger.StartMinutes);
+            trigger.UseTechno = node.LoadElementBool("UseTechno", trigger.UseTechno);
+            trigger.TechnoId = node.LoadElementSignalId("TechnoId", trigger.TechnoId);
+            XmlNode pool = node["TriggerPool"];
+            if (pool == null)
+                return;
+            trigger.UseTriggerPool = pool.LoadElementBool("Use", trigger.UseTriggerPool);
+            trigger.TriggerPool.LevelTrigger = pool.LoadElementBool("LevelTrigger", trigger.TriggerPool.LevelTrigger);
+            trigger.TriggerPool.Signals.Clear();
+            trigger.TriggerPool.ExternalTriggers.Clear();
+            foreach (XmlNode child in pool.ChildNodes)
+            {
+                if (child.Name == "Signal")
+                    trigger.TriggerPool.Signals.Add(SignalId.Parse(child.InnerText));
+                else if (child.Name == "ExternalTrigger")
+                    trigger.TriggerPool.ExternalTriggers.Add(ExternalTrigger.LoadFromXml(child));
+            }
         }
 
         /// <summary>Missing elements keep the current values.</summary>
@@ -190,6 +240,24 @@ namespace qualelia.Server.Archiver
             }
             PauseSignal = levelNode.LoadElementSignalId("PauseSignal", PauseSignal);
             ParallelProcessing = levelNode.LoadElementBool("ParallelProcessing", ParallelProcessing);
+            PreTriggerInMemory = levelNode.LoadElementBool("PreTriggerInMemory", PreTriggerInMemory);
+            MaxOverlappedFiles = levelNode.LoadElementInt("MaxOverlappedFiles", MaxOverlappedFiles);
+            string defaultProfile = levelNode.LoadElementString("DefaultProfile", "");
+            DefaultProfile = defaultProfile == "" ? null : archConfig.GetProfile(defaultProfile);
+            StoreTextValueAtStart = levelNode.LoadElementBool("StoreTextValueAtStart", StoreTextValueAtStart);
+            if (levelNode["VideoChannels"] != null)
+            {
+                VideoChannels.Clear();
+                foreach (XmlNode node in levelNode["VideoChannels"].ChildNodes)
+                {
+                    VideoTriggerChannelConfiguration video = new VideoTriggerChannelConfiguration();
+                    video.LoadFromXml(node, version);
+                    VideoChannels.Add(video);
+                }
+                VideoChannels.Sort();
+            }
+            if (levelNode["ImageTriggers"] != null)
+                ImageTriggerConfiguration.LoadFromXml(levelNode["ImageTriggers"], version);
             StopPrevention.LoadFromXml(levelNode);
             if (levelNode["FileConfiguration"] != null)
                 FileConfig.LoadFromXml(levelNode["FileConfiguration"], version);
@@ -213,8 +281,14 @@ namespace qualelia.Server.Archiver
                 || MaxRecordTime != level.MaxRecordTime || StartTriggerDeadTime != level.StartTriggerDeadTime
                 || StartTriggerHandlingMode != level.StartTriggerHandlingMode || TriggerAtStart != level.TriggerAtStart
                 || ExtensionLimit != level.ExtensionLimit || PauseSignal != level.PauseSignal
-                || ParallelProcessing != level.ParallelProcessing)
+                || ParallelProcessing != level.ParallelProcessing || PreTriggerInMemory != level.PreTriggerInMemory
+                || MaxOverlappedFiles != level.MaxOverlappedFiles || DefaultProfile?.Name != level.DefaultProfile?.Name
+                || StoreTextValueAtStart != level.StoreTextValueAtStart || VideoChannels.Count != level.VideoChannels.Count
+                || !ImageTriggerConfiguration.IsSame(level.ImageTriggerConfiguration))
                 return false;
+            for (int i = 0; i < VideoChannels.Count; i++)
+                if (!VideoChannels[i].IsSame(level.VideoChannels[i]))
+                    return false;
             if (!StartTrigger.IsSame(level.StartTrigger) || !StopTrigger.IsSame(level.StopTrigger))
                 return false;
             if (!StopPrevention.IsSame(level.StopPrevention) || !FileConfig.IsSame(level.FileConfig))

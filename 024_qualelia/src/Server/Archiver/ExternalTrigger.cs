@@ -28,6 +28,12 @@ namespace qualelia.Server.Archiver
             return ModuleNr.CompareTo(other.ModuleNr);
         }
 
+        /// <summary>The same station: module number, module and slave name (synchronized or not).</summary>
+        public bool IsSame(ExternalTrigger other)
+        {
+            return other != null && ModuleNr == other.ModuleNr && ModuleName == other.ModuleName && SlaveName == other.SlaveName;
+        }
+
         public void SaveToXml(XmlWriter xmlOut)
         {
             xmlOut.WriteStartElement("ExternalTrigger");

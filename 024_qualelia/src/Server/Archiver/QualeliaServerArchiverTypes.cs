@@ -11,10 +11,16 @@ namespace qualelia.Server.Archiver
 	/// </summary>
 	[Flags]
 	public enum FileNamingEnum { Base = (1 << 0), Index = (1 << 1), Date = (1 << 2), Techno = (1 << 3), Trigger = (1 << 4),
-		Default = Base | Index, None = (0) }
+		Default = Base | Index, None = (0),
+		// the naming styles of the file level and image server pages: cyclic names are written as
+		// Continue (base name and index); an image file is named by date (and camera name) or time
+		Cyclic = (1 << 5), CyclicWithBase = Base | Cyclic, Continue = Default,
+		DateTime = Date, Time = (1 << 6), CamNameDateTime = Base | Date }
 	public enum FileConfigModeEnum { Full, Server, Trigger }
 
-	public enum TriggerType { RisingEdge, FallingEdge, AboveLevel, BelowLevel }
+	public enum TriggerType { RisingEdge, FallingEdge, AboveLevel, BelowLevel,
+		// the names of the video trigger page: a rising edge, or the signal going off
+		PosEdge = RisingEdge, Off = FallingEdge }
 	public enum TriggerHandlingMode { Ignore, Overlapped, Extend, StartNew }
 
 	/// <summary>
@@ -38,6 +44,9 @@ namespace qualelia.Server.Archiver
 		Mqtt = 1 << 8,
 		DiadProtocol = 1 << 9, // store types the status monitor draws with their own level image
 		BaseX = 1 << 10,
+		// HD levels that write Parquet or ORC files (the archiver status tree)
+		Parquet = 1 << 11,
+		ORC = 1 << 12,
 
 		/// <summary>
 		/// Other names: DB is the value of a store element without a type (no store type),

@@ -52,7 +52,9 @@ namespace qualelia.Server.Archiver
 		/// Starts at Fixed = 0, while DBIdColumnValue reserves 0 for None. The same names carry
 		/// different numbers (SignalId is 1 here, 3 there), so convert by name, not by cast.
 		/// </summary>
-		Fixed, SignalId, SignalName, SignalComment1, SignalComment2
+		Fixed, SignalId, SignalName, SignalComment1, SignalComment2,
+		// the names of the DB time profile page, in the order of its value column list
+		FixedValue = Fixed, Index = SignalId, Index1 = SignalName, SourceServer = SignalComment1, SourceComment = SignalComment2
 	}
 	public enum DBIdColumnValue
 	{
@@ -62,7 +64,10 @@ namespace qualelia.Server.Archiver
 		SignalId = 3,
 		SignalName = 4,
 		SignalComment1 = 5,
-		SignalComment2 = 6
+		SignalComment2 = 6,
+		// the names of the DB time profile page, in the order of its ID column list
+		Custom = None, Editable = Fixed, Signalname = Technostring, Index = SignalId, Index1 = SignalName,
+		SourceServer = SignalComment1, SourceComment = SignalComment2
 	};
 	
 	/// <summary>
@@ -157,6 +162,7 @@ namespace qualelia.Server.Archiver
 	{
 		Invalid,
 		Plain,
+		PLAIN = Plain,
 		ScramSha256,
 		ScramSha512,
 		GssAPI,
@@ -190,7 +196,12 @@ namespace qualelia.Server.Archiver
 		SubdirPerHour = Hour,
 		SubdirPerDay = Day,
 		SubdirPerMonth = Month,
-		SubdirPerWeek = Week
+		SubdirPerWeek = Week,
+		// the names of the file level page
+		ByHour = Hour,
+		ByDay = Day,
+		ByMonth = Month,
+		ByWeek = Week
 	}
 
 	public enum MLType

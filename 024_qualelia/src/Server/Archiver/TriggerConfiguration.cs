@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using qualelia.Utility;
 
 namespace qualelia.Server.Archiver
@@ -41,6 +42,12 @@ namespace qualelia.Server.Archiver
         public bool UsePeriodicTrigger;
         public PeriodicTriggerConfiguration PeriodicTrigger;
         public bool TriggerOnFile;
+        /// <summary>Triggers on any signal of TriggerPool instead of TriggerSignal.</summary>
+        public bool UseTriggerPool;
+        public TriggerPoolConfiguration TriggerPool;
+        /// <summary>A stop trigger: stops when the technostring signal TechnoId changes.</summary>
+        public bool UseTechno;
+        public SignalId TechnoId;
 
         public TriggerConfiguration()
         {
@@ -48,6 +55,8 @@ namespace qualelia.Server.Archiver
             Type = TriggerType.RisingEdge;
             Level = 0;
             PeriodicTrigger = new PeriodicTriggerConfiguration();
+            TriggerPool = new TriggerPoolConfiguration();
+            TechnoId = SignalId.Unassigned;
         }
 
         public bool IsSame(TriggerConfiguration other)
@@ -56,13 +65,49 @@ namespace qualelia.Server.Archiver
                 return false;
             return TriggerSignal == other.TriggerSignal && Type == other.Type && Level == other.Level
                 && UsePeriodicTrigger == other.UsePeriodicTrigger && PeriodicTrigger.IsSame(other.PeriodicTrigger)
-                && TriggerOnFile == other.TriggerOnFile;
+                && TriggerOnFile == other.TriggerOnFile && UseTriggerPool == other.UseTriggerPool
+                && TriggerPool.IsSame(other.TriggerPool) && UseTechno == other.UseTechno && TechnoId == other.TechnoId;
         }
 
         public TriggerConfiguration Clone()
         {
             TriggerConfiguration c = (TriggerConfiguration)MemberwiseClone();
             c.PeriodicTrigger = PeriodicTrigger.Clone();
+            c.TriggerPool = TriggerPool.Clone();
+            return c;
+        }
+    }
+
+    /// <summary>
+    /// The trigger pool of a level's start or stop trigger: the signals (and external triggers) any
+    /// of which triggers, on their level or on a rising edge.
+    /// </summary>
+    [Serializable]
+    public class TriggerPoolConfiguration
+    {
+        public bool LevelTrigger;
+        public List<SignalId> Signals = new List<SignalId>();
+        public List<ExternalTrigger> ExternalTriggers = new List<ExternalTrigger>();
+
+        public bool IsSame(TriggerPoolConfiguration other)
+        {
+            if (other == null || LevelTrigger != other.LevelTrigger || Signals.Count != other.Signals.Count
+                || ExternalTriggers.Count != other.ExternalTriggers.Count)
+                return false;
+            for (int i = 0; i < Signals.Count; i++)
+                if (Signals[i] != other.Signals[i])
+                    return false;
+            for (int i = 0; i < ExternalTriggers.Count; i++)
+                if (!ExternalTriggers[i].IsSame(other.ExternalTriggers[i]))
+                    return false;
+            return true;
+        }
+
+        public TriggerPoolConfiguration Clone()
+        {
+            TriggerPoolConfiguration c = (TriggerPoolConfiguration)MemberwiseClone();
+            c.Signals = new List<SignalId>(Signals);
+            c.ExternalTriggers = new List<ExternalTrigger>(ExternalTriggers);
             return c;
         }
     }

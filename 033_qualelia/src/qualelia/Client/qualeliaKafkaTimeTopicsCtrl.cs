@@ -107,7 +107,7 @@ namespace qualelia.Client
                         bool wasChanged = false;
                         // Sorting first means newly found topics are appended in numeric-aware
                         // name order after any topics the user already has.
-                        Array.Sort(topics.Topics, new Utility.StringNumericComparer());
+                        Array.Sort(topics.Topics, new global::qualelia.Utility.StringNumericComparer());
                         foreach (string topic in topics.Topics)
                         {
                             // do not add default kafka time topics

@@ -155,7 +155,7 @@ namespace cytaRio.Gui.Archiver
             this.spDead = new System.Windows.Forms.NumericUpDown();
             this.label13 = new System.Windows.Forms.Label();
             this.pnlSampleInfo = new System.Windows.Forms.Panel();
-            this.gbStopTrigger = new qualelia.View.Utility.GroupBoxLine();
+            this.gbStopTrigger = new global::qualelia.View.Utility.GroupBoxLine();
             this.label16 = new System.Windows.Forms.Label();
             this.cbDummyStop = new System.Windows.Forms.ComboBox();
             this.spPost = new System.Windows.Forms.NumericUpDown();
@@ -173,7 +173,7 @@ namespace cytaRio.Gui.Archiver
             this.spMin = new System.Windows.Forms.NumericUpDown();
             this.label8 = new System.Windows.Forms.Label();
             this.label9 = new System.Windows.Forms.Label();
-            this.gbStartTrigger = new qualelia.View.Utility.GroupBoxLine();
+            this.gbStartTrigger = new global::qualelia.View.Utility.GroupBoxLine();
             this.cbDummySignalChangeTrigger = new System.Windows.Forms.ComboBox();
             this.rbSignalChangeTrigger = new System.Windows.Forms.RadioButton();
             this.label15 = new System.Windows.Forms.Label();

@@ -1216,7 +1216,7 @@ namespace qualelia.Client.Admin {
             var dlg = new FolderShareProps();
             dlg.SetShares(shareslist);
             if (dlg.ShowDialog(this) == DialogResult.OK) {
-                shareslist = dlg.GetResult();
+                shareslist = dlg.GetShares();
                 // A null result from the dialog means nothing is written back to the server.
                 if (shareslist != null) {
                     this.Cursor = Cursors.WaitCursor;

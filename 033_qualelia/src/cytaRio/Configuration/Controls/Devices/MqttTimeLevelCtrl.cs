@@ -477,7 +477,7 @@ namespace cytaRio.Configuration.Controls.Devices
 			this.toolTip = new System.Windows.Forms.ToolTip(this.components);
 			this.tbConnectMessageTopic = new System.Windows.Forms.TextBox();
 			this.tbLastWillTopic = new System.Windows.Forms.TextBox();
-			this.grpConnectMessage = new qualelia.View.Utility.GroupBoxLine();
+			this.grpConnectMessage = new global::qualelia.View.Utility.GroupBoxLine();
 			this.tbConnectMessageDisconnect = new System.Windows.Forms.TextBox();
 			this.lblConnectMessageDisconnect = new System.Windows.Forms.Label();
 			this.tbConnectMessageConnect = new System.Windows.Forms.TextBox();
@@ -491,7 +491,7 @@ namespace cytaRio.Configuration.Controls.Devices
 			this.ckLocked = new System.Windows.Forms.CheckBox();
 			this.label5 = new System.Windows.Forms.Label();
 			this.tbIndex = new System.Windows.Forms.TextBox();
-			this.grpSettings = new qualelia.View.Utility.GroupBoxLine();
+			this.grpSettings = new global::qualelia.View.Utility.GroupBoxLine();
 			this.tbIdentifier = new System.Windows.Forms.TextBox();
 			this.label11 = new System.Windows.Forms.Label();
 			this.btTestConnection = new System.Windows.Forms.Button();
@@ -510,7 +510,7 @@ namespace cytaRio.Configuration.Controls.Devices
 			this.label1 = new System.Windows.Forms.Label();
 			this.tbIPAddress = new System.Windows.Forms.TextBox();
 			this.lblBrokerAddress = new System.Windows.Forms.Label();
-			this.grpLastWill = new qualelia.View.Utility.GroupBoxLine();
+			this.grpLastWill = new global::qualelia.View.Utility.GroupBoxLine();
 			this.tbLastWillMessage = new System.Windows.Forms.TextBox();
 			this.lblLastWillMessage = new System.Windows.Forms.Label();
 			this.lblLastWillTopic = new System.Windows.Forms.Label();
@@ -518,7 +518,7 @@ namespace cytaRio.Configuration.Controls.Devices
 			this.ckLastWillRetain = new System.Windows.Forms.CheckBox();
 			this.cbLastWillQoS = new System.Windows.Forms.ComboBox();
 			this.lblLastWillQoS = new System.Windows.Forms.Label();
-			this.grpSecurity = new qualelia.View.Utility.GroupBoxLine();
+			this.grpSecurity = new global::qualelia.View.Utility.GroupBoxLine();
 			this.label4 = new System.Windows.Forms.Label();
 			this.cbDummy = new System.Windows.Forms.ComboBox();
 			this.cbAuthMode = new System.Windows.Forms.ComboBox();
