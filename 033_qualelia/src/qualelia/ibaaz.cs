@@ -19,7 +19,7 @@ namespace qualelia
     /// Holds the layouts of one client instance, tracks which one is shown, and persists them with
     /// their shared settings to a versioned XML file.
     /// </summary>
-    public class qualeliaLayoutCollection
+    public partial class qualeliaLayoutCollection
     {
         private List<qualeliaLayout> layouts; //list of layouts
         private qualeliaLayout selectedLayout; //the selected layout

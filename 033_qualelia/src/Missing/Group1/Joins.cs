@@ -4,7 +4,6 @@
 global using ibaev = cytaRio.Client.View.ModuleIdProvider;                  // IModuleIdProvider, (ClientInstanceControl)
 global using ibaeq = cytaRio.Client.View.InspectraProtectedSaveAndLoad;     // IProtectedSaveAndLoad
 global using ibabf = cytaRio.ManageLayoutsForm;                             // (layout collection, current layout)
-global using ibaaa = qualelia.Client.SelectUsersForm;                       // (title, prompt, operation); ibaa(list,sel) = SetUserPda, ibab(list,sel) = SetUserHd, ibab = HasHd
 global using ibaaz = qualelia.qualeliaLayoutCollection;                     // file qualelia/ibaaz.cs
 global using ibaay = qualelia.Data.qualeliaLayout;                          // ibaa(e, i, n) = DrawLayouts, ibab() = Clone
 // The readable files of the client (ClientInstanceControl.2.cs, PdaVectorChannelInfo.cs) name the

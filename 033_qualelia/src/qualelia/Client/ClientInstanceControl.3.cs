@@ -834,7 +834,7 @@ namespace qualelia.Client
 				return false;
 			try
 			{
-				ibaa.ibaa(layoutFile, new global::ibaer(hj?.IoManager?.IoConfiguration));
+				ik.ibaa(layoutFile, new global::ibaer(hj?.IoManager?.IoConfiguration));
 				// A load counts as successful only when at least one layout was read.
 				return ik.Layouts.Count > 0;
 			}
@@ -864,7 +864,7 @@ namespace qualelia.Client
 				return false;
 			try
 			{
-				return ibaa.bcf(layoutFile, new global::ibaer(hj?.IoManager?.IoConfiguration));
+				return ik.bcf(layoutFile, new global::ibaer(hj?.IoManager?.IoConfiguration));
 			}
 			catch (Exception s)
 			{

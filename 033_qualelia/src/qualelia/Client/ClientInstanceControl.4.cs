@@ -166,7 +166,7 @@ namespace qualelia.Client
 			ibaay q = ik.CurrentSelectedLayout();
 			if (q != null)
 				q.Clear(this);
-			ibaa.ibaa(true, true);
+			ik.ibaa(true, true);
 			ibaay newAY = ik.CurrentSelectedLayout();
 
 			UpdateWorkspaceToolStrip();
@@ -515,7 +515,7 @@ namespace qualelia.Client
 
         internal bool SelectView(View.AdvanceInfo[] infos)
         {
-            return ibaa.ibaa(infos);
+            return ik.ibaa(infos);
         }
 
         public bool LoadLayoutFromPdaServer(ibaau clientCfg, string username, out bool layoutLoadedSuccessfully)
@@ -765,7 +765,7 @@ namespace qualelia.Client
 
 		private void Configuration_Click(object sender, EventArgs e)
 		{
-			using (global::ibaa dlg = new global::ibaa(ibaa.ibaa))
+			using (global::ibaa dlg = new global::ibaa(ik.FixedSizeSettings))
 				dlg.ShowDialog(this);
 		}
 
@@ -798,7 +798,7 @@ namespace qualelia.Client
 			// style resets both to off.
 			if (newStyle == ibaas.ibag)
 			{
-				global::ibab wp = ibaa.ibaa;
+				global::ibab wp = ik.FixedSizeSettings;
 				SetScrollbarsAndMoveable(wp.ibac, wp.ibad);
 			}
 			else
@@ -1020,7 +1020,7 @@ namespace qualelia.Client
 							io = gq.Size;
 						}
 
-						global::ibab bs = ibaa.ibaa;
+						global::ibab bs = ik.FixedSizeSettings;
 						gq.FormBorderStyle = FormBorderStyle.None;
 						// The window size comes from the configured viewer bounds, not from the
 						// previous window size.
@@ -1029,7 +1029,7 @@ namespace qualelia.Client
 						// The current tab mode and ht.ibac are remembered here and put back when
 						// this style is left.
 						ir = ht.DisplayTabMode;
-						if (bs.ibaa)
+						if (bs.Settings.hideTabs)
 						{
 							ht.DisplayTabMode = DisplayTabModes.ShowOnlyMultipleTabs;
 						}
