@@ -22,7 +22,7 @@ namespace qualelia
         /// <summary>
         /// Writes the layout as an XML fragment that SetToolbarSettings reads back.
         /// </summary>
-        public static string GetToolbarSettings(Control iDevPanel, ClientInstanceControl customizeContextMenu)
+        public static string GetToolbarSettings(Control iDevPanel, ToolbarCustomizeMenu customizeContextMenu)
         {
             StringWriter wr = new StringWriter();
             XmlTextWriter xml = new XmlTextWriter(wr);
@@ -31,7 +31,7 @@ namespace qualelia
             return wr.ToString();
         }
 
-        public static void GetToolbarSettings(Control iDevPanel, ClientInstanceControl customizeContextMenu, XmlWriter xw)
+        public static void GetToolbarSettings(Control iDevPanel, ToolbarCustomizeMenu customizeContextMenu, XmlWriter xw)
         {
             xw.WriteStartElement("ToolbarSettings");
             xw.WriteStartElement("Toolbars");
@@ -93,7 +93,7 @@ namespace qualelia
             return xr.ReadOuterXml();   //get everything inside, ignore las part \</ToolbarSettings>"
         }
 
-        public static void SetToolbarSettings(Control iDevPanel, string data, ClientInstanceControl customizeContextMenu)
+        public static void SetToolbarSettings(Control iDevPanel, string data, ToolbarCustomizeMenu customizeContextMenu)
         {
             if (data == null)
                 return;

@@ -150,7 +150,7 @@ namespace qualelia
 			// A failure takes precedence over a cancel request.
 			if (args.exception != null)
 			{
-				string msg = qualelia.Utility.Localizer.Format("ErrDownloadingFiles", args.exception.Message);
+				string msg = qualelia.Localizer.Format("ErrDownloadingFiles", args.exception.Message);
 				MessageBox.Show(this, msg, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
 				this.DialogResult = DialogResult.Abort;
 			}

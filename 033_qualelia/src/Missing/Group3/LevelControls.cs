@@ -2,20 +2,6 @@ using System;
 using System.Windows.Forms;
 using qualelia.Server.Archiver;
 
-namespace qualelia.Client.View
-{
-	/// <summary>
-	/// A view that can be steered by the joystick; the client's joystick manager keeps one such view
-	/// active at a time. fromLast tells a view entered backwards to start at its last element.
-	/// </summary>
-	public interface IJoystickView
-	{
-		bool SupportsJoystick { get; }
-		bool JoystickActive { get; }
-		void SetJoystickActive(bool active, bool fromLast);
-	}
-}
-
 namespace qualelia.Client.Docking
 {
 	/// <summary>A control that edits an archiver profile: shows it and writes the edits back.</summary>
