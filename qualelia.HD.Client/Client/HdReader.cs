@@ -46,6 +46,9 @@ namespace qualelia.HD.Client
         public IHdEventManager EventManager { get { return null; } }
         public IHdUserManager UserManager { get { return null; } }
         public IHdTimeSynchronizer TimeSynchronizer { get { return timeSynchronizer; } }
+        public bool DisableAutoReconnect { get; set; }
+        /// <summary>No transport, so no values arrive.</summary>
+        public long Throughput { get { return 0; } }
 
         public event EventHandler ConnectionChanged;
 #pragma warning disable 67 // raised by a live server only
@@ -95,7 +98,7 @@ namespace qualelia.HD.Client
         /// <summary>Retries the last server; a reader that never had one does nothing.</summary>
         public void StartAutoReconnect()
         {
-            if (!connected && !string.IsNullOrEmpty(ServerHost))
+            if (!connected && !DisableAutoReconnect && !string.IsNullOrEmpty(ServerHost))
                 ConnectEx(ServerHost, ServerPort);
         }
 

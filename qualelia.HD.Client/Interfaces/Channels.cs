@@ -148,8 +148,20 @@ namespace qualelia.HD.Client.Interfaces
     }
 
     /// <summary>Reference-counts the channels that views use.</summary>
+    /// <summary>How the channel manager hands out numeric data: times in local time, decimated to the view.</summary>
+    [Flags]
+    public enum HdNumericDataMode
+    {
+        None = 0,
+        Localtime = 1,
+        Decimated = 2
+    }
+
     public interface IHdChannelManager
     {
+        HdNumericDataMode NumericDataMode { get; set; }
+        /// <summary>Raised when the set of referenced channels changed.</summary>
+        event EventHandler ReferencesChanged;
         IHdChannel[] AddReferences(string[] ids);
         void RemoveReferences(string[] ids);
         bool ContainsActive(string[] ids);

@@ -144,6 +144,10 @@ namespace qualelia.HD.Client.Interfaces
         IHdEventManager EventManager { get; }
         IHdUserManager UserManager { get; }
         IHdTimeSynchronizer TimeSynchronizer { get; }
+        /// <summary>True stops StartAutoReconnect from retrying the server (the client sets it while it logs in).</summary>
+        bool DisableAutoReconnect { get; set; }
+        /// <summary>Values received from the server per second (0 while not connected).</summary>
+        long Throughput { get; }
 
         event EventHandler ConnectionChanged;
         event Action<HdNotification> Notify;

@@ -73,6 +73,8 @@ namespace View.EventTable.Tests
         public IHdEventManager EventManager => this;
         public IHdUserManager UserManager => null;
         public IHdTimeSynchronizer TimeSynchronizer => null;
+        public bool DisableAutoReconnect { get; set; }
+        public long Throughput => 0;
         public event EventHandler ConnectionChanged;
         public event Action<HdNotification> Notify;
         public event Action<IList<string>, IList<long>> Advance;

@@ -113,7 +113,7 @@ namespace qualelia.Client
 
         public string HelpNamespace
         {
-            get { return _parent.ibaa; }
+            get { return _parent.HelpNamespace; }
         }
 
         public IChannelTree CreateChannelTree()

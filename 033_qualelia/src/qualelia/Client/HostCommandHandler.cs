@@ -183,8 +183,8 @@ namespace qualelia.Client
                 case SystemInfo.OnlineServerUser:
                     if (!_parent.clientConfiguration.ServerInfo.Enabled)
                         return string.Empty;
-                    else if (_parent.ibaa?.ibaa != null)
-                        return _parent.ibaa.ibaa.UserName;
+                    else if (_parent.ibaa?.m_user != null)
+                        return _parent.ibaa.m_user.UserName;
                     else
                         return string.Empty;
                 case SystemInfo.HistoryServerOrOfflineFile:
@@ -203,8 +203,8 @@ namespace qualelia.Client
                     if (!_parent.clientConfiguration.HdServerInfo.Enabled)
                         return string.Empty;
 
-                    if (_parent.ibaa?.ibaa != null)
-                        return ((qualelia.HD.Common.HdUser)_parent.ibaa.ibaa).UserName;
+                    if (_parent.HdControl?.UserManager?.GetCurrentUser() != null)
+                        return ((qualelia.HD.Common.HdUser)_parent.HdControl.UserManager.GetCurrentUser()).UserName;
 
                     return string.Empty;
 
