@@ -3,7 +3,7 @@ using System.Globalization;
 using System.IO;
 
 /// <summary>Finds the interface languages installed as satellite folders of a directory.</summary>
-internal static class LanguageHelper
+internal static partial class LanguageHelper
 {
 	/// <summary>Cultures with a sub folder of that name holding resource assemblies, by name.</summary>
 	public static List<CultureInfo> GetAvailableCultures(string directory)

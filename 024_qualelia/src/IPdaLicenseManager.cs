@@ -60,6 +60,12 @@ namespace qualelia
 		LayoutCenter = 0x400000,
 		UseLayoutCenterAfterLogin = 0x800000,
 		CanSetLayoutInSettings = 0x1000000,
-		EditExpressions = 0x2000000
+		EditExpressions = 0x2000000,
+		// the names of the client's dialogs (open project, AD login)
+		ModifyVisualization = ChangeLayout,
+		ManageLayouts = SaveLayoutOnServer,
+		CreateQualeliaAnalyzer = 0x4000000,
+		ModifyQualeliaAnalyzer = 0x8000000,
+		MayChangeDefaultTemplate = 0x10000000
 	};
 }

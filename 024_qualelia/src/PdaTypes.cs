@@ -53,6 +53,10 @@ namespace qualelia
 	public enum PdaUserDiagCommandType
 	{
 		TestADConnection,
-		GetADGroups
+		GetADGroups,
+		// the names the client's AD user provider uses
+		TestADConfig = TestADConnection,
+		/// <summary>The groups the given domain user is member of.</summary>
+		GetADGroupsForUser = 300
 	}
 }

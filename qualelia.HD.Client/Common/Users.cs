@@ -162,6 +162,17 @@ namespace qualelia.HD.Common
         {
             FullName = fullName ?? user;
         }
+
+        /// <summary>Security id of the domain account or group.</summary>
+        public string Sid = "";
+        public bool IsGroup;
+
+        /// <summary>A domain account (or group) as the client's Windows login names it.</summary>
+        public PdaClientADUser(string domain, string user, string sid, bool isGroup) : this(domain, user)
+        {
+            Sid = sid ?? "";
+            IsGroup = isGroup;
+        }
     }
 
     /// <summary>A domain user after login, with the groups it is member of.</summary>

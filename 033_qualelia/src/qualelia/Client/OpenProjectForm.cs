@@ -46,10 +46,10 @@ namespace qualelia.Client
 		    // stored preference is neither read nor written back.
 		    ckLayout.Enabled = project.Rights.HasRight(PdaClientRightsFlag.ModifyVisualization);
             if (ckLayout.Enabled)
-		        ckLayout.Checked = Utility.Profiler.ReadProfileBool("Project", "LoadLayout", true);
+		        ckLayout.Checked = qualelia.Utility.Profiler.ReadProfileBool("Project", "LoadLayout", true);
 
-            tbFile.Text = Utility.Profiler.ReadProfileString("Project", "LoadFile", "");
-		    rbFile.Checked = Utility.Profiler.ReadProfileBool("Project", "LoadFromFile", false);
+            tbFile.Text = qualelia.Utility.Profiler.ReadProfileString("Project", "LoadFile", "");
+		    rbFile.Checked = qualelia.Utility.Profiler.ReadProfileBool("Project", "LoadFromFile", false);
 		    rbServer.Checked = !rbFile.Checked;
 		}
 		/// <summary>
@@ -60,7 +60,7 @@ namespace qualelia.Client
         protected override void OnLoad(EventArgs e)
 	    {
 	        base.OnLoad(e);
-            Utility.Win32.WindowsAPI.SHAutoComplete(tbFile.Handle, Utility.Win32.SHAutoCompleteFlags.SHACF_FILESYS_ONLY);
+            qualelia.Utility.Win32.WindowsAPI.SHAutoComplete(tbFile.Handle, qualelia.Utility.Win32.SHAutoCompleteFlags.SHACF_FILESYS_ONLY);
 	    }
 
 	    /// <summary>
@@ -159,7 +159,7 @@ namespace qualelia.Client
 
 			try
 			{
-				using (new Utility.WaitCursor())
+				using (new qualelia.Utility.WaitCursor())
 				{
 					string projectName = null;
                     
@@ -391,7 +391,7 @@ namespace qualelia.Client
                         var layoutfiles = serverfiles.GetFilesInfo(@"%serverpath%Projects\temp", "*.lay");
 					    if (layoutfiles.Length > 0)
 					    {
-					        string localPath = Utility.ClientPath.GetAbsolutePath("temp");
+					        string localPath = qualelia.Utility.ClientPath.GetAbsolutePath("temp");
 					        using (var layoutForm = new LayoutCopyForm(layoutfiles, localPath, serverfiles))
 					        {
 					            if (layoutForm.ShowDialog(this) == DialogResult.OK)
@@ -407,9 +407,9 @@ namespace qualelia.Client
                     // Preferences are saved only after a successful open, so a cancelled or failed
                     // attempt does not change them.
                     if (ckLayout.Enabled)
-                        Utility.Profiler.WriteProfileBool("Project", "LoadLayout", ckLayout.Checked);
-                    Utility.Profiler.WriteProfileBool("Project", "LoadFromFile", rbFile.Checked);
-                    Utility.Profiler.WriteProfileString("Project", "LoadFile", tbFile.Text);
+                        qualelia.Utility.Profiler.WriteProfileBool("Project", "LoadLayout", ckLayout.Checked);
+                    qualelia.Utility.Profiler.WriteProfileBool("Project", "LoadFromFile", rbFile.Checked);
+                    qualelia.Utility.Profiler.WriteProfileString("Project", "LoadFile", tbFile.Text);
 
 					DialogResult = System.Windows.Forms.DialogResult.OK;
 				}

@@ -21,7 +21,7 @@ namespace qualelia.Client
         public PdaClientUserManager(ClientInstanceControl parent)
         {
             m_parent = parent;
-            SetReader(parent.Configuration);
+            SetReader(parent.HdReader);
         }
 
         public override string Name { get { return "qualeliaHD (" + ConnectedServer + ")"; } }
@@ -49,7 +49,7 @@ namespace qualelia.Client
             base.AfterLoginUser(owner, loginInfo);
             // The client user is taken from the user manager before the credentials are copied, so
             // later steps see the new user.
-            m_parent.Configuration.SetCurrentClientUser(m_parent.Configuration.UserManager.GetCurrentUser() as PdaClientUser);
+            m_parent.Configuration.SetCurrentClientUser(m_parent.HdReader.UserManager.GetCurrentUser() as PdaClientUser);
 
             hdReader.UserLoginInfo.UseCurrentWindowsUser = loginInfo.UseCurrentWindowsUser;
             hdReader.UserLoginInfo.UserName = loginInfo.UserName;
@@ -69,7 +69,7 @@ namespace qualelia.Client
 
             // Asks to remove stored layouts only when the user has the layouts right and layouts
             // already exist in their directory.
-            bool removeLayouts = qualeliaUser.HasRight(PdaClientUser.ClientFlags.Layouts) && m_parent.Configuration.UserManager.HasLayout(qualeliaUser.LayoutDirectory);
+            bool removeLayouts = qualeliaUser.HasRight(PdaClientUser.ClientFlags.Layouts) && m_parent.HdReader.UserManager.HasLayout(qualeliaUser.LayoutDirectory);
             if (removeLayouts)
             {
                 if (MessageBox.Show(owner, LocalizedMessages.GetString("UserLostLayoutsWarning", ((qualelia.HD.Common.HdUser)qualeliaUser).UserName), "",

@@ -35,7 +35,7 @@ namespace qualelia.Client
         {
             InitializeComponent();
             m_icc = icc;
-            icc.m_ipcClient.ConnectionChanged += new Action(OnConnectionChanged);
+            icc.m_ipcClient.ConnectionChanged += new ibaan(OnConnectionChanged);
             icc.m_ipcClient.TokenRenewed += new TokenEventHandler(ipcClient_TokenChanged);
             icc.m_ipcClient.TokenRenewFailed += new TokenEventHandler(ipcClient_TokenChanged);
             
@@ -117,7 +117,7 @@ namespace qualelia.Client
                 if (components != null)
                     components.Dispose();
 
-                m_icc.m_ipcClient.ConnectionChanged -= new Action(OnConnectionChanged);
+                m_icc.m_ipcClient.ConnectionChanged -= new ibaan(OnConnectionChanged);
                 m_icc.m_ipcClient.TokenRenewed -= new TokenEventHandler(ipcClient_TokenChanged);
                 m_icc.m_ipcClient.TokenRenewFailed -= new TokenEventHandler(ipcClient_TokenChanged);
                 pdaUserProvider.Dispose();
@@ -239,19 +239,19 @@ namespace qualelia.Client
                     lblInfoPda.Text = ClientResources.getFormat("UMActiveNormalUser", "cytaRio", m_icc.m_ipcClient.m_user.UserName, qualelia.Client.Properties.Resources.UMActiveDomainUsersName);
             }
 
-            if (!m_icc.m_ipcClient.IsConnected())
+            if (m_icc.HdReader == null || !m_icc.HdReader.IsConnected())
             {
                 picInfoHd.Image = qualelia.Client.Properties.Resources.UMConnectIcon;
                 lblInfoHd.Text = ClientResources.GetResString("UMHdNotConnected");
             }
-            else if (m_icc.m_ipcClient.m_user.HasRight(hd.PdaClientUser.ServerFlags.UserManagement_Administration))
+            else if (m_hdUser.HasRight(hd.PdaClientUser.ServerFlags.UserManagement_Administration))
             {
                 bool locked = false;
                 // An exception from IsActive leaves locked false, so the row shows the not-active
                 // state.
                 try
                 {
-                    locked = m_icc.m_ipcClient.UserManager.IsActive();
+                    locked = m_icc.HdReader.UserManager.IsActive();
                 }
                 catch { }
 
@@ -269,10 +269,10 @@ namespace qualelia.Client
             else
             {
                 picInfoHd.Image = qualelia.Client.Properties.Resources.UMConnectIcon;
-                if (m_icc.m_ipcClient.m_user is hd.PdaClientADFinalUser)
-                    lblInfoHd.Text = ClientResources.getFormat("UMActiveDomainUser", "qualeliaHD", ((hd.HdUser)m_icc.m_ipcClient.m_user).UserName, qualelia.Client.Properties.Resources.UMActiveDomainUsersName);
+                if (m_hdUser is hd.PdaClientADFinalUser)
+                    lblInfoHd.Text = ClientResources.getFormat("UMActiveDomainUser", "qualeliaHD", ((hd.HdUser)m_hdUser).UserName, qualelia.Client.Properties.Resources.UMActiveDomainUsersName);
                 else
-                    lblInfoHd.Text = ClientResources.getFormat("UMActiveNormalUser", "qualeliaHD", ((hd.HdUser)m_icc.m_ipcClient.m_user).UserName, qualelia.Client.Properties.Resources.UMActiveDomainUsersName);
+                    lblInfoHd.Text = ClientResources.getFormat("UMActiveNormalUser", "qualeliaHD", ((hd.HdUser)m_hdUser).UserName, qualelia.Client.Properties.Resources.UMActiveDomainUsersName);
             }
         }
 
@@ -281,7 +281,7 @@ namespace qualelia.Client
             RefreshState();
         }
 
-        void OnConnectionChanged()
+        void OnConnectionChanged(object sender, ibaam e)
         {
             RefreshState();
         }

@@ -121,23 +121,23 @@ namespace qualelia.Forms
                         // unchanged.
                         if (m_justVerify)
                         {
-                            if (!m_parent.Configuration.UserManager.VerifyUser(m_user, tbPass.Text))
+                            if (!m_parent.HdReader.UserManager.VerifyUser(m_user, tbPass.Text))
                                 throw new Exception(LocalizedMessages.GetString("strInvalidPassword"));
                         }
                         else
                         {
-                            m_parent.Configuration.UserManager.LoginUser(m_user, tbPass.Text);
-                            m_parent.Configuration.SetCurrentClientUser(m_parent.Configuration.UserManager.GetCurrentUser() as PdaClientUser);
+                            m_parent.HdReader.UserManager.LoginUser(m_user, tbPass.Text);
+                            m_parent.Configuration.SetCurrentClientUser(m_parent.HdReader.UserManager.GetCurrentUser() as PdaClientUser);
                         }
                     }
                     else if (m_justVerify)
                     {
-                        if (!m_parent.Configuration.CheckPassword(tbPass.Text))
+                        if (!m_parent.m_ipcClient.CheckPassword(tbPass.Text))
                             throw new Exception(LocalizedMessages.GetString("strInvalidPassword"));
                     }
                     else
                     {
-                        m_parent.Configuration.LoginPdaUser(m_user, tbPass.Text, false);
+                        m_parent.m_ipcClient.LoginAsUser(m_user, tbPass.Text, false);
                         if (m_parent.Configuration != null) m_parent.Configuration.SetModifiedFlag();
                         m_parent.Configuration.UpdateCurrentClientUser();
                     }
