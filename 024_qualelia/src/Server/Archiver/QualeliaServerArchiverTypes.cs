@@ -67,10 +67,6 @@ namespace qualelia.Server.Archiver
 		DS_Mxm = 1 << 18,
 		DS_Convert = 1 << 19,
 
-		// HD levels that write Parquet or ORC files (the client's archiver status shows them with their own image)
-		Parquet = 1 << 20,
-		ORC = 1 << 21,
-
 		/// <summary>
 		/// All is 0x1FF (bits 0 to 8). A new store type must also be added here.
 		/// </summary>

@@ -34,11 +34,6 @@ namespace qualelia.Client
 	{
 		/// <summary>Image of the analyzer menu entries.</summary>
 		internal static Bitmap analyzer => img_qualeliaAnalyzer;
-
-		/// <summary>Recording states of a database, Kafka, MindSphere or MQTT level in the archiver status tree.</summary>
-		internal static string Recording => GetResString("Recording");
-		internal static string WaitingForTrigger => GetResString("WaitingForTrigger");
-		internal static string RecordingWaitingForTrigger => GetResString("RecordingWaitingForTrigger");
 	}
 }
 
