@@ -20,7 +20,9 @@ namespace cytaRio.Shared
         IoXml,
         IoElements,
         DongleInfo,
-        View
+        View,
+        // the client's Inspectra calculation profiles are protected as view data
+        Inspectra = View
     }
 
     /// <summary>

@@ -120,6 +120,8 @@ namespace qualelia.Client.Data
     /// <summary>Buffered Inspectra results; Read returns an IInspectraChannelDataIterator.</summary>
     public interface IInspectraChannelData : IChannelData
     {
+        /// <summary>Adds a result the server sent to the channel's buffer.</summary>
+        void addObject(object o);
     }
 
     public interface IInspectraChannelDataIterator : IChannelDataIterator

@@ -21,8 +21,19 @@ namespace cytaRio.Shared.Inspectra
             PreprocessingProfile = string.Empty;
         }
 
+        /// <summary>The client's copy of the server's calculation information (033 ibafi), which names no event mode: alert/alarm.</summary>
+        public SpectrumCalculationInformation(int moduleId, string moduleName)
+            : this(moduleId, moduleName, InspectraEventMode.AlertAlarm)
+        {
+        }
+
         public InspectraSpectrumCalculationProperties CalculationProperties;
         public string OrderChannel;
+        // the timebases of the input and order signals and the units of the input and the spectrum, as the server gives them
+        public double InputTimebase;
+        public string InputUnit;
+        public double OrderTimebase;
+        public string SpectrumUnit;
         public string PreprocessingProfile;
         public double FFTInputTimebase;
         public List<MarkerMetadata> MarkerMetadata = new List<MarkerMetadata>();

@@ -100,7 +100,7 @@ namespace qualeliaVision
             // Every link of the chain may be null before a client is connected, in which case the
             // tree keeps a null configuration and stays empty.
             if (_treeView._iocfg == null)
-                _treeView._iocfg = _clientInstanceControl != null && _clientInstanceControl.Client != null && _clientInstanceControl.Client.IoManager != null && _clientInstanceControl.Client.IoManager.IoConfiguration != null ? _clientInstanceControl.Client.IoManager.IoConfiguration.IoConfiguration : null;
+                _treeView._iocfg = _clientInstanceControl != null && _clientInstanceControl.Client != null && _clientInstanceControl.Client.IoManager != null && _clientInstanceControl.Client.IoManager.IoConfiguration != null ? _clientInstanceControl.Client.IoManager.IoConfiguration : null;
 
             // firstConfig is set by the file-changed handler, so the channels are loaded lazily on
             // the first show only, unless a file-changed event has already loaded them.
@@ -131,7 +131,7 @@ namespace qualeliaVision
         {
             // Marks the tree as loaded so the next VisibleChanged does not load it a second time.
             firstConfig = true;
-            _treeView.UpdateTreeViewChannels(_clientInstanceControl._config);
+            _treeView.UpdateTreeViewChannels(_clientInstanceControl.Configuration);
         }
 
         void clientInstanceControl_IoConfigFileChanging(object sender, EventArgs e)
@@ -243,7 +243,7 @@ namespace qualeliaVision
                 // the selection.
                 if (_treeView._iocfg == null && !string.IsNullOrEmpty(value))
                 {
-                    _treeView._iocfg = _clientInstanceControl?.Client?.IoManager?.IoConfiguration?.IoConfiguration;
+                    _treeView._iocfg = _clientInstanceControl?.Client?.IoManager?.IoConfiguration;
                 }
 
                 Node node = _treeView.GetSignalNode(value);

@@ -91,7 +91,12 @@ namespace cytaRio.Shared.Gui.Controls.Tree
         StringSignals = Analog | Digital | Technostring,
         Hidden = TempDisabled,
         Info = GlobalInfoFields | ChannelInfoFields,
-        Events = Technostring
+        Events = Technostring,
+        // the archiver's DB time, MindSphere and Kafka topic panels: the acquisition server's signals,
+        // the Inspectra expert modules and the Inspectra orbit (circular) modules
+        Server = OnlyPdaMeasure,
+        Expert = Inspectra,
+        Circular = InspectraOrbit
     }
 
     /// <summary>

@@ -101,6 +101,8 @@ namespace Crownwood.DotNetMagic.Controls
 
         public event NodeEventHandler AfterSelect, AfterDeselect, AfterExpand, AfterCollapse, AfterCheck;
         public event CancelNodeEventHandler BeforeSelect, BeforeExpand, BeforeCheck, ShowContextMenuNode;
+        /// <summary>Raised before the empty-space context menu shows; a handler may fill ContextMenuSpace or cancel it.</summary>
+        public event CancelEventHandler ShowContextMenuSpace;
         public event EventHandler AfterSelectionChanged;
         public event LabelEditEventHandler BeforeLabelEdit, AfterLabelEdit;
         public event StartDragEventHandler NodeDrag;
@@ -640,7 +642,12 @@ namespace Crownwood.DotNetMagic.Controls
                 ShowContextMenuNode?.Invoke(this, c);
                 if (!c.Cancel) ContextMenuNode?.Show(this, e.Location);
             }
-            else ContextMenuSpace?.Show(this, e.Location);
+            else
+            {
+                CancelEventArgs c = new CancelEventArgs();
+                ShowContextMenuSpace?.Invoke(this, c);
+                if (!c.Cancel) ContextMenuSpace?.Show(this, e.Location);
+            }
         }
 
         protected override void OnDragOver(DragEventArgs e)

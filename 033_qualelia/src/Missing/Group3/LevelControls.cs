@@ -2,16 +2,6 @@ using System;
 using System.Windows.Forms;
 using qualelia.Server.Archiver;
 
-namespace qualelia.Client.Docking
-{
-	/// <summary>A control that edits an archiver profile: shows it and writes the edits back.</summary>
-	public interface IsSaveableProfile
-	{
-		void ProfileToUI(Profile profile);
-		void UIToProfile(Profile profile);
-	}
-}
-
 namespace qualelia.Client
 {
 	/// <summary>Settings control of an archiver level: filled from the tree node's data, saved back into the level.</summary>

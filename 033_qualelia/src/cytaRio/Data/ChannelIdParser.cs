@@ -158,12 +158,12 @@ using Group=global::qualelia.IoConfiguration.CGroup;
 
                         // The name mode may pick a comment instead of the signal name; an empty
                         // comment keeps the name.
-                        if (ibabp.ibae == SignalNameMode.Comment1)
+                        if (ClientPreferences.SignalNameDisplayMode == SignalNameMode.Comment1)
                         {
                             if (!string.IsNullOrEmpty(signal.Comment1))
                                 comment = signal.Comment1;
                         }
-                        else if (ibabp.ibae == SignalNameMode.Comment2)
+                        else if (ClientPreferences.SignalNameDisplayMode == SignalNameMode.Comment2)
                         {
                             if (!string.IsNullOrEmpty(signal.Comment2))
                                 comment = signal.Comment2;
@@ -475,9 +475,9 @@ using Group=global::qualelia.IoConfiguration.CGroup;
                         return module;
                 }
             }
-            else if (client.ibab != null) // live config (not IOEditor)
+            else if (client._config != null) // live config (not IOEditor)
             {
-                return client.ibab.ibar(nr);
+                return client._config.GetModule(nr);
             }
 
             return null;
@@ -493,7 +493,7 @@ using Group=global::qualelia.IoConfiguration.CGroup;
             if (ioConfig != null) // in memory config
                 return ioConfig.Search(name);
 
-            return client.ibab?.ibao(name);
+            return client._config?.Search(name);
         }
 
         /// <summary>
@@ -516,7 +516,7 @@ using Group=global::qualelia.IoConfiguration.CGroup;
                 return null;
             }
             
-            return client.ibab?.ibaq(name);
+            return client._config?.Groups == null ? null : Array.Find<CGroup>(client._config.Groups, x => x.Name == name);
         }
         
         private ClientInstanceControl client;

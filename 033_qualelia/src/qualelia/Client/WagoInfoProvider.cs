@@ -41,16 +41,16 @@ namespace qualelia.Client
 
         public object GetWagoInfo(int id)
         {
-            if (parent.Configuration == null)
+            if (parent.PquInformation == null)
                 return null;
 
-            return parent.Configuration.GetWagoInfo(id);
+            return parent.PquInformation.GetWagoInformation(id);
         }
 
 
         public bool IsWagoSignalId(string id)
         {
-            return parent.Configuration != null && parent.Configuration.IsWagoSignalId(id);
+            return parent._config != null && parent._config.IsWagoSignalId(id);
         }
 
 
@@ -58,10 +58,10 @@ namespace qualelia.Client
         {
             // With no configuration this returns a boxed false rather than null, so callers have
             // to check the type of the result.
-            if (parent.Configuration == null)
+            if (parent.PquInformation == null)
                 return (object) false;
 
-            return (object) parent.Configuration.GetAllWagoGrids();
+            return (object) parent.PquInformation.GetAllWagoGrids();
         }
 
 

@@ -24,7 +24,7 @@ namespace qualelia.Client
 
             // The root preferences go first and the shared print page is inserted at index 1, so
             // the tree order is root, printing, then host views.
-            _prefList = PdaViewHost.GetViewPreferencesList(host);
+            _prefList = ViewPluginManager.Instance.GetPreferenceInfos(host);
             if (rootPreferences != null)
             {
                 _prefList.Insert(0, rootPreferences);
@@ -119,7 +119,7 @@ namespace qualelia.Client
                     printColList.Add(printNode.PrintColors);
                 }
 
-                DynamicViewPropertiesNode prp = new DynamicViewPropertiesNode(qualeliaLanguageManager.qualeliaLanguageManager.ibaa("Printing"), Properties.Resources.ibaaq, delegate ()
+                DynamicViewPropertiesNode prp = new DynamicViewPropertiesNode(ibalm.ibaa("Printing"), Properties.Resources.ibaaq, delegate ()
                 {
                     // The control is created on demand and gets the colour lists of every
                     // collected print node, so one page edits them all.

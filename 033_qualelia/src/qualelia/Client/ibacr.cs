@@ -29,7 +29,7 @@ namespace qualelia.Client
             {
                 if (_parent.PdafileClientControl != null)
                 {
-                    var users = _parent.PdafileClientControl.GetAllUsers();
+                    var users = _parent.PdafileClientControl.GetUsers();
                     foreach (var user in users)
                     {
                         retList.Add(new UserInfo(UserType.Pda, user.UserName, null));
@@ -61,7 +61,7 @@ namespace qualelia.Client
         {
             get
             {
-                var user = _parent.PdafileClientControl.CurrentUser;
+                var user = _parent.PdafileClientControl.GetLoggedOnUser();
                 // The cache is reused only while the user name is unchanged; OnUserInfoChanged
                 // clears it.
                 if (_cachedUserPda != null && _cachedUserPda.Name == user.UserName)
@@ -81,7 +81,7 @@ namespace qualelia.Client
         {
             get
             {
-                PdaClientUser user = _parent?.HdControl?.ConnectToServer;
+                PdaClientUser user = _parent?.HdControl?.UserManager?.GetCurrentUser() as PdaClientUser;
                 // Unlike the other members, user is dereferenced without a null check, so a
                 // missing Hd connection throws here.
                 if (_cachedUserHd != null && _cachedUserHd.Name == user.UserName)

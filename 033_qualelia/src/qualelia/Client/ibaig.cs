@@ -122,22 +122,22 @@ namespace qualelia.Client
                     case Server.Archiver.DBIdColumnValue.None:
                         optionalColumnValue = ClientResources.ibaev;
                         break;
-                    case Server.Archiver.DBIdColumnValue.Free:
+                    case Server.Archiver.DBIdColumnValue.Fixed:
                         optionalColumnValue = tp.IdColumnText;
                         break;
-                    case Server.Archiver.DBIdColumnValue.SignalNo:
+                    case Server.Archiver.DBIdColumnValue.Technostring:
                         optionalColumnValue = tp.IdColumnSignal.ToString();
                         break;
-                    case Server.Archiver.DBIdColumnValue.OfflineCounter:
+                    case Server.Archiver.DBIdColumnValue.SignalId:
                         optionalColumnValue = ClientResources.ibafb;
                         break;
-                    case Server.Archiver.DBIdColumnValue.OfflineCounterNoGaps:
+                    case Server.Archiver.DBIdColumnValue.SignalName:
                         optionalColumnValue = ClientResources.ibafc;
                         break;
-                    case Server.Archiver.DBIdColumnValue.AbsoluteTimestamp:
+                    case Server.Archiver.DBIdColumnValue.SignalComment1:
                         optionalColumnValue = ClientResources.ibaex;
                         break;
-                    case Server.Archiver.DBIdColumnValue.RelativeTimestampS:
+                    case Server.Archiver.DBIdColumnValue.SignalComment2:
                         optionalColumnValue = ClientResources.ibaez;
                         break;
                 }
@@ -145,19 +145,19 @@ namespace qualelia.Client
                 string valueColumnName = "UNKNOWN";
                 switch (tp.ValueColumnName)
                 {
-                    case Server.Archiver.DBValueColumnName.Free:
+                    case Server.Archiver.DBValueColumnName.Fixed:
                         valueColumnName = tp.ValueColumnText;
                         break;
-                    case Server.Archiver.DBValueColumnName.OfflineCounter:
+                    case Server.Archiver.DBValueColumnName.SignalId:
                         valueColumnName = ClientResources.ibafb;
                         break;
-                    case Server.Archiver.DBValueColumnName.OfflineCounterNoGaps:
+                    case Server.Archiver.DBValueColumnName.SignalName:
                         valueColumnName= ClientResources.ibafc;
                         break;
-                    case Server.Archiver.DBValueColumnName.AbsoluteTimestamp:
+                    case Server.Archiver.DBValueColumnName.SignalComment1:
                         valueColumnName= ClientResources.ibaex;
                         break;
-                    case Server.Archiver.DBValueColumnName.RelativeTimestampS:
+                    case Server.Archiver.DBValueColumnName.SignalComment2:
                         valueColumnName= ClientResources.ibaez;
                         break;
                 }

@@ -40,7 +40,7 @@ namespace qualelia.Plugins
         bool timestampEvaluated;
 
         public HdLiveDataProvider(IHdReader reader)
-          : base(DataProviderType.HD_Remote)
+          : base(qualelia.Client.View.DataProviderType.Hd)
         {
             this.reader = reader;
             advanceLock = new object();

@@ -20,7 +20,7 @@ public class PQUInfoProvider : IPQUInfoProvider
 	{
 		if (_ici._config != null)
 		{
-			return _ici._config.GetPQUGridInfo(modnr);
+			return _ici.PquInformation?.GetPQUInformation(modnr);
 		}
 		return null;
 	}
@@ -29,7 +29,7 @@ public class PQUInfoProvider : IPQUInfoProvider
 	{
 		if (_ici._config != null)
 		{
-			return _ici._config.GetAllPQUGrids();
+			return _ici.PquInformation?.GetAllPQUGrids();
 		}
 		return null;
 	}

@@ -1,0 +1,4 @@
+// Classes the core group's files name that exist under other names.
+// InspectraProtectedSaveAndLoad: the protection cipher of the shared library (039) and its kinds.
+global using ProtectionCipher = cytaRio.Shared.CEncryption;
+global using CipherKind = cytaRio.Shared.EncryptionType;
