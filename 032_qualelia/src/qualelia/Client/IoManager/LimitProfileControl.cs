@@ -34,14 +34,14 @@ namespace qualelia.Client.IoManager
         /// <summary>
         /// Returns the current limit profile object.
         /// </summary>
-        public iocavq LimitProfile => 
+        public qualelia.Processing.SignalOperations.Limitprofile LimitProfile => 
             viewObject.LimitProfile;
 
         /// <summary>
         /// Sets a new limit profile.
         /// </summary>
         /// <param name="limitProfile">Limit profile to edit.</param>
-        public void SetLimitProfile(iocavq limitProfile)
+        public void SetLimitProfile(qualelia.Processing.SignalOperations.Limitprofile limitProfile)
         {
             // Assign the profile first so that LimitProfile is null-checked below. The control is
             // hidden rather than cleared when there is no profile.
