@@ -195,11 +195,11 @@ namespace qualelia.Client.IoManager
 			}
 			// When no allowed terminal is left, the owner is told through iomc, as on Close.
 			if (tree.Nodes.Count == 0)
-				_wagoControl.iomc();
+				_wagoControl.CloseWagoParameterize();
 		}
 		private void btClose_Click(object sender, System.EventArgs e)
 		{
-			_wagoControl.iomc();
+			_wagoControl.CloseWagoParameterize();
 		}
 
 		/// <summary>

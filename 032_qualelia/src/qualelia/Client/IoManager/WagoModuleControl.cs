@@ -12,6 +12,7 @@ namespace qualelia.Client.IoManager
 
     using DevExpress.XtraGrid.Views.Base;
     using DevExpress.XtraGrid.Views.Grid;
+    using WagoPropertyForm = TerminalWizard; // the coupler's terminal wizard (TerminalWizard(module, page, analog))
 
     class WagoModuleControl : ModuleControlBase
     {
