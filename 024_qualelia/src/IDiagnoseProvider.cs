@@ -291,6 +291,9 @@ namespace qualelia
 		Other = 306,
 		Padu16MRanges = 307,
 		ReadRegister = 308,
+		// the EtherNet/IP sniffer's requests under the names of its diagnose page: the connection list, the sniffer state
+		IpEthernetSnifferRequestCode = ENIPConnList,
+		IpEthernetSnifferStatisticsRequestCode = ENIPStreamDetails,
 	}
 
 	public enum DiagCommandType
@@ -657,6 +660,12 @@ namespace qualelia
 		SetMmcSettings = 317,
 		SaveAddressbook = 318,
 		GetUDPPacketRate = 319,
+		// the diagnose index of a bus device (DpmsDeviceControl.GetDeviceDiagIndex): the PROFINET, EtherCAT and
+		// EtherNet/IP ones are the diagnose connections above
+		DeviceDiag = 320,
+		PnDeviceDiag = CreatePNDiagConn,
+		EcatDeviceDiag = CreateECATDiagConn,
+		EthernetIpDeviceDiag = CreateENIPDiagConn,
 	}
 
 	public enum DAQSResetMode
