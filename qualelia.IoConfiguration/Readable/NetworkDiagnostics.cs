@@ -75,10 +75,15 @@ namespace qualelia.IoConfiguration
         public int StreamsMax { get; set; }
     }
 
-    /// <summary>A cyclic EtherNet/IP connection seen by the sniffer.</summary>
+    /// <summary>A cyclic EtherNet/IP connection seen by the sniffer; the diagnose page lists them in the order of their keys.</summary>
     [Serializable]
-    public class ENIPConnectionInfo
+    public class ENIPConnectionInfo : IComparable<ENIPConnectionInfo>
     {
+        public int CompareTo(ENIPConnectionInfo other)
+        {
+            return other == null ? 1 : Key.CompareTo(other.Key);
+        }
+
         public ulong Key { get; set; }
         public uint OriginIP { get; set; }
         public uint TargetIP { get; set; }
