@@ -13,6 +13,22 @@ namespace qualelia.IoConfiguration
     }
 
     /// <summary>
+    /// How an S7 connection is made. The values follow the connection mode combos' item order
+    /// ("TCP/IP", "PC/CP", "TCP/IP S7-1x00"), because their SelectedIndex is cast to and from it.
+    /// </summary>
+    public enum S7ConnMode
+    {
+        Direct = 0,
+        Ethernet = 1,
+        Universal = 2,
+        TcpIpS71x00 = Universal,
+        ConnectionMode1200_1500 = Universal,
+        Mpi = 3,
+        SoftNetServer = 4,
+        S5 = 5,
+    }
+
+    /// <summary>
     /// Connection parameters of an S7 PLC reached over a PC/CP access point, passed to the S7 proxy's services.
     /// ProtType 1 (MPI) and 2 (PROFIBUS) address the PLC by its bus number PLCNr, others (TCP/IP) by Dest.
     /// </summary>
@@ -25,6 +41,11 @@ namespace qualelia.IoConfiguration
         [DataMember] int plcNr;
         [DataMember] string dest = "";
         [DataMember] string accessPoint = "";
+        [DataMember] S7ConnMode connMode;
+        [DataMember] int rackNr;
+        [DataMember] int slotNr;
+        [DataMember] short driveNr;
+        [DataMember] int timeout;
 
         public CS7PCCPConfig(bool useProxy, S7CPUType cpuType)
         {
@@ -38,6 +59,12 @@ namespace qualelia.IoConfiguration
         public int PLCNr { get { return plcNr; } set { plcNr = value; } }
         public string Dest { get { return dest; } set { dest = value; } }
         public string AccessPoint { get { return accessPoint; } set { accessPoint = value; } }
+        public S7ConnMode ConnMode { get { return connMode; } set { connMode = value; } }
+        public int RackNr { get { return rackNr; } set { rackNr = value; } }
+        public int SlotNr { get { return slotNr; } set { slotNr = value; } }
+        public short DriveNr { get { return driveNr; } set { driveNr = value; } }
+        /// <summary>Connection timeout in ms.</summary>
+        public int Timeout { get { return timeout; } set { timeout = value; } }
     }
 
     /// <summary>One access point of the PC's communication processors, as listed for the user to pick.</summary>

@@ -4,22 +4,6 @@ using System;
 
 namespace qualelia.IoConfiguration
 {
-    /// <summary>
-    /// How an S7 connection is made. The values follow the connection mode combos' item order
-    /// ("TCP/IP", "PC/CP", "TCP/IP S7-1x00"), because their SelectedIndex is cast to and from it.
-    /// </summary>
-    public enum S7ConnMode
-    {
-        Direct = 0,
-        Ethernet = 1,
-        Universal = 2,
-        TcpIpS71x00 = Universal,
-        ConnectionMode1200_1500 = Universal,
-        Mpi = 3,
-        SoftNetServer = 4,
-        S5 = 5,
-    }
-
     /// <summary>The network adapters of the server: display names and the NDIS names they are stored by, same order.</summary>
     [Serializable]
     public class NdisAdaptersList

@@ -21,5 +21,7 @@ namespace qualelia.IoConfiguration
         public int AvgCycle { get; set; }
         public int MinCycle { get; set; } = int.MinValue;
         public int MaxCycle { get; set; }
+        public int InputDataLength { get; set; }
+        public int OutputDataLength { get; set; }
     }
 }

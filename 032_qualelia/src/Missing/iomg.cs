@@ -8,6 +8,12 @@ using System.Windows.Forms;
 /// </summary>
 public static class iomg
 {
+    /// <summary>Writes a message to the log (Warning is the only level its callers give).</summary>
+    public static void ioma(string text, qualelia.Implementation.LogLevels level)
+    {
+        qualelia.Logging.qualeliaLogger.Log(qualelia.Logging.Level.Warning, text);
+    }
+
     public static DialogResult ioma(IWin32Window owner, string text, string caption, MessageBoxButtons buttons,
         MessageBoxIcon icon, MessageBoxDefaultButton defaultButton, int timeoutSeconds)
     {

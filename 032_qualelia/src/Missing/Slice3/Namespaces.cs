@@ -2,6 +2,7 @@
 namespace qualelia.Client.IoManager.XPAdv { }
 namespace qualelia.client.iomanager { }
 namespace qualelia.S7V3 { }
+namespace qualelia.DeviceControls { }
 // the main window's imports (iomjp.cs, iomjp.4.cs)
 namespace qualelia.LocalizationSupport { }
 namespace qualelia.Server.Archiver.Database { }
