@@ -291,6 +291,7 @@ namespace qualelia
 		Other = 306,
 		Padu16MRanges = 307,
 		ReadRegister = 308,
+		AbbMmsReadSignalInfo = 309,
 		// the EtherNet/IP sniffer's requests under the names of its diagnose page: the connection list, the sniffer state
 		IpEthernetSnifferRequestCode = ENIPConnList,
 		IpEthernetSnifferStatisticsRequestCode = ENIPStreamDetails,

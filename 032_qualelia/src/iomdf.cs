@@ -735,7 +735,7 @@ public class iomdf : Form, IValidateCallback, IProfibusValidateCallback, IHPCiVa
 	{
 		lock (conflictLock)
 		{
-			return iomaqm.ioma(this, id, conflictType, args);
+			return View.jallaNex.qualeliaNetEConflictHandler.HandleConflict(this, id, conflictType, args);
 		}
 	}
 

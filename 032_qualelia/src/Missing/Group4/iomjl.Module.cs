@@ -12,4 +12,10 @@ public partial class iomjl
         this.iomcx.Refresh();
         this.ionk();
     }
+
+    /// <summary>A sub-page's shown signals changed (another tab): the diagnose requests are registered again.</summary>
+    public void SetDiagAvailable()
+    {
+        this.ioml();
+    }
 }
