@@ -667,6 +667,10 @@ namespace qualelia
 		PnDeviceDiag = CreatePNDiagConn,
 		EcatDeviceDiag = CreateECATDiagConn,
 		EthernetIpDeviceDiag = CreateENIPDiagConn,
+		// the I/O manager's symbol browser, PTP time sync page and DMS port diagnosis
+		NdisItfList = GetNdisAdapters,
+		GetEthercatChannels = 321,
+		GetDiagInfoXml = 322,
 	}
 
 	public enum DAQSResetMode

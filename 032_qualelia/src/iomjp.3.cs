@@ -155,7 +155,7 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
             // order.
             foreach (iocals link in item.iocac)
             {
-                if (link.iocd == LinkType.FixedInput)
+                if (link.LinkType == LinkType.FixedInput)
                 {
                     if (!hideFixedInputs)
                         clients.Add(link);
@@ -523,7 +523,7 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
             List<iocals> clients = new List<iocals>();
             foreach (iocals link in currentLink.iomd)
             {
-                if (link.iocd == LinkType.FixedInput)
+                if (link.LinkType == LinkType.FixedInput)
                 {
                     if (!hideFixedInputs)
                         clients.Add(link);
@@ -553,7 +553,7 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
             List<iocals> clients = new List<iocals>();
             foreach (iocals link in linkEntry.iocac)
             {
-                if (link.iocd == LinkType.FixedInput)
+                if (link.LinkType == LinkType.FixedInput)
                 {
                     if (!hideFixedInputs)
                         clients.Add(link);

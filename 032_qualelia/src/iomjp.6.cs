@@ -609,8 +609,8 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
             // Each import starts in Ask mode. A "don't ask again" choice from an earlier import is
             // not carried over.
             this.aqk = iocagv.Ask;
-            this.apr.ioca += this.iomgt;
-            this.apr.iocb += this.iomgu;
+            this.apr.ModuleImportConflict += this.iomgt;
+            this.apr.GroupImportConflict += this.iomgu;
             try
             {
                 this.apr.iocch(openFileDialog.FileName, true);
@@ -627,8 +627,8 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
                 // changed the configuration.
                 this.RefreshView(false, true);
             }
-            this.apr.ioca -= this.iomgt;
-            this.apr.iocb -= this.iomgu;
+            this.apr.ModuleImportConflict -= this.iomgt;
+            this.apr.GroupImportConflict -= this.iomgu;
         }
         openFileDialog.Dispose();
     }

@@ -235,4 +235,16 @@ public static class IoConfigurationCalls
         using (System.IO.StreamWriter writer = new System.IO.StreamWriter(fileName, false, System.Text.Encoding.UTF8))
             config.ioccn(writer, what, modules);
     }
+
+    /// <summary>
+    /// Writes the Inspectra profiles to a text file (UTF-8), one line each: "Profile", name, profile type
+    /// and the profile's XML (ProfileBase.LoadFromXmlStatic reads it back).
+    /// </summary>
+    public static void ioccm(this iocagx config, string fileName, List<cytaRio.Shared.ProfileBase> profiles)
+    {
+        System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+        using (System.IO.StreamWriter writer = new System.IO.StreamWriter(fileName, false, System.Text.Encoding.UTF8))
+            foreach (cytaRio.Shared.ProfileBase profile in profiles)
+                writer.WriteLine(string.Join("\t", "Profile", profile.Name, profile.ProfileType, profile.SaveToXml(doc).OuterXml));
+    }
 }

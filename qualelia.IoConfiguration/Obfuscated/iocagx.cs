@@ -114,6 +114,18 @@ public partial class iocagx : IoConfigurationDocument
     /// <summary>The PC interfaces of the configuration.</summary>
     public List<iocarg> iocd { get; } = new List<iocarg>();
 
+    /// <summary>The interface that holds the links no other interface took (type Unmapped); added on first use.</summary>
+    public iocarg ioce
+    {
+        get
+        {
+            iocarg unmapped = iocd.Find(i => i.iokf == PcInterfaceType.Unmapped);
+            if (unmapped == null)
+                iocd.Add(unmapped = new iocarg(this, new PhysId(PcInterfaceType.Unmapped, 0), 0, 0));
+            return unmapped;
+        }
+    }
+
     /// <summary>The signal groups (top level).</summary>
     public List<iocaaw> iocc { get; } = new List<iocaaw>();
 

@@ -15,6 +15,8 @@ public partial class iocals
     public iocahb iocc { get; set; }
     public ModuleType iocd { get; set; }
     public PhysId iocj { get; set; }
+    /// <summary>The kind of the link (a signal link, a fixed input, ...), saved with the link.</summary>
+    public LinkType LinkType { get; set; }
     public iocbap[] iocag { get; set; } = new iocbap[0];
     public iocbao[] iocah { get; set; } = new iocbao[0];
 
@@ -45,6 +47,7 @@ public partial class iocals
         w.WriteAttributeString("Dir", ((int)iocc).ToString());
         w.WriteAttributeString("Type", ((int)iocd).ToString());
         w.WriteAttributeString("PhysId", iocj.Value.ToString());
+        if (LinkType != LinkType.LinkSignal) w.WriteAttributeString("LinkType", ((int)LinkType).ToString());
         if (!string.IsNullOrEmpty(Name)) w.WriteAttributeString("Name", Name);
         foreach (iocbao s in Signals)
             s.Save(w, full);
@@ -61,6 +64,7 @@ public partial class iocals
             iocd = (ModuleType)iocagx.Int(e, "Type"),
             iocj = new PhysId(uint.Parse(e.GetAttribute("PhysId") == "" ? "0" : e.GetAttribute("PhysId"))),
             Name = e.GetAttribute("Name"),
+            LinkType = (LinkType)iocagx.Int(e, "LinkType"),
         };
         List<iocbao> analog = new List<iocbao>(), digital = new List<iocbao>();
         bool opcUa = module.iojn == ModuleType.OpcUAServerModule;

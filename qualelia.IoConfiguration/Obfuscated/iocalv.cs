@@ -148,6 +148,9 @@ public class iocalv : IoModule
         return array;
     }
 
+    /// <summary>The module holds active signals (is not empty, ioca).</summary>
+    public bool iojm { get { return !ioca(); } }
+
     /// <summary>The module is empty: it has no active signal.</summary>
     public bool ioca()
     {

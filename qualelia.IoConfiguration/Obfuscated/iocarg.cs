@@ -59,7 +59,14 @@ public partial class iocarg : iocahe
         foreach (iocarf p in link.iocc == iocahb.Output ? ioce : iocc)
             if (p.iocac.Count == 0)
                 return p;
-        return null;
+        if (iokf != PcInterfaceType.Unmapped)
+            return null;
+        // The interface of the unmapped links (iocagx.ioce) gets a new point for each link.
+        bool output = link.iocc == iocahb.Output;
+        List<iocarf> points = output ? ioce : iocc;
+        iocarf added = new iocarf(this, new PhysId(iocb.InterfaceType, iocb.InterfaceNr, points.Count), output ? iocahb.Output : iocahb.Input);
+        points.Add(added);
+        return added;
     }
 
     /// <summary>The module types that may be assigned to the links of a direction.</summary>

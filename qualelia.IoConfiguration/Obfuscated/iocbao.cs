@@ -31,6 +31,9 @@ public partial class iocbao
 
     public SignalId iocw { get { return Id; } }
 
+    /// <summary>Tree image index of the signal: its module's image.</summary>
+    public int ioio { get { return Link?.ioca?.iocv ?? 0; } }
+
     /// <summary>The signal's id as text (module and signal number), as the signal trees show it before the name.</summary>
     public string iolj { get { return Id.IdString; } }
 

@@ -12,7 +12,7 @@ namespace qualelia.Utility
     /// "x;y;width;height;state". The dialogs store it per name under the client's registry key;
     /// the main window and the full screen form keep the text in their own settings.
     /// </summary>
-    internal static class FormStateSerializer
+    public static class FormStateSerializer
     {
         private const string RegistryPath = "Software\\qualelia\\cytaRio\\Client\\FormStates";
 
