@@ -368,7 +368,7 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
 					if (key == System.Windows.Forms.Keys.Down)
 						moved = module.iocb();
 					else
-						moved = module.ioca();
+						moved = module.MoveUp();
 				}
 				if (moved)
 				{

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml;
 
 /// <summary>
@@ -62,6 +63,18 @@ public class iocaaw : SignalGroupBase
 
     /// <summary>A fixed group: it is never moved.</summary>
     public bool ioco { get; set; }
+
+    // The names the groups panel (PanelGroups) uses.
+    public string DisplayName { get { return iocn; } set { iocn = value; } }
+
+    /// <summary>The group's signals form a vector (one array signal), saved with the group.</summary>
+    public bool Vector { get; set; }
+
+    /// <summary>The sources that generated the group (iocp), in the order they were added.</summary>
+    public List<iocaav> SignalGroupExpressions { get { return iocp; } }
+
+    /// <summary>The sources ordered by their kind, then as added.</summary>
+    public IEnumerable<iocaav> SortedSignalGroupExpressions { get { return iocp.Select((x, i) => new { x, i }).OrderBy(p => p.x.ioca).ThenBy(p => p.i).Select(p => p.x); } }
 
     /// <summary>Inserts a child group at the index (moving it out of its former parent).</summary>
     public void iocd(iocaaw child, int index)
@@ -130,6 +143,7 @@ public class iocaaw : SignalGroupBase
         w.WriteAttributeString("Name", iocn ?? "");
         w.WriteAttributeString("Image", iocq.ToString());
         if (ioco) w.WriteAttributeString("Fixed", "1");
+        if (Vector) w.WriteAttributeString("Vector", "1");
         foreach (iocbao s in iocv)
         {
             w.WriteStartElement("Member");
@@ -143,7 +157,7 @@ public class iocaaw : SignalGroupBase
 
     internal static iocaaw Load(XmlElement e, Dictionary<string, iocbao> signals)
     {
-        iocaaw g = new iocaaw(e.GetAttribute("Name")) { iocq = iocagx.Int(e, "Image"), ioco = e.GetAttribute("Fixed") == "1" };
+        iocaaw g = new iocaaw(e.GetAttribute("Name")) { iocq = iocagx.Int(e, "Image"), ioco = e.GetAttribute("Fixed") == "1", Vector = e.GetAttribute("Vector") == "1" };
         iocbao s;
         foreach (XmlNode n in e.ChildNodes)
             if (n.Name == "Member" && signals.TryGetValue(((XmlElement)n).GetAttribute("Id"), out s))
@@ -165,4 +179,7 @@ public class iocaav
 
     public iocaau ioca { get; private set; }
     public object iocb { get; private set; }
+
+    /// <summary>What generated the group (iocb), as the groups panel names it.</summary>
+    public object Expression { get { return iocb; } }
 }

@@ -31,7 +31,7 @@ public class iociy
         iocd = new iocix(this, owner.ioccz);
     }
 
-    public iociu ioce { get; private set; }
+    public iocarg ioce { get; private set; }
     public iocix iocd { get; private set; }
 
     /// <summary>Removes a chain (not the root) from its parent; its module entries go with it.</summary>
@@ -121,6 +121,17 @@ public abstract class InterfaceChainBase
             if (c == (object)this)
                 return true;
         return false;
+    }
+
+    /// <summary>Moves this chain one place down (iocb) or up (MoveUp) among its parent's children; false when it can't move.</summary>
+    public bool iocb()
+    {
+        return Parent != null && Move(Parent.ioch, Parent.ioch.IndexOf((iocix)this), 1);
+    }
+
+    public bool MoveUp()
+    {
+        return Parent != null && Move(Parent.ioch, Parent.ioch.IndexOf((iocix)this), -1);
     }
 
     /// <summary>Moves the module's entry one place up (ioca) or down (iocb, iocc); false when it can't move.</summary>
