@@ -64,3 +64,151 @@ public static class LiveIoConfigCalls
 		return config.Groups == null ? null : Array.Find(config.Groups, g => g.Name == name);
 	}
 }
+
+namespace qualelia.Client
+{
+	/// <summary>
+	/// An observer of the client's server connection (ClientInstanceControl.m_ConnectionMonitor): a host
+	/// that embeds the client sets it to hear when the server connects and disconnects.
+	/// </summary>
+	public interface IConnectionMonitor
+	{
+		void OnConnected();
+		void OnDisconnected();
+	}
+
+	/// <summary>Where the client's configuration came from: its configuration file, or embedded in its ActiveX host.</summary>
+	public enum ConfigurationOrigin
+	{
+		File,
+		Embedded
+	}
+
+	/// <summary>How the client was started (ClientInstanceControl.StartupSettings).</summary>
+	public class ClientStartupSettings
+	{
+		public ClientStartupSettings(ConfigurationOrigin origin)
+		{
+			Origin = origin;
+		}
+
+		public ConfigurationOrigin Origin { get; }
+	}
+
+	public partial class ClientInstanceControl
+	{
+		/// <summary>The observer of the server connection; none unless a host sets one.</summary>
+		internal IConnectionMonitor m_ConnectionMonitor;
+
+		/// <summary>An ActiveX client takes its configuration from its host.</summary>
+		private ClientStartupSettings StartupSettings
+		{
+			get { return new ClientStartupSettings(IsActiveX ? ConfigurationOrigin.Embedded : ConfigurationOrigin.File); }
+		}
+
+		/// <summary>The layouts offered after the layouts of the server changed: the layout tool strip is rebuilt.</summary>
+		private void UpdateLayoutCenter()
+		{
+			UpdateWorkspaceToolStrip();
+		}
+
+		/// <summary>The main window part the signal tree's result list works with: this control.</summary>
+		internal ClientInstanceControl MainForm
+		{
+			get { return this; }
+		}
+
+		/// <summary>A channel chosen in the signal tree's result list goes to the watch window, as a double click in the tree does.</summary>
+		internal void AddToChannelList(string channelId)
+		{
+			if (string.IsNullOrEmpty(channelId))
+				return;
+			AddChannelsToWatchWindow(new System.Collections.Generic.List<string> { channelId });
+		}
+
+		/// <summary>The views hold their refresh while channels are dragged out of the signal tree.</summary>
+		internal void BeginSwitchDataObject()
+		{
+			ht.ibaat(true);
+		}
+
+		internal void EndSwitchDataObject()
+		{
+			ht.ibaat(false);
+		}
+	}
+}
+
+/// <summary>The view preferences of the client (ViewPreferences.cs) under the name ClientInstanceControl's piece .3 uses.</summary>
+internal class ibabq : qualelia.Client.View.ViewPreferences
+{
+	public ibabq(qualelia.Client.ClientInstanceControl clientInstanceControl)
+		: base(clientInstanceControl)
+	{
+	}
+}
+
+namespace qualelia.Client
+{
+	/// <summary>The diagnose commands the readable piece .5 names: the multi-station setup is 024's GetMultiStationConfig.</summary>
+	internal enum DiagCommandTypeEx
+	{
+		MsMasterConfiguration = (int)qualelia.DiagCommandType.GetMultiStationConfig
+	}
+
+	/// <summary>
+	/// The byte counters of the HD connection that the status bar shows as down and up rates. The HD
+	/// reader of this tree has no transport to an HD server (qualelia.HD.Client), so there are no
+	/// counters: GetTotals reports them invalid and the status bar shows no rate.
+	/// </summary>
+	internal static class HdTrafficCounter
+	{
+		public static bool GetTotals(out long received, out long sent)
+		{
+			received = 0;
+			sent = 0;
+			return false;
+		}
+	}
+
+	public partial class ClientInstanceControl
+	{
+		/// <summary>The docked connection windows of the ActiveX client (client and server connection, HD client); an ActiveX host shows none of them.</summary>
+		private Crownwood.DotNetMagic.Docking.Content m_contentConnClient, m_contentConnServer, m_contentHdClient;
+		private Control conn_client { get { return m_contentConnClient?.Control; } }
+		private Control conn_server { get { return m_contentConnServer?.Control; } }
+		private Control hd_client { get { return m_contentHdClient?.Control; } }
+
+		/// <summary>Refreshes the title after a project was opened.</summary>
+		private void UpdateTitle(bool projectOpened)
+		{
+			UpdateTitle();
+		}
+
+		/// <summary>Puts the display combo box (owner drawn by VirtualComboBoxToolStrip_DrawItem) into the display tool strip.</summary>
+		private void VirtualComboBoxToolStrip()
+		{
+			if (m_cmbDisplayCombo != null)
+				return;
+			m_cmbDisplayCombo = new ToolStripComboBox("displayCombo");
+			if (m_toolStripDisplay != null)
+				m_toolStripDisplay.Items.Add(m_cmbDisplayCombo);
+		}
+
+		/// <summary>Applies the rights of the logged on user to the menus and tool bars.</summary>
+		private void UserHandling()
+		{
+			UpdateRights();
+		}
+
+		/// <summary>The tool strips take their images from the client's image list.</summary>
+		private void LoadToolStripImages()
+		{
+			foreach (ToolStrip strip in new ToolStrip[] { m_toolStripStandard, m_toolStripActiveX, m_toolStripDisplay, m_toolStripLayouts, m_toolStripTools })
+			{
+				if (strip != null)
+					strip.ImageList = m_ImageViewer;
+			}
+		}
+	}
+}
