@@ -103,4 +103,10 @@ public class ibagg : ClientUserContextBase
     {
         return ((ClientUserContextBase)this).ibaa(flags);
     }
+
+    /// <summary>The HD user the HD server reports as logged on (null: the administrator until it does).</summary>
+    public void UpdateCurrentUser(PdaClientUser user)
+    {
+        HdUser = user;
+    }
 }

@@ -51,6 +51,13 @@ namespace qualelia.Client
 
 		public event EventHandler UserTreeLoaded;
 
+		/// <summary>The owner as the ActiveX configuration stores it (its Guid as text; no Guid: the empty owner).</summary>
+		public void LoadUserTree(string owner)
+		{
+			Guid guid;
+			LoadUserTree(Guid.TryParse(owner, out guid) ? guid : Guid.Empty);
+		}
+
 		/// <summary>Switches the model to the tree of the owner; the cached packets of the previous tree are dropped.</summary>
 		public void LoadUserTree(Guid owner)
 		{

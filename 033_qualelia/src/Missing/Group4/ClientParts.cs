@@ -35,7 +35,38 @@ namespace qualelia.Client
 	/// </summary>
 	public class ClientRights : UserRight
 	{
-		public cytaRioUser ServerRights => PdaUserRights;
+		public ServerUserRights ServerRights => new ServerUserRights(PdaUserRights, HdUserRights);
+	}
+
+	/// <summary>
+	/// The user records of the servers a client right is checked against: client rights of the
+	/// acquisition server's user, HD client rights and the layout folder of the HD server's user.
+	/// </summary>
+	public class ServerUserRights
+	{
+		private readonly cytaRioUser pdaUser;
+		private readonly qualelia.HD.Common.PdaClientUser hdUser;
+
+		public ServerUserRights(cytaRioUser pdaUser, qualelia.HD.Common.PdaClientUser hdUser)
+		{
+			this.pdaUser = pdaUser;
+			this.hdUser = hdUser;
+		}
+
+		public bool HasRight(PdaClientRightsFlag right)
+		{
+			return pdaUser.HasRight(right);
+		}
+
+		public bool HasRight(qualelia.HD.Common.PdaClientUser.ClientFlags right)
+		{
+			return hdUser.HasRight(right);
+		}
+
+		public string LayoutDirectory
+		{
+			get { return hdUser.LayoutDirectory; }
+		}
 	}
 
 	/// <summary>A property page that follows the lock of the configuration it shows.</summary>

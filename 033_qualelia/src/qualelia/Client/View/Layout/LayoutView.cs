@@ -16,7 +16,7 @@ namespace qualelia.Client.View.Layout
   using TabControl = Crownwood.DotNetMagic.Controls.TabControl;
   using TabPage = Crownwood.DotNetMagic.Controls.TabPage;
 
-  internal class LayoutView : IMultiSourceView, IView, IDisposable, IViewContainer, ILicensedView, ILicensedOptionsView, IInteractiveView,
+  internal partial class LayoutView : IMultiSourceView, IView, IDisposable, IViewContainer, ILicensedView, ILicensedOptionsView, IInteractiveView,
     ICommandableView, IInspectraView, IPrintable, ICommandingView, ITabbedView, IViewWithEnable
   {
     internal class ViewEntry : ContainedView
