@@ -5,5 +5,7 @@ namespace qualelia.Client.View
 	{
 		string GetString(string key);
 		string GetString(string culture, string key);
+		/// <summary>The languages the dictionary holds texts in.</summary>
+		System.Collections.Generic.List<string> GetCultureCodes();
 	}
 }

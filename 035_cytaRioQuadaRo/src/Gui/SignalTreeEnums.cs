@@ -96,7 +96,19 @@ namespace cytaRio.Shared.Gui.Controls.Tree
         // the Inspectra expert modules and the Inspectra orbit (circular) modules
         Server = OnlyPdaMeasure,
         Expert = Inspectra,
-        Circular = InspectraOrbit
+        Circular = InspectraOrbit,
+        // the names the client's property pages (PropertyGridHits) use: signals that carry a number
+        // (analog), integer or digital signals, boolean signals
+        GeneralDoubleOutput = Analog,
+        GeneralIntegerDigital = AnalogAndDigital,
+        UnitBoolean = Digital,
+        // the parts the client's signal tree (ClientTreeControl) adds to its tree
+        /// <summary>The client's channel list.</summary>
+        FilterChannelListBit = 1L << 42,
+        /// <summary>Post analysis results.</summary>
+        FilterShowPostAnalysisBit = 1L << 43,
+        /// <summary>Results of the data converter.</summary>
+        FilterShowDatCoResultBit = 1L << 44
     }
 
     /// <summary>
@@ -117,6 +129,8 @@ namespace cytaRio.Shared.Gui.Controls.Tree
         AllPlusSubSignals = 64,
         /// <summary>The modules with their I/O signals.</summary>
         IOSignalsModules = 128,
-        AnalogAndDigital = ANALOG | DISCRETE
+        AnalogAndDigital = ANALOG | DISCRETE,
+        /// <summary>Analog and digital signals, each sorted by name (the client's signal tree).</summary>
+        AnalogDigitalAlphabetic = 256
     }
 }

@@ -212,3 +212,21 @@ namespace qualelia.Client
 		}
 	}
 }
+
+/// <summary>The signal look-up the client's view host (ClientViewHost.IsDigital) makes on the server connection.</summary>
+public partial class ibaau
+{
+	/// <summary>
+	/// True when the signal is digital: as the connected server's I/O configuration declares it, else
+	/// as its id says; an id that does not parse counts as not digital.
+	/// </summary>
+	public bool IsDigital(string id)
+	{
+		CSignal signal = ClientCallBack?.IoConfiguration?.Search(id);
+		if (signal != null)
+			return signal.Digital;
+		bool ok;
+		qualelia.SignalId signalId = qualelia.SignalId.Parse(id, out ok);
+		return ok && signalId.Digital;
+	}
+}

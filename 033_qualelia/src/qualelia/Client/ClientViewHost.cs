@@ -9,6 +9,8 @@ using qualelia.HD.Client.Interfaces;
 
 namespace qualelia.Client
 {
+    using TimeRange = qualelia.Client.Data.TimeRange;
+
     /// <summary>
     /// This class glues implementations of the client API
     /// to the client.
@@ -227,7 +229,7 @@ namespace qualelia.Client
                 // Without a connection, the digital flag comes from parsing the id; an id that
                 // fails to parse counts as not digital.
                 bool parsed = false;
-                SignalId signalId = SignalId.Parse(id, ref parsed);
+                SignalId signalId = SignalId.Parse(id, out parsed);
                 return parsed && signalId.Digital;
             }
 

@@ -46,7 +46,7 @@ namespace qualelia.Client
 
             // User string cultures are merged in on every call, so codes added to the dictionary
             // later still show up without rescanning the folder.
-            IUserStringDictionary userStrings = _parent.ibaa.GetService(typeof(IUserStringDictionary)) as IUserStringDictionary;
+            IUserStringDictionary userStrings = _parent.ShortCutManager.GetService(typeof(IUserStringDictionary)) as IUserStringDictionary;
             if (userStrings != null)
             {
                 // Stays null while nothing new is found, so the cached list itself is returned and
