@@ -55,6 +55,11 @@ namespace qualelia.Server.Archiver
 		DB = Unknown,
 		DBTime = DbTime,
 		MindSphere = MindSphereTime,
+		// the names of the client's profiles page (ibahr), which offers each profile kind on these stores with
+		// their images: File the normal file store, ODBC the DB time store, Database the QDR store
+		File = Normal,
+		ODBC = DbTime,
+		Database = Qdr,
 
 		// the kinds of data store files the archiver's performance view lists (not part of All)
 		DS_Dat = 1 << 11,
