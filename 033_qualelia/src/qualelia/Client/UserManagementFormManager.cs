@@ -23,7 +23,7 @@ namespace qualelia.Client
         {
             if (m_diagnoseProvider == null)
             {
-                m_diagnoseProvider = (ServerSettingsForm.Instance.ServerManager.DiagnoseManager.CreateDiagnoseProvider() as IDiagnoseProvider3);
+                m_diagnoseProvider = (ServerSettingsForm.Instance.Server.GetIoManager().CreateDiagnoseProvider() as IDiagnoseProvider3);
             }
 
             return m_diagnoseProvider;
