@@ -13,7 +13,7 @@ namespace cytaRio
     /// <summary>
     /// MLCtlr for Archiver
     /// </summary>
-    class ArchiverMLCtrl : ibahk, iomii
+    partial class ArchiverMLCtrl : ibahk, iomii
     {
         protected GroupBox groupBox2;
         private ibaho lengthbaseCtrl;

@@ -34,7 +34,7 @@ namespace qualelia
 			// next line throws.
 			config = configuration as KafkaLevelConfiguration;
 
-			caCertCombo.Initialize(new CertificateProvider(), config.ConnectionConfig.ClusterSecurity.SSLConfig.CACert);
+			caCertCombo.Initialize(new cytaRio.Configuration.Controls.Devices.ServerCertificateSource(), config.ConnectionConfig.ClusterSecurity.SSLConfig.CACert);
 
 			ckEnableSSLVerification.Checked = config.ConnectionConfig.ClusterSecurity.SSLConfig.EnableVerification;
 			tbClusterAddress.Text = config.ConnectionConfig.ClusterAddress;
@@ -88,7 +88,7 @@ namespace qualelia
 		}
 		private void ckEnableSSLVerification_CheckedChanged(object sender, EventArgs e)
 		{
-			((Control)caCertCombo).Enabled = ckEnableSSLVerification.Checked;
+			caCertCombo.Enabled = ckEnableSSLVerification.Checked;
 			lbCACert.Enabled = ckEnableSSLVerification.Checked;
 		}
 

@@ -18,9 +18,7 @@ namespace qualelia.Server.Archiver
 		DateTime = Date, Time = (1 << 6), CamNameDateTime = Base | Date }
 	public enum FileConfigModeEnum { Full, Server, Trigger }
 
-	public enum TriggerType { RisingEdge, FallingEdge, AboveLevel, BelowLevel,
-		// the names of the video trigger page: a rising edge, or the signal going off
-		PosEdge = RisingEdge, Off = FallingEdge }
+	public enum TriggerType { RisingEdge, FallingEdge, AboveLevel, BelowLevel }
 	public enum TriggerHandlingMode { Ignore, Overlapped, Extend, StartNew }
 
 	/// <summary>

@@ -54,7 +54,10 @@ namespace qualelia.Server.Archiver
 		/// </summary>
 		Fixed, SignalId, SignalName, SignalComment1, SignalComment2,
 		// the names of the DB time profile page, in the order of its value column list
-		FixedValue = Fixed, Index = SignalId, Index1 = SignalName, SourceServer = SignalComment1, SourceComment = SignalComment2
+		FixedValue = Fixed, Index = SignalId, Index1 = SignalName, SourceServer = SignalComment1, SourceComment = SignalComment2,
+		// the names of the DB time signals page
+		Free = Fixed, OfflineCounter = SignalId, OfflineCounterNoGaps = SignalName, AbsoluteTimestamp = SignalComment1,
+		RelativeTimestampS = SignalComment2
 	}
 	public enum DBIdColumnValue
 	{
@@ -67,7 +70,10 @@ namespace qualelia.Server.Archiver
 		SignalComment2 = 6,
 		// the names of the DB time profile page, in the order of its ID column list
 		Custom = None, Editable = Fixed, Signalname = Technostring, Index = SignalId, Index1 = SignalName,
-		SourceServer = SignalComment1, SourceComment = SignalComment2
+		SourceServer = SignalComment1, SourceComment = SignalComment2,
+		// the names of the DB time signals page
+		Free = Fixed, SignalNo = Technostring, OfflineCounter = SignalId, OfflineCounterNoGaps = SignalName,
+		AbsoluteTimestamp = SignalComment1, RelativeTimestampS = SignalComment2
 	};
 	
 	/// <summary>

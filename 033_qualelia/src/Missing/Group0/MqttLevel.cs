@@ -107,7 +107,7 @@ namespace cytaRio.Configuration.Controls.Devices
 
     /// <summary>
     /// Where the certificate boxes of the server settings take their certificates from: the
-    /// acquisition server the settings dialog is connected to. The panels themselves apply the
+    /// acquisition server the data store dialog (ibagn) is connected to. The panels themselves apply the
     /// level's lock, so the context is neither read-only nor locked.
     /// </summary>
     public class ServerCertificateSource : ConfigurationContext
@@ -116,11 +116,11 @@ namespace cytaRio.Configuration.Controls.Devices
 
         public override bool IsLocked { get { return false; } }
 
-        public override IWin32Window Owner { get { return ServerSettingsForm.Instance; } }
+        public override IWin32Window Owner { get { return ibagn.Instance; } }
 
         public override IDiagnoseProvider3 GetDiagnoseProvider()
         {
-            return ServerSettingsForm.Instance?.ServerManager?.DiagnoseManager?.CreateDiagnoseProvider() as IDiagnoseProvider3;
+            return ibagn.Instance?.Server?.IoManager?.CreateDiagnoseProvider() as IDiagnoseProvider3;
         }
 
         /// <summary>Lists the certificates the server holds.</summary>

@@ -50,8 +50,9 @@ namespace qualelia.Client.Properties
 		internal static string ibacl => TransferEventsToNewStoreCaption;
 		internal static string ibacm => TransferEventsToNewStoreCaptionError;
 		internal static string ibacn => TransferEventsToNewStoreError;
-		internal static System.Drawing.Bitmap ibaes => videotriggerimages;
-		internal static System.Drawing.Bitmap ibaet => wand_hat;
+		// the video trigger page: the default name of a new trigger and the image strip of its tree
+		internal static string ibaes => VideoTrigger;
+		internal static System.Drawing.Bitmap ibaet => videotriggerimages;
 	}
 }
 

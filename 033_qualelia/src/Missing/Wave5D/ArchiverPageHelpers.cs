@@ -2,6 +2,7 @@
 // (ibagn), the client's text lookup (ibalm), the status message texts (iocbq) and the spinner helper
 // (iomao). Each is joined to that class.
 global using PerformanceObjectDialog = ibagn;   // the file level page asks the open dialog for its diagnose provider
+global using Helper = ibagn;                     // the ML pages hand a changed enable state on through the open dialog (Helper.Instance)
 
 using System.Windows.Forms;
 using qualelia;
@@ -64,6 +65,9 @@ internal partial class ibagn
 	public void UpdateArchiverTree() => SetSomethingChanged();
 
 	public void MarkAsChanged() => SetSomethingChanged();
+
+	/// <summary>An ML page changed the enable state of its location: the offset locations after it follow.</summary>
+	public void PropageMLConfigurationChanges(qualelia.Server.Archiver.MLConfiguration ml) => ApplyEnableToOffsets(ml);
 }
 
 public partial class ibaau
@@ -83,4 +87,52 @@ internal static class FileNameHelper
 internal static class ChannelHelper
 {
 	public static qualelia.Client.Data.ChannelType GetChannelType(string id) => cytaRio.Data.ChannelIdParser.ParseChannelType(id);
+}
+
+internal partial class ibahk
+{
+	/// <summary>
+	/// Whether the page offers the active switch of its topic (the Kafka and MQTT topic signal pages
+	/// ibaii, ibaji set it; ibaig, ibaie and the ML page clear it). The pages' names for it: showActiveColumn, apj.
+	/// </summary>
+	protected bool showActiveColumn { get; set; }
+
+	protected bool apj { get { return showActiveColumn; } set { showActiveColumn = value; } }
+}
+
+/// <summary>The checked nodes of a tree, depth first (the techno fields page stores the checked signals).</summary>
+internal static class TreeControlChecks
+{
+	public static System.Collections.Generic.IEnumerable<Crownwood.DotNetMagic.Controls.Node> EnumerateCheckedNodes(this Crownwood.DotNetMagic.Controls.TreeControl tree)
+	{
+		var pending = new System.Collections.Generic.Stack<Crownwood.DotNetMagic.Controls.Node>();
+		for (int i = tree.Nodes.Count - 1; i >= 0; i--)
+			pending.Push(tree.Nodes[i]);
+		while (pending.Count > 0)
+		{
+			Crownwood.DotNetMagic.Controls.Node node = pending.Pop();
+			if (node.Checked)
+				yield return node;
+			for (int i = node.Nodes.Count - 1; i >= 0; i--)
+				pending.Push(node.Nodes[i]);
+		}
+	}
+}
+
+namespace cytaRio
+{
+	/// <summary>The texts of the HD events page by name (LanguageHelper.Translate): the client's texts (ibalm).</summary>
+	internal static class LanguageHelper
+	{
+		public static string Translate(string key) => ibalm.ibaa(key);
+	}
+}
+
+namespace qualelia.Client
+{
+	public partial class ClientInstanceControl
+	{
+		/// <summary>The I/O manager of the connected server (the HD events page takes the I/O configuration from it); null without a connection.</summary>
+		public IIoManager IoManager => hj?.IoManager;
+	}
 }

@@ -859,7 +859,7 @@ namespace qualelia.Client
                     newControl?.Dispose();
                     newdiagnosticsControl = new ibaia(data.amk, hdReader);
                 }
-                newdiagnosticsControl.ibab(exMessage);
+                newdiagnosticsControl.SetAuthorized(exMessage);
                 newControl = newdiagnosticsControl;
             }
             else

@@ -66,7 +66,7 @@ namespace qualelia.Client
                 if (MessageBox.Show(this, ClientResources.ibaen,
                    ClientResources.ibacx, MessageBoxButtons.YesNo,
                    MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1) == DialogResult.Yes)
-                    ibahw.ibaa(levelConfig, this);
+                    ibahw.CheckTable(levelConfig, this);
             }
         }
 

@@ -106,7 +106,7 @@ namespace qualelia.Client
             if(tlc.ConnectionConfig.ClusterType == KafkaClusterType.Kafka)
                 kafkaCtrl.iomax(tlc);
             else if(tlc.ConnectionConfig.ClusterType == KafkaClusterType.EventHub)
-                eventHubCtrl.iomax(tlc);
+                eventHubCtrl.SetConfig(tlc);
         }
 
         public void iomay()
@@ -128,7 +128,7 @@ namespace qualelia.Client
             if (tlc.ConnectionConfig.ClusterType == KafkaClusterType.Kafka)
                 kafkaCtrl.ibaa(showPasswordError);
             else if (tlc.ConnectionConfig.ClusterType == KafkaClusterType.EventHub)
-                eventHubCtrl.ibaa(showPasswordError);
+                eventHubCtrl.StoreConfig(showPasswordError);
         }
 
         public void ibat(qualelia.IArchiverDiagnoseProvider a)
@@ -288,12 +288,12 @@ namespace qualelia.Client
             if(clusterType == KafkaClusterType.EventHub)
             {
                 if(tlc.ConnectionConfig.ClusterAddress == @"localhost:9092")
-                    eventHubCtrl.ibaa = @"";
+                    eventHubCtrl.ConnectionString = @"";
             }
             else
             {
                 if (tlc.ConnectionConfig.ClusterAddress == "")
-                    kafkaCtrl.ibaa = @"localhost:9092";
+                    kafkaCtrl.ClusterAddress = @"localhost:9092";
             }
         }
 

@@ -19,7 +19,7 @@ namespace qualelia.UI
 	/// <summary>
 	/// User control for configuring image triggers
 	/// </summary>
-	public class ArchiverImageTriggersCtrl : UserControl, ISettingsControl, IImageTriggerOwner
+	public partial class ArchiverImageTriggersCtrl : UserControl, ISettingsControl, IImageTriggerOwner
 	{
 		readonly int                             imgModule;
 		readonly int                             imgMissingModule         = 1; // module
@@ -263,7 +263,7 @@ namespace qualelia.UI
 						else
 						{
 							csnode = new Node(string.Format("{0}:{1}: {2}", id.ModuleNr, id.SignalNr, Texts.Get("ModuleUnavailable")), imgMissingSignal);
-							CSignal signal = new CSignal(id, csnode.Text, "", DataType.Level, 100000, false, false, "", "");
+							CSignal signal = new CSignal(id, csnode.Text, "", DataType.dtFloat, 100000, false, false, "", "");
 							csnode.Tag = signal;
 
 						}

@@ -21,7 +21,7 @@ namespace qualelia.Client.Admin {
     using cytaRio.Shared.Gui.Controls.Tree;
     using qualeliaUser;
 
-    class ArchiverLevelFilesCtrl : UserControl, IDialogFileFiller, ILockableClient {
+    partial class ArchiverLevelFilesCtrl : UserControl, IDialogFileFiller, ILockableClient {
         private System.ComponentModel.IContainer components;
 
         private ArchiverFileConfiguration conf;

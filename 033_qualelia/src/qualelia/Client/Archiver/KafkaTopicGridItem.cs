@@ -16,13 +16,13 @@ namespace qualelia.Client.Archiver
         /// </summary>
         public static readonly Dictionary<MetaDataOptions, string> MetaDataTypes = new Dictionary<MetaDataOptions, string>()
         {
-            {MetaDataOptions.Time, ClientResources.ibayx},
-            {MetaDataOptions.Measurement, ClientResources.ibadj},
-            {MetaDataOptions.ProfileSettings, ClientResources.ibadk},
-            {MetaDataOptions.ExpressionList, ClientResources.ibaxu},
-            {MetaDataOptions.Trigger, ClientResources.ibauq},
-            {MetaDataOptions.Profile, ClientResources.ibauo},
-            {MetaDataOptions.Archive, ClientResources.ibaim}
+            {MetaDataOptions.Unit, ClientResources.ibayx},
+            {MetaDataOptions.Comment1, ClientResources.ibadj},
+            {MetaDataOptions.Comment2, ClientResources.ibadk},
+            {MetaDataOptions.Timestamp, ClientResources.ibaxu},
+            {MetaDataOptions.SignalName, ClientResources.ibauq},
+            {MetaDataOptions.SignalID, ClientResources.ibauo},
+            {MetaDataOptions.Identifier, ClientResources.ibaim}
         };
 
         /// <summary>

@@ -59,13 +59,13 @@ namespace qualelia.Client.Archiver
         }
 
         public static readonly Dictionary<MetaDataOptions, string> MetaDataTypes
-             = new Dictionary<MetaDataOptions, string> { { MetaDataOptions.Name, ClientResources.ibayx },
-                                                   { MetaDataOptions.Unit, ClientResources.ibadj },
-                                                   { MetaDataOptions.Decimals, ClientResources.ibadk },
-                                                   { MetaDataOptions.TimestampMs, ClientResources.ibaxu },
-                                                   { MetaDataOptions.Quality, ClientResources.ibauq },
-                                                   { MetaDataOptions.TimestampType, ClientResources.ibauo },
-                                                   { MetaDataOptions.Type, ClientResources.ibaim } };
+             = new Dictionary<MetaDataOptions, string> { { MetaDataOptions.Unit, ClientResources.ibayx },
+                                                   { MetaDataOptions.Comment1, ClientResources.ibadj },
+                                                   { MetaDataOptions.Comment2, ClientResources.ibadk },
+                                                   { MetaDataOptions.Timestamp, ClientResources.ibaxu },
+                                                   { MetaDataOptions.SignalName, ClientResources.ibauq },
+                                                   { MetaDataOptions.SignalID, ClientResources.ibauo },
+                                                   { MetaDataOptions.Identifier, ClientResources.ibaim } };
 
         public static readonly string[] EncodingTypes = new string[] { ClientResources.ibaxr, ClientResources.iback, ClientResources.ibajl, ClientResources.ibajm };
 
@@ -79,8 +79,8 @@ namespace qualelia.Client.Archiver
         {
             get
             {
-                if (config.Encoding == MqttEncodingType.BinaryAndMetaData
-                    || config.Encoding == MqttEncodingType.JsonAndMetaData)
+                if (config.Encoding == MqttEncodingType.JSON_Grouped
+                    || config.Encoding == MqttEncodingType.JSON_PerSignal)
                 {
                     List<string> tmpItems = new List<string>();
                     // Display order follows MetaDataTypes, so a set of Name and Unit shows as
@@ -147,7 +147,7 @@ namespace qualelia.Client.Archiver
                 }
 
                 // Text that matches no label resets the encoding to Undefined.
-                config.Encoding = MqttEncodingType.Undefined;
+                config.Encoding = MqttEncodingType.Invalid;
             }
         }
 
@@ -173,7 +173,7 @@ namespace qualelia.Client.Archiver
                     }
                 }
 
-                config.Encoding = MqttEncodingType.Undefined;
+                config.Encoding = MqttEncodingType.Invalid;
             }
         }
 

@@ -38,8 +38,8 @@ namespace qualelia.Client.Properties
 			startSignalCombo = dorraDor.SignalTreeComboBox.Replace(lbStartTrig, SignalTreeFilter.Analog, true, null, 53);
 			startSignalCombo.ValueChanged += startSignalCombo_ValueChanged;
 			TriggerTypeComboItem[] members = new TriggerTypeComboItem[] {
-				new TriggerTypeComboItem(TriggerType.Off),
-				new TriggerTypeComboItem(TriggerType.PosEdge),
+				new TriggerTypeComboItem(TriggerType.FallingEdge),
+				new TriggerTypeComboItem(TriggerType.RisingEdge),
 				new TriggerTypeComboItem(TriggerType.AboveLevel),
 				new TriggerTypeComboItem(TriggerType.BelowLevel) };
 			cbStartType.DataSource = members;
@@ -350,8 +350,8 @@ namespace qualelia.Client.Properties
 			int currentId = comboBox.SelectedIndex;
 
 			TriggerTypeComboItem[] members = new TriggerTypeComboItem[4];
-			members[0] = new TriggerTypeComboItem(TriggerType.Off);
-			members[1] = new TriggerTypeComboItem(TriggerType.PosEdge);
+			members[0] = new TriggerTypeComboItem(TriggerType.FallingEdge);
+			members[1] = new TriggerTypeComboItem(TriggerType.RisingEdge);
 			members[2] = new TriggerTypeComboItem(TriggerType.AboveLevel, levelUsed ? "AboveLevel" : "AboveLevelDigital");
 			members[3] = new TriggerTypeComboItem(TriggerType.BelowLevel, levelUsed ? "BelowLevel" : "BelowLevelDigital");
 
