@@ -42,9 +42,6 @@ namespace qualelia.Server.Archiver
 		Mqtt = 1 << 8,
 		DiadProtocol = 1 << 9, // store types the status monitor draws with their own level image
 		BaseX = 1 << 10,
-		// HD levels that write Parquet or ORC files (the archiver status tree)
-		Parquet = 1 << 11,
-		ORC = 1 << 12,
 
 		/// <summary>
 		/// Other names: DB is the value of a store element without a type (no store type),
@@ -69,6 +66,9 @@ namespace qualelia.Server.Archiver
 		DS_Swm = 1 << 17,
 		DS_Mxm = 1 << 18,
 		DS_Convert = 1 << 19,
+		// HD levels that write Parquet or ORC files (the archiver status tree)
+		Parquet = 1 << 20,
+		ORC = 1 << 21,
 
 		/// <summary>
 		/// All is 0x1FF (bits 0 to 8). A new store type must also be added here.
