@@ -288,7 +288,7 @@ namespace qualelia.Client.IoManager
 
     #endregion
 
-    public qualelia.Utility.DataType GetDataType()
+    public qualelia.DataType GetDataType()
     {
       return OpcDataTypeConverter.ToDataType(dataType); //need to NOT be volatile here because we are basing this on the actual server data
     }   
