@@ -464,7 +464,7 @@ namespace qualelia.Client
 		}
 
 		/// <summary>The docking manager of the client (the layouts clear and fill it).</summary>
-		internal DockingService Docking { get { return hu; } }
+		internal global::ibadh Docking { get { return hu; } }
 		internal DockingService DockingService { get { return hu; } }
 
 		/// <summary>Closes the views of the current layout before other layouts are loaded.</summary>

@@ -272,7 +272,7 @@ namespace qualelia.Client
 	/// Panel of digital meters above the views: channels dropped on it become meter views
 	/// (AddViews); EmptyText is drawn while it holds none.
 	/// </summary>
-	public class FloatPanel : FlowLayoutPanel
+	public partial class FloatPanel : FlowLayoutPanel
 	{
 		private readonly IViewContainer owner;
 		private readonly List<IView> views = new List<IView>();

@@ -7,7 +7,7 @@ using qualelia.Client;
 // an alias cannot stand for them). Each one is the readable class of the tree under that name.
 
 /// <summary>The docking manager of the client window (hu, DockManager).</summary>
-public class ibadh : qualelia.Client.View.DockingService
+public partial class ibadh : qualelia.Client.View.DockingService
 {
 	public ibadh(ScrollableControl container, VisualStyle style)
 		: base(container, style)
