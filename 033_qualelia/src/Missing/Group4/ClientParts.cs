@@ -148,64 +148,6 @@ namespace qualelia.Client
 			BackupStorage.EndSave(layoutId);
 		}
 	}
-
-	/// <summary>
-	/// The MQTT level page of the server settings (opened through ServerSettingsForm.EditLevel for a
-	/// level whose certificate needs attention): the level's SSL use and its broker and login
-	/// certificates. The certificate boxes write the chosen thumbprint into the level at once.
-	/// </summary>
-	public class MQTTLevelSettingControl : UserControl
-	{
-		readonly CheckBox ckUseSSL = new CheckBox { AutoSize = true };
-		readonly CertificateComboBox cbSslCert;
-		readonly CertificateComboBox cbLoginCert;
-		MqttLevelConfiguration level;
-
-		public MQTTLevelSettingControl()
-		{
-			TableLayoutPanel table = new TableLayoutPanel { Dock = DockStyle.Top, AutoSize = true, ColumnCount = 2 };
-			table.ColumnStyles.Add(new ColumnStyle(SizeType.AutoSize));
-			table.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100f));
-			ckUseSSL.Text = ibalm.ibaa("MqttUseSSL");
-			table.Controls.Add(ckUseSSL, 0, 0);
-			table.SetColumnSpan(ckUseSSL, 2);
-			ComboBox sslPlaceholder = new ComboBox { Anchor = AnchorStyles.Left | AnchorStyles.Right };
-			ComboBox loginPlaceholder = new ComboBox { Anchor = AnchorStyles.Left | AnchorStyles.Right };
-			table.Controls.Add(new Label { Text = ibalm.ibaa("MqttSSLCertificate"), AutoSize = true }, 0, 1);
-			table.Controls.Add(sslPlaceholder, 1, 1);
-			table.Controls.Add(new Label { Text = ibalm.ibaa("MqttLoginCertificate"), AutoSize = true }, 0, 2);
-			table.Controls.Add(loginPlaceholder, 1, 2);
-			Controls.Add(table);
-			cbSslCert = CertificateComboBox.ReplaceComboBox(sslPlaceholder, "-SSL");
-			cbLoginCert = CertificateComboBox.ReplaceComboBox(loginPlaceholder, "-Login");
-			ckUseSSL.CheckedChanged += (s, e) =>
-			{
-				if (level != null && !level.Locked)
-					level.Settings.UseSSL = ckUseSSL.Checked;
-				cbSslCert.Enabled = ckUseSSL.Checked && level != null && !level.Locked;
-			};
-		}
-
-		public MqttLevelConfiguration MqttLevel
-		{
-			get { return level; }
-			set
-			{
-				level = null;
-				cbSslCert.Unbind();
-				cbLoginCert.Unbind();
-				Enabled = value != null && !value.Locked;
-				if (value == null)
-					return;
-				ckUseSSL.Checked = value.Settings.UseSSL;
-				level = value;
-				var source = new cytaRio.Configuration.Controls.Devices.ServerCertificateSource();
-				cbSslCert.Bind(source, value.Settings.SSLCert);
-				cbLoginCert.Bind(source, value.Settings.LoginCert);
-				cbSslCert.Enabled = ckUseSSL.Checked && !value.Locked;
-			}
-		}
-	}
 }
 
 namespace qualelia

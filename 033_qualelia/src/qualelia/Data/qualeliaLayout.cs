@@ -477,7 +477,7 @@ namespace qualelia.Data
             XmlDocument doc = new XmlDocument();
             doc.LoadXml(xmldata);
 
-            cytaRio.Shared.Gui.Views.Search.qualeliaViewBroker.SearchInLayout(doc, signalTech);
+            global::cytaRio.Shared.Gui.Views.Search.qualeliaViewBroker.SearchInLayout(doc, signalTech);
         }
 
         /// <summary>
