@@ -1,9 +1,5 @@
 // Names the client's files use for classes the tree already holds under another name or in a
 // namespace the using file does not import. Aliases only: no copy of any class.
-// ML property pages handed to ibahp, one per ML type (ibagq.cs TreeItemDataML).
-global using ibajb = qualelia.View.MLOffsetProperties;
-global using ibajc = qualelia.View.MLPreWelderProperties;
-global using ibajd = qualelia.View.MLReversingProperties;
 // Kafka connection page (ibaid) and Kafka time level (ibaih) sub panels.
 global using ibagi = qualelia.KafkaSASLSettingsCtrl;
 // Profile list of the profiles page (ibahr).

@@ -29,7 +29,10 @@ global using ibagv = cytaRio.Client.Controls.ArchiverConfig.ArchiverLevelCtrl;  
 global using ibagt = cytaRio.Client.Controls.ArchiverConfig.ArchiverLevelAdvanced; // "Advanced"
 global using ibagu = cytaRio.Client.Controls.ArchiverConfig.ArchiverLevelCleanup;  // "Cleanup"
 global using ibahs = qualelia.Server.GUI.Config.ArchiverQDRLevelCtrl;           // "QDRLevel"
-// ML property pages handed to ibahp (ibagq.cs TreeItemDataML).
+// ML property pages handed to ibahp, one per ML type (ibagq.cs TreeItemDataML).
+global using ibajb = qualelia.View.MLOffsetProperties;
+global using ibajc = qualelia.View.MLPreWelderProperties;
+global using ibajd = qualelia.View.MLReversingProperties;
 global using ibaje = DeviceTasks.LevelConfiguration.MLDividingPreProperties;
 global using ibajf = DeviceTasks.LevelConfiguration.MLStandardProperties;
 // Kafka time level (ibaih) sub panels.
