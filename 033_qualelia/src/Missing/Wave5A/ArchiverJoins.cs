@@ -137,7 +137,7 @@ namespace eldeRo
 namespace qualelia.Client
 {
 	using System.Windows.Forms;
-	using qualelia.Server.Archiver;
+	using global::qualelia.Server.Archiver;
 
 	/// <summary>
 	/// The MQTT level page of the server settings (opened through ServerSettingsForm.EditLevel for a
@@ -196,4 +196,99 @@ namespace qualelia.Client
 			}
 		}
 	}
+}
+
+// The signal boxes of the ML property pages and the level pages of this group (moved here from
+// Missing/Group0/SignalCombos.cs).
+namespace cytaRio.Shared.Gui.Controls.LevelConfiguration
+{
+	using System;
+	using System.Drawing;
+	using System.Windows.Forms;
+	using Crownwood.DotNetMagic.Controls;
+	using global::qualelia;
+	using global::qualelia.IoConfiguration;
+	using global::qualelia.View.Utility;
+	using global::cytaRio.Shared.Gui.Controls.Tree;
+
+    /// <summary>
+    /// Signal box of the measuring location pages. Value is the chosen signal id (the base's text
+    /// is still reachable as CustomCombo.Value); Tree is the page's signal tree, whose configuration
+    /// the box lists.
+    /// </summary>
+    public class SignalSelector : cytaRio.Gui.SignalComboBase
+    {
+        private CSignalTreeEx tree;
+
+        public static SignalSelector Create(Control placeholder, SignalTreeFilter filter, bool addUnassigned, string unassignedText)
+        {
+            return Replace(new SignalSelector(), placeholder, filter, addUnassigned, unassignedText, 53);
+        }
+
+        public new SignalId Value
+        {
+            get { return CurrentId; }
+            set { CurrentId = value; }
+        }
+
+        public CSignalTreeEx Tree
+        {
+            get { return tree; }
+            set
+            {
+                tree = value;
+                CurrentConfig = value?.Config;
+            }
+        }
+
+        /// <summary>A fixed entry; the style is the index of its image in the signal tree images.</summary>
+        public void Add(ulong compactNr, string text, StyleId style)
+        {
+            AddSpecialNode(compactNr, text, Convert.ToInt32(style));
+        }
+    }
+}
+
+namespace cytaRio.Shared.GuiTools
+{
+	using System;
+	using System.Drawing;
+	using System.Windows.Forms;
+	using Crownwood.DotNetMagic.Controls;
+	using global::qualelia;
+	using global::qualelia.IoConfiguration;
+	using global::qualelia.View.Utility;
+	using global::cytaRio.Shared.Gui.Controls.Tree;
+
+    /// <summary>
+    /// Puts a signal box (signal tree drop-down) in the place of a designer combo box and gives
+    /// access to its configuration (Sigconfig) and chosen signal (Id).
+    /// </summary>
+    public class TreeHelper
+    {
+        private readonly cytaRio.Gui.SignalCombo combo;
+
+        public TreeHelper(ComboBox placeholder, SignalTreeFilter filter, bool addUnassigned, string unassignedText, Icons unassignedIcon)
+        {
+            combo = cytaRio.Gui.SignalCombo.Create(placeholder, filter, addUnassigned, unassignedText, Convert.ToInt32(unassignedIcon));
+        }
+
+        /// <summary>A fixed entry; the icon is the index of its image in the signal tree images.</summary>
+        public void AddRow(ulong compactNr, string text, Icons icon)
+        {
+            combo.AddSpecialNode(compactNr, text, Convert.ToInt32(icon));
+        }
+
+        public CIoConfig Sigconfig
+        {
+            get { return combo.IoConfig; }
+            set { combo.IoConfig = value; }
+        }
+
+        public SignalId Id
+        {
+            get { return combo.SignalId; }
+            set { combo.SignalId = value; }
+        }
+    }
 }
