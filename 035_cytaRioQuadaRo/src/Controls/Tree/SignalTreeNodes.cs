@@ -90,6 +90,14 @@ namespace cytaRio.Shared.Gui.Controls.Tree
             {
                 SignalIds = signalIds;
             }
+
+            /// <summary>The ids as the HD client's search results hand them (an array).</summary>
+            public SearchResultExtended(int providerId, string key, string id, string name, string comment1,
+                string comment2, string module, string group, object tag, int imageIndex, string[] signalIds)
+                : this(providerId, key, id, name, comment1, comment2, module, group, tag, imageIndex,
+                      signalIds == null ? null : new List<string>(signalIds))
+            {
+            }
         }
 
         #region Private Fields
