@@ -30,7 +30,7 @@ namespace qualelia.Client
 		{
 			set
 			{
-				tree.ioma = value;
+				tree.Iec61850ServerCfg = value;
 				tree.iomb();
 			}
 		}
@@ -190,14 +190,14 @@ namespace qualelia.Client
 			btCancel.UseVisualStyleBackColor = true;
 			btCancel.Click += btCancel_Click;
 			resources.ApplyResources(tree, "tree");
-			tree.ioma = null;
+			tree.Iec61850ServerCfg = null;
 			tree.FocusNode = null;
 			tree.HideLineNodes = null;
 			tree.HotBackColor = Color.Empty;
 			tree.HotForeColor = Color.Empty;
 			tree.HotTrack = false;
 			tree.LabelEdit = false;
-			tree.ioma = iomafx.iomd;
+			tree.ViewType = iomafx.iomd;
 			tree.Name = "tree";
 			tree.SelectedNode = null;
 			tree.SelectedNoFocusBackColor = SystemColors.Control;
