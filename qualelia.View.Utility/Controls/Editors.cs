@@ -11,7 +11,8 @@ using qualelia.Client.View;
 
 namespace qualelia.View.Utility
 {
-    public delegate void ValidatePasswordDelegate(object sender, string password, out string message);
+    /// <summary>Checks an entered password: false (with message telling why) refuses it.</summary>
+    public delegate bool ValidatePasswordDelegate(object sender, string password, out string message);
 
     /// <summary>A password box: the text is masked; Password is its content.</summary>
     public class PasswordEdit : TextBox
@@ -71,11 +72,12 @@ namespace qualelia.View.Utility
         void Check()
         {
             string message = null;
+            bool accepted = true;
             if (first.Text != second.Text)
                 message = "Passwords do not match";
-            else
-                ValidatePasswordEvent?.Invoke(this, first.Text, out message);
-            IsValid = string.IsNullOrEmpty(message);
+            else if (ValidatePasswordEvent != null)
+                accepted = ValidatePasswordEvent(this, first.Text, out message);
+            IsValid = accepted && string.IsNullOrEmpty(message);
             error.SetError(second, message ?? string.Empty);
             if (IsValid) password = first.Text;
         }

@@ -66,6 +66,25 @@ internal partial class ibagn
 
 	public void MarkAsChanged() => SetSomethingChanged();
 
+	// The client's data store menu entry (ClientInstanceControl.ShowServerDialog) drops the dialog when
+	// loading failed (ibab), hands it its help (ald) and shows it only while connected with a
+	// configuration read (ibaa).
+	public bool ibab => LoadFailed;
+
+	public HelpProvider ald
+	{
+		get { return HelpProvider; }
+		set { HelpProvider = value; }
+	}
+
+	private bool clientConnected;
+
+	public bool ibaa
+	{
+		get { return clientConnected && IsConfigAvailable; }
+		set { clientConnected = value; }
+	}
+
 	/// <summary>An ML page changed the enable state of its location: the offset locations after it follow.</summary>
 	public void PropageMLConfigurationChanges(qualelia.Server.Archiver.MLConfiguration ml) => ApplyEnableToOffsets(ml);
 }
@@ -89,15 +108,6 @@ internal static class ChannelHelper
 	public static qualelia.Client.Data.ChannelType GetChannelType(string id) => cytaRio.Data.ChannelIdParser.ParseChannelType(id);
 }
 
-internal partial class ibahk
-{
-	/// <summary>
-	/// Whether the page offers the active switch of its topic (the Kafka and MQTT topic signal pages
-	/// ibaii, ibaji set it; ibaig, ibaie and the ML page clear it). The pages' names for it: showActiveColumn, apj.
-	/// </summary>
-	protected bool showActiveColumn { get; set; }
-
-	protected bool apj { get { return showActiveColumn; } set { showActiveColumn = value; } }
 }
 
 /// <summary>The checked nodes of a tree, depth first (the techno fields page stores the checked signals).</summary>
@@ -132,7 +142,38 @@ namespace qualelia.Client
 {
 	public partial class ClientInstanceControl
 	{
+		/// <summary>The client's help, handed to the data store dialog.</summary>
+		private HelpProvider jc => GetHelpProvider();
+
 		/// <summary>The I/O manager of the connected server (the HD events page takes the I/O configuration from it); null without a connection.</summary>
-		public IIoManager IoManager => hj?.IoManager;
+		public ServerIoManager IoManager => hj?.IoManager == null ? null : new ServerIoManager(hj.IoManager);
+
+		/// <summary>The server's I/O manager as the HD events page reads it: its configuration.</summary>
+		public sealed class ServerIoManager
+		{
+			private readonly IIoManager manager;
+
+			public ServerIoManager(IIoManager manager)
+			{
+				this.manager = manager;
+			}
+
+			/// <summary>The server's I/O configuration; null while the server holds none.</summary>
+			public IOManagerConfiguration Configuration
+			{
+				get
+				{
+					var ioConfig = manager.IoConfiguration;
+					return ioConfig == null ? null : new IOManagerConfiguration(ioConfig, null);
+				}
+			}
+		}
 	}
+}
+
+/// <summary>The states of the archiver's performance report (ArchiverPerformanceDiag.Status) the performance page tells apart.</summary>
+internal static class ArchiverDiagnoseStatus
+{
+	/// <summary>The archiver has not measured its load yet (no acquisition running): the page shows dashes.</summary>
+	public const int NoData = 1;
 }

@@ -1,5 +1,5 @@
-// The obfuscated resource names of the data store pages (the Kafka and MQTT topic grids, the DB time
-// signals page ibaig, the Kafka level page ibaih, the profiles page ibahr, the licence bar of ibagn),
+// The obfuscated resource names of the Kafka and MQTT topic grids (the other pages' names are in
+// Wave5B/ResourceNames.cs),
 // joined to the readable resources of the same meaning. As in Wave4C/ResourceNames.cs each name was
 // matched by its alphabetical position (a few places further down here, for the entries this
 // resource file holds beyond the obfuscated one) and checked against its caller: the metadata
@@ -22,17 +22,5 @@ namespace qualelia.Client
 		internal static string ibacd => AvroPerSignal;
 		internal static string ibaxr => TextValue;
 		internal static string iback => BinaryValue;
-		internal static string ibaev => DBTimeNone;
-		internal static string ibafb => DBTimeSignalId;
-		internal static string ibafc => DBTimeSignalName;
-		internal static string ibaex => DBTimeSignalComment1;
-		internal static string ibaez => DBTimeSignalComment2;
-		internal static string ibaep => DBTable;
-		internal static string ibaen => DBSignalsChangedCheckTable;
-		internal static string ibacx => CheckTable;
-		internal static string ibadw => ConnTestOk;
-		internal static string ibaaa => ArchiverDuplicateProfileName;
-		internal static string ibaab => ArchiverDuplicateProfileNameTitle;
-		internal static string ibaaq => ArchiverLicenseDbMysql;
 	}
 }
