@@ -230,3 +230,30 @@ public partial class ibaau
 		return ok && signalId.Digital;
 	}
 }
+
+namespace qualelia.Client
+{
+	// The host commands MergeConfigurations, CleanupLayouts and TableConfiguration (HostCommandHandler)
+	// under the names the handler calls.
+	public partial class ClientInstanceControl
+	{
+		/// <summary>Merges the layouts of a layout file into the client's layouts (the import of the layout menu).</summary>
+		internal void ibafz(object sender, EventArgs e)
+		{
+			ImportWorkspaceMenu(sender, e);
+		}
+
+		/// <summary>Lets the user clean up the client's layouts (the manage layouts dialog).</summary>
+		internal void ibacw(object sender, EventArgs e)
+		{
+			EditWorkspaces_Click(sender, e);
+		}
+
+		/// <summary>Shows the table of the client's channels.</summary>
+		internal void ibady(object sender, EventArgs e)
+		{
+			using (cytaRio.Dialogs.Monitor.ChannelsOverview overview = new cytaRio.Dialogs.Monitor.ChannelsOverview(this))
+				overview.ShowDialog(this);
+		}
+	}
+}

@@ -1074,7 +1074,7 @@ namespace qualelia.Client
 			TabPage page = tc.SelectedTab;
 			if (page != null && page.Control != null)
 			{
-				PrintHelper.Print(ibacg.ibaa, page.Control, page.Title, true);
+				PrintHelper.Print(this, page.Control, page.Title, true);
 			}
 		}
 
