@@ -257,3 +257,64 @@ namespace qualelia.Client
 		}
 	}
 }
+
+namespace qualelia.Client
+{
+	// The signal pane of the client window (ic) under the names the readable piece .6 and the PDA signal
+	// tree control (cytaRio/PdaSignalTreeControl.cs) use.
+	public partial class ClientInstanceControl
+	{
+		internal ClientTreeControl _clientControl
+		{
+			get { return ic; }
+		}
+
+		private ClientTreeControl signalTree
+		{
+			get { return ic; }
+		}
+
+		/// <summary>The views take over the signal names of the new name mode.</summary>
+		private void RefreshSignalNames(string eventOrigin, string eventCreator, qualelia.IoConfiguration.SignalNameMode mode)
+		{
+			ht.OnChannelsUpdated();
+		}
+	}
+
+	public partial class ClientTreeControl
+	{
+		/// <summary>Fills the signal tree (the PDA signal tree control's host part).</summary>
+		internal void OnFillSignalTree()
+		{
+			Fill();
+		}
+
+		/// <summary>Redraws the signal tree before a drop is processed.</summary>
+		internal void OnUpdateSignalTree()
+		{
+			Refresh();
+		}
+
+		/// <summary>Labels the signals again in the current name mode.</summary>
+		internal void UpdateHierarchyName()
+		{
+			Fill();
+		}
+
+		/// <summary>The name mode the tree shows its signals in.</summary>
+		internal qualelia.IoConfiguration.SignalNameMode DisplayName
+		{
+			get { return cytaRio.Shared.Gui.Controls.Tree.CSignalTreeEx.SignalNameMode; }
+		}
+	}
+}
+
+public partial class ibaau
+{
+	/// <summary>
+	/// The name of the data store configuration this client applied on the server last (empty until it
+	/// applies one): a configuration change the server reports under another name came from elsewhere,
+	/// and the client tells the user (ClientInstanceControl.OnArchiverConfigChanged).
+	/// </summary>
+	public string ibae { get; set; } = "";
+}

@@ -619,8 +619,8 @@ namespace qualelia.Client
 					}
 				}
 			}
-			ReaderFeature.UpdateLocalization();
-			WriterFeature.UpdateLocalization();
+			// The HD signal tree (readers and writers with the UpdateLocalization feature) takes the new language.
+			ii?.UpdateLocalization();
 			UpdateCaption();
 			UpdatePluginLanguage();
 		}

@@ -14,7 +14,7 @@ namespace qualelia.Client
     using System.Drawing;
     using System.Windows.Forms;
 
-    public class ClientTreeControl : UserControl
+    public partial class ClientTreeControl : UserControl
     {
         private Crownwood.DotNetMagic.Controls.TabControl tabControl1;
         private System.Windows.Forms.ImageList imageList1;
