@@ -671,6 +671,14 @@ namespace qualelia
 		NdisItfList = GetNdisAdapters,
 		GetEthercatChannels = 321,
 		GetDiagInfoXml = 322,
+		// the certificate store's commands under the names of the certificates page
+		GetCertificateList = GetCertificates,
+		AddCertificates = AddCertificate,
+		RemCertificate = RemoveCertificate,
+		ChangeCertificateStoreState = EditCertificate,
+		ExportCertificateWithPrivKey = ExportCertificateWithPrivateKey,
+		GetCertificateUsedByPath = GetCertificateUsage,
+		CheckCertificateForPrivateKey = 323,
 	}
 
 	public enum DAQSResetMode

@@ -2,7 +2,10 @@ using System;
 
 namespace qualelia.Certificates
 {
-    /// <summary>Arguments of the server's EditCertificate command: the certificate (by thumbprint) and its new permissions.</summary>
+    /// <summary>
+    /// Arguments of the server's EditCertificate command: the certificate (by thumbprint) and either its new
+    /// permissions or whether it is trusted; the other stays null (unchanged).
+    /// </summary>
     [Serializable]
     public class CEditCertificateArgs
     {
@@ -12,7 +15,14 @@ namespace qualelia.Certificates
             Permissions = permissions;
         }
 
+        public CEditCertificateArgs(string thumbprint, bool trusted)
+        {
+            Thumbprint = thumbprint;
+            Trusted = trusted;
+        }
+
         public string Thumbprint { get; }
-        public CertificatePermissions Permissions { get; }
+        public CertificatePermissions? Permissions { get; }
+        public bool? Trusted { get; }
     }
 }

@@ -17,6 +17,7 @@ internal static class ResourceHelper
     }
 
     public static string Get(string key) => GetString(key);
+    public static string Get(string key, params object[] args) => GetString(key, args);
     public static string GetText(string key) => GetString(key);
     public static string GetText(string key, params object[] args) => GetString(key, args);
     public static string Translate(string key) => GetString(key);

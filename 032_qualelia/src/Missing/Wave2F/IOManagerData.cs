@@ -13,7 +13,7 @@ namespace qualelia.Client
 	{
 		public abstract bool IsReadOnly { get; }
 		public abstract ICertifiable GetCertificateStore();
-		public abstract IDiagnoseProvider2 RetrieveDiagProvider();
+		public abstract IDiagnoseProvider3 RetrieveDiagProvider();
 		/// <summary>The certificates are OPC UA ones ("used by" asks for I/O users, else data store users).</summary>
 		public abstract bool IsOPCUA { get; }
 		/// <summary>Files are taken from the OPC UA side, so their paths stay local (no UNC path).</summary>

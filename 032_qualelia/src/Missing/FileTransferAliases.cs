@@ -1,0 +1,5 @@
+// The server file copy dialogs under the names the certificates page and the firmware dialog give them:
+// uploads are iomc, downloads iomb (Group1/ServerFileTransfer.cs).
+global using FileUpload = iomc;
+global using FileDownload = iomb;
+global using PdaFileTransferForm = iomc;
