@@ -9,6 +9,10 @@ namespace qualelia.IoConfiguration.SqlDatabase
         public string Name { get; set; }
         public int ConnectionConfigId { get; set; }
         public string DbConnName { get; set; }
+        /// <summary>Index of the module's database connection (its configuration id).</summary>
+        public int ConnectionIndex => ConnectionConfigId;
+        /// <summary>The database connection the module writes to, as the server reports it (null: not reported).</summary>
+        public SqlConnectionProperties ConnectionProperties { get; set; }
         public bool Connected { get; set; }
         public bool LastStatementOk { get; set; }
         public uint StatementsSent { get; set; }

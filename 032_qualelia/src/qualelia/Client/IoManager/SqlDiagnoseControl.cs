@@ -99,6 +99,8 @@ namespace qualelia.Client.IoManager
         // This method is called from the MainForm with a fixed interval controled by the provider (see SetRequests above)
         // in case we have new data (here a list of qualelia.IoConfiguration.SqlDatabase.SqlModuleDiag).
         // results[0] is then expected to be that list.
+        void IDiagnoseClient.OnDiagnoseResult(string key, int request, object[] results) => UpdateDiagnoseInfo(key, request, results);
+
         public void UpdateDiagnoseInfo(string key, int request, object[] results)
         {
             // Return in case it was for a different tab (set via SetRequests)
