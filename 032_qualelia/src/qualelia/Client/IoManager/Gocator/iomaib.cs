@@ -7,6 +7,7 @@ using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
+using qualelia.Client.IoManager;
 using qualelia.Client.IoManager.Gocator;
 using qualelia.IoConfiguration;
 using System.Collections.Generic;
@@ -86,6 +87,9 @@ public class GocatorInterfaceControl : UserControl, IIoSettingsControl, IDiagnos
     /// Does nothing until settings are loaded. Any exception from the provider is swallowed, so a
     /// failed request just leaves the grid as it was.
     /// </summary>
+    void IDiagnoseClient.SetDiagnoseProvider(qualelia.IDiagnoseProvider provider) => RequestDiagnose(provider);
+    void IDiagnoseClient.OnDiagnoseResult(string key, int index, object[] values) => OnDiagnoseMessage(key, index, values);
+
     public void RequestDiagnose(qualelia.IDiagnoseProvider diagControl)
     {
         if (m_settings == null || diagControl == null)

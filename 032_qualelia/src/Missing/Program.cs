@@ -1,0 +1,12 @@
+/// <summary>
+/// The I/O manager as its pages name it: each of these names is the open main window (iomjp.Instance),
+/// which hands out the diagnose provider, shows server files and owns the dialogs.
+/// </summary>
+internal static class Program
+{
+    public static iomjp MainForm => iomjp.Instance;
+    public static iomjp mainForm => iomjp.Instance;
+    public static iomjp ConsoleForm => iomjp.Instance;
+    public static iomjp theProgram => iomjp.Instance;
+    public static iomjp Engine => iomjp.Instance;
+}
