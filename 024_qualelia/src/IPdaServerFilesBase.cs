@@ -13,5 +13,11 @@ namespace qualelia
         FileSystemEntry[] Browse(string path, bool bFilesOnly);
 
         FileSystemEntry[] Browse(string path, bool bFilesOnly, string pattern);
+
+        /// <summary>
+        /// Checks that the server reaches path below root (as userName when one is given) and, with
+        /// requestWrite, may write there; false with the reason in errorMessage otherwise.
+        /// </summary>
+        bool TestPath(string root, string path, string userName, bool requestWrite, out string errorMessage);
     }
 }

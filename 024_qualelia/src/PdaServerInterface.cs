@@ -2,6 +2,9 @@ namespace qualelia
 {
 	public interface IPdaServer
 	{
+		/// <summary>The server's name (its computer's name), as the signal group sources list it.</summary>
+		string Name { get; }
+
 		/// <summary>
 		/// clientName is ref, so the server can return a different name. Use the returned value
 		/// afterwards.

@@ -99,6 +99,12 @@ public static class IoConfigurationCalls
         return itf.iocc.Concat(itf.ioce).FirstOrDefault(p => p.ioca.LinkNr == linkNr);
     }
 
+    /// <summary>The input point of the interface with the link number, or null.</summary>
+    public static iocarf iocb(this iocarg itf, int linkNr)
+    {
+        return itf.iocc.FirstOrDefault(p => p.ioca.LinkNr == linkNr);
+    }
+
     /// <summary>True when a link is assigned to one of the interface's points (only enabled modules unless includeDisabled).</summary>
     public static bool ioca(this iocarg itf, bool includeDisabled)
     {

@@ -153,6 +153,9 @@ public class iocyb : iocals
 {
     public int Protocol { get; private set; }
 
+    /// <summary>The link's data mode (Free: the module's own layout); it hides the module (iocals.ioca) for callers of iocyb.</summary>
+    public new FobLinkModeEnum ioca { get; set; }
+
     public void iojh(int protocol) { Protocol = protocol; }
 
     public void iocar()

@@ -17,6 +17,8 @@ namespace qualelia.Server.Host
 			m_state = state;
 		}
 
+		public string Name => Environment.MachineName;
+
 		public override object InitializeLifetimeService()
 		{
 			return null;
