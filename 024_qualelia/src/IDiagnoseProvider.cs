@@ -292,6 +292,9 @@ namespace qualelia
 		Padu16MRanges = 307,
 		ReadRegister = 308,
 		AbbMmsReadSignalInfo = 309,
+		// the FOB-SD link page's names
+		SDConfig = SDConfigDiag,
+		SDTiming = SDTimingDiag,
 		// the EtherNet/IP sniffer's requests under the names of its diagnose page: the connection list, the sniffer state
 		IpEthernetSnifferRequestCode = ENIPConnList,
 		IpEthernetSnifferStatisticsRequestCode = ENIPStreamDetails,
@@ -661,6 +664,11 @@ namespace qualelia
 		SetMmcSettings = 317,
 		SaveAddressbook = 318,
 		GetUDPPacketRate = 319,
+		// the FOB-SD link page's names
+		SDChannelReqAck = GetSDReqChannelInfo,
+		ResetCntDiagCounters = ResetSDDiag,
+		SDRequestCentralReport = IssueCentralReport,
+		SDChannelList = GetSDDiagChannelList,
 		// the diagnose index of a bus device (DpmsDeviceControl.GetDeviceDiagIndex): the PROFINET, EtherCAT and
 		// EtherNet/IP ones are the diagnose connections above
 		DeviceDiag = 320,
