@@ -70,6 +70,9 @@ namespace qualelia.Client.IoManager.TwinCAT
             _CheckBoxEnableOutputs.Checked = _Props.EnableOutputs;
 		}
 
+        void IDiagnoseClient.SetDiagnoseProvider(qualelia.IDiagnoseProvider provider) => OnDiagnose(provider);
+        void IDiagnoseClient.OnDiagnoseResult(string key, int index, object[] values) => OnUpdate(key, index, values);
+
         public void OnDiagnose(qualelia.IDiagnoseProvider diagProv)
         {
             if (_Props == null || diagProv == null)
