@@ -50,6 +50,11 @@ namespace qualelia.Server.Archiver
         public List<VideoTriggerChannelConfiguration> VideoChannels;
         /// <summary>The image servers whose cameras the level triggers.</summary>
         public ImageTriggerServersConfiguration ImageTriggerConfiguration;
+        /// <summary>Seconds between forced writes of the open files; the sign is the on/off state (negative: off, the interval kept).</summary>
+        public int FlushInterval;
+        public bool AsyncFileAccess;
+        /// <summary>The password the level's files are protected with; empty for none.</summary>
+        public string Password;
 
         public ArchiverStopPreventionConfig StopPrevention { get; private set; }
         public bool IsVersionCompatible { get; set; }
@@ -74,6 +79,8 @@ namespace qualelia.Server.Archiver
             StopPrevention = new ArchiverStopPreventionConfig();
             IsVersionCompatible = true;
             MaxOverlappedFiles = 1;
+            FlushInterval = -10;
+            Password = "";
             VideoChannels = new List<VideoTriggerChannelConfiguration>();
             ImageTriggerConfiguration = new ImageTriggerServersConfiguration();
         }
@@ -149,6 +156,10 @@ namespace qualelia.Server.Archiver
             xmlOut.AddElement("MaxOverlappedFiles", MaxOverlappedFiles);
             xmlOut.AddElement("DefaultProfile", DefaultProfile?.Name ?? "");
             xmlOut.AddElement("StoreTextValueAtStart", StoreTextValueAtStart);
+            xmlOut.AddElement("FlushInterval", FlushInterval);
+            xmlOut.AddElement("AsyncFileAccess", AsyncFileAccess);
+            if (!string.IsNullOrEmpty(Password))
+                xmlOut.AddElement("Password", Crypt.Encrypt(Password));
             xmlOut.WriteStartElement("VideoChannels");
             foreach (VideoTriggerChannelConfiguration video in VideoChannels)
                 video.SaveToXml(xmlOut);
@@ -245,6 +256,10 @@ namespace qualelia.Server.Archiver
             string defaultProfile = levelNode.LoadElementString("DefaultProfile", "");
             DefaultProfile = defaultProfile == "" ? null : archConfig.GetProfile(defaultProfile);
             StoreTextValueAtStart = levelNode.LoadElementBool("StoreTextValueAtStart", StoreTextValueAtStart);
+            FlushInterval = levelNode.LoadElementInt("FlushInterval", FlushInterval);
+            AsyncFileAccess = levelNode.LoadElementBool("AsyncFileAccess", AsyncFileAccess);
+            string password = levelNode.LoadElementString("Password", "");
+            Password = password == "" ? "" : Crypt.Decrypt(password);
             if (levelNode["VideoChannels"] != null)
             {
                 VideoChannels.Clear();
@@ -284,6 +299,7 @@ namespace qualelia.Server.Archiver
                 || ParallelProcessing != level.ParallelProcessing || PreTriggerInMemory != level.PreTriggerInMemory
                 || MaxOverlappedFiles != level.MaxOverlappedFiles || DefaultProfile?.Name != level.DefaultProfile?.Name
                 || StoreTextValueAtStart != level.StoreTextValueAtStart || VideoChannels.Count != level.VideoChannels.Count
+                || FlushInterval != level.FlushInterval || AsyncFileAccess != level.AsyncFileAccess || Password != level.Password
                 || !ImageTriggerConfiguration.IsSame(level.ImageTriggerConfiguration))
                 return false;
             for (int i = 0; i < VideoChannels.Count; i++)

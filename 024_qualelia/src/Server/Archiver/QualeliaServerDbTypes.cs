@@ -216,7 +216,9 @@ namespace qualelia.Server.Archiver
 		Offset,
 		PreWelder,
 		Reversing,
-		Dividing
+		Dividing,
+		/// <summary>A reversing location whose passes are stored mirrored (the ML wizard offers it as no reference either).</summary>
+		ReversingMirrored
 	}
 
 	public enum KafkaClusterType
@@ -298,7 +300,9 @@ namespace qualelia.Server.Archiver
 	public enum PreWelderMode
 	{
 		SpeedAndLength,
-		TwoSpeeds
+		TwoSpeeds,
+		// the name of the pre-welder page: a slow ML speed as the second speed
+		SlowMLSpeed = TwoSpeeds
 	}
 	
 	public enum ProfileType

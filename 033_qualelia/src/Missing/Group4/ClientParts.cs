@@ -237,20 +237,6 @@ namespace qualelia
 	}
 }
 
-namespace qualelia.Server.Archiver
-{
-	/// <summary>
-	/// The trigger pool of a level's start or stop trigger: the signals (and external triggers) any
-	/// of which triggers, on their level or on a rising edge.
-	/// </summary>
-	public class TriggerPoolConfiguration
-	{
-		public bool LevelTrigger;
-		public List<SignalId> Signals = new List<SignalId>();
-		public List<ExternalTrigger> ExternalTriggers = new List<ExternalTrigger>();
-	}
-}
-
 namespace qualelia.Driver
 {
 	/// <summary>An item of a data request of the client's OPC driver; it takes the samples the server sends for it.</summary>

@@ -6,7 +6,6 @@
 // The data store dialog (ibagn) builds its panels through ibagq.cs; each panel below is the
 // readable class of the same page (same cache key / constructor / panel interfaces).
 global using ibahp = cytaRio.ArchiverMLCtrl;                                // ML page, (ibaho page); ibad() from ibahk
-global using DBMySqlConfigCtrl = ibahb;                                     // ibahb names itself "DBMySqlConfigCtrl"
 global using ibain = qualelia.Client.Archiver.DatastoreWizard;              // (types, ds, maxDs, lite, maxLite); callers' ibaa = SelectedType
 global using ibajg = qualeliaHd.Gui.Controls.Level_Configuration.MLWizard;  // (QdrLevelConfiguration); ibaa = Amount / ReferrenceML, ibab = a bool choice
 global using ibahw = cytaRio.qualelia.PdaServer.DBTimeLevelCtrl;            // "DBTimeLevel" panel; static ibaa(config, owner) = CheckTable

@@ -3,6 +3,7 @@
 // (iomao). Each is joined to that class.
 global using PerformanceObjectDialog = ibagn;   // the file level page asks the open dialog for its diagnose provider
 global using Helper = ibagn;                     // the ML pages hand a changed enable state on through the open dialog (Helper.Instance)
+global using GuiKernel = ibagn;                  // the ML property pages report their edits to the open dialog (GuiKernel.Instance)
 
 using System.Windows.Forms;
 using qualelia;
@@ -86,6 +87,11 @@ internal partial class ibagn
 	}
 
 	/// <summary>An ML page changed the enable state of its location: the offset locations after it follow.</summary>
+	/// <summary>An ML property page changed its location: its tree node follows it.</summary>
+	public void ConfigurationModified(object configuration) => SetSomethingChanged();
+
+	public void ConfigurationChanged() => SetSomethingChanged();
+
 	public void PropageMLConfigurationChanges(qualelia.Server.Archiver.MLConfiguration ml) => ApplyEnableToOffsets(ml);
 }
 
@@ -106,8 +112,6 @@ internal static class FileNameHelper
 internal static class ChannelHelper
 {
 	public static qualelia.Client.Data.ChannelType GetChannelType(string id) => cytaRio.Data.ChannelIdParser.ParseChannelType(id);
-}
-
 }
 
 /// <summary>The checked nodes of a tree, depth first (the techno fields page stores the checked signals).</summary>
@@ -140,6 +144,14 @@ namespace cytaRio
 
 namespace qualelia.Client
 {
+	partial class ClientResources
+	{
+		/// <summary>Texts of the ML property pages by name (the name itself while the resources hold none).</summary>
+		internal static string MLActiveToolTip => GetResString("MLActiveToolTip");
+		internal static string MLActiveToolTip2 => GetResString("MLActiveToolTip2");
+		internal static string lbModName2 => GetResString("lbModName2");
+	}
+
 	public partial class ClientInstanceControl
 	{
 		/// <summary>The client's help, handed to the data store dialog.</summary>

@@ -352,8 +352,8 @@ namespace cytaRio.Client.Controls.ArchiverConfig
 		/// </summary>
 		private void Open()
 		{
-			lblFreespace.Text = qualelia.Client.Localizer.GetString(PdaStringTable.FreeSpaceOnDisk, curFileCfg.BaseDirectory);
-			this.lblTotalSpace.Text = qualelia.Client.Localizer.GetString(PdaStringTable.TotalSpaceOnDisk, curFileCfg.BaseDirectory);
+			lblFreespace.Text = global::qualelia.Localizer.Format(PdaStringTable.FreeSpaceOnDisk, curFileCfg.BaseDirectory);
+			this.lblTotalSpace.Text = global::qualelia.Localizer.Format(PdaStringTable.TotalSpaceOnDisk, curFileCfg.BaseDirectory);
 			tbFreespace.Text = "...";
 			this.tbTotalSpace.Text = "...";
 			this.curBaseDir = this.curFileCfg.BaseDirectory;

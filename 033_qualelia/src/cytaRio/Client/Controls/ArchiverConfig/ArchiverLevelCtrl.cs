@@ -290,9 +290,8 @@ namespace cytaRio.Client.Controls.ArchiverConfig
 			// Only users with the StartStopServer right may lock or unlock a level.
 			ckLocked.Enabled = ArchiverLevelPage.instance.serverRights.HasRight(PdaServerRightsFlag.ChangeLockedDataStores);
 
-			// Shows the level's position in the file's Levels array, or -1 if it is not found
-			// there.
-			tbIndex.Text = Array.IndexOf(local.File.Levels, curLevel).ToString();
+			// Shows the level's position among the levels.
+			tbIndex.Text = curLevel.Index.ToString();
 
 			passRecorder.Password = curLevel.Password;
 
