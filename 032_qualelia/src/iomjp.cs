@@ -243,7 +243,7 @@ public partial class iomjp : System.Windows.Forms.Form, iomie, iocamf, iocame, c
 		iomtv.ioma.ioma();
 		iomvd.ioma.ioma();
 		iomwn.ioma.ioma();
-		iomhd.ioma.iocb();
+		global::iomhd.ioma.iocb();
 
 		iocamj.iocsu = this;
         iocaoz.ioctm = new iomhw();

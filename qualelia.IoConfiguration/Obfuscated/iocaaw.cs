@@ -70,6 +70,12 @@ public class iocaaw : SignalGroupBase
     /// <summary>The group's signals form a vector (one array signal), saved with the group.</summary>
     public bool Vector { get; set; }
 
+    /// <summary>The group holds a signal that can be an element of a vector: an analog one with a numeric (not text) type.</summary>
+    public bool ContainsConvertableSignal()
+    {
+        return iocv.Exists(s => s != null && !s.Digital && !s.IsText);
+    }
+
     /// <summary>The sources that generated the group (iocp), in the order they were added.</summary>
     public List<iocaav> SignalGroupExpressions { get { return iocp; } }
 
