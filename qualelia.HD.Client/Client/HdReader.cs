@@ -41,8 +41,9 @@ namespace qualelia.HD.Client
         public HdUserLoginInfo UserLoginInfo { get { return loginInfo; } }
         public TimeSpan AdvanceSpan { get; private set; }
         public List<HdReaderStore> Stores { get { return stores; } }
-        /// <summary>Channel, event and user services exist only while connected.</summary>
-        public IHdChannelManager ChannelManager { get { return null; } }
+        readonly HdChannelManager channelManager = new HdChannelManager();
+        /// <summary>The channel references are kept whether connected or not; event and user services exist only while connected.</summary>
+        public IHdChannelManager ChannelManager { get { return channelManager; } }
         public IHdEventManager EventManager { get { return null; } }
         public IHdUserManager UserManager { get { return null; } }
         public IHdTimeSynchronizer TimeSynchronizer { get { return timeSynchronizer; } }
