@@ -425,7 +425,7 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
             qualelia.UserControls.ModuleDiagControls.GenericDeviceModuleDiag.FlexDiagRequest.ClearAll();
             if (this.apk.ContainsKey("qualeliaCaptureCAMModuleControl"))
             {
-                (this.apk["qualeliaCaptureCAMModuleControl"] as iomago)?.ioma();
+                (this.apk["qualeliaCaptureCAMModuleControl"] as qualelia.Client.IoManager.qualeliaCaptureCAMModuleControl)?.ExitControl();
             }
             if (this.aqm != null)
             {
