@@ -18,7 +18,9 @@ namespace qualelia
 		{
 			Thread mainThread = Thread.CurrentThread;
 			mainThread.Name = "Main UI thread";
-			mainThread.SetApartmentState(ApartmentState.STA);
+			// Mono cannot set the apartment of a running thread (ThreadStateException); [STAThread]
+			// already asks for it.
+			try { mainThread.SetApartmentState(ApartmentState.STA); } catch (ThreadStateException) { }
 			Application.ThreadException += OnThreadException;
 			Application.SetUnhandledExceptionMode(UnhandledExceptionMode.CatchException);
 			AppDomain.CurrentDomain.UnhandledException += OnUnhandledException;
