@@ -153,7 +153,7 @@ namespace qualelia.Client
 		private List<ToolStripMenuItem> combinedWindowsMenus = new List<ToolStripMenuItem>();
 		private List<ToolStripMenuItem> lstVAitems, lstActiveXitems, lstLayoutItems, m_AddViewMenuItems, addViewMenuItems;
 		private List<ToolStripButton> lstVAbuttons, addViewToolbarItems;
-		private UserImageList m_UserIcons, m_imageList;
+		private UserImageList m_UserIcons = new UserImageList(), m_imageList;
 		private ImageList m_ImageViewer;
 		private Timer m_consoleInfoTimer;
 		private IPdaActiveXNativeCtrl activeXControl { get { return m_nativePdaActiveX; } }
@@ -163,10 +163,16 @@ namespace qualelia.Client
 		private Image m_imgDisconnected, m_imgRecording, m_imgAcquiring, m_imgConnected, m_imgHdConnected;
 		private Image m_imageConnecting, m_imageLocked, m_imageLockedGreen, m_imageUnLocked, m_imageNotConnected;
 
-		private ToolStripStatusLabel lblPdaServer, lblPdaUser, lblHdServer, lblHdUser, lblPdaCaption, lblHdCaption;
+		// The status bar labels under the names the readable pieces use: the designer's status bar.
+		private ToolStripStatusLabel lblPdaServer { get { return statusPdaServer; } }
+		private ToolStripStatusLabel lblPdaUser { get { return statusPdaUser; } }
+		private ToolStripStatusLabel lblHdServer { get { return statusHdServer; } }
+		private ToolStripStatusLabel lblHdUser { get { return statusHdUser; } }
+		private ToolStripStatusLabel lblPdaCaption { get { return statusPda; } }
+		private ToolStripStatusLabel lblHdCaption { get { return statusHd; } }
 		private ToolStripStatusLabel m_consoleHdUp, m_consoleHdDown, m_statusThroughput;
-		private ToolStripSeparator sepPdaUser, sepPdaServer, sepHdUser;
-		private StatusStrip statusStrip;
+		private ToolStripSeparator sepPdaUser = new ToolStripSeparator(), sepPdaServer = new ToolStripSeparator(), sepHdUser = new ToolStripSeparator();
+		private StatusStrip statusStrip { get { return statusBar; } }
 		private MenuStrip mainMenuStrip;
 		private ToolStripContainer toolStripContainer, m_vActiveManager;
 		private ToolStripContentPanel contentPanel;

@@ -342,8 +342,14 @@ namespace qualelia.Client
 			AddChannelsToWatchWindow(new List<string> { channelId });
 		}
 
+		/// <summary>Makes the docking manager of the client's panel (m_ui) and docks the client's windows in it.</summary>
 		private void InitDockPanel()
 		{
+			if (hu == null)
+			{
+				hu = new global::ibadh(m_ui, Crownwood.DotNetMagic.Common.VisualStyle.IDE2005);
+				hu.Client = this;
+			}
 			InitializeDocking();
 		}
 
