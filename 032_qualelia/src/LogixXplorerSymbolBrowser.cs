@@ -154,7 +154,7 @@ internal class LogixXplorerSymbolBrowser : Form
 			return;
 
 		treeSym.Nodes.Clear();
-		m_controller = iomfq.ioma.ioca(controllerName);
+		m_controller = qualelia.Client.IoManager.LogixAddressBookManager.ioma.ioca(controllerName);
 		if (Visible)
 			LoadSymbols();
 	}
@@ -686,7 +686,7 @@ internal class LogixXplorerSymbolBrowser : Form
 		if (!string.IsNullOrEmpty(message))
 			MessageBox.Show(this, message, btUpdateSymbols.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
 		else
-			iomfq.ioma.ioko(true);
+			qualelia.Client.IoManager.LogixAddressBookManager.ioma.ioko(true);
 	}
 
 	private void btUpdateSymbols_Click(object sender, EventArgs e)
@@ -787,7 +787,7 @@ internal class LogixXplorerSymbolBrowser : Form
 		// 
 		resources.ApplyResources(this.ckHideUnsupported, "ckHideUnsupported");
 		this.ckHideUnsupported.Checked = true;
-		this.ckHideUnsupported.CheckState = CheckState.Checked;
+		this.ckHideUnsupported.CheckState = System.Windows.Forms.CheckState.Checked;
 		this.ckHideUnsupported.Name = "ckHideUnsupported";
 		this.ckHideUnsupported.UseVisualStyleBackColor = true;
 		this.ckHideUnsupported.CheckedChanged += new EventHandler(this.ckHideUnsupported_CheckedChanged);

@@ -1958,7 +1958,7 @@ class OpcUAClientSymbolBrowser : Form
         SuspendLayout();
         componentResourceManager.ApplyResources(ckHideUnsupported, "ckHideUnsupported");
         ckHideUnsupported.Checked = true;
-        ckHideUnsupported.CheckState = CheckState.Checked;
+        ckHideUnsupported.CheckState = System.Windows.Forms.CheckState.Checked;
         ckHideUnsupported.Name = "ckHideUnsupported";
         ckHideUnsupported.UseVisualStyleBackColor = true;
         ckHideUnsupported.CheckedChanged += ckHideUnsupported_CheckedChanged;
