@@ -12,7 +12,7 @@ namespace cytaRio
 
         public StampPanel()
         {
-            this.stamp = new StampControl(qualelia.Client.Properties.Resources.ibabh);
+            this.stamp = new StampControl(global::qualelia.Client.Properties.Resources.ibabh);
             this.Controls.Add(this.stamp);
         }
 

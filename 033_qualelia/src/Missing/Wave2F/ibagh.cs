@@ -28,12 +28,12 @@ internal class ibagh : IOManagerData
 	}
 
 	/// <summary>The server's diagnose provider; null while not connected.</summary>
-	public override IDiagnoseProvider2 RetrieveDiagProvider()
+	public override IDiagnoseProvider3 RetrieveDiagProvider()
 	{
 		ibaau server = Server;
 		if (server == null || !server.Connected)
 			return null;
-		return server.GetIoManager().CreateDiagnoseProvider() as IDiagnoseProvider2;
+		return server.GetIoManager().CreateDiagnoseProvider() as IDiagnoseProvider3;
 	}
 
 	public override bool IsOPCUA

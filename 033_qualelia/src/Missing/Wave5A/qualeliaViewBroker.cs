@@ -47,7 +47,7 @@ namespace cytaRio.Shared.Gui.Views.Search
 			if (string.IsNullOrWhiteSpace(text))
 				return;
 			bool ok;
-			qualelia.SignalId.Parse(text.Trim(), out ok);
+			global::qualelia.SignalId.Parse(text.Trim(), out ok);
 			if (ok && !signals.Contains(text.Trim()))
 				signals.Add(text.Trim());
 		}

@@ -8,7 +8,7 @@ namespace cytaRio.Client.View
 	{
 		public static int MaxBufferSeconds
 		{
-			get { return qualelia.Client.ClientPreferences.ChannelBufferSize / 1000; }
+			get { return global::qualelia.Client.ClientPreferences.ChannelBufferSize / 1000; }
 		}
 	}
 }
