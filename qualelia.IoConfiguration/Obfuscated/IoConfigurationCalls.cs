@@ -99,6 +99,18 @@ public static class IoConfigurationCalls
         return itf.iocc.Concat(itf.ioce).FirstOrDefault(p => p.ioca.LinkNr == linkNr);
     }
 
+    /// <summary>Sets the mode of an SSI interface (its ioca), as the add-interface menu entries choose it.</summary>
+    public static void ioca(this iocib itf, iocia mode)
+    {
+        itf.ioca = mode;
+    }
+
+    /// <summary>The auto-detect arguments of a fibre-optic ring's link: the id of the device at the link position (ring.ioca), null when there is none.</summary>
+    public static object ioca(this iocgp ring, int linkNr)
+    {
+        return linkNr >= 0 && linkNr < ring.ioca.Length ? (object)ring.ioca[linkNr] : null;
+    }
+
     /// <summary>The input point of the interface with the link number, or null.</summary>
     public static iocarf iocb(this iocarg itf, int linkNr)
     {
