@@ -298,6 +298,8 @@ namespace qualelia
 		// the EtherNet/IP sniffer's requests under the names of its diagnose page: the connection list, the sniffer state
 		IpEthernetSnifferRequestCode = ENIPConnList,
 		IpEthernetSnifferStatisticsRequestCode = ENIPStreamDetails,
+		// the PROFINET sniffer's status (CPNSnifferStatus) under the name of its diagnose page
+		SnifferStatusPN = PNSnifferInfo,
 	}
 
 	public enum DiagCommandType
