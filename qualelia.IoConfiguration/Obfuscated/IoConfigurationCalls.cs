@@ -111,6 +111,13 @@ public static class IoConfigurationCalls
         return linkNr >= 0 && linkNr < ring.ioca.Length ? (object)ring.ioca[linkNr] : null;
     }
 
+    /// <summary>The module whose link is assigned to the X-Pact interface's point at the position (a board link's InterfacePos), or null.</summary>
+    public static iocalv ioca(this iocbko itf, int position)
+    {
+        iocarf point = IoConfigurationCalls.ioca((iocarg)itf, position);
+        return point?.iocac.Select(l => l.ioca).FirstOrDefault(m => m != null);
+    }
+
     /// <summary>The input point of the interface with the link number, or null.</summary>
     public static iocarf iocb(this iocarg itf, int linkNr)
     {
