@@ -1,0 +1,2 @@
+// Namespaces that slice 2's files import and that hold nothing of their own here (their types are elsewhere).
+namespace qualelia.IoModules { internal static class NamespaceMarker { } }
