@@ -196,39 +196,31 @@ namespace qualelia.Server.Host
 			return m_state.Running ? 1 : 0;
 		}
 
-		#region users: the stand-in has no user management, every client works as the administrator
+		#region users: kept by the stand-in's user store (Users.cs), in memory only
 
-		public cytaRioUser GetLoggedOnUser()
-		{
-			return cytaRioUser.Admin;
-		}
-
-		public cytaRioUser[] GetUsers()
-		{
-			return new[] { cytaRioUser.Admin };
-		}
-
-		public void LoginAsUser(string userName, string password) { throw NoUsers(); }
-		public void SetUserPassword(string userName, string password) { throw NoUsers(); }
-		public void ModifyUser(cytaRioUser user) { throw NoUsers(); }
-		public void AddUser(cytaRioUser user, string password) { throw NoUsers(); }
-		public void RemoveUser(string userName) { throw NoUsers(); }
-		public ServerFileInfo SaveUsers(string usersFile) { throw NoUsers(); }
-		public void LoadUsers(string usersFile) { throw NoUsers(); }
+		public cytaRioUser GetLoggedOnUser() { return UserStore.Of(m_state).GetLoggedOnUser(this); }
+		public cytaRioUser[] GetUsers() { return UserStore.Of(m_state).GetUsers(); }
+		public void LoginAsUser(string userName, string password) { UserStore.Of(m_state).LoginAsUser(this, userName, password); }
+		public void SetUserPassword(string userName, string password) { UserStore.Of(m_state).SetUserPassword(userName, password); }
+		public void ModifyUser(cytaRioUser user) { UserStore.Of(m_state).ModifyUser(this, user); }
+		public void AddUser(cytaRioUser user, string password) { UserStore.Of(m_state).AddUser(this, user, password); }
+		public void RemoveUser(string userName) { UserStore.Of(m_state).RemoveUser(this, userName); }
+		public ServerFileInfo SaveUsers(string usersFile) { throw NoUserFiles(); }
+		public void LoadUsers(string usersFile) { throw NoUserFiles(); }
 
 		public bool StartEditingUsers(int versionCompatibilityNumber, out string errorMsg)
 		{
-			errorMsg = NoUsers().Message;
-			return false;
+			return UserStore.Of(m_state).StartEditingUsers(this, out errorMsg);
 		}
 
 		public void StopEditingUsers()
 		{
+			UserStore.Of(m_state).StopEditingUsers(this);
 		}
 
-		static Exception NoUsers()
+		static Exception NoUserFiles()
 		{
-			return new NotSupportedException("The stand-in server has no user management.");
+			return new NotSupportedException("The stand-in server keeps its users in memory only.");
 		}
 
 		#endregion
