@@ -350,7 +350,6 @@ namespace qualelia.Client
 				hu = new global::ibadh(m_ui, Crownwood.DotNetMagic.Common.VisualStyle.IDE2005);
 				hu.Client = this;
 			}
-			InitializeDocking();
 		}
 
 		private void LoadDocking()
@@ -372,6 +371,8 @@ namespace qualelia.Client
 
 		private void CreateViews()
 		{
+			// the docked contents hold views (the watch window), so they follow the plug-ins' load
+			InitializeDocking();
 			CreateViewItems();
 		}
 
