@@ -198,24 +198,24 @@ namespace qualelia.Server.Host
 
 		#region users: kept by the stand-in's user store (Users.cs), in memory only
 
-		public cytaRioUser GetLoggedOnUser() { return UserStore.Of(m_state).GetLoggedOnUser(this); }
-		public cytaRioUser[] GetUsers() { return UserStore.Of(m_state).GetUsers(); }
-		public void LoginAsUser(string userName, string password) { UserStore.Of(m_state).LoginAsUser(this, userName, password); }
-		public void SetUserPassword(string userName, string password) { UserStore.Of(m_state).SetUserPassword(userName, password); }
-		public void ModifyUser(cytaRioUser user) { UserStore.Of(m_state).ModifyUser(this, user); }
-		public void AddUser(cytaRioUser user, string password) { UserStore.Of(m_state).AddUser(this, user, password); }
-		public void RemoveUser(string userName) { UserStore.Of(m_state).RemoveUser(this, userName); }
+		public cytaRioUser GetLoggedOnUser() { return m_state.Users.GetLoggedOnUser(this); }
+		public cytaRioUser[] GetUsers() { return m_state.Users.GetUsers(); }
+		public void LoginAsUser(string userName, string password) { m_state.Users.LoginAsUser(this, userName, password); }
+		public void SetUserPassword(string userName, string password) { m_state.Users.SetUserPassword(userName, password); }
+		public void ModifyUser(cytaRioUser user) { m_state.Users.ModifyUser(this, user); }
+		public void AddUser(cytaRioUser user, string password) { m_state.Users.AddUser(this, user, password); }
+		public void RemoveUser(string userName) { m_state.Users.RemoveUser(this, userName); }
 		public ServerFileInfo SaveUsers(string usersFile) { throw NoUserFiles(); }
 		public void LoadUsers(string usersFile) { throw NoUserFiles(); }
 
 		public bool StartEditingUsers(int versionCompatibilityNumber, out string errorMsg)
 		{
-			return UserStore.Of(m_state).StartEditingUsers(this, out errorMsg);
+			return m_state.Users.StartEditingUsers(this, out errorMsg);
 		}
 
 		public void StopEditingUsers()
 		{
-			UserStore.Of(m_state).StopEditingUsers(this);
+			m_state.Users.StopEditingUsers(this);
 		}
 
 		static Exception NoUserFiles()

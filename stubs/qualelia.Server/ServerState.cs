@@ -18,6 +18,9 @@ namespace qualelia.Server.Host
 		Timer m_keepAliveTimer;
 		int m_checking;
 
+		/// <summary>The users all sessions share.</summary>
+		public readonly UserStore Users = new UserStore();
+
 		public ServerState()
 		{
 			ServerName = Environment.MachineName;

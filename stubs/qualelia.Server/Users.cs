@@ -1,7 +1,7 @@
 // Stand-in for the acquisition server's user management: the users all client sessions share (names,
 // passwords, client and server rights), who is logged on in which session, and the one session that
 // may edit the users at a time. Kept in memory while the server runs; the built-in Administrator has
-// an empty password until one is set. ServerManager's user members hand on to UserStore.Of(state).
+// an empty password until one is set. ServerManager's user members hand on to its ServerState's Users.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,24 +11,16 @@ namespace qualelia.Server.Host
 {
 	public class UserStore
 	{
-		static readonly ConditionalWeakTable<ServerState, UserStore> s_stores = new ConditionalWeakTable<ServerState, UserStore>();
-
 		readonly object m_lock = new object();
 		readonly Dictionary<string, cytaRioUser> m_users = new Dictionary<string, cytaRioUser>(StringComparer.OrdinalIgnoreCase);
 		readonly Dictionary<string, string> m_passwords = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 		readonly ConditionalWeakTable<object, cytaRioUser> m_loggedOn = new ConditionalWeakTable<object, cytaRioUser>();
 		object m_editor;
 
-		UserStore()
+		internal UserStore()
 		{
 			m_users.Add(cytaRioUser.Admin.UserName, cytaRioUser.Admin);
 			m_passwords.Add(cytaRioUser.Admin.UserName, "");
-		}
-
-		/// <summary>The users of the server whose state this is.</summary>
-		public static UserStore Of(ServerState state)
-		{
-			return s_stores.GetValue(state, s => new UserStore());
 		}
 
 		/// <summary>The user the session works as: the Administrator until it logs on as another user.</summary>
