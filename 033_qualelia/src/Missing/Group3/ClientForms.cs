@@ -438,14 +438,6 @@ namespace openLAComponents
 	public delegate void TokenEventHandler(object sender, TokenEventArgs e);
 }
 
-namespace qualelia
-{
-	/// <summary>Source of the certificates a certificate combo offers (CertificateComboHandler.Initialize).</summary>
-	public class CertificateProvider
-	{
-	}
-}
-
 namespace qualelia.HD.Common
 {
 	/// <summary>A signal of an HD store as the signal tree shows it (node tag), beside HdReaderStore.</summary>
