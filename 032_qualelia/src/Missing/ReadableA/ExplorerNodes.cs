@@ -23,35 +23,6 @@ namespace qualelia.Client.IoManager
     }
 
     /// <summary>
-    /// Node control of a configuration item that stands as a folder in the explorer. Its settings
-    /// panel is the subclass's own, unless a panel type is given: then one shared instance of that
-    /// type (cached under the type's name) is shown.
-    /// </summary>
-    public class FolderNodeControl : ModulePropertyControl
-    {
-        protected Type m_controlType;
-
-        public FolderNodeControl(IoExplorerTreeView tree, IoNode data, Type controlType)
-            : base(tree, data)
-        {
-            m_controlType = controlType;
-        }
-
-        public override Control GetPropertyControl()
-        {
-            if (m_controlType == null)
-                return base.GetPropertyControl();
-            Control ctrl = SharedObjects.Cache[m_controlType.Name] as Control;
-            if (ctrl == null)
-            {
-                ctrl = (Control)Activator.CreateInstance(m_controlType);
-                SharedObjects.Cache[m_controlType.Name] = ctrl;
-            }
-            return ctrl;
-        }
-    }
-
-    /// <summary>
     /// Module control of an I/O module: its panel is the subclass's own (CreateDerivedControl),
     /// unless a panel type is given: then one shared instance of that type (cached under the type's
     /// name) is shown.
@@ -77,42 +48,6 @@ namespace qualelia.Client.IoManager
                 ModuleControlCache.Controls[m_controlType.Name] = control;
             }
             return control;
-        }
-    }
-
-    /// <summary>
-    /// Presenter of a link to a module that is reached over the network (no rack slot): it shows
-    /// the link's module. Subclasses pick the settings panel; the base shows one shared instance of
-    /// the given sub-module control type, or none.
-    /// </summary>
-    public class CloudPresenter : IOPresenter
-    {
-        protected CfgModule m_theModule;
-        protected Type m_subModuleType;
-
-        public CloudPresenter(TreeView tv, CfgLink cl, Type subModuleType)
-            : base(tv, cl)
-        {
-            m_theModule = cl != null ? cl.Module as CfgModule : null;
-            m_subModuleType = subModuleType;
-        }
-
-        public override object ModuleInfo
-        {
-            get { return m_theModule; }
-        }
-
-        public override Control GetControl()
-        {
-            if (m_subModuleType == null)
-                return base.GetControl();
-            Control ctrl = _controls[m_subModuleType.Name] as Control;
-            if (ctrl == null)
-            {
-                ctrl = (Control)Activator.CreateInstance(m_subModuleType);
-                _controls[m_subModuleType.Name] = ctrl;
-            }
-            return ctrl;
         }
     }
 }
