@@ -14,7 +14,7 @@ namespace qualelia.Client.IoManager
     using DevExpress.XtraGrid.Views.Grid;
     using WagoPropertyForm = TerminalWizard; // the coupler's terminal wizard (TerminalWizard(module, page, analog))
 
-    class WagoModuleControl : ModuleControlBase
+    partial class WagoModuleControl : ModuleControlBase
     {
         IContainer components;
         WagoPropertyForm myPropForm;
@@ -40,7 +40,7 @@ namespace qualelia.Client.IoManager
             digitalGrid.ResolveRowType += GetDigitalType;
             digitalGrid.Grid.FocusedRowChanged += OnGridFocusedRowChanged;
 
-            tabControl1.SelectionChanged += OnTabSelectionChanged;
+            tabControl1.SelectionChanged += iopl;
         }
 
 
@@ -244,7 +244,7 @@ namespace qualelia.Client.IoManager
         {
             configLocked = true;
 
-            UpdatePropertyForm();
+            iopm();
 
             if (module != null)
             {

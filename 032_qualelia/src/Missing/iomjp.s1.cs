@@ -1,0 +1,24 @@
+// The main window under the readable names slice 1's pages call it by (Master, ClientController,
+// ModbusMasterApplication, IoManPropPaneHelpers: Missing/ReadableA/Joins.cs).
+public partial class iomjp
+{
+    /// <summary>The views the Wago page switches to when the coupler's connection mode changes.</summary>
+    public static class ModuleSelection
+    {
+        public const cp Io750 = cp.iome;
+        public const cp Io750_609 = cp.iomb;
+    }
+
+    public void ChangeWorkingModule(iocarf device, bool keepSelection) => iomci(device, keepSelection);
+    public void ChangeWagoModule(iocalv module) => iomcn(module);
+    public void ChangeModuleType(cp view, bool storeCollapsed, bool restoreCollapsed, bool force) => iomu(view, storeCollapsed, restoreCollapsed, force);
+    public void SelectMapModule(iocbgp terminal) => iomct(terminal);
+
+    // The diagnose provider of the connected server (iomhb) and a server file shown (iomhy; %serverpath%
+    // names the server folder), as the SQL, Modbus master and NetE owner pages call them.
+    public qualelia.IDiagnoseProvider GetServerProxy(bool stopIfRunning) => iomhb(stopIfRunning);
+    public qualelia.IDiagnoseProvider getDiagDataProvider(bool stopIfRunning) => iomhb(stopIfRunning);
+    public qualelia.IDiagnoseProvider GetConfigurationAndDiagnostic(bool stopIfRunning) => iomhb(stopIfRunning);
+    public void ShowServerFile(string pathName, string fileName) => iomhy(pathName, fileName);
+    public void OpenLog(string pathName, string fileName) => iomhy(pathName, fileName);
+}
