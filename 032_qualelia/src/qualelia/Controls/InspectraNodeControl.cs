@@ -59,6 +59,17 @@ namespace qualelia.Controls
          node.iocg = textBoxName.Text;
 		}
 
+		void iomid.iomax(object data, object context)
+		{
+			SetNode(data as iocix);
+			InitControl();
+		}
+
+		void iomid.iomay()
+		{
+			TransferValues();
+		}
+
 		public void OnControlUpdate(object sender, object e)
 		{
 			textBoxName.Text = node.iocg;

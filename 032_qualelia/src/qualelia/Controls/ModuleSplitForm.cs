@@ -6,7 +6,6 @@ namespace qualelia.Controls
 	using System.Windows.Forms;
 	using qualelia.Data;
 	using qualelia.IoConfiguration;
-	using qualelia.Resources;
 
 	public class ModuleSplitForm : System.Windows.Forms.Form
 	{
@@ -80,7 +79,7 @@ namespace qualelia.Controls
 			spNr.Value = spNr.Maximum;
 			// Selecting the text lets the user type over it directly.
 			spNr.Select(0, spNr.Text.Length);
-			lbModType.Text = IoConfiguration.Global.TextForModuleType(newMod);
+			lbModType.Text = qualelia.IoConfiguration.Global.TextForModuleType(newMod);
 			Icon = MainForm.Instance.Icon;
 			FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
 		}

@@ -46,7 +46,7 @@ namespace qualelia.HD.PlugIn
 		/// <summary>
 		/// Forcing the downloading directory structure for eg remote changes in the directories.
 		/// </summary>
-		public void ioma()
+		public void iomd()
 		{
 			// reset this flag, indicating the DownloadFileStructure should be called, 
 			// regardless of time stamp comparison result
@@ -135,7 +135,7 @@ namespace qualelia.HD.PlugIn
 
 			if (!upToDate)
 			{
-				ioma(fileHandler, serverFiles);
+				iome(fileHandler, serverFiles);
 			}
 			// Returns true when a download was started, not whether it was accepted.
 			return !upToDate;
@@ -205,7 +205,7 @@ namespace qualelia.HD.PlugIn
 		/// Save the passed information to the local storage file.
 		/// </summary>
 		/// <param name="files">An array of addressbook information objects.</param>
-		protected void ioma(qualelia.ServerFileInfo[] files)
+		protected void iome(qualelia.ServerFileInfo[] files)
 		{
 			// Any write error is ignored; the next check then finds no valid index and offers the
 			// download again.
@@ -227,7 +227,7 @@ namespace qualelia.HD.PlugIn
 		/// </summary>
 		/// <param name="fileHandler">The server side file handler.</param>
 		/// <param name="files">The file information reported by the server.</param>
-		protected void ioma(qualelia.IPdaServerFiles fileHandler, qualelia.ServerFileInfo[] files)
+		protected void iome(qualelia.IPdaServerFiles fileHandler, qualelia.ServerFileInfo[] files)
 		{
 			base.iocb();
 			
@@ -241,7 +241,7 @@ namespace qualelia.HD.PlugIn
 					return;
 				}
 
-				ioma(files);
+				iome(files);
 			}
 		}
 
