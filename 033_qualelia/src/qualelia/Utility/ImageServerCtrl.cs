@@ -369,7 +369,7 @@ namespace qualelia.Utility
             // A leading "qualelia\" prefix is removed from the recorder name before it is used as host
             // and in messages.
             if (cam.StartsWith(@"qualelia\"))
-                cam = cam.Substring(4);
+                cam = cam.Substring(@"qualelia\".Length);
             string currentSID;
 	        Exception ex;
 	        ADHelper.TryGetCurrentWindowsLogin(out currentSID, out ex);
