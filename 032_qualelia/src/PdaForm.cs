@@ -670,7 +670,7 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
             }
             else if (Ls is iommg)
             {
-                if (((iommg)Ls).iomf.iojn == iocajf.SensorLicense)
+                if (((iommg)Ls).iomf.iojn == ModuleType.SensorLicense)
                 {
                     string nodetext = String.Format("{0} {1} {2} {3}", e.Node.Parent.Parent.Text, e.Node.Parent.Text,
                             global::iomf.ioma("Address"), e.Node.Text);

@@ -75,7 +75,7 @@ internal class iomwn : iocakd
                     serverFiles.AddRange(remoteInfos);
                     if (upToDate)
                     {
-                        qualelia.ServerFileInfo[] localInfos = this.ioma(entry.Name);
+                        qualelia.ServerFileInfo[] localInfos = this.LocalFiles(entry.Name);
                         if (localInfos.Length == remoteInfos.Length)
                         {
                             for (int i = 0; i < remoteInfos.Length; i++)
@@ -129,12 +129,12 @@ internal class iomwn : iocakd
         }
         if (!upToDate)
         {
-            this.ioma(fileHandler, serverFiles.ToArray());
+            this.Synchronize(fileHandler, serverFiles.ToArray());
         }
         return !upToDate;
     }
 
-    protected qualelia.ServerFileInfo[] ioma(string folderName)
+    protected qualelia.ServerFileInfo[] LocalFiles(string folderName)
     {
         qualelia.ServerFileInfo[] result;
         try
@@ -157,7 +157,7 @@ internal class iomwn : iocakd
         return result;
     }
 
-    protected void ioma(qualelia.IPdaServerFiles fileHandler, qualelia.ServerFileInfo[] files)
+    protected void Synchronize(qualelia.IPdaServerFiles fileHandler, qualelia.ServerFileInfo[] files)
     {
         base.iocb();
         // The server root is taken from the first file, up to and including "\MMC\".

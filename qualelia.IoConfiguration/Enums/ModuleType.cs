@@ -219,5 +219,6 @@ namespace qualelia.IoConfiguration
         XPact = 213,
         XPactData = 214,
         XPactLink = 215,
+        SensorLicense = 216,
     }
 }

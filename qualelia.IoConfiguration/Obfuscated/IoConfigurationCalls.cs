@@ -272,4 +272,72 @@ public static class IoConfigurationCalls
             foreach (cytaRio.Shared.ProfileBase profile in profiles)
                 writer.WriteLine(string.Join("\t", "Profile", profile.Name, profile.ProfileType, profile.SaveToXml(doc).OuterXml));
     }
+    /// <summary>
+    /// Replaces the module of a link by a new module of the type (the tree's "replace module"): the new module
+    /// takes the old one's number, place in the configuration and connection point; keepName also keeps its name.
+    /// The new module's first link is returned; null when the type can't be made.
+    /// </summary>
+    public static iocals iocan(this iocagx config, iocals link, ModuleType type, bool keepName)
+    {
+        iocalv old = link?.ioca;
+        iocalv made = config.iocab(type);
+        if (old == null || made == null || made.Links.Length == 0)
+            return null;
+        made.ModuleNr = old.ModuleNr;
+        made.Enabled = old.Enabled;
+        made.Timebase = old.Timebase;
+        if (keepName)
+            made.Name = old.Name;
+        iocals newLink = made.Links[0];
+        newLink.iocc = link.iocc;
+        newLink.iocj = link.iocj;
+        iocarf point = link.ioch;
+        if (point != null)
+        {
+            point.iocad(link);
+            point.Assign(newLink);
+        }
+        int index = config.ioccm.IndexOf(old);
+        if (index >= 0)
+            config.ioccm[index] = made;
+        else
+            config.AddModule(made);
+        config.ioci(false);
+        return newLink;
+    }
+
+    /// <summary>
+    /// Adds a PC interface at the address (the add-interface menu): the kind the address names (fibre-optic
+    /// HD interface iocwr, DA interface iocib, iur interface iocxe, else a plain one) with one input and one
+    /// output point.
+    /// </summary>
+    public static iocarg iocad(this iocagx config, PhysId id)
+    {
+        iocarg itf;
+        switch (id.InterfaceType)
+        {
+            case PcInterfaceType.HD: itf = new iocwr(config, id, 1, 1); break;
+            case PcInterfaceType.DA: itf = new iocib(config, id, 1, 1); break;
+            case PcInterfaceType.iur: itf = new iocxe(config, id, 1, 1); break;
+            default: itf = new iocarg(config, id, 1, 1); break;
+        }
+        config.iocd.Add(itf);
+        config.ioci(false);
+        return itf;
+    }
+
+    /// <summary>The object the settings panel edits for a link node of the module: the link when it is the module's, else the module.</summary>
+    public static object ioce(this iocalv module, iocals link)
+    {
+        return System.Array.IndexOf(module.Links, link) >= 0 ? (object)link : module;
+    }
+
+    /// <summary>Puts a sniffer module of the converted block onto this block; returns the modules it became here.</summary>
+    public static List<iocalv> ioca(this iocry block, iocsh sniffer)
+    {
+        List<iocalv> result = new List<iocalv>();
+        if (sniffer != null && block.iocci(sniffer))
+            result.Add(sniffer);
+        return result;
+    }
 }

@@ -543,7 +543,7 @@ using System.ComponentModel;
                         return;
 
                     // Find the first module to attach to new req
-                    iocalv apb = rReq.ioca;
+                    var apb = rReq.ioca;
                     System.Collections.Generic.List<KeyValuePair<iociw, iocix>> nm = rReq.ioca();
                     rReq.iocj.ioca(rReq);
 

@@ -1,3 +1,6 @@
+// The address book managers the window resets, reached by their short names as the pieces use them.
+global using iomvd = qualelia.Manager.iomvd;
+global using iomvk = qualelia.HD.PlugIn.iomvk;
 using System;
 using System.Collections;
 using System.Drawing;
@@ -88,4 +91,13 @@ public partial class iomjp
 
     // The caption shows the simulation prefix, so it follows iomd.
     private void iomp() => UpdateCaption();
+    /// <summary>Keeps a copy of the edited configuration in a file the user picks (Shift with Cancel on the apply question).</summary>
+    private void ioml()
+    {
+        using (SaveFileDialog dialog = new SaveFileDialog { DefaultExt = "xml", Filter = "XML|*.xml", OverwritePrompt = true })
+        {
+            if (dialog.ShowDialog(this) == DialogResult.OK)
+                apr.iocbo(dialog.FileName, true);
+        }
+    }
 }
