@@ -2,35 +2,51 @@ using System;
 using System.IO;
 using System.Linq;
 using ICSharpCode.SharpZipLib.Zip;
+using qualelia.Client;
+using qualelia.Utility;
 using Xunit;
 
 public class DialogsSupportFilesTests
 {
-    // The support-file zip takes the client's log folder with its subfolder, the log that the logger still
-    // holds open for writing included, under names relative to the folder.
+    // The support-file zip (Help > Support files) takes the client's configuration file and its log folder
+    // (under the client's root, which /config: sets) with its subfolder, the log that the logger still holds
+    // open for writing included, under names relative to the root.
     [Fact]
-    public void SupportZipTakesLogFolderWithOpenLog()
+    public void SupportZipTakesConfigurationAndLogFolder()
     {
-        string root = Path.Combine(Path.GetTempPath(), "dlg-support-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(Path.Combine(root, "old"));
-        File.WriteAllText(Path.Combine(root, "old", "cytaRio_1.log"), "yesterday");
-        string zipFile = root + ".zip";
-        using (var open = new FileStream(Path.Combine(root, "cytaRio.log"), FileMode.Create, FileAccess.Write, FileShare.Read))
+        string root = ClientPath.GetAbsolutePath("");
+        string dir = Path.Combine(Path.GetTempPath(), "dlg-support-" + Guid.NewGuid().ToString("N"));
+        string zipFile = dir + ".zip";
+        try
         {
-            byte[] line = System.Text.Encoding.ASCII.GetBytes("today");
-            open.Write(line, 0, line.Length);
-            open.Flush();
-            using (var zip = new ZipOutputStream(File.Create(zipFile)))
-                ZipHelper.AddDirectory(zip, root, "Client/", root);
+            ClientConfiguration.SetConfigurationFileName(new[] { "/config:" + Path.Combine(dir, "client.cfg") });
+            File.WriteAllText(ClientConfiguration.CfgFileName, "<cfg/>");
+            Directory.CreateDirectory(Path.Combine(dir, "log", "old"));
+            File.WriteAllText(Path.Combine(dir, "log", "old", "cytaRio_1.log"), "yesterday");
+            using (var open = new FileStream(Path.Combine(dir, "log", "cytaRio.log"), FileMode.Create, FileAccess.Write, FileShare.Read))
+            {
+                byte[] line = System.Text.Encoding.ASCII.GetBytes("today");
+                open.Write(line, 0, line.Length);
+                open.Flush();
+                using (var zip = new ZipOutputStream(File.Create(zipFile)))
+                using (var form = new ZipLoadingForm(zip, Path.GetTempPath(), null, null))
+                    Assert.Equal(System.Windows.Forms.DialogResult.OK, form.ShowDialog());
+            }
+            using (var zip = new ZipFile(zipFile))
+            {
+                Assert.Equal(new[] { "Client/client.cfg", "Client/log/cytaRio.log", "Client/log/old/cytaRio_1.log" },
+                    zip.Cast<ZipEntry>().Select(e => e.Name.Replace('\\', '/')).OrderBy(n => n).ToArray());
+                using (var reader = new StreamReader(zip.GetInputStream(zip.Cast<ZipEntry>().First(e => e.Name.EndsWith("cytaRio.log")))))
+                    Assert.Equal("today", reader.ReadToEnd());
+            }
         }
-        using (var zip = new ZipFile(zipFile))
+        finally
         {
-            Assert.Equal(new[] { "Client/cytaRio.log", "Client/old/cytaRio_1.log" },
-                zip.Cast<ZipEntry>().Select(e => e.Name.Replace('\\', '/')).OrderBy(n => n).ToArray());
-            using (var reader = new StreamReader(zip.GetInputStream(zip.GetEntry(zip.Cast<ZipEntry>().First(e => e.Name.EndsWith("cytaRio.log")).Name))))
-                Assert.Equal("today", reader.ReadToEnd());
+            ClientPath.SetRootPath(root);
+            ClientConfiguration.SetConfigurationFileName(new string[0]);
+            File.Delete(zipFile);
+            if (Directory.Exists(dir))
+                Directory.Delete(dir, true);
         }
-        File.Delete(zipFile);
-        Directory.Delete(root, true);
     }
 }

@@ -236,9 +236,9 @@ namespace qualelia.Client
 	}
 
 	/// <summary>
-	/// Writes the support files into the zip while showing the step: the client's configuration and log
-	/// files, the connected server's support files (diagnose command ZipSupportFiles) and, when ms is
-	/// given, the list of the multi-station slaves. The folder of the zip itself is left out.
+	/// Writes the support files into the zip while showing the step: the client's configuration file and
+	/// log folder, the connected server's support files (diagnose command ZipSupportFiles) and, when ms is
+	/// given, the list of the multi-station slaves.
 	/// </summary>
 	public class ZipLoadingForm : ClientDialogBase
 	{
@@ -263,12 +263,12 @@ namespace qualelia.Client
 			{
 				if (File.Exists(ClientConfiguration.CfgFileName))
 					Add(ClientConfiguration.CfgFileName, "Client/" + Path.GetFileName(ClientConfiguration.CfgFileName));
-				string root = Application.StartupPath;
-				foreach (string f in Directory.GetFiles(root, "*.log", SearchOption.AllDirectories))
+				// the client's log folder (Main writes log\cytaRio.log and its backups under the client's root)
+				string logs = qualelia.Utility.ClientPath.GetAbsolutePath("log");
+				if (Directory.Exists(logs))
 				{
-					if (!string.IsNullOrEmpty(directory) && f.StartsWith(directory + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase))
-						continue;
-					Add(f, "Client/" + f.Substring(root.Length).TrimStart('\\', '/'));
+					Step(logs);
+					ZipHelper.AddDirectory(zip, qualelia.Utility.ClientPath.GetAbsolutePath(""), "Client/", logs);
 				}
 
 				IDiagnoseProvider3 provider = owner?.DiagnoseProvider;
