@@ -25,7 +25,7 @@ namespace qualelia.Client
 		/// <summary>The user context: server user and HD client user with their rights.</summary>
 		private ibagg gy = new ibagg();
 		/// <summary>The HD server reader.</summary>
-		private IHdReader ha;
+		private IHdReader ha { get { return m_client; } }
 		/// <summary>Services the views ask this client for.</summary>
 		private ClientViewHost hk;
 
@@ -74,7 +74,7 @@ namespace qualelia.Client
 		/// <summary>The watch window view.</summary>
 		private IView ig;
 		/// <summary>The digital meters panel.</summary>
-		private FloatPanel ih;
+		private FloatPanel ih { get { return m_floatPanel; } set { m_floatPanel = value; } }
 		private HdSignalTree ii;
 		/// <summary>Channels dragged from a tree (empty when nothing is dragged).</summary>
 		private string[] ij;
@@ -108,14 +108,46 @@ namespace qualelia.Client
 
 		#region Menus and toolbars of the obfuscated pieces
 
+		// Items that the designer's menus and toolbars have no place for are made unplaced, so that the pieces that set them run.
+
 		/// <summary>The layouts combo of the layouts toolbar.</summary>
 		private ToolStripComboBox le { get { return layoutsComboButton; } }
 		/// <summary>The manual trigger levels of the archiver and its start/stop buttons (the designer's data store combo and trigger buttons).</summary>
 		private ToolStripComboBox li { get { return dataStoresComboButton; } }
 		private ToolStripButton lj { get { return startTriggerButton; } }
 		private ToolStripButton lm { get { return stopTriggerButton; } }
-		private ToolStrip go, km, lo, mo, lf, lp, ll;
-		private ToolStripMenuItem la, lb, ks, kx, om, ou, nc, nd, no, nf, kz, ny, ku, kv, kw, nm, nn, lw, ng, lu, oc, mi, op, mw, mz;
+		// The menu bar and the toolbars that the full screen styles hide: the designer's.
+		private ToolStrip mo { get { return menuBar; } }
+		private ToolStrip km { get { return configurationBar; } }
+		private ToolStrip lo { get { return layoutsBar; } }
+		private ToolStrip go { get { return dataStoreBar; } }
+		// The toolbars and their entries in the toolbars menu.
+		private ToolStrip lp { get { return configurationBar; } }
+		private ToolStrip lf { get { return layoutsBar; } }
+		private ToolStrip ll { get { return dataStoreBar; } }
+		private ToolStripMenuItem ku { get { return configToolbarMenu; } }
+		private ToolStripMenuItem kv { get { return layoutToolbarMenu; } }
+		private ToolStripMenuItem kw { get { return datastoreToolbarMenu; } }
+		// The display style entries (normal, full screen, full client, full client on top, all screens, fixed size).
+		private ToolStripMenuItem lb { get { return menuDSNormal; } }
+		private ToolStripMenuItem la { get { return menuDSFullScreen; } }
+		private ToolStripMenuItem ks { get { return menuDSFullClient; } }
+		private ToolStripMenuItem kx { get { return menuDSFullClientTop; } }
+		private ToolStripMenuItem om { get { return menuDSFullScreenAll; } }
+		private ToolStripMenuItem ou { get { return menuFixedSize; } }
+		// The entries of the docked windows and the tabs in the view menu.
+		private ToolStripMenuItem nf { get { return signalTreeMenu; } }
+		private ToolStripMenuItem nm { get { return signalTreeMenu; } }
+		private ToolStripMenuItem kz { get { return digitalMetersMenu; } }
+		private ToolStripMenuItem nn { get { return digitalMetersMenu; } }
+		private ToolStripMenuItem ny { get { return hdSignalTreeMenu; } }
+		private ToolStripMenuItem oc { get { return hdSignalTreeMenu; } }
+		private ToolStripMenuItem lw { get { return eventlogMenu; } }
+		private ToolStripMenuItem ng { get { return archiverStatusMenu; } }
+		private ToolStripMenuItem lu { get { return watchWindowMenu; } }
+		private ToolStripMenuItem nd { get { return hideTabBorderMenu; } }
+		private ToolStripMenuItem no { get { return hideTabsMenu; } }
+		private ToolStripMenuItem nc = new ToolStripMenuItem(), mi = new ToolStripMenuItem(), op = new ToolStripMenuItem(), mw = new ToolStripMenuItem(), mz = new ToolStripMenuItem();
 
 		#endregion
 
@@ -170,42 +202,68 @@ namespace qualelia.Client
 		private ToolStripStatusLabel lblHdUser { get { return statusHdUser; } }
 		private ToolStripStatusLabel lblPdaCaption { get { return statusPda; } }
 		private ToolStripStatusLabel lblHdCaption { get { return statusHd; } }
-		private ToolStripStatusLabel m_consoleHdUp, m_consoleHdDown, m_statusThroughput;
+		// The traffic labels: the counted download and upload in the designer's PDA labels, the HD reader's throughput in its HD label.
+		private ToolStripStatusLabel m_consoleHdDown { get { return statusPdaDownload; } }
+		private ToolStripStatusLabel m_consoleHdUp { get { return statusPdaUpload; } }
+		private ToolStripStatusLabel m_statusThroughput { get { return statusHdDownload; } }
 		private ToolStripSeparator sepPdaUser = new ToolStripSeparator(), sepPdaServer = new ToolStripSeparator(), sepHdUser = new ToolStripSeparator();
 		private StatusStrip statusStrip { get { return statusBar; } }
-		private MenuStrip mainMenuStrip;
-		private ToolStripContainer toolStripContainer, m_vActiveManager;
-		private ToolStripContentPanel contentPanel;
-		private ContextMenuStrip windowsContextMenu;
-		private ToolStripDropDown windowLayoutDropDown;
-		private ToolStrip mainToolStrip, hdToolStrip, viewToolStrip, layoutToolStrip, tsExpressions;
+		private ContextMenuStrip windowsContextMenu = new ContextMenuStrip();
+		private ToolStripDropDown windowLayoutDropDown = new ToolStripDropDown();
+		private ToolStrip mainToolStrip = new ToolStrip(), hdToolStrip = new ToolStrip(), viewToolStrip = new ToolStrip(), layoutToolStrip = new ToolStrip(), tsExpressions = new ToolStrip();
 		/// <summary>Entries of the ActiveX toolbars in the tools menu.</summary>
-		private ToolStripMenuItem toolBarMain, toolBarLayout;
-		private ToolStrip m_toolStripStandard, m_toolStripActiveX, m_toolStripDisplay, m_toolStripLayouts, m_toolStripTools, m_capturingView;
-		private ToolStripComboBox m_cmbDisplayCombo, cmbLayouts;
-		private ToolStripItem layoutListItem, dataStoreListItem, windowsMenuButton;
-		private ToolStripMenuItem languageMenuItem, toolbarsMenuItem, windowLayoutMenuItem, windowsMenuItem, addViewMenuItem;
-		private ToolStripMenuItem menuLayoutMenuItem, fullScreenMenuItem, tools;
-		private ToolStripMenuItem acqStart, acqStop, miStart, miStop, miDiagnostics, miServerSettings;
-		private ToolStripButton tbDiagnostics;
+		private ToolStripMenuItem toolBarMain = new ToolStripMenuItem(), toolBarLayout = new ToolStripMenuItem();
+		private ToolStrip m_toolStripDisplay = new ToolStrip(), m_toolStripTools = new ToolStrip();
+		private ToolStripComboBox m_cmbDisplayCombo = new ToolStripComboBox();
+		private ToolStripItem windowsMenuButton = new ToolStripButton();
+		private ToolStripMenuItem windowLayoutMenuItem = new ToolStripMenuItem(), windowsMenuItem = new ToolStripMenuItem();
+		private ToolStripMenuItem acqStart = new ToolStripMenuItem(), acqStop = new ToolStripMenuItem(), miStart = new ToolStripMenuItem(), miStop = new ToolStripMenuItem(), miDiagnostics = new ToolStripMenuItem(), miServerSettings = new ToolStripMenuItem();
+		private ToolStripButton tbDiagnostics = new ToolStripButton();
 		private ToolStripMenuItem miIoManager { get { return ioManagerMenu; } }
 		private ToolStripButton tbIoManager { get { return ioManagerButton; } }
-		private ToolStripMenuItem miNewLayout, miEditLayout, miAddView, miAddTrendView, miAddDigitalView, miAddTextView,
-			miAddTableView, miAddGaugeView, miAddBarView, miOpenLayout, miSaveLayout, miSaveLayoutAs, miImportLayout,
-			miExportLayout, miRecentLayouts, miCloseView, miCloseAllViews, miViewProperties, miVirtualSignals,
-			miExpressionEditor, miSaveLayoutOnServer, miLayoutCenter, miTileHorizontal, miTileVertical, miCascade,
-			miArrangeIcons, miMaximizeAll, miDockAll, miRenameView, miCopyExpression, miShowExpressions;
-		private ToolStripButton tbNewLayout, tbAddView, tbOpenLayout, tbSaveLayout, tbCloseView, tbCloseAllViews,
-			tbViewProperties, tbVirtualSignals;
-		private ToolStripMenuItem m_menuUpdateClient, m_menuSupportFile, m_menuNewProject, m_menuOpenProject, m_menuSaveProject,
-			m_menuSecurity, m_menuMemoryMonitor, m_menuHelpContents, m_menuWindow, m_menuToolbars, m_MenuAddView,
-			m_menuShowLayoutToolbar, m_menuShowDisplayToolbar, m_menuShowStandardToolbar,
-			m_menuItemMain, m_menuItem0, m_menuItem12, m_menuItem13, m_menuItem15, m_menuItem16, m_menuItem19,
-			m_menuItem23, m_menuItem24, m_menuItem25, m_menuItem26, m_menuItem27,
-			m_viewConnClient, m_viewConnServer, m_viewHdClient, m_viewPageTabs;
-		private ToolStripButton m_toolItemMain, m_toolItem25, m_toolItem28, m_toolItem29,
-			m_btnDisplayTraffic, m_btnDisplayThroughput, m_btnDisplayPoints, m_btnDisplayModules,
-			m_btnDisplayContinuous, m_btnDisplaySettings;
+		private ToolStripMenuItem miNewLayout = new ToolStripMenuItem(), miAddTrendView = new ToolStripMenuItem(), miAddDigitalView = new ToolStripMenuItem(), miAddTextView = new ToolStripMenuItem(), miAddTableView = new ToolStripMenuItem(), miAddGaugeView = new ToolStripMenuItem(), miAddBarView = new ToolStripMenuItem(), miSaveLayoutAs = new ToolStripMenuItem(), miExportLayout = new ToolStripMenuItem(), miRecentLayouts = new ToolStripMenuItem(), miCloseView = new ToolStripMenuItem(), miCloseAllViews = new ToolStripMenuItem(), miViewProperties = new ToolStripMenuItem(), miVirtualSignals = new ToolStripMenuItem(), miExpressionEditor = new ToolStripMenuItem(), miTileHorizontal = new ToolStripMenuItem(), miTileVertical = new ToolStripMenuItem(), miCascade = new ToolStripMenuItem(), miArrangeIcons = new ToolStripMenuItem(), miMaximizeAll = new ToolStripMenuItem(), miDockAll = new ToolStripMenuItem(), miRenameView = new ToolStripMenuItem(), miCopyExpression = new ToolStripMenuItem(), miShowExpressions = new ToolStripMenuItem();
+		private ToolStripButton tbNewLayout = new ToolStripButton(), tbAddView = new ToolStripButton(), tbCloseView = new ToolStripButton(), tbCloseAllViews = new ToolStripButton(), tbViewProperties = new ToolStripButton(), tbVirtualSignals = new ToolStripButton();
+		// More entries of the readable pieces under the names they use: the designer's.
+		private ToolStripComboBox cmbLayouts { get { return layoutsComboButton; } }
+		private ToolStripMenuItem m_menuNewProject { get { return newMenu; } }
+		private ToolStripMenuItem m_menuOpenProject { get { return openMenu; } }
+		private ToolStripMenuItem m_menuSaveProject { get { return saveMenu; } }
+		private ToolStripMenuItem miEditLayout { get { return manageLayoutMenu; } }
+		private ToolStripMenuItem miAddView { get { return addViewMenu; } }
+		private ToolStripMenuItem miOpenLayout { get { return openLayoutMenu; } }
+		private ToolStripMenuItem miSaveLayout { get { return saveLayoutMenu; } }
+		private ToolStripMenuItem miImportLayout { get { return importLayoutMenu; } }
+		private ToolStripMenuItem miSaveLayoutOnServer { get { return saveLayoutOnServerMenu; } }
+		private ToolStripMenuItem miLayoutCenter { get { return loadLayoutFromServerMenu; } }
+		private ToolStripButton tbOpenLayout { get { return axOpenLayoutButton; } }
+		private ToolStripButton tbSaveLayout { get { return axSaveLayoutButton; } }
+		private ToolStripItem layoutListItem { get { return layoutsComboButton; } }
+		private ToolStripItem dataStoreListItem { get { return dataStoresComboButton; } }
+		private MenuStrip mainMenuStrip { get { return menuBar; } }
+		private ToolStripMenuItem languageMenuItem { get { return languageMenu; } }
+		private ToolStripMenuItem toolbarsMenuItem { get { return toolbarsMenu; } }
+		private ToolStripMenuItem addViewMenuItem { get { return addViewMenu; } }
+		private ToolStripMenuItem fullScreenMenuItem { get { return menuDSFullScreen; } }
+		private ToolStripContentPanel contentPanel { get { return toolStripContainer1.ContentPanel; } }
+		private ToolStripMenuItem menuLayoutMenuItem { get { return layoutMenu; } }
+		private ToolStripMenuItem tools { get { return configureMenu; } }
+		// The toolbars, toolbar menus and menus of the readable pieces under the names they use: the designer's.
+		private ToolStrip m_toolStripStandard { get { return configurationBar; } }
+		private ToolStrip m_toolStripActiveX { get { return activeXBar; } }
+		private ToolStrip m_toolStripLayouts { get { return layoutsBar; } }
+		private ToolStrip m_capturingView { get { return layoutsBar; } }
+		private ToolStripContainer toolStripContainer { get { return toolStripContainer1; } }
+		private ToolStripContainer m_vActiveManager { get { return toolStripContainer1; } }
+		private ToolStripMenuItem m_MenuAddView { get { return addViewMenu; } }
+		private ToolStripMenuItem m_menuShowLayoutToolbar { get { return layoutToolbarMenu; } }
+		private ToolStripMenuItem m_menuShowStandardToolbar { get { return configToolbarMenu; } }
+		private ToolStripMenuItem m_menuShowDisplayToolbar { get { return datastoreToolbarMenu; } }
+		private ToolStripMenuItem m_menuToolbars { get { return toolbarsMenu; } }
+		private ToolStripMenuItem m_menuSupportFile { get { return supportFilesMenu; } }
+		private ToolStripMenuItem m_menuUpdateClient { get { return updateClientMenu; } }
+		private ToolStripMenuItem m_menuHelpContents { get { return helpMainMenu; } }
+		private ToolStripMenuItem m_menuSecurity = new ToolStripMenuItem(), m_menuMemoryMonitor = new ToolStripMenuItem(), m_menuWindow = new ToolStripMenuItem(), m_menuItemMain = new ToolStripMenuItem(), m_menuItem0 = new ToolStripMenuItem(), m_menuItem12 = new ToolStripMenuItem(), m_menuItem13 = new ToolStripMenuItem(), m_menuItem15 = new ToolStripMenuItem(), m_menuItem16 = new ToolStripMenuItem(), m_menuItem19 = new ToolStripMenuItem(), m_menuItem23 = new ToolStripMenuItem(), m_menuItem24 = new ToolStripMenuItem(), m_menuItem25 = new ToolStripMenuItem(), m_menuItem26 = new ToolStripMenuItem(), m_menuItem27 = new ToolStripMenuItem(), m_viewConnClient = new ToolStripMenuItem(), m_viewConnServer = new ToolStripMenuItem(), m_viewHdClient = new ToolStripMenuItem(), m_viewPageTabs = new ToolStripMenuItem();
+		private ToolStripButton m_toolItemMain = new ToolStripButton(), m_toolItem25 = new ToolStripButton(), m_toolItem28 = new ToolStripButton(), m_toolItem29 = new ToolStripButton(), m_btnDisplayTraffic = new ToolStripButton(), m_btnDisplayThroughput = new ToolStripButton(), m_btnDisplayPoints = new ToolStripButton(), m_btnDisplayModules = new ToolStripButton(), m_btnDisplayContinuous = new ToolStripButton(), m_btnDisplaySettings = new ToolStripButton();
 
 		#endregion
 	}

@@ -350,6 +350,8 @@ namespace qualelia.Client
 				hu = new global::ibadh(m_ui, Crownwood.DotNetMagic.Common.VisualStyle.IDE2005);
 				hu.Client = this;
 			}
+			m_layoutTreeView = new LayoutTreeView();
+			m_layoutTreeView.SelectionChanged += OnLayoutTreeSelectionChanged;
 		}
 
 		private void LoadDocking()
@@ -376,10 +378,13 @@ namespace qualelia.Client
 			CreateViewItems();
 		}
 
+		// The status images; the designer's toolbars menu switches the toolbars.
 		private void LoadSettings()
 		{
 			LoadImages();
-			LoadToolBars();
+			// DisplayStyleMenuItem_Click and OnToolbarMenuItemClick read the style and the toolbar from the entries' Tag.
+			lb.Tag = ibaas.ibab; la.Tag = ibaas.ibac; ks.Tag = ibaas.ibad; kx.Tag = ibaas.ibae; om.Tag = ibaas.ibaf; ou.Tag = ibaas.ibag;
+			ku.Tag = lp; kv.Tag = lf; kw.Tag = ll;
 		}
 
 		private void UpdateMenus()

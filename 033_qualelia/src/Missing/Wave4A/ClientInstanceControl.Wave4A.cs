@@ -76,18 +76,10 @@ namespace qualelia.Client
 
 		/// <summary>
 		/// Sets up the traffic display of the status bar: the HD down and up rates and the throughput,
-		/// refreshed once a second by ConsoleInfoTimer_Tick (the labels are made here when the bar has none).
+		/// refreshed once a second by ConsoleInfoTimer_Tick.
 		/// </summary>
 		private void InitConsoleInfoToolStrip()
 		{
-			if (m_consoleHdDown == null)
-			{
-				m_consoleHdDown = new ToolStripStatusLabel(FormatBandwidthString(0));
-				m_consoleHdUp = new ToolStripStatusLabel(FormatBandwidthString(0));
-				m_statusThroughput = new ToolStripStatusLabel("");
-				if (statusBar != null)
-					statusBar.Items.AddRange(new ToolStripItem[] { m_consoleHdDown, m_consoleHdUp, m_statusThroughput });
-			}
 			if (m_consoleInfoTimer == null)
 			{
 				m_consoleInfoTimer = new Timer();

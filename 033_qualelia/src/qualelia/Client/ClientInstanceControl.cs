@@ -338,6 +338,7 @@ namespace qualelia.Client
 			ServerShareService.Instance.RemoveUnusedServers();
 
 			InitializeComponent();
+			m_actionTimer = new Timer(components);
 
 			//Set parent
 			m_parentForm = parent;
@@ -423,9 +424,9 @@ namespace qualelia.Client
 
 			m_userTreeState = new UserTreeState(this);
 			Bitmap img = Localizer.GetBitmap("Toolbars24.bmp");
-			iconImages24.Images.AddStrip(img);
+			bigImageList.Images.AddStrip(img);
 			img = Localizer.GetBitmap("Toolbars16.bmp");
-			iconImages16.Images.AddStrip(img);
+			smallImageList.Images.AddStrip(img);
 
 			//Update visual style
 			UpdateMenuAndToolbarVisibility();
@@ -618,9 +619,9 @@ namespace qualelia.Client
 			base.OnLoad(e);
 			m_floatPanel.UpdateOwner();
 			// This calls the non-public RecreateHandleCore of the combo box through reflection,
-			// once after the base load.
-			MethodInfo method = toolStripComboBox1.ComboBox.GetType().GetMethod("RecreateHandleCore", BindingFlags.Instance | BindingFlags.NonPublic);
-			method.Invoke(toolStripComboBox1.ComboBox, new object[0]);
+			// once after the base load (Mono's combo box has no such method).
+			MethodInfo method = layoutsComboButton.ComboBox.GetType().GetMethod("RecreateHandleCore", BindingFlags.Instance | BindingFlags.NonPublic);
+			method?.Invoke(layoutsComboButton.ComboBox, new object[0]);
 			// Without a parent form there is no parent Load event. EndInit has to be called here,
 			// because it would otherwise be called from OnParentLoad.
 			if (m_parentForm == null)
