@@ -123,17 +123,6 @@ namespace qualelia.Utility.Controls.Grid
     }
 }
 
-namespace qualelia
-{
-    /// <summary>A link of a FOB that can be fused with a visualisation link (VisiFusion).</summary>
-    public interface IVisiFusionPartner
-    {
-        bool IsValid(IVisiLink link, ref string message);
-        global::qualelia.IoConfiguration.ModuleType[] GetRecommendedDevices();
-        bool IsContainedByFob(IVisiLink link);
-    }
-}
-
 namespace qualelia.IoConfiguration
 {
     /// <summary>A configuration object that holds an I/O configuration whose address books can be copied.</summary>
