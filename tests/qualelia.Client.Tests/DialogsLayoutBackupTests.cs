@@ -3,6 +3,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using System.Xml;
+using System.Threading;
+using System.Windows.Forms;
+using qualelia.Client.View;
 using Xunit;
 
 public class DialogsLayoutBackupTests
@@ -49,5 +52,42 @@ public class DialogsLayoutBackupTests
         using (var stream = read.LoadFromBackup(b))
             Assert.Equal("second", new StreamReader(stream).ReadToEnd());
         Directory.Delete(dir, true);
+    }
+
+    // A view's pictures (the client's layout backup service): a picture file on disk is read from the file;
+    // one that is gone comes from the copy its layout carried; loading in the background hands the copy first
+    // and then the file.
+    [Fact]
+    public void ViewPicturesComeFromTheFileOrElseFromTheLayout()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "dlg-pictures-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        string a = Path.Combine(dir, "a.png"), b = Path.Combine(dir, "b.png");
+        File.WriteAllText(a, "disk");
+        SynchronizationContext context = SynchronizationContext.Current;
+        try
+        {
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            ILayoutFileBackupStorage pictures = new ibadg(null);
+            pictures.AddBackup(a, Encoding.UTF8.GetBytes("layout a"));
+            pictures.AddBackup(b, Encoding.UTF8.GetBytes("layout b"));
+            using (var stream = pictures.Load(a))
+                Assert.Equal("disk", new StreamReader(stream).ReadToEnd());
+            using (var stream = pictures.Load(b))
+                Assert.Equal("layout b", new StreamReader(stream).ReadToEnd());
+            Assert.Null(pictures.Load(Path.Combine(dir, "c.png")));
+
+            var loaded = new List<string>();
+            var task = pictures.LoadAsync(a, (stream, fromFile) => loaded.Add(new StreamReader(stream).ReadToEnd() + (fromFile ? " (file)" : "")));
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            while (!task.IsCompleted && watch.ElapsedMilliseconds < 10000)
+                Application.DoEvents();
+            Assert.Equal(new[] { "layout a", "disk (file)" }, loaded.ToArray());
+        }
+        finally
+        {
+            SynchronizationContext.SetSynchronizationContext(context);
+            Directory.Delete(dir, true);
+        }
     }
 }

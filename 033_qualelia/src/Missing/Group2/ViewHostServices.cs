@@ -154,54 +154,13 @@ internal class ibacv : IEncryptionService
 }
 
 /// <summary>
-/// ILayoutFileBackupStorage of the client: a file a layout refers to is read from disk; when it is gone,
-/// the copy the layout carried (AddBackup, when the layout was loaded) is served instead.
+/// ILayoutFileBackupStorage of the client (ClientViewHost): the view side of the layout backups,
+/// qualelia.Client.View.LayoutFileBackupStorage over the backups the loaded layouts carried.
 /// </summary>
-internal class ibadg : ILayoutFileBackupStorage
+internal class ibadg : qualelia.Client.View.LayoutFileBackupStorage
 {
-	private readonly object owner;
-	private readonly Dictionary<string, byte[]> backups = new Dictionary<string, byte[]>(StringComparer.OrdinalIgnoreCase);
-
 	public ibadg(object owner)
+		: base(new qualelia.Client.View.LayoutBackupCache())
 	{
-		this.owner = owner;
-	}
-
-	public Stream Load(string fileName)
-	{
-		bool fromFile;
-		return Open(fileName, out fromFile);
-	}
-
-	public Task LoadAsync(string fileName, Action<Stream, bool> onLoaded)
-	{
-		return Task.Run(() =>
-		{
-			bool fromFile;
-			using (Stream s = Open(fileName, out fromFile))
-				onLoaded?.Invoke(s, fromFile);
-		});
-	}
-
-	public void AddBackup(string fileName, byte[] content)
-	{
-		if (string.IsNullOrEmpty(fileName) || content == null) return;
-		lock (backups)
-			backups[Path.GetFileName(fileName)] = content;
-	}
-
-	private Stream Open(string fileName, out bool fromFile)
-	{
-		fromFile = false;
-		if (string.IsNullOrEmpty(fileName)) return null;
-		if (File.Exists(fileName))
-		{
-			fromFile = true;
-			return new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-		}
-		byte[] content;
-		lock (backups)
-			backups.TryGetValue(Path.GetFileName(fileName), out content);
-		return content != null ? new MemoryStream(content, false) : null;
 	}
 }

@@ -9,29 +9,18 @@ using qualelia.Utility;
 namespace qualelia.Client.View
 {
 	/// <summary>
-	/// Backups of the files a layout refers to (LayoutFileBackupStorage). A stored backup is kept
-	/// in memory for quick access and on disk in the client's "LayoutBackups" folder, so it is
-	/// still there after a restart. Files are told apart by their full path.
+	/// Backups of the files a layout refers to (LayoutFileBackupStorage): the copies a loaded layout
+	/// carried, kept in memory by file name (the cached backup), and the file itself on disk (the
+	/// stored one, which LayoutFileBackupStorage.LoadAsync reports as coming from the file).
 	/// </summary>
 	public class LayoutBackupCache
 	{
 		readonly Dictionary<string, byte[]> cache = new Dictionary<string, byte[]>(StringComparer.OrdinalIgnoreCase);
-		readonly string folder;
 
-		public LayoutBackupCache()
-			: this(ClientPath.GetAbsolutePath("LayoutBackups"))
-		{
-		}
-
-		public LayoutBackupCache(string folder)
-		{
-			this.folder = folder;
-		}
-
-		/// <summary>The backup from memory, or else from disk; null when there is none.</summary>
+		/// <summary>The file when it is there, else the backup; null when there is neither.</summary>
 		public Stream LoadBackup(string fileName)
 		{
-			return LoadCachedBackup(fileName) ?? LoadStoredBackup(fileName);
+			return LoadStoredBackup(fileName) ?? LoadCachedBackup(fileName);
 		}
 
 		public Stream LoadCachedBackup(string fileName)
@@ -39,22 +28,27 @@ namespace qualelia.Client.View
 			byte[] content;
 			lock (cache)
 			{
-				if (!cache.TryGetValue(Key(fileName), out content))
+				if (string.IsNullOrEmpty(fileName) || !cache.TryGetValue(fileName, out content))
 					return null;
 			}
 			return new MemoryStream(content, false);
 		}
 
-		/// <summary>Reads the backup from disk (and keeps it in memory); null when there is none.</summary>
+		/// <summary>The file itself; null when it is not there (or cannot be read).</summary>
 		public Stream LoadStoredBackup(string fileName)
 		{
-			string path = StoragePath(fileName);
-			if (!File.Exists(path))
-				return null;
-			byte[] content = File.ReadAllBytes(path);
-			lock (cache)
-				cache[Key(fileName)] = content;
-			return new MemoryStream(content, false);
+			try
+			{
+				if (!string.IsNullOrEmpty(fileName) && File.Exists(fileName))
+					return new MemoryStream(File.ReadAllBytes(fileName), false);
+			}
+			catch (IOException)
+			{
+			}
+			catch (UnauthorizedAccessException)
+			{
+			}
+			return null;
 		}
 
 		public void StoreBackup(string fileName, byte[] content)
@@ -62,24 +56,7 @@ namespace qualelia.Client.View
 			if (string.IsNullOrEmpty(fileName) || content == null)
 				return;
 			lock (cache)
-				cache[Key(fileName)] = content;
-			Directory.CreateDirectory(folder);
-			File.WriteAllBytes(StoragePath(fileName), content);
-		}
-
-		static string Key(string fileName)
-		{
-			return Path.GetFullPath(fileName);
-		}
-
-		/// <summary>The original name, prefixed with a hash of the full path so equal names in different folders do not collide.</summary>
-		string StoragePath(string fileName)
-		{
-			using (SHA1 sha = SHA1.Create())
-			{
-				byte[] hash = sha.ComputeHash(Encoding.UTF8.GetBytes(Key(fileName).ToLowerInvariant()));
-				return Path.Combine(folder, BitConverter.ToString(hash, 0, 8).Replace("-", "") + "_" + Path.GetFileName(fileName));
-			}
+				cache[fileName] = content;
 		}
 	}
 
