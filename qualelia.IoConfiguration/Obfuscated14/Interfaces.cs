@@ -52,6 +52,14 @@ public class iocakz : iocarg
 {
     public iocakz(iocagx config, PhysId id) : base(config, id, 0, 0) { }
 
+    /// <summary>The serial ports of this computer, by name (the port page offers them).</summary>
+    public string[] GetSerialPortNames()
+    {
+        string[] names = System.IO.Ports.SerialPort.GetPortNames();
+        System.Array.Sort(names, System.StringComparer.OrdinalIgnoreCase);
+        return names;
+    }
+
     public iocala ioca()
     {
         iocala port = new iocala(this, new PhysId(iocb.InterfaceType, iocb.InterfaceNr, iocc.Count), iocahb.Input);
@@ -70,11 +78,24 @@ public class iocala : iocarf
 
     public ComPortSettings iocaw { get; } = new ComPortSettings();
 
-    /// <summary>The port's settings: in use, port name.</summary>
+    /// <summary>The port's settings as the COM port page names them (Config), its serial interface (Device) and its id (LinkId).</summary>
+    public ComPortSettings Config => iocaw;
+    public iocarg Device => iocax;
+    public PhysId LinkId => ioca;
+
+    /// <summary>
+    /// The port's settings: in use, the line settings (port name, baud rate, parity, data and stop
+    /// bits), ASCII or RTU telegrams, master or slave, and the RTU frame gap (up to 0: automatic,
+    /// above 0: set by hand; its size is the gap).
+    /// </summary>
     public class ComPortSettings
     {
         public bool Active { get; set; }
-        public string Port { get; set; } = "COM1";
+        public string Port { get { return ComSettings.port; } set { ComSettings.port = value; } }
+        public qualelia.IO.CommBase.CommBaseSettings ComSettings { get; } = new qualelia.IO.CommBase.CommBaseSettings();
+        public bool IsAscii { get; set; }
+        public bool IsMaster { get; set; }
+        public int RTUFraming { get; set; }
     }
 }
 

@@ -5,3 +5,11 @@ namespace qualeliaDBCloudLib
     {
     }
 }
+
+// Controls/ComPortLinkControl.cs imports qualelia.Client.IoManager.GuiHelpers, which no file of the tree fills.
+namespace qualelia.Client.IoManager.GuiHelpers
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

@@ -21,4 +21,9 @@ public partial class iomjp
     public qualelia.IDiagnoseProvider GetConfigurationAndDiagnostic(bool stopIfRunning) => iomhb(stopIfRunning);
     public void ShowServerFile(string pathName, string fileName) => iomhy(pathName, fileName);
     public void OpenLog(string pathName, string fileName) => iomhy(pathName, fileName);
+
+    // The COM port page (CSetupApp._Instance): a changed port updates its node in the tree (iomci).
+    public static iomjp _Instance => Instance;
+    public void OnBoardConfigChanged(iocarf link, bool keepSelection) => iomci(link, keepSelection);
+    public qualelia.IDiagnoseProvider GetDiagnosisProvider(bool stopIfRunning) => iomhb(stopIfRunning);
 }

@@ -31,3 +31,12 @@ global using IoManPropPaneHelpers = iomjp;
 global using ModbusMasterApplication = iomjp;
 global using IOManagerForm = iomjp;
 global using IoManagerPlugin = iomjp;
+// The COM port page (Controls/ComPortLinkControl.cs): the Modbus COM port it edits is the serial
+// interface's port iocala (iomuy adds it), its Device the serial interface iocakz; the page is a
+// panel (iomid: OnModuleSelected = iomax) with diagnostics (iomih: UpdateDiagnosticInfo = ionl,
+// DiagAnswer = iomac); CSetupApp._Instance is the main window.
+global using CModbusComLink = iocala;
+global using Serial = iocakz;
+global using IModuleControl = iomid;
+global using IDiagnoseHandler = iomih;
+global using CSetupApp = iomjp;

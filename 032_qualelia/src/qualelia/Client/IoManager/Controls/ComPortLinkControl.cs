@@ -12,7 +12,7 @@ namespace qualelia.Client.IoManager.Controls
 	/// <summary>
 	/// Summary description for ComPortLinkControl.
 	/// </summary>
-	public class ComPortLinkControl : System.Windows.Forms.UserControl, IModuleControl, IDiagnoseHandler
+	public partial class ComPortLinkControl : System.Windows.Forms.UserControl, IModuleControl, IDiagnoseHandler
 	{
 		private System.Windows.Forms.CheckBox ckActive;
 		private System.Windows.Forms.GroupBox groupBox1;
