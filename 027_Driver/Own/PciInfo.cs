@@ -10,5 +10,10 @@ namespace qualelia.Driver
         public int BusNr;
         public int SlotNr;
         public string VendorName = "";
+        /// <summary>The board's I/O and memory ranges (address and length in bytes).</summary>
+        public uint IO_Address;
+        public uint IO_Length;
+        public uint Mem_Address;
+        public uint Mem_Length;
     }
 }

@@ -184,7 +184,7 @@ public class iomalj : UserControl, iomih, iomid, iomii
         }
         else if (tabControl.SelectedTab as object == tabDiag) {
             // text fields for diag controls
-            Driver.DGM200ELinkDiag d = data[0] as Driver.DGM200ELinkDiag;
+            qualelia.Driver.DGM200ELinkDiag d = data[0] as qualelia.Driver.DGM200ELinkDiag;
 
             if (UpdateCounters(d)) {
                 diagGridView.InvalidateRows();
@@ -328,7 +328,7 @@ public class iomalj : UserControl, iomih, iomid, iomii
     /// inactive or missing result flags counters unknown once and reports a change just on that
     /// transition.
     /// </summary>
-    bool UpdateCounters(Driver.DGM200ELinkDiag diag)
+    bool UpdateCounters(qualelia.Driver.DGM200ELinkDiag diag)
     {
         if (diag is null || !diag.IsActive) {
             TBHelper.Update(tbStatus, diag is null ? "?" : iomf.ioma("Inactive"));

@@ -7,7 +7,7 @@ using qualelia.Utility;
 /// <summary>
 /// Keeps the local MMC folder in step with the address files (*.adr) on the server.
 /// </summary>
-internal class iomwn : iocakd
+internal class iomwn : MmcAddressBookSync
 {
     public static iomwn ioma
     {
@@ -29,7 +29,7 @@ internal class iomwn : iocakd
         base.ioca();
     }
 
-    public void ForceCheck()
+    public override void ForceCheck()
     {
         this.m_forceCheck = true;
     }

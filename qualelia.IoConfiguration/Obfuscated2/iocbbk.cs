@@ -14,4 +14,10 @@ public static class iocbbk
     {
         return new PhysId(type, interfaceNr, linkNr);
     }
+
+    /// <summary>The address of a link of the interface at the given address.</summary>
+    public static PhysId ioca(PhysId interfaceId, iocahb direction, int linkNr)
+    {
+        return ioca(interfaceId.InterfaceType, interfaceId.InterfaceNr, direction, linkNr);
+    }
 }

@@ -51,16 +51,24 @@ public class ioccf : iocarg
     }
 }
 
-/// <summary>A fibre-optic board of two variants: ioca selects the first (iocj true), iocb the second.</summary>
-public class iocxe : iocarl
+/// <summary>Base of iocxe: ioca() selects the board's first variant (iocj true), iocb() the second.</summary>
+public class FibreBoardVariants : iocarl
 {
-    public iocxe(iocagx config, PhysId id, int inputs, int outputs) : base(config, id, inputs, outputs) { }
+    public FibreBoardVariants(iocagx config, PhysId id, int inputs, int outputs) : base(config, id, inputs, outputs) { }
 
     public bool iocj { get; private set; } = true;
 
     public new void ioca() { iocj = true; }
 
     public new void iocb() { iocj = false; }
+}
+
+/// <summary>A fibre-optic board of two variants; ioca tells whether it is the first (a call finds the base's selection method).</summary>
+public class iocxe : FibreBoardVariants
+{
+    public iocxe(iocagx config, PhysId id, int inputs, int outputs) : base(config, id, inputs, outputs) { }
+
+    public new bool ioca { get { return iocj; } }
 }
 
 /// <summary>A PCI board with a memory of ioca bytes shown in the hex view.</summary>

@@ -27,6 +27,7 @@ namespace Crownwood.DotNetMagic.Controls
         public TabPage(string title, Control control) : this(title) { Control = control; }
         public TabPage(string title, Control control, int imageIndex) : this(title, control) { _imageIndex = imageIndex; }
         public TabPage(string title, Control control, ImageList imageList, int imageIndex) : this(title, control, imageIndex) { ImageList = imageList; }
+        public TabPage(string title, Control control, Image image) : this(title, control) { _image = image; }
 
         public string Title { get { return Text; } set { Text = value; OwnerChanged(); } }
         public string ToolTip { get; set; }
