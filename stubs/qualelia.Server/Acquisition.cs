@@ -161,12 +161,19 @@ namespace qualelia.Server.Host
 		}
 		public IInspectraDataProvider CreateInspectraDataProvider() { throw NoHardware(); }
 		public void DeleteInspectraDataProvider() { }
-		public IInspectraCalculationInformationProvider CreateInspectraCalculationInformationProvider() { throw NoHardware(); }
+		public IInspectraCalculationInformationProvider CreateInspectraCalculationInformationProvider() { return new InspectraCalculationInformationProvider(); }
 		public void DeleteInspectraCalculationInformationProvider() { }
 		public IPQUInformationProvider CreatePQUInformationProvider() { throw NoHardware(); }
 		public void DeletePQUInformationProvider() { }
 		public IOPCDiagnoseProvider CreateOPCDiagnoseProvider() { throw NoHardware(); }
 		public void DeleteOPCDiagnoseProvider() { }
+	}
+
+	/// <summary>The I/O metadata of the Inspectra modules: the stand-in runs none, so it has no data ids and no calculations.</summary>
+	public class InspectraCalculationInformationProvider : MarshalByRefObject, IInspectraCalculationInformationProvider
+	{
+		public object GetInspectraCalculationInformation(int moduleNumber) { return null; }
+		public object GetMetadata() { return new CIoMetadata(); }
 	}
 
 	/// <summary>Keeps the client's diagnose requests; with no driver there is nothing to answer them with.</summary>

@@ -186,6 +186,14 @@ namespace qualelia.Server.Host
 						return new DBTablesList(error);
 					return new DBTablesList { TableNames = tables, ServerVersion = version };
 				}
+				case ArchiverDiagCommandType.GetManualTriggerServers:
+					// the file levels a client may start and stop by hand: those not started or stopped unconditionally
+					return (Configuration.Levels ?? new ArchiverLevelConfiguration[0]).Select((level, index) => new ArchiverManualTriggerDiag(level.Name)
+					{
+						AllowStart = !level.UnconditionalStart,
+						AllowStop = !level.UnconditionalStop,
+						LevelIndex = index,
+					}).ToList();
 				case ArchiverDiagCommandType.DiscoverSqlDatabases:
 					return args is DiscoverDatabaseRequest request ? DB.DiscoverDatabases(request) : new string[0];
 				default:

@@ -224,7 +224,7 @@ public class ArchiverConnectionBase
 /// The client's side of the server's archiver: forwards to the remote object of the current
 /// connection. Methods named ibaa are in ArchiverConnectionBase (see ibaax).
 /// </summary>
-public class ibar : ArchiverConnectionBase, IArchiver
+public class ibar : ArchiverConnectionBase, IArchiver, IArchiverCompressedXml
 {
     public ibar(ibaau owner) : base(owner)
     {
@@ -247,6 +247,16 @@ public class ibar : ArchiverConnectionBase, IArchiver
         => Remote.GetShares(path, out localPath, userName, passWord, out errorMsg, doNotCloseConnection);
     public bool SetShares(string path, string localPath, string userName, string passWord, out string errorMsg, bool doNotCloseConnection, List<Share> shareInfos)
         => Remote.SetShares(path, localPath, userName, passWord, out errorMsg, doNotCloseConnection, shareInfos);
+
+    // The compressed XML side of the same remote archiver (the data store dialog, the manual triggers).
+    private IArchiverCompressedXml RemoteXml => (IArchiverCompressedXml)Remote;
+    public CompressedXml GetArchiverConfigXmlCompressed() => RemoteXml.GetArchiverConfigXmlCompressed();
+    public bool SetNewArchiverConfigCompressed(ref CompressedXml newConfig, IValidateCallback callback) => RemoteXml.SetNewArchiverConfigCompressed(ref newConfig, callback);
+    public bool StartEditing(out string errorMsg) => RemoteXml.StartEditing(out errorMsg);
+    public void StopEditing() => RemoteXml.StopEditing();
+    public object DoCommandEx(ArchiverDiagCommandType command, object commandArgs) => RemoteXml.DoCommandEx(command, commandArgs);
+    public IArchiverDiagnoseProvider CreateDiagnoseProvider() => RemoteXml.CreateDiagnoseProvider();
+    public void DeleteDiagnoseProvider() => RemoteXml.DeleteDiagnoseProvider();
 }
 
 /// <summary>Connection state change of a server.</summary>
