@@ -91,15 +91,20 @@ namespace qualelia.Client
 
 	/// <summary>
 	/// Log-in of a client user (e.g. admin, fixed) on the cytaRio or the HD server: the common login form
-	/// filled from and into a LoginInfo.
+	/// filled from and into a LoginInfo. OK logs the user on at the owner's server; a refused login is
+	/// shown and the form stays open.
 	/// </summary>
 	internal class ClientLoginForm : qualelia.User.Forms.Controls.UserLoginForm
 	{
 		private readonly bool fixedUser;
+		private readonly ClientInstanceControl owner;
+		private readonly bool hd;
 
 		public ClientLoginForm(ClientInstanceControl owner, string userName, bool hd, bool fixedUser)
 			: this(new qualelia.Con.AD.LoginInfo { UserName = userName, AllowSavePassword = false }, hd, fixedUser)
 		{
+			this.owner = owner;
+			this.hd = hd;
 		}
 
 		private ClientLoginForm(qualelia.Con.AD.LoginInfo info, bool hd, bool fixedUser)
@@ -108,6 +113,29 @@ namespace qualelia.Client
 			LoginInfo = info;
 			this.fixedUser = fixedUser;
 			Text = string.Format(Text, hd ? "qualeliaHD" : "cytaRio");
+		}
+
+		protected override void OnFormClosing(FormClosingEventArgs e)
+		{
+			base.OnFormClosing(e);
+			if (DialogResult != DialogResult.OK || owner == null)
+				return;
+			try
+			{
+				if (hd)
+				{
+					owner.HdReader.UserManager.LoginUser(LoginInfo.UserName, LoginInfo.Password);
+					owner.Configuration.SetCurrentClientUser(owner.HdReader.UserManager.GetCurrentUser() as qualelia.HD.Common.PdaClientUser);
+				}
+				else
+					owner.m_ipcClient.LoginUser(LoginInfo.UserName, LoginInfo.Password, false);
+				owner.OnUserChanged();
+			}
+			catch (Exception ex)
+			{
+				MessageBox.Show(this, ex.Message, Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+				e.Cancel = true;
+			}
 		}
 
 		/// <summary>The user and password entered (after OK).</summary>
