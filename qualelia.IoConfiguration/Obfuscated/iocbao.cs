@@ -2,7 +2,7 @@ using System.Xml;
 using qualelia;
 
 /// <summary>A signal of a module link: number, name, comments, state and its last live value.</summary>
-public partial class iocbao
+public partial class iocbao : ISignal
 {
     public string Name { get; set; }
     public int SignalNr { get; set; }
@@ -80,6 +80,9 @@ public partial class iocbao
 
     /// <summary>A signal is valid when it has a name.</summary>
     public bool Valid { get { return !string.IsNullOrEmpty(Name); } }
+
+    /// <summary>The time base of the signal's module, in microseconds.</summary>
+    public int Timebase { get { return Link?.ioca?.Timebase ?? 0; } }
 
     /// <summary>The name after the module's prefix "prefix." when it has one; setting it keeps the prefix.</summary>
     public string NameWithoutPrefix

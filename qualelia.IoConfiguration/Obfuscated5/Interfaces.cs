@@ -29,10 +29,12 @@ public class iocbcj : iocarg
     public new List<CSDChannel>[] iocb { get; private set; }
 }
 
-/// <summary>A database interface.</summary>
+/// <summary>A database interface (the X-Pact interface): its project (ioca) with the X-Pact configurations read from it.</summary>
 public class iocbko : iocarg
 {
     public iocbko(iocagx config, PhysId id, int inputs, int outputs) : base(config, id, inputs, outputs) { }
+
+    public new CXPactProject ioca { get; } = new CXPactProject();
 }
 
 /// <summary>A rack interface; ioca makes the configuration's racks match their address book modules.</summary>

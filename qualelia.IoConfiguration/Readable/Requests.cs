@@ -48,6 +48,13 @@ namespace qualelia.IoConfiguration
         }
     }
 
+    /// <summary>The X-Pact project of a database interface: the configurations read from it.</summary>
+    [Serializable]
+    public class CXPactProject
+    {
+        public List<CXPactConfiguration> Configurations { get; set; } = new List<CXPactConfiguration>();
+    }
+
     /// <summary>An X-Pact configuration (a project) and its boards.</summary>
     [Serializable]
     public class CXPactConfiguration
