@@ -12,7 +12,7 @@ using qualelia.IoConfiguration;
 using qualelia.Logging;
 using qualelia.Server.Archiver;
 
-public class iomdf : Form, IValidateCallback, IProfibusValidateCallback, IHPCiValidateCallback, ISDCValidateCallback, IProfinetValidateCallback, IXPAdvValidateCallback, IMmcValidateCallback, IHDConflictCallback, IQualeliaNetEConflictCallback
+public class iomdf : qualelia.Client.IoManager.SDCpuEditorBase, IValidateCallback, IProfibusValidateCallback, IHPCiValidateCallback, ISDCValidateCallback, IProfinetValidateCallback, IXPAdvValidateCallback, IMmcValidateCallback, IHDConflictCallback, IQualeliaNetEConflictCallback
 {
 	private IContainer components;
 
@@ -589,6 +589,11 @@ public class iomdf : Form, IValidateCallback, IProfibusValidateCallback, IHPCiVa
 	private void ShowSDCFatalError(string message)
 	{
 		sdcForm?.CurrentlyBusy(message);
+	}
+
+	public override void Okay(ContinueModeEnum continueMode, ISDCRequestInfoProvider provider)
+	{
+		SDCFormClosed(continueMode, provider);
 	}
 
 	public void SDCFormClosed(ContinueModeEnum continueMode, ISDCRequestInfoProvider provider)

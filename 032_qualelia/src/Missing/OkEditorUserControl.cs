@@ -1,0 +1,12 @@
+namespace qualelia.Client.IoManager
+{
+    /// <summary>The countdown of the SIMADYN D/TDC validation dialog: the I/O manager's countdown iomt, its seconds as Value.</summary>
+    public class OkEditorUserControl : iomt
+    {
+        public int Value
+        {
+            get { return ioma; }
+            set { ioma = value; }
+        }
+    }
+}
