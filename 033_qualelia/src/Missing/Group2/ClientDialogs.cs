@@ -189,26 +189,27 @@ namespace qualelia.Client
 		}
 	}
 
-	/// <summary>Picks a program (.pda) file to open.</summary>
-	public class OpenFileForm : ClientDialogBase
+	/// <summary>
+	/// File → Open: the open-project dialog (OpenProjectForm) on the client's server, with the rights of
+	/// the user logged on there; FileName is the layout the opened project brought (null when none).
+	/// </summary>
+	public class OpenFileForm : OpenProjectForm
 	{
-		private readonly object provider;
 		public OpenFileForm(object provider)
+			: base(new qualeliaAnalyzerProject((global::ibaau)provider, RightsOf((global::ibaau)provider)))
 		{
-			this.provider = provider;
 		}
 
-		public string FileName { get; private set; }
-
-		protected override void OnShown(EventArgs e)
+		public string FileName
 		{
-			base.OnShown(e);
-			using (var dlg = new OpenFileDialog { Filter = "cytaRio (*.pda)|*.pda|*.*|*.*" })
-			{
-				DialogResult r = dlg.ShowDialog(this);
-				FileName = r == DialogResult.OK ? dlg.FileName : null;
-				DialogResult = r;
-			}
+			get { return LayoutFileName; }
+		}
+
+		private static UserRight RightsOf(global::ibaau server)
+		{
+			UserRight rights = new UserRight();
+			rights.SetPdaRights(server.GetLoggedOnUser());
+			return rights;
 		}
 	}
 
