@@ -598,6 +598,7 @@ namespace qualelia
 		tcp_list,
 		tcp_open,
 		GetS7RequestSystemDiag, // the S7 request system diagnosis of a module (CS7UdpRequestSystemDiag)
+		DIAG_CMD_DEFADBSERVER, // make the address books just put on the server the default ones of a PC interface (AddressbookArgs)
 		AUDIO_GETDEVICES = AudioGetDevices,
 		AbbMmsCreateAddressBook = MmsCreateAddressBook,
 		AbbMmsTestConnection = MmsTestConnection,

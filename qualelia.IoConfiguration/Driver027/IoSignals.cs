@@ -39,6 +39,15 @@ namespace qualelia.IoConfiguration
         public bool Valid { get { return Operand != null && Operand.GetError() == 0; } }
         public string S7OperandName { get { return Operand != null ? Operand.Text : ""; } }
         public string S7DataType { get { return Operand != null ? Operand.DataType : ""; } }
+
+        /// <summary>Reads the symbol's operand from now on; with setName the signal also takes the symbol's name.</summary>
+        public void SetS7Connector(iocayz symbol, bool setName)
+        {
+            S7Symbol = symbol.GetFullSymbolName();
+            Operand = new S7Operand(symbol.iokz);
+            if (setName)
+                Name = symbol.GetFullSymbolName();
+        }
     }
 
     /// <summary>Analog S7 request signal.</summary>

@@ -8,6 +8,10 @@ namespace qualelia.IoConfiguration
     public class S7RequestModule : IoModule
     {
         public override ModuleType Type { get { return ModuleType.S7Ana; } }
+
+        /// <summary>The signals are taken from the S7 symbols of the CPU CPUName.</summary>
+        public bool UsesS7Symbols { get; set; }
+        public string CPUName { get; set; } = "";
     }
 
     /// <summary>The 512-bit digital request module: 32 connectors of 16 bits each.</summary>

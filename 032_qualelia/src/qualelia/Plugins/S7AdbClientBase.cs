@@ -746,8 +746,8 @@ namespace qualelia.Plugins
                     // that can't be found leave the signal unchanged.
                     for (int i = 0; i < 2; i++)
                     {
-                        IoSignal[] signals = i == 0 ? link.AnalogSignals : link.DigitalSignals;
-                        foreach (IoSignal signal in signals)
+                        IoSignalBase[] signals = i == 0 ? link.AnalogSignals : link.DigitalSignals;
+                        foreach (IoSignalBase signal in signals)
                         {
                             S7Signal s7Signal = signal as S7Signal;
                             if (s7Signal != null && !string.IsNullOrEmpty(s7Signal.S7Symbol))
