@@ -20,7 +20,7 @@ using ICSharpCode.SharpZipLib.Zip;
 
 namespace qualelia.Plugins
 {
-    internal class S7AdbClientBase : S7Client
+    internal partial class S7AdbClientBase : S7Client
     {
         /// <summary>
         /// The getter creates this instance lazily with no locking, so the first access has to
