@@ -18,6 +18,7 @@ using qualelia.Utility;
 using System.Runtime.Remoting;
 using TabControl = Crownwood.DotNetMagic.Controls.TabControl;
 using TabPage = Crownwood.DotNetMagic.Controls.TabPage;
+using CheckState = System.Windows.Forms.CheckState;
 
 internal class Iec61850SymbolBrowser : Form
 {

@@ -237,7 +237,7 @@ public partial class iomjp : System.Windows.Forms.Form, iomie, iocamf, iocame, c
 		this.AcceptButton = btOK;
 		this.CancelButton = btCancel;
 
-		iomvk.ioma.ioma();
+		iomvk.ioma.iomd();
 		iomur.ioma.ioma();
 		iomus.ioma.ioma();
 		iomtv.ioma.ioma();

@@ -340,4 +340,14 @@ public static class IoConfigurationCalls
             result.Add(sniffer);
         return result;
     }
+
+    /// <summary>The preprocessor (Inspectra profile) an expression calls by that name, or null.</summary>
+    public static cytaRio.Shared.ProfileBase ioca(this cytaRio.Shared.ProfileManagerBase preprocessors, string name)
+    {
+        foreach (cytaRio.Shared.ProfileBaseType type in Enum.GetValues(typeof(cytaRio.Shared.ProfileBaseType)))
+            foreach (cytaRio.Shared.ProfileBase profile in preprocessors.GetInspectraProfiles(type, false))
+                if (profile.Name == name)
+                    return profile;
+        return null;
+    }
 }

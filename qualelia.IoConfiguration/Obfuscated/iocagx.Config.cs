@@ -42,6 +42,12 @@ public partial class iocagx : IConfig
         return types.SelectMany(t => iocdh.GetInspectraProfiles(t, bPublicProfilesOnly)).Select(p => p.Name).Distinct().ToList();
     }
 
+    /// <summary>The preprocessors of the configuration: its Inspectra profiles (iocdh), which expressions call by name.</summary>
+    public ProfileManagerBase iocdi
+    {
+        get { return iocdh; }
+    }
+
     public CExpressionCompilerBase CreateCompiler(bool bCheckCircularReferences)
     {
         return new Compiler(this, bCheckCircularReferences);

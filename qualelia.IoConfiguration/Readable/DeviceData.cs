@@ -271,6 +271,22 @@ namespace qualelia.IoConfiguration
         public string AdbName { get; set; } = "";
     }
 
+    /// <summary>Arguments of a diagnose command on an IEC 61850 connection (browse, configuration check): its settings, the module's or address book's name and the callback the server reports to.</summary>
+    [Serializable]
+    public class CIec61850ConnectionArgs
+    {
+        public CIec61850ConnectionArgs(CIec61850ConnectionConfig config, string name, IQualeliaCallback callback)
+        {
+            Config = config;
+            Name = name;
+            Callback = callback;
+        }
+
+        public CIec61850ConnectionConfig Config { get; private set; }
+        public string Name { get; private set; }
+        public IQualeliaCallback Callback { get; private set; }
+    }
+
     /// <summary>A symbol of a PcLink address book: name, data type and its drop, register and bit on a network.</summary>
     public class CPcLinkSymbol
     {

@@ -823,8 +823,8 @@ using System.ComponentModel;
             iocbgq bag = iltag.iomf as iocbgq;
             if (bag == null)
             {
-                if (iltag is iomqf)
-                    bag = ((iomqf)iltag).ioma;
+                if ((object)iltag is iomqf)
+                    bag = ((iomqf)(object)iltag).ioma;
 
                 if (bag == null)
                     return;

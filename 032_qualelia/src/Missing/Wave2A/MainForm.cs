@@ -138,9 +138,4 @@ public partial class iomjp : Form
         }
         return null;
     }
-    // The Wago pages (Master = iomjp) after a change of a coupler or terminal: the changed device's
-    // nodes are rebuilt (iomci), the module's links are selected again (iomcn), a terminal's map shows (iomct).
-    public void ChangeWorkingModule(iocarf device, bool keepSelection) => iomci(device, keepSelection);
-    public void ChangeWagoModule(iocalv module) => iomcn(module);
-    public void SelectMapModule(iocbgp terminal) => iomct(terminal);
 }

@@ -143,7 +143,7 @@ using qualelia.HD.PlugIn;
 					MessageBox.Show(ParentForm, global::iomf.ioma("ErrApplyHPCiConfig"));
 					return false;
 				}
-				iomvk.ioma.ioma();
+				iomvk.ioma.iomd();
 				return true;
 			}
 			catch(Exception ex)
