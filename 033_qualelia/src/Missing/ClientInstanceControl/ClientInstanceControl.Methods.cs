@@ -389,6 +389,9 @@ namespace qualelia.Client
 
 		private void UpdateMenus()
 		{
+			// the designer's texts are the keys of the menu texts in the client's language (the docked contents are made by now)
+			CreateMenuTranslations();
+			ProviderLanguageChanged();
 			UpdateRights();
 		}
 

@@ -470,6 +470,8 @@ namespace qualelia.Client
 		public ClientSignalTree(ClientInstanceControl owner)
 		{
 			this.owner = owner;
+			// the pane shows the server's valid analog and digital signals (the base tree starts with only the writeable ones)
+			Filter = SignalTreeFilter.Default | SignalTreeFilter.OnlyValid;
 		}
 
 		public event EventHandler ModeChanged;
