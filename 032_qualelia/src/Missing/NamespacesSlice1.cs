@@ -13,3 +13,11 @@ namespace qualelia.Client.IoManager.GuiHelpers
     {
     }
 }
+
+// iomaoa.cs imports qualeliaShared.Controls, which no file of the tree fills.
+namespace qualeliaShared.Controls
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

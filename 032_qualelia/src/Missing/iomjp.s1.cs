@@ -26,4 +26,7 @@ public partial class iomjp
     public static iomjp _Instance => Instance;
     public void OnBoardConfigChanged(iocarf link, bool keepSelection) => iomci(link, keepSelection);
     public qualelia.IDiagnoseProvider GetDiagnosisProvider(bool stopIfRunning) => iomhb(stopIfRunning);
+
+    // The ABB page (iomaoa) manages the address books with its setting for inaccessible operands.
+    public void iomhn(bool allowInaccessibleOperands) => ManageAddressBooks(allowInaccessibleOperands);
 }
