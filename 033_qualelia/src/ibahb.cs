@@ -11,7 +11,7 @@ using qualelia.Utility;
 /// MySQL variant of the database panel; same flow as the SQL Server one, with the port held in the
 /// MySQL extra settings.
 /// </summary>
-public class ibahb : UserControl, ibagl, iomeg, ibagm
+public partial class ibahb : UserControl, ibagl, iomeg, ibagm
 {
     private bool diagnoseProviderSet;
     #pragma warning disable 0169, 0649

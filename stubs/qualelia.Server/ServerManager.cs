@@ -112,7 +112,8 @@ namespace qualelia.Server.Host
 			get { return 0; }
 		}
 
-		/// <summary>No dongle is found and no licence is valid; the build date is the stand-in's own.</summary>
+		/// <summary>No dongle is found and no licence is valid: every option of the (empty) licence is 0, as many
+		/// as the client reads (the data store dialog reads up to option 159); the build date is the stand-in's own.</summary>
 		public LicenseInfo GetLicenseInfo()
 		{
 			DateTime built = File.GetLastWriteTimeUtc(Assembly.GetExecutingAssembly().Location);
@@ -124,8 +125,8 @@ namespace qualelia.Server.Host
 				Customer = "",
 				SerialNr = "",
 				DongleType = "",
-				Options = new byte[0],
-				DemoOptions = new byte[0],
+				Options = new byte[256],
+				DemoOptions = new byte[256],
 				ActiveClients = m_state.Sessions.Length,
 				EupBuildDays = (int)(built - new DateTime(2016, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalDays,
 				EupDays = -1,

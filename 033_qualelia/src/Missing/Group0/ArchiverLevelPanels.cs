@@ -22,23 +22,6 @@ namespace cytaRio.Client.Controls.ArchiverConfig
         void ToggleActiveIfUnlocked();
     }
 
-    /// <summary>What the archive level page hands its panels: the I/O configuration, the level and its file settings.</summary>
-    public class LevelConfigData
-    {
-        public LevelConfigData(CIoConfig cfg, ArchiverLevelConfiguration level, ArchiverFileConfiguration file)
-        {
-            Cfg = cfg;
-            Level = level;
-            File = file;
-        }
-
-        public CIoConfig Cfg { get; }
-
-        public ArchiverLevelConfiguration Level { get; }
-
-        public ArchiverFileConfiguration File { get; }
-    }
-
     /// <summary>
     /// The client side of the connection to the acquisition server: the server's manager as the
     /// client got it on connecting. Panels reach the server's file system through it.

@@ -73,20 +73,6 @@ namespace cytaRio.qualelia.PdaServer
         void OnColorChanged(string name, int index, object[] data);
     }
 
-    /// <summary>What the data base level page hands DBTimeLevelCtrl: the level and the archiver configuration holding it.</summary>
-    public class DBLevelsControlValue
-    {
-        public DBLevelsControlValue(DBLevelConfiguration levelConfig, ArchiverConfiguration levelConfigs)
-        {
-            LevelConfig = levelConfig;
-            LevelConfigs = levelConfigs;
-        }
-
-        public DBLevelConfiguration LevelConfig { get; }
-
-        public ArchiverConfiguration LevelConfigs { get; }
-    }
-
     /// <summary>
     /// Combo box with an image before each entry (ImageComboBox). ItemHeight -1 (the designer's
     /// value) means: as high as the images or the text, whichever is higher.
@@ -356,34 +342,6 @@ namespace cytaRio.qualelia.PdaServer
                 Log.DebugFormat("Failed to test connection: {0}", ex);
                 MessageBox.Show(this, ex.Message, ClientResources.textDbHools, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
-        }
-    }
-
-    /// <summary>Microsoft SQL Server level: the authentication type besides the common fields.</summary>
-    public class DBSqlConfigCtrl : DbServerConfigCtrl
-    {
-        private readonly ComboBox authBox = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Dock = DockStyle.Top };
-
-        public DBSqlConfigCtrl()
-            : base("Microsoft SQL Server")
-        {
-            authBox.Items.AddRange(Enum.GetNames(typeof(MsSqlServerAuthenticationType)));
-            Controls.Add(authBox);
-            authBox.BringToFront();
-            Height += authBox.Height;
-        }
-
-        protected override void EditExtra(IDbSpecificConfiguration extra)
-        {
-            DbMsSqlServerConfiguration sql = extra as DbMsSqlServerConfiguration;
-            authBox.SelectedIndex = sql != null ? (int)sql.AuthenticationType : -1;
-        }
-
-        protected override void StoreExtra(IDbSpecificConfiguration extra)
-        {
-            DbMsSqlServerConfiguration sql = extra as DbMsSqlServerConfiguration;
-            if (sql != null && authBox.SelectedIndex >= 0)
-                sql.AuthenticationType = (MsSqlServerAuthenticationType)authBox.SelectedIndex;
         }
     }
 

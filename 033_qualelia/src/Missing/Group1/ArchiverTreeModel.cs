@@ -7,7 +7,7 @@ using qualelia.Server.Archiver;
 /// configuration and the one level, file set, trigger side, location or topic the node stands for.
 /// The tree builds a new one on every refresh; the panels read the parts that apply to them.
 /// </summary>
-public class ibagr
+public partial class ibagr
 {
     /// <summary>I/O configuration the signals are picked from.</summary>
     public CIoConfig amk;

@@ -31,8 +31,8 @@ internal class ibaq : Form, IValidateCallback
     }
 
     /// <summary>
-    /// Sends the configuration to the server's archiver. The server may hand back the configuration it
-    /// accepted. The reported messages are shown when the server refused it or reported errors or warnings.
+    /// Sends the configuration to the server's archiver. The server hands back the configuration it
+    /// holds. The reported messages are shown when the server refused it or reported errors or warnings.
     /// </summary>
     public bool ibaa(ref ArchiverConfiguration config)
     {
@@ -40,7 +40,13 @@ internal class ibaq : Form, IValidateCallback
         try
         {
             using (new qualelia.Utility.WaitCursor())
-                accepted = server.Archiver.SetNewArchiverConfiguration(ref config, this);
+            {
+                // the configuration travels as compressed XML (it is no serializable object); the server
+                // hands back the one it holds
+                CompressedXml compressed = config.Compress();
+                accepted = ((IArchiverCompressedXml)server.Archiver).SetNewArchiverConfigCompressed(ref compressed, this);
+                config = ArchiverConfiguration.Uncompress(compressed);
+            }
         }
         catch (Exception ex)
         {

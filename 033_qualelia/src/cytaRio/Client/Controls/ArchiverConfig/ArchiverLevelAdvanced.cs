@@ -14,7 +14,7 @@ namespace cytaRio.Client.Controls.ArchiverConfig
 	/// Panel that picks the Boolean signal used to pause recording for one archive level; the
 	/// unassigned entry means no pause signal.
 	/// </summary>
-	public class ArchiverLevelAdvanced : UserControl, IArchiverLevelControl
+	public partial class ArchiverLevelAdvanced : UserControl, IArchiverLevelControl
 	{
 		private TreeHelper signalTree;
 		private CIoConfig ioConfig = null;

@@ -16,7 +16,7 @@ namespace cytaRio.Client.Controls.ArchiverConfig
 	/// Panel for one level's automatic disk cleanup; it also shows free and total space of the base
 	/// directory, read on a pool thread.
 	/// </summary>
-	public class ArchiverLevelCleanup : UserControl, IArchiverLevelControl
+	public partial class ArchiverLevelCleanup : UserControl, IArchiverLevelControl
 	{
 		private Label lbFree;
 		private TextBox tbFreespace;

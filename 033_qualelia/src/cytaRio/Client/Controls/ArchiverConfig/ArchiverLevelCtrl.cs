@@ -16,7 +16,7 @@ namespace cytaRio.Client.Controls.ArchiverConfig
 	/// General settings of one archive level: name, activation, lock, flushing, password and file
 	/// access options.
 	/// </summary>
-	internal class ArchiverLevelCtrl : UserControl, IArchiverLevelControl, IArchiverLevelControlChange
+	internal partial class ArchiverLevelCtrl : UserControl, IArchiverLevelControl, IArchiverLevelControlChange
 	{
 		private IContainer components;
 		private System.Windows.Forms.CheckBox ckActive;

@@ -1,0 +1,71 @@
+// The data store dialog (ibagn.ShowPanel) hands each page the tree node's data (ibagr) through its panel
+// interface ibagl/iomeg: the level pages name that data and interface otherwise. LevelConfigData (the
+// file level's I/O configuration, level and file settings) and DBLevelsControlValue (a data base level
+// and the configuration holding it) are ibagr; the pages' LevelChanged/SetControlValue, LevelGui2Config/
+// GetControlValue and EnableControls/ControlEditLockState are iomax, iomay and ibaby.
+global using LevelConfigData = ibagr;
+global using DBLevelsControlValue = ibagr;
+// The data base level page's editors of the SQL Server and MySQL connection are the pages ibaha and ibahb
+// (their designer names them DBSqlConfigCtrl and DBMySqlConfigCtrl): SetControlValue hands them the level.
+global using DBSqlConfigCtrl = ibaha;
+global using DBMySqlConfigCtrl = ibahb;
+
+using qualelia.IoConfiguration;
+using qualelia.Server.Archiver;
+
+public partial class ibagr
+{
+    public CIoConfig Cfg => amk;
+    public ArchiverLevelConfiguration Level => ibac;
+    public ArchiverFileConfiguration File => ibad;
+    public DBLevelConfiguration LevelConfig => ibah;
+    public ArchiverConfiguration LevelConfigs => ibab;
+}
+
+partial class ibaha : cytaRio.qualelia.PdaServer.IPSEdit
+{
+    public void SetControlValue(object o) => iomax(o);
+    public void GetControlValue() => iomay();
+    public void ControlEditLockState() => ibaby();
+}
+
+partial class ibahb : cytaRio.qualelia.PdaServer.IPSEdit
+{
+    public void SetControlValue(object o) => iomax(o);
+    public void GetControlValue() => iomay();
+    public void ControlEditLockState() => ibaby();
+}
+
+namespace cytaRio.Client.Controls.ArchiverConfig
+{
+    partial class ArchiverLevelCtrl : ibagl
+    {
+        void iomeg.iomax(object data) => LevelChanged(data);
+        void iomeg.iomay() => LevelGui2Config();
+        void ibagl.ibaby() => EnableControls();
+    }
+
+    partial class ArchiverLevelAdvanced : ibagl
+    {
+        void iomeg.iomax(object data) => LevelChanged(data);
+        void iomeg.iomay() => LevelGui2Config();
+        void ibagl.ibaby() => EnableControls();
+    }
+
+    partial class ArchiverLevelCleanup : ibagl
+    {
+        void iomeg.iomax(object data) => LevelChanged(data);
+        void iomeg.iomay() => LevelGui2Config();
+        void ibagl.ibaby() => EnableControls();
+    }
+}
+
+namespace cytaRio.qualelia.PdaServer
+{
+    partial class DBTimeLevelCtrl : ibagl
+    {
+        void iomeg.iomax(object data) => SetControlValue(data);
+        void iomeg.iomay() => GetControlValue();
+        void ibagl.ibaby() => ControlEditLockState();
+    }
+}

@@ -1,0 +1,93 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using qualelia;
+using qualelia.Client;
+using qualelia.Server.Archiver;
+using Xunit;
+
+public class ArchiverDataStoreDialogTests
+{
+    const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+
+    static object Call(object target, string name, params object[] args)
+        => target.GetType().GetMethod(name, Any).Invoke(target, args);
+
+    static T Field<T>(object target, string name)
+        => (T)target.GetType().GetField(name, Any).GetValue(target);
+
+    // The data store dialog (the client's data store menu) on the stand-in server: a file level and a data
+    // base level are added as its "add data store" choices do; on the data base level's page the level is
+    // renamed and set to MySQL, whose connection editor reaches MariaDB through the server (its data base
+    // list); Apply hands the configuration to the server, which checks the data base and keeps it.
+    [Fact]
+    public void TwoLevelsAreEditedAndAppliedToTheServer()
+    {
+        // the data base level types' settings, as the client's start provides them (ibabz)
+        DBLevelConfiguration.ProvideDbLevelConfigurationService(new qualelia.DBCloud.DbConfigurationService());
+        // the stand-in starts from an empty configuration (it keeps the applied one beside itself)
+        File.Delete(Path.Combine(Path.GetDirectoryName(typeof(StandInServer).Assembly.Location), "qualelia.Server.Archiver.xml"));
+        using (Process host = StandInServer.Start(out int port))
+        {
+            var server = new ibaau(new ServerInfo("127.0.0.1", port), new ibagg(), 0);
+            var other = new ibaau(new ServerInfo("127.0.0.1", port));
+            string fileLevel;
+            try
+            {
+                Assert.True(server.Connect(true));
+                using (var dialog = new ibagn(server, null))
+                {
+                    Assert.False(dialog.ibab);
+                    fileLevel = (string)Call(dialog, "AddStandardLevel");
+                    string dbLevel = (string)Call(dialog, "AddDbTimeLevel");
+                    Call(dialog, "BuildTree");
+                    var tree = Field<Crownwood.DotNetMagic.Controls.TreeControl>(dialog, "tree");
+                    tree.SelectedNode = tree.Nodes.Cast<Crownwood.DotNetMagic.Controls.Node>().First(n => n.Text == dbLevel);
+                    var page = Field<Panel>(dialog, "pnlContainer").Controls[0];
+                    Assert.IsType<cytaRio.qualelia.PdaServer.DBTimeLevelCtrl>(page);
+                    Field<TextBox>(page, "tbDataStoreName").Text = "Line 1 data base";
+
+                    // MariaDB as .ci/databases starts it: the MySQL editor's connection fields, and the
+                    // data base list it asks the server for when its list opens
+                    var types = Field<ComboBox>(page, "cbDbTypes");
+                    types.SelectedIndex = Array.IndexOf(ServerUtilities.DatabaseTypes, DBType.MySql);
+                    var editor = Assert.IsType<ibahb>(Field<Panel>(page, "pnlDbConfig").Controls[0]);
+                    var connection = Field<iomdb>(editor, "connectionCtrl");
+                    connection.ServerAddress = "127.0.0.1";
+                    connection.Port = 3306;
+                    connection.UserName = "dbcloud_test";
+                    connection.Password = "dbcloud_pw";
+                    connection.DatabaseName = "dbcloud_test";
+                    Call(connection, "cbDbName_DropDown", connection, EventArgs.Empty);
+                    Assert.Contains("dbcloud_test", Field<ComboBox>(connection, "cbDbName").Items.Cast<string>());
+
+                    // the stand-in answers Apply with its messages: the dialog listing them is closed
+                    var closer = new Timer { Interval = 100 };
+                    closer.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f is ibaq).ToList()) f.Close(); };
+                    closer.Start();
+                    Call(dialog, "ApplyConfiguration", false);
+                    closer.Dispose();
+                    dialog.Close();
+                }
+
+                Assert.True(other.Connect(true));
+                var stored = ArchiverConfiguration.Uncompress(((IArchiverCompressedXml)other.Archiver).GetArchiverConfigXmlCompressed());
+                DBLevelConfiguration db = stored.DBLevels.Single(l => l.Name == "Line 1 data base");
+                Assert.Equal(DBType.MySql, db.DbType);
+                Assert.Equal("127.0.0.1", db.DbAddress);
+                Assert.Equal("dbcloud_pw", db.DbPassword);
+                Assert.Contains(stored.Levels, l => l.Name == fileLevel);
+            }
+            finally
+            {
+                other.Disconnect();
+                server.Disconnect();
+                if (!host.HasExited)
+                    host.Kill();
+            }
+        }
+    }
+}
