@@ -183,8 +183,12 @@ namespace qualelia.Client
 		private Dictionary<ToolStripItem, string> ToolbarTooltips = new Dictionary<ToolStripItem, string>();
 		private List<ToolStripMenuItem> combinedWindows = new List<ToolStripMenuItem>();
 		private List<ToolStripMenuItem> combinedWindowsMenus = new List<ToolStripMenuItem>();
-		private List<ToolStripMenuItem> lstVAitems, lstActiveXitems, lstLayoutItems, m_AddViewMenuItems, addViewMenuItems;
-		private List<ToolStripButton> lstVAbuttons, addViewToolbarItems;
+		private List<ToolStripMenuItem> lstVAitems, lstActiveXitems, lstLayoutItems;
+		private List<ToolStripButton> lstVAbuttons;
+		// the add-view entries and buttons that CreateViewItems makes, under the names the rights and language code use
+		private List<ToolStripMenuItem> m_AddViewMenuItems { get { return lstVAitems; } }
+		private List<ToolStripMenuItem> addViewMenuItems { get { return lstVAitems; } }
+		private List<ToolStripButton> addViewToolbarItems { get { return lstVAbuttons; } }
 		private UserImageList m_UserIcons = new UserImageList(), m_imageList;
 		private ImageList m_ImageViewer;
 		private Timer m_consoleInfoTimer;
