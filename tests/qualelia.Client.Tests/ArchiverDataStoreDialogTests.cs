@@ -19,12 +19,11 @@ public class ArchiverDataStoreDialogTests
     static T Field<T>(object target, string name)
         => (T)target.GetType().GetField(name, Any).GetValue(target);
 
-    // The data store dialog (the client's data store menu) on the stand-in server: a file level and a data
-    // base level are added as its "add data store" choices do; on the data base level's page the level is
-    // renamed and set to MySQL, whose connection editor reaches MariaDB through the server (its data base
-    // list); Apply hands the configuration to the server, which checks the data base and keeps it.
-    [Fact]
-    public void TwoLevelsAreEditedAndAppliedToTheServer()
+    /// <summary>
+    /// The data store dialog of a client connected to a new stand-in server, as the client's data store menu
+    /// makes it; body gets the dialog and a second client's view of the server's stored configuration.
+    /// </summary>
+    static void OnDialog(Action<ibagn, Func<ArchiverConfiguration>> body)
     {
         // the data base level types' settings, as the client's start provides them (ibabz)
         DBLevelConfiguration.ProvideDbLevelConfigurationService(new qualelia.DBCloud.DbConfigurationService());
@@ -34,52 +33,15 @@ public class ArchiverDataStoreDialogTests
         {
             var server = new ibaau(new ServerInfo("127.0.0.1", port), new ibagg(), 0);
             var other = new ibaau(new ServerInfo("127.0.0.1", port));
-            string fileLevel;
             try
             {
                 Assert.True(server.Connect(true));
+                Assert.True(other.Connect(true));
                 using (var dialog = new ibagn(server, null))
                 {
                     Assert.False(dialog.ibab);
-                    fileLevel = (string)Call(dialog, "AddStandardLevel");
-                    string dbLevel = (string)Call(dialog, "AddDbTimeLevel");
-                    Call(dialog, "BuildTree");
-                    var tree = Field<Crownwood.DotNetMagic.Controls.TreeControl>(dialog, "tree");
-                    tree.SelectedNode = tree.Nodes.Cast<Crownwood.DotNetMagic.Controls.Node>().First(n => n.Text == dbLevel);
-                    var page = Field<Panel>(dialog, "pnlContainer").Controls[0];
-                    Assert.IsType<cytaRio.qualelia.PdaServer.DBTimeLevelCtrl>(page);
-                    Field<TextBox>(page, "tbDataStoreName").Text = "Line 1 data base";
-
-                    // MariaDB as .ci/databases starts it: the MySQL editor's connection fields, and the
-                    // data base list it asks the server for when its list opens
-                    var types = Field<ComboBox>(page, "cbDbTypes");
-                    types.SelectedIndex = Array.IndexOf(ServerUtilities.DatabaseTypes, DBType.MySql);
-                    var editor = Assert.IsType<ibahb>(Field<Panel>(page, "pnlDbConfig").Controls[0]);
-                    var connection = Field<iomdb>(editor, "connectionCtrl");
-                    connection.ServerAddress = "127.0.0.1";
-                    connection.Port = 3306;
-                    connection.UserName = "dbcloud_test";
-                    connection.Password = "dbcloud_pw";
-                    connection.DatabaseName = "dbcloud_test";
-                    Call(connection, "cbDbName_DropDown", connection, EventArgs.Empty);
-                    Assert.Contains("dbcloud_test", Field<ComboBox>(connection, "cbDbName").Items.Cast<string>());
-
-                    // the stand-in answers Apply with its messages: the dialog listing them is closed
-                    var closer = new Timer { Interval = 100 };
-                    closer.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f is ibaq).ToList()) f.Close(); };
-                    closer.Start();
-                    Call(dialog, "ApplyConfiguration", false);
-                    closer.Dispose();
-                    dialog.Close();
+                    body(dialog, () => ArchiverConfiguration.Uncompress(((IArchiverCompressedXml)other.Archiver).GetArchiverConfigXmlCompressed()));
                 }
-
-                Assert.True(other.Connect(true));
-                var stored = ArchiverConfiguration.Uncompress(((IArchiverCompressedXml)other.Archiver).GetArchiverConfigXmlCompressed());
-                DBLevelConfiguration db = stored.DBLevels.Single(l => l.Name == "Line 1 data base");
-                Assert.Equal(DBType.MySql, db.DbType);
-                Assert.Equal("127.0.0.1", db.DbAddress);
-                Assert.Equal("dbcloud_pw", db.DbPassword);
-                Assert.Contains(stored.Levels, l => l.Name == fileLevel);
             }
             finally
             {
@@ -89,5 +51,83 @@ public class ArchiverDataStoreDialogTests
                     host.Kill();
             }
         }
+    }
+
+    /// <summary>Adds a level as the dialog's "add data store" choice does and selects its node: its page opens.</summary>
+    static Control AddAndOpen(ibagn dialog, string add)
+    {
+        string name = (string)Call(dialog, add);
+        Call(dialog, "BuildTree");
+        var tree = Field<Crownwood.DotNetMagic.Controls.TreeControl>(dialog, "tree");
+        tree.SelectedNode = tree.Nodes.Cast<Crownwood.DotNetMagic.Controls.Node>().First(n => n.Text == name);
+        return Field<Panel>(dialog, "pnlContainer").Controls[0];
+    }
+
+    // The data store dialog (the client's data store menu) on the stand-in server: a file level and a data
+    // base level are added as its "add data store" choices do; on the data base level's page the level is
+    // renamed and set to MySQL, whose connection editor reaches MariaDB through the server (its data base
+    // list); Apply hands the configuration to the server, which checks the data base and keeps it.
+    [Fact]
+    public void TwoLevelsAreEditedAndAppliedToTheServer()
+    {
+        OnDialog((dialog, stored) =>
+        {
+            var fileLevel = Assert.IsType<cytaRio.Client.Controls.ArchiverConfig.ArchiverLevelCtrl>(AddAndOpen(dialog, "AddStandardLevel"));
+            string fileLevelName = Field<TextBox>(fileLevel, "tbRecorderName").Text;
+            var page = Assert.IsType<cytaRio.qualelia.PdaServer.DBTimeLevelCtrl>(AddAndOpen(dialog, "AddDbTimeLevel"));
+            Field<TextBox>(page, "tbDataStoreName").Text = "Line 1 data base";
+
+            // MariaDB as .ci/databases starts it: the MySQL editor's connection fields, and the data base
+            // list it asks the server for when its list opens
+            Field<ComboBox>(page, "cbDbTypes").SelectedIndex = Array.IndexOf(ServerUtilities.DatabaseTypes, DBType.MySql);
+            var editor = Assert.IsType<ibahb>(Field<Panel>(page, "pnlDbConfig").Controls[0]);
+            var connection = Field<iomdb>(editor, "connectionCtrl");
+            connection.ServerAddress = "127.0.0.1";
+            connection.Port = 3306;
+            connection.UserName = "dbcloud_test";
+            connection.Password = "dbcloud_pw";
+            connection.DatabaseName = "dbcloud_test";
+            Call(connection, "cbDbName_DropDown", connection, EventArgs.Empty);
+            Assert.Contains("dbcloud_test", Field<ComboBox>(connection, "cbDbName").Items.Cast<string>());
+
+            // the stand-in answers Apply with its messages: the window listing them is closed
+            using (var closer = new Timer { Interval = 100 })
+            {
+                closer.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f is ibaq).ToList()) f.Close(); };
+                closer.Start();
+                Call(dialog, "ApplyConfiguration", false);
+            }
+
+            ArchiverConfiguration held = stored();
+            DBLevelConfiguration db = held.DBLevels.Single(l => l.Name == "Line 1 data base");
+            Assert.Equal(DBType.MySql, db.DbType);
+            Assert.Equal("127.0.0.1", db.DbAddress);
+            Assert.Equal("dbcloud_pw", db.DbPassword);
+            Assert.Equal(3306, ((DbMysqlConfiguration)db.DbExtra).Port);
+            Assert.Contains(held.Levels, l => l.Name == fileLevelName);
+        });
+    }
+
+    // The file level's and the MQTT level's pages as the dialog opens them: a file level without flushing
+    // keeps its flush interval negated; the MQTT client id is stored with letters and digits only.
+    [Fact]
+    public void FileAndMqttLevelPagesStoreTheirEdits()
+    {
+        OnDialog((dialog, stored) =>
+        {
+            var filePage = Assert.IsType<cytaRio.Client.Controls.ArchiverConfig.ArchiverLevelCtrl>(AddAndOpen(dialog, "AddStandardLevel"));
+            ArchiverLevelConfiguration level = Field<ArchiverLevelConfiguration>(filePage, "curLevel");
+            Field<NumericUpDown>(filePage, "spFlush").Value = 30;
+            Field<CheckBox>(filePage, "ckFlush").Checked = false;
+
+            var mqttPage = Assert.IsType<cytaRio.Configuration.Controls.Devices.MqttTimeLevelCtrl>(AddAndOpen(dialog, "AddMqttLevel"));
+            Assert.Equal(-30, level.FlushInterval);
+            MqttLevelConfiguration mqtt = Field<MqttLevelConfiguration>(mqttPage, "cfg");
+            Field<TextBox>(mqttPage, "tbIPAddress").Text = "127.0.0.1";
+            Field<TextBox>(mqttPage, "tbClientId").Text = "line-1/recorder #2";
+            dialog.ApplyActivePanel();
+            Assert.Equal("127.0.0.1", mqtt.Settings.BrokerIpAddress);
+            Assert.Equal("line1recorder2", mqtt.Settings.ClientId);
+        });
     }
 }

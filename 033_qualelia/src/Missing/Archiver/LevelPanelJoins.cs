@@ -5,6 +5,7 @@
 // GetControlValue and EnableControls/ControlEditLockState are iomax, iomay and ibaby.
 global using LevelConfigData = ibagr;
 global using DBLevelsControlValue = ibagr;
+global using TimeLevelsCtrlInitArguments = ibagr;   // the MQTT level page: tl (its level), cfg
 // The data base level page's editors of the SQL Server and MySQL connection are the pages ibaha and ibahb
 // (their designer names them DBSqlConfigCtrl and DBMySqlConfigCtrl): SetControlValue hands them the level.
 global using DBSqlConfigCtrl = ibaha;
@@ -20,6 +21,8 @@ public partial class ibagr
     public ArchiverFileConfiguration File => ibad;
     public DBLevelConfiguration LevelConfig => ibah;
     public ArchiverConfiguration LevelConfigs => ibab;
+    public object tl => ibal;
+    public ArchiverConfiguration cfg => ibab;
 }
 
 partial class ibaha : cytaRio.qualelia.PdaServer.IPSEdit
@@ -57,6 +60,26 @@ namespace cytaRio.Client.Controls.ArchiverConfig
         void iomeg.iomax(object data) => LevelChanged(data);
         void iomeg.iomay() => LevelGui2Config();
         void ibagl.ibaby() => EnableControls();
+    }
+}
+
+namespace cytaRio.Configuration.Controls.Devices
+{
+    partial class MqttTimeLevelCtrl : ibagl
+    {
+        void iomeg.iomax(object data) => SetData(data);
+        void iomeg.iomay() => StoreData();
+        void ibagl.ibaby() => Reset();
+    }
+}
+
+namespace qualelia.Client
+{
+    partial class MindSphereLevelCtrl : ibagl
+    {
+        void iomeg.iomax(object data) => LoadData(new DbLevelNodeData(((ibagr)data).ibab, ((ibagr)data).ibai));
+        void iomeg.iomay() => SaveData();
+        void ibagl.ibaby() => UpdateLockState();
     }
 }
 

@@ -49,19 +49,6 @@ namespace cytaRio.Configuration.Controls.Devices
         void UnCheckLocked();
     }
 
-    /// <summary>What the data store tree hands a time level panel: the level (tl) and the archiver configuration holding it (cfg).</summary>
-    public class TimeLevelsCtrlInitArguments
-    {
-        public readonly object tl;
-        public readonly ArchiverConfiguration cfg;
-
-        public TimeLevelsCtrlInitArguments(object tl, ArchiverConfiguration cfg)
-        {
-            this.tl = tl;
-            this.cfg = cfg;
-        }
-    }
-
     /// <summary>
     /// The certificate box of a login (qualelia.Client.CertificateComboBox of the I/O manager) in the
     /// names the server settings panels use: ReplaceControl puts it in the designer's combo box

@@ -9,7 +9,7 @@ using System.ComponentModel;
 using Newtonsoft.Json.Linq;
 namespace qualelia.Client
 {
-	public class MindSphereLevelCtrl : UserControl, IDbLevelView, IConfigurationCtrl, IDiagnoseInfoCtrl, ILockableLevelCtrl
+	public partial class MindSphereLevelCtrl : UserControl, IDbLevelView, IConfigurationCtrl, IDiagnoseInfoCtrl, ILockableLevelCtrl
 	{
 		public MindSphereLevelCtrl()
 		{

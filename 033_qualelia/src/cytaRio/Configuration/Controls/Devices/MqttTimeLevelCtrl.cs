@@ -26,7 +26,7 @@ namespace cytaRio.Configuration.Controls.Devices
 	/// StoreData writes them back, and Reset enables or disables the controls from the Locked
 	/// state.
 	/// </summary>
-	public class MqttTimeLevelCtrl : UserControl, ITimeLevelControl, IQualeliaConfigurationControl, ILockableControl
+	public partial class MqttTimeLevelCtrl : UserControl, ITimeLevelControl, IQualeliaConfigurationControl, ILockableControl
     {
 		private MqttLevelConfiguration cfg;
 		private PasswordEdit xTbPassword;
