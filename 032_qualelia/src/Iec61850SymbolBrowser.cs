@@ -15,6 +15,8 @@ using qualelia;
 using qualelia.IoConfiguration;
 using qualelia.Client.IoManager;
 using qualelia.Utility;
+using qualelia.Client;
+using qualelia.IO.CC.SharedGui.Iec61850;
 using System.Runtime.Remoting;
 using TabControl = Crownwood.DotNetMagic.Controls.TabControl;
 using TabPage = Crownwood.DotNetMagic.Controls.TabPage;
