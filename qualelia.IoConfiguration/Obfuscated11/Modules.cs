@@ -54,12 +54,29 @@ public class iocach : iocalv
     public string iocnj { get; set; } = "localhost";
     public int iocnk { get; set; }
     public iocaci iocnl { get; set; } = new iocaci();
+
+    /// <summary>The capture server's host and port and what it records, as the properties panel names them.</summary>
+    public string HostToConnectto { get { return iocnj; } set { iocnj = value; } }
+    public int HostPort { get { return iocnk; } set { iocnk = value; } }
+    public iocaci CaptureParameters { get { return iocnl; } }
 }
 
-/// <summary>The preview of a capture module: the screen region it shows.</summary>
+/// <summary>
+/// What a capture module records: the screen region (empty: the whole screen) of monitor MonitorIndex
+/// (0-based), in capture Mode at Fps frames per second, into files of FileTime length in FilePath
+/// (written with FileUserName/FilePassword), at most Quota bytes.
+/// </summary>
 public class iocaci
 {
     public System.Drawing.Rectangle ScreenRegion { get; set; }
+    public string FilePath { get; set; } = "";
+    public string FileUserName { get; set; } = "";
+    public string FilePassword { get; set; } = "";
+    public long Quota { get; set; } = 10L * 1024 * 1024 * 1024;
+    public System.TimeSpan FileTime { get; set; } = System.TimeSpan.FromMinutes(10);
+    public qualelia.Capture.CaptureMode Mode { get; set; }
+    public int Fps { get; set; } = 5;
+    public int MonitorIndex { get; set; }
 }
 
 /// <summary>An Inspectra (Orbit) module; iocl resets its diagnostics.</summary>
@@ -110,5 +127,16 @@ namespace qualelia
         public bool iocg { get; set; }
         public bool ioch { get; set; }
         public bool ioci { get; set; }
+    }
+}
+
+namespace qualelia.Capture
+{
+    /// <summary>How a capture server takes the screen: through the capture driver, DirectX or GDI.</summary>
+    public enum CaptureMode
+    {
+        QualeliaDriver,
+        DirectX,
+        Gdi
     }
 }
