@@ -27,7 +27,7 @@ namespace qualelia.Client
 		/// <summary>The HD server reader.</summary>
 		private IHdReader ha { get { return m_client; } }
 		/// <summary>Services the views ask this client for.</summary>
-		private ClientViewHost hk;
+		private ClientViewHost hk { get { return m_serviceHost; } }
 
 		/// <summary>The server connection of the readable pieces (the same as ibaa).</summary>
 		internal PdaClient ClientInstance { get { return ibaa; } }
@@ -153,6 +153,9 @@ namespace qualelia.Client
 
 		#region Readable pieces: user, status bar, menus
 
+		/// <summary>Keeps backups of the layout files the client and its views save.</summary>
+		internal readonly LayoutFileBackupSaving LayoutBackupSaving = new LayoutFileBackupSaving();
+
 		private ibagg userInfo { get { return gy; } }
 		private ibagg userRights { get { return gy; } }
 		private HelpProvider m_helpProvider;
@@ -169,7 +172,9 @@ namespace qualelia.Client
 		}
 		private Timer autoActionTimer;
 		private int autoCloseSeconds, pdaDisconnectSeconds, hdDisconnectSeconds;
-		private bool autoClosePending, pdaDisconnectPending, hdDisconnectPending, closedByAutoAction;
+		private bool autoClosePending, pdaDisconnectPending, hdDisconnectPending;
+		/// <summary>The idle timer closed the client: the closing code reads it as m_isClosingDueToInactivity.</summary>
+		private bool closedByAutoAction { get { return m_isClosingDueToInactivity; } set { m_isClosingDueToInactivity = value; } }
 		private bool connectDialog_open_, processingActiveXKeys, switchingToPreviousLayout;
 		private bool m_bSkipSaveLayoutQuestion, m_bKeepLayout, m_bForceUpgradeError, m_bViewChange;
 		private bool m_bAllowOpenLayout = true, m_bAllowSaveLayout = true;

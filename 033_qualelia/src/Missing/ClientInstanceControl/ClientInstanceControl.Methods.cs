@@ -473,7 +473,7 @@ namespace qualelia.Client
 			get
 			{
 				if (m_pdaApp == null)
-					m_pdaApp = new PdaClientApplication(new global::LayoutFileBackupStorage(ibaa as ILayoutFileBackupSaving));
+					m_pdaApp = new PdaClientApplication(new global::LayoutFileBackupStorage(LayoutBackupSaving));
 				return m_pdaApp;
 			}
 		}
@@ -593,7 +593,7 @@ namespace qualelia.Client
 		{
 			if (!resetSettings)
 				m_config.WriteCfg();
-			System.Diagnostics.Process.Start(Application.ExecutablePath);
+			ibabz.ibaa(false);
 			CloseParentForm();
 		}
 
@@ -838,10 +838,13 @@ namespace qualelia.Client
 		/// <summary>Closes the client; restart: a new instance is started first (e.g. for another language).</summary>
 		private void CloseClient(bool restart)
 		{
+			// the language menu restarts without this start's /lang:, so the language just chosen holds
 			if (restart)
-				RestartClient(false);
-			else
-				CloseParentForm();
+			{
+				m_config.WriteCfg();
+				ibabz.ibaa(true);
+			}
+			CloseParentForm();
 		}
 
 		private void CloseApplication()

@@ -25,8 +25,7 @@ namespace qualelia.Client
 		/// <summary>Tools → User strings: edits the user strings the views show.</summary>
 		private void OnShowDictionaryMenuClicked(object sender, EventArgs e)
 		{
-			using (UserStringDictionaryEditor editor = new UserStringDictionaryEditor())
-				editor.ShowDialog(this);
+			ibahd(sender, e);
 		}
 
 		/// <summary>

@@ -531,6 +531,8 @@ namespace qualelia.Client
 			UserInfoProvider provider = m_Services.GetService(typeof(qualelia.Client.View.IUserInfoProvider)) as UserInfoProvider;
 			provider.OnUserInfoChanged();
 			UpdateUserStatus(userInfo.PdaUser, userInfo.PdaLoggedIn, userInfo.HdLoggedIn);
+			// the user's inactivity times (minutes) start or stop the idle timer
+			ConfigureStoresAutoCloseKill(gy.PdaUser.InactivityTimeout, gy.PdaUser.DisconnectInactivityTimeout, gy.HdUser.DisconnectInactivityTimeout);
 		}
 
 		private void UpdateTitle(string projectName)

@@ -565,18 +565,18 @@ namespace qualelia.Client
 
 		private void PageSetup_Click(object sender, EventArgs e)
 		{
-			ClientInstanceControlPrint.Instance.PageSetup(this);
+			global::qualelia.Client.ibacg.instance.ShowSettingsDialog(this);
 		}
 
 		private void Print_Click(object sender, EventArgs e)
 		{
-            ClientInstanceControlPrint.Instance.Print(m_docManager, m_ClientInfoControl.tabupdate.m_Tab, false);
+            global::qualelia.Client.ibacg.instance.Print(m_docManager, m_ClientInfoControl.tabupdate.m_Tab, false);
 		}
         #endregion
 
         public void Print(string title, bool showSettings)
         {
-            ClientInstanceControlPrint.Instance.Print(m_docManager, title, showSettings);
+            global::qualelia.Client.ibacg.instance.Print(m_docManager, title, showSettings);
         }
 
 

@@ -41,11 +41,11 @@ namespace qualelia.Client
             services.Add(typeof(IChannelDataWriter).ToString(), new ibafa(clientInstance));
             // The entry may hold null; GetService then returns null for IHdReader just as if it
             // were not registered.
-            services.Add(typeof(IHdReader).ToString(), clientInstance.ibaa as IHdReader); // NOTE: can be null if the HDServer is not present.
+            services.Add(typeof(IHdReader).ToString(), clientInstance.HdReader); // NOTE: can be null if the HDServer is not present.
             services.Add(typeof(IViewCommander).ToString(), new ibacu(clientInstance.ViewContainer));
             services.Add(typeof(IShortcutManager).ToString(), clientInstance.ibaa);
             services.Add(typeof(IInspectraInfoProvider).ToString(), new ibaey(clientInstance));
-            services.Add(typeof(ILayoutFileBackupSaving).ToString(), clientInstance.ibaa);
+            services.Add(typeof(ILayoutFileBackupSaving).ToString(), clientInstance.LayoutBackupSaving);
             services.Add(typeof(ILayoutFileBackupStorage).ToString(), new ibadg(clientInstance.ibaa));
             services.Add(typeof(IViewLayoutManager).ToString(), new ibacw(clientInstance));
             services.Add(typeof(IUserInfoProvider).ToString(), new ibacr(clientInstance));
