@@ -226,7 +226,13 @@ namespace qualelia.Client
 		private ToolStripComboBox m_cmbDisplayCombo = new ToolStripComboBox();
 		private ToolStripItem windowsMenuButton = new ToolStripButton();
 		private ToolStripMenuItem windowLayoutMenuItem = new ToolStripMenuItem(), windowsMenuItem = new ToolStripMenuItem();
-		private ToolStripMenuItem acqStart = new ToolStripMenuItem(), acqStop = new ToolStripMenuItem(), miStart = new ToolStripMenuItem(), miStop = new ToolStripMenuItem(), miDiagnostics = new ToolStripMenuItem(), miServerSettings = new ToolStripMenuItem();
+		// start and stop of the acquisition and the server's data storage settings: the designer's entries and buttons
+		private ToolStripItem acqStart { get { return startServerButton; } }
+		private ToolStripItem acqStop { get { return stopServerButton; } }
+		private ToolStripMenuItem miStart { get { return startServerMenu; } }
+		private ToolStripMenuItem miStop { get { return stopServerMenu; } }
+		private ToolStripMenuItem miServerSettings { get { return archiverMenu; } }
+		private ToolStripMenuItem miDiagnostics = new ToolStripMenuItem();
 		private ToolStripButton tbDiagnostics = new ToolStripButton();
 		private ToolStripMenuItem miIoManager { get { return ioManagerMenu; } }
 		private ToolStripButton tbIoManager { get { return ioManagerButton; } }
