@@ -163,6 +163,7 @@ namespace qualelia.IoConfiguration
         public int UpdateReadTime { get; set; }
         public int ActiveSignals { get; set; }
         public ulong SamplesRead { get; set; }
+        public qualelia.Driver.ConnectionState State { get; set; }
     }
 
     [Serializable]

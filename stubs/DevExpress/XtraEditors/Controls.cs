@@ -164,6 +164,7 @@ namespace DevExpress.XtraEditors.Controls
         public new ImageComboBoxItem this[int index] { get => (ImageComboBoxItem)List[index]; set => List[index] = value; }
         public override int Add(object item) => base.Add(item as ImageComboBoxItem ?? new ImageComboBoxItem(Convert.ToString(item), item));
         public void AddRange(ImageComboBoxItem[] items) => base.AddRange(items);
+        public int Add(string description, object value, int imageIndex) => Add(new ImageComboBoxItem(description, value, imageIndex));
         /// <summary>The item whose Value equals the given value, or null.</summary>
         public ImageComboBoxItem GetItem(object value)
         {
