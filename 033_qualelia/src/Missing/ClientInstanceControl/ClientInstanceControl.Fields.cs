@@ -21,7 +21,7 @@ namespace qualelia.Client
 		/// <summary>The acquisition server the archiver/trigger commands go to (null while not connected).</summary>
 		private ibaau hj { get { return ibaa; } }
 		/// <summary>The client configuration the obfuscated pieces read and write.</summary>
-		private ClientConfiguration gs;
+		private ClientConfiguration gs { get { return m_config; } }
 		/// <summary>The user context: server user and HD client user with their rights.</summary>
 		private ibagg gy = new ibagg();
 		/// <summary>The HD server reader.</summary>
