@@ -3,12 +3,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using qualelia.Client.IoManager;
 
-/// <summary>PQU page that a wiring editor tells about a new choice (iomb), so it shows the changed wiring.</summary>
-public interface iomew
-{
-    void iomb();
-}
-
 /// <summary>
 /// Editor provider of a PQU module page (set into iocauk.ioca while the page loads): the
 /// flicker wiring editor (iocaur) and the input editor (iocatu) of the page's properties, both
