@@ -150,6 +150,18 @@ public class iocbly
         return m_allLoaded;
     }
 
+    /// <summary>Reports an error of the address books (iocc shows it).</summary>
+    protected void AddError(string message)
+    {
+        iocc?.iopy(message);
+    }
+
+    /// <summary>Forgets the books read: their local copies are being replaced, or the server has none.</summary>
+    protected void CacnelSynchronize()
+    {
+        m_allLoaded = false;
+    }
+
     /// <summary>The address-book variables dragged in a data object, or null.</summary>
     public CXPAdvVar[] ioca(IDataObject data, bool xpact)
     {

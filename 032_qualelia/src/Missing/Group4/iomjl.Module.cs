@@ -19,3 +19,20 @@ public partial class iomjl
         this.ioml();
     }
 }
+
+// The names the X-Pact module page (iomtq) gives the page's parts: the module (m_config), the tab
+// control (xmcTab), the analog and digital pages and their grids.
+public partial class iomjl
+{
+    protected iocalv m_config => this.iomcz;
+
+    protected Crownwood.DotNetMagic.Controls.TabControl xmcTab => this.iomcv;
+
+    protected Crownwood.DotNetMagic.Controls.TabPage m_TabAnalog => this.iomdb;
+
+    protected Crownwood.DotNetMagic.Controls.TabPage m_TabDigital => this.iomdc;
+
+    protected z m_dgAnalog => this.iomdd;
+
+    protected z m_dgDigital => this.iomde;
+}
