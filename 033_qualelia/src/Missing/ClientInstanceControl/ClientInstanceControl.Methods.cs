@@ -77,6 +77,9 @@ namespace qualelia.Client
 				return;
 			m_session.LayoutModel = layoutModel;
 			ibaa = server.Server as ibaau;
+			// the control's handlers of the server's events (connect, start, stop, configuration, ...)
+			if (ibaa != null)
+				ClientStructure(ibaa, m_config.Session, false);
 			UpdateConnectionState();
 		}
 
@@ -87,7 +90,10 @@ namespace qualelia.Client
 			if (ReferenceEquals(m_session?.LayoutModel, layoutModel))
 				m_session.LayoutModel = null;
 			if (ReferenceEquals(ibaa, server.Server))
+			{
+				CTClientStructure(ibaa, m_config.Session);
 				ibaa = null;
+			}
 		}
 
 		/// <summary>After a reconnect of a shared ActiveX server the rights and locked layouts are taken again.</summary>
