@@ -93,7 +93,7 @@ internal class iomtf : WagoModuleControl, iocboe
             this.iombw = new LinkLabel();
             this.iomcv.SuspendLayout();
             this.iomcw.SuspendLayout();
-            this.iomcy.BeginInit();
+            ((ISupportInitialize)this.iomcy).BeginInit();
             this.iomdb.SuspendLayout();
             this.iomdc.SuspendLayout();
             this.avm.SuspendLayout();
@@ -137,7 +137,7 @@ internal class iomtf : WagoModuleControl, iocboe
             this.iomcv.ResumeLayout(false);
             this.iomcw.ResumeLayout(false);
             this.iomcw.PerformLayout();
-            this.iomcy.EndInit();
+            ((ISupportInitialize)this.iomcy).EndInit();
             this.iomdb.ResumeLayout(false);
             this.iomdc.ResumeLayout(false);
             this.avm.ResumeLayout(false);
@@ -157,7 +157,7 @@ internal class iomtf : WagoModuleControl, iocboe
                     if (networkConfiguration != null)
                     {
                         List<NetworkAdapter> list = new List<NetworkAdapter>();
-                        using (List<NetworkAdapter>.Enumerator enumerator = networkConfiguration.Adapters.GetEnumerator())
+                        using (IEnumerator<NetworkAdapter> enumerator = ((IEnumerable<NetworkAdapter>)networkConfiguration.Adapters).GetEnumerator())
                         {
                             while (enumerator.MoveNext())
                             {
