@@ -32,7 +32,7 @@ internal class ibaq : Form, IValidateCallback
 
     /// <summary>
     /// Sends the configuration to the server's archiver. The server hands back the configuration it
-    /// holds. The reported messages are shown when the server refused it or reported errors or warnings.
+    /// accepted. The reported messages are shown when the server refused it or reported errors or warnings.
     /// </summary>
     public bool ibaa(ref ArchiverConfiguration config)
     {
@@ -42,10 +42,12 @@ internal class ibaq : Form, IValidateCallback
             using (new qualelia.Utility.WaitCursor())
             {
                 // the configuration travels as compressed XML (it is no serializable object); the server
-                // hands back the one it holds
+                // hands back the one it holds, which replaces the edited one once accepted (a refused one
+                // stays as edited, to be corrected)
                 CompressedXml compressed = config.Compress();
                 accepted = ((IArchiverCompressedXml)server.Archiver).SetNewArchiverConfigCompressed(ref compressed, this);
-                config = ArchiverConfiguration.Uncompress(compressed);
+                if (accepted)
+                    config = ArchiverConfiguration.Uncompress(compressed);
             }
         }
         catch (Exception ex)
