@@ -58,6 +58,9 @@ internal class M1AddressBookManager : iocajk
     /// </summary>
     public string AddressBookPath { get { return cachePath; } set { configuredPath = value; } }
 
+    /// <summary>The folder of the local copies (AddressBookPath) under the name the M1 pages read.</summary>
+    public string ioma => AddressBookPath;
+
     public void SavePath()
     {
         Profiler.WriteProfileString("M1Config", "M1AddressBookPath", AddressBookPath);

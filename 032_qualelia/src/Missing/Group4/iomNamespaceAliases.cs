@@ -1,10 +1,8 @@
 // These classes are in the tree under the very names their callers use, but inside a namespace
 // that the calling files do not import (the obfuscated callers name them without it). An alias for
 // the whole project points those callers at them; no class is written twice.
-global using iomagd = qualelia.IO.CC.SharedGui.Iec61850.iomagd;
 global using iomaka = qualelia.Client.iomaka;
 global using iomapy = qualelia.Client.iomapy;
 global using iomapz = qualelia.Client.iomapz;
 global using iomaqa = qualelia.Client.iomaqa;
-global using iomit = qualelia.Client.iomit;
-global using iomvp = qualelia.Client.iomvp;
+global using iomvm = qualelia.HD.PlugIn.iomvm;
