@@ -340,6 +340,12 @@ namespace qualelia.Client
 
 		/// <summary>A server answers for the users.</summary>
 		public bool HasProvider => Manager != null;
+
+		/// <summary>The rights page of a user is the client's own rights grid (PdaUserRightsControl).</summary>
+		protected override Control CreateControl(string tag)
+		{
+			return tag == "UserRights" ? new PdaUserRightsControl(this) : base.CreateControl(tag);
+		}
 	}
 
 	/// <summary>The users of the HD server the client uses (PdaClientUserManager); ProvidersChanged follows the user tree.</summary>
