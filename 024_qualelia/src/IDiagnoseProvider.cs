@@ -690,6 +690,8 @@ namespace qualelia
 		ExportCertificateWithPrivKey = ExportCertificateWithPrivateKey,
 		GetCertificateUsedByPath = GetCertificateUsage,
 		CheckCertificateForPrivateKey = 323,
+		// the OPC UA discovery form's name: the endpoints of the server at a discovery URL
+		SearchServer = OPCUAGetEndpoints,
 	}
 
 	public enum DAQSResetMode
