@@ -58,8 +58,15 @@ public class ArchiverDataStoreDialogTests
     {
         string name = (string)Call(dialog, add);
         Call(dialog, "BuildTree");
-        var tree = Field<Crownwood.DotNetMagic.Controls.TreeControl>(dialog, "tree");
-        tree.SelectedNode = tree.Nodes.Cast<Crownwood.DotNetMagic.Controls.Node>().First(n => n.Text == name);
+        return Open(dialog, Nodes(dialog).First(n => n.Text == name));
+    }
+
+    static System.Collections.Generic.IEnumerable<Crownwood.DotNetMagic.Controls.Node> Nodes(ibagn dialog)
+        => Field<Crownwood.DotNetMagic.Controls.TreeControl>(dialog, "tree").Nodes.Cast<Crownwood.DotNetMagic.Controls.Node>();
+
+    static Control Open(ibagn dialog, Crownwood.DotNetMagic.Controls.Node node)
+    {
+        Field<Crownwood.DotNetMagic.Controls.TreeControl>(dialog, "tree").SelectedNode = node;
         return Field<Panel>(dialog, "pnlContainer").Controls[0];
     }
 
@@ -109,7 +116,8 @@ public class ArchiverDataStoreDialogTests
     }
 
     // The file level's and the MQTT level's pages as the dialog opens them: a file level without flushing
-    // keeps its flush interval negated; the MQTT client id is stored with letters and digits only.
+    // keeps its flush interval negated, its Files page stores the base directory; the MQTT client id is
+    // stored with letters and digits only.
     [Fact]
     public void FileAndMqttLevelPagesStoreTheirEdits()
     {
@@ -120,8 +128,14 @@ public class ArchiverDataStoreDialogTests
             Field<NumericUpDown>(filePage, "spFlush").Value = 30;
             Field<CheckBox>(filePage, "ckFlush").Checked = false;
 
-            var mqttPage = Assert.IsType<cytaRio.Configuration.Controls.Devices.MqttTimeLevelCtrl>(AddAndOpen(dialog, "AddMqttLevel"));
+            // its Files page: the base directory typed there goes to the level's file settings
+            var levelNode = Nodes(dialog).First(n => n.Text == level.Name);
+            var files = Assert.IsType<qualelia.Client.Admin.ArchiverLevelFilesCtrl>(Open(dialog, levelNode.Nodes.Cast<Crownwood.DotNetMagic.Controls.Node>().First(n => n.Text == "Files")));
             Assert.Equal(-30, level.FlushInterval);
+            Field<TextBox>(files, "tbDir").Text = "/data/line1";
+
+            var mqttPage = Assert.IsType<cytaRio.Configuration.Controls.Devices.MqttTimeLevelCtrl>(AddAndOpen(dialog, "AddMqttLevel"));
+            Assert.Equal("/data/line1", level.FileConfig.BaseDirectory);
             MqttLevelConfiguration mqtt = Field<MqttLevelConfiguration>(mqttPage, "cfg");
             Field<TextBox>(mqttPage, "tbIPAddress").Text = "127.0.0.1";
             Field<TextBox>(mqttPage, "tbClientId").Text = "line-1/recorder #2";

@@ -5,6 +5,7 @@
 // GetControlValue and EnableControls/ControlEditLockState are iomax, iomay and ibaby.
 global using LevelConfigData = ibagr;
 global using DBLevelsControlValue = ibagr;
+global using UpdateParam = ibagr;                   // the data base level's mode page: Config, Dbtle, Mindsphere
 global using TimeLevelsCtrlInitArguments = ibagr;   // the MQTT level page: tl (its level), cfg
 // The data base level page's editors of the SQL Server and MySQL connection are the pages ibaha and ibahb
 // (their designer names them DBSqlConfigCtrl and DBMySqlConfigCtrl): SetControlValue hands them the level.
@@ -14,13 +15,21 @@ global using DBMySqlConfigCtrl = ibahb;
 using qualelia.IoConfiguration;
 using qualelia.Server.Archiver;
 
-public partial class ibagr
+// The file level's Files page reads it as IToClientData: the file settings, the level (recording
+// unconditionally when it starts without trigger) and the I/O configuration.
+public partial class ibagr : qualelia.IToClientData
 {
+    public ArchiverFileConfiguration Configuration => ibad;
+    public bool Unconditional => ibac != null && ibac.UnconditionalStart;
+    public CIoConfig DefaultSignals => amk;
     public CIoConfig Cfg => amk;
     public ArchiverLevelConfiguration Level => ibac;
     public ArchiverFileConfiguration File => ibad;
     public DBLevelConfiguration LevelConfig => ibah;
     public ArchiverConfiguration LevelConfigs => ibab;
+    public CIoConfig Config => amk;
+    public DBLevelConfiguration Dbtle => ibah;
+    public MindSphereLevelConfiguration Mindsphere => ibai;
     public object tl => ibal;
     public ArchiverConfiguration cfg => ibab;
 }
@@ -80,6 +89,26 @@ namespace qualelia.Client
         void iomeg.iomax(object data) => LoadData(new DbLevelNodeData(((ibagr)data).ibab, ((ibagr)data).ibai));
         void iomeg.iomay() => SaveData();
         void ibagl.ibaby() => UpdateLockState();
+    }
+}
+
+namespace cytaRio.Gui.Archiver
+{
+    partial class DBTimeLevelModeCtrl : ibagl
+    {
+        void iomeg.iomax(object data) => OnUpdateIoConfig(data);
+        void iomeg.iomay() => OnGetIoConfig();
+        void ibagl.ibaby() => OnUpdateDbConfig();
+    }
+}
+
+namespace qualelia.Client.Admin
+{
+    partial class ArchiverLevelFilesCtrl : ibagl
+    {
+        void iomeg.iomax(object data) => AddToDialog(data);
+        void iomeg.iomay() => GetSettings();
+        void ibagl.ibaby() => ToggleFireability();
     }
 }
 

@@ -29,25 +29,6 @@ namespace cytaRio.Gui.Archiver
         void OnUpdateDbConfig();
     }
 
-    /// <summary>
-    /// What a data base level page hands its panels: the I/O configuration and the level, either a
-    /// data base time level (Dbtle) or a MindSphere level.
-    /// </summary>
-    public class UpdateParam
-    {
-        public UpdateParam(CIoConfig config, DBLevelConfiguration dbtle, MindSphereLevelConfiguration mindsphere)
-        {
-            Config = config;
-            Dbtle = dbtle;
-            Mindsphere = mindsphere;
-        }
-
-        public CIoConfig Config { get; }
-
-        public DBLevelConfiguration Dbtle { get; }
-
-        public MindSphereLevelConfiguration Mindsphere { get; }
-    }
 }
 
 namespace cytaRio.qualelia.PdaServer

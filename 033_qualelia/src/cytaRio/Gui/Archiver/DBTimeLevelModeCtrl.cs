@@ -10,7 +10,7 @@ using qualelia.View.Utility;
 
 namespace cytaRio.Gui.Archiver
 {
-	class DBTimeLevelModeCtrl : UserControl, IIoConfigUpdatable, IDbConfigUpdatable
+	partial class DBTimeLevelModeCtrl : UserControl, IIoConfigUpdatable, IDbConfigUpdatable
 	{
 		#region Member
         private RadioButton rbStartUncond;
