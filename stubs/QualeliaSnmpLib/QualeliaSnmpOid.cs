@@ -36,6 +36,14 @@ namespace QualeliaSnmpLib
             return arcs.Length == 0 ? 0 : arcs[arcs.Length - 1];
         }
 
+        /// <summary>The OID relative to a prefix: its arcs after those of the prefix (the OID itself when it doesn't start with the prefix).</summary>
+        public static QualeliaSnmpOid operator -(QualeliaSnmpOid oid, QualeliaSnmpOid prefix)
+        {
+            if (prefix == null || prefix.arcs.Length > oid.arcs.Length || !oid.arcs.Take(prefix.arcs.Length).SequenceEqual(prefix.arcs))
+                return oid;
+            return new QualeliaSnmpOid(oid.arcs.Skip(prefix.arcs.Length).ToArray());
+        }
+
         public override string ToString()
         {
             return string.Join(".", arcs);
