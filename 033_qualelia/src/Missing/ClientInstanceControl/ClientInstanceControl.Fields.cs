@@ -86,7 +86,7 @@ namespace qualelia.Client
 		/// <summary>Docking configuration saved before a switch of the display style.</summary>
 		private byte[] iu;
 		/// <summary>The form the client is shown in (the parent form or the full screen form).</summary>
-		private Form gq;
+		private Form gq { get { return m_parentForm; } }
 		/// <summary>Helper that hides the control box in the full screen styles.</summary>
 		private ibadi gr;
 		/// <summary>The current display style.</summary>

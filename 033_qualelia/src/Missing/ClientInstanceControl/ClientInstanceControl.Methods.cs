@@ -174,11 +174,14 @@ namespace qualelia.Client
 				ShowStartPage();
 		}
 
-		/// <summary>Shows the start page in place of a layout (no layout file yet).</summary>
+		/// <summary>Shows the start page in place of a layout (no layout file yet); without one the client starts with one empty layout.</summary>
 		private void ShowStartPage()
 		{
 			if (m_startPage == null || m_startPage.IsDisposed)
+			{
+				LoadDefaultLayout(false);
 				return;
+			}
 			m_startPage.Visible = true;
 			m_startPage.BringToFront();
 		}

@@ -295,7 +295,7 @@ namespace qualelia.Client
 		/// <summary>Creates one view of the type per channel and shows it in the panel.</summary>
 		public void AddViews(string viewType, string[] ids)
 		{
-			IViewHost host = owner as IViewHost;
+			IViewHost host = owner as IViewHost ?? (owner as RecorderContainer)?.ViewHost;
 			foreach (string id in ids)
 			{
 				IView view = ViewPluginManager.Instance.GetView(viewType, host);

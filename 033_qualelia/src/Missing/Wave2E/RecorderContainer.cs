@@ -6,6 +6,9 @@ namespace qualelia.Client
 	// counterpart for (ht.ibaat, ht.ibaar, ht.ibaas).
 	public partial class RecorderContainer
 	{
+		/// <summary>The client's view host, which the views made in the view area's panels (the digital meters) get.</summary>
+		internal qualelia.Client.View.IViewHost ViewHost { get { return clientInstanceControl?.ServiceHost; } }
+
 		/// <summary>
 		/// Holds the view refresh off while a modal dialog of the client is open (ShowServerDialog
 		/// calls it with true before the dialog and with false in its finally block). Releasing it

@@ -179,7 +179,7 @@ namespace qualelia.Client
 			ClearViews();
 			if (node == null)
 				return;
-			IViewHost host = owner as IViewHost;
+			IViewHost host = owner as IViewHost ?? (owner as RecorderContainer)?.ViewHost;
 			foreach (XmlNode child in node.ChildNodes)
 			{
 				XmlElement element = child as XmlElement;
