@@ -53,6 +53,7 @@ namespace qualelia.Server.Host
 			m_events.Clear();
 			IoManagerObject.Close();
 			ArchiverObject.Close();
+			m_state.Users.StopEditingUsers(this);
 			m_state.RemoveSession(this);
 			// the client's Disconnect call is still being answered: the objects leave remoting a moment later
 			Task.Delay(1000).ContinueWith(_ =>
