@@ -194,6 +194,9 @@ namespace qualelia.Server.Host
 						AllowStop = !level.UnconditionalStop,
 						LevelIndex = index,
 					}).ToList();
+				case ArchiverDiagCommandType.GetKafkaLibraryVersion:
+					// the Kafka level page shows the server's Kafka client library: the stand-in has none
+					return null;
 				case ArchiverDiagCommandType.DiscoverSqlDatabases:
 					return args is DiscoverDatabaseRequest request ? DB.DiscoverDatabases(request) : new string[0];
 				default:

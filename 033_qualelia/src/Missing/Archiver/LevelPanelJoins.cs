@@ -5,6 +5,7 @@
 // GetControlValue and EnableControls/ControlEditLockState are iomax, iomay and ibaby.
 global using LevelConfigData = ibagr;
 global using DBLevelsControlValue = ibagr;
+global using LinkedInfo = ibagr;                    // the info fields page: Fileconf, Group, Tree, Archiver
 global using UpdateParam = ibagr;                   // the data base level's mode page: Config, Dbtle, Mindsphere
 global using TimeLevelsCtrlInitArguments = ibagr;   // the MQTT level page: tl (its level), cfg
 // The data base level page's editors of the SQL Server and MySQL connection are the pages ibaha and ibahb
@@ -28,7 +29,13 @@ public partial class ibagr : qualelia.IToClientData
     public DBLevelConfiguration LevelConfig => ibah;
     public ArchiverConfiguration LevelConfigs => ibab;
     public CIoConfig Config => amk;
-    public DBLevelConfiguration Dbtle => ibah;
+    public ArchiverFileConfiguration Fileconf => ibad;
+    public ArchiverLevelConfiguration Group => ibac;
+    public CIoConfig Tree => amk;
+    /// <summary>The info fields are edited in the data store (archiver) dialog, whose timing of them is fixed.</summary>
+    public bool Archiver => true;
+    /// <summary>A data base level's node (a MindSphere level is one too, but its page takes it as Mindsphere).</summary>
+    public DBLevelConfiguration Dbtle => ibai == null ? ibah : null;
     public MindSphereLevelConfiguration Mindsphere => ibai;
     public object tl => ibal;
     public ArchiverConfiguration cfg => ibab;
@@ -109,6 +116,51 @@ namespace qualelia.Client.Admin
         void iomeg.iomax(object data) => AddToDialog(data);
         void iomeg.iomay() => GetSettings();
         void ibagl.ibaby() => ToggleFireability();
+    }
+}
+
+// The pages that take their data in a wrapper of their own get it made from the node data.
+namespace qualelia.Client
+{
+    partial class qualeliaKafkaTimeTopicsCtrl : ibagl
+    {
+        void iomeg.iomax(object data) => LoadConfiguration(new qualeliaCommonConfigurationProxyItem(((ibagr)data).ibaj));
+        void iomeg.iomay() => SaveConfiguration();
+        void ibagl.ibaby() => UpdateLockState();
+    }
+
+    partial class MqttTimeTopicsCtrl : ibagl
+    {
+        void iomeg.iomax(object data) => SetObject(new MqttLevelItem(((ibagr)data).ibal));
+        void iomeg.iomay() => GetObject();
+        void ibagl.ibaby() => UpdateEnabledState();
+    }
+
+    partial class HDArchiverLevelCtrl : ibagl
+    {
+        void iomeg.iomax(object data) => RefreshData(new HDArchiverLevelTreeData(((ibagr)data).ibab, ((ibagr)data).ibaf));
+        void iomeg.iomay() => SaveDataToMemory();
+        void ibagl.ibaby() => SetLayoutEnabled();
+    }
+}
+
+namespace qualelia.Server.GUI.Config
+{
+    partial class ArchiverQDRLevelCtrl : ibagl
+    {
+        void iomeg.iomax(object data) => Set(new ArchiverMfcConfigCtrl.Data(((ibagr)data).ibab));
+        void iomeg.iomay() => Get();
+        void ibagl.ibaby() => UpdateGuiLock();
+    }
+}
+
+namespace qualelia.UI
+{
+    partial class ArchiverImageTriggersCtrl : ibagl
+    {
+        void iomeg.iomax(object data) => LoadData(new ArchiverLevelData(((ibagr)data).amk, ((ibagr)data).ibac));
+        void iomeg.iomay() => SaveData();
+        void ibagl.ibaby() => LockControls();
     }
 }
 

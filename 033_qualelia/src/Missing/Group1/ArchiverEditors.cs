@@ -46,23 +46,6 @@ namespace qualelia
         CIoConfig DefaultSignals { get; }
     }
 
-    /// <summary>What the info fields page edits: a file configuration, its level and the signals to choose from.</summary>
-    public class LinkedInfo
-    {
-        public LinkedInfo(ArchiverFileConfiguration fileconf, ArchiverLevelConfiguration group, CIoConfig tree, bool archiver)
-        {
-            Fileconf = fileconf;
-            Group = group;
-            Tree = tree;
-            Archiver = archiver;
-        }
-
-        public ArchiverFileConfiguration Fileconf { get; }
-        public ArchiverLevelConfiguration Group { get; }
-        public CIoConfig Tree { get; }
-        /// <summary>Archiver mode: info fields are fixed (reused, written at close).</summary>
-        public bool Archiver { get; }
-    }
 }
 
 namespace qualelia.View.Utility

@@ -8,7 +8,7 @@ using System.Windows.Forms;
 
 namespace qualelia.Server.GUI.Config
 {
-	public class ArchiverQDRLevelCtrl : UserControl, ILockableControl, IBaseControl, IActiveToggle
+	public partial class ArchiverQDRLevelCtrl : UserControl, ILockableControl, IBaseControl, IActiveToggle
 	{
 		public ArchiverQDRLevelCtrl()
 		{
