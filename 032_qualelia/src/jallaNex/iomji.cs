@@ -31,19 +31,19 @@ namespace jallaNex
         /// Besides returning the card picture, sets the LED layout fields and loads the LED images
         /// that the base class uses.
         /// </summary>
-        protected override System.Drawing.Image ioot()
+        protected override System.Drawing.Image GetBoardImage()
         {
-            ams = new int[1] { 65 };
-            iomas = new int[3] { 1, 12, 23 };
-            iomat = 34;
-            iomau = 12;
+            ledRows = new int[1] { 65 };
+            ledColumns = new int[3] { 1, 12, 23 };
+            segmentTop = 34;
+            segmentLeft = 12;
             System.Drawing.Image image = iomf.dye("leds.bmp");
-            iomaq = new System.Windows.Forms.ImageList();
-            iomaq.ColorDepth = System.Windows.Forms.ColorDepth.Depth8Bit;
-            iomaq.ImageSize = new System.Drawing.Size(10, 10);
+            ledImages = new System.Windows.Forms.ImageList();
+            ledImages.ColorDepth = System.Windows.Forms.ColorDepth.Depth8Bit;
+            ledImages.ImageSize = new System.Drawing.Size(10, 10);
             // AddStrip cuts the bitmap into 10x10 images from left to right, so a 30-pixel-wide
             // strip yields three LED images.
-            iomaq.Images.AddStrip(image);
+            ledImages.Images.AddStrip(image);
             return global::iomf.iomb("FOBTDC-PCI.png");
         }
     }
