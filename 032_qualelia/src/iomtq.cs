@@ -709,7 +709,7 @@ internal class iomts : iocblw
 /// Process-wide manager that mirrors the server address books into a local folder. It is created
 /// lazily through Instance and is not thread-safe.
 /// </summary>
-internal partial class iomtt : iocbly
+internal class iomtt : iocbly
 {
     // central instance
     protected static iomtt m_moduleMgr;
@@ -722,6 +722,14 @@ internal partial class iomtt : iocbly
 
             return m_moduleMgr;
         }
+    }
+
+    // The central instance under the short name the main window uses; ioca() makes the next use read the books again.
+    public static iomtt ioma => Instance;
+
+    public void ioca()
+    {
+        m_allLoaded = false;
     }
 
     protected readonly string m_serverPath = "%serverpath%XPactAdv";

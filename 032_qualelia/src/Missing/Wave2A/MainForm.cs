@@ -138,4 +138,11 @@ public partial class iomjp : Form
         }
         return null;
     }
+    // The X-Pact address book manager (iomtq.cs) reaches the server and the module editors by these
+    // names: the connected server's manager and the cache of editor panels.
+    public IPdaServerManager m_server => serverManager;
+    public Hashtable m_childrenForms => editorControls;
+
+    // The SNMP page (iomace) reads the server's archiver configuration under the short name.
+    public qualelia.Server.Archiver.ArchiverConfiguration iomq() => GetArchiverConfiguration();
 }
