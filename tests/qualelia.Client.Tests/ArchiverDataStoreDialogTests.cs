@@ -64,6 +64,9 @@ public class ArchiverDataStoreDialogTests
     static System.Collections.Generic.IEnumerable<Crownwood.DotNetMagic.Controls.Node> Nodes(ibagn dialog)
         => Field<Crownwood.DotNetMagic.Controls.TreeControl>(dialog, "tree").Nodes.Cast<Crownwood.DotNetMagic.Controls.Node>();
 
+    static System.Collections.Generic.IEnumerable<string> Texts(Crownwood.DotNetMagic.Controls.NodeCollection nodes)
+        => nodes.Cast<Crownwood.DotNetMagic.Controls.Node>().SelectMany(n => new[] { n.Text }.Concat(Texts(n.Nodes)));
+
     static Control Open(ibagn dialog, Crownwood.DotNetMagic.Controls.Node node)
     {
         Field<Crownwood.DotNetMagic.Controls.TreeControl>(dialog, "tree").SelectedNode = node;
@@ -73,7 +76,8 @@ public class ArchiverDataStoreDialogTests
     // The data store dialog (the client's data store menu) on the stand-in server: a file level and a data
     // base level are added as its "add data store" choices do; on the data base level's page the level is
     // renamed and set to MySQL, whose connection editor reaches MariaDB through the server (its data base
-    // list); Apply hands the configuration to the server, which checks the data base and keeps it.
+    // list); Apply hands the configuration to the server, which checks the data base and keeps it; the
+    // archiver status view then shows both levels.
     [Fact]
     public void TwoLevelsAreEditedAndAppliedToTheServer()
     {
@@ -112,6 +116,17 @@ public class ArchiverDataStoreDialogTests
             Assert.Equal("dbcloud_pw", db.DbPassword);
             Assert.Equal(3306, ((DbMysqlConfiguration)db.DbExtra).Port);
             Assert.Contains(held.Levels, l => l.Name == fileLevelName);
+
+            // the archiver status view (the client's Archiver status pane) lists the applied levels as
+            // the server reports them while it runs: the data base level at its address, without a licence
+            Assert.True(dialog.Server.Start(null));
+            using (var status = new ArchiverStatusControl())
+            {
+                status.Client = dialog.Server;
+                var texts = Texts(Field<Crownwood.DotNetMagic.Controls.TreeControl>(status, "tree").Nodes).ToList();
+                Assert.Contains(fileLevelName, texts);
+                Assert.Contains(texts, t => t.Contains("127.0.0.1") && t.Contains("No data store licence"));
+            }
         });
     }
 

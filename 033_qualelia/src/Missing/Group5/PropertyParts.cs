@@ -83,12 +83,23 @@ namespace qualelia.View
 			cbExitLength = new Label { Left = 120, Top = 60, Width = 200, Height = 21 };
 			spElong = new NumericUpDown { Left = 120, Top = 86, Width = 80, Minimum = 0, Maximum = 10000 };
 			Controls.AddRange(new Control[] { tbName, lbModName, label11, label12, label13, label14, label15, label16, label17, label18, lbPath, cbEntryLength, cbExitLength, spElong });
+		}
+
+		/// <summary>
+		/// The signal boxes take the places of their labels once the page is loaded: a subclass's designer
+		/// code still orders those labels among its children (SetChildIndex) after this constructor.
+		/// </summary>
+		void CreateSelectors()
+		{
+			if (SignalEntryLength != null)
+				return;
 			SignalEntryLength = IOMultiSelector.Create(cbEntryLength, SignalTreeFilter.GeneralDoubleOutput, true, null, 53);
 			SignalExitLength = IOMultiSelector.Create(cbExitLength, SignalTreeFilter.GeneralDoubleOutput, true, null, 53);
 		}
 
 		public virtual void init(GridObject gridObject, bool unit_m)
 		{
+			CreateSelectors();
 			m_ML_Config = gridObject.Configuration as MLConfiguration;
 			SignalEntryLength.SignalTree = gridObject.SignalTreeRoot;
 			SignalExitLength.SignalTree = gridObject.SignalTreeRoot;
