@@ -183,6 +183,8 @@ namespace Crownwood.DotNetMagic.Docking
             Zone z = w.ParentZone;
             bool across = z.State == State.DockTop || z.State == State.DockBottom;
             if (z.Windows.Count == 1) { if (across) z.Height = c.DisplaySize.Height; else z.Width = c.DisplaySize.Width; }
+            // the page is not in its new window yet: a content moved while shown is shown again there
+            c.Visible = false;
             SetVisible(c, true);
         }
 
