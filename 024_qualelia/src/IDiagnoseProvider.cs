@@ -184,6 +184,7 @@ namespace qualelia
 		// names the I/O manager and the status monitor use for the requests above
 		Memory = RawAbsMemory,
 		ReadMemory = RawAbsMemory,
+		Read = RawAbsMemory,
 		Init = RawAbsMemory,
 		InterruptStatistics = InterruptInfo,
 		CHPCi_GetCPUStatus = HPCiCPUList,

@@ -992,7 +992,7 @@ namespace qualelia.Client
 
             for (int i = 0; i < anas.Length && i < analogBoxes.Length; ++i)
             {
-                TBHelper.Update(analogBoxes[i], anas[i].CurrentValue);
+                TBHelper.Update(analogBoxes[i], Convert.ToString(anas[i].CurrentValue));
             }
 
             // The pattern is filled from the right, with bit 0 as the last character. Every 16
@@ -1008,11 +1008,11 @@ namespace qualelia.Client
                 if (0 == i % 4 && 0 != i % 16)
                 {
                     --pos;
-                    s[pos--] = digs[i].CurrentValue == 1 ? '1' : '0';
+                    s[pos--] = Equals(digs[i].CurrentValue, 1) ? '1' : '0';
                 }
                 else
                 {
-                    s[pos--] = digs[i].CurrentValue == 1 ? '1' : '0';
+                    s[pos--] = Equals(digs[i].CurrentValue, 1) ? '1' : '0';
                 }
 
                 // A group is shown only after its 16th bit. Label index i / 16 maps bits 0-15 to
