@@ -38,7 +38,9 @@ namespace qualelia.Client
 			SharedServer shared = useCurrentServerIfIdentical ? servers.FirstOrDefault(s => s.Key == key) : null;
 			if (shared == null)
 			{
-				ibaau client = new ibaau(address);
+				// with its user context (ibagg): the server user logged on at connecting, whose rights the
+				// data store dialog and the archiver status check
+				ibaau client = new ibaau(address, new ibagg(), 0);
 				shared = new SharedServer
 				{
 					Key = key,
