@@ -23,4 +23,7 @@ public class iocavw : iocawm
 
     /// <summary>How the power values are calculated (symmetrical components, per phase, delta).</summary>
     public iocavc ioch { get; set; }
+
+    /// <summary>The grid type of the unit (the PQU page's drop-down iomgf edits it); it hides the module's configuration document of the same name.</summary>
+    public new cytaRio.Shared.PQU.PQUGridType iocc { get; set; }
 }
