@@ -157,6 +157,7 @@ namespace qualelia.Server.Archiver
                 case ProfileType.Normal:
                 case ProfileType.Qdr:
                 case ProfileType.Length:
+                case ProfileType.HDLengthArchiver:
                     return new Profile(name, type, bReadOnly);
                 case ProfileType.Nc:
                     return new Profile(name, ProfileType.Normal, bReadOnly);
