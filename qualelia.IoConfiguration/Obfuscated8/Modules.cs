@@ -31,6 +31,18 @@ public class iocacz : iocalv
 
     /// <summary>The data set as the property grid shows it (iocny).</summary>
     public string DataSetProp { get { return iocny; } set { iocny = value ?? ""; } }
+
+    /// <summary>The connection module (iocacx) the module belongs to, or null.</summary>
+    public new iocacx ioca
+    {
+        get
+        {
+            for (qualelia.IoConfiguration.IocBase c = Container; c != null; c = c.Container)
+                if (c is iocacx)
+                    return (iocacx)c;
+            return null;
+        }
+    }
 }
 
 /// <summary>

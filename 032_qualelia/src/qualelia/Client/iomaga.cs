@@ -412,7 +412,7 @@ namespace qualelia.Client
 			}
 			catch (Exception ex)
 			{
-				callback.Report(qualeliaMessageType.Error, ex.Message, partialSuccess: false);
+				callback.Report(qualeliaMessageType.Error, ex.Message, false);
 				callback.Finished();
 			}
 		}

@@ -4,6 +4,7 @@ using System.IO;
 using System.Windows.Forms;
 using qualelia.Logging;
 using qualelia.Utility;
+using qualelia.IO.CC.SharedGui.Iec61850;
 
 namespace qualelia.Client
 {

@@ -1,5 +1,6 @@
 using qualelia.Client.IoManager;
 using qualelia.IoConfiguration;
+using qualelia.Client;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
