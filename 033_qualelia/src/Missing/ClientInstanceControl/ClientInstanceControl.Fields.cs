@@ -75,7 +75,7 @@ namespace qualelia.Client
 		private IView ig;
 		/// <summary>The digital meters panel.</summary>
 		private FloatPanel ih { get { return m_floatPanel; } set { m_floatPanel = value; } }
-		private HdSignalTree ii;
+		private HdSignalTree ii { get { return m_hdSignalTree; } set { m_hdSignalTree = value; } }
 		/// <summary>Channels dragged from a tree (empty when nothing is dragged).</summary>
 		private string[] ij;
 		private ibaaz m_layouts;

@@ -174,14 +174,13 @@ namespace qualelia.Client
 				ShowStartPage();
 		}
 
-		/// <summary>Shows the start page in place of a layout (no layout file yet); without one the client starts with one empty layout.</summary>
+		/// <summary>Shows the start page in place of a layout (no layout file yet); the client starts with one empty layout.</summary>
 		private void ShowStartPage()
 		{
-			if (m_startPage == null || m_startPage.IsDisposed)
-			{
+			if (ik.Layouts.Count == 0)
 				LoadDefaultLayout(false);
+			if (m_startPage == null || m_startPage.IsDisposed)
 				return;
-			}
 			m_startPage.Visible = true;
 			m_startPage.BringToFront();
 		}
@@ -361,6 +360,8 @@ namespace qualelia.Client
 			}
 			m_layoutTreeView = new LayoutTreeView();
 			m_layoutTreeView.SelectionChanged += OnLayoutTreeSelectionChanged;
+			m_userTreeView = new global::qualelia.User.Forms.UserTreeView();
+			m_startPage = new StartPage();
 		}
 
 		private void LoadDocking()
@@ -391,6 +392,8 @@ namespace qualelia.Client
 		private void LoadSettings()
 		{
 			LoadImages();
+			// the client's keyboard shortcuts (F1, F10, F11, Ctrl+P, Ctrl+U, …), which the views and menus reach through it
+			CreateShortCutManager();
 			// DisplayStyleMenuItem_Click and OnToolbarMenuItemClick read the style and the toolbar from the entries' Tag.
 			lb.Tag = ibaas.ibab; la.Tag = ibaas.ibac; ks.Tag = ibaas.ibad; kx.Tag = ibaas.ibae; om.Tag = ibaas.ibaf; ou.Tag = ibaas.ibag;
 			ku.Tag = lp; kv.Tag = lf; kw.Tag = ll;
@@ -398,6 +401,8 @@ namespace qualelia.Client
 
 		private void UpdateMenus()
 		{
+			// the language entries exist before the menu opens (an entry without any does not open)
+			CreateLanguageMenu();
 			// the designer's texts are the keys of the menu texts in the client's language (the docked contents are made by now)
 			CreateMenuTranslations();
 			ProviderLanguageChanged();
