@@ -14,6 +14,9 @@ namespace qualelia.Client.IoManager
         /// <summary>Lays the module tab and the signal tabs out again for the edited coupler.</summary>
         public virtual void iopm() => UpdatePropertyForm();
 
+        /// <summary>True while the page updates itself (its re-entry guard).</summary>
+        protected bool iomel => configLocked;
+
         /// <summary>The selected tab changed.</summary>
         protected virtual void iopl(TabControl control, TabPage oldPage, TabPage newPage) => OnTabSelectionChanged(control, oldPage, newPage);
     }
