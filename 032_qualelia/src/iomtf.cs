@@ -312,7 +312,7 @@ internal class iomtf : WagoModuleControl, iocboe
                 {
                 foreach (var iocbap in array)
                 {
-                    iocbkg iocbkg = iocbap as iocbkg;
+                    global::iocbkg iocbkg = iocbap as global::iocbkg;
                     if (iocbkg != null && iocbkg.ShowInFlexModule)
                     {
                         return true;

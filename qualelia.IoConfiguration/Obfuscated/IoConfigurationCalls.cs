@@ -350,4 +350,10 @@ public static class IoConfigurationCalls
                     return profile;
         return null;
     }
+
+    /// <summary>Takes the signal's current value from a raw buffer at the byte address (iocbao.SetCurrentValue).</summary>
+    public static void iodv(this iocbao signal, byte[] buffer, int address)
+    {
+        signal.SetCurrentValue(buffer, address);
+    }
 }

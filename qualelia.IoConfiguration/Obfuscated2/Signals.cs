@@ -133,6 +133,12 @@ public class iocbkf : iocbao
     public bool ShowInFlexModule { get; set; }
 }
 
+/// <summary>An analog signal that may be shown in the flex module's list (the analog kind of iocbkf).</summary>
+public class iocbkg : iocbap
+{
+    public bool ShowInFlexModule { get; set; }
+}
+
 /// <summary>A cell of a read table (row, column); its value as text for the grid.</summary>
 public class iocbmi : iocbap
 {
