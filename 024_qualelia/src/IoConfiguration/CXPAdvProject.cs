@@ -313,6 +313,9 @@ namespace qualelia.IoConfiguration
 
 		public string Description { get; private set; }
 
+		/// <summary>A single bit (BOOL): a digital signal; every other type gives an analog one.</summary>
+		public bool IsDigital { get { return string.Equals((Datatype ?? "").Trim(), "BOOL", StringComparison.OrdinalIgnoreCase); } }
+
 		public virtual int Dimension { get { return 0; } }
 	}
 

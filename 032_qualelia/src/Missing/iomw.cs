@@ -12,6 +12,13 @@ internal class iomw : Panel
         set { border = value; Invalidate(); }
     }
 
+    /// <summary>The border colour under the name the X-Pact module page (iomtq) uses.</summary>
+    public Color BkColor
+    {
+        get { return ioma; }
+        set { ioma = value; }
+    }
+
     protected override void OnPaint(PaintEventArgs e)
     {
         base.OnPaint(e);
