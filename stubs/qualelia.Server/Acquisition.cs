@@ -237,9 +237,11 @@ namespace qualelia.Server.Host
 			return null;
 		}
 
+		/// <summary>The session ends: its events stop, and a data store configuration it edited is free again.</summary>
 		public void Close()
 		{
 			m_events.Clear();
+			StopEditing();
 		}
 
 		public void Send(ArchiverEventFlag flag, Action<IArchiverEventHandler> send)
