@@ -159,4 +159,25 @@ public class ArchiverDataStoreDialogTests
             Assert.Equal("line1recorder2", mqtt.Settings.ClientId);
         });
     }
+    // The QDR (length based) level's page as the dialog opens it: a product file minimum length and a line
+    // stop time that are switched off are kept negated; a line stop switched on keeps its minutes.
+    [Fact]
+    public void QdrLevelPageStoresItsLimits()
+    {
+        OnDialog((dialog, stored) =>
+        {
+            var page = Assert.IsType<qualelia.Server.GUI.Config.ArchiverQDRLevelCtrl>(AddAndOpen(dialog, "AddQdrLevel"));
+            Field<NumericUpDown>(page, "spProductFileMinLength").Value = 5;
+            Field<CheckBox>(page, "ckProductFileMinLength").Checked = false;
+            Field<NumericUpDown>(page, "spStopTime").Value = 2;
+            dialog.ApplyActivePanel();
+            QdrLevelConfiguration qdr = Field<ArchiverConfiguration>(dialog, "config").QdrLevel;
+            Assert.Equal(-5f, qdr.ProductFileMinLength);
+            Assert.Equal(TimeSpan.FromMinutes(-2), qdr.LineStopTime);
+            Field<CheckBox>(page, "ckStopTime").Checked = true;
+            dialog.ApplyActivePanel();
+            Assert.True(qdr.IsLineStopEnabled);
+            Assert.Equal(TimeSpan.FromMinutes(2), qdr.LineStopTime);
+        });
+    }
 }
