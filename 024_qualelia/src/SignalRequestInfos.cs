@@ -200,11 +200,6 @@ namespace qualelia
 		SBYTE			= dtSInt8,
 		FLOAT			= dtFloat,
 		DOUBLE			= dtDouble,
-		UBYTE			= dtByte,
-		SWORD			= dtInt16,
-		UWORD			= dtUInt16,
-		SDWORD			= dtInt32,
-		UDWORD			= dtUInt32,
 		// the .NET type names of the Sigmatek diagnose grid (Byte is above)
 		SByte			= dtSInt8,
 		Int16			= dtInt16,
