@@ -76,8 +76,8 @@ public class ArchiverDataStoreDialogTests
     // The data store dialog (the client's data store menu) on the stand-in server: a file level and a data
     // base level are added as its "add data store" choices do; on the data base level's page the level is
     // renamed and set to MySQL, whose connection editor reaches MariaDB through the server (its data base
-    // list); Apply hands the configuration to the server, which checks the data base and keeps it; the
-    // archiver status view then shows both levels.
+    // list), a second one is set to PostgreSQL; Apply hands the configuration to the server, which connects
+    // to both data bases and keeps it; the archiver status view then shows the levels.
     [Fact]
     public void TwoLevelsAreEditedAndAppliedToTheServer()
     {
@@ -101,6 +101,17 @@ public class ArchiverDataStoreDialogTests
             Call(connection, "cbDbName_DropDown", connection, EventArgs.Empty);
             Assert.Contains("dbcloud_test", Field<ComboBox>(connection, "cbDbName").Items.Cast<string>());
 
+            // a second data base level on PostgreSQL as .ci/databases starts it, through its editor's fields
+            var pgPage = AddAndOpen(dialog, "AddDbTimeLevel");
+            Field<ComboBox>(pgPage, "cbDbTypes").SelectedIndex = Array.IndexOf(ServerUtilities.DatabaseTypes, DBType.PostgreSql);
+            var pgEditor = Assert.IsType<cytaRio.qualelia.PdaServer.DBPostgreSqlConfigCtrl>(Field<Panel>(pgPage, "pnlDbConfig").Controls[0]);
+            var fields = Field<cytaRio.qualelia.PdaServer.DbConnectionFields>(pgEditor, "Conn");
+            fields.Server = "127.0.0.1";
+            fields.Database = "dbcloud_test";
+            fields.User = "dbcloud_test";
+            fields.Password = "dbcloud_pw";
+            Field<NumericUpDown>(pgEditor, "portBox").Value = 5432;
+
             // the stand-in answers Apply with its messages: the window listing them is closed
             using (var closer = new Timer { Interval = 100 })
             {
@@ -116,6 +127,7 @@ public class ArchiverDataStoreDialogTests
             Assert.Equal("dbcloud_pw", db.DbPassword);
             Assert.Equal(3306, ((DbMysqlConfiguration)db.DbExtra).Port);
             Assert.Contains(held.Levels, l => l.Name == fileLevelName);
+            Assert.Contains(held.DBLevels, l => l.DbType == DBType.PostgreSql && l.DbAddress == "127.0.0.1");
 
             // the archiver status view (the client's Archiver status pane) lists the applied levels as
             // the server reports them while it runs: the data base level at its address, without a licence
