@@ -602,12 +602,13 @@ namespace qualelia.Client
 			UpdateDisplayStyle(false);
 		}
 
-		/// <summary>Restarts the client; resetSettings: the settings were reset and the configuration is not written back.</summary>
-		internal void RestartClient(bool resetSettings)
+		/// <summary>Restarts the client; resetSettings: the settings were reset and the configuration is not written back;
+		/// removeLang: the new start leaves out this start's /lang:.</summary>
+		internal void RestartClient(bool resetSettings, bool removeLang = false)
 		{
 			if (!resetSettings)
 				m_config.WriteCfg();
-			ibabz.ibaa(false);
+			ibabz.ibaa(removeLang);
 			CloseParentForm();
 		}
 
@@ -854,11 +855,9 @@ namespace qualelia.Client
 		{
 			// the language menu restarts without this start's /lang:, so the language just chosen holds
 			if (restart)
-			{
-				m_config.WriteCfg();
-				ibabz.ibaa(true);
-			}
-			CloseParentForm();
+				RestartClient(false, true);
+			else
+				CloseParentForm();
 		}
 
 		private void CloseApplication()

@@ -293,12 +293,17 @@ namespace qualelia.Client
 		}
 
 		/// <summary>Creates one view of the type per channel and shows it in the panel.</summary>
+		/// <summary>The host the panel's views get: the owner, or the client's host when the owner is the view area.</summary>
+		private IViewHost ViewHost
+		{
+			get { return owner as IViewHost ?? (owner as RecorderContainer)?.ViewHost; }
+		}
+
 		public void AddViews(string viewType, string[] ids)
 		{
-			IViewHost host = owner as IViewHost ?? (owner as RecorderContainer)?.ViewHost;
 			foreach (string id in ids)
 			{
-				IView view = ViewPluginManager.Instance.GetView(viewType, host);
+				IView view = ViewPluginManager.Instance.GetView(viewType, ViewHost);
 				view.AddChannel(id);
 				views.Add(view);
 				Controls.Add(view.MainControl);

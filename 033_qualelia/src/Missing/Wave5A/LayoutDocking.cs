@@ -179,13 +179,12 @@ namespace qualelia.Client
 			ClearViews();
 			if (node == null)
 				return;
-			IViewHost host = owner as IViewHost ?? (owner as RecorderContainer)?.ViewHost;
 			foreach (XmlNode child in node.ChildNodes)
 			{
 				XmlElement element = child as XmlElement;
 				if (element == null || element.Name != "View")
 					continue;
-				IView view = ViewPluginManager.Instance.GetView(element.GetAttribute("Type"), host);
+				IView view = ViewPluginManager.Instance.GetView(element.GetAttribute("Type"), ViewHost);
 				if (view == null)
 					continue;
 				view.LoadFromXml(element);
