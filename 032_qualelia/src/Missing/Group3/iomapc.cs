@@ -11,23 +11,10 @@ using qualelia.Client.IoManager;
 /// Preprocessor manager of a device position: edits the preprocessor settings of the device (shown in a
 /// property grid) that the configuration's preprocessor list holds; read only when asked.
 /// </summary>
-public class iomapc : Form
+public class iomapc : PropertyGridForm
 {
     public iomapc(object preprocessors, bool readOnly, object deviceSettings)
+        : base(iomf.ioma("Preprocessors"), new Size(480, 520), deviceSettings ?? preprocessors, readOnly)
     {
-        this.Text = iomf.ioma("Preprocessors");
-        this.StartPosition = FormStartPosition.CenterParent;
-        this.ShowInTaskbar = false;
-        this.ClientSize = new Size(480, 520);
-        var grid = new PropertyGrid { Dock = DockStyle.Fill, ToolbarVisible = false, SelectedObject = deviceSettings ?? preprocessors };
-        grid.Enabled = !readOnly;
-        var ok = new Button { Text = iomf.ioma("OK"), DialogResult = DialogResult.OK, Enabled = !readOnly };
-        var cancel = new Button { Text = iomf.ioma("Cancel"), DialogResult = DialogResult.Cancel };
-        var bar = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, AutoSize = true };
-        bar.Controls.AddRange(new Control[] { cancel, ok });
-        this.Controls.Add(grid);
-        this.Controls.Add(bar);
-        this.AcceptButton = ok;
-        this.CancelButton = cancel;
     }
 }
