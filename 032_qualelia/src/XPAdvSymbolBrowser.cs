@@ -11,7 +11,7 @@ using qualelia.Client.IoManager;
 using qualelia.Client.XPactAdb;
 using qualelia.IoConfiguration;
 
-internal class XPAdvSymbolBrowser : Form
+internal partial class XPAdvSymbolBrowser : Form
 {
 	private iomtq mainForm;
 	private bool addMode;
@@ -659,7 +659,7 @@ internal class XPAdvSymbolBrowser : Form
 			list.Sort(new SymbolObjectNumericComparer());
 			foreach(var variable in list)
 			{
-				if(!mainForm.ioma(variable, variable.IsDigital, UseComment))
+				if(!mainForm.CheckSelection(variable, variable.IsDigital, UseComment))
 					return;
 			}
 		}

@@ -27,6 +27,9 @@ internal class iomtq : iomjl
     private iomtp m_symbolManager;
     private IContainer components = null;
 
+    /// <summary>The comment settings the symbol form shows and sets.</summary>
+    public XPAdvCommentSettings ioma { get; } = new XPAdvCommentSettings();
+
     public iomtq()
     {
         InitializeComponent();
@@ -724,13 +727,12 @@ internal class iomtt : iocbly
         }
     }
 
-    // The central instance under the short name the main window uses; ioca() makes the next use read the books again.
+    // The central instance under the short name the main window uses; ioca() (iocbly) makes the next use read the books again.
     public static iomtt ioma => Instance;
 
-    public void ioca()
-    {
-        m_allLoaded = false;
-    }
+    // The X-Pact project of the address books (read by iopz). A property beside the base's ioca
+    // methods: calls of ioca(...) still reach them.
+    public CXPAdvProject ioca => m_project;
 
     protected readonly string m_serverPath = "%serverpath%XPactAdv";
 

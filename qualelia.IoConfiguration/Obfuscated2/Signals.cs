@@ -198,7 +198,7 @@ public class iocua : iocbah
 /// name). The copies take the variable's name, or its description when useComment is set, as the
 /// signal's name (setName) and its description as comment.
 /// </summary>
-public class iocbls : iocbao
+public class iocbls : iocbap
 {
     public string Symbol { get; set; } = "";
 

@@ -132,9 +132,9 @@ public class iocbcz
 
 /// <summary>
 /// The XPact address books in the local folder m_localPath; m_allLoaded: they have been read; iocc
-/// shows the manager's error messages.
+/// shows the manager's error messages; m_project: the X-Pact project of the folder's toc.ini.
 /// </summary>
-public class iocbly
+public partial class iocbly
 {
     public static iocblw iocc;
 
@@ -147,6 +147,8 @@ public class iocbly
         if (m_allLoaded && !force)
             return false;
         m_allLoaded = Directory.Exists(m_localPath);
+        string toc = Path.Combine(m_localPath, "toc.ini");
+        m_project = m_allLoaded && File.Exists(toc) ? CXPAdvProject.LoadIniFile(toc) : new CXPAdvProject();
         return m_allLoaded;
     }
 
@@ -162,13 +164,17 @@ public class iocbly
         m_allLoaded = false;
     }
 
-    /// <summary>The address-book variables dragged in a data object, or null.</summary>
+    /// <summary>
+    /// The address-book variables dragged in a data object, or null: the X-Pact variables for an
+    /// X-Pact module (xpact), the reflective memory variables for the other.
+    /// </summary>
     public CXPAdvVar[] ioca(IDataObject data, bool xpact)
     {
         if (data == null)
             return null;
         CXPAdvVar[] vars = data.GetData(typeof(CXPAdvVar[])) as CXPAdvVar[];
         CXPAdvVar var = data.GetData(typeof(CXPAdvVar)) as CXPAdvVar;
-        return vars != null && vars.Length > 0 ? vars : var != null ? new[] { var } : null;
+        vars = Array.FindAll(vars ?? (var != null ? new[] { var } : new CXPAdvVar[0]), v => (v is CXPAdvRfmVar) != xpact);
+        return vars.Length > 0 ? vars : null;
     }
 }

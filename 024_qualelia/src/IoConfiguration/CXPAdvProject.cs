@@ -178,7 +178,7 @@ namespace qualelia.IoConfiguration
 				int.TryParse(get(s, "Id"), out id);
 				int.TryParse(get(s, "ProjectNr"), out projectNr);
 				int.TryParse(get(s, "NrResources"), out nrRes);
-				CXPAdvConfig cfg = new CXPAdvConfig(get(s, "Name"), id, projectNr);
+				CXPAdvConfig cfg = new CXPAdvConfig(get(s, "Name"), id, projectNr) { Folder = Path.GetDirectoryName(Path.GetFullPath(fileName)) };
 				for (int r = 0; r < nrRes; r++)
 					cfg.Resources.Add(new CXPAdvResource(cfg, get(s, "Resource" + r))
 						{ FileName = get(s, "Resource" + r + "File"), LastModifiedTime = time(get(s, "Resource" + r + "Time")) });
@@ -225,6 +225,9 @@ namespace qualelia.IoConfiguration
 
 		/// <summary>The reflective memory variables, null when the configuration has no RFM board.</summary>
 		public CXPAdvRfmVars RfmVars { get; set; }
+
+		/// <summary>The folder of the configuration's address book files (the folder of its toc.ini).</summary>
+		public string Folder { get; set; }
 	}
 
 	public class CXPAdvResource : CXPAdvSymbolObject
@@ -242,6 +245,21 @@ namespace qualelia.IoConfiguration
 		public DateTime LastModifiedTime { get; set; }
 
 		public List<CXPAdvBlock> Blocks { get; private set; }
+
+		/// <summary>The blocks have been read from the address book file.</summary>
+		public bool Loaded { get; private set; }
+
+		/// <summary>Reads the blocks and variables from the address book file once; a missing file leaves the resource empty.</summary>
+		public void Load()
+		{
+			if (Loaded)
+				return;
+			Loaded = true;
+			Blocks.Clear();
+			string file = Path.Combine(((CXPAdvConfig)Parent).Folder ?? "", FileName);
+			if (File.Exists(file))
+				XPAdvAddressbookReader.ReadBlocks(this, file);
+		}
 	}
 
 	public class CXPAdvBlock : CXPAdvSymbolObject
@@ -262,6 +280,16 @@ namespace qualelia.IoConfiguration
 
 		/// <summary>Number of array dimensions; 0 for a plain block.</summary>
 		public virtual int Dimension { get { return 0; } }
+
+		/// <summary>Makes sure the block's contents are there: loads the resource holding it.</summary>
+		public void Load()
+		{
+			CXPAdvSymbolObject o = Parent;
+			while (o != null && !(o is CXPAdvResource))
+				o = o.Parent;
+			if (o != null)
+				((CXPAdvResource)o).Load();
+		}
 	}
 
 	/// <summary>An array of structures; DataType is e.g. "ARRAY [1..4][0..1] OF STRUCT".</summary>
@@ -287,6 +315,18 @@ namespace qualelia.IoConfiguration
 		public int[] LastIndex { get; private set; }
 
 		public override int Dimension { get { return FirstIndex.Length; } }
+
+		/// <summary>
+		/// The element at index (one value per dimension): a block named e.g. "a[1][2]" beside the
+		/// array, holding the array's members at the element's offsets.
+		/// </summary>
+		public CXPAdvBlock CreateBlock(int[] index)
+		{
+			int shift = XPAdvArrayRanges.Element(FirstIndex, LastIndex, index) * ElementSize;
+			CXPAdvBlock element = new CXPAdvBlock(Parent, Name + XPAdvArrayRanges.Text(index), ImageIndex);
+			XPAdvArrayRanges.CopyMembers(this, element, shift);
+			return element;
+		}
 	}
 
 	public class CXPAdvVar : CXPAdvSymbolObject
@@ -339,6 +379,14 @@ namespace qualelia.IoConfiguration
 		public int[] LastIndex { get; private set; }
 
 		public override int Dimension { get { return FirstIndex.Length; } }
+
+		/// <summary>The element at index (one value per dimension), e.g. "x[3]" of type INT at its own offset.</summary>
+		public CXPAdvVar CreateVar(int[] index)
+		{
+			int shift = XPAdvArrayRanges.Element(FirstIndex, LastIndex, index) * ElementSize;
+			string type = Datatype.Substring(Datatype.LastIndexOf(" OF ", StringComparison.OrdinalIgnoreCase) + 4).Trim();
+			return new CXPAdvVar(Parent, Name + XPAdvArrayRanges.Text(index), type, TypeNr, EpNr, Offset + shift, Description);
+		}
 	}
 
 	/// <summary>The reflective memory variables of a configuration, one block per global variable instance.</summary>
@@ -356,6 +404,21 @@ namespace qualelia.IoConfiguration
 		public DateTime LastModifiedTime { get; set; }
 
 		public List<CXPAdvRfmBlock> Blocks { get; private set; }
+
+		/// <summary>The blocks have been read from the address book file.</summary>
+		public bool Loaded { get; private set; }
+
+		/// <summary>Reads the blocks and variables from the address book file once; a missing file leaves it empty.</summary>
+		public void Load()
+		{
+			if (Loaded)
+				return;
+			Loaded = true;
+			Blocks.Clear();
+			string file = Path.Combine(((CXPAdvConfig)Parent).Folder ?? "", FileName);
+			if (File.Exists(file))
+				XPAdvAddressbookReader.ReadRfmBlocks(this, file);
+		}
 	}
 
 	public class CXPAdvRfmBlock : CXPAdvSymbolObject
@@ -402,6 +465,42 @@ namespace qualelia.IoConfiguration
 			{
 				first[i] = int.Parse(matches[i].Groups[1].Value);
 				last[i] = int.Parse(matches[i].Groups[2].Value);
+			}
+		}
+
+		/// <summary>The row-major number of the element at index; the last dimension varies fastest.</summary>
+		public static int Element(int[] first, int[] last, int[] index)
+		{
+			int n = 0;
+			for (int i = 0; i < first.Length; i++)
+				n = n * (last[i] - first[i] + 1) + index[i] - first[i];
+			return n;
+		}
+
+		public static string Text(int[] index)
+		{
+			StringBuilder text = new StringBuilder();
+			foreach (int i in index)
+				text.Append('[').Append(i).Append(']');
+			return text.ToString();
+		}
+
+		/// <summary>Copies the members of an array of structures into one element, offsets moved by shift.</summary>
+		public static void CopyMembers(CXPAdvBlock from, CXPAdvBlock to, int shift)
+		{
+			foreach (CXPAdvVar v in from.Variables)
+			{
+				CXPAdvArrayVar a = v as CXPAdvArrayVar;
+				to.Variables.Add(a != null
+					? new CXPAdvArrayVar(to, v.Name, v.Datatype, v.TypeNr, v.EpNr, v.Offset + shift, v.Description, a.ElementSize)
+					: new CXPAdvVar(to, v.Name, v.Datatype, v.TypeNr, v.EpNr, v.Offset + shift, v.Description));
+			}
+			foreach (CXPAdvBlock b in from.Blocks)
+			{
+				CXPAdvArrayBlock a = b as CXPAdvArrayBlock;
+				CXPAdvBlock copy = a != null ? new CXPAdvArrayBlock(to, b.Name, b.ImageIndex, a.DataType, a.ElementSize) : new CXPAdvBlock(to, b.Name, b.ImageIndex);
+				to.Blocks.Add(copy);
+				CopyMembers(b, copy, shift);
 			}
 		}
 	}

@@ -43,5 +43,8 @@ namespace qualelia.IoConfiguration
 		public string Name { get; private set; }
 
 		public int Size { get; private set; }
+
+		/// <summary>A signal can take the type: it is one of the elementary types (not a type only the project defines).</summary>
+		public bool Supported { get { return elementary.ContainsKey(Name ?? ""); } }
 	}
 }

@@ -11,5 +11,7 @@ namespace qualelia.Client.IoManager
 		Dig512 = 3,
 		Technostring = 4,
 		Time = 5,
+		/// <summary>The X-Pact symbol form's name for Auto: no type is asked for, every variable is taken.</summary>
+		None = Auto,
 	}
 }
