@@ -188,7 +188,7 @@ namespace qualelia
 	/// <summary>
 	/// Implicit values, so default(TransferProtocol) is FileCopy.
 	/// </summary>
-	public enum TransferProtocol { FileCopy, FTP, SFTP, DevMsg }
+	public enum TransferProtocol { FileCopy, FTP, SFTP, DevMsg, Ftp_QUALELIA_alt, Internal, Http }
 
 	/// <summary>
 	/// None comes last with value 3, so default(SnapshotFileLocation) is Backup, not None.

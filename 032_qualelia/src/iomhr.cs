@@ -290,7 +290,7 @@ internal class iomhr {
 		} catch (StatusMessageException ex5) {
 			// Status exceptions are mapped to a localized text through their code; the generic
 			// fallback text is used when they carry no status message.
-			string message2 = (ex5.StatusMessage == null) ? qualelia.Client.IOManagerResources.iombfe : iocbq.ioca((StatusCode)ex5.StatusMessage.Code, ex5.StatusMessage.Arguments);
+			string message2 = (ex5.StatusMessage == null) ? qualelia.Client.IOManagerResources.iombfe : iocbq.ioca(ex5.StatusMessage);
 			qualelia.Logging.qualeliaLogger.DebugFormat("Error resetting {0} ({1}) to factory defaults: {2}", device.Name, device.IpAddress, message2);
 			MessageBox.Show(iomjp.ape, iomf.ioma("OperationError", message2), text, MessageBoxButtons.OK, MessageBoxIcon.Hand);
 		} catch (Exception ex6) {
@@ -325,7 +325,7 @@ internal class iomhr {
 				return true;
 			}
 		} catch (StatusMessageException ex3) {
-			string message = (ex3.StatusMessage == null) ? qualelia.Client.IOManagerResources.iombfe : iocbq.ioca((StatusCode)ex3.StatusMessage.Code, ex3.StatusMessage.Arguments);
+			string message = (ex3.StatusMessage == null) ? qualelia.Client.IOManagerResources.iombfe : iocbq.ioca(ex3.StatusMessage);
 			qualelia.Logging.qualeliaLogger.DebugFormat("Error restarting {0} ({1}): {2}", device.Name, device.IpAddress, message);
 			MessageBox.Show(iomjp.ape, iomf.ioma("OperationError", message), qualelia.Client.IOManagerResources.iomauh, MessageBoxButtons.OK, MessageBoxIcon.Hand);
 		} catch (Exception ex4) {

@@ -153,6 +153,11 @@ namespace cytaRio.Shared
         }
 
         /// <summary>
+        /// kind of use of the profile (Normal unless set)
+        /// </summary>
+        public ProfileType Type { get; set; }
+
+        /// <summary>
         /// type of the profile
         /// </summary>
         public ProfileBaseType ProfileType

@@ -28,6 +28,9 @@ namespace qualelia.IoConfiguration
 
         public uint Value { get { return value; } }
 
+        /// <summary>The packed value under the name the diagnostic arguments (RestartDeviceArgs) take it by.</summary>
+        public uint CompactNr { get { return value; } }
+
         public PcInterfaceType InterfaceType
         {
             get { return (PcInterfaceType)(value >> 24); }

@@ -287,6 +287,28 @@ namespace qualelia.IoConfiguration
         public IQualeliaCallback Callback { get; private set; }
     }
 
+    /// <summary>
+    /// Arguments of the diagnose command that reads a flex device's configuration back: the device asked
+    /// (its address and module number); the answer holds the whole configuration read from it and the
+    /// number of the device's module in that configuration.
+    /// </summary>
+    [Serializable]
+    public class CFlexDeviceReadConfigArgs
+    {
+        public CFlexDeviceReadConfigArgs(iocalv device)
+        {
+            iocvq flex = device as iocvq;
+            IpAddress = flex != null ? flex.IpAddress : "";
+            IsQualeliaNetE = flex != null && flex.iodf;
+            ModuleNr = device != null ? device.ModuleNr : -1;
+        }
+
+        public string IpAddress { get; set; }
+        public bool IsQualeliaNetE { get; set; }
+        public int ModuleNr { get; set; }
+        public CompressedXml GlobalConfig { get; set; }
+    }
+
     /// <summary>A symbol of a PcLink address book: name, data type and its drop, register and bit on a network.</summary>
     public class CPcLinkSymbol
     {

@@ -1,10 +1,12 @@
-using System.Collections.Generic;
+using qualelia.IoConfiguration;
 
 /// <summary>
-/// The TwinCAT symbol configurations of the devices (by AMS net id) read so far. ioma is the one instance;
-/// iocb() forgets them, so the next use reads them again (the I/O manager's window does it when it opens).
+/// The local copies of the EtherCAT configurations' symbol files (folder "Ethercat" of the client), one per
+/// configuration name, made on first use (ioca(settings), as the EtherCAT and TwinCAT pages and the device
+/// check ask for them). ioma is the one instance; iocb() forgets them, so the next use checks them against the
+/// server again (the I/O manager's window does it when it opens).
 /// </summary>
-internal partial class iomhd
+internal partial class iomhd : EthercatSymbolFiles
 {
     private static iomhd instance;
 
@@ -13,11 +15,10 @@ internal partial class iomhd
         get { return instance ?? (instance = new iomhd()); }
     }
 
-    /// <summary>The symbol configurations read so far, by net id.</summary>
-    internal readonly Dictionary<string, object> configurations = new Dictionary<string, object>(System.StringComparer.OrdinalIgnoreCase);
+    private readonly string folder = qualelia.Utility.ClientPath.GetAbsolutePath("Ethercat");
 
-    public void iocb()
+    protected override iocud ioia(CEthercatSymbolSettings info)
     {
-        configurations.Clear();
+        return new iocud(info, folder);
     }
 }

@@ -10,7 +10,7 @@ namespace qualelia.Client.IoManager
 	/// Collects validation messages into a grouped tree. It records the most severe message type so
 	/// it can decide whether to close itself when validation finishes.
 	/// </summary>
-	public class SimpleValidationForm : Form, IValidationCallback
+	public partial class SimpleValidationForm : Form, IValidationCallback
 	{
 		private NodeCollection currentNodes;
 		private int maxMessageType;
