@@ -283,6 +283,8 @@ namespace qualelia
 		eDRT_FobLinkMode = FobLinkMode,
 		EnipRetrieveAdapterState = ENIPDeviceInfo,
 		DIAG_GET_MODBUS_STATUS = ModbusSerStatus,
+		AllMemory = RawAbsMemory, // the PCMCIA card page: its status and configuration blocks (absolute card memory)
+		MemoryRange = RawAbsMemory, // the PCMCIA card page: the range its hex table shows (absolute card memory)
 		DataWord = 300,
 		DiagnoseRequestGetExtendedDeviceStatus = 301,
 		GenEthRetrieveBoardCount = 302,
