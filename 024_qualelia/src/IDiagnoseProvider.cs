@@ -303,6 +303,8 @@ namespace qualelia
 		IpEthernetSnifferStatisticsRequestCode = ENIPStreamDetails,
 		// the PROFINET sniffer's status (CPNSnifferStatus) under the name of its diagnose page
 		SnifferStatusPN = PNSnifferInfo,
+		GetLinkMode_Device = FobLinkMode, // the FOB link diagnose page: the link's data mode
+		GetLinkProtocol = FobLinkProtocol, // the FOB link diagnose page: the link's protocol
 	}
 
 	public enum DiagCommandType
@@ -477,6 +479,7 @@ namespace qualelia
 		Online = DoDiagnoseRequest,
 		GetHPCiInfo = DoDiagnoseRequest,
 		GetHPCiCPUInfo = DoDiagnoseRequest,
+		GetSetting = DoDiagnoseRequest, // a link setting (the request says which) read at once
 #if !SILENTL
 		GetMqttConnectorDiag = 167,
 		MqttTestConnection = 168,

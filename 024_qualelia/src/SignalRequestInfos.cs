@@ -200,6 +200,8 @@ namespace qualelia
 		SBYTE			= dtSInt8,
 		FLOAT			= dtFloat,
 		DOUBLE			= dtDouble,
+		dtInteger		= dtInt16, // a FOB link channel in integer mode
+		dtShortReal		= dtS5Real, // a FOB link channel in S5 real mode
 		// the .NET type names of the Sigmatek diagnose grid (Byte is above)
 		SByte			= dtSInt8,
 		Int16			= dtInt16,

@@ -1,2 +1,0 @@
-// WriteMemoryHandler is the readable name of the hex view's write handler iomae (address, bytes).
-global using WriteMemoryHandler = iomae;
