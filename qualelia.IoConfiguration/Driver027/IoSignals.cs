@@ -20,6 +20,9 @@ namespace qualelia.IoConfiguration
         /// <summary>The arrays keep the element type of their signals (e.g. S7OutputSignal[]).</summary>
         public IoSignalBase[] AnalogSignals { get; set; } = new IoSignalBase[0];
         public IoSignalBase[] DigitalSignals { get; set; } = new IoSignalBase[0];
+
+        /// <summary>The channel objects of the link (a camera module's link: its cameras), in the element type they were made with.</summary>
+        public IoSignalBase[] Channels { get; set; } = new IoSignalBase[0];
     }
 
     /// <summary>What an S7 request entry shows of its operand.</summary>

@@ -42,6 +42,31 @@ namespace qualelia.IoConfiguration
         }
 
         /// <summary>
+        /// The channels a channel list of the module offers (e.g. a trigger picker): each link's analog,
+        /// then digital signals, in link order. NoChannels gives none (the caller only wants to know the
+        /// list is asked for). The configuration keeps no channels in memory only, so includeMemOnly
+        /// adds none.
+        /// </summary>
+        public IoSignalBase[] AvailableChannels(ChannelListMode mode, bool includeMemOnly)
+        {
+            System.Collections.Generic.List<IoSignalBase> channels = new System.Collections.Generic.List<IoSignalBase>();
+            if (mode == ChannelListMode.NoChannels)
+                return channels.ToArray();
+            foreach (IoLink link in Links)
+            {
+                channels.AddRange(link.AnalogSignals);
+                channels.AddRange(link.DigitalSignals);
+            }
+            return channels.ToArray();
+        }
+
+        /// <summary>The channels a pre-trigger may watch: the module offers the same channels before as after a trigger.</summary>
+        public IoSignalBase[] AvailableChannelsPre(ChannelListMode mode, bool includeMemOnly)
+        {
+            return AvailableChannels(mode, includeMemOnly);
+        }
+
+        /// <summary>
         /// The signals of all links in link order; the array has the element type of the first link's
         /// array, so callers can cast it to e.g. S7OutputSignal[].
         /// </summary>

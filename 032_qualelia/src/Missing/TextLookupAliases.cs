@@ -9,3 +9,5 @@ global using TextResources = ResourceHelper;
 global using StrResManager = ResourceHelper;
 global using ResourceText = ResourceHelper;
 global using IOManagerRes = ResourceHelper;
+// The camera preview (qualelia/Manager/CCMosaicCtrl.cs) reads its texts and images as Texts.
+global using Texts = ResourceHelper;

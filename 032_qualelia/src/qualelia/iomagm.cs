@@ -6,11 +6,11 @@ using System.Text;
 using System.Windows.Forms;
 
 using qualelia.Utility;
-using qualelia.Utility.ServiceLocator;
+using static qualelia.Utility.ServiceLocator;
 
 namespace qualelia
 {
-    internal class iomagm : UserControl
+    internal partial class iomagm : UserControl
     {
         qualelia.Client.IoManager.qualeliaCaptureCAMModuleControl owner;
         bool updatingControls;
@@ -216,7 +216,7 @@ namespace qualelia
                 return null;
             try
             {
-                return provider.DoCommandEx(DiagCommandType.Browse, searchTime) as HostResponse[];
+                return provider.DoCommandEx(DiagCommandType.CaptureCamSearchServers, searchTime) as HostResponse[];
             }
             catch (Exception)
             {
@@ -289,7 +289,7 @@ namespace qualelia
                         IDiagnoseProvider3 provider = (iomjp.ape.iomhb(false) as IDiagnoseProvider3);
                         if (provider == null)
                             return;
-                        serverInfo = provider.DoCommandEx(DiagCommandType.Connect, this.tbAddress.Text + ":" + this.spPortNr.Value.ToString()) as CibaCaptureCAMServerInfo;
+                        serverInfo = provider.DoCommandEx(DiagCommandType.CaptureCamGetCameras, this.tbAddress.Text + ":" + this.spPortNr.Value.ToString()) as CibaCaptureCAMServerInfo;
                     }
                     if (serverInfo != null)
                     {

@@ -40,7 +40,7 @@ namespace qualelia
     /// server's camera interface version. IsNewlyCreated stays true until the module came from a
     /// stored configuration, so camera names are taken from the server only then.
     /// </summary>
-    public class qualeliaCaptureCAMModule : IoModule
+    public partial class qualeliaCaptureCAMModule : IoModule
     {
         public override ModuleType Type { get { return ModuleType.ModuleTypeCaptureLite; } }
         public string ServerName { get; set; } = "";
