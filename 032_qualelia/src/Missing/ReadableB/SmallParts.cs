@@ -125,15 +125,6 @@ namespace qualelia.Utility.Controls.Grid
 
 namespace qualelia.IoConfiguration
 {
-    /// <summary>A configuration object that holds an I/O configuration whose address books can be copied.</summary>
-    public interface IIoConfigCopyable
-    {
-        CIoConfig IoConfig { get; }
-        /// <summary>The interface with the given id, or null when the configuration has none.</summary>
-        object GetIoInterface(PhysId id);
-        IEnumerable<CModule> Modules { get; }
-    }
-
     /// <summary>Decides which device types may be set on the links of a module.</summary>
     public interface IDeviceTypeSelector
     {

@@ -1,0 +1,13 @@
+using qualelia.IoConfiguration;
+
+namespace qualelia.Utility
+{
+    /// <summary>Images of the I/O manager's pages: the signal tree image (SignalTreeImageList.List) of an interface type.</summary>
+    public static class ImageProvider
+    {
+        public static int GetImageIndex(PcInterfaceType type)
+        {
+            return iocarc.ioca(type).ImageIndex;
+        }
+    }
+}
