@@ -89,6 +89,25 @@ public class iocxh : iocwt
     public iocxh(iocarg owner, PhysId id, iocahb direction) : base(owner, id, direction) { }
 
     public new int ioca { get { return (int)((iocarf)this).ioca; } }
+
+    /// <summary>The readable FobLinkController's id: the link's address as request id.</summary>
+    public int ControllerId { get { return ioca; } }
+
+    /// <summary>The data format of the fibre-optic links (iocyb) assigned to this point: the first one's, set on all.</summary>
+    public FobLinkModeEnum DataMode
+    {
+        get
+        {
+            foreach (iocals l in iocac)
+                if (l is iocyb fob) return fob.ioca;
+            return FobLinkModeEnum.fmNone;
+        }
+        set
+        {
+            foreach (iocals l in iocac)
+                if (l is iocyb fob) fob.ioca = value;
+        }
+    }
 }
 
 /// <summary>

@@ -5,6 +5,8 @@ using System.Windows.Forms;
 using qualelia.Data;
 using qualelia.IO;
 using qualelia.Utility;
+using FobLinkController = iocxh;
+using IIOManagerControl = iomiz;
 
 namespace qualelia.Client
 {
@@ -338,6 +340,10 @@ namespace qualelia.Client
 
         }
         #endregion
+
+        void iomiz.iooq(iocxh module, ArrayList requests) { OnShowing(module, requests); }
+
+        void iomiz.ioor(object[] results) { OnUpdate(results); }
 
         public virtual void OnShowing(FobLinkController c, ArrayList key)
         {

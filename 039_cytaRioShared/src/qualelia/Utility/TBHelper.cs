@@ -95,7 +95,7 @@ namespace qualelia.Utility {
 		/// </summary>
 		/// <param name="tb">TextBox to write in</param>
 		/// <param name="val">number to write in the textbox</param>
-		public static void Update(TextBox tb, ushort val) {
+		public static void Update(this TextBox tb, ushort val) {
 			Update(tb, val.ToString());
 		}
 		/// <summary>
