@@ -305,6 +305,8 @@ namespace qualelia
 		SnifferStatusPN = PNSnifferInfo,
 		GetLinkMode_Device = FobLinkMode, // the FOB link diagnose page: the link's data mode
 		GetLinkProtocol = FobLinkProtocol, // the FOB link diagnose page: the link's protocol
+		// the FOB PlusControl link page's name of its link diagnose (CFobPlusControlLinkDiagnose)
+		PlusControlStatus = FobPlusControlLinkDiag,
 	}
 
 	public enum DiagCommandType
@@ -679,6 +681,9 @@ namespace qualelia
 		ResetCntDiagCounters = ResetSDDiag,
 		SDRequestCentralReport = IssueCentralReport,
 		SDChannelList = GetSDDiagChannelList,
+		// the FOB PlusControl link page's names
+		TestPlusControlConnection = PlusControlTestConnection,
+		ResetPlusControlCounters = ResetFobPlusControlLinkCounters,
 		// the diagnose index of a bus device (DpmsDeviceControl.GetDeviceDiagIndex): the PROFINET, EtherCAT and
 		// EtherNet/IP ones are the diagnose connections above
 		DeviceDiag = 320,

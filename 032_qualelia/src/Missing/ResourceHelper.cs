@@ -42,4 +42,5 @@ internal static class ResourceHelper
     public static string RangeEndLargerThanBegin => iomf.ioma("RangeEndLargerThanBegin");
     public static string PlusControlWrongId => iomf.ioma("PlusControlWrongId");
     public static string PlusControlTimeout => iomf.ioma("PlusControlTimeout");
+    public static string PlusControlNoData => iomf.ioma("PlusControlNoData");
 }

@@ -7,7 +7,7 @@ using qualelia;
 /// of a running job (IQualeliaCallback.Report), one line each, coloured by message type; a report
 /// with overwrite set replaces the previous line (progress).
 /// </summary>
-public class iomaq : RichTextBox
+public partial class iomaq : RichTextBox
 {
     int lastLineStart = -1;
 

@@ -111,7 +111,7 @@ namespace qualelia.Utility {
 		/// </summary>
 		/// <param name="tb">TextBox to write in</param>
 		/// <param name="val">number to write in the textbox</param>
-		public static void Update(TextBox tb, uint val) {
+		public static void Update(this TextBox tb, uint val) {
 			Update(tb, val.ToString());
 		}
 		/// <summary>
@@ -173,7 +173,7 @@ namespace qualelia.Utility {
 		/// </summary>
 		/// <param name="tb">TextBox to write in</param>
 		/// <param name="newValue">number to write in the textbox</param>
-		public static void UpdateBytes(TextBox tb, ulong newValue) {
+		public static void UpdateBytes(this TextBox tb, ulong newValue) {
 			Update(tb, FormatBytes(newValue, 0));
 		}
 

@@ -13,6 +13,8 @@ using qualelia.Controls;
 using qualelia.Client.Controls;
 using Crownwood.DotNetMagic.Controls;
 using cytaRio.Shared.Gui.Controls;
+using IIoConfigControl = iomid;
+using IIoTreeEventHandler = iomih;
 
 
 namespace qualelia.Controls.Config
@@ -621,6 +623,14 @@ namespace qualelia.Controls.Config
 			this.ResumeLayout(false);
 		}
 		#endregion
+
+		void iomid.iomax(object data, object context) { UpdateDisplay(data, context); }
+
+		void iomid.iomay() { SaveData(); }
+
+		void iomih.ionl(IDiagnoseProvider provider) { DiagnoseLoad(provider); }
+
+		void iomih.iomac(string name, int id, object[] results) { DiagnoseUpdate(name, id, results); }
 
 		#region IIoConfigControl Members
 
