@@ -26,7 +26,7 @@ public interface iocvi
 /// reports (ioeq), the board clock period (iocad), its protocol (iocb) and its window index on the
 /// board (iocaa).
 /// </summary>
-public class iocwt : iocarf
+public partial class iocwt : iocarf
 {
     public iocwt(iocarg owner, PhysId id, iocahb direction) : base(owner, id, direction) { }
 
@@ -114,7 +114,7 @@ public class iocxh : iocwt
 /// A flex link to a device: iock when a DAQ device sits on it (its node is not shown, its modules
 /// hang directly under the interface); iocl is the device access of the control shown now.
 /// </summary>
-public class iocwu : iocxh
+public partial class iocwu : iocxh
 {
     public iocwu(iocarg owner, PhysId id, iocahb direction) : base(owner, id, direction) { }
 
@@ -135,7 +135,7 @@ public class iocwu : iocxh
 /// memory regions (ioch), watchdog (iocl), the LED sources of a DAQ device's two PDAs (ioco),
 /// iocf: it has no bridge (no bridge info, no memory test), iocn: a DExp board (temperature, not mirrored).
 /// </summary>
-public class iocwr : iocarl
+public partial class iocwr : iocarl
 {
     public iocwr(iocagx config, PhysId id, int inputs, int outputs) : base(config, id, inputs, outputs) { }
 

@@ -7,5 +7,4 @@ global using iomit = qualelia.Client.iomit;
 global using iomvp = qualelia.Client.iomvp;
 global using iomwp = qualelia.MMC.iomwp;
 global using iomwr = qualelia.Client.iomwr;
-global using iomaim = qualelia.iomaim;
 global using iomanq = Ioma.iomanq;

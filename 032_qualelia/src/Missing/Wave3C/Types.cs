@@ -56,7 +56,7 @@ namespace qualelia
         public uint imageSize;
         public uint linkRateRegister;
         public uint[] messageTime = new uint[3];
-        public bool mirrorMode;
+        public int mirrorMode;
         public uint msgCountRegister;
     }
 
