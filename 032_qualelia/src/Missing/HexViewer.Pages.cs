@@ -1,6 +1,7 @@
 using System;
 
-// The hex view under the names the pages that page through a memory call it by (HexEditPanel).
+// The hex view under the names the pages that page through a memory call it by (HexEditPanel; its
+// WriteMemory event is in HexViewer.link2.cs).
 public partial class HexViewer
 {
     /// <summary>First address of the page shown.</summary>
@@ -14,13 +15,6 @@ public partial class HexViewer
     {
         add { ViewChanged += value; }
         remove { ViewChanged -= value; }
-    }
-
-    /// <summary>The user wrote bytes at an address.</summary>
-    public event iomae WriteMemory
-    {
-        add { WriteData += value; }
-        remove { WriteData -= value; }
     }
 
     public void SetContent(byte[] content, int start, int end)
