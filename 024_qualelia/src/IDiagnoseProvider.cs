@@ -307,6 +307,7 @@ namespace qualelia
 		GetLinkProtocol = FobLinkProtocol, // the FOB link diagnose page: the link's protocol
 		// the FOB PlusControl link page's name of its link diagnose (CFobPlusControlLinkDiagnose)
 		PlusControlStatus = FobPlusControlLinkDiag,
+		GcomGetException = GcomDiag, // the GCOM link page: its counters (CGcomDiag)
 	}
 
 	public enum DiagCommandType
@@ -482,6 +483,8 @@ namespace qualelia
 		GetHPCiInfo = DoDiagnoseRequest,
 		GetHPCiCPUInfo = DoDiagnoseRequest,
 		GetSetting = DoDiagnoseRequest, // a link setting (the request says which) read at once
+		GetInfoGcomLink = GcomLinkInfo, // the GCOM link page: the link's settings (CGcomLinkInfo)
+		SetValueGcomLink = DoDiagnoseRequest, // a GCOM link value set by a DiagnoseRequest (GcomGetException, offset 1: reset its counters)
 #if !SILENTL
 		GetMqttConnectorDiag = 167,
 		MqttTestConnection = 168,

@@ -108,7 +108,11 @@ namespace qualelia.IoConfiguration
 
 namespace qualelia.IoConfiguration
 {
-    /// <summary>A GCOM link of the I/O tree.</summary>
+    /// <summary>A GCOM link of the I/O tree: its card (the id its memory is read with, its link number) and its index among the GCOM interface's link settings (Device).</summary>
     [Serializable]
-    public class CGcomLink { }
+    public class CGcomLink
+    {
+        public Doc.CHardwareGcom Hardware { get; set; } = new Doc.CHardwareGcom();
+        public int Device { get; set; }
+    }
 }
