@@ -295,6 +295,7 @@ namespace qualelia
 		Padu16MRanges = 307,
 		ReadRegister = 308,
 		AbbMmsReadSignalInfo = 309,
+		CANLastError = 310, // the CAN device page: the device's last CAN error and its COB records (CanDiagnoseControl)
 		// the FOB-SD link page's names
 		SDConfig = SDConfigDiag,
 		SDTiming = SDTimingDiag,
@@ -707,6 +708,8 @@ namespace qualelia
 		CheckCertificateForPrivateKey = 323,
 		// the OPC UA discovery form's name: the endpoints of the server at a discovery URL
 		SearchServer = OPCUAGetEndpoints,
+		// the CAN device page: the device class code of the CAN device at an IP address (an int)
+		IOMGR_RETRIEVE_CAN_DEVICECODE_FOR_IP = 324,
 	}
 
 	public enum DAQSResetMode

@@ -1,0 +1,23 @@
+using System.Drawing;
+
+namespace qualelia.Utility
+{
+    /// <summary>The I/O manager's texts and icons as the CAN pages read them (the texts and embedded icons of iomf).</summary>
+    internal static class Localizer
+    {
+        public static string GetString(string key)
+        {
+            return iomf.ioma(key);
+        }
+
+        public static string GetString(string key, params object[] args)
+        {
+            return iomf.ioma(key, args);
+        }
+
+        public static Icon GetIcon(string fileName)
+        {
+            return iomf.dyf(fileName);
+        }
+    }
+}
