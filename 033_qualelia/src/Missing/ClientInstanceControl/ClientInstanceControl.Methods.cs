@@ -79,7 +79,13 @@ namespace qualelia.Client
 			ibaa = server.Server as ibaau;
 			// the control's handlers of the server's events (connect, start, stop, configuration, ...)
 			if (ibaa != null)
+			{
 				ClientStructure(ibaa, m_config.Session, false);
+				// the window's user context is the one the connection's logins set (status bar, rights)
+				ibaa.PropertyStore = gy;
+				if (ibaa.Connected)
+					gy.ibaa(ibaa.GetLoggedOnUser());
+			}
 			UpdateConnectionState();
 		}
 

@@ -335,7 +335,8 @@ namespace qualelia.Client
 		public PdaUserProvider(ClientInstanceControl icc)
 			: base(() => { ibaau server = icc.ibaa; return server; })
 		{
-			UserTreeChanged += (s, e) => ProvidersChanged?.Invoke(this, e);
+			// a login (or a change of the users) also changes the main window's user: rights and status bar follow
+			UserTreeChanged += (s, e) => { icc.OnUserChanged(); ProvidersChanged?.Invoke(this, e); };
 		}
 
 		/// <summary>A server answers for the users.</summary>
