@@ -45,7 +45,7 @@ namespace qualelia.Client
 
 		// The helpers of the client (user management, channel trees, providers) reach the server connection under these names.
 		internal ibaau m_con { get { return ibaa; } }
-		internal ibaau m_ipcClient { get { return ibaa; } }
+		internal ibaau m_ipcClient { get { return ibaa ?? m_ioHolder?.Connection as ibaau; } }
 		internal ibaau PdafileClientControl { get { return ibaa; } }
 		internal ibaau Client { get { return ibaa; } }
 		/// <summary>The client's data manager: references of the views, time synchronization of the PDA and HD data.</summary>

@@ -21,12 +21,15 @@ namespace qualelia.Client
 	{
 		private readonly Func<IPdaServerManager> connect;
 		private IPdaServerManager server;
+		private readonly IPdaServerManager connection;
 
 		/// <param name="connect">Opens the connection to the server; throws when the server cannot be reached.</param>
-		public ServerInteractionFacade(ServerInfo address, Func<IPdaServerManager> connect)
+		/// <param name="connection">The connection object, which exists (disconnected) before and between connects.</param>
+		public ServerInteractionFacade(ServerInfo address, Func<IPdaServerManager> connect, IPdaServerManager connection = null)
 		{
 			Address = address;
 			this.connect = connect;
+			this.connection = connection;
 		}
 
 		public ServerInfo Address { get; }
@@ -35,6 +38,9 @@ namespace qualelia.Client
 		public bool Connected { get { return server != null; } }
 
 		public IPdaServerManager Server { get { return server; } }
+
+		/// <summary>The connection object, also while it is not connected (the login and user dialogs use it then).</summary>
+		public IPdaServerManager Connection { get { return server ?? connection; } }
 
 		/// <summary>Connects once; false when the server is not reachable.</summary>
 		public bool Connect()

@@ -332,15 +332,18 @@ namespace qualelia.Client
 	{
 		public event EventHandler ProvidersChanged;
 
+		private readonly ClientInstanceControl icc;
+
 		public PdaUserProvider(ClientInstanceControl icc)
 			: base(() => { ibaau server = icc.ibaa; return server; })
 		{
+			this.icc = icc;
 			// a login (or a change of the users) also changes the main window's user: rights and status bar follow
 			UserTreeChanged += (s, e) => { icc.OnUserChanged(); ProvidersChanged?.Invoke(this, e); };
 		}
 
-		/// <summary>A server answers for the users.</summary>
-		public bool HasProvider => Manager != null;
+		/// <summary>A server connection is configured (it answers for the users while connected).</summary>
+		public bool HasProvider => icc.m_ipcClient != null;
 
 		/// <summary>The rights page of a user is the client's own rights grid (PdaUserRightsControl).</summary>
 		protected override Control CreateControl(string tag)
