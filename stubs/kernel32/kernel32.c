@@ -1,6 +1,7 @@
-/* Stand-in for kernel32's performance counter, which Mono lacks off Windows: the two calls that the
- * client's clock (033 ibabs) makes, mapped to this library by 033's App.config (dllmap). The counter
- * runs on CLOCK_MONOTONIC in nanoseconds, so its frequency is 1,000,000,000 ticks a second. */
+/* Stand-in for kernel32's performance counter and tick count, which Mono lacks off Windows: the two calls
+ * that the client's clock (033 ibabs) makes and the tick count of its idle time (033 IdleTime), mapped
+ * to this library by 033's App.config (dllmap). The counter runs on CLOCK_MONOTONIC in nanoseconds, so
+ * its frequency is 1,000,000,000 ticks a second. */
 #include <stdint.h>
 #include <time.h>
 
@@ -17,4 +18,13 @@ int QueryPerformanceCounter(uint64_t *count)
         return 0;
     *count = (uint64_t)now.tv_sec * 1000000000ULL + (uint64_t)now.tv_nsec;
     return 1;
+}
+
+/* GetTickCount, read with user32's GetLastInputInfo by the client's idle time (033 IdleTime): the
+ * milliseconds of the same monotonic clock, wrapping at 2^32 as on Windows. */
+uint32_t GetTickCount(void)
+{
+    struct timespec now;
+    clock_gettime(CLOCK_MONOTONIC, &now);
+    return (uint32_t)((uint64_t)now.tv_sec * 1000ULL + (uint64_t)now.tv_nsec / 1000000ULL);
 }
