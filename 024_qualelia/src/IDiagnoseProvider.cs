@@ -309,6 +309,9 @@ namespace qualelia
 		// the FOB PlusControl link page's name of its link diagnose (CFobPlusControlLinkDiagnose)
 		PlusControlStatus = FobPlusControlLinkDiag,
 		GcomGetException = GcomDiag, // the GCOM link page: its counters (CGcomDiag)
+		// the FOB-SDe/TDCe link page's names: its registers, its active channels
+		ReadRegisters = ReadRegister,
+		FobSTeActiveChannelsDiag = FOBSTeActiveChannelDiag,
 	}
 
 	public enum DiagCommandType
@@ -688,6 +691,11 @@ namespace qualelia
 		// the FOB PlusControl link page's names
 		TestPlusControlConnection = PlusControlTestConnection,
 		ResetPlusControlCounters = ResetFobPlusControlLinkCounters,
+		// the FOB-SDe/TDCe link page's names
+		FobSTeSystemInfo = GetSTeSystemInfo,
+		FobSTeResetLinkCounters = ResetFobSTeLinkCounters,
+		SDCentralReport = IssueCentralReport,
+		SDChannelSearch = GetSDDiagChannelList,
 		// the diagnose index of a bus device (DpmsDeviceControl.GetDeviceDiagIndex): the PROFINET, EtherCAT and
 		// EtherNet/IP ones are the diagnose connections above
 		DeviceDiag = 320,

@@ -42,4 +42,53 @@ public partial class HexViewer
     {
         iomac();
     }
+
+    // The names of the page register view (cytaRioDatFileViewer).
+
+    /// <summary>Shown range changed.</summary>
+    public event EventHandler DataDisplayRangeChanged
+    {
+        add { ViewChanged += value; }
+        remove { ViewChanged -= value; }
+    }
+
+    /// <summary>The user wrote bytes at an address.</summary>
+    public event iomae NeedsData
+    {
+        add { WriteData += value; }
+        remove { WriteData -= value; }
+    }
+
+    /// <summary>First address shown (DataSize, the bytes shown, is in HexViewer.link2.cs).</summary>
+    public int DataOffset { get { return FirstVisibleAddress; } }
+
+    public void FillData(byte[] content, int start, int end)
+    {
+        SetData(content, start, end);
+    }
+
+    public void FillData(byte[] content)
+    {
+        SetData(content);
+    }
+
+    public void FillBufferData(byte[] source, int sourceOffset, int count, int targetOffset)
+    {
+        UpdateData(source, sourceOffset, count, targetOffset);
+    }
+
+    public void FillBufferData(byte[] source, int sourceOffset, int count, int targetOffset, int minAddress)
+    {
+        ReplaceData(source, sourceOffset, count, targetOffset, minAddress);
+    }
+
+    public void ScrollToOffset(int address)
+    {
+        GotoAddress(address);
+    }
+
+    public void PageRegScrollStop()
+    {
+        iomac();
+    }
 }

@@ -10,7 +10,7 @@ namespace jallaNex
     /// Updates the tree in place, matching existing nodes by position and text or key, so unchanged
     /// groups and devices keep their nodes.
     /// </summary>
-    class iomjh
+    partial class iomjh
     {
         TreeControl tree;
 

@@ -9,10 +9,12 @@ using qualelia.Utility;
 using qualelia.IoConfiguration;
 using qualelia.Client;
 using cytaRio.Shared.Gui.Controls;
+using ITSAutomationControl = iomid;
+using IDiagChild = iomih;
 
 namespace qualelia.Plugins
 {
-    public class FobSTeInterfaceLinkControl : UserControl, ITSAutomationControl, IDiagChild
+    public partial class FobSTeInterfaceLinkControl : UserControl, ITSAutomationControl, IDiagChild
 	{
         private static readonly int PAGEREGSIZE = 512 * 1024;
 
@@ -312,6 +314,14 @@ namespace qualelia.Plugins
             m_timeClasses = new int[6];		
 		}
 		#endregion
+
+        void iomid.iomax(object data, object context) { SetPN(data, context); }
+
+        void iomid.iomay() { WriteDeviceSettings(); }
+
+        void iomih.ionl(IDiagnoseProvider provider) { HandleDiagnoseRequests(provider); }
+
+        void iomih.iomac(string name, int id, object[] results) { HandleDiagnoseResult(name, id, results); }
 
         public void SetPN(object configNode, object pnode)
 		{
