@@ -312,6 +312,9 @@ namespace qualelia
 		// the FOB-SDe/TDCe link page's names: its registers, its active channels
 		ReadRegisters = ReadRegister,
 		FobSTeActiveChannelsDiag = FOBSTeActiveChannelDiag,
+		// the EtherCAT telegram view's names: the telegram list of the device, the data of one telegram (Offset: its index)
+		EthercatRttMin = ECATTelegramList,
+		EthercatRttMax = ECATTelegramData,
 	}
 
 	public enum DiagCommandType
@@ -714,6 +717,8 @@ namespace qualelia
 		ExportCertificateWithPrivKey = ExportCertificateWithPrivateKey,
 		GetCertificateUsedByPath = GetCertificateUsage,
 		CheckCertificateForPrivateKey = 323,
+		// the EtherCAT telegram view's name of the EtherCAT device command (CECATDiagCommand)
+		EthercatCommand = DoECATCommand,
 		// the OPC UA discovery form's name: the endpoints of the server at a discovery URL
 		SearchServer = OPCUAGetEndpoints,
 		// the CAN device page: the device class code of the CAN device at an IP address (an int)

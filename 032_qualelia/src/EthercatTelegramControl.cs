@@ -19,7 +19,7 @@ using DevExpress.XtraVerticalGrid.Rows;
 using qualelia;
 using qualelia.IoConfiguration;
 
-internal class EthercatTelegramControl : UserControl, ITelegramControl
+internal partial class EthercatTelegramControl : UserControl, ITelegramControl
 {
     private EthercatSystemPageControl _page;
     private const int SPACE = 3;

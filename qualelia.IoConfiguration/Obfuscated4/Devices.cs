@@ -17,10 +17,17 @@ public class iocbv : iocarf
     public bool iocf { get; set; }
 }
 
-/// <summary>A Modbus module: its signals are picked from the symbol browser (UseSymbolBrowser) or from telegrams.</summary>
+/// <summary>
+/// A Modbus module (also the EtherCAT module page's module): its signals are picked from the symbol browser
+/// (UseSymbolBrowser) or from telegrams; ioca: where its symbol file comes from, ioed: its driver settings,
+/// ByteOrder: the byte order of its data.
+/// </summary>
 public class ioctw : iocalv
 {
     public bool UseSymbolBrowser { get; set; }
+    public new CEthercatSymbolSettings ioca { get; set; } = new CEthercatSymbolSettings();
+    public CEthercatDriverSettings ioed { get; set; } = new CEthercatDriverSettings();
+    public ByteOrderEnum ByteOrder { get; set; }
 }
 
 /// <summary>

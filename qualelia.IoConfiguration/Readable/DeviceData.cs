@@ -43,6 +43,14 @@ namespace qualelia.IoConfiguration
         public string Password { get; set; } = "";
     }
 
+    /// <summary>Driver settings of an EtherCAT module: the IP address of the device it belongs to, and whether its signals take their default value on a timeout.</summary>
+    [Serializable]
+    public class CEthercatDriverSettings
+    {
+        public string ParentIpAddress { get; set; } = "";
+        public bool DefaultValueOnTimeout { get; set; }
+    }
+
     /// <summary>An element of an M1 controller's symbol tree; its full name is the path from the module, '/' separated.</summary>
     [Serializable]
     public class CM1Object

@@ -11,6 +11,22 @@ internal static class ResourceHelper
         return iomf.ioma(key);
     }
 
+    /// <summary>The text of a key; false (the text is then the key) when the resources have none.</summary>
+    public static bool GetString(string key, out string text)
+    {
+        text = iomf.ioma(key);
+        return text != key;
+    }
+
+    /// <summary>The text of a key; false (and no text) when the resources have none.</summary>
+    public static bool TryGetString(string key, out string text)
+    {
+        if (GetString(key, out text))
+            return true;
+        text = null;
+        return false;
+    }
+
     public static string GetString(string key, params object[] args)
     {
         return iomf.ioma(key, args);

@@ -11,3 +11,5 @@ global using ResourceText = ResourceHelper;
 global using IOManagerRes = ResourceHelper;
 // The camera preview (qualelia/Manager/CCMosaicCtrl.cs) reads its texts and images as Texts.
 global using Texts = ResourceHelper;
+// The EtherCAT telegram page (EthercatTelegramControl.cs) reads its status texts as Localization.
+global using Localization = ResourceHelper;

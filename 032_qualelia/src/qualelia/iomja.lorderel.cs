@@ -12,7 +12,7 @@ namespace qualelia
     /// Shows the global state of the fieldbus process image, with its cycle time, turnaround time
     /// and telegram counter.
     /// </summary>
-    internal class EthercatTelegramDeviceControl : UserControl, IEthercatTelegramDevice
+    internal partial class EthercatTelegramDeviceControl : UserControl, IEthercatTelegramDevice
     {
         private System.ComponentModel.IContainer components;
 

@@ -17,6 +17,9 @@ public interface iomaiu
     ByteOrderEnum ioms { get; set; }
 
     void iooc();
+
+    /// <summary>Takes an entry picked in a telegram over as a signal of the module; false when it can't.</summary>
+    bool ionj(iomaiw telegramEntry);
 }
 
 /// <summary>

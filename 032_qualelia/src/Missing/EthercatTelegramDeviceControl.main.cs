@@ -1,0 +1,15 @@
+namespace qualelia
+{
+    // The device page as a detail panel of the telegram view (iomaiv): it shows the global state of each answer.
+    internal partial class EthercatTelegramDeviceControl : iomaiv
+    {
+        public void iotg(int telegram, int datagram)
+        {
+        }
+
+        public void ioth(CEtherCATTelegramList list, CEtherCATTelegramData data)
+        {
+            UpdateGlobalState(list, data);
+        }
+    }
+}
