@@ -79,7 +79,10 @@ namespace qualelia
 	{
 		Up = 1,
 		Down = 2,
-		To = 3
+		To = 3,
+		OPC_BROWSE_UP = Up,
+		OPC_BROWSE_DOWN = Down,
+		OPC_BROWSE_TO = To
 	}
 
 	/// <summary>
@@ -89,6 +92,9 @@ namespace qualelia
 	{
 		Branch = 1,
 		Leaf = 2,
-		Flat = 3
+		Flat = 3,
+		OPC_BRANCH = Branch,
+		OPC_LEAF = Leaf,
+		OPC_FLAT = Flat
 	}	
 }

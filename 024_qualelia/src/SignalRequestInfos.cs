@@ -17,7 +17,10 @@ namespace qualelia
         Unknown = 0,
         R = 1,
         W = 2,
-        RW = 3
+        RW = 3,
+        Read = R,
+        Write = W,
+        ReadWrite = RW
     }
 
     [System.Flags]

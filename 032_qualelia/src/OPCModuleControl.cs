@@ -8,6 +8,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using DevExpress.XtraGrid.Views.Grid;
+using IOModule = iocalv;
 
 /// <summary>
 /// Panel for one OPC module. Connections are cached per module in the static mcatsList, so a

@@ -176,7 +176,7 @@ internal class iOpcBrowseTreeView
       ArrayList localIds = null;
       // Assumes localIds holds one entry per branch name in the same order; index n reads both
       // lists.
-      if (HResult.Succeeded(m_OpcReader.BrowseCurrentBranch(OPCBrowseType.OPC_BRANCH, ref items, ref localIds)) && items != null)
+      if (HResult.Succeeded(m_OpcReader.BrowseCurrentBranch(OPCBrowseType.OPC_BRANCH, out items, out localIds)) && items != null)
         {
         List<TreeNode> listChildNodes = new List<TreeNode>(items.Count);
         for (int n = 0; n < items.Count; n++)

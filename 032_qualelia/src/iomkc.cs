@@ -927,12 +927,12 @@ internal class iomkc: Form
 			TBHelper.UpdateBackColor(tbDataType, SystemColors.Control);
 		}
 		
-		// When m_page.ioma is true, read-only items are rejected. When it is false, write-only
+		// When m_page.iomb is true, read-only items are rejected. When it is false, write-only
 		// items are rejected.
 		if (m_page != null)
 		{
-			if ((m_page.ioma && (item.AccessRights == qualelia.AccessFlags.Read))
-			    || (! m_page.ioma && (item.AccessRights == qualelia.AccessFlags.Write)))
+			if ((m_page.iomb && (item.AccessRights == qualelia.AccessFlags.Read))
+			    || (! m_page.iomb && (item.AccessRights == qualelia.AccessFlags.Write)))
 			{
 				correct = false;
 				TBHelper.UpdateBackColor(tbAccess, Color.OrangeRed);

@@ -217,7 +217,13 @@ public partial class iocagx : IoConfigurationDocument
         foreach (iocalv m in modules)
             if (m.ModuleNr >= nr)
                 nr = m.ModuleNr + 1;
-        return new iocalv { iojn = type, ModuleNr = nr, Name = type.ToString(), iocc = this, Container = this };
+        iocalv module = type == ModuleType.OPC ? new iocamj() : new iocalv();
+        module.iojn = type;
+        module.ModuleNr = nr;
+        module.Name = type.ToString();
+        module.iocc = this;
+        module.Container = this;
+        return module;
     }
 
     public void AddModule(IoModule module)

@@ -4,9 +4,9 @@ using qualelia;
 /// A signal that reads an OPC item: the item's path, the server's handle of the item, the result
 /// of adding it to the server, and the live value each data change brings.
 /// </summary>
-public class iocamk : iocbao
+public partial class iocamk : iocbap
 {
-    public string Path { get; set; }
+    public string Path { get { return Source; } set { Source = value; } }
     public int serverHandle;
     public int responseResult;
 

@@ -310,7 +310,7 @@ public interface iocall
 }
 
 /// <summary>An OPC client module; iocsu: the I/O manager's hook while its form is open.</summary>
-public class iocamj : iocalv
+public partial class iocamj : iocalv
 {
     public static object iocsu;
 }

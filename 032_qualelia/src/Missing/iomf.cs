@@ -9,7 +9,7 @@ using System.Resources;
 /// Text and image lookup of the I/O manager: texts by key from the assembly's string resources
 /// (an unknown key comes back as it is), images and icons by file name from its embedded resources.
 /// </summary>
-internal static class iomf
+internal static partial class iomf
 {
     static readonly Assembly own = typeof(iomf).Assembly;
     static ResourceManager texts => qualelia.Client.IOManagerResources.ResourceManager;

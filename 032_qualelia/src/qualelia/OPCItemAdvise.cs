@@ -13,7 +13,7 @@ namespace qualelia
 	/// <summary>
 	/// Manages advises for a bulk set of items on 1 OPC Server
 	/// </summary>
-    internal class OPCItemAdvise : IOPCEventHandler
+    internal partial class OPCItemAdvise : IOPCEventHandler
     {
 		/// <summary>
 		/// Proxy for the one server all advises go through; while it is null, Advise cannot be

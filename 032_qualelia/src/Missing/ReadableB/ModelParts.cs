@@ -25,12 +25,6 @@ namespace qualelia.IoConfiguration
             PhysicalId = new PhysId(id.InterfaceType, id.InterfaceNr, id.LinkNr, position);
         }
     }
-
-    /// <summary>An item of an OPC client module (a subscribed OPC item); ErrorCode is the server's answer for it (0: ok).</summary>
-    public class OPCItemBase
-    {
-        public int ErrorCode { get; set; }
-    }
 }
 
 namespace qualelia
