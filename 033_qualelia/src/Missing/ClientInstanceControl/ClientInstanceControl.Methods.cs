@@ -86,6 +86,12 @@ namespace qualelia.Client
 				if (ibaa.Connected)
 					gy.ibaa(ibaa.GetLoggedOnUser());
 			}
+			// the views' server channels come from the connection's live data store
+			if (server.DataStore != null)
+			{
+				var store = new cytaRio.LiveStoreDataProvider(server.DataStore);
+				m_dataManager.PdaHandler = new cytaRio.PdaTimeBaseHandler(store, store);
+			}
 			UpdateConnectionState();
 		}
 

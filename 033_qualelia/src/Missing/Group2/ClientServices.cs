@@ -42,6 +42,9 @@ namespace qualelia.Client
 		/// <summary>The connection object, also while it is not connected (the login and user dialogs use it then).</summary>
 		public IPdaServerManager Connection { get { return server ?? connection; } }
 
+		/// <summary>The live data store of the connection (the views' server channels), made before it connects.</summary>
+		internal cytaRio.ibafi DataStore { get; set; }
+
 		/// <summary>Connects once; false when the server is not reachable.</summary>
 		public bool Connect()
 		{

@@ -45,7 +45,7 @@ namespace qualelia.Client
 				{
 					Key = key,
 					Client = client,
-					Facade = new ServerInteractionFacade(address, () => Open(client), client),
+					Facade = new ServerInteractionFacade(address, () => Open(client), client) { DataStore = new cytaRio.ibafi(client) },
 				};
 				servers.Add(shared);
 				if (address.Enabled)
