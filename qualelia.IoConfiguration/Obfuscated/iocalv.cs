@@ -177,28 +177,34 @@ public class iocalv : IoModule
         w.WriteAttributeString("Image", iocv.ToString());
         if (ioct) w.WriteAttributeString("Fixed", "1");
         if (iocu) w.WriteAttributeString("OwnTimebase", "1");
+        SaveSettings(w);
         foreach (iocals link in Links)
             link.Save(w, full);
         w.WriteEndElement();
     }
 
+    /// <summary>Writes the settings of the module's kind (attributes of its element).</summary>
+    internal virtual void SaveSettings(XmlWriter w) { }
+
+    /// <summary>Reads the settings of the module's kind from its element.</summary>
+    internal virtual void LoadSettings(XmlElement e) { }
+
     internal static iocalv Load(XmlElement e, iocagx owner)
     {
-        iocalv m = new iocalv
-        {
-            iocc = owner,
-            Container = owner,
-            ModuleNr = iocagx.Int(e, "Nr"),
-            iojn = (ModuleType)iocagx.Int(e, "Type"),
-            Name = e.GetAttribute("Name"),
-            DeviceNr = iocagx.Int(e, "Device"),
-            Enabled = e.GetAttribute("Enabled") != "0",
-            Locked = e.GetAttribute("Locked") == "1",
-            Timebase = iocagx.Int(e, "Timebase"),
-            iocv = iocagx.Int(e, "Image"),
-            ioct = e.GetAttribute("Fixed") == "1",
-            iocu = e.GetAttribute("OwnTimebase") == "1",
-        };
+        iocalv m = (ModuleType)iocagx.Int(e, "Type") == ModuleType.OPC ? new iocamj() : new iocalv();
+        m.iocc = owner;
+        m.Container = owner;
+        m.ModuleNr = iocagx.Int(e, "Nr");
+        m.iojn = (ModuleType)iocagx.Int(e, "Type");
+        m.Name = e.GetAttribute("Name");
+        m.DeviceNr = iocagx.Int(e, "Device");
+        m.Enabled = e.GetAttribute("Enabled") != "0";
+        m.Locked = e.GetAttribute("Locked") == "1";
+        m.Timebase = iocagx.Int(e, "Timebase");
+        m.iocv = iocagx.Int(e, "Image");
+        m.ioct = e.GetAttribute("Fixed") == "1";
+        m.iocu = e.GetAttribute("OwnTimebase") == "1";
+        m.LoadSettings(e);
         List<iocals> links = new List<iocals>();
         foreach (XmlNode n in e.ChildNodes)
             if (n is XmlElement && n.Name == "Link")

@@ -246,3 +246,30 @@ public partial class iocamj
         }
     }
 }
+
+// The OPC module's settings are stored as attributes of its element; the password encrypted (Crypt).
+public partial class iocamj
+{
+    internal override void SaveSettings(System.Xml.XmlWriter w)
+    {
+        w.WriteAttributeString("Computer", ComputerName);
+        w.WriteAttributeString("OpcServer", OPCServerName);
+        w.WriteAttributeString("ConnectTimeout", ConnectTimeout.ToString());
+        w.WriteAttributeString("Domain", host.Domain);
+        w.WriteAttributeString("User", host.UserName);
+        if (host.Password != "")
+            w.WriteAttributeString("Password", qualelia.Utility.Crypt.Encrypt(host.Password));
+    }
+
+    internal override void LoadSettings(System.Xml.XmlElement e)
+    {
+        ComputerName = e.GetAttribute("Computer");
+        OPCServerName = e.GetAttribute("OpcServer");
+        if (e.HasAttribute("ConnectTimeout"))
+            ConnectTimeout = iocagx.Int(e, "ConnectTimeout");
+        host.Domain = e.GetAttribute("Domain");
+        host.UserName = e.GetAttribute("User");
+        string password = e.GetAttribute("Password");
+        host.Password = password == "" ? "" : qualelia.Utility.Crypt.Decrypt(password);
+    }
+}
