@@ -34,6 +34,18 @@ public class IOModuleControlPartial : iomjl
         set { iomdh = value; }
     }
 
+    /// <summary>The tab control holds the general page; the page adds the analog and binary pages it has.</summary>
+    public IOModuleControlPartial()
+    {
+        iomcv.TabPages.Remove(iomdb);
+        iomcv.TabPages.Remove(iomdc);
+    }
+
+    /// <summary>The pages stay as the page put them up (a page shows its analog and binary tabs also while they are empty).</summary>
+    protected override void iomag(bool flag = false)
+    {
+    }
+
     public override void iomax(object selectedObject, object module)
     {
         OnActivated(selectedObject, module);
