@@ -138,7 +138,9 @@ namespace qualelia.Server.Host
 				{
 					// a client that no longer answers gets no more data
 					Console.WriteLine("Live data not delivered: " + ex.Message);
-					Unadvise(handler);
+					// by reference: List.Remove would ask the gone client's proxy (Equals) and throw again
+					lock (m_handlers)
+						m_handlers.RemoveAll(h => ReferenceEquals(h, handler));
 				}
 			}
 		}

@@ -62,6 +62,30 @@ public interface IIoManagerEventSource : ibaaf, ibaaw, ibaac
     new void ibab(object handler);
 }
 
+/// <summary>
+/// The I/O data stream of a data provider made by the server's I/O manager: a handler advised here gets
+/// the data of the channels requested from that provider. It streams no diagnose or Inspectra data.
+/// </summary>
+public class DataProviderStreams : IIoManagerEventSource
+{
+    private readonly IIoDataProvider provider;
+
+    public DataProviderStreams(IIoDataProvider provider)
+    {
+        this.provider = provider;
+    }
+
+    public void ibaa(IIoDataEventHandler handler) { provider.Advise(handler); }
+    public void ibaa(IDiagnoseEventHandler handler) { }
+    public void ibaa(IInspectraDataEventHandler handler) { }
+
+    public void ibab(object handler)
+    {
+        if (handler is IIoDataEventHandler dataHandler)
+            provider.Unadvise(dataHandler);
+    }
+}
+
 /// <summary>Methods of the client's I/O manager side (ibaax, which adds the stream source as a property of the same name).</summary>
 public class IoManagerConnectionBase
 {
@@ -138,10 +162,15 @@ public class ibaax : IoManagerConnectionBase, IIoManager
     {
     }
 
-    /// <summary>The remote I/O manager's data streams, or null while not connected.</summary>
+    private IIoDataProvider m_dataProvider;
+
+    /// <summary>
+    /// The remote I/O manager's data streams, or null while not connected. A remote that offers no
+    /// stream object streams its I/O data through the data provider the client made (IIoDataProvider.Advise).
+    /// </summary>
     public IIoManagerEventSource ibaa
     {
-        get { return m_source; }
+        get { return m_source ?? (m_remote != null && m_dataProvider != null ? new DataProviderStreams(m_dataProvider) : null); }
     }
 
     public CIoConfig IoConfiguration
@@ -159,7 +188,7 @@ public class ibaax : IoManagerConnectionBase, IIoManager
     public bool ValidateIOConfiguration(ref IAcqIoConfig newConfig, bool bLoading, IValidateCallback callback) => Remote.ValidateIOConfiguration(ref newConfig, bLoading, callback);
     public IAcqIoConfig AutoDetectIOConfiguration() => Remote.AutoDetectIOConfiguration();
     public void AutoDetectOnInterface(ref IAcqIoConfig config, int itfId) => Remote.AutoDetectOnInterface(ref config, itfId);
-    public IIoDataProvider CreateIoDataProvider(TimeSpan updateTime) => Remote.CreateIoDataProvider(updateTime);
+    public IIoDataProvider CreateIoDataProvider(TimeSpan updateTime) => m_dataProvider = Remote.CreateIoDataProvider(updateTime);
     public void DeleteIoDataProvider() => Remote.DeleteIoDataProvider();
     public IDiagnoseProvider CreateDiagnoseProvider() => Remote.CreateDiagnoseProvider();
     public void DeleteDiagnoseProvider() => Remote.DeleteDiagnoseProvider();
