@@ -105,6 +105,9 @@ public partial class iomjl : UserControl, iomid, iomih
     {
         this.iomcx.Refresh();
         this.ionk();
+        string name = e.ChangedItem == null || e.ChangedItem.PropertyDescriptor == null ? null : e.ChangedItem.PropertyDescriptor.Name;
+        if (name == "Name" || name == "Enabled" || name == "Locked")
+            this.iomba(this.iomcz);
     }
 
     /// <summary>

@@ -31,4 +31,14 @@ public partial class iomjl
     {
         this.iomag(false);
     }
+
+    /// <summary>
+    /// The shown module's name, activity or lock changed: the main window shows the module anew (its
+    /// nodes and the property panel). A page whose module stands for another object refreshes that one.
+    /// </summary>
+    protected virtual void iomba(iocalv module)
+    {
+        if (iomjp.ape != null && module != null)
+            iomjp.ape.iomch(module);
+    }
 }
