@@ -77,7 +77,7 @@ internal class OPCModuleControl : IOModuleControlPartial, IOPCEventHandler, IOpc
 	{
 		if(disposing)
 		{
-			menuItemOpcRemoveItem.Dispose();
+			menuItemOpcRemoveItem?.Dispose();
 			if(components != null) components.Dispose();
 		}
 		base.Dispose(disposing);  
