@@ -1,0 +1,30 @@
+using System.Linq;
+using System.Windows.Forms;
+using qualelia;
+using qualelia.Client.IoManager;
+using qualelia.IoConfiguration;
+using Xunit;
+
+public class Slice1CamModuleTests
+{
+    // The server page of a CaptureCAM module on a device: the typed address names the module and its
+    // server; leaving the page (as the main window does when it closes) stores the port and version.
+    [Fact]
+    public void ServerEditedInThePageGoesIntoTheModule()
+    {
+        var module = new qualeliaCaptureCAMModule { Name = "cam", Container = new IoDevice() };
+        using (var control = new qualeliaCaptureCAMModuleControl())
+        {
+            ((iomid)control).iomax(module, null);
+            ((TextBox)control.Controls.Find("tbAddress", true).Single()).Text = "camserver";
+            ((NumericUpDown)control.Controls.Find("spPortNr", true).Single()).Value = 3100;
+            ((ComboBox)control.Controls.Find("cbCaptureVersion", true).Single()).SelectedIndex = 1;
+            Assert.Equal("camserver", module.Name);
+            Assert.Equal(3000, module.PortNr);
+            control.ExitControl();
+        }
+        Assert.Equal("camserver", module.ServerName);
+        Assert.Equal(3100, module.PortNr);
+        Assert.Equal(3, module.CamVersion);
+    }
+}
