@@ -3,4 +3,3 @@ global using iomit = qualelia.Client.iomit;
 global using iomvp = qualelia.Client.iomvp;
 global using iomwp = qualelia.MMC.iomwp;
 global using iomwr = qualelia.Client.iomwr;
-global using iomanq = Ioma.iomanq;

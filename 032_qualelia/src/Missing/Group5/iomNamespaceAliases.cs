@@ -3,3 +3,4 @@
 // the whole project points those callers at them; no class is written twice. The aliases of
 // classes that don't compile yet wait in iomNamespaceAliases.Waiting.cs and come in with their class.
 global using iomagd = qualelia.IO.CC.SharedGui.Iec61850.iomagd;
+global using iomanq = Ioma.iomanq;
