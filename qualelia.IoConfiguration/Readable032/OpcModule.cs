@@ -102,6 +102,7 @@ namespace qualelia.IoConfiguration
 /// Source), the server's answer when it was added (ErrorCode, 0: ok, ErrorDescription) and the
 /// value a diagnose answer brings (SetValue; a binary item takes the bits of LinkedValue).
 /// </summary>
+[TypeDescriptionProvider(typeof(OpcItemDescriptionProvider))]
 public partial class iocamk : IoSignal
 {
     public int ErrorCode { get { return responseResult; } }
@@ -271,5 +272,35 @@ public partial class iocamj
         host.UserName = e.GetAttribute("User");
         string password = e.GetAttribute("Password");
         host.Password = password == "" ? "" : qualelia.Utility.Crypt.Decrypt(password);
+    }
+}
+
+/// <summary>
+/// The properties an OPC item shows (its columns in the module page's grids): number, name, tag,
+/// whether it is acquired, unit and the value read.
+/// </summary>
+public class OpcItemDescriptionProvider : TypeDescriptionProvider
+{
+    static readonly string[] shown = { "SignalNr", "Name", "ItemTag", "Active", "Unit", "CurrentValue" };
+
+    public OpcItemDescriptionProvider() : base(TypeDescriptor.GetProvider(typeof(iocbap))) { }
+
+    public override ICustomTypeDescriptor GetTypeDescriptor(Type objectType, object instance)
+    {
+        return new Descriptor(base.GetTypeDescriptor(objectType, instance));
+    }
+
+    class Descriptor : CustomTypeDescriptor
+    {
+        public Descriptor(ICustomTypeDescriptor parent) : base(parent) { }
+
+        public override PropertyDescriptorCollection GetProperties() { return Shown(base.GetProperties()); }
+
+        public override PropertyDescriptorCollection GetProperties(Attribute[] attributes) { return Shown(base.GetProperties(attributes)); }
+
+        static PropertyDescriptorCollection Shown(PropertyDescriptorCollection all)
+        {
+            return new PropertyDescriptorCollection(shown.Select(n => all.Find(n, false)).Where(p => p != null).ToArray(), true);
+        }
     }
 }

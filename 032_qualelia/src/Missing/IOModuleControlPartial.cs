@@ -34,11 +34,18 @@ public class IOModuleControlPartial : iomjl
         set { iomdh = value; }
     }
 
-    /// <summary>The tab control holds the general page; the page adds the analog and binary pages it has.</summary>
+    /// <summary>
+    /// The tab control holds the general page; the page adds the analog and binary pages it has.
+    /// The pages take the size the readable pages' designers place their controls in (about 706 x
+    /// 515), so the controls they anchor keep their distances to the page's edges.
+    /// </summary>
     public IOModuleControlPartial()
     {
         iomcv.TabPages.Remove(iomdb);
         iomcv.TabPages.Remove(iomdc);
+        Size = new System.Drawing.Size(714, 545);
+        PerformLayout();
+        iomcv.PerformLayout();
     }
 
     /// <summary>The pages stay as the page put them up (a page shows its analog and binary tabs also while they are empty).</summary>
@@ -62,8 +69,8 @@ public class IOModuleControlPartial : iomjl
     /// <summary>Fills the analog and binary grids with the module's signals.</summary>
     internal virtual void BindGrids()
     {
-        m_grid.iombv(m_ModuleControl, true, true);
-        m_gridBin.iombv(m_ModuleControl, false, true);
+        m_grid.iombv(m_ModuleControl, true, true, iocahb.All);
+        m_gridBin.iombv(m_ModuleControl, false, true, iocahb.Digital);
     }
 
     /// <summary>Reads the module's signals into the grids again.</summary>

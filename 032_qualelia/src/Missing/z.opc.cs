@@ -30,7 +30,7 @@ public partial class z
     /// </summary>
     public void Init(iocalv module, bool analog, bool readOnly, ConfigurationType type)
     {
-        this.iombv(module, analog, type == ConfigurationType.Working);
+        this.iombv(module, analog, type == ConfigurationType.Working, analog ? iocahb.All : iocahb.Digital);
         this.AllowEdit = !readOnly;
     }
 
