@@ -60,20 +60,27 @@ public class iocalv : IoModule
     /// <summary>
     /// The signals of the links of a direction (Input/Output; All and the other modes give every
     /// link), the digital ones only for DIGITAL/Digital. Inactive signals only when includeInactive.
+    /// The array has the signals' common class, so callers can cast it to the module's signal class.
     /// </summary>
     public iocbao[] iocl(iocahb mode, bool includeInactive)
     {
         List<iocbao> result = new List<iocbao>();
         bool onlyDigital = mode == iocahb.DIGITAL || mode == iocahb.Digital;
+        System.Type type = null;
         foreach (iocals link in Links)
         {
             if ((mode == iocahb.Input || mode == iocahb.Output) && link.iocc != mode)
                 continue;
             foreach (iocbao s in link.Signals)
                 if ((!onlyDigital || s.Digital) && (includeInactive || s.Active))
+                {
                     result.Add(s);
+                    for (type = type ?? s.GetType(); !type.IsInstanceOfType(s); type = type.BaseType) { }
+                }
         }
-        return result.ToArray();
+        iocbao[] array = (iocbao[])System.Array.CreateInstance(type ?? typeof(iocbao), result.Count);
+        result.CopyTo(array);
+        return array;
     }
 
     /// <summary>
