@@ -20,6 +20,7 @@ internal static partial class iomf
         string text = null;
         try { text = texts.GetString(key, CultureInfo.CurrentUICulture); }
         catch (MissingManifestResourceException) { }
+        catch (InvalidOperationException) { } // the key names an image, not a text
         return text ?? key;
     }
 
