@@ -91,6 +91,8 @@ namespace qualelia.Client
 			{
 				var store = new cytaRio.LiveStoreDataProvider(server.DataStore);
 				m_dataManager.PdaHandler = new cytaRio.PdaTimeBaseHandler(store, store);
+				// and the views' live time from the store's newest data
+				m_dataManager.Sources[0] = server.DataStore;
 			}
 			UpdateConnectionState();
 		}
@@ -369,6 +371,9 @@ namespace qualelia.Client
 			{
 				hu = new global::ibadh(m_ui, Crownwood.DotNetMagic.Common.VisualStyle.IDE2005);
 				hu.Client = this;
+				// the view area (the docking manager's inner control) fills the panel beside the docked windows
+				ht.Dock = DockStyle.Fill;
+				m_ui.Controls.Add(ht);
 			}
 			m_layoutTreeView = new LayoutTreeView();
 			m_layoutTreeView.SelectionChanged += OnLayoutTreeSelectionChanged;
@@ -652,9 +657,10 @@ namespace qualelia.Client
 			SendCurrentLayoutLocal();
 		}
 
-		/// <summary>The views ask whether the displayed layout changes at this advance of the data (true: stop the refresh).</summary>
+		/// <summary>Each advance of the data: the digital meters panel follows it; the views ask whether the displayed layout changes (true: stop the refresh).</summary>
 		internal bool OnAdvance(AdvanceInfo[] infos)
 		{
+			ih?.AdvanceTime(infos);
 			return ik != null && ik.CheckAdvanceAndChange(infos);
 		}
 

@@ -311,6 +311,19 @@ namespace qualelia.Client
 			Invalidate();
 		}
 
+		/// <summary>Advances the panel's views to the time of the data sources (each refresh tick of the view area).</summary>
+		public void AdvanceTime(AdvanceInfo[] infos)
+		{
+			foreach (IView view in views)
+			{
+				IMultiSourceView multi = view as IMultiSourceView;
+				if (multi != null)
+					multi.AdvanceTime(infos);
+				else
+					view.AdvanceTime(infos[0].AdvanceTime, false);
+			}
+		}
+
 		/// <summary>Takes the owner form's font and colours after the panel was moved to another form.</summary>
 		public void UpdateOwner()
 		{

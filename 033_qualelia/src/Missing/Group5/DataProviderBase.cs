@@ -12,9 +12,10 @@ using DataRange = qualelia.Client.Data.TimeRange;
 /// (sample ticks), the offset afl from sample time to the local receive time, the minimum
 /// timebase afj, the delay factor afm (multiples of afi the live display trails the data) and
 /// the validity aff of the source. Subclasses hand out channels by id (ibabn), release them
-/// (ibabo), tell which ids they serve (ibabp) and refresh the validity (ibabm).
+/// (ibabo), tell which ids they serve (ibabp) and refresh the validity (ibabm). As a time source of
+/// the client's data manager (qualeliaTS.Sources) it gives the views' live time (ibaa).
 /// </summary>
-internal abstract class ibaef : IDisposable
+internal abstract class ibaef : IDisposable, qualelia.Client.IMultiSource
 {
 	/// <summary>Options shared by all sources; ibab switches reference counting of the channels on.</summary>
 	internal class Options
@@ -41,6 +42,23 @@ internal abstract class ibaef : IDisposable
 	public long ibab(long sampleTime)
 	{
 		return sampleTime + afl;
+	}
+
+	private long shownTime;
+
+	/// <summary>
+	/// The sample time the live views show at a refresh tick's local time: that time as a sample time
+	/// (afl), trailing the data by afm update intervals and never past the newest data (afg); 0 before
+	/// any data. success: it moved on since the last tick; discontinuous: it jumped by over a second.
+	/// </summary>
+	public long ibaa(DateTime localTime, int interval, out bool success, out bool discontinuous)
+	{
+		long time = afg == 0 ? 0 : Math.Min(afg, localTime.Ticks - afl - (long)(afm * afi.Ticks));
+		discontinuous = Math.Abs(time - shownTime) > TimeSpan.TicksPerSecond;
+		success = time > shownTime || discontinuous;
+		if (success)
+			shownTime = time;
+		return shownTime;
 	}
 
 	public abstract qualelia.TimeRange SystemToSample(qualelia.TimeRange range);

@@ -256,6 +256,7 @@ namespace qualelia.Client
 			}
 			if (Session != null) Session.RefreshStatus();
 			acquisitionIndicator.Running = client.IsRunning();
+			m_DevicesView.UpdateServerState();
 
 			bool applyLayout = true;
 			if (userInfo.PdaUser.HasRight(PdaClientRightsFlag.UseLayoutCenterAfterLogin))
