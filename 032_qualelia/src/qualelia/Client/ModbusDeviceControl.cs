@@ -112,7 +112,7 @@ namespace qualelia.Client
             }
         }
 
-        protected override void iomaz(qualelia.Client.iomcm info, qualelia.Client.iocahb swapMode, bool modbusReadAccess)
+        protected override void iomaz(iomcm info, iocahb swapMode, bool modbusReadAccess)
         {
             base.iomaz(info, swapMode, modbusReadAccess);
             iocakt mbs = iomcz as iocakt;
@@ -126,11 +126,11 @@ namespace qualelia.Client
             // counts as a holding register too.
             if (!modbusReadAccess)
             {
-                if (swapMode == qualelia.Client.iocahb.InputAddress)
+                if (swapMode == iocahb.InputAddress)
                 {
                     if (mbs.CoilType == qualelia.IoConfiguration.ModbusCoilType.HoldingRegister)
                         info.wt += ".HoldingRegister";
-                } else if (swapMode == qualelia.Client.iocahb.OutputAddress)
+                } else if (swapMode == iocahb.OutputAddress)
                 {
                     if (mbs.OutputCoilType == qualelia.IoConfiguration.ModbusCoilType.HoldingRegister 
                         || mbs.OutputCoilType == qualelia.IoConfiguration.ModbusCoilType.ReadWriteRegister)
