@@ -1547,7 +1547,7 @@ internal class Iec61850SymbolBrowser : Form
 
 	private static Iec61850FC[] fcOrder;
 
-	private static object connectionsLock;
+	private static object connectionsLock = new object();
 
 	private static Dictionary<string, DiagConnection> connections;
 

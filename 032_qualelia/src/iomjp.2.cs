@@ -11,7 +11,7 @@ using LabelEditEventArgs = Crownwood.DotNetMagic.Controls.LabelEditEventArgs;
 
 public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
 {
-	public Hashtable iomt { get; }
+	public Hashtable iomt => editorControls; // the cache of the panels and pages the node handlers show (disposed with the window)
 
 	/// <summary>
 	/// Replaces the configuration and rebuilds the current view; the collapsed-state flags are

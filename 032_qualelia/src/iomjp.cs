@@ -282,9 +282,11 @@ public partial class iomjp : System.Windows.Forms.Form, iomie, iocamf, iocame, c
 		btOK.Enabled = !isReadOnly;
 		btApply.Enabled = !isReadOnly;
 
-		tsbNew.Enabled = !isReadOnly;
-		tsbDelete.Enabled = !isReadOnly;
-		tsbImport.Enabled = !isReadOnly;
+		// The designer part makes no New/Delete/Import buttons (the toolbar's items are the toolbar
+		// manager's, made when the window loads), so they are set only where they exist.
+		if (tsbNew != null) tsbNew.Enabled = !isReadOnly;
+		if (tsbDelete != null) tsbDelete.Enabled = !isReadOnly;
+		if (tsbImport != null) tsbImport.Enabled = !isReadOnly;
 
 		iocalv.iocrw = this.LoggedOnUser.HasRight(PdaServerRightsFlag.AllowDbChange);
 

@@ -11,7 +11,8 @@ namespace Crownwood.DotNetMagic.Collections
         public T this[int index] { get { return (T)List[index]; } set { List[index] = value; } }
         public void Add(T value) { Insert(Count, value); }
         public void AddRange(T[] values) { foreach (T v in values) Add(v); }
-        public void Insert(int index, T value) { List.Insert(PrepareInsert(value, index), value); }
+        /// <summary>An index past the end appends (callers pass int.MaxValue for "at the end").</summary>
+        public void Insert(int index, T value) { index = PrepareInsert(value, index); List.Insert(System.Math.Min(index, Count), value); }
         public void Remove(T value) { if (List.Contains(value)) List.Remove(value); }
         public bool Contains(T value) { return List.Contains(value); }
         public int IndexOf(T value) { return List.IndexOf(value); }

@@ -28,14 +28,27 @@ namespace qualelia.Client
 			ibahd(sender, e);
 		}
 
-		/// <summary>
-		/// Tools → I/O manager: the I/O manager window of the connected server. It is 032's main window
-		/// (iomjp), which 032 does not build yet (see its NotCompilingYet list): ShowIoManager is written
-		/// once it builds.
-		/// </summary>
+		/// <summary>Tools → I/O manager: the I/O manager window of the connected server.</summary>
 		private void OnIoManagerMenuClicked(object sender, EventArgs e)
 		{
 			ShowIoManager();
+		}
+
+		/// <summary>
+		/// Opens 032's main window (iomjp) on the connected server's I/O configuration (its server manager is the
+		/// client's connection ibaa, its configuration name the server's address) as a dialog of the client. The
+		/// window sets ReopenDialog while it is made when it could not load the configuration (it has said why).
+		/// </summary>
+		partial void ShowIoManager()
+		{
+			ibaau server = ibaa;
+			if (server == null)
+				return;
+			using (iomjp ioManagerForm = new iomjp(server, clientConfiguration.ServerInfo.Address, ServiceHost, this))
+			{
+				if (!ioManagerForm.ReopenDialog)
+					ioManagerForm.ShowDialog(this);
+			}
 		}
 
 		partial void ShowIoManager();
