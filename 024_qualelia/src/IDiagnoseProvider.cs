@@ -723,6 +723,8 @@ namespace qualelia
 		SearchServer = OPCUAGetEndpoints,
 		// the CAN device page: the device class code of the CAN device at an IP address (an int)
 		IOMGR_RETRIEVE_CAN_DEVICECODE_FOR_IP = 324,
+		// the CFC address book dialog: create the address books of a SIMADYN D link's CPUs (a CFCCreateAddressbookArgs)
+		CreateFFBadressboeken = 325,
 	}
 
 	public enum DAQSResetMode
