@@ -86,6 +86,12 @@ namespace qualelia.Client
 				if (ibaa.Connected)
 					gy.ibaa(ibaa.GetLoggedOnUser());
 			}
+			else if (server.Connection is ibaau waiting)
+			{
+				// not connected yet: the window takes the connection on when it connects (the reconnect monitor)
+				waiting.PropertyStore = gy;
+				waiting.ConnectedEvent += OnServerConnectedLater;
+			}
 			// the views' server channels come from the connection's live data store
 			if (server.DataStore != null)
 			{
@@ -103,11 +109,24 @@ namespace qualelia.Client
 				return;
 			if (ReferenceEquals(m_session?.LayoutModel, layoutModel))
 				m_session.LayoutModel = null;
+			if (server.Connection is ibaau waiting)
+				waiting.ConnectedEvent -= OnServerConnectedLater;
 			if (ReferenceEquals(ibaa, server.Server))
 			{
 				CTClientStructure(ibaa, m_config.Session);
 				ibaa = null;
 			}
+		}
+
+		/// <summary>The server that did not answer when the window attached it connects: the window takes its connection on.</summary>
+		private void OnServerConnectedLater(object sender, ClientEventArgs e)
+		{
+			e.Client.ConnectedEvent -= OnServerConnectedLater;
+			if (ibaa != null || m_ioHolder == null || !ReferenceEquals(m_ioHolder.Connection, e.Client))
+				return;
+			ibaa = e.Client;
+			ClientStructure(ibaa, m_config.Session, false);
+			OnClientConnected(sender, e);
 		}
 
 		/// <summary>After a reconnect of a shared ActiveX server the rights and locked layouts are taken again.</summary>
