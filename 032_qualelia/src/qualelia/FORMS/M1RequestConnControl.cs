@@ -492,7 +492,7 @@ namespace qualelia.Forms
 			{
 				M1ConnArgs args = new M1ConnArgs(m1.ioce, callback);
 				args.TestQualeliaAgent = true;
-				provider.DoCommand(DiagCommandType.M1TestConn, args);
+				provider.DoCommand(DiagCommandType.M1TestConnection, args);
 			}
 			catch (Exception ex)
 			{
@@ -554,7 +554,7 @@ namespace qualelia.Forms
 			{
 				M1ConnArgs args = new M1ConnArgs(m1.ioce, callback);
 				args.TestQualeliaAgent = true;
-				provider.DoCommand(DiagCommandType.M1LoadAddrBook, args);
+				provider.DoCommand(DiagCommandType.M1GetAddressBook, args);
 			}
 			catch (Exception ex)
 			{
