@@ -12,7 +12,7 @@ namespace qualelia.Modules.IoModules
 	/// <summary>
 	/// base class for DDCS and SSI submodule control
 	/// </summary>
-	internal class DdcsSubModuleControl : iomjl
+	internal partial class DdcsSubModuleControl : iomjl
 	{
 		private iomw addPanel;
 		private LinkLabel linkBrowse;
