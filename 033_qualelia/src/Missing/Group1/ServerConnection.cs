@@ -156,7 +156,7 @@ public class IoManagerConnectionBase
 /// The methods named ibaa live in IoManagerConnectionBase because this class also has a property
 /// ibaa (the remote's data streams); C# allows both only across a base and a derived class.
 /// </summary>
-public class ibaax : IoManagerConnectionBase, IIoManager
+public partial class ibaax : IoManagerConnectionBase, IIoManager
 {
     public ibaax(ibaau owner) : base(owner)
     {
