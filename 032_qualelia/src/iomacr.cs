@@ -45,7 +45,7 @@ internal class iomacr : UserControl
         InitializeComponent();
         _isSinumerik = a;
         Dock = DockStyle.Fill;
-        _adbSelector = iomacy.ioma(cbDummyAdb);
+        _adbSelector = iomacy.ReplaceComboBox(cbDummyAdb);
 
         _statusBox = new iomaq();
         _statusBox.Dock = DockStyle.Fill;
