@@ -765,6 +765,16 @@ namespace qualelia
 		PartialDiscovered_InToc,
 		PartialDiscovered_NotInToc,
 		Discovered_InToc,
-		Discovered_NotInToc
+		Discovered_NotInToc,
+		// the HPCi CPU page (iomvp): the CPU's connection enabled or not, its symbols loaded or not, its
+		// time sync lost, an error on its socket
+		HPCiDisabled,
+		HPCiDisabledNotLoaded,
+		HPCiEnabledSyncLost,
+		HPCiEnabledNotLoaded,
+		HPCiEnabled,
+		HPCiDisabledSocketErr,
+		HPCiEnabledNotLoadedSocketErr,
+		HPCiDisabledSocketErrNotLoaded
 	}
 }
