@@ -138,7 +138,7 @@ namespace qualelia.Client
     public class CTCNetInS_Symbol { }
 
     /// <summary>The trigger page: holds the configuration the trigger line editors read and hears of their changes.</summary>
-    public class TriggerPanel : UserControl
+    public partial class TriggerPanel : UserControl
     {
         public qualelia.IoConfiguration.CIoConfig CurrentIO { get; set; }
 

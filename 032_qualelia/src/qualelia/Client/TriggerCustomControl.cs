@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using qualelia.Data;
 using qualelia.Expressions;
+using qualelia.IoConfiguration;
 
 namespace qualelia.Client
 {
