@@ -283,7 +283,8 @@ public class ibar : ArchiverConnectionBase, IArchiver, IArchiverCompressedXml
     public bool SetNewArchiverConfigCompressed(ref CompressedXml newConfig, IValidateCallback callback) => RemoteXml.SetNewArchiverConfigCompressed(ref newConfig, callback);
     public bool StartEditing(out string errorMsg) => RemoteXml.StartEditing(out errorMsg);
     public void StopEditing() => RemoteXml.StopEditing();
-    public object DoCommandEx(ArchiverDiagCommandType command, object commandArgs) => RemoteXml.DoCommandEx(command, commandArgs);
+    // a diagnose command gets no answer (null) while not connected, as the callers read it (the window's level list after a lost connection)
+    public object DoCommandEx(ArchiverDiagCommandType command, object commandArgs) => m_remote == null ? null : RemoteXml.DoCommandEx(command, commandArgs);
     public IArchiverDiagnoseProvider CreateDiagnoseProvider() => RemoteXml.CreateDiagnoseProvider();
     public void DeleteDiagnoseProvider() => RemoteXml.DeleteDiagnoseProvider();
 }
