@@ -188,7 +188,7 @@ namespace qualelia.Plugins
 			if (device != null)
 			{
 				int linkNr = (int)device.Links[0].iocj;
-				DiagnoseRequest request = new DiagnoseRequest(DiagnoseRequestType.PaduSitDigitalStates, linkNr, 0, 0);
+				DiagnoseRequest request = new DiagnoseRequest(DiagnoseRequestType.PaduSitDiagnoseSignals, linkNr, 0, 0);
 				requests.Add(request);
 			}
 			// Fails if diagnostics were never enabled, because diagnosticsPage is then still null.
