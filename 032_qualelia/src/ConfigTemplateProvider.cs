@@ -153,7 +153,7 @@ internal class ConfigTemplateProvider : IConfigTemplateProvider
     {
         this.ClearTemplates();
 
-        using (TemplateDownloadDialog dlg = new TemplateDownloadDialog(files, this.templateDirectory, client))
+        using (iomb dlg = new iomb(files, this.templateDirectory, client))
         {
             if (dlg.ShowDialog() != System.Windows.Forms.DialogResult.OK)
             {
