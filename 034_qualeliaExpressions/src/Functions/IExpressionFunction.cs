@@ -112,7 +112,9 @@ namespace qualelia.Expressions.Functions
 		Stddev,
 		Stddev2,
 		Avg2,
-		Median2
+		Median2,
+		/// <summary>The rate-of-change trigger page's name of the rate-of-change trigger function (its help image).</summary>
+		DERIV = TriggerChangeRate,
     }
 
     /// <summary>
