@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Windows.Forms;
 using qualelia.IoConfiguration;
 
 /// <summary>Handler of a signal group node (item: iocaaw); a group may be dragged unless it is fixed (ioco).</summary>
@@ -48,6 +50,26 @@ public class iommd : iomls
 {
     public iommd(iomie manager, iocarg fieldbus) : base(manager, fieldbus)
     {
+    }
+
+    /// <summary>The page of the group's interface type, made once and kept under the type's key.</summary>
+    public override Control iopc()
+    {
+        Type type;
+        switch ((this.iomb as iocarg)?.iokf)
+        {
+            case PcInterfaceType.Melsec: type = typeof(qualelia.Client.IoManager.Melsec.MelsecInterfaceControl); break;
+            case PcInterfaceType.ModbusMaster: type = typeof(qualelia.Client.IoManager.ModbusMaster.ModbusMasterInterfaceControl); break;
+            case PcInterfaceType.TwinCATXplorer: type = typeof(qualelia.Client.IoManager.TwinCAT.TwinCATXplorerInterfaceControl); break;
+            default: return base.iopc();
+        }
+        Control control = this.avj.iomt[type.Name] as Control;
+        if (control == null)
+        {
+            control = (Control)Activator.CreateInstance(type);
+            this.avj.iomt[type.Name] = control;
+        }
+        return control;
     }
 }
 

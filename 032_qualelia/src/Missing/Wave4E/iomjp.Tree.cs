@@ -21,6 +21,11 @@ public partial class iomjp
             case iocarf link: return new iomme(this, link);
             // A terminal keeps the direction it already has.
             case iocbgp terminal: return new iommp(this, terminal, terminal.iocl);
+            // Modules with a page of their own: the OPC module's page on the working configuration, the
+            // CaptureCAM page cached under the name the window's closing looks for, the X-Pact page.
+            case iocals opc when opc.ioca is iocamj: return new iommh(this, opc, typeof(OPCModuleControl), false);
+            case iocals cam when cam.ioca?.iojn == ModuleType.ModuleTypeCaptureLite: return new iommh(this, cam, typeof(qualelia.Client.IoManager.qualeliaCaptureCAMModuleControl));
+            case iocals xpact when xpact.ioca?.iojn is ModuleType.XPact or ModuleType.XPactData: return new iommg(this, xpact, typeof(iomtq));
             case iocals slot: return new iommg(this, slot);
             default: return new iomls(this, item);
         }
