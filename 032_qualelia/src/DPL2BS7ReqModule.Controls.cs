@@ -166,7 +166,7 @@ class DPL2BS7ReqModuleControlEx : DPL2BS7ReqModuleControl
 /// <summary>
 /// Panel for displaying the bus parameters and a hex dump of the module data.
 /// </summary>
-class DpmsInspectorBusControl : System.Windows.Forms.UserControl, iomakt
+partial class DpmsInspectorBusControl : System.Windows.Forms.UserControl, iomakt
 {
     private int slaveOffset;
     private DpmsInspectorControl inspector;

@@ -6,8 +6,8 @@ using System.ComponentModel;
 using System.Collections.Generic;
 
 using qualelia;
-using qualelia.IoConfig;
-using qualelia.IoConfig.Definitions;
+using qualelia.IoConfiguration;
+using qualelia.IoConfiguration.Modules;
 using qualelia.Client.IoManager;
 using qualelia.Client.IoManager.Dpms;
 
