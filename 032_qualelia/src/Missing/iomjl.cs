@@ -112,7 +112,8 @@ public partial class iomjl : UserControl, iomid, iomih
 
     /// <summary>
     /// Lays out the pages: the general page first, then the analog and binary pages when the module
-    /// has such channels (subclasses place their own pages after this; the flag is theirs).
+    /// has such channels, whose grids show its signals (subclasses place their own pages after this;
+    /// the flag is theirs).
     /// </summary>
     protected virtual void iomag(bool flag = false)
     {
@@ -125,6 +126,8 @@ public partial class iomjl : UserControl, iomid, iomih
         }
         ShowPage(this.iomdb, analog, 1);
         ShowPage(this.iomdc, digital, analog ? 2 : 1);
+        this.iomdd.iombv(this.iomcz, true, true, iocahb.All);
+        this.iomde.iombv(this.iomcz, false, true, iocahb.Digital);
     }
 
     void ShowPage(Crownwood.DotNetMagic.Controls.TabPage page, bool show, int index)
