@@ -155,11 +155,13 @@ public partial class iocarg : iocahe
 
     internal static iocarg Load(XmlElement e, iocagx config)
     {
-        return new iocarg(config, new PhysId(uint.Parse(e.GetAttribute("PhysId"))), iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
-        {
-            iogu = e.GetAttribute("InUse") != "0",
-            iocg = e.GetAttribute("Visible") != "0",
-            name = e.GetAttribute("Name"),
-        };
+        PhysId id = new PhysId(uint.Parse(e.GetAttribute("PhysId")));
+        // the CaptureCAM server interface is read back as the kind its settings page shows (iocabx)
+        iocarg itf = id.InterfaceType == PcInterfaceType.Cam ? new iocabx(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
+            : new iocarg(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"));
+        itf.iogu = e.GetAttribute("InUse") != "0";
+        itf.iocg = e.GetAttribute("Visible") != "0";
+        itf.name = e.GetAttribute("Name");
+        return itf;
     }
 }

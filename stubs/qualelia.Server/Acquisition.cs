@@ -177,7 +177,7 @@ namespace qualelia.Server.Host
 	}
 
 	/// <summary>Keeps the client's diagnose requests; with no driver there is nothing to answer them with.</summary>
-	public class DiagnoseProvider : MarshalByRefObject, IDiagnoseProvider
+	public partial class DiagnoseProvider : MarshalByRefObject, IDiagnoseProvider
 	{
 		readonly List<DiagnoseRequest> m_requests = new List<DiagnoseRequest>();
 		int m_lastRequestId;

@@ -61,6 +61,7 @@ public class iommd : iomls
             case PcInterfaceType.Melsec: type = typeof(qualelia.Client.IoManager.Melsec.MelsecInterfaceControl); break;
             case PcInterfaceType.ModbusMaster: type = typeof(qualelia.Client.IoManager.ModbusMaster.ModbusMasterInterfaceControl); break;
             case PcInterfaceType.TwinCATXplorer: type = typeof(qualelia.Client.IoManager.TwinCAT.TwinCATXplorerInterfaceControl); break;
+            case PcInterfaceType.Cam: type = typeof(iomagn); break;
             default: return base.iopc();
         }
         Control control = this.avj.iomt[type.Name] as Control;

@@ -25,7 +25,7 @@ namespace qualelia.Client.IoManager.qualeliaCaptureCAM
       this.name = "";
     }
 
-    public void UpdateInfo(qualelia.Driver.CCaptureCAMDiag.CCaptureCAMConnection connection, IoConfiguration ioconfig)
+    public void UpdateInfo(qualelia.Driver.CCaptureCAMDiag.CCaptureCAMConnection connection, iocagx ioconfig)
     {
       if (connection != null)
       {
@@ -33,7 +33,7 @@ namespace qualelia.Client.IoManager.qualeliaCaptureCAM
         // number differs; a null connection keeps the old name.
         if (conn == null || conn.ModuleNr != connection.ModuleNr)
         {
-          IoModule lv = ioconfig.GetModule(connection.ModuleNr);
+          iocalv lv = ioconfig.ioca(connection.ModuleNr);
           if (lv != null)
           {
             name = lv.DisplayName;

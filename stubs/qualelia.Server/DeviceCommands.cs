@@ -1,0 +1,55 @@
+// Stand-in for the acquisition server: the commands the I/O manager's device pages send through the diagnose
+// provider (IDiagnoseProvider3). The stand-in knows no camera server's search protocol and has no boards,
+// firmware or device licences: a camera server search finds none, a camera server's cameras are asked for
+// by reaching its address (nothing there is a camera server the stand-in can read), every other command
+// (device licence codes, firmware information, ...) has no answer (null, or false for DoCommand).
+using System;
+using System.Net.Sockets;
+using qualelia.Utility;
+
+namespace qualelia.Server.Host
+{
+	public partial class DiagnoseProvider : IDiagnoseProvider3
+	{
+		public bool DoCommand(DiagCommandType command, object commandArgs)
+		{
+			return DoCommandEx(command, commandArgs) is bool done && done;
+		}
+
+		public object DoCommandEx(DiagCommandType command, object commandArgs)
+		{
+			switch (command)
+			{
+				case DiagCommandType.CaptureCamSearchServers:
+				case DiagCommandType.qualelia_CaptureServerFindHosts:
+					return new ServiceLocator.HostResponse[0];
+				case DiagCommandType.CaptureCamGetCameras:
+					throw new InvalidOperationException(ReachCameraServer(commandArgs as string));
+				default:
+					return null;
+			}
+		}
+
+		/// <summary>What is found at the "host:port" of a camera server.</summary>
+		static string ReachCameraServer(string address)
+		{
+			string[] parts = (address ?? "").Split(':');
+			int port;
+			if (parts.Length != 2 || parts[0].Length == 0 || !int.TryParse(parts[1], out port))
+				return "No camera server address: " + address;
+			using (TcpClient client = new TcpClient())
+			{
+				try
+				{
+					if (!client.ConnectAsync(parts[0], port).Wait(2000))
+						return "No camera server answers at " + address + " (no answer within 2 s).";
+				}
+				catch (AggregateException ex)
+				{
+					return "No camera server answers at " + address + ": " + ex.InnerException.Message;
+				}
+			}
+			return "A program answers at " + address + ", but the stand-in server cannot read cameras from it.";
+		}
+	}
+}
