@@ -7,9 +7,8 @@ namespace qualelia.HD.Client
 {
     /// <summary>
     /// The reader the program creates. It keeps the connection settings, login data, stores and
-    /// channel references. The transport to an HD server is not part of this library: Connect
-    /// reports that no HD server answered, so the reader stays disconnected with no stores, and
-    /// licences are refused.
+    /// channel references. Connect reaches the HD server's object (IHdServer, .NET Remoting), logs
+    /// the user in and takes the server's stores with their signals; licences are refused.
     /// </summary>
     public class HdReader : IHdReader
     {
@@ -18,6 +17,7 @@ namespace qualelia.HD.Client
         readonly HdTimeSynchronizer timeSynchronizer = new HdTimeSynchronizer();
         readonly HdUserLoginInfo loginInfo = new HdUserLoginInfo();
         bool connected;
+        HdUserManager userManager;
 
         public HdReader(HdUserType userType)
         {
@@ -45,7 +45,7 @@ namespace qualelia.HD.Client
         /// <summary>The channel references are kept whether connected or not; event and user services exist only while connected.</summary>
         public IHdChannelManager ChannelManager { get { return channelManager; } }
         public IHdEventManager EventManager { get { return null; } }
-        public IHdUserManager UserManager { get { return null; } }
+        public IHdUserManager UserManager { get { return userManager; } }
         public IHdTimeSynchronizer TimeSynchronizer { get { return timeSynchronizer; } }
         public bool DisableAutoReconnect { get; set; }
         /// <summary>No transport, so no values arrive.</summary>
@@ -75,14 +75,78 @@ namespace qualelia.HD.Client
                 ConnectionError = "Invalid HD server or port (" + ServerHost + ":" + serverPort + ")";
                 return HdConnectResult.InvalidServerOrPort;
             }
-            ConnectionError = "No HD server answered at " + ServerHost + ":" + serverPort + " " + ConnectionInfoSuffix;
-            return HdConnectResult.Failed;
+            IHdServer server;
+            List<HdReaderStore> serverStores;
+            try
+            {
+                server = HdUserManager.Open(ServerHost, serverPort);
+                serverStores = server.GetStores();
+            }
+            catch (Exception ex)
+            {
+                ConnectionError = ("No HD server answered at " + ServerHost + ":" + serverPort + " " + ConnectionInfoSuffix).TrimEnd() + ": " + ex.Message;
+                return HdConnectResult.Failed;
+            }
+            PdaClientUser user = null;
+            if ((UserLoginOptions & HdUserLoginOptions.SkipLogin) == 0)
+            {
+                HdConnectResult login = Login(server, out user);
+                if (login != HdConnectResult.Ok)
+                    return login;
+            }
+            // the ids name the server as this reader reaches it
+            foreach (HdReaderStore store in serverStores)
+            {
+                store.Id = new HdStoreId(ServerHost, serverPort, store.Id.StoreName);
+                foreach (HdReaderSignal signal in store.Signals)
+                    signal.Id = HdId.Create(signal.Type, ServerHost, store.Id.StoreName, signal.Id);
+            }
+            stores.AddRange(serverStores);
+            userManager = new HdUserManager(this, server, user);
+            connected = true;
+            ConnectionError = "";
+            if (ConnectionChanged != null) ConnectionChanged(this, EventArgs.Empty);
+            if (SignalsUpdated != null) SignalsUpdated();
+            return HdConnectResult.Ok;
+        }
+
+        /// <summary>
+        /// Logs in with the login info; a refused login asks again in the login dialog where the options allow one.
+        /// </summary>
+        HdConnectResult Login(IHdServer server, out PdaClientUser user)
+        {
+            while (true)
+            {
+                try
+                {
+                    user = server.Login(loginInfo.UseCurrentWindowsUser ? Environment.UserName : loginInfo.UserName, loginInfo.Password, ClientVersion + " " + ConnectionInfoSuffix);
+                    return HdConnectResult.Ok;
+                }
+                catch (UnauthorizedAccessException ex)
+                {
+                    user = null;
+                    ConnectionError = "The HD server " + ServerHost + ":" + ServerPort + " refuses the login: " + ex.Message;
+                    if ((UserLoginOptions & HdUserLoginOptions.NoLoginDialog) != 0
+                        || (UserLoginOptions & (HdUserLoginOptions.ShowLoginDialog | HdUserLoginOptions.ShowOnAuthenticationFailure)) == 0)
+                        return HdConnectResult.Failed;
+                }
+                using (User.HdLoginForm form = new User.HdLoginForm(loginInfo, ServerHost))
+                {
+                    form.SetUsers(server.GetUsers());
+                    if (form.ShowDialog(loginInfo.Parent) != System.Windows.Forms.DialogResult.OK)
+                    {
+                        ConnectionError = "";
+                        return HdConnectResult.Canceled;
+                    }
+                }
+            }
         }
 
         public void Disconnect()
         {
             bool was = connected;
             connected = false;
+            userManager = null;
             stores.Clear();
             if (was)
             {

@@ -10,8 +10,9 @@ using qualelia.HD.Common;
 namespace qualelia.HD.Client
 {
     /// <summary>
-    /// The reader's signal tree: one node per store of the reader (filtered by name and type) and
-    /// the custom nodes added by the host. Node tags hold signal ids.
+    /// The reader's signal tree: one node per store of the reader (filtered by name and type) with its
+    /// analog and digital signals (as the logical filter lets them), and the custom nodes added by the
+    /// host. Node tags hold signal ids.
     /// </summary>
     public class HdSignalTreeControl : IHdSignalTree
     {
@@ -142,6 +143,11 @@ namespace qualelia.HD.Client
             return true;
         }
 
+        bool SignalVisible(HdReaderSignal signal)
+        {
+            return (logicalFilter & (HdChannelTypeEnum.IsDigital(signal.Type) ? HdTreeLogicalFilter.Digital : HdTreeLogicalFilter.Analog)) != 0;
+        }
+
         /// <summary>Rebuilds the nodes from the reader's stores, keeping checks and selection.</summary>
         public void UpdateNodes()
         {
@@ -156,7 +162,10 @@ namespace qualelia.HD.Client
                 string id = store.Type == HdStoreType.Event
                     ? HdId.GetAsteriskId(store.Id.ServerHost, store.Id.StoreName)
                     : HdId.Create(HdChannelType.Unknown, store.Id.ServerHost, store.Id.StoreName, "");
-                nodes.Add(new TreeNode(store.Id.StoreName) { Tag = id, Name = id });
+                TreeNode storeNode = new TreeNode(store.Id.StoreName) { Tag = id, Name = id };
+                foreach (HdReaderSignal signal in store.Signals.Where(SignalVisible))
+                    storeNode.Nodes.Add(new TreeNode(signal.Name) { Tag = signal.Id, Name = signal.Id, ToolTipText = signal.Comment1 });
+                nodes.Add(storeNode);
             }
             if (comparer != null) nodes.Sort((a, b) => comparer.Compare(a, b));
             tree.Nodes.AddRange(nodes.ToArray());

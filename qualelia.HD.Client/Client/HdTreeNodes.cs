@@ -12,7 +12,7 @@ namespace qualelia.HD.Client
 {
     /// <summary>
     /// The HD part of a host's signal tree: fills a node collection with one node per store of the
-    /// reader (filtered like the reader's own tree). Node tags hold signal ids; image indexes are
+    /// reader (filtered like the reader's own tree) holding its signals. Node tags hold signal ids; image indexes are
     /// offset by the place of ImageList's images in the host's image list.
     /// </summary>
     public partial class HdTreeNodes
@@ -125,7 +125,11 @@ namespace qualelia.HD.Client
             {
                 string id = IdOf(s);
                 if (SignalIdFilter != null && !SignalIdFilter.Contains(id)) continue;
-                list.Add(new Node(s.Id.StoreName, imageOffset + 1 + (int)s.Type) { Tag = id, Key = id });
+                Node storeNode = new Node(s.Id.StoreName, imageOffset + 1 + (int)s.Type) { Tag = id, Key = id };
+                foreach (HdReaderSignal signal in s.Signals)
+                    if (SignalIdFilter == null || SignalIdFilter.Contains(signal.Id))
+                        storeNode.Nodes.Add(new Node(signal.Name, imageOffset + 1 + (int)s.Type) { Tag = signal.Id, Key = signal.Id });
+                list.Add(storeNode);
             }
             if (comparer != null) list.Sort((a, b) => comparer.Compare(a.Text, b.Text));
             if (list.Count == 0 && DisplayEmptyNode)

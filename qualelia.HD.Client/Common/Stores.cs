@@ -88,7 +88,8 @@ namespace qualelia.HD.Common
         }
     }
 
-    /// <summary>A store the reader can read from.</summary>
+    /// <summary>A store the reader can read from (the HD server sends it with its signals).</summary>
+    [Serializable]
     public class HdReaderStore
     {
         public HdStoreId Id;
@@ -97,6 +98,8 @@ namespace qualelia.HD.Common
         public bool Valid = true;
         /// <summary>The measuring locations of a length store by id.</summary>
         public SortedDictionary<int, string> MeasuringLocations = new SortedDictionary<int, string>();
+        /// <summary>The signals recorded in the store.</summary>
+        public List<HdReaderSignal> Signals = new List<HdReaderSignal>();
 
         public HdReaderStore(HdStoreId id, HdStoreType type)
         {
@@ -110,7 +113,20 @@ namespace qualelia.HD.Common
         }
     }
 
+    /// <summary>A signal of an HD store as the signal tree shows it (node tag), beside HdReaderStore.</summary>
+    [Serializable]
+    public class HdReaderSignal
+    {
+        /// <summary>The signal's HD id (the server sends only the id within the store; the reader makes the HD id).</summary>
+        public string Id;
+        public string Name;
+        public string Comment1;
+        public string Comment2;
+        public qualelia.HD.Client.Interfaces.HdChannelType Type;
+    }
+
     /// <summary>A store holding events.</summary>
+    [Serializable]
     public class EventReaderStore : HdReaderStore
     {
         public EventReaderStore(HdStoreId id) : base(id, HdStoreType.Event) { }

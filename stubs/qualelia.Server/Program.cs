@@ -17,6 +17,7 @@ namespace qualelia.Server.Host
 		{
 			int port = DefaultPort;
 			int exitAfter = 0;
+			int hdPort = HdServer.DefaultPort;
 			foreach (string arg in args)
 			{
 				string[] parts = arg.TrimStart('/', '-').Split(new[] { ':', '=' }, 2);
@@ -25,6 +26,10 @@ namespace qualelia.Server.Host
 				{
 					case "port":
 						if (!int.TryParse(value, out port) || port <= 0 || port > 65535)
+							return Usage();
+						break;
+					case "hdport":
+						if (!int.TryParse(value, out hdPort) || hdPort < 0 || hdPort > 65535)
 							return Usage();
 						break;
 					case "exitafter":
@@ -48,6 +53,8 @@ namespace qualelia.Server.Host
 			}
 			Console.WriteLine("Stand-in acquisition server {0} listening on gtcp://localhost:{1}/{2} (no licence, no hardware).",
 				state.ServerName, port, PdaServer.ObjectUri);
+			try { if (hdPort > 0) HdServer.Listen(state, hdPort); }
+			catch (Exception ex) { Console.Error.WriteLine("HD server not started on 127.0.0.1:{0}: {1}", hdPort, ex.Message); }
 
 			var stop = new ManualResetEvent(false);
 			Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop.Set(); };
@@ -66,7 +73,7 @@ namespace qualelia.Server.Host
 
 		static int Usage()
 		{
-			Console.Error.WriteLine("usage: qualelia.Server.exe [/port:N] [/exitafter:seconds]");
+			Console.Error.WriteLine("usage: qualelia.Server.exe [/port:N] [/hdport:N (0: none)] [/exitafter:seconds]");
 			return 2;
 		}
 

@@ -7,7 +7,7 @@ using System.Net.Sockets;
 /// <summary>Starts the stand-in server program (beside the tests) on a free loopback port and waits until it listens.</summary>
 static class StandInServer
 {
-    public static Process Start(out int port)
+    public static Process Start(out int port, string arguments = "")
     {
         var probe = new TcpListener(IPAddress.Loopback, 0);
         probe.Start();
@@ -15,7 +15,7 @@ static class StandInServer
         probe.Stop();
         string exe = Path.Combine(Path.GetDirectoryName(typeof(StandInServer).Assembly.Location), "qualelia.Server.exe");
         bool mono = Type.GetType("Mono.Runtime") != null;
-        var start = new ProcessStartInfo(mono ? "mono" : exe, (mono ? "\"" + exe + "\" " : "") + "/port:" + port + " /exitafter:60")
+        var start = new ProcessStartInfo(mono ? "mono" : exe, (mono ? "\"" + exe + "\" " : "") + "/port:" + port + " /exitafter:60 " + arguments)
         {
             UseShellExecute = false,
             RedirectStandardOutput = true,

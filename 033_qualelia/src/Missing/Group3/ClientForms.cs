@@ -447,15 +447,3 @@ namespace openLAComponents
 
 	public delegate void TokenEventHandler(object sender, TokenEventArgs e);
 }
-
-namespace qualelia.HD.Common
-{
-	/// <summary>A signal of an HD store as the signal tree shows it (node tag), beside HdReaderStore.</summary>
-	public class HdReaderSignal
-	{
-		public string Id;
-		public string Name;
-		public string Comment1;
-		public string Comment2;
-	}
-}

@@ -1,0 +1,117 @@
+// Stand-in for the HD server the client reads stored data from (its IHdServer object, qualelia.HD.Client):
+// no HD store is written or read. It answers from the acquisition stand-in's own state: one time store,
+// named after the server, holding the signals of its I/O configuration; the users and passwords are the
+// server's (UserStore); layouts are kept in memory while it runs. It listens on 127.0.0.1 only.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.Remoting;
+using System.Runtime.Remoting.Channels;
+using System.Runtime.Remoting.Channels.Tcp;
+using System.Runtime.Serialization.Formatters;
+using qualelia.HD.Client.Interfaces;
+using qualelia.HD.Common;
+using qualelia.IoConfiguration;
+
+namespace qualelia.Server.Host
+{
+	public class HdServer : MarshalByRefObject, IHdServer
+	{
+		public const int DefaultPort = 9180;
+
+		readonly ServerState m_state;
+		readonly Dictionary<string, byte[]> m_layouts = new Dictionary<string, byte[]>(StringComparer.OrdinalIgnoreCase);
+
+		public HdServer(ServerState state)
+		{
+			m_state = state;
+		}
+
+		public override object InitializeLifetimeService()
+		{
+			return null;
+		}
+
+		/// <summary>Publishes the HD server on 127.0.0.1:port.</summary>
+		public static void Listen(ServerState state, int port)
+		{
+			var properties = new Hashtable();
+			properties["name"] = "qualeliaHD:" + port;
+			properties["port"] = port;
+			properties["bindTo"] = "127.0.0.1";
+			var formatter = new BinaryServerFormatterSinkProvider { TypeFilterLevel = TypeFilterLevel.Full };
+			ChannelServices.RegisterChannel(new TcpServerChannel(properties, formatter), false);
+			RemotingServices.Marshal(new HdServer(state), HdServerUri.ObjectUri, typeof(IHdServer));
+			state.Log("HD server started on port " + port, qualeliaMessageType.Info);
+		}
+
+		/// <summary>Checks the password against the server's users; the user gets the client rights it has there.</summary>
+		public PdaClientUser Login(string userName, string password, string clientInfo)
+		{
+			// a session of its own, so the HD login leaves the clients' server logins alone
+			m_state.Users.LoginAsUser(new object(), userName, password);
+			cytaRioUser user = m_state.Users.GetUsers().First(u => string.Equals(u.UserName, userName, StringComparison.OrdinalIgnoreCase));
+			var hdUser = new PdaClientUser(user.UserName);
+			hdUser.ClientRights = user.ClientRights;
+			if (user.IsAdmin)
+			{
+				hdUser.ClientRights = PdaClientUser.Admin.ClientRights;
+				hdUser.ServerRights = PdaClientUser.ServerFlags.All;
+			}
+			m_state.Log("HD login of " + user.UserName + " (" + clientInfo + ")", qualeliaMessageType.Info);
+			return hdUser;
+		}
+
+		public bool VerifyUser(string userName, string password)
+		{
+			try
+			{
+				m_state.Users.LoginAsUser(new object(), userName, password);
+				return true;
+			}
+			catch (UnauthorizedAccessException)
+			{
+				return false;
+			}
+		}
+
+		public List<HdUser> GetUsers()
+		{
+			return m_state.Users.GetUsers().Select(u => new HdUser(u.UserName)).ToList();
+		}
+
+		/// <summary>The store of the server's signals: the active analog and digital signals of its I/O configuration.</summary>
+		public List<HdReaderStore> GetStores()
+		{
+			var store = new HdReaderStore(new HdStoreId(m_state.ServerName, 0, m_state.ServerName), HdStoreType.Time);
+			foreach (CModule module in m_state.IoConfig.Modules)
+				foreach (CSignal signal in module.Analog.Concat(module.Digital))
+					if (signal.Valid && !signal.IsText)
+						store.Signals.Add(new HdReaderSignal
+						{
+							Id = signal.Id.IdString,
+							Name = signal.Name,
+							Comment1 = signal.Comment1,
+							Comment2 = signal.Comment2,
+							Type = signal.Digital ? HdChannelType.Digital : HdChannelType.Analog
+						});
+			return new List<HdReaderStore> { store };
+		}
+
+		public byte[] GetLayout(string layoutDirectory)
+		{
+			lock (m_layouts)
+			{
+				byte[] layout;
+				return m_layouts.TryGetValue(layoutDirectory ?? "", out layout) ? layout : null;
+			}
+		}
+
+		public void SetLayout(string layoutDirectory, byte[] layout)
+		{
+			lock (m_layouts)
+				m_layouts[layoutDirectory ?? ""] = layout;
+		}
+	}
+}

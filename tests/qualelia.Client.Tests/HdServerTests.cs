@@ -1,0 +1,59 @@
+using System.Diagnostics;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Windows.Forms;
+using qualelia.Client;
+using qualelia.HD.Client;
+using qualelia.HD.Client.Interfaces;
+using qualelia.HD.Common;
+using qualelia.HD.View;
+using Xunit;
+
+public class HdServerTests
+{
+    // Configure → Select HD server with the stand-in's HD server: the client's HD reader logs in with the HD
+    // settings of the client's configuration (admin); a wrong password is refused and the reader stays
+    // disconnected. Connected, the HD signal tree the client docks lists the server's store with the signals of
+    // its I/O configuration, and the client's user context counts the HD user as logged on (status bar).
+    [Fact]
+    public void HdReaderConnectsAndFillsTheSignalTree()
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int hdPort = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        using (Process host = StandInServer.Start(out int port, "/hdport:" + hdPort))
+        using (IHdReader reader = HdClient.CreateReader(HdUserType.PdaClient))
+        {
+            try
+            {
+                ServerInfo hd = new ClientConfiguration().HdServerInfo;
+                hd.Address = "127.0.0.1";
+                hd.PortNr = hdPort;
+                var tree = new HdSignalTree(reader, true);
+                reader.UserLoginInfo.UserName = hd.UserName;
+                reader.UserLoginInfo.Password = "wrong";
+                Assert.Equal(HdConnectResult.Failed, reader.ConnectEx(hd.Address, hd.PortNr));
+                Assert.False(reader.IsConnected());
+                Assert.Contains("refuses", reader.ConnectionError);
+
+                reader.UserLoginInfo.Password = hd.Password;
+                Assert.Equal(HdConnectResult.Ok, reader.ConnectEx(hd.Address, hd.PortNr));
+                TreeNode store = ((TreeView)tree.Control).Nodes.Cast<TreeNode>().Single();
+                Assert.Equal(new[] { "Temperature", "Pressure", "Speed", "Force", "Pump on", "Valve open" },
+                    store.Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray());
+                Assert.Equal(HdChannelType.Digital, HdId.GetType((string)store.Nodes[4].Tag));
+                var user = new ibagg();
+                user.UpdateCurrentUser(reader.UserManager.GetCurrentUser() as PdaClientUser);
+                Assert.True(user.HdLoggedIn);
+                Assert.Equal("admin", user.HdUser.UserName);
+            }
+            finally
+            {
+                if (!host.HasExited)
+                    host.Kill();
+            }
+        }
+    }
+}
