@@ -1,6 +1,5 @@
 // Stand-in for the acquisition server: the manager one connected client receives from Connect. It answers
-// from the shared ServerState; licences are always refused, and user management and the server's files
-// are not held by this stand-in.
+// from the shared ServerState; licences are always refused. Its projects and server-side files: Projects*.cs.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -12,7 +11,7 @@ using qualelia.User;
 
 namespace qualelia.Server.Host
 {
-	public class ServerManager : MarshalByRefObject, IPdaServerManager8, IPdaLicenseManager
+	public partial class ServerManager : MarshalByRefObject, IPdaServerManager8, IPdaLicenseManager
 	{
 		readonly ServerState m_state;
 		readonly Subscriptions<IPdaServerManagerEventHandler> m_events = new Subscriptions<IPdaServerManagerEventHandler>();
@@ -189,7 +188,7 @@ namespace qualelia.Server.Host
 
 		public IPdaServerFiles GetServerSideFileHandler()
 		{
-			throw new NotSupportedException("The stand-in server holds no files.");
+			return new ServerFiles();
 		}
 
 		/// <summary>1 while the acquisition runs, 0 while it is stopped.</summary>

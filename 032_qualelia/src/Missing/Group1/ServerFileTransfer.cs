@@ -117,7 +117,7 @@ public abstract class ServerFileTransferForm : Form
             ServerFileInfo[] rootFiles = fileHandler.GetFilesInfo(root, "*");
             if (rootFiles == null || rootFiles.Length == 0)
                 throw new IOException("The server folder " + serverFolder + " cannot be reached.");
-            string rest = serverFolder.Substring(root.Length).TrimStart('\\', '/');
+            string rest = serverFolder.Substring(root.Length).TrimStart('\\', '/').Replace('\\', Path.DirectorySeparatorChar);
             string unc = Path.Combine(Path.GetDirectoryName(rootFiles[0].UNCFileName), rest);
             local = Path.Combine(Path.GetDirectoryName(rootFiles[0].LocalFileName), rest);
             if (Directory.Exists(unc))

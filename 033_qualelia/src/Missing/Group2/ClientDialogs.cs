@@ -213,26 +213,12 @@ namespace qualelia.Client
 		}
 	}
 
-	/// <summary>Picks the file the current program (.pda) is saved to.</summary>
-	public class SaveFileForm : ClientDialogBase
+	/// <summary>File → Save project: the save-project dialog ibabu on the client's server.</summary>
+	public class SaveFileForm : global::ibabu
 	{
-		private readonly object provider;
 		public SaveFileForm(object provider, IWin32Window owner)
+			: base((global::ibaau)provider, (ClientInstanceControl)owner)
 		{
-			this.provider = provider;
-		}
-
-		public string FileName { get; private set; }
-
-		protected override void OnShown(EventArgs e)
-		{
-			base.OnShown(e);
-			using (var dlg = new SaveFileDialog { Filter = "cytaRio (*.pda)|*.pda", DefaultExt = "pda", AddExtension = true })
-			{
-				DialogResult r = dlg.ShowDialog(this);
-				FileName = r == DialogResult.OK ? dlg.FileName : null;
-				DialogResult = r;
-			}
 		}
 	}
 
