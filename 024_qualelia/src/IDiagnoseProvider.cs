@@ -660,6 +660,7 @@ namespace qualelia
 		ResetSqlDiag = SqlDiagResetCounters,
 		SinumResetCounters = SinumerikResetCounters,
 		TwinCATXplorerResetCounters = TwinCATResetCounters,
+		ResetBrowseImportTwinCAT = TwinCATCreateAddressbook,
 		DCT_GET_SUBNET = 300,
 		DC_ClearIec61850Connections = 301,
 		DIAG_INIT_MODBUS = 302,

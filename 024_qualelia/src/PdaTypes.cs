@@ -5,7 +5,7 @@ namespace qualelia
 {
 	[Serializable]
 	[Obfuscation]
-	public enum qualeliaMessageType { Debug, Info, Warning, Error, Information = Info, SUCCESS = Info, ERROR = Error }
+	public enum qualeliaMessageType { Debug, Info, Warning, Error, Result, CommandReceived, Information = Info, SUCCESS = Info, ERROR = Error }
 
 	[Flags]
 	public enum PdaServerRightsFlag

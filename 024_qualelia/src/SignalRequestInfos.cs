@@ -161,6 +161,8 @@ namespace qualelia
 		IoEvent			= dtBool,
 		// no type chosen yet
 		Unassigned		= dtDummy,
+		// a controller type the symbol browsers can't read into a signal
+		Unsupported		= dtDummy,
 		// the names of the I/O manager's diagnose grids
 		UInt32			= dtUInt32,
 		Int32			= dtInt32,

@@ -220,5 +220,6 @@ namespace qualelia.IoConfiguration
         XPactData = 214,
         XPactLink = 215,
         SensorLicense = 216,
+        CodesysAnalyzer = 217,
     }
 }

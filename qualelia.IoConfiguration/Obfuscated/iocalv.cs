@@ -198,7 +198,8 @@ public class iocalv : IoModule
 
     internal static iocalv Load(XmlElement e, iocagx owner)
     {
-        iocalv m = (ModuleType)iocagx.Int(e, "Type") == ModuleType.OPC ? new iocamj() : new iocalv();
+        ModuleType kind = (ModuleType)iocagx.Int(e, "Type");
+        iocalv m = kind == ModuleType.OPC ? new iocamj() : kind == ModuleType.itfTwincat ? new iocbih() : kind == ModuleType.CodesysAnalyzer ? new CCodesysModuleConfig() : new iocalv();
         m.iocc = owner;
         m.Container = owner;
         m.ModuleNr = iocagx.Int(e, "Nr");

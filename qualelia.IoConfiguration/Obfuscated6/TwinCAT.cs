@@ -11,6 +11,18 @@ using qualelia.IoConfiguration;
 public class iocbih : iocalv
 {
     public new CTwinCATConfig ioce { get; set; } = new CTwinCATConfig();
+
+    internal override void SaveSettings(System.Xml.XmlWriter w)
+    {
+        w.WriteAttributeString("AdsAddress", ioce.AdsAddress);
+        w.WriteAttributeString("AdsPort", ioce.AdsPort.ToString());
+    }
+
+    internal override void LoadSettings(System.Xml.XmlElement e)
+    {
+        ioce.AdsAddress = e.GetAttribute("AdsAddress");
+        ioce.AdsPort = iocagx.Int(e, "AdsPort");
+    }
 }
 
 /// <summary>

@@ -41,7 +41,7 @@ internal static class ResourceHelper
     public static string Format(string key, params object[] args) => GetString(key, args);
     public static string FormatString(string key, params object[] args) => GetString(key, args);
 
-    public static Image GetImage(string fileName)
+    public static Bitmap GetImage(string fileName)
     {
         return iomf.iomb(fileName);
     }

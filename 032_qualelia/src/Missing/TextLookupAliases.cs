@@ -9,6 +9,8 @@ global using TextResources = ResourceHelper;
 global using StrResManager = ResourceHelper;
 global using ResourceText = ResourceHelper;
 global using IOManagerRes = ResourceHelper;
+// The TwinCAT symbol browser (qualelia/Controls/TwinCATSymbolBrowser.cs) reads its texts and images as IoResources.
+global using IoResources = ResourceHelper;
 // The camera preview (qualelia/Manager/CCMosaicCtrl.cs) reads its texts and images as Texts.
 global using Texts = ResourceHelper;
 // The EtherCAT telegram page (EthercatTelegramControl.cs) reads its status texts as Localization.

@@ -11,7 +11,6 @@ namespace qualelia
     public class IOModule { }
     public class IOManagerControlBase : UserControl { }
     public class CPdaSimpleCombinedProfileIO { }
-    public class TwinCATVariableMultiArraySymbol { }
 
     /// <summary>One epoch (time class) of an HPCi symbol file; its sections are read on first Load().</summary>
     public class HPCiEpch

@@ -26,6 +26,9 @@ public partial class iomjp
             case iocals opc when opc.ioca is iocamj: return new iommh(this, opc, typeof(OPCModuleControl), false);
             case iocals cam when cam.ioca?.iojn == ModuleType.ModuleTypeCaptureLite: return new iommh(this, cam, typeof(qualelia.Client.IoManager.qualeliaCaptureCAMModuleControl));
             case iocals xpact when xpact.ioca?.iojn is ModuleType.XPact or ModuleType.XPactData: return new iommg(this, xpact, typeof(iomtq));
+            // TwinCAT and Codesys modules: the page whose "Select symbols" opens their symbol browser.
+            case iocals twinCat when twinCat.ioca is iocbih: return new iommg(this, twinCat, typeof(iomTwinCATModulePage));
+            case iocals codesys when codesys.ioca is CCodesysModuleConfig: return new iommg(this, codesys, typeof(iomCodesysModulePage));
             case iocals slot: return new iommg(this, slot);
             default: return new iomls(this, item);
         }

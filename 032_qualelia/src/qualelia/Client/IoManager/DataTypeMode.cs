@@ -13,5 +13,7 @@ namespace qualelia.Client.IoManager
 		Time = 5,
 		/// <summary>The X-Pact symbol form's name for Auto: no type is asked for, every variable is taken.</summary>
 		None = Auto,
+		/// <summary>The Codesys symbol browser's name for Auto: every variable is listed.</summary>
+		All = Auto,
 	}
 }
