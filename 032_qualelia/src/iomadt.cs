@@ -21,7 +21,7 @@ using TabPage = Crownwood.DotNetMagic.Controls.TabPage;
 /// open and hides on close) or choosing one (modal, OK/Cancel). The tree data is read lazily:
 /// folders, blocks and arrays get a placeholder child that is replaced on first expand.
 /// </summary>
-internal class iomadt : Form
+internal partial class iomadt : Form
 {
     public static ImageList CreateImageList()
     {
@@ -1216,7 +1216,7 @@ internal class iomadt : Form
                 color = Color.Red;
             }
         }
-        else if (symbolObject is iocayy && (symbolObject as iocayy).ioca())
+        else if (symbolObject is iocayy && (symbolObject as iocayy).IsDataBlock)
         {
             iocayy block = symbolObject as iocayy;
             int num2 = block.ioca();
@@ -1895,14 +1895,14 @@ internal class iomadt : Form
         string text = array.Name;
         List<string> list = iocat.ioca(text, '.', true);
         text = list[list.Count - 1];
-        string text2 = array.ioca();
+        string text2 = ((iocayz)array).ioca();
         // When iold is set, listing starts at index 2, so indices 0 and 1 are not shown. The first
         // listed element's icon is used for all of them.
         int num2 = (array.iold) ? 2 : 0;
         int num3 = this.GetSymbolIcon(array.ioca(num2));
         for (int i = num2; i < num; i++)
         {
-            string text3 = array.ioca(i);
+            string text3 = ((iocayz)array).ioca(i);
             Node node = new Node(text + text3, num3);
             // The tag is the bare index. GetSymbolObject resolves it through the parent node's
             // array.

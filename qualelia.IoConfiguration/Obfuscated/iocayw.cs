@@ -91,6 +91,12 @@ public class iocayy : CSymbolObject
 
     public List<iocayz> iocdw { get; } = new List<iocayz>();
 
+    /// <summary>A data block: its name is "DBn" or "(DBn) name", or it is optimized (no number).</summary>
+    public bool IsDataBlock
+    {
+        get { return Name.StartsWith("DB") || Name.StartsWith("(DB") || number < 0; }
+    }
+
     /// <summary>The block number; negative for an optimized block without absolute addresses.</summary>
     public int ioca()
     {
@@ -129,18 +135,23 @@ public class iocayz : CSymbolObject
     public bool iold { get; set; }
     public bool iole { get; set; }
 
-    /// <summary>Can be read: it has an operand, or optimized access is allowed.</summary>
-    public bool ioca(bool allowOptimized)
+    /// <summary>
+    /// The value class of the data type: 0 a bit (BOOL), 2 a byte, 4 a word, 13 a double word (the
+    /// kinds a 512-bit digital signal takes), 1 every other (analog) type.
+    /// </summary>
+    public int ioca
     {
-        return !iocc || allowOptimized;
-    }
-
-    /// <summary>The key of the symbol without an array index: the full name up to the last '['.</summary>
-    public string ioca()
-    {
-        string full = GetFullSymbolName();
-        int i = full.EndsWith("]") ? full.LastIndexOf('[') : -1;
-        return i > 0 ? full.Substring(0, i) : full;
+        get
+        {
+            switch (iolb)
+            {
+                case "BOOL": return 0;
+                case "BYTE": case "CHAR": return 2;
+                case "WORD": return 4;
+                case "DWORD": return 13;
+                default: return 1;
+            }
+        }
     }
 
     /// <summary>The name with the block's name in front ("DB5.Value").</summary>
@@ -169,15 +180,58 @@ public class iocaza : iocayz
     public int Count { get; private set; }
     public int ElementSize { get; private set; }
 
-    /// <summary>Element i of the array, its operand moved by the element size.</summary>
-    public iocayz ioca(int index)
+    /// <summary>The array is taken as one value: it is added whole, not element by element.</summary>
+    public new bool ioca { get; set; }
+}
+
+/// <summary>
+/// The symbol calls its callers make under the name of a property of the same class (iocayz.ioca is
+/// the type class, iocaza.ioca the one-value flag, iocayy.iocb the comment): as extension methods
+/// a call finds them while a read finds the property.
+/// </summary>
+public static class iocayzCalls
+{
+    /// <summary>Can be read: it has an operand, or optimized access is allowed.</summary>
+    public static bool ioca(this iocayz symbol, bool allowOptimized)
     {
-        string op = iokz;
+        return !symbol.iocc || allowOptimized;
+    }
+
+    /// <summary>The key of the symbol without an array index: the full name up to the last '['.</summary>
+    public static string ioca(this iocayz symbol)
+    {
+        string full = symbol.GetFullSymbolName();
+        int i = full.EndsWith("]") ? full.LastIndexOf('[') : -1;
+        return i > 0 ? full.Substring(0, i) : full;
+    }
+
+    /// <summary>The name suffix of element index of an array ("[index]").</summary>
+    public static string ioca(this iocayz symbol, int index)
+    {
+        return "[" + index + "]";
+    }
+
+    /// <summary>The number of elements of the array.</summary>
+    public static int ioca(this iocaza array)
+    {
+        return array.Count;
+    }
+
+    /// <summary>An optimized block: it has no number (no absolute addresses).</summary>
+    public static bool iocb(this iocayy block)
+    {
+        return block.ioca() < 0;
+    }
+
+    /// <summary>Element i of the array, its operand moved by the element size.</summary>
+    public static iocayz ioca(this iocaza array, int index)
+    {
+        string op = array.iokz;
         int digits = op.Length;
         while (digits > 0 && char.IsDigit(op[digits - 1])) digits--;
         int address;
         if (digits < op.Length && int.TryParse(op.Substring(digits), out address))
-            op = op.Substring(0, digits) + (address + index * ElementSize);
-        return new iocayz(Block, Name + "[" + index + "]", op, iola, iocb);
+            op = op.Substring(0, digits) + (address + index * array.ElementSize);
+        return new iocayz(array.Block, array.Name + "[" + index + "]", op, array.iola, array.iocb);
     }
 }

@@ -4,7 +4,13 @@
  * last input on the display named by DISPLAY, and the time of that input is the tick count (the clock
  * of stubs/kernel32's GetTickCount) minus them. libX11 and libXss are opened when first needed, so the
  * build needs no X headers; without a display or the extension the call fails (returns 0), as
- * GetLastInputInfo does on error. Mapped in by 033's App.config. */
+ * GetLastInputInfo does on error. Mapped in by 033's App.config.
+ * Also WaitMessage and EnableWindow, with which 032's S7 address book client (S7AdbClientBase) waits for
+ * the address book generator it starts: under Mono the program's message queue is Mono's own, which this
+ * library cannot see, so WaitMessage waits one short tick (20 ms) and the caller's Application.DoEvents
+ * handles what came meanwhile; no window is disabled by the generator under Mono, so EnableWindow has
+ * nothing to enable and says the window was not disabled (0). Mapped in by qualelia.Client.IoManager.dll.config
+ * (WaitMessage) and qualelia.dll.config (024's WindowsAPI.EnableWindow). */
 #include <dlfcn.h>
 #include <pthread.h>
 #include <stdint.h>
@@ -56,4 +62,18 @@ int32_t GetLastInputInfo(LASTINPUTINFO *info)
     uint32_t tick = (uint32_t)((uint64_t)now.tv_sec * 1000ULL + (uint64_t)now.tv_nsec / 1000000ULL);
     info->dwTime = tick - (uint32_t)xss.idle;
     return 1;
+}
+
+int32_t WaitMessage(void)
+{
+    struct timespec tick = { 0, 20000000 };
+    nanosleep(&tick, NULL);
+    return 1;
+}
+
+int32_t EnableWindow(void *window, int32_t enable)
+{
+    (void)window;
+    (void)enable;
+    return 0;
 }

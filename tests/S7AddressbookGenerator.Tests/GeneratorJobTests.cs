@@ -15,7 +15,7 @@ namespace qualelia.Client.IoManager.S7Symbol.Tests
     /// <summary>The generator's jobs: its forms driven like a user would, its command lines through Main in a process of its own.</summary>
     public class GeneratorJobTests : IDisposable
     {
-        // Main lower-cases the option values, so the paths handed to it are lower case
+        // Main keeps the case of the paths handed to it (it lower-cases only the option names and the address)
         readonly string dir = Path.Combine(Path.GetTempPath(), "s7adbgen_" + Guid.NewGuid().ToString("N"));
         static readonly string root;
 

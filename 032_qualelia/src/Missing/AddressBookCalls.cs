@@ -14,4 +14,10 @@ internal static class AddressBookCalls
     {
         books.iocc();
     }
+
+    /// <summary>Generates the S7 address books of one CPU again (S7AdbClientBase.UpdateAddressbook22).</summary>
+    public static bool ioma(this iomads books, S7Cpu cpu)
+    {
+        return books.UpdateAddressbook22(cpu);
+    }
 }

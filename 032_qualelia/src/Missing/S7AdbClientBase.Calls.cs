@@ -55,13 +55,4 @@ namespace qualelia.Plugins
                         folder = f;
         }
     }
-
-    /// <summary>ioma(cpu) generates the books of one CPU; a call finds it while a read of ioma finds the instance.</summary>
-    internal static class S7AdbClientBaseCalls
-    {
-        public static bool ioma(this S7AdbClientBase client, S7Cpu cpu)
-        {
-            return client.UpdateAddressbook22(cpu);
-        }
-    }
 }

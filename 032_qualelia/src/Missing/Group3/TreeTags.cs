@@ -52,6 +52,13 @@ public class iommd : iomls
     {
     }
 
+    /// <summary>The S7 address book page (iomadq) edits the whole configuration's address books.</summary>
+    public override object iopa()
+    {
+        iocarg group = this.iomb as iocarg;
+        return group != null && group.iokf == PcInterfaceType.interfaceSimatic ? group.ioca : base.iopa();
+    }
+
     /// <summary>The page of the group's interface type, made once and kept under the type's key.</summary>
     public override Control iopc()
     {
@@ -62,6 +69,7 @@ public class iommd : iomls
             case PcInterfaceType.ModbusMaster: type = typeof(qualelia.Client.IoManager.ModbusMaster.ModbusMasterInterfaceControl); break;
             case PcInterfaceType.TwinCATXplorer: type = typeof(qualelia.Client.IoManager.TwinCAT.TwinCATXplorerInterfaceControl); break;
             case PcInterfaceType.Cam: type = typeof(iomagn); break;
+            case PcInterfaceType.interfaceSimatic: type = typeof(iomadq); break;
             default: return base.iopc();
         }
         Control control = this.avj.iomt[type.Name] as Control;

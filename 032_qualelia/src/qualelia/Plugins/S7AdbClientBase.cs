@@ -651,7 +651,7 @@ namespace qualelia.Plugins
 
 		protected string CreateLocalTempDir()
 		{
-			string folderName = ClientPath.GetAbsolutePath("S7ADB\\");
+			string folderName = ClientPath.GetAbsolutePath("S7ADB");
             try
             {
                 if (!Directory.Exists(folderName))

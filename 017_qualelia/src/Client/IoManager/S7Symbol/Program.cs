@@ -36,8 +36,8 @@ namespace qualelia.Client.IoManager.S7Symbol
             for (int i = 0; i < args.Length; ++i)
             {
                 string param = args[i];
-                // Options are matched in lower case, so the values of paths and addresses are
-                // lower-cased as well.
+                // Options are matched in lower case; paths keep their case (a file system may
+                // tell cases apart), addresses are lower-cased.
                 string pl = param.ToLower();
                 if (pl.StartsWith("/parenthwnd:"))
                 {
@@ -53,22 +53,22 @@ namespace qualelia.Client.IoManager.S7Symbol
                 }
                 else if (pl.StartsWith("/destpath:"))
                 {
-                    destDir = pl.Substring("/destpath:".Length);
+                    destDir = param.Substring("/destpath:".Length);
                     destDir = destDir.Trim(new char[] { '"' });
                 }
                 else if (pl.StartsWith("/resultfile:"))
                 {
-                    resultFile = pl.Substring("/resultfile:".Length);
+                    resultFile = param.Substring("/resultfile:".Length);
                     resultFile = resultFile.Trim(new char[] { '"' });
                 }
                 else if (pl.StartsWith("/updateadb:"))
                 {
-                    updateAdbFile = pl.Substring("/updateadb:".Length);
+                    updateAdbFile = param.Substring("/updateadb:".Length);
                     updateAdbFile = updateAdbFile.Trim(new char[] { '"' });
                 }
                 else if (pl.StartsWith("/pdacpus:"))
                 {
-                    cpuFile = pl.Substring("/pdacpus:".Length);
+                    cpuFile = param.Substring("/pdacpus:".Length);
                     cpuFile = cpuFile.Trim(new char[] { '"' });
                 }
                 else if (pl.StartsWith("/device:"))
@@ -79,7 +79,7 @@ namespace qualelia.Client.IoManager.S7Symbol
                 }
                 else if (pl.StartsWith("/parameterdir:"))
                 {
-                    symbolDir = pl.Substring("/parameterdir:".Length);
+                    symbolDir = param.Substring("/parameterdir:".Length);
                     symbolDir = symbolDir.Trim(new char[] { '"' });
                 }
                 else if (pl.StartsWith("/address:"))
