@@ -47,8 +47,8 @@ namespace qualelia.Client.IoManager.Tests
         }
 
         // The Codesys module's page owns the symbol browser, which lists the address book of the module's
-        // connection: the array itself can't be added; an element and a global BOOL picked with Add
-        // become the module's analog and digital signals.
+        // connection: the array itself can't be added (the OK button stays off, and the page passes it
+        // over); an element and a global BOOL picked with Add become the module's analog and digital signals.
         [Fact]
         public void CodesysPickedVariablesBecomeTheModulesSignals()
         {
@@ -63,6 +63,10 @@ namespace qualelia.Client.IoManager.Tests
                 Button ok = Find<Button>(browser, "btOK");
                 browser.Symbol = "PLC_PRG.aLevel";
                 Assert.False(ok.Enabled);
+                CodesysSymbolFolder folder = null;
+                CodesysSymbolVariable array = null;
+                IoManagerApp.Instance.GetCodesysSymbolSource(module.CodesysConfig.AddressbookName).FindSymbol("PLC_PRG.aLevel", ref folder, ref array);
+                Assert.True(page.AddSymbol(array)); // picked in the tree: passed over, an array without its index is no signal
                 browser.Symbol = "PLC_PRG.aLevel[3]";
                 Assert.Equal("INT", Find<TextBox>(browser, "tbDatatype").Text);
                 ok.PerformClick();

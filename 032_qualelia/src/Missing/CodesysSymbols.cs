@@ -75,6 +75,8 @@ public abstract class CodesysSymbolVariable
     public DataType DataType { get { return CodesysSymbolSource.DataTypeOf(ElementTypeName); } }
     public bool IsDigital { get { return DataType == DataType.dtBool; } }
     public bool IsSupported { get { return DataType != DataType.Unsupported; } }
+    /// <summary>A signal can read the variable: a scalar, or an array element with its indices set.</summary>
+    public virtual bool IsLinkable { get { return Dimension == 0; } }
 
     public CodesysSymbolFolder GetParentFolder()
     {
@@ -124,6 +126,7 @@ public class CodesysArraySymbol : CodesysSymbolVariable
     public override int Dimension { get { return 1; } }
     bool IndexSet { get { return CurrentIndex >= LowerBound && CurrentIndex <= UpperBound; } }
     public override string DataTypeName { get { return IndexSet ? ElementTypeName : TypeName; } }
+    public override bool IsLinkable { get { return IndexSet; } }
 
     public override string GetFullSymbolName()
     {
@@ -172,6 +175,7 @@ public class CodesysMultiDimArraySymbol : CodesysSymbolVariable
     }
 
     public override string DataTypeName { get { return IndicesSet ? ElementTypeName : TypeName; } }
+    public override bool IsLinkable { get { return IndicesSet; } }
 
     public override string GetFullSymbolName()
     {

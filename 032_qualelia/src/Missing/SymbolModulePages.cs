@@ -137,6 +137,8 @@ public class iomTwinCATModulePage : iomSymbolModulePage, TwinCATSymbolOwner
         int added = 0;
         foreach (TwinCATVariableSymbol symbol in symbols)
         {
+            if (!symbol.IsLinkable())
+                continue; // an array without its indices is no signal
             if (!this.AddSignal(symbol.GetFullSymbolName(), symbol.IsBool, symbol.DataType))
                 break;
             added++;
@@ -176,6 +178,8 @@ public class iomCodesysModulePage : iomSymbolModulePage, IoConfigDialog
 
     public bool AddSymbol(CodesysSymbolVariable symbol)
     {
+        if (!symbol.IsLinkable)
+            return true; // an array without its indices is no signal: the next symbol is taken
         if (!this.AddSignal(symbol.GetFullSymbolName(), symbol.IsDigital, symbol.DataType))
             return false;
         this.SignalsAdded();
