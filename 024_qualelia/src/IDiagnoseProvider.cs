@@ -618,6 +618,7 @@ namespace qualelia
 		GetS7RequestSystemDiag, // the S7 request system diagnosis of a module (CS7UdpRequestSystemDiag)
 		DIAG_CMD_DEFADBSERVER, // make the address books just put on the server the default ones of a PC interface (AddressbookArgs)
 		Iec61850ConfigCheck, // check an IEC 61850 connection's configuration against the server
+		Licensing, // add a licence code to a device (SendXmlFileArgs with the AddLicence request; the answer names the licences added)
 		AUDIO_GETDEVICES = AudioGetDevices,
 		AbbMmsCreateAddressBook = MmsCreateAddressBook,
 		AbbMmsTestConnection = MmsTestConnection,

@@ -150,6 +150,7 @@ public partial class iocarg : iocahe
         w.WriteAttributeString("InUse", iogu ? "1" : "0");
         w.WriteAttributeString("Visible", iocg ? "1" : "0");
         if (!string.IsNullOrEmpty(name)) w.WriteAttributeString("Name", name);
+        (this as iocabx)?.SaveSettings(w);
         w.WriteEndElement();
     }
 
@@ -162,6 +163,7 @@ public partial class iocarg : iocahe
         itf.iogu = e.GetAttribute("InUse") != "0";
         itf.iocg = e.GetAttribute("Visible") != "0";
         itf.name = e.GetAttribute("Name");
+        (itf as iocabx)?.LoadSettings(e);
         return itf;
     }
 }

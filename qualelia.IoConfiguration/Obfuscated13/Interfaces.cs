@@ -43,6 +43,31 @@ public class iocabx : iocarg
     public bool iocbx { get; set; }
     public RenameSettings iocby { get; } = new RenameSettings();
 
+    /// <summary>The server settings as attributes of the interface's element (iocarg.Save).</summary>
+    internal void SaveSettings(System.Xml.XmlWriter w)
+    {
+        w.WriteAttributeString("Port", ioca.ToString());
+        w.WriteAttributeString("AllowInaccessible", iocbw ? "1" : "0");
+        w.WriteAttributeString("RestartOnCamConfigChanged", iocbx ? "1" : "0");
+        w.WriteAttributeString("Rename", iocby.ioca ? "1" : "0");
+        w.WriteAttributeString("RenameFile", iocby.iocb);
+        w.WriteAttributeString("RenameUser", iocby.iocc);
+        w.WriteAttributeString("RenamePassword", iocby.iocd);
+    }
+
+    /// <summary>Reads what SaveSettings wrote; an element without them keeps the defaults.</summary>
+    internal void LoadSettings(System.Xml.XmlElement e)
+    {
+        if (e.HasAttribute("Port"))
+            ioca = iocagx.Int(e, "Port");
+        iocbw = e.GetAttribute("AllowInaccessible") == "1";
+        iocbx = e.GetAttribute("RestartOnCamConfigChanged") == "1";
+        iocby.ioca = e.GetAttribute("Rename") == "1";
+        iocby.iocb = e.GetAttribute("RenameFile");
+        iocby.iocc = e.GetAttribute("RenameUser");
+        iocby.iocd = e.GetAttribute("RenamePassword");
+    }
+
     /// <summary>Renaming of recordings (ioca) by a file pattern (iocb), as a user (iocc) with a password (iocd).</summary>
     public class RenameSettings
     {

@@ -54,6 +54,14 @@ public class DevStatusPagesTests
             page.iomac("camera", 7, new object[] { diag });
             Assert.Equal(module.DisplayName, rows[0].Name);
             Assert.Equal("TCP", rows[0].Mode);
+
+            // The edited port is kept by the configuration's file (the server writes the applied configuration).
+            Field<NumericUpDown>(page, "spPortNr").Value = 9130;
+            page.iomay();
+            string file = System.IO.Path.GetTempFileName();
+            config.iocbo(file, true);
+            Assert.Equal(9130, Assert.IsType<iocabx>(iocagx.iocbu(file).iocd.Find(i => i.iocb.InterfaceType == PcInterfaceType.Cam)).ioca);
+            System.IO.File.Delete(file);
         }
     }
 
@@ -87,6 +95,23 @@ public class DevStatusPagesTests
                 search.SearchOutside = false;
             }
             window.Close();
+        }
+    }
+
+    // The device licence code form takes two 8-digit hex numbers joined by a dash (blanks are dropped):
+    // OK is enabled only for such a code.
+    [Fact]
+    public void TheDeviceLicenceCodeNeedsItsDash()
+    {
+        using (var form = new qualelia.Client.DeviceLicenseCodeForm("127.0.0.1"))
+        {
+            TextBox code = Field<TextBox>(form, "tbLicCode");
+            Button ok = Field<Button>(form, "btOk");
+            Assert.False(ok.Enabled);
+            code.Text = "1234ABCD 00000001";
+            Assert.False(ok.Enabled);
+            code.Text = " 1234abcd-0000 0001 ";
+            Assert.True(ok.Enabled);
         }
     }
 }
