@@ -1,16 +1,25 @@
 using System;
 using System.Collections.Generic;
 using qualelia.HD.Client.Interfaces;
+using qualelia.HD.Common;
 
 namespace qualelia.HD.Client
 {
     /// <summary>
     /// The reader's channel references: each id the views use is counted, and its channel is kept while it
-    /// is referenced. Without a transport no HD server delivers signal definitions or data, so the channels
-    /// stay invalid (error code -1) and none is active.
+    /// is referenced. A channel is valid and active while the reader is connected to a server whose store
+    /// holds its signal; its time requests read the values from the server. Other channels stay invalid
+    /// (error code -1).
     /// </summary>
     public class HdChannelManager : IHdChannelManager
     {
+        readonly HdReader reader;
+
+        public HdChannelManager(HdReader reader)
+        {
+            this.reader = reader;
+        }
+
         readonly Dictionary<string, HdReferencedChannel> channels = new Dictionary<string, HdReferencedChannel>();
         readonly Dictionary<string, int> references = new Dictionary<string, int>();
 
@@ -30,7 +39,7 @@ namespace qualelia.HD.Client
                     HdReferencedChannel channel;
                     if (!channels.TryGetValue(ids[i], out channel))
                     {
-                        channel = new HdReferencedChannel(ids[i]);
+                        channel = new HdReferencedChannel(ids[i], reader);
                         channels.Add(ids[i], channel);
                         references.Add(ids[i], 0);
                     }
@@ -81,28 +90,69 @@ namespace qualelia.HD.Client
             return false;
         }
 
-        /// <summary>A referenced channel of an HD id: its type from the id, no definition from a server.</summary>
-        class HdReferencedChannel : IHdChannel
+        /// <summary>A referenced channel of an HD id: its type from the id, its signal from the connected server's store.</summary>
+        class HdReferencedChannel : IHdTimeChannel
         {
-            public HdReferencedChannel(string id)
+            static int lastRequestId;
+            readonly HdReader reader;
+            readonly Dictionary<int, Request> requests = new Dictionary<int, Request>();
+
+            class Request
+            {
+                public long Begin, End;
+                public int MaxCount;
+                public Action<int, IHdTimeIterator> Callback;
+            }
+
+            public HdReferencedChannel(string id, HdReader reader)
             {
                 Id = id;
-                Name = HdId.IsHdId(id) ? HdId.GetSubId(id) : id;
+                this.reader = reader;
                 Type = HdId.IsHdId(id) ? HdId.GetType(id) : HdChannelType.Unknown;
             }
 
+            HdReaderSignal Signal { get { return reader.FindSignal(Id); } }
+
             public string Id { get; }
-            public string Name { get; }
+            public string Name { get { HdReaderSignal s = Signal; return s != null ? s.Name : HdId.IsHdId(Id) ? HdId.GetSubId(Id) : Id; } }
             public HdChannelType Type { get; }
-            public bool Active { get { return false; } }
-            public bool Valid { get { return false; } }
-            public int ErrorCode { get { return -1; } }
+            public bool Active { get { return Signal != null; } }
+            public bool Valid { get { return Signal != null; } }
+            public int ErrorCode { get { return Valid ? 0 : -1; } }
             public double VisualMin { get { return 0; } }
             public double VisualMax { get { return 1; } }
 
-            /// <summary>No server answers a request: its callback is never called.</summary>
+            public int AddRequest(long begin, long end, int pixelRange, bool scroll, Action<int, IHdTimeIterator> callback)
+            {
+                return Add(new Request { Begin = begin, End = end, MaxCount = pixelRange > 0 ? 2 * pixelRange : 4000, Callback = callback });
+            }
+
+            public int AddLevelRequest(long begin, long end, int level, bool live, Action<int, IHdTimeIterator> callback)
+            {
+                return Add(new Request { Begin = begin, End = end, MaxCount = 4000, Callback = callback });
+            }
+
+            int Add(Request request)
+            {
+                int id = System.Threading.Interlocked.Increment(ref lastRequestId);
+                lock (requests)
+                    requests.Add(id, request);
+                return id;
+            }
+
+            /// <summary>Reads the values of the request from the server; without a server (or signal) its callback is never called.</summary>
             public void ExecuteRequest(int requestId)
             {
+                Request request;
+                lock (requests)
+                {
+                    if (!requests.TryGetValue(requestId, out request))
+                        return;
+                    requests.Remove(requestId);
+                }
+                IHdTimeIterator values = reader.ReadValues(Id, request.Begin, request.End, request.MaxCount);
+                if (values != null && request.Callback != null)
+                    request.Callback(requestId, values);
             }
         }
     }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using qualelia.HD.Client.Interfaces;
 using qualelia.HD.Common;
 
@@ -18,10 +19,13 @@ namespace qualelia.HD.Client
         readonly HdUserLoginInfo loginInfo = new HdUserLoginInfo();
         bool connected;
         HdUserManager userManager;
+        IHdServer server;
+        System.Threading.Timer advanceTimer;
 
         public HdReader(HdUserType userType)
         {
             this.userType = userType;
+            channelManager = new HdChannelManager(this);
             ServerHost = "";
             ConnectionError = "";
             ShowConnectionError = true;
@@ -41,14 +45,14 @@ namespace qualelia.HD.Client
         public HdUserLoginInfo UserLoginInfo { get { return loginInfo; } }
         public TimeSpan AdvanceSpan { get; private set; }
         public List<HdReaderStore> Stores { get { return stores; } }
-        readonly HdChannelManager channelManager = new HdChannelManager();
+        readonly HdChannelManager channelManager;
         /// <summary>The channel references are kept whether connected or not; event and user services exist only while connected.</summary>
         public IHdChannelManager ChannelManager { get { return channelManager; } }
         public IHdEventManager EventManager { get { return null; } }
         public IHdUserManager UserManager { get { return userManager; } }
         public IHdTimeSynchronizer TimeSynchronizer { get { return timeSynchronizer; } }
         public bool DisableAutoReconnect { get; set; }
-        /// <summary>No transport, so no values arrive.</summary>
+        /// <summary>Values are read on request; no stream of values is counted.</summary>
         public long Throughput { get { return 0; } }
 
         public event EventHandler ConnectionChanged;
@@ -101,9 +105,12 @@ namespace qualelia.HD.Client
                 foreach (HdReaderSignal signal in store.Signals)
                     signal.Id = HdId.Create(signal.Type, ServerHost, store.Id.StoreName, signal.Id);
             }
-            stores.AddRange(serverStores);
+            lock (stores)
+                stores.AddRange(serverStores);
             userManager = new HdUserManager(this, server, user);
+            this.server = server;
             connected = true;
+            advanceTimer = new System.Threading.Timer(_ => OnAdvance(), null, AdvanceSpan, AdvanceSpan);
             ConnectionError = "";
             if (ConnectionChanged != null) ConnectionChanged(this, EventArgs.Empty);
             if (SignalsUpdated != null) SignalsUpdated();
@@ -147,12 +154,56 @@ namespace qualelia.HD.Client
             bool was = connected;
             connected = false;
             userManager = null;
-            stores.Clear();
+            server = null;
+            if (advanceTimer != null) advanceTimer.Dispose();
+            advanceTimer = null;
+            lock (stores)
+                stores.Clear();
             if (was)
             {
                 if (ConnectionChanged != null) ConnectionChanged(this, EventArgs.Empty);
                 if (SignalsUpdated != null) SignalsUpdated();
             }
+        }
+
+        /// <summary>The signal of an HD id in a store of the connected server (matched by store and signal); null when there is none.</summary>
+        internal HdReaderSignal FindSignal(string id)
+        {
+            if (!connected || !HdId.IsHdId(id)) return null;
+            lock (stores)
+                return stores.Where(s => s.Id.StoreName == HdId.GetStoreName(id)).SelectMany(s => s.Signals)
+                    .FirstOrDefault(s => HdId.GetSubId(s.Id) == HdId.GetSubId(id));
+        }
+
+        /// <summary>The values of the signal of an HD id from the server; null when it has none or does not answer.</summary>
+        internal IHdTimeIterator ReadValues(string id, long begin, long end, int maxCount)
+        {
+            HdReaderSignal signal = FindSignal(id);
+            IHdServer from = server;
+            if (signal == null || from == null) return null;
+            try
+            {
+                long first, step;
+                float[] values = from.GetValues(HdId.GetStoreName(id), HdId.GetSubId(id), begin, end, maxCount, out first, out step);
+                return new HdValueIterator(signal, values, first, step);
+            }
+            catch (Exception ex)
+            {
+                ConnectionError = ex.Message;
+                return null;
+            }
+        }
+
+        /// <summary>Each advance span the stores' data reach up to now (local time where the channel manager asks for it).</summary>
+        void OnAdvance()
+        {
+            Action<IList<string>, IList<long>> advance = Advance;
+            if (advance == null || !connected) return;
+            long now = (channelManager.NumericDataMode & HdNumericDataMode.Localtime) != 0 ? DateTime.Now.Ticks : DateTime.UtcNow.Ticks;
+            List<string> names;
+            lock (stores)
+                names = stores.Select(s => s.Id.StoreName).ToList();
+            advance(names, names.Select(n => now).ToList());
         }
 
         public bool IsConnected()

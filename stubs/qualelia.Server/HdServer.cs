@@ -1,7 +1,8 @@
 // Stand-in for the HD server the client reads stored data from (its IHdServer object, qualelia.HD.Client):
 // no HD store is written or read. It answers from the acquisition stand-in's own state: one time store,
-// named after the server, holding the signals of its I/O configuration; the users and passwords are the
-// server's (UserStore); layouts are kept in memory while it runs. It listens on 127.0.0.1 only.
+// named after the server, holding the signals of its I/O configuration, whose values at any time are
+// computed from the time as the live data's are (LiveData.cs); the users and passwords are the server's
+// (UserStore); layouts are kept in memory while it runs. It listens on 127.0.0.1 only.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -97,6 +98,28 @@ namespace qualelia.Server.Host
 							Type = signal.Digital ? HdChannelType.Digital : HdChannelType.Analog
 						});
 			return new List<HdReaderStore> { store };
+		}
+
+		public float[] GetValues(string storeName, string signalId, long begin, long end, int maxCount, out long first, out long step)
+		{
+			CSignal signal = storeName == m_state.ServerName ? m_state.IoConfig.Modules.SelectMany(m => m.Analog.Concat(m.Digital))
+				.FirstOrDefault(s => s.Valid && !s.IsText && s.Id.IdString == signalId) : null;
+			if (signal == null)
+				throw new ArgumentException("The store " + storeName + " holds no signal " + signalId + ".");
+			long timebase = Math.Max(signal.Timebase, TimeSpan.TicksPerMillisecond);
+			long count = Math.Max(0, (end - begin) / timebase);
+			int max = maxCount > 0 ? maxCount : 100000;
+			step = count > max ? (count / max + 1) * timebase : timebase;
+			first = (begin + step - 1) / step * step;
+			var values = new float[Math.Max(0, (end - first + step - 1) / step)];
+			// the period grows with the module and signal number, as in the live data
+			double period = 2.0 + signal.Id.ModuleNr + signal.Id.SignalNr * 0.5;
+			for (int i = 0; i < values.Length; i++)
+			{
+				double phase = (double)(first + i * step) / TimeSpan.TicksPerSecond / period;
+				values[i] = signal.Digital ? (phase - Math.Floor(phase) < 0.5 ? 1f : 0f) : (float)(10.0 * Math.Sin(2 * Math.PI * phase));
+			}
+			return values;
 		}
 
 		public byte[] GetLayout(string layoutDirectory)

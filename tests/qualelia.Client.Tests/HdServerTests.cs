@@ -1,3 +1,4 @@
+using System;
 using System.Diagnostics;
 using System.Linq;
 using System.Net;
@@ -15,7 +16,8 @@ public class HdServerTests
     // Configure → Select HD server with the stand-in's HD server: the client's HD reader logs in with the HD
     // settings of the client's configuration (admin); a wrong password is refused and the reader stays
     // disconnected. Connected, the HD signal tree the client docks lists the server's store with the signals of
-    // its I/O configuration, and the client's user context counts the HD user as logged on (status bar).
+    // its I/O configuration, a signal's channel reads its values from the store, and the client's user context
+    // counts the HD user as logged on (status bar).
     [Fact]
     public void HdReaderConnectsAndFillsTheSignalTree()
     {
@@ -44,6 +46,16 @@ public class HdServerTests
                 Assert.Equal(new[] { "Temperature", "Pressure", "Speed", "Force", "Pump on", "Valve open" },
                     store.Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray());
                 Assert.Equal(HdChannelType.Digital, HdId.GetType((string)store.Nodes[4].Tag));
+                // the client's HD channel of Temperature (10 ms): one second of the store's values, a sine of amplitude 10
+                var channel = qualelia.Plugins.HdChannelWrapper.Create(reader.ChannelManager.AddReferences(new[] { (string)store.Nodes[0].Tag })[0]);
+                long end = DateTime.UtcNow.Ticks;
+                IHdIterator values = null;
+                channel.RequestData(new qualelia.Client.Data.TimeRange(end - TimeSpan.TicksPerSecond, end), false, r => values = r.Iterator, null);
+                Assert.Equal(TimeSpan.TicksPerMillisecond * 10, channel.TimebaseL);
+                int count = 0;
+                for (; !values.IsEob(); values.Next(), count++)
+                    Assert.InRange(values.Y.FloatValue, -10f, 10f);
+                Assert.InRange(count, 99, 101);
                 var user = new ibagg();
                 user.UpdateCurrentUser(reader.UserManager.GetCurrentUser() as PdaClientUser);
                 Assert.True(user.HdLoggedIn);
