@@ -69,14 +69,21 @@ public partial class iocarg : iocahe
         return added;
     }
 
-    /// <summary>The module types that may be assigned to the links of a direction.</summary>
+    /// <summary>
+    /// The module types that may be assigned to the links of a direction: those the module table
+    /// offers, output modules for the output direction (the tree's menus filter them by licence).
+    /// </summary>
     public ModuleType[] iocaa(iocahb direction)
     {
+        bool output = direction == iocahb.IoDirOut || direction == iocahb.Output || direction == iocahb.iocaao;
         List<ModuleType> types = new List<ModuleType>();
-        foreach (iocarf p in All())
-            foreach (iocals l in p.iocac)
-                if (l.ioca != null && !types.Contains(l.ioca.iojn) && (direction == iocahb.All || l.iocc == (direction == iocahb.IoDirOut || direction == iocahb.Output ? iocahb.Output : iocahb.Input)))
-                    types.Add(l.ioca.iojn);
+        foreach (ModuleType t in System.Enum.GetValues(typeof(ModuleType)))
+        {
+            iocale info = iocalf.ioca(t);
+            bool outputType = info.HasFlag(iocale.FLAG_DIGITAL_OUTPUT) || info.HasFlag(iocale.FLAG_ANALOGUE_OUTPUT);
+            if (info && !types.Contains(t) && (direction == iocahb.All || outputType == output))
+                types.Add(t);
+        }
         return types.ToArray();
     }
 

@@ -212,6 +212,8 @@ namespace qualelia.Manager
 					// The outgoing page writes its edits back before it is replaced.
 					cp.ApplyChangesToObject();
 				}
+				else
+					(oldControl as iomid)?.iomay();
 			}
 			Control newControl = newPanel.GetControl();
 
@@ -224,6 +226,8 @@ namespace qualelia.Manager
 			IContentProvider content = newControl as IContentProvider;
 			if (content != null)
 				content.SetObject(newPanel.HeaderPanelData, newPanel.SelectionEvent);		//set already here since below triggers requests
+			else
+				(newControl as iomid)?.iomax(newPanel.HeaderPanelData, newPanel.SelectionEvent);
 			ClearDiagnoseRequests(newControl, dp);
 
 			//we can now safely set the new control
@@ -336,6 +340,8 @@ namespace qualelia.Manager
 				{
 					cp.ApplyChangesToObject();
 				}
+				else
+					(pnlContainer.Controls[0] as iomid)?.iomay();
 			}
 		}
 

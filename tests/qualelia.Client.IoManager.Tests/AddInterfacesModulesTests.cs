@@ -1,0 +1,108 @@
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Crownwood.DotNetMagic.Controls;
+using qualelia.IoConfiguration;
+using qualelia.Server.Host;
+using Xunit;
+
+namespace qualelia.Client.IoManager.Tests
+{
+    public class AddInterfacesModulesTests
+    {
+        // The main window on the stand-in server: a module added at the Virtual interface's "Click to add module"
+        // entry (the type the add dialog offers) is in the tree; Apply hands it to the server, and a window opened
+        // again on the server shows it.
+        [Fact]
+        public void AddedModuleIsAppliedAndShownAgain()
+        {
+            OnStandIn(state =>
+            {
+                using (var window = new iomjp(new ServerManager(state, null, null), "127.0.0.1", null, null))
+                {
+                    window.Show();
+                    Application.DoEvents();
+                    TreeControl tree = Find<TreeControl>(window);
+                    Node add = tree.Nodes[0].Nodes.Cast<Node>().Last();
+                    ModuleType[] offered = iomjp.FilterModuleTypes(((iocarg)((iomoq)add.Tag).ioma).iocaa(iocahb.IoDirIn));
+                    Assert.Contains(ModuleType.UserDefined, offered);
+                    typeof(iomjp).GetMethod("iomef", BindingFlags.NonPublic | BindingFlags.Instance)
+                        .Invoke(window, new object[] { ModuleType.UserDefined, add, "Calc A" });
+                    Application.DoEvents();
+                    Node added = tree.Nodes[0].Nodes[1].Nodes[0];
+                    Assert.Equal("Calc A", Assert.IsAssignableFrom<iommg>(added.Tag).iomf.Name);
+                    Find<Button>(window, "btApply").PerformClick();
+                    window.Close();
+                }
+                Assert.Contains(state.IoDocument.ioccm, m => m.Name == "Calc A" && m.iojn == ModuleType.UserDefined);
+                using (var window = new iomjp(new ServerManager(state, null, null), "127.0.0.1", null, null))
+                {
+                    window.Show();
+                    Application.DoEvents();
+                    Node shown = Find<TreeControl>(window).Nodes[0].Nodes[1].Nodes[0];
+                    Assert.Equal("2: Calc A", shown.Text);
+                    window.Close();
+                }
+            });
+        }
+
+        // The page the window's panel shows for a module node that is no content provider (the CaptureCAM module's
+        // page) is handed the node's object and module, as the generic module page is.
+        [Fact]
+        public void CaptureModulePageGetsTheSelectedModule()
+        {
+            OnStandIn(state =>
+            {
+                using (var window = new iomjp(new ServerManager(state, null, null), "127.0.0.1", null, null))
+                {
+                    window.Show();
+                    Application.DoEvents();
+                    TreeControl tree = Find<TreeControl>(window);
+                    typeof(iomjp).GetMethod("iomef", BindingFlags.NonPublic | BindingFlags.Instance)
+                        .Invoke(window, new object[] { ModuleType.ModuleTypeCaptureLite, tree.Nodes[0].Nodes.Cast<Node>().Last(), "Cam 1" });
+                    Application.DoEvents();
+                    Node camNode = tree.Nodes[0].Nodes[1].Nodes[0];
+                    tree.SelectedNode = camNode;
+                    Application.DoEvents();
+                    var page = Find<qualeliaCaptureCAMModuleControl>(window);
+                    Assert.Same(((iommg)camNode.Tag).iomf, page.IOObject);
+                }
+            });
+        }
+
+        // The stand-in server's state on its shipped configuration; the server's file is put back afterwards.
+        static void OnStandIn(System.Action<ServerState> test)
+        {
+            string serverFile = ServerState.IoConfigPath;
+            byte[] serverFileBefore = File.Exists(serverFile) ? File.ReadAllBytes(serverFile) : null;
+            try
+            {
+                var state = new ServerState();
+                string standInConfig = Path.Combine(Path.GetDirectoryName(typeof(ServerState).Assembly.Location), "qualelia.Server.IoConfig.xml");
+                state.ApplyIoConfig(iocagx.iocbu(standInConfig), "test");
+                test(state);
+            }
+            finally
+            {
+                if (serverFileBefore != null)
+                    File.WriteAllBytes(serverFile, serverFileBefore);
+                else
+                    File.Delete(serverFile);
+            }
+        }
+
+        static T Find<T>(Control parent, string name = null) where T : Control
+        {
+            foreach (Control c in parent.Controls)
+            {
+                if (c is T found && (name == null || c.Name == name))
+                    return found;
+                T inner = Find<T>(c, name);
+                if (inner != null)
+                    return inner;
+            }
+            return null;
+        }
+    }
+}
