@@ -90,7 +90,7 @@ internal class iomadr : iomah
                 if (itemDetached != null) 
                     SetDetachedItem(null);
                 SelectedItem = itemNone;
-                Text = itemNone.ioma;
+                Text = (string)itemNone.ioma;
                 return;
             }
 

@@ -2,7 +2,8 @@
 // provider (IDiagnoseProvider3). The stand-in knows no camera server's search protocol and has no boards,
 // firmware or device licences: a camera server search finds none, a camera server's cameras are asked for
 // by reaching its address (nothing there is a camera server the stand-in can read), every other command
-// (device licence codes, firmware information, ...) has no answer (null, or false for DoCommand).
+// (device licence codes, firmware information, ...) has no answer (null, or false for DoCommand); the S7
+// address book commands: Addressbooks.cs.
 using System;
 using System.Net.Sockets;
 using qualelia.Utility;
@@ -25,6 +26,10 @@ namespace qualelia.Server.Host
 					return new ServiceLocator.HostResponse[0];
 				case DiagCommandType.CaptureCamGetCameras:
 					throw new InvalidOperationException(ReachCameraServer(commandArgs as string));
+				case DiagCommandType.DIAG_CMD_DEFADBSERVER:
+					return true;
+				case DiagCommandType.DeleteAddressbook:
+					return DeleteAddressbooks(commandArgs as Tuple<int, System.Collections.Generic.List<string>>);
 				default:
 					return null;
 			}
