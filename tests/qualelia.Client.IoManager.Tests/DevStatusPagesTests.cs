@@ -114,4 +114,21 @@ public class DevStatusPagesTests
             Assert.True(ok.Enabled);
         }
     }
+
+    // A page's header shows its node's licence state: the configuration's licence (the server's, which
+    // refuses every licence) covers no module type, so a module is "Unlicensed"; one that needs no licence is not.
+    [Fact]
+    public void AModulesHeaderShowsItIsUnlicensed()
+    {
+        using (iomjp window = new iomjp())
+        {
+            iocagx config = new iocagx();
+            iocalv module = config.iocab(ModuleType.Analog);
+            config.iocz(module);
+            qualelia.ib50.IPanel node = window.iomao(module.Links[0]);
+            Assert.Equal(qualelia.Controls.HeaderExtraTextDisplayInfo.Unlicensed, node.HeaderExtraTextInfo());
+            module.ioce = false;
+            Assert.Equal(qualelia.Controls.HeaderExtraTextDisplayInfo.None, node.HeaderExtraTextInfo());
+        }
+    }
 }

@@ -1,15 +1,19 @@
 // The header strip above the content pages of the main window's panels (PanelHW, PanelGroups): the
-// page's title (Text) in bold, followed by a normal text, on the panel's colour.
+// page's title (Text) in bold, followed by a normal text and the state of the page's node (read only,
+// unlicensed, limited), on the panel's colour.
 using System;
 using System.Drawing;
 using System.Windows.Forms;
 
 namespace qualelia.Controls
 {
-    /// <summary>What the header shows after its texts.</summary>
+    /// <summary>What the header shows after its texts: the state of the page's node (its handler's iopf).</summary>
     public enum HeaderExtraTextDisplayInfo
     {
         None,
+        ReadOnly,
+        Unlicensed,
+        Limited,
     }
 
     public class HeaderStrip : Control
@@ -26,7 +30,12 @@ namespace qualelia.Controls
         public Border3DStyle Border3DStyle { get; set; } = Border3DStyle.Flat;
         public Color HotTrackingColor { get; set; } = SystemColors.HotTrack;
         public Color PressedForeColor { get; set; } = SystemColors.ControlText;
-        public HeaderExtraTextDisplayInfo ExtraTextInfo { get; set; }
+        public HeaderExtraTextDisplayInfo ExtraTextInfo
+        {
+            get { return extraTextInfo; }
+            set { extraTextInfo = value; Invalidate(); }
+        }
+        private HeaderExtraTextDisplayInfo extraTextInfo;
 
         /// <summary>The text shown in the normal font after the title.</summary>
         public string NormalText
@@ -56,11 +65,12 @@ namespace qualelia.Controls
             TextFormatFlags flags = TextFormatFlags.VerticalCenter | TextFormatFlags.SingleLine | TextFormatFlags.EndEllipsis;
             Rectangle textArea = Rectangle.Inflate(r, -4, 0);
             TextRenderer.DrawText(e.Graphics, Text, Font, textArea, fore, flags);
-            if (normalText.Length > 0)
+            string shown = extraTextInfo == HeaderExtraTextDisplayInfo.None ? normalText : normalText + " (" + iomf.ioma(extraTextInfo.ToString()) + ")";
+            if (shown.Length > 0)
             {
                 int width = TextRenderer.MeasureText(e.Graphics, Text, Font, textArea.Size, flags).Width;
                 using (Font normal = new Font(Font, FontStyle.Regular))
-                    TextRenderer.DrawText(e.Graphics, normalText, normal, new Rectangle(textArea.X + width, textArea.Y, Math.Max(0, textArea.Width - width), textArea.Height), fore, flags);
+                    TextRenderer.DrawText(e.Graphics, shown, normal, new Rectangle(textArea.X + width, textArea.Y, Math.Max(0, textArea.Width - width), textArea.Height), fore, flags);
             }
         }
     }
