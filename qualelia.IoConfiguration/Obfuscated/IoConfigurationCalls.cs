@@ -227,15 +227,15 @@ public static class IoConfigurationCalls
     }
 
     /// <summary>
-    /// Writes the configuration as text, tab separated: the modules (all of them, or those of the list)
-    /// with the signals of their links, and for All and ModuleGroups the signal groups with their members.
+    /// Writes the configuration as text, tab separated: the modules (all of them, or those of the list, each with
+    /// the address of its first link) with the signals of their links, and for All and ModuleGroups the signal groups with their members.
     /// </summary>
     public static void ioccn(this iocagx config, System.IO.TextWriter writer, iocagu what, List<iocalv> modules)
     {
         if (what != iocagu.ModuleGroups)
             foreach (iocalv m in modules ?? config.ioccm)
             {
-                writer.WriteLine(string.Join("\t", "Module", m.ModuleNr, m.Name, m.iojn, m.Enabled ? "1" : "0"));
+                writer.WriteLine(string.Join("\t", "Module", m.ModuleNr, m.Name, m.iojn, m.Enabled ? "1" : "0", m.Links.Length > 0 ? m.Links[0].iocj.Value : 0));
                 foreach (iocals link in m.Links)
                     foreach (iocbao sig in link.Signals)
                         writer.WriteLine(string.Join("\t", "", sig.Id, sig.Name, sig.Digital ? "Digital" : sig.iogt.ToString(), sig.Unit, sig.Active ? "1" : "0", sig.Comment1, sig.Comment2));

@@ -39,6 +39,8 @@ public partial class iocagx
                 module.ModuleNr = int.Parse(f[1]);
                 module.Name = f[2];
                 module.Enabled = f[4] != "0";
+                if (f.Length >= 6)
+                    module.Links[0].iocj = new PhysId(uint.Parse(f[5]));
             }
             else if (f[0] == "Group" && f.Length >= 2)
             {
@@ -86,7 +88,7 @@ public partial class iocagx
             link.iocag = link.iocag.Concat(new[] { (iocbap)signal }).ToArray();
     }
 
-    /// <summary>Adds an imported module, asking ModuleImportConflict when its number is taken; false: the import is cancelled.</summary>
+    /// <summary>Adds an imported module at its link's address, asking ModuleImportConflict when its number is taken; false: the import is cancelled.</summary>
     private bool ImportModule(iocalv module)
     {
         iocalv existing = ioca(module.ModuleNr);
@@ -102,7 +104,9 @@ public partial class iocagx
                     return true;
                 case iocagv.Replace:
                     this.iocaa(existing);
-                    break;
+                    AddNewModule(module);
+                    RebindGroups(iocc, existing);
+                    return true;
                 case iocagv.AddWithNew:
                     module.ModuleNr = CreateModule(module.iojn).ModuleNr;
                     break;
@@ -111,8 +115,20 @@ public partial class iocagx
                     break;
             }
         }
-        AddModule(module);
+        AddNewModule(module);
         return true;
+    }
+
+    /// <summary>Points the group members that are signals of a replaced module at the signals of the same id now in the configuration.</summary>
+    private void RebindGroups(List<iocaaw> groups, iocalv replaced)
+    {
+        foreach (iocaaw g in groups)
+        {
+            for (int i = 0; i < g.iocv.Count; i++)
+                if (g.iocv[i] != null && g.iocv[i].Link != null && g.iocv[i].Link.ioca == replaced)
+                    g.iocv[i] = this.iocb(g.iocv[i].Id);
+            RebindGroups(g.ioct, replaced);
+        }
     }
 
     private void ImportGroups(Dictionary<string, iocaaw> groups)
