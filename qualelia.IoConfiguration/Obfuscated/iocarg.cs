@@ -164,8 +164,9 @@ public partial class iocarg : iocahe
     internal static iocarg Load(XmlElement e, iocagx config)
     {
         PhysId id = new PhysId(uint.Parse(e.GetAttribute("PhysId")));
-        // the CaptureCAM server interface is read back as the kind its settings page shows (iocabx)
+        // the CaptureCAM server and MELSEC interfaces are read back as the kinds their settings pages show (iocabx, iocajw)
         iocarg itf = id.InterfaceType == PcInterfaceType.Cam ? new iocabx(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
+            : id.InterfaceType == PcInterfaceType.Melsec ? new iocajw(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
             : new iocarg(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"));
         itf.iogu = e.GetAttribute("InUse") != "0";
         itf.iocg = e.GetAttribute("Visible") != "0";
