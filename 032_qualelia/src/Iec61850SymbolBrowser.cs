@@ -1545,7 +1545,7 @@ internal class Iec61850SymbolBrowser : Form
 
 	private bool hideUnsupported;
 
-	private static Iec61850FC[] fcOrder;
+	private static Iec61850FC[] fcOrder = (Iec61850FC[])Enum.GetValues(typeof(Iec61850FC));
 
 	private static object connectionsLock = new object();
 

@@ -221,5 +221,6 @@ namespace qualelia.IoConfiguration
         XPactLink = 215,
         SensorLicense = 216,
         CodesysAnalyzer = 217,
+        Iec61850 = 218,
     }
 }

@@ -31,10 +31,9 @@ public class iocaxa : iocawz
     public bool iocc() { return iocu.Exists(v => v.iocc) || ioct.Exists(s => s.iocc()); }
 }
 
-/// <summary>A data object of an IEC 61850 logical node: its attributes (iocav).</summary>
-public class iocadr : iocadn
+/// <summary>A data object of an IEC 61850 logical node: a structure of its attributes (iocav) of one functional constraint.</summary>
+public class iocadr : iocadp
 {
-    public List<iocadn> iocav { get; } = new List<iocadn>();
 }
 
 /// <summary>

@@ -20,11 +20,11 @@ public interface iocadb
     string TimeSymbol { get; set; }
 }
 
-/// <summary>An analog IEC 61850 client signal.</summary>
-public class iocbbf : iocbap, iocadb
+/// <summary>A signal (analog or digital) of an IEC 61850 client module; the symbol it reads is its source.</summary>
+public class iocbbf : iocbah, iocadb
 {
-    public string Symbol { get; set; } = "";
     public string TimeSymbol { get; set; } = "";
+    public override string Source { get { return Symbol; } set { Symbol = value ?? ""; } }
 }
 
 /// <summary>A data set of a logical device: its reference and the references (with " [FC]") of its members.</summary>

@@ -13,7 +13,7 @@ public class iocadn : iocadj
     /// <summary>The path from the logical device down to this attribute, with "[FC]" when withFC.</summary>
     public string GetFullSymbolName(bool withFC = false)
     {
-        string name = Parent == null ? Name : Parent.GetFullSymbolName(false) + "." + Name;
+        string name = Parent == null ? Name : Parent.GetFullSymbolName(false) + (Parent is iocadk ? "/" : ".") + Name;
         return withFC ? name + " [" + ioir + "]" : name;
     }
 }

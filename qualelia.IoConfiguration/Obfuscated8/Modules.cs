@@ -21,7 +21,7 @@ public interface iocazf
 /// A module of an IEC 61850 client: the logical device it reads, the data set (iocny; "dynamic": one
 /// the client makes), the report and GOOSE control blocks, and whether the server's time stamps are used.
 /// </summary>
-public class iocacz : iocalv
+public partial class iocacz : iocalv
 {
     public string iocny { get; set; } = "";
     public string LogicalDevice { get; set; } = "";

@@ -29,6 +29,7 @@ public partial class iomjp
             // TwinCAT and Codesys modules: the page whose "Select symbols" opens their symbol browser.
             case iocals twinCat when twinCat.ioca is iocbih: return new iommg(this, twinCat, typeof(iomTwinCATModulePage));
             case iocals codesys when codesys.ioca is CCodesysModuleConfig: return new iommg(this, codesys, typeof(iomCodesysModulePage));
+            case iocals iec when iec.ioca is iocacz: return new iommg(this, iec, typeof(iomagd));
             case iocals slot: return new iommg(this, slot);
             default: return new iomls(this, item);
         }

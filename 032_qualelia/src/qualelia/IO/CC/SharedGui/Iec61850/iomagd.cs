@@ -30,6 +30,9 @@ namespace qualelia.IO.CC.SharedGui.Iec61850
       // whole translated string rather than the designer's fixed length.
       linkEditSymbols.Text = global::iomf.ioma("SelectSymbols");
       linkEditSymbols.LinkArea = new LinkArea(0, linkEditSymbols.Text.Length);
+      // Both grids show the module's IEC 61850 signals (their symbol columns), as other module pages set their row type.
+      iomdd.iomc(typeof(iocbbf));
+      iomde.iomc(typeof(iocbbf));
 
       AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
     }

@@ -1,0 +1,82 @@
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Crownwood.DotNetMagic.Controls;
+using qualelia.IO.CC.SharedGui.Iec61850;
+using qualelia.IoConfiguration;
+using qualelia.Server.Host;
+using qualelia.Utility;
+using Xunit;
+
+namespace qualelia.Client.IoManager.Tests
+{
+    public class Sym2SymbolBrowserTests
+    {
+        static readonly string Data = Path.Combine(Path.GetDirectoryName(typeof(Sym2SymbolBrowserTests).Assembly.Location), "Data");
+
+        // The IEC 61850 module's page (opened from the main window's tree) opens the symbol browser on the
+        // module's address book (an SCL file): a chosen attribute goes into the module's signal; a
+        // symbol the book lacks (a typing slip) leaves Add disabled.
+        [Fact]
+        public void Iec61850BrowserPutsTheChosenAttributeIntoTheSignal()
+        {
+            string serverFile = ServerState.IoConfigPath;
+            byte[] serverFileBefore = File.Exists(serverFile) ? File.ReadAllBytes(serverFile) : null;
+            string books = ClientPath.GetAbsolutePath("IEC61850");
+            Directory.CreateDirectory(books);
+            File.Copy(Path.Combine(Data, "Relay1.adr"), Path.Combine(books, "Relay1.adr"), true);
+            try
+            {
+                var state = new ServerState();
+                state.ApplyIoConfig(iocagx.iocbu(Path.Combine(Data, "Iec61850.IoConfig.xml")), "test");
+                using (var window = new iomjp(new ServerManager(state, null, null), "127.0.0.1", null, null))
+                {
+                    window.Show();
+                    Application.DoEvents();
+                    TreeControl tree = Find<TreeControl>(window);
+                    tree.SelectedNode = tree.Nodes[0].Nodes[1].Nodes[0];
+                    Application.DoEvents();
+                    iomagd page = Find<iomagd>(window);
+                    LinkLabel link = Find<LinkLabel>(page);
+                    typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(link, new object[] { System.EventArgs.Empty });
+                    Application.DoEvents();
+                    Iec61850SymbolBrowser browser = window.OwnedForms.OfType<Iec61850SymbolBrowser>().Single();
+                    Button add = Find<Button>(browser, "btOK");
+
+                    browser.SymbolName = "Relay1LD0/MMXU1.TotW.mag.x [MX]";
+                    Assert.Equal("", browser.DataTypeText);
+                    Assert.False(add.Enabled);
+
+                    browser.SymbolName = "Relay1LD0/MMXU1.TotW.mag.f [MX]";
+                    Assert.Equal("FLOAT32", browser.DataTypeText);
+                    add.PerformClick();
+                    iocbbf power = (iocbbf)page.iomdd.iomb.GetRow(0);
+                    Assert.Equal("Power", power.Name);
+                    Assert.Equal("Relay1LD0/MMXU1.TotW.mag.f [MX]", power.Symbol);
+                }
+            }
+            finally
+            {
+                File.Delete(Path.Combine(books, "Relay1.adr"));
+                if (serverFileBefore != null)
+                    File.WriteAllBytes(serverFile, serverFileBefore);
+                else
+                    File.Delete(serverFile);
+            }
+        }
+
+        static T Find<T>(Control parent, string name = null) where T : Control
+        {
+            foreach (Control c in parent.Controls)
+            {
+                if (c is T found && (name == null || c.Name == name))
+                    return found;
+                T inner = Find<T>(c, name);
+                if (inner != null)
+                    return inner;
+            }
+            return null;
+        }
+    }
+}
