@@ -23,7 +23,8 @@ namespace qualelia.Client.IoManager.Tests
         {
             string serverFile = ServerState.IoConfigPath;
             byte[] serverFileBefore = File.Exists(serverFile) ? File.ReadAllBytes(serverFile) : null;
-            string books = ClientPath.GetAbsolutePath("IEC61850");
+            // The server's address books (its folder IEC61850) are downloaded into the client's when the page opens.
+            string books = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "IEC61850");
             Directory.CreateDirectory(books);
             File.Copy(Path.Combine(Data, "Relay1.adr"), Path.Combine(books, "Relay1.adr"), true);
             try
@@ -54,11 +55,18 @@ namespace qualelia.Client.IoManager.Tests
                     iocbbf power = (iocbbf)page.iomdd.iomb.GetRow(0);
                     Assert.Equal("Power", power.Name);
                     Assert.Equal("Relay1LD0/MMXU1.TotW.mag.f [MX]", power.Symbol);
+
+                    browser.SymbolName = "Relay1LD0/GGIO1.Ind1.stVal [ST]";
+                    add.PerformClick();
+                    iocbbf breaker = (iocbbf)page.iomde.iomb.GetRow(0);
+                    Assert.Equal("Breaker", breaker.Name);
+                    Assert.Equal("Relay1LD0/GGIO1.Ind1.stVal [ST]", breaker.Symbol);
                 }
             }
             finally
             {
                 File.Delete(Path.Combine(books, "Relay1.adr"));
+                File.Delete(Path.Combine(ClientPath.GetAbsolutePath("IEC61850"), "Relay1.adr"));
                 if (serverFileBefore != null)
                     File.WriteAllBytes(serverFile, serverFileBefore);
                 else
