@@ -12,7 +12,7 @@ namespace qualelia.Client.IoManager.Tests
     public class AddInterfacesModulesTests
     {
         // The main window on the stand-in server: a module added at the Virtual interface's "Click to add module"
-        // entry (the type the add dialog offers) is in the tree; Apply hands it to the server, and a window opened
+        // entry (the type the add dialog offers) is in the tree and selected; Apply hands it to the server, and a window opened
         // again on the server shows it.
         [Fact]
         public void AddedModuleIsAppliedAndShownAgain()
@@ -32,6 +32,7 @@ namespace qualelia.Client.IoManager.Tests
                     Application.DoEvents();
                     Node added = tree.Nodes[0].Nodes[1].Nodes[0];
                     Assert.Equal("Calc A", Assert.IsAssignableFrom<iommg>(added.Tag).iomf.Name);
+                    Assert.Same(added, tree.SelectedNode);
                     Find<Button>(window, "btApply").PerformClick();
                     window.Close();
                 }

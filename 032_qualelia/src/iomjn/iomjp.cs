@@ -66,7 +66,7 @@ using System.ComponentModel;
             //refresh
             iombx(nRes, false, false);
 
-            iocahb ltSel = apl == iomjp.cp.iome ? iocahb.iocd : iocahb.iocc;
+            iocahb ltSel = apl == iomjp.cp.iome ? iocahb.Output : iocahb.Input;
             // n was advanced once past the link that attached, so n - 1 is that link; if none
             // attached, n equals Links.Length and this is the last link. An empty Links array
             // would make the index -1 and throw.
