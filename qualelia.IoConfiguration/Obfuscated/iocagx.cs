@@ -217,7 +217,7 @@ public partial class iocagx : IoConfigurationDocument
         foreach (iocalv m in modules)
             if (m.ModuleNr >= nr)
                 nr = m.ModuleNr + 1;
-        iocalv module = type == ModuleType.OPC ? new iocamj() : new iocalv();
+        iocalv module = type == ModuleType.OPC ? new iocamj() : type == ModuleType.ModuleTypeCaptureLite ? new qualeliaCaptureCAMModule() : new iocalv();
         module.iojn = type;
         module.ModuleNr = nr;
         module.Name = type.ToString();

@@ -67,7 +67,8 @@ public class DevStatusPagesTests
 
     // The CaptureCAM module page's video server page searches the network for camera servers through the
     // server the window is connected to; choosing "search outside the subnet" from the search button's menu
-    // keeps that choice and searches. The stand-in server finds no camera server: the list stays empty.
+    // keeps that choice and searches. The stand-in server finds no camera server: the list stays empty. The
+    // server edited there is the module's.
     [Fact]
     public void TheVideoServerSearchListsWhatTheServerFinds()
     {
@@ -78,8 +79,9 @@ public class DevStatusPagesTests
             config.iocad(new PhysId(PcInterfaceType.Cam, 0));
             iocalv module = config.iocab(ModuleType.ModuleTypeCaptureLite);
             config.iocz(module);
-            Control page = window.iomao(module.Links[0]).iopc();
-            ((iomid)page).iomax(module.Links[0], null);
+            qualelia.ib50.IPanel node = window.iomao(module.Links[0]);
+            Control page = node.GetControl();
+            ((iomid)page).iomax(node.HeaderPanelData, node.SelectionEvent);
             qualelia.iomagm server = Field<qualelia.iomagm>(page, "_control");
             DataGridView found = Field<DataGridView>(server, "serversGrid");
             found.Rows.Add("old", "10.0.0.1", 3000, "3.1");
@@ -94,6 +96,13 @@ public class DevStatusPagesTests
             {
                 search.SearchOutside = false;
             }
+            // The server typed into the page is the module's when the page is left, and the configuration's file keeps it.
+            Field<NumericUpDown>(server, "spPortNr").Value = 14809;
+            ((iomid)page).iomay();
+            string file = System.IO.Path.GetTempFileName();
+            config.iocbo(file, true);
+            Assert.Equal(14809, Assert.IsType<qualeliaCaptureCAMModule>(iocagx.iocbu(file).ioca(module.ModuleNr)).PortNr);
+            System.IO.File.Delete(file);
             window.Close();
         }
     }

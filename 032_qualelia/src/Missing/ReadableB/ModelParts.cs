@@ -30,26 +30,6 @@ namespace qualelia.IoConfiguration
 namespace qualelia
 {
     /// <summary>
-    /// A CaptureCAM module: the capture server it reads (ServerName), its number of cameras and the
-    /// server's camera interface version. IsNewlyCreated stays true until the module came from a
-    /// stored configuration, so camera names are taken from the server only then.
-    /// </summary>
-    public partial class qualeliaCaptureCAMModule : IoModule
-    {
-        public override ModuleType Type { get { return ModuleType.ModuleTypeCaptureLite; } }
-        public string ServerName { get; set; } = "";
-        public int NrCameras { get; set; }
-        public int CamVersion { get; set; }
-        public bool IsNewlyCreated { get; set; } = true;
-
-        /// <summary>True when it is configured as a module of a device, not as a free standing block.</summary>
-        public bool IsModule()
-        {
-            return ParentDevice != null;
-        }
-    }
-
-    /// <summary>
     /// Presenter of a node of the I/O configuration tree: the editor control and context menu of
     /// the configuration item in _tag. The editor controls are shared between nodes by name.
     /// </summary>
