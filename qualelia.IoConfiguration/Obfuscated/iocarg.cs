@@ -158,6 +158,7 @@ public partial class iocarg : iocahe
         w.WriteAttributeString("Visible", iocg ? "1" : "0");
         if (!string.IsNullOrEmpty(name)) w.WriteAttributeString("Name", name);
         (this as iocabx)?.SaveSettings(w);
+        (this as iocajw)?.SaveSettings(w);
         w.WriteEndElement();
     }
 
@@ -172,6 +173,7 @@ public partial class iocarg : iocahe
         itf.iocg = e.GetAttribute("Visible") != "0";
         itf.name = e.GetAttribute("Name");
         (itf as iocabx)?.LoadSettings(e);
+        (itf as iocajw)?.LoadSettings(e);
         return itf;
     }
 }

@@ -165,6 +165,22 @@ public class iocajw : iocarg
     public new bool ioca { get; set; }
     public new bool iocb { get; set; }
     public new bool iocat { get; set; }
+
+    /// <summary>The options as attributes of the interface's element (iocarg.Save).</summary>
+    internal void SaveSettings(System.Xml.XmlWriter w)
+    {
+        w.WriteAttributeString("ClearData", ioca ? "1" : "0");
+        w.WriteAttributeString("AllowInaccessible", iocb ? "1" : "0");
+        w.WriteAttributeString("AllowInaccessibleOperands", iocat ? "1" : "0");
+    }
+
+    /// <summary>Reads what SaveSettings wrote.</summary>
+    internal void LoadSettings(System.Xml.XmlElement e)
+    {
+        ioca = e.GetAttribute("ClearData") == "1";
+        iocb = e.GetAttribute("AllowInaccessible") == "1";
+        iocat = e.GetAttribute("AllowInaccessibleOperands") == "1";
+    }
 }
 
 namespace qualelia.Client

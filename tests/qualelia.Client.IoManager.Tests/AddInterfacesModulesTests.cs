@@ -72,6 +72,31 @@ namespace qualelia.Client.IoManager.Tests
             });
         }
 
+        // An interface page (the stand-in's MELSEC interface) shows the interface's options; an option changed on the
+        // page reaches the server with Apply and is read back with the configuration.
+        [Fact]
+        public void InterfacePageOptionIsAppliedWithTheInterface()
+        {
+            OnStandIn(state =>
+            {
+                using (var window = new iomjp(new ServerManager(state, null, null), "127.0.0.1", null, null))
+                {
+                    window.Show();
+                    Application.DoEvents();
+                    TreeControl tree = Find<TreeControl>(window);
+                    tree.SelectedNode = tree.Nodes.Cast<Node>().Single(n => n.Text == "Melsec");
+                    Application.DoEvents();
+                    var page = Find<Melsec.MelsecInterfaceControl>(window);
+                    CheckBox allowInaccessible = Find<CheckBox>(page, "ckAllowInaccessible");
+                    Assert.False(allowInaccessible.Checked);
+                    allowInaccessible.Checked = true;
+                    Find<Button>(window, "btApply").PerformClick();
+                }
+                Assert.True(((iocajw)state.IoDocument.iocd.Single(i => i.iokf == PcInterfaceType.Melsec)).iocb);
+                Assert.True(((iocajw)iocagx.iocbu(ServerState.IoConfigPath).iocd.Single(i => i.iokf == PcInterfaceType.Melsec)).iocb);
+            });
+        }
+
         // The stand-in server's state on its shipped configuration; the server's file is put back afterwards.
         static void OnStandIn(System.Action<ServerState> test)
         {
