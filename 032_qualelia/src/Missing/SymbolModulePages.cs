@@ -109,18 +109,28 @@ public abstract class iomSymbolModulePage : iomjl
     }
 }
 
-/// <summary>Module page of a TwinCAT module (iocbih): its symbol browser lists the address book of its ADS connection.</summary>
-public class iomTwinCATModulePage : iomSymbolModulePage, TwinCATSymbolOwner
+/// <summary>
+/// Module page of a TwinCAT module (iocbih): its symbol browser lists the address book of its ADS
+/// connection, the local copy of the server's book (TwinCATSymbolFileManager fetches the books on the
+/// first opening and again after the browser's update); it shows them anew after a download.
+/// </summary>
+public class iomTwinCATModulePage : iomSymbolModulePage, TwinCATSymbolOwner, TwinCATGridControl
 {
     qualelia.Controls.TwinCATSymbolBrowser browser;
 
     public iomTwinCATModulePage()
     {
-        TwinCATSymbolProvider.Instance.SymbolTablesChanged += (sender, e) => this.browser?.ReloadSymbols();
+        TwinCATSymbolProvider.Instance.SymbolTablesChanged += (sender, e) => TwinCATSymbolFileManager.Instance.DownloadFiles(true);
+    }
+
+    void TwinCATGridControl.UpdateSymbolComboBoxes()
+    {
+        this.browser?.ReloadSymbols();
     }
 
     protected override void OpenBrowser()
     {
+        TwinCATSymbolFileManager.Instance.DownloadFiles(false);
         if (this.browser == null || this.browser.IsDisposed)
         {
             this.browser = new qualelia.Controls.TwinCATSymbolBrowser(this);
