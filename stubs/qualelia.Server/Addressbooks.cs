@@ -1,10 +1,11 @@
 // Stand-in for the acquisition server: the S7 address books it serves are the .adr files in its folder's S7
 // folder (%serverpath%S7), where the I/O manager puts them. Making the books just put there the default ones
-// of a PC interface has nothing more to do (the stand-in has one set of books); deleting books removes their
+// of a PC interface has nothing more to do (the stand-in has one set of books); deleting S7 books removes their
 // files (all of them when no names are given).
 using System;
 using System.Collections.Generic;
 using System.IO;
+using qualelia.IoConfiguration;
 
 namespace qualelia.Server.Host
 {
@@ -15,7 +16,9 @@ namespace qualelia.Server.Host
 		static bool DeleteAddressbooks(Tuple<int, List<string>> args)
 		{
 			string folder = ServerFiles.Resolve(S7Addressbooks);
-			if (args == null || !Directory.Exists(folder))
+			// The S7 address book page names its books with the interface type Undefined; the books of other
+			// kinds (TwinCAT: CTC, ...) are not held by the stand-in.
+			if (args == null || new PhysId((uint)args.Item1).InterfaceType != PcInterfaceType.Undefined || !Directory.Exists(folder))
 				return false;
 			if (args.Item2 == null)
 			{
