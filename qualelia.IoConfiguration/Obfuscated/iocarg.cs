@@ -159,21 +159,24 @@ public partial class iocarg : iocahe
         if (!string.IsNullOrEmpty(name)) w.WriteAttributeString("Name", name);
         (this as iocabx)?.SaveSettings(w);
         (this as iocajw)?.SaveSettings(w);
+        (this as qualelia.Client.IoManager.ModbusMasterInterfaceData)?.SaveSettings(w);
         w.WriteEndElement();
     }
 
     internal static iocarg Load(XmlElement e, iocagx config)
     {
         PhysId id = new PhysId(uint.Parse(e.GetAttribute("PhysId")));
-        // the CaptureCAM server and MELSEC interfaces are read back as the kinds their settings pages show (iocabx, iocajw)
+        // the CaptureCAM server, MELSEC and Modbus master interfaces are read back as the kinds their settings pages show
         iocarg itf = id.InterfaceType == PcInterfaceType.Cam ? new iocabx(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
             : id.InterfaceType == PcInterfaceType.Melsec ? new iocajw(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
+            : id.InterfaceType == PcInterfaceType.ModbusMaster ? new qualelia.Client.IoManager.ModbusMasterInterfaceData(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
             : new iocarg(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"));
         itf.iogu = e.GetAttribute("InUse") != "0";
         itf.iocg = e.GetAttribute("Visible") != "0";
         itf.name = e.GetAttribute("Name");
         (itf as iocabx)?.LoadSettings(e);
         (itf as iocajw)?.LoadSettings(e);
+        (itf as qualelia.Client.IoManager.ModbusMasterInterfaceData)?.LoadSettings(e);
         return itf;
     }
 }
