@@ -120,7 +120,22 @@ public class iomTwinCATModulePage : iomSymbolModulePage, TwinCATSymbolOwner, Twi
 
     public iomTwinCATModulePage()
     {
-        TwinCATSymbolProvider.Instance.SymbolTablesChanged += (sender, e) => TwinCATSymbolFileManager.Instance.DownloadFiles(true);
+        TwinCATSymbolProvider.Instance.SymbolTablesChanged += this.OnSymbolTablesChanged;
+    }
+
+    void OnSymbolTablesChanged(object sender, EventArgs e)
+    {
+        TwinCATSymbolFileManager.Instance.DownloadFiles(true);
+    }
+
+    protected override void Dispose(bool disposing)
+    {
+        if (disposing)
+        {
+            TwinCATSymbolProvider.Instance.SymbolTablesChanged -= this.OnSymbolTablesChanged;
+            this.browser?.Dispose();
+        }
+        base.Dispose(disposing);
     }
 
     void TwinCATGridControl.UpdateSymbolComboBoxes()
@@ -170,7 +185,22 @@ public class iomCodesysModulePage : iomSymbolModulePage, IoConfigDialog
 
     public iomCodesysModulePage()
     {
-        IoManagerApp.Instance.CodesysSymbolsChanged += (sender, e) => this.browser?.ReloadSymbols();
+        IoManagerApp.Instance.CodesysSymbolsChanged += this.OnCodesysSymbolsChanged;
+    }
+
+    void OnCodesysSymbolsChanged(object sender, EventArgs e)
+    {
+        this.browser?.ReloadSymbols();
+    }
+
+    protected override void Dispose(bool disposing)
+    {
+        if (disposing)
+        {
+            IoManagerApp.Instance.CodesysSymbolsChanged -= this.OnCodesysSymbolsChanged;
+            this.browser?.Dispose();
+        }
+        base.Dispose(disposing);
     }
 
     protected override void OpenBrowser()
