@@ -61,5 +61,27 @@ namespace cytaRio.Shared
         TimeprofileTeach = 20,
         [Description("Teach")]
         FilterprofileTeach = 21,
+        // named by 032's profile import (Any: a profile of any type; InspectraSpectrumProfile: the
+        // type of InspectraSpectrumProfile)
+        [Description("Any")]
+        Any = 22,
+        [Description("Spectrum")]
+        InspectraSpectrumProfile = Spectrum,
+        [Description("SpectrumCalc")]
+        InspectraSpectrumCalc = 23,
+        [Description("AnalogInputSignal")]
+        InspectraAnalogInputSignal = 24,
+        [Description("AnalogInputModule")]
+        InspectraAnalogInputModule = 25,
+        [Description("FtOutput")]
+        FtOutput = 26,
+        [Description("FtOutputSelectionSettings")]
+        FtOutputSelectionSettings = 27,
+        [Description("FtsPointer")]
+        FtsPointer = 28,
+        [Description("FtoPointer")]
+        FtoPointer = 29,
+        [Description("Controller")]
+        Controller = 30,
 	}
 }

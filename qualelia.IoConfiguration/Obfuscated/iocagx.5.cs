@@ -26,7 +26,7 @@ public partial class iocagx : IProtectionScheme
     /// <summary>The Inspectra profiles of the configuration.</summary>
     public ProfileManagerBase iocdh
     {
-        get { return profiles ?? (profiles = new ProfileManagerBase(this)); }
+        get { return profiles ?? (profiles = new iocjx(this)); }
     }
 
     /// <summary>Puts a loaded element under the scheme of that id; an unknown scheme leaves it unprotected.</summary>

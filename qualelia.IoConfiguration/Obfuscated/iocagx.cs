@@ -217,7 +217,7 @@ public partial class iocagx : IoConfigurationDocument
         foreach (iocalv m in modules)
             if (m.ModuleNr >= nr)
                 nr = m.ModuleNr + 1;
-        iocalv module = type == ModuleType.OPC ? new iocamj() : type == ModuleType.ModuleTypeCaptureLite ? new qualeliaCaptureCAMModule() : new iocalv();
+        iocalv module = type == ModuleType.OPC ? new iocamj() : type == ModuleType.ModuleTypeCaptureLite ? new qualeliaCaptureCAMModule() : type == ModuleType.InspectraOrbit ? new iocagd() : new iocalv();
         module.iojn = type;
         module.ModuleNr = nr;
         module.Name = type.ToString();
@@ -260,6 +260,7 @@ public partial class iocagx : IoConfigurationDocument
         foreach (XmlNode n in root.ChildNodes)
             if (n is XmlElement && n.Name == "Group")
                 cfg.iocc.Add(iocaaw.Load((XmlElement)n, signals));
+        cfg.iocdh.LoadFromXml(root);
         cfg.ioci(true);
         return cfg;
     }
@@ -291,6 +292,8 @@ public partial class iocagx : IoConfigurationDocument
         XmlDocument doc = new XmlDocument();
         doc.LoadXml(Write(full));
         iocbb.Save(doc, doc.DocumentElement);
+        if (iocdh.Profiles.Count > 0)
+            doc.DocumentElement.AppendChild(iocdh.SaveToXml(doc));
         return doc;
     }
 

@@ -145,7 +145,7 @@ public class iocjx : ProfileManagerBase
         new System.Runtime.CompilerServices.ConditionalWeakTable<iocagx, iocjx>();
     private readonly iocagx config;
 
-    public iocjx(iocagx config) : base(null)
+    public iocjx(iocagx config) : base(config)
     {
         this.config = config;
         if (config != null)

@@ -30,6 +30,8 @@ public partial class iomjp
             case iocals twinCat when twinCat.ioca is iocbih: return new iommg(this, twinCat, typeof(iomTwinCATModulePage));
             case iocals codesys when codesys.ioca is CCodesysModuleConfig: return new iommg(this, codesys, typeof(iomCodesysModulePage));
             case iocals iec when iec.ioca is iocacz: return new iommg(this, iec, typeof(iomagd));
+            // Inspectra orbit modules: the page whose "Configure profiles" opens the orbit profile editor.
+            case iocals orbit when orbit.ioca is iocagd: return new iommg(this, orbit, typeof(InspectraOrbitModuleControl));
             case iocals slot: return new iommg(this, slot);
             default: return new iomls(this, item);
         }

@@ -16,7 +16,10 @@ namespace cytaRio.Shared.Gui.Inspectra.PropertyGrid
     public enum PropertyGridOrbitMode
     {
         normal,
-        calculation
+        calculation,
+        // the names 032's orbit profile editor gives its signals grid and its calculations grid
+        NotCurrent = normal,
+        Current = calculation
     }
 
 
