@@ -5,7 +5,9 @@ namespace qualelia
 {
 	[Serializable]
 	[Obfuscation]
-	public enum qualeliaMessageType { Debug, Info, Warning, Error, Result, CommandReceived, Information = Info, SUCCESS = Info, ERROR = Error }
+	// ERROR stands first: Mono names a value with several names by the one its sorted lookup meets, and this order
+	// keeps ToString() at Debug/Info/Warning/Error/Result/CommandReceived (the texts the reports print).
+	public enum qualeliaMessageType { ERROR = Error, Debug = 0, Info, Warning, Error, Result, CommandReceived, Information = Info, SUCCESS = Info }
 
 	[Flags]
 	public enum PdaServerRightsFlag
