@@ -25,9 +25,14 @@ namespace qualelia
             module.CamVersion = settings.iocng;
         }
 
+        /// <summary>
+        /// The page is left: the preview stops. The window keeps the page and shows it again (its panel
+        /// leaves the page at every change of node and at Apply), so the preview's players stay; they go
+        /// with the page.
+        /// </summary>
         public void Cleanup()
         {
-            iomd();
+            iomc();
         }
 
         /// <summary>The module's link changed: the preview of the old one stops.</summary>
