@@ -21,6 +21,10 @@ namespace qualelia.HD.Client
         HdUserManager userManager;
         IHdServer server;
         System.Threading.Timer advanceTimer;
+        System.Threading.Timer reconnectTimer;
+        static readonly TimeSpan ReconnectSpan = TimeSpan.FromSeconds(10);
+        bool quietLogin;
+        int checking;
 
         public HdReader(HdUserType userType)
         {
@@ -112,8 +116,9 @@ namespace qualelia.HD.Client
             connected = true;
             advanceTimer = new System.Threading.Timer(_ => OnAdvance(), null, AdvanceSpan, AdvanceSpan);
             ConnectionError = "";
-            if (ConnectionChanged != null) ConnectionChanged(this, EventArgs.Empty);
+            // the stores and user first, then the connection state that shows them
             if (SignalsUpdated != null) SignalsUpdated();
+            if (ConnectionChanged != null) ConnectionChanged(this, EventArgs.Empty);
             return HdConnectResult.Ok;
         }
 
@@ -133,7 +138,7 @@ namespace qualelia.HD.Client
                 {
                     user = null;
                     ConnectionError = "The HD server " + ServerHost + ":" + ServerPort + " refuses the login: " + ex.Message;
-                    if ((UserLoginOptions & HdUserLoginOptions.NoLoginDialog) != 0
+                    if (quietLogin || (UserLoginOptions & HdUserLoginOptions.NoLoginDialog) != 0
                         || (UserLoginOptions & (HdUserLoginOptions.ShowLoginDialog | HdUserLoginOptions.ShowOnAuthenticationFailure)) == 0)
                         return HdConnectResult.Failed;
                 }
@@ -161,8 +166,8 @@ namespace qualelia.HD.Client
                 stores.Clear();
             if (was)
             {
-                if (ConnectionChanged != null) ConnectionChanged(this, EventArgs.Empty);
                 if (SignalsUpdated != null) SignalsUpdated();
+                if (ConnectionChanged != null) ConnectionChanged(this, EventArgs.Empty);
             }
         }
 
@@ -194,11 +199,28 @@ namespace qualelia.HD.Client
             }
         }
 
-        /// <summary>Each advance span the stores' data reach up to now (local time where the channel manager asks for it).</summary>
+        /// <summary>
+        /// Each advance span: a server that no longer answers ends the connection; else the stores' data reach up
+        /// to now (local time where the channel manager asks for it).
+        /// </summary>
         void OnAdvance()
         {
+            IHdServer from = server;
+            if (!connected || from == null || System.Threading.Interlocked.Exchange(ref checking, 1) != 0) return;
+            try
+            {
+                from.GetUsers();
+            }
+            catch (Exception ex)
+            {
+                ConnectionError = "The HD server " + ServerHost + ":" + ServerPort + " does not answer: " + ex.Message;
+                checking = 0;
+                Disconnect();
+                return;
+            }
+            checking = 0;
             Action<IList<string>, IList<long>> advance = Advance;
-            if (advance == null || !connected) return;
+            if (advance == null) return;
             long now = (channelManager.NumericDataMode & HdNumericDataMode.Localtime) != 0 ? DateTime.Now.Ticks : DateTime.UtcNow.Ticks;
             List<string> names;
             lock (stores)
@@ -211,11 +233,26 @@ namespace qualelia.HD.Client
             return connected;
         }
 
-        /// <summary>Retries the last server; a reader that never had one does nothing.</summary>
+        /// <summary>From now on the last server is tried again each ReconnectSpan while the reader is not connected (no login dialog); a reader that never had one does nothing.</summary>
         public void StartAutoReconnect()
         {
-            if (!connected && !DisableAutoReconnect && !string.IsNullOrEmpty(ServerHost))
+            if (reconnectTimer == null)
+                reconnectTimer = new System.Threading.Timer(_ => Reconnect(), null, ReconnectSpan, ReconnectSpan);
+        }
+
+        void Reconnect()
+        {
+            if (connected || DisableAutoReconnect || string.IsNullOrEmpty(ServerHost) || System.Threading.Interlocked.Exchange(ref checking, 1) != 0) return;
+            try
+            {
+                quietLogin = true;
                 ConnectEx(ServerHost, ServerPort);
+            }
+            finally
+            {
+                quietLogin = false;
+                checking = 0;
+            }
         }
 
         public ReaderFeature GetSupportedReaderFeatures()
@@ -234,8 +271,14 @@ namespace qualelia.HD.Client
         public IHdSignalTree CreateSignalTree(bool searchable)
         {
             HdSignalTreeControl tree = new HdSignalTreeControl(this, searchable);
-            SignalsUpdated += tree.UpdateNodes;
-            tree.Control.Disposed += delegate { SignalsUpdated -= tree.UpdateNodes; };
+            // a connection ended or made by the reader's timers updates the tree on its own thread
+            Action update = () =>
+            {
+                if (tree.Control.IsHandleCreated && tree.Control.InvokeRequired) tree.Control.BeginInvoke(new Action(tree.UpdateNodes));
+                else tree.UpdateNodes();
+            };
+            SignalsUpdated += update;
+            tree.Control.Disposed += delegate { SignalsUpdated -= update; };
             return tree;
         }
 
@@ -284,6 +327,8 @@ namespace qualelia.HD.Client
 
         public void Dispose()
         {
+            if (reconnectTimer != null) reconnectTimer.Dispose();
+            reconnectTimer = null;
             Disconnect();
         }
     }

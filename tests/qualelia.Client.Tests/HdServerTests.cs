@@ -17,7 +17,7 @@ public class HdServerTests
     // settings of the client's configuration (admin); a wrong password is refused and the reader stays
     // disconnected. Connected, the HD signal tree the client docks lists the server's store with the signals of
     // its I/O configuration, a signal's channel reads its values from the store, and the client's user context
-    // counts the HD user as logged on (status bar).
+    // counts the HD user as logged on (status bar). When the HD server ends, the reader notices.
     [Fact]
     public void HdReaderConnectsAndFillsTheSignalTree()
     {
@@ -60,6 +60,13 @@ public class HdServerTests
                 user.UpdateCurrentUser(reader.UserManager.GetCurrentUser() as PdaClientUser);
                 Assert.True(user.HdLoggedIn);
                 Assert.Equal("admin", user.HdUser.UserName);
+
+                // the HD server ends: the reader notices and is disconnected
+                var lost = new System.Threading.ManualResetEventSlim();
+                reader.ConnectionChanged += (s, e) => { if (!reader.IsConnected()) lost.Set(); };
+                host.Kill();
+                Assert.True(lost.Wait(TimeSpan.FromSeconds(20)));
+                Assert.Contains("does not answer", reader.ConnectionError);
             }
             finally
             {
