@@ -71,7 +71,8 @@ public partial class iocarg : iocahe
 
     /// <summary>
     /// The module types that may be assigned to the links of a direction: those the module table
-    /// offers, output modules for the output direction (the tree's menus filter them by licence).
+    /// offers that the configuration's licence grants or that are virtual, output modules for the
+    /// output direction.
     /// </summary>
     public ModuleType[] iocaa(iocahb direction)
     {
@@ -81,7 +82,8 @@ public partial class iocarg : iocahe
         {
             iocale info = iocalf.ioca(t);
             bool outputType = info.HasFlag(iocale.FLAG_DIGITAL_OUTPUT) || info.HasFlag(iocale.FLAG_ANALOGUE_OUTPUT);
-            if (info && !types.Contains(t) && (direction == iocahb.All || outputType == output))
+            bool granted = info.HasFlag(iocale.FLAG_VIRTUAL) || (ioca != null && ioca.ioccx.ioca(t));
+            if (info && granted && !types.Contains(t) && (direction == iocahb.All || outputType == output))
                 types.Add(t);
         }
         return types.ToArray();

@@ -12,8 +12,8 @@ namespace qualelia.Client.IoManager.Tests
     public class AddInterfacesModulesTests
     {
         // The main window on the stand-in server: a module added at the Virtual interface's "Click to add module"
-        // entry (the type the add dialog offers) is in the tree and selected; Apply hands it to the server, and a window opened
-        // again on the server shows it.
+        // entry (a virtual type: the add dialog and the add/replace menus offer no unlicensed one) is in the tree
+        // and selected; Apply hands it to the server, and a window opened again on the server shows it.
         [Fact]
         public void AddedModuleIsAppliedAndShownAgain()
         {
@@ -25,8 +25,9 @@ namespace qualelia.Client.IoManager.Tests
                     Application.DoEvents();
                     TreeControl tree = Find<TreeControl>(window);
                     Node add = tree.Nodes[0].Nodes.Cast<Node>().Last();
-                    ModuleType[] offered = iomjp.FilterModuleTypes(((iocarg)((iomoq)add.Tag).ioma).iocaa(iocahb.IoDirIn));
-                    Assert.Contains(ModuleType.UserDefined, offered);
+                    ModuleType[] assignable = ((iocarg)((iomoq)add.Tag).ioma).iocaa(iocahb.IoDirIn);
+                    Assert.Contains(ModuleType.UserDefined, iomjp.FilterModuleTypes(assignable));
+                    Assert.DoesNotContain(ModuleType.OPC, assignable);
                     typeof(iomjp).GetMethod("iomef", BindingFlags.NonPublic | BindingFlags.Instance)
                         .Invoke(window, new object[] { ModuleType.UserDefined, add, "Calc A" });
                     Application.DoEvents();
