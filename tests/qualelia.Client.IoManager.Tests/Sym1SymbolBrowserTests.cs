@@ -2,6 +2,7 @@ using System.IO;
 using System.Windows.Forms;
 using qualelia.Controls;
 using qualelia.IoConfiguration;
+using qualelia.Server.Host;
 using Xunit;
 
 namespace qualelia.Client.IoManager.Tests
@@ -75,6 +76,35 @@ namespace qualelia.Client.IoManager.Tests
                 iocbao[] signals = module.iocl(iocahb.All, true);
                 Assert.Equal(new[] { "PLC_PRG.aLevel[3]", "", ".gxAlarm" }, System.Array.ConvertAll(signals, s => s.Name ?? ""));
                 Assert.Equal(DataType.dtInt16, signals[0].iogt);
+            }
+        }
+
+        // The TwinCAT address books are the server's (%serverpath%TwinCAT): TwinCATSymbolFileManager fetches
+        // them through the window's server into the client's TwinCAT folder, where the browser reads them.
+        [Fact]
+        public void TwinCATBooksAreFetchedFromTheServer()
+        {
+            const string book = "127.0.0.1.1.1_851.adr";
+            string serverFolder = ServerFiles.Resolve(@"%serverpath%TwinCAT", true);
+            string local = Path.Combine(TwinCATSymbolFileManager.Instance.ClientDir, book);
+            File.Copy(Path.Combine(data, book), Path.Combine(serverFolder, book), true);
+            if (File.Exists(local))
+                File.Delete(local);
+            try
+            {
+                using (var window = new iomjp(new ServerManager(new ServerState(), null, null), "127.0.0.1", null, null))
+                {
+                    window.Show();
+                    Assert.True(TwinCATSymbolFileManager.Instance.DownloadFiles(true));
+                    Assert.Equal(File.ReadAllText(Path.Combine(data, book)), File.ReadAllText(local));
+                    window.Close();
+                }
+            }
+            finally
+            {
+                Directory.Delete(serverFolder, true);
+                if (File.Exists(local))
+                    File.Delete(local);
             }
         }
 
