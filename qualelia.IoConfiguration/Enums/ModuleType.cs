@@ -222,5 +222,6 @@ namespace qualelia.IoConfiguration
         SensorLicense = 216,
         CodesysAnalyzer = 217,
         Iec61850 = 218,
+        Logix = 219,
     }
 }

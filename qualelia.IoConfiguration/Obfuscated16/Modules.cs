@@ -49,7 +49,7 @@ public class ioctt : iocalv
 }
 
 /// <summary>A Logix variable-parameter module; iocf: the address book its symbols come from.</summary>
-public class iocaji : iocalv
+public partial class iocaji : iocalv
 {
     public string iocf { get; set; } = "";
 }

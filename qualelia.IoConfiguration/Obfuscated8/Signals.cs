@@ -37,7 +37,11 @@ public class iocabq : iocbap
 }
 
 /// <summary>A signal of a GIDI input, addressed by a symbol.</summary>
-public class iocajf : iocbah { }
+public class iocajf : iocbah
+{
+    /// <summary>The tag the signal reads is where its value comes from (kept in the configuration).</summary>
+    public override string Source { get { return Symbol; } set { Symbol = value ?? ""; } }
+}
 
 /// <summary>A signal of a Melsec controller; iojh: its operand as text (empty: not addressed).</summary>
 public class iocajy : iocbap

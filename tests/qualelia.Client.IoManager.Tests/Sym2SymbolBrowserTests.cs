@@ -30,7 +30,7 @@ namespace qualelia.Client.IoManager.Tests
             try
             {
                 var state = new ServerState();
-                state.ApplyIoConfig(iocagx.iocbu(Path.Combine(Data, "Iec61850.IoConfig.xml")), "test");
+                state.ApplyIoConfig(iocagx.iocbu(Path.Combine(Data, "Sym2Modules.IoConfig.xml")), "test");
                 using (var window = new iomjp(new ServerManager(state, null, null), "127.0.0.1", null, null))
                 {
                     window.Show();
@@ -67,6 +67,57 @@ namespace qualelia.Client.IoManager.Tests
             {
                 File.Delete(Path.Combine(books, "Relay1.adr"));
                 File.Delete(Path.Combine(ClientPath.GetAbsolutePath("IEC61850"), "Relay1.adr"));
+                if (serverFileBefore != null)
+                    File.WriteAllBytes(serverFile, serverFileBefore);
+                else
+                    File.Delete(serverFile);
+            }
+        }
+
+        // The Logix module's page opens the tag browser on the controller's address book (downloaded from the
+        // server's Logix folder): a chosen tag goes into the focused signal; a structure (not one value) leaves
+        // Add disabled.
+        [Fact]
+        public void LogixBrowserPutsTheChosenTagIntoTheSignal()
+        {
+            string serverFile = ServerState.IoConfigPath;
+            byte[] serverFileBefore = File.Exists(serverFile) ? File.ReadAllBytes(serverFile) : null;
+            string books = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "Logix");
+            Directory.CreateDirectory(books);
+            File.Copy(Path.Combine(Data, "PLC1.adr"), Path.Combine(books, "PLC1.adr"), true);
+            try
+            {
+                var state = new ServerState();
+                state.ApplyIoConfig(iocagx.iocbu(Path.Combine(Data, "Sym2Modules.IoConfig.xml")), "test");
+                using (var window = new iomjp(new ServerManager(state, null, null), "127.0.0.1", null, null))
+                {
+                    window.Show();
+                    Application.DoEvents();
+                    TreeControl tree = Find<TreeControl>(window);
+                    tree.SelectedNode = tree.Nodes[0].Nodes[2].Nodes[0];
+                    Application.DoEvents();
+                    qualelia.iomafi page = Find<qualelia.iomafi>(window);
+                    LinkLabel link = Find<LinkLabel>(page);
+                    typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(link, new object[] { System.EventArgs.Empty });
+                    Application.DoEvents();
+                    LogixXplorerSymbolBrowser browser = window.OwnedForms.OfType<LogixXplorerSymbolBrowser>().Single();
+                    Button add = Find<Button>(browser, "btOK");
+
+                    browser.TagName = "GLOBAL.Motor1";
+                    Assert.False(add.Enabled);
+
+                    browser.TagName = "GLOBAL.LineSpeed";
+                    Assert.True(add.Enabled);
+                    add.PerformClick();
+                    iocajf speed = (iocajf)page.iomdd.iomb.GetRow(0);
+                    Assert.Equal("Line speed", speed.Name);
+                    Assert.Equal("GLOBAL.LineSpeed", speed.Symbol);
+                }
+            }
+            finally
+            {
+                File.Delete(Path.Combine(books, "PLC1.adr"));
+                File.Delete(Path.Combine(ClientPath.GetAbsolutePath("Logix"), "PLC1.adr"));
                 if (serverFileBefore != null)
                     File.WriteAllBytes(serverFile, serverFileBefore);
                 else

@@ -43,6 +43,9 @@ namespace qualelia
 			InitializeComponent();
 			this.linkEditSymbols.Text = global::iomf.ioma("SelectSymbols");
 			this.linkEditSymbols.LinkArea = new LinkArea(0, this.linkEditSymbols.Text.Length);
+			// Both grids show the controller's tags (their symbol columns), as other module pages set their row type.
+			iomdd.iomc(typeof(iocajf));
+			iomde.iomc(typeof(iocajf));
 			this.ioqj();
 			this.diag_tab_page.DiagnoseControl.Dock = DockStyle.Fill;
 			((GridView)iomdd.iomb).FocusedRowChanged += new FocusedRowChangedEventHandler(SymbolGridView_FocusedRowChanged);
@@ -54,7 +57,7 @@ namespace qualelia
 			this.AutoScaleMode = AutoScaleMode.None;
 			iomi(190);
 
-			iomjp.ape.ioma += new EventHandler(Interface_Disconnecting);
+			iomjp.ape.InterfaceDisconnecting += new EventHandler(Interface_Disconnecting);
 		}
 		
 		protected override void Dispose(bool a)
@@ -65,7 +68,7 @@ namespace qualelia
 				{
 					components.Dispose();
 				}
-				iomjp.ape.ioma -= new EventHandler(Interface_Disconnecting);
+				iomjp.ape.InterfaceDisconnecting -= new EventHandler(Interface_Disconnecting);
 			}
 			base.Dispose(a);
 		}

@@ -32,6 +32,7 @@ public partial class iomjp
             case iocals iec when iec.ioca is iocacz: return new iommg(this, iec, typeof(iomagd));
             // Inspectra orbit modules: the page whose "Configure profiles" opens the orbit profile editor.
             case iocals orbit when orbit.ioca is iocagd: return new iommg(this, orbit, typeof(InspectraOrbitModuleControl));
+            case iocals logix when logix.ioca is iocaji: return new iommg(this, logix, typeof(qualelia.iomafi));
             case iocals slot: return new iommg(this, slot);
             default: return new iomls(this, item);
         }
