@@ -71,7 +71,7 @@ internal class iomacy : iomah
         if (iomh != null)
           SetCustomEntry( null );
         SelectedItem = iomf;
-        Text = iomf.ioma;
+        Text = (string)iomf.ioma;
       }
       else
       {
