@@ -55,7 +55,7 @@ namespace IOManager.Modules.TwinCAT
 
             ckUnload.Checked = moduleConfig.iocw;
 
-            iomzs.ioma.iopk(true);
+            qualelia.Client.IoManager.TwinCATSymbolFileManager.Instance.DownloadFiles(true);
             UpdateList();
         }
 
@@ -93,19 +93,19 @@ namespace IOManager.Modules.TwinCAT
 
                 iomjp.ape.iomhl((int)pid, lst, null);
             }
-            iomzs.ioma.iopk(true);
+            qualelia.Client.IoManager.TwinCATSymbolFileManager.Instance.DownloadFiles(true);
             UpdateList();
         }
 
         private void UpdateList()
         {
-            var al = iomzs.ioma;
-            al.iopk(false);
+            var al = qualelia.Client.IoManager.TwinCATSymbolFileManager.Instance;
+            al.DownloadFiles(false);
             // A new list is built and bound on each refresh, which keeps adbInfos and the grid
             // source in step.
             adbInfos = new List<TwinCATAdbInfo>();
             // Only *.adr files directly in al.iocg are listed, not subfolders.
-            string[] files = System.IO.Directory.GetFiles(al.iocg, "*.adr");
+            string[] files = System.IO.Directory.GetFiles(al.ClientDir, "*.adr");
             foreach (string adb in files)
             {
                 adbInfos.Add(new TwinCATAdbInfo(adb, moduleConfig));
