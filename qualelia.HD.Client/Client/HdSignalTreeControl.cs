@@ -81,7 +81,7 @@ namespace qualelia.HD.Client
 
         public string WriteStatusFilterText
         {
-            get { return writeFilter == HdTreeWriteFilter.All ? "" : writeFilter.ToString(); }
+            get { return writeFilter.ToString(); }
         }
 
         HdTreeLogicalFilter logicalFilter = HdTreeLogicalFilter.StoresMask | HdTreeLogicalFilter.Signals;
