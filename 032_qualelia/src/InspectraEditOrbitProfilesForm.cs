@@ -813,7 +813,7 @@ internal class InspectraEditOrbitProfilesForm : Form, IProfileManager, IProtecta
 		// Removals are applied before additions, and both come after the in-place updates above.
 		foreach (InspectraOrbitProfile item2 in list)
 		{
-			profileManager.ioca(item2);
+			profileManager.RemoveProfile(item2);
 		}
 		foreach (InspectraOrbitProfile item3 in list2)
 		{

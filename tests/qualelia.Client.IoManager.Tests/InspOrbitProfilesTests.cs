@@ -9,8 +9,8 @@ using Xunit;
 public class InspOrbitProfilesTests
 {
     // The I/O manager's orbit module page and the profile editor its "Configure profiles" link opens:
-    // two profiles added with the editor's toolbar, its OK hands them to the configuration's profiles, and
-    // the window's OK applies the configuration with them to the server.
+    // two profiles added with the editor's toolbar and one deleted when it is opened again: its OK hands
+    // the changes to the configuration's profiles, and the window's OK applies them to the server.
     [Fact]
     public void OrbitProfilesAddedInTheEditorAreKeptInTheConfiguration()
     {
@@ -42,10 +42,16 @@ public class InspOrbitProfilesTests
                     add.PerformClick();
                     ((Button)form.Controls.Find("buttonOk", true).Single()).PerformClick();
                 }
+                using (var form = new InspectraEditOrbitProfilesForm(page, (iocjx)module.iocc.iocdh, module, false, null, iomaqh.ioma))
+                {
+                    form.Show();
+                    ((ToolStrip)form.Controls.Find("toolStrip1", true).Single()).Items["DeleteButtonItem"].PerformClick();
+                    ((Button)form.Controls.Find("buttonOk", true).Single()).PerformClick();
+                }
                 ((Button)window.Controls.Find("btOK", true).Single()).PerformClick();
             }
             var names = state.IoDocument.iocdh.GetInspectraProfiles(ProfileBaseType.Orbit, true).Select(p => p.ProfileName).ToList();
-            Assert.Equal(2, names.Distinct().Count());
+            Assert.Single(names);
         }
         finally
         {
