@@ -1,0 +1,66 @@
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Crownwood.DotNetMagic.Controls;
+using qualelia.Client.IoManager.TwinCAT;
+using qualelia.IoConfiguration;
+using qualelia.Server.Host;
+using Xunit;
+
+namespace qualelia.Client.IoManager.Tests
+{
+    public class XplInterfacePageTests
+    {
+        // The TwinCAT Xplorer interface's page (IIODriverProperties) shows the stand-in's interface; two options
+        // changed on the page reach the server with Apply and are read back with the configuration.
+        [Fact]
+        public void TwinCATXplorerInterfaceOptionsAreApplied()
+        {
+            string serverFile = ServerState.IoConfigPath;
+            byte[] serverFileBefore = File.Exists(serverFile) ? File.ReadAllBytes(serverFile) : null;
+            try
+            {
+                var state = new ServerState();
+                state.ApplyIoConfig(iocagx.iocbu(Path.Combine(Path.GetDirectoryName(typeof(ServerState).Assembly.Location), "qualelia.Server.IoConfig.xml")), "test");
+                using (var window = new iomjp(new ServerManager(state, null, null), "127.0.0.1", null, null))
+                {
+                    window.Show();
+                    Application.DoEvents();
+                    TreeControl tree = Find<TreeControl>(window);
+                    tree.SelectedNode = tree.Nodes.Cast<Node>().Single(n => n.Text == "TwinCATXplorer");
+                    Application.DoEvents();
+                    var page = Find<TwinCATXplorerInterfaceControl>(window);
+                    CheckBox allowInaccessible = Find<CheckBox>(page, "ckAllowInaccessible"), checkAdb = Find<CheckBox>(page, "ckCheckAdbAtStart");
+                    Assert.False(allowInaccessible.Checked || checkAdb.Checked);
+                    allowInaccessible.Checked = checkAdb.Checked = true;
+                    Find<Button>(window, "btApply").PerformClick();
+                }
+                foreach (iocagx config in new[] { state.IoDocument, iocagx.iocbu(serverFile) })
+                {
+                    var itf = (TwinCATXplorerProperties)config.iocd.Single(i => i.iokf == PcInterfaceType.TwinCATXplorer);
+                    Assert.True(itf.AllowInaccessibleProperties && itf.CheckAdbAtStart && !itf.ClearData);
+                }
+            }
+            finally
+            {
+                if (serverFileBefore != null)
+                    File.WriteAllBytes(serverFile, serverFileBefore);
+                else
+                    File.Delete(serverFile);
+            }
+        }
+
+        static T Find<T>(Control parent, string name = null) where T : Control
+        {
+            foreach (Control c in parent.Controls)
+            {
+                if (c is T found && (name == null || c.Name == name))
+                    return found;
+                T inner = Find<T>(c, name);
+                if (inner != null)
+                    return inner;
+            }
+            return null;
+        }
+    }
+}
