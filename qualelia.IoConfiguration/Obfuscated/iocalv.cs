@@ -199,7 +199,7 @@ public class iocalv : IoModule
     internal static iocalv Load(XmlElement e, iocagx owner)
     {
         ModuleType kind = (ModuleType)iocagx.Int(e, "Type");
-        iocalv m = kind == ModuleType.OPC ? new iocamj() : kind == ModuleType.itfTwincat ? new iocbih() : kind == ModuleType.CodesysAnalyzer ? new CCodesysModuleConfig() : kind == ModuleType.Iec61850 ? new iocacz() : kind == ModuleType.Logix ? new iocaji() : kind == ModuleType.ModuleTypeCaptureLite ? new qualeliaCaptureCAMModule() : kind == ModuleType.InspectraOrbit ? new iocagd() : new iocalv();
+        iocalv m = kind == ModuleType.OPC ? new iocamj() : kind == ModuleType.itfTwincat ? new iocbih() : kind == ModuleType.CodesysAnalyzer ? new CCodesysModuleConfig() : kind == ModuleType.Iec61850 ? new iocacz() : kind == ModuleType.Logix ? new iocaji() : kind == ModuleType.ModuleTypeCaptureLite ? new qualeliaCaptureCAMModule() : kind == ModuleType.InspectraOrbit ? new iocagd() : iocalf.ioca(kind).HasFlag(iocale.FLAG_VIRTUAL) ? new VirtualSignalsModule() : new iocalv();
         m.iocc = owner;
         m.Container = owner;
         m.ModuleNr = iocagx.Int(e, "Nr");

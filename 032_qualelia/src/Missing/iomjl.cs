@@ -80,7 +80,9 @@ public partial class iomjl : UserControl, iomid, iomih
         this.iomcz = (module as iocalv) ?? (selectedObject as iocalv);
         this.iomdf = this.iomcz != null && this.iomcz.iocb(iocahb.Input) == 0 && this.iomcz.iocb(iocahb.Output) > 0
             ? iocahb.Output : iocahb.Input;
-        this.iomcx.SelectedObject = selectedObject ?? this.iomcz;
+        // The node of a module is its link: the General grid shows the module's settings (as the module page's
+        // property change handling expects), other items (sub-modules, profiles) themselves.
+        this.iomcx.SelectedObject = selectedObject is iocals && this.iomcz != null ? this.iomcz : selectedObject ?? this.iomcz;
         this.iomag(false);
         this.ionk();
         this.ioml();
@@ -108,6 +110,9 @@ public partial class iomjl : UserControl, iomid, iomih
         string name = e.ChangedItem == null || e.ChangedItem.PropertyDescriptor == null ? null : e.ChangedItem.PropertyDescriptor.Name;
         if (name == "Name" || name == "Enabled" || name == "Locked")
             this.iomba(this.iomcz);
+        // A changed number of signals shows or hides the analog and binary pages and fills their grids anew.
+        if (name == "NrAnalogSignals" || name == "NrDigitalSignals")
+            this.iomag(false);
     }
 
     /// <summary>

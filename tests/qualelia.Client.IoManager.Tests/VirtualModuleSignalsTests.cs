@@ -1,0 +1,69 @@
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Crownwood.DotNetMagic.Controls;
+using qualelia.IoConfiguration;
+using qualelia.Server.Host;
+using Xunit;
+
+namespace qualelia.Client.IoManager.Tests
+{
+    public class VirtualModuleSignalsTests
+    {
+        // A virtual module added in the main window gets its number of signals on its page's General grid (the grid
+        // shows the module, not its link); Apply hands the signals to the server and its file keeps them.
+        [Fact]
+        public void SignalCountSetOnTheGeneralGridReachesTheServer()
+        {
+            string serverFile = ServerState.IoConfigPath;
+            byte[] serverFileBefore = File.Exists(serverFile) ? File.ReadAllBytes(serverFile) : null;
+            try
+            {
+                var state = new ServerState();
+                string standInConfig = Path.Combine(Path.GetDirectoryName(typeof(ServerState).Assembly.Location), "qualelia.Server.IoConfig.xml");
+                state.ApplyIoConfig(iocagx.iocbu(standInConfig), "test");
+                using (var window = new iomjp(new ServerManager(state, null, null), "127.0.0.1", null, null))
+                {
+                    window.Show();
+                    Application.DoEvents();
+                    TreeControl tree = Find<TreeControl>(window);
+                    typeof(iomjp).GetMethod("iomef", BindingFlags.NonPublic | BindingFlags.Instance)
+                        .Invoke(window, new object[] { ModuleType.CalculationModule, tree.Nodes[0].Nodes.Cast<Node>().Last(), "Calc B" });
+                    Application.DoEvents();
+                    tree.SelectedNode = tree.Nodes[0].Nodes[1].Nodes[0];
+                    Application.DoEvents();
+                    var module = Assert.IsAssignableFrom<IVariableNrSignalsModule>(Find<PropertyGrid>(window, "propGrid").SelectedObject);
+                    Assert.Equal(0, module.NrAnalogSignals);
+                    module.NrAnalogSignals = 3;
+                    module.NrDigitalSignals = 1;
+                    Find<Button>(window, "btApply").PerformClick();
+                    window.Close();
+                }
+                iocalv applied = iocagx.iocbu(serverFile).ioccm.Single(m => m.Name == "Calc B");
+                Assert.Equal(3, ((IVariableNrSignalsModule)applied).NrAnalogSignals);
+                Assert.Equal(1, applied.iocl(iocahb.Digital, true).Length);
+            }
+            finally
+            {
+                if (serverFileBefore != null)
+                    File.WriteAllBytes(serverFile, serverFileBefore);
+                else
+                    File.Delete(serverFile);
+            }
+        }
+
+        static T Find<T>(Control parent, string name = null) where T : Control
+        {
+            foreach (Control c in parent.Controls)
+            {
+                if (c is T found && (name == null || c.Name == name))
+                    return found;
+                T inner = Find<T>(c, name);
+                if (inner != null)
+                    return inner;
+            }
+            return null;
+        }
+    }
+}
