@@ -28,6 +28,24 @@ public class iocbmx : iocqo
     public iocbmx(iocagx config, PhysId id, int inputs, int outputs) : base(config, id, inputs, outputs) { }
 
     public new bool ioca { get; set; }
+
+    /// <summary>The settings as attributes of the interface's element (iocarg.Save).</summary>
+    internal void SaveSettings(System.Xml.XmlWriter w)
+    {
+        w.WriteAttributeString("ClearData", ((iocqo)this).ioca ? "1" : "0");
+        w.WriteAttributeString("AllowInaccessible", iocb ? "1" : "0");
+        w.WriteAttributeString("AllowInaccessibleOperands", iocat ? "1" : "0");
+        w.WriteAttributeString("AutoRestart", ioca ? "1" : "0");
+    }
+
+    /// <summary>Reads what SaveSettings wrote.</summary>
+    internal void LoadSettings(System.Xml.XmlElement e)
+    {
+        ((iocqo)this).ioca = e.GetAttribute("ClearData") == "1";
+        iocb = e.GetAttribute("AllowInaccessible") == "1";
+        iocat = e.GetAttribute("AllowInaccessibleOperands") == "1";
+        ioca = e.GetAttribute("AutoRestart") == "1";
+    }
 }
 
 /// <summary>The MMC interface: its settings (ioca); iocb stays its address.</summary>

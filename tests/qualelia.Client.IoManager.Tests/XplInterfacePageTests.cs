@@ -16,12 +16,8 @@ namespace qualelia.Client.IoManager.Tests
         [Fact]
         public void TwinCATXplorerInterfaceOptionsAreApplied()
         {
-            string serverFile = ServerState.IoConfigPath;
-            byte[] serverFileBefore = File.Exists(serverFile) ? File.ReadAllBytes(serverFile) : null;
-            try
+            OnStandIn(state =>
             {
-                var state = new ServerState();
-                state.ApplyIoConfig(iocagx.iocbu(Path.Combine(Path.GetDirectoryName(typeof(ServerState).Assembly.Location), "qualelia.Server.IoConfig.xml")), "test");
                 using (var window = new iomjp(new ServerManager(state, null, null), "127.0.0.1", null, null))
                 {
                     window.Show();
@@ -35,11 +31,47 @@ namespace qualelia.Client.IoManager.Tests
                     allowInaccessible.Checked = checkAdb.Checked = true;
                     Find<Button>(window, "btApply").PerformClick();
                 }
-                foreach (iocagx config in new[] { state.IoDocument, iocagx.iocbu(serverFile) })
+                foreach (iocagx config in new[] { state.IoDocument, iocagx.iocbu(ServerState.IoConfigPath) })
                 {
                     var itf = (TwinCATXplorerProperties)config.iocd.Single(i => i.iokf == PcInterfaceType.TwinCATXplorer);
                     Assert.True(itf.AllowInaccessibleProperties && itf.CheckAdbAtStart && !itf.ClearData);
                 }
+            });
+        }
+
+        // The Sinumerik interface's page (opened for a SinamicsSinumerik interface) shows the stand-in's interface; its
+        // clear option (the iocqo setting iocbmx hides) and its restart option are kept apart through Apply and reading back.
+        [Fact]
+        public void SinumerikInterfaceOptionsAreApplied()
+        {
+            OnStandIn(state =>
+            {
+                using (var window = new iomjp(new ServerManager(state, null, null), "127.0.0.1", null, null))
+                {
+                    window.Show();
+                    Application.DoEvents();
+                    TreeControl tree = Find<TreeControl>(window);
+                    tree.SelectedNode = tree.Nodes.Cast<Node>().Single(n => n.Text == "SinamicsSinumerik");
+                    Application.DoEvents();
+                    var page = Find<SinumerikInterfaceControl>(window);
+                    Find<CheckBox>(page, "ckAutoRestartPda").Checked = true;
+                    Find<Button>(window, "btApply").PerformClick();
+                }
+                var itf = (iocbmx)iocagx.iocbu(ServerState.IoConfigPath).iocd.Single(i => i.iokf == PcInterfaceType.SinamicsSinumerik);
+                Assert.True(itf.ioca && !((iocqo)itf).ioca);
+            });
+        }
+
+        // The stand-in server's state on its shipped configuration; the server's file is put back afterwards.
+        static void OnStandIn(System.Action<ServerState> test)
+        {
+            string serverFile = ServerState.IoConfigPath;
+            byte[] serverFileBefore = File.Exists(serverFile) ? File.ReadAllBytes(serverFile) : null;
+            try
+            {
+                var state = new ServerState();
+                state.ApplyIoConfig(iocagx.iocbu(Path.Combine(Path.GetDirectoryName(typeof(ServerState).Assembly.Location), "qualelia.Server.IoConfig.xml")), "test");
+                test(state);
             }
             finally
             {

@@ -68,6 +68,7 @@ public class iommd : iomls
             case PcInterfaceType.Melsec: type = typeof(qualelia.Client.IoManager.Melsec.MelsecInterfaceControl); break;
             case PcInterfaceType.ModbusMaster: type = typeof(qualelia.Client.IoManager.ModbusMaster.ModbusMasterInterfaceControl); break;
             case PcInterfaceType.TwinCATXplorer: type = typeof(qualelia.Client.IoManager.TwinCAT.TwinCATXplorerInterfaceControl); break;
+            case PcInterfaceType.SinamicsSinumerik: type = typeof(qualelia.Client.IoManager.SinumerikInterfaceControl); break;
             case PcInterfaceType.Cam: type = typeof(iomagn); break;
             case PcInterfaceType.interfaceSimatic: type = typeof(iomadq); break;
             default: return base.iopc();
