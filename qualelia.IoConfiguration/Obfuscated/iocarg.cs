@@ -164,18 +164,20 @@ public partial class iocarg : iocahe
         (this as qualelia.Client.IoManager.ModbusMasterInterfaceData)?.SaveSettings(w);
         (this as qualelia.Client.IoManager.TwinCATXplorerProperties)?.SaveSettings(w);
         (this as iocbmx)?.SaveSettings(w);
+        (this as iocll)?.SaveSettings(w);
         w.WriteEndElement();
     }
 
     internal static iocarg Load(XmlElement e, iocagx config)
     {
         PhysId id = new PhysId(uint.Parse(e.GetAttribute("PhysId")));
-        // the CaptureCAM server, MELSEC, Modbus master, TwinCAT Xplorer and Sinumerik interfaces are read back as the kinds their settings pages show
+        // the CaptureCAM server, MELSEC, Modbus master, TwinCAT Xplorer, Sinumerik and ABB MMS interfaces are read back as the kinds their settings pages show
         iocarg itf = id.InterfaceType == PcInterfaceType.Cam ? new iocabx(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
             : id.InterfaceType == PcInterfaceType.Melsec ? new iocajw(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
             : id.InterfaceType == PcInterfaceType.ModbusMaster ? new qualelia.Client.IoManager.ModbusMasterInterfaceData(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
             : id.InterfaceType == PcInterfaceType.TwinCATXplorer ? new qualelia.Client.IoManager.TwinCATXplorerProperties(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
             : id.InterfaceType == PcInterfaceType.SinamicsSinumerik ? new iocbmx(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
+            : id.InterfaceType == PcInterfaceType.Mms ? new iocll(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
             : new iocarg(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"));
         itf.iogu = e.GetAttribute("InUse") != "0";
         itf.iocg = e.GetAttribute("Visible") != "0";
@@ -185,6 +187,7 @@ public partial class iocarg : iocahe
         (itf as qualelia.Client.IoManager.ModbusMasterInterfaceData)?.LoadSettings(e);
         (itf as qualelia.Client.IoManager.TwinCATXplorerProperties)?.LoadSettings(e);
         (itf as iocbmx)?.LoadSettings(e);
+        (itf as iocll)?.LoadSettings(e);
         return itf;
     }
 }

@@ -20,6 +20,22 @@ public class iocqo : iocarg
 public class iocll : iocqo
 {
     public iocll(iocagx config, PhysId id, int inputs, int outputs) : base(config, id, inputs, outputs) { }
+
+    /// <summary>The settings as attributes of the interface's element (iocarg.Save).</summary>
+    internal void SaveSettings(System.Xml.XmlWriter w)
+    {
+        w.WriteAttributeString("ClearData", ioca ? "1" : "0");
+        w.WriteAttributeString("AllowInaccessible", iocb ? "1" : "0");
+        w.WriteAttributeString("AllowInaccessibleOperands", iocat ? "1" : "0");
+    }
+
+    /// <summary>Reads what SaveSettings wrote.</summary>
+    internal void LoadSettings(System.Xml.XmlElement e)
+    {
+        ioca = e.GetAttribute("ClearData") == "1";
+        iocb = e.GetAttribute("AllowInaccessible") == "1";
+        iocat = e.GetAttribute("AllowInaccessibleOperands") == "1";
+    }
 }
 
 /// <summary>The Sinamics/Sinumerik interface: besides iocqo's settings ioca restarts the acquisition when a drive restarts (cast to iocqo for the clear setting).</summary>

@@ -62,6 +62,28 @@ namespace qualelia.Client.IoManager.Tests
             });
         }
 
+        // The ABB MMS interface's page (iomaoa, opened for an Mms interface) shows the stand-in's interface; an option
+        // set on it reaches the server with Apply.
+        [Fact]
+        public void MmsInterfaceOptionIsApplied()
+        {
+            OnStandIn(state =>
+            {
+                using (var window = new iomjp(new ServerManager(state, null, null), "127.0.0.1", null, null))
+                {
+                    window.Show();
+                    Application.DoEvents();
+                    TreeControl tree = Find<TreeControl>(window);
+                    tree.SelectedNode = tree.Nodes.Cast<Node>().Single(n => n.Text == "Mms");
+                    Application.DoEvents();
+                    Find<CheckBox>(Find<iomaoa>(window), "ckAllowInaccessibleOperands").Checked = true;
+                    Find<Button>(window, "btApply").PerformClick();
+                }
+                var itf = (iocll)iocagx.iocbu(ServerState.IoConfigPath).iocd.Single(i => i.iokf == PcInterfaceType.Mms);
+                Assert.True(itf.iocat && !itf.iocb);
+            });
+        }
+
         // The stand-in server's state on its shipped configuration; the server's file is put back afterwards.
         static void OnStandIn(System.Action<ServerState> test)
         {

@@ -69,6 +69,7 @@ public class iommd : iomls
             case PcInterfaceType.ModbusMaster: type = typeof(qualelia.Client.IoManager.ModbusMaster.ModbusMasterInterfaceControl); break;
             case PcInterfaceType.TwinCATXplorer: type = typeof(qualelia.Client.IoManager.TwinCAT.TwinCATXplorerInterfaceControl); break;
             case PcInterfaceType.SinamicsSinumerik: type = typeof(qualelia.Client.IoManager.SinumerikInterfaceControl); break;
+            case PcInterfaceType.Mms: type = typeof(qualelia.Client.IoManager.iomaoa); break;
             case PcInterfaceType.Cam: type = typeof(iomagn); break;
             case PcInterfaceType.interfaceSimatic: type = typeof(iomadq); break;
             default: return base.iopc();
