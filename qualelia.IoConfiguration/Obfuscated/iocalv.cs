@@ -6,6 +6,7 @@ using qualelia.IoConfiguration;
 /// <summary>
 /// A module of the I/O configuration document (iocc): its type (iojn), state, time base and links.
 /// </summary>
+[System.ComponentModel.TypeDescriptionProvider(typeof(ModulePropertyChecks))]
 public class iocalv : IoModule
 {
     /// <summary>Whether the logged-on user may change database-related settings of modules.</summary>

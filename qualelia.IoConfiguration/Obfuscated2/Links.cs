@@ -90,6 +90,17 @@ public static class iocu
 {
     public static event Func<PropertyDescriptor, object, object, bool> ioca;
     public static event Action<PropertyDescriptor, object, object, object, string, string> iocb;
+
+    /// <summary>Whether every check of ioca allows the value (no check: allowed).</summary>
+    public static bool iocc(PropertyDescriptor property, object component, object value)
+    {
+        Func<PropertyDescriptor, object, object, bool> checks = ioca;
+        if (checks != null)
+            foreach (Func<PropertyDescriptor, object, object, bool> check in checks.GetInvocationList())
+                if (!check(property, component, value))
+                    return false;
+        return true;
+    }
 }
 
 /// <summary>

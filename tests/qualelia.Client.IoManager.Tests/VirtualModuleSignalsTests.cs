@@ -53,6 +53,37 @@ namespace qualelia.Client.IoManager.Tests
             }
         }
 
+        // With the main window open, fewer signals set through the module's properties (as its grid sets them) are
+        // asked for first: a stored "No" to the reduce confirmation keeps the signals, more signals need no answer.
+        [Fact]
+        public void FewerSignalsAreRefusedWhenTheWindowSaysNo()
+        {
+            const string keyPath = @"Software\qualelia\cytaRio\Client\MessageBoxes", valueName = "DoNotShowIoManagerSignalsReduceConfirmation";
+            var state = new ServerState();
+            state.ApplyIoConfig(iocagx.iocbu(Path.Combine(Path.GetDirectoryName(typeof(ServerState).Assembly.Location), "qualelia.Server.IoConfig.xml")), "test");
+            using (var key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(keyPath))
+                key.SetValue(valueName, (int)DialogResult.No, Microsoft.Win32.RegistryValueKind.DWord);
+            try
+            {
+                using (var window = new iomjp(new ServerManager(state, null, null), "127.0.0.1", null, null))
+                {
+                    window.Show();
+                    Application.DoEvents();
+                    iocalv module = window.IoConfig.iocab(ModuleType.UserDefined);
+                    System.ComponentModel.PropertyDescriptor count = System.ComponentModel.TypeDescriptor.GetProperties(module)["NrAnalogSignals"];
+                    count.SetValue(module, 4);
+                    count.SetValue(module, 2);
+                    Assert.Equal(4, ((IVariableNrSignalsModule)module).NrAnalogSignals);
+                    window.Close();
+                }
+            }
+            finally
+            {
+                using (var key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(keyPath))
+                    key.DeleteValue(valueName, false);
+            }
+        }
+
         static T Find<T>(Control parent, string name = null) where T : Control
         {
             foreach (Control c in parent.Controls)

@@ -39,15 +39,15 @@ public static class iomh
             MaximizeBox = false, StartPosition = FormStartPosition.CenterParent, ShowInTaskbar = false,
             AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, Padding = new Padding(12) })
         {
-            var layout = new FlowLayoutPanel { FlowDirection = FlowDirection.TopDown, AutoSize = true, Dock = DockStyle.Fill };
+            var layout = new FlowLayoutPanel { FlowDirection = FlowDirection.TopDown, AutoSize = true };
             var row = new FlowLayoutPanel { AutoSize = true };
             Icon sys = IconOf(icon);
             if (sys != null) row.Controls.Add(new PictureBox { Image = sys.ToBitmap(), Size = sys.Size });
             row.Controls.Add(new Label { Text = text, AutoSize = true, MaximumSize = new Size(420, 0) });
             var check = new CheckBox { Text = checkText, AutoSize = true };
-            var bar = new FlowLayoutPanel { AutoSize = true, FlowDirection = FlowDirection.RightToLeft, Anchor = AnchorStyles.Right };
+            var bar = new FlowLayoutPanel { AutoSize = true };
             DialogResult[] answers = Answers(buttons);
-            for (int i = answers.Length - 1; i >= 0; i--)
+            for (int i = 0; i < answers.Length; i++)
             {
                 var b = new Button { Text = answers[i].ToString(), DialogResult = answers[i] };
                 bar.Controls.Add(b);
