@@ -1,13 +1,16 @@
-using qualelia.IoConfiguration;
-
 namespace qualelia.Client
 {
-    /// <summary>Page of the TwinCAT address books (the page iomzg, which waits for its browser iomzs, is its fuller twin).</summary>
-    public class TwinCATHandler : AddressbookPage
+    /// <summary>Page of the TwinCAT address books: the TwinCAT address book page iomzg under the page interface of AddressbooksControl.</summary>
+    public class TwinCATHandler : global::IOManager.Modules.TwinCAT.iomzg, IIoInterfaceControl
     {
-        public TwinCATHandler()
-            : base(PcInterfaceType.interfaceTwinCAT)
+        public void UpdateObject(object o, object owner)
         {
+            iomax(o, owner);
+        }
+
+        public void StopUpdate()
+        {
+            iomay();
         }
     }
 }
