@@ -5,6 +5,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using qualelia.IoConfiguration;
 
 namespace qualelia.Server.Host
@@ -21,17 +22,9 @@ namespace qualelia.Server.Host
 			if (args == null || new PhysId((uint)args.Item1).InterfaceType != PcInterfaceType.Undefined || !Directory.Exists(folder))
 				return false;
 			if (args.Item2 == null)
-			{
-				foreach (string file in Directory.GetFiles(folder, "*.adr"))
-					File.Delete(file);
-				return true;
-			}
-			foreach (string name in args.Item2)
-			{
-				string file = ServerFiles.Resolve(S7Addressbooks + "\\" + name + ".adr");
-				if (File.Exists(file))
-					File.Delete(file);
-			}
+				new ServerFiles().DeleteFiles(S7Addressbooks, "*.adr");
+			else
+				new ServerFiles().DeleteFiles(args.Item2.Select(name => S7Addressbooks + "\\" + name + ".adr").ToArray());
 			return true;
 		}
 	}

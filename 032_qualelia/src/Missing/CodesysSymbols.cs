@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using qualelia;
 using qualelia.IoConfiguration;
@@ -191,14 +190,6 @@ public class CodesysMultiDimArraySymbol : CodesysSymbolVariable
 /// <summary>The symbols of one Codesys address book, read from its file on Load (again when the file changed).</summary>
 public class CodesysSymbolSource
 {
-    static readonly Dictionary<string, DataType> types = new Dictionary<string, DataType>
-    {
-        { "BOOL", DataType.dtBool }, { "BIT", DataType.dtBool }, { "BYTE", DataType.dtByte }, { "USINT", DataType.dtByte },
-        { "SINT", DataType.dtSInt8 }, { "INT", DataType.dtInt16 }, { "UINT", DataType.dtUInt16 }, { "WORD", DataType.dtUInt16 },
-        { "DINT", DataType.dtInt32 }, { "UDINT", DataType.dtUInt32 }, { "DWORD", DataType.dtUInt32 }, { "TIME", DataType.dtUInt32 },
-        { "REAL", DataType.dtFloat }, { "LREAL", DataType.dtDouble }, { "LINT", DataType.dtInt64 },
-    };
-
     DateTime loaded = DateTime.MinValue;
 
     public CodesysSymbolSource(string symbolFile, string fileName)
@@ -216,7 +207,7 @@ public class CodesysSymbolSource
     public static DataType DataTypeOf(string typeName)
     {
         DataType type;
-        if (types.TryGetValue(typeName, out type))
+        if (TwinCATTypeInfo.TryElementaryDataType(typeName, out type))
             return type;
         if (!typeName.StartsWith("STRING"))
             return DataType.Unsupported;
@@ -277,20 +268,11 @@ public class CodesysSymbolSource
 
     static CodesysSymbolVariable Variable(CodesysSymbolFolder folder, string name, string typeName, CodesysAccessRight access)
     {
-        int open = typeName.IndexOf('['), close = typeName.IndexOf(']');
-        int of = close < 0 ? -1 : typeName.IndexOf(" OF ", close, StringComparison.OrdinalIgnoreCase);
-        if (!typeName.StartsWith("ARRAY", StringComparison.OrdinalIgnoreCase) || open < 0 || close < open || of < 0)
+        int[] lower, upper;
+        string element;
+        if (!TwinCATTypeInfo.TryParseArray(typeName, out lower, out upper, out element))
             return new CodesysScalarSymbol(folder, name, typeName, access);
-        string[] ranges = typeName.Substring(open + 1, close - open - 1).Split(',');
-        int[] lower = new int[ranges.Length], upper = new int[ranges.Length];
-        for (int d = 0; d < ranges.Length; d++)
-        {
-            string[] b = ranges[d].Split(new[] { ".." }, StringSplitOptions.None);
-            lower[d] = int.Parse(b[0].Trim(), CultureInfo.InvariantCulture);
-            upper[d] = int.Parse(b[b.Length - 1].Trim(), CultureInfo.InvariantCulture);
-        }
-        string element = typeName.Substring(of + 4).Trim();
-        if (ranges.Length == 1)
+        if (lower.Length == 1)
             return new CodesysArraySymbol(folder, name, typeName, element, lower[0], upper[0], access);
         return new CodesysMultiDimArraySymbol(folder, name, typeName, element, lower, upper, access);
     }

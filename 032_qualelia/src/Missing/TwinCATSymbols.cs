@@ -82,6 +82,37 @@ namespace qualelia
             }
         }
 
+        /// <summary>The signal data type of an elementary type name (not a string).</summary>
+        internal static bool TryElementaryDataType(string name, out DataType type)
+        {
+            KeyValuePair<int, DataType> e;
+            bool found = elementary.TryGetValue(name, out e);
+            type = e.Value;
+            return found;
+        }
+
+        /// <summary>Reads "ARRAY [a..b{,c..d}] OF &lt;element&gt;": the bounds per dimension and the element type's name.</summary>
+        internal static bool TryParseArray(string name, out int[] min, out int[] max, out string element)
+        {
+            min = max = null;
+            element = null;
+            int open = name.IndexOf('['), close = name.IndexOf(']');
+            int of = close < 0 ? -1 : name.IndexOf(" OF ", close, StringComparison.OrdinalIgnoreCase);
+            if (!name.StartsWith("ARRAY", StringComparison.OrdinalIgnoreCase) || open < 0 || close < open || of < 0)
+                return false;
+            string[] ranges = name.Substring(open + 1, close - open - 1).Split(',');
+            min = new int[ranges.Length];
+            max = new int[ranges.Length];
+            for (int d = 0; d < ranges.Length; d++)
+            {
+                string[] b = ranges[d].Split(new[] { ".." }, StringSplitOptions.None);
+                min[d] = int.Parse(b[0].Trim(), CultureInfo.InvariantCulture);
+                max[d] = int.Parse(b[b.Length - 1].Trim(), CultureInfo.InvariantCulture);
+            }
+            element = name.Substring(of + 4).Trim();
+            return true;
+        }
+
         /// <summary>An elementary or string type by name (STRING is STRING(80)); null when it is neither.</summary>
         internal static TwinCATTypeInfo Elementary(string name)
         {
@@ -499,19 +530,12 @@ namespace qualelia
             TwinCATTypeInfo type;
             if (types.TryGetValue(name, out type))
                 return type;
-            if (!name.StartsWith("ARRAY", StringComparison.OrdinalIgnoreCase))
+            int[] bounds, maxBounds;
+            string elementName;
+            if (!TwinCATTypeInfo.TryParseArray(name, out bounds, out maxBounds, out elementName))
                 return TwinCATTypeInfo.Elementary(name) ?? new TwinCATTypeInfo(name, 0);
-            int open = name.IndexOf('['), close = name.IndexOf(']'), of = name.IndexOf(" OF ", close, StringComparison.OrdinalIgnoreCase);
-            if (open < 0 || close < open || of < 0)
-                return new TwinCATTypeInfo(name, 0);
-            List<int> min = new List<int>(), max = new List<int>();
-            foreach (string range in name.Substring(open + 1, close - open - 1).Split(','))
-            {
-                string[] b = range.Split(new[] { ".." }, StringSplitOptions.None);
-                min.Add(int.Parse(b[0].Trim(), CultureInfo.InvariantCulture));
-                max.Add(int.Parse(b[b.Length - 1].Trim(), CultureInfo.InvariantCulture));
-            }
-            TwinCATTypeInfo element = ParseType(name.Substring(of + 4), types);
+            List<int> min = new List<int>(bounds), max = new List<int>(maxBounds);
+            TwinCATTypeInfo element = ParseType(elementName, types);
             TwinCATArrayTypeInfo inner = element as TwinCATArrayTypeInfo;
             if (inner == null)
                 return new TwinCATArrayTypeInfo(name, min.ToArray(), max.ToArray(), element, false);
