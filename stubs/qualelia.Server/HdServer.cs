@@ -112,13 +112,8 @@ namespace qualelia.Server.Host
 			step = count > max ? (count / max + 1) * timebase : timebase;
 			first = (begin + step - 1) / step * step;
 			var values = new float[Math.Max(0, (end - first + step - 1) / step)];
-			// the period grows with the module and signal number, as in the live data
-			double period = 2.0 + signal.Id.ModuleNr + signal.Id.SignalNr * 0.5;
 			for (int i = 0; i < values.Length; i++)
-			{
-				double phase = (double)(first + i * step) / TimeSpan.TicksPerSecond / period;
-				values[i] = signal.Digital ? (phase - Math.Floor(phase) < 0.5 ? 1f : 0f) : (float)(10.0 * Math.Sin(2 * Math.PI * phase));
-			}
+				values[i] = IoDataProvider.Value(signal, first + i * step);
 			return values;
 		}
 

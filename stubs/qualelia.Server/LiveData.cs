@@ -155,23 +155,29 @@ namespace qualelia.Server.Host
 			long first = (range.Begin + timebase - 1) / timebase * timebase;
 			var block = new MemoryStream();
 			var writer = new BinaryWriter(block);
-			// the period grows with the module and signal number, so each signal draws its own curve
-			double period = 2.0 + signal.Id.ModuleNr + signal.Id.SignalNr * 0.5;
 			for (long t = first; t < range.End; t += timebase)
 			{
-				double phase = (double)t / TimeSpan.TicksPerSecond / period;
 				if (signal.Digital)
 				{
-					var sample = new BoolData { Count = 1, Value = phase - Math.Floor(phase) < 0.5 ? 1f : 0f };
+					var sample = new BoolData { Count = 1, Value = Value(signal, t) };
 					writer.Write(sample.data);
 				}
 				else
 				{
 					writer.Write((byte)1);
-					writer.Write((float)(10.0 * Math.Sin(2 * Math.PI * phase)));
+					writer.Write(Value(signal, t));
 				}
 			}
 			return block.ToArray();
+		}
+
+		/// <summary>A signal's value at a time (ticks): an analog one a sine of amplitude 10, a digital one a square wave.</summary>
+		internal static float Value(CSignal signal, long ticks)
+		{
+			// the period grows with the module and signal number, so each signal draws its own curve
+			double period = 2.0 + signal.Id.ModuleNr + signal.Id.SignalNr * 0.5;
+			double phase = (double)ticks / TimeSpan.TicksPerSecond / period;
+			return signal.Digital ? (phase - Math.Floor(phase) < 0.5 ? 1f : 0f) : (float)(10.0 * Math.Sin(2 * Math.PI * phase));
 		}
 	}
 }
