@@ -213,6 +213,11 @@ public static class IoConfigurationCalls
         return module.Links.Where(l => direction == iocahb.All || l.iocc == direction).ElementAtOrDefault(index);
     }
 
+    /// <summary>The client's view of the configuration (iocagx.CreateConfiguration): iocagx.ioccq is also its slow interval step.</summary>
+    public static CIoConfig ioccq(this iocagx config, bool onlyActive) => config.CreateConfiguration(onlyActive);
+
+    public static CIoConfig ioccq(this iocagx config, bool onlyActive, int[] skipModules) => config.CreateConfiguration(onlyActive, skipModules);
+
     /// <summary>The count of active signals of all modules: what the signal licence counts.</summary>
     public static int ioccr(this iocagx config)
     {

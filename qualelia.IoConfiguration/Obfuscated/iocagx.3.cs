@@ -78,9 +78,9 @@ public partial class iocagx : IAcqIoConfig
     }
 
     /// <summary>The client's view of the configuration without the modules of the given numbers.</summary>
-    public CIoConfig ioccq(bool onlyActive, int[] skipModules)
+    public CIoConfig CreateConfiguration(bool onlyActive, int[] skipModules)
     {
-        CIoConfig all = ioccq(onlyActive);
+        CIoConfig all = CreateConfiguration(onlyActive);
         if (skipModules == null || skipModules.Length == 0)
             return all;
         return new CIoConfig(all.Modules.Where(m => !skipModules.Contains(m.ModuleNr)).ToArray(), new CGroup[0]);

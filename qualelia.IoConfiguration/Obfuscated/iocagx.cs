@@ -57,6 +57,8 @@ public partial class iocagx : IoConfigurationDocument
     /// <summary>Slowest and fastest time base allowed, in 100 ns units.</summary>
     public int ioccn { get; set; } = 1000000;
     public int ioccr { get; set; } = 10000;
+    /// <summary>The step of the slow interval (the general page's spinner), in the same units.</summary>
+    public int ioccq { get; set; } = 10000;
 
     /// <summary>False when the configuration may not be changed (read-only or of another version).</summary>
     public bool iocdk { get; set; } = true;
@@ -331,11 +333,11 @@ public partial class iocagx : IoConfigurationDocument
 
     public CIoConfig CreateConfiguration()
     {
-        return ioccq(false);
+        return CreateConfiguration(false);
     }
 
     /// <summary>The client's view of the configuration: per module its analog and digital signals.</summary>
-    public CIoConfig ioccq(bool onlyActive)
+    public CIoConfig CreateConfiguration(bool onlyActive)
     {
         List<CModule> result = new List<CModule>();
         foreach (iocalv m in modules)

@@ -17,7 +17,7 @@ namespace qualelia.IoConfiguration
         public string Name { get; set; }
         public NetworkInterfaceType ItfType { get; set; }
         /// <summary>The adapter's TcpAckFrequency registry value (1: every TCP segment acknowledged at once).</summary>
-        public int TcpAckFrequency { get; set; }
+        public uint TcpAckFrequency { get; set; }
 
         public override string ToString() { return string.IsNullOrEmpty(Name) ? Id : Name; }
     }
