@@ -730,6 +730,8 @@ namespace qualelia
 		IOMGR_RETRIEVE_CAN_DEVICECODE_FOR_IP = 324,
 		// the CFC address book dialog: create the address books of a SIMADYN D link's CPUs (a CFCCreateAddressbookArgs)
 		CreateFFBadressboeken = 325,
+		// the firmware dialog (FirmwareForm): write a firmware file to boards (a CFWArgs)
+		DWriteFirmware = BoardUpdateFirmware,
 	}
 
 	public enum DAQSResetMode

@@ -14,6 +14,8 @@ using qualelia.Utility;
 using qualelia.Logging;
 using qualelia.View.Forms;
 using qualelia.View.Utility;
+using Profiler = qualelia.Utility.Profiler;
+using Win32 = qualelia.Utility.Win32;
 
 
 namespace qualelia.Client

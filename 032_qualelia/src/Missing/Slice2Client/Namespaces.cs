@@ -1,0 +1,3 @@
+// Namespaces the files of qualelia/Client/ import that hold none of the types they use (markers).
+// the firmware dialog (FirmwareForm.cs): its file upload dialog is PdaFileTransferForm (FileTransferAliases.cs)
+namespace qualelia.View.Forms { }
