@@ -9,7 +9,7 @@ public delegate void iomcc(object sender, iomcd e);
 /// whether the change came as a side effect (not typed by the user), the row handle, the row
 /// object and the value before the edit.
 /// </summary>
-public class iomcd : EventArgs
+public partial class iomcd : EventArgs
 {
     public iocbao ioma;
     public string iomb;

@@ -96,6 +96,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         public int PreviewLineCount { get; set; } = -1;
         public string PreviewFieldName { get; set; } = "";
         public string GroupFormat { get; set; } = "{0}: [#image]{1} {2}";
+        public string ChildGridLevelName { get; set; } = "";
         public string GroupPanelText { get; set; } = "";
         public string VertScrollTipFieldName { get; set; } = "";
         public int LevelIndent { get; set; } = -1;

@@ -27,7 +27,7 @@ public class iombz : EventArgs
 /// Layout of a module's signal grid: its columns (ioma sets them, in order) and the help topic of
 /// the grid (wt; module controls append their mode to it).
 /// </summary>
-public class iomcm
+public partial class iomcm
 {
     private readonly List<iocbbi> columns = new List<iocbbi>();
 

@@ -14,7 +14,7 @@ namespace cytaRio.Shared.Gui.Controls.Grid
     /// width the columns were laid out for (m_w), the update guard (m_updating) and the editing
     /// hooks the derived grids refine.
     /// </summary>
-    public class XGridControlAndViews : z
+    public partial class XGridControlAndViews : z
     {
         protected GridView gridView1;
         protected ImageList checkImageList;
@@ -79,6 +79,7 @@ namespace cytaRio.Shared.Gui.Controls.Grid
             if (view == null || this.m_updating)
                 return;
             view.LayoutChanged();
+            this.iombt(sender, e);
         }
 
         /// <summary>Restores the original order of the signals.</summary>

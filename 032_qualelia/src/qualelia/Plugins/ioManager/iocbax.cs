@@ -14,30 +14,30 @@ namespace qualelia.Plugins.ioManager
         {
         }
 
-        protected override void InternalInitColumns()
+        protected override void InitMainViewColumns()
         {
-            Columns = new ioGridBandCollection();
+            m_mainViewParams = new ioGridBandCollection();
             // Width fractions add up to 1: 0.7 + 0.12 + 0.12 + 0.06.
-            Columns.AddRange(new ioGridColumn[] 
+            m_mainViewParams.AddRange(new ioGridColumn[] 
 			{	new ioGridColumn("Name", "Connector", GridEditType.textbox, 0.7f),
 				new ioGridColumn("DropNr", "DropNr", GridEditType.numerictextbox64, 0.12f),
 				new ioGridColumn("RegisterNr", "Register", GridEditType.numerictextbox32, 0.12f),
 				new ioGridColumn("Active", "Active", GridEditType.checkbox, 0.06f) });
         }
 
-		protected override void dataGridView_CellValueChanged(object sender, CellValueChangedEventArgs e)
+		protected override void Generic_CellValueChanged(object sender, CellValueChangedEventArgs e)
 		{
 			// DropNr and RegisterNr edits skip the base handling and go out as a command on the
 			// connector's first signal. All other columns use the base handling.
-			if (sender == gridView_ && (e.Column.FieldName == "DropNr" || e.Column.FieldName == "RegisterNr"))
+			if (sender == mainView && (e.Column.FieldName == "DropNr" || e.Column.FieldName == "RegisterNr"))
 			{
 				// Each row must be a CDig512Connector with at least one signal.
-				ioGridCellChange cci = new ioGridCellChange((gridView_.GetRow(e.RowHandle) as CDig512Connector).GetSignals()[0], e.Column.FieldName, e.Value, myGuid_, e.RowHandle, null);
+				ioGridCellChange cci = new ioGridCellChange((mainView.GetRow(e.RowHandle) as CDig512Connector).GetSignals()[0], e.Column.FieldName, e.Value, vn, e.RowHandle, null);
 				// OldValue is null when no editor is active.
-				cci.OldValue = gridView_.ActiveEditor != null ? gridView_.ActiveEditor.OldEditValue : null;
-				CommandForwarded(this, cci);
+				cci.OldValue = mainView.ActiveEditor != null ? mainView.ActiveEditor.OldEditValue : null;
+				RaiseInvalidateNeeded(this, cci);
 			}
-			else base.dataGridView_CellValueChanged(sender, e);
+			else base.Generic_CellValueChanged(sender, e);
 		}
 	}
 
@@ -48,11 +48,11 @@ namespace qualelia.Plugins.ioManager
         {
         }
 
-        protected override void InternalInitColumns()
+        protected override void InitMainViewColumns()
         {
-            Columns = new ioGridBandCollection();
+            m_mainViewParams = new ioGridBandCollection();
             // Width fractions add up to 1: 0.82 + 0.12 + 0.06.
-            Columns.AddRange(new ioGridColumn[] 
+            m_mainViewParams.AddRange(new ioGridColumn[] 
 			{
 				new ioGridColumn("Name", "Connector", GridEditType.textbox, 0.82f),
 				new ioGridColumn("Address", "Address", GridEditType.numerictextbox, 0.12f),
