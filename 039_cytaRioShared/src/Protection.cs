@@ -22,6 +22,7 @@ namespace cytaRio.Shared
 		PasswordIncorrect,
 		PasswordNotUsable,
 		None = NoProblem,
-		IncorrectPassword = PasswordIncorrect
+		IncorrectPassword = PasswordIncorrect,
+		BadPassword = PasswordIncorrect
 	}
 }

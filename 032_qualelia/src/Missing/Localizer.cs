@@ -15,6 +15,11 @@ namespace qualelia.Utility
             return iomf.ioma(key, args);
         }
 
+        public static string GetText(string key)
+        {
+            return iomf.ioma(key);
+        }
+
         public static Icon GetIcon(string fileName)
         {
             return iomf.dyf(fileName);

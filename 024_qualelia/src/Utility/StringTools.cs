@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace qualelia.Utility
 {
-    /// <summary>String helpers of the client (the signal tree names this class SF).</summary>
+    /// <summary>String helpers of the client (the signal tree names this class SF) and of the I/O manager.</summary>
     public static class StringTools
     {
         /// <summary>
@@ -19,6 +19,12 @@ namespace qualelia.Utility
                 if (!existingNames.Contains(name))
                     return name;
             }
+        }
+
+        /// <summary>The text with its placeholders {0}, {1}, … filled as string.Format fills them.</summary>
+        public static string FormatWith(this string format, params object[] args)
+        {
+            return string.Format(format, args);
         }
     }
 }
