@@ -2,7 +2,7 @@
 /// Dialog for picking the IP address and adapter used for the export. Callers read both after it
 /// closes.
 /// </summary>
-public class Iec61850ServerCIDExportForm : System.Windows.Forms.Form
+public partial class Iec61850ServerCIDExportForm : System.Windows.Forms.Form
 {
     private System.ComponentModel.IContainer components;
     private iomdl ipAddressSelect1;

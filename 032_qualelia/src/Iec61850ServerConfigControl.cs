@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Runtime.Serialization.Formatters.Binary;
 using Crownwood.DotNetMagic.Common;
 using Crownwood.DotNetMagic.Controls;
+using qualelia;
 using qualelia.IoConfiguration;
 using qualelia.Client;
 using qualelia.Utility;

@@ -2,7 +2,7 @@
 /// Drop-down property editor that shows a tree. It returns the selected name, or an empty string
 /// for None.
 /// </summary>
-public class Iec61850TreeDropDownEditor : iocbbl, System.IDisposable
+public partial class Iec61850TreeDropDownEditor : iocbbl, System.IDisposable
 {
     protected iomafy tree;
     protected object noneItem;
@@ -14,7 +14,7 @@ public class Iec61850TreeDropDownEditor : iocbbl, System.IDisposable
         // A private object that no tree entry can equal, used as the None node.
         noneItem = new object();
         tree = new iomafy();
-        tree.ioma = iomafx.iomc;
+        tree.ViewType = iomafx.iomc;
         tree.BorderStyle = Crownwood.DotNetMagic.Controls.TreeBorderStyle.GBar;
         tree.Size = new System.Drawing.Size(350, 350);
     }
@@ -32,7 +32,7 @@ public class Iec61850TreeDropDownEditor : iocbbl, System.IDisposable
                 return;
             }
             configuration = value;
-            tree.ioma = configuration;
+            tree.Iec61850ServerCfg = configuration;
         }
     }
 

@@ -9,7 +9,7 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 
-public class iomafy : TreeControl {
+public partial class iomafy : TreeControl {
     private System.Windows.Forms.ImageList imageList;
     private ToolStripMenuItem addMenuItem;
     private ToolStripMenuItem deleteMenuItem;
@@ -174,12 +174,12 @@ public class iomafy : TreeControl {
             deviceNode.ImageIndex = imageIndexDevice;
             deviceNode.Tag = device;
             deviceNode.Key = device.iofr;
-            foreach (iockk logicalNode in device.ioca) {
+            foreach (iockk logicalNode in device.LogicalNodes) {
                 Node logicalNodeNode = new Node(logicalNode.Name);
                 logicalNodeNode.ImageIndex = imageIndexLogicalNode;
                 logicalNodeNode.Tag = logicalNode;
                 logicalNodeNode.Key = logicalNode.iofr;
-                if (logicalNode.ioca == Iec61850ServerCfg_LN_Type.LLN0) {
+                if (logicalNode.Type == Iec61850ServerCfg_LN_Type.LLN0) {
                     // Only an LLN0 logical node carries data sets and reports, and they appear
                     // only in the iomb and iomc views; iomd shows data objects instead.
                     if (ViewType == iomafx.iomb || ViewType == iomafx.iomc) {
@@ -196,7 +196,7 @@ public class iomafy : TreeControl {
                                 // Data set entries and the add-entry node are shown only in the
                                 // iomb view; iomc lists data sets without their entries.
                                 if (ViewType == iomafx.iomb) {
-                                    foreach (iockn dataSetEntry in dataSet.ioca) {
+                                    foreach (iockn dataSetEntry in dataSet.Members) {
                                         Node entryNode = new Node(dataSetEntry.iocf);
                                         entryNode.ImageIndex = imageIndexDataSet;
                                         entryNode.Tag = dataSetEntry;

@@ -29,6 +29,7 @@ public partial class iocagx
             w.WriteEndElement();
         }
         iocba.Save(w);
+        SaveIec61850Server(w);
         SaveMultiStation(w);
         foreach (Option o in options)
         {
@@ -47,6 +48,7 @@ public partial class iocagx
             case "IecTime": SettingsXml.Read(e, iocaw); break;
             case "PTP": SettingsXml.Read(e, iocax); break;
             case "Snmp": iocba.ioca(e); break;
+            case "Iec61850Server": LoadIec61850Server(e); break;
             case "MultiStation": SettingsXml.Read(e, iocbe); break;
             case "Option":
                 XmlElement v = e["Value"];

@@ -4,4 +4,6 @@ public enum iockb
 {
     iocc = 1,
     iocd = 2,
+    Copy = iocc,
+    Paste = iocd,
 }

@@ -23,7 +23,7 @@ namespace qualelia.IoConfiguration
 /// logical device (iocj).
 /// </summary>
 [Serializable]
-public abstract class iockf
+public abstract partial class iockf
 {
     [NonSerialized]
     private iockf parent;
@@ -74,7 +74,7 @@ public abstract class iockf
 
 /// <summary>The server: its logical devices (ioca).</summary>
 [Serializable]
-public class iockg : iockf
+public partial class iockg : iockf
 {
     public List<iockh> ioca { get; } = new List<iockh>();
     internal override IEnumerable<IList> Lists() { return new IList[] { ioca }; }
@@ -86,7 +86,7 @@ public class iockg : iockf
 /// using an attribute (ioca(key), ioca(attribute)).
 /// </summary>
 [Serializable]
-public class iockh : iockf
+public partial class iockh : iockf
 {
     private readonly List<iockk> nodes = new List<iockk>();
 
@@ -139,7 +139,7 @@ public class iockh : iockf
 
 /// <summary>A logical node: its class (Type), data objects (iocb), the ones that can be added (ioca()) and adding one.</summary>
 [Serializable]
-public class iockk : iockf
+public partial class iockk : iockf
 {
     public Iec61850ServerCfg_LN_Type Type { get; set; }
     public List<iockt> iocb { get; } = new List<iockt>();
@@ -204,7 +204,7 @@ public class iockt : iockf
 
 /// <summary>A data attribute with its functional constraint (FC) and sub-attributes (iocc); ioca(): the ones that can be added.</summary>
 [Serializable]
-public class iockv : iockf
+public partial class iockv : iockf
 {
     public Iec61850FC FC { get; set; }
     public List<iockv> iocc { get; } = new List<iockv>();
@@ -241,7 +241,7 @@ public class iockl : iockf, IEnumerable<iockm>
 
 /// <summary>A data set; ioca adds an entry for an attribute (null when it is already in the set).</summary>
 [Serializable]
-public class iockm : iockf
+public partial class iockm : iockf
 {
     internal List<iockn> Entries { get; } = new List<iockn>();
     public override iockb iocf { get { return iockb.iocc; } }
@@ -288,8 +288,9 @@ public class iocko : iockf, IEnumerable<iockp>
 
 /// <summary>A report control block and the key (iofr) of the data set it sends.</summary>
 [Serializable]
-public class iockp : iockf
+public partial class iockp : iockf
 {
+    [System.ComponentModel.Editor(typeof(Iec61850ServerCfg_DataSetEditor), typeof(System.Drawing.Design.UITypeEditor))]
     public string DataSet { get; set; } = "";
     public override iockb iocf { get { return iockb.iocc; } }
     public override bool iocg { get { return true; } }

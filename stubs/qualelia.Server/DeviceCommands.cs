@@ -3,7 +3,7 @@
 // firmware or device licences: a camera server search finds none, a camera server's cameras are asked for
 // by reaching its address (nothing there is a camera server the stand-in can read), every other command
 // (device licence codes, firmware information, ...) has no answer (null, or false for DoCommand); the S7
-// address book commands: Addressbooks.cs.
+// address book commands: Addressbooks.cs. The network configuration is this machine's.
 using System;
 using System.Net.Sockets;
 using qualelia.Utility;
@@ -30,9 +30,22 @@ namespace qualelia.Server.Host
 					return true;
 				case DiagCommandType.DeleteAddressbook:
 					return DeleteAddressbooks(commandArgs as Tuple<int, System.Collections.Generic.List<string>>);
+				case DiagCommandType.GetNetworkConfiguration:
+					return NetworkConfiguration();
 				default:
 					return null;
 			}
+		}
+
+		/// <summary>The host name and network adapters of this machine.</summary>
+		static qualelia.IoConfiguration.NetworkConfiguration NetworkConfiguration()
+		{
+			return new qualelia.IoConfiguration.NetworkConfiguration
+			{
+				Hostname = System.Net.Dns.GetHostName(),
+				Adapters = Array.ConvertAll(System.Net.NetworkInformation.NetworkInterface.GetAllNetworkInterfaces(),
+					n => new qualelia.IoConfiguration.NetworkAdapter { Id = n.Id, Name = n.Name, ItfType = n.NetworkInterfaceType })
+			};
 		}
 
 		/// <summary>What is found at the "host:port" of a camera server.</summary>

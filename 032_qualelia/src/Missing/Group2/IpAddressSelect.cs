@@ -57,8 +57,12 @@ public class iomdl : UserControl
         get { return (adapters.SelectedItem as NetworkAdapter)?.ToString() ?? ""; }
     }
 
+    /// <summary>The network configuration the adapters came from.</summary>
+    public NetworkConfiguration Configuration { get; private set; }
+
     private void Fill(NetworkConfiguration configuration)
     {
+        Configuration = configuration;
         adapters.Items.Clear();
         if (configuration?.Adapters == null)
             return;

@@ -56,7 +56,17 @@ public class iommd : iomls
     public override object iopa()
     {
         iocarg group = this.iomb as iocarg;
+        if (group != null && group.iokf == PcInterfaceType.Ethernet_61850_Server)
+            return group.ioca; // the IEC 61850 server page edits the configuration's server
         return group != null && group.iokf == PcInterfaceType.interfaceSimatic ? group.ioca : base.iopa();
+    }
+
+    /// <summary>The IEC 61850 server interface's state: its licence (its node handler's).</summary>
+    public override iomx iopf()
+    {
+        iocarg group = this.iomb as iocarg;
+        return group != null && group.iokf == PcInterfaceType.Ethernet_61850_Server
+            ? new qualelia.Client.IoManager.Iec61850ServerNodeHandler(this.avj, group.ioca).GetState() : base.iopf();
     }
 
     /// <summary>The page of the group's interface type, made once and kept under the type's key.</summary>
@@ -72,6 +82,7 @@ public class iommd : iomls
             case PcInterfaceType.Mms: type = typeof(qualelia.Client.IoManager.iomaoa); break;
             case PcInterfaceType.Cam: type = typeof(iomagn); break;
             case PcInterfaceType.interfaceSimatic: type = typeof(iomadq); break;
+            case PcInterfaceType.Ethernet_61850_Server: return new qualelia.Client.IoManager.Iec61850ServerNodeHandler(this.avj, ((iocarg)this.iomb).ioca).GetControl();
             default: return base.iopc();
         }
         Control control = this.avj.iomt[type.Name] as Control;

@@ -56,20 +56,6 @@ namespace qualelia.IoConfiguration
     }
 
     /// <summary>
-    /// An element of the IEC 61850 server model (IED, logical device, node, data set, attribute).
-    /// m_canCopy says whether it can be copied to or pasted from the clipboard. Serializable, as
-    /// copies go through the clipboard in binary form.
-    /// </summary>
-    [Serializable]
-    public class Iec61850Server_ConfigItem
-    {
-        /// <summary>Separator between a data set's parent reference and the member name.</summary>
-        public const string m_objRefSepDS = ".";
-        public string Name { get; set; } = "";
-        public Iec61850_CopyElement m_canCopy;
-    }
-
-    /// <summary>
     /// A signal of an OPC UA client module mapped to a server node: node id, node class and data
     /// type name of the node it reads.
     /// </summary>
