@@ -50,6 +50,17 @@ public partial class iomjp
             return;
         foreach (iocarg card in apr.iocd)
             iomas(card, apc.Nodes.Count);
+        // The configuration's own entries follow the cards; the address books node is found by its
+        // key (iomhn, iomho("Addressbooks")).
+        iomConfigNode("Addressbooks", new qualelia.Client.IoManager.AddressbooksNodeHandler(this, apr));
+        iomConfigNode("SNMP", new qualelia.Client.IoManager.SnmpNodeHandler(this, apr));
+    }
+
+    private Node iomConfigNode(string key, qualelia.Client.IoManager.ConfigNodeHandler handler)
+    {
+        Node node = new Node(global::iomf.ioma(key), 98) { Key = key, Tag = new ConfigNodeTag(this, handler) };
+        apc.Nodes.Add(node);
+        return node;
     }
 
     // The rest of the short names are the window's readable members of PdaForm.cs.

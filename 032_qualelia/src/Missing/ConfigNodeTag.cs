@@ -1,0 +1,34 @@
+using System.Windows.Forms;
+using qualelia.Client.IoManager;
+
+/// <summary>
+/// Tag (iomls) of a node of the configuration's own entries (address books, SNMP, ...), whose
+/// handler is a ConfigNodeHandler, the readable twin of iomls: the node's menu, page, tooltip,
+/// help topic and state are the handler's.
+/// </summary>
+internal class ConfigNodeTag : iomls
+{
+    internal readonly ConfigNodeHandler Handler;
+
+    public ConfigNodeTag(iomie main, ConfigNodeHandler handler) : base(main, handler.Item)
+    {
+        Handler = handler;
+    }
+
+    public override object iomx => Handler.DisplayItem;
+    public override bool iomz => Handler.IsDeletable;
+    public override object iopa() => Handler.GetDataObject();
+    public override void iopb(ContextMenuStrip menu) => Handler.UpdateContextMenu(menu);
+
+    public override Control iopc()
+    {
+        Control page = Handler.GetControl();
+        // An interface page (the address books page) is no panel page (iomid): it gets its object here.
+        (page as qualelia.Client.IIoInterfaceControl)?.UpdateObject(iopa(), avj);
+        return page;
+    }
+
+    public override string iona => Handler.Description;
+    public override string iopd() => Handler.GetHelpFile();
+    public override global::iomx iopf() => Handler.GetState();
+}
