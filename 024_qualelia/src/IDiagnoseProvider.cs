@@ -317,6 +317,7 @@ namespace qualelia
 		// the EtherCAT telegram view's names: the telegram list of the device, the data of one telegram (Offset: its index)
 		EthercatRttMin = ECATTelegramList,
 		EthercatRttMax = ECATTelegramData,
+		eLinkedModuleDataRequest = 311, // the iNet device page (iomaqp): the diagnose of the device's linked module (Offset: its number)
 	}
 
 	public enum DiagCommandType
@@ -736,6 +737,8 @@ namespace qualelia
 		CreateFFBadressboeken = 325,
 		// the firmware dialog (FirmwareForm): write a firmware file to boards (a CFWArgs)
 		DWriteFirmware = BoardUpdateFirmware,
+		// the S7 symbols dialog (S7SymbolDownloader): load the symbols of a destination (an S7AnaArgs whose callback gets the reports)
+		DiagGetS7Symbols = 326,
 	}
 
 	public enum DAQSResetMode
