@@ -622,6 +622,7 @@ namespace qualelia
 		DIAG_CMD_DEFADBSERVER, // make the address books just put on the server the default ones of a PC interface (AddressbookArgs)
 		Iec61850ConfigCheck, // check an IEC 61850 connection's configuration against the server
 		Licensing, // add a licence code to a device (SendXmlFileArgs with the AddLicence request; the answer names the licences added)
+		DgcScanConvert, // read the address books just put on the server for an interface again (AddressbookArgs)
 		AUDIO_GETDEVICES = AudioGetDevices,
 		AbbMmsCreateAddressBook = MmsCreateAddressBook,
 		AbbMmsTestConnection = MmsTestConnection,
@@ -632,6 +633,7 @@ namespace qualelia
 		DCT_GetNetworkConfig = GetNetworkConfiguration,
 		DCT_GET_NETWORK_CONFIG = GetNetworkConfiguration,
 		DCT_GET = DoDiagnoseRequest,
+		DgcCreateNewAdb = MicroSigmaCreateAddressBook,
 		DGM200EGetLinkInfo = DGM200ELinkInfo,
 		GetEventbookEntries = GetEventBookEntries,
 		GetRawEtherLinkInfo = RawEtherLinkInfo,

@@ -136,7 +136,7 @@ public class MicroSigmaImportSolutionForm : Form
 	{
 		// The overwrite prompt appears only for a new import, not an edit. Answering No returns
 		// before DialogResult is set, so the dialog stays open.
-		if (!IsEdit && ((iocdw)iomahu.ioma).ioca(tbAdbName.Text) && DialogResult.No == MessageBox.Show(iomf.ioma("MicroSigmaAdbAlreadyExists", tbAdbName.Text), iomf.ioma("MicroSigmaAddressBookCaption"), MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation))
+		if (!IsEdit && ((iocdw)iomahu.ioma).HasAddressbook(tbAdbName.Text) && DialogResult.No == MessageBox.Show(iomf.ioma("MicroSigmaAdbAlreadyExists", tbAdbName.Text), iomf.ioma("MicroSigmaAddressBookCaption"), MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation))
 		{
 			return;
 		}

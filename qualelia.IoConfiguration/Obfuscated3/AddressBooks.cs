@@ -84,6 +84,12 @@ public class iocdw
     {
         return AddressBooks.Get(ioce, iocf, name, f => new iocdy(f));
     }
+
+    /// <summary>Whether a book of that name is known (read from the folder or asked for).</summary>
+    public bool HasAddressbook(string name)
+    {
+        return iocf.ContainsKey(name);
+    }
 }
 
 namespace qualelia.Management.IoManager

@@ -16,7 +16,7 @@ namespace velviDor
 	/// <summary>
 	/// Singleton class for accessing the MicroSigma addressbooks and having them synced to the client cache
 	/// </summary>
-	internal class MicroSigmaAddressbookAccess : qualelia.Management.IoManager.iocdw
+	internal partial class MicroSigmaAddressbookAccess : qualelia.Management.IoManager.iocdw
 	{
 		protected static MicroSigmaAddressbookAccess s_instance;
 
