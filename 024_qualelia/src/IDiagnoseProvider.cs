@@ -318,6 +318,8 @@ namespace qualelia
 		EthercatRttMin = ECATTelegramList,
 		EthercatRttMax = ECATTelegramData,
 		eLinkedModuleDataRequest = 311, // the iNet device page (iomaqp): the diagnose of the device's linked module (Offset: its number)
+		// the virtual interface page: the computation load of the interface's modules (CVirtualItfLoad)
+		DR_VirtualItfLoad = VirtualItfLoad,
 	}
 
 	public enum DiagCommandType

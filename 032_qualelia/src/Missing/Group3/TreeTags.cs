@@ -80,6 +80,7 @@ public class iommd : iomls
             case PcInterfaceType.TwinCATXplorer: type = typeof(qualelia.Client.IoManager.TwinCAT.TwinCATXplorerInterfaceControl); break;
             case PcInterfaceType.SinamicsSinumerik: type = typeof(qualelia.Client.IoManager.SinumerikInterfaceControl); break;
             case PcInterfaceType.Mms: type = typeof(qualelia.Client.IoManager.iomaoa); break;
+            case PcInterfaceType.Virtual: type = typeof(qualelia.Client.VirtualInterfaceControl); break;
             case PcInterfaceType.Cam: type = typeof(iomagn); break;
             case PcInterfaceType.interfaceSimatic: type = typeof(iomadq); break;
             case PcInterfaceType.Ethernet_61850_Server: return new qualelia.Client.IoManager.Iec61850ServerNodeHandler(this.avj, ((iocarg)this.iomb).ioca).GetControl();

@@ -20,7 +20,7 @@ namespace qualelia.Client
 	/// <summary>
 	/// Shows the load of the modules of a virtual interface
 	/// </summary>
-	internal class VirtualInterfaceControl : System.Windows.Forms.UserControl, IIoInterfaceControl, IDiagnoseClient
+	internal partial class VirtualInterfaceControl : System.Windows.Forms.UserControl, IIoInterfaceControl, IDiagnoseClient
     {
         private DevExpress.XtraGrid.GridControl gridControl1;
         private DevExpress.XtraGrid.Views.Grid.GridView gridView1;
