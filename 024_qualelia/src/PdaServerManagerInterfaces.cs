@@ -197,6 +197,9 @@ namespace qualelia
 		Backup,
 		Base,
 		Failed,
-		None
+		None,
+		// the snapshot diagnose page's names: the local backup folder, the accessible base folder
+		Local = Backup,
+		Accesable = Base
 	}
 }
