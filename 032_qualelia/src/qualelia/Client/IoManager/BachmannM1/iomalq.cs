@@ -172,7 +172,7 @@ namespace qualelia.Client.IoManager.BachmannM1
     }
 
     //---------------------------------------------------------------------
-    public class M1XplorerInterfaceControl : UserControl, IIoConfigurationControl, IDiagnoseReceiver
+    public partial class M1XplorerInterfaceControl : UserControl, IIoConfigurationControl, IDiagnoseReceiver
     {
         Cm1xplnu controlData;
         int lastHandledDiagLong;

@@ -1,0 +1,5 @@
+// Readable names the pages give to the window's page interfaces: a page of the configuration
+// (loaded with its object, storing the edits back) is an iomid, a page receiving diagnose answers an
+// iomih. Each page maps its own member names onto them in a partial piece beside it.
+global using IIoConfigurationControl = iomid;
+global using IDiagnoseReceiver = iomih;
