@@ -2,4 +2,5 @@
 // (loaded with its object, storing the edits back) is an iomid, a page receiving diagnose answers an
 // iomih. Each page maps its own member names onto them in a partial piece beside it.
 global using IIoConfigurationControl = iomid;
+global using ISettingsProvider = iomid;
 global using IDiagnoseReceiver = iomih;

@@ -15,3 +15,5 @@ global using IoResources = ResourceHelper;
 global using Texts = ResourceHelper;
 // The EtherCAT telegram page (EthercatTelegramControl.cs) reads its status texts as Localization.
 global using Localization = ResourceHelper;
+// The Sigmatek interface page (Gui/SigmatekInterfaceControl.cs) reads its texts as IoManagerText.
+global using IoManagerText = ResourceHelper;

@@ -3,18 +3,36 @@ using System.Linq;
 using System.Windows.Forms;
 using Crownwood.DotNetMagic.Controls;
 using qualelia.Client.IoManager.BachmannM1;
+using qualelia.Client.IoManager.Gui;
+using qualelia.Client.IoManager.Sigmatek;
 using qualelia.IoConfiguration;
 using qualelia.Server.Host;
 using Xunit;
 
 namespace qualelia.Client.IoManager.Tests
 {
-    public class Slice1M1XplorerTests
+    public class Slice1InterfacePagesTests
     {
         // The M1 Xplorer interface's node opens its page on the stand-in's interface; an option set on the
         // page reaches the server with Apply, apart from the other two, and is read back with the configuration.
         [Fact]
         public void M1XplorerInterfaceOptionIsApplied()
+        {
+            var itf = (Cm1xplnu)ApplyOnPage<M1XplorerInterfaceControl>("M1Xplorer", "ckAllowInaccessible", PcInterfaceType.M1Xplorer);
+            Assert.True(itf.allowSpyAll && !itf.allowClear && !itf.allowInaccessibleOperands);
+        }
+
+        // The Sigmatek interface's page likewise (its settings provider is the window's page interface).
+        [Fact]
+        public void SigmatekInterfaceOptionIsApplied()
+        {
+            var itf = (SigmatekOptions)ApplyOnPage<SigmatekInterfaceControl>("Sigmatek", "ckAllowInaccessibleSymbols", PcInterfaceType.Sigmatek);
+            Assert.True(itf.AllowInaccessibleSymbols && !itf.AllowInaccessibleData && !itf.ClearPerformanceCounters);
+        }
+
+        // Opens the window on the stand-in's configuration, checks the box on the page of the interface node,
+        // applies, and gives the interface as the server's file holds it; the server's file is put back.
+        static iocarg ApplyOnPage<TPage>(string node, string checkBox, PcInterfaceType type) where TPage : Control
         {
             string serverFile = ServerState.IoConfigPath;
             byte[] serverFileBefore = File.Exists(serverFile) ? File.ReadAllBytes(serverFile) : null;
@@ -27,13 +45,12 @@ namespace qualelia.Client.IoManager.Tests
                     window.Show();
                     Application.DoEvents();
                     TreeControl tree = Find<TreeControl>(window);
-                    tree.SelectedNode = tree.Nodes.Cast<Node>().Single(n => n.Text == "M1Xplorer");
+                    tree.SelectedNode = tree.Nodes.Cast<Node>().Single(n => n.Text == node);
                     Application.DoEvents();
-                    Find<CheckBox>(Find<M1XplorerInterfaceControl>(window), "ckAllowInaccessible").Checked = true;
+                    Find<CheckBox>(Find<TPage>(window), checkBox).Checked = true;
                     Find<Button>(window, "btApply").PerformClick();
                 }
-                var itf = (Cm1xplnu)iocagx.iocbu(ServerState.IoConfigPath).iocd.Single(i => i.iokf == PcInterfaceType.M1Xplorer);
-                Assert.True(itf.allowSpyAll && !itf.allowClear && !itf.allowInaccessibleOperands);
+                return iocagx.iocbu(ServerState.IoConfigPath).iocd.Single(i => i.iokf == type);
             }
             finally
             {
