@@ -7,7 +7,7 @@ using qualelia.IoConfiguration;
 /// A module of the I/O configuration document (iocc): its type (iojn), state, time base and links.
 /// </summary>
 [System.ComponentModel.TypeDescriptionProvider(typeof(ModulePropertyChecks))]
-public class iocalv : IoModule
+public partial class iocalv : IoModule
 {
     /// <summary>Whether the logged-on user may change database-related settings of modules.</summary>
     public static bool iocrw;

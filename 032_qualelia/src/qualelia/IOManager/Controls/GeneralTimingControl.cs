@@ -26,9 +26,9 @@ namespace qualelia.IOManager.Controls
 		class ModuleTimingInfo : IComparable<ModuleTimingInfo>
 		{
 			private bool bEditable;
-			private ioConfigHandler.IOCModule module;
+			private iocalv module;
 
-			public ModuleTimingInfo(ioConfigHandler.IOCModule mod)
+			public ModuleTimingInfo(iocalv mod)
 			{
 				module = mod;
 				PropertyDescriptorCollection coll = mod.GetProperties();
@@ -94,7 +94,7 @@ namespace qualelia.IOManager.Controls
 				get { return module.Enabled; }
 			}
 
-			public ioConfigHandler.IOCModule Module
+			public iocalv Module
 			{
 				get { return module; }
 			}
@@ -111,14 +111,14 @@ namespace qualelia.IOManager.Controls
 			/// </summary>
 			protected int GetModuleNrForCompare()
 			{
-				var ag = module as ioConfigHandler.IOCDevice;
-				if (module is ioConfigHandler.IOCNetwork)
-					ag = ((ioConfigHandler.IOCNetwork)module).LinkedDevice;
+				var ag = module as iocahf;
+				if (module is iocahh)
+					ag = ((iocahh)module).iodi;
 
 				if (ag != null)
 				{
 					int min = Int32.MaxValue;
-					foreach (var f in ag.Children)
+					foreach (var f in ag.iodr)
 					{
 						if (f.ModuleNr < min)
 							min = f.ModuleNr;
@@ -142,8 +142,8 @@ namespace qualelia.IOManager.Controls
 				if (res != 0)
 					return res;
 
-				bool as1 = module is ioConfigHandler.IOCDevice;
-				bool as2 = other.module is ioConfigHandler.IOCDevice;
+				bool as1 = module is iocahf;
+				bool as2 = other.module is iocahf;
 				if (as1 != as2)
 				{
 					// device always before its modules
@@ -199,7 +199,7 @@ namespace qualelia.IOManager.Controls
 			m_config = cfg;
             // Switches the static module timing mode for every module before the list and timings
             // are computed from this configuration.
-            ioConfigHandler.IOCModule.TimingMode = ioConfigHandler.IOCModule.ModuleTimingMode.OldDevice;
+            iocalv.TimingMode = iocalv.ModuleTimingMode.OldDevice;
 
 			FillModuleList();
 			OnRefreshTimings();
@@ -217,8 +217,8 @@ namespace qualelia.IOManager.Controls
 			// disabled.
 			bool optHideReadOnly = !ckHideReadonly.Checked;
 			bool optHideDisabled = !ckHideDisabled.Checked;
-			List<ModuleTimingInfo> list = new List<ModuleTimingInfo>(m_config.Modules.Count);
-			foreach (ioConfigHandler.IOCModule m in m_config.Modules)
+			List<ModuleTimingInfo> list = new List<ModuleTimingInfo>(m_config.ioccm.Count);
+			foreach (iocalv m in m_config.ioccm)
 			{
 				// Expression modules never get a timebase row.
 				if (!m.IsExpressionModule)
