@@ -320,6 +320,8 @@ namespace qualelia
 		eLinkedModuleDataRequest = 311, // the iNet device page (iomaqp): the diagnose of the device's linked module (Offset: its number)
 		// the virtual interface page: the computation load of the interface's modules (CVirtualItfLoad)
 		DR_VirtualItfLoad = VirtualItfLoad,
+		// the Logix Xplorer interface page: its connections' diagnose (a list of CLogixConnDiag)
+		LogixConnSummary = LogixConnDiag,
 	}
 
 	public enum DiagCommandType
@@ -741,6 +743,8 @@ namespace qualelia
 		CreateFFBadressboeken = 325,
 		// the firmware dialog (FirmwareForm): write a firmware file to boards (a CFWArgs)
 		DWriteFirmware = BoardUpdateFirmware,
+		// the Logix Xplorer interface page: reset its connections' counters
+		LogixSummaryReset = LogixDiagReset,
 		// the S7 symbols dialog (S7SymbolDownloader): load the symbols of a destination (an S7AnaArgs whose callback gets the reports)
 		DiagGetS7Symbols = 326,
 	}

@@ -167,13 +167,14 @@ public partial class iocarg : iocahe
         (this as iocll)?.SaveSettings(w);
         (this as Cm1xplnu)?.SaveSettings(w);
         (this as qualelia.Client.IoManager.Sigmatek.SigmatekOptions)?.SaveSettings(w);
+        (this as qualelia.Client.IoManager.Logix.LogixRuntimeConfigData)?.SaveSettings(w);
         w.WriteEndElement();
     }
 
     internal static iocarg Load(XmlElement e, iocagx config)
     {
         PhysId id = new PhysId(uint.Parse(e.GetAttribute("PhysId")));
-        // the CaptureCAM server, MELSEC, Modbus master, TwinCAT Xplorer, Sinumerik, ABB MMS, M1 Xplorer and Sigmatek interfaces are read back as the kinds their settings pages show
+        // the CaptureCAM server, MELSEC, Modbus master, TwinCAT Xplorer, Sinumerik, ABB MMS, M1 Xplorer, Sigmatek and Logix Xplorer interfaces are read back as the kinds their settings pages show
         iocarg itf = id.InterfaceType == PcInterfaceType.Cam ? new iocabx(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
             : id.InterfaceType == PcInterfaceType.Melsec ? new iocajw(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
             : id.InterfaceType == PcInterfaceType.ModbusMaster ? new qualelia.Client.IoManager.ModbusMasterInterfaceData(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
@@ -182,6 +183,7 @@ public partial class iocarg : iocahe
             : id.InterfaceType == PcInterfaceType.Mms ? new iocll(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
             : id.InterfaceType == PcInterfaceType.M1Xplorer ? new Cm1xplnu(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
             : id.InterfaceType == PcInterfaceType.Sigmatek ? new qualelia.Client.IoManager.Sigmatek.SigmatekOptions(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
+            : id.InterfaceType == PcInterfaceType.LogixXplorer ? new qualelia.Client.IoManager.Logix.LogixRuntimeConfigData(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
             : new iocarg(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"));
         itf.iogu = e.GetAttribute("InUse") != "0";
         itf.iocg = e.GetAttribute("Visible") != "0";
@@ -194,6 +196,7 @@ public partial class iocarg : iocahe
         (itf as iocll)?.LoadSettings(e);
         (itf as Cm1xplnu)?.LoadSettings(e);
         (itf as qualelia.Client.IoManager.Sigmatek.SigmatekOptions)?.LoadSettings(e);
+        (itf as qualelia.Client.IoManager.Logix.LogixRuntimeConfigData)?.LoadSettings(e);
         return itf;
     }
 }

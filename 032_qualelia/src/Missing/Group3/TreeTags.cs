@@ -83,6 +83,7 @@ public class iommd : iomls
             case PcInterfaceType.Virtual: type = typeof(qualelia.Client.VirtualInterfaceControl); break;
             case PcInterfaceType.M1Xplorer: type = typeof(qualelia.Client.IoManager.BachmannM1.M1XplorerInterfaceControl); break;
             case PcInterfaceType.Sigmatek: type = typeof(qualelia.Client.IoManager.Gui.SigmatekInterfaceControl); break;
+            case PcInterfaceType.LogixXplorer: type = typeof(qualelia.Client.LogixXplorerInterfaceControl); break;
             case PcInterfaceType.Cam: type = typeof(iomagn); break;
             case PcInterfaceType.interfaceSimatic: type = typeof(iomadq); break;
             case PcInterfaceType.Ethernet_61850_Server: return new qualelia.Client.IoManager.Iec61850ServerNodeHandler(this.avj, ((iocarg)this.iomb).ioca).GetControl();
