@@ -75,6 +75,7 @@ namespace qualelia
     /// <summary>Time synchronisation settings of the configuration, one part per mode.</summary>
     public class TimeSyncConfig
     {
+        public PTPSettings PTP { get; } = new PTPSettings();
     }
 }
 
