@@ -12,6 +12,8 @@ namespace qualelia.IoConfiguration
 
         public ModuleType ModuleKind { get { return Type; } }
 
+        public ModuleType ModType { get { return Type; } }
+
         public bool IsReadOnly { get; set; }
 
         // Added for the driver library (027): the module's links and their signals.

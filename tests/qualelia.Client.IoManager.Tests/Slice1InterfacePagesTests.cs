@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using Crownwood.DotNetMagic.Controls;
 using qualelia.Client.IoManager.BachmannM1;
 using qualelia.Client.IoManager.Gui;
+using qualelia.Client.IoManager.IEC61850;
 using qualelia.Client.IoManager.Sigmatek;
 using qualelia.IoConfiguration;
 using qualelia.Server.Host;
@@ -18,7 +19,7 @@ namespace qualelia.Client.IoManager.Tests
         [Fact]
         public void M1XplorerInterfaceOptionIsApplied()
         {
-            var itf = (Cm1xplnu)ApplyOnPage<M1XplorerInterfaceControl>("M1Xplorer", "ckAllowInaccessible", PcInterfaceType.M1Xplorer);
+            var itf = (Cm1xplnu)ApplyOnPage<M1XplorerInterfaceControl>("M1Xplorer", "ckAllowInaccessible").iocd.Single(i => i.iokf == PcInterfaceType.M1Xplorer);
             Assert.True(itf.allowSpyAll && !itf.allowClear && !itf.allowInaccessibleOperands);
         }
 
@@ -26,13 +27,21 @@ namespace qualelia.Client.IoManager.Tests
         [Fact]
         public void SigmatekInterfaceOptionIsApplied()
         {
-            var itf = (SigmatekOptions)ApplyOnPage<SigmatekInterfaceControl>("Sigmatek", "ckAllowInaccessibleSymbols", PcInterfaceType.Sigmatek);
+            var itf = (SigmatekOptions)ApplyOnPage<SigmatekInterfaceControl>("Sigmatek", "ckAllowInaccessibleSymbols").iocd.Single(i => i.iokf == PcInterfaceType.Sigmatek);
             Assert.True(itf.AllowInaccessibleSymbols && !itf.AllowInaccessibleData && !itf.ClearPerformanceCounters);
         }
 
+        // The IEC 61850 analyzer interface's page edits options of the configuration (its node hands on the configuration).
+        [Fact]
+        public void Iec61850AnalyzerOptionIsApplied()
+        {
+            iocagx config = ApplyOnPage<Iec61850InterfaceControl>("iec61850Analyzer", "ckAllowInaccessible");
+            Assert.True(config.AllowInaccessibleArrays && !config.AllowInaccessibleSymbols && !config.ClearCountersOnLoaded);
+        }
+
         // Opens the window on the stand-in's configuration, checks the box on the page of the interface node,
-        // applies, and gives the interface as the server's file holds it; the server's file is put back.
-        static iocarg ApplyOnPage<TPage>(string node, string checkBox, PcInterfaceType type) where TPage : Control
+        // applies, and gives the configuration the server's file holds; the server's file is put back.
+        static iocagx ApplyOnPage<TPage>(string node, string checkBox) where TPage : Control
         {
             string serverFile = ServerState.IoConfigPath;
             byte[] serverFileBefore = File.Exists(serverFile) ? File.ReadAllBytes(serverFile) : null;
@@ -50,7 +59,7 @@ namespace qualelia.Client.IoManager.Tests
                     Find<CheckBox>(Find<TPage>(window), checkBox).Checked = true;
                     Find<Button>(window, "btApply").PerformClick();
                 }
-                return iocagx.iocbu(ServerState.IoConfigPath).iocd.Single(i => i.iokf == type);
+                return iocagx.iocbu(ServerState.IoConfigPath);
             }
             finally
             {

@@ -4,3 +4,6 @@
 global using IIoConfigurationControl = iomid;
 global using ISettingsProvider = iomid;
 global using IDiagnoseReceiver = iomih;
+// The IEC 61850 analyzer interface page: IoConfigSet/CopyToIoConfig and OnOpen/OnGetResponse.
+global using IIec61850Interface = iomid;
+global using IDiagnoseListener = iomih;

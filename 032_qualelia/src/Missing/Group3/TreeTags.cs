@@ -58,7 +58,8 @@ public class iommd : iomls
         iocarg group = this.iomb as iocarg;
         if (group != null && group.iokf == PcInterfaceType.Ethernet_61850_Server)
             return group.ioca; // the IEC 61850 server page edits the configuration's server
-        return group != null && group.iokf == PcInterfaceType.interfaceSimatic ? group.ioca : base.iopa();
+        // so do the S7 address books and the IEC 61850 analyzer page, whose options are the configuration's
+        return group != null && (group.iokf == PcInterfaceType.interfaceSimatic || group.iokf == PcInterfaceType.iec61850Analyzer) ? group.ioca : base.iopa();
     }
 
     /// <summary>The IEC 61850 server interface's state: its licence (its node handler's).</summary>
@@ -84,6 +85,7 @@ public class iommd : iomls
             case PcInterfaceType.M1Xplorer: type = typeof(qualelia.Client.IoManager.BachmannM1.M1XplorerInterfaceControl); break;
             case PcInterfaceType.Sigmatek: type = typeof(qualelia.Client.IoManager.Gui.SigmatekInterfaceControl); break;
             case PcInterfaceType.LogixXplorer: type = typeof(qualelia.Client.LogixXplorerInterfaceControl); break;
+            case PcInterfaceType.iec61850Analyzer: type = typeof(qualelia.Client.IoManager.IEC61850.Iec61850InterfaceControl); break;
             case PcInterfaceType.Cam: type = typeof(iomagn); break;
             case PcInterfaceType.interfaceSimatic: type = typeof(iomadq); break;
             case PcInterfaceType.Ethernet_61850_Server: return new qualelia.Client.IoManager.Iec61850ServerNodeHandler(this.avj, ((iocarg)this.iomb).ioca).GetControl();

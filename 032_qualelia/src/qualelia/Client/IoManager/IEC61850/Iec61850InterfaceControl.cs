@@ -25,7 +25,7 @@ using DevExpress.XtraEditors.Repository;
 
 namespace qualelia.Client.IoManager.IEC61850
 {
-    internal class Iec61850InterfaceControl : UserControl, IIec61850Interface, IDiagnoseListener
+    internal partial class Iec61850InterfaceControl : UserControl, IIec61850Interface, IDiagnoseListener
     {
         #region Fields
         private System.Windows.Forms.Button btResetCounters;
