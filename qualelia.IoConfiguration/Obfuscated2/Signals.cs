@@ -107,10 +107,13 @@ public class iocbjm : iocbao
 }
 
 /// <summary>An analog signal with a value range (both 0: the range is not set).</summary>
-public class iocbae : iocbap
+public class iocbae : iocbap, qualelia.IoConfiguration.AnalogScalingInfo
 {
     public double Min { get; set; }
     public double Max { get; set; }
+    /// <summary>The physical range Min..Max stand for; like X1..X2 it starts as 0..1.</summary>
+    public double PhysicalMin { get; set; }
+    public double PhysicalMax { get; set; } = 1;
 }
 
 /// <summary>A sub-module channel with its value range; ioca is the sub-module's name.</summary>
