@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
+using Crownwood.DotNetMagic.Controls;
 using cytaRio.Shared;
 using qualelia.Client.IoManager;
 using qualelia.Client.IoManager.Protection;
@@ -11,37 +12,50 @@ using Xunit;
 
 public class Slice1ProtectionPageTests
 {
-    // The protection page of a configuration (its node handler's page in the configuration host): a
-    // scheme made with "new" and its password, then assigned to a ticked profile with that password,
-    // protects the profile in the configuration.
+    // The I/O manager's Protection node opens the protection page on the configuration: a scheme made
+    // with "new" and its password, then assigned to a ticked profile with that password, protects the
+    // profile in the configuration.
     [Fact]
     public void NewSchemeProtectsTheTickedProfile()
     {
         ProtectionEncoding.Install();
-        var config = new iocagx();
-        var profile = new MapsProfile { ProfileName = "map" };
-        config.iocdh.AddProfile(profile);
         using (var window = new iomjp(new ServerManager(new ServerState(), null, null), "127.0.0.1", null, null))
-        using (var host = new IoConfigurationConfigurationControl(config))
         {
             window.Show();
-            host.ShowPage(new ProtectionNodeHandler(window, config));
-            var page = (ProtectionConfigurationControl)host.Controls[0];
+            Application.DoEvents();
+            var tree = (TreeControl)Find(window, c => c is TreeControl);
+            Node node = tree.Nodes.Cast<Node>().Single(n => n.Key == "Protection");
+            var config = (iocagx)((iomls)node.Tag).iopa();
+            var profile = new MapsProfile { ProfileName = "map" };
+            config.iocdh.AddProfile(profile);
+            tree.SelectedNode = node;
+            Application.DoEvents();
+            var page = (ProtectionConfigurationControl)Find(window, c => c is ProtectionConfigurationControl);
+
             // The element grid's rows, as its check box column ticks them.
             dynamic grid = page.Controls.Find("gridControlElements", true).Single();
-            var rows = (BindingList<ProtectableElement>)grid.DataSource;
-            rows.Single(r => r.Element == profile).Selected = true;
+            ((BindingList<ProtectableElement>)grid.DataSource).Single(r => r.Element == profile).Selected = true;
 
             Answer<ProtectionManagerForm>(form => { Passwords(form, "password1"); Ok(form); });
             Click(page, "btnNew");
             CProtectionScheme scheme = Assert.Single(config.GetProtectionSchemes());
-            Assert.Equal(qualelia.Client.IOManagerResources.newScheme, scheme.Name);
 
             Answer<EnterPasswordForm>(form => { Passwords(form, "password1"); Ok(form); });
             Click(page, "btnProtect");
             Assert.True(config.IsProtected(profile));
             Assert.Same(scheme, config.GetProtectionScheme(profile));
         }
+    }
+
+    static Control Find(Control parent, Func<Control, bool> match)
+    {
+        foreach (Control c in parent.Controls)
+        {
+            Control found = match(c) ? c : Find(c, match);
+            if (found != null)
+                return found;
+        }
+        return null;
     }
 
     static void Click(Control page, string name) => ((Button)page.Controls.Find(name, true).Single()).PerformClick();

@@ -25,6 +25,9 @@ internal class ConfigNodeTag : iomls
         Control page = Handler.GetControl();
         // An interface page (the address books page) is no panel page (iomid): it gets its object here.
         (page as qualelia.Client.IIoInterfaceControl)?.UpdateObject(iopa(), avj);
+        // A configuration page (the protection page) gets the configuration it works on.
+        if (page is IFilteredConfigurationControl filtered && iopa() is iocagx config)
+            filtered.SetData(new IoConfigurationConfigurationControl(config), config);
         return page;
     }
 

@@ -17,12 +17,12 @@ namespace qualelia.Client.IoManager
     }
 
     /// <summary>
-    /// Host of the configuration node pages of an I/O configuration (iocagx): shows a node handler's page,
-    /// hands it the node's data, and answers what the protection page asks: the schemes and protected
-    /// elements the configuration keeps, the elements that can be protected (its Inspectra profiles),
-    /// its profile manager and the dongle the server reports.
+    /// What the configuration node pages of an I/O configuration (iocagx) ask of their host (the tree's
+    /// configuration node hands it with SetData): the schemes and protected elements the configuration
+    /// keeps, the elements that can be protected (its Inspectra profiles), its profile manager and the
+    /// dongle the server reports.
     /// </summary>
-    internal class IoConfigurationConfigurationControl : UserControl, IProtectionManager
+    internal class IoConfigurationConfigurationControl : IProtectionManager
     {
         private readonly iocagx configuration;
 
@@ -34,17 +34,6 @@ namespace qualelia.Client.IoManager
         public iocagx Configuration
         {
             get { return configuration; }
-        }
-
-        public void ShowPage(ConfigNodeHandler handler)
-        {
-            Control page = handler.GetControl();
-            Controls.Clear();
-            page.Dock = DockStyle.Fill;
-            Controls.Add(page);
-            IFilteredConfigurationControl filtered = page as IFilteredConfigurationControl;
-            if (filtered != null)
-                filtered.SetData(this, handler.GetDataObject());
         }
 
         // The protection the configuration keeps.

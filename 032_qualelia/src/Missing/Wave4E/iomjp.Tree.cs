@@ -54,6 +54,7 @@ public partial class iomjp
         // key (iomhn, iomho("Addressbooks")).
         iomConfigNode("Addressbooks", new qualelia.Client.IoManager.AddressbooksNodeHandler(this, apr));
         iomConfigNode("SNMP", new qualelia.Client.IoManager.SnmpNodeHandler(this, apr));
+        iomConfigNode("Protection", new qualelia.Client.IoManager.ProtectionNodeHandler(this, apr));
     }
 
     private Node iomConfigNode(string key, qualelia.Client.IoManager.ConfigNodeHandler handler)
