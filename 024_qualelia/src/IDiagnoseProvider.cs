@@ -322,6 +322,9 @@ namespace qualelia
 		DR_VirtualItfLoad = VirtualItfLoad,
 		// the Logix Xplorer interface page: its connections' diagnose (a list of CLogixConnDiag)
 		LogixConnSummary = LogixConnDiag,
+		// the AN-X interface page: its connections (CAnxDiag), and its memory (Offset, Size)
+		Anx = AnxConnections,
+		MemoryDump = RawRelMemory,
 	}
 
 	public enum DiagCommandType

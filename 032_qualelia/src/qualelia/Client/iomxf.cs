@@ -18,7 +18,7 @@ using DevExpress.XtraGrid.Views.Base;
  namespace qualelia.Client
 {
 
-	internal class AnxInterfaceControl : System.Windows.Forms.UserControl,  IPropertyControl , IDiagnoseControl
+	internal partial class AnxInterfaceControl : System.Windows.Forms.UserControl,  IPropertyControl , IDiagnoseControl
 	{
 		private System.ComponentModel.IContainer components;
 
