@@ -147,6 +147,9 @@ public class SimotionAddressBooks
     protected bool iocc;
     protected readonly Dictionary<string, iocbcz> ioce = new Dictionary<string, iocbcz>(StringComparer.OrdinalIgnoreCase);
 
+    /// <summary>The books read (the Simotion address book page lists them).</summary>
+    public List<iocbcz> ioch { get { return new List<iocbcz>(ioce.Values); } }
+
     /// <summary>Reads the cache folder (only once unless forced); true when the books were read.</summary>
     public virtual bool ioon(bool force)
     {

@@ -1,13 +1,16 @@
-using qualelia.IoConfiguration;
-
 namespace qualelia.Client
 {
-    /// <summary>Page of the SIMOTION address books (the page iomacz, which waits for iomadt, is its fuller twin).</summary>
-    public class Simotion : AddressbookPage
+    /// <summary>Page of the SIMOTION address books: the Simotion address book page iomacz under the page interface of AddressbooksControl.</summary>
+    public class Simotion : global::iomacz, IIoInterfaceControl
     {
-        public Simotion()
-            : base(PcInterfaceType.interfaceSimotion)
+        public void UpdateObject(object o, object owner)
         {
+            iomax(o, owner);
+        }
+
+        public void StopUpdate()
+        {
+            iomay();
         }
     }
 }
