@@ -325,6 +325,9 @@ namespace qualelia
 		// the AN-X interface page: its connections (CAnxDiag), and its memory (Offset, Size)
 		Anx = AnxConnections,
 		MemoryDump = RawRelMemory,
+		// the EGD interface page: the interface's counters and exchanges (CEgdDiag), the exchanges' data for its hex tab
+		DRIVER_EGD_INFO = EGDExchangeDiag,
+		EGD_EXCHANGES = EGDExchanges,
 	}
 
 	public enum DiagCommandType
@@ -748,6 +751,8 @@ namespace qualelia
 		DWriteFirmware = BoardUpdateFirmware,
 		// the Logix Xplorer interface page: reset its connections' counters
 		LogixSummaryReset = LogixDiagReset,
+		// the EGD interface page: open its port in the server's firewall
+		EGD_ADD_FIREWALL_PORTEXCEPTION = AddFirewallPortException,
 		// the S7 symbols dialog (S7SymbolDownloader): load the symbols of a destination (an S7AnaArgs whose callback gets the reports)
 		DiagGetS7Symbols = 326,
 	}

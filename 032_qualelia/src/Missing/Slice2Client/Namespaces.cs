@@ -1,3 +1,5 @@
 // Namespaces the files of qualelia/Client/ import that hold none of the types they use (markers).
 // the firmware dialog (FirmwareForm.cs): its file upload dialog is PdaFileTransferForm (FileTransferAliases.cs)
 namespace qualelia.View.Forms { }
+// the EGD interface page (EgdInterfaceControl.Designer.cs)
+namespace qualelia.DataBrowser { }

@@ -59,7 +59,7 @@ namespace qualelia.Client
             InitializeComponent();
             tabControl.SelectedIndex = 0;
             tabControl.ImageList = qualelia.IoConfiguration.SignalTreeImageList.List;
-            qualelia.cytaRio.Shared.Gui.Controls.TabControlStyle.Style(tabControl);
+            global::cytaRio.Shared.Gui.Controls.TabControlStyle.Style(tabControl);
             tabConn.ImageIndex = 111;
             tabHex.ImageIndex = 56;
 
