@@ -263,6 +263,7 @@ public partial class iocagx : IoConfigurationDocument
             if (n is XmlElement && n.Name == "Group")
                 cfg.iocc.Add(iocaaw.Load((XmlElement)n, signals));
         cfg.iocdh.LoadFromXml(root);
+        cfg.LoadProtection(root);
         cfg.ioci(true);
         return cfg;
     }
@@ -296,6 +297,7 @@ public partial class iocagx : IoConfigurationDocument
         iocbb.Save(doc, doc.DocumentElement);
         if (iocdh.Profiles.Count > 0)
             doc.DocumentElement.AppendChild(iocdh.SaveToXml(doc));
+        SaveProtection(doc);
         return doc;
     }
 

@@ -14,7 +14,7 @@ public class Slice1ProtectionPageTests
 {
     // The I/O manager's Protection node opens the protection page on the configuration: a scheme made
     // with "new" and its password, then assigned to a ticked profile with that password, protects the
-    // profile in the configuration.
+    // profile in the configuration, and the configuration's document keeps it.
     [Fact]
     public void NewSchemeProtectsTheTickedProfile()
     {
@@ -44,6 +44,10 @@ public class Slice1ProtectionPageTests
             Click(page, "btnProtect");
             Assert.True(config.IsProtected(profile));
             Assert.Same(scheme, config.GetProtectionScheme(profile));
+
+            // The configuration's document keeps the scheme and what it protects.
+            iocagx readBack = iocagx.iocbv(config.iocbp(false));
+            Assert.Equal(scheme.Identifier.FullId, readBack.GetProtectionScheme(readBack.iocdh.Profiles.Single()).Identifier.FullId);
         }
     }
 
