@@ -80,10 +80,10 @@ public static class IoConfigurationCalls
         config.ioci(true);
     }
 
-    /// <summary>The interface types a new PC interface may have.</summary>
+    /// <summary>The interface types a new PC interface may have: those the interface table offers (iocarc, the add-interface menu's items).</summary>
     public static PcInterfaceType[] iocah(this iocagx config)
     {
-        return ((PcInterfaceType[])Enum.GetValues(typeof(PcInterfaceType))).Where(t => t != PcInterfaceType.None).Distinct().ToArray();
+        return ((PcInterfaceType[])Enum.GetValues(typeof(PcInterfaceType))).Where(t => iocarc.ioca(t)).Distinct().ToArray();
     }
 
     /// <summary>The module types that may replace the module of a link: those its interface takes in the link's direction.</summary>

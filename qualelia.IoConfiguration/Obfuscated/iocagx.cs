@@ -21,6 +21,7 @@ public partial class iocagx : IoConfigurationDocument
     {
         Kind = IocKind.Container;
         IsConfig64 = true;
+        iocbl("S7ResponseTimeout").ioce = 1;
     }
 
     // Global settings of the configuration, set from the I/O manager's settings pages and saved
@@ -49,7 +50,7 @@ public partial class iocagx : IoConfigurationDocument
     public bool iocda { get; set; }
     public bool iocv { get; set; }
     public bool iocw { get; set; }
-    public int iocdb { get; set; }
+    public int iocdb { get; set; } = 20;
     public bool iocdc { get; set; }
     public int iocdd { get; set; }
     public bool iocde { get; set; }
