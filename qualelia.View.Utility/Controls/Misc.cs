@@ -65,7 +65,7 @@ namespace qualelia.View.Utility
             DropDownStyle = ComboBoxStyle.DropDownList;
         }
 
-        public ImageList ImageList { get; set; }
+        public ImageList ImageList { get; set; } = new ImageList(); // the gauge editor adds its images to the list the combo starts with
 
         protected override void OnDrawItem(DrawItemEventArgs e)
         {

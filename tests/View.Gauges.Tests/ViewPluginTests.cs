@@ -141,6 +141,28 @@ namespace View.Gauges.Tests
             }
         }
 
+        /// <summary>The gauge panel's properties dialog (shown when the view is added) opens and fills its add list.</summary>
+        [Fact]
+        public void GaugePanelPropertiesDialogOpens()
+        {
+            var plugin = (IViewPlugin)Activator.CreateInstance(Assembly.LoadFrom(Path.Combine(Dir, "View.Gauges.dll"))
+                .GetCustomAttribute<ViewPluginClassAttribute>().PluginType);
+            using (IView view = ((IViewPlugin2)plugin).CreateView("GaugePanel", new TestHost()))
+            {
+                Form shown = null;
+                var timer = new Timer { Interval = 200 };
+                timer.Tick += (s, e) =>
+                {
+                    shown = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "GaugePropertiesForm");
+                    if (shown != null) { timer.Stop(); shown.Close(); }
+                };
+                timer.Start();
+                ((IViewWithProperties)view).ShowProperties(null);
+                timer.Dispose();
+                Assert.NotNull(shown);
+            }
+        }
+
         /// <summary>The DigiMeter shows the last value of the span the host hands it.</summary>
         [Fact]
         public void DigiMeterShowsTheValueTheHostHandsIt()
