@@ -50,8 +50,9 @@ public partial class iomjp
             return;
         foreach (iocarg card in apr.iocd)
             iomas(card, apc.Nodes.Count);
-        // The configuration's own entries follow the cards; the address books node is found by its
-        // key (iomhn, iomho("Addressbooks")).
+        // The configuration's own entries follow the cards: its general page (with the add-interface
+        // menu), its address books (found by their key: iomhn, iomho("Addressbooks")), SNMP, protection.
+        iomConfigNode("General", new qualelia.Client.IoManager.GeneralNodeHandler(this, apr));
         iomConfigNode("Addressbooks", new qualelia.Client.IoManager.AddressbooksNodeHandler(this, apr));
         iomConfigNode("SNMP", new qualelia.Client.IoManager.SnmpNodeHandler(this, apr));
         iomConfigNode("Protection", new qualelia.Client.IoManager.ProtectionNodeHandler(this, apr));
