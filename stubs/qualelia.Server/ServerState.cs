@@ -24,6 +24,8 @@ namespace qualelia.Server.Host
 		public ServerState()
 		{
 			ServerName = Environment.MachineName;
+			// the protection schemes of the I/O configuration keep their dongle lists encoded as the client encodes them
+			cytaRio.Shared.ProtectionEncoding.Install();
 			IoDocument = LoadIoConfig(IoConfigPath);
 			IoConfig = IoDocument.CreateConfiguration();
 		}

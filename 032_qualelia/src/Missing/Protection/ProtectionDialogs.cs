@@ -194,6 +194,7 @@ namespace qualelia.Client.IoManager.Protection.Dialogs
             : base(IOManagerResources.newScheme)
         {
             this.scheme = scheme;
+            int height = schemeControl.Height + 30;
             ProtectionSchemesTab tab = new ProtectionSchemesTab(parent.DongleInfo);
             tab.Text = IOManagerResources.newScheme;
             schemeControl.Dock = DockStyle.Fill;
@@ -203,7 +204,7 @@ namespace qualelia.Client.IoManager.Protection.Dialogs
             tab.Controls.Add(schemeControl);
             TabControl tabs = new TabControl();
             tabs.TabPages.Add(tab);
-            AddRow(string.Empty, tabs, schemeControl.Height + 30).SetBounds(12, 12, 368, schemeControl.Height + 30);
+            AddRow(string.Empty, tabs, height).SetBounds(12, 12, 368, height);
             password = AddPassword(IOManagerResources.GetString("ProtectionPassword"));
             confirm = AddPassword(IOManagerResources.GetString("ProtectionConfirmPassword"));
         }
