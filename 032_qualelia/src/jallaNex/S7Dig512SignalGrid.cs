@@ -30,9 +30,9 @@ namespace jallaNex
                     return;
 
                 showSymbols = value;
-                iomf();
-                iomb();
-                iomc();
+                InitMainViewColumns();
+                InitDataCustomizations();
+                DetermineColumns();
             }
         }
 
@@ -46,9 +46,9 @@ namespace jallaNex
                     return;
 
                 showDataType = value;
-                iomf();
-                iomb();
-                iomc();
+                InitMainViewColumns();
+                InitDataCustomizations();
+                DetermineColumns();
             }
         }
 
@@ -58,20 +58,20 @@ namespace jallaNex
         /// S7Symbol (0.7 becomes 0.36 + 0.36), and showing the data type takes 0.12 from Name (0.7
         /// becomes 0.58).
         /// </summary>
-        protected override void iomf()
+        protected override void InitMainViewColumns()
         {
-            iomm = new iomcm();
+            m_mainViewParams = new iomcm();
 
             if (!ShowSymbols)
             {
                 if (showDataType)
-                    iomm.ioma(new[] {
+                    m_mainViewParams.ioma(new[] {
                         new iocbbi("Name", "Connector", GridEditType.TextEdit, 0.58f),
                         new iocbbi("S7OperandName", "S7OperandName", GridEditType.S7OperandNameEdit, 0.24f),
                         new iocbbi("RawDataTypeString", "DataType", GridEditType.ComboBoxReadOnlyEdit, 0.12f),
                         new iocbbi("Active", "Active", GridEditType.CheckEdit, 0.06f) });
                 else
-                    iomm.ioma(new[] {
+                    m_mainViewParams.ioma(new[] {
                         new iocbbi("Name", "Connector", GridEditType.TextEdit, 0.7f),
                         new iocbbi("S7OperandName", "S7OperandName", GridEditType.S7OperandNameEdit, 0.24f),
                         new iocbbi("Active", "Active", GridEditType.CheckEdit, 0.06f) });
@@ -79,14 +79,14 @@ namespace jallaNex
             else
             {
                 if (showDataType)
-                    iomm.ioma(new[] {
+                    m_mainViewParams.ioma(new[] {
                         new iocbbi("Name", "Connector", GridEditType.TextEdit, 0.3f),
                         new iocbbi("S7Symbol", "S7Symbol", GridEditType.S7OperandDropDown, 0.3f),
                         new iocbbi("S7OperandName", "S7OperandName", GridEditType.S7OperandNameEdit, 0.22f),
                         new iocbbi("RawDataTypeString", "DataType", GridEditType.ComboBoxReadOnlyEdit, 0.12f),
                         new iocbbi("Active", "Active", GridEditType.CheckEdit, 0.06f) });
                 else
-                    iomm.ioma(new[] {
+                    m_mainViewParams.ioma(new[] {
                         new iocbbi("Name", "Connector", GridEditType.TextEdit, 0.36f),
                         new iocbbi("S7Symbol", "S7Symbol", GridEditType.S7OperandDropDown, 0.36f),
                         new iocbbi("S7OperandName", "S7OperandName", GridEditType.S7OperandNameEdit, 0.22f),
@@ -94,27 +94,27 @@ namespace jallaNex
             }
         }
 
-        protected override void iombt(object sender, CellValueChangedEventArgs e)
+        protected override void Generic_CellValueChanged(object sender, CellValueChangedEventArgs e)
         {
-            // Symbol and operand edits bypass the base handler and are raised through iomaw
+            // Symbol and operand edits bypass the base handler and are raised through RaiseInvalidateNeeded
             // instead.
-            if (sender == iomh)
+            if (sender == mainView)
             {
                 if (e.Column.FieldName == "S7Symbol" || e.Column.FieldName == "S7OperandName")
                 {
-                    CDig512Connector connector = iomh.GetRow(e.RowHandle) as CDig512Connector;
+                    CDig512Connector connector = mainView.GetRow(e.RowHandle) as CDig512Connector;
                                         
                     // Only the connector's first signal is passed in the arguments.
                     iomcd args = new iomcd(connector.GetSignals()[0], e.Column.FieldName, e.Value, vn, e.RowHandle, connector);
                     // The previous value comes from the active editor and is null when no editor
                     // is open.
-                    args.iomg = iomh.ActiveEditor?.OldEditValue;
+                    args.iomg = mainView.ActiveEditor?.OldEditValue;
 
-                    iomaw(this, args);
+                    RaiseInvalidateNeeded(this, args);
 
                     // Refreshes the expanded detail view after the handler may have changed the
                     // signals.
-                    var gridView = iomh.GetDetailView(e.RowHandle, 0);
+                    var gridView = mainView.GetDetailView(e.RowHandle, 0);
                     if (gridView != null)
                         gridView.LayoutChanged();
                     
@@ -122,7 +122,7 @@ namespace jallaNex
                 }
             }
 
-            base.iombt(sender, e);
+            base.Generic_CellValueChanged(sender, e);
         }
                 
     }
