@@ -12,6 +12,7 @@ namespace qualelia.IoConfiguration
 
         public ModuleType ModuleKind { get { return Type; } }
 
+        [System.ComponentModel.Browsable(false)]
         public ModuleType ModType { get { return Type; } }
 
         public bool IsReadOnly { get; set; }
