@@ -26,7 +26,10 @@ namespace qualelia.IoConfiguration
             Certificate = 2,
             // the names of the MQTT level page
             UsernamePassword = Password,
-            ClientCertificate = Certificate
+            ClientCertificate = Certificate,
+            // the names of the MQTT link page
+            Anonymous = None,
+            Ssl = Certificate
         }
 
         /// <summary>

@@ -7,28 +7,6 @@ using qualelia.Client;
 using qualelia.IoConfiguration;
 using qualelia.Server.Archiver;
 
-namespace qualelia
-{
-    /// <summary>
-    /// Argument of the TestMqttConnection diagnose command (archiver and I/O manager): the broker
-    /// settings to try and the callback the server reports its progress to. It travels to the
-    /// server, so it is serializable.
-    /// </summary>
-    [Serializable]
-    public class CMqttTestConnectionArgs
-    {
-        public CMqttTestConnectionArgs(CMqttConnectorSettings settings, IQualeliaDialogCallback2 callback)
-        {
-            Settings = settings;
-            Callback = callback;
-        }
-
-        public CMqttConnectorSettings Settings { get; }
-
-        public IQualeliaDialogCallback2 Callback { get; }
-    }
-}
-
 namespace cytaRio.Configuration.Controls.Devices
 {
     /// <summary>Marks the settings panel of a time based level (MQTT, Kafka, ...) of the data store tree.</summary>
