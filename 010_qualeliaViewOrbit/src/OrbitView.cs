@@ -1352,8 +1352,9 @@ namespace qualelia.View.Orbit
 				prop.Enabled = !manager.View.Locked;
 				ContextMenuStrip menu = new ContextMenuStrip() { Items = { prop } };
 				
+				// The menu is shown without blocking, so it is disposed once it has closed.
+				menu.Closed += (s, a) => BeginInvoke((Action)menu.Dispose);
 				menu.Show(PointToScreen(e.Location));
-				menu.Dispose();
 			}
 		}
 
