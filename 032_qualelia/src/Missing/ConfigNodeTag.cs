@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Windows.Forms;
 using qualelia.Client.IoManager;
 
@@ -18,7 +19,14 @@ internal class ConfigNodeTag : iomls
     public override object iomx => Handler.DisplayItem;
     public override bool iomz => Handler.IsDeletable;
     public override object iopa() => Handler.GetDataObject();
-    public override void iopb(ContextMenuStrip menu) => Handler.UpdateContextMenu(menu);
+    public override void iopb(ContextMenuStrip menu)
+    {
+        // The add-interface items are shared by every menu; Mono leaves an item in the drop-down it was in when
+        // another adds it, and the second menu showed blank: they leave the last menu first.
+        foreach (ToolStripItem item in iomjp.apt.iomag.Concat(new[] { iomjp.apt.iomah, iomjp.apt.iomai, iomjp.apt.iomaj, iomjp.apt.iombm }))
+            item?.Owner?.Items.Remove(item);
+        Handler.UpdateContextMenu(menu);
+    }
 
     public override Control iopc()
     {
