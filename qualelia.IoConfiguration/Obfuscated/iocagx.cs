@@ -220,7 +220,7 @@ public partial class iocagx : IoConfigurationDocument
         foreach (iocalv m in modules)
             if (m.ModuleNr >= nr)
                 nr = m.ModuleNr + 1;
-        iocalv module = type == ModuleType.OPC ? new iocamj() : type == ModuleType.ModuleTypeCaptureLite ? new qualeliaCaptureCAMModule() : type == ModuleType.InspectraOrbit ? new iocagd() : iocalf.ioca(type).HasFlag(iocale.FLAG_VIRTUAL) ? new VirtualSignalsModule() : new iocalv();
+        iocalv module = iocalv.OfKind(type);
         module.iojn = type;
         module.ModuleNr = nr;
         module.Name = type.ToString();

@@ -197,10 +197,15 @@ public partial class iocalv : IoModule
     /// <summary>Reads the settings of the module's kind from its element.</summary>
     internal virtual void LoadSettings(XmlElement e) { }
 
+    /// <summary>A module object of the class that keeps the settings of its kind (read and new modules alike).</summary>
+    internal static iocalv OfKind(ModuleType kind)
+    {
+        return kind == ModuleType.OPC ? new iocamj() : kind == ModuleType.itfTwincat ? new iocbih() : kind == ModuleType.CodesysAnalyzer ? new CCodesysModuleConfig() : kind == ModuleType.Iec61850 ? new iocacz() : kind == ModuleType.Logix ? new iocaji() : kind == ModuleType.ModuleTypeCaptureLite ? new qualeliaCaptureCAMModule() : kind == ModuleType.InspectraOrbit ? new iocagd() : iocalf.ioca(kind).HasFlag(iocale.FLAG_VIRTUAL) ? new VirtualSignalsModule() : new iocalv();
+    }
+
     internal static iocalv Load(XmlElement e, iocagx owner)
     {
-        ModuleType kind = (ModuleType)iocagx.Int(e, "Type");
-        iocalv m = kind == ModuleType.OPC ? new iocamj() : kind == ModuleType.itfTwincat ? new iocbih() : kind == ModuleType.CodesysAnalyzer ? new CCodesysModuleConfig() : kind == ModuleType.Iec61850 ? new iocacz() : kind == ModuleType.Logix ? new iocaji() : kind == ModuleType.ModuleTypeCaptureLite ? new qualeliaCaptureCAMModule() : kind == ModuleType.InspectraOrbit ? new iocagd() : iocalf.ioca(kind).HasFlag(iocale.FLAG_VIRTUAL) ? new VirtualSignalsModule() : new iocalv();
+        iocalv m = OfKind((ModuleType)iocagx.Int(e, "Type"));
         m.iocc = owner;
         m.Container = owner;
         m.ModuleNr = iocagx.Int(e, "Nr");
