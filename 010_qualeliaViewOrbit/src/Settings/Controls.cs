@@ -411,6 +411,7 @@ namespace qualelia.View.Orbit.Settings
         readonly TextBox path;
         readonly ComboBox fill, size;
         readonly NumericUpDown intensity;
+        readonly CheckBox saveInLayout;
 
         public ControlImage(ControlDialogInfo info, ManagerSettings ms, ItemImageSettings settings) : base(info, ms, settings)
         {
@@ -419,12 +420,14 @@ namespace qualelia.View.Orbit.Settings
             fill = Choice(Properties.Resources.FillStyle, FillStyle.None, FillStyle.Opaque, FillStyle.Trans, FillStyle.Empty);
             size = Choice(Properties.Resources.SizeMode, SizeMode.Enlarge, SizeMode.Original, SizeMode.Manual);
             intensity = Number(Properties.Resources.Intensity, 0, 100);
+            saveInLayout = Check("Save in layout");
         }
 
         public override void LoadProperties()
         {
             base.LoadProperties();
             path.Text = s.PathItemImage;
+            saveInLayout.Checked = s.SaveInLayout;
             fill.SelectedItem = s.FillStyle;
             size.SelectedItem = s.SizeMode;
             intensity.Value = Clamp(intensity, s.Intensity);
@@ -437,6 +440,7 @@ namespace qualelia.View.Orbit.Settings
             if (fill.SelectedItem is FillStyle f) s.FillStyle = f;
             if (size.SelectedItem is SizeMode m) s.SizeMode = m;
             s.Intensity = (int)intensity.Value;
+            s.SaveInLayout = saveInLayout.Checked;
         }
     }
 

@@ -523,7 +523,11 @@ namespace qualelia.Client
 			get
 			{
 				if (m_pdaApp == null)
+				{
 					m_pdaApp = new PdaClientApplication(new global::LayoutFileBackupStorage(LayoutBackupSaving));
+					// The views read the backups the layouts carry through the view host's storage.
+					(ServiceHost?.GetService(typeof(ILayoutFileBackupStorage)) as ibadg)?.Cache.Use(m_pdaApp.BackupStorage);
+				}
 				return m_pdaApp;
 			}
 		}

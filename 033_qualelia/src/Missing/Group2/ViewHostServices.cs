@@ -155,12 +155,21 @@ internal class ibacv : IEncryptionService
 
 /// <summary>
 /// ILayoutFileBackupStorage of the client (ClientViewHost): the view side of the layout backups,
-/// qualelia.Client.View.LayoutFileBackupStorage over the backups the loaded layouts carried.
+/// qualelia.Client.View.LayoutFileBackupStorage over the backups the loaded layouts carried
+/// (the client's PdaApp.BackupStorage, handed to Cache once the client has it).
 /// </summary>
 internal class ibadg : qualelia.Client.View.LayoutFileBackupStorage
 {
 	public ibadg(object owner)
-		: base(new qualelia.Client.View.LayoutBackupCache())
+		: this(new qualelia.Client.View.LayoutBackupCache())
 	{
 	}
+
+	private ibadg(qualelia.Client.View.LayoutBackupCache cache)
+		: base(cache)
+	{
+		Cache = cache;
+	}
+
+	internal qualelia.Client.View.LayoutBackupCache Cache { get; }
 }

@@ -9,58 +9,45 @@ using qualelia.Utility;
 namespace qualelia.Client.View
 {
 	/// <summary>
-	/// Backups of the files a layout refers to (LayoutFileBackupStorage): the copies a loaded layout
-	/// carried, kept in memory by file name (the cached backup), and the file itself on disk (the
-	/// stored one, which LayoutFileBackupStorage.LoadAsync reports as coming from the file).
+	/// Backups of the files a layout refers to (LayoutFileBackupStorage): the copies the loaded and
+	/// saved layouts carry (the client's layout file backup storage, the cached backup), and the file
+	/// itself on disk (the stored one, which LayoutFileBackupStorage.LoadAsync reports as coming
+	/// from the file).
 	/// </summary>
 	public class LayoutBackupCache
 	{
-		readonly Dictionary<string, byte[]> cache = new Dictionary<string, byte[]>(StringComparer.OrdinalIgnoreCase);
+		global::LayoutFileBackupStorage storage = new global::LayoutFileBackupStorage(null);
+
+		/// <summary>Reads and keeps the backups in the client's storage from now on.</summary>
+		internal void Use(global::LayoutFileBackupStorage clientStorage)
+		{
+			storage = clientStorage;
+		}
 
 		/// <summary>The file when it is there, else the backup; null when there is neither.</summary>
 		public Stream LoadBackup(string fileName)
 		{
-			return LoadStoredBackup(fileName) ?? LoadCachedBackup(fileName);
+			return storage.Load(fileName);
 		}
 
 		public Stream LoadCachedBackup(string fileName)
 		{
-			byte[] content;
-			lock (cache)
-			{
-				if (string.IsNullOrEmpty(fileName) || !cache.TryGetValue(fileName, out content))
-					return null;
-			}
-			return new MemoryStream(content, false);
+			return storage.LoadFromBackup(fileName);
 		}
 
 		/// <summary>The file itself; null when it is not there (or cannot be read).</summary>
 		public Stream LoadStoredBackup(string fileName)
 		{
-			try
-			{
-				if (!string.IsNullOrEmpty(fileName) && File.Exists(fileName))
-					return new MemoryStream(File.ReadAllBytes(fileName), false);
-			}
-			catch (IOException)
-			{
-			}
-			catch (UnauthorizedAccessException)
-			{
-			}
-			return null;
+			return storage.LoadFromFile(fileName);
 		}
 
 		public void StoreBackup(string fileName, byte[] content)
 		{
-			if (string.IsNullOrEmpty(fileName) || content == null)
-				return;
-			lock (cache)
-				cache[fileName] = content;
+			if (!string.IsNullOrEmpty(fileName) && content != null)
+				storage.SetBackup(fileName, content);
 		}
 	}
 
-	/// <summary>User strings per language code: each code maps the string keys to their texts.</summary>
 	public class CultureStringDictionary : Dictionary<string, Dictionary<string, string>>
 	{
 	}
