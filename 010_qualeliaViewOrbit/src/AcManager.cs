@@ -171,6 +171,11 @@ namespace qualelia.View.Orbit
             UpdatePositions();
             foreach (AxisValue a in valueAxes)
                 a.UpdateLabel();
+            // The view shows its chart only while it holds items (added in the dialog or dropped).
+            if (items.Count > old.Count)
+                manager.OnCurveAdded(false);
+            else if (items.Count < old.Count)
+                manager.OnCurveRemoved(false);
         }
 
         void RemoveAxis(AxisValue axis)

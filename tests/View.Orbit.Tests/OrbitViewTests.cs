@@ -155,5 +155,26 @@ namespace View.Orbit.Tests
             view.Dispose();
             form.Dispose();
         }
+
+        /// <summary>An image file dropped on an empty view becomes an image item, and the view shows its chart.</summary>
+        [Fact]
+        public void DroppedImageShowsTheChart()
+        {
+            string dir = Path.GetDirectoryName(typeof(OrbitViewTests).Assembly.Location);
+            var attr = (ViewPluginClassAttribute)Assembly.LoadFrom(Path.Combine(dir, "View.Orbit.dll")).GetCustomAttributes(typeof(ViewPluginClassAttribute), false).Single();
+            var plugin = (IViewPlugin)Activator.CreateInstance(attr.PluginType);
+            plugin.SetHost(new TestHost());
+            IView view = plugin.CreateView("OrbitView");
+            string png = Path.Combine(Path.GetTempPath(), "orbit-drop-" + Guid.NewGuid().ToString("N") + ".png");
+            using (var bmp = new Bitmap(20, 10))
+                bmp.Save(png);
+            object manager = Prop(view, "Manager");
+            Assert.False((bool)Prop(view, "Active"));
+            manager.GetType().GetMethod("DropImage").Invoke(manager, new object[] { png });
+            Assert.Single((IList)Prop(Prop(manager, "AcManager"), "Items"));
+            Assert.True((bool)Prop(view, "Active"));
+            view.Dispose();
+            File.Delete(png);
+        }
     }
 }
