@@ -77,3 +77,10 @@ int32_t EnableWindow(void *window, int32_t enable)
     (void)enable;
     return 0;
 }
+
+/* DestroyIcon: 032's IEC 61850 server add-item dialogs free the icon they made of a bitmap (GetHicon) when they
+ * close. Under Mono that handle is Mono's own, freed with its Icon, so nothing is left to free here. */
+int32_t DestroyIcon(void *icon)
+{
+    return icon != NULL;
+}
