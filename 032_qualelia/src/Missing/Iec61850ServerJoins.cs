@@ -32,23 +32,6 @@ public interface IConfigControl
 {
 }
 
-/// <summary>The I/O manager's texts (iomf) under the names the server page reads them by.</summary>
-internal static class IoManagerLanguage
-{
-    public static string ResString(string key, params object[] args)
-    {
-        return args.Length == 0 ? iomf.ioma(key) : iomf.ioma(key, args);
-    }
-}
-
-internal static class IoLanguageResource
-{
-    public static string ResString(string key, params object[] args)
-    {
-        return IoManagerLanguage.ResString(key, args);
-    }
-}
-
 /// <summary>Status of the IEC 61850 server: running, its error, cycle time (ms) and its clients.</summary>
 [Serializable]
 public class Iec61850ServerDiag

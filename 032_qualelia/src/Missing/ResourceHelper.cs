@@ -40,6 +40,8 @@ internal static class ResourceHelper
     public static string Translate(string key, object[] args) => GetString(key, args);
     public static string Format(string key, params object[] args) => GetString(key, args);
     public static string FormatString(string key, params object[] args) => GetString(key, args);
+    /// <summary>The text of a key, filled with the arguments when there are any.</summary>
+    public static string ResString(string key, params object[] args) => args.Length == 0 ? GetString(key) : GetString(key, args);
 
     public static Bitmap GetImage(string fileName)
     {

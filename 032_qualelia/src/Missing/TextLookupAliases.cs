@@ -17,3 +17,6 @@ global using Texts = ResourceHelper;
 global using Localization = ResourceHelper;
 // The Sigmatek interface page (Gui/SigmatekInterfaceControl.cs) reads its texts as IoManagerText.
 global using IoManagerText = ResourceHelper;
+// The IEC 61850 server page (Iec61850ServerConfigControl.cs) reads its texts as IoManagerLanguage and IoLanguageResource (ResString).
+global using IoManagerLanguage = ResourceHelper;
+global using IoLanguageResource = ResourceHelper;
