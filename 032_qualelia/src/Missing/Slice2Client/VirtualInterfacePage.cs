@@ -2,6 +2,8 @@
 // virtual interface, as the server computes them (DiagnoseRequestType.VirtualItfLoad).
 // The interface it shows is the configuration's interface (iocarg) of type Virtual.
 global using CVirtualItf = iocarg;
+// It draws a module type's signal tree image as ModuleTypeImageIndex: the image lookup ImageProvider.
+global using ModuleTypeImageIndex = qualelia.Utility.ImageProvider;
 
 using System;
 using qualelia;
@@ -30,12 +32,6 @@ namespace qualelia.Data
 
 namespace qualelia.Client
 {
-    /// <summary>The signal tree image of a module type (the index the module type table keeps).</summary>
-    internal static class ModuleTypeImageIndex
-    {
-        public static int GetImageIndex(ModuleType type) => iocalf.ioca(type);
-    }
-
     // The main window's panel shows the page (iomid) and hands it the diagnose provider and the answers (iomih);
     // the page's own names are those of IIoInterfaceControl and of an older form of IDiagnoseClient.
     internal partial class VirtualInterfaceControl : iomid, iomih
