@@ -21,12 +21,6 @@ public sealed class IOCZS : iocarg
     private IOCZS() : base(null, default(PhysId), 0, 0) { }
 }
 
-/// <summary>The I/O manager's connection to the server, as the firmware dialog reaches it: the open main window.</summary>
-internal static class IOManagerClient
-{
-    public static iomjp Server => iomjp.Instance;
-}
-
 public partial class iomjp
 {
     /// <summary>The diagnose provider of the connected server (iomhb); true stops a running acquisition first.</summary>

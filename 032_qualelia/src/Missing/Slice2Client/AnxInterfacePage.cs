@@ -1,5 +1,5 @@
 // The AN-X DCSNet interface page (qualelia/Client/iomxf.cs, AnxInterfaceControl): its property page interface, the
-// server's diagnose of the interface, its hex editor (the tree's hex viewer) and the main window as it reaches it.
+// server's diagnose of the interface, its hex editor (the tree's hex viewer); it reaches the main window as ClientOp (Program.cs).
 global using HexEditControl = HexViewer;
 
 using System;
@@ -40,12 +40,6 @@ namespace qualelia.Client
     {
         void LoadData(object dataObject, object source);
         void SaveData();
-    }
-
-    /// <summary>The I/O manager as the interface pages reach it: the main window.</summary>
-    internal static class ClientOp
-    {
-        public static iomjp MainForm => iomjp.Instance;
     }
 
     // The main window's panel shows the page (iomid: the interface, then its edits written back) and hands it the

@@ -1,5 +1,5 @@
-// The EGD interface page (qualelia/Client/EgdInterfaceControl.cs): its page interfaces, the main window as it
-// reaches it (DiagProvider) and its hex view (HexControl, the tree's hex viewer) under the page's names.
+// The EGD interface page (qualelia/Client/EgdInterfaceControl.cs): its page interfaces (it reaches the main window
+// as DiagProvider, Program.cs) and its hex view (HexControl, the tree's hex viewer) under the page's names.
 using System;
 
 namespace qualelia.Client
@@ -16,12 +16,6 @@ namespace qualelia.Client
     {
         void RequestData(IDiagnoseProvider diag);
         void OnDiagDataReady(string name, int requestId, object[] data);
-    }
-
-    /// <summary>The I/O manager as the EGD page reaches it: the main window, which hands out the diagnose provider.</summary>
-    internal static class DiagProvider
-    {
-        public static iomjp Instance => iomjp.Instance;
     }
 
     // The main window's panel shows the page (iomid: the interface, then its edits written back) and hands it the
