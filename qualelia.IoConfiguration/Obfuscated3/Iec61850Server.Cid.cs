@@ -187,8 +187,11 @@ public partial class iockv
 
 namespace qualelia.IoConfiguration
 {
-    /// <summary>Editor hook of a report's data set: the I/O manager's server page sets ClientEditor while it edits.</summary>
-    public class Iec61850ServerCfg_DataSetEditor : UITypeEditor
+    /// <summary>
+    /// Editor hook of a property of the server model: the I/O manager's server page sets ClientEditor (one per
+    /// hook type) while it edits; without it the property is edited as plain text.
+    /// </summary>
+    public abstract class Iec61850ServerCfg_ClientEditor<THook> : UITypeEditor where THook : Iec61850ServerCfg_ClientEditor<THook>
     {
         public static iocbbl ClientEditor { get; set; }
 
@@ -203,19 +206,13 @@ namespace qualelia.IoConfiguration
         }
     }
 
-    /// <summary>Editor hook of an attribute's signal: the I/O manager's server page sets ClientEditor while it edits.</summary>
-    public class Iec61850ServerCfg_AttributeEditor : UITypeEditor
+    /// <summary>Editor hook of a report's data set.</summary>
+    public class Iec61850ServerCfg_DataSetEditor : Iec61850ServerCfg_ClientEditor<Iec61850ServerCfg_DataSetEditor>
     {
-        public static iocbbl ClientEditor { get; set; }
+    }
 
-        public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context)
-        {
-            return ClientEditor == null ? base.GetEditStyle(context) : UITypeEditorEditStyle.DropDown;
-        }
-
-        public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
-        {
-            return ClientEditor == null ? value : ClientEditor.ioog(context, provider, value);
-        }
+    /// <summary>Editor hook of an attribute's signal.</summary>
+    public class Iec61850ServerCfg_AttributeEditor : Iec61850ServerCfg_ClientEditor<Iec61850ServerCfg_AttributeEditor>
+    {
     }
 }
