@@ -33,4 +33,27 @@ public class DialogsUserRightsTests
             Assert.True(viewer.HasRight(PdaClientRightsFlag.ChangePassword));
         }
     }
+    // The rights page's choice list in the AutoCloseOnInactivity bits sets the user's inactivity time, which
+    // starts the client's idle close; Disabled clears it again.
+    [Fact]
+    public void InactivityChoiceSetsTheUsersCloseTime()
+    {
+        var user = new cytaRioUser("idle1", 0, PdaClientRightsFlag.ChangePassword);
+        Type type = typeof(qualelia.Client.LoadAddressBooksForm).Assembly.GetType("qualelia.Client.PdaUserRightsControl");
+        using (var page = (IDisposable)Activator.CreateInstance(type, new PdaUserManagementProvider(() => null)))
+        {
+            var flags = BindingFlags.Instance | BindingFlags.NonPublic;
+            type.GetMethod("SetUser").Invoke(page, new object[] { new PdaUserManagementProvider.PdaUser(user) });
+            var permissions = (System.Collections.IEnumerable)typeof(qualelia.User.Forms.Controls.UserRightsControl).GetField("permissions", flags).GetValue(page);
+            object autoClose = null;
+            foreach (qualelia.User.Forms.Controls.Permission p in permissions)
+                if (p.RightMask == (int)PdaClientRightsFlag.AutoCloseOnInactivity) autoClose = p;
+            MethodInfo change = typeof(qualelia.User.Forms.Controls.UserRightsControl).GetMethod("ChangeValue", flags);
+            change.Invoke(page, new[] { autoClose, (object)1024 });
+            Assert.Equal(5, user.InactivityTimeout);
+            Assert.True(user.HasRight(PdaClientRightsFlag.ChangePassword));
+            change.Invoke(page, new[] { autoClose, (object)0 });
+            Assert.Equal(0, user.InactivityTimeout);
+        }
+    }
 }
