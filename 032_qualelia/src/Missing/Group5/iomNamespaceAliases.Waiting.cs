@@ -1,5 +1,4 @@
 // Aliases (see iomNamespaceAliases.cs) of classes that don't compile yet: each line comes in with its class.
-global using iomit = qualelia.Client.iomit;
 global using iomvp = qualelia.Client.iomvp;
 global using iomwp = qualelia.MMC.iomwp;
 global using iomwr = qualelia.Client.iomwr;
