@@ -17,7 +17,9 @@ namespace Crownwood.DotNetMagic.Collections
         public bool Contains(T value) { return List.Contains(value); }
         public int IndexOf(T value) { return List.IndexOf(value); }
 
-        IEnumerator<T> IEnumerable<T>.GetEnumerator() { return InnerList.Cast<T>().ToList().GetEnumerator(); }
+        /// <summary>Walks a copy, so a loop may move the items into another collection (a tree's nodes up to its root).</summary>
+        public new IEnumerator<T> GetEnumerator() { return InnerList.Cast<T>().ToList().GetEnumerator(); }
+        IEnumerator<T> IEnumerable<T>.GetEnumerator() { return GetEnumerator(); }
 
         /// <summary>Called before an item goes in (e.g. to take it out of another collection); returns the index to use.</summary>
         protected virtual int PrepareInsert(T item, int index) { return index; }

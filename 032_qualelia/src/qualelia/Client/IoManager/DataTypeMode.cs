@@ -15,5 +15,7 @@ namespace qualelia.Client.IoManager
 		None = Auto,
 		/// <summary>The Codesys symbol browser's name for Auto: every variable is listed.</summary>
 		All = Auto,
+		/// <summary>The PlusControl symbol browser's name for Auto: symbols of every type are offered.</summary>
+		Standard = Auto,
 	}
 }
