@@ -56,14 +56,14 @@ public class iocbbx : iocbao
     public int ioca { get; set; } = 1;
 }
 
-/// <summary>An interface the panels are given; iocdh: load it in the extended (Shift) mode.</summary>
-public class iocjn
+/// <summary>A module the panels are given (the one the Clip 110x panel loads); iocdh: load it in the extended (Shift) mode.</summary>
+public class iocjn : iocalv
 {
     public bool iocdh { get; set; }
 }
 
-/// <summary>An interface panel item: the object it shows (ioca).</summary>
+/// <summary>A module panel item: the object it shows (ioca).</summary>
 public class iocjf : iocjn
 {
-    public object ioca { get; set; }
+    public new object ioca { get; set; }
 }
