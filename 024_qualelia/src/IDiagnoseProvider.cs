@@ -260,6 +260,7 @@ namespace qualelia
 		REDiag = RawEtherDiag,
 		ScreenCam = ScreenCamDiag,
 		SnmpObjectInfo = GetSnmpObjectInfo,
+		MqttGetInfo = MqttDiag, // the MQTT interface page: its connectors' state (CMqttDiag)
 		SqlBufferSize = SqlMaxBufferDiag,
 		// names the I/O manager's interface and module pages use: the requests above, and requests of their own
 		AbbXplorerMmsInfo = MmsConnDiag,
@@ -505,6 +506,7 @@ namespace qualelia
 		GetSetting = DoDiagnoseRequest, // a link setting (the request says which) read at once
 		GetInfoGcomLink = GcomLinkInfo, // the GCOM link page: the link's settings (CGcomLinkInfo)
 		SetValueGcomLink = DoDiagnoseRequest, // a GCOM link value set by a DiagnoseRequest (GcomGetException, offset 1: reset its counters)
+		RequestData = DoDiagnoseRequest, // the MQTT interface page's reset of its statistics (MqttGetInfo, offset 0xFFFF)
 #if !SILENTL
 		GetMqttConnectorDiag = 167,
 		MqttTestConnection = 168,

@@ -170,13 +170,14 @@ public partial class iocarg : iocahe
         (this as qualelia.Client.IoManager.Logix.LogixRuntimeConfigData)?.SaveSettings(w);
         (this as qualelia.Driver.AnxInterfaceConfig)?.SaveSettings(w);
         (this as qualelia.Client.IoManager.EGD.EGDIMConfig.EGDIMClient)?.SaveSettings(w);
+        (this as MqttInterfaceConfig)?.SaveSettings(w);
         w.WriteEndElement();
     }
 
     internal static iocarg Load(XmlElement e, iocagx config)
     {
         PhysId id = new PhysId(uint.Parse(e.GetAttribute("PhysId")));
-        // the CaptureCAM server, MELSEC, Modbus master, TwinCAT Xplorer, Sinumerik, ABB MMS, M1 Xplorer, Sigmatek, Logix Xplorer, AN-X and EGD interfaces and the FobF PCI board (iocarl) are read back as the kinds their settings pages show
+        // the CaptureCAM server, MELSEC, Modbus master, TwinCAT Xplorer, Sinumerik, ABB MMS, M1 Xplorer, Sigmatek, Logix Xplorer, AN-X, EGD and MQTT interfaces and the FobF PCI board (iocarl) are read back as the kinds their settings pages show
         iocarg itf = id.InterfaceType == PcInterfaceType.Cam ? new iocabx(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
             : id.InterfaceType == PcInterfaceType.Melsec ? new iocajw(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
             : id.InterfaceType == PcInterfaceType.ModbusMaster ? new qualelia.Client.IoManager.ModbusMasterInterfaceData(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
@@ -189,6 +190,7 @@ public partial class iocarg : iocahe
             : id.InterfaceType == PcInterfaceType.Anx ? new qualelia.Driver.AnxInterfaceConfig(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
             : id.InterfaceType == PcInterfaceType.Egd ? new qualelia.Client.IoManager.EGD.EGDIMConfig.EGDIMClient(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
             : id.InterfaceType == PcInterfaceType.FobF ? new iocarl(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
+            : id.InterfaceType == PcInterfaceType.Mqtt ? new MqttInterfaceConfig(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
             : new iocarg(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"));
         itf.iogu = e.GetAttribute("InUse") != "0";
         itf.iocg = e.GetAttribute("Visible") != "0";
@@ -204,6 +206,7 @@ public partial class iocarg : iocahe
         (itf as qualelia.Client.IoManager.Logix.LogixRuntimeConfigData)?.LoadSettings(e);
         (itf as qualelia.Driver.AnxInterfaceConfig)?.LoadSettings(e);
         (itf as qualelia.Client.IoManager.EGD.EGDIMConfig.EGDIMClient)?.LoadSettings(e);
+        (itf as MqttInterfaceConfig)?.LoadSettings(e);
         return itf;
     }
 }

@@ -181,7 +181,7 @@ public class iocjx : ProfileManagerBase
 }
 
 /// <summary>An MQTT link: its connector settings (ioce); iocdq gives the settings as they are now, with the client id.</summary>
-public class iocmf : iocalv, ICertificateInfoDisplayNode
+public class iocmf : qualelia.Plugins.CMqttModule, ICertificateInfoDisplayNode
 {
     public iocmf()
     {

@@ -132,7 +132,9 @@ namespace DevExpress.XtraGrid.Views.Base
             if (list is IBindingList oldB) oldB.ListChanged -= OnListChanged;
             list = l;
             if (list is IBindingList newB) newB.ListChanged += OnListChanged;
-            properties = l != null ? ListBindingHelper.GetListItemProperties(l) : new PropertyDescriptorCollection(null);
+            // a list that gives no enumerator is only read through its indexer: its first item has the properties
+            properties = l == null ? new PropertyDescriptorCollection(null) : l.GetEnumerator() != null ? ListBindingHelper.GetListItemProperties(l)
+                : l.Count > 0 && l[0] != null ? TypeDescriptor.GetProperties(l[0]) : new PropertyDescriptorCollection(null);
             if (columns.Count == 0 && l != null && AutoPopulateColumns) PopulateColumns();
         }
 
@@ -192,7 +194,7 @@ namespace DevExpress.XtraGrid.Views.Base
             object focusedRow = GetRow(focusedRowHandle);
             if (list == null || (GridControl != null && DataSource != null && !ReferenceEquals(ListBindingHelper.GetList(DataSource, ParentView == null ? GridControl.DataMember ?? "" : ""), list))) BindList();
             source.Clear();
-            if (list != null) foreach (object o in list) source.Add(o);
+            ReadList();
             selected.RemoveAll(i => i >= source.Count);
             BuildRows();
             dataDirty = false;
@@ -461,7 +463,10 @@ namespace DevExpress.XtraGrid.Views.Base
             EndDataUpdate();
         }
 
-        void RefreshDataInternal() { source.Clear(); if (list != null) foreach (object o in list) source.Add(o); rows.Clear(); for (int i = 0; i < source.Count; i++) rows.Add(i); }
+        void RefreshDataInternal() { source.Clear(); ReadList(); rows.Clear(); for (int i = 0; i < source.Count; i++) rows.Add(i); }
+
+        // the rows of the list, read as the grid reads an IList: through its indexer and Count
+        void ReadList() { if (list != null) for (int i = 0; i < list.Count; i++) source.Add(list[i]); }
 
         // ---- focus ----
 

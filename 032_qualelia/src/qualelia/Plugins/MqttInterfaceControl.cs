@@ -12,7 +12,7 @@ using DevExpress.XtraGrid.Columns;
 
 namespace qualelia.Plugins
 {
-    internal class MqttInterfaceControl : UserControl, IConfigControl, IDiagnoseReceiver
+    internal partial class MqttInterfaceControl : UserControl, IConfigControl, IDiagnoseReceiver
     {
         public MqttInterfaceControl()
         {
