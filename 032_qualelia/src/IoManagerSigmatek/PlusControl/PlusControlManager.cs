@@ -59,8 +59,8 @@ internal class PlusControlSymbolGridEditor {
       bool isAnalog = this.grid.ioma;
       iomzx editorForm = SigmatekModuleControl.GetEditorForm();
       if (editorForm != null) {
-        editorForm.ioma = false;
-        editorForm.ioma = isAnalog ? DataTypeMode.Float : DataTypeMode.Int;
+        editorForm.DialogMode = false;
+        editorForm.DataType = isAnalog ? DataTypeMode.Float : DataTypeMode.Int;
         string text = buttonEdit.Text;
         // An empty cell starts the editor from the previous row's symbol, which makes filling
         // consecutive signals easier.
@@ -75,11 +75,11 @@ internal class PlusControlSymbolGridEditor {
           }
         }
 
-        editorForm.ioma = text;
+        editorForm.Filter = text;
         if (DialogResult.OK == editorForm.ShowDialog(this.grid)) {
-          buttonEdit.EditValue = editorForm.ioma;
+          buttonEdit.EditValue = editorForm.Filter;
           buttonEdit.SelectAll();
-          signal.SetSymbol(editorForm.ioma, true, editorForm.iomb);
+          signal.SetSymbol(editorForm.Filter, true, editorForm.UseComment);
           gridView.CloseEditor();
         }
       }
@@ -204,7 +204,7 @@ internal class PlusControlAddressBookManager : ioczj {
       if ((object)diagnoseProvider != null) {
         // A non-empty reply from the server is an error message. A null or empty reply means the
         // address book was created, and the books are then reloaded.
-        string text = diagnoseProvider.DoCommandEx(DiagCommandType.PlusControlCreateAdb, interfaceNr) as string;
+        string text = diagnoseProvider.DoCommandEx(DiagCommandType.PlusControlCreateAddressbook, interfaceNr) as string;
         if (!string.IsNullOrEmpty(text)) {
           MessageBox.Show(iomjp.ape, iomf.ioma("AdbCreateFailed", text),
             iomf.ioma("AdbCreating"), MessageBoxButtons.OK, MessageBoxIcon.Hand);

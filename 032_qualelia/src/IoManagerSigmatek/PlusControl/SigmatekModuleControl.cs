@@ -14,7 +14,7 @@ namespace IoManagerSigmatek.PlusControl;
 /// Module page with analog and digital signal grids whose symbols come from PlusControl address
 /// books, edited through one shared editor window.
 /// </summary>
-internal class SigmatekModuleControl : iomjl {
+internal partial class SigmatekModuleControl : iomjl {
   private System.ComponentModel.IContainer components;
   private iomw addPanel;
   protected LinkLabel linkEditSymbols;
@@ -54,7 +54,7 @@ internal class SigmatekModuleControl : iomjl {
     this.linkEditSymbols = new LinkLabel();
     this.iomcv.SuspendLayout();
     this.iomcw.SuspendLayout();
-    this.iomcy.BeginInit();
+    ((System.ComponentModel.ISupportInitialize)this.iomcy).BeginInit();
     this.iomdb.SuspendLayout();
     this.iomdc.SuspendLayout();
     this.addPanel.SuspendLayout();
@@ -98,7 +98,7 @@ internal class SigmatekModuleControl : iomjl {
     this.iomcv.ResumeLayout(false);
     this.iomcw.ResumeLayout(false);
     this.iomcw.PerformLayout();
-    this.iomcy.EndInit();
+    ((System.ComponentModel.ISupportInitialize)this.iomcy).EndInit();
     this.iomdb.ResumeLayout(false);
     this.iomdc.ResumeLayout(false);
     this.addPanel.ResumeLayout(false);
@@ -141,7 +141,7 @@ internal class SigmatekModuleControl : iomjl {
       iomjp.ape.AddOwnedForm(this.editorForm);
     }
 
-    this.editorForm.ioma(this.iomcz.Links[0].iocj.InterfaceNr);
+    this.editorForm.SetDevice(this.iomcz.Links[0].iocj.InterfaceNr);
     return this.editorForm;
   }
 
@@ -309,16 +309,16 @@ internal class SigmatekModuleControl : iomjl {
     }
 
     iomzx form = this.GetEditorForm();
-    form.ioma = true;
-    form.ioma = DataTypeMode.Auto;
-    form.ioma = text;
+    form.DialogMode = true;
+    form.DataType = DataTypeMode.Auto;
+    form.Filter = text;
     form.Show();
     form.Activate();
   }
 
   public void RefreshEditorForm() {
     if (this.editorForm != null) {
-      this.editorForm.iomc();
+      this.editorForm.ReloadSymbols();
     }
   }
 

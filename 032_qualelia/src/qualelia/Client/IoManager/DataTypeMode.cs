@@ -17,5 +17,8 @@ namespace qualelia.Client.IoManager
 		All = Auto,
 		/// <summary>The PlusControl symbol browser's name for Auto: symbols of every type are offered.</summary>
 		Standard = Auto,
+		/// <summary>The PlusControl symbol grids' names: the analog grid asks for Float symbols, the digital grid for Int ones.</summary>
+		Float = Analog,
+		Int = Digital,
 	}
 }
