@@ -171,13 +171,14 @@ public partial class iocarg : iocahe
         (this as qualelia.Driver.AnxInterfaceConfig)?.SaveSettings(w);
         (this as qualelia.Client.IoManager.EGD.EGDIMConfig.EGDIMClient)?.SaveSettings(w);
         (this as MqttInterfaceConfig)?.SaveSettings(w);
+        (this as IOModuleConfig)?.SaveSettings(w);
         w.WriteEndElement();
     }
 
     internal static iocarg Load(XmlElement e, iocagx config)
     {
         PhysId id = new PhysId(uint.Parse(e.GetAttribute("PhysId")));
-        // the CaptureCAM server, MELSEC, Modbus master, TwinCAT Xplorer, Sinumerik, ABB MMS, M1 Xplorer, Sigmatek, Logix Xplorer, AN-X, EGD and MQTT interfaces and the FobF PCI board (iocarl) are read back as the kinds their settings pages show
+        // the CaptureCAM server, MELSEC, Modbus master, TwinCAT Xplorer, Sinumerik, ABB MMS, M1 Xplorer, Sigmatek, Logix Xplorer, AN-X, EGD, MQTT and EtherNet/IP interfaces and the FobF PCI board (iocarl) are read back as the kinds their settings pages show
         iocarg itf = id.InterfaceType == PcInterfaceType.Cam ? new iocabx(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
             : id.InterfaceType == PcInterfaceType.Melsec ? new iocajw(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
             : id.InterfaceType == PcInterfaceType.ModbusMaster ? new qualelia.Client.IoManager.ModbusMasterInterfaceData(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
@@ -191,6 +192,7 @@ public partial class iocarg : iocahe
             : id.InterfaceType == PcInterfaceType.Egd ? new qualelia.Client.IoManager.EGD.EGDIMConfig.EGDIMClient(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
             : id.InterfaceType == PcInterfaceType.FobF ? new iocarl(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
             : id.InterfaceType == PcInterfaceType.Mqtt ? new MqttInterfaceConfig(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
+            : id.InterfaceType == PcInterfaceType.EthernetIP ? new IOModuleConfig(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
             : new iocarg(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"));
         itf.iogu = e.GetAttribute("InUse") != "0";
         itf.iocg = e.GetAttribute("Visible") != "0";
@@ -207,6 +209,7 @@ public partial class iocarg : iocahe
         (itf as qualelia.Driver.AnxInterfaceConfig)?.LoadSettings(e);
         (itf as qualelia.Client.IoManager.EGD.EGDIMConfig.EGDIMClient)?.LoadSettings(e);
         (itf as MqttInterfaceConfig)?.LoadSettings(e);
+        (itf as IOModuleConfig)?.LoadSettings(e);
         return itf;
     }
 }

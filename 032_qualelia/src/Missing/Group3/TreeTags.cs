@@ -89,6 +89,7 @@ public class iommd : iomls
             case PcInterfaceType.Anx: type = typeof(qualelia.Client.AnxInterfaceControl); break;
             case PcInterfaceType.Egd: type = typeof(qualelia.Client.EgdInterfaceControl); break;
             case PcInterfaceType.Mqtt: type = typeof(qualelia.Plugins.MqttInterfaceControl); break;
+            case PcInterfaceType.EthernetIP: type = typeof(qualelia.Client.IoManager.EthernetIPInterfaceControl); break;
             case PcInterfaceType.FobF: type = typeof(iomiy); break; // the board page (as the first commit's interface node iommf shows it), with its firmware dialog
             case PcInterfaceType.Cam: type = typeof(iomagn); break;
             case PcInterfaceType.interfaceSimatic: type = typeof(iomadq); break;

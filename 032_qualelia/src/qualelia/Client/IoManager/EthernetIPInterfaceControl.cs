@@ -19,7 +19,7 @@ namespace qualelia.Client.IoManager
     /// <summary>
     /// UserControl for EthernetIP configuration.
     /// </summary>
-    class EthernetIPInterfaceControl : UserControl, INotifyConfigChange, IDiagnoseUpdate
+    partial class EthernetIPInterfaceControl : UserControl, INotifyConfigChange, IDiagnoseUpdate
     {
         private System.ComponentModel.IContainer components;
         private Crownwood.DotNetMagic.Controls.TabControl tabControl1;
