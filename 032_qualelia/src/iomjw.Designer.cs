@@ -30,47 +30,47 @@ partial class iomjw : iomiy
 	private void InitializeComponent()
 	{
 		System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(iomjw));
-		((System.ComponentModel.ISupportInitialize)(this.iomw)).BeginInit();
+		((System.ComponentModel.ISupportInitialize)(this.boardPicture)).BeginInit();
 		this.SuspendLayout();
 		// 
 		// SevenSegmentList
 		// 
-		this.iomap.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("SevenSegmentList.ImageStream")));
-		this.iomap.Images.SetKeyName(0, "");
-		this.iomap.Images.SetKeyName(1, "");
-		this.iomap.Images.SetKeyName(2, "");
-		this.iomap.Images.SetKeyName(3, "");
-		this.iomap.Images.SetKeyName(4, "");
-		this.iomap.Images.SetKeyName(5, "");
-		this.iomap.Images.SetKeyName(6, "");
-		this.iomap.Images.SetKeyName(7, "");
-		this.iomap.Images.SetKeyName(8, "");
-		this.iomap.Images.SetKeyName(9, "");
-		this.iomap.Images.SetKeyName(10, "");
-		this.iomap.Images.SetKeyName(11, "");
-		this.iomap.Images.SetKeyName(12, "");
-		this.iomap.Images.SetKeyName(13, "");
-		this.iomap.Images.SetKeyName(14, "");
-		this.iomap.Images.SetKeyName(15, "");
-		this.iomap.Images.SetKeyName(16, "");
-		this.iomap.Images.SetKeyName(17, "");
-		this.iomap.Images.SetKeyName(18, "");
-		this.iomap.Images.SetKeyName(19, "");
-		this.iomap.Images.SetKeyName(20, "");
-		this.iomap.Images.SetKeyName(21, "");
-		this.iomap.Images.SetKeyName(22, "");
-		this.iomap.Images.SetKeyName(23, "");
-		this.iomap.Images.SetKeyName(24, "");
-		this.iomap.Images.SetKeyName(25, "");
-		this.iomap.Images.SetKeyName(26, "");
+		this.segmentImages.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("SevenSegmentList.ImageStream")));
+		this.segmentImages.Images.SetKeyName(0, "");
+		this.segmentImages.Images.SetKeyName(1, "");
+		this.segmentImages.Images.SetKeyName(2, "");
+		this.segmentImages.Images.SetKeyName(3, "");
+		this.segmentImages.Images.SetKeyName(4, "");
+		this.segmentImages.Images.SetKeyName(5, "");
+		this.segmentImages.Images.SetKeyName(6, "");
+		this.segmentImages.Images.SetKeyName(7, "");
+		this.segmentImages.Images.SetKeyName(8, "");
+		this.segmentImages.Images.SetKeyName(9, "");
+		this.segmentImages.Images.SetKeyName(10, "");
+		this.segmentImages.Images.SetKeyName(11, "");
+		this.segmentImages.Images.SetKeyName(12, "");
+		this.segmentImages.Images.SetKeyName(13, "");
+		this.segmentImages.Images.SetKeyName(14, "");
+		this.segmentImages.Images.SetKeyName(15, "");
+		this.segmentImages.Images.SetKeyName(16, "");
+		this.segmentImages.Images.SetKeyName(17, "");
+		this.segmentImages.Images.SetKeyName(18, "");
+		this.segmentImages.Images.SetKeyName(19, "");
+		this.segmentImages.Images.SetKeyName(20, "");
+		this.segmentImages.Images.SetKeyName(21, "");
+		this.segmentImages.Images.SetKeyName(22, "");
+		this.segmentImages.Images.SetKeyName(23, "");
+		this.segmentImages.Images.SetKeyName(24, "");
+		this.segmentImages.Images.SetKeyName(25, "");
+		this.segmentImages.Images.SetKeyName(26, "");
 		// 
 		// ledsList
 		// 
-		this.iomaq.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("ledsList.ImageStream")));
-		this.iomaq.Images.SetKeyName(0, "");
-		this.iomaq.Images.SetKeyName(1, "");
-		this.iomaq.Images.SetKeyName(2, "");
-		this.iomaq.Images.SetKeyName(3, "");
+		this.ledImages.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("ledsList.ImageStream")));
+		this.ledImages.Images.SetKeyName(0, "");
+		this.ledImages.Images.SetKeyName(1, "");
+		this.ledImages.Images.SetKeyName(2, "");
+		this.ledImages.Images.SetKeyName(3, "");
 		// 
 		// L2BInterfaceControl
 		// 
@@ -78,7 +78,7 @@ partial class iomjw : iomiy
 		this.AccessibleName = qualelia.Client.IOManagerResources.iombbs;
 		resources.ApplyResources(this, "$this");
 		this.Name = "L2BInterfaceControl";
-		((System.ComponentModel.ISupportInitialize)(this.iomw)).EndInit();
+		((System.ComponentModel.ISupportInitialize)(this.boardPicture)).EndInit();
 		this.ResumeLayout(false);
 		this.PerformLayout();
 

@@ -35,13 +35,13 @@ public partial class iomjw : iomiy
 		okNokImages.ImageSize = new Size(17, 17);
 		okNokImages.Images.AddStrip(lst);
 		relayBitmap = new Bitmap(17, 17, System.Drawing.Imaging.PixelFormat.Format32bppPArgb);
-		this.amo.Items.RemoveAt(1); //remove clear ints button
+		this.cbIntMode.Items.RemoveAt(1); //remove clear ints button
 	}
 
-	protected override DiagnoseRequest[] iomar()
+	protected override DiagnoseRequest[] CreateDiagnoseRequests()
 	{
-		DiagnoseRequest[] baseRequests = base.iomar();
-		int cardCount = ((iocarg)iomab).iocd;
+		DiagnoseRequest[] baseRequests = base.CreateDiagnoseRequests();
+		int cardCount = ((iocarg)board).iocd;
 		// Each card adds four one-byte reads after the base requests, so two cards give base
 		// length + 8 requests.
 		DiagnoseRequest[] requests = new DiagnoseRequest[baseRequests.Length + cardCount * 4]; //4 requests per relay card
@@ -53,7 +53,7 @@ public partial class iomjw : iomiy
 			{
 				DiagnoseRequest request = new DiagnoseRequest();
 				request.RequestType = DiagnoseRequestType.IoRead;
-				request.Id = (int)iocbbk.ioca(((iocarg)iomab).iocb, iocahb.iocj, i);
+				request.Id = (int)iocbbk.ioca(((iocarg)board).iocb, iocahb.iocj, i);
 				// For relay j the offset is 512 + (4 + j) * 16 + 7, so j = 0 reads offset 583 and
 				// j = 3 reads offset 631.
 				request.Offset = 512 + (4 + j) * 16 + 7; //get data of relay card
@@ -70,12 +70,12 @@ public partial class iomjw : iomiy
 	public override void iomac(string name, Int32 id, object[] data)
 	{
 		base.iomac(name, id, data);
-		if ((id != iomao) || (data == null)) return;
+		if ((id != requestId) || (data == null)) return;
 		// The relay reads are appended after the base requests, so a reply no longer than the base
 		// part carries no relay data and leaves the states unchanged.
 		if (data.Length > baseRequestCount)
 		{
-			for (int i = 0; i < ((iocarg)iomab).iocd; ++i)
+			for (int i = 0; i < ((iocarg)board).iocd; ++i)
 			{
 				for (int j = 0; j < 4; ++j)
 				{
@@ -94,11 +94,11 @@ public partial class iomjw : iomiy
 		}
 	}
 
-	protected override void ioou(Graphics graphics)
+	protected override void DrawBoardState(Graphics graphics)
 	{
-		base.ioou(graphics);
-		Image background = iomw.Image;
-		for (int i = 0; i < ((iocarg)iomab).iocd; ++i)
+		base.DrawBoardState(graphics);
+		Image background = boardPicture.Image;
+		for (int i = 0; i < ((iocarg)board).iocd; ++i)
 		{
 			for (int j = 0; j < 4; ++j)
 			{
@@ -116,21 +116,21 @@ public partial class iomjw : iomiy
 		}
 	}
 
-	protected override Image ioot()
+	protected override Image GetBoardImage()
 	{
-		ams = new int[] { 65, 149 };
-		iomas = new int[] { 1, 12, 23 };
-		iomat = 34;
-		iomau = 12;
+		ledRows = new int[] { 65, 149 };
+		ledColumns = new int[] { 1, 12, 23 };
+		segmentTop = 34;
+		segmentLeft = 12;
 		Image ledStrip = iomf.dye("leds.bmp");
 
-		iomaq = new ImageList();
-		iomaq.ColorDepth = ColorDepth.Depth8Bit;
-		iomaq.ImageSize = new Size(10, 10);
-		iomaq.Images.AddStrip(ledStrip);
+		ledImages = new ImageList();
+		ledImages.ColorDepth = ColorDepth.Depth8Bit;
+		ledImages.ImageSize = new Size(10, 10);
+		ledImages.Images.AddStrip(ledStrip);
 		// The picture is chosen by card count, and relayPositions places the indicators on that
 		// picture.
-		if (((iocarg)iomab).iocd > 1) return iomf.iomb("L2B-PCI.png");
+		if (((iocarg)board).iocd > 1) return iomf.iomb("L2B-PCI.png");
 		else return iomf.iomb("L2B-PCI_H.png");
 	}
 	#endregion

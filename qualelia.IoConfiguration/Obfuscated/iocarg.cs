@@ -178,7 +178,7 @@ public partial class iocarg : iocahe
     internal static iocarg Load(XmlElement e, iocagx config)
     {
         PhysId id = new PhysId(uint.Parse(e.GetAttribute("PhysId")));
-        // the CaptureCAM server, MELSEC, Modbus master, TwinCAT Xplorer, Sinumerik, ABB MMS, M1 Xplorer, Sigmatek, Logix Xplorer, AN-X, EGD, MQTT and EtherNet/IP interfaces and the FobF PCI board (iocarl) are read back as the kinds their settings pages show
+        // the CaptureCAM server, MELSEC, Modbus master, TwinCAT Xplorer, Sinumerik, ABB MMS, M1 Xplorer, Sigmatek, Logix Xplorer, AN-X, EGD, MQTT and EtherNet/IP interfaces and the FobF and L2B PCI boards (iocarl) are read back as the kinds their settings pages show
         iocarg itf = id.InterfaceType == PcInterfaceType.Cam ? new iocabx(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
             : id.InterfaceType == PcInterfaceType.Melsec ? new iocajw(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
             : id.InterfaceType == PcInterfaceType.ModbusMaster ? new qualelia.Client.IoManager.ModbusMasterInterfaceData(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
@@ -190,7 +190,7 @@ public partial class iocarg : iocahe
             : id.InterfaceType == PcInterfaceType.LogixXplorer ? new qualelia.Client.IoManager.Logix.LogixRuntimeConfigData(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
             : id.InterfaceType == PcInterfaceType.Anx ? new qualelia.Driver.AnxInterfaceConfig(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
             : id.InterfaceType == PcInterfaceType.Egd ? new qualelia.Client.IoManager.EGD.EGDIMConfig.EGDIMClient(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
-            : id.InterfaceType == PcInterfaceType.FobF ? new iocarl(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
+            : id.InterfaceType == PcInterfaceType.FobF || id.InterfaceType == PcInterfaceType.L2B ? new iocarl(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
             : id.InterfaceType == PcInterfaceType.Mqtt ? new MqttInterfaceConfig(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
             : id.InterfaceType == PcInterfaceType.EthernetIP ? new IOModuleConfig(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
             : new iocarg(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"));
