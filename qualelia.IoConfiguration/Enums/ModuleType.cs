@@ -223,5 +223,6 @@ namespace qualelia.IoConfiguration
         CodesysAnalyzer = 217,
         Iec61850 = 218,
         Logix = 219,
+        PVIXplorer = 220,
     }
 }

@@ -192,11 +192,41 @@ public class iocmf : qualelia.Plugins.CMqttModule, ICertificateInfoDisplayNode
     public CMqttConnectorSettings iocdq { get { return ioce; } }
 }
 
-/// <summary>A PVI I/O list: its PVI manager connection (ioca) and its name as the connection test reports it (iocb).</summary>
+/// <summary>A PVI I/O list (ModuleType.PVIXplorer): its PVI manager connection (ioca) and its name as the connection test reports it (iocb).</summary>
 public class iocaxh : iocalv
 {
     public new CPVIConfig ioca { get; set; } = new CPVIConfig();
     public new string iocb { get { return Name; } }
+
+    internal override void SaveSettings(System.Xml.XmlWriter w)
+    {
+        w.WriteAttributeString("ManagerRemote", ioca.IsPVIManagerRemote ? "1" : "0");
+        w.WriteAttributeString("ManagerAddress", ioca.PVIManagerAddress);
+        w.WriteAttributeString("ManagerPort", ioca.PVIManagerPort.ToString());
+        w.WriteAttributeString("Line", ((int)ioca.Line).ToString());
+        w.WriteAttributeString("CpuAddress", ioca.CpuAddress);
+        w.WriteAttributeString("CpuPort", ioca.CpuPort.ToString());
+        w.WriteAttributeString("SourceAddress", ioca.SourceAddress.ToString());
+        w.WriteAttributeString("ConnectTimeout", ioca.ConnectTimeout.ToString());
+        w.WriteAttributeString("LineParams", ioca.CustomLineParamString);
+        w.WriteAttributeString("DeviceParams", ioca.CustomDeviceParamString);
+        w.WriteAttributeString("CpuParams", ioca.CustomCpuParamString);
+    }
+
+    internal override void LoadSettings(System.Xml.XmlElement e)
+    {
+        ioca.IsPVIManagerRemote = e.GetAttribute("ManagerRemote") == "1";
+        ioca.PVIManagerAddress = e.GetAttribute("ManagerAddress");
+        ioca.PVIManagerPort = iocagx.Int(e, "ManagerPort");
+        ioca.Line = (PVILine)iocagx.Int(e, "Line");
+        ioca.CpuAddress = e.GetAttribute("CpuAddress");
+        ioca.CpuPort = iocagx.Int(e, "CpuPort");
+        ioca.SourceAddress = iocagx.Int(e, "SourceAddress");
+        ioca.ConnectTimeout = iocagx.Int(e, "ConnectTimeout");
+        ioca.CustomLineParamString = e.GetAttribute("LineParams");
+        ioca.CustomDeviceParamString = e.GetAttribute("DeviceParams");
+        ioca.CustomCpuParamString = e.GetAttribute("CpuParams");
+    }
 }
 
 /// <summary>A port of a FLEX device (3DMS HC16): UseFlexProtocol: the links speak the FLEX protocol.</summary>

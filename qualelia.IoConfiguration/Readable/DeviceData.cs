@@ -29,7 +29,8 @@ namespace qualelia.IoConfiguration
         public string CustomLineParamString { get; set; } = "";
         public string CustomDeviceParamString { get; set; } = "";
         public string CustomCpuParamString { get; set; } = "";
-        public string AddressbookName { get; set; } = "";
+        /// <summary>The CPU's address book, named after its address and port like the other connections' books.</summary>
+        public string AddressbookName { get { return ConnectionNames.FileName(CpuAddress + "_" + CpuPort); } }
     }
 
     /// <summary>Where the EtherCAT symbol file comes from (path and credentials of a network share).</summary>

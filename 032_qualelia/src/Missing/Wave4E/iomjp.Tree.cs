@@ -33,6 +33,8 @@ public partial class iomjp
             // Inspectra orbit modules: the page whose "Configure profiles" opens the orbit profile editor.
             case iocals orbit when orbit.ioca is iocagd: return new iommg(this, orbit, typeof(InspectraOrbitModuleControl));
             case iocals logix when logix.ioca is iocaji: return new iommg(this, logix, typeof(qualelia.iomafi));
+            // PVI modules: the connection page and the symbol browser of the CPU's address book.
+            case iocals pvi when pvi.ioca is iocaxh: return new iommg(this, pvi, typeof(iomPviModulePage));
             // TCP/IP modules (the Dig512 and generic kinds, or any module on an S7 TCP/IP interface): iomml picks their TCP/IP page.
             case iocals tcpIp when tcpIp.ioca is iocalg or iocbfu || tcpIp.ioch?.iocax.iokf == PcInterfaceType.S7TcpIp: return new iomml(this, tcpIp);
             case iocals slot: return new iommg(this, slot);
