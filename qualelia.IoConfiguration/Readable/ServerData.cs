@@ -184,12 +184,35 @@ namespace qualelia.IoConfiguration
         public bool IsTDC { get; set; }
     }
 
-    /// <summary>Document root of the I/O tree with the Sinamics interface options.</summary>
-    [Serializable]
+    /// <summary>
+    /// Document root of the I/O tree with the Sinamics interface options, as the Sinamics interface
+    /// page edits them: named settings of the configuration (iocbl), so they are kept with it.
+    /// </summary>
     public class IoRoot
     {
-        public bool ClearDevicesEnabled { get; set; }
-        public bool AllowInaccessibleOperands { get; set; }
-        public bool SinamicLogInaccessibleOperand { get; set; }
+        readonly iocagx config;
+
+        public IoRoot(iocagx config)
+        {
+            this.config = config;
+        }
+
+        public bool ClearDevicesEnabled
+        {
+            get { return config.iocbl("SinamicsClearDevices").ioce == 1; }
+            set { config.iocbl("SinamicsClearDevices").ioce = value ? 1 : 0; }
+        }
+
+        public bool AllowInaccessibleOperands
+        {
+            get { return config.iocbl("SinamicsAllowInaccessibleOperands").ioce == 1; }
+            set { config.iocbl("SinamicsAllowInaccessibleOperands").ioce = value ? 1 : 0; }
+        }
+
+        public bool SinamicLogInaccessibleOperand
+        {
+            get { return config.iocbl("SinamicsLogInaccessibleOperand").ioce == 1; }
+            set { config.iocbl("SinamicsLogInaccessibleOperand").ioce = value ? 1 : 0; }
+        }
     }
 }

@@ -2,10 +2,13 @@ using System.Drawing;
 
 /// <summary>
 /// The I/O manager's texts and images (the texts and embedded images of iomf), under every name and method its
-/// pages call the lookup by; the other names are aliases of this class (TextLookupAliases.cs).
+/// pages call the lookup by; the other names are aliases of this class (TextLookupAliases.cs) or, for ResourceStrings, derive from it.
 /// </summary>
-internal static class ResourceHelper
+internal class ResourceHelper
 {
+    // Only its static members are used; ResourceStrings derives from it.
+    protected ResourceHelper() { }
+
     public static string GetString(string key)
     {
         return iomf.ioma(key);

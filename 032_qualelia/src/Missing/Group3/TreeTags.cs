@@ -58,6 +58,8 @@ public class iommd : iomls
         iocarg group = this.iomb as iocarg;
         if (group != null && group.iokf == PcInterfaceType.Ethernet_61850_Server)
             return group.ioca; // the IEC 61850 server page edits the configuration's server
+        if (group != null && group.iokf == PcInterfaceType.Sinamics)
+            return new IoRoot(group.ioca); // the Sinamics page edits the configuration's Sinamics options
         // so do the S7 address books and the IEC 61850 analyzer page, whose options are the configuration's
         return group != null && (group.iokf == PcInterfaceType.interfaceSimatic || group.iokf == PcInterfaceType.iec61850Analyzer) ? group.ioca : base.iopa();
     }
@@ -90,6 +92,9 @@ public class iommd : iomls
             case PcInterfaceType.Egd: type = typeof(qualelia.Client.EgdInterfaceControl); break;
             case PcInterfaceType.Mqtt: type = typeof(qualelia.Plugins.MqttInterfaceControl); break;
             case PcInterfaceType.EthernetIP: type = typeof(qualelia.Client.IoManager.EthernetIPInterfaceControl); break;
+            case PcInterfaceType.Raytek: type = typeof(qualelia.Client.IoManager.Raytek.RaytekInterfaceControl); break;
+            case PcInterfaceType.DTBoxUDP: type = typeof(qualelia.Client.IoManager.DTBoxUdpInterfaceControl); break;
+            case PcInterfaceType.Sinamics: type = typeof(qualelia.Client.IoManager.SinamicsInterfaceControl); break;
             case PcInterfaceType.FobF: type = typeof(iomiy); break; // the board page (as the first commit's interface node iommf shows it), with its firmware dialog
             case PcInterfaceType.L2B: type = typeof(iomjw); break; // the L2B board page (the L2B interface group's board control), on the FobF page's base
             case PcInterfaceType.Cam: type = typeof(iomagn); break;

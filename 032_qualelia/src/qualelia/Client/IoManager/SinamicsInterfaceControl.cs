@@ -9,7 +9,7 @@ namespace qualelia.Client.IoManager
 /// Tab page that edits three I/O root options and shows live connection diagnostics in a fixed grid
 /// of 240 rows; rows past the reported count stay unconfigured and grey.
 /// </summary>
-public class SinamicsInterfaceControl : UserControl, ICarat2TabPage, ICarat2TabPageDiag
+public partial class SinamicsInterfaceControl : UserControl, ICarat2TabPage, ICarat2TabPageDiag
 {
 	private qualelia.IoConfiguration.IoRoot ioRoot;
 

@@ -14,7 +14,7 @@ using qualelia.IoSettings;
 
 namespace qualelia.Client.IoManager
 {
-    public class DTBoxUdpInterfaceControl : UserControl
+    public partial class DTBoxUdpInterfaceControl : UserControl
     {
         #region Vars
         DTBoxNode dtbx;

@@ -80,7 +80,7 @@ namespace qualelia.Client.IoManager.Raytek
 
     }
 
-    class RaytekInterfaceControl : UserControl, IIoConfigurationControl, IDiagnosticsControl
+    partial class RaytekInterfaceControl : UserControl, IIoConfigurationControl, IDiagnosticsControl
     {
         private DevExpress.XtraGrid.GridControl gridControl1;
         private DevExpress.XtraGrid.Views.Grid.GridView gridView1;

@@ -1,0 +1,100 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Crownwood.DotNetMagic.Controls;
+using qualelia.Client.IoManager.Raytek;
+using qualelia.IoConfiguration;
+using qualelia.IoSettings;
+using qualelia.Server.Host;
+using Xunit;
+
+namespace qualelia.Client.IoManager.Tests
+{
+    public class s1b_InterfacePagesTests
+    {
+        // A Raytek interface's node opens its page; an option set there reaches the server with Apply, apart
+        // from the other one, and is read back with the configuration.
+        [Fact]
+        public void RaytekInterfaceOptionIsApplied()
+        {
+            iocagx config = ApplyOnPage<RaytekInterfaceControl>(PcInterfaceType.Raytek,
+                page => Find<CheckBox>(page, "ckAllowInaccessible").Checked = true);
+            var itf = (RaytekInterface)config.iocd.Single(i => i.iokf == PcInterfaceType.Raytek);
+            Assert.True(itf.AllowInaccessible && !itf.Clear);
+        }
+
+        // The DTBox UDP interface's page keeps only digits, ',', '-' and spaces of a typed port list, and
+        // Apply stores the list in the interface.
+        [Fact]
+        public void DTBoxUdpPortListIsFilteredAndApplied()
+        {
+            iocagx config = ApplyOnPage<DTBoxUdpInterfaceControl>(PcInterfaceType.DTBoxUDP,
+                page =>
+                {
+                    TextBox ports = Find<TextBox>(page, "tbPortList");
+                    ports.Text = "5000, 5010-5012";
+                    ports.AppendText(";x");
+                });
+            Assert.Equal("5000, 5010-5012", ((DTBoxNode)config.iocd.Single(i => i.iokf == PcInterfaceType.DTBoxUDP)).PortList);
+        }
+
+        // The Sinamics interface's page edits options of the configuration (its node hands on the configuration's
+        // Sinamics options): one set on the page is kept with the configuration the server applies.
+        [Fact]
+        public void SinamicsInterfaceOptionIsApplied()
+        {
+            iocagx config = ApplyOnPage<SinamicsInterfaceControl>(PcInterfaceType.Sinamics,
+                page => Find<CheckBox>(page, "ckAllowInaccessibleOperands").Checked = true);
+            var options = new IoRoot(config);
+            Assert.True(options.SinamicLogInaccessibleOperand && !options.AllowInaccessibleOperands && !options.ClearDevicesEnabled);
+        }
+
+        // Adds an interface of the type to the stand-in's configuration, opens the window on it, edits the
+        // page of the interface's node, applies, and gives the configuration the server's file holds; the
+        // server's file is put back.
+        static iocagx ApplyOnPage<TPage>(PcInterfaceType type, Action<TPage> edit) where TPage : Control
+        {
+            string serverFile = ServerState.IoConfigPath;
+            byte[] serverFileBefore = File.Exists(serverFile) ? File.ReadAllBytes(serverFile) : null;
+            try
+            {
+                iocagx config = iocagx.iocbu(Path.Combine(Path.GetDirectoryName(typeof(ServerState).Assembly.Location), "qualelia.Server.IoConfig.xml"));
+                config.iocad(new PhysId(type, 0));
+                var state = new ServerState();
+                state.ApplyIoConfig(config, "test");
+                using (var window = new iomjp(new ServerManager(state, null, null), "127.0.0.1", null, null))
+                {
+                    window.Show();
+                    Application.DoEvents();
+                    TreeControl tree = Find<TreeControl>(window);
+                    tree.SelectedNode = tree.Nodes.Cast<Node>().Single(n => n.Text.Split(' ')[0] == type.ToString());
+                    Application.DoEvents();
+                    edit(Find<TPage>(window));
+                    Find<Button>(window, "btApply").PerformClick();
+                }
+                return iocagx.iocbu(ServerState.IoConfigPath);
+            }
+            finally
+            {
+                if (serverFileBefore != null)
+                    File.WriteAllBytes(serverFile, serverFileBefore);
+                else
+                    File.Delete(serverFile);
+            }
+        }
+
+        static T Find<T>(Control parent, string name = null) where T : Control
+        {
+            foreach (Control c in parent.Controls)
+            {
+                if (c is T found && (name == null || c.Name == name))
+                    return found;
+                T inner = Find<T>(c, name);
+                if (inner != null)
+                    return inner;
+            }
+            return null;
+        }
+    }
+}
