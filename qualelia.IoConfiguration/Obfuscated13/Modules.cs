@@ -96,6 +96,42 @@ public class iocanq : iocalv, ICertifiable, ICertificateInfoDisplayNode
 
     public IEnumerable<ICertificateInfo> GetCertificateInfo() { yield return certificate; }
 
+    /// <summary>Timeout, endpoint and logon are attributes of the module's element (the password encrypted, Crypt); the address book options are Option elements.</summary>
+    internal override void SaveSettings(XmlWriter w)
+    {
+        w.WriteAttributeString("Timeout", ioca.ToString());
+        w.WriteAttributeString("Endpoint", iocb.EndpointURI);
+        w.WriteAttributeString("SecurityPolicy", ((int)iocb.SecurityPolicy).ToString());
+        w.WriteAttributeString("SecurityMode", ((int)iocb.SecurityMode).ToString());
+        w.WriteAttributeString("Authentication", ((int)iocc.AuthenticationMode).ToString());
+        w.WriteAttributeString("User", iocc.Username);
+        if (iocc.Password != "")
+            w.WriteAttributeString("Password", qualelia.Utility.Crypt.Encrypt(iocc.Password));
+        foreach (KeyValuePair<string, string> option in iocd)
+        {
+            w.WriteStartElement("Option");
+            w.WriteAttributeString("Name", option.Key);
+            w.WriteAttributeString("Value", option.Value);
+            w.WriteEndElement();
+        }
+    }
+
+    internal override void LoadSettings(XmlElement e)
+    {
+        if (e.HasAttribute("Timeout"))
+            ioca = iocagx.Int(e, "Timeout");
+        iocb.EndpointURI = e.GetAttribute("Endpoint");
+        iocb.SecurityPolicy = (OpcUASecurityPolicy)iocagx.Int(e, "SecurityPolicy");
+        iocb.SecurityMode = (OpcUAMsgSecurity)iocagx.Int(e, "SecurityMode");
+        if (e.HasAttribute("Authentication"))
+            iocc.AuthenticationMode = (OpcUAAuthenticationMode)iocagx.Int(e, "Authentication");
+        iocc.Username = e.GetAttribute("User");
+        string password = e.GetAttribute("Password");
+        iocc.Password = password == "" ? "" : qualelia.Utility.Crypt.Decrypt(password);
+        foreach (XmlElement option in e.SelectNodes("Option"))
+            iocd[option.GetAttribute("Name")] = option.GetAttribute("Value");
+    }
+
     public class Endpoint
     {
         public string EndpointURI { get; set; } = "";

@@ -33,6 +33,8 @@ public partial class iomjp
             // Inspectra orbit modules: the page whose "Configure profiles" opens the orbit profile editor.
             case iocals orbit when orbit.ioca is iocagd: return new iommg(this, orbit, typeof(InspectraOrbitModuleControl));
             case iocals logix when logix.ioca is iocaji: return new iommg(this, logix, typeof(qualelia.iomafi));
+            // OPC UA client and loggers modules: the page with the connection tab and the address space browser.
+            case iocals opcUaClient when opcUaClient.ioca is iocanq: return new iommg(this, opcUaClient, typeof(iomann));
             // PVI modules: the connection page and the symbol browser of the CPU's address book.
             case iocals pvi when pvi.ioca is iocaxh: return new iommg(this, pvi, typeof(iomPviModulePage));
             // TCP/IP modules (the Dig512 and generic kinds, or any module on an S7 TCP/IP interface): iomml picks their TCP/IP page.
