@@ -50,6 +50,16 @@ namespace qualelia.Client.IoManager.Tests
             Assert.True(options.SinamicLogInaccessibleOperand && !options.AllowInaccessibleOperands && !options.ClearDevicesEnabled);
         }
 
+        // The PVI Xplorer interface's page likewise keeps its options in the interface.
+        [Fact]
+        public void PviXplorerInterfaceOptionIsApplied()
+        {
+            iocagx config = ApplyOnPage<PVIXplorerInterfaceControl>(PcInterfaceType.PVIXplorer,
+                page => Find<CheckBox>(page, "ckAllowInaccessibleSymbols").Checked = true);
+            var itf = (PVIXplorerSettings)config.iocd.Single(i => i.iokf == PcInterfaceType.PVIXplorer);
+            Assert.True(itf.AllowInaccessibleSymbols && !itf.AllowInaccessible && !itf.ClearData);
+        }
+
         // Adds an interface of the type to the stand-in's configuration, opens the window on it, edits the
         // page of the interface's node, applies, and gives the configuration the server's file holds; the
         // server's file is put back.

@@ -95,6 +95,7 @@ public class iommd : iomls
             case PcInterfaceType.Raytek: type = typeof(qualelia.Client.IoManager.Raytek.RaytekInterfaceControl); break;
             case PcInterfaceType.DTBoxUDP: type = typeof(qualelia.Client.IoManager.DTBoxUdpInterfaceControl); break;
             case PcInterfaceType.Sinamics: type = typeof(qualelia.Client.IoManager.SinamicsInterfaceControl); break;
+            case PcInterfaceType.PVIXplorer: type = typeof(qualelia.Client.IoManager.PVIXplorerInterfaceControl); break;
             case PcInterfaceType.FobF: type = typeof(iomiy); break; // the board page (as the first commit's interface node iommf shows it), with its firmware dialog
             case PcInterfaceType.L2B: type = typeof(iomjw); break; // the L2B board page (the L2B interface group's board control), on the FobF page's base
             case PcInterfaceType.Cam: type = typeof(iomagn); break;
