@@ -20,5 +20,10 @@ namespace qualelia.Client.IoManager
 		/// <summary>The PlusControl symbol grids' names: the analog grid asks for Float symbols, the digital grid for Int ones.</summary>
 		Float = Analog,
 		Int = Digital,
+		/// <summary>The OPC UA symbol column editor's modes (iomano): the tags of a loggers module, the monitored
+		/// items for an analog grid, the symbols for a digital grid; the OPC UA browser filters none of them by type.</summary>
+		Tags = 6,
+		Monitored = 7,
+		Symbols = 8,
 	}
 }
