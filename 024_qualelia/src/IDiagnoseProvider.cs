@@ -329,6 +329,9 @@ namespace qualelia
 		// the EGD interface page: the interface's counters and exchanges (CEgdDiag), the exchanges' data for its hex tab
 		DRIVER_EGD_INFO = EGDExchangeDiag,
 		EGD_EXCHANGES = EGDExchanges,
+		// the Inspectra thread diagnose page: its threads (InspectraThreadsDiagnoseObject), the load of the last FFT (profile, virtual)
+		InspectraThreads = InspectraThreadDiagnostics,
+		DiagnoseLastFftLoad = InspectraProfileLoadDiag,
 	}
 
 	public enum DiagCommandType
@@ -757,6 +760,10 @@ namespace qualelia
 		EGD_ADD_FIREWALL_PORTEXCEPTION = AddFirewallPortException,
 		// the S7 symbols dialog (S7SymbolDownloader): load the symbols of a destination (an S7AnaArgs whose callback gets the reports)
 		DiagGetS7Symbols = 326,
+		// the Inspectra thread diagnose page's reset; the X-Pact page's reading of the DAQ server's ini file and loading of a backup ini file (CXPactIniLoadSettings)
+		ResetInspectraDiagnose = InspectraThreadDiagnosticsReset,
+		ReadIniFile = XPactReadConfig,
+		LoadIniFile = XPactWriteConfig,
 	}
 
 	public enum DAQSResetMode

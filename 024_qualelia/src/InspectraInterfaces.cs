@@ -9,6 +9,9 @@ namespace qualelia
 	{
 		Normal,
 		Overloaded,
-		Crashed
+		Crashed,
+		// the thread diagnose page's names for the states
+		Warning = Overloaded,
+		Error = Crashed
 	}
 }

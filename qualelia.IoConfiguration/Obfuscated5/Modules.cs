@@ -53,7 +53,24 @@ public class iocbkc : iocalv
 }
 
 /// <summary>A module that reads its data from an XPact link; iocbkr is its sub-module.</summary>
-public class iocbkq : iocalv { }
+/// <summary>An X-Pact link module; ioca(): the board link (CXPactLink) its link is assigned to on the X-Pact interface.</summary>
+public class iocbkq : iocalv
+{
+    /// <summary>The board link of the interface's projects whose InterfacePos is the position the module's link has on the interface (its iocj), or null when the link is not assigned.</summary>
+    public new CXPactLink ioca()
+    {
+        iocals link = Links.Length > 0 ? Links[0] : null;
+        iocbko itf = link?.ioch?.iocax as iocbko;
+        if (itf == null)
+            return null;
+        foreach (CXPactConfiguration configuration in itf.ioca.Configurations)
+            foreach (CXPactBoard board in configuration.Boards)
+                foreach (CXPactLink boardLink in board.Links)
+                    if (boardLink.InterfacePos == link.iocj.Position)
+                        return boardLink;
+        return null;
+    }
+}
 
 public class iocbkr : iocbkq { }
 

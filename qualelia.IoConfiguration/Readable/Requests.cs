@@ -85,6 +85,20 @@ namespace qualelia.IoConfiguration
         public string FtpRemote { get; set; } = "";
     }
 
+    /// <summary>What loading a backup ini file into an X-Pact DAQ server needs: the server's settings and the file (a server-side path).</summary>
+    [Serializable]
+    public class CXPactIniLoadSettings
+    {
+        public CXPactIniLoadSettings(CXPactDaqServerSettings daqServer, string fileName)
+        {
+            DaqServer = daqServer;
+            FileName = fileName;
+        }
+
+        public CXPactDaqServerSettings DaqServer { get; }
+        public string FileName { get; }
+    }
+
     /// <summary>A board of an X-Pact configuration in a slot; a reflective memory (RFM) board has numbered links only.</summary>
     [Serializable]
     public class CXPactBoard

@@ -12,6 +12,7 @@ using qualelia.Utility;
 using qualelia.IoConfiguration;
 
 using qualelia.View.Utility;
+using Profiler = qualelia.Utility.Profiler;
 
 
 namespace qualelia

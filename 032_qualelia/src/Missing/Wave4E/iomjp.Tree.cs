@@ -19,6 +19,7 @@ public partial class iomjp
             case iociu holder: return new iomqh(this, holder);
             case iocarg fieldbus: return new iommd(this, fieldbus);
             case iocarf link: return new iomme(this, link);
+            case CXPactConfiguration xpactConfiguration: return new iomXPactConfigNode(this, xpactConfiguration);
             // A terminal keeps the direction it already has.
             case iocbgp terminal: return new iommp(this, terminal, terminal.iocl);
             // Modules with a page of their own: the OPC module's page on the working configuration, the
