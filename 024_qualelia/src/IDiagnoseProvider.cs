@@ -249,6 +249,7 @@ namespace qualelia
 		Type57MasterFrameMap,
 		iogar,
 		qualelia_qualeliaCaptureCAM_Diag,
+		GetOpcClientConnections, // the OPC client interface page: its connections (List<COpcClientConnDiag>)
 		CodReqInstances = CodReqInstanceList,
 		DRT_ASyncMode = AsyncModeDiag,
 		DRT_IEC61850_SERVER_STATUS = IEC61850ServerDiag,
@@ -521,6 +522,7 @@ namespace qualelia
 		ScanControlSearchDevices = 174,
 		ScanControlTargetInformation = 175,
 		ResetInterfaceCounters = 176,
+		OpcClient_ResetPerfCounters = ResetInterfaceCounters, // the OPC client interface page: the counters of the interface (its PhysId)
 		CreateENIPDiagConn = 177,
 		SinumerikTestConnection = 178,
 		SinumerikResetCounters = 179,

@@ -313,7 +313,7 @@ public static class IoConfigurationCalls
 
     /// <summary>
     /// Adds a PC interface at the address (the add-interface menu): the kind the address names (fibre-optic
-    /// HD interface iocwr, DA interface iocib, iur interface iocxe, CaptureCAM server interface iocabx, MELSEC interface iocajw, Modbus master interface, TwinCAT Xplorer interface, Sinumerik interface iocbmx, ABB MMS interface iocll, M1 Xplorer interface Cm1xplnu, Sigmatek interface SigmatekOptions, Logix Xplorer interface LogixRuntimeConfigData, AN-X interface AnxInterfaceConfig, EGD interface EGDIMClient, MQTT interface MqttInterfaceConfig, EtherNet/IP interface IOModuleConfig, Raytek interface RaytekInterface, DTBox UDP interface DTBoxNode, PVI Xplorer interface PVIXplorerSettings, FobF and L2B PCI boards iocarl, else a plain one) with one input and one
+    /// HD interface iocwr, DA interface iocib, iur interface iocxe, CaptureCAM server interface iocabx, MELSEC interface iocajw, Modbus master interface, TwinCAT Xplorer interface, Sinumerik interface iocbmx, ABB MMS interface iocll, M1 Xplorer interface Cm1xplnu, Sigmatek interface SigmatekOptions, Logix Xplorer interface LogixRuntimeConfigData, AN-X interface AnxInterfaceConfig, EGD interface EGDIMClient, MQTT interface MqttInterfaceConfig, EtherNet/IP interface IOModuleConfig, Raytek interface RaytekInterface, DTBox UDP interface DTBoxNode, PVI Xplorer interface PVIXplorerSettings, OPC client interface OpcClientConfiguration, FobF and L2B PCI boards iocarl, else a plain one) with one input and one
     /// output point.
     /// </summary>
     public static iocarg iocad(this iocagx config, PhysId id)
@@ -341,6 +341,7 @@ public static class IoConfigurationCalls
             case PcInterfaceType.Raytek: itf = new qualelia.Client.IoManager.Raytek.RaytekInterface(config, id, 1, 1); break;
             case PcInterfaceType.DTBoxUDP: itf = new qualelia.IoSettings.DTBoxNode(config, id, 1, 1); break;
             case PcInterfaceType.PVIXplorer: itf = new qualelia.Client.IoManager.PVIXplorerSettings(config, id, 1, 1); break;
+            case PcInterfaceType.OpcClient: itf = new OpcClientConfiguration(config, id, 1, 1); break;
             default: itf = new iocarg(config, id, 1, 1); break;
         }
         config.iocd.Add(itf);

@@ -175,13 +175,14 @@ public partial class iocarg : iocahe
         (this as qualelia.Client.IoManager.Raytek.RaytekInterface)?.SaveSettings(w);
         (this as qualelia.IoSettings.DTBoxNode)?.SaveSettings(w);
         (this as qualelia.Client.IoManager.PVIXplorerSettings)?.SaveSettings(w);
+        (this as OpcClientConfiguration)?.SaveSettings(w);
         w.WriteEndElement();
     }
 
     internal static iocarg Load(XmlElement e, iocagx config)
     {
         PhysId id = new PhysId(uint.Parse(e.GetAttribute("PhysId")));
-        // the CaptureCAM server, MELSEC, Modbus master, TwinCAT Xplorer, Sinumerik, ABB MMS, M1 Xplorer, Sigmatek, Logix Xplorer, AN-X, EGD, MQTT, EtherNet/IP, Raytek, DTBox UDP and PVI Xplorer interfaces and the FobF and L2B PCI boards (iocarl) are read back as the kinds their settings pages show
+        // the CaptureCAM server, MELSEC, Modbus master, TwinCAT Xplorer, Sinumerik, ABB MMS, M1 Xplorer, Sigmatek, Logix Xplorer, AN-X, EGD, MQTT, EtherNet/IP, Raytek, DTBox UDP, PVI Xplorer and OPC client interfaces and the FobF and L2B PCI boards (iocarl) are read back as the kinds their settings pages show
         iocarg itf = id.InterfaceType == PcInterfaceType.Cam ? new iocabx(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
             : id.InterfaceType == PcInterfaceType.Melsec ? new iocajw(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
             : id.InterfaceType == PcInterfaceType.ModbusMaster ? new qualelia.Client.IoManager.ModbusMasterInterfaceData(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
@@ -199,6 +200,7 @@ public partial class iocarg : iocahe
             : id.InterfaceType == PcInterfaceType.Raytek ? new qualelia.Client.IoManager.Raytek.RaytekInterface(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
             : id.InterfaceType == PcInterfaceType.DTBoxUDP ? new qualelia.IoSettings.DTBoxNode(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
             : id.InterfaceType == PcInterfaceType.PVIXplorer ? new qualelia.Client.IoManager.PVIXplorerSettings(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
+            : id.InterfaceType == PcInterfaceType.OpcClient ? new OpcClientConfiguration(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
             : new iocarg(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"));
         itf.iogu = e.GetAttribute("InUse") != "0";
         itf.iocg = e.GetAttribute("Visible") != "0";
@@ -219,6 +221,7 @@ public partial class iocarg : iocahe
         (itf as qualelia.Client.IoManager.Raytek.RaytekInterface)?.LoadSettings(e);
         (itf as qualelia.IoSettings.DTBoxNode)?.LoadSettings(e);
         (itf as qualelia.Client.IoManager.PVIXplorerSettings)?.LoadSettings(e);
+        (itf as OpcClientConfiguration)?.LoadSettings(e);
         return itf;
     }
 }

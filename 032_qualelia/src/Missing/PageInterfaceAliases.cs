@@ -7,3 +7,5 @@ global using IDiagnoseReceiver = iomih;
 // The IEC 61850 analyzer interface page: IoConfigSet/CopyToIoConfig and OnOpen/OnGetResponse.
 global using IIec61850Interface = iomid;
 global using IDiagnoseListener = iomih;
+// The interface pages' name for a page of the configuration (OpcClientInterfaceControl: CreateInterface/UpdateRdData).
+global using IInterfaceControl = iomid;

@@ -3,6 +3,8 @@
 global using ClientOp = Program;
 global using DiagProvider = Program;
 global using IOManagerClient = Program;
+// The OPC client interface page reaches it as ApplicationEngine.ApListener.
+global using ApplicationEngine = Program;
 
 /// <summary>
 /// The I/O manager as its pages name it: each of these names is the open main window (iomjp.Instance),
@@ -17,4 +19,5 @@ internal static class Program
     public static iomjp Engine => iomjp.Instance;
     public static iomjp Instance => iomjp.Instance;
     public static iomjp Server => iomjp.Instance;
+    public static iomjp ApListener => iomjp.Instance;
 }

@@ -41,6 +41,7 @@ internal class ResourceHelper
     public static string GetText(string key, params object[] args) => GetString(key, args);
     public static string Translate(string key) => GetString(key);
     public static string Localize(string key) => GetString(key);
+    public static string LCT(string key) => GetString(key);
     public static string Translate(string key, object[] args) => GetString(key, args);
     public static string Format(string key, params object[] args) => GetString(key, args);
     public static string FormatString(string key, params object[] args) => GetString(key, args);

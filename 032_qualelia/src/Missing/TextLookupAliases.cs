@@ -19,3 +19,5 @@ global using IoManagerText = ResourceHelper;
 // The IEC 61850 server page (Iec61850ServerConfigControl.cs) reads its texts as IoManagerLanguage and IoLanguageResource (ResString).
 global using IoManagerLanguage = ResourceHelper;
 global using IoLanguageResource = ResourceHelper;
+// The OPC client interface page (Controls/OpcClientInterfaceControl.cs) reads its band titles as TextLanguageConverter (LCT).
+global using TextLanguageConverter = ResourceHelper;

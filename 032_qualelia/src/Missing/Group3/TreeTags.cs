@@ -96,6 +96,16 @@ public class iommd : iomls
             case PcInterfaceType.DTBoxUDP: type = typeof(qualelia.Client.IoManager.DTBoxUdpInterfaceControl); break;
             case PcInterfaceType.Sinamics: type = typeof(qualelia.Client.IoManager.SinamicsInterfaceControl); break;
             case PcInterfaceType.PVIXplorer: type = typeof(qualelia.Client.IoManager.PVIXplorerInterfaceControl); break;
+            case PcInterfaceType.OpcClient:
+                {
+                    // the page is made for one direction: interface number 1 is the output one, as the page's reset addresses it
+                    bool output = ((iocarg)this.iomb).iocb.InterfaceNr == 1;
+                    string key = output ? "OpcClientInterfaceControl_Output" : "OpcClientInterfaceControl";
+                    Control opc = this.avj.iomt[key] as Control;
+                    if (opc == null)
+                        this.avj.iomt[key] = opc = new qualelia.Controls.OpcClientInterfaceControl(output);
+                    return opc;
+                }
             case PcInterfaceType.FobF: type = typeof(iomiy); break; // the board page (as the first commit's interface node iommf shows it), with its firmware dialog
             case PcInterfaceType.L2B: type = typeof(iomjw); break; // the L2B board page (the L2B interface group's board control), on the FobF page's base
             case PcInterfaceType.Cam: type = typeof(iomagn); break;

@@ -35,6 +35,7 @@ public partial class iomjp : Form
     public IDiagnoseProvider GetDiagnosticProvider(bool stopIfRunning) => iomhb(stopIfRunning);
     public IDiagnoseProvider GetDocument(bool stopIfRunning) => iomhb(stopIfRunning);
     public IDiagnoseProvider GetIDiag(bool stopIfRunning) => iomhb(stopIfRunning);
+    public IDiagnoseProvider Engine3(bool stopIfRunning) => iomhb(stopIfRunning);
     public IDiagnoseProvider GetServer(bool stopIfRunning) => iomhb(stopIfRunning);
     public IDiagnoseProvider GetSelectedDiagnosticsProvider(bool stopIfRunning) => iomhb(stopIfRunning);
 

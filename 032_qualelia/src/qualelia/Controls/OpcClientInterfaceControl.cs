@@ -16,7 +16,7 @@ using DevExpress.XtraGrid.Views.BandedGrid;
 
 namespace qualelia.Controls
 {
-	public class OpcClientInterfaceControl : UserControl, IDiagnoseListener, IInterfaceControl
+	public partial class OpcClientInterfaceControl : UserControl, IDiagnoseListener, IInterfaceControl
 	{
         private System.Windows.Forms.CheckBox ckAllowInaccessible;
         private System.Windows.Forms.CheckBox ckTimeout;
