@@ -150,6 +150,7 @@ namespace qualelia
 		Bool			= dtBool,
 		Digital			= dtBool,
 		Text			= dtString,
+		String			= dtString,
 		Float			= dtFloat,
 		Double			= dtDouble,
 		// the kinds of channels that recording files tell apart

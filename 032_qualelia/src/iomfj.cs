@@ -16,7 +16,6 @@ using qualelia.IoConfiguration;
 using qualelia.Utility;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using IOManagerResources = qualelia.Client.IOManagerResources;
 
 class iomfj : iomjl
 {
@@ -122,10 +121,10 @@ class iomfj : iomjl
         textPanel.Location = new Point(0, infoLabel.Bottom);
         textPanel.Size = new Size(bottomPanel.Width, bottomPanel.Height - infoLabel.Height);
         textPanel.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-        textPanel.ioma += this.OnTextSelectionChanged; // new selection made
+        textPanel.SelectionChanged += this.OnTextSelectionChanged; // new selection made
         textPanel.KeyPress += this.OnTextKeyPress;
-        textPanel.iomc += this.OnTextKeyDown;
-        textPanel.iomb = false;
+        textPanel.CommandKey += this.OnTextKeyDown;
+        textPanel.SelectionEnabled = false;
         bottomPanel.Controls.Add(textPanel);
 
         if (this.components == null)
@@ -315,19 +314,19 @@ class iomfj : iomjl
         switch (((iocbgz)iomcz).Mode)
         {
             case SplitMode.Fixed:
-                textPanel.ioma = false;
+                textPanel.LineMode = false;
                 infoLabel.Text = IOManagerResources.iombdo;
                 infoLabel.Width = infoLabel.Parent.Width;
                 addAllButton.Visible = false;
                 break;
             case SplitMode.Delimited:
-                textPanel.ioma = true;
+                textPanel.LineMode = true;
                 infoLabel.Text = IOManagerResources.iombdn;
                 infoLabel.Width = infoLabel.Parent.Width;
                 addAllButton.Visible = false;
                 break;
             case SplitMode.Json_paths:
-                textPanel.ioma = true;
+                textPanel.LineMode = true;
                 infoLabel.Text = IOManagerResources.iombdp;
                 // In JSON mode, the label is shortened so it ends before the add-all button.
                 infoLabel.Width = addAllButton.Left - 2;
@@ -493,7 +492,7 @@ class iomfj : iomjl
             switch (sz.Mode)
             {
                 case SplitMode.Delimited:
-                    textPanel.ioma = sz.iocc(a, false);
+                    textPanel.Lines = sz.iocc(a, false);
                     break;
                 case SplitMode.Json_paths:
                     JToken t = sz.ioce(a, false);
@@ -523,15 +522,15 @@ class iomfj : iomjl
             // clear token, so selects are ignored
             lastParsedText = a;
             jsonRoot = null;
-            List<iomfi.bq> h = new List<iomfi.bq>();
+            List<iomfi.Highlight> h = new List<iomfi.Highlight>();
 
             // An empty or whitespace payload shows a fixed message with a red highlight at
             // position 0.
             if (string.IsNullOrWhiteSpace(a))
             {
-                textPanel.ioma = new string[] { "The received JSON content was empty." };
+                textPanel.Lines = new string[] { "The received JSON content was empty." };
                 textPanel.AutoSize = true;
-                h.Add(new iomfi.bq(Color.FromArgb(128, Color.Red), 0, 0));
+                h.Add(new iomfi.Highlight(Color.FromArgb(128, Color.Red), 0, 0));
             }
             else
             {
@@ -558,14 +557,14 @@ class iomfj : iomjl
                 s.Count++;
                 AppendLines(msg4, ref s);
 
-                textPanel.ioma = s.Lines;
+                textPanel.Lines = s.Lines;
 
                 // t counts display lines. It marks the error-message lines in red first, then
                 // skips past the parsed-text lines.
                 int t = 0;
                 for (int i = 0; i < msg1.Length; i++)
                 {
-                    h.Add(new iomfi.bq(Color.FromArgb(128, Color.Red), t, t));
+                    h.Add(new iomfi.Highlight(Color.FromArgb(128, Color.Red), t, t));
                     t++;
                 }
 
@@ -574,11 +573,11 @@ class iomfj : iomjl
                 // counted from the error message.
                 for (int i = 0; i < msg1.Length; i++)
                 {
-                    h.Add(new iomfi.bq(Color.FromArgb(128, Color.Orange), t, t));
+                    h.Add(new iomfi.Highlight(Color.FromArgb(128, Color.Orange), t, t));
                     t++;
                 }
             }
-            textPanel.iomc(h);
+            textPanel.SetHighlights(h);
 
         }
         else
@@ -600,7 +599,7 @@ class iomfj : iomjl
             jsonRoot = token;
             // Lines are split on CRLF only, which matches the newlines JsonTextWriter writes on
             // Windows.
-            textPanel.ioma = res2.Split(new string[] { "\r\n" }, StringSplitOptions.None);
+            textPanel.Lines = res2.Split(new string[] { "\r\n" }, StringSplitOptions.None);
 
             UpdateHighlights();
         }
@@ -772,7 +771,7 @@ class iomfj : iomjl
         // get all data of interest
         var dd = iomcz.iocj(iocahb.File, true);
         var db = iomcz.iocl(iocahb.File, true);
-        List<iomfi.bq> listdata = new List<iomfi.bq>(dd.Length + db.Length);
+        List<iomfi.Highlight> listdata = new List<iomfi.Highlight>(dd.Length + db.Length);
         if (mode == SplitMode.Json_paths)
         {
             //  Collect Json data locations
@@ -789,11 +788,11 @@ class iomfj : iomjl
             AddIndexPositions(listdata, db);
         }
 
-        textPanel.iomc(listdata);
+        textPanel.SetHighlights(listdata);
     }
 
     // collect text positions for Json paths
-    private void AddJsonPositions(List<iomfi.bq> list, iocbao[] dataArray)
+    private void AddJsonPositions(List<iomfi.Highlight> list, iocbao[] dataArray)
     {
         foreach (var data in dataArray)
         {
@@ -803,20 +802,20 @@ class iomfj : iomjl
             {
                 Point p = FindJsonPathPosition(ana.JsonPath);
                 if (p.X >= 0)
-                    list.Add(new iomfi.bq(p.X, p.Y));
+                    list.Add(new iomfi.Highlight(p.X, p.Y));
             }
         }
     }
 
     // collect text positions for split text data
-    private void AddIndexPositions(List<iomfi.bq> list, iocbao[] dataArray)
+    private void AddIndexPositions(List<iomfi.Highlight> list, iocbao[] dataArray)
     {
         foreach (var data in dataArray)
         {
             // check if signal is active in Text split mode
             var ana = (iocbha)data;
             if (ana.Active)
-                list.Add(new iomfi.bq(ana.StartIndex, ana.StopIndex));
+                list.Add(new iomfi.Highlight(ana.StartIndex, ana.StopIndex));
         }
     }
 
@@ -892,7 +891,7 @@ class iomfj : iomjl
             }
 
             // show new selection in text
-            textPanel.iomb(q.StartIndex, q.StopIndex);
+            textPanel.Select(q.StartIndex, q.StopIndex);
             UpdateHighlights();
 
             UpdateStringDataType(q as iocbhb, focus.FocusedRowHandle);
@@ -942,10 +941,10 @@ class iomfj : iomjl
             if (((iocbgz)iomcz).Mode == SplitMode.Json_paths)
             {
                 Point p = FindJsonPathPosition(data.JsonPath);
-                textPanel.iomb(p.X, p.Y);
+                textPanel.Select(p.X, p.Y);
             }
             else
-                textPanel.iomb(data.StartIndex, data.StopIndex);
+                textPanel.Select(data.StartIndex, data.StopIndex);
         }
 
         // remember hover position
@@ -960,12 +959,12 @@ class iomfj : iomjl
         if (IsHighlightColumn(e.FocusedColumn))
         {
             hoverRowHandle = e.FocusedColumn.View.FocusedRowHandle;
-            textPanel.iomb = true;
+            textPanel.SelectionEnabled = true;
         }
         else
         {
             hoverRowHandle = -1;
-            textPanel.iomb = false;
+            textPanel.SelectionEnabled = false;
         }
     }
 
@@ -1056,7 +1055,7 @@ class iomfj : iomjl
                 view.SetFocusedRowCellValue("StartIndex", index);
                 // In fixed mode, length is written to StopIndex as sent, so the selection callback
                 // must pass the stop position in that argument.
-                if (!textPanel.ioma)
+                if (!textPanel.LineMode)
                     view.SetFocusedRowCellValue("StopIndex", length);
                 updatingFromText = false;
 
@@ -1091,7 +1090,7 @@ class iomfj : iomjl
                 // prevent updates if not needed
                 if (!updatingFromText)
                 {
-                    textPanel.iomb(sj.StartIndex, sj.StopIndex);
+                    textPanel.Select(sj.StartIndex, sj.StopIndex);
                     UpdateHighlights();
                     UpdateStringDataType(sj as iocbhb, int.MinValue);
                 }
@@ -1115,7 +1114,7 @@ class iomfj : iomjl
                 return;
 
             Point p = FindJsonPathPosition(ij.JsonPath);
-            textPanel.iomb(p.X, p.Y);
+            textPanel.Select(p.X, p.Y);
 
             UpdateHighlights();
 
@@ -1156,9 +1155,9 @@ class iomfj : iomjl
             // The string length follows the selected range, clamped to 1..65535. Example:
             // StartIndex 5 and StopIndex 9 gives STRING of 5.
             int size = Math.Max(1, Math.Min(65535, Math.Abs(ichan.StopIndex - ichan.StartIndex) + 1));
-            // In Delimited and Json modes, textPanel.ioma is true, and a plain String type without
+            // In Delimited and Json modes, textPanel.LineMode is true, and a plain String type without
             // a fixed length is used.
-            DataType newDataType = textPanel.ioma
+            DataType newDataType = textPanel.LineMode
                 ? DataType.String
                 : DataTypeExt.CreateStringType(false, size);
 

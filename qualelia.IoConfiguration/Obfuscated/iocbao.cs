@@ -17,6 +17,9 @@ public partial class iocbao : ISignal
     /// <summary>Data type of the signal's value.</summary>
     public DataType iogt { get; set; } = DataType.Float;
 
+    /// <summary>The data type as the signal grids show it (e.g. REAL, STRING[5]).</summary>
+    public string RawDataTypeString { get { return iogt.ConvertToString(); } }
+
     public string Unit { get; set; }
     public bool Active { get; set; } = true;
     public string Comment1 { get; set; }

@@ -57,9 +57,10 @@ public class iocvk : iocbao { }
 
 /// <summary>
 /// A signal of a text/JSON telegram: the JSON path it is read from and the character range
-/// (StartIndex..StopIndex) of its value.
+/// (StartIndex..StopIndex) of its value. The text page puts the analog ones into a link's analog
+/// signals (iocbap[]).
 /// </summary>
-public class iocbha : iocbao
+public class iocbha : iocbap
 {
     public string JsonPath { get; set; } = "";
     public int StartIndex { get; set; }

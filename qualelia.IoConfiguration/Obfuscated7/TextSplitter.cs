@@ -22,6 +22,16 @@ public class iocbgz : iocalv
 {
     public SplitMode Mode { get; set; }
 
+    internal override void SaveSettings(System.Xml.XmlWriter w)
+    {
+        w.WriteAttributeString("SplitMode", ((int)Mode).ToString());
+    }
+
+    internal override void LoadSettings(System.Xml.XmlElement e)
+    {
+        Mode = (SplitMode)iocagx.Int(e, "SplitMode");
+    }
+
     /// <summary>The text for fixed positions: control characters shown as blanks, so each position stays that of the text.</summary>
     public string iocb(string text, bool b)
     {

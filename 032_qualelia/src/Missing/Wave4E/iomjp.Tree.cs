@@ -38,6 +38,8 @@ public partial class iomjp
             case iocals opcUaClient when opcUaClient.ioca is iocanq: return new iommg(this, opcUaClient, typeof(iomann));
             // PVI modules: the connection page and the symbol browser of the CPU's address book.
             case iocals pvi when pvi.ioca is iocaxh: return new iommg(this, pvi, typeof(iomPviModulePage));
+            // Text splitter modules: the page that shows the received text and splits it into the signals.
+            case iocals text when text.ioca is iocbgz: return new iommg(this, text, typeof(iomfj));
             // TCP/IP modules (the Dig512 and generic kinds, or any module on an S7 TCP/IP interface): iomml picks their TCP/IP page.
             case iocals tcpIp when tcpIp.ioca is iocalg or iocbfu || tcpIp.ioch?.iocax.iokf == PcInterfaceType.S7TcpIp: return new iomml(this, tcpIp);
             case iocals slot: return new iommg(this, slot);
