@@ -333,6 +333,8 @@ namespace qualelia
 		// the Inspectra thread diagnose page: its threads (InspectraThreadsDiagnoseObject), the load of the last FFT (profile, virtual)
 		InspectraThreads = InspectraThreadDiagnostics,
 		DiagnoseLastFftLoad = InspectraProfileLoadDiag,
+		// the Simotion interface page: its connections' diagnose (a list of CSinamicsXplorerDiag, as the Sinamics page's)
+		GetSinamicsXplorerDiag = Sinamic_ConnectionInfo,
 	}
 
 	public enum DiagCommandType
@@ -766,6 +768,8 @@ namespace qualelia
 		ResetInspectraDiagnose = InspectraThreadDiagnosticsReset,
 		ReadIniFile = XPactReadConfig,
 		LoadIniFile = XPactWriteConfig,
+		// the Simotion interface page: reset its connections' counters (as the Sinamics page does)
+		ResetSimotionDiag = SinamicsResetCounters,
 	}
 
 	public enum DAQSResetMode

@@ -215,4 +215,39 @@ namespace qualelia.IoConfiguration
             set { config.iocbl("SinamicsLogInaccessibleOperand").ioce = value ? 1 : 0; }
         }
     }
+
+    /// <summary>
+    /// The Sinamics Xplorer driver's options as the Simotion interface page names them: the same
+    /// settings of the configuration as the Sinamics page's (IoRoot), under its own names.
+    /// </summary>
+    public class CSinamicsXplorerDriverConfig
+    {
+        readonly IoRoot root;
+
+        public CSinamicsXplorerDriverConfig(iocagx config)
+        {
+            root = new IoRoot(config);
+        }
+
+        /// <summary>Clear the devices' counters (the Sinamics page's ClearDevicesEnabled).</summary>
+        public bool Clear
+        {
+            get { return root.ClearDevicesEnabled; }
+            set { root.ClearDevicesEnabled = value; }
+        }
+
+        /// <summary>Access inaccessible operands (the Sinamics page's AllowInaccessibleOperands).</summary>
+        public bool AllowAccessToInaccessibleOperands
+        {
+            get { return root.AllowInaccessibleOperands; }
+            set { root.AllowInaccessibleOperands = value; }
+        }
+
+        /// <summary>Log inaccessible operands (the Sinamics page's SinamicLogInaccessibleOperand).</summary>
+        public bool AllowInaccessibleOperands
+        {
+            get { return root.SinamicLogInaccessibleOperand; }
+            set { root.SinamicLogInaccessibleOperand = value; }
+        }
+    }
 }

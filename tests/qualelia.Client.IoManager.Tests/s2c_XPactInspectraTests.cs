@@ -1,7 +1,10 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using Crownwood.DotNetMagic.Controls;
 using qualelia;
+using qualelia.Server.Host;
 using qualelia.Client.IoManager.Tests;
 using qualelia.IoConfiguration;
 using Xunit;
@@ -61,6 +64,39 @@ public class s2c_XPactInspectraTests
 
             page.HandleDiagnoseObjects("", 0, new object[] { threads, null });
             Assert.Equal("", Find<TextBox>(page, "tbProfileLoad").Text);
+        }
+    }
+
+    // The Simotion interface's node opens its page, which edits the Sinamics Xplorer driver's options of the
+    // configuration: one set on the page reaches the server with Apply and is kept with the configuration.
+    [Fact]
+    public void SimotionInterfaceOptionIsApplied()
+    {
+        string serverFile = ServerState.IoConfigPath;
+        byte[] before = File.Exists(serverFile) ? File.ReadAllBytes(serverFile) : null;
+        try
+        {
+            iocagx config = iocagx.iocbu(Path.Combine(Path.GetDirectoryName(typeof(ServerState).Assembly.Location), "qualelia.Server.IoConfig.xml"));
+            config.iocad(new PhysId(PcInterfaceType.Simotion, 0));
+            var state = new ServerState();
+            state.ApplyIoConfig(config, "test");
+            using (var window = new iomjp(new ServerManager(state, null, null), "127.0.0.1", null, null))
+            {
+                window.Show();
+                Application.DoEvents();
+                TreeControl tree = All(window).OfType<TreeControl>().First();
+                tree.SelectedNode = tree.Nodes.Cast<Node>().Single(n => n.Text.Split(' ')[0] == "Simotion");
+                Application.DoEvents();
+                var page = All(window).OfType<qualelia.IoConfiguration.Gui.SimotionInterfaceControl>().Single();
+                Find<CheckBox>(page, "ckAllowInaccessible").Checked = true;
+                Find<Button>(window, "btApply").PerformClick();
+            }
+            var options = new CSinamicsXplorerDriverConfig(iocagx.iocbu(serverFile));
+            Assert.True(options.AllowAccessToInaccessibleOperands && !options.AllowInaccessibleOperands && !options.Clear);
+        }
+        finally
+        {
+            if (before != null) File.WriteAllBytes(serverFile, before); else File.Delete(serverFile);
         }
     }
 

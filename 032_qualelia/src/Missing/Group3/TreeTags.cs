@@ -60,6 +60,8 @@ public class iommd : iomls
             return group.ioca; // the IEC 61850 server page edits the configuration's server
         if (group != null && group.iokf == PcInterfaceType.Sinamics)
             return new IoRoot(group.ioca); // the Sinamics page edits the configuration's Sinamics options
+        if (group != null && group.iokf == PcInterfaceType.Simotion)
+            return new CSinamicsXplorerDriverConfig(group.ioca); // so does the Simotion page, under its own names
         // so do the S7 address books and the IEC 61850 analyzer page, whose options are the configuration's
         return group != null && (group.iokf == PcInterfaceType.interfaceSimatic || group.iokf == PcInterfaceType.iec61850Analyzer) ? group.ioca : base.iopa();
     }
@@ -95,6 +97,7 @@ public class iommd : iomls
             case PcInterfaceType.Raytek: type = typeof(qualelia.Client.IoManager.Raytek.RaytekInterfaceControl); break;
             case PcInterfaceType.DTBoxUDP: type = typeof(qualelia.Client.IoManager.DTBoxUdpInterfaceControl); break;
             case PcInterfaceType.Sinamics: type = typeof(qualelia.Client.IoManager.SinamicsInterfaceControl); break;
+            case PcInterfaceType.Simotion: type = typeof(qualelia.IoConfiguration.Gui.SimotionInterfaceControl); break;
             case PcInterfaceType.PVIXplorer: type = typeof(qualelia.Client.IoManager.PVIXplorerInterfaceControl); break;
             case PcInterfaceType.OpcClient:
                 {

@@ -24,7 +24,7 @@ using DevExpress.Utils;
 
 namespace qualelia.IoConfiguration.Gui
 {
-    public class SimotionInterfaceControl : UserControl, IDriverUIPlugin, IDiagnoseConsumer
+    public partial class SimotionInterfaceControl : UserControl, IDriverUIPlugin, IDiagnoseConsumer
     {
         CSinamicsXplorerDriverConfig _Config = null;
         private const int TIMEOUT = 250;
