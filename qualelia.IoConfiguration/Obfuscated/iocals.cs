@@ -71,7 +71,7 @@ public partial class iocals
         foreach (XmlElement s in e.GetElementsByTagName("Signal"))
         {
             bool isDigital = s.GetAttribute("Digital") == "1";
-            iocbao signal = iocbao.Load(s, opcUa ? (isDigital ? (iocbao)new iocanl(link, 0) : new iocanj(link, 0)) : module is iocamj ? (isDigital ? (iocbao)new OPCBinaryItem() : new OPCAnalogItem()) : module is iocacz ? new iocbbf() : module is iocaji ? new iocajf() : isDigital ? new iocbao() : new iocbap());
+            iocbao signal = iocbao.Load(s, opcUa ? (isDigital ? (iocbao)new iocanl(link, 0) : new iocanj(link, 0)) : module is iocamj ? (isDigital ? (iocbao)new OPCBinaryItem() : new OPCAnalogItem()) : module is iocacz ? new iocbbf() : module is iocaji ? new iocajf() : module is iocanq ? new iocanh() : isDigital ? new iocbao() : new iocbap());
             signal.Link = link;
             (signal.Digital ? digital : analog).Add(signal);
         }

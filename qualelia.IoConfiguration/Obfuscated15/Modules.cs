@@ -25,10 +25,10 @@ public class iocakt : iocalv
 }
 
 /// <summary>
-/// A signal of an OPC UA client module: its tag as text (DisplayName, also its Source) and the tag's
+/// A signal of an OPC UA client module (analog or digital: its link keeps it in either list): its tag as text (DisplayName, also its Source) and the tag's
 /// node (iojr), array indices (iojs) and structure members (iojt); iolq takes a tag text.
 /// </summary>
-public class iocanh : iocbao
+public class iocanh : iocbap
 {
     public string DisplayName { get; set; }
     public NodeId iojr { get; private set; } = NodeId.Null;
