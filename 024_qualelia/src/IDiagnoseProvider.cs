@@ -18,6 +18,9 @@ namespace qualelia
 		S7RequestDiag = 6,
 		FobFastLinkDiag = 7,
 		Dgm200PDiag = 8,
+		// the DGM200P card page (iomis): the card memory its hex view shows (Offset, Size), the card's status (DiagDgm200P)
+		ReadFlashMem = RawAbsMemory,
+		GetDgm200pData = Dgm200PDiag,
 		HPCiCPUList = 9,
 		HPCiCPUDiag = 10,
 		HPCiCtrlDiag = 11,

@@ -322,6 +322,7 @@ public static class IoConfigurationCalls
         switch (id.InterfaceType)
         {
             case PcInterfaceType.HD: itf = new iocwr(config, id, 1, 1); break;
+            case PcInterfaceType.DGM200P: itf = new iocrr(config, id, 1, 1); break; // the DGM200P card, a PCI card
             case PcInterfaceType.DA: itf = new iocib(config, id, 1, 1); break;
             case PcInterfaceType.iur: itf = new iocxe(config, id, 1, 1); break;
             case PcInterfaceType.Cam: itf = new iocabx(config, id, 1, 1); break;

@@ -184,6 +184,7 @@ public partial class iocarg : iocahe
         PhysId id = new PhysId(uint.Parse(e.GetAttribute("PhysId")));
         // the CaptureCAM server, MELSEC, Modbus master, TwinCAT Xplorer, Sinumerik, ABB MMS, M1 Xplorer, Sigmatek, Logix Xplorer, AN-X, EGD, MQTT, EtherNet/IP, Raytek, DTBox UDP, PVI Xplorer and OPC client interfaces and the FobF and L2B PCI boards (iocarl) are read back as the kinds their settings pages show
         iocarg itf = id.InterfaceType == PcInterfaceType.Cam ? new iocabx(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
+            : id.InterfaceType == PcInterfaceType.DGM200P ? new iocrr(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs")) // the DGM200P card
             : id.InterfaceType == PcInterfaceType.Melsec ? new iocajw(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
             : id.InterfaceType == PcInterfaceType.ModbusMaster ? new qualelia.Client.IoManager.ModbusMasterInterfaceData(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
             : id.InterfaceType == PcInterfaceType.TwinCATXplorer ? new qualelia.Client.IoManager.TwinCATXplorerProperties(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))

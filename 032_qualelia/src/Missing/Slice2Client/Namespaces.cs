@@ -3,3 +3,5 @@
 namespace qualelia.View.Forms { }
 // the EGD interface page (EgdInterfaceControl.Designer.cs)
 namespace qualelia.DataBrowser { }
+// the DGM200P card page (iomis.cs): its status record is qualelia.Driver.DiagDgm200P
+namespace qualelia.Data.DGM200P { }
