@@ -338,6 +338,8 @@ namespace qualelia
 		DiagnoseLastFftLoad = InspectraProfileLoadDiag,
 		// the Simotion interface page: its connections' diagnose (a list of CSinamicsXplorerDiag, as the Sinamics page's)
 		GetSinamicsXplorerDiag = Sinamic_ConnectionInfo,
+		// the Codesys analyzer interface page: its connections' diagnose (a list of CCodesysAnalyzerDiag)
+		CodesysConnectionErrors = CodesysAnalyzerConn,
 	}
 
 	public enum DiagCommandType
@@ -773,6 +775,8 @@ namespace qualelia
 		LoadIniFile = XPactWriteConfig,
 		// the Simotion interface page: reset its connections' counters (as the Sinamics page does)
 		ResetSimotionDiag = SinamicsResetCounters,
+		// the Codesys analyzer interface page: reset its connections' counters
+		CodesysConnectionResetCounters = CodesysResetCounters,
 	}
 
 	public enum DAQSResetMode

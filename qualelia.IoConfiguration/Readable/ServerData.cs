@@ -250,4 +250,37 @@ namespace qualelia.IoConfiguration
             set { root.SinamicLogInaccessibleOperand = value; }
         }
     }
+
+    /// <summary>
+    /// The configuration's Codesys analyzer options as the Codesys analyzer interface page edits them:
+    /// named settings of the configuration (iocbl), so they are kept with it.
+    /// </summary>
+    public class IOConfigurationPageData
+    {
+        readonly iocagx config;
+
+        public IOConfigurationPageData(iocagx config)
+        {
+            this.config = config;
+        }
+
+        /// <summary>Clear the connections' error counters when the acquisition starts.</summary>
+        public bool ClearCodesysConnectionErrors
+        {
+            get { return config.iocbl("CodesysClearConnectionErrors").ioce == 1; }
+            set { config.iocbl("CodesysClearConnectionErrors").ioce = value ? 1 : 0; }
+        }
+
+        public bool AllowCodesysInaccessiblePLCVariables
+        {
+            get { return config.iocbl("CodesysAllowInaccessiblePLCVariables").ioce == 1; }
+            set { config.iocbl("CodesysAllowInaccessiblePLCVariables").ioce = value ? 1 : 0; }
+        }
+
+        public bool AllowCodesysInaccessiblePLCVariablesSymbols
+        {
+            get { return config.iocbl("CodesysAllowInaccessiblePLCVariablesSymbols").ioce == 1; }
+            set { config.iocbl("CodesysAllowInaccessiblePLCVariablesSymbols").ioce = value ? 1 : 0; }
+        }
+    }
 }

@@ -21,7 +21,7 @@ namespace qualelia
     /// Diagnostics page that shows one fixed grid row per analyzer slot and refreshes them from
     /// periodic diagnose data.
     /// </summary>
-    class CodesysAnalyzerInterfaceControl : UserControl, IIOComponentControl, IDiagnoseWatcher
+    partial class CodesysAnalyzerInterfaceControl : UserControl, IIOComponentControl, IDiagnoseWatcher
     {
         #region variables
 

@@ -62,6 +62,8 @@ public class iommd : iomls
             return new IoRoot(group.ioca); // the Sinamics page edits the configuration's Sinamics options
         if (group != null && group.iokf == PcInterfaceType.Simotion)
             return new CSinamicsXplorerDriverConfig(group.ioca); // so does the Simotion page, under its own names
+        if (group != null && group.iokf == PcInterfaceType.CodesysAnalyzer)
+            return new IOConfigurationPageData(group.ioca); // the Codesys analyzer page edits the configuration's Codesys options
         // so do the S7 address books and the IEC 61850 analyzer page, whose options are the configuration's
         return group != null && (group.iokf == PcInterfaceType.interfaceSimatic || group.iokf == PcInterfaceType.iec61850Analyzer) ? group.ioca : base.iopa();
     }
@@ -98,6 +100,7 @@ public class iommd : iomls
             case PcInterfaceType.DTBoxUDP: type = typeof(qualelia.Client.IoManager.DTBoxUdpInterfaceControl); break;
             case PcInterfaceType.Sinamics: type = typeof(qualelia.Client.IoManager.SinamicsInterfaceControl); break;
             case PcInterfaceType.Simotion: type = typeof(qualelia.IoConfiguration.Gui.SimotionInterfaceControl); break;
+            case PcInterfaceType.CodesysAnalyzer: type = typeof(qualelia.CodesysAnalyzerInterfaceControl); break;
             case PcInterfaceType.PVIXplorer: type = typeof(qualelia.Client.IoManager.PVIXplorerInterfaceControl); break;
             case PcInterfaceType.OpcClient:
                 {

@@ -9,7 +9,7 @@ using qualelia.Client.IoManager.Tests;
 using qualelia.IoConfiguration;
 using Xunit;
 
-public class s2c_XPactInspectraTests
+public class s2c_PagesTests
 {
     // The X-Pact configuration page (the page of a configuration node of the X-Pact interface) shows the
     // DAQ server's settings, offers the computer's addresses, and writes what is edited back when saved.
@@ -72,12 +72,33 @@ public class s2c_XPactInspectraTests
     [Fact]
     public void SimotionInterfaceOptionIsApplied()
     {
+        iocagx config = ApplyOnPage<qualelia.IoConfiguration.Gui.SimotionInterfaceControl>(PcInterfaceType.Simotion,
+            page => Find<CheckBox>(page, "ckAllowInaccessible").Checked = true);
+        var options = new CSinamicsXplorerDriverConfig(config);
+        Assert.True(options.AllowAccessToInaccessibleOperands && !options.AllowInaccessibleOperands && !options.Clear);
+    }
+
+    // The Codesys analyzer interface's node opens its page, which edits the configuration's Codesys analyzer
+    // options the same way.
+    [Fact]
+    public void CodesysAnalyzerInterfaceOptionIsApplied()
+    {
+        iocagx config = ApplyOnPage<CodesysAnalyzerInterfaceControl>(PcInterfaceType.CodesysAnalyzer,
+            page => Find<CheckBox>(page, "ckAllowInaccessibleSymbols").Checked = true);
+        var options = new IOConfigurationPageData(config);
+        Assert.True(options.AllowCodesysInaccessiblePLCVariablesSymbols && !options.AllowCodesysInaccessiblePLCVariables && !options.ClearCodesysConnectionErrors);
+    }
+
+    // Adds an interface of the type to the stand-in's configuration, opens the window on it, edits the page
+    // of the interface's node, applies, and gives the configuration the server's file then holds.
+    static iocagx ApplyOnPage<TPage>(PcInterfaceType type, System.Action<TPage> edit) where TPage : Control
+    {
         string serverFile = ServerState.IoConfigPath;
         byte[] before = File.Exists(serverFile) ? File.ReadAllBytes(serverFile) : null;
         try
         {
             iocagx config = iocagx.iocbu(Path.Combine(Path.GetDirectoryName(typeof(ServerState).Assembly.Location), "qualelia.Server.IoConfig.xml"));
-            config.iocad(new PhysId(PcInterfaceType.Simotion, 0));
+            config.iocad(new PhysId(type, 0));
             var state = new ServerState();
             state.ApplyIoConfig(config, "test");
             using (var window = new iomjp(new ServerManager(state, null, null), "127.0.0.1", null, null))
@@ -85,14 +106,12 @@ public class s2c_XPactInspectraTests
                 window.Show();
                 Application.DoEvents();
                 TreeControl tree = All(window).OfType<TreeControl>().First();
-                tree.SelectedNode = tree.Nodes.Cast<Node>().Single(n => n.Text.Split(' ')[0] == "Simotion");
+                tree.SelectedNode = tree.Nodes.Cast<Node>().Single(n => n.Text.Split(' ')[0] == type.ToString());
                 Application.DoEvents();
-                var page = All(window).OfType<qualelia.IoConfiguration.Gui.SimotionInterfaceControl>().Single();
-                Find<CheckBox>(page, "ckAllowInaccessible").Checked = true;
+                edit(All(window).OfType<TPage>().Single());
                 Find<Button>(window, "btApply").PerformClick();
             }
-            var options = new CSinamicsXplorerDriverConfig(iocagx.iocbu(serverFile));
-            Assert.True(options.AllowAccessToInaccessibleOperands && !options.AllowInaccessibleOperands && !options.Clear);
+            return iocagx.iocbu(serverFile);
         }
         finally
         {
