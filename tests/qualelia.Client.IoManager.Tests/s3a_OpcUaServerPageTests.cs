@@ -8,7 +8,7 @@ using Xunit;
 
 public class s3a_OpcUaServerPageTests
 {
-    // The configuration's OPC UA server node opens the server's page (iomanr); switching the server on or
+    // The configuration's OPC UA server node (below the general node) opens the server's page (iomanr); switching the server on or
     // off there reaches the server with Apply and is read back with the configuration.
     [Fact]
     public void OpcUaServerEnableIsApplied()
@@ -26,7 +26,7 @@ public class s3a_OpcUaServerPageTests
                 window.Show();
                 Application.DoEvents();
                 TreeControl tree = Find<TreeControl>(window);
-                tree.SelectedNode = tree.Nodes.Cast<Node>().Single(n => n.Key == "OpcUaServer");
+                tree.SelectedNode = tree.Nodes.Cast<Node>().Single(n => n.Key == "General").Nodes.Cast<Node>().Single(n => n.Key == "OpcUaServer");
                 Application.DoEvents();
                 Find<CheckBox>(Find<iomanr>(window), "ckEnable").Checked = !enabled;
                 Find<Button>(window, "btApply").PerformClick();

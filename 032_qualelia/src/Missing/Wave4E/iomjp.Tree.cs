@@ -60,10 +60,11 @@ public partial class iomjp
         foreach (iocarg card in apr.iocd)
             iomas(card, apc.Nodes.Count);
         // The configuration's own entries follow the cards: its general page (with the add-interface
-        // menu), its address books (found by their key: iomhn, iomho("Addressbooks")), the OPC UA server, SNMP, protection.
-        iomConfigNode("General", new qualelia.Client.IoManager.GeneralNodeHandler(this, apr));
+        // menu), its address books (found by their key: iomhn, iomho("Addressbooks")), SNMP, protection; the OPC UA server below the general entry.
+        Node general = iomConfigNode("General", new qualelia.Client.IoManager.GeneralNodeHandler(this, apr));
+        // the OPC UA server's node hangs below the general node, as in the readable configuration dialog
+        general.Nodes.Add(new Node(global::iomf.ioma("OpcUaServer"), 98) { Key = "OpcUaServer", Tag = new ConfigNodeTag(this, new qualelia.Client.IoManager.OpcUaServerNodeHandler(this, apr)) });
         iomConfigNode("Addressbooks", new qualelia.Client.IoManager.AddressbooksNodeHandler(this, apr));
-        iomConfigNode("OpcUaServer", new qualelia.Client.IoManager.OpcUaServerNodeHandler(this, apr));
         iomConfigNode("SNMP", new qualelia.Client.IoManager.SnmpNodeHandler(this, apr));
         iomConfigNode("Protection", new qualelia.Client.IoManager.ProtectionNodeHandler(this, apr));
     }
