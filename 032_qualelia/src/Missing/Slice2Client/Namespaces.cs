@@ -5,3 +5,6 @@ namespace qualelia.View.Forms { }
 namespace qualelia.DataBrowser { }
 // the DGM200P card page (iomis.cs): its status record is qualelia.Driver.DiagDgm200P
 namespace qualelia.Data.DGM200P { }
+// the data base connection panels (IOManagerConnections.cs)
+namespace qualelia.Services { }
+namespace qualelia.Services.Reporting { }
