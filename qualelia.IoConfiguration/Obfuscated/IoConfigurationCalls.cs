@@ -342,6 +342,7 @@ public static class IoConfigurationCalls
             case PcInterfaceType.Raytek: itf = new qualelia.Client.IoManager.Raytek.RaytekInterface(config, id, 1, 1); break;
             case PcInterfaceType.DTBoxUDP: itf = new qualelia.IoSettings.DTBoxNode(config, id, 1, 1); break;
             case PcInterfaceType.PVIXplorer: itf = new qualelia.Client.IoManager.PVIXplorerSettings(config, id, 1, 1); break;
+            case PcInterfaceType.OpcUaClient: itf = new iocanf(config, id, 1, 1); break;
             case PcInterfaceType.OpcClient: itf = new OpcClientConfiguration(config, id, 1, 1); break;
             default: itf = new iocarg(config, id, 1, 1); break;
         }

@@ -176,6 +176,7 @@ public partial class iocarg : iocahe
         (this as qualelia.IoSettings.DTBoxNode)?.SaveSettings(w);
         (this as qualelia.Client.IoManager.PVIXplorerSettings)?.SaveSettings(w);
         (this as OpcClientConfiguration)?.SaveSettings(w);
+        (this as iocanf)?.SaveSettings(w);
         w.WriteEndElement();
     }
 
@@ -201,6 +202,7 @@ public partial class iocarg : iocahe
             : id.InterfaceType == PcInterfaceType.Raytek ? new qualelia.Client.IoManager.Raytek.RaytekInterface(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
             : id.InterfaceType == PcInterfaceType.DTBoxUDP ? new qualelia.IoSettings.DTBoxNode(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
             : id.InterfaceType == PcInterfaceType.PVIXplorer ? new qualelia.Client.IoManager.PVIXplorerSettings(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
+            : id.InterfaceType == PcInterfaceType.OpcUaClient ? new iocanf(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
             : id.InterfaceType == PcInterfaceType.OpcClient ? new OpcClientConfiguration(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
             : new iocarg(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"));
         itf.iogu = e.GetAttribute("InUse") != "0";
@@ -223,6 +225,7 @@ public partial class iocarg : iocahe
         (itf as qualelia.IoSettings.DTBoxNode)?.LoadSettings(e);
         (itf as qualelia.Client.IoManager.PVIXplorerSettings)?.LoadSettings(e);
         (itf as OpcClientConfiguration)?.LoadSettings(e);
+        (itf as iocanf)?.LoadSettings(e);
         return itf;
     }
 }

@@ -102,6 +102,25 @@ public class iocanf : iocarg, ICertifiable, ICertificateInfoDisplayNode
     public IEnumerable<ICertifiable> GetCertifiableChildItems() { return Enumerable.Empty<ICertifiable>(); }
 
     public IEnumerable<ICertificateInfo> GetCertificateInfo() { yield return certificate; }
+
+    private static readonly string[] flags = { "ClearOnLoss", "AllowInaccessible", "AllowInaccessibleSymbols", "StackDebug" };
+
+    internal void SaveSettings(System.Xml.XmlWriter w)
+    {
+        bool[] values = { ioca, iocb, iock, ioccx };
+        for (int i = 0; i < flags.Length; i++)
+            w.WriteAttributeString(flags[i], values[i] ? "1" : "0");
+        if (certificate.Thumbprint != null) w.WriteAttributeString("Thumbprint", certificate.Thumbprint);
+    }
+
+    internal void LoadSettings(System.Xml.XmlElement e)
+    {
+        ioca = e.GetAttribute(flags[0]) == "1";
+        iocb = e.GetAttribute(flags[1]) == "1";
+        iock = e.GetAttribute(flags[2]) == "1";
+        ioccx = e.GetAttribute(flags[3]) == "1";
+        certificate.Thumbprint = e.HasAttribute("Thumbprint") ? e.GetAttribute("Thumbprint") : null;
+    }
 }
 
 /// <summary>

@@ -112,6 +112,16 @@ public class iommd : iomls
                         this.avj.iomt[key] = opc = new qualelia.Controls.OpcClientInterfaceControl(output);
                     return opc;
                 }
+            case PcInterfaceType.OpcUaClient:
+                {
+                    // the OPC UA client page, made for one direction as the OPC client page is
+                    bool output = ((iocarg)this.iomb).iocb.InterfaceNr == 1;
+                    string key = output ? "OpcUaClientInterfaceControl_Output" : "OpcUaClientInterfaceControl";
+                    Control opcUa = this.avj.iomt[key] as Control;
+                    if (opcUa == null)
+                        this.avj.iomt[key] = opcUa = new iomanl(output);
+                    return opcUa;
+                }
             case PcInterfaceType.FobF: type = typeof(iomiy); break; // the board page (as the first commit's interface node iommf shows it), with its firmware dialog
             case PcInterfaceType.L2B: type = typeof(iomjw); break; // the L2B board page (the L2B interface group's board control), on the FobF page's base
             case PcInterfaceType.DGM200P: type = typeof(qualelia.Client.iomis); break; // the card's diagnostic page
