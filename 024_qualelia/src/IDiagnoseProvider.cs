@@ -18,9 +18,6 @@ namespace qualelia
 		S7RequestDiag = 6,
 		FobFastLinkDiag = 7,
 		Dgm200PDiag = 8,
-		// the DGM200P card page (iomis): the card memory its hex view shows (Offset, Size), the card's status (DiagDgm200P)
-		ReadFlashMem = RawAbsMemory,
-		GetDgm200pData = Dgm200PDiag,
 		HPCiCPUList = 9,
 		HPCiCPUDiag = 10,
 		HPCiCtrlDiag = 11,
@@ -252,7 +249,6 @@ namespace qualelia
 		Type57MasterFrameMap,
 		iogar,
 		qualelia_qualeliaCaptureCAM_Diag,
-		GetOpcClientConnections, // the OPC client interface page: its connections (List<COpcClientConnDiag>)
 		CodReqInstances = CodReqInstanceList,
 		DRT_ASyncMode = AsyncModeDiag,
 		DRT_IEC61850_SERVER_STATUS = IEC61850ServerDiag,
@@ -264,7 +260,6 @@ namespace qualelia
 		REDiag = RawEtherDiag,
 		ScreenCam = ScreenCamDiag,
 		SnmpObjectInfo = GetSnmpObjectInfo,
-		MqttGetInfo = MqttDiag, // the MQTT interface page: its connectors' state (CMqttDiag)
 		SqlBufferSize = SqlMaxBufferDiag,
 		// names the I/O manager's interface and module pages use: the requests above, and requests of their own
 		AbbXplorerMmsInfo = MmsConnDiag,
@@ -333,13 +328,6 @@ namespace qualelia
 		// the EGD interface page: the interface's counters and exchanges (CEgdDiag), the exchanges' data for its hex tab
 		DRIVER_EGD_INFO = EGDExchangeDiag,
 		EGD_EXCHANGES = EGDExchanges,
-		// the Inspectra thread diagnose page: its threads (InspectraThreadsDiagnoseObject), the load of the last FFT (profile, virtual)
-		InspectraThreads = InspectraThreadDiagnostics,
-		DiagnoseLastFftLoad = InspectraProfileLoadDiag,
-		// the Simotion interface page: its connections' diagnose (a list of CSinamicsXplorerDiag, as the Sinamics page's)
-		GetSinamicsXplorerDiag = Sinamic_ConnectionInfo,
-		// the Codesys analyzer interface page: its connections' diagnose (a list of CCodesysAnalyzerDiag)
-		CodesysConnectionErrors = CodesysAnalyzerConn,
 	}
 
 	public enum DiagCommandType
@@ -517,7 +505,6 @@ namespace qualelia
 		GetSetting = DoDiagnoseRequest, // a link setting (the request says which) read at once
 		GetInfoGcomLink = GcomLinkInfo, // the GCOM link page: the link's settings (CGcomLinkInfo)
 		SetValueGcomLink = DoDiagnoseRequest, // a GCOM link value set by a DiagnoseRequest (GcomGetException, offset 1: reset its counters)
-		RequestData = DoDiagnoseRequest, // the MQTT interface page's reset of its statistics (MqttGetInfo, offset 0xFFFF)
 #if !SILENTL
 		GetMqttConnectorDiag = 167,
 		MqttTestConnection = 168,
@@ -529,7 +516,6 @@ namespace qualelia
 		ScanControlSearchDevices = 174,
 		ScanControlTargetInformation = 175,
 		ResetInterfaceCounters = 176,
-		OpcClient_ResetPerfCounters = ResetInterfaceCounters, // the OPC client interface page: the counters of the interface (its PhysId)
 		CreateENIPDiagConn = 177,
 		SinumerikTestConnection = 178,
 		SinumerikResetCounters = 179,
@@ -769,14 +755,6 @@ namespace qualelia
 		EGD_ADD_FIREWALL_PORTEXCEPTION = AddFirewallPortException,
 		// the S7 symbols dialog (S7SymbolDownloader): load the symbols of a destination (an S7AnaArgs whose callback gets the reports)
 		DiagGetS7Symbols = 326,
-		// the Inspectra thread diagnose page's reset; the X-Pact page's reading of the DAQ server's ini file and loading of a backup ini file (CXPactIniLoadSettings)
-		ResetInspectraDiagnose = InspectraThreadDiagnosticsReset,
-		ReadIniFile = XPactReadConfig,
-		LoadIniFile = XPactWriteConfig,
-		// the Simotion interface page: reset its connections' counters (as the Sinamics page does)
-		ResetSimotionDiag = SinamicsResetCounters,
-		// the Codesys analyzer interface page: reset its connections' counters
-		CodesysConnectionResetCounters = CodesysResetCounters,
 	}
 
 	public enum DAQSResetMode

@@ -9,9 +9,6 @@ namespace qualelia
 	{
 		Normal,
 		Overloaded,
-		Crashed,
-		// the thread diagnose page's names for the states
-		Warning = Overloaded,
-		Error = Crashed
+		Crashed
 	}
 }

@@ -150,7 +150,6 @@ namespace qualelia
 		Bool			= dtBool,
 		Digital			= dtBool,
 		Text			= dtString,
-		String			= dtString,
 		Float			= dtFloat,
 		Double			= dtDouble,
 		// the kinds of channels that recording files tell apart
@@ -164,8 +163,6 @@ namespace qualelia
 		Unassigned		= dtDummy,
 		// a controller type the symbol browsers can't read into a signal
 		Unsupported		= dtDummy,
-		// a symbol whose type the controller's address book does not name
-		Undefined		= dtDummy,
 		// the names of the I/O manager's diagnose grids
 		UInt32			= dtUInt32,
 		Int32			= dtInt32,

@@ -250,7 +250,7 @@ internal class iomabz : iomjl
 				// signals; decimal counts as numeric although it is not primitive.
 				if (type == typeof(string) || type == typeof(DateTime) || (!type.IsPrimitive && type != typeof(decimal)))
 				{
-					analog.iogt = DataType.String;
+					analog.iogt = DataType.Text;
 					analog.CurrentTextValue = value.ToString();
 				}
 				else

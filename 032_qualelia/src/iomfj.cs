@@ -688,7 +688,7 @@ class iomfj : iomjl
         for (int i = analog.Count; i < maxd; i++)
         {
             iocbhb an = new iocbhb(linked, i);
-            ((iocbao)an).iogt = DataType.String;
+            ((iocbao)an).iogt = DataType.Text;
             analog.Add(an);
         }
 
@@ -748,7 +748,7 @@ class iomfj : iomjl
                     case JTokenType.Boolean:
                         break;
                     default:
-                        channel.iogt = DataType.String;
+                        channel.iogt = DataType.Text;
                         break;
                 }
 
@@ -1158,7 +1158,7 @@ class iomfj : iomjl
             // In Delimited and Json modes, textPanel.LineMode is true, and a plain String type without
             // a fixed length is used.
             DataType newDataType = textPanel.LineMode
-                ? DataType.String
+                ? DataType.Text
                 : DataTypeExt.CreateStringType(false, size);
 
             if (((iocbao)ichan).iogt != newDataType)

@@ -38,7 +38,7 @@ public class s2a_Dgm200PCardTests
                 page.ionl(provider);
                 Assert.Equal("3", Text(page, "tbBusNr"));
                 Assert.Equal("0x0001F000", Text(page, "tbMemAddr"));
-                Assert.Equal(new[] { (int)DiagnoseRequestType.ReadFlashMem, (int)DiagnoseRequestType.GetDgm200pData }, provider.Requests.Select(r => (int)r.RequestType).ToArray());
+                Assert.Equal(new[] { (int)DiagnoseRequestType.RawAbsMemory, (int)DiagnoseRequestType.Dgm200PDiag }, provider.Requests.Select(r => (int)r.RequestType).ToArray());
                 Assert.All(provider.Requests, r => Assert.Equal(402653184, r.Id));
 
                 var status = new DiagDgm200P { PortNumber = 0x44474D32, HardwareVersion = new byte[] { 0x05, 0x01 }, SoftwareVersion = Encoding.ASCII.GetBytes("V2.10"), StatusControl = 1u << 2 };

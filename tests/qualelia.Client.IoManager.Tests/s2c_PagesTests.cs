@@ -46,8 +46,8 @@ public class s2c_PagesTests
         using (var page = new InspectraThreadDiagnoseControl())
         {
             page.AddDiagnoseRequests(provider, requests);
-            Assert.Equal(DiagCommandType.ResetInspectraDiagnose, provider.Commands.Single().Item1);
-            Assert.Equal(new[] { DiagnoseRequestType.InspectraThreads, DiagnoseRequestType.DiagnoseLastFftLoad }, requests.Select(r => r.RequestType).ToArray());
+            Assert.Equal(DiagCommandType.InspectraThreadDiagnosticsReset, provider.Commands.Single().Item1);
+            Assert.Equal(new[] { DiagnoseRequestType.InspectraThreadDiagnostics, DiagnoseRequestType.InspectraProfileLoadDiag }, requests.Select(r => r.RequestType).ToArray());
 
             var thread1 = new OneInspectraThreadDiagnoseObject { ThreadNumber = 1, Status = InspectraThreadStatus.Overloaded };
             var thread0 = new OneInspectraThreadDiagnoseObject { ThreadNumber = 0 };

@@ -4,7 +4,7 @@ using qualelia.IoConfiguration;
 
 namespace qualelia.Plugins
 {
-    /// <summary>The server's answer to the MQTT interface page's request (MqttGetInfo): the state of its connectors.</summary>
+    /// <summary>The server's answer to the MQTT interface page's request (MqttDiag): the state of its connectors.</summary>
     [Serializable]
     public class CMqttDiag
     {

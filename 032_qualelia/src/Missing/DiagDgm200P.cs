@@ -3,7 +3,7 @@ using System;
 namespace qualelia.Driver
 {
     /// <summary>
-    /// Status of a DGM200P card (DiagnoseRequestType.GetDgm200pData) as its diagnostic page (iomis) shows it:
+    /// Status of a DGM200P card (DiagnoseRequestType.Dgm200PDiag) as its diagnostic page (iomis) shows it:
     /// the status/control word (one flag a bit), the microsecond counter, the interrupt request and mask word,
     /// the port number (four characters, the high byte first), the largest message, the controller load and the
     /// software (ANSI text) and hardware version bytes (byte 1 major, byte 0 minor).

@@ -304,7 +304,7 @@ namespace qualelia
             {
                 qualelia.DiagnoseRequest[] requests = new qualelia.DiagnoseRequest[1];
                 requests[0] = new qualelia.DiagnoseRequest();
-                requests[0].RequestType = qualelia.DiagnoseRequestType.CodesysConnectionErrors;
+                requests[0].RequestType = qualelia.DiagnoseRequestType.CodesysAnalyzerConn;
 
                 // The request is registered with 250 as its interval; errors from the device are
                 // swallowed so the page still opens.
@@ -346,7 +346,7 @@ namespace qualelia
 
             try
             {
-                device.DoCommand(DiagCommandType.CodesysConnectionResetCounters, null);
+                device.DoCommand(DiagCommandType.CodesysResetCounters, null);
             }
             catch (Exception) { }
         }

@@ -33,10 +33,10 @@ namespace qualelia
         /// <param name="diagnoseRequests">Add our requested diagnose commands to this list</param>
         public void AddDiagnoseRequests(qualelia.IDiagnoseProvider diagnoseProvider, System.Collections.Generic.List<qualelia.DiagnoseRequest> diagnoseRequests)
         {
-            (diagnoseProvider as qualelia.IDiagnoseProvider3).DoCommandEx (qualelia.DiagCommandType.ResetInspectraDiagnose, null);
+            (diagnoseProvider as qualelia.IDiagnoseProvider3).DoCommandEx (qualelia.DiagCommandType.InspectraThreadDiagnosticsReset, null);
 
             qualelia.DiagnoseRequest requestInspectraThreads = new qualelia.DiagnoseRequest ();
-            requestInspectraThreads.RequestType = qualelia.DiagnoseRequestType.InspectraThreads;
+            requestInspectraThreads.RequestType = qualelia.DiagnoseRequestType.InspectraThreadDiagnostics;
 
             // The index this request gets in the list is remembered, because HandleDiagnoseObjects
             // later reads the answer at the same position. This assumes the answers come back in
@@ -45,7 +45,7 @@ namespace qualelia
             diagnoseRequests.Add (requestInspectraThreads);
 
             qualelia.DiagnoseRequest requestDiagnoseFastFFTLoad = new qualelia.DiagnoseRequest ();
-            requestDiagnoseFastFFTLoad.RequestType = qualelia.DiagnoseRequestType.DiagnoseLastFftLoad;
+            requestDiagnoseFastFFTLoad.RequestType = qualelia.DiagnoseRequestType.InspectraProfileLoadDiag;
 
             // The FFT load request is added right after the threads request, so its index is
             // always one more than threadsRequestIndex when this method runs once.
@@ -248,12 +248,12 @@ namespace qualelia
             string state = "";
             // Warning and Error use the same OrangeRed and Red as the cell backgrounds in
             // gridView_CustomDrawCell. The two must be kept in step.
-            if (threadDiagnose.ThreadDiagnoseObject.Status == qualelia.InspectraThreadStatus.Warning)
+            if (threadDiagnose.ThreadDiagnoseObject.Status == qualelia.InspectraThreadStatus.Overloaded)
             {
                 state = qualelia.Client.IOManagerResources.iomang;
                 color = System.Drawing.Color.OrangeRed;
             }
-            else if (threadDiagnose.ThreadDiagnoseObject.Status == qualelia.InspectraThreadStatus.Error)
+            else if (threadDiagnose.ThreadDiagnoseObject.Status == qualelia.InspectraThreadStatus.Crashed)
             {
                 state = qualelia.Client.IOManagerResources.iomqy;
                 color = System.Drawing.Color.Red;
@@ -304,11 +304,11 @@ namespace qualelia
 
                 // The whole row is coloured by the status of its thread, not of the module. This
                 // makes all modules of a troubled thread stand out.
-                if (threadDiagnose.ThreadDiagnoseObject.Status == InspectraThreadStatus.Warning)
+                if (threadDiagnose.ThreadDiagnoseObject.Status == InspectraThreadStatus.Overloaded)
                 {
                     e.Appearance.BackColor = System.Drawing.Color.OrangeRed;
                 }
-                else if (threadDiagnose.ThreadDiagnoseObject.Status == InspectraThreadStatus.Error)
+                else if (threadDiagnose.ThreadDiagnoseObject.Status == InspectraThreadStatus.Crashed)
                 {
                     e.Appearance.BackColor = System.Drawing.Color.Red;
                 }
@@ -326,7 +326,7 @@ namespace qualelia
             IDiagnoseProvider3 diagnoseProvider = iomjp.ape.iomhb(false) as qualelia.IDiagnoseProvider3;
             if (diagnoseProvider != null)
             {
-                diagnoseProvider.DoCommandEx (qualelia.DiagCommandType.ResetInspectraDiagnose, null);
+                diagnoseProvider.DoCommandEx (qualelia.DiagCommandType.InspectraThreadDiagnosticsReset, null);
             }
         }
 

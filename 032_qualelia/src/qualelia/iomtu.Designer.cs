@@ -61,7 +61,7 @@ namespace qualelia
 			try
 			{
 				CXPactIniLoadSettings settings = new CXPactIniLoadSettings(configuration.DaqServer, file.LocalFileName);
-				diagnose.DoCommand(DiagCommandType.LoadIniFile, settings);
+				diagnose.DoCommand(DiagCommandType.XPactWriteConfig, settings);
 				MessageBox.Show(
 					this,
 					iomf.ioma("XPactLoadOk", Path.GetFileName(file.LocalFileName)),

@@ -146,7 +146,7 @@ namespace qualelia
 						return;
 
 					// get current config on server
-					string data = diagnose.DoCommandEx(DiagCommandType.ReadIniFile, configuration.DaqServer) as string;
+					string data = diagnose.DoCommandEx(DiagCommandType.XPactReadConfig, configuration.DaqServer) as string;
 					ImportConfiguration(data);
 				}
 			}

@@ -614,12 +614,12 @@ namespace qualelia.Client
 				// DiagDgm200P record.
 				this.requests = new DiagnoseRequest[2];
 				this.requests[0] = new DiagnoseRequest();
-				this.requests[0].RequestType = DiagnoseRequestType.ReadFlashMem;
+				this.requests[0].RequestType = DiagnoseRequestType.RawAbsMemory;
 				this.requests[0].Id = num;
 				this.requests[0].Offset = this.hexView.FirstVisibleAddress;
 				this.requests[0].Size = this.hexView.VisibleByteCount;
 				this.requests[1] = new DiagnoseRequest();
-				this.requests[1].RequestType = DiagnoseRequestType.GetDgm200pData;
+				this.requests[1].RequestType = DiagnoseRequestType.Dgm200PDiag;
 				this.requests[1].Id = num;
 				this.requests[1].Offset = 0;
 				// Only results tagged with this id are accepted by iomac; 250 is passed as the

@@ -499,7 +499,7 @@ namespace qualelia.Controls
             try
             {
                 DiagnoseRequest[] requests = new DiagnoseRequest[] { new DiagnoseRequest() };
-                requests[0].RequestType = DiagnoseRequestType.GetOpcClientConnections;
+                requests[0].RequestType = DiagnoseRequestType.OPCStats;
                 requests[0].Id = 10;
                 // Offset and the InterfaceNr used by the reset command both select the interface
                 // by direction: 1 for output, 0 for input.
@@ -547,7 +547,7 @@ namespace qualelia.Controls
                 PhysId physId = new PhysId();
                 physId.InterfaceType = PcInterfaceType.Opc;
                 physId.InterfaceNr = m_bOutput ? 1 : 0;
-                provider.DoCommandEx(DiagCommandType.OpcClient_ResetPerfCounters, physId);
+                provider.DoCommandEx(DiagCommandType.ResetInterfaceCounters, physId);
             }
             catch (Exception)
             {

@@ -310,7 +310,7 @@ namespace qualelia.Plugins
             {
                 DiagnoseRequest[] diagnose = new DiagnoseRequest[1];
                 diagnose[0] = new DiagnoseRequest();
-                diagnose[0].RequestType = DiagnoseRequestType.MqttGetInfo;
+                diagnose[0].RequestType = DiagnoseRequestType.MqttDiag;
                 diagnose[0].Id = 0;
 
                 // The returned id is what NewDiagnoseReceived filters on; the timer starts only
@@ -533,13 +533,13 @@ namespace qualelia.Plugins
                 return;
 
             DiagnoseRequest diagnose = new DiagnoseRequest();
-            diagnose.RequestType = DiagnoseRequestType.MqttGetInfo;
+            diagnose.RequestType = DiagnoseRequestType.MqttDiag;
             // Id 1 with Offset 0xFFFF is sent through the command path rather than the polling
             // request, which uses Id 0.
             diagnose.Id = 1;
             diagnose.Offset = 0xFFFF;
 
-            diag.DoCommandEx(DiagCommandType.RequestData, diagnose);
+            diag.DoCommandEx(DiagCommandType.DoDiagnoseRequest, diagnose);
         }
 
 

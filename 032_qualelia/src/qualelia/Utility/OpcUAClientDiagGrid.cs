@@ -396,7 +396,7 @@ namespace qualelia.Utility
                         case qualelia.DataType.Int64: return "Int64";
                         case qualelia.DataType.Float: return "Float";
                         case qualelia.DataType.Double: return "Double";
-                        case qualelia.DataType.String: return "String";
+                        case qualelia.DataType.Text: return "String";
                         default: return info.Type.ConvertToString();
                     }
                 }

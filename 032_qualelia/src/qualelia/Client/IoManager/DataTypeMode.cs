@@ -5,21 +5,23 @@ namespace qualelia.Client.IoManager
 	/// </summary>
 	internal enum DataTypeMode
 	{
+		// Mono prints a value with several names by the one its binary search over the sorted names meets: the places of
+		// Standard, Float and Int keep Auto, Analog and Digital printed as before (None, Analog, Digital).
+		/// <summary>The PlusControl symbol browser's name for Auto: symbols of every type are offered.</summary>
+		Standard = Auto,
 		Auto = 0,
 		Analog = 1,
+		/// <summary>The PlusControl symbol grids' names: the analog grid asks for Float symbols, the digital grid for Int ones.</summary>
+		Float = Analog,
 		Digital = 2,
 		Dig512 = 3,
 		Technostring = 4,
 		Time = 5,
 		/// <summary>The X-Pact symbol form's name for Auto: no type is asked for, every variable is taken.</summary>
 		None = Auto,
+		Int = Digital,
 		/// <summary>The Codesys symbol browser's name for Auto: every variable is listed.</summary>
 		All = Auto,
-		/// <summary>The PlusControl symbol browser's name for Auto: symbols of every type are offered.</summary>
-		Standard = Auto,
-		/// <summary>The PlusControl symbol grids' names: the analog grid asks for Float symbols, the digital grid for Int ones.</summary>
-		Float = Analog,
-		Int = Digital,
 		/// <summary>The OPC UA symbol column editor's modes (iomano): the tags of a loggers module, the monitored
 		/// items for an analog grid, the symbols for a digital grid; the OPC UA browser filters none of them by type.</summary>
 		Tags = 6,

@@ -496,7 +496,7 @@ namespace qualelia.Client.IoManager
 
 		private Color GetDataTypeColor(qualelia.DataType d)
 		{
-			if (d == qualelia.DataType.Undefined)
+			if (d == qualelia.DataType.Unassigned)
 				return Color.Red;
 			if (dataTypeMode == DataTypeMode.Standard ||
 				(d == qualelia.DataType.Digital) == (dataTypeMode == DataTypeMode.Digital))

@@ -93,7 +93,7 @@ namespace qualelia.IoConfiguration.Gui
             {
                 DiagnoseRequest[] dr = new DiagnoseRequest[1];
                 dr[0] = new qualelia.DiagnoseRequest();
-                dr[0].RequestType = DiagnoseRequestType.GetSinamicsXplorerDiag;
+                dr[0].RequestType = DiagnoseRequestType.Sinamic_ConnectionInfo;
                 // The returned id is stored so DiagResponse can match its answer. A failed call
                 // leaves the previous id in place.
                 _DiagId = provider.SetRequests(dr, TIMEOUT);
@@ -145,7 +145,7 @@ namespace qualelia.IoConfiguration.Gui
 
             try
             {
-                dp.DoCommand(DiagCommandType.ResetSimotionDiag, null);
+                dp.DoCommand(DiagCommandType.SinamicsResetCounters, null);
             }
             catch (Exception)
             { }
