@@ -197,6 +197,9 @@ namespace qualelia.Server.Host
 				case ArchiverDiagCommandType.GetKafkaLibraryVersion:
 					// the Kafka level page shows the server's Kafka client library: the stand-in has none
 					return null;
+				case ArchiverDiagCommandType.GetOsUserDomain:
+					// the Oracle level page shows the domain of the server's OS user (for OS authentication)
+					return Environment.UserDomainName;
 				case ArchiverDiagCommandType.DiscoverSqlDatabases:
 					return args is DiscoverDatabaseRequest request ? DB.DiscoverDatabases(request) : new string[0];
 				default:

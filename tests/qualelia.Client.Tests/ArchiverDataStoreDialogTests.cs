@@ -142,6 +142,33 @@ public class ArchiverDataStoreDialogTests
         });
     }
 
+    // An Oracle data base level: the level page opens the Oracle page (ibahc, with 032's connection panel), and its
+    // Easy Connect address, port and data base name are stored in the level when the page is left. (The stand-in
+    // server has no Oracle data base, so it would refuse to apply the level.)
+    [Fact]
+    public void OracleLevelStoresItsConnection()
+    {
+        OnDialog((dialog, stored) =>
+        {
+            var page = Assert.IsType<cytaRio.qualelia.PdaServer.DBTimeLevelCtrl>(AddAndOpen(dialog, "AddDbTimeLevel"));
+            Field<TextBox>(page, "tbDataStoreName").Text = "Oracle level";
+            Field<ComboBox>(page, "cbDbTypes").SelectedIndex = Array.IndexOf(ServerUtilities.DatabaseTypes, DBType.Oracle);
+            var editor = Assert.IsType<ibahc>(Field<Panel>(page, "pnlDbConfig").Controls[0]);
+            var connection = Field<OracleConnectionCtrl>(editor, "connectionCtrl");
+            connection.DbOracleAddressHandling = DbOracleAddressHandling.Ez;
+            connection.SimpleAddress = "db-host";
+            connection.Port = 1522;
+            connection.DatabaseName = "ORCL";
+            Call(dialog, "ApplyActivePanel");
+
+            DBLevelConfiguration db = Field<ArchiverConfiguration>(dialog, "config").DBLevels.Single(l => l.Name == "Oracle level");
+            Assert.Equal(DBType.Oracle, db.DbType);
+            Assert.Equal("db-host", db.DbAddress);
+            Assert.Equal("ORCL", db.DbName);
+            Assert.Equal(1522, ((DbOracleConfiguration)db.DbExtra).Port);
+        });
+    }
+
     // The file level's and the MQTT level's pages as the dialog opens them: a file level without flushing
     // keeps its flush interval negated, its Files page stores the base directory; the MQTT client id is
     // stored with letters and digits only.

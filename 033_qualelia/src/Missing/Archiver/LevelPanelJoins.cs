@@ -8,10 +8,12 @@ global using DBLevelsControlValue = ibagr;
 global using LinkedInfo = ibagr;                    // the info fields page: Fileconf, Group, Tree, Archiver
 global using UpdateParam = ibagr;                   // the data base level's mode page: Config, Dbtle, Mindsphere
 global using TimeLevelsCtrlInitArguments = ibagr;   // the MQTT level page: tl (its level), cfg
-// The data base level page's editors of the SQL Server and MySQL connection are the pages ibaha and ibahb
-// (their designer names them DBSqlConfigCtrl and DBMySqlConfigCtrl): SetControlValue hands them the level.
+// The data base level page's editors of the SQL Server, MySQL and Oracle connection are the pages ibaha, ibahb and
+// ibahc (their designer names them DBSqlConfigCtrl, DBMySqlConfigCtrl and DBOracleConfigCtrl): SetControlValue hands
+// them the level.
 global using DBSqlConfigCtrl = ibaha;
 global using DBMySqlConfigCtrl = ibahb;
+global using DBOracleConfigCtrl = ibahc;
 
 using qualelia.IoConfiguration;
 using qualelia.Server.Archiver;
@@ -49,6 +51,13 @@ partial class ibaha : cytaRio.qualelia.PdaServer.IPSEdit
 }
 
 partial class ibahb : cytaRio.qualelia.PdaServer.IPSEdit
+{
+    public void SetControlValue(object o) => iomax(o);
+    public void GetControlValue() => iomay();
+    public void ControlEditLockState() => ibaby();
+}
+
+partial class ibahc : cytaRio.qualelia.PdaServer.IPSEdit
 {
     public void SetControlValue(object o) => iomax(o);
     public void GetControlValue() => iomay();

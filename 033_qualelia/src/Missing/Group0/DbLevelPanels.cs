@@ -326,51 +326,6 @@ namespace cytaRio.qualelia.PdaServer
         }
     }
 
-    /// <summary>Oracle level: port, address handling, SID instead of service name, OS authentication.</summary>
-    public class DBOracleConfigCtrl : DbServerConfigCtrl
-    {
-        private readonly NumericUpDown portBox = new NumericUpDown { Minimum = 0, Maximum = 65535, Dock = DockStyle.Top };
-        private readonly ComboBox addressBox = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Dock = DockStyle.Top };
-        private readonly CheckBox sidBox = new CheckBox { Text = "SID", Dock = DockStyle.Top };
-        private readonly CheckBox osAuthBox = new CheckBox { Dock = DockStyle.Top };
-
-        public DBOracleConfigCtrl()
-            : base("Oracle")
-        {
-            addressBox.Items.AddRange(Enum.GetNames(typeof(DbOracleAddressHandling)));
-            osAuthBox.Text = "OS authentication";
-            foreach (Control c in new Control[] { osAuthBox, sidBox, addressBox, portBox })
-            {
-                Controls.Add(c);
-                c.BringToFront();
-                Height += c.Height;
-            }
-        }
-
-        protected override void EditExtra(IDbSpecificConfiguration extra)
-        {
-            DbOracleConfiguration ora = extra as DbOracleConfiguration;
-            if (ora == null)
-                return;
-            portBox.Value = Math.Max(portBox.Minimum, Math.Min(portBox.Maximum, ora.Port));
-            addressBox.SelectedIndex = (int)ora.AddressHandling;
-            sidBox.Checked = ora.UseSid;
-            osAuthBox.Checked = ora.UseOsAuthentication;
-        }
-
-        protected override void StoreExtra(IDbSpecificConfiguration extra)
-        {
-            DbOracleConfiguration ora = extra as DbOracleConfiguration;
-            if (ora == null)
-                return;
-            ora.Port = (int)portBox.Value;
-            if (addressBox.SelectedIndex >= 0)
-                ora.AddressHandling = (DbOracleAddressHandling)addressBox.SelectedIndex;
-            ora.UseSid = sidBox.Checked;
-            ora.UseOsAuthentication = osAuthBox.Checked;
-        }
-    }
-
     /// <summary>PostgreSQL level: port and OS authentication besides the common fields.</summary>
     public class DBPostgreSqlConfigCtrl : DbServerConfigCtrl
     {
