@@ -14,13 +14,13 @@ public class s2a_OracleConnectionTests
         {
             ctrl.DbOracleAddressHandling = DbOracleAddressHandling.Tns;
             ctrl.SetAddressPart("PLANT");
-            Assert.Equal(DbOracleAddressHandling.HostTnsName, ctrl.DbOracleAddressHandling);
+            Assert.Equal(DbOracleAddressHandling.TnsName, ctrl.DbOracleAddressHandling);
             Assert.Equal("PLANT", ctrl.DbTnsName);
             Assert.Equal("", ctrl.SimpleAddress);
 
             ctrl.DbOracleAddressHandling = DbOracleAddressHandling.Ez;
             ctrl.SetAddressPart("dbhost");
-            Assert.Equal(DbOracleAddressHandling.DirectAddress, ctrl.DbOracleAddressHandling);
+            Assert.Equal(DbOracleAddressHandling.ServerName, ctrl.DbOracleAddressHandling);
             Assert.Equal("dbhost", ctrl.SimpleAddress);
             Assert.Equal("", ctrl.DbTnsName);
 

@@ -113,12 +113,7 @@ namespace qualelia.Server.Archiver
         ConnectionString = TnsContent,
         // the names of the Oracle connection page: a TNS name, or Easy Connect (server, port, service)
         Tns = TnsName,
-        Ez = ServerName,
-        // the names of the I/O manager's Oracle connection panel: server, port and name (DirectAddress) or a TNS
-        // name (HostTnsName); Other, a connect descriptor, shows the TNS tab too
-        DirectAddress = ServerName,
-        HostTnsName = TnsName,
-        Other = TnsContent
+        Ez = ServerName
     }
 
     public enum MsSqlServerAuthenticationType

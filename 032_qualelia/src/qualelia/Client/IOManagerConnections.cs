@@ -44,7 +44,7 @@ namespace qualelia.Client
             _tbPassDummy = PasswordEdit.ReplaceControl(tbPassDummy);
             tbPort.Text = DefaultOraclePort.ToString();
             // Initial mode before any caller sets DbOracleAddressHandling.
-            _orAddressHandling = DbOracleAddressHandling.HostTnsName;
+            _orAddressHandling = DbOracleAddressHandling.TnsName;
             chkUseOsAuthentication.CheckedChanged += chkUseOsAuthentication_CheckedChanged;
         }
 
@@ -110,7 +110,7 @@ namespace qualelia.Client
             set
             {
                 // set address only if address handling == DirectAddress
-                tbAddress.Text = (DbOracleAddressHandling == DbOracleAddressHandling.DirectAddress)
+                tbAddress.Text = (DbOracleAddressHandling == DbOracleAddressHandling.ServerName)
                   ? value : string.Empty;
 
                 // save value
@@ -134,15 +134,15 @@ namespace qualelia.Client
             {
                 // The mode comes from the selected tab, not from _orAddressHandling. After setting
                 // Other, the TNS tab is shown and this getter returns HostTnsName.
-                DbOracleAddressHandling addressHandling = DbOracleAddressHandling.Other;
+                DbOracleAddressHandling addressHandling = DbOracleAddressHandling.TnsContent;
 
                 if (tabConnection.SelectedTab == tpBasic)
                 {
-                    addressHandling = DbOracleAddressHandling.DirectAddress;
+                    addressHandling = DbOracleAddressHandling.ServerName;
                 }
                 else if (tabConnection.SelectedTab == tpTns)
                 {
-                    addressHandling = DbOracleAddressHandling.HostTnsName;
+                    addressHandling = DbOracleAddressHandling.TnsName;
                 }
 
                 return addressHandling;
@@ -153,12 +153,12 @@ namespace qualelia.Client
 
                 switch (value)
                 {
-                    case DbOracleAddressHandling.DirectAddress:
+                    case DbOracleAddressHandling.ServerName:
                         tabConnection.SelectTab(tpBasic);
                         break;
-                    case DbOracleAddressHandling.HostTnsName:
+                    case DbOracleAddressHandling.TnsName:
                     // Other has no tab of its own and shares the TNS tab.
-                    case DbOracleAddressHandling.Other:
+                    case DbOracleAddressHandling.TnsContent:
                         tabConnection.SelectTab(tpTns);
                         break;
                     default:
@@ -177,7 +177,7 @@ namespace qualelia.Client
         /// </summary>
         public void SetAddressPart(string addressPart)
         {
-            if (DbOracleAddressHandling == DbOracleAddressHandling.DirectAddress)
+            if (DbOracleAddressHandling == DbOracleAddressHandling.ServerName)
             {
                 SimpleAddress = addressPart;
 
