@@ -344,6 +344,7 @@ public static class IoConfigurationCalls
             case PcInterfaceType.PVIXplorer: itf = new qualelia.Client.IoManager.PVIXplorerSettings(config, id, 1, 1); break;
             case PcInterfaceType.OpcUaClient: itf = new iocanf(config, id, 1, 1); break;
             case PcInterfaceType.OpcClient: itf = new OpcClientConfiguration(config, id, 1, 1); break;
+            case PcInterfaceType.S7Analyzer: itf = new S7AnalyzerInterfaceConfig(config, id, 1, 1); break;
             default: itf = new iocarg(config, id, 1, 1); break;
         }
         config.iocd.Add(itf);

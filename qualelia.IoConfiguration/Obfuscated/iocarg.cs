@@ -177,13 +177,14 @@ public partial class iocarg : iocahe
         (this as qualelia.Client.IoManager.PVIXplorerSettings)?.SaveSettings(w);
         (this as OpcClientConfiguration)?.SaveSettings(w);
         (this as iocanf)?.SaveSettings(w);
+        (this as S7AnalyzerInterfaceConfig)?.SaveSettings(w);
         w.WriteEndElement();
     }
 
     internal static iocarg Load(XmlElement e, iocagx config)
     {
         PhysId id = new PhysId(uint.Parse(e.GetAttribute("PhysId")));
-        // the CaptureCAM server, MELSEC, Modbus master, TwinCAT Xplorer, Sinumerik, ABB MMS, M1 Xplorer, Sigmatek, Logix Xplorer, AN-X, EGD, MQTT, EtherNet/IP, Raytek, DTBox UDP, PVI Xplorer and OPC client interfaces and the FobF and L2B PCI boards (iocarl) are read back as the kinds their settings pages show
+        // the CaptureCAM server, MELSEC, Modbus master, TwinCAT Xplorer, Sinumerik, ABB MMS, M1 Xplorer, Sigmatek, Logix Xplorer, AN-X, EGD, MQTT, EtherNet/IP, Raytek, DTBox UDP, PVI Xplorer, OPC client and S7 Xplorer interfaces and the FobF and L2B PCI boards (iocarl) are read back as the kinds their settings pages show
         iocarg itf = id.InterfaceType == PcInterfaceType.Cam ? new iocabx(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
             : id.InterfaceType == PcInterfaceType.DGM200P ? new iocrr(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs")) // the DGM200P card
             : id.InterfaceType == PcInterfaceType.Melsec ? new iocajw(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
@@ -204,6 +205,7 @@ public partial class iocarg : iocahe
             : id.InterfaceType == PcInterfaceType.PVIXplorer ? new qualelia.Client.IoManager.PVIXplorerSettings(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
             : id.InterfaceType == PcInterfaceType.OpcUaClient ? new iocanf(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
             : id.InterfaceType == PcInterfaceType.OpcClient ? new OpcClientConfiguration(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
+            : id.InterfaceType == PcInterfaceType.S7Analyzer ? new S7AnalyzerInterfaceConfig(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
             : new iocarg(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"));
         itf.iogu = e.GetAttribute("InUse") != "0";
         itf.iocg = e.GetAttribute("Visible") != "0";
@@ -226,6 +228,7 @@ public partial class iocarg : iocahe
         (itf as qualelia.Client.IoManager.PVIXplorerSettings)?.LoadSettings(e);
         (itf as OpcClientConfiguration)?.LoadSettings(e);
         (itf as iocanf)?.LoadSettings(e);
+        (itf as S7AnalyzerInterfaceConfig)?.LoadSettings(e);
         return itf;
     }
 }

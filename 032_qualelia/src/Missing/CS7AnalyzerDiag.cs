@@ -8,6 +8,8 @@ namespace qualelia.IoConfiguration
     {
         public string Name { get; set; }
         public int ModuleNr { get; set; }
+        /// <summary>The connection's device number: its row on the S7 Xplorer interface page (0-239).</summary>
+        public int DeviceNr { get; set; }
         public bool Connected { get; set; }
         public bool Active { get; set; }
         public bool IsRedundant { get; set; }

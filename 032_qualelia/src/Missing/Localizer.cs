@@ -1,3 +1,6 @@
+// The S7 Xplorer interface page names it without importing qualelia.Utility.
+global using Localizer = qualelia.Utility.Localizer;
+
 using System.Drawing;
 
 namespace qualelia.Utility
@@ -11,6 +14,16 @@ namespace qualelia.Utility
         }
 
         public static string GetString(string key, params object[] args)
+        {
+            return iomf.ioma(key, args);
+        }
+
+        public static string Localize(string key)
+        {
+            return iomf.ioma(key);
+        }
+
+        public static string Localize(string key, params object[] args)
         {
             return iomf.ioma(key, args);
         }

@@ -125,6 +125,7 @@ public class iommd : iomls
             case PcInterfaceType.FobF: type = typeof(iomiy); break; // the board page (as the first commit's interface node iommf shows it), with its firmware dialog
             case PcInterfaceType.L2B: type = typeof(iomjw); break; // the L2B board page (the L2B interface group's board control), on the FobF page's base
             case PcInterfaceType.DGM200P: type = typeof(qualelia.Client.iomis); break; // the card's diagnostic page
+            case PcInterfaceType.S7Analyzer: type = typeof(S7AnalyzerInterfaceControl); break;
             case PcInterfaceType.Cam: type = typeof(iomagn); break;
             case PcInterfaceType.interfaceSimatic: type = typeof(iomadq); break;
             case PcInterfaceType.Ethernet_61850_Server: return new qualelia.Client.IoManager.Iec61850ServerNodeHandler(this.avj, ((iocarg)this.iomb).ioca).GetControl();

@@ -31,6 +31,8 @@ global using IoManPropPaneHelpers = iomjp;
 global using ModbusMasterApplication = iomjp;
 global using IOManagerForm = iomjp;
 global using IoManagerPlugin = iomjp;
+// The S7 Xplorer interface page's manager: server log, diagnose provider, address books (ShowAdbManager).
+global using AnalyzerManager = iomjp;
 // The COM port page (Controls/ComPortLinkControl.cs): the Modbus COM port it edits is the serial
 // interface's port iocala (iomuy adds it), its Device the serial interface iocakz; the page is a
 // panel (iomid: OnModuleSelected = iomax) with diagnostics (iomih: UpdateDiagnosticInfo = ionl,

@@ -74,6 +74,7 @@ public partial class iomjp : Form
     public void ManageAddressBooks(bool allowInaccessibleOperands) => this.iomho("Addressbooks");
     public void ManageAddressbook(bool allowInaccessibleOperands) => this.iomho("Addressbooks");
     public void ManageMicroSigmaAddressBooks(string configPath) => this.iomho("Addressbooks");
+    public void ShowAdbManager(bool interfaceEnabled) => this.iomho("Addressbooks");
 
     // A changed bus number moves the link under another bus node of its master: DP slaves (iombq),
     // PROFINET devices (iombs).
