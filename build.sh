@@ -11,6 +11,9 @@ packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //'
 mkdir -p out/xunit-runner
 cp "$packages/xunit.runner.console/2.9.3/tools/net48/"* out/xunit-runner/
 sed -i 's|<runtime>|<runtime><legacyUnhandledExceptionPolicy enabled="1" />|' out/xunit-runner/xunit.console.exe.config
+# The server stand-in that tests run in-process keeps its I/O configuration beside the running program (with
+# -noappdomain the runner's folder): each run starts from the stand-in's own configuration, as the server does.
+cp stubs/qualelia.Server/qualelia.Server.IoConfig.xml out/xunit-runner/
 runner=out/xunit-runner/xunit.console.exe
 status=0 passed=0 failed=0 skipped=0
 for dll in tests/*/bin/Debug/*.Tests.dll; do
