@@ -322,30 +322,9 @@ public static class IoConfigurationCalls
         switch (id.InterfaceType)
         {
             case PcInterfaceType.HD: itf = new iocwr(config, id, 1, 1); break;
-            case PcInterfaceType.DGM200P: itf = new iocrr(config, id, 1, 1); break; // the DGM200P card, a PCI card
             case PcInterfaceType.DA: itf = new iocib(config, id, 1, 1); break;
             case PcInterfaceType.iur: itf = new iocxe(config, id, 1, 1); break;
-            case PcInterfaceType.Cam: itf = new iocabx(config, id, 1, 1); break;
-            case PcInterfaceType.Melsec: itf = new iocajw(config, id, 1, 1); break;
-            case PcInterfaceType.ModbusMaster: itf = new qualelia.Client.IoManager.ModbusMasterInterfaceData(config, id, 1, 1); break;
-            case PcInterfaceType.TwinCATXplorer: itf = new qualelia.Client.IoManager.TwinCATXplorerProperties(config, id, 1, 1); break;
-            case PcInterfaceType.SinamicsSinumerik: itf = new iocbmx(config, id, 1, 1); break;
-            case PcInterfaceType.Mms: itf = new iocll(config, id, 1, 1); break;
-            case PcInterfaceType.M1Xplorer: itf = new Cm1xplnu(config, id, 1, 1); break;
-            case PcInterfaceType.Sigmatek: itf = new qualelia.Client.IoManager.Sigmatek.SigmatekOptions(config, id, 1, 1); break;
-            case PcInterfaceType.LogixXplorer: itf = new qualelia.Client.IoManager.Logix.LogixRuntimeConfigData(config, id, 1, 1); break;
-            case PcInterfaceType.Anx: itf = new qualelia.Driver.AnxInterfaceConfig(config, id, 1, 1); break;
-            case PcInterfaceType.Egd: itf = new qualelia.Client.IoManager.EGD.EGDIMConfig.EGDIMClient(config, id, 1, 1); break;
-            case PcInterfaceType.FobF: case PcInterfaceType.L2B: itf = new iocarl(config, id, 1, 1); break;
-            case PcInterfaceType.Mqtt: itf = new MqttInterfaceConfig(config, id, 1, 1); break;
-            case PcInterfaceType.EthernetIP: itf = new IOModuleConfig(config, id, 1, 1); break;
-            case PcInterfaceType.Raytek: itf = new qualelia.Client.IoManager.Raytek.RaytekInterface(config, id, 1, 1); break;
-            case PcInterfaceType.DTBoxUDP: itf = new qualelia.IoSettings.DTBoxNode(config, id, 1, 1); break;
-            case PcInterfaceType.PVIXplorer: itf = new qualelia.Client.IoManager.PVIXplorerSettings(config, id, 1, 1); break;
-            case PcInterfaceType.OpcUaClient: itf = new iocanf(config, id, 1, 1); break;
-            case PcInterfaceType.OpcClient: itf = new OpcClientConfiguration(config, id, 1, 1); break;
-            case PcInterfaceType.S7Analyzer: itf = new S7AnalyzerInterfaceConfig(config, id, 1, 1); break;
-            default: itf = new iocarg(config, id, 1, 1); break;
+            default: itf = iocarg.OfKind(config, id, 1, 1); break;
         }
         config.iocd.Add(itf);
         config.ioci(false);

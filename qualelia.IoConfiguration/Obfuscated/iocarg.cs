@@ -181,32 +181,38 @@ public partial class iocarg : iocahe
         w.WriteEndElement();
     }
 
+    /// <summary>An interface of the class that keeps the settings of its kind (read and added interfaces alike).</summary>
+    internal static iocarg OfKind(iocagx config, PhysId id, int inputs, int outputs)
+    {
+        // the CaptureCAM server, MELSEC, Modbus master, TwinCAT Xplorer, Sinumerik, ABB MMS, M1 Xplorer, Sigmatek, Logix Xplorer, AN-X, EGD, MQTT, EtherNet/IP, Raytek, DTBox UDP, PVI Xplorer, OPC client and S7 Xplorer interfaces and the FobF and L2B PCI boards (iocarl) are read back as the kinds their settings pages show
+        return id.InterfaceType == PcInterfaceType.Cam ? new iocabx(config, id, inputs, outputs)
+            : id.InterfaceType == PcInterfaceType.DGM200P ? new iocrr(config, id, inputs, outputs) // the DGM200P card
+            : id.InterfaceType == PcInterfaceType.Melsec ? new iocajw(config, id, inputs, outputs)
+            : id.InterfaceType == PcInterfaceType.ModbusMaster ? new qualelia.Client.IoManager.ModbusMasterInterfaceData(config, id, inputs, outputs)
+            : id.InterfaceType == PcInterfaceType.TwinCATXplorer ? new qualelia.Client.IoManager.TwinCATXplorerProperties(config, id, inputs, outputs)
+            : id.InterfaceType == PcInterfaceType.SinamicsSinumerik ? new iocbmx(config, id, inputs, outputs)
+            : id.InterfaceType == PcInterfaceType.Mms ? new iocll(config, id, inputs, outputs)
+            : id.InterfaceType == PcInterfaceType.M1Xplorer ? new Cm1xplnu(config, id, inputs, outputs)
+            : id.InterfaceType == PcInterfaceType.Sigmatek ? new qualelia.Client.IoManager.Sigmatek.SigmatekOptions(config, id, inputs, outputs)
+            : id.InterfaceType == PcInterfaceType.LogixXplorer ? new qualelia.Client.IoManager.Logix.LogixRuntimeConfigData(config, id, inputs, outputs)
+            : id.InterfaceType == PcInterfaceType.Anx ? new qualelia.Driver.AnxInterfaceConfig(config, id, inputs, outputs)
+            : id.InterfaceType == PcInterfaceType.Egd ? new qualelia.Client.IoManager.EGD.EGDIMConfig.EGDIMClient(config, id, inputs, outputs)
+            : id.InterfaceType == PcInterfaceType.FobF || id.InterfaceType == PcInterfaceType.L2B ? new iocarl(config, id, inputs, outputs)
+            : id.InterfaceType == PcInterfaceType.Mqtt ? new MqttInterfaceConfig(config, id, inputs, outputs)
+            : id.InterfaceType == PcInterfaceType.EthernetIP ? new IOModuleConfig(config, id, inputs, outputs)
+            : id.InterfaceType == PcInterfaceType.Raytek ? new qualelia.Client.IoManager.Raytek.RaytekInterface(config, id, inputs, outputs)
+            : id.InterfaceType == PcInterfaceType.DTBoxUDP ? new qualelia.IoSettings.DTBoxNode(config, id, inputs, outputs)
+            : id.InterfaceType == PcInterfaceType.PVIXplorer ? new qualelia.Client.IoManager.PVIXplorerSettings(config, id, inputs, outputs)
+            : id.InterfaceType == PcInterfaceType.OpcUaClient ? new iocanf(config, id, inputs, outputs)
+            : id.InterfaceType == PcInterfaceType.OpcClient ? new OpcClientConfiguration(config, id, inputs, outputs)
+            : id.InterfaceType == PcInterfaceType.S7Analyzer ? new S7AnalyzerInterfaceConfig(config, id, inputs, outputs)
+            : new iocarg(config, id, inputs, outputs);
+    }
+
     internal static iocarg Load(XmlElement e, iocagx config)
     {
         PhysId id = new PhysId(uint.Parse(e.GetAttribute("PhysId")));
-        // the CaptureCAM server, MELSEC, Modbus master, TwinCAT Xplorer, Sinumerik, ABB MMS, M1 Xplorer, Sigmatek, Logix Xplorer, AN-X, EGD, MQTT, EtherNet/IP, Raytek, DTBox UDP, PVI Xplorer, OPC client and S7 Xplorer interfaces and the FobF and L2B PCI boards (iocarl) are read back as the kinds their settings pages show
-        iocarg itf = id.InterfaceType == PcInterfaceType.Cam ? new iocabx(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
-            : id.InterfaceType == PcInterfaceType.DGM200P ? new iocrr(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs")) // the DGM200P card
-            : id.InterfaceType == PcInterfaceType.Melsec ? new iocajw(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
-            : id.InterfaceType == PcInterfaceType.ModbusMaster ? new qualelia.Client.IoManager.ModbusMasterInterfaceData(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
-            : id.InterfaceType == PcInterfaceType.TwinCATXplorer ? new qualelia.Client.IoManager.TwinCATXplorerProperties(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
-            : id.InterfaceType == PcInterfaceType.SinamicsSinumerik ? new iocbmx(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
-            : id.InterfaceType == PcInterfaceType.Mms ? new iocll(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
-            : id.InterfaceType == PcInterfaceType.M1Xplorer ? new Cm1xplnu(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
-            : id.InterfaceType == PcInterfaceType.Sigmatek ? new qualelia.Client.IoManager.Sigmatek.SigmatekOptions(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
-            : id.InterfaceType == PcInterfaceType.LogixXplorer ? new qualelia.Client.IoManager.Logix.LogixRuntimeConfigData(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
-            : id.InterfaceType == PcInterfaceType.Anx ? new qualelia.Driver.AnxInterfaceConfig(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
-            : id.InterfaceType == PcInterfaceType.Egd ? new qualelia.Client.IoManager.EGD.EGDIMConfig.EGDIMClient(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
-            : id.InterfaceType == PcInterfaceType.FobF || id.InterfaceType == PcInterfaceType.L2B ? new iocarl(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
-            : id.InterfaceType == PcInterfaceType.Mqtt ? new MqttInterfaceConfig(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
-            : id.InterfaceType == PcInterfaceType.EthernetIP ? new IOModuleConfig(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
-            : id.InterfaceType == PcInterfaceType.Raytek ? new qualelia.Client.IoManager.Raytek.RaytekInterface(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
-            : id.InterfaceType == PcInterfaceType.DTBoxUDP ? new qualelia.IoSettings.DTBoxNode(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
-            : id.InterfaceType == PcInterfaceType.PVIXplorer ? new qualelia.Client.IoManager.PVIXplorerSettings(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
-            : id.InterfaceType == PcInterfaceType.OpcUaClient ? new iocanf(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
-            : id.InterfaceType == PcInterfaceType.OpcClient ? new OpcClientConfiguration(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
-            : id.InterfaceType == PcInterfaceType.S7Analyzer ? new S7AnalyzerInterfaceConfig(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"))
-            : new iocarg(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"));
+        iocarg itf = OfKind(config, id, iocagx.Int(e, "Inputs"), iocagx.Int(e, "Outputs"));
         itf.iogu = e.GetAttribute("InUse") != "0";
         itf.iocg = e.GetAttribute("Visible") != "0";
         itf.name = e.GetAttribute("Name");
