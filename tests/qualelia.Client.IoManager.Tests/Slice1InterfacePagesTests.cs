@@ -8,6 +8,7 @@ using qualelia.Client.IoManager.IEC61850;
 using qualelia.Client.IoManager.Sigmatek;
 using qualelia.IoConfiguration;
 using qualelia.Server.Host;
+using static qualelia.Client.IoManager.Tests.WindowPages;
 using Xunit;
 
 namespace qualelia.Client.IoManager.Tests
@@ -19,7 +20,7 @@ namespace qualelia.Client.IoManager.Tests
         [Fact]
         public void M1XplorerInterfaceOptionIsApplied()
         {
-            var itf = (Cm1xplnu)ApplyOnPage<M1XplorerInterfaceControl>("M1Xplorer", "ckAllowInaccessible").iocd.Single(i => i.iokf == PcInterfaceType.M1Xplorer);
+            var itf = (Cm1xplnu)ApplyOnPage<M1XplorerInterfaceControl>("M1Xplorer", page => Find<CheckBox>(page, "ckAllowInaccessible").Checked = true).iocd.Single(i => i.iokf == PcInterfaceType.M1Xplorer);
             Assert.True(itf.allowSpyAll && !itf.allowClear && !itf.allowInaccessibleOperands);
         }
 
@@ -27,7 +28,7 @@ namespace qualelia.Client.IoManager.Tests
         [Fact]
         public void SigmatekInterfaceOptionIsApplied()
         {
-            var itf = (SigmatekOptions)ApplyOnPage<SigmatekInterfaceControl>("Sigmatek", "ckAllowInaccessibleSymbols").iocd.Single(i => i.iokf == PcInterfaceType.Sigmatek);
+            var itf = (SigmatekOptions)ApplyOnPage<SigmatekInterfaceControl>("Sigmatek", page => Find<CheckBox>(page, "ckAllowInaccessibleSymbols").Checked = true).iocd.Single(i => i.iokf == PcInterfaceType.Sigmatek);
             Assert.True(itf.AllowInaccessibleSymbols && !itf.AllowInaccessibleData && !itf.ClearPerformanceCounters);
         }
 
@@ -35,52 +36,8 @@ namespace qualelia.Client.IoManager.Tests
         [Fact]
         public void Iec61850AnalyzerOptionIsApplied()
         {
-            iocagx config = ApplyOnPage<Iec61850InterfaceControl>("iec61850Analyzer", "ckAllowInaccessible");
+            iocagx config = ApplyOnPage<Iec61850InterfaceControl>("iec61850Analyzer", page => Find<CheckBox>(page, "ckAllowInaccessible").Checked = true);
             Assert.True(config.AllowInaccessibleArrays && !config.AllowInaccessibleSymbols && !config.ClearCountersOnLoaded);
-        }
-
-        // Opens the window on the stand-in's configuration, checks the box on the page of the interface node,
-        // applies, and gives the configuration the server's file holds; the server's file is put back.
-        static iocagx ApplyOnPage<TPage>(string node, string checkBox) where TPage : Control
-        {
-            string serverFile = ServerState.IoConfigPath;
-            byte[] serverFileBefore = File.Exists(serverFile) ? File.ReadAllBytes(serverFile) : null;
-            try
-            {
-                var state = new ServerState();
-                state.ApplyIoConfig(iocagx.iocbu(Path.Combine(Path.GetDirectoryName(typeof(ServerState).Assembly.Location), "qualelia.Server.IoConfig.xml")), "test");
-                using (var window = new iomjp(new ServerManager(state, null, null), "127.0.0.1", null, null))
-                {
-                    window.Show();
-                    Application.DoEvents();
-                    TreeControl tree = Find<TreeControl>(window);
-                    tree.SelectedNode = tree.Nodes.Cast<Node>().Single(n => n.Text == node);
-                    Application.DoEvents();
-                    Find<CheckBox>(Find<TPage>(window), checkBox).Checked = true;
-                    Find<Button>(window, "btApply").PerformClick();
-                }
-                return iocagx.iocbu(ServerState.IoConfigPath);
-            }
-            finally
-            {
-                if (serverFileBefore != null)
-                    File.WriteAllBytes(serverFile, serverFileBefore);
-                else
-                    File.Delete(serverFile);
-            }
-        }
-
-        static T Find<T>(Control parent, string name = null) where T : Control
-        {
-            foreach (Control c in parent.Controls)
-            {
-                if (c is T found && (name == null || c.Name == name))
-                    return found;
-                T inner = Find<T>(c, name);
-                if (inner != null)
-                    return inner;
-            }
-            return null;
         }
     }
 }

@@ -8,6 +8,7 @@ using qualelia.Client.IoManager.Raytek;
 using qualelia.IoConfiguration;
 using qualelia.IoSettings;
 using qualelia.Server.Host;
+using static qualelia.Client.IoManager.Tests.WindowPages;
 using Xunit;
 
 namespace qualelia.Client.IoManager.Tests
@@ -94,53 +95,6 @@ namespace qualelia.Client.IoManager.Tests
                 page => Find<CheckBox>(page, "ckAllowInaccessibleSymbols").Checked = true);
             var itf = (PVIXplorerSettings)config.iocd.Single(i => i.iokf == PcInterfaceType.PVIXplorer);
             Assert.True(itf.AllowInaccessibleSymbols && !itf.AllowInaccessible && !itf.ClearData);
-        }
-
-        // Adds an interface of the type to the stand-in's configuration, opens the window on it, edits the
-        // page of the interface's node, applies, and gives the configuration the server's file holds; the
-        // server's file is put back.
-        static iocagx ApplyOnPage<TPage>(PcInterfaceType type, Action<TPage> edit) where TPage : Control
-        {
-            string serverFile = ServerState.IoConfigPath;
-            byte[] serverFileBefore = File.Exists(serverFile) ? File.ReadAllBytes(serverFile) : null;
-            try
-            {
-                iocagx config = iocagx.iocbu(Path.Combine(Path.GetDirectoryName(typeof(ServerState).Assembly.Location), "qualelia.Server.IoConfig.xml"));
-                config.iocad(new PhysId(type, 0));
-                var state = new ServerState();
-                state.ApplyIoConfig(config, "test");
-                using (var window = new iomjp(new ServerManager(state, null, null), "127.0.0.1", null, null))
-                {
-                    window.Show();
-                    Application.DoEvents();
-                    TreeControl tree = Find<TreeControl>(window);
-                    tree.SelectedNode = tree.Nodes.Cast<Node>().Single(n => n.Text.Split(' ')[0] == type.ToString());
-                    Application.DoEvents();
-                    edit(Find<TPage>(window));
-                    Find<Button>(window, "btApply").PerformClick();
-                }
-                return iocagx.iocbu(ServerState.IoConfigPath);
-            }
-            finally
-            {
-                if (serverFileBefore != null)
-                    File.WriteAllBytes(serverFile, serverFileBefore);
-                else
-                    File.Delete(serverFile);
-            }
-        }
-
-        static T Find<T>(Control parent, string name = null) where T : Control
-        {
-            foreach (Control c in parent.Controls)
-            {
-                if (c is T found && (name == null || c.Name == name))
-                    return found;
-                T inner = Find<T>(c, name);
-                if (inner != null)
-                    return inner;
-            }
-            return null;
         }
     }
 }

@@ -1,10 +1,8 @@
-using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using Crownwood.DotNetMagic.Controls;
 using qualelia.IoConfiguration;
 using qualelia.Plugins;
-using qualelia.Server.Host;
+using static qualelia.Client.IoManager.Tests.WindowPages;
 using Xunit;
 
 public class s2b_MqttInterfaceTests
@@ -14,46 +12,9 @@ public class s2b_MqttInterfaceTests
     [Fact]
     public void MqttInterfaceOptionIsApplied()
     {
-        string serverFile = ServerState.IoConfigPath;
-        byte[] serverFileBefore = File.Exists(serverFile) ? File.ReadAllBytes(serverFile) : null;
-        try
-        {
-            iocagx config = iocagx.iocbu(Path.Combine(Path.GetDirectoryName(typeof(ServerState).Assembly.Location), "qualelia.Server.IoConfig.xml"));
-            config.iocad(new PhysId(PcInterfaceType.Mqtt, 0));
-            var state = new ServerState();
-            state.ApplyIoConfig(config, "test");
-            using (var window = new iomjp(new ServerManager(state, null, null), "127.0.0.1", null, null))
-            {
-                window.Show();
-                Application.DoEvents();
-                TreeControl tree = Find<TreeControl>(window);
-                tree.SelectedNode = tree.Nodes.Cast<Node>().Single(n => n.Text.StartsWith("Mqtt"));
-                Application.DoEvents();
-                Find<CheckBox>(Find<MqttInterfaceControl>(window), "ckAllowInaccessible").Checked = true;
-                Find<Button>(window, "btApply").PerformClick();
-            }
-            var itf = (MqttInterfaceConfig)iocagx.iocbu(ServerState.IoConfigPath).iocd.Single(i => i.iokf == PcInterfaceType.Mqtt);
-            Assert.True(itf.AllowInaccessible);
-        }
-        finally
-        {
-            if (serverFileBefore != null)
-                File.WriteAllBytes(serverFile, serverFileBefore);
-            else
-                File.Delete(serverFile);
-        }
-    }
-
-    static T Find<T>(Control parent, string name = null) where T : Control
-    {
-        foreach (Control c in parent.Controls)
-        {
-            if (c is T found && (name == null || c.Name == name))
-                return found;
-            T inner = Find<T>(c, name);
-            if (inner != null)
-                return inner;
-        }
-        return null;
+        iocagx config = ApplyOnPage<MqttInterfaceControl>(PcInterfaceType.Mqtt,
+            page => Find<CheckBox>(page, "ckAllowInaccessible").Checked = true);
+        var itf = (MqttInterfaceConfig)config.iocd.Single(i => i.iokf == PcInterfaceType.Mqtt);
+        Assert.True(itf.AllowInaccessible);
     }
 }

@@ -7,6 +7,7 @@ using qualelia;
 using qualelia.Server.Host;
 using qualelia.Client.IoManager.Tests;
 using qualelia.IoConfiguration;
+using static qualelia.Client.IoManager.Tests.WindowPages;
 using Xunit;
 
 public class s2c_PagesTests
@@ -88,40 +89,4 @@ public class s2c_PagesTests
         var options = new IOConfigurationPageData(config);
         Assert.True(options.AllowCodesysInaccessiblePLCVariablesSymbols && !options.AllowCodesysInaccessiblePLCVariables && !options.ClearCodesysConnectionErrors);
     }
-
-    // Adds an interface of the type to the stand-in's configuration, opens the window on it, edits the page
-    // of the interface's node, applies, and gives the configuration the server's file then holds.
-    static iocagx ApplyOnPage<TPage>(PcInterfaceType type, System.Action<TPage> edit) where TPage : Control
-    {
-        string serverFile = ServerState.IoConfigPath;
-        byte[] before = File.Exists(serverFile) ? File.ReadAllBytes(serverFile) : null;
-        try
-        {
-            iocagx config = iocagx.iocbu(Path.Combine(Path.GetDirectoryName(typeof(ServerState).Assembly.Location), "qualelia.Server.IoConfig.xml"));
-            config.iocad(new PhysId(type, 0));
-            var state = new ServerState();
-            state.ApplyIoConfig(config, "test");
-            using (var window = new iomjp(new ServerManager(state, null, null), "127.0.0.1", null, null))
-            {
-                window.Show();
-                Application.DoEvents();
-                TreeControl tree = All(window).OfType<TreeControl>().First();
-                tree.SelectedNode = tree.Nodes.Cast<Node>().Single(n => n.Text.Split(' ')[0] == type.ToString());
-                Application.DoEvents();
-                edit(All(window).OfType<TPage>().Single());
-                Find<Button>(window, "btApply").PerformClick();
-            }
-            return iocagx.iocbu(serverFile);
-        }
-        finally
-        {
-            if (before != null) File.WriteAllBytes(serverFile, before); else File.Delete(serverFile);
-        }
-    }
-
-    static T Find<T>(Control parent, string name) where T : Control =>
-        All(parent).OfType<T>().Single(c => c.Name == name);
-
-    static IEnumerable<Control> All(Control parent) =>
-        parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
 }

@@ -1,0 +1,61 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Crownwood.DotNetMagic.Controls;
+using qualelia.IoConfiguration;
+using qualelia.Server.Host;
+
+namespace qualelia.Client.IoManager.Tests
+{
+    // What the window tests share: the I/O manager window opened on the server stand-in's configuration, the
+    // page of a tree node edited and applied, and the controls of a window or page found by type and name.
+    internal static class WindowPages
+    {
+        // Adds an interface of the type to the stand-in's configuration and edits and applies the page of its node.
+        public static iocagx ApplyOnPage<TPage>(PcInterfaceType added, Action<TPage> edit) where TPage : Control
+            => ApplyOnPage(added.ToString(), edit, added);
+
+        // Opens the window on the stand-in's configuration (with an interface of the type `added` added, when
+        // given), selects the interface node named `node`, lets `edit` change the node's page, applies, and
+        // gives the configuration the server's file then holds; the server's file is put back.
+        public static iocagx ApplyOnPage<TPage>(string node, Action<TPage> edit, PcInterfaceType? added = null) where TPage : Control
+        {
+            string serverFile = ServerState.IoConfigPath;
+            byte[] serverFileBefore = File.Exists(serverFile) ? File.ReadAllBytes(serverFile) : null;
+            try
+            {
+                iocagx config = iocagx.iocbu(Path.Combine(Path.GetDirectoryName(typeof(ServerState).Assembly.Location), "qualelia.Server.IoConfig.xml"));
+                if (added != null)
+                    config.iocad(new PhysId(added.Value, 0));
+                var state = new ServerState();
+                state.ApplyIoConfig(config, "test");
+                using (var window = new iomjp(new ServerManager(state, null, null), "127.0.0.1", null, null))
+                {
+                    window.Show();
+                    Application.DoEvents();
+                    TreeControl tree = Find<TreeControl>(window);
+                    tree.SelectedNode = tree.Nodes.Cast<Node>().Single(n => n.Text.Split(' ')[0] == node);
+                    Application.DoEvents();
+                    edit(Find<TPage>(window));
+                    Find<Button>(window, "btApply").PerformClick();
+                }
+                return iocagx.iocbu(serverFile);
+            }
+            finally
+            {
+                if (serverFileBefore != null)
+                    File.WriteAllBytes(serverFile, serverFileBefore);
+                else
+                    File.Delete(serverFile);
+            }
+        }
+
+        public static T Find<T>(Control parent, string name = null) where T : Control =>
+            All(parent).OfType<T>().FirstOrDefault(c => name == null || c.Name == name);
+
+        public static IEnumerable<Control> All(Control parent) =>
+            parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
+    }
+}
