@@ -159,27 +159,14 @@ public partial class iocarg : iocahe
         w.WriteAttributeString("InUse", iogu ? "1" : "0");
         w.WriteAttributeString("Visible", iocg ? "1" : "0");
         if (!string.IsNullOrEmpty(name)) w.WriteAttributeString("Name", name);
-        (this as iocabx)?.SaveSettings(w);
-        (this as iocajw)?.SaveSettings(w);
-        (this as qualelia.Client.IoManager.ModbusMasterInterfaceData)?.SaveSettings(w);
-        (this as qualelia.Client.IoManager.TwinCATXplorerProperties)?.SaveSettings(w);
-        (this as iocbmx)?.SaveSettings(w);
-        (this as iocll)?.SaveSettings(w);
-        (this as Cm1xplnu)?.SaveSettings(w);
-        (this as qualelia.Client.IoManager.Sigmatek.SigmatekOptions)?.SaveSettings(w);
-        (this as qualelia.Client.IoManager.Logix.LogixRuntimeConfigData)?.SaveSettings(w);
-        (this as qualelia.Driver.AnxInterfaceConfig)?.SaveSettings(w);
-        (this as qualelia.Client.IoManager.EGD.EGDIMConfig.EGDIMClient)?.SaveSettings(w);
-        (this as MqttInterfaceConfig)?.SaveSettings(w);
-        (this as IOModuleConfig)?.SaveSettings(w);
-        (this as qualelia.Client.IoManager.Raytek.RaytekInterface)?.SaveSettings(w);
-        (this as qualelia.IoSettings.DTBoxNode)?.SaveSettings(w);
-        (this as qualelia.Client.IoManager.PVIXplorerSettings)?.SaveSettings(w);
-        (this as OpcClientConfiguration)?.SaveSettings(w);
-        (this as iocanf)?.SaveSettings(w);
-        (this as S7AnalyzerInterfaceConfig)?.SaveSettings(w);
+        SaveSettings(w);
         w.WriteEndElement();
     }
+
+    /// <summary>Writes and reads the settings of the interface's kind (the kinds that keep settings override them).</summary>
+    internal virtual void SaveSettings(XmlWriter w) { }
+
+    internal virtual void LoadSettings(XmlElement e) { }
 
     /// <summary>An interface of the class that keeps the settings of its kind (read and added interfaces alike).</summary>
     internal static iocarg OfKind(iocagx config, PhysId id, int inputs, int outputs)
@@ -216,25 +203,7 @@ public partial class iocarg : iocahe
         itf.iogu = e.GetAttribute("InUse") != "0";
         itf.iocg = e.GetAttribute("Visible") != "0";
         itf.name = e.GetAttribute("Name");
-        (itf as iocabx)?.LoadSettings(e);
-        (itf as iocajw)?.LoadSettings(e);
-        (itf as qualelia.Client.IoManager.ModbusMasterInterfaceData)?.LoadSettings(e);
-        (itf as qualelia.Client.IoManager.TwinCATXplorerProperties)?.LoadSettings(e);
-        (itf as iocbmx)?.LoadSettings(e);
-        (itf as iocll)?.LoadSettings(e);
-        (itf as Cm1xplnu)?.LoadSettings(e);
-        (itf as qualelia.Client.IoManager.Sigmatek.SigmatekOptions)?.LoadSettings(e);
-        (itf as qualelia.Client.IoManager.Logix.LogixRuntimeConfigData)?.LoadSettings(e);
-        (itf as qualelia.Driver.AnxInterfaceConfig)?.LoadSettings(e);
-        (itf as qualelia.Client.IoManager.EGD.EGDIMConfig.EGDIMClient)?.LoadSettings(e);
-        (itf as MqttInterfaceConfig)?.LoadSettings(e);
-        (itf as IOModuleConfig)?.LoadSettings(e);
-        (itf as qualelia.Client.IoManager.Raytek.RaytekInterface)?.LoadSettings(e);
-        (itf as qualelia.IoSettings.DTBoxNode)?.LoadSettings(e);
-        (itf as qualelia.Client.IoManager.PVIXplorerSettings)?.LoadSettings(e);
-        (itf as OpcClientConfiguration)?.LoadSettings(e);
-        (itf as iocanf)?.LoadSettings(e);
-        (itf as S7AnalyzerInterfaceConfig)?.LoadSettings(e);
+        itf.LoadSettings(e);
         return itf;
     }
 }

@@ -44,7 +44,7 @@ public class iocabx : iocarg
     public RenameSettings iocby { get; } = new RenameSettings();
 
     /// <summary>The server settings as attributes of the interface's element (iocarg.Save).</summary>
-    internal void SaveSettings(System.Xml.XmlWriter w)
+    internal override void SaveSettings(System.Xml.XmlWriter w)
     {
         w.WriteAttributeString("Port", ioca.ToString());
         w.WriteAttributeString("AllowInaccessible", iocbw ? "1" : "0");
@@ -56,7 +56,7 @@ public class iocabx : iocarg
     }
 
     /// <summary>Reads what SaveSettings wrote; an element without them keeps the defaults.</summary>
-    internal void LoadSettings(System.Xml.XmlElement e)
+    internal override void LoadSettings(System.Xml.XmlElement e)
     {
         if (e.HasAttribute("Port"))
             ioca = iocagx.Int(e, "Port");
@@ -105,7 +105,7 @@ public class iocanf : iocarg, ICertifiable, ICertificateInfoDisplayNode
 
     private static readonly string[] flags = { "ClearOnLoss", "AllowInaccessible", "AllowInaccessibleSymbols", "StackDebug" };
 
-    internal void SaveSettings(System.Xml.XmlWriter w)
+    internal override void SaveSettings(System.Xml.XmlWriter w)
     {
         bool[] values = { ioca, iocb, iock, ioccx };
         for (int i = 0; i < flags.Length; i++)
@@ -113,7 +113,7 @@ public class iocanf : iocarg, ICertifiable, ICertificateInfoDisplayNode
         if (certificate.Thumbprint != null) w.WriteAttributeString("Thumbprint", certificate.Thumbprint);
     }
 
-    internal void LoadSettings(System.Xml.XmlElement e)
+    internal override void LoadSettings(System.Xml.XmlElement e)
     {
         ioca = e.GetAttribute(flags[0]) == "1";
         iocb = e.GetAttribute(flags[1]) == "1";

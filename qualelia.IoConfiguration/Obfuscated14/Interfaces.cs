@@ -167,7 +167,7 @@ public class iocajw : iocarg
     public new bool iocat { get; set; }
 
     /// <summary>The options as attributes of the interface's element (iocarg.Save).</summary>
-    internal void SaveSettings(System.Xml.XmlWriter w)
+    internal override void SaveSettings(System.Xml.XmlWriter w)
     {
         w.WriteAttributeString("ClearData", ioca ? "1" : "0");
         w.WriteAttributeString("AllowInaccessible", iocb ? "1" : "0");
@@ -175,7 +175,7 @@ public class iocajw : iocarg
     }
 
     /// <summary>Reads what SaveSettings wrote.</summary>
-    internal void LoadSettings(System.Xml.XmlElement e)
+    internal override void LoadSettings(System.Xml.XmlElement e)
     {
         ioca = e.GetAttribute("ClearData") == "1";
         iocb = e.GetAttribute("AllowInaccessible") == "1";

@@ -22,7 +22,7 @@ public class iocll : iocqo
     public iocll(iocagx config, PhysId id, int inputs, int outputs) : base(config, id, inputs, outputs) { }
 
     /// <summary>The settings as attributes of the interface's element (iocarg.Save).</summary>
-    internal void SaveSettings(System.Xml.XmlWriter w)
+    internal override void SaveSettings(System.Xml.XmlWriter w)
     {
         w.WriteAttributeString("ClearData", ioca ? "1" : "0");
         w.WriteAttributeString("AllowInaccessible", iocb ? "1" : "0");
@@ -30,7 +30,7 @@ public class iocll : iocqo
     }
 
     /// <summary>Reads what SaveSettings wrote.</summary>
-    internal void LoadSettings(System.Xml.XmlElement e)
+    internal override void LoadSettings(System.Xml.XmlElement e)
     {
         ioca = e.GetAttribute("ClearData") == "1";
         iocb = e.GetAttribute("AllowInaccessible") == "1";
@@ -46,7 +46,7 @@ public class iocbmx : iocqo
     public new bool ioca { get; set; }
 
     /// <summary>The settings as attributes of the interface's element (iocarg.Save).</summary>
-    internal void SaveSettings(System.Xml.XmlWriter w)
+    internal override void SaveSettings(System.Xml.XmlWriter w)
     {
         w.WriteAttributeString("ClearData", ((iocqo)this).ioca ? "1" : "0");
         w.WriteAttributeString("AllowInaccessible", iocb ? "1" : "0");
@@ -55,7 +55,7 @@ public class iocbmx : iocqo
     }
 
     /// <summary>Reads what SaveSettings wrote.</summary>
-    internal void LoadSettings(System.Xml.XmlElement e)
+    internal override void LoadSettings(System.Xml.XmlElement e)
     {
         ((iocqo)this).ioca = e.GetAttribute("ClearData") == "1";
         iocb = e.GetAttribute("AllowInaccessible") == "1";

@@ -15,10 +15,10 @@ namespace qualelia.Driver
         public PhysId InterfaceId => iocb;
 
         /// <summary>The port as an attribute of the interface's element (iocarg.Save).</summary>
-        internal void SaveSettings(XmlWriter w) => w.WriteAttributeString("PortNr", PortNr.ToString());
+        internal override void SaveSettings(XmlWriter w) => w.WriteAttributeString("PortNr", PortNr.ToString());
 
         /// <summary>Reads what SaveSettings wrote.</summary>
-        internal void LoadSettings(XmlElement e)
+        internal override void LoadSettings(XmlElement e)
         {
             if (int.TryParse(e.GetAttribute("PortNr"), out int port))
                 PortNr = port;

@@ -14,12 +14,12 @@ namespace qualelia.IoSettings
 
         public string PortList { get; set; } = "";
 
-        internal void SaveSettings(XmlWriter w)
+        internal override void SaveSettings(XmlWriter w)
         {
             w.WriteAttributeString("PortList", PortList ?? "");
         }
 
-        internal void LoadSettings(XmlElement e)
+        internal override void LoadSettings(XmlElement e)
         {
             PortList = e.GetAttribute("PortList");
         }

@@ -18,10 +18,10 @@ namespace qualelia.Client.IoManager.EGD
             public PhysId LinkId => iocb;
 
             /// <summary>The port as an attribute of the interface's element (iocarg.Save).</summary>
-            internal void SaveSettings(XmlWriter w) => w.WriteAttributeString("DiagnosePort", DiagnosePort.ToString());
+            internal override void SaveSettings(XmlWriter w) => w.WriteAttributeString("DiagnosePort", DiagnosePort.ToString());
 
             /// <summary>Reads what SaveSettings wrote.</summary>
-            internal void LoadSettings(XmlElement e)
+            internal override void LoadSettings(XmlElement e)
             {
                 if (int.TryParse(e.GetAttribute("DiagnosePort"), out int port))
                     DiagnosePort = port;

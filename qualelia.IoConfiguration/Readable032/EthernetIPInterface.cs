@@ -15,14 +15,14 @@ namespace qualelia.IoConfiguration
         public int ttl = 1;
 
         /// <summary>The address and time to live as attributes of the interface's element (iocarg.Save).</summary>
-        internal void SaveSettings(XmlWriter w)
+        internal override void SaveSettings(XmlWriter w)
         {
             w.WriteAttributeString("MulticastAddress", ip.ToString());
             w.WriteAttributeString("MulticastTtl", ttl.ToString());
         }
 
         /// <summary>Reads what SaveSettings wrote.</summary>
-        internal void LoadSettings(XmlElement e)
+        internal override void LoadSettings(XmlElement e)
         {
             uint.TryParse(e.GetAttribute("MulticastAddress"), out ip);
             if (int.TryParse(e.GetAttribute("MulticastTtl"), out int t))

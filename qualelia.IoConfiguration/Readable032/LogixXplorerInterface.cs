@@ -16,7 +16,7 @@ namespace qualelia.Client.IoManager.Logix
         public bool AllowInaccessibleSymbols { get; set; }
 
         /// <summary>The settings as attributes of the interface's element (iocarg.Save).</summary>
-        internal void SaveSettings(XmlWriter w)
+        internal override void SaveSettings(XmlWriter w)
         {
             w.WriteAttributeString("DisablePermanently", DisablePermanently ? "1" : "0");
             w.WriteAttributeString("AllowInaccessibleMembers", AllowInaccessibleMembers ? "1" : "0");
@@ -24,7 +24,7 @@ namespace qualelia.Client.IoManager.Logix
         }
 
         /// <summary>Reads what SaveSettings wrote.</summary>
-        internal void LoadSettings(XmlElement e)
+        internal override void LoadSettings(XmlElement e)
         {
             DisablePermanently = e.GetAttribute("DisablePermanently") == "1";
             AllowInaccessibleMembers = e.GetAttribute("AllowInaccessibleMembers") == "1";

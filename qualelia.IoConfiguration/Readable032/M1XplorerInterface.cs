@@ -15,14 +15,14 @@ namespace qualelia.IoConfiguration
         public bool allowSpyAll;
         public bool allowInaccessibleOperands;
 
-        internal void SaveSettings(XmlWriter w)
+        internal override void SaveSettings(XmlWriter w)
         {
             w.WriteAttributeString("AllowClear", allowClear ? "1" : "0");
             w.WriteAttributeString("AllowSpyAll", allowSpyAll ? "1" : "0");
             w.WriteAttributeString("AllowInaccessibleOperands", allowInaccessibleOperands ? "1" : "0");
         }
 
-        internal void LoadSettings(XmlElement e)
+        internal override void LoadSettings(XmlElement e)
         {
             allowClear = e.GetAttribute("AllowClear") == "1";
             allowSpyAll = e.GetAttribute("AllowSpyAll") == "1";

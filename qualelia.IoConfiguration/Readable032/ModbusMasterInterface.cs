@@ -14,13 +14,13 @@ namespace qualelia.Client.IoManager
         public bool ModbusMasterLogEnabled { get; set; }
         public bool ModbusMasterAllowInaccessibleMemory { get; set; }
 
-        internal void SaveSettings(XmlWriter w)
+        internal override void SaveSettings(XmlWriter w)
         {
             w.WriteAttributeString("LogEnabled", ModbusMasterLogEnabled ? "1" : "0");
             w.WriteAttributeString("AllowInaccessibleMemory", ModbusMasterAllowInaccessibleMemory ? "1" : "0");
         }
 
-        internal void LoadSettings(XmlElement e)
+        internal override void LoadSettings(XmlElement e)
         {
             ModbusMasterLogEnabled = e.GetAttribute("LogEnabled") == "1";
             ModbusMasterAllowInaccessibleMemory = e.GetAttribute("AllowInaccessibleMemory") == "1";

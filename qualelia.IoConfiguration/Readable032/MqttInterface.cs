@@ -26,9 +26,9 @@ namespace qualelia.IoConfiguration
             return list;
         }
 
-        internal void SaveSettings(XmlWriter w) => w.WriteAttributeString("AllowInaccessible", AllowInaccessible ? "1" : "0");
+        internal override void SaveSettings(XmlWriter w) => w.WriteAttributeString("AllowInaccessible", AllowInaccessible ? "1" : "0");
 
-        internal void LoadSettings(XmlElement e) => AllowInaccessible = e.GetAttribute("AllowInaccessible") == "1";
+        internal override void LoadSettings(XmlElement e) => AllowInaccessible = e.GetAttribute("AllowInaccessible") == "1";
 
         /// <summary>The modules of a bus of the interface.</summary>
         public class DeviceList

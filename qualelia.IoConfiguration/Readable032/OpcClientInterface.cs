@@ -20,7 +20,7 @@ namespace qualelia.IoConfiguration
 
         public int m_unitId => iocb.InterfaceNr;
 
-        internal void SaveSettings(XmlWriter w)
+        internal override void SaveSettings(XmlWriter w)
         {
             w.WriteAttributeString("AllowInaccessible", m_allowInaccessible ? "1" : "0");
             w.WriteAttributeString("Timeout", Timeout.ToString());
@@ -29,7 +29,7 @@ namespace qualelia.IoConfiguration
             w.WriteAttributeString("CreateConnPerModule", CreateConnPerModule ? "1" : "0");
         }
 
-        internal void LoadSettings(XmlElement e)
+        internal override void LoadSettings(XmlElement e)
         {
             m_allowInaccessible = e.GetAttribute("AllowInaccessible") == "1";
             Timeout = iocagx.Int(e, "Timeout");

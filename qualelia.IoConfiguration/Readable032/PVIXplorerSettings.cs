@@ -16,14 +16,14 @@ namespace qualelia.Client.IoManager
         public bool AllowInaccessible { get; set; }
         public bool AllowInaccessibleSymbols { get; set; }
 
-        internal void SaveSettings(XmlWriter w)
+        internal override void SaveSettings(XmlWriter w)
         {
             w.WriteAttributeString("ClearData", ClearData ? "1" : "0");
             w.WriteAttributeString("AllowInaccessible", AllowInaccessible ? "1" : "0");
             w.WriteAttributeString("AllowInaccessibleSymbols", AllowInaccessibleSymbols ? "1" : "0");
         }
 
-        internal void LoadSettings(XmlElement e)
+        internal override void LoadSettings(XmlElement e)
         {
             ClearData = e.GetAttribute("ClearData") == "1";
             AllowInaccessible = e.GetAttribute("AllowInaccessible") == "1";

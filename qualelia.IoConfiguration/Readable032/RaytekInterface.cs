@@ -14,13 +14,13 @@ namespace qualelia.Client.IoManager.Raytek
         public bool Clear { get; set; }
         public bool AllowInaccessible { get; set; }
 
-        internal void SaveSettings(XmlWriter w)
+        internal override void SaveSettings(XmlWriter w)
         {
             w.WriteAttributeString("Clear", Clear ? "1" : "0");
             w.WriteAttributeString("AllowInaccessible", AllowInaccessible ? "1" : "0");
         }
 
-        internal void LoadSettings(XmlElement e)
+        internal override void LoadSettings(XmlElement e)
         {
             Clear = e.GetAttribute("Clear") == "1";
             AllowInaccessible = e.GetAttribute("AllowInaccessible") == "1";

@@ -24,7 +24,7 @@ namespace qualelia.IoConfiguration
         public bool m_allowInAccessibleOperands;
         public bool EnableOutputs { get; set; }
 
-        internal void SaveSettings(XmlWriter w)
+        internal override void SaveSettings(XmlWriter w)
         {
             w.WriteAttributeString("Clear", m_allowClear ? "1" : "0");
             w.WriteAttributeString("AllowInaccessible", m_allowInAccessible ? "1" : "0");
@@ -32,7 +32,7 @@ namespace qualelia.IoConfiguration
             w.WriteAttributeString("EnableOutputs", EnableOutputs ? "1" : "0");
         }
 
-        internal void LoadSettings(XmlElement e)
+        internal override void LoadSettings(XmlElement e)
         {
             m_allowClear = e.GetAttribute("Clear") == "1";
             m_allowInAccessible = e.GetAttribute("AllowInaccessible") == "1";

@@ -16,14 +16,14 @@ namespace qualelia.Client.IoManager.Sigmatek
         public bool AllowInaccessibleData { get; set; }
         public bool AllowInaccessibleSymbols { get; set; }
 
-        internal void SaveSettings(XmlWriter w)
+        internal override void SaveSettings(XmlWriter w)
         {
             w.WriteAttributeString("ClearPerformanceCounters", ClearPerformanceCounters ? "1" : "0");
             w.WriteAttributeString("AllowInaccessibleData", AllowInaccessibleData ? "1" : "0");
             w.WriteAttributeString("AllowInaccessibleSymbols", AllowInaccessibleSymbols ? "1" : "0");
         }
 
-        internal void LoadSettings(XmlElement e)
+        internal override void LoadSettings(XmlElement e)
         {
             ClearPerformanceCounters = e.GetAttribute("ClearPerformanceCounters") == "1";
             AllowInaccessibleData = e.GetAttribute("AllowInaccessibleData") == "1";

@@ -18,7 +18,7 @@ namespace qualelia.Client.IoManager
         public bool CheckAdbAtStart { get; set; }
         public bool EnableOutputs { get; set; }
 
-        internal void SaveSettings(XmlWriter w)
+        internal override void SaveSettings(XmlWriter w)
         {
             w.WriteAttributeString("ClearData", ClearData ? "1" : "0");
             w.WriteAttributeString("AllowInaccessibleProperties", AllowInaccessibleProperties ? "1" : "0");
@@ -27,7 +27,7 @@ namespace qualelia.Client.IoManager
             w.WriteAttributeString("EnableOutputs", EnableOutputs ? "1" : "0");
         }
 
-        internal void LoadSettings(XmlElement e)
+        internal override void LoadSettings(XmlElement e)
         {
             ClearData = e.GetAttribute("ClearData") == "1";
             AllowInaccessibleProperties = e.GetAttribute("AllowInaccessibleProperties") == "1";
