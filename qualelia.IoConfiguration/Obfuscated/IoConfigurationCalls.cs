@@ -318,14 +318,7 @@ public static class IoConfigurationCalls
     /// </summary>
     public static iocarg iocad(this iocagx config, PhysId id)
     {
-        iocarg itf;
-        switch (id.InterfaceType)
-        {
-            case PcInterfaceType.HD: itf = new iocwr(config, id, 1, 1); break;
-            case PcInterfaceType.DA: itf = new iocib(config, id, 1, 1); break;
-            case PcInterfaceType.iur: itf = new iocxe(config, id, 1, 1); break;
-            default: itf = iocarg.OfKind(config, id, 1, 1); break;
-        }
+        iocarg itf = iocarg.OfKind(config, id, 1, 1);
         config.iocd.Add(itf);
         config.ioci(false);
         return itf;

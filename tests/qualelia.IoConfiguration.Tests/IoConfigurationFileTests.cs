@@ -52,4 +52,28 @@ public class IoConfigurationFileTests
             Directory.Delete(dir, true);
         }
     }
+
+    // Interfaces added through the add-interface menu are read back from the file as the same kinds, with the
+    // settings of their kind.
+    [Fact]
+    public void AddedInterfacesAreReadBackAsTheirKinds()
+    {
+        iocagx cfg = new iocagx();
+        cfg.iocad(new PhysId(PcInterfaceType.HD, 0));
+        cfg.iocad(new PhysId(PcInterfaceType.DA, 0));
+        ((MqttInterfaceConfig)cfg.iocad(new PhysId(PcInterfaceType.Mqtt, 0))).AllowInaccessible = true;
+        string path = Path.GetTempFileName();
+        try
+        {
+            cfg.iocbo(path, true);
+            iocagx again = iocagx.iocbu(path);
+            Assert.IsType<iocwr>(again.iocd[0]);
+            Assert.IsType<iocib>(again.iocd[1]);
+            Assert.True(Assert.IsType<MqttInterfaceConfig>(again.iocd[2]).AllowInaccessible);
+        }
+        finally
+        {
+            File.Delete(path);
+        }
+    }
 }
