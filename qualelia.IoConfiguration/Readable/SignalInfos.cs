@@ -122,4 +122,24 @@ namespace qualelia.IoConfiguration
         public int Error { get; set; }
         public string ErrorMsg { get; set; }
     }
+
+    /// <summary>A signal of an OPC UA client module: the node it reads (shown as its symbol), its read error.</summary>
+    [Serializable]
+    public class COpcUAClientSignalInfo : CDiagSignalInfo
+    {
+        /// <summary>The node id of the tag the signal reads.</summary>
+        public string NodeId { get; set; }
+        /// <summary>Read error code, 0 when read.</summary>
+        public int Error { get; set; }
+        public string ErrorMsg { get; set; }
+
+        public override string ToString() => NodeId;
+    }
+
+    /// <summary>An OPC UA client text signal with its text.</summary>
+    [Serializable]
+    public class COpcUAClientTextSignalInfo : COpcUAClientSignalInfo
+    {
+        public string TextValue { get; set; }
+    }
 }

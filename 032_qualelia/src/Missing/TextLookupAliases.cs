@@ -1,7 +1,6 @@
 // The names the I/O manager's pages call its text lookup by: all are ResourceHelper.
 global using StringResources = ResourceHelper;
 global using Strings = ResourceHelper;
-global using LanguageStrings = ResourceHelper;
 global using LocalizedStrings = ResourceHelper;
 global using Translator = ResourceHelper;
 global using TextResources = ResourceHelper;

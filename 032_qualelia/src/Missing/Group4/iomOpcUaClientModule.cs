@@ -19,6 +19,13 @@ internal class iomann : iomjl, iomanm
     readonly iomanh connectionPage = new iomanh();
     Crownwood.DotNetMagic.Controls.TabPage connectionTab;
     OpcUAClientSymbolBrowser browser;
+    readonly qualelia.Utility.OpcUAClientDiagnoseControl diagnosticsControl;
+    Crownwood.DotNetMagic.Controls.TabPage diagnosticsTab;
+
+    public iomann()
+    {
+        this.diagnosticsControl = new qualelia.Utility.OpcUAClientDiagnoseControl(this) { Dock = DockStyle.Fill };
+    }
 
     public bool ioma
     {
@@ -31,6 +38,7 @@ internal class iomann : iomjl, iomanm
     {
         base.iomax(selectedObject, module);
         this.connectionPage.ioma(this.iomcz);
+        this.diagnosticsControl.SetDataProvider(this.iomcz, SignalListMode.ecsalRealTime);
     }
 
     public override void iomay()
@@ -59,6 +67,28 @@ internal class iomann : iomjl, iomanm
                 this.iomcv.TabPages.Remove(this.connectionTab);
             this.iomcv.TabPages.Insert(Math.Min(1, this.iomcv.TabPages.Count), this.connectionTab);
         }
+        // The diagnostics page (the signals' values as the server reads them) comes last.
+        if (this.diagnosticsTab == null)
+            this.diagnosticsTab = new Crownwood.DotNetMagic.Controls.TabPage(iomf.ioma("Diagnostics"), this.diagnosticsControl, this.iomcv.ImageList, 56);
+        if (!this.iomcv.TabPages.Contains(this.diagnosticsTab))
+            this.iomcv.TabPages.Add(this.diagnosticsTab);
+    }
+
+    /// <summary>While the diagnostics page is shown, only its requests are registered.</summary>
+    protected override void iomar(IDiagnoseProvider provider, List<DiagnoseRequest> requests, ref int updateTime)
+    {
+        if (this.diagnosticsTab != null && this.diagnosticsTab.Selected)
+            this.diagnosticsControl.AddRequests(provider, requests, ref updateTime);
+        else
+            base.iomar(provider, requests, ref updateTime);
+    }
+
+    public override void iomac(string name, int id, object[] results)
+    {
+        if (this.diagnosticsTab != null && this.diagnosticsTab.Selected)
+            this.diagnosticsControl.SetDiagnoseData(results);
+        else
+            base.iomac(name, id, results);
     }
 
     /// <summary>

@@ -393,7 +393,7 @@ namespace qualelia.Utility
                         case qualelia.DataType.UInt16: return "UInt16";
                         case qualelia.DataType.Int32: return "Int32";
                         case qualelia.DataType.UInt32: return "UInt32";
-                        case qualelia.DataType.Int64: return "Int64";
+                        case qualelia.DataType.dtInt64: return "Int64";
                         case qualelia.DataType.Float: return "Float";
                         case qualelia.DataType.Double: return "Double";
                         case qualelia.DataType.Text: return "String";

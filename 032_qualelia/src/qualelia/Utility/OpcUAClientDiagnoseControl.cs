@@ -96,7 +96,7 @@ namespace qualelia.Utility
             int digShift = moduleType == SignalListMode.ecsalSimulation ? 2 : 0;
 
             DiagnoseRequest dr = new DiagnoseRequest();
-            dr.RequestType = DiagnoseRequestType.OpcUAClientSignals;
+            dr.RequestType = DiagnoseRequestType.OPCUAClientModDiag;
             // The module type fills the upper 16 bits and the module number the lower 16. Type 5
             // with number 3 gives 0x00050003.
             dr.Id = ((int)node.ModuleType << 16) | node.ModuleNr;

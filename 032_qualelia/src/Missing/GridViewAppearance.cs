@@ -1,0 +1,31 @@
+using DevExpress.XtraGrid.Views.Grid;
+
+namespace qualelia.IoConfiguration
+{
+    /// <summary>
+    /// The saved column layout of a diagnose grid, kept per kind of diagnose (diagType: the module
+    /// type and whether the grid shows analog or digital signals): a GridLayout under that name.
+    /// Clear unhooks from the grid and puts back the columns the grid had; setGridAppearance applies
+    /// the saved layout again.
+    /// </summary>
+    public class GridViewAppearance : GridLayout
+    {
+        public readonly string diagType;
+
+        public GridViewAppearance(GridView view, string diagType, int version)
+            : base(view, diagType, version)
+        {
+            this.diagType = diagType;
+        }
+
+        public void Clear()
+        {
+            Dispose();
+        }
+
+        public void setGridAppearance()
+        {
+            ReadValues();
+        }
+    }
+}
