@@ -35,6 +35,8 @@ namespace qualelia.IoConfiguration
     {
         /// <summary>Bit of a bit signal in its word, -1 for a word signal.</summary>
         public int BitNr { get; set; } = -1;
+        /// <summary>The operand the signal reads, as stored (the device number in decimal, e.g. "D100").</summary>
+        public string OperandName { get; set; }
     }
 
     [Serializable]

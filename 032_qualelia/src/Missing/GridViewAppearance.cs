@@ -6,7 +6,7 @@ namespace qualelia.IoConfiguration
     /// The saved column layout of a diagnose grid, kept per kind of diagnose (diagType: the module
     /// type and whether the grid shows analog or digital signals): a GridLayout under that name.
     /// Clear unhooks from the grid and puts back the columns the grid had; setGridAppearance applies
-    /// the saved layout again.
+    /// the saved layout again. The Melsec diagnose grid knows it as TypeUpdateObject (MelsecDiagJoins.cs).
     /// </summary>
     public class GridViewAppearance : GridLayout
     {
@@ -24,6 +24,15 @@ namespace qualelia.IoConfiguration
         }
 
         public void setGridAppearance()
+        {
+            ReadValues();
+        }
+
+        /// <summary>The kind of diagnose the layout is kept for (the Melsec grid's name for diagType).</summary>
+        public string TypeName => diagType;
+
+        /// <summary>Applies the saved layout again (the Melsec grid's name for setGridAppearance).</summary>
+        public void DoRefresh()
         {
             ReadValues();
         }
