@@ -26,37 +26,37 @@ public class iomjf : iomiy
 		this.components = new System.ComponentModel.Container();
 	}
 
-	protected override Image ioot()
+	protected override Image GetBoardImage()
 	{
-		ams = new int[]{65};
-		this.iomas = new int[]{1, 12, 23};
-		this.iomat = 34;
-		this.iomau = 12;
+		this.ledRows = new int[]{65};
+		this.ledColumns = new int[]{1, 12, 23};
+		this.segmentTop = 34;
+		this.segmentLeft = 12;
 		Image leds = global::iomf.dye("leds.bmp");
-		this.iomaq = new ImageList();
-		this.iomaq.ColorDepth = ColorDepth.Depth8Bit;
-		this.iomaq.ImageSize = new Size(10, 10);
-		this.iomaq.Images.AddStrip(leds);
+		this.ledImages = new ImageList();
+		this.ledImages.ColorDepth = ColorDepth.Depth8Bit;
+		this.ledImages.ImageSize = new Size(10, 10);
+		this.ledImages.Images.AddStrip(leds);
 		return global::iomf.iomb("FOBSD-PCI.png");
 	}
 
-	protected override void ioos()
+	protected override void InitInterruptModes()
 	{
 		string modes = global::iomf.ioma("InterruptModes");
 		// The resource holds backslash-separated mode names; only the first and third are offered.
-		this.iomaj = modes.Split(new char[]
+		this.interruptModeNames = modes.Split(new char[]
 		{
 			'\\'
 		});
-		this.iomaj = new string[]
+		this.interruptModeNames = new string[]
 		{
-			this.iomaj[0],
-			this.iomaj[2]
+			this.interruptModeNames[0],
+			this.interruptModeNames[2]
 		};
-		amo.Items.AddRange(this.iomaj);
+		this.cbIntMode.Items.AddRange(this.interruptModeNames);
 		// Interrupt mode values line up by position with the names kept above, so both arrays must
 		// stay the same length and order.
-		this.iomak = new iocaha[]
+		this.interruptModes = new iocaha[]
 		{
 			(iocaha) 1,
 			(iocaha) 3

@@ -171,7 +171,7 @@ public partial class iocarg : iocahe
     /// <summary>An interface of the class that keeps the settings of its kind (read and added interfaces alike).</summary>
     internal static iocarg OfKind(iocagx config, PhysId id, int inputs, int outputs)
     {
-        // the HD (FobD), DA and iur interfaces, the CaptureCAM server, MELSEC, Modbus master, TwinCAT Xplorer, Sinumerik, ABB MMS, M1 Xplorer, Sigmatek, Logix Xplorer, AN-X, EGD, MQTT, EtherNet/IP, Raytek, DTBox UDP, PVI Xplorer, OPC client and S7 Xplorer interfaces and the FobF and L2B PCI boards (iocarl) are read back as the kinds their settings pages show
+        // the HD (FobD), DA and iur interfaces, the CaptureCAM server, MELSEC, Modbus master, TwinCAT Xplorer, Sinumerik, ABB MMS, M1 Xplorer, Sigmatek, Logix Xplorer, AN-X, EGD, MQTT, EtherNet/IP, Raytek, DTBox UDP, PVI Xplorer, OPC client and S7 Xplorer interfaces and the FobF, L2B and FobSD PCI boards (iocarl) are read back as the kinds their settings pages show
         return id.InterfaceType == PcInterfaceType.HD ? new iocwr(config, id, inputs, outputs)
             : id.InterfaceType == PcInterfaceType.DA ? new iocib(config, id, inputs, outputs)
             : id.InterfaceType == PcInterfaceType.iur ? new iocxe(config, id, inputs, outputs)
@@ -187,7 +187,7 @@ public partial class iocarg : iocahe
             : id.InterfaceType == PcInterfaceType.LogixXplorer ? new qualelia.Client.IoManager.Logix.LogixRuntimeConfigData(config, id, inputs, outputs)
             : id.InterfaceType == PcInterfaceType.Anx ? new qualelia.Driver.AnxInterfaceConfig(config, id, inputs, outputs)
             : id.InterfaceType == PcInterfaceType.Egd ? new qualelia.Client.IoManager.EGD.EGDIMConfig.EGDIMClient(config, id, inputs, outputs)
-            : id.InterfaceType == PcInterfaceType.FobF || id.InterfaceType == PcInterfaceType.L2B ? new iocarl(config, id, inputs, outputs)
+            : id.InterfaceType == PcInterfaceType.FobF || id.InterfaceType == PcInterfaceType.L2B || id.InterfaceType == PcInterfaceType.FobSD ? new iocarl(config, id, inputs, outputs)
             : id.InterfaceType == PcInterfaceType.Mqtt ? new MqttInterfaceConfig(config, id, inputs, outputs)
             : id.InterfaceType == PcInterfaceType.EthernetIP ? new IOModuleConfig(config, id, inputs, outputs)
             : id.InterfaceType == PcInterfaceType.Raytek ? new qualelia.Client.IoManager.Raytek.RaytekInterface(config, id, inputs, outputs)

@@ -42,6 +42,8 @@ public partial class iomjp
             case iocals text when text.ioca is iocbgz: return new iommg(this, text, typeof(iomfj));
             // TCP/IP modules (the Dig512 and generic kinds, or any module on an S7 TCP/IP interface): iomml picks their TCP/IP page.
             case iocals tcpIp when tcpIp.ioca is iocalg or iocbfu || tcpIp.ioch?.iocax.iokf == PcInterfaceType.S7TcpIp: return new iomml(this, tcpIp);
+            // Modules of a CP1616 (PROFINET controller) interface: the page with the live values of the controller's variable slots.
+            case iocals cpn when cpn.ioch?.iocax.iokf == PcInterfaceType.CP1616: return new iommg(this, cpn, typeof(CpnControllerVariablesControl));
             case iocals slot: return new iommg(this, slot);
             default: return new iomls(this, item);
         }
