@@ -25,6 +25,15 @@ namespace qualelia.View.Utility
         [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public string Password { get => Text; set => Text = value ?? string.Empty; }
 
+        /// <summary>Raised when the password changes (typed or set).</summary>
+        public event EventHandler PasswordChanged;
+
+        protected override void OnTextChanged(EventArgs e)
+        {
+            base.OnTextChanged(e);
+            PasswordChanged?.Invoke(this, e);
+        }
+
         public static PasswordEdit ReplaceControl(Control placeholder) => placeholder.ReplaceControl(new PasswordEdit());
     }
 

@@ -70,5 +70,7 @@ namespace qualelia.Client
     {
         internal static string AddFirewallExceptionOk => IOManagerResources.GetString("AddFirewallExceptionOk");
         internal static string AddFirewallExceptionFail => IOManagerResources.GetString("AddFirewallExceptionFail");
+        internal static string DoNotAskMeAgain => IOManagerResources.GetString("DoNotAskMeAgain");
+        internal static string WarningAutoFill => IOManagerResources.GetString("WarningAutoFill");
     }
 }

@@ -238,7 +238,7 @@ namespace qualelia.Client
 				try
 				{
 					string txt = tbDir.Text;
-					txt = Utility.CPathCleaner.RemoveInvalidDirectoryCharacters(txt);
+					txt = qualelia.Utility.CPathCleaner.RemoveInvalidDirectoryCharacters(txt);
 					// On a local server manual edits are cleaned of invalid characters and turned
 					// into a UNC path; failures keep the typed text.
 					tbDir.Text = Shares.PathToUnc(txt, false);
@@ -254,7 +254,7 @@ namespace qualelia.Client
 				try
 				{
 					string txt = tbBackupDir.Text;
-					txt = Utility.CPathCleaner.RemoveInvalidDirectoryCharacters(txt);
+					txt = qualelia.Utility.CPathCleaner.RemoveInvalidDirectoryCharacters(txt);
 					tbBackupDir.Text = Shares.PathToUnc(txt, false);
 				}
 				catch (Exception) { }
@@ -280,7 +280,7 @@ namespace qualelia.Client
 		public void AddDiagnoseRequests(IDiagnoseProvider provider, List<DiagnoseRequest> diagnoseRequests)
 		{
 			DiagnoseRequest diagnoseRequest = new DiagnoseRequest();
-			diagnoseRequest.RequestType = DiagnoseRequestType.All;
+			diagnoseRequest.RequestType = DiagnoseRequestType.InspectraSnapshots;
 
 			// Remembers where this control's request sits in the shared list; HandleDiagnose reads
 			// the reply at the same position.

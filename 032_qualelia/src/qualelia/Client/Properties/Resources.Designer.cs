@@ -60,6 +60,15 @@ namespace qualelia.Client.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Solution files (*.sln)|*.sln|All files (*.*)|*.*.
+        /// </summary>
+        internal static string DTBoxFileFilter {
+            get {
+                return ResourceManager.GetString("DTBoxFileFilter", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Remove all triggers, do not save or save before disable.
         /// </summary>
         internal static string RemoveTriggerOptionDisable {
