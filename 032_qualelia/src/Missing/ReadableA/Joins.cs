@@ -29,6 +29,8 @@ global using ClientController = iomjp;
 global using IoManagerClient = iomjp;
 global using IoManPropPaneHelpers = iomjp;
 global using ModbusMasterApplication = iomjp;
+// ModbusMasterModuleInfo: the Modbus master diagnose control asks the live signals of its ModuleNr; the Modbus module is iocalv (the diagnose grid shows iocalv's requests).
+global using ModbusMasterModuleInfo = iocalv;
 global using IOManagerForm = iomjp;
 global using IoManagerPlugin = iomjp;
 // The S7 Xplorer interface page's manager: server log, diagnose provider, address books (ShowAdbManager).
