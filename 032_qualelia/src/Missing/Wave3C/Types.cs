@@ -248,11 +248,6 @@ namespace qualelia.Manager
     }
 }
 
-namespace qualelia.Module.Common.UserControls
-{
-    public class DynamicSignalValueProperties { }
-}
-
 namespace qualelia.Plugins
 {
     /// <summary>Diagnose state of one technology connection.</summary>
