@@ -36,7 +36,7 @@ public class iocbhm
 /// <summary>
 /// PTP (IEEE 1588) slave settings: the network adapter (iocb, its NDIS name), the PTP domain
 /// (iocc), the delay mechanism (ioce: peer-to-peer, else end-to-end) and the clock servo's
-/// proportional (iocf) and integral (iocg) constants.
+/// proportional (iocf) and integral (iocg) constants (the PTP page takes 0 to 10 for each).
 /// </summary>
 public class iocbhn
 {
@@ -44,7 +44,7 @@ public class iocbhn
     public int iocc { get; set; }
     public bool ioce { get; set; }
     public float iocf { get; set; } = 10;
-    public float iocg { get; set; } = 1000;
+    public float iocg { get; set; } = 10;
 }
 
 /// <summary>

@@ -29,7 +29,7 @@ namespace qualelia.Client.IoManager.Tests
                     Application.DoEvents();
                     TreeControl tree = Find<TreeControl>(window, "tree");
                     Assert.NotEmpty(state.IoDocument.iocd);
-                    Assert.Equal(state.IoDocument.iocd.Count + 4, tree.Nodes.Count);
+                    Assert.Equal(state.IoDocument.iocd.Count + 5, tree.Nodes.Count); // and General, Addressbooks, SNMP, TimeSync, Protection
                     window.Close();
                 }
             }

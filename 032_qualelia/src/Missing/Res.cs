@@ -12,5 +12,11 @@ namespace cytaRio
         public static string UtcTime => GetString("UtcTime");
         public static string UtcDstTime => GetString("UtcDstTime");
         public static string DCF77BitStatus => GetString("DCF77BitStatus");
+        public static string TimeSyncNone => GetString("TimeSyncNone");
+        public static string TimeSyncHPCi => GetString("TimeSyncHPCi");
+        public static string TimeSyncQualeliaClock => GetString("TimeSyncQualeliaClock");
+        public static string TimeSyncNTPWindows => GetString("TimeSyncNTPWindows");
+        public static string qualeliaClockNoFobD => GetString("qualeliaClockNoFobD");
+        public static string qualeliaClockCannotMap => GetString("qualeliaClockCannotMap");
     }
 }

@@ -14,7 +14,7 @@ namespace cytaRio
 	/// <summary>
 	/// Summary description for TimeSyncControl.
 	/// </summary>
-	internal class TimeSyncControl : System.Windows.Forms.UserControl, IIoConfigurationControl, IConfigCheck
+	internal partial class TimeSyncControl : System.Windows.Forms.UserControl, IIoConfigurationControl, IConfigCheck
     {
         #region timesync provider
 

@@ -68,6 +68,8 @@ public partial class iomjp
         general.Nodes.Add(new Node(global::iomf.ioma("OpcUaServer"), 98) { Key = "OpcUaServer", Tag = new ConfigNodeTag(this, new qualelia.Client.IoManager.OpcUaServerNodeHandler(this, apr)) });
         iomConfigNode("Addressbooks", new qualelia.Client.IoManager.AddressbooksNodeHandler(this, apr));
         iomConfigNode("SNMP", new qualelia.Client.IoManager.SnmpNodeHandler(this, apr));
+        // the time synchronisation of the acquisition (its sources, the PTP master, the qualelia clock)
+        iomConfigNode("TimeSync", new qualelia.Client.IoManager.TimeSyncNodeHandler(this, apr));
         iomConfigNode("Protection", new qualelia.Client.IoManager.ProtectionNodeHandler(this, apr));
     }
 
