@@ -36,6 +36,9 @@ public partial class iocarg : iocahe
     }
     private string name;
 
+    /// <summary>Orders interfaces by their physical id (kind, then number), as the interface visibility list shows them.</summary>
+    public int CompareTo(iocarg other) { return other == null ? 1 : iocb.Value.CompareTo(other.iocb.Value); }
+
     /// <summary>Tree image index.</summary>
     public int iocv { get; set; }
 

@@ -47,29 +47,20 @@ public class iomtd : iomjl
 }
 
 /// <summary>
-/// The FOB (fibre-optic) page of the interface settings: shows the FOB settings of the
-/// configuration (ioma(config)) and takes the edits back (ioma()).
+/// The Interfaces tab of the general page (iomjj): the readable GeneralInterfacesControl (interface
+/// visibility and physical locations of the boards) shows the configuration (ioma(config)); ioma()
+/// ends the page's edit when the general page is applied.
 /// </summary>
-public class iomfn : UserControl
+public class iomfn : GeneralInterfacesControl
 {
-    readonly PropertyGrid grid = new PropertyGrid { Dock = DockStyle.Fill, ToolbarVisible = false };
-
-    public iomfn()
-    {
-        this.Controls.Add(this.grid);
-    }
-
     public void ioma(iocagx config)
     {
-        this.grid.SelectedObject = config;
+        this.SetConfiguration(config);
     }
 
-    /// <summary>Ends a pending cell edit so the value reaches the configuration.</summary>
     public void ioma()
     {
-        if (this.grid.SelectedObject != null)
-            this.grid.Refresh();
-        this.Validate();
+        this.Finish();
     }
 }
 

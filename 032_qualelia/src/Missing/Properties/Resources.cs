@@ -17,5 +17,11 @@ namespace qualelia.Properties
         internal static string PNName_LikeIpAddress => S("PNName_LikeIpAddress");
         internal static string SizeBit => S("SizeBit");
         internal static string SizeByte => S("SizeByte");
+        // the general page's Interfaces tab (GeneralInterfacesControl): physical locations and interface visibility
+        internal static string PhysicalLocationUnknownMotherboard => S("PhysicalLocationUnknownMotherboard");
+        internal static string PhysicalLocationChange => S("PhysicalLocationChange");
+        internal static string PhysLocPreview => S("PhysLocPreview");
+        internal static string InterfaceVisibleHasModules => S("InterfaceVisibleHasModules");
+        internal static string EmptySlot => S("EmptySlot");
     }
 }

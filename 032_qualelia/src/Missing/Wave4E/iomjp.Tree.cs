@@ -89,6 +89,7 @@ public partial class iomjp
     internal void iomch(iocalv module) => OpenLink(module);
     internal void iomci(iocarf device, bool keepSelection) => UpdateAssembly(device, keepSelection);
     internal void iomcj(iocarg assembly, bool keepSelection) => UpdateAssembly(assembly, keepSelection);
+    internal void iomck(iocarg assembly) => UpdateAssembly(assembly);
     internal void iomcl() => UpdateAllIos();
     internal void iomcn(iocalv module) => SelectLinks(module);
     private void iomco(iocalv module, iocals link) => SelectLink(module, link);
