@@ -30,3 +30,48 @@ namespace qualelia.Client.IoManager.Properties
     {
     }
 }
+
+// PcLinkModuleControlBase.cs and PcLinkSymbolModuleControl.cs import qualelia.XML, qualelia.BLL,
+// qualelia.Client.RemoteConfigPermission, qualelia.Diagview.Devices, Utility and qualelia.Client.Diagview,
+// which no file of the tree fills.
+namespace qualelia.XML
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace qualelia.BLL
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace qualelia.Client.RemoteConfigPermission
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace qualelia.Diagview.Devices
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Utility
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace qualelia.Client.Diagview
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
