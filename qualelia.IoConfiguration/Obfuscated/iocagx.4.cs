@@ -49,7 +49,7 @@ public partial class iocagx
             case "PTP": SettingsXml.Read(e, iocax); break;
             case "Snmp": iocba.ioca(e); break;
             case "Iec61850Server": LoadIec61850Server(e); break;
-            case "MultiStation": SettingsXml.Read(e, iocbe); break;
+            case "MultiStation": iocbe.Read(e); break;
             case "Option":
                 XmlElement v = e["Value"];
                 if (v != null)

@@ -64,6 +64,14 @@ namespace qualelia.IoConfiguration
         slaveWithoutMaster = 3,
     }
 
+    /// <summary>How the stations that are not synchronised get the data: not at all, by UDP multicast or by TCP unicast; the values are the indexes of the page's list.</summary>
+    public enum UnSyncedStationsMode
+    {
+        unSyncedDisabled = 0,
+        unSyncedUdpEManager = 1,
+        unSyncedTcpEManager = 2,
+    }
+
     /// <summary>Data format of a fibre-optic link.</summary>
     public enum FobLinkModeEnum
     {

@@ -9,3 +9,6 @@ global using IIec61850Interface = iomid;
 global using IDiagnoseListener = iomih;
 // The interface pages' name for a page of the configuration (OpcClientInterfaceControl: CreateInterface/UpdateRdData).
 global using IInterfaceControl = iomid;
+// The multi-station page: SetObject/SaveObject and SetDiagPort/ProcessDiagnoseResult.
+global using iIoMngrConfObject = iomid;
+global using iIoMngrDiagObject = iomih;

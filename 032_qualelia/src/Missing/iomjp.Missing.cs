@@ -9,6 +9,12 @@ public partial class iomjp : Form
 
     public static iomjp Instance => ape;
 
+    /// <summary>The window's title, the caption of its message boxes.</summary>
+    public string GetCaption() => Text;
+
+    /// <summary>The multi-station page changed the station's role: its node (the selected one) shows whether the role is on.</summary>
+    public void UpdateTreeForMultiStationMode(bool active) => iombw(active);
+
     /// <summary>Takes a panel out of its parent and disposes it when <paramref name="dispose"/> is set; null is ignored.</summary>
     public static void iomi(Control control, bool dispose)
     {

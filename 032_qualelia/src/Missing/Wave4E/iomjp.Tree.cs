@@ -71,6 +71,8 @@ public partial class iomjp
         // the time synchronisation of the acquisition (its sources, the PTP master, the qualelia clock)
         iomConfigNode("TimeSync", new qualelia.Client.IoManager.TimeSyncNodeHandler(this, apr));
         iomConfigNode("Protection", new qualelia.Client.IoManager.ProtectionNodeHandler(this, apr));
+        // the multi-station page; its node is marked off while the station runs alone
+        iombv(iomConfigNode("MS_Multistation", new qualelia.Client.IoManager.MultiStationNodeHandler(this, apr)), apr.iocbe.multistationmode != MultiStationMode.standalone);
     }
 
     private Node iomConfigNode(string key, qualelia.Client.IoManager.ConfigNodeHandler handler)

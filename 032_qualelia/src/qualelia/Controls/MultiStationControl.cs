@@ -426,7 +426,7 @@ namespace qualelia.Controls
             {
                 // The returned id is kept so that ProcessDiagnoseResult can discard results from
                 // older requests. A failure leaves the previous id in place.
-                lastDiagRequestID = node.SetRequests(new[] { new DiagnoseRequest(DiagnoseRequestType.MultiStation) }, 250);
+                lastDiagRequestID = node.SetRequests(new[] { new DiagnoseRequest(DiagnoseRequestType.MultiStationDiag) }, 250);
             }
             catch (Exception)
             {
