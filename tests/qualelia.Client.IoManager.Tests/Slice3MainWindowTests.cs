@@ -10,7 +10,7 @@ namespace qualelia.Client.IoManager.Tests
     {
         // The client opens the I/O manager's main window on its server connection and the server's address
         // (ClientInstanceControl.ShowIoManager): the window loads the server's configuration and its tree
-        // shows one node per interface of the configuration, then the configuration's general, address books, SNMP and protection nodes.
+        // shows one node per interface of the configuration, then the configuration's general, address books, SNMP, protection and multi-station nodes.
         [Fact]
         public void OpensOnTheServersConfigurationAndShowsItsInterfaces()
         {
@@ -29,7 +29,7 @@ namespace qualelia.Client.IoManager.Tests
                     Application.DoEvents();
                     TreeControl tree = Find<TreeControl>(window, "tree");
                     Assert.NotEmpty(state.IoDocument.iocd);
-                    Assert.Equal(state.IoDocument.iocd.Count + 5, tree.Nodes.Count); // and General, Addressbooks, SNMP, TimeSync, Protection
+                    Assert.Equal(state.IoDocument.iocd.Count + 6, tree.Nodes.Count); // and General, Addressbooks, SNMP, TimeSync, Protection, Multi-station
                     window.Close();
                 }
             }
