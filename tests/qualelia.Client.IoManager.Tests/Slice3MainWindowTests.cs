@@ -10,7 +10,7 @@ namespace qualelia.Client.IoManager.Tests
     {
         // The client opens the I/O manager's main window on its server connection and the server's address
         // (ClientInstanceControl.ShowIoManager): the window loads the server's configuration and its tree
-        // shows one node per interface of the configuration, then the configuration's general, address books, SNMP, protection and multi-station nodes.
+        // shows one node per interface of the configuration, then the configuration's general, address books, SNMP, time sync, protection and multi-station nodes.
         [Fact]
         public void OpensOnTheServersConfigurationAndShowsItsInterfaces()
         {
