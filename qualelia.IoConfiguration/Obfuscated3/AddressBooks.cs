@@ -49,11 +49,12 @@ public class ioccq
 namespace qualelia.ADM
 {
     /// <summary>
-    /// A DTBox solution an address book is made from. Its solution file (ioci) and libraries (iocj)
-    /// wait for qualelia.Utility.NetworkFile, which no file declares yet.
+    /// A DTBox solution an address book is made from: its solution file (ioci) and libraries (iocj).
     /// </summary>
     public class ioccs : CSymbolObject
     {
+        public qualelia.Utility.NetworkFile ioci { get; set; }
+        public qualelia.Utility.NetworkFile[] iocj { get; set; }
     }
 }
 

@@ -340,7 +340,7 @@ namespace qualelia.ADM
 
 				qualelia.IoConfiguration.DTBoxCreateAdbResult res = null;
 				using (new WaitCursor())
-					res = idp.DoCommandEx(DiagCommandType.DtBoxCreateAdb, cmdArgs) as qualelia.IoConfiguration.DTBoxCreateAdbResult;
+					res = idp.DoCommandEx(DiagCommandType.DTBoxCreateAddressBook, cmdArgs) as qualelia.IoConfiguration.DTBoxCreateAdbResult;
 
 				if (res == null || !res.Success)
 				{
@@ -546,8 +546,8 @@ namespace qualelia.ADM
 					return;
 
 				// tell the qualelia server about the new addressbooks
-				idp.DoCommand(DiagCommandType.UpdateAddressbook,
-				   new AddressbookArgs((int)iocbbk.ioca(PcInterfaceType.Span, 0)));
+				idp.DoCommand(DiagCommandType.ReloadAddressbooks,
+				   new AddressbookArgs((int)iocbbk.ioca(qualelia.IoConfiguration.PcInterfaceType.Span, 0)));
 			}
 
 			// force refresh of DTBoxClient cache
