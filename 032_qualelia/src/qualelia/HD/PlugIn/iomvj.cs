@@ -53,7 +53,7 @@ namespace qualelia.HD.PlugIn
 				if (dialog != null)
 				{
 					dialog.MultiSelect = false;
-					dialog.TypeMode = iomb.ioma ? DataTypeMode.BOOL : DataTypeMode.SINT;
+					dialog.TypeMode = iomb.ioma ? DataTypeMode.Digital : DataTypeMode.Analog;
 					
 					string symbol = buttonEdit.Text;
 					// An empty cell starts the dialog with the value from the same column one row
