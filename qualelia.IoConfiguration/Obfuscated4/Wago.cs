@@ -74,6 +74,10 @@ public partial class iocals
 
     /// <summary>The connection point (device port) the link is assigned to, or null.</summary>
     public iocarf Device { get { return ioch; } }
+
+    /// <summary>The link's analog signals (iocag) and digital signals (iocah), as the generic UDP module page reads them.</summary>
+    public iocbap[] Analog { get { return iocag; } }
+    public iocbao[] Digital { get { return iocah; } }
 }
 
 public partial class iocarg

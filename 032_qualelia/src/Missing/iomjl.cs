@@ -102,8 +102,14 @@ public partial class iomjl : UserControl, iomid, iomih
         this.iomcx.Enabled = this.iomcz == null || !this.iomcz.IsReadOnly;
     }
 
-    /// <summary>A property of the selected object changed: the grid and the read-only state follow.</summary>
+    /// <summary>A property of the selected object changed (modControl_ModControlChangedEvent under its readable name).</summary>
     protected virtual void iomae(object sender, PropertyValueChangedEventArgs e)
+    {
+        this.modControl_ModControlChangedEvent(sender, e);
+    }
+
+    /// <summary>A property of the selected object changed: the grid and the read-only state follow.</summary>
+    protected virtual void modControl_ModControlChangedEvent(object sender, PropertyValueChangedEventArgs e)
     {
         this.iomcx.Refresh();
         this.ionk();
@@ -197,11 +203,17 @@ public partial class iomjl : UserControl, iomid, iomih
     {
         if (this.provider == null || this.iomcz == null)
             return;
+        this.RequestDiagnostics(this.provider);
+    }
+
+    /// <summary>Registers the page's requests (iomar) with the provider in place of the former ones.</summary>
+    public virtual void RequestDiagnostics(IDiagnoseProvider diagnoseProvider)
+    {
         List<DiagnoseRequest> requests = new List<DiagnoseRequest>();
         int updateTime = 0;
-        this.iomar(this.provider, requests, ref updateTime);
-        this.provider.ClearRequests();
-        this.iomdh = requests.Count > 0 ? this.provider.SetRequests(requests.ToArray(), updateTime) : -1;
+        this.iomar(diagnoseProvider, requests, ref updateTime);
+        diagnoseProvider.ClearRequests();
+        this.iomdh = requests.Count > 0 ? diagnoseProvider.SetRequests(requests.ToArray(), updateTime) : -1;
     }
 
     /// <summary>Adds the diagnose requests of the control; updateTime in ms, 0 leaves it unchanged.</summary>
@@ -209,8 +221,14 @@ public partial class iomjl : UserControl, iomid, iomih
     {
     }
 
-    /// <summary>Answer to the requests registered under id (see iomdh); the base registers none.</summary>
+    /// <summary>Answer to the requests registered under id (see iomdh): DiagnoseResult under its readable name.</summary>
     public virtual void iomac(string name, int id, object[] results)
+    {
+        this.DiagnoseResult(name, id, results);
+    }
+
+    /// <summary>Answer to the requests registered under requestId; the base registers none.</summary>
+    public virtual void DiagnoseResult(string diagnoseIdentifier, int requestId, object[] responses)
     {
     }
 }

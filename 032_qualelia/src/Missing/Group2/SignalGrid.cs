@@ -34,6 +34,9 @@ public partial class iomcm
     /// <summary>Help topic shown for the grid.</summary>
     public string wt = "";
 
+    /// <summary>Protocol version of the device whose configuration file the layout was read from (the generic UDP page sets 2).</summary>
+    public int m_protocolVersion;
+
     /// <summary>Replaces the columns by the given ones.</summary>
     public void ioma(iocbbi[] definitions)
     {
