@@ -199,6 +199,7 @@ public partial class iocarg : iocahe
             : id.InterfaceType == PcInterfaceType.OpcUaClient ? new iocanf(config, id, inputs, outputs)
             : id.InterfaceType == PcInterfaceType.OpcClient ? new OpcClientConfiguration(config, id, inputs, outputs)
             : id.InterfaceType == PcInterfaceType.S7Analyzer ? new S7AnalyzerInterfaceConfig(config, id, inputs, outputs)
+            : id.InterfaceType == PcInterfaceType.ScanControl ? new ScanControlInterfaceData(config, id, inputs, outputs)
             : new iocarg(config, id, inputs, outputs);
     }
 

@@ -7,7 +7,6 @@ using Crownwood.DotNetMagic.Controls;
 using qualelia.IoConfiguration;
 using qualelia.Utility;
 using qualelia.Client.IoManager.ScanControl;
-using DataType = qualelia.Client.IoManager.DataTypeMode;
 using System.Drawing.Design;
 using System.Windows.Forms.Design;
 using System.Windows.Forms;
@@ -18,6 +17,7 @@ using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraEditors.Repository;
 
 namespace qualelia.Client.IoManager {
+    using DataType = qualelia.Client.IoManager.DataTypeMode;
     internal class SymbolTree : TreeControl
     {
         private static ImageList _stateImages;
@@ -406,7 +406,7 @@ namespace qualelia.Client.IoManager {
             return iodim;
         }
     }
-    internal class UCScanControlInterface : UserControl, IQualeliaRefreshableControl, IDiagnoseClient
+    internal partial class UCScanControlInterface : UserControl, IQualeliaRefreshableControl, IDiagnoseClient
     {
         private GridControl gridControl1;
         private GridView gridView1;
