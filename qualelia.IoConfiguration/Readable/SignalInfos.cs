@@ -144,4 +144,18 @@ namespace qualelia.IoConfiguration
     {
         public string TextValue { get; set; }
     }
+
+    /// <summary>A signal of a Codesys module: the PLC variable (symbol) it reads.</summary>
+    [Serializable]
+    public class CCodesysSignalInfo : CDiagSignalInfo
+    {
+        public string Symbol { get; set; }
+    }
+
+    /// <summary>A Codesys text signal (STRING variable) with its text.</summary>
+    [Serializable]
+    public class CCodesysTextSignalInfo : CCodesysSignalInfo
+    {
+        public string TextValue { get; set; }
+    }
 }

@@ -182,10 +182,47 @@ public class iomTwinCATModulePage : iomSymbolModulePage, TwinCATSymbolOwner, Twi
 public class iomCodesysModulePage : iomSymbolModulePage, IoConfigDialog
 {
     CodesysSymbolBrowser browser;
+    // the Diagnostics tab: the values the server reads for the module's signals
+    readonly qualelia.Driver.Controls.IDiagnoseControl diagnostics;
+    Crownwood.DotNetMagic.Controls.TabPage diagnosticsTab;
 
     public iomCodesysModulePage()
     {
         IoManagerApp.Instance.CodesysSymbolsChanged += this.OnCodesysSymbolsChanged;
+        this.diagnostics = new qualelia.Driver.Controls.CodesysDiagControl(this);
+        this.diagnostics.DiagnoseUI.Dock = DockStyle.Fill;
+    }
+
+    public override void iomax(object selectedObject, object module)
+    {
+        base.iomax(selectedObject, module);
+        this.diagnostics.Module = this.iomcz;
+    }
+
+    protected override void iomag(bool flag = false)
+    {
+        base.iomag(flag);
+        if (this.diagnosticsTab == null)
+            this.diagnosticsTab = new Crownwood.DotNetMagic.Controls.TabPage(iomf.ioma("Diagnostics"), this.diagnostics.DiagnoseUI, this.iomcv.ImageList, 56);
+        if (!this.iomcv.TabPages.Contains(this.diagnosticsTab))
+            this.iomcv.TabPages.Add(this.diagnosticsTab);
+    }
+
+    /// <summary>While the Diagnostics tab is shown, only its requests are registered and it reads the answers.</summary>
+    protected override void iomar(IDiagnoseProvider provider, List<DiagnoseRequest> requests, ref int updateTime)
+    {
+        if (this.diagnosticsTab != null && this.diagnosticsTab.Selected)
+            this.diagnostics.AddRequests(provider, requests, ref updateTime);
+        else
+            base.iomar(provider, requests, ref updateTime);
+    }
+
+    public override void iomac(string name, int id, object[] results)
+    {
+        if (this.diagnosticsTab != null && this.diagnosticsTab.Selected)
+            this.diagnostics.HandleReplies(results);
+        else
+            base.iomac(name, id, results);
     }
 
     void OnCodesysSymbolsChanged(object sender, EventArgs e)

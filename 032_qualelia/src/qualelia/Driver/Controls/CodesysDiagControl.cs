@@ -180,7 +180,7 @@ namespace qualelia.Driver.Controls
 			distanceMs = 250;
 
 			DiagnoseRequest pd = new DiagnoseRequest();
-			pd.RequestType = DiagnoseRequestType.ReadCodesysData;
+			pd.RequestType = DiagnoseRequestType.CodesysModDiag;
 			// DeviceNr goes in the upper 16 bits and ModuleNr in the lower bits. For example,
 			// device 3 and module 5 give 0x30005, which is 196613.
 			pd.Id = ((int)m_module.DeviceNr << 16) | m_module.ModuleNr;
