@@ -15,6 +15,10 @@ namespace qualelia.IoConfiguration
         [System.ComponentModel.Browsable(false)]
         public ModuleType ModType { get { return Type; } }
 
+        /// <summary>The module's type under the name the device pages read it by.</summary>
+        [System.ComponentModel.Browsable(false)]
+        public ModuleType ModuleType { get { return Type; } }
+
         public bool IsReadOnly { get; set; }
 
         // Added for the driver library (027): the module's links and their signals.
