@@ -48,10 +48,10 @@ internal class iomajf : UserControl, iomid
 				// old signal's default name. A name the user chose survives a channel change.
 				SignalId signalId = this.signalId;
 				this.signalId = value;
-				field.Channel = this.signalId.ToString();
-				if (field.Name == GetDefaultName(signalId))
+				this.field.Channel = this.signalId.ToString();
+				if (this.field.Name == GetDefaultName(signalId))
 				{
-					field.Name = GetDefaultName(this.signalId);
+					this.field.Name = GetDefaultName(this.signalId);
 				}
 				UpdateTextChannel();
 			}
@@ -65,11 +65,11 @@ internal class iomajf : UserControl, iomid
 		{
 			get
 			{
-				return field.Channel;
+				return this.field.Channel;
 			}
 			set
 			{
-				field.Channel = value;
+				this.field.Channel = value;
 			}
 		}
 
@@ -77,11 +77,11 @@ internal class iomajf : UserControl, iomid
 		{
 			get
 			{
-				return field.Name;
+				return this.field.Name;
 			}
 			set
 			{
-				field.Name = value;
+				this.field.Name = value;
 			}
 		}
 
@@ -89,11 +89,11 @@ internal class iomajf : UserControl, iomid
 		{
 			get
 			{
-				return field.Format;
+				return this.field.Format;
 			}
 			set
 			{
-				field.Format = value;
+				this.field.Format = value;
 			}
 		}
 
@@ -107,7 +107,7 @@ internal class iomajf : UserControl, iomid
 		{
 			this.field = field;
 			// A channel string that fails to parse maps to Unassigned instead of throwing.
-			SignalId signalId = SignalId.Parse(field.Channel, out var success);
+			SignalId signalId = SignalId.Parse(this.field.Channel, out var success);
 			if (success)
 			{
 				this.signalId = signalId;
@@ -229,7 +229,7 @@ internal class iomajf : UserControl, iomid
 
 	private qualelia.Client.Utility.Controls.Grid.RepositoryItemSignalTreeGridEdit signalRepository;
 
-	private iomajj formatRepository;
+	private qualelia.Controls.EmailFormatEditor formatRepository;
 
 	private CIoConfig ioConfig;
 
@@ -272,8 +272,8 @@ internal class iomajf : UserControl, iomid
 		signalRepository.SignalTree = cSignalTreeEx;
 		colChannel.ColumnEdit = signalRepository;
 		gridFields.RepositoryItems.Add(signalRepository);
-		formatRepository = new iomajj(viewFields);
-		colFormat.ColumnEdit = formatRepository.ioma;
+		formatRepository = new qualelia.Controls.EmailFormatEditor(viewFields);
+		colFormat.ColumnEdit = formatRepository.Editor;
 		btnRemove.Enabled = false;
 		btnCopy.Enabled = false;
 		passwordEdit = PasswordEdit.ReplaceControl(tbServerPassDummy);

@@ -200,6 +200,7 @@ public partial class iocarg : iocahe
             : id.InterfaceType == PcInterfaceType.OpcClient ? new OpcClientConfiguration(config, id, inputs, outputs)
             : id.InterfaceType == PcInterfaceType.S7Analyzer ? new S7AnalyzerInterfaceConfig(config, id, inputs, outputs)
             : id.InterfaceType == PcInterfaceType.ScanControl ? new ScanControlInterfaceData(config, id, inputs, outputs)
+            : id.InterfaceType == PcInterfaceType.Email ? new iocto(config, id, inputs, outputs) // the e-mail interface: its accounts and message fields
             : new iocarg(config, id, inputs, outputs);
     }
 

@@ -36,7 +36,7 @@ public class ioclw : ioclv
     public override string GetFullSymbolName()
     {
         ioclw owner = parent as ioclw;
-        return owner != null ? owner.GetFullSymbolName() + "$" + Name : parent == null ? Name : parent.Name + "/" + Name;
+        return owner != null && !(owner is ioclu) ? owner.GetFullSymbolName() + "$" + Name : parent == null ? Name : parent.Name + "/" + Name;
     }
 }
 

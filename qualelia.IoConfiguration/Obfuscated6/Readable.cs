@@ -100,9 +100,10 @@ namespace qualelia.IoConfiguration
         public string FullName { get; set; } = "";
         public string EmailAddress { get; set; } = "";
         public string Hostname { get; set; } = "";
-        public int Port { get; set; }
+        /// <summary>A new account starts as the account page's fields do: the plain SMTP port, 10 s.</summary>
+        public int Port { get; set; } = 25;
         /// <summary>Time-out in milliseconds.</summary>
-        public int TimeOut { get; set; }
+        public int TimeOut { get; set; } = 10000;
         public EmailConnSecurity SecurityMode { get; set; }
         public EmailAuthMethod AuthenticationMethod { get; set; }
         public string Username { get; set; } = "";

@@ -833,10 +833,13 @@ namespace DevExpress.XtraEditors
     }
 
     /// <summary>A list box whose DrawItem handlers may draw the items (ListBoxDrawItemEventArgs).</summary>
-    public class ListBoxControl : ListBox
+    public class ListBoxControl : ListBox, System.ComponentModel.ISupportInitialize
     {
         SortOrder sortOrder;
         public ListBoxControl() { DrawMode = DrawMode.OwnerDrawFixed; IntegralHeight = false; }
+        // a designer's initialization: the list is drawn once it is done
+        public void BeginInit() => BeginUpdate();
+        public void EndInit() => EndUpdate();
         public new event ListBoxDrawItemEventHandler DrawItem;
         public bool HotTrackItems { get; set; }
         public int ItemCount => Items.Count;
