@@ -46,6 +46,7 @@ namespace qualelia.IoConfiguration
         [DataMember] int slotNr;
         [DataMember] short driveNr;
         [DataMember] int timeout;
+        [DataMember] int connTyp;
 
         public CS7PCCPConfig(bool useProxy, S7CPUType cpuType)
         {
@@ -65,6 +66,8 @@ namespace qualelia.IoConfiguration
         public short DriveNr { get { return driveNr; } set { driveNr = value; } }
         /// <summary>Connection timeout in ms.</summary>
         public int Timeout { get { return timeout; } set { timeout = value; } }
+        /// <summary>Connection type in the order of the connection pages' combo: PG, OP, other.</summary>
+        public int ConnTyp { get { return connTyp; } set { connTyp = value; } }
     }
 
     /// <summary>One access point of the PC's communication processors, as listed for the user to pick.</summary>

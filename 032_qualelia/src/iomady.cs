@@ -7,7 +7,6 @@ using qualelia.IoConfiguration;
 using qualelia.Utility;
 using System.Threading;
 using qualelia.Controls;
-using UCOSystemClient;
 using qualelia;
 
 internal partial class iomady : UserControl, iomaeh, IQualeliaCallback2
@@ -33,7 +32,7 @@ internal partial class iomady : UserControl, iomaeh, IQualeliaCallback2
     Dock = DockStyle.Fill;
 
     // device id
-    txDeviceId = iomadr.ioma(cbDummyCpu);
+    txDeviceId = iomadr.Retrofit(cbDummyCpu);
 
     tab2 = new iomaed(true);
     tab2.Anchor = pnlConfig.Anchor;
@@ -77,7 +76,7 @@ internal partial class iomady : UserControl, iomaeh, IQualeliaCallback2
   {
     updating = true;
 
-    txDeviceId.ioma = module.CPUName;
+    txDeviceId.AddressbookName = module.CPUName;
 
     // Status text is kept when the same module is shown again.
     if (currentModule != module)
@@ -87,7 +86,7 @@ internal partial class iomady : UserControl, iomaeh, IQualeliaCallback2
     // distinguish direct and via PG
     cbConnMode.SelectedIndex = (int)currentConfig.ConnMode;
     cbConnMode.Enabled = ((iocalv)module).iojn == ModuleType.S7Ana;
-    txDeviceId.ioma = currentConfig.ConnMode == S7ConnMode.Universal ?
+    txDeviceId.ProjectTypeFilter = currentConfig.ConnMode == S7ConnMode.Universal ?
       S7ProjectType.Universal : S7ProjectType.Automation;
     // connection type (PG/OP)
     cbConnType.SelectedIndex = currentConfig.ConnTyp;
@@ -115,7 +114,7 @@ internal partial class iomady : UserControl, iomaeh, IQualeliaCallback2
     tab2.GetValues(currentConfig);
 
     // Device Id
-    currentModule.CPUName = txDeviceId.ioma;
+    currentModule.CPUName = txDeviceId.AddressbookName;
   }
 
   public void iosm(bool readOnly)
@@ -130,7 +129,7 @@ internal partial class iomady : UserControl, iomaeh, IQualeliaCallback2
 
   public void iosn(string addressbook)
   {
-    txDeviceId.ioma = addressbook;
+    txDeviceId.AddressbookName = addressbook;
   }
 
   public event EventHandler ioma;
@@ -163,7 +162,7 @@ internal partial class iomady : UserControl, iomaeh, IQualeliaCallback2
       {
         addressbookModule.CPUName = foundAddressbook;
         if (addressbookModule == currentModule)
-          txDeviceId.ioma = foundAddressbook;
+          txDeviceId.AddressbookName = foundAddressbook;
       }
     }
     tab2.btDescription.Enabled = true;
@@ -378,7 +377,7 @@ internal partial class iomady : UserControl, iomaeh, IQualeliaCallback2
     if (tab2.connMode != mode)
     {
       tab2.connMode = mode;
-      txDeviceId.ioma = mode == S7ConnMode.Universal ?
+      txDeviceId.ProjectTypeFilter = mode == S7ConnMode.Universal ?
         S7ProjectType.Universal : S7ProjectType.Automation;
       if (ioma != null)
         ioma(this, EventArgs.Empty);
