@@ -3,7 +3,7 @@
 // firmware or device licences: a camera server search finds none, a camera server's cameras are asked for
 // by reaching its address (nothing there is a camera server the stand-in can read), every other command
 // (device licence codes, firmware information, ...) has no answer (null, or false for DoCommand); the S7
-// address book commands: Addressbooks.cs. The network configuration is this machine's.
+// address book commands: Addressbooks.cs. The network configuration and the local IP addresses are this machine's.
 using System;
 using System.Net.Sockets;
 using qualelia.Utility;
@@ -32,6 +32,8 @@ namespace qualelia.Server.Host
 					return DeleteAddressbooks(commandArgs as Tuple<int, System.Collections.Generic.List<string>>);
 				case DiagCommandType.GetNetworkConfiguration:
 					return NetworkConfiguration();
+				case DiagCommandType.GetLocalIpAddresses:
+					return LocalIpAddresses();
 				default:
 					return null;
 			}
@@ -46,6 +48,17 @@ namespace qualelia.Server.Host
 				Adapters = Array.ConvertAll(System.Net.NetworkInformation.NetworkInterface.GetAllNetworkInterfaces(),
 					n => new qualelia.IoConfiguration.NetworkAdapter { Id = n.Id, Name = n.Name, ItfType = n.NetworkInterfaceType })
 			};
+		}
+
+		/// <summary>The IPv4 addresses of this machine's adapters (the local addresses the multi-station page offers to send from).</summary>
+		static System.Collections.Generic.List<string> LocalIpAddresses()
+		{
+			var addresses = new System.Collections.Generic.List<string>();
+			foreach (var adapter in System.Net.NetworkInformation.NetworkInterface.GetAllNetworkInterfaces())
+				foreach (var unicast in adapter.GetIPProperties().UnicastAddresses)
+					if (unicast.Address.AddressFamily == AddressFamily.InterNetwork)
+						addresses.Add(unicast.Address.ToString());
+			return addresses;
 		}
 
 		/// <summary>What is found at the "host:port" of a camera server.</summary>
