@@ -78,6 +78,12 @@ public partial class iocals
     /// <summary>The link's analog signals (iocag) and digital signals (iocah), as the generic UDP module page reads them.</summary>
     public iocbap[] Analog { get { return iocag; } }
     public iocbao[] Digital { get { return iocah; } }
+
+    /// <summary>The link is used: assigned to a connection point (as Enabled).</summary>
+    public bool Active { get { return iock; } }
+
+    /// <summary>Where the configuration file of the link's signals is kept (the Padu16M page asks the device for the ranges of a link configured on the device).</summary>
+    public qualelia.Client.IoManager.ConfigFileLocation ConfigLocation { get; set; }
 }
 
 public partial class iocarg
@@ -87,6 +93,8 @@ public partial class iocarg
 
 public partial class iocarf
 {
+    /// <summary>The connection point's id (its PhysId) as diagnose requests take it.</summary>
+    public int DeviceId { get { return (int)ioca; } }
     /// <summary>The id the server knows the port under (its physical id).</summary>
     public uint IoId { get { return ioca.Value; } }
 }

@@ -80,12 +80,6 @@ public class IOModuleControlPartial : iomjl
         m_gridBin.iombw();
     }
 
-    /// <summary>Shows the values of the module's signals and settings again.</summary>
-    protected void RefreshView()
-    {
-        iomm(false);
-    }
-
     public override void iomay()
     {
         RemoveEventhandlers();

@@ -2,10 +2,11 @@ using System.Windows.Forms;
 using qualelia.Client.IoManager;
 using qualelia.IoConfiguration;
 
-// The names the generic UDP module page (GenUdpModuleControl) gives the module page's parts: the
-// tab control with its general, analog and digital pages, the property grid, the module picture,
-// the signal grids, the module shown and its request id; RequestDiagnostics() registers the
-// page's requests again and UpdateView shows the signals' values anew.
+// The names the generic UDP and Padu16M module pages (GenUdpModuleControl, Padu16MModuleControl)
+// give the module page's parts: the tab control with its general, analog and digital pages, the
+// property grid, the module picture, the signal grids, the module shown and its request id;
+// RequestDiagnostics() registers the page's requests again, UpdateView and RefreshView show the
+// signals' values anew.
 public partial class iomjl
 {
     protected Crownwood.DotNetMagic.Controls.TabControl TabControl => this.iomcv;
@@ -30,6 +31,12 @@ public partial class iomjl
     }
 
     protected void UpdateView()
+    {
+        this.iomm(false);
+    }
+
+    /// <summary>Shows the values of the module's signals and settings again.</summary>
+    protected void RefreshView()
     {
         this.iomm(false);
     }

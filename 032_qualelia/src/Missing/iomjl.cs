@@ -77,6 +77,12 @@ public partial class iomjl : UserControl, iomid, iomih
     /// <summary>Shows a module: the selected object (the module or one of its items) in the property grid.</summary>
     public virtual void iomax(object selectedObject, object module)
     {
+        this.ShowModule(selectedObject, module);
+    }
+
+    /// <summary>Shows a module (iomax under its readable name).</summary>
+    public virtual void ShowModule(object selectedObject, object module)
+    {
         this.iomcz = (module as iocalv) ?? (selectedObject as iocalv);
         this.iomdf = this.iomcz != null && this.iomcz.iocb(iocahb.Input) == 0 && this.iomcz.iocb(iocahb.Output) > 0
             ? iocahb.Output : iocahb.Input;
@@ -88,8 +94,14 @@ public partial class iomjl : UserControl, iomid, iomih
         this.ioml();
     }
 
-    /// <summary>Leaves the module: its diagnose requests are withdrawn.</summary>
+    /// <summary>Leaves the module (ClearModule under its readable name).</summary>
     public virtual void iomay()
+    {
+        this.ClearModule();
+    }
+
+    /// <summary>Leaves the module: its diagnose requests are withdrawn.</summary>
+    public virtual void ClearModule()
     {
         if (this.provider != null && this.iomdh >= 0)
             this.provider.ClearRequests();
@@ -218,6 +230,12 @@ public partial class iomjl : UserControl, iomid, iomih
 
     /// <summary>Adds the diagnose requests of the control; updateTime in ms, 0 leaves it unchanged.</summary>
     protected virtual void iomar(IDiagnoseProvider provider, List<DiagnoseRequest> requests, ref int updateTime)
+    {
+        this.AddDiagnoseRequests(provider, requests, ref updateTime);
+    }
+
+    /// <summary>Adds the diagnose requests of the page (iomar under its readable name); the base adds none.</summary>
+    protected virtual void AddDiagnoseRequests(IDiagnoseProvider diagnoseProvider, List<DiagnoseRequest> requests, ref int requestId)
     {
     }
 

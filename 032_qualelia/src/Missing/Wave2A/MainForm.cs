@@ -87,6 +87,8 @@ public partial class iomjp : Form
 
     public void OnDeviceConfigChanged(object config) => UpdateModuleTree();
     public void UpdateModuleNode(object module) => UpdateModuleTree();
+    public void UpdateLinkNode(object module, iocals link) => UpdateModuleTree();
+    public void UpdateDeviceNode(iocarf device) => UpdateAssembly(device, true);
 
     public void OnModuleTypeChanged(object link)
     {

@@ -44,8 +44,9 @@ public partial class iomjp
             case iocals tcpIp when tcpIp.ioca is iocalg or iocbfu || tcpIp.ioch?.iocax.iokf == PcInterfaceType.S7TcpIp: return new iomml(this, tcpIp);
             // Modules of a CP1616 (PROFINET controller) interface: the page with the live values of the controller's variable slots.
             case iocals cpn when cpn.ioch?.iocax.iokf == PcInterfaceType.CP1616: return new iommg(this, cpn, typeof(CpnControllerVariablesControl));
-            // Modules on a generic UDP interface: the generic UDP module page (the UDP presenter's page).
-            case iocals genUdp when genUdp.ioch?.iocax.iokf == PcInterfaceType.GenUdp: return new iommg(this, genUdp, typeof(qualelia.Client.IoManager.GenUdp.GenUdpModuleControl));
+            // Modules on a generic UDP interface: the generic UDP module page (the UDP presenter's page), the Padu16M page for a Padu16M.
+            case iocals genUdp when genUdp.ioch?.iocax.iokf == PcInterfaceType.GenUdp:
+                return new iommg(this, genUdp, genUdp.ioca is iocxw ? typeof(qualelia.Client.IoManager.GenUdp.Padu16MModuleControl) : typeof(qualelia.Client.IoManager.GenUdp.GenUdpModuleControl));
             // Si-Link (RT6233) modules: the device page that keeps the address and type of their non-data rows read-only.
             case iocals siLink when siLink.ioca?.iojn == ModuleType.RT6233: return new iommg(this, siLink, typeof(SiLinkDeviceControl));
             case iocals slot: return new iommg(this, slot);
