@@ -230,6 +230,8 @@ namespace Crownwood.DotNetMagic.Controls
         public Node ParentNode { get; }
         internal TreeControl Tree { get { return _tree ?? ParentNode?.TreeControl; } }
 
+        /// <summary>Adds the node and hands it back (callers set its key on the result).</summary>
+        public new Node Add(Node node) { base.Add(node); return node; }
         public void AddRange(IEnumerable<Node> nodes) { foreach (Node n in new List<Node>(nodes)) Add(n); }
         public Node GetLastNode() { return Count == 0 ? null : this[Count - 1]; }
 

@@ -106,7 +106,7 @@ namespace DevExpress.XtraEditors.Popup
         protected override void OnDeactivate(EventArgs e)
         {
             base.OnDeactivate(e);
-            if (Visible && Properties.CloseOnOuterMouseClick) BeginInvoke((Action)(() => ClosePopup(PopupCloseMode.Immediate)));
+            if (Visible && Properties.CloseOnOuterMouseClick && Properties.CloseOnLostFocus) BeginInvoke((Action)(() => ClosePopup(PopupCloseMode.Immediate)));
         }
 
         protected override void OnKeyDown(KeyEventArgs e)

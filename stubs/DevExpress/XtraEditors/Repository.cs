@@ -291,6 +291,8 @@ namespace DevExpress.XtraEditors.Repository
         public int ActionButtonIndex { get; set; }
         public bool PopupSizeable { get; set; } = true;
         public bool CloseOnOuterMouseClick { get; set; } = true;
+        /// <summary>The popup closes when it loses the focus to another window.</summary>
+        public bool CloseOnLostFocus { get; set; } = true;
         public bool ShowPopupCloseButton { get; set; } = true;
         public virtual bool ImmediatePopup { get; set; }
         public Size PopupFormSize { get; set; }

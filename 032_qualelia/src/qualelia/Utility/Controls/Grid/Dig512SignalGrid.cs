@@ -16,7 +16,7 @@ using qualelia.IoConfiguration;
 
 namespace qualelia.Utility.Controls.Grid
 {
-    internal class Dig512SignalGrid : XGridControlAndViews
+    internal partial class Dig512SignalGrid : XGridControlAndViews
     {
         private DevExpress.XtraEditors.Repository.RepositoryItemTextEdit repositoryItemTextEdit2;
         protected Dig512SignalDetailView mainView;
@@ -34,10 +34,10 @@ namespace qualelia.Utility.Controls.Grid
         public Dig512SignalGrid()
         {
             InitializeComponent();
-            InitMainViewColumns();
+            SetupMasterView();
             InitDataCustomizations();
             mainView.MouseUp += new MouseEventHandler(gridView_MouseUp);
-            mainView.CellValueChanged += new CellValueChangedEventHandler(Generic_CellValueChanged);
+            mainView.CellValueChanged += new CellValueChangedEventHandler(MasterGridView_CellValueChanged);
             mainView.ShownEditor += new EventHandler(gridView_ShownEditor);
             GridCopyPasteHelper.RegisterGridForCopyPaste(mainView, this);
             detailView.ShownEditor += new EventHandler(gridView_ShownEditor);
