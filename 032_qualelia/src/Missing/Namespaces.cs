@@ -75,3 +75,19 @@ namespace qualelia.Client.Diagview
     {
     }
 }
+
+// InspectraSignalGridAnalog.cs and InspectraSignalGridDigital.cs import qualelia.Client.Core.Client and
+// qualelia.Client.Core.Client.Inspectra, which no file of the tree fills.
+namespace qualelia.Client.Core.Client
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace qualelia.Client.Core.Client.Inspectra
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
