@@ -47,6 +47,11 @@ namespace qualelia.IoConfiguration
         [DataMember] short driveNr;
         [DataMember] int timeout;
         [DataMember] int connTyp;
+        [DataMember] string gatewayAddress = "";
+        [DataMember] string subnetId = "";
+        /// <summary>Local and remote TSAP of an S7-1200/1500 connection: resource id in the high byte, rack in the low byte (fields: the pages parse into them).</summary>
+        [DataMember] public short LocalRes;
+        [DataMember] public short RemoteRes;
 
         public CS7PCCPConfig(bool useProxy, S7CPUType cpuType)
         {
@@ -68,6 +73,9 @@ namespace qualelia.IoConfiguration
         public int Timeout { get { return timeout; } set { timeout = value; } }
         /// <summary>Connection type in the order of the connection pages' combo: PG, OP, other.</summary>
         public int ConnTyp { get { return connTyp; } set { connTyp = value; } }
+        /// <summary>Routing of the connection: the gateway's address and the S7 subnet id (e.g. "0011-0002"), empty without routing.</summary>
+        public string GatewayAddress { get { return gatewayAddress; } set { gatewayAddress = value; } }
+        public string SubnetIdAsString { get { return subnetId; } set { subnetId = value; } }
     }
 
     /// <summary>One access point of the PC's communication processors, as listed for the user to pick.</summary>

@@ -149,7 +149,7 @@ namespace qualelia.IOManagerNS
             try
             {
                 var args = new S7AnaArgs(this.device.DeviceNr, this.config, callback);
-                provider.DoCommand(DiagCommandType.DCS7Ana, args);
+                provider.DoCommand(DiagCommandType.S7AnaTestConnection, args);
             }
             catch (Exception ex)
             {
