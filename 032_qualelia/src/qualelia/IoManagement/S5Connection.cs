@@ -18,7 +18,7 @@ namespace qualelia.IoManagement
     /// Config panel for one S5 connection entry; the Test button runs an s7Analyze diagnosis on a
     /// pool thread and streams its messages into the history box.
     /// </summary>
-    public class S5Connection : System.Windows.Forms.UserControl, IConfigControl, IQualeliaCallback
+    public partial class S5Connection : System.Windows.Forms.UserControl, IConfigControl, IQualeliaCallback
     {
         public S5Connection()
         {
@@ -114,7 +114,7 @@ namespace qualelia.IoManagement
             try
             {
                 S7AnaArgs args = new S7AnaArgs(_ioConfig.DeviceNr, _conn, helper);
-                provider.DoCommand(DiagCommandType.s7Analyze, args);
+                provider.DoCommand(DiagCommandType.S7AnaTestConnection, args);
             }
             catch (Exception ex)
             {
