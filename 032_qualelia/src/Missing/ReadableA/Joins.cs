@@ -4,6 +4,8 @@
 global using OPCModule = iocamj;
 // IoModule: the files using it lack "using qualelia.IoConfiguration"; there is one IoModule.
 global using IoModule = qualelia.IoConfiguration.IoModule;
+// SignalFilter: the Sinumerik diagnostics grid lacks "using qualelia.IoConfiguration" too.
+global using SignalFilter = qualelia.IoConfiguration.SignalFilter;
 // IoHardwareNode: a module of the configuration (Links, ModuleNr, Type, Name, IsReadOnly; the
 // configuration's Modules are iterated as IoHardwareNode).
 global using IoHardwareNode = qualelia.IoConfiguration.IoModule;
