@@ -158,4 +158,18 @@ namespace qualelia.IoConfiguration
     {
         public string TextValue { get; set; }
     }
+
+    /// <summary>A signal of a PVI module: the PLC variable (symbol) it reads.</summary>
+    [Serializable]
+    public class CPVISignalInfo : CDiagSignalInfo
+    {
+        public string Symbol { get; set; }
+    }
+
+    /// <summary>A PVI text signal (string variable) with its text.</summary>
+    [Serializable]
+    public class CPVITextSignalInfo : CPVISignalInfo
+    {
+        public string TextValue { get; set; }
+    }
 }

@@ -9,19 +9,30 @@ using qualelia.IoConfiguration;
 /// (PVIConnControl) as its "Connection" tab and a "Select symbols" link that opens the PVI symbol
 /// browser on the CPU's address book (iomaay). The browser's owner (iomabg): picked variables become
 /// the module's next free signals of their kind, and its update command runs through the connection
-/// page, as the connection test does.
+/// page, as the connection test does. The last tab, "Diagnostics" (PVIXplorerDiagnoseControl), shows
+/// the values of the module's signals as the server reads them.
 /// </summary>
 internal class iomPviModulePage : iomSymbolModulePage, iomabg
 {
     readonly PVIConnControl connection = new PVIConnControl();
     Crownwood.DotNetMagic.Controls.TabPage connectionTab;
     PVISymbolBrowser browser;
+    readonly qualelia.Client.PVIXplorerDiagnoseControl diagnosticsControl;
+    Crownwood.DotNetMagic.Controls.TabPage diagnosticsTab;
+
+    public iomPviModulePage()
+    {
+        this.diagnosticsControl = new qualelia.Client.PVIXplorerDiagnoseControl(this) { Dock = System.Windows.Forms.DockStyle.Fill };
+    }
 
     public override void iomax(object selectedObject, object module)
     {
         base.iomax(selectedObject, module);
         if (this.iomcz is iocaxh)
+        {
             this.connection.LoadData(this.iomcz);
+            this.diagnosticsControl.CalData = this.iomcz;
+        }
     }
 
     public override void iomay()
@@ -48,6 +59,28 @@ internal class iomPviModulePage : iomSymbolModulePage, iomabg
                 this.iomcv.TabPages.Remove(this.connectionTab);
             this.iomcv.TabPages.Insert(Math.Min(1, this.iomcv.TabPages.Count), this.connectionTab);
         }
+        // The diagnostics page comes last.
+        if (this.diagnosticsTab == null)
+            this.diagnosticsTab = new Crownwood.DotNetMagic.Controls.TabPage(iomf.ioma("Diagnostics"), this.diagnosticsControl, this.iomcv.ImageList, 56);
+        if (!this.iomcv.TabPages.Contains(this.diagnosticsTab))
+            this.iomcv.TabPages.Add(this.diagnosticsTab);
+    }
+
+    /// <summary>While the diagnostics page is shown, only its requests are registered.</summary>
+    protected override void iomar(IDiagnoseProvider provider, List<DiagnoseRequest> requests, ref int updateTime)
+    {
+        if (this.diagnosticsTab != null && this.diagnosticsTab.Selected)
+            this.diagnosticsControl.SendRequests(provider, requests, ref updateTime);
+        else
+            base.iomar(provider, requests, ref updateTime);
+    }
+
+    public override void iomac(string name, int id, object[] results)
+    {
+        if (this.diagnosticsTab != null && this.diagnosticsTab.Selected)
+            this.diagnosticsControl.AttachReceivedData(results);
+        else
+            base.iomac(name, id, results);
     }
 
     protected override void Dispose(bool disposing)

@@ -696,7 +696,7 @@ namespace qualelia.Client
             waitDelay = 250;
 
             var req = new DiagnoseRequest();
-            req.RequestType = DiagnoseRequestType.PVIDiagnosticRequest;
+            req.RequestType = DiagnoseRequestType.PVIModDiag;
             // JobId goes in the upper 16 bits and ModuleNr in the lower 16, since << binds tighter
             // than |. For example, JobId 3 and ModuleNr 5 give (3 << 16) | 5 = 196613. The two
             // parts only stay separable while ModuleNr fits in 16 bits.
