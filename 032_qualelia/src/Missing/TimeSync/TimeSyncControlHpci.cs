@@ -10,7 +10,9 @@ namespace cytaRio
     /// </summary>
     internal class TimeSyncControlHpci : qualelia.Controls.TimeSynchronization.TimeSyncControlDGM, ITimeSyncControl
     {
-        public TimeSyncMode TimeSyncMode => ionk;
+        // The mode the panel files the page under (the panel lists this page under TimeSyncMode.HPCi; the page's own ionk names the
+        // mode its diagnosis reports): a failed change of source returns to it.
+        public TimeSyncMode TimeSyncMode => TimeSyncMode.HPCi;
         public void OnSetConfig(CIoConfig config) => iots(config);
         public void OnSetObject(iocagx cfgw) => iott(cfgw);
         public void OnSaveObject(iocagx cfgw) => iotu(cfgw);

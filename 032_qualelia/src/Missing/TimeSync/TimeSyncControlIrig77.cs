@@ -10,7 +10,9 @@ namespace cytaRio
     /// </summary>
     internal class TimeSyncControlIrig77 : iomamk, ITimeSyncControl
     {
-        public TimeSyncMode TimeSyncMode => ionk;
+        // The mode the panel files the page under (the panel lists this page as "IEC 1131" under TimeSyncMode.IRIG; the page's own ionk names the
+        // mode its diagnosis reports): a failed change of source returns to it.
+        public TimeSyncMode TimeSyncMode => TimeSyncMode.IRIG;
         public void OnSetConfig(CIoConfig config) => iots(config);
         public void OnSetObject(iocagx cfgw) => iott(cfgw);
         public void OnSaveObject(iocagx cfgw) => iotu(cfgw);
