@@ -1,5 +1,11 @@
-/// <summary>The page that runs a diagnostics tab's requests (the Sinumerik module page for its Diagnostics tab): RestartDiagnose registers them again.</summary>
-public interface DiagnoseHost
+// The page that runs a diagnostics tab's requests is the module control iomjl (the Sinumerik module page hands
+// itself to its Diagnostics tab): RestartDiagnose registers the page's requests again (ioml).
+global using DiagnoseHost = iomjl;
+
+public static class DiagnoseHostCalls
 {
-    void RestartDiagnose();
+    extension(iomjl host)
+    {
+        public void RestartDiagnose() => host.ioml();
+    }
 }
