@@ -172,4 +172,20 @@ namespace qualelia.IoConfiguration
     {
         public string TextValue { get; set; }
     }
+
+    /// <summary>A signal an MQTT module publishes: its topic (symbol), when it was last written and how many messages a write takes (-1: unknown).</summary>
+    [Serializable]
+    public class CMqttSignalInfo : CDiagSignalInfo
+    {
+        public string Symbol { get; set; }
+        public DateTime LastWrite { get; set; } = DateTime.MinValue;
+        public int MessagesPerWrite { get; set; } = -1;
+    }
+
+    /// <summary>An MQTT text signal with its text.</summary>
+    [Serializable]
+    public class CMqttTextSignalInfo : CMqttSignalInfo
+    {
+        public string TextValue { get; set; }
+    }
 }

@@ -6,7 +6,7 @@ namespace qualelia.IoConfiguration
     /// The saved column layout of a diagnose grid, kept per kind of diagnose (diagType: the module
     /// type and whether the grid shows analog or digital signals): a GridLayout under that name.
     /// Clear unhooks from the grid and puts back the columns the grid had; setGridAppearance applies
-    /// the saved layout again. The Melsec diagnose grid knows it as TypeUpdateObject (MelsecDiagJoins.cs).
+    /// the saved layout again. The Melsec diagnose grid knows it as TypeUpdateObject (MelsecDiagJoins.cs), the MQTT one as GridDragDropManager (MqttDiagJoins.cs).
     /// </summary>
     public class GridViewAppearance : GridLayout
     {
@@ -33,6 +33,19 @@ namespace qualelia.IoConfiguration
 
         /// <summary>Applies the saved layout again (the Melsec grid's name for setGridAppearance).</summary>
         public void DoRefresh()
+        {
+            ReadValues();
+        }
+
+        /// <summary>The MQTT grid's names: the kind the layout is kept for, unhooking, applying again.</summary>
+        public string EncodedConfiguration => diagType;
+
+        public void Cleanup()
+        {
+            Dispose();
+        }
+
+        public void Reset()
         {
             ReadValues();
         }

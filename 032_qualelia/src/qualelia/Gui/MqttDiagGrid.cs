@@ -110,7 +110,7 @@ namespace qualelia.Gui
 
 					switch (info.Type)
 					{
-						case qualelia.DataType.USINT:
+						case qualelia.DataType.dtByte:
 							return "BYTE";
 
                         case qualelia.DataType.SINT:
@@ -122,13 +122,13 @@ namespace qualelia.Gui
 						case qualelia.DataType.INT:
 							return "INT";
 
-						case qualelia.DataType.UINT:
+						case qualelia.DataType.dtUInt16:
 							return "WORD";
 
 						case qualelia.DataType.DINT:
 							return "DINT";
 
-						case qualelia.DataType.UDINT:
+						case qualelia.DataType.dtUInt32:
 							return "DWORD";
 
 						case qualelia.DataType.REAL:
@@ -155,7 +155,7 @@ namespace qualelia.Gui
 					string val;
 					switch (info.Type)
 					{
-						case qualelia.DataType.USINT:
+						case qualelia.DataType.dtByte:
 							// The stored value is narrowed to the PLC type width, so the grid
 							// shows what the signal type can hold rather than the raw double.
 							val = ((byte)info.Value).ToString();
@@ -175,7 +175,7 @@ namespace qualelia.Gui
 							val = ((short)info.Value).ToString();
 							break;
 
-						case qualelia.DataType.UINT:
+						case qualelia.DataType.dtUInt16:
 							val = ((ushort)info.Value).ToString();
 							break;
 
@@ -183,7 +183,7 @@ namespace qualelia.Gui
 							val = ((int)info.Value).ToString();
 							break;
 
-						case qualelia.DataType.UDINT:
+						case qualelia.DataType.dtUInt32:
 							val = ((uint)info.Value).ToString();
 							break;
 
