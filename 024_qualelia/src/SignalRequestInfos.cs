@@ -210,6 +210,9 @@ namespace qualelia
 		// the .NET type names of the Sigmatek diagnose grid (Byte is above)
 		SByte			= dtSInt8,
 		Int16			= dtInt16,
-		UInt16			= dtUInt16
+		UInt16			= dtUInt16,
+		// text signals with no length in their type (the text creator gives their fields 64 characters)
+		CharArray		= 300,
+		TechnoString	= 301
     }
 }

@@ -11,7 +11,10 @@ namespace qualelia.IoConfiguration
   {
     Number,
     Ascii,
-    String
+    String,
+    // the bit and hex layouts the text creator's fields size by the signal's type
+    Binary,
+    Hex
   }
 
   [Serializable]

@@ -3,6 +3,8 @@
 // profiles and schemes (InspectraProfileImportForm, whose InitFromDat is the page's fill).
 global using NewVersionForm = qualelia.Client.IoManager.Protection.ProtectionConfirmChangesPasswordForm;
 global using ImportFromFile_Form = InspectraProfileImportForm;
+// AskForPasswordAtSchemeChange is the form asking for the passwords of the schemes that protect the selected elements now.
+global using AskForPasswordAtSchemeChange = qualelia.Client.IoManager.ProtectionUnprotectForm;
 
 using System.Collections.Generic;
 using System.Drawing;
@@ -123,30 +125,6 @@ namespace qualelia.Client.IoManager.Protection.Dialogs
         protected override bool Accept()
         {
             return Check(check, password.Text);
-        }
-    }
-
-    /// <summary>Asks for the passwords of the schemes that protect the selected elements now; OK once all are right.</summary>
-    internal class AskForPasswordAtSchemeChange : ProtectionDialog
-    {
-        private readonly Dictionary<CProtectionScheme, TextBox> passwords = new Dictionary<CProtectionScheme, TextBox>();
-
-        public AskForPasswordAtSchemeChange(List<CProtectionScheme> schemes)
-            : base(IOManagerResources.unprotect)
-        {
-            foreach (CProtectionScheme scheme in schemes)
-                passwords[scheme] = AddPassword(scheme.Name);
-        }
-
-        protected override bool Accept()
-        {
-            foreach (KeyValuePair<CProtectionScheme, TextBox> pair in passwords)
-            {
-                CProtectionInfo info = pair.Key.ProtectionInfo;
-                if (!Check(hash => info.CheckPassword(hash) ? ProtectionProblem.NoProblem : ProtectionProblem.PasswordIncorrect, pair.Value.Text, pair.Key.Name))
-                    return false;
-            }
-            return true;
         }
     }
 

@@ -155,8 +155,8 @@ namespace qualelia.Client.IoManager
                         return;
                     }
 
-                    CPasswordHasher hasher = CPasswordHasher.GetHasher(ProtectionHashType.SHA1);
-                    string hashedPass = hasher.HashPassword(schemePass.Password);
+                    CPasswordHasher hasher = CPasswordHasher.GetHasher(ProtectionHashType.SHA256);
+                    byte[] hashedPass = hasher.HashPassword(schemePass.Password);
                     if (!c.ProtectionInfo.CheckPassword(hashedPass))
                     {
                         MessageBox.Show(this, string.Format(IOManagerResources.iomasg, c.Name), IOManagerResources.iomars, MessageBoxButtons.OK, MessageBoxIcon.Error);

@@ -62,7 +62,7 @@ namespace qualelia.Client.IoManager.TextCreator
         {
             get
             {
-                return field;
+                return this.field;
             }
         }
 
@@ -70,7 +70,7 @@ namespace qualelia.Client.IoManager.TextCreator
         {
             get
             {
-                return field.Type;
+                return this.field.Type;
             }
         }
 
@@ -88,12 +88,12 @@ namespace qualelia.Client.IoManager.TextCreator
                     return;
                 source = value;
 
-                field.Type = source.IsSignal ? TextFieldType.Signal : TextFieldType.Text;
-                field.SignalId = source.Guid;
-                field.SignalName = source.Name == null ? "" : source.Name.ToString();
+                this.field.Type = source.IsSignal ? TextFieldType.Signal : TextFieldType.Text;
+                this.field.SignalId = source.Guid;
+                this.field.SignalName = source.Name == null ? "" : source.Name.ToString();
                 // Fixed text is shown directly and does not wait for received values.
                 if (! source.IsSignal)
-                    CurrentValue = field.SignalName;
+                    CurrentValue = this.field.SignalName;
 
                 CheckIfText();
             }
@@ -103,12 +103,12 @@ namespace qualelia.Client.IoManager.TextCreator
         {
             get
             {
-                return IsText ? "" : field.Format.ToString();
+                return IsText ? "" : this.field.Format.ToString();
             }
             set
             {
                 if (!IsText)
-                    field.Format.Parse(value);
+                    this.field.Format.Parse(value);
             }
         }
 
@@ -116,11 +116,11 @@ namespace qualelia.Client.IoManager.TextCreator
         {
             get
             {
-                return field.Length;
+                return this.field.Length;
             }
             set
             {
-                field.Length = value;
+                this.field.Length = value;
             }
         }
 
