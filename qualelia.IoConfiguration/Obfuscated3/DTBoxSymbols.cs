@@ -236,11 +236,17 @@ public class ioccx : CSymbolObject
     }
 
     public bool ioca() { return Has(0); }
-    public bool iocb() { return Has(1); }
-    public bool iocc() { return Has(2); }
+
+    /// <summary>A container of variables (a task's globals, a program): its types and symbols are listed; a structured variable (false) is searched through its data type's members.</summary>
+    public bool iocb { get { return dataType == null; } }
+
+    /// <summary>The data type of a structured variable (null for a container).</summary>
+    public iocdc iocc { get { return dataType; } }
+
+    internal ioccx Parent { get { return parent; } }
 
     // kind 0 analog, 1 digital, 2 string
-    private bool Has(int kind)
+    internal bool Has(int kind)
     {
         if (dataType != null)
             return kind == 0 ? dataType.ioej() : kind == 1 ? dataType.ioek() : dataType.ioel();
@@ -273,6 +279,24 @@ public class ioccx : CSymbolObject
             : array.iodc == 1 ? new iocda(this, name, typeText, array) : (ioccz)new iocdb(this, name, typeText, array);
         iocu.Add(s);
         return s;
+    }
+}
+
+/// <summary>
+/// What the DTBox symbol browser asks a type beside its members: whether it holds digital (iocb()) or
+/// string (iocc()) symbols, and the element of an array of structures at its indices (ioca(indices)).
+/// </summary>
+public static class DTBoxSymbolCalls
+{
+    public static bool iocb(this ioccx type) { return type.Has(1); }
+
+    public static bool iocc(this ioccx type) { return type.Has(2); }
+
+    /// <summary>The element of the array at the indices: a structured variable of the element type named array[i,j].</summary>
+    public static ioccx ioca(this ioccy array, int[] indices)
+    {
+        iocdc element = ((iocde)array.iocc).ioci;
+        return new ioccx(array.Parent, array.Name + "[" + string.Join(",", indices) + "]", element.ioca, element);
     }
 }
 
