@@ -4,7 +4,6 @@ using qualelia.IoConfiguration;
 public partial class ModuleControl
 {
     protected z analogGrid => iomdd;
-    protected z digitalGrid => iomde;
 
     iocbkb modToUse;
 

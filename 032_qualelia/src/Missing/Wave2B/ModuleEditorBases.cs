@@ -30,7 +30,6 @@ public partial class ModuleControl : iomjl
     protected CTabPage m_analogTab => iomdb;
     protected CTabPage _analogSignalPage => iomdb;
     protected CTabPage inputTabPage => iomdb;
-    protected CTabPage digitalTab => iomdc;
     protected CTabPage tabDigital => iomdc;
     protected CTabPage m_digitalTab => iomdc;
     protected CTabPage _digitalSignalPage => iomdc;

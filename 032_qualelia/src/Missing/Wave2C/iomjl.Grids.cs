@@ -7,21 +7,35 @@ using qualelia.IoConfiguration;
 // module pages override to give a special grid (e.g. the Dig512 connector grid for binary channels).
 public partial class iomjl
 {
-    z analogGrid;
-    z digitalGrid;
+    z analogChannelGrid;
+    z binaryChannelGrid;
 
     /// <summary>Grid of the analog channels (built on first use; a page may put another grid in its place).</summary>
     public z iomdd
     {
-        get { this.ionh(); return this.analogGrid; }
-        set { this.analogGrid = this.Attach(value, false); }
+        get { this.ionh(); return this.analogChannelGrid; }
+        set { this.analogChannelGrid = this.Attach(value, false); }
     }
 
     /// <summary>Grid of the binary channels (built on first use; a page may put another grid in its place).</summary>
     public z iomde
     {
-        get { this.ionh(); return this.digitalGrid; }
-        set { this.digitalGrid = this.Attach(value, true); }
+        get { this.ionh(); return this.binaryChannelGrid; }
+        set { this.binaryChannelGrid = this.Attach(value, true); }
+    }
+
+    /// <summary>The binary page and its grid under the names the TCP/IP pages use (a page may put another grid in its place).</summary>
+    protected Crownwood.DotNetMagic.Controls.TabPage digitalTab => this.iomdc;
+    protected z digitalGrid
+    {
+        get { return this.iomde; }
+        set { this.iomde = value; }
+    }
+
+    /// <summary>A signal cell of the binary grid was changed: the property grid shows the module anew.</summary>
+    protected void digitalGrid_CellValueChanged(object sender, iomcd e)
+    {
+        this.iomr();
     }
 
     /// <summary>Builds the grid of the binary (true) or analog (false) channels.</summary>
@@ -33,19 +47,20 @@ public partial class iomjl
     /// <summary>Builds both grids and puts them on their pages, once.</summary>
     void ionh()
     {
-        if (this.analogGrid != null && this.digitalGrid != null)
+        if (this.analogChannelGrid != null && this.binaryChannelGrid != null)
             return;
-        if (this.analogGrid == null)
+        if (this.analogChannelGrid == null)
         {
-            this.analogGrid = this.Attach(this.ionf(false), false);
-            this.analogGrid.Dock = DockStyle.Fill;
-            this.iomdb.Controls.Add(this.analogGrid);
+            this.analogChannelGrid = this.Attach(this.ionf(false), false);
+            this.analogChannelGrid.Dock = DockStyle.Fill;
+            this.iomdb.Controls.Add(this.analogChannelGrid);
         }
-        if (this.digitalGrid == null)
+        if (this.binaryChannelGrid == null)
         {
-            this.digitalGrid = this.Attach(this.ionf(true), true);
-            this.digitalGrid.Dock = DockStyle.Fill;
-            this.iomdc.Controls.Add(this.digitalGrid);
+            this.binaryChannelGrid = this.Attach(this.ionf(true), true);
+            this.binaryChannelGrid.iomh += this.digitalGrid_CellValueChanged;
+            this.binaryChannelGrid.Dock = DockStyle.Fill;
+            this.iomdc.Controls.Add(this.binaryChannelGrid);
         }
     }
 
@@ -82,7 +97,7 @@ public partial class iomjl
     /// </summary>
     protected void iomm(bool reload)
     {
-        foreach (z grid in new[] { this.analogGrid, this.digitalGrid })
+        foreach (z grid in new[] { this.analogChannelGrid, this.binaryChannelGrid })
         {
             if (grid == null)
                 continue;

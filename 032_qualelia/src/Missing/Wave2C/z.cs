@@ -73,6 +73,13 @@ public partial class z : UserControl
     /// <summary>A cell of a signal was changed by the user.</summary>
     public event iomcc iomh;
 
+    /// <summary>The cell change event (iomh) under the name the TCP/IP pages use.</summary>
+    public event iomcc CellsValueChanged
+    {
+        add { this.iomh += value; }
+        remove { this.iomh -= value; }
+    }
+
     /// <summary>The status columns are built: handlers add the fields they want shown.</summary>
     public event EventHandler<iomcl> iomf;
 
