@@ -6,13 +6,13 @@ using System.Windows.Forms.Design;
 using qualelia.Client.IoManager.Panels.ModuleControls.Pqu;
 using Xunit;
 
-// The cellular monitor's frequency editor of a PQU module's based-on information: its drop-down
-// offers 50 Hz only while that is the current value, and the entry picked becomes the value.
-public class s1a_CellularMonitorEditorTests
+// The drop-down editors of a PQU module's settings in its property grid.
+public class s1a_PquSettingsEditorTests
 {
     class PickingEditorService : IWindowsFormsEditorService, IServiceProvider, ITypeDescriptorContext
     {
         public Func<ListBox, object> Pick;
+        public string ShownProperty = "Item2";
         public string[] Offered;
         public PropertyDescriptor Descriptor;
         public object Info;
@@ -20,7 +20,7 @@ public class s1a_CellularMonitorEditorTests
         public void DropDownControl(Control control)
         {
             var list = (ListBox)control;
-            Offered = list.Items.Cast<object>().Select(i => (string)i.GetType().GetProperty("Item2").GetValue(i)).ToArray();
+            Offered = list.Items.Cast<object>().Select(i => (string)i.GetType().GetProperty(ShownProperty).GetValue(i)).ToArray();
             list.SelectedItem = Pick(list);
         }
         public void CloseDropDown() { }
@@ -33,6 +33,7 @@ public class s1a_CellularMonitorEditorTests
         public bool OnComponentChanging() => true;
     }
 
+    // The cellular monitor's frequency: 50 Hz is offered only while it is the value; the entry picked becomes the value.
     [Fact]
     public void FiftyHertzIsOfferedOnlyWhileItIsTheValue()
     {
@@ -49,5 +50,28 @@ public class s1a_CellularMonitorEditorTests
 
         new CellularMonitorFrequencyConverter().EditValue(service, service, CellularMonitorFrequency.Off);
         Assert.Equal(new[] { "Off", "60 Hz" }, service.Offered);
+    }
+
+    // A measurement profile name: "no profile" and the device's profiles of the module's harmonic type are
+    // offered; picking "no profile" gives an empty name.
+    [Fact]
+    public void ProfileNamesOfTheHarmonicTypeAndNoProfileAreOffered()
+    {
+        var data = new qualelia.Client.IoManager.DAL.MeasurementProfilesDataControl { HarmonicType = cytaRio.Shared.PQU.PQUHarmonicType.Relative };
+        var profiles = data.PduControl.UpdatedMeasurementProfiles.Profiles;
+        profiles["B"] = new qualelia.Client.IoManager.DAL.MeasurementProfileDescription("B") { HarmonicType = cytaRio.Shared.PQU.PQUHarmonicType.Relative };
+        profiles["A"] = new qualelia.Client.IoManager.DAL.MeasurementProfileDescription("A") { HarmonicType = cytaRio.Shared.PQU.PQUHarmonicType.Relative };
+        profiles["X"] = new qualelia.Client.IoManager.DAL.MeasurementProfileDescription("X") { HarmonicType = cytaRio.Shared.PQU.PQUHarmonicType.Absolute };
+        var service = new PickingEditorService
+        {
+            Info = data,
+            ShownProperty = "Item1",
+            Descriptor = TypeDescriptor.GetProperties(data)["HarmonicProfileName"],
+            Pick = list => list.Items[0],
+        };
+        object picked = new MeasurementProfileNameConverter().EditValue(service, service, "B");
+        Assert.Equal(new[] { "A", "B" }, service.Offered.Skip(1).Take(2).ToArray());
+        Assert.Equal(4, service.Offered.Length);
+        Assert.Equal("", picked);
     }
 }
