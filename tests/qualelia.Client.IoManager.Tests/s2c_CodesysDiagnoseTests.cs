@@ -6,6 +6,7 @@ using qualelia.Client.IoManager.Tests;
 using qualelia.IoConfiguration;
 using qualelia.Server.Host;
 using Xunit;
+using static qualelia.Client.IoManager.Tests.WindowPages;
 
 public class s2c_CodesysDiagnoseTests
 {
@@ -35,7 +36,7 @@ public class s2c_CodesysDiagnoseTests
             page.iomac("", provider.RequestId, new object[] { new[] {
                 new CCodesysSignalInfo { Active = true, Name = "Level", Symbol = "PLC_PRG.rLevel", Type = DataType.Float, Value = 12.5f, Unit = "mm" },
                 new CCodesysSignalInfo { Active = false, Name = "Spare", Symbol = "PLC_PRG.rSpare", Type = DataType.Float } } });
-            var view = (DevExpress.XtraGrid.Views.Grid.GridView)All(page).OfType<qualelia.Driver.Controls.CodesysSignalPanel>().First()
+            var view = (DevExpress.XtraGrid.Views.Grid.GridView)All(page).OfType<qualelia.Client.CodesysAnalyzerDiagGrid>().First()
                 .Controls.OfType<DevExpress.XtraGrid.GridControl>().Single().MainView;
             Assert.Equal(2, view.DataRowCount);
             Assert.Equal("PLC_PRG.rLevel", Cell(view, 0, "Symbol"));
@@ -49,7 +50,4 @@ public class s2c_CodesysDiagnoseTests
         object item = view.GetRow(row);
         return item.GetType().GetProperty(property).GetValue(item);
     }
-
-    static System.Collections.Generic.IEnumerable<Control> All(Control parent) =>
-        parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
 }
