@@ -307,6 +307,19 @@ namespace DevExpress.XtraGrid.Views.Grid
             GridControl?.ViewDataChanged(this);
         }
 
+        /// <summary>Focusing a data row makes it visible: the collapsed groups above it are expanded.</summary>
+        public override int FocusedRowHandle
+        {
+            get => base.FocusedRowHandle;
+            set
+            {
+                Group g = value >= 0 ? groups.Find(x => x.Children.Contains(value)) : null;
+                for (; g != null; g = GroupOf(g.Parent))
+                    if (!g.Expanded) SetRowExpanded(g.Handle, true);
+                base.FocusedRowHandle = value;
+            }
+        }
+
         public void ExpandGroupRow(int rowHandle) => SetRowExpanded(rowHandle, true);
         public void CollapseGroupRow(int rowHandle) => SetRowExpanded(rowHandle, false);
         public void ExpandAllGroups() { foreach (Group g in groups) g.Expanded = true; BuildDisplay(); GridControl?.ViewDataChanged(this); }
