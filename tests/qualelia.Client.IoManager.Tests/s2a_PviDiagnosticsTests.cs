@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using qualelia.IoConfiguration;
 using qualelia.Server.Host;
 using Xunit;
+using static qualelia.Client.IoManager.Tests.WindowPages;
 
 namespace qualelia.Client.IoManager.Tests
 {
@@ -48,8 +49,5 @@ namespace qualelia.Client.IoManager.Tests
                 Assert.Equal("Heater.aTemp[2]", row.GetType().GetProperty("Symbol").GetValue(row));
             }
         }
-
-        static System.Collections.Generic.IEnumerable<Control> All(Control parent) =>
-            parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
     }
 }

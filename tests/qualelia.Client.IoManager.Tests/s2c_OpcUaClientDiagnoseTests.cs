@@ -6,6 +6,7 @@ using qualelia.Client.IoManager.Tests;
 using qualelia.IoConfiguration;
 using qualelia.Server.Host;
 using Xunit;
+using static qualelia.Client.IoManager.Tests.WindowPages;
 
 public class s2c_OpcUaClientDiagnoseTests
 {
@@ -51,7 +52,4 @@ public class s2c_OpcUaClientDiagnoseTests
         object item = view.GetRow(row);
         return item.GetType().GetProperty(property).GetValue(item);
     }
-
-    static System.Collections.Generic.IEnumerable<Control> All(Control parent) =>
-        parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
 }

@@ -8,6 +8,7 @@ using qualelia.Client.IoManager.Tests;
 using qualelia.IoConfiguration;
 using qualelia.Server.Host;
 using Xunit;
+using static qualelia.Client.IoManager.Tests.WindowPages;
 
 public class s3b_CpnVariablesTests
 {
@@ -61,7 +62,4 @@ public class s3b_CpnVariablesTests
             if (before != null) File.WriteAllBytes(serverFile, before); else File.Delete(serverFile);
         }
     }
-
-    static System.Collections.Generic.IEnumerable<Control> All(Control parent) =>
-        parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
 }

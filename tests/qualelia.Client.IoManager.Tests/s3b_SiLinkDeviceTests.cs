@@ -7,6 +7,7 @@ using DevExpress.XtraGrid.Views.Grid;
 using qualelia.IoConfiguration;
 using qualelia.Server.Host;
 using Xunit;
+using static qualelia.Client.IoManager.Tests.WindowPages;
 
 public class s3b_SiLinkDeviceTests
 {
@@ -68,7 +69,4 @@ public class s3b_SiLinkDeviceTests
         public string DataAreaAsString { get; set; }
         public int Address { get; set; }
     }
-
-    static System.Collections.Generic.IEnumerable<Control> All(Control parent) =>
-        parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
 }
