@@ -86,6 +86,7 @@ namespace cytaRio
                 new timesync_provider(TimeSyncMode.HPCi,   Res.TimeSyncHPCi,    new TimeSyncControlHpci(), false),
                 new timesync_provider(TimeSyncMode.qualelia,    Res.TimeSyncQualeliaClock,     new TimeSyncControlIbaclock(), true),
                 new timesync_provider(TimeSyncMode.NTP_Windows, Res.TimeSyncNTPWindows, new TimeSyncControlWindowsNTP(), true),
+                new timesync_provider(TimeSyncMode.CytaRioTimestamp, "cytaRio timestamp", new TimeSyncControlCytaRioTimestamp(), true),
             };
 
             update_view_from_config();
