@@ -318,6 +318,9 @@ namespace qualelia
 		EthercatRttMin = ECATTelegramList,
 		EthercatRttMax = ECATTelegramData,
 		eLinkedModuleDataRequest = 311, // the iNet device page (iomaqp): the diagnose of the device's linked module (Offset: its number)
+		// the fibre-optic (Fox32) module and link pages: a memory area of a DR16 board (DVAREA) and the diagnostic shared memory of a Fox32Net device (DIAGSHM), at Offset, Size bytes
+		DVAREA = 312,
+		DIAGSHM = 313,
 		// the virtual interface page: the computation load of the interface's modules (CVirtualItfLoad)
 		DR_VirtualItfLoad = VirtualItfLoad,
 		// the Logix Xplorer interface page: its connections' diagnose (a list of CLogixConnDiag)

@@ -201,6 +201,7 @@ public partial class iocarg : iocahe
             : id.InterfaceType == PcInterfaceType.S7Analyzer ? new S7AnalyzerInterfaceConfig(config, id, inputs, outputs)
             : id.InterfaceType == PcInterfaceType.ScanControl ? new ScanControlInterfaceData(config, id, inputs, outputs)
             : id.InterfaceType == PcInterfaceType.Email ? new iocto(config, id, inputs, outputs) // the e-mail interface: its accounts and message fields
+            : id.InterfaceType == PcInterfaceType.Fox32Net ? new CFox32Device(config, id, inputs, outputs) // the fibre-optic device
             : new iocarg(config, id, inputs, outputs);
     }
 

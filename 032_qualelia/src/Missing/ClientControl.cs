@@ -10,5 +10,13 @@ namespace qualelia.Client.IOManager
         {
             return iomjp.ape != null && iomjp.ape.iomht();
         }
+
+        /// <summary>A page changed a module outside Apply (its name or enabled state): the window rebuilds the nodes of its links, keeping the selection.</summary>
+        public static void ChangeMadeExternally(iocalv module)
+        {
+            foreach (iocals link in module.Links)
+                if (iomjp.ape != null && link.ioch != null)
+                    iomjp.ape.iomci(link.ioch, true);
+        }
     }
 }

@@ -51,6 +51,8 @@ public partial class iomjp
             case iocals siLink when siLink.ioca?.iojn == ModuleType.RT6233: return new iommg(this, siLink, typeof(SiLinkDeviceControl));
             // PcLink symbol modules: the page whose "Select symbols" opens the PcLink symbol browser on the module's host and network.
             case iocals pcLink when pcLink.ioca is iocarq: return new iommg(this, pcLink, typeof(qualelia.Client.IoManager.PcLinkSymbolModuleControl));
+            // Modules of a fibre-optic interface (Fox32Net, DR16): the module page (name, enabled, sync source, status of its links) on its first link, the link page (speed, format, partner id) on the others.
+            case iocals fox when fox.ioch?.iocax.iokf is PcInterfaceType.Fox32Net or PcInterfaceType.DR16: return new iommg(this, fox, fox == fox.ioca.Links[0] ? typeof(qualelia.Client.Fox32ModuleControl) : typeof(qualelia.Client.Fox32LinkControl));
             case iocals slot: return new iommg(this, slot);
             default: return new iomls(this, item);
         }

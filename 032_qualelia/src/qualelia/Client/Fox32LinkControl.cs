@@ -11,7 +11,7 @@ namespace qualelia.Client
 	/// Shows speed, data format and device id of one fibre-optic link, polled from the module's
 	/// status block.
 	/// </summary>
-	public class Fox32LinkControl : System.Windows.Forms.UserControl, IModuleSettingsPanel, ISupportModuleDiagnostics
+	public partial class Fox32LinkControl : System.Windows.Forms.UserControl, IModuleSettingsPanel, ISupportModuleDiagnostics
 	{
         Fox32LinkTreeNode linkNode;
 

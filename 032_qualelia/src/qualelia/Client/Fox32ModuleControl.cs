@@ -13,7 +13,7 @@ namespace qualelia.Client
     /// Module settings panel. It edits name and enabled state and shows the sync source and the
     /// status of all eight links.
     /// </summary>
-    internal class Fox32ModuleControl : UserControl, IModuleSettingsPanel, ISupportModuleDiagnostics
+    internal partial class Fox32ModuleControl : UserControl, IModuleSettingsPanel, ISupportModuleDiagnostics
     {
         TextBox[] gLinks;
 
