@@ -35,6 +35,40 @@ public class iocbko : iocarg
     public iocbko(iocagx config, PhysId id, int inputs, int outputs) : base(config, id, inputs, outputs) { }
 
     public new CXPactProject ioca { get; } = new CXPactProject();
+
+    /// <summary>The database settings as attributes of the interface's element (the password encrypted, Crypt); the configurations are loaded from the project.</summary>
+    internal override void SaveSettings(System.Xml.XmlWriter w)
+    {
+        w.WriteAttributeString("HardwareDb", ioca.HardwareDb ?? "");
+        w.WriteAttributeString("ProjectDb", ioca.ProjectDb ?? "");
+        w.WriteAttributeString("UserName", ioca.UserName ?? "");
+        w.WriteAttributeString("Password", string.IsNullOrEmpty(ioca.Password) ? "" : qualelia.Utility.Crypt.Encrypt(ioca.Password));
+        w.WriteAttributeString("IgnoreDisconnected", ioca.IgnoreDisconnected ? "1" : "0");
+        w.WriteAttributeString("ExtraLanguage", ioca.ExtraLanguage ?? "");
+    }
+
+    /// <summary>Reads what SaveSettings wrote.</summary>
+    internal override void LoadSettings(System.Xml.XmlElement e)
+    {
+        ioca.HardwareDb = e.GetAttribute("HardwareDb");
+        ioca.ProjectDb = e.GetAttribute("ProjectDb");
+        ioca.UserName = e.GetAttribute("UserName");
+        string password = e.GetAttribute("Password");
+        ioca.Password = password == "" ? "" : qualelia.Utility.Crypt.Decrypt(password);
+        ioca.IgnoreDisconnected = e.GetAttribute("IgnoreDisconnected") == "1";
+        ioca.ExtraLanguage = e.GetAttribute("ExtraLanguage");
+    }
+}
+
+/// <summary>iocbko.ioca(project): takes the configurations of a project loaded from the database (an extension, as the interface's ioca is its project).</summary>
+public static class iocbkoCalls
+{
+    public static void ioca(this iocbko itf, object project)
+    {
+        CXPactProject loaded = project as CXPactProject;
+        if (loaded != null)
+            itf.ioca.Configurations = loaded.Configurations;
+    }
 }
 
 /// <summary>A rack interface; ioca makes the configuration's racks match their address book modules.</summary>

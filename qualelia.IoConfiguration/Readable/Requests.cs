@@ -48,10 +48,16 @@ namespace qualelia.IoConfiguration
         }
     }
 
-    /// <summary>The X-Pact project of a database interface: the configurations read from it.</summary>
+    /// <summary>The X-Pact project of a database interface: the configurations read from it, and where and how it is read (its hardware and project databases, the logon, whether disconnected boards are ignored, the extra language).</summary>
     [Serializable]
     public class CXPactProject
     {
+        public string HardwareDb { get; set; } = "";
+        public string ProjectDb { get; set; } = "";
+        public string UserName { get; set; } = "";
+        public string Password { get; set; } = "";
+        public bool IgnoreDisconnected { get; set; }
+        public string ExtraLanguage { get; set; } = "";
         public List<CXPactConfiguration> Configurations { get; set; } = new List<CXPactConfiguration>();
     }
 

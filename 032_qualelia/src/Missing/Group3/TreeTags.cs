@@ -129,6 +129,7 @@ public class iommd : iomls
             case PcInterfaceType.S7Analyzer: type = typeof(S7AnalyzerInterfaceControl); break;
             case PcInterfaceType.ScanControl: type = typeof(qualelia.Client.IoManager.UCScanControlInterface); break;
             case PcInterfaceType.Email: type = typeof(iomajf); break; // the e-mail interface's accounts and message fields
+            case PcInterfaceType.XPact: type = typeof(iomty); break; // the X-Pact database interface's databases and logon
             case PcInterfaceType.Cam: type = typeof(iomagn); break;
             case PcInterfaceType.interfaceSimatic: type = typeof(iomadq); break;
             case PcInterfaceType.Ethernet_61850_Server: return new qualelia.Client.IoManager.Iec61850ServerNodeHandler(this.avj, ((iocarg)this.iomb).ioca).GetControl();
