@@ -4,10 +4,10 @@
 global using DiagnoseForm = iomjl;
 // The diagnostics page's signal grid is the Codesys diagnostics grid (IOManager.CodesysReqEditControl.cs):
 // SetModule fills its rows for the Codesys module (the visitor it reads), UpdateSignals puts the server's
-// answer on them; its layout keeper is GridViewLayoutHandler, keyed by the module's Codesys version and kind.
+// answer on them; its layout keeper is the grid layout keeper GridLayout, keyed by the module's Codesys version and kind.
 global using CodesysSignalPanel = qualelia.Client.CodesysAnalyzerDiagGrid;
 global using CodesysAnalyzerVisitor = qualelia.IoConfiguration.CCodesysModuleConfig;
-global using GridDiagramVisitor = GridViewLayoutHandler;
+global using GridDiagramVisitor = qualelia.IoConfiguration.GridLayout;
 using qualelia.IoConfiguration;
 
 public static class CodesysDiagJoins
@@ -34,10 +34,10 @@ public static class CodesysDiagJoins
         public int Version => module.CodesysConfig.IsV2 ? 2 : 3;
     }
 
-    extension(GridViewLayoutHandler handler)
+    extension(qualelia.IoConfiguration.GridLayout layout)
     {
-        public string Diagram => handler.Key;
-        public void StopEdit() => handler.Release();
-        public void FillNewData() => handler.Reload();
+        public string Diagram => layout.Tag;
+        public void StopEdit() => layout.Dispose();
+        public void FillNewData() => layout.ReadValues();
     }
 }
