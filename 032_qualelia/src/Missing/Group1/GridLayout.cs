@@ -1,38 +1,29 @@
 using System;
-using System.Globalization;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid;
-using Microsoft.Win32;
 
 /// <summary>
-/// Keeps the column layout (order, visibility, width) of a grid view per key for the current user:
-/// the stored layout is applied when the handler is made and again on Reload, and the layout the
-/// user left is stored on Release (Dispose) and whenever a column is resized. A stored layout of
-/// another version is ignored. Rows are made high enough for the most lines a cell shows
-/// (multi-line values), again on each Reload or AdjustRowHight.
+/// The grid layout keeper (qualelia.IoConfiguration.GridLayout: the column layout of a grid view saved per key
+/// and version) under the names the diagnose grids use (Key, Release, Reload), which also makes the rows high
+/// enough for the most lines a cell shows (multi-line values), when made, on each Reload and on AdjustRowHight.
 /// </summary>
-public class GridViewLayoutHandler : IDisposable
+public class GridViewLayoutHandler : qualelia.IoConfiguration.GridLayout, IDisposable
 {
-    private const string Root = @"Software\qualelia\IoManager\GridLayouts\";
     private readonly GridView view;
-    private readonly int version;
-    private bool released;
 
     public GridViewLayoutHandler(GridView view, string key, int version)
+        : base(view, key, version)
     {
         this.view = view;
-        Key = key;
-        this.version = version;
-        Reload();
-        view.ColumnWidthChanged += OnLayoutChanged;
+        AdjustRowHight();
     }
 
-    public string Key { get; }
+    public string Key => Tag;
 
     /// <summary>Applies the stored layout of the key again, e.g. after the columns were rebuilt.</summary>
     public void Reload()
     {
-        RestoreLayout();
+        ReadValues();
         AdjustRowHight();
     }
 
@@ -53,69 +44,15 @@ public class GridViewLayoutHandler : IDisposable
         view.RowHeight = lines == 1 ? -1 : lines * lineHeight + 4;
     }
 
-    private void RestoreLayout()
-    {
-        using (RegistryKey key = Registry.CurrentUser.OpenSubKey(Root + Key))
-        {
-            if (key == null || !(key.GetValue("Version") is int stored) || stored != version)
-                return;
-            foreach (GridColumn column in view.Columns)
-            {
-                string name = NameOf(column);
-                if (key.GetValue(name) is string text)
-                {
-                    string[] parts = text.Split(';');
-                    if (parts.Length == 3 && int.TryParse(parts[0], out int index) && int.TryParse(parts[2], out int width))
-                    {
-                        column.Visible = parts[1] == "1";
-                        if (column.Visible)
-                            column.VisibleIndex = index;
-                        column.Width = width;
-                    }
-                }
-            }
-        }
-    }
-
-    /// <summary>Stores the layout and lets the view go; the handler is not used afterwards.</summary>
+    /// <summary>Lets the view go (the keeper saved each change); the handler is not used afterwards.</summary>
     public void ioma()
     {
-        if (released)
-            return;
-        Save();
-        view.ColumnWidthChanged -= OnLayoutChanged;
-        released = true;
+        Dispose();
     }
 
     public void Release()
     {
         ioma();
-    }
-
-    public void Dispose()
-    {
-        ioma();
-    }
-
-    private void OnLayoutChanged(object sender, EventArgs e)
-    {
-        Save();
-    }
-
-    private void Save()
-    {
-        using (RegistryKey key = Registry.CurrentUser.CreateSubKey(Root + Key))
-        {
-            key.SetValue("Version", version, RegistryValueKind.DWord);
-            foreach (GridColumn column in view.Columns)
-                key.SetValue(NameOf(column), string.Format(CultureInfo.InvariantCulture, "{0};{1};{2}",
-                    column.VisibleIndex, column.Visible ? 1 : 0, column.Width));
-        }
-    }
-
-    private static string NameOf(GridColumn column)
-    {
-        return string.IsNullOrEmpty(column.Name) ? column.FieldName : column.Name;
     }
 }
 
