@@ -1,12 +1,9 @@
-using System.IO;
-using System.Linq;
 using System.Windows.Forms;
-using Crownwood.DotNetMagic.Controls;
 using qualelia;
 using qualelia.Client;
 using qualelia.IoConfiguration;
-using qualelia.Server.Host;
 using Xunit;
+using static qualelia.Client.IoManager.Tests.WindowPages;
 
 public class s3a_L2BBoardTests
 {
@@ -15,38 +12,16 @@ public class s3a_L2BBoardTests
     [Fact]
     public void L2BInterfaceOpensItsBoardPageWithoutClearInts()
     {
-        string serverFile = ServerState.IoConfigPath;
-        byte[] before = File.Exists(serverFile) ? File.ReadAllBytes(serverFile) : null;
-        try
+        ApplyOnPage<iomjw>(PcInterfaceType.L2B, page =>
         {
-            var config = iocagx.iocbu(Path.Combine(Path.GetDirectoryName(typeof(ServerState).Assembly.Location), "qualelia.Server.IoConfig.xml"));
-            config.iocad(new PhysId(PcInterfaceType.L2B, 0));
-            var state = new ServerState();
-            state.ApplyIoConfig(config, "test");
-            using (var window = new iomjp(new ServerManager(state, null, null), "127.0.0.1", null, null))
-            {
-                window.Show();
-                Application.DoEvents();
-                TreeControl tree = All(window).OfType<TreeControl>().First();
-                tree.SelectedNode = tree.Nodes.Cast<Node>().Single(n => n.Text == "L2B");
-                Application.DoEvents();
-                var page = All(window).OfType<iomjw>().Single();
-                var modes = (ComboBox)page.Controls.Find("cbIntMode", true)[0];
-                Assert.Equal(2, modes.Items.Count);
-                var board = (iocarl)typeof(iomiy).GetField("board", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(page);
-                Assert.Equal(PcInterfaceType.L2B, board.iokf);
-                modes.SelectedIndex = 0;
-                Assert.Equal(iocaha.ioem, board.ioif);
-                modes.SelectedIndex = 1;
-                Assert.Equal(iocaha.ioep, board.ioif);
-            }
-        }
-        finally
-        {
-            if (before != null) File.WriteAllBytes(serverFile, before); else File.Delete(serverFile);
-        }
+            var modes = Find<ComboBox>(page, "cbIntMode");
+            Assert.Equal(2, modes.Items.Count);
+            var board = (iocarl)typeof(iomiy).GetField("board", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(page);
+            Assert.Equal(PcInterfaceType.L2B, board.iokf);
+            modes.SelectedIndex = 0;
+            Assert.Equal(iocaha.ioem, board.ioif);
+            modes.SelectedIndex = 1;
+            Assert.Equal(iocaha.ioep, board.ioif);
+        });
     }
-
-    static System.Collections.Generic.IEnumerable<Control> All(Control parent) =>
-        parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
 }
