@@ -145,7 +145,7 @@ public partial class iocwr : iocarl
     public bool iocl { get; set; }
     public new bool iocf { get; set; }
     public bool iocn { get; set; }
-    public (int[] ioce, int[] iocf) ioco { get; } = (new int[3], new int[3]);
+    public (SignalId[] ioce, SignalId[] iocf) ioco { get; } = (new SignalId[3], new SignalId[3]);
 
     public new void ioce(iocwp mode)
     {
