@@ -21,6 +21,7 @@ public class iomagh : System.Windows.Forms.Form, IPaduSFWUpdateProgressReporter
     /// Status of the Firmware loading operation - empty string is no error, otherwise error string
     /// </summary>
     public string status;
+    public string ckb => status;
 
     private IDiagnoseProvider3 diagProvider;
     #endregion

@@ -174,9 +174,10 @@ public partial class iocarg : iocahe
     /// <summary>An interface of the class that keeps the settings of its kind (read and added interfaces alike).</summary>
     internal static iocarg OfKind(iocagx config, PhysId id, int inputs, int outputs)
     {
-        // the HD (FobD), DA and iur interfaces, the CaptureCAM server, MELSEC, Modbus master, TwinCAT Xplorer, Sinumerik, ABB MMS, M1 Xplorer, Sigmatek, Logix Xplorer, AN-X, EGD, MQTT, EtherNet/IP, Raytek, DTBox UDP, PVI Xplorer, OPC client and S7 Xplorer interfaces and the FobF, L2B and FobSD PCI boards (iocarl) are read back as the kinds their settings pages show
+        // the HD (FobD), DA, DAQ box and iur interfaces, the CaptureCAM server, MELSEC, Modbus master, TwinCAT Xplorer, Sinumerik, ABB MMS, M1 Xplorer, Sigmatek, Logix Xplorer, AN-X, EGD, MQTT, EtherNet/IP, Raytek, DTBox UDP, PVI Xplorer, OPC client and S7 Xplorer interfaces and the FobF, L2B and FobSD PCI boards (iocarl) are read back as the kinds their settings pages show
         return id.InterfaceType == PcInterfaceType.HD ? new iocwr(config, id, inputs, outputs)
             : id.InterfaceType == PcInterfaceType.DA ? new iocib(config, id, inputs, outputs)
+            : id.InterfaceType == PcInterfaceType.DAQC ? new iocacn(config, id, inputs, outputs) // the DAQ box
             : id.InterfaceType == PcInterfaceType.iur ? new iocxe(config, id, inputs, outputs)
             : id.InterfaceType == PcInterfaceType.Cam ? new iocabx(config, id, inputs, outputs)
             : id.InterfaceType == PcInterfaceType.DGM200P ? new iocrr(config, id, inputs, outputs) // the DGM200P card

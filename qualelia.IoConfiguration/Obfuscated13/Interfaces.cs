@@ -27,6 +27,25 @@ public class iocacn : iocarg
         public SignalId[] ioce { get; } = { SignalId.Unassigned, SignalId.Unassigned, SignalId.Unassigned };
         public SignalId[] iocf { get; } = { SignalId.Unassigned, SignalId.Unassigned, SignalId.Unassigned };
     }
+
+    // The LED signals are kept as attributes Pda1Led0..2 and Pda2Led0..2.
+    internal override void SaveSettings(System.Xml.XmlWriter w)
+    {
+        for (int i = 0; i < 3; i++)
+        {
+            w.WriteAttributeString("Pda1Led" + i, ioca.ioce[i].ToString());
+            w.WriteAttributeString("Pda2Led" + i, ioca.iocf[i].ToString());
+        }
+    }
+
+    internal override void LoadSettings(System.Xml.XmlElement e)
+    {
+        for (int i = 0; i < 3; i++)
+        {
+            if (e.HasAttribute("Pda1Led" + i)) ioca.ioce[i] = SignalId.Parse(e.GetAttribute("Pda1Led" + i));
+            if (e.HasAttribute("Pda2Led" + i)) ioca.iocf[i] = SignalId.Parse(e.GetAttribute("Pda2Led" + i));
+        }
+    }
 }
 
 /// <summary>

@@ -126,6 +126,7 @@ public class iommd : iomls
             case PcInterfaceType.L2B: type = typeof(iomjw); break; // the L2B board page (the L2B interface group's board control), on the FobF page's base
             case PcInterfaceType.FobSD: type = typeof(iomjf); break; // the FOB-SD PCI board page (FOBSD-PCI_Configurator.template.cs), on the FobF page's base
             case PcInterfaceType.HD: type = typeof(iomaij); break; // the FobD board page (its board an iocwr): PCI data, interrupt mode, diagnostics, DAQ device settings
+            case PcInterfaceType.DAQC: type = typeof(iomagi); break; // the DAQ box page (its board an iocacn): LED sources, diagnostics, network settings
             case PcInterfaceType.DGM200P: type = typeof(qualelia.Client.iomis); break; // the card's diagnostic page
             case PcInterfaceType.S7Analyzer: type = typeof(S7AnalyzerInterfaceControl); break;
             case PcInterfaceType.ScanControl: type = typeof(qualelia.Client.IoManager.UCScanControlInterface); break;
