@@ -2,11 +2,11 @@ using System;
 using System.Windows.Forms;
 
 /// <summary>
-/// Spinner helper of the buffer settings page (FileBufferConfigControl): shows a stored value in a
-/// NumericUpDown, clamped into Minimum..Maximum first, because assigning an out-of-range Value throws
-/// (a size stored by another client can lie outside the range). The client (033) has its own.
+/// Spinner helper of the buffer settings page (FileBufferConfigControl) and of the client's (033) archiver level
+/// pages (ArchiverLevelModeCtrl): shows a stored value in a NumericUpDown, clamped into Minimum..Maximum first,
+/// because assigning an out-of-range Value throws (a value stored by another client can lie outside the range).
 /// </summary>
-internal static class iomao
+public static class iomao
 {
     public static void ioma(NumericUpDown spinner, double value)
     {
