@@ -51,18 +51,18 @@ namespace jallaNex
             // replaces the controller, and an unchanged name reuses it.
             String newView = mod.ModuleNr + (digital ? "_Digital" : "_Analog");
 
-            if (mViewController != null && mViewController.ViewName != newView)
+            if (mViewController != null && mViewController.Key != newView)
             {
                 // remove event subscriptions of the old view
-                mViewController.Unbind();
+                mViewController.Release();
                 mViewController = null;
             }
 
             int nr;
             if (digital)
-                nr = mod.RequestedTopRead(iocahb.MmsDomainPart, true).Length;
+                nr = mod.iocl(iocahb.MmsDomainPart, true).Length;
             else
-                nr = mod.RequestedTopWrite(iocahb.MmsDomainPart, true).Length;
+                nr = mod.iocj(iocahb.MmsDomainPart, true).Length;
 
             // create an array for all the requested readings
             mReqInfoList = new MmsReqInfo[nr];
@@ -88,8 +88,8 @@ namespace jallaNex
 
             // A controller is still present here only when the view name did not change.
             if (mViewController == null)
-                mViewController = new GridViewController(gridView, newView, 1);
-            else mViewController.Bind();
+                mViewController = new GridViewLayoutHandler(gridView, newView, 1);
+            else mViewController.Reload();
         }
 
         /// <summary>
@@ -503,13 +503,13 @@ namespace jallaNex
                     // ConvertToString.
                     switch (info.Type)
                     {
-                        case qualelia.DataType.UBYTE: return "BYTE";
+                        case qualelia.DataType.BYTE: return "BYTE";
                         case qualelia.DataType.SBYTE: return "SINT";
                         case qualelia.DataType.BOOL: return "BOOL";
-                        case qualelia.DataType.SWORD: return "INT";
-                        case qualelia.DataType.UWORD: return "WORD";
-                        case qualelia.DataType.SDWORD: return "DINT";
-                        case qualelia.DataType.UDWORD: return "DWORD";
+                        case qualelia.DataType.INT: return "INT";
+                        case qualelia.DataType.WORD: return "WORD";
+                        case qualelia.DataType.DINT: return "DINT";
+                        case qualelia.DataType.DWORD: return "DWORD";
                         case qualelia.DataType.FLOAT: return "REAL";
                         case qualelia.DataType.DOUBLE: return "LREAL";
                     }
@@ -537,7 +537,7 @@ namespace jallaNex
                     // types print without decimals.
                     switch (info.Type)
                     {
-                        case qualelia.DataType.UBYTE:
+                        case qualelia.DataType.BYTE:
                             text = ((byte)info.Value).ToString();
                             break;
                         case qualelia.DataType.SBYTE:
@@ -547,16 +547,16 @@ namespace jallaNex
                             // The 0.5 threshold means 0.4 prints "0" and 0.5 prints "1".
                             text = info.Value < 0.5 ? "0" : "1";
                             break;
-                        case qualelia.DataType.SWORD:
+                        case qualelia.DataType.INT:
                             text = ((Int16)info.Value).ToString();
                             break;
-                        case qualelia.DataType.UWORD:
+                        case qualelia.DataType.WORD:
                             text = ((UInt16)info.Value).ToString();
                             break;
-                        case qualelia.DataType.SDWORD:
+                        case qualelia.DataType.DINT:
                             text = ((Int32)info.Value).ToString();
                             break;
-                        case qualelia.DataType.UDWORD:
+                        case qualelia.DataType.DWORD:
                             text = ((UInt32)info.Value).ToString();
                             break;
                         case qualelia.DataType.FLOAT:
@@ -603,7 +603,7 @@ namespace jallaNex
         /// <summary>
         /// abstraction for doing all kinds of stuff with the gridview and the helper functions
         /// </summary>
-        private GridViewController mViewController;
+        private GridViewLayoutHandler mViewController;
 
         private IContainer components = null;
         private DevExpress.XtraGrid.GridControl grid;
