@@ -432,7 +432,7 @@ namespace qualelia.Dialogs
 
     private Color GetDatatypeColor(DataType dataType, bool digital)
     {
-      if(dataType == DataType.MMS_unknown)
+      if(dataType == DataType.Unsupported)
         return Color.Red;
       // Red means the type is unknown and the symbol cannot be used. Lime means the digital flag
       // matches the requested mode, or several signals are being picked, where any known type is
