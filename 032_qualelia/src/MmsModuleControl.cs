@@ -548,7 +548,7 @@ internal class MmsModuleControl : iomjl
 	{
 		// With no diagnose provider, or when the command is refused, the callback is finished at
 		// once so the caller never waits.
-		IDiagnoseProvider2 iDiagnoseProvider = iomjp.ape.iomhb(silent: true) as IDiagnoseProvider2;
+		IDiagnoseProvider2 iDiagnoseProvider = iomjp.ape.iomhb(true) as IDiagnoseProvider2;
 		if (iDiagnoseProvider == null)
 		{
 			a.Finished();

@@ -56,7 +56,7 @@ internal class MmsSymbolGridEditor
 			iomaod2.MultipleSelection = false;
 			// Integer signal grids ask the browser for integer variables, others for floating
 			// point.
-			iomaod2.DatatypeMode = (ioma ? DataTypeMode.Integer : DataTypeMode.FloatingPoint);
+			iomaod2.DatatypeMode = (ioma ? DataTypeMode.Int : DataTypeMode.Float);
 			string text = ((BaseEdit)buttonEdit).Text;
 			if (text == "")
 			{

@@ -224,5 +224,6 @@ namespace qualelia.IoConfiguration
         Iec61850 = 218,
         Logix = 219,
         PVIXplorer = 220,
+        Mms = 221,
     }
 }

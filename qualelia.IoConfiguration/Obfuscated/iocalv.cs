@@ -200,7 +200,7 @@ public partial class iocalv : IoModule
     /// <summary>A module object of the class that keeps the settings of its kind (read and new modules alike).</summary>
     internal static iocalv OfKind(ModuleType kind)
     {
-        return kind == ModuleType.OPC ? new iocamj() : kind == ModuleType.itfTwincat ? new iocbih() : kind == ModuleType.CodesysAnalyzer ? new CCodesysModuleConfig() : kind == ModuleType.Iec61850 ? new iocacz() : kind == ModuleType.Logix ? new iocaji() : kind == ModuleType.PVIXplorer ? new iocaxh() : kind == ModuleType.ModuleTypeCaptureLite ? new qualeliaCaptureCAMModule() : kind == ModuleType.InspectraOrbit ? new iocagd() : kind is ModuleType.iogfff or ModuleType.iogfw or ModuleType.iogfy ? new iocbgz() : kind == ModuleType.OpcUAClientModule || kind == ModuleType.OpcUALoggersModule ? new iocanq() : iocalf.ioca(kind).HasFlag(iocale.FLAG_VIRTUAL) ? new VirtualSignalsModule() : new iocalv();
+        return kind == ModuleType.OPC ? new iocamj() : kind == ModuleType.itfTwincat ? new iocbih() : kind == ModuleType.CodesysAnalyzer ? new CCodesysModuleConfig() : kind == ModuleType.Iec61850 ? new iocacz() : kind == ModuleType.Logix ? new iocaji() : kind == ModuleType.PVIXplorer ? new iocaxh() : kind == ModuleType.Mms ? new ioclo() : kind == ModuleType.ModuleTypeCaptureLite ? new qualeliaCaptureCAMModule() : kind == ModuleType.InspectraOrbit ? new iocagd() : kind is ModuleType.iogfff or ModuleType.iogfw or ModuleType.iogfy ? new iocbgz() : kind == ModuleType.OpcUAClientModule || kind == ModuleType.OpcUALoggersModule ? new iocanq() : iocalf.ioca(kind).HasFlag(iocale.FLAG_VIRTUAL) ? new VirtualSignalsModule() : new iocalv();
     }
 
     internal static iocalv Load(XmlElement e, iocagx owner)

@@ -32,9 +32,11 @@ public class ioczf : iocbah
     }
 }
 
-/// <summary>A signal of an MMS module, addressed by a variable of the server's symbol table.</summary>
+/// <summary>A signal of an MMS module, addressed by a variable of the server's symbol table (kept as its source).</summary>
 public class ioclp : iocbah
 {
+    public override string Source { get { return Symbol; } set { Symbol = value ?? ""; } }
+
     /// <summary>Addresses the signal by the symbol text; an empty text clears the address.</summary>
     public void SetSymbol(string symbol)
     {

@@ -6,6 +6,21 @@ using qualelia.IoConfiguration;
 public class ioclo : iocalv
 {
     public new CAbbMmsConnectionConfig iocb { get; set; } = new CAbbMmsConnectionConfig();
+
+    /// <summary>The connection's address, timeout and objects per read are attributes of the module's element.</summary>
+    internal override void SaveSettings(System.Xml.XmlWriter w)
+    {
+        w.WriteAttributeString("IpAddress", iocb.IpAddress);
+        w.WriteAttributeString("Timeout", iocb.Timeout.ToString());
+        w.WriteAttributeString("MaxObjectsPerRead", iocb.MaxObjectsPerRead.ToString());
+    }
+
+    internal override void LoadSettings(System.Xml.XmlElement e)
+    {
+        iocb.IpAddress = e.GetAttribute("IpAddress");
+        iocb.Timeout = iocagx.Int(e, "Timeout");
+        iocb.MaxObjectsPerRead = iocagx.Int(e, "MaxObjectsPerRead");
+    }
 }
 
 /// <summary>A module connected to a Sigmatek controller (ioca: the connection).</summary>

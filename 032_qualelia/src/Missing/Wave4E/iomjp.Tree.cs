@@ -53,6 +53,8 @@ public partial class iomjp
             case iocals pcLink when pcLink.ioca is iocarq: return new iommg(this, pcLink, typeof(qualelia.Client.IoManager.PcLinkSymbolModuleControl));
             // Modules of a fibre-optic interface (Fox32Net, DR16): the module page (name, enabled, sync source, status of its links) on its first link, the link page (speed, format, partner id) on the others.
             case iocals fox when fox.ioch?.iocax.iokf is PcInterfaceType.Fox32Net or PcInterfaceType.DR16: return new iommg(this, fox, fox == fox.ioca.Links[0] ? typeof(qualelia.Client.Fox32ModuleControl) : typeof(qualelia.Client.Fox32LinkControl));
+            // MMS modules: the page with the connection tab, the diagnostics tab and the MMS symbol browser.
+            case iocals mms when mms.ioca is ioclo: return new iommg(this, mms, typeof(MmsModuleControl));
             case iocals slot: return new iommg(this, slot);
             default: return new iomls(this, item);
         }
