@@ -20,11 +20,24 @@ namespace qualelia.IoConfiguration
         public string AdsAddress { get; set; } = "";
         public int AdsPort { get; set; }
         public int ConnectTimeout { get; set; }
+        /// <summary>The symbols are read from a project file (SymbolFilePath, opened as SymbolUserName) instead of the controller.</summary>
+        public bool UseSymbolFile { get; set; }
+        public string SymbolFilePath { get; set; } = "";
+        public string SymbolUserName { get; set; } = "";
+        public string SymbolPassword { get; set; } = "";
+        public PlcType PlcType { get; set; }
 
         public string AddressbookName
         {
             get { return ConnectionNames.FileName(AdsAddress + "_" + AdsPort); }
         }
+    }
+
+    /// <summary>The controller a TwinCAT connection reads: a symbol file can only be used with a Beckhoff PLC.</summary>
+    public enum PlcType
+    {
+        Beckhoff = 0,
+        QualeliaMoxa = 1,
     }
 
     /// <summary>The connection of an MMS module; its address book is named after the address.</summary>

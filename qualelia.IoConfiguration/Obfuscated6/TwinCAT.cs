@@ -16,12 +16,24 @@ public class iocbih : iocalv
     {
         w.WriteAttributeString("AdsAddress", ioce.AdsAddress);
         w.WriteAttributeString("AdsPort", ioce.AdsPort.ToString());
+        w.WriteAttributeString("ConnectTimeout", ioce.ConnectTimeout.ToString());
+        w.WriteAttributeString("UseSymbolFile", ioce.UseSymbolFile ? "1" : "0");
+        w.WriteAttributeString("SymbolFile", ioce.SymbolFilePath);
+        w.WriteAttributeString("SymbolUser", ioce.SymbolUserName);
+        if (ioce.SymbolPassword != "")
+            w.WriteAttributeString("SymbolPassword", qualelia.Utility.Crypt.Encrypt(ioce.SymbolPassword));
     }
 
     internal override void LoadSettings(System.Xml.XmlElement e)
     {
         ioce.AdsAddress = e.GetAttribute("AdsAddress");
         ioce.AdsPort = iocagx.Int(e, "AdsPort");
+        ioce.ConnectTimeout = iocagx.Int(e, "ConnectTimeout");
+        ioce.UseSymbolFile = iocagx.Int(e, "UseSymbolFile") != 0;
+        ioce.SymbolFilePath = e.GetAttribute("SymbolFile");
+        ioce.SymbolUserName = e.GetAttribute("SymbolUser");
+        string password = e.GetAttribute("SymbolPassword");
+        ioce.SymbolPassword = password == "" ? "" : qualelia.Utility.Crypt.Decrypt(password);
     }
 }
 

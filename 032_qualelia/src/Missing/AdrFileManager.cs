@@ -45,15 +45,32 @@ namespace qualelia.Client.IoManager
         }
     }
 
-    /// <summary>The I/O manager window's connection: its server (pda_server) and the cache of its pages (ParameterCache).</summary>
+    /// <summary>
+    /// The I/O manager window's connection: its server (pda_server), the cache of its pages (ParameterCache),
+    /// its diagnose provider, whether the server runs on this computer, and the window itself (owner of
+    /// dialogs, its cursor).
+    /// </summary>
     internal static class PortCommunication
     {
         public static PortServer PEServer { get; } = new PortServer();
 
-        internal class PortServer
+        internal class PortServer : System.Windows.Forms.IWin32Window
         {
             public IPdaServerManager pda_server { get { return iomjp.ape?.ioma; } }
             public IDictionary ParameterCache { get { return iomjp.ape?.iomt ?? new Hashtable(); } }
+
+            public IDiagnoseProvider GetDiagnoseProvider(bool stopIfRunning) { return iomjp.ape?.iomhb(stopIfRunning); }
+
+            /// <summary>The server runs on this computer (iomjp.iomht).</summary>
+            public bool NotConnectedToPeRemote() { return iomjp.ape == null || iomjp.ape.iomht(); }
+
+            public System.IntPtr Handle { get { return iomjp.ape?.Handle ?? System.IntPtr.Zero; } }
+
+            public System.Windows.Forms.Cursor Cursor
+            {
+                get { return iomjp.ape?.Cursor ?? System.Windows.Forms.Cursors.Default; }
+                set { if (iomjp.ape != null) iomjp.ape.Cursor = value; }
+            }
         }
     }
 

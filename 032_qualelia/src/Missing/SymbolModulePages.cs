@@ -110,17 +110,52 @@ public abstract class iomSymbolModulePage : iomjl
 }
 
 /// <summary>
-/// Module page of a TwinCAT module (iocbih): its symbol browser lists the address book of its ADS
-/// connection, the local copy of the server's book (TwinCATSymbolFileManager fetches the books on the
-/// first opening and again after the browser's update); it shows them anew after a download.
+/// Module page of a TwinCAT module (iocbih): its "Connection" tab (TwinCATConnControl) edits the module's
+/// ADS connection; its symbol browser lists the address book of that connection, the local copy of the
+/// server's book (TwinCATSymbolFileManager fetches the books on the first opening and again after the
+/// browser's update); it shows them anew after a download.
 /// </summary>
 public class iomTwinCATModulePage : iomSymbolModulePage, TwinCATSymbolOwner, TwinCATGridControl
 {
     qualelia.Controls.TwinCATSymbolBrowser browser;
+    readonly TwinCATConnControl connection = new TwinCATConnControl();
+    Crownwood.DotNetMagic.Controls.TabPage connectionTab;
 
     public iomTwinCATModulePage()
     {
         TwinCATSymbolProvider.Instance.SymbolTablesChanged += this.OnSymbolTablesChanged;
+    }
+
+    public override void iomax(object selectedObject, object module)
+    {
+        base.iomax(selectedObject, module);
+        if (this.iomcz is iocbih twinCat)
+        {
+            this.connection.SetData(new CTwinCATConnection(twinCat));
+            this.connection.SetReadOnly(twinCat.IsReadOnly);
+        }
+    }
+
+    /// <summary>Leaving the page writes the connection's edits into the module.</summary>
+    public override void iomay()
+    {
+        if (this.iomcz is iocbih)
+            this.connection.GetData();
+        base.iomay();
+    }
+
+    protected override void iomag(bool flag = false)
+    {
+        base.iomag(flag);
+        if (this.connectionTab == null)
+            this.connectionTab = new Crownwood.DotNetMagic.Controls.TabPage(iomf.ioma("Connection"), this.connection, this.iomcv.ImageList, 89);
+        // The connection page follows the general page.
+        if (this.iomcv.TabPages.IndexOf(this.connectionTab) != 1)
+        {
+            if (this.iomcv.TabPages.Contains(this.connectionTab))
+                this.iomcv.TabPages.Remove(this.connectionTab);
+            this.iomcv.TabPages.Insert(Math.Min(1, this.iomcv.TabPages.Count), this.connectionTab);
+        }
     }
 
     void OnSymbolTablesChanged(object sender, EventArgs e)

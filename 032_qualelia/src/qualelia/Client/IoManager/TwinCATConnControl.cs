@@ -166,7 +166,7 @@ namespace qualelia.Client.IoManager
                 m_logView.Cursor = Cursors.Default;
                 // After an info or test command the address books are downloaded with force set,
                 // since the command may have produced new symbol files.
-                if (reasonFinish == DiagCommandType.Info || reasonFinish == DiagCommandType.Test)
+                if (reasonFinish == DiagCommandType.TwinCATCreateAddressbook || reasonFinish == DiagCommandType.TwinCATTestConnection)
                     TwinCATSymbolFileManager.Instance.DownloadFiles(true);
             }
             catch (Exception) { }
@@ -250,7 +250,7 @@ namespace qualelia.Client.IoManager
         private void OnTest(object sender, System.EventArgs e)
         {
             GetData();
-            DoAction(DiagCommandType.Test);
+            DoAction(DiagCommandType.TwinCATTestConnection);
         }
 
         private void TryFetchTwinCATRoutes()
