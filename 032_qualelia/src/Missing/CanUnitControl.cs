@@ -92,13 +92,25 @@ namespace qualelia.Controls
         public virtual void OnPropertyGridSelectionChanged(object sender, object e)
         {
             m_panelValidationLight.BackColor = Color.DarkGray;
-            m_group1.ShowBus(m_unit);
-            m_group2.ShowBus(m_unit);
+            UpdateBusses();
             if (m_numInitTimeOut != null && m_unit != null)
                 m_numInitTimeOut.Value = System.Math.Min(m_numInitTimeOut.Maximum, System.Math.Max(0, m_unit.InitTimeout));
             UpdateParameterList();
             if (m_listValidation != null)
                 UpdateValidationList();
+        }
+
+        /// <summary>The bus groups show the unit's busses again.</summary>
+        protected void UpdateBusses()
+        {
+            m_group1.ShowBus(m_unit);
+            m_group2.ShowBus(m_unit);
+        }
+
+        /// <summary>The help topic of the shown item is its kind; derived pages refine it.</summary>
+        protected virtual void UpdateHelpContext(HelpContext context, IOItem item, bool readOnly)
+        {
+            context.Topic = item?.GetType().Name ?? "";
         }
 
         protected virtual void OnPropertyValueChanged(object s, PropertyValueChangedEventArgs e)

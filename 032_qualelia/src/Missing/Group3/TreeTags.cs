@@ -132,6 +132,7 @@ public class iommd : iomls
             case PcInterfaceType.ScanControl: type = typeof(qualelia.Client.IoManager.UCScanControlInterface); break;
             case PcInterfaceType.Email: type = typeof(iomajf); break; // the e-mail interface's accounts and message fields
             case PcInterfaceType.XPact: type = typeof(iomty); break; // the X-Pact database interface's databases and logon
+            case PcInterfaceType.TextInterface: type = typeof(qualelia.Plugins.DataInterfaceControl); break; // the text interface's connections and their state
             case PcInterfaceType.Cam: type = typeof(iomagn); break;
             case PcInterfaceType.interfaceSimatic: type = typeof(iomadq); break;
             case PcInterfaceType.Ethernet_61850_Server: return new qualelia.Client.IoManager.Iec61850ServerNodeHandler(this.avj, ((iocarg)this.iomb).ioca).GetControl();

@@ -256,7 +256,7 @@ namespace qualelia.Plugins
     {
         public string Module { get; set; }
         public uint MessageCounter { get; set; }
-        public DateTime LastMessageTime { get; set; }
+        public long LastMessageTime { get; set; } // ticks (UTC); 0: no message yet
         public bool StatusOk { get; set; }
         public string Status { get; set; }
     }
