@@ -226,5 +226,40 @@ namespace qualelia.Client
         public void iocc(int index, string loggerMac) { At(index).LoggerMac = loggerMac ?? ""; }
         public int iocd(int index) { return At(index).LoggerId; }
         public void iocd(int index, int loggerId) { At(index).LoggerId = loggerId; }
+
+        /// <summary>Each link's settings as a GcomLink element of the interface's element (iocarg.Save).</summary>
+        internal override void SaveSettings(System.Xml.XmlWriter w)
+        {
+            foreach (Link l in links)
+            {
+                w.WriteStartElement("GcomLink");
+                w.WriteAttributeString("Active", l.Active ? "1" : "0");
+                w.WriteAttributeString("Mode", l.Mode.ToString());
+                w.WriteAttributeString("NdisName", l.NdisName);
+                w.WriteAttributeString("NetId", l.NetId.ToString());
+                w.WriteAttributeString("MsgGrouping", l.MsgGrouping);
+                w.WriteAttributeString("MasterId", l.MasterId.ToString());
+                w.WriteAttributeString("LoggerMac", l.LoggerMac);
+                w.WriteAttributeString("LoggerId", l.LoggerId.ToString());
+                w.WriteEndElement();
+            }
+        }
+
+        /// <summary>Reads what SaveSettings wrote.</summary>
+        internal override void LoadSettings(System.Xml.XmlElement e)
+        {
+            foreach (System.Xml.XmlElement l in e.SelectNodes("GcomLink"))
+                links.Add(new Link
+                {
+                    Active = l.GetAttribute("Active") == "1",
+                    Mode = iocagx.Int(l, "Mode"),
+                    NdisName = l.GetAttribute("NdisName"),
+                    NetId = iocagx.Int(l, "NetId"),
+                    MsgGrouping = l.GetAttribute("MsgGrouping"),
+                    MasterId = iocagx.Int(l, "MasterId"),
+                    LoggerMac = l.GetAttribute("LoggerMac"),
+                    LoggerId = iocagx.Int(l, "LoggerId"),
+                });
+        }
     }
 }
