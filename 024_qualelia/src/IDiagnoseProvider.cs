@@ -759,6 +759,8 @@ namespace qualelia
 		EGD_ADD_FIREWALL_PORTEXCEPTION = AddFirewallPortException,
 		// the S7 symbols dialog (S7SymbolDownloader): load the symbols of a destination (an S7AnaArgs whose callback gets the reports)
 		DiagGetS7Symbols = 326,
+		// the database connection dialog (iomabv): the version of the SQL Server the server reaches
+		MigratedMicrosoftSqlServerDbVersion = 327,
 	}
 
 	public enum DAQSResetMode

@@ -6,3 +6,14 @@ namespace qualelia.Controls
         public static iomjp Instance => iomjp.Instance;
     }
 }
+
+namespace qualelia.Server.Archiver
+{
+    /// <summary>The I/O manager as the database connection dialog (iomabv) reaches it: the open window and its diagnose provider.</summary>
+    internal static class IOManager
+    {
+        public static iomjp Instance => iomjp.Instance;
+
+        public static IDiagnoseProvider GetProvider(this iomjp window, bool stopIfRunning) => window?.iomhb(stopIfRunning);
+    }
+}

@@ -27,7 +27,20 @@ namespace qualelia.Client
 
         public static string _5384 => S("_5384");
         public static string AccessibleText => S("AccessibleText");
-        public static Bitmap Add => B("Add");
+        /// <summary>"Add": the add buttons' image, and the text of the connection dialog's OK button (iomabv) while it adds a connection.</summary>
+        public static TextAndImage Add => new TextAndImage("Add");
+
+        /// <summary>A resource name that stands for an image (name) and a text (name + "Text").</summary>
+        public sealed class TextAndImage
+        {
+            readonly string name;
+
+            internal TextAndImage(string name) { this.name = name; }
+
+            public static implicit operator Bitmap(TextAndImage resource) => B(resource.name);
+
+            public static implicit operator string(TextAndImage resource) => S(resource.name + "Text");
+        }
         public static string AddCertificate => S("AddCertificate");
         public static Bitmap AddImage => B("AddImage");
         public static string AddMeasurementProfiles => S("AddMeasurementProfiles");

@@ -69,6 +69,8 @@ namespace qualelia.Server.Archiver
 		// HD levels that write Parquet or ORC files (the archiver status tree)
 		Parquet = 1 << 20,
 		ORC = 1 << 21,
+		// the I/O manager's own database connections (the connection dialog iomabv tests them), no data store (not part of All)
+		IOAnalyzer = 1 << 22,
 
 		/// <summary>
 		/// All is 0x1FF (bits 0 to 8). A new store type must also be added here.

@@ -61,7 +61,7 @@ namespace qualelia.Server.Archiver
             {
                 switch (dbType)
                 {
-                    case DBType.MSSQL:
+                    case DBType.MsSqlServer:
                         usedControl = new UcMsSql();
                         Invoke_OnStatic_BlockingUIThread
                             (
@@ -77,7 +77,7 @@ namespace qualelia.Server.Archiver
                         usedControl = oraControl;
                         Invoke_OnStatic_BlockingUIThread
                             (
-                            DiagCommandType.MigratedOracleFullVersion,
+                            DiagCommandType.SqlGetOracleClientVersion,
                             oraControl.SetOraVersion
                             );
                         break;
@@ -85,14 +85,14 @@ namespace qualelia.Server.Archiver
                         // There is no database control for this type; selecting it throws out of
                         // the selection handler.
                         throw new NotSupportedException("MindSphere has its own data store module");
-                    case DBType.MariaDb:
+                    case DBType.MySql:
                         usedControl = new UcMysql();
                         break;
                     case DBType.SapHana:
                         usedControl = new UcSapHana();
                         Invoke_OnStatic_BlockingUIThread
                             (
-                            DiagCommandType.SapHanaClientVersion,
+                            DiagCommandType.SqlGetHanaClientVersion,
                             ((UcSapHana)usedControl).SetHanaVersion
                             );
                         break;
@@ -197,10 +197,10 @@ namespace qualelia.Server.Archiver
                 case DBType.Oracle:
                     UpdateGuiWithOracleConfig(usedControl as UcOracle, connectionConfig as DbOracleConfiguration);
                     break;
-                case DBType.MSSQL:
+                case DBType.MsSqlServer:
                     UpdateGuiWithMsSqlConfig(usedControl as UcMsSql, connectionConfig as DbMsSqlServerConfiguration);
                     break;
-                case DBType.MariaDb:
+                case DBType.MySql:
                     UpdateGuiWithMySqlConfig(usedControl as UcMysql, connectionConfig as DbMysqlConfiguration);
                     break;
                 case DBType.Postgres:
@@ -296,11 +296,11 @@ namespace qualelia.Server.Archiver
                     configuration = new DbOracleConfiguration();
                     FillInOracleConfig(configuration as DbOracleConfiguration);
                     break;
-                case DBType.MSSQL:
+                case DBType.MsSqlServer:
                     configuration = new DbMsSqlServerConfiguration();
                     FillInMsSqlConfig(configuration as DbMsSqlServerConfiguration);
                     break;
-                case DBType.MariaDb:
+                case DBType.MySql:
                     configuration = new DbMysqlConfiguration();
                     FillInMySqlConfig(configuration as DbMysqlConfiguration);
                     break;
@@ -332,7 +332,7 @@ namespace qualelia.Server.Archiver
 
             // Only the chosen addressing mode is copied. In TNS mode the TNS name fills both
             // address and database name, and Port and UseSid keep their defaults.
-            if (ctrl.AddressHandling == DbOracleAddressHandling.ConnectionDescriptor)
+            if (ctrl.AddressHandling == DbOracleAddressHandling.ServerName)
             {
                 oracleConfiguration.DbName = ctrl.SID;
                 oracleConfiguration.DbAddress = ctrl.Uri;
@@ -509,7 +509,7 @@ namespace qualelia.Server.Archiver
                 };
 
                 // A reply that is not a string array, including null, shows as an empty list.
-                var dbs = driver.DoCommandEx(DiagCommandType.DbCloudDiscoverDatabase, request)
+                var dbs = driver.DoCommandEx(DiagCommandType.DiscoverSqlDatabases, request)
                               as string[] ?? new string[0];
 
                 driverCtrl.UpdateDatabases(dbs);
@@ -551,7 +551,7 @@ namespace qualelia.Server.Archiver
                     {
                         try
                         {
-                            var res = driver.DoCommandEx(DiagCommandType.TestDbConnection, args) as string;
+                            var res = driver.DoCommandEx(DiagCommandType.SqlTestConnection, args) as string;
                             // A null reply is shown as an information message, not as an error.
                             if (res == null)
                             {
