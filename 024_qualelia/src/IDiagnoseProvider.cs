@@ -322,6 +322,8 @@ namespace qualelia
 		DVAREA = 312,
 		DIAGSHM = 313,
 		GetTechInterfaceState = 314, // the text interface page (DataInterfaceControl): the state of the interface's connections (a list of TechnoConnectionDiag; Id: the interface type)
+		// the OPC server page: the statistics of the server's open OPC client connections (OPCStatistics)
+		DRT_OpenConnectionStatistics = 315,
 		// the virtual interface page: the computation load of the interface's modules (CVirtualItfLoad)
 		DR_VirtualItfLoad = VirtualItfLoad,
 		// the Logix Xplorer interface page: its connections' diagnose (a list of CLogixConnDiag)

@@ -14,6 +14,9 @@ public partial class iocagx
     public iocbhn iocax { get; } = new iocbhn();
     public iocbdu iocba { get; } = new iocbdu();
 
+    /// <summary>The settings of the server's OPC server (the OPC server node's page).</summary>
+    public qualelia.OPCConfigProperties OPCServer { get; } = new qualelia.OPCConfigProperties();
+
     protected override int Hash()
     {
         return iocbp(true).OuterXml.GetHashCode();
@@ -22,7 +25,7 @@ public partial class iocagx
     private void SaveParts(XmlWriter w)
     {
         foreach (var part in new KeyValuePair<string, object>[] { new KeyValuePair<string, object>("Watchdog", iocau),
-            new KeyValuePair<string, object>("IecTime", iocaw), new KeyValuePair<string, object>("PTP", iocax) })
+            new KeyValuePair<string, object>("IecTime", iocaw), new KeyValuePair<string, object>("PTP", iocax), new KeyValuePair<string, object>("OPCServer", OPCServer) })
         {
             w.WriteStartElement(part.Key);
             SettingsXml.Write(w, part.Value);
@@ -47,6 +50,7 @@ public partial class iocagx
             case "Watchdog": SettingsXml.Read(e, iocau); break;
             case "IecTime": SettingsXml.Read(e, iocaw); break;
             case "PTP": SettingsXml.Read(e, iocax); break;
+            case "OPCServer": SettingsXml.Read(e, OPCServer); break;
             case "Snmp": iocba.ioca(e); break;
             case "Iec61850Server": LoadIec61850Server(e); break;
             case "MultiStation": iocbe.Read(e); break;

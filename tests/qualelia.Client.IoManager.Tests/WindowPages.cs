@@ -18,7 +18,7 @@ namespace qualelia.Client.IoManager.Tests
             => ApplyOnPage(added.ToString(), edit, added);
 
         // Opens the window on the stand-in's configuration (with an interface of the type `added` added, when
-        // given), selects the interface node named `node`, lets `edit` change the node's page, applies, and
+        // given), selects the node named `node` (a top node, else one just below a top node), lets `edit` change the node's page, applies, and
         // gives the configuration the server's file then holds; the server's file is put back.
         public static iocagx ApplyOnPage<TPage>(string node, Action<TPage> edit, PcInterfaceType? added = null) where TPage : Control
         {
@@ -36,7 +36,8 @@ namespace qualelia.Client.IoManager.Tests
                     window.Show();
                     Application.DoEvents();
                     TreeControl tree = Find<TreeControl>(window);
-                    tree.SelectedNode = tree.Nodes.Cast<Node>().Single(n => n.Text.Split(' ')[0] == node);
+                    tree.SelectedNode = tree.Nodes.Cast<Node>().SingleOrDefault(n => n.Text.Split(' ')[0] == node)
+                        ?? tree.Nodes.Cast<Node>().SelectMany(n => n.Nodes.Cast<Node>()).First(n => n.Text.Split(' ')[0] == node);
                     Application.DoEvents();
                     edit(Find<TPage>(window));
                     Find<Button>(window, "btApply").PerformClick();

@@ -75,7 +75,10 @@ public partial class iomjp
         // The configuration's own entries follow the cards: its general page (with the add-interface
         // menu), its address books (found by their key: iomhn, iomho("Addressbooks")), SNMP, protection; the OPC UA server below the general entry.
         Node general = iomConfigNode("General", new qualelia.Client.IoManager.GeneralNodeHandler(this, apr));
-        // the OPC UA server's node hangs below the general node, as in the readable configuration dialog
+        // the OPC server's node (marked off while the server is off) and the OPC UA server's hang below the general node, as in the readable configuration dialog
+        Node opcServer = new Node(global::iomf.ioma("OPCServer"), 98) { Key = "OPCServer", Tag = new ConfigNodeTag(this, new qualelia.Client.IoManager.OpcServerNodeHandler(this, apr)) };
+        general.Nodes.Add(opcServer);
+        iombv(opcServer, apr.OPCServer.Enabled);
         general.Nodes.Add(new Node(global::iomf.ioma("OpcUaServer"), 98) { Key = "OpcUaServer", Tag = new ConfigNodeTag(this, new qualelia.Client.IoManager.OpcUaServerNodeHandler(this, apr)) });
         iomConfigNode("Addressbooks", new qualelia.Client.IoManager.AddressbooksNodeHandler(this, apr));
         iomConfigNode("SNMP", new qualelia.Client.IoManager.SnmpNodeHandler(this, apr));

@@ -9,6 +9,12 @@ namespace qualelia.Client.IoManager
 			: base(main, c)
 		{ }
 
+		/// <summary>The page edits the OPC server's settings of the configuration.</summary>
+		public override object GetDataObject()
+		{
+			return ((iocagx)_item).OPCServer;
+		}
+
 		/// <summary>
 		/// Created on first request, then shared through _main.iomt under its key.
 		/// </summary>
