@@ -202,7 +202,7 @@ public partial class iocagx : IoConfigurationDocument
     /// <summary>True when the configuration has active output signals (whose output cycle a change of timing affects).</summary>
     public bool iocff()
     {
-        return modules.Exists(m => m.iocl(iocahb.Output, false).Length > 0);
+        return modules.Exists(m => m.iocl(iocahb.Output, false).Length + m.iocj(iocahb.Output, false).Length > 0);
     }
 
     public IEnumerable<IoModule> Modules { get { return modules; } }

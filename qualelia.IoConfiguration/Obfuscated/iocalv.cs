@@ -59,14 +59,15 @@ public partial class iocalv : IoModule
     }
 
     /// <summary>
-    /// The signals of the links of a direction (Input/Output; All and the other modes give every
-    /// link), the digital ones only for DIGITAL/Digital. Inactive signals only when includeInactive.
-    /// The array has the signals' common class, so callers can cast it to the module's signal class.
+    /// The digital signals of the links of a direction (Input/Output; the other modes give every
+    /// link), the counterpart of iocj; All gives the analog signals too. Inactive signals only when
+    /// includeInactive. The array has the signals' common class, so callers can cast it to the
+    /// module's signal class.
     /// </summary>
     public iocbao[] iocl(iocahb mode, bool includeInactive)
     {
         List<iocbao> result = new List<iocbao>();
-        bool onlyDigital = mode == iocahb.DIGITAL || mode == iocahb.Digital;
+        bool onlyDigital = mode != iocahb.All;
         System.Type type = null;
         foreach (iocals link in Links)
         {

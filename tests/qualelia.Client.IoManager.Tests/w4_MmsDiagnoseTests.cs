@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Windows.Forms;
 using qualelia;
 using qualelia.Client.IoManager.Tests;
 using qualelia.IoConfiguration;
@@ -9,7 +10,8 @@ public class w4_MmsDiagnoseTests
 {
     // An MMS module's page (opened from the window's tree) has a Diagnostics tab: shown, it asks the server for
     // the module's analog signal set (module number, offset 0), and the answer fills one row per signal with its
-    // variable, the PLC type name of its data type, the value with the unit, and a read error in place of the value.
+    // variable, the PLC type name of its data type, the value with the unit, and a read error in place of the value;
+    // the Digital tab has a row per digital signal.
     [Fact]
     public void DiagnosticsTabAsksForTheAnalogSignalsAndShowsTheAnswer()
     {
@@ -18,6 +20,7 @@ public class w4_MmsDiagnoseTests
         config.iocz(module);
         iocals link = module.Links[0];
         link.iocag = new[] { new ioclp { SignalNr = 0, Name = "Temp" }, new ioclp { SignalNr = 1, Name = "Speed" } };
+        link.iocah = new[] { new ioclp { SignalNr = 0, Digital = true, Name = "Breaker" } };
         var provider = new Slice2LinkProvider();
         using (iomjp window = new iomjp())
         {
@@ -36,15 +39,19 @@ public class w4_MmsDiagnoseTests
                 new CAbbMmsSignalInfo { Active = true, Name = "Temp", Symbol = "LD1/MMXU1$MX$TotW", Type = DataType.WORD, Value = 1234f, Unit = "kW" },
                 new CAbbMmsSignalInfo { Active = true, Name = "Speed", Symbol = "LD1/MMXU1$MX$Hz", Type = DataType.FLOAT, Error = "object-non-existent" } } });
 
-            var grid = All(page).OfType<jallaNex.iomany>().First();
-            var view = (DevExpress.XtraGrid.Views.Grid.GridView)All(grid).OfType<DevExpress.XtraGrid.GridControl>().Single().MainView;
+            var grids = All(page).OfType<jallaNex.iomany>().ToArray();
+            var view = View(grids[0]);
             Assert.Equal(2, view.DataRowCount);
+            Assert.Equal(1, View(grids[1]).DataRowCount);
             Assert.Equal("LD1/MMXU1$MX$TotW", Cell(view, 0, "Symbol"));
             Assert.Equal("WORD", Cell(view, 0, "DataType"));
             Assert.Equal("1234 kW", Cell(view, 0, "Value"));
             Assert.Equal("Error: object-non-existent", Cell(view, 1, "Value"));
         }
     }
+
+    static DevExpress.XtraGrid.Views.Grid.GridView View(Control grid) =>
+        (DevExpress.XtraGrid.Views.Grid.GridView)All(grid).OfType<DevExpress.XtraGrid.GridControl>().Single().MainView;
 
     static object Cell(DevExpress.XtraGrid.Views.Grid.GridView view, int row, string property)
     {
