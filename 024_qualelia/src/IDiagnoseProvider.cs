@@ -763,6 +763,9 @@ namespace qualelia
 		DiagGetS7Symbols = 326,
 		// the database connection dialog (iomabv): the version of the SQL Server the server reaches
 		MigratedMicrosoftSqlServerDbVersion = 327,
+		// the Codesys connection page (CodesysConnControl): the commands after which it looks for new signals
+		CreateKonfiguration = 328,
+		StartCoDeSys = 329,
 	}
 
 	public enum DAQSResetMode

@@ -220,6 +220,9 @@ public class iomCodesysModulePage : iomSymbolModulePage, IoConfigDialog
     // the Diagnostics tab: the values the server reads for the module's signals
     readonly qualelia.Driver.Controls.IDiagnoseControl diagnostics;
     Crownwood.DotNetMagic.Controls.TabPage diagnosticsTab;
+    // the Connection tab: the module's PLC type and its connection panel
+    readonly qualelia.Driver.Controls.IDriverConnectionControl connection = new qualelia.Driver.Controls.CodesysConnControl();
+    Crownwood.DotNetMagic.Controls.TabPage connectionTab;
 
     public iomCodesysModulePage()
     {
@@ -232,11 +235,33 @@ public class iomCodesysModulePage : iomSymbolModulePage, IoConfigDialog
     {
         base.iomax(selectedObject, module);
         this.diagnostics.Module = this.iomcz;
+        if (this.iomcz is CCodesysModuleConfig)
+        {
+            this.connection.LoadData(this.iomcz);
+            this.connection.SetReadOnly(this.iomcz.IsReadOnly);
+        }
+    }
+
+    /// <summary>Leaving the page writes the connection's edits into the module.</summary>
+    public override void iomay()
+    {
+        if (this.iomcz is CCodesysModuleConfig)
+            this.connection.SaveData();
+        base.iomay();
     }
 
     protected override void iomag(bool flag = false)
     {
         base.iomag(flag);
+        if (this.connectionTab == null)
+            this.connectionTab = new Crownwood.DotNetMagic.Controls.TabPage(iomf.ioma("Connection"), this.connection.ConnectionUI, this.iomcv.ImageList, 89);
+        // The connection page follows the general page.
+        if (this.iomcv.TabPages.IndexOf(this.connectionTab) != 1)
+        {
+            if (this.iomcv.TabPages.Contains(this.connectionTab))
+                this.iomcv.TabPages.Remove(this.connectionTab);
+            this.iomcv.TabPages.Insert(Math.Min(1, this.iomcv.TabPages.Count), this.connectionTab);
+        }
         if (this.diagnosticsTab == null)
             this.diagnosticsTab = new Crownwood.DotNetMagic.Controls.TabPage(iomf.ioma("Diagnostics"), this.diagnostics.DiagnoseUI, this.iomcv.ImageList, 56);
         if (!this.iomcv.TabPages.Contains(this.diagnosticsTab))

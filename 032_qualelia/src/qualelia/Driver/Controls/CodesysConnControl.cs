@@ -6,7 +6,7 @@ using System.Drawing;
 using qualelia.IoConfiguration;
 namespace qualelia.Driver.Controls
 {
-	internal class CodesysConnControl : UserControl, IDriverConnectionControl
+	internal partial class CodesysConnControl : UserControl, IDriverConnectionControl
 	{
 		public CodesysConnControl()
 		{
