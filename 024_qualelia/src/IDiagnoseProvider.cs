@@ -816,6 +816,15 @@ namespace qualelia
 		HPCiEnabled,
 		HPCiDisabledSocketErr,
 		HPCiEnabledNotLoadedSocketErr,
-		HPCiDisabledSocketErrNotLoaded
+		HPCiDisabledSocketErrNotLoaded,
+		// the HPCi request interface page (iomvs): the state of each CPU's request connection
+		CpuUnknown,
+		CpuAlive,
+		CpuDead,
+		CpuReconnected,
+		CpuDisconnected,
+		CpuDisconnecting,
+		CpuRemoved,
+		CpuRemoving
 	}
 }

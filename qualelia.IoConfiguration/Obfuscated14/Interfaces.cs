@@ -45,6 +45,31 @@ public class iocabm : iocarg
     public iocabm(iocagx config, PhysId id, int inputs, int outputs) : base(config, id, inputs, outputs) { }
 
     public CHPCiRequestSettings iocbv { get; set; } = new CHPCiRequestSettings();
+
+    /// <summary>The request settings as attributes of the interface's element (iocarg.Save).</summary>
+    internal override void SaveSettings(System.Xml.XmlWriter w)
+    {
+        w.WriteAttributeString("Enable", iocbv.Enable ? "1" : "0");
+        w.WriteAttributeString("Timeout", iocbv.HPCiTimeout.ToString());
+        w.WriteAttributeString("IgnoreDeadCpus", iocbv.IgnoreSignalsOnDeadCpus ? "1" : "0");
+        w.WriteAttributeString("ReconnectDetection", iocbv.EnableCpuReconnectDetection ? "1" : "0");
+        w.WriteAttributeString("NoMulticast", iocbv.ConnectWithoutMulticast ? "1" : "0");
+        w.WriteAttributeString("AsyncMode", string.Join(",", System.Array.ConvertAll(iocbv.UseAsyncMode, a => a ? "1" : "0")));
+    }
+
+    /// <summary>Reads what SaveSettings wrote.</summary>
+    internal override void LoadSettings(System.Xml.XmlElement e)
+    {
+        iocbv.Enable = e.GetAttribute("Enable") == "1";
+        if (int.TryParse(e.GetAttribute("Timeout"), out int timeout))
+            iocbv.HPCiTimeout = timeout;
+        iocbv.IgnoreSignalsOnDeadCpus = e.GetAttribute("IgnoreDeadCpus") == "1";
+        iocbv.EnableCpuReconnectDetection = e.GetAttribute("ReconnectDetection") == "1";
+        iocbv.ConnectWithoutMulticast = e.GetAttribute("NoMulticast") == "1";
+        string[] async = e.GetAttribute("AsyncMode").Split(',');
+        for (int i = 0; i < async.Length && i < iocbv.UseAsyncMode.Length; i++)
+            iocbv.UseAsyncMode[i] = async[i] == "1";
+    }
 }
 
 /// <summary>A serial (COM) interface; ioca() adds a Modbus COM port to it (its next link).</summary>

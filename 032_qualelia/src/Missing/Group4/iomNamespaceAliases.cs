@@ -6,3 +6,5 @@ global using iomapy = qualelia.Client.iomapy;
 global using iomapz = qualelia.Client.iomapz;
 global using iomaqa = qualelia.Client.iomaqa;
 global using iomvm = qualelia.HD.PlugIn.iomvm;
+global using iomvl = qualelia.HD.PlugIn.iomvl;
+global using iomvp = qualelia.Client.iomvp;

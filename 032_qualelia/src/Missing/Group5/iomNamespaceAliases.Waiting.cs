@@ -1,4 +1,3 @@
 // Aliases (see iomNamespaceAliases.cs) of classes that don't compile yet: each line comes in with its class.
-global using iomvp = qualelia.Client.iomvp;
 global using iomwp = qualelia.MMC.iomwp;
 global using iomwr = qualelia.Client.iomwr;
