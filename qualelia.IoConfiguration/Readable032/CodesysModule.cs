@@ -6,6 +6,7 @@ namespace qualelia.IoConfiguration
         public CCodesysConfig CodesysConfig { get; set; } = new CCodesysConfig();
 
         /// <summary>The name the module's connection and its Codesys log on the server go by.</summary>
+        [System.ComponentModel.Browsable(false)]
         public string CodesysNameAndComment => Name;
 
         /// <summary>Every setting of the connection, by its name (the gateway password encoded).</summary>
