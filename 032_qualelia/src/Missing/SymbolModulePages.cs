@@ -130,10 +130,13 @@ public class iomTwinCATModulePage : iomSymbolModulePage, TwinCATSymbolOwner, Twi
     {
         base.iomax(selectedObject, module);
         if (this.iomcz is iocbih twinCat)
-        {
             this.connection.SetData(new CTwinCATConnection(twinCat));
-            this.connection.SetReadOnly(twinCat.IsReadOnly);
-        }
+    }
+
+    protected override void ionk()
+    {
+        base.ionk();
+        this.connection.SetReadOnly(this.iomcz == null || this.iomcz.IsReadOnly);
     }
 
     /// <summary>Leaving the page writes the connection's edits into the module.</summary>
