@@ -825,6 +825,15 @@ namespace qualelia
 		CpuDisconnected,
 		CpuDisconnecting,
 		CpuRemoved,
-		CpuRemoving
+		CpuRemoving,
+		// the X-Pact advanced request interface page (iomto): each CPU's redundancy role, dead or disabled, with or without faults
+		Master,
+		Master_WithFaults,
+		Slave,
+		Slave_WithFaults,
+		DEAD,
+		DEAD_WithFaults,
+		DISABLED,
+		DISABLED_WithFaults
 	}
 }

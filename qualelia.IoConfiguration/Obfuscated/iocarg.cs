@@ -206,6 +206,7 @@ public partial class iocarg : iocahe
             : id.InterfaceType == PcInterfaceType.XPact ? new iocbko(config, id, inputs, outputs) // the X-Pact database interface: its databases and logon
             : id.InterfaceType == PcInterfaceType.Gcom ? new qualelia.Client.iocaaa(config, id, inputs, outputs) // the GCOM interface: its links' settings
             : id.InterfaceType == PcInterfaceType.HPCiRequest ? new iocabm(config, id, inputs, outputs) // the HPCi request interface: its request settings
+            : id.InterfaceType == PcInterfaceType.XPAdvRequest ? new iocblo(config, id, inputs, outputs) // the X-Pact advanced request interface: its request settings
             : new iocarg(config, id, inputs, outputs);
     }
 

@@ -37,6 +37,33 @@ public class iocblo : iocarg
     public iocblo(iocagx config, PhysId id, int inputs, int outputs) : base(config, id, inputs, outputs) { }
 
     public CXPAdvRequestSettings iocbv { get; set; } = new CXPAdvRequestSettings();
+
+    /// <summary>The request settings as attributes of the interface's element (iocarg.Save).</summary>
+    internal override void SaveSettings(System.Xml.XmlWriter w)
+    {
+        w.WriteAttributeString("Enable", iocbv.Enable ? "1" : "0");
+        w.WriteAttributeString("Timeout", iocbv.Timeout.ToString());
+        w.WriteAttributeString("IgnoreDeadCpus", iocbv.IgnoreSignalsOnDeadCpus ? "1" : "0");
+        w.WriteAttributeString("ReconnectDetection", iocbv.EnableCpuReconnectDetection ? "1" : "0");
+        w.WriteAttributeString("AsyncMode", iocbv.AsyncMode ? "1" : "0");
+        w.WriteAttributeString("Multicast", iocbv.MulticastAddress.ToString());
+        w.WriteAttributeString("MulticastPort", iocbv.MulticastPortNr.ToString());
+    }
+
+    /// <summary>Reads what SaveSettings wrote.</summary>
+    internal override void LoadSettings(System.Xml.XmlElement e)
+    {
+        iocbv.Enable = e.GetAttribute("Enable") == "1";
+        if (int.TryParse(e.GetAttribute("Timeout"), out int timeout))
+            iocbv.Timeout = timeout;
+        iocbv.IgnoreSignalsOnDeadCpus = e.GetAttribute("IgnoreDeadCpus") == "1";
+        iocbv.EnableCpuReconnectDetection = e.GetAttribute("ReconnectDetection") == "1";
+        iocbv.AsyncMode = e.GetAttribute("AsyncMode") == "1";
+        if (System.Net.IPAddress.TryParse(e.GetAttribute("Multicast"), out System.Net.IPAddress address))
+            iocbv.MulticastAddress = address;
+        if (int.TryParse(e.GetAttribute("MulticastPort"), out int port))
+            iocbv.MulticastPortNr = port;
+    }
 }
 
 /// <summary>The HPCi request interface: its request settings (iocbv); the TOC settings are the configuration's (iocarg.ioca.iocat).</summary>

@@ -155,7 +155,8 @@ public partial class iocbly
             return false;
         m_allLoaded = Directory.Exists(m_localPath);
         string toc = Path.Combine(m_localPath, "toc.ini");
-        m_project = m_allLoaded && File.Exists(toc) ? CXPAdvProject.LoadIniFile(toc) : new CXPAdvProject();
+        // without a toc.ini the project still has its first location (the request interface page shows its path), not set yet
+        m_project = m_allLoaded && File.Exists(toc) ? CXPAdvProject.LoadIniFile(toc) : new CXPAdvProject { Locations = new[] { new CXPAdvProjectLocation("") } };
         return m_allLoaded;
     }
 
