@@ -48,6 +48,7 @@ public partial class iomjl : UserControl, iomid, iomih
         this.iomcv.TabPages.AddRange(new[] { this.iomcw, this.iomdb, this.iomdc });
         this.iomcw.Title = iomf.ioma("General");
         this.iomcw.Name = "generalPage";
+        this.iomcw.Size = new Size(560, 519); // its size in the control (less the tab strip): the controls a page's designer anchors to its bottom keep their distance
         this.iomcw.Controls.Add(this.iomcx);
         this.iomcw.Controls.Add(this.iomcy);
         this.iomcx.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left;
