@@ -1,52 +1,25 @@
 using System;
-using System.Windows.Forms;
+using qualelia.Client;
 using qualelia.IoConfiguration;
-using qualelia.Utility;
 
 /// <summary>
-/// The Codesys connection page's panel for the custom PLC type: the PLC number and the text of the
-/// driver's ini file (which "copy to custom" of the other panels fills with their settings).
+/// The Codesys connection page's panel for the custom PLC type is the first-commit ConfigCustom (the PLC
+/// number and the text of the driver's ini file, which "copy to custom" of the other panels fills, with its
+/// load/save ini file, test and address book buttons) under the page's panel contract.
 /// </summary>
-internal class CCustomConfig : UserControl, ICodesysConfigControl
+internal class CCustomConfig : ConfigCustom, ICodesysConfigControl
 {
-    private readonly NumericUpDown spPlcNr = new NumericUpDown { Left = 100, Top = 4, Width = 60, Maximum = 255 };
-    private readonly TextBox tbConfig = new TextBox { Left = 3, Top = 30, Multiline = true, ScrollBars = ScrollBars.Both, WordWrap = false,
-        Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right | AnchorStyles.Bottom };
-    private CCodesysConfig config;
-
-    public CCustomConfig(iomyn owner)
+    public CCustomConfig(iomyn owner) : base(new ConfigPageCustom(owner))
     {
-        Height = 230;
-        tbConfig.Size = new System.Drawing.Size(Width - 6, Height - 33);
-        Controls.Add(new Label { Text = iomf.ioma("CodesysPlcNr"), Left = 3, Top = 7, Width = 95 });
-        Controls.Add(spPlcNr);
-        Controls.Add(tbConfig);
     }
 
-    public void LoadData(CCodesysConfig cfg)
-    {
-        config = cfg;
-        NumericUpDownHelper.SetIntValue(spPlcNr, cfg.PlcNr);
-        tbConfig.Text = cfg.IniFileContent;
-    }
+    public void LoadData(CCodesysConfig cfg) => SetSpecificConfig(cfg);
 
-    public void SaveData()
-    {
-        if (config == null)
-            return;
-        config.PlcNr = NumericUpDownHelper.GetIntValue(spPlcNr);
-        config.IniFileContent = tbConfig.Text;
-    }
-
-    public void SetReadOnly(bool bstatus)
-    {
-        spPlcNr.Enabled = !bstatus;
-        tbConfig.ReadOnly = bstatus;
-    }
+    public void SaveData() => GetSpecificConfig();
 
     public void SetScanResult(string[] infos) { }
 
-    public void DiagFinished() { }
+    public void DiagFinished() => UpdateStatus();
 
     public event EventHandler HeightChanged { add { } remove { } }
 }

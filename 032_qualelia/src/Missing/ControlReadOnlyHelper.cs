@@ -4,7 +4,7 @@ using System.Windows.Forms;
 internal static class ControlReadOnlyHelper
 {
     /// <summary>A read-only spinner takes no typed text and its arrows don't step (qualeliaLogic.iomjm.ioma).</summary>
-    public static void SetReadOnly(NumericUpDown spinner, bool readOnly, decimal increment)
+    public static void SetReadOnly(this NumericUpDown spinner, bool readOnly, decimal increment = 1)
     {
         qualeliaLogic.iomjm.ioma(spinner, readOnly, (int)increment);
     }

@@ -23,5 +23,7 @@ namespace qualelia.Properties
         internal static string PhysLocPreview => S("PhysLocPreview");
         internal static string InterfaceVisibleHasModules => S("InterfaceVisibleHasModules");
         internal static string EmptySlot => S("EmptySlot");
+        // the custom Codesys connection panel (ConfigCustom): its ini file dialogs
+        internal static string IniFileFilter => S("IniFileFilter");
     }
 }

@@ -141,7 +141,7 @@ namespace qualelia.Client
             btTest.Enabled = false;
             btCreateAdb.Enabled = false;
             // Any sender other than btTest counts as the create address book button.
-            m_Page.FireOnDiagCommand(sender == btTest ? DiagCommandType.TEST_CONNECTION : DiagCommandType.CREATE_ADDRESSBOOK, null);
+            m_Page.FireOnDiagCommand(sender == btTest ? DiagCommandType.CODESYS_TEST : DiagCommandType.CODESYS_ADB, null);
         }
 
         protected override void Dispose(bool disposing)
