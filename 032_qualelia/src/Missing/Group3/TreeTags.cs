@@ -133,6 +133,7 @@ public class iommd : iomls
             case PcInterfaceType.Email: type = typeof(iomajf); break; // the e-mail interface's accounts and message fields
             case PcInterfaceType.XPact: type = typeof(iomty); break; // the X-Pact database interface's databases and logon
             case PcInterfaceType.TextInterface: type = typeof(qualelia.Plugins.DataInterfaceControl); break; // the text interface's connections and their state
+            case PcInterfaceType.SqlDatabase: type = typeof(qualelia.Plugins.SqlDatabaseInterfaceControl); break; // the SQL database interface's connections, options and SQL statistics
             case PcInterfaceType.Gcom: type = typeof(GcomInterfaceControl); break; // the GCOM interface's link settings (a link tab GcomLinkTab per link), cached under that name as the interface group node of the readable tree does
             case PcInterfaceType.HPCiRequest: type = typeof(iomvs); break; // the HPCi request interface's address book, request settings and CPU status
             case PcInterfaceType.XPAdvRequest: type = typeof(iomto); break; // the X-Pact advanced request interface's address book, request settings and CPU status
