@@ -19,5 +19,25 @@ namespace qualelia.Client.IoManager.Tests
             Assert.True(config.OPCServer.Enabled);
             Assert.Equal(32, config.OPCServer.MaxConnections);
         }
+
+        // The page asks the server for its connection statistics and shows only the answer to that request: an
+        // update time of 0 reads "- ", and an answer without statistics empties the fields.
+        [Fact]
+        public void OnlyTheAnswerToItsRequestIsShown()
+        {
+            using (var page = new OPCServerControl())
+            {
+                var provider = new Slice2LinkProvider();
+                page.ionl(provider);
+                Assert.Equal(DiagnoseRequestType.DRT_OpenConnectionStatistics, provider.Requests[0].RequestType);
+                page.iomac("", provider.RequestId, new object[] { new OPCStatistics { NrClients = 3, UpdateTime = 0 } });
+                Assert.Equal("3", Find<TextBox>(page, "tbClients").Text);
+                Assert.Equal("- ", Find<TextBox>(page, "tbUpdateTime").Text);
+                page.iomac("", provider.RequestId + 1, new object[] { new OPCStatistics { NrClients = 5 } });
+                Assert.Equal("3", Find<TextBox>(page, "tbClients").Text);
+                page.iomac("", provider.RequestId, new object[] { "no statistics" });
+                Assert.Equal("", Find<TextBox>(page, "tbClients").Text);
+            }
+        }
     }
 }
