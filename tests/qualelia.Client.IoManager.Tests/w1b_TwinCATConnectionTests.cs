@@ -41,5 +41,32 @@ namespace qualelia.Client.IoManager.Tests
             Assert.Equal("service", readBack.ioce.SymbolUserName);
             Assert.Equal("s3cret", readBack.ioce.SymbolPassword);
         }
+
+        // The tab's rules: "project file" ticked without a file is switched off when the page is left, and the tab of a
+        // read-only module is locked and writes nothing back.
+        [Fact]
+        public void AProjectFileNeedsAPathAndAReadOnlyModuleKeepsItsConnection()
+        {
+            var config = new iocagx();
+            var module = Assert.IsType<iocbih>(config.iocab(ModuleType.itfTwincat));
+            config.iocz(module);
+            module.ioce.AdsAddress = "5.12.34.56.1.1";
+            using (var window = new iomjp(new ServerManager(new ServerState(), null, null), "127.0.0.1", null, null))
+            {
+                var page = Assert.IsType<iomTwinCATModulePage>(window.iomao(module.Links[0]).iopc());
+                page.iomax(module.Links[0], module);
+                var connection = Find<TwinCATConnControl>(page);
+                Find<CheckBox>(connection, "ckUseSymbolFile").Checked = true;
+                page.iomay();
+                Assert.False(module.ioce.UseSymbolFile);
+
+                module.IsReadOnly = true;
+                page.iomax(module.Links[0], module);
+                Assert.False(Find<ComboBox>(connection, "cbAddress").Enabled);
+                Find<ComboBox>(connection, "cbAddress").Text = "10.0.0.1.1.1";
+                page.iomay();
+            }
+            Assert.Equal("5.12.34.56.1.1", module.ioce.AdsAddress);
+        }
     }
 }
