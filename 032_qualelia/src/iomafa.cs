@@ -13,7 +13,7 @@ using DevExpress.XtraGrid.Columns;
 using TabPage = Crownwood.DotNetMagic.Controls.TabPage;
 using TabControl = Crownwood.DotNetMagic.Controls.TabControl;
 
-using static qualelia.Client.IoManager;
+using qualelia.Client.IoManager;
 using DevExpress.XtraGrid.Views.Base;
 
 partial class iomafa : iomjl
@@ -24,6 +24,9 @@ partial class iomafa : iomjl
 		addRowPending = new bool[2];
 
 		this.InitializeComponent();
+		// the grids' rows are the Melsec signals (their operand columns)
+		iomdd.iomc(typeof(iocajy));
+		iomde.iomc(typeof(iocajy));
 		connectionControl = new MelsecConnControl();
 
 		// make sure the first tab is statistics, the second connection etc.

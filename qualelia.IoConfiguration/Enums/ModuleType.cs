@@ -225,5 +225,6 @@ namespace qualelia.IoConfiguration
         Logix = 219,
         PVIXplorer = 220,
         Mms = 221,
+        Melsec = 222,
     }
 }

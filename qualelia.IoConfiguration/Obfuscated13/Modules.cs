@@ -25,14 +25,58 @@ public interface iocayn
     CS7PCCPConfig iogs(int index);
 }
 
-/// <summary>A Melsec controller module: its connection (ioca) with the PLC type (an index into the PLC type list).</summary>
+/// <summary>
+/// A Melsec controller module: its connection (ioca, the page's Connection) with the PLC type (an index
+/// into the PLC type list), kept as attributes of the module's element.
+/// </summary>
 public class iocakb : iocalv
 {
     public new ConnectionSettings ioca { get; } = new ConnectionSettings();
 
+    public ConnectionSettings Connection { get { return ioca; } }
+
+    [System.Serializable]
     public class ConnectionSettings
     {
         public int PlcType { get; set; }
+        public bool AsciiMode { get; set; }
+        public bool UseTcp { get; set; } = true;
+        /// <summary>In milliseconds.</summary>
+        public int Timeout { get; set; } = 5000;
+        public string IPAddress { get; set; } = "";
+        public ushort PortNr { get; set; } = 5000;
+        public int NetworkNo { get; set; }
+        public int PcNo { get; set; } = 255;
+        public int ModIONo { get; set; } = 0x3FF;
+        public int ModStationNo { get; set; }
+    }
+
+    internal override void SaveSettings(XmlWriter w)
+    {
+        w.WriteAttributeString("PlcType", ioca.PlcType.ToString());
+        w.WriteAttributeString("AsciiMode", ioca.AsciiMode ? "1" : "0");
+        w.WriteAttributeString("UseTcp", ioca.UseTcp ? "1" : "0");
+        w.WriteAttributeString("Timeout", ioca.Timeout.ToString());
+        w.WriteAttributeString("IpAddress", ioca.IPAddress ?? "");
+        w.WriteAttributeString("PortNr", ioca.PortNr.ToString());
+        w.WriteAttributeString("NetworkNo", ioca.NetworkNo.ToString());
+        w.WriteAttributeString("PcNo", ioca.PcNo.ToString());
+        w.WriteAttributeString("ModIONo", ioca.ModIONo.ToString());
+        w.WriteAttributeString("ModStationNo", ioca.ModStationNo.ToString());
+    }
+
+    internal override void LoadSettings(XmlElement e)
+    {
+        ioca.PlcType = iocagx.Int(e, "PlcType");
+        ioca.AsciiMode = e.GetAttribute("AsciiMode") == "1";
+        ioca.UseTcp = e.GetAttribute("UseTcp") != "0";
+        ioca.Timeout = iocagx.Int(e, "Timeout");
+        ioca.IPAddress = e.GetAttribute("IpAddress");
+        ioca.PortNr = (ushort)iocagx.Int(e, "PortNr");
+        ioca.NetworkNo = iocagx.Int(e, "NetworkNo");
+        ioca.PcNo = iocagx.Int(e, "PcNo");
+        ioca.ModIONo = iocagx.Int(e, "ModIONo");
+        ioca.ModStationNo = iocagx.Int(e, "ModStationNo");
     }
 }
 
@@ -40,24 +84,24 @@ public class iocakb : iocalv
 public static class iocajt
 {
     /// <summary>
-    /// The operand description of a PLC type (iocc, XML) the browser offers operands from, read from
-    /// "Melsec_PlcType{n}.xml" in the program folder; ioca gives null for a type without one.
+    /// The series of a PLC type (MelsecTypeInfo.SeriesData) as the module page asks for it: the operand
+    /// use its command set allows (iocc); ioca gives null when no PLC type is chosen.
     /// </summary>
     public class iocb
     {
-        private iocb(int plcType, string xml)
+        private iocb(MelsecTypeInfo.SeriesData series)
         {
-            PlcType = plcType;
-            iocc = xml;
+            PlcType = series.PlcType;
+            iocc = series.CmdType;
         }
 
         public int PlcType { get; private set; }
-        public string iocc { get; private set; }
+        public MelsecCmdType iocc { get; private set; }
 
         public static iocb ioca(int plcType)
         {
-            string file = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Melsec_PlcType" + plcType + ".xml");
-            return System.IO.File.Exists(file) ? new iocb(plcType, System.IO.File.ReadAllText(file)) : null;
+            MelsecTypeInfo.SeriesData series = MelsecTypeInfo.SeriesData.GetSeries(plcType);
+            return series == null ? null : new iocb(series);
         }
     }
 }

@@ -47,6 +47,24 @@ public class iocajf : iocbah
 public class iocajy : iocbap
 {
     public string iojh { get; set; } = "";
+
+    /// <summary>The operand the signal reads is where its value comes from (kept in the configuration).</summary>
+    public override string Source { get { return iojh; } set { iojh = value ?? ""; } }
+
+    /// <summary>The operand text as the Melsec module page's grids show and edit it.</summary>
+    public string OperandName { get { return iojh; } set { iojh = value ?? ""; } }
+
+    /// <summary>The operand (parsed from iojh, stored in decimal); set by the page when an operand is picked.</summary>
+    public MelsecOperand Operand
+    {
+        get
+        {
+            MelsecOperand operand = new MelsecOperand();
+            operand.TryParse(iojh, iocaju.Decimal);
+            return operand;
+        }
+        set { iojh = value == null ? "" : value.Name ?? ""; }
+    }
 }
 
 /// <summary>

@@ -55,6 +55,8 @@ public partial class iomjp
             case iocals fox when fox.ioch?.iocax.iokf is PcInterfaceType.Fox32Net or PcInterfaceType.DR16: return new iommg(this, fox, fox == fox.ioca.Links[0] ? typeof(qualelia.Client.Fox32ModuleControl) : typeof(qualelia.Client.Fox32LinkControl));
             // MMS modules: the page with the connection tab, the diagnostics tab and the MMS symbol browser.
             case iocals mms when mms.ioca is ioclo: return new iommg(this, mms, typeof(MmsModuleControl));
+            // Melsec modules: the page with the connection tab, the diagnostics tab and the operand browser ("Add operands").
+            case iocals melsec when melsec.ioca is iocakb: return new iommg(this, melsec, typeof(iomafa));
             case iocals slot: return new iommg(this, slot);
             default: return new iomls(this, item);
         }

@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using MelsecAddressMode = iocaju;
 
 namespace qualelia.IoConfiguration
 {

@@ -1,0 +1,2 @@
+global using MelsecModule = iocakb;
+global using StatusTextBox = iomaq;
