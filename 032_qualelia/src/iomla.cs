@@ -952,7 +952,7 @@ public class iomla : UserControl, iomid, iomih, iomii
         ckInuse.Checked = ((iocarg)this.rmInterface).iogu;
         // Swap mode can be changed only when iocd is false and the server grants WriteConfig
         // rights.
-        cbSwapMode.Enabled = !this.rmInterface.iocd && iomjp.ape.ioma.HasRight(PdaServerRightsFlag.WriteConfig);    // value should not be changed when connected to a DHP module or PDA server does not have write permission
+        cbSwapMode.Enabled = !this.rmInterface.iocd && iomjp.ape.ioma.HasRight(PdaServerRightsFlag.SetNewIoConfig);    // value should not be changed when connected to a DHP module or PDA server does not have write permission
         cbSwapMode.SelectedIndex = this.rmInterface.iocdz;
         spMaxLength.Value = ((iocarg)this.rmInterface).ioca.iocbl("RM_MaxLen").ioce / 1024;
         // Offset selection is offered only when ioceb is below the per-device limit: under 1024

@@ -208,6 +208,7 @@ public partial class iocarg : iocahe
             : id.InterfaceType == PcInterfaceType.Gcom ? new qualelia.Client.iocaaa(config, id, inputs, outputs) // the GCOM interface: its links' settings
             : id.InterfaceType == PcInterfaceType.HPCiRequest ? new iocabm(config, id, inputs, outputs) // the HPCi request interface: its request settings
             : id.InterfaceType == PcInterfaceType.XPAdvRequest ? new iocblo(config, id, inputs, outputs) // the X-Pact advanced request interface: its request settings
+            : id.InterfaceType == PcInterfaceType.ReflMem ? new iocayb(config, id, inputs, outputs) // the reflective memory board: its memory, swap and offset modes, diagnostic offsets
             : new iocarg(config, id, inputs, outputs);
     }
 

@@ -167,6 +167,51 @@ public class iocayb : iocarg
     public new bool iocd { get; set; }
     public int ioced { get; set; } = -1;
     public int iocee { get; set; }
+
+    /// <summary>The board's data and settings as attributes of the interface's element (iocarg.Save).</summary>
+    internal override void SaveSettings(System.Xml.XmlWriter w)
+    {
+        w.WriteAttributeString("Bus", BusNr.ToString());
+        w.WriteAttributeString("Slot", ioee.ToString());
+        w.WriteAttributeString("DeviceId", iocf.ToString());
+        w.WriteAttributeString("MemoryMB", ioceb.ToString());
+        w.WriteAttributeString("SwapMode", iocdz.ToString());
+        w.WriteAttributeString("OffsetMode", iocea.ToString());
+        w.WriteAttributeString("OffsetCheck", iocec ? "1" : "0");
+        w.WriteAttributeString("ForceAlignment", ioca ? "1" : "0");
+        w.WriteAttributeString("StatusLed", iocb ? "1" : "0");
+        w.WriteAttributeString("AlignmentFixed", iocc ? "1" : "0");
+        w.WriteAttributeString("Dhp", iocd ? "1" : "0");
+        w.WriteAttributeString("DiagOffset", ioced.ToString());
+        w.WriteAttributeString("ResetOffset", iocee.ToString());
+        w.WriteAttributeString("Dma", iokg ? "1" : "0");
+    }
+
+    /// <summary>Reads what SaveSettings wrote.</summary>
+    internal override void LoadSettings(System.Xml.XmlElement e)
+    {
+        System.Func<string, int, int> number = (name, otherwise) => int.TryParse(e.GetAttribute(name), out int v) ? v : otherwise;
+        BusNr = number("Bus", BusNr);
+        ioee = number("Slot", ioee);
+        iocf = number("DeviceId", iocf);
+        ioceb = number("MemoryMB", ioceb);
+        iocdz = number("SwapMode", iocdz);
+        iocea = number("OffsetMode", iocea);
+        iocec = e.GetAttribute("OffsetCheck") == "1";
+        ioca = e.GetAttribute("ForceAlignment") == "1";
+        iocb = e.GetAttribute("StatusLed") == "1";
+        iocc = e.GetAttribute("AlignmentFixed") == "1";
+        iocd = e.GetAttribute("Dhp") == "1";
+        ioced = number("DiagOffset", ioced);
+        iocee = number("ResetOffset", iocee);
+        iokg = e.GetAttribute("Dma") == "1";
+    }
+}
+
+public partial class iocarg
+{
+    /// <summary>The board copies its data by DMA (the reflective memory page shows it and then asks for the DMA diagnosis).</summary>
+    public bool iokg { get; set; }
 }
 
 /// <summary>A connection point of a board that can be switched off (iocf: it is enabled).</summary>
