@@ -42,6 +42,11 @@ public partial class iocagx : IAcqIoConfig
             link.iocag = new iocanj[0];
             link.iocah = new iocanl[0];
         }
+        else if (m is ioclo)
+        {
+            link.iocag = new ioclp[0];
+            link.iocah = new ioclp[0];
+        }
         m.Links = new[] { link };
         return m;
     }

@@ -68,11 +68,13 @@ public partial class iocalv : IoModule
     {
         List<iocbao> result = new List<iocbao>();
         bool onlyDigital = mode != iocahb.All;
-        System.Type type = null;
+        System.Type type = null, linkType = null;
         foreach (iocals link in Links)
         {
             if ((mode == iocahb.Input || mode == iocahb.Output) && link.iocc != mode)
                 continue;
+            // Without signals the array has the element type of the links' digital arrays (callers cast it to the module's signal class).
+            linkType = linkType ?? link.iocah.GetType().GetElementType();
             foreach (iocbao s in link.Signals)
                 if ((!onlyDigital || s.Digital) && (includeInactive || s.Active))
                 {
@@ -80,7 +82,7 @@ public partial class iocalv : IoModule
                     for (type = type ?? s.GetType(); !type.IsInstanceOfType(s); type = type.BaseType) { }
                 }
         }
-        iocbao[] array = (iocbao[])System.Array.CreateInstance(type ?? typeof(iocbao), result.Count);
+        iocbao[] array = (iocbao[])System.Array.CreateInstance(type ?? linkType ?? typeof(iocbao), result.Count);
         result.CopyTo(array);
         return array;
     }
