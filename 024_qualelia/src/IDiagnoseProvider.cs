@@ -766,6 +766,8 @@ namespace qualelia
 		// the Codesys connection page (CodesysConnControl): the commands after which it looks for new signals
 		CreateKonfiguration = 328,
 		StartCoDeSys = 329,
+		// the FOB-M link panel (FobMLinkInfoControl): reset the statistics of a link (its number)
+		ResetDeviceStatistics = 330,
 	}
 
 	public enum DAQSResetMode

@@ -13,7 +13,8 @@ using qualelia.Processing;
 
 namespace qualelia.Plugins.Fob
 {
-	public class FobMLinkInfoControl : System.Windows.Forms.UserControl, IModuleControl
+	using IModuleControl = iomiz; // the FOB module page's link panel (SetModuleItem, UpdateInfo), not the settings page iomid
+	public partial class FobMLinkInfoControl : System.Windows.Forms.UserControl, IModuleControl
 	{
 		private System.Windows.Forms.GroupBox groupBox1;
 		private System.Windows.Forms.TextBox tbFWTime;
