@@ -1,0 +1,56 @@
+using System.Linq;
+using System.Windows.Forms;
+using qualelia.IoConfiguration;
+using qualelia.Plugins;
+using qualelia.Server.Archiver;
+using static qualelia.Client.IoManager.Tests.WindowPages;
+using Xunit;
+
+public class w2c_DatabaseConnectionDialogTests
+{
+    // "New" on an SQL database interface's page opens the connection dialog: a MySQL/MariaDB server chosen from
+    // its type list, with server, database, user and port typed into that type's panel, becomes a connection of
+    // the interface (named user@database by default) that the server's configuration keeps after Apply.
+    [Fact]
+    public void ANewConnectionFromTheDialogIsApplied()
+    {
+        qualelia.Utility.CryptBase64.Install(); // as the client's start does: the connections' passwords are kept encoded
+        iocagx config = ApplyOnPage<SqlDatabaseInterfaceControl>(PcInterfaceType.SqlDatabase, page =>
+        {
+            var fill = new Timer { Interval = 100 };
+            fill.Tick += (sender, e) =>
+            {
+                iomabv dialog = Application.OpenForms.OfType<iomabv>().FirstOrDefault();
+                if (dialog == null)
+                    return;
+                fill.Stop();
+                try
+                {
+                    ComboBox types = Find<ComboBox>(dialog, "cbDbTypes");
+                    types.SelectedIndex = types.Items.IndexOf("MySQL/MariaDB");
+                    UcMysql panel = Find<UcMysql>(dialog);
+                    panel.IP = "db1";
+                    panel.TxtName = "plant";
+                    panel.TxtUserName = "reader";
+                    panel.TxtPassword = "s3cret";
+                    panel.Port = 3307;
+                    Find<Button>(dialog, "btOk").PerformClick();
+                }
+                finally
+                {
+                    if (dialog.Visible)
+                        dialog.DialogResult = DialogResult.Cancel; // a failed step must not leave the dialog open
+                }
+            };
+            fill.Start();
+            Find<Button>(Find<SqlConnectionsControl>(page), "btNew").PerformClick();
+            fill.Dispose();
+        });
+        var saved = (SqlDatabaseConfiguration)config.iocd.Single(i => i.iokf == PcInterfaceType.SqlDatabase);
+        var connection = Assert.IsType<DbMysqlConfiguration>(Assert.Single(saved.GetConnections()));
+        Assert.Equal("db1", connection.DbAddress);
+        Assert.Equal("reader@plant", connection.ConnectionName);
+        Assert.Equal(3307, connection.Port);
+        Assert.Equal("s3cret", connection.DbPassword);
+    }
+}
