@@ -54,6 +54,19 @@ public abstract class iomSymbolModulePage : iomjl
         this.iomcx.Height = System.Math.Max(50, this.selectSymbols.Top - 11 - this.iomcx.Top);
     }
 
+    /// <summary>The "Connection" tab (made on ui the first time) follows the general page.</summary>
+    protected void ShowConnectionTab(ref Crownwood.DotNetMagic.Controls.TabPage tab, Control ui)
+    {
+        if (tab == null)
+            tab = new Crownwood.DotNetMagic.Controls.TabPage(iomf.ioma("Connection"), ui, this.iomcv.ImageList, 89);
+        if (this.iomcv.TabPages.IndexOf(tab) != 1)
+        {
+            if (this.iomcv.TabPages.Contains(tab))
+                this.iomcv.TabPages.Remove(tab);
+            this.iomcv.TabPages.Insert(Math.Min(1, this.iomcv.TabPages.Count), tab);
+        }
+    }
+
     public override void iomax(object selectedObject, object module)
     {
         base.iomax(selectedObject, module);
@@ -150,15 +163,7 @@ public class iomTwinCATModulePage : iomSymbolModulePage, TwinCATSymbolOwner, Twi
     protected override void iomag(bool flag = false)
     {
         base.iomag(flag);
-        if (this.connectionTab == null)
-            this.connectionTab = new Crownwood.DotNetMagic.Controls.TabPage(iomf.ioma("Connection"), this.connection, this.iomcv.ImageList, 89);
-        // The connection page follows the general page.
-        if (this.iomcv.TabPages.IndexOf(this.connectionTab) != 1)
-        {
-            if (this.iomcv.TabPages.Contains(this.connectionTab))
-                this.iomcv.TabPages.Remove(this.connectionTab);
-            this.iomcv.TabPages.Insert(Math.Min(1, this.iomcv.TabPages.Count), this.connectionTab);
-        }
+        this.ShowConnectionTab(ref this.connectionTab, this.connection);
     }
 
     void OnSymbolTablesChanged(object sender, EventArgs e)
@@ -256,15 +261,7 @@ public class iomCodesysModulePage : iomSymbolModulePage, IoConfigDialog
     protected override void iomag(bool flag = false)
     {
         base.iomag(flag);
-        if (this.connectionTab == null)
-            this.connectionTab = new Crownwood.DotNetMagic.Controls.TabPage(iomf.ioma("Connection"), this.connection.ConnectionUI, this.iomcv.ImageList, 89);
-        // The connection page follows the general page.
-        if (this.iomcv.TabPages.IndexOf(this.connectionTab) != 1)
-        {
-            if (this.iomcv.TabPages.Contains(this.connectionTab))
-                this.iomcv.TabPages.Remove(this.connectionTab);
-            this.iomcv.TabPages.Insert(Math.Min(1, this.iomcv.TabPages.Count), this.connectionTab);
-        }
+        this.ShowConnectionTab(ref this.connectionTab, this.connection.ConnectionUI);
         if (this.diagnosticsTab == null)
             this.diagnosticsTab = new Crownwood.DotNetMagic.Controls.TabPage(iomf.ioma("Diagnostics"), this.diagnostics.DiagnoseUI, this.iomcv.ImageList, 56);
         if (!this.iomcv.TabPages.Contains(this.diagnosticsTab))

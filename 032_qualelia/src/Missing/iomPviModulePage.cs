@@ -50,15 +50,7 @@ internal class iomPviModulePage : iomSymbolModulePage, iomabg
     protected override void iomag(bool flag = false)
     {
         base.iomag(flag);
-        if (this.connectionTab == null)
-            this.connectionTab = new Crownwood.DotNetMagic.Controls.TabPage(iomf.ioma("Connection"), this.connection, this.iomcv.ImageList, 89);
-        // The connection page follows the general page.
-        if (this.iomcv.TabPages.IndexOf(this.connectionTab) != 1)
-        {
-            if (this.iomcv.TabPages.Contains(this.connectionTab))
-                this.iomcv.TabPages.Remove(this.connectionTab);
-            this.iomcv.TabPages.Insert(Math.Min(1, this.iomcv.TabPages.Count), this.connectionTab);
-        }
+        this.ShowConnectionTab(ref this.connectionTab, this.connection);
         // The diagnostics page comes last.
         if (this.diagnosticsTab == null)
             this.diagnosticsTab = new Crownwood.DotNetMagic.Controls.TabPage(iomf.ioma("Diagnostics"), this.diagnosticsControl, this.iomcv.ImageList, 56);
