@@ -22,4 +22,10 @@ partial class iomafa
     {
         return new qualelia.Plugins.Mitsubishi.MelsecOperandEditForm(this);
     }
+
+    /// <summary>The PLC the page's operands address: the Melsec module shown (its connection's PLC type picks the command kind).</summary>
+    public object GetPlc()
+    {
+        return moduleData;
+    }
 }
