@@ -768,6 +768,7 @@ namespace qualelia
 		StartCoDeSys = 329,
 		// the FOB-M link panel (FobMLinkInfoControl): reset the statistics of a link (its number)
 		ResetDeviceStatistics = 330,
+		SAVE_ACCESS_DB = 331, // the MMC request interface page (iomwr): its restart link stores the interface's settings (MmcSettings) in the server's access database
 	}
 
 	public enum DAQSResetMode
@@ -836,6 +837,39 @@ namespace qualelia
 		DEAD,
 		DEAD_WithFaults,
 		DISABLED,
-		DISABLED_WithFaults
+		DISABLED_WithFaults,
+		// the MMC request interface page (iomwr): the state of each CPU
+		CPU_STATUS_INVALID,
+		CPU_STATUS_NONE,
+		CPU_STATUS_STARTING,
+		CPU_STATUS_INIT,
+		CPU_STATUS_RUNNING,
+		CPU_STATUS_REGISTRATION_ERR,
+		CPU_STATUS_REBOOT,
+		CPU_STATUS_ERROR,
+		// its overview panel (iomwp): each blade's presence and master role, valid or not
+		Absent,
+		AbsentInvalid,
+		Present,
+		PresentInvalid,
+		MasterInvalid,
+		MasterInvalidManual,
+		MasterInvalidManualOrAbsent,
+		// its VE panel (MmcVeControl): the VE not located or not loaded, up with the watchdog on or off, ready or not
+		NotLocated,
+		NotLoaded,
+		UpAndWDOn,
+		UpAndWDOff,
+		UpAndWDOnReady,
+		UpAndWDOnNotReady,
+		UpAndWDOffNotReady,
+		UpAndWDOnReadyNotReady,
+		// its BGT view (iomwm): the program state of a VE
+		IDLE,
+		STARTING,
+		OPERATIONAL,
+		PAUSED,
+		PAUSE_REQUESTED,
+		RESUME_REQUESTED
 	}
 }

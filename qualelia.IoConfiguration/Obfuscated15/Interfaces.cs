@@ -70,6 +70,45 @@ public class iocakh : iocarg
     public iocakh(iocagx config, PhysId id, int inputs, int outputs) : base(config, id, inputs, outputs) { }
 
     public new MmcSettings ioca { get; set; } = new MmcSettings();
+
+    /// <summary>The MMC settings as attributes of the interface's element (the address book password encoded), each VE with its program as a child.</summary>
+    internal override void SaveSettings(System.Xml.XmlWriter w)
+    {
+        w.WriteAttributeString("Active", ioca.Active ? "1" : "0");
+        w.WriteAttributeString("Port", ioca.PortNr.ToString());
+        w.WriteAttributeString("Timeout", ioca.Timeout.ToString());
+        w.WriteAttributeString("AddressbookPath", ioca.AddressbookPath ?? "");
+        w.WriteAttributeString("AddressbookUserName", ioca.AddressbookUserName ?? "");
+        w.WriteAttributeString("AddressbookPassword", string.IsNullOrEmpty(ioca.AddressbookPassword) ? "" : qualelia.Utility.Crypt.Encrypt(ioca.AddressbookPassword));
+        w.WriteAttributeString("IgnoreDeadCpus", ioca.IgnoreSignalsOnDeadCpus ? "1" : "0");
+        w.WriteAttributeString("ReconnectDetection", ioca.EnableCpuReconnectDetection ? "1" : "0");
+        foreach (CMmcVe ve in ioca.VEs)
+        {
+            w.WriteStartElement("VE");
+            w.WriteAttributeString("Name", ve.Name ?? "");
+            w.WriteAttributeString("Program", ve.ProgramName ?? "");
+            w.WriteEndElement();
+        }
+    }
+
+    /// <summary>Reads what SaveSettings wrote.</summary>
+    internal override void LoadSettings(System.Xml.XmlElement e)
+    {
+        ioca.Active = e.GetAttribute("Active") == "1";
+        if (int.TryParse(e.GetAttribute("Port"), out int port))
+            ioca.PortNr = port;
+        if (int.TryParse(e.GetAttribute("Timeout"), out int timeout))
+            ioca.Timeout = timeout;
+        ioca.AddressbookPath = e.GetAttribute("AddressbookPath");
+        ioca.AddressbookUserName = e.GetAttribute("AddressbookUserName");
+        string password = e.GetAttribute("AddressbookPassword");
+        ioca.AddressbookPassword = password.Length > 0 ? qualelia.Utility.Crypt.Decrypt(password) : "";
+        ioca.IgnoreSignalsOnDeadCpus = e.GetAttribute("IgnoreDeadCpus") == "1";
+        ioca.EnableCpuReconnectDetection = e.GetAttribute("ReconnectDetection") == "1";
+        ioca.VEs.Clear();
+        foreach (System.Xml.XmlElement ve in e.SelectNodes("VE"))
+            ioca.VEs.Add(new CMmcVe(ve.GetAttribute("Name"), ve.GetAttribute("Program")));
+    }
 }
 
 /// <summary>

@@ -141,8 +141,9 @@ namespace qualelia.IoConfiguration
     public class MmcSettings
     {
         public bool Active { get; set; }
-        public int PortNr { get; set; }
-        public int Timeout { get; set; }
+        // a new connection starts at the lowest port and time-out its page (iomwr) accepts
+        public int PortNr { get; set; } = 1;
+        public int Timeout { get; set; } = 1;
         public string AddressbookPath { get; set; }
         public string AddressbookUserName { get; set; }
         public string AddressbookPassword { get; set; }

@@ -5,4 +5,10 @@ internal static class Loc
     {
         return iomf.ioma(key);
     }
+
+    /// <summary>The same texts as the MMC VE panel (MmcVeControl) reads them.</summary>
+    public static string LoadString(string key, params object[] args)
+    {
+        return iomf.ioma(key, args);
+    }
 }

@@ -9,7 +9,7 @@ using System.Drawing;
 
 namespace qualelia
 {
-    class MmcVeControl : UserControl, IMmcDiagVeControl
+    partial class MmcVeControl : UserControl, IMmcDiagVeControl
 	{
         TextBox[][] m_boardInfoControls;
 
@@ -64,7 +64,7 @@ namespace qualelia
             var diagProvider3 = diagProvider as IDiagnoseProvider3;
             if (diagProvider3 != null)
             {
-                var info = diagProvider3.DoCommandEx(DiagCommandType.MmcDiag, DiagnoseRequestMmcInfo()) as CMmcFullVeInfo;
+                var info = diagProvider3.DoCommandEx(DiagCommandType.DoDiagnoseRequest, DiagnoseRequestMmcInfo()) as CMmcFullVeInfo;
                 UpdateMmcInfo(info, null);
             }
             else
@@ -80,7 +80,7 @@ namespace qualelia
         #endregion
         protected DiagnoseRequest DiagnoseRequestMmcInfo()
         {
-            return new DiagnoseRequest() { RequestType = DiagnoseRequestType.DiagMmcInfo, Id = m_currentPciVeId };
+            return new DiagnoseRequest() { RequestType = DiagnoseRequestType.MmcVeDiag, Id = m_currentPciVeId };
         }
 
         #region IDiagnoseRequestProvider Members

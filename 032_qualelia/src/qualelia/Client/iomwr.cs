@@ -606,7 +606,7 @@ namespace qualelia.Client
         protected void GetDiagnoseRequests(List<DiagnoseRequest> reqList)
         {
             DiagnoseRequest req = new DiagnoseRequest();
-            req.RequestType = DiagnoseRequestType.REQ_MMC_INFO;
+            req.RequestType = DiagnoseRequestType.MmcInfo;
             reqList.Add(req);
         }
 
@@ -636,7 +636,7 @@ namespace qualelia.Client
         protected void GetDiagnoseRequests2(List<DiagnoseRequest> reqList)
         {
             DiagnoseRequest req = new DiagnoseRequest();
-            req.RequestType = DiagnoseRequestType.REQ_MMC_INFO;
+            req.RequestType = DiagnoseRequestType.MmcInfo;
             reqList.Add(req);
             iomwq detailControl = m_panelControl as iomwq;
             if (detailControl != null)
@@ -756,8 +756,8 @@ namespace qualelia.Client
             try
             {
                 DiagnoseRequest request = new DiagnoseRequest();
-                request.RequestType = DiagnoseRequestType.REQ_MMC_INFO;
-                CMmcInfo mmc = diagProvider.DoCommandEx(DiagCommandType.QUERY_CPUS, request) as CMmcInfo;
+                request.RequestType = DiagnoseRequestType.MmcInfo;
+                CMmcInfo mmc = diagProvider.DoCommandEx(DiagCommandType.DoDiagnoseRequest, request) as CMmcInfo;
                 if (mmc == null)
                     return;
                 // Sorted by name so that newly detected units are appended in name order.

@@ -53,8 +53,8 @@ namespace qualelia.MMC
             if (diag3 != null)
             {
                 DiagnoseRequest request = new DiagnoseRequest();
-                request.RequestType = DiagnoseRequestType.Blades;
-                CMmcInfo info = diag3.DoCommandEx(DiagCommandType.GetData, request) as CMmcInfo;
+                request.RequestType = DiagnoseRequestType.MmcInfo;
+                CMmcInfo info = diag3.DoCommandEx(DiagCommandType.DoDiagnoseRequest, request) as CMmcInfo;
                 UpdateButtons(info);
             }
             else
