@@ -49,4 +49,31 @@ public class w4_MelsecModuleTests
             File.Delete(copy);
         }
     }
+
+    // An operand typed into a signal's operand cell that names no Melsec device takes the signal out of use; a
+    // valid one puts it back.
+    [Fact]
+    public void AnInvalidOperandTypedIntoTheGridTakesTheSignalOutOfUse()
+    {
+        iocagx config = new iocagx();
+        iocakb module = Assert.IsType<iocakb>(config.iocab(ModuleType.Melsec));
+        config.iocz(module);
+        iocals link = module.Links[0];
+        iocajy signal = new iocajy { SignalNr = 0, Name = "Level", Active = true };
+        link.iocag = new[] { signal };
+        using (iomjp window = new iomjp(new ServerManager(new ServerState(), null, null), "127.0.0.1", null, null))
+        {
+            window.Show();
+            var page = Assert.IsType<iomafa>(window.iomao(link).iopc());
+            ((iomid)page).iomax(module.ioce(link), module);
+            var view = System.Linq.Enumerable.First(System.Linq.Enumerable.Select(System.Linq.Enumerable.OfType<DevExpress.XtraGrid.GridControl>(All(page)),
+                g => (DevExpress.XtraGrid.Views.Grid.GridView)g.MainView), v => v.GetRow(0) == signal);
+
+            view.SetRowCellValue(0, view.Columns["OperandName"], "QX12");
+            Assert.False(signal.Active);
+            view.SetRowCellValue(0, view.Columns["OperandName"], "D12");
+            Assert.True(signal.Active);
+            Assert.Equal("D12", signal.iojh);
+        }
+    }
 }
