@@ -3,7 +3,7 @@
 // firmware or device licences: a camera server search finds none, a camera server's cameras are asked for
 // by reaching its address (nothing there is a camera server the stand-in can read), every other command
 // (device licence codes, firmware information, ...) has no answer (null, or false for DoCommand); the S7
-// address book commands: Addressbooks.cs. The network configuration and the local IP addresses are this machine's.
+// address book commands: Addressbooks.cs. The network configuration, the network adapters and the local IP addresses are this machine's.
 using System;
 using System.Net.Sockets;
 using qualelia.Utility;
@@ -32,6 +32,8 @@ namespace qualelia.Server.Host
 					return DeleteAddressbooks(commandArgs as Tuple<int, System.Collections.Generic.List<string>>);
 				case DiagCommandType.GetNetworkConfiguration:
 					return NetworkConfiguration();
+				case DiagCommandType.Ndis:
+					return NdisAdapters();
 				case DiagCommandType.GetLocalIpAddresses:
 					return LocalIpAddresses();
 				default:
@@ -47,6 +49,17 @@ namespace qualelia.Server.Host
 				Hostname = System.Net.Dns.GetHostName(),
 				Adapters = Array.ConvertAll(System.Net.NetworkInformation.NetworkInterface.GetAllNetworkInterfaces(),
 					n => new qualelia.IoConfiguration.NetworkAdapter { Id = n.Id, Name = n.Name, ItfType = n.NetworkInterfaceType })
+			};
+		}
+
+		/// <summary>The network adapters of this machine as the pages that bind to an adapter list them: display names and the names they are stored by (the adapter ids), same order.</summary>
+		static qualelia.IoConfiguration.NdisAdaptersList NdisAdapters()
+		{
+			var adapters = System.Net.NetworkInformation.NetworkInterface.GetAllNetworkInterfaces();
+			return new qualelia.IoConfiguration.NdisAdaptersList
+			{
+				Names = Array.ConvertAll(adapters, n => n.Name),
+				NdisNames = Array.ConvertAll(adapters, n => n.Id)
 			};
 		}
 
