@@ -766,8 +766,6 @@ namespace qualelia
 		// the Codesys connection page (CodesysConnControl): the commands after which it looks for new signals
 		CreateKonfiguration = 328,
 		StartCoDeSys = 329,
-		// the FOB-M link panel (FobMLinkInfoControl): reset the statistics of a link (its number)
-		ResetDeviceStatistics = 330,
 		SAVE_ACCESS_DB = 331, // the MMC request interface page (iomwr): its restart link stores the interface's settings (MmcSettings) in the server's access database
 	}
 

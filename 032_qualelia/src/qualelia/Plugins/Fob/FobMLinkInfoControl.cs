@@ -583,7 +583,7 @@ namespace qualelia.Plugins.Fob
 			// values.
 			try
 			{
-                idp.DoCommand(DiagCommandType.ResetDeviceStatistics, (int)((FobDialogHelpers.MCI_fobm)m_moduleItem).LinkNr);
+                idp.DoCommand(DiagCommandType.ResetFobMLinkCounters, (int)((FobDialogHelpers.MCI_fobm)m_moduleItem).LinkNr);
 			}
 			catch (Exception)
 			{
