@@ -192,6 +192,7 @@ partial class iomafa : iomjl
 		moduleData = data as iocakb;
 		connectionControl.LoadData(moduleData);
 		diagnosticsControl.ShowConfigurationGroup(iomcz, iomdf);
+		AttachOperandEditors();
 	}
 
 	public override void iomay()

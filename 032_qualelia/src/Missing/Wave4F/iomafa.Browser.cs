@@ -28,4 +28,18 @@ partial class iomafa
     {
         return moduleData;
     }
+
+    /// <summary>
+    /// The operand cells of both signal grids (column Operand, rebuilt when the grids are filled): shown and typed in the
+    /// page's address mode, their "..." button opens the operand dialog (MelsecOperandGridEditor, its owner the grid).
+    /// </summary>
+    private void AttachOperandEditors()
+    {
+        foreach (z grid in new[] { iomdd, iomde })
+        {
+            DevExpress.XtraGrid.Columns.GridColumn column = grid.iomb.Columns["Operand"];
+            if (column != null)
+                column.ColumnEdit = new qualelia.Plugins.Mitsubishi.MelsecOperandGridEditor { Owner = grid }.Editor;
+        }
+    }
 }
