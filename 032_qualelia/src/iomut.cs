@@ -857,7 +857,7 @@ internal class iomut : UserControl, iomid
 			// update data that was changed
 			for (int iv = 0; iv < linkVMs.Length; ++iv)
 			{
-				ioczp link = linkVMs[iv].Link;
+				ioczp link = (ioczp)linkVMs[iv].Link;
 				int id = link.ioih;
 				if (detection.PartnerName[id] != null)
 					link.iocc = detection.PartnerName[id];

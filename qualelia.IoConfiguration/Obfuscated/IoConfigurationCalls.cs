@@ -186,6 +186,17 @@ public static class IoConfigurationCalls
         return ((iocarg)itf).ioca(linkNr) as ioczp;
     }
 
+    /// <summary>Replaces the channels known on each link by the detected ones (one list a link).</summary>
+    public static void ioca(this iocbcj itf, List<CSDChannel>[] channels)
+    {
+        for (int link = 0; link < itf.iocb.Length; link++)
+        {
+            itf.iocb[link].Clear();
+            if (channels != null && link < channels.Length && channels[link] != null)
+                itf.iocb[link].AddRange(channels[link]);
+        }
+    }
+
     /// <summary>Assigns the link to the point; false when it can't be assigned there.</summary>
     public static bool iocac(this iocarf point, iocals link)
     {

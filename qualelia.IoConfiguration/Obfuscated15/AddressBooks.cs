@@ -224,6 +224,16 @@ public class iocbca
         ioiv(false);
     }
 
+    /// <summary>The CPUs that have an address book (the Simadyn page's processor column offers them).</summary>
+    public IEnumerable<string> Cpus
+    {
+        get
+        {
+            ioiv(false);
+            return books.Keys;
+        }
+    }
+
     public iocbcb ioca(string cpu)
     {
         ioiv(false);

@@ -42,6 +42,9 @@ public class ioczp : CSDLink
     public bool iocf { get; set; }
     public bool iocg { get; set; }
     public bool ioci { get; set; }
+
+    /// <summary>A link is taken as true where it exists (the Simadyn page keeps per link number whether its link is there).</summary>
+    public static implicit operator bool(ioczp link) => !ReferenceEquals(link, null);
 }
 
 /// <summary>

@@ -27,6 +27,65 @@ public class iocbcj : iocarg
     public new SimadynSettings ioca { get; set; } = new SimadynSettings();
 
     public new List<CSDChannel>[] iocb { get; private set; }
+
+    /// <summary>The connection settings as attributes of the interface's element (the password encrypted, Crypt), the channels of each link as its Channel elements.</summary>
+    internal override void SaveSettings(System.Xml.XmlWriter w)
+    {
+        w.WriteAttributeString("Addressbook", ioca.AddressbookPath ?? "");
+        w.WriteAttributeString("User", ioca.AddressbookUserName ?? "");
+        w.WriteAttributeString("Password", string.IsNullOrEmpty(ioca.AddressbookPassword) ? "" : qualelia.Utility.Crypt.Encrypt(ioca.AddressbookPassword));
+        w.WriteAttributeString("Timeout", ioca.Timeout.ToString());
+        w.WriteAttributeString("AutoDisable", ioca.AutoDisableSignals ? "1" : "0");
+        w.WriteAttributeString("LinkReconnect", ioca.EnableLinkReconnectDetection ? "1" : "0");
+        w.WriteAttributeString("BgtRestart", ioca.EnableBgtRestartDetection ? "1" : "0");
+        w.WriteAttributeString("AlternativeChannel", ioca.UseAlternativeChannel ? "1" : "0");
+        w.WriteAttributeString("TDC", ioca.IsTDC ? "1" : "0");
+        for (int link = 0; link < iocb.Length; link++)
+            foreach (CSDChannel channel in iocb[link])
+            {
+                w.WriteStartElement("Channel");
+                w.WriteAttributeString("Link", link.ToString());
+                w.WriteAttributeString("ShortName", channel.ShortName ?? "");
+                w.WriteAttributeString("FullName", channel.FullName ?? "");
+                w.WriteAttributeString("BgtName", channel.BgtName ?? "");
+                w.WriteAttributeString("ProcName", channel.ProcName ?? "");
+                w.WriteAttributeString("Type", ((int)channel.ChannelType).ToString());
+                w.WriteAttributeString("MaxSignals", channel.MaxSignals.ToString());
+                w.WriteEndElement();
+            }
+    }
+
+    /// <summary>Reads what SaveSettings wrote.</summary>
+    internal override void LoadSettings(System.Xml.XmlElement e)
+    {
+        ioca.AddressbookPath = e.GetAttribute("Addressbook");
+        ioca.AddressbookUserName = e.GetAttribute("User");
+        string password = e.GetAttribute("Password");
+        ioca.AddressbookPassword = password == "" ? "" : qualelia.Utility.Crypt.Decrypt(password);
+        if (int.TryParse(e.GetAttribute("Timeout"), out int timeout))
+            ioca.Timeout = timeout;
+        ioca.AutoDisableSignals = e.GetAttribute("AutoDisable") == "1";
+        ioca.EnableLinkReconnectDetection = e.GetAttribute("LinkReconnect") == "1";
+        ioca.EnableBgtRestartDetection = e.GetAttribute("BgtRestart") == "1";
+        ioca.UseAlternativeChannel = e.GetAttribute("AlternativeChannel") == "1";
+        ioca.IsTDC = e.GetAttribute("TDC") == "1";
+        foreach (System.Xml.XmlNode n in e.ChildNodes)
+        {
+            System.Xml.XmlElement c = n as System.Xml.XmlElement;
+            int link = c == null || c.Name != "Channel" ? -1 : iocagx.Int(c, "Link");
+            if (link < 0 || link >= iocb.Length)
+                continue;
+            iocb[link].Add(new CSDChannel
+            {
+                ShortName = c.GetAttribute("ShortName"),
+                FullName = c.GetAttribute("FullName"),
+                BgtName = c.GetAttribute("BgtName"),
+                ProcName = c.GetAttribute("ProcName"),
+                ChannelType = (CSDCChannelType)iocagx.Int(c, "Type"),
+                MaxSignals = iocagx.Int(c, "MaxSignals"),
+            });
+        }
+    }
 }
 
 /// <summary>A database interface (the X-Pact interface): its project (ioca) with the X-Pact configurations read from it.</summary>

@@ -175,8 +175,8 @@ namespace qualelia.IoConfiguration
         public string AddressbookPath { get; set; }
         public string AddressbookUserName { get; set; }
         public string AddressbookPassword { get; set; }
-        /// <summary>Timeout in ms; during a channel detection it holds the bit mask of the links to search.</summary>
-        public int Timeout { get; set; }
+        /// <summary>Timeout (1 for a new connection, as the request interface page starts); during a channel detection it holds the bit mask of the links to search.</summary>
+        public int Timeout { get; set; } = 1;
         public bool AutoDisableSignals { get; set; }
         public bool EnableLinkReconnectDetection { get; set; }
         public bool EnableBgtRestartDetection { get; set; }

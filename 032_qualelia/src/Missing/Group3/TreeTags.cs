@@ -138,6 +138,14 @@ public class iommd : iomls
             case PcInterfaceType.HPCiRequest: type = typeof(iomvs); break; // the HPCi request interface's address book, request settings and CPU status
             case PcInterfaceType.XPAdvRequest: type = typeof(iomto); break; // the X-Pact advanced request interface's address book, request settings and CPU status
             case PcInterfaceType.ReflMem: type = typeof(iomla); break; // the reflective memory board's settings, diagnosis and memory
+            case PcInterfaceType.SimadynRequest:
+                {
+                    // the Simadyn (not SD) variant of the request interface page, cached under its name as the readable interface group node does
+                    Control simadyn = this.avj.iomt["SimadynRequestControl"] as Control;
+                    if (simadyn == null)
+                        this.avj.iomt["SimadynRequestControl"] = simadyn = new iomut(false);
+                    return simadyn;
+                }
             case PcInterfaceType.MmcRequest: type = typeof(qualelia.Client.iomwr); break; // the MMC request interface's settings, VE programs and CPU/blade/VE diagnostics
             case PcInterfaceType.Cam: type = typeof(iomagn); break;
             case PcInterfaceType.interfaceSimatic: type = typeof(iomadq); break;
