@@ -22,6 +22,9 @@ public class iocbcj : iocarg
         iocb = new List<CSDChannel>[outputs + inputs];
         for (int i = 0; i < iocb.Length; i++)
             iocb[i] = new List<CSDChannel>();
+        // its links are Simadyn links (ioczp), as the request interface page reads them by link number
+        for (int i = 0; i < iocc.Count; i++)
+            iocc[i] = new ioczp(this, new PhysId(id.InterfaceType, id.InterfaceNr, i), iocahb.Input);
     }
 
     public new SimadynSettings ioca { get; set; } = new SimadynSettings();
