@@ -764,7 +764,6 @@ namespace qualelia
 		// the Codesys connection page (CodesysConnControl): the commands after which it looks for new signals
 		CreateKonfiguration = 328,
 		StartCoDeSys = 329,
-		SAVE_ACCESS_DB = 331, // the MMC request interface page (iomwr): its Create address book button has the server store the address book (an access database) from the interface's MmcSettings
 	}
 
 	public enum DAQSResetMode

@@ -686,7 +686,7 @@ namespace qualelia.Client
             try
             {
                 using (new WaitCursor())
-                    diagProvider.DoCommand(DiagCommandType.SAVE_ACCESS_DB, mmc);
+                    diagProvider.DoCommand(DiagCommandType.CreateAdbMmcRequest, mmc);
             }
             catch (Exception ex)
             {
