@@ -321,7 +321,6 @@ namespace qualelia
 		// the fibre-optic (Fox32) module and link pages: a memory area of a DR16 board (DVAREA) and the diagnostic shared memory of a Fox32Net device (DIAGSHM), at Offset, Size bytes
 		DVAREA = 312,
 		DIAGSHM = 313,
-		GetTechInterfaceState = 314, // the text interface page (DataInterfaceControl): the state of the interface's connections (a list of TechnoConnectionDiag; Id: the interface type)
 		// the OPC server page: the statistics of the server's open OPC client connections (OPCStatistics)
 		DRT_OpenConnectionStatistics = 315,
 		// the virtual interface page: the computation load of the interface's modules (CVirtualItfLoad)

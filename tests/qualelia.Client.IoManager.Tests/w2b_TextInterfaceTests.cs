@@ -27,7 +27,7 @@ public class w2b_TextInterfaceTests
             var provider = new Slice2LinkProvider();
             ((iomih)page).ionl(provider);
             DiagnoseRequest request = Assert.Single(provider.Requests);
-            Assert.Equal(DiagnoseRequestType.GetTechInterfaceState, request.RequestType);
+            Assert.Equal(DiagnoseRequestType.TechnoConnDiag, request.RequestType);
             Assert.Equal((int)PcInterfaceType.TextInterface, request.Id);
 
             var answer = new List<TechnoConnectionDiag>

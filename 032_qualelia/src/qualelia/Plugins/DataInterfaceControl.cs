@@ -129,7 +129,7 @@ namespace qualelia.Plugins
             {
                 DiagnoseRequest[] requests = new DiagnoseRequest[1];
                 requests[0] = new DiagnoseRequest();
-                requests[0].RequestType = DiagnoseRequestType.GetTechInterfaceState;
+                requests[0].RequestType = DiagnoseRequestType.TechnoConnDiag;
                 requests[0].Id = _interface.Options.InterfaceType;
 
                 // The id the server returns identifies the answer for this request in
