@@ -25,4 +25,20 @@ public class w3a_SimadynRequestTests
         Assert.True(itf.ioca.UseAlternativeChannel);
         Assert.False(itf.ioca.EnableBgtRestartDetection);
     }
+
+    // A TDC request interface's node opens the TDC variant of the page (TDC captions and address books);
+    // its options are stored in the interface the same way.
+    [Fact]
+    public void TdcVariantSettingsAreApplied()
+    {
+        iocagx config = ApplyOnPage<iomut>(PcInterfaceType.TDCRequest, page =>
+        {
+            Assert.True(page.ioma);
+            Find<NumericUpDown>(page, "spTimeout").Value = 20;
+            Find<CheckBox>(page, "ckBgtRestart").Checked = true;
+        });
+        var itf = (iocbcj)config.iocd.Single(i => i.iokf == PcInterfaceType.TDCRequest);
+        Assert.Equal(20, itf.ioca.Timeout);
+        Assert.True(itf.ioca.EnableBgtRestartDetection);
+    }
 }

@@ -146,6 +146,14 @@ public class iommd : iomls
                         this.avj.iomt["SimadynRequestControl"] = simadyn = new iomut(false);
                     return simadyn;
                 }
+            case PcInterfaceType.TDCRequest:
+                {
+                    // the TDC variant of the same page (TDC captions, the TDC address books), under the readable node's key
+                    Control tdc = this.avj.iomt["TDCRequestControl"] as Control;
+                    if (tdc == null)
+                        this.avj.iomt["TDCRequestControl"] = tdc = new iomut(true);
+                    return tdc;
+                }
             case PcInterfaceType.MmcRequest: type = typeof(qualelia.Client.iomwr); break; // the MMC request interface's settings, VE programs and CPU/blade/VE diagnostics
             case PcInterfaceType.Cam: type = typeof(iomagn); break;
             case PcInterfaceType.interfaceSimatic: type = typeof(iomadq); break;
