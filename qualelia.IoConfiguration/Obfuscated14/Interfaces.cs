@@ -180,6 +180,35 @@ public class iocaxq : iocarg
     public void ioca(int index, string address) { At(index).Address = address ?? ""; }
     public string iocb(int index) { return At(index).NdisName; }
     public void iocb(int index, string ndisName) { At(index).NdisName = ndisName ?? ""; }
+
+    /// <summary>Each link's settings as a Link element of the interface's element (iocarg.Save).</summary>
+    internal override void SaveSettings(System.Xml.XmlWriter w)
+    {
+        for (int i = 0; i < links.Count; i++)
+        {
+            w.WriteStartElement("Link");
+            w.WriteAttributeString("Nr", i.ToString());
+            w.WriteAttributeString("Active", links[i].Active ? "1" : "0");
+            w.WriteAttributeString("Address", links[i].Address);
+            w.WriteAttributeString("Ndis", links[i].NdisName);
+            w.WriteEndElement();
+        }
+    }
+
+    /// <summary>Reads what SaveSettings wrote.</summary>
+    internal override void LoadSettings(System.Xml.XmlElement e)
+    {
+        foreach (System.Xml.XmlNode n in e.ChildNodes)
+        {
+            System.Xml.XmlElement l = n as System.Xml.XmlElement;
+            if (l == null || l.Name != "Link")
+                continue;
+            int i = iocagx.Int(l, "Nr");
+            ioca(i, l.GetAttribute("Active") == "1");
+            ioca(i, l.GetAttribute("Address"));
+            iocb(i, l.GetAttribute("Ndis"));
+        }
+    }
 }
 
 /// <summary>A link of the raw Ethernet interface; its memory is read by its address (ioca).</summary>

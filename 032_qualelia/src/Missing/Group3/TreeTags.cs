@@ -138,6 +138,7 @@ public class iommd : iomls
             case PcInterfaceType.HPCiRequest: type = typeof(iomvs); break; // the HPCi request interface's address book, request settings and CPU status
             case PcInterfaceType.XPAdvRequest: type = typeof(iomto); break; // the X-Pact advanced request interface's address book, request settings and CPU status
             case PcInterfaceType.ReflMem: type = typeof(iomla); break; // the reflective memory board's settings, diagnosis and memory
+            case PcInterfaceType.RE: type = typeof(iomuz); break; // the raw Ethernet interface's links (use, address, network adapter), a tab each
             case PcInterfaceType.SimadynRequest:
                 {
                     // the Simadyn (not SD) variant of the request interface page, cached under its name as the readable interface group node does
