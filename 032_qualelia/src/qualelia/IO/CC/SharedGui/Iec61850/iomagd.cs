@@ -14,7 +14,7 @@ namespace qualelia.IO.CC.SharedGui.Iec61850
   /// and digital grids from it, and keeps data set and time symbol assignments consistent when
   /// properties change.
   /// </summary>
-  class iomagd : iomjl
+  partial class iomagd : iomjl
   {
     private IContainer components = null;
     private iomw panel1;
@@ -414,6 +414,7 @@ namespace qualelia.IO.CC.SharedGui.Iec61850
     public override void iomax(object sender, object e)
     {
       base.iomax(sender, e);
+      AttachSymbolEditors();
       // The first selection and the result of iokf decide whether the cached browser is disposed,
       // so it cannot keep data from another module.
       if (iomagc.ioma.iokf(_firstSelect))

@@ -56,8 +56,8 @@ namespace qualelia.IO.CC.SharedGui.Iec61850
         if (browser != null)
         {
           browser.AddMode = false;
-          // Time symbol columns browse boolean symbols; otherwise the type follows the grid.
-          browser.TypeMode = (isTimeSymbol) ? DataTypeMode.Boolean : (isAnalog ? DataTypeMode.Analog : DataTypeMode.Digital);
+          // Time symbol columns browse time attributes; otherwise the type follows the grid.
+          browser.TypeMode = (isTimeSymbol) ? DataTypeMode.Time : (isAnalog ? DataTypeMode.Analog : DataTypeMode.Digital);
           string name = buttonEdit.Text;
           // An empty cell starts browsing at the value in the row above, so consecutive rows can
           // be filled quickly.
@@ -67,7 +67,7 @@ namespace qualelia.IO.CC.SharedGui.Iec61850
             if (handle >= 0)
             {
               iocadb comp2 = view.GetRow(handle) as iocadb;
-              string val = ioma(comp2);
+              string val = SymbolOf(comp2);
               if (!string.IsNullOrEmpty(val))
                 name = val;
             }
@@ -111,7 +111,7 @@ namespace qualelia.IO.CC.SharedGui.Iec61850
       }
     }
 
-    protected string ioma(iocadb comp)
+    protected string SymbolOf(iocadb comp)
     {
       if (comp == null)
       {
