@@ -211,6 +211,7 @@ public partial class iocarg : iocahe
             : id.InterfaceType == PcInterfaceType.ReflMem ? new iocayb(config, id, inputs, outputs) // the reflective memory board: its memory, swap and offset modes, diagnostic offsets
             : id.InterfaceType == PcInterfaceType.SimadynRequest || id.InterfaceType == PcInterfaceType.TDCRequest ? new iocbcj(config, id, inputs, outputs) // the Simadyn D and TDC request interfaces: their connection settings and the channels of their links
             : id.InterfaceType == PcInterfaceType.RE ? new iocaxq(config, id, inputs, outputs) // the raw Ethernet interface: each link's use, address and network adapter
+            : id.InterfaceType == PcInterfaceType.QualeliaNE ? new iocib(config, id, inputs, outputs) // the qualelia NE card: its mode and memory regions, as its page reads it
             : id.InterfaceType == PcInterfaceType.Mmc || id.InterfaceType == PcInterfaceType.MmcRequest ? new iocakh(config, id, inputs, outputs) // the MMC (request) interface: its MMC settings
             : new iocarg(config, id, inputs, outputs);
     }

@@ -140,6 +140,7 @@ public class iommd : iomls
             case PcInterfaceType.ReflMem: type = typeof(iomla); break; // the reflective memory board's settings, diagnosis and memory
             case PcInterfaceType.RE: type = typeof(iomuz); break; // the raw Ethernet interface's links (use, address, network adapter), a tab each
             case PcInterfaceType.Debug: type = typeof(DebugInterfaceControl); break; // the debug interface's memory in the hex viewer
+            case PcInterfaceType.QualeliaNE: type = typeof(iomaqw); break; // the NE card's use and its memory regions in the hex viewer
             case PcInterfaceType.SimadynRequest:
                 {
                     // the Simadyn (not SD) variant of the request interface page, cached under its name as the readable interface group node does
