@@ -7,7 +7,7 @@ using qualelia;
 using qualelia.IoConfiguration;
 using TabControl = Crownwood.DotNetMagic.Controls.TabControl;
 
-public class GcomInterfaceControl : UserControl, IGlobalSettingsControl {
+public partial class GcomInterfaceControl : UserControl, IGlobalSettingsControl {
     private TabControl tabControl;
 
     private Container components = null;

@@ -212,8 +212,6 @@ namespace qualelia.Manager
 					// The outgoing page writes its edits back before it is replaced.
 					cp.ApplyChangesToObject();
 				}
-				else if (oldControl is IGlobalSettingsControl settings)
-					settings.RefreshData();
 				else
 					(oldControl as iomid)?.iomay();
 			}
@@ -228,8 +226,6 @@ namespace qualelia.Manager
 			IContentProvider content = newControl as IContentProvider;
 			if (content != null)
 				content.SetObject(newPanel.HeaderPanelData, newPanel.SelectionEvent);		//set already here since below triggers requests
-			else if (newControl is IGlobalSettingsControl settings)
-				settings.LoadData(newPanel.HeaderPanelData, newPanel.SelectionEvent);
 			else
 				(newControl as iomid)?.iomax(newPanel.HeaderPanelData, newPanel.SelectionEvent);
 			ClearDiagnoseRequests(newControl, dp);
@@ -344,8 +340,6 @@ namespace qualelia.Manager
 				{
 					cp.ApplyChangesToObject();
 				}
-				else if (pnlContainer.Controls[0] is IGlobalSettingsControl settings)
-					settings.RefreshData();
 				else
 					(pnlContainer.Controls[0] as iomid)?.iomay();
 			}
