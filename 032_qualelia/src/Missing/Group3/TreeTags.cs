@@ -142,20 +142,16 @@ public class iommd : iomls
             case PcInterfaceType.Debug: type = typeof(DebugInterfaceControl); break; // the debug interface's memory in the hex viewer
             case PcInterfaceType.QualeliaNE: type = typeof(iomaqw); break; // the NE card's use and its memory regions in the hex viewer
             case PcInterfaceType.SimadynRequest:
-                {
-                    // the Simadyn (not SD) variant of the request interface page, cached under its name as the readable interface group node does
-                    Control simadyn = this.avj.iomt["SimadynRequestControl"] as Control;
-                    if (simadyn == null)
-                        this.avj.iomt["SimadynRequestControl"] = simadyn = new iomut(false);
-                    return simadyn;
-                }
             case PcInterfaceType.TDCRequest:
                 {
-                    // the TDC variant of the same page (TDC captions, the TDC address books), under the readable node's key
-                    Control tdc = this.avj.iomt["TDCRequestControl"] as Control;
-                    if (tdc == null)
-                        this.avj.iomt["TDCRequestControl"] = tdc = new iomut(true);
-                    return tdc;
+                    // the request interface page in its Simadyn (not SD) or TDC variant (TDC captions, the TDC address
+                    // books), cached under the variant's name as the readable interface group node does
+                    bool tdc = ((iocarg)this.iomb).iokf == PcInterfaceType.TDCRequest;
+                    string key = tdc ? "TDCRequestControl" : "SimadynRequestControl";
+                    Control request = this.avj.iomt[key] as Control;
+                    if (request == null)
+                        this.avj.iomt[key] = request = new iomut(tdc);
+                    return request;
                 }
             case PcInterfaceType.MmcRequest: type = typeof(qualelia.Client.iomwr); break; // the MMC request interface's settings, VE programs and CPU/blade/VE diagnostics
             case PcInterfaceType.Cam: type = typeof(iomagn); break;
