@@ -73,6 +73,9 @@ public partial class z : UserControl
     /// <summary>A cell of a signal was changed by the user.</summary>
     public event iomcc iomh;
 
+    /// <summary>A signal's property was changed by the user (the signal, the property and its new value).</summary>
+    public event GridPropertyValueChangedEventHandler PropertyValueChanged;
+
     /// <summary>The cell change event (iomh) under the name the TCP/IP pages use.</summary>
     public event iomcc CellsValueChanged
     {
@@ -261,6 +264,7 @@ public partial class z : UserControl
             return;
         object row = this.view.GetRow(e.RowHandle);
         this.iomh?.Invoke(this, new iomcd(row as iocbao, e.Column.FieldName, e.Value, false, e.RowHandle, row));
+        this.PropertyValueChanged?.Invoke(this, new GridPropertyValueChangedEventArgs(row as iocbao, e.Column.FieldName, e.Value));
         if (e.Column.FieldName == "Active")
             this.iomg.Raise(this, EventArgs.Empty);
     }
