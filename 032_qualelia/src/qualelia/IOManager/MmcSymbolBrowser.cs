@@ -9,6 +9,7 @@ using System.Drawing;
 using cytaRio.Shared.Gui.Controls;
 using TabControl = Crownwood.DotNetMagic.Controls.TabControl;
 using TabPage = Crownwood.DotNetMagic.Controls.TabPage;
+using SymbolImages = qualelia.Controls.MmcSymbolImages;
 
 namespace qualelia.iomanager
 {
