@@ -56,6 +56,9 @@ public class iocawd : iocbap
     public int Order { get; set; } = -1;
     public bool ioks { get; set; }
 
+    /// <summary>The input channel (its name) a computing module's channel is taken from; iocath.ioca(iocg) finds that channel's module.</summary>
+    public string iocg { get; set; }
+
     /// <summary>Brings the channel in line with its function after the function or input changed: unused channels are inactive.</summary>
     public void iock()
     {

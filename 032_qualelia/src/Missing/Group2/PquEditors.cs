@@ -5,10 +5,10 @@ using qualelia.Client.IoManager;
 
 /// <summary>
 /// Editor provider of a PQU module page (set into iocauk.ioca while the page loads): the
-/// flicker wiring editor (iocaur) and the input editor (iocatu) of the page's properties, both
-/// shown over the page; after a wiring choice the page is redrawn.
+/// flicker wiring editor (iocaur) of the page's properties, shown over the page; after a wiring
+/// choice the page is redrawn. (The input editor iomgk stays out of the build, see the csproj.)
 /// </summary>
-public class iomdq : iocaur, iocatu, iomew
+public class iomdq : iocaur, iomew
 {
     private readonly Control page;
 
@@ -20,11 +20,6 @@ public class iomdq : iocaur, iocatu, iomew
     public object ionm(ITypeDescriptorContext context, IServiceProvider provider, object value)
     {
         return new iomgh(page, this).ionm(context, provider, value);
-    }
-
-    public object ione(ITypeDescriptorContext context, IServiceProvider provider, object value)
-    {
-        return new iomgk(page).ione(context, provider, value);
     }
 
     public void iomb()

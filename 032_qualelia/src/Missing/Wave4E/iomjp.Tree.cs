@@ -57,6 +57,8 @@ public partial class iomjp
             case iocals mms when mms.ioca is ioclo: return new iommg(this, mms, typeof(MmsModuleControl));
             // Melsec modules: the page with the connection tab, the diagnostics tab and the operand browser ("Add operands").
             case iocals melsec when melsec.ioca is iocakb: return new iommg(this, melsec, typeof(iomafa));
+            // PQU modules: the PQU page (its channel grid, the settings with their PQU editors).
+            case iocals pqu when pqu.ioca is iocawm: return new iommg(this, pqu, typeof(qualelia.Client.IoManager.iomgd));
             case iocals slot: return new iommg(this, slot);
             default: return new iomls(this, item);
         }
