@@ -226,5 +226,6 @@ namespace qualelia.IoConfiguration
         PVIXplorer = 220,
         Mms = 221,
         Melsec = 222,
+        AnxDevice = 223,
     }
 }

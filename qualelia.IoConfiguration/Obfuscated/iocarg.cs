@@ -190,6 +190,7 @@ public partial class iocarg : iocahe
             : id.InterfaceType == PcInterfaceType.Sigmatek ? new qualelia.Client.IoManager.Sigmatek.SigmatekOptions(config, id, inputs, outputs)
             : id.InterfaceType == PcInterfaceType.LogixXplorer ? new qualelia.Client.IoManager.Logix.LogixRuntimeConfigData(config, id, inputs, outputs)
             : id.InterfaceType == PcInterfaceType.Anx ? new qualelia.Driver.AnxInterfaceConfig(config, id, inputs, outputs)
+            : id.InterfaceType == PcInterfaceType.CP1616 ? new CPNControllerCfgInfo(config, id, inputs, outputs)
             : id.InterfaceType == PcInterfaceType.Egd ? new qualelia.Client.IoManager.EGD.EGDIMConfig.EGDIMClient(config, id, inputs, outputs)
             : id.InterfaceType == PcInterfaceType.FobF || id.InterfaceType == PcInterfaceType.L2B || id.InterfaceType == PcInterfaceType.FobSD ? new iocarl(config, id, inputs, outputs)
             : id.InterfaceType == PcInterfaceType.Mqtt ? new MqttInterfaceConfig(config, id, inputs, outputs)

@@ -92,11 +92,44 @@ public class iocaos : iocalv
     public int ioef { get; set; } = -1;
 }
 
-/// <summary>An ANX device at an IP address holding its modules (iodr).</summary>
+/// <summary>
+/// An ANX device at an IP address holding its modules (iodr): iocb names the address book its symbols come from,
+/// iocgp is the configuration its page writes to the device (a block connection per enabled module, in their order).
+/// </summary>
 public class iocoi : iocalv, iocahf
 {
     public string IpAddress { get; set; } = "";
+    public new string iocb { get; set; } = "";
     public List<iocalv> iodr { get; } = new List<iocalv>();
+
+    public qualelia.IoConfiguration.CAnxConfig iocgp
+    {
+        get
+        {
+            List<qualelia.IoConfiguration.CAnxBlockConnection> blocks = new List<qualelia.IoConfiguration.CAnxBlockConnection>();
+            int offset = 0;
+            foreach (iocalv module in iodr)
+                if (module.Enabled)
+                {
+                    blocks.Add(new qualelia.IoConfiguration.CAnxBlockConnection { BlockNr = module.ModuleNr, Offset = offset, Length = module.Links.Length });
+                    offset += module.Links.Length;
+                }
+            return new qualelia.IoConfiguration.CAnxConfig(IpAddress, iocoj.ioca(IpAddress), 1, blocks.ToArray());
+        }
+    }
+
+    internal override void SaveSettings(System.Xml.XmlWriter w)
+    {
+        w.WriteAttributeString("IpAddress", IpAddress ?? "");
+        w.WriteAttributeString("AdbName", iocb ?? "");
+    }
+
+    internal override void LoadSettings(System.Xml.XmlElement e)
+    {
+        IpAddress = e.GetAttribute("IpAddress");
+        iocb = e.GetAttribute("AdbName");
+    }
+
     public virtual bool iocci(iocalv module) { return SubModules.Add(this, iodr, module); }
     public virtual bool ioccj(iocalv module) { return SubModules.Remove(this, iodr, module); }
 }

@@ -87,20 +87,20 @@ namespace qualelia.IoConfiguration
         public int Length { get; set; }
     }
 
-    /// <summary>Configuration written to an ANX device: its address, the address it sends to and the block connections (none: disabled).</summary>
+    /// <summary>Configuration written to an ANX device: its address, its drop number (iocoj.ioca) and the block connections (none: disabled).</summary>
     [Serializable]
     public class CAnxConfig
     {
-        public CAnxConfig(string deviceAddress, string destinationAddress, int version, CAnxBlockConnection[] blocks)
+        public CAnxConfig(string deviceAddress, int drop, int version, CAnxBlockConnection[] blocks)
         {
             DeviceAddress = deviceAddress;
-            DestinationAddress = destinationAddress;
+            Drop = drop;
             Version = version;
             Blocks = blocks ?? new CAnxBlockConnection[0];
         }
 
         public string DeviceAddress { get; private set; }
-        public string DestinationAddress { get; private set; }
+        public int Drop { get; private set; }
         public int Version { get; private set; }
         public CAnxBlockConnection[] Blocks { get; private set; }
     }

@@ -2,4 +2,5 @@
 // uploads are iomc, downloads iomb (Group1/ServerFileTransfer.cs).
 global using FileUpload = iomc;
 global using FileDownload = iomb;
+global using FileDownloadForm = iomb;
 global using PdaFileTransferForm = iomc;

@@ -93,6 +93,7 @@ public class iommd : iomls
             case PcInterfaceType.LogixXplorer: type = typeof(qualelia.Client.LogixXplorerInterfaceControl); break;
             case PcInterfaceType.iec61850Analyzer: type = typeof(qualelia.Client.IoManager.IEC61850.Iec61850InterfaceControl); break;
             case PcInterfaceType.Anx: type = typeof(qualelia.Client.AnxInterfaceControl); break;
+            case PcInterfaceType.CP1616: type = typeof(qualelia.Profinet.CP1616InterfaceControl); break; // the PROFINET controller card's status, IO devices, board data and memory (the readable interface group node's CP1616 page)
             case PcInterfaceType.Egd: type = typeof(qualelia.Client.EgdInterfaceControl); break;
             case PcInterfaceType.Mqtt: type = typeof(qualelia.Plugins.MqttInterfaceControl); break;
             case PcInterfaceType.EthernetIP: type = typeof(qualelia.Client.IoManager.EthernetIPInterfaceControl); break;

@@ -59,6 +59,8 @@ public partial class iomjp
             case iocals melsec when melsec.ioca is iocakb: return new iommg(this, melsec, typeof(iomafa));
             // PQU modules: the PQU page (its channel grid, the settings with their PQU editors).
             case iocals pqu when pqu.ioca is iocawm: return new iommg(this, pqu, typeof(qualelia.Client.IoManager.iomgd));
+            // the AN-X device's page (its address, address book, writing its block configuration), as its presenter in TreeViewPresenters.cs makes it
+            case iocals anx when anx.ioca is iocoi: return new iommg(this, anx, typeof(qualelia.Plugins.AnxDeviceControl));
             case iocals slot: return new iommg(this, slot);
             default: return new iomls(this, item);
         }

@@ -188,7 +188,7 @@ namespace qualelia.Plugins
                 return;
 
             iocoi device = (iocoi)this.iomcz;
-            this.ioma(device.iocgp);
+            PerformWrite(device.iocgp);
         }
 
         private void linkDisable_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
@@ -222,7 +222,8 @@ namespace qualelia.Plugins
                         // Both the command result and the collected message type must be ok;
                         // otherwise the collected messages are shown and the success box is
                         // skipped.
-                        if (!doCommandOk || z.ResultType != qualelia.qualeliaMessageType.ok)
+                        // ok: no message was reported (the form's result is the worst type reported, 0 without one).
+                        if (!doCommandOk || z.ResultType != qualelia.qualeliaMessageType.Debug)
                         {
                             z.ShowDialog(iomjp.ape);
                             return;

@@ -36,7 +36,7 @@ using qualelia.Gui;
 
 namespace qualelia.Profinet
 {
-    public class CP1616InterfaceControl : UserControl, IDiagnoseTransactionHost, IDiagCommands
+    public partial class CP1616InterfaceControl : UserControl, IDiagnoseTransactionHost, IDiagCommands
     {
         private System.Windows.Forms.Label lbMemRegion;
         private Crownwood.DotNetMagic.Controls.TabControl tabControl1;
@@ -771,7 +771,7 @@ namespace qualelia.Profinet
                 // A provider without the extended interface yields null data, and the resulting
                 // exception is swallowed by the catch below. Updating the board info and
                 // registering the first request are then both skipped.
-                PciInfo data = (provider as IDiagnoseProvider3)?.DoCommandEx(DiagCommandType.DRIVER_CMD_CP1616_GET_BOARD_INFO, (int)m_config.PhysId) as PciInfo;
+                PciInfo data = (provider as IDiagnoseProvider3)?.DoCommandEx(DiagCommandType.GetPciInfo, (int)m_config.PhysId) as PciInfo;
                 tbBusNr.Text = data.BusNr.ToString();
                 tbSlotNr.Text = data.SlotNr.ToString();
                 tbVendor.Text = data.VendorName;
@@ -817,7 +817,7 @@ namespace qualelia.Profinet
                 // write handlers always see the id of the region currently shown.
                 m_requests = new DiagnoseRequest[1];
                 m_requests[0] = new DiagnoseRequest();
-                m_requests[0].RequestType = DiagnoseRequestType.DRIVER_CP1616_REQUEST_ID_MEMORY;
+                m_requests[0].RequestType = DiagnoseRequestType.RawAbsMemory;
                 m_requests[0].Id = id;
                 m_requests[0].Offset = m_hexView.Offset;
                 m_requests[0].Size = m_hexView.ChunkSize;
@@ -830,7 +830,7 @@ namespace qualelia.Profinet
             {
                 m_requests = new DiagnoseRequest[1];
                 m_requests[0] = new DiagnoseRequest();
-                m_requests[0].RequestType = DiagnoseRequestType.DRIVER_CP1616_REQUEST_ID_STATUS;
+                m_requests[0].RequestType = DiagnoseRequestType.CP1616CtrlDiag;
                 m_requests[0].Id = (int)m_config.PhysId;
                 m_requestId = provider.SetRequests(m_requests, 500);
             }
@@ -990,7 +990,7 @@ namespace qualelia.Profinet
             try
             {
                 // Counters are reset per interface number, not per full PhysId.
-                provider.DoCommand(DiagCommandType.DRIVER_CMD_CP1616_RESET_COUNTERS, m_config.PhysId.InterfaceNr);
+                provider.DoCommand(DiagCommandType.CP1616ResetDiag, m_config.PhysId.InterfaceNr);
             }
             catch (Exception)
             {
@@ -1105,7 +1105,7 @@ namespace qualelia.Profinet
                     {
                         // The card is first told to dump its trace buffer on the server side. That
                         // file is fetched only if the command reports success.
-                        if (!diag.DoCommand(DiagCommandType.DRIVER_CMD_CP1616_TRACE_DUMP, m_config.PhysId.InterfaceNr))
+                        if (!diag.DoCommand(DiagCommandType.CP1616TraceDump, m_config.PhysId.InterfaceNr))
                         {
                             MessageBox.Show(this, "Dump of trace buffer failed!", "",
                                 MessageBoxButtons.OK, MessageBoxIcon.Error);
