@@ -227,5 +227,6 @@ namespace qualelia.IoConfiguration
         Mms = 221,
         Melsec = 222,
         AnxDevice = 223,
+        Mmc = 226,
     }
 }

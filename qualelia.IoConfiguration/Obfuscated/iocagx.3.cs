@@ -47,6 +47,11 @@ public partial class iocagx : IAcqIoConfig
             link.iocag = new ioclp[0];
             link.iocah = new ioclp[0];
         }
+        else if (type == ModuleType.Mmc)
+        {
+            link.iocag = new iocakk[0];
+            link.iocah = new iocakk[0];
+        }
         m.Links = new[] { link };
         return m;
     }

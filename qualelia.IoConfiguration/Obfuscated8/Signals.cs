@@ -8,6 +8,9 @@ public class iocakf { }
 /// <summary>A signal of an MMC module, addressed by a symbol of the controller.</summary>
 public class iocakk : iocbah
 {
+    /// <summary>The symbol the signal reads is where its value comes from (kept in the configuration).</summary>
+    public override string Source { get { return Symbol; } set { Symbol = value ?? ""; } }
+
     /// <summary>Addresses the signal by the symbol and names it.</summary>
     public void SetSymbol(string symbol, string name)
     {

@@ -11,4 +11,10 @@ public abstract class MmcAddressBookSync : iocakd
     }
 
     public abstract void ForceCheck();
+
+    /// <summary>Checks the local address books (against the server when a check is pending) and tells whether programs are there.</summary>
+    public bool iokt()
+    {
+        return iokt(false);
+    }
 }

@@ -91,3 +91,11 @@ namespace qualelia.Client.Core.Client.Inspectra
     {
     }
 }
+
+// MmcModuleControl.cs imports qualelia.Graphs, which no file of the tree fills.
+namespace qualelia.Graphs
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

@@ -48,9 +48,9 @@ namespace qualelia.IoConfiguration
     /// <summary>
     /// A symbol of an MMC controller: a variable (Items null) or a structure of symbols; an array
     /// has Count elements of Size bytes, Index picks the element the full name and the address
-    /// refer to.
+    /// refer to. It is the symbol the browser hands over to the MMC module page (iocakf).
     /// </summary>
-    public class CMmcsym
+    public class CMmcsym : iocakf
     {
         public CMmcsym(CMmcsym parent, string name, int address, int size, int count, int varTypeId)
         {

@@ -61,6 +61,8 @@ public partial class iomjp
             case iocals pqu when pqu.ioca is iocawm: return new iommg(this, pqu, typeof(qualelia.Client.IoManager.iomgd));
             // the AN-X device's page (its address, address book, writing its block configuration), as its presenter in TreeViewPresenters.cs makes it
             case iocals anx when anx.ioca is iocoi: return new iommg(this, anx, typeof(qualelia.Plugins.AnxDeviceControl));
+            // MMC modules: the page whose "Select symbols" link and Symbol cells open the MMC symbol browser.
+            case iocals mmc when mmc.ioca?.iojn == ModuleType.Mmc: return new iommg(this, mmc, typeof(qualelia.Controls.MmcModuleControl));
             case iocals slot: return new iommg(this, slot);
             default: return new iomls(this, item);
         }

@@ -20,7 +20,7 @@ namespace qualelia.Controls
     /// Module panel that owns a single reusable symbol form and steps it through the analog and
     /// digital channel grids.
     /// </summary>
-    internal class MmcModuleControl : iomjl
+    internal partial class MmcModuleControl : iomjl
     {
         private qualelia.iomanager.MmcSymbolBrowser symbolForm = null;
         private bool endOfRowsReached = false;
@@ -52,6 +52,7 @@ namespace qualelia.Controls
         public override void iomax(object a, object b)
         {
             base.iomax(a, b);
+            AttachSymbolEditors();
 
             if (iomwn.ioma.iokt())
             {

@@ -1,0 +1,69 @@
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Crownwood.DotNetMagic.Controls;
+using qualelia.Controls;
+using qualelia.IoConfiguration;
+using qualelia.Server.Host;
+using Xunit;
+using static qualelia.Client.IoManager.Tests.WindowPages;
+
+// The main window's tree gives an MMC module (ModuleType.Mmc) the MMC module page; its symbol browser lists the
+// symbols of the address books of the program its VE runs, and a symbol picked in add mode addresses the first
+// free channel, which the configuration the window applies keeps.
+public class x5_MmcModuleTests
+{
+    [Fact]
+    public void ASymbolPickedInTheBrowserAddressesTheFirstFreeChannel()
+    {
+        string serverFile = ServerState.IoConfigPath;
+        byte[] serverFileBefore = File.Exists(serverFile) ? File.ReadAllBytes(serverFile) : null;
+        string folder = Path.Combine(iomwn.ioma.iocd, "X5PROG");
+        try
+        {
+            iocagx config = new iocagx();
+            Assert.IsType<iocakh>(config.iocad(new PhysId(PcInterfaceType.Mmc, 0))).ioca.VEs.Add(new CMmcVe("VE1", "X5PROG"));
+            iocalv module = config.iocab(ModuleType.Mmc);
+            module.Links[0].iocj = new PhysId(PcInterfaceType.Mmc, 0);
+            config.iocz(module);
+            module.Links[0].iocag = new[] { new iocakk { SignalNr = 0, Name = "Speed", Active = true }, new iocakk { SignalNr = 1, Active = true } };
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "axes.adr"), "AXIS\tUNKNOWN\t100\t8\t1\nAXIS.POS\tREAL\t100\t4\t1\nAXIS.VEL\tREAL\t104\t4\t1\n");
+            var state = new ServerState();
+            state.ApplyIoConfig(config, "test");
+            using (var window = new iomjp(new ServerManager(state, null, null), "127.0.0.1", null, null))
+            {
+                window.Show();
+                Application.DoEvents();
+                var tree = Find<TreeControl>(window);
+                tree.ExpandAll();
+                tree.SelectedNode = Nodes(tree.Nodes).First(n => (n.Tag as iommg)?.iomf?.iojn == ModuleType.Mmc);
+                Application.DoEvents();
+                var page = Find<MmcModuleControl>(window);
+
+                var browser = page.GetSymbolForm();
+                browser.AddMode = true;
+                browser.Show();
+                browser.SymbolName = "VE1\\AXIS.VEL";
+                Assert.Equal("AXIS.VEL", browser.SelectedSymbol.GetFullSymbolName());
+                Find<Button>(browser, "btOK").PerformClick();
+                Find<Button>(window, "btOK").PerformClick();
+            }
+            iocbah[] signals = state.IoDocument.ioccm.Single(m => m.iojn == ModuleType.Mmc).Links[0].iocag.Cast<iocbah>().ToArray();
+            Assert.Equal("VE1\\AXIS.VEL", Assert.IsType<iocakk>(signals[0]).Symbol);
+            Assert.Equal("", signals[1].Symbol);
+        }
+        finally
+        {
+            if (serverFileBefore != null)
+                File.WriteAllBytes(serverFile, serverFileBefore);
+            else
+                File.Delete(serverFile);
+            if (Directory.Exists(folder))
+                Directory.Delete(folder, true);
+        }
+    }
+
+    static System.Collections.Generic.IEnumerable<Node> Nodes(NodeCollection nodes) =>
+        nodes.Cast<Node>().SelectMany(n => new[] { n }.Concat(Nodes(n.Nodes)));
+}
