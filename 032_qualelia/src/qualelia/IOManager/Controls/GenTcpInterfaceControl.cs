@@ -106,17 +106,17 @@ namespace qualelia.IOManager.Controls
                 {
                     FirewallPortException portException = new FirewallPortException("cytaRio: Generic TCP", ports, false);
                     // communicates with server
-                    if (provider.DoCommand(DiagCommandType.AddServerToFirewall, portException))
+                    if (provider.DoCommand(DiagCommandType.AddFirewallPortException, portException))
                     {
 
                         MessageBox.Show(SettingsViewer.Instance,
-                            Utility.Resources.GetString("AddFirewallExceptionOk"), this.btAddToFirewall.Text,
+                            Utility.Localizer.GetString("AddFirewallExceptionOk"), this.btAddToFirewall.Text,
                             MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
                     else
                     {
                         MessageBox.Show(SettingsViewer.Instance,
-                            Utility.Resources.GetString("AddFirewallExceptionFail"), this.btAddToFirewall.Text,
+                            Utility.Localizer.GetString("AddFirewallExceptionFail"), this.btAddToFirewall.Text,
                             MessageBoxButtons.OK, MessageBoxIcon.Error);
                     }
                 }
