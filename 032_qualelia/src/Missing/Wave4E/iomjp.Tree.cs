@@ -51,6 +51,8 @@ public partial class iomjp
             case iocals siLink when siLink.ioca?.iojn == ModuleType.RT6233: return new iommg(this, siLink, typeof(SiLinkDeviceControl));
             // PcLink symbol modules: the page whose "Select symbols" opens the PcLink symbol browser on the module's host and network.
             case iocals pcLink when pcLink.ioca is iocarq: return new iommg(this, pcLink, typeof(qualelia.Client.IoManager.PcLinkSymbolModuleControl));
+            // Other modules of a PcLink interface: the PcLink module page, its data transfer grid (iombw) on the digital page.
+            case iocals pcLinkModule when pcLinkModule.ioch?.iocax.iokf == PcInterfaceType.PcLink: return new iommg(this, pcLinkModule, typeof(qualelia.Manager.iomve));
             // Modules of a fibre-optic interface (Fox32Net, DR16): the module page (name, enabled, sync source, status of its links) on its first link, the link page (speed, format, partner id) on the others.
             case iocals fox when fox.ioch?.iocax.iokf is PcInterfaceType.Fox32Net or PcInterfaceType.DR16: return new iommg(this, fox, fox == fox.ioca.Links[0] ? typeof(qualelia.Client.Fox32ModuleControl) : typeof(qualelia.Client.Fox32LinkControl));
             // MMS modules: the page with the connection tab, the diagnostics tab and the MMS symbol browser.
