@@ -864,6 +864,13 @@ namespace qualelia
 		OPERATIONAL,
 		PAUSED,
 		PAUSE_REQUESTED,
-		RESUME_REQUESTED
+		RESUME_REQUESTED,
+		// the X-Pact advanced CPU page (XPAdvCPUControl): the CPU's state as flags it combines (enabled, no
+		// resources, an error in its resource list, running, no delta)
+		Enabled = 0x100,
+		NoResources = 0x200,
+		ResListError = 0x400,
+		RunMode = 0x800,
+		NoDelta = 0x1000
 	}
 }

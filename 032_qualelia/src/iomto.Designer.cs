@@ -368,5 +368,5 @@ partial class iomto
 	qualelia.CHPCiInfo cpuConfig;
 
 
-    iomtl controlpanel;
+    XPAdvCPUControl controlpanel;
 }

@@ -336,13 +336,13 @@ internal partial class iomto : UserControl, iomid, iomih, iomii
         return true;
     }
 
-    iomtl ControlPanel
+    XPAdvCPUControl ControlPanel
     {
         get
         {
             if (controlpanel == null)
             {
-                controlpanel = new iomtl();
+                controlpanel = new XPAdvCPUControl();
                 controlpanel.Dock = DockStyle.Fill;
             }
 
@@ -375,7 +375,7 @@ internal partial class iomto : UserControl, iomid, iomih, iomii
 		if (e.Node.Tag is int)
 		{
             int cpu = (int)e.Node.Tag;
-			iomtl control = ControlPanel;
+			XPAdvCPUControl control = ControlPanel;
 			// The panel is created once and reused for every CPU; it is added only on first use or
 			// after an empty selection removed it.
 			if (control.Parent == null)
@@ -383,7 +383,7 @@ internal partial class iomto : UserControl, iomid, iomih, iomii
 				pnlControls.Controls.Clear();
 				pnlControls.Controls.Add(control);
 			}
-			control.ioma(cpu, diagprov);
+			control.SetRack(cpu, diagprov);
 			currentLinkedControl = control;
 			ionl(diagprov);
 		}

@@ -712,7 +712,7 @@ internal class iomts : iocblw
 /// Process-wide manager that mirrors the server address books into a local folder. It is created
 /// lazily through Instance and is not thread-safe.
 /// </summary>
-internal class iomtt : iocbly
+internal partial class iomtt : iocbly
 {
     // central instance
     protected static iomtt m_moduleMgr;
