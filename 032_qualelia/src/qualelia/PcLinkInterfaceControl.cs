@@ -11,7 +11,7 @@ namespace qualelia
   /// set of polled requests that depends on the visible tab. Replies are only accepted for the
   /// handle of the newest request set.
   /// </summary>
-  public class PcLinkInterfaceControl : UserControl, IIOControl, IDiagnoseControl, IInUseControl
+  public partial class PcLinkInterfaceControl : UserControl, IIOControl, IDiagnoseControl, IInUseControl
   {
     public PcLinkInterfaceControl()
     {
@@ -271,9 +271,9 @@ namespace qualelia
       {
         DiagnoseRequest dr = new DiagnoseRequest();
         dr.Id = m_ioconfig.CardId.InterfaceNr;
-        dr.RequestType = DiagnoseRequestType.DiagPcLinkState;
+        dr.RequestType = DiagnoseRequestType.PcLinkState;
 
-        cs = dp.DoCommandEx(DiagCommandType.GetCallback, dr) as Driver.CPcLinkState;
+        cs = dp.DoCommandEx(DiagCommandType.DoDiagnoseRequest, dr) as Driver.CPcLinkState;
       }
 
       // The firmware list is cleared even when no state is read, so it never lists firmware from
@@ -443,7 +443,7 @@ namespace qualelia
           Driver.CPcLinkFWArgs args = new Driver.CPcLinkFWArgs(m_ioconfig.CardId.InterfaceNr, m_ioconfig.CardFirmware,
             m_ioconfig.DropNr, m_ioconfig.DropDepth);
 
-          errmsg = provider.DoCommandEx(DiagCommandType.PcLinkFirmware, args) as string;
+          errmsg = provider.DoCommandEx(DiagCommandType.LoadPcLinkFirmware, args) as string;
         }
 
         // A non-empty returned text is shown as information. A null or empty reply is treated as
@@ -538,7 +538,7 @@ namespace qualelia
         MessageBox.Show(Config.Instance, Txt.S("PcLinkIdentify"), "PcLink", MessageBoxButtons.OK, MessageBoxIcon.Information);
         using(new qualelia.Utility.WaitCursor())
         {
-          provider.DoCommand(DiagCommandType.PcLinkIdentify, (int)m_ioconfig.CardId);
+          provider.DoCommand(DiagCommandType.IdentifyBoard, (int)m_ioconfig.CardId);
         }
       }
       catch(Exception ex)
