@@ -19,6 +19,9 @@ public class iocsa : iocalv
 public class iocsd : iocalv, iocahf
 {
     public List<iocalv> iodr { get; } = new List<iocalv>();
+    /// <summary>The texts the DP inspector gives the slaves of bus 0 (iocc) and bus 1 (iocd), by station address.</summary>
+    public new string[] iocc { get; } = new string[128];
+    public new string[] iocd { get; } = new string[128];
     public virtual bool iocci(iocalv module) { return SubModules.Add(this, iodr, module); }
     public virtual bool ioccj(iocalv module) { return SubModules.Remove(this, iodr, module); }
 }
@@ -155,6 +158,9 @@ public class iocbfo : iocarg
 public class iocqg : iocvq, iocahf
 {
     public List<iocalv> iodr { get; } = new List<iocalv>();
+    /// <summary>The texts the DP inspector gives the slaves of bus 0 (iocc) and bus 1 (iocd), by station address.</summary>
+    public new string[] iocc { get; } = new string[128];
+    public new string[] iocd { get; } = new string[128];
     public virtual bool iocci(iocalv module) { return SubModules.Add(this, iodr, module); }
     public virtual bool ioccj(iocalv module) { return SubModules.Remove(this, iodr, module); }
 }

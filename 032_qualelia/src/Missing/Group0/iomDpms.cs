@@ -38,10 +38,10 @@ internal interface iomakv : iomakt
     void iomb();
 }
 
-/// <summary>Tag of a tree node of the DP inspector: the node's image, and whether it is an in/out node that blinks.</summary>
-public class iompa
+/// <summary>Tag of a slave node of the DP inspector: the slave's address (ioma), the node's image, and whether it is an in/out node that blinks.</summary>
+internal class iompa : iomls
 {
-    public iompa(int imageIndex, bool inOut)
+    public iompa(iomie manager, SlaveAddress slave, int imageIndex, bool inOut) : base(manager, slave)
     {
         this.iomm = imageIndex;
         this.ioml = inOut;

@@ -33,6 +33,8 @@ public partial class iomjp
             case iocals iec when iec.ioca is iocacz: return new iommg(this, iec, typeof(iomagd));
             // Inspectra orbit modules: the page whose "Configure profiles" opens the orbit profile editor.
             case iocals orbit when orbit.ioca is iocagd: return new iommg(this, orbit, typeof(InspectraOrbitModuleControl));
+            // DP request modules (ModuleType.DeviceRequest, made as ioctb): the request page with the DP inspector on its Diagnostics tab.
+            case iocals dp when dp.ioca is ioctb: return new iommg(this, dp, typeof(DPL2BS7ReqModuleControl));
             case iocals logix when logix.ioca is iocaji: return new iommg(this, logix, typeof(qualelia.iomafi));
             // OPC UA client and loggers modules: the page with the connection tab and the address space browser.
             case iocals opcUaClient when opcUaClient.ioca is iocanq: return new iommg(this, opcUaClient, typeof(iomann));
