@@ -17,3 +17,12 @@ namespace qualelia.Server.Archiver
         public static IDiagnoseProvider GetProvider(this iomjp window, bool stopIfRunning) => window?.iomhb(stopIfRunning);
     }
 }
+
+namespace qualelia.DiagnosticPages
+{
+    /// <summary>The I/O manager as the diagnose pages reach it: the open main window (its user's rights, its diagnose provider, its configuration).</summary>
+    internal static class IOManager
+    {
+        public static iomjp ActiveIOManager => iomjp.Instance;
+    }
+}

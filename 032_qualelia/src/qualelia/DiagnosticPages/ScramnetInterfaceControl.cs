@@ -13,7 +13,7 @@ namespace qualelia.DiagnosticPages
 	/// <summary>
 	/// Diagnose-Sicht fuer das Scramnet-Interface-Module
 	/// </summary>
-	public class ScramnetInterfaceControl : UserControl, IInterfaceDiagnosePage, IDiagnosePage
+	public partial class ScramnetInterfaceControl : UserControl, IInterfaceDiagnosePage, IDiagnosePage
 	{
 		#region Window Controls
 		private System.Windows.Forms.Label label1;
@@ -391,7 +391,7 @@ namespace qualelia.DiagnosticPages
 			cbSwapMode.SelectedIndex = state.SwapMode;
 
 			// Users without the SettingModules right can see the swap mode but cannot change it.
-			cbSwapMode.Enabled = ((IOManager.ActiveIOManager.UserRights & IOManagerRightsFlags.SettingModules) != 0);
+			cbSwapMode.Enabled = ((IOManager.ActiveIOManager.UserRights & PdaServerRightsFlag.SetNewIoConfig) != 0);
 
 			tbBusNr.Text = state.BusNr.ToString();
 			tbSlotNr.Text = state.DeviceNumber.ToString();
@@ -431,13 +431,13 @@ namespace qualelia.DiagnosticPages
 				// DoSetDiagnoseValue expects values in this same order.
 				requests = new qualelia.DiagnoseRequest[2];
 				requests[0] = new qualelia.DiagnoseRequest();
-				requests[0].RequestType = DiagnoseRequestType.References;
+				requests[0].RequestType = DiagnoseRequestType.RawRelMemory;
 				requests[0].Id = slot;
 				requests[0].Offset = panelMemory.Addr;
 				requests[0].Size = panelMemory.Size;
 
 				requests[1] = new qualelia.DiagnoseRequest();
-				requests[1].RequestType = DiagnoseRequestType.Module;
+				requests[1].RequestType = DiagnoseRequestType.ScramNetDiag;
 				requests[1].Id = slot;
 				requests[1].Offset = 0;
 
