@@ -228,5 +228,6 @@ namespace qualelia.IoConfiguration
         Melsec = 222,
         AnxDevice = 223,
         Mmc = 226,
+        ENIPDevice = 227,
     }
 }

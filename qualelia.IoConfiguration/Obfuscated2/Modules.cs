@@ -58,10 +58,14 @@ public class iocvr : iocvq
     public string LocalAdapterId { get; set; } = "";
 }
 
-/// <summary>An EtherNet/IP device.</summary>
+/// <summary>An EtherNet/IP device (ModuleType.ENIPDevice): its address, kept as an attribute of the module's element.</summary>
 public class iocem : iocalv
 {
     public string IpAddress { get; set; } = "";
+
+    internal override void SaveSettings(System.Xml.XmlWriter w) => w.WriteAttributeString("IpAddress", IpAddress ?? "");
+
+    internal override void LoadSettings(System.Xml.XmlElement e) => IpAddress = e.GetAttribute("IpAddress");
 }
 
 /// <summary>An analog input module with its input range.</summary>

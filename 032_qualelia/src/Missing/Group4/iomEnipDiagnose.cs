@@ -43,21 +43,36 @@ internal class iomarg : iomls
 
 /// <summary>
 /// A connection reported for the device (item and iomaa: the connection). The tree finds a
-/// connection's node again by iomaa.Key; the node has no panel of its own.
+/// connection's node again by iomaa.Key; its panel shows the connection's details.
 /// </summary>
 internal class iomarh : iomls
 {
     public iomarh(ENIPDiagnoseControl owner, ENIPConnectionInfo connection, iocem device) : base(owner, connection)
     {
         this.iomaa = connection;
+        this.Device = device;
     }
 
     public ENIPConnectionInfo iomaa { get; private set; }
+
+    public iocem Device { get; private set; }
+
+    /// <summary>The diagnose page the node belongs to.</summary>
+    public iomie Owner => this.avj;
+
+    /// <summary>The connection's details (ENIPDiag.cs's connection panel), one panel for every connection node.</summary>
+    public override Control iopc()
+    {
+        Control control = this.avj.iomt["ENIPDiagTcpControl"] as Control;
+        if (control == null)
+            this.avj.iomt["ENIPDiagTcpControl"] = control = new qualelia.Diagnostics.ENIPDiagTcpControl();
+        return control;
+    }
 }
 
 /// <summary>
 /// The data of one direction of a connection (item: the device, like the device node): the
-/// connection's key and whether it is the target-to-originator direction; no panel of its own.
+/// connection's key and whether it is the target-to-originator direction; its panel shows the stream.
 /// </summary>
 internal class iomari : iomls
 {
@@ -70,4 +85,16 @@ internal class iomari : iomls
     public ulong ConnectionKey { get; private set; }
 
     public bool TargetToOriginator { get; private set; }
+
+    /// <summary>The diagnose page the node belongs to.</summary>
+    public iomie Owner => this.avj;
+
+    /// <summary>The stream's details and last frame (ENIPDiag.cs's stream panel), one panel for every data node.</summary>
+    public override Control iopc()
+    {
+        Control control = this.avj.iomt["ENIPDiagUdpControl"] as Control;
+        if (control == null)
+            this.avj.iomt["ENIPDiagUdpControl"] = control = new qualelia.Diagnostics.ENIPDiagUdpControl();
+        return control;
+    }
 }

@@ -1,9 +1,9 @@
 using System;
 
-namespace qualelia.Processing.Gui.Controls
+namespace qualelia.Diagnostics
 {
     /// <summary>
-    /// The hex view of a device memory region that a page pages through (the CP1616 interface page's memory tab):
+    /// The hex view of a device memory region that a page pages through (the CP1616 interface page's memory tab, the EtherNet/IP stream panel's frame):
     /// the tree's hex viewer, holding the bytes read at the view's offset (Offset, ChunkSize: what to read next;
     /// ByteChanged: the view moved to other bytes) and handing bytes the user writes on (BytesWritten).
     /// </summary>
@@ -57,6 +57,12 @@ namespace qualelia.Processing.Gui.Controls
         public void Update(byte[] data, int sourceOffset, int count, int targetOffset)
         {
             this.UpdateData(data, sourceOffset, count, targetOffset);
+        }
+
+        /// <summary>Shows count bytes of data from sourceOffset, at targetOffset of a document of size bytes (a frame's data).</summary>
+        public void SetBuffer(byte[] data, int sourceOffset, int count, int targetOffset, int size)
+        {
+            this.UpdateData(data, sourceOffset, count, targetOffset, size);
         }
 
         /// <summary>The bytes read after the view moved: they replace the shown ones, the first at address minAddress.</summary>

@@ -262,10 +262,6 @@ namespace qualelia.Plugins
     }
 }
 
-namespace qualelia.Diagnostics
-{
-    public class ENIPDeviceInfo { }
-}
 
 
 /// <summary>

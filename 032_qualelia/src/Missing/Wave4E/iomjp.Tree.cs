@@ -67,6 +67,8 @@ public partial class iomjp
             case iocals anx when anx.ioca is iocoi: return new iommg(this, anx, typeof(qualelia.Plugins.AnxDeviceControl));
             // MMC modules: the page whose "Select symbols" link and Symbol cells open the MMC symbol browser.
             case iocals mmc when mmc.ioca?.iojn == ModuleType.Mmc: return new iommg(this, mmc, typeof(qualelia.Controls.MmcModuleControl));
+            // an EtherNet/IP device's page (iomara: the module page with the device's sniffer diagnostics tab)
+            case iocals enip when enip.ioca is iocem: return new iommg(this, enip, typeof(iomara));
             case iocals slot: return new iommg(this, slot);
             default: return new iomls(this, item);
         }

@@ -15,7 +15,7 @@ namespace qualelia.Diagnostics
 	/// <summary>
 	/// Shows one data stream's endpoints, counters and payload, fed by a StreamDetails request.
 	/// </summary>
-	class ENIPDiagUdpControl : UserControl, IDiagControl
+	partial class ENIPDiagUdpControl : UserControl, IDiagControl
 	{
 	//members
 		ENIPDeviceInfo m_device;
@@ -69,7 +69,7 @@ namespace qualelia.Diagnostics
 			m_requestId = count;
 			m_details = requestlist.Count;
 			DiagnoseRequest request = new DiagnoseRequest();
-			request.RequestType = DiagnoseRequestType.ENIPDiag_StreamDetails;
+			request.RequestType = DiagnoseRequestType.ENIPStreamDetails;
 			request.Id = count;
 			request.Extra = m_requestObj;
 			requestlist.Add(request);
@@ -314,7 +314,7 @@ namespace qualelia.Diagnostics
 	/// Shows a connection's manager parameters per direction and can create a sniffer module for
 	/// it.
 	/// </summary>
-	class ENIPDiagTcpControl : UserControl, IDiagControl
+	partial class ENIPDiagTcpControl : UserControl, IDiagControl
 	{
 		private string[] Values1 = new string[]
 		{
@@ -409,7 +409,7 @@ namespace qualelia.Diagnostics
 			// later reads.
 			m_details = requestlist.Count;
 			DiagnoseRequest request = new DiagnoseRequest();
-			request.RequestType = DiagnoseRequestType.ENIPDiag_ConnectionDetails;
+			request.RequestType = DiagnoseRequestType.ENIPConnDetails;
 			request.Id = count;
 			request.Extra = m_connInfo.Key;
 			requestlist.Add(request);
