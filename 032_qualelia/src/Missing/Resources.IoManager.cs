@@ -10,5 +10,8 @@ namespace qualelia.Client.IoManager
     {
         internal static string strStatus => IOManagerResources.GetString("strStatus");
         internal static string error => IOManagerResources.GetString("error");
+        // the generic UDP page's connection modes
+        internal static string Active => IOManagerResources.GetString("Active");
+        internal static string Passive => IOManagerResources.GetString("Passive");
     }
 }

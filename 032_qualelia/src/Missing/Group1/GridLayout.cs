@@ -1,3 +1,6 @@
+// The generic UDP interface page keeps its grid layout as CachedInterface (ID, init, deinit).
+global using CachedInterface = iombj;
+
 using System;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid;
@@ -72,4 +75,11 @@ public class iombj : GridViewLayoutHandler
     {
         Reload();
     }
+
+    // under the generic UDP page's names (CachedInterface): its key, reload, release
+    public string ID => Key;
+
+    public void init() => Reload();
+
+    public void deinit() => Release();
 }

@@ -159,6 +159,7 @@ public class iommd : iomls
             case PcInterfaceType.Modbus: type = typeof(qualelia.Hardware.ModbusInterfaceControl); break; // the Modbus (CIFX board) interface's network, answer, swap and sequence options and its slaves
             case PcInterfaceType.PcLink: type = typeof(qualelia.PcLinkInterfaceControl); break; // the PcLink card's drops, firmware and statistics, its drops' registers and its memory
             case PcInterfaceType.Scramnet: type = typeof(qualelia.DiagnosticPages.ScramnetInterfaceControl); break; // the Scramnet card's PCI data, swap mode, node state and memory
+            case PcInterfaceType.GenUdp: type = typeof(qualelia.Client.GenUdpInterfaceControl); break; // the generic UDP interface's ports, connections and memory
             case PcInterfaceType.Cam: type = typeof(iomagn); break;
             case PcInterfaceType.interfaceSimatic: type = typeof(iomadq); break;
             case PcInterfaceType.Ethernet_61850_Server: return new qualelia.Client.IoManager.Iec61850ServerNodeHandler(this.avj, ((iocarg)this.iomb).ioca).GetControl();

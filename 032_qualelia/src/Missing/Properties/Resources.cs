@@ -8,6 +8,9 @@ namespace qualelia.Properties
     {
         static string S(string name) => global::qualelia.Client.IOManagerResources.GetString(name);
 
+        /// <summary>The resource manager of these texts (the generic UDP page translates its column captions with it).</summary>
+        internal static System.Resources.ResourceManager ResourceManager => global::qualelia.Client.IOManagerResources.ResourceManager;
+
         internal static string PNName_InvalidChar => S("PNName_InvalidChar");
         internal static string PNName_InvalidLabelLength => S("PNName_InvalidLabelLength");
         internal static string PNName_InvalidLabelStart => S("PNName_InvalidLabelStart");

@@ -32,14 +32,14 @@ namespace qualelia.Client.IoManager.GenUdp
         {
             connIndex = (int)conn.ConnectionIndex;
 
-            connState = (conn == null) ? ConnectionState.Deactive : conn.State;
-            bool bActive = connState == ConnectionState.ConnectingRx || connState == ConnectionState.Connected;
+            connState = (conn == null) ? ConnectionState.Undefined : conn.State;
+            bool bActive = connState == ConnectionState.Connecting || connState == ConnectionState.Connected;
             bLocked = conn != null && conn.Locked != 0;
 
             recMsgCounter = (uint)(bActive ? conn.RecMessageCounter : 0);
             lenRecv = (uint)(bActive ? conn.RecLen : 0);
 
-            sourceIp = bActive || bLocked ? Utility.TextHelper.PrintIPAddress(conn.RecSourceAddr) : "?";
+            sourceIp = bActive || bLocked ? qualelia.Utility.TextHelper.PrintIPAddress(conn.RecSourceAddr) : "?";
             portNr = bActive || bLocked ? conn.DestinationPort.ToString() : "?";
             uniMulticastError = (uint)(bActive || bLocked ? conn.UniMulticastErrorCounter : 0);
             joinErrors = bActive || bLocked ? (conn.IsMulticast != 0 ? conn.JoinMultiCastErrorCounter.ToString() : "-") : "-";
@@ -123,7 +123,7 @@ namespace qualelia.Client.IoManager.GenUdp
 
 namespace qualelia.Client
 {
-    class GenUdpInterfaceControl : System.Windows.Forms.UserControl, IVariableInterfaceControl, IDiagnoseControl
+    partial class GenUdpInterfaceControl : System.Windows.Forms.UserControl, IVariableInterfaceControl, IDiagnoseControl
     {
         public GenUdpInterfaceControl()
         {
@@ -745,7 +745,7 @@ namespace qualelia.Client
             e.Appearance.TextOptions.HAlignment = DevExpress.Utils.HorzAlignment.Center;
 
             // first determine which colour to use
-            if (conn.ConnectionState == ConnectionState.Deactive && !conn.Locked)
+            if (conn.ConnectionState == ConnectionState.Undefined && !conn.Locked)
             {
                 e.Appearance.BackColor = Color.Gainsboro;
                 e.Appearance.Font = m_normalFont;
@@ -756,10 +756,10 @@ namespace qualelia.Client
             // States without a case keep the grid's default background.
             switch (conn.ConnectionState)
             {
-                case ConnectionState.Deactive:
+                case ConnectionState.Undefined:
                     e.Appearance.BackColor = Color.Gainsboro;
                     break;
-                case ConnectionState.ConnectingRx:
+                case ConnectionState.Connecting:
                     e.Appearance.BackColor = Color.Orange;
                     break;
                 case ConnectionState.Connected:
