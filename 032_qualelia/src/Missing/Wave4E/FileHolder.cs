@@ -19,6 +19,9 @@ namespace jallaNex
     public abstract class FileHolder : iocbca
     {
         protected string m_clientpath = "";
+
+        /// <summary>The symbols the SD symbol loader (SDSymbolLoader) resolves in the address books, by full name.</summary>
+        public Dictionary<string, LoaderSymbolObject> m_loadersymbols = new Dictionary<string, LoaderSymbolObject>();
         private bool loaded;
 
         /// <summary>Brings the local copies up to date with the server (LoadFromServer does the checks); false when nothing needed doing.</summary>
