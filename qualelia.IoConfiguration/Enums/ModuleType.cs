@@ -229,5 +229,8 @@ namespace qualelia.IoConfiguration
         AnxDevice = 223,
         Mmc = 226,
         ENIPDevice = 227,
+        InspectraFanDiag = 240,
+        InspectraOrderTransformation = 241,
+        InspectraLicensedProfile = 242,
     }
 }

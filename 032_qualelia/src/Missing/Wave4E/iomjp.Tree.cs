@@ -31,6 +31,10 @@ public partial class iomjp
             case iocals twinCat when twinCat.ioca is iocbih: return new iommg(this, twinCat, typeof(iomTwinCATModulePage));
             case iocals codesys when codesys.ioca is CCodesysModuleConfig: return new iommg(this, codesys, typeof(iomCodesysModulePage));
             case iocals iec when iec.ioca is iocacz: return new iommg(this, iec, typeof(iomagd));
+            // Inspectra fan diagnosis, order transformation and licensed profile modules (orbit-like modules): their panels.
+            case iocals fan when fan.ioca is cytaRio.Shared.Inspectra.InspectraFanDiagProfile: return new iommg(this, fan, typeof(qualelia.Client.InspectraFanDiagControl));
+            case iocals order when order.ioca is cytaRio.Shared.Inspectra.COrderTransformationProfile: return new iommg(this, order, typeof(qualelia.Client.OrderTransformationControl));
+            case iocals licensed when licensed.ioca is cytaRio.Shared.Inspectra.InspectraProfileBaseLicensed: return new iommg(this, licensed, typeof(qualelia.Client.InspectraLicensedProfileControl));
             // Inspectra orbit modules: the page whose "Configure profiles" opens the orbit profile editor.
             case iocals orbit when orbit.ioca is iocagd: return new iommg(this, orbit, typeof(InspectraOrbitModuleControl));
             // DP request modules (ModuleType.DeviceRequest, made as ioctb): the request page with the DP inspector on its Diagnostics tab.

@@ -1,0 +1,36 @@
+using cytaRio.Shared;
+
+// Inspectra modules whose pages (qualelia/Client's fan diagnosis, licensed profile and order transformation
+// panels) read them as Inspectra.<kind> (cytaRio.Shared.Inspectra): Inspectra modules like the orbit module
+// (iocagd: a filled profile that iofp fills again), that hand the configuration's Inspectra profiles to the
+// profile editor their "Configure profiles" link opens.
+namespace cytaRio.Shared.Inspectra
+{
+    /// <summary>An Inspectra module that fills its profile again (iofp) when a setting its signals come from changes.</summary>
+    public class CInspectraBase : iocagd
+    {
+    }
+
+    /// <summary>An Inspectra fan diagnosis module (ModuleType.InspectraFanDiag); ioca: the configuration's Inspectra profiles.</summary>
+    public class InspectraFanDiagProfile : iocagd
+    {
+        public new ProfileManagerBase ioca => iocc?.iocdh;
+    }
+
+    /// <summary>An Inspectra order transformation module (ModuleType.InspectraOrderTransformation); ioca: the configuration's Inspectra profiles.</summary>
+    public class COrderTransformationProfile : CInspectraBase
+    {
+        public new ProfileManagerBase ioca => iocc?.iocdh;
+    }
+
+    /// <summary>
+    /// An Inspectra module with a licensed profile (ModuleType.InspectraLicensedProfile): iocb the configuration's
+    /// Inspectra profiles; iocdh: its page showed it with Shift held (the extended mode, as iocjn's).
+    /// </summary>
+    public class InspectraProfileBaseLicensed : iocagd
+    {
+        public new ProfileManagerBase iocb => iocc?.iocdh;
+
+        public bool iocdh { get; set; }
+    }
+}
