@@ -197,6 +197,7 @@ public partial class iocarg : iocahe
             : id.InterfaceType == PcInterfaceType.EthernetIP ? new IOModuleConfig(config, id, inputs, outputs)
             : id.InterfaceType == PcInterfaceType.Raytek ? new qualelia.Client.IoManager.Raytek.RaytekInterface(config, id, inputs, outputs)
             : id.InterfaceType == PcInterfaceType.DTBoxUDP ? new qualelia.IoSettings.DTBoxNode(config, id, inputs, outputs)
+            : id.InterfaceType == PcInterfaceType.DTBoxReq ? new qualeliaIoConfig.DriverConfiguration(config, id, inputs, outputs) // the DTBox request interface: its driver settings
             : id.InterfaceType == PcInterfaceType.PVIXplorer ? new qualelia.Client.IoManager.PVIXplorerSettings(config, id, inputs, outputs)
             : id.InterfaceType == PcInterfaceType.OpcUaClient ? new iocanf(config, id, inputs, outputs)
             : id.InterfaceType == PcInterfaceType.OpcClient ? new OpcClientConfiguration(config, id, inputs, outputs)

@@ -75,6 +75,8 @@ public partial class iomjp : Form
     public void ManageAddressbook(bool allowInaccessibleOperands) => this.iomho("Addressbooks");
     public void ManageMicroSigmaAddressBooks(string configPath) => this.iomho("Addressbooks");
     public void ShowAdbManager(bool interfaceEnabled) => this.iomho("Addressbooks");
+    public void ShowSymbolManager(iocagx config) => this.iomho("Addressbooks");
+    public void OpenTextFileInEditor(string pathName, string fileName) => this.iomhy(pathName, fileName);
 
     // A changed bus number moves the link under another bus node of its master: DP slaves (iombq),
     // PROFINET devices (iombs).
