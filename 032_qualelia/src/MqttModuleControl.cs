@@ -541,7 +541,7 @@ internal class MqttModuleControl : ModuleControl, IBrowseConnectionControl
 
         // A text raw type is replaced by UChar.
         if (rowInfo.RawDataType.IsText())
-            rowInfo.RawDataType = DataType.UChar;
+            rowInfo.RawDataType = DataType.dtByte;
     }
 
     public override void SetModule(object otherConfiguratorBuddy, object module)

@@ -9,6 +9,7 @@ using System.Collections.Generic;
 
 using TabControl = Crownwood.DotNetMagic.Controls.TabControl;
 using TabPage = Crownwood.DotNetMagic.Controls.TabPage;
+using IOModule = iocalv;
 
 /// <summary>
 /// Diagnostics tab with analog and digital pages; each round sends one request for the selected

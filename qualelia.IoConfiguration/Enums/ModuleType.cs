@@ -227,6 +227,8 @@ namespace qualelia.IoConfiguration
         Mms = 221,
         Melsec = 222,
         AnxDevice = 223,
+        AudioDevice = 224,
+        Mqtt = 225,
         Mmc = 226,
         ENIPDevice = 227,
         InspectraFanDiag = 240,

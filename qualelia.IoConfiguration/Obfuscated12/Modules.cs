@@ -180,12 +180,32 @@ public class iocjx : ProfileManagerBase
     }
 }
 
-/// <summary>An MQTT link: its connector settings (ioce); iocdq gives the settings as they are now, with the client id.</summary>
+/// <summary>An MQTT link (ModuleType.Mqtt): its connector settings (ioce); iocdq gives the settings as they are now, with the client id.</summary>
 public class iocmf : qualelia.Plugins.CMqttModule, ICertificateInfoDisplayNode
 {
     public iocmf()
     {
         ioce = new CMqttConnectorSettings(this);
+    }
+
+    /// <summary>A new MQTT module of the configuration (null: of none yet).</summary>
+    public iocmf(iocagx config) : this()
+    {
+        iocc = config;
+    }
+
+    /// <summary>The connector settings are an element of the module's element.</summary>
+    internal override void SaveSettings(System.Xml.XmlWriter w)
+    {
+        w.WriteStartElement("MqttSettings");
+        ioce.SaveToXml(w, true);
+        w.WriteEndElement();
+    }
+
+    internal override void LoadSettings(System.Xml.XmlElement e)
+    {
+        if (e["MqttSettings"] != null)
+            ioce.LoadFromXml(e["MqttSettings"], true, false);
     }
 
     public new CMqttConnectorSettings ioce { get; set; }

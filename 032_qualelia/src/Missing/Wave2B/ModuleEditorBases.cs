@@ -127,6 +127,7 @@ public partial class ModuleControl : iomjl
         InitializeTabpages(flag);
         SetTabPagesVisibility(flag);
         AddDiagnosticTab(flag);
+        OnCreationMode(flag);
     }
 
     /// <summary>Lays out the general, analog and binary pages.</summary>
@@ -135,6 +136,8 @@ public partial class ModuleControl : iomjl
     protected virtual void InitializeTabpages(bool add) { }
     protected virtual void SetTabPagesVisibility(bool replace) { }
     protected virtual void AddDiagnosticTab(bool setDefaultPage) { }
+    /// <summary>The page's own tabs (a connection tab, a diagnostics tab) are put in their places.</summary>
+    protected virtual void OnCreationMode(bool creationmode) { }
     protected void UpdateTabPages() { UpdateTabPages(false); }
     protected void AddDiagnosticTab() { AddDiagnosticTab(false); }
     /// <summary>Pages added after a change of the signal counts get their modules' signals.</summary>
@@ -241,7 +244,6 @@ public partial class ModuleControl : iomjl
     public virtual void ApplyChanges() { }
     protected virtual void UpdateLicensing() { }
     public virtual void OnDataValidated() { }
-    protected virtual void OnCreationMode(bool creationmode) { }
     protected virtual void SwitchConnectionLayout(bool networkLayout) { }
     protected virtual void manageRights(bool seemsActive) { }
 }

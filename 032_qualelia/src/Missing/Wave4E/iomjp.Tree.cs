@@ -73,6 +73,10 @@ public partial class iomjp
             case iocals mmc when mmc.ioca?.iojn == ModuleType.Mmc: return new iommg(this, mmc, typeof(qualelia.Controls.MmcModuleControl));
             // an EtherNet/IP device's page (iomara: the module page with the device's sniffer diagnostics tab)
             case iocals enip when enip.ioca is iocem: return new iommg(this, enip, typeof(iomara));
+            // Audio modules (AudioConfiguration): the audio module page, with the device and channels on its Connection tab.
+            case iocals audio when audio.ioca is AudioConfiguration: return new iommg(this, audio, typeof(iomamc));
+            // MQTT modules (iocmf): the MQTT module page, with the broker settings on its Connection tab (MqttLinkControl) and the Diagnostics tab.
+            case iocals mqtt when mqtt.ioca is iocmf: return new iommg(this, mqtt, typeof(MqttModuleControl));
             case iocals slot: return new iommg(this, slot);
             default: return new iomls(this, item);
         }

@@ -1,0 +1,56 @@
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using qualelia.IoConfiguration;
+using qualelia.Server.Host;
+using Xunit;
+using static qualelia.Client.IoManager.Tests.WindowPages;
+using TabControl = Crownwood.DotNetMagic.Controls.TabControl;
+
+// The main window's tree gives an MQTT module (ModuleType.Mqtt, made as iocmf) the MQTT module page: its Connection
+// tab (the broker settings, MqttLinkControl) shows the module's broker; the address typed there is the module's when
+// the tab is left and stays in the saved configuration; the page has its Diagnostics tab last.
+public class x8_MqttModuleTests
+{
+    [Fact]
+    public void TheBrokerTypedOnTheConnectionTabIsKeptInTheModule()
+    {
+        qualelia.Utility.CryptBase64.Install(); // as the client's start does: the broker password is kept encoded
+        iocagx config = new iocagx();
+        iocmf module = Assert.IsType<iocmf>(config.iocab(ModuleType.Mqtt));
+        module.ioce.BrokerIpAddress = "10.0.0.4";
+        module.ioce.BrokerPort = 1883;
+        config.iocz(module);
+        iocals link = module.Links[0];
+        string copy = Path.GetTempFileName();
+        try
+        {
+            using (iomjp window = new iomjp(new ServerManager(new ServerState(), null, null), "127.0.0.1", null, null))
+            {
+                window.Show();
+                Application.DoEvents();
+                var page = Assert.IsType<MqttModuleControl>(window.iomao(link).iopc());
+                window.Controls.Add(page);
+                ((iomid)page).iomax(module.ioce(link), module);
+                Application.DoEvents();
+                TabControl tabs = Find<TabControl>(page);
+                Assert.IsType<OpcUaClientDiagnoseControl>(tabs.TabPages[tabs.TabPages.Count - 1].Control);
+                tabs.SelectedIndex = 1;
+                TextBox address = Find<TextBox>(page, "tbIPAddress");
+                Assert.Equal("10.0.0.4", address.Text);
+                address.Text = "10.0.0.5";
+                tabs.SelectedIndex = 0;
+                ((iomid)page).iomay();
+            }
+            Assert.Equal("10.0.0.5", module.ioce.BrokerIpAddress);
+            config.iocbo(copy, true);
+            iocmf saved = Assert.IsType<iocmf>(iocagx.iocbu(copy).ioccm.Single());
+            Assert.Equal("10.0.0.5", saved.ioce.BrokerIpAddress);
+            Assert.Equal(1883, saved.ioce.BrokerPort);
+        }
+        finally
+        {
+            File.Delete(copy);
+        }
+    }
+}
