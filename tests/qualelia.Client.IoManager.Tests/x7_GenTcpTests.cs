@@ -21,4 +21,15 @@ public class x7_GenTcpTests
         Assert.Equal("5010,5020-5022", genTcp.TCPPorts);
         Assert.Equal(4096, genTcp.SendBufferSizeInKByte);
     }
+
+    // The node of the generic TCP output interface (the GenTcp interface's sending side) opens its connection page.
+    [Fact]
+    public void TheOutputInterfaceGetsItsConnectionPage()
+    {
+        using (iomjp window = new iomjp())
+        {
+            iocarg output = new iocarg(new iocagx(), new PhysId(PcInterfaceType.GenTcpOutput, 0), 0, 1);
+            Assert.IsType<GenTcpOutputInterfaceControl>(window.iomao(output).iopc());
+        }
+    }
 }

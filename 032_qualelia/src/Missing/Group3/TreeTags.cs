@@ -161,6 +161,7 @@ public class iommd : iomls
             case PcInterfaceType.PcLink: type = typeof(qualelia.PcLinkInterfaceControl); break; // the PcLink card's drops, firmware and statistics, its drops' registers and its memory
             case PcInterfaceType.Scramnet: type = typeof(qualelia.DiagnosticPages.ScramnetInterfaceControl); break; // the Scramnet card's PCI data, swap mode, node state and memory
             case PcInterfaceType.GenUdp: type = typeof(qualelia.Client.GenUdpInterfaceControl); break; // the generic UDP interface's ports, connections and memory
+            case PcInterfaceType.GenTcpOutput: type = typeof(GenTcpOutputInterfaceControl); break; // the generic TCP output interface's connections
             case PcInterfaceType.Cam: type = typeof(iomagn); break;
             case PcInterfaceType.interfaceSimatic: type = typeof(iomadq); break;
             case PcInterfaceType.Ethernet_61850_Server: return new qualelia.Client.IoManager.Iec61850ServerNodeHandler(this.avj, ((iocarg)this.iomb).ioca).GetControl();
