@@ -323,6 +323,10 @@ namespace qualelia
 		DIAGSHM = 313,
 		// the OPC server page: the statistics of the server's open OPC client connections (OPCStatistics)
 		DRT_OpenConnectionStatistics = 315,
+		// the qualelia clock's diagnose page: its registers (Id: the clock's serial), its flags and bits, whether its directory can be read
+		ProcessInfo = 330,
+		DiagFlags = 331,
+		FilesOnDevice = 332,
 		// the virtual interface page: the computation load of the interface's modules (CVirtualItfLoad)
 		DR_VirtualItfLoad = VirtualItfLoad,
 		// the Logix Xplorer interface page: its connections' diagnose (a list of CLogixConnDiag)

@@ -10,6 +10,9 @@ public partial class iomcm
 
     public void SetColumns(iocbbi[] columns) => this.ioma(columns);
 
+    /// <summary>Sets the columns (the name the grids of qualelia.Controls use).</summary>
+    public void AddBandsAndColumns(iocbbi[] columns) => this.ioma(columns);
+
     /// <summary>Adds columns after the ones set.</summary>
     public void AddRange(ioGridColumn[] added)
     {

@@ -98,7 +98,7 @@ namespace qualelia.Modules
                     }
                     // A false result and an exception both end in an error box, but only the
                     // exception text is shown.
-                    bool bRet = c21provider.DoCommand(qualelia.DiagCommandType.SetLocalTime, qualeliaClockDevice.IpAddress);
+                    bool bRet = c21provider.DoCommand(qualelia.DiagCommandType.SetQualeliaClockTime, qualeliaClockDevice.IpAddress);
                     if (bRet)
                     {
                         System.Windows.Forms.MessageBox.Show(this, "Successfully set qualeliaClock time", btSetPcTime.Text, MessageBoxButtons.OK, MessageBoxIcon.Information);

@@ -1,0 +1,21 @@
+/// <summary>
+/// The change of a signal in a signal grid (iomcd) as the grids of qualelia.Controls report it: the
+/// signal, the changed field and its new value, the grid's name, the row and the value before
+/// (m_oldValue).
+/// </summary>
+public class GridChange : iomcd
+{
+    public GridChange(iocbao signal, string fieldName, object value, string gridName, int rowHandle, object row)
+        : base(signal, fieldName, value, false, rowHandle, row)
+    {
+        GridName = gridName;
+    }
+
+    public string GridName { get; }
+
+    public object m_oldValue
+    {
+        get { return OldValue; }
+        set { OldValue = value; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace qualelia.Modules
+{
+    /// <summary>A signal a device's link delivers (iocals.Params).</summary>
+    public interface IInputSignal
+    {
+        int Address { get; }
+    }
+}
