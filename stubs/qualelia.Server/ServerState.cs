@@ -26,6 +26,8 @@ namespace qualelia.Server.Host
 			ServerName = Environment.MachineName;
 			// the protection schemes of the I/O configuration keep their dongle lists encoded as the client encodes them
 			cytaRio.Shared.ProtectionEncoding.Install();
+			// the passwords of the I/O configuration (an MQTT module's broker login) are kept encoded as the client encodes them
+			qualelia.Utility.CryptBase64.Install();
 			IoDocument = LoadIoConfig(IoConfigPath);
 			IoConfig = IoDocument.CreateConfiguration();
 		}
