@@ -150,12 +150,21 @@ public class iocbml : qualelia.Server.Archiver.ArchiverBufferConfiguration
     public int iocc { get; set; }
 }
 
-/// <summary>A network interface of the configuration with its port number (ioca).</summary>
+/// <summary>A network interface of the configuration with its port number (ioca; the qualeliaLogic interface's page resets it to 40002).</summary>
 public class iocbfo : iocarg
 {
     public iocbfo(iocagx config, qualelia.IoConfiguration.PhysId id, int inputs, int outputs) : base(config, id, inputs, outputs) { }
 
-    public new int ioca { get; set; }
+    public new int ioca { get; set; } = 40002;
+
+    /// <summary>The port as an attribute of the interface's element (iocarg.Save).</summary>
+    internal override void SaveSettings(System.Xml.XmlWriter w) => w.WriteAttributeString("Port", ioca.ToString());
+
+    internal override void LoadSettings(System.Xml.XmlElement e)
+    {
+        if (int.TryParse(e.GetAttribute("Port"), out int port))
+            ioca = port;
+    }
 }
 
 /// <summary>A device that holds client modules (iodr), e.g. a network client.</summary>
