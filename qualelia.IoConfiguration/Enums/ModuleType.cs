@@ -234,5 +234,6 @@ namespace qualelia.IoConfiguration
         InspectraFanDiag = 240,
         InspectraOrderTransformation = 241,
         InspectraLicensedProfile = 242,
+        HPCiData = 250,
     }
 }

@@ -79,6 +79,8 @@ public partial class iomjp
             case iocals mqtt when mqtt.ioca is iocmf: return new iommg(this, mqtt, typeof(MqttModuleControl));
             // The qualelia clock: its module page with the clock diagnose tab.
             case iocals clock when clock.ioca is qualelia.Modules.ClockDevice: return new iommg(this, clock, typeof(qualelia.Modules.qualeliaClockModuleControl));
+            // an HPCi data module: its CPU's data interfaces and interface statistics
+            case iocals hpciData when hpciData.ioca?.iojn == ModuleType.HPCiData: return new iommg(this, hpciData, typeof(qualelia.Client.IoManager.HPCi.HPCiDataModuleControl));
             case iocals slot: return new iommg(this, slot);
             default: return new iomls(this, item);
         }
