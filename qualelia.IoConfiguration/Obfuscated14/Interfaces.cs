@@ -218,15 +218,30 @@ public class iocaxr : iocarf
 }
 
 /// <summary>
-/// The HMI data interface: the data port (ioca) clients connect to and whether channels that are
+/// The HMI data interface: the data port (ioca) clients connect to (4170 unless set, the capture server's
+/// default data port CaptureServerDefaults.PdaDataPortNr its page resets it to) and whether channels that are
 /// not accessible are still offered (iocbw).
 /// </summary>
 public class iocacg : iocarg
 {
-    public iocacg(iocagx config, PhysId id) : base(config, id, 0, 0) { }
+    public iocacg(iocagx config, PhysId id, int inputs, int outputs) : base(config, id, inputs, outputs) { }
 
-    public new int ioca { get; set; }
+    public new int ioca { get; set; } = 4170;
     public bool iocbw { get; set; }
+
+    /// <summary>The port and option as attributes of the interface's element (iocarg.Save).</summary>
+    internal override void SaveSettings(System.Xml.XmlWriter w)
+    {
+        w.WriteAttributeString("Port", ioca.ToString());
+        w.WriteAttributeString("AllowInaccessible", iocbw ? "1" : "0");
+    }
+
+    internal override void LoadSettings(System.Xml.XmlElement e)
+    {
+        if (int.TryParse(e.GetAttribute("Port"), out int port))
+            ioca = port;
+        iocbw = e.GetAttribute("AllowInaccessible") == "1";
+    }
 }
 
 /// <summary>The IEC 61850 sampled-values analyzer interface; its modules are found through the configuration (ioca).</summary>
