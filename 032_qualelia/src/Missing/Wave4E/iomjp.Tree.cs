@@ -81,6 +81,8 @@ public partial class iomjp
             case iocals clock when clock.ioca is qualelia.Modules.ClockDevice: return new iommg(this, clock, typeof(qualelia.Modules.qualeliaClockModuleControl));
             // an HPCi data module: its CPU's data interfaces and interface statistics
             case iocals hpciData when hpciData.ioca?.iojn == ModuleType.HPCiData: return new iommg(this, hpciData, typeof(qualelia.Client.IoManager.HPCi.HPCiDataModuleControl));
+            // A Raytek pyrometer: its device page with the connection tab.
+            case iocals raytek when raytek.ioca is qualelia.Client.IoManager.RaytekDevice: return new iommg(this, raytek, typeof(qualelia.Client.IoManager.RaytekPropertiesControl));
             case iocals slot: return new iommg(this, slot);
             default: return new iomls(this, item);
         }
