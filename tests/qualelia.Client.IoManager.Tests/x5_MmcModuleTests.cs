@@ -9,8 +9,9 @@ using Xunit;
 using static qualelia.Client.IoManager.Tests.WindowPages;
 
 // The main window's tree gives an MMC module (ModuleType.Mmc) the MMC module page; its symbol browser lists the
-// symbols of the address books of the program its VE runs, and a symbol picked in add mode addresses the first
-// free channel, which the configuration the window applies keeps.
+// symbols of the address books of the program its VE runs (its "Select symbols" link and the channels' Symbol cells
+// open it), and a symbol picked in add mode addresses the first free channel, which the configuration the window
+// applies keeps.
 public class x5_MmcModuleTests
 {
     [Fact]
@@ -40,6 +41,9 @@ public class x5_MmcModuleTests
                 tree.SelectedNode = Nodes(tree.Nodes).First(n => (n.Tag as iommg)?.iomf?.iojn == ModuleType.Mmc);
                 Application.DoEvents();
                 var page = Find<MmcModuleControl>(window);
+                // the channels' Symbol cells open the browser too
+                var grid = (DevExpress.XtraGrid.Views.Grid.GridView)Find<DevExpress.XtraGrid.GridControl>(page).MainView;
+                Assert.Equal("MmcSymbolGridEditor", grid.Columns["Symbol"].ColumnEdit.Name);
 
                 var browser = page.GetSymbolForm();
                 browser.AddMode = true;

@@ -14,13 +14,15 @@ namespace qualelia.Controls
         bool qualelia.iomanager.IMmcSymbolBrowser.AddSymbol(CMmcsym symbol, string name) => SetNextSymbol(symbol, name);
 
         /// <summary>
-        /// The Symbol cells of both signal grids (their columns are built when the module is shown): their button opens
-        /// the symbol browser for the focused channel (MmcSymbolGridEditor).
+        /// The Symbol cells of both signal grids, whose rows are the MMC channels (iocakk): their button opens the symbol
+        /// browser for the focused channel (MmcSymbolGridEditor).
         /// </summary>
         void AttachSymbolEditors()
         {
             foreach (z grid in new[] { iomdd, iomde })
             {
+                if (grid.iomb.Columns["Symbol"] == null)
+                    grid.iomc(typeof(iocakk));
                 DevExpress.XtraGrid.Columns.GridColumn column = grid.iomb.Columns["Symbol"];
                 if (column != null)
                     column.ColumnEdit = new MmcSymbolGridEditor { grid = grid }.RepositoryItem;
