@@ -24,6 +24,21 @@ public class iocawm : iocalv
     {
         iocar();
     }
+
+    /// <summary>The PQU settings the module's page edits are attributes of the module's element.</summary>
+    internal override void SaveSettings(System.Xml.XmlWriter w)
+    {
+        w.WriteAttributeString("Mode", Mode.ToString());
+        w.WriteAttributeString("FlickerModel", FlickerModel.ToString());
+        w.WriteAttributeString("DistortionPower", EnableDistortionPower ? "1" : "0");
+    }
+
+    internal override void LoadSettings(System.Xml.XmlElement e)
+    {
+        Mode = iocagx.Int(e, "Mode");
+        FlickerModel = iocagx.Int(e, "FlickerModel");
+        EnableDistortionPower = e.GetAttribute("DistortionPower") == "1";
+    }
 }
 
 /// <summary>A FLEX device module at an IP address holding its client modules (iodr); ioctm: the I/O manager's hook while its form is open.</summary>

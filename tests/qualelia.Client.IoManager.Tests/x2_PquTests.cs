@@ -9,8 +9,8 @@ using Xunit;
 using static qualelia.Client.IoManager.Tests.WindowPages;
 
 // The main window's tree gives a PQU module (ModuleType.CPQU, made as iocawm) the PQU page iomgd: a channel
-// renamed in its channel grid is renamed in the computing modules of its unit that take it as their input,
-// and the new name stays in the saved configuration.
+// renamed in its channel grid is renamed in the computing modules of its unit that take it as their input;
+// the new name and a setting changed in its property grid stay in the saved configuration.
 public class x2_PquTests
 {
     [Fact]
@@ -37,6 +37,9 @@ public class x2_PquTests
                 .First(v => v.RowCount > 0 && v.GetRow(0) == voltage);
 
             view.SetRowCellValue(0, view.Columns["NameWithoutPrefix"], "L1");
+            Assert.Same(module, Find<System.Windows.Forms.PropertyGrid>(page, "propGrid").SelectedObject);
+            module.EnableDistortionPower = true;
+            module.FlickerModel = 2;
             ((iomid)page).iomay();
         }
         Assert.Equal("L1", voltage.Name);
@@ -47,7 +50,9 @@ public class x2_PquTests
         {
             config.iocbo(copy, true);
             iocalv saved = iocagx.iocbu(copy).ioccm[0];
-            Assert.IsType<iocawm>(saved);
+            iocawm savedPqu = Assert.IsType<iocawm>(saved);
+            Assert.True(savedPqu.EnableDistortionPower);
+            Assert.Equal(2, savedPqu.FlickerModel);
             Assert.Equal("L1", saved.Links[0].iocag[0].Name);
         }
         finally
