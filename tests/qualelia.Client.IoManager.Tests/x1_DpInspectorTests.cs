@@ -10,7 +10,7 @@ using static qualelia.Client.IoManager.Tests.WindowPages;
 // The main window's tree gives a DP request module (ModuleType.DeviceRequest, made as ioctb) the DP request page;
 // its Diagnostics tab holds the DP inspector, which builds its tree of buses and slaves from the rack data the
 // card answers (a bus parameter block and a type byte per station address for each bus), and whose bus node
-// shows the bus parameters.
+// shows the bus parameters; a slave node shows the slave's data.
 public class x1_DpInspectorTests
 {
     [Fact]
@@ -49,6 +49,17 @@ public class x1_DpInspectorTests
             inspector.UpdateData(new object[] { rack });
             Assert.Equal("1500000", Find<TextBox>(inspector, "tbBaudrate").Text);
             Assert.Equal("2", Find<TextBox>(inspector, "tbMaster").Text);
+
+            // A slave node shows the slave's data the inspector asks the card for while it is selected.
+            tree.SelectedNode = tree.Nodes[0].Nodes[0];
+            byte[] slaveData = { 0x12, 0x34, 0x56 };
+            inspector.SetSlaveData(slaveData, new SlaveAddress(0, 3, null));
+            var requests = new System.Collections.Generic.List<qualelia.DiagnoseRequest>();
+            int wait = 0;
+            inspector.UpdateRequests(null, requests, ref wait);
+            Assert.Contains(requests, r => r.RequestType == qualelia.DiagnoseRequestType.BS_DIAG_REQUEST_DP_COMB_SLAVE && r.Offset == 0 && r.Size == 3);
+            Assert.Equal(slaveData, Find<HexViewer>(inspector, "hexSlave").GetData());
+            Assert.Equal(3, inspector.GetSelectedSlave().SlaveId);
 
             // No valid answer: the tree is emptied and the panel goes.
             inspector.UpdateData(null);

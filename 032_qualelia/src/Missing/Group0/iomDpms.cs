@@ -52,6 +52,18 @@ internal class iompa : iomls
 
     /// <summary>The node's own image index.</summary>
     public int iomm { get; }
+
+    /// <summary>The slave's panel (DpmsInspectorSlaveControl), one for all slave nodes.</summary>
+    public override Control iopc()
+    {
+        Control control = this.avj.iomt["DpmsInspectorSlaveControl"] as Control;
+        if (control == null)
+        {
+            control = new DpmsInspectorSlaveControl();
+            this.avj.iomt["DpmsInspectorSlaveControl"] = control;
+        }
+        return control;
+    }
 }
 
 /// <summary>
