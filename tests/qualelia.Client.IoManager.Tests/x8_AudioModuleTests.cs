@@ -9,7 +9,7 @@ using static qualelia.Client.IoManager.Tests.WindowPages;
 // The main window's tree gives an audio module (ModuleType.AudioDevice, made as AudioConfiguration) the audio module
 // page (iomamc): its Connection tab (AudioDeviceControl) shows the module's device, kept as an entry of its own when
 // the server does not report it, and the channel choice made there is the module's when the page is left and stays
-// in the saved configuration.
+// in the saved configuration. The audio interface's node shows the interface's device diagnostics (iomalz).
 public class x8_AudioModuleTests
 {
     [Fact]
@@ -28,6 +28,7 @@ public class x8_AudioModuleTests
             {
                 window.Show();
                 Application.DoEvents();
+                Assert.IsType<iomalz>(window.iomao(config.iocad(new PhysId(PcInterfaceType.Audio, 0))).iopc());
                 var page = Assert.IsType<iomamc>(window.iomao(link).iopc());
                 window.Controls.Add(page);
                 ((iomid)page).iomax(module.ioce(link), module);
