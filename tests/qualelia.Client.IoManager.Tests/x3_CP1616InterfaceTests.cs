@@ -40,6 +40,24 @@ public class x3_CP1616InterfaceTests
         }
     }
 
+    // An Altusi card (kept with the interface, as its region sizes are) shows four ports and five memory regions.
+    [Fact]
+    public void AltusiCardKeptWithTheInterfaceShowsFourPortsAndFiveRegions()
+    {
+        iocagx config = new iocagx();
+        var card = (CPNControllerCfgInfo)config.iocad(new PhysId(PcInterfaceType.CP1616, 0));
+        card.IsAltusi = true;
+        card.MemorySizes[4] = 4096;
+        var read = Assert.IsType<CPNControllerCfgInfo>(iocagx.ioccd(config.ioccc()).iocd.Single(i => i.iokf == PcInterfaceType.CP1616));
+        Assert.Equal(new[] { 0x10000, 0x10000, 0x10000, 0x10000, 4096 }, read.MemorySizes);
+        using (var page = new CP1616InterfaceControl())
+        {
+            ((iomid)page).iomax(read, null);
+            Assert.Equal(5, ((System.Windows.Forms.ComboBox)page.Controls.Find("cbMemRegion", true).Single()).Items.Count);
+            Assert.True(page.Controls.Find("tbPort4", true).Single().Visible);
+        }
+    }
+
     class Provider : IDiagnoseProvider3
     {
         public object DoCommandEx(DiagCommandType command, object args) =>

@@ -49,6 +49,10 @@ public class x3_EnipDiagnoseTests
             Button create = Find<Button>(panel, "btCreateMod");
             create.PerformClick();
             Assert.False(create.Enabled);
+            // the connection selected again finds its sniffer among the device's modules: no second one
+            tree.SelectedNode = tree.Nodes[0];
+            tree.SelectedNode = tree.Nodes[0].Nodes[0];
+            Assert.False(create.Enabled);
         }
         var sniffer = Assert.IsType<ENIPSnifferInfo>(iocagx.ioccd(config.ioccc()).ioccm.Single(m => m is ENIPSnifferInfo));
         Assert.Equal("127.0.0.1", sniffer.OriginatorIPAddress);
