@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System.Xml;
 
 namespace qualelia.Client.IoManager
@@ -9,6 +10,8 @@ namespace qualelia.Client.IoManager
     /// </summary>
     public class RaytekDevice : iocalv
     {
+        /// <summary>Edited on the page's Connection tab (its value is taken from there when the page is left).</summary>
+        [Browsable(false)]
         public string Address { get; set; } = "";
 
         internal override void SaveSettings(XmlWriter w)
