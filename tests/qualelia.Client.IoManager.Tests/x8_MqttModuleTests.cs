@@ -53,4 +53,32 @@ public class x8_MqttModuleTests
             File.Delete(copy);
         }
     }
+    // A read-only MQTT module (a protected configuration): the Connection tab's fields can't be edited and leaving the
+    // tab leaves the module's broker as it was.
+    [Fact]
+    public void TheConnectionTabOfAReadOnlyModuleChangesNothing()
+    {
+        qualelia.Utility.CryptBase64.Install();
+        iocagx config = new iocagx();
+        iocmf module = Assert.IsType<iocmf>(config.iocab(ModuleType.Mqtt));
+        module.ioce.BrokerIpAddress = "10.0.0.4";
+        config.iocz(module);
+        module.IsReadOnly = true;
+        using (iomjp window = new iomjp(new ServerManager(new ServerState(), null, null), "127.0.0.1", null, null))
+        {
+            window.Show();
+            Application.DoEvents();
+            var page = Assert.IsType<MqttModuleControl>(window.iomao(module.Links[0]).iopc());
+            window.Controls.Add(page);
+            ((iomid)page).iomax(module.ioce(module.Links[0]), module);
+            TabControl tabs = Find<TabControl>(page);
+            tabs.SelectedIndex = 1;
+            TextBox address = Find<TextBox>(page, "tbIPAddress");
+            Assert.True(address.ReadOnly);
+            address.Text = "10.0.0.5";
+            tabs.SelectedIndex = 0;
+            ((iomid)page).iomay();
+        }
+        Assert.Equal("10.0.0.4", module.ioce.BrokerIpAddress);
+    }
 }
