@@ -105,11 +105,25 @@ public class iocaxm : iocbap
 }
 
 /// <summary>
-/// The settings of the line-scanner (LandScan) interface its panel edits: clear the data at start
-/// (ioca) and allow scanners that can't be reached (iocbu).
+/// The line-scanner (LandScan) interface with the settings its panel edits: clear the data at start
+/// (ioca) and allow scanners that can't be reached (iocbu), kept as attributes of the interface's element (iocarg.Save).
 /// </summary>
-public class iocain
+public class iocain : iocarg
 {
-    public bool ioca { get; set; }
+    public iocain(iocagx config, qualelia.IoConfiguration.PhysId id, int inputs, int outputs) : base(config, id, inputs, outputs) { }
+
+    public new bool ioca { get; set; }
     public bool iocbu { get; set; }
+
+    internal override void SaveSettings(System.Xml.XmlWriter w)
+    {
+        w.WriteAttributeString("ClearData", ioca ? "1" : "0");
+        w.WriteAttributeString("AllowInaccessible", iocbu ? "1" : "0");
+    }
+
+    internal override void LoadSettings(System.Xml.XmlElement e)
+    {
+        ioca = e.GetAttribute("ClearData") == "1";
+        iocbu = e.GetAttribute("AllowInaccessible") == "1";
+    }
 }
