@@ -7,28 +7,29 @@ using CTabPage = Crownwood.DotNetMagic.Controls.TabPage;
 namespace qualelia.Client.IoManager
 {
     /// <summary>
-    /// Page of a control module (a module of a controller's CPU): the module page's tabs (tabs) with its
-    /// settings tab (tabConfig, holding the option pages below the settings), and the tabs of the CPU's data
-    /// interfaces and interface statistics, each a list of the module's signals. When a module is shown its
+    /// Page of a control module (a module of a controller's CPU): the module page's tabs (tabs) with the
+    /// control module's configuration tab (tabConfig, holding its option pages), and the tabs of the CPU's
+    /// data interfaces and interface statistics, each a list of the module's signals. When a module is shown its
     /// subclass decides from the module's signals which of them it shows (On_HardwareDLLsLoaded).
     /// </summary>
     public abstract class ControlModule : ModuleControl
     {
-        protected readonly TabbedGroups tabOptionPages = new TabbedGroups { Dock = DockStyle.Bottom, Height = 120 };
+        protected readonly TabbedGroups tabOptionPages = new TabbedGroups { Dock = DockStyle.Fill };
         protected readonly HPCiSignalListControl hpciDataInterfaceControl1 = new HPCiSignalListControl { Dock = DockStyle.Fill };
         protected readonly HPCiSignalListControl hpcCpuItfStatsControl1 = new HPCiSignalListControl { Dock = DockStyle.Fill };
+        protected readonly CTabPage tabConfig;
         protected readonly CTabPage tabDataInterfaces;
         protected readonly CTabPage tabHPCiItfStats;
 
         protected ControlModule()
         {
-            tabConfig.Controls.Add(tabOptionPages);
+            tabConfig = new CTabPage(global::iomf.ioma("Configuration"), tabOptionPages);
+            tabs.TabPages.Add(tabConfig);
             tabDataInterfaces = new CTabPage(global::iomf.ioma("DataInterfaces"), hpciDataInterfaceControl1);
             tabHPCiItfStats = new CTabPage(global::iomf.ioma("InterfaceStatistics"), hpcCpuItfStatsControl1);
         }
 
         protected CTabControl tabs => iomcv;
-        protected CTabPage tabConfig => iomcw;
 
         /// <summary>The module shown.</summary>
         protected iocalv moduleInfoBase => iomcz;
