@@ -31,4 +31,18 @@ public class x6_DTBoxRequestTests
         Assert.True(itf.DTBoxAllowInaccessibleSymbols);
         Assert.False(itf.DTBoxAllowInaccessibleAgents);
     }
+
+    // Stored agents outside the page's range (0..3) are shown clamped, and written back as shown.
+    [Fact]
+    public void AgentsOutsideTheRangeAreClamped()
+    {
+        var itf = new DriverConfiguration(new iocagx(), new PhysId(PcInterfaceType.DTBoxReq, 0), 1, 0) { DTBoxConnMaxAgentIdx = 7, DTBoxConnCount = 1 };
+        using (var page = new DTBoxReqInterfaceControl())
+        {
+            ((iomid)page).iomax(itf, null);
+            ((iomid)page).iomay();
+        }
+        Assert.Equal(3, itf.DTBoxConnMaxAgentIdx);
+        Assert.Equal(1, itf.DTBoxConnCount);
+    }
 }
