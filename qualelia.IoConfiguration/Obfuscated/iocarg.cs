@@ -205,7 +205,7 @@ public partial class iocarg : iocahe
             : id.InterfaceType == PcInterfaceType.ScanControl ? new ScanControlInterfaceData(config, id, inputs, outputs)
             : id.InterfaceType == PcInterfaceType.Email ? new iocto(config, id, inputs, outputs) // the e-mail interface: its accounts and message fields
             : id.InterfaceType == PcInterfaceType.Fox32Net ? new CFox32Device(config, id, inputs, outputs) // the fibre-optic device
-            : id.InterfaceType == PcInterfaceType.XPact ? new iocbko(config, id, inputs, outputs) // the X-Pact database interface: its databases and logon
+            : id.InterfaceType == PcInterfaceType.XPact || id.InterfaceType == PcInterfaceType.XPactNetGeneric ? new iocbko(config, id, inputs, outputs) // the X-Pact database interface (the readable interface group node's XPactNetGeneric): its databases and logon
             : id.InterfaceType == PcInterfaceType.SqlDatabase ? new qualelia.Plugins.SqlDatabaseConfiguration(config, id, inputs, outputs) // the SQL database interface: its connections and options
             : id.InterfaceType == PcInterfaceType.Gcom ? new qualelia.Client.iocaaa(config, id, inputs, outputs) // the GCOM interface: its links' settings
             : id.InterfaceType == PcInterfaceType.HPCiRequest ? new iocabm(config, id, inputs, outputs) // the HPCi request interface: its request settings

@@ -134,7 +134,8 @@ public class iommd : iomls
             case PcInterfaceType.ScanControl: type = typeof(qualelia.Client.IoManager.UCScanControlInterface); break;
             case PcInterfaceType.Email: type = typeof(iomajf); break; // the e-mail interface's accounts and message fields
             case PcInterfaceType.Audio: type = typeof(iomalz); break; // the audio interface's device diagnostics (its Name AudioInterfaceControl, the key the readable interface group node caches it under)
-            case PcInterfaceType.XPact: type = typeof(iomty); break; // the X-Pact database interface's databases and logon
+            case PcInterfaceType.XPact:
+            case PcInterfaceType.XPactNetGeneric: type = typeof(iomty); break; // the X-Pact database interface's databases and logon
             case PcInterfaceType.TextInterface: type = typeof(qualelia.Plugins.DataInterfaceControl); break; // the text interface's connections and their state
             case PcInterfaceType.SqlDatabase: type = typeof(qualelia.Plugins.SqlDatabaseInterfaceControl); break; // the SQL database interface's connections, options and SQL statistics
             case PcInterfaceType.Gcom: type = typeof(GcomInterfaceControl); break; // the GCOM interface's link settings (a link tab GcomLinkTab per link), cached under that name as the interface group node of the readable tree does
