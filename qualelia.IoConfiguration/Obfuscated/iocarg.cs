@@ -175,7 +175,7 @@ public partial class iocarg : iocahe
     internal static iocarg OfKind(iocagx config, PhysId id, int inputs, int outputs)
     {
         // the HD (FobD), DA, DAQ box and iur interfaces, the CaptureCAM server, MELSEC, Modbus master, TwinCAT Xplorer, Sinumerik, ABB MMS, M1 Xplorer, Sigmatek, Logix Xplorer, AN-X, EGD, MQTT, EtherNet/IP, Raytek, DTBox UDP, PVI Xplorer, OPC client and S7 Xplorer interfaces and the FobF, L2B and FobSD PCI boards (iocarl) are read back as the kinds their settings pages show
-        return id.InterfaceType == PcInterfaceType.HD ? new iocwr(config, id, inputs, outputs)
+        return id.InterfaceType == PcInterfaceType.HD || id.InterfaceType == PcInterfaceType.FobD ? new iocwr(config, id, inputs, outputs) // the FobD board, also under the readable interface group node's name FobD
             : id.InterfaceType == PcInterfaceType.DA ? new iocib(config, id, inputs, outputs)
             : id.InterfaceType == PcInterfaceType.DAQC ? new iocacn(config, id, inputs, outputs) // the DAQ box
             : id.InterfaceType == PcInterfaceType.iur ? new iocxe(config, id, inputs, outputs)
