@@ -1201,7 +1201,7 @@ internal class GocatorConnControl : UserControl
 		{
 			base.ClearAllGraphs();
 			this.channelCount = 0;
-			Graph graph = base.CreateGraph(GraphType.Default, 0);
+			Graph graph = base.CreateGraph(GraphType.YT, 0);
 			// A fresh single graph with a 0 to 100 y scale is created after every clear;
 			// AutoScaleAll rescales it once profiles arrive.
 			this.yAxis = new YAxis(graph, new ScaleDouble(0.0, 100.0));

@@ -14,7 +14,8 @@ namespace qualelia.View.GraphMan
         LandscapeUpsideDown = RightToLeft,
         Portrait = TopToBottom,
         PortraitUpsideDown = BottomToTop,
-        Multiple = LeftToRight
+        Multiple = LeftToRight,
+        SinglePlot = LeftToRight
     }
 
     public enum ZoomDirection { Both, Horizontal, Vertical }
@@ -38,7 +39,7 @@ namespace qualelia.View.GraphMan
 
     public enum MarkerGridVisibility { Always, Never, Manual, WhenPaused, OnHover, OnHoverCompressed }
 
-    public enum LegendFormat { Names, NamesAndValues, Custom }
+    public enum LegendFormat { Names, NamesAndValues, Custom, NoLegend }
 
     public enum LegendStyle { Opaque, Transparent, Invisible, Default = Opaque }
 

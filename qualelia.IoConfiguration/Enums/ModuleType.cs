@@ -231,6 +231,7 @@ namespace qualelia.IoConfiguration
         Mqtt = 225,
         Mmc = 226,
         ENIPDevice = 227,
+        Gocator = 228,
         RaytekDevice = 235,
         InspectraFanDiag = 240,
         InspectraOrderTransformation = 241,

@@ -437,6 +437,42 @@ public class iocaaq : iocalv
     public bool SensorReadOnly { get; set; }
     public string ProfileName { get; set; } = "";
 
+    /// <summary>The resolution, the sensors' lock and the profile are attributes of the module's element, each sensor an element Sensor.</summary>
+    internal override void SaveSettings(System.Xml.XmlWriter w)
+    {
+        w.WriteAttributeString("Resolution", Resolution.ToString());
+        w.WriteAttributeString("SensorReadOnly", SensorReadOnly ? "1" : "0");
+        w.WriteAttributeString("ProfileName", ProfileName ?? "");
+        foreach (CGocatorSensor sensor in iocd)
+        {
+            w.WriteStartElement("Sensor");
+            w.WriteAttributeString("Name", sensor.Name ?? "");
+            w.WriteAttributeString("IPAddress", sensor.IPAddress ?? "");
+            w.WriteAttributeString("XOffset", sensor.XOffset.ToString(System.Globalization.CultureInfo.InvariantCulture));
+            w.WriteAttributeString("ZOffset", sensor.ZOffset.ToString(System.Globalization.CultureInfo.InvariantCulture));
+            w.WriteAttributeString("Angle", sensor.Angle.ToString(System.Globalization.CultureInfo.InvariantCulture));
+            w.WriteAttributeString("Bank", sensor.Bank.ToString());
+            w.WriteAttributeString("ExposureTime", sensor.ExposureTime.ToString(System.Globalization.CultureInfo.InvariantCulture));
+            w.WriteEndElement();
+        }
+    }
+
+    internal override void LoadSettings(System.Xml.XmlElement e)
+    {
+        Resolution = e.HasAttribute("Resolution") ? iocagx.Int(e, "Resolution") : 100;
+        SensorReadOnly = e.GetAttribute("SensorReadOnly") == "1";
+        ProfileName = e.GetAttribute("ProfileName");
+        iocd.Clear();
+        foreach (System.Xml.XmlNode n in e.ChildNodes)
+        {
+            System.Xml.XmlElement s = n as System.Xml.XmlElement;
+            if (s == null || s.Name != "Sensor")
+                continue;
+            System.Func<string, double> number = a => s.HasAttribute(a) ? double.Parse(s.GetAttribute(a), System.Globalization.CultureInfo.InvariantCulture) : 0;
+            iocd.Add(new CGocatorSensor(s.GetAttribute("Name")) { IPAddress = s.GetAttribute("IPAddress"), XOffset = number("XOffset"), ZOffset = number("ZOffset"), Angle = number("Angle"), Bank = iocagx.Int(s, "Bank"), ExposureTime = number("ExposureTime") });
+        }
+    }
+
     public new void ioca()
     {
         if (Links.Length == 0)

@@ -1,19 +1,13 @@
 using System;
-using System.Windows.Forms;
 
-// The signal grids, picture and layout of the module pages under the names the MQTT module page uses.
+// The signal grids, property grid and layout of the module pages under the names the MQTT module page uses.
 public partial class ModuleControl
 {
     protected z _analogSignalListControl => iomdd;
     protected z _digitalSignalListControl => iomde;
 
-    /// <summary>The module picture shows the image of the tab images at that index.</summary>
-    protected void AddIconToResource(int imageIndex)
-    {
-        ImageList images = iomcv.ImageList;
-        if (images != null && imageIndex >= 0 && imageIndex < images.Images.Count)
-            iomcy.Image = images.Images[imageIndex];
-    }
+    /// <summary>The description pane of the property grid gets its fixed height (the pages call it with 190, as iomi).</summary>
+    protected void AddIconToResource(int height) => iomi(height);
 
     /// <summary>The module's signal counts changed: the grids show its signals again.</summary>
     protected void SignalsChanged()

@@ -77,6 +77,8 @@ public partial class iomjp
             case iocals audio when audio.ioca is AudioConfiguration: return new iommg(this, audio, typeof(iomamc));
             // MQTT modules (iocmf): the MQTT module page, with the broker settings on its Connection tab (MqttLinkControl) and the Diagnostics tab.
             case iocals mqtt when mqtt.ioca is iocmf: return new iommg(this, mqtt, typeof(MqttModuleControl));
+            // Gocator modules (iocaaq): the Gocator module page, with the sensors, their test, alignment and profiles on its Connection tab (GocatorConnControl).
+            case iocals gocator when gocator.ioca is iocaaq: return new iommg(this, gocator, typeof(GocatorModuleControl));
             // The qualelia clock: its module page with the clock diagnose tab.
             case iocals clock when clock.ioca is qualelia.Modules.ClockDevice: return new iommg(this, clock, typeof(qualelia.Modules.qualeliaClockModuleControl));
             // an HPCi data module: its CPU's data interfaces and interface statistics

@@ -94,7 +94,7 @@ namespace qualelia.Utility
             foreach (OverlayWindow w in windows.ToArray())
             {
                 Rectangle r = Rectangle.Intersect(w.Bounds, clip);
-                if (!w.Visible || r.IsEmpty)
+                if (!w.Visible || r.Width <= 0 || r.Height <= 0) // a rectangle with no area (Rectangle.IsEmpty holds only for all zeros) paints nothing
                     continue;
                 GraphicsState state = g.Save();
                 g.SetClip(r);
