@@ -189,12 +189,36 @@ public class iocdp : iocalv { }
 
 // Module kinds the callers only tell apart by type.
 public class iocsh : iocalv { }
-public class ioctb : iocalv { }
 public class iocqm : iocalv { }
 public class iocbjb : iocalv { }
 public class iocbgb : iocalv { }
 public class iocbfu : iocalv { }
 public class iocbco : iocalv { }
+
+/// <summary>
+/// A DP/L2B S7 request module (ModuleType.DeviceRequest): it requests S7 data through the slave SlaveNr on bus BusNr
+/// of the DP device IoEd, all kept as attributes of the module's element.
+/// </summary>
+public class ioctb : iocalv
+{
+    public int BusNr { get; set; }
+    public int SlaveNr { get; set; }
+    public iocvq IoEd { get; } = new iocvq();
+
+    internal override void SaveSettings(System.Xml.XmlWriter w)
+    {
+        w.WriteAttributeString("BusNr", BusNr.ToString());
+        w.WriteAttributeString("SlaveNr", SlaveNr.ToString());
+        w.WriteAttributeString("IpAddress", IoEd.IpAddress ?? "");
+    }
+
+    internal override void LoadSettings(System.Xml.XmlElement e)
+    {
+        BusNr = int.TryParse(e.GetAttribute("BusNr"), out int bus) ? bus : 0;
+        SlaveNr = int.TryParse(e.GetAttribute("SlaveNr"), out int slave) ? slave : 0;
+        IoEd.IpAddress = e.GetAttribute("IpAddress");
+    }
+}
 
 /// <summary>A module that reads a memory resource (iocb) of an IKS controller.</summary>
 public class iocdr : iocdp

@@ -95,19 +95,28 @@ public struct iomakj
 internal class DpmsBusInspectorPanel : UserControl
 {
     protected DpmsInspectorControl Inspector;
+    /// <summary>The S7 request state of the module's DP slave (null: the panel has none).</summary>
+    protected qualelia.Controls.DPL2BS7ReqDiagControl SlaveStatus;
 
-    /// <summary>Adds the inspector's requests (only while the panel is shown).</summary>
+    /// <summary>Adds the inspector's requests (only while the panel is shown) and the slave panel's.</summary>
     public void ioma(IDiagnoseProvider provider, List<DiagnoseRequest> requests, ref int waitInterval)
     {
         if (this.Inspector != null && this.Inspector.Active)
             this.Inspector.UpdateRequests(provider, requests, ref waitInterval);
+        if (this.SlaveStatus != null)
+            this.SlaveStatus.AddDiagnoseRequest(provider, requests, ref waitInterval);
     }
 
-    /// <summary>Hands an answer to the inspector.</summary>
+    /// <summary>Hands an answer to the inspector, and the slave status among the answers to the slave panel.</summary>
     public void ioma(string name, int id, object[] data)
     {
         if (this.Inspector != null)
             this.Inspector.UpdateData(data);
+        if (this.SlaveStatus != null)
+        {
+            object status = data == null ? null : System.Array.Find(data, d => d is CS7RequestL2BCompatibleSlaveStatus);
+            this.SlaveStatus.OnDriverMessage(name, id, status == null ? null : new object[] { status });
+        }
     }
 }
 
@@ -123,6 +132,8 @@ internal class iomakb : DpmsBusInspectorPanel, iomakz
     {
         this.Inspector = new DpmsInspectorControl(this) { Dock = DockStyle.Fill };
         this.Controls.Add(this.Inspector);
+        this.SlaveStatus = new qualelia.Controls.DPL2BS7ReqDiagControl { Dock = DockStyle.Top };
+        this.Controls.Add(this.SlaveStatus);
     }
 
     /// <summary>The DP module shown (null: none).</summary>
@@ -132,6 +143,7 @@ internal class iomakb : DpmsBusInspectorPanel, iomakz
         set
         {
             this.module = value;
+            this.SlaveStatus.ctb = value;
             this.Inspector.StopMonitoring();
         }
     }
