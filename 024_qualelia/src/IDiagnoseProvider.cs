@@ -769,6 +769,8 @@ namespace qualelia
 		// the Codesys connection page (CodesysConnControl): the commands after which it looks for new signals
 		CreateKonfiguration = 328,
 		StartCoDeSys = 329,
+		// the connections of the data stores or event stores of a store type (the argument, a DataStoreType): a List of HdStoreConnection
+		GetDataStoreOrEventStoreConnections = 330,
 	}
 
 	public enum DAQSResetMode

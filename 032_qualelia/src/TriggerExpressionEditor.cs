@@ -91,7 +91,7 @@ internal class TriggerExpressionEditor : Form
             // there.
             if (tabControl1.SelectedIndex >= 0 && pages != null)
             {
-                pages[tabControl1.SelectedIndex].SetConfiguration(configuration);
+                pages[tabControl1.SelectedIndex].iorm(configuration);
             }
         }
     }
@@ -118,7 +118,7 @@ internal class TriggerExpressionEditor : Form
 
     /// <summary>
     /// a is the trigger being edited. b is an optional earlier trigger whose first condition seeds
-    /// the default when a has none. a.Expression must not be null.
+    /// the default when a has none. a.ioea (its expression) must not be null.
     /// </summary>
     public void SetTrigger(TriggerInfo a, TriggerInfo b)
     {
@@ -129,16 +129,16 @@ internal class TriggerExpressionEditor : Form
         tbTriggerComment.Text = a.Comment1;
         this.triggerNumber = (int)a.Id.SignalNr;
         updating = false;
-        ParseExpression(a.Expression, expressions);
+        ParseExpression(a.ioea, expressions);
         
         if (expressions.Count == 0)
         {
             autoName = string.IsNullOrEmpty(a.NameWithoutPrefix);
             List<TriggerExpression> previousExpressions = null;
-            if (b != null && !string.IsNullOrEmpty(b.Expression))
+            if (b != null && !string.IsNullOrEmpty(b.ioea))
             {
                 previousExpressions = new List<TriggerExpression>();
-                ParseExpression(b.Expression, previousExpressions);
+                ParseExpression(b.ioea, previousExpressions);
             }
 
             if (previousExpressions == null || previousExpressions.Count == 0)
@@ -525,7 +525,7 @@ internal class TriggerExpressionEditor : Form
         updating = true;
         SelectTab(exp.Type);
         
-        pages[GetTabIndex(exp.Type)].SetExpression(exp);
+        pages[GetTabIndex(exp.Type)].iork(exp);
         updating = false;
     }
     
@@ -603,7 +603,7 @@ internal class TriggerExpressionEditor : Form
     {
         if (modeless)
         {
-            expressionProvider.ApplyTrigger(this);
+            expressionProvider.ioma(this);
         }
         else
         {
@@ -615,7 +615,7 @@ internal class TriggerExpressionEditor : Form
     {
         if (modeless)
         {
-            expressionProvider.CancelTrigger();
+            expressionProvider.iomd();
             this.Close();
         }
         else
@@ -644,9 +644,9 @@ internal class TriggerExpressionEditor : Form
             return;
 
         ITriggerPage ui = pages[tabControl1.SelectedIndex];
-        ui.SetConfiguration(configuration);
-        ui.SetExpression(exp);
-        ui.UpdateExpression();
+        ui.iorm(configuration);
+        ui.iork(exp);
+        ui.iorl();
         this.UpdateSelectedItem();
     }
 

@@ -237,5 +237,7 @@ namespace qualelia.IoConfiguration
         InspectraOrderTransformation = 241,
         InspectraLicensedProfile = 242,
         HPCiData = 250,
+        // a trigger module: its digital signals are triggers (iocbjm), each the result of an expression
+        TriggerModule = 260,
     }
 }

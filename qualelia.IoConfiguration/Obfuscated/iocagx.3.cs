@@ -47,6 +47,8 @@ public partial class iocagx : IAcqIoConfig
             link.iocag = new ioclp[0];
             link.iocah = new ioclp[0];
         }
+        else if (m is iocbje)
+            link.iocah = new iocbjm[0];
         else if (type == ModuleType.Mmc)
         {
             link.iocag = new iocakk[0];

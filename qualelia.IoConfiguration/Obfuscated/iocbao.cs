@@ -118,6 +118,7 @@ public partial class iocbao : ISignal
         if (full && !string.IsNullOrEmpty(Comment1)) w.WriteAttributeString("Comment1", Comment1);
         if (full && !string.IsNullOrEmpty(Comment2)) w.WriteAttributeString("Comment2", Comment2);
         if (!string.IsNullOrEmpty(Source)) w.WriteAttributeString("Source", Source);
+        if (this is iocbjm trigger && !string.IsNullOrEmpty(trigger.ioea)) w.WriteAttributeString("Expression", trigger.ioea);
         w.WriteEndElement();
     }
 
@@ -132,6 +133,7 @@ public partial class iocbao : ISignal
         signal.Name = e.GetAttribute("Name");
         signal.Comment1 = e.GetAttribute("Comment1");
         signal.Comment2 = e.GetAttribute("Comment2");
+        if (signal is iocbjm trigger) trigger.ioea = e.GetAttribute("Expression");
         return signal;
     }
 }

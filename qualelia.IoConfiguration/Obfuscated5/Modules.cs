@@ -93,8 +93,58 @@ public class iocgr : iocalv
     public bool ioca() { return Partner != null && Partner.Enabled; }
 }
 
-/// <summary>A trigger module that writes to an HD store.</summary>
-public class iocbje : iocalv { }
+/// <summary>
+/// A trigger module (ModuleType.TriggerModule): its digital signals are triggers (iocbjm); HDStore is
+/// the HD event store it writes the trigger events to, chosen among the stores the page lists
+/// (iocbjh.ioca); none, or one of the list's own entries (port int.MaxValue), writes to no store.
+/// </summary>
+public class iocbje : iocalv
+{
+    [System.ComponentModel.TypeConverter(typeof(HdStoreListConverter))]
+    public qualelia.HD.Common.HdStoreConnection HDStore { get; set; }
+
+    internal override void SaveSettings(System.Xml.XmlWriter w)
+    {
+        qualelia.HD.Common.HdStoreId id = HDStore?.HdStoreId;
+        if (id == null || id.ServerPort == int.MaxValue)
+            return;
+        w.WriteAttributeString("HdServer", id.ServerHost ?? "");
+        w.WriteAttributeString("HdPort", id.ServerPort.ToString());
+        w.WriteAttributeString("HdStore", id.StoreName ?? "");
+        w.WriteAttributeString("HdUser", HDStore.Username);
+        if (HDStore.Password.Length > 0)
+            w.WriteAttributeString("HdPassword", qualelia.Utility.Crypt.Encrypt(HDStore.Password));
+    }
+
+    internal override void LoadSettings(System.Xml.XmlElement e)
+    {
+        if (!e.HasAttribute("HdStore"))
+            return;
+        string password = e.GetAttribute("HdPassword");
+        HDStore = new qualelia.HD.Common.HdStoreConnection(e.GetAttribute("HdServer"), iocagx.Int(e, "HdPort"), e.GetAttribute("HdStore"), e.GetAttribute("HdUser"),
+            password.Length > 0 ? qualelia.Utility.Crypt.Decrypt(password) : "");
+    }
+
+    /// <summary>Offers the stores of iocbjh.ioca in the property grid, shown by their names.</summary>
+    public class HdStoreListConverter : System.ComponentModel.TypeConverter
+    {
+        public override bool GetStandardValuesSupported(System.ComponentModel.ITypeDescriptorContext context) => true;
+        public override bool GetStandardValuesExclusive(System.ComponentModel.ITypeDescriptorContext context) => true;
+        public override StandardValuesCollection GetStandardValues(System.ComponentModel.ITypeDescriptorContext context)
+            => new StandardValuesCollection(iocbjh.ioca != null ? new List<object>(System.Linq.Enumerable.Cast<object>(iocbjh.ioca)) : new List<object>());
+        public override bool CanConvertFrom(System.ComponentModel.ITypeDescriptorContext context, System.Type sourceType) => sourceType == typeof(string) || base.CanConvertFrom(context, sourceType);
+        public override object ConvertFrom(System.ComponentModel.ITypeDescriptorContext context, System.Globalization.CultureInfo culture, object value)
+        {
+            if (!(value is string name))
+                return base.ConvertFrom(context, culture, value);
+            if (iocbjh.ioca != null)
+                foreach (object store in iocbjh.ioca)
+                    if (store != null && store.ToString() == name)
+                        return store;
+            return null;
+        }
+    }
+}
 
 /// <summary>A sub-module with a value its outputs take on a timeout (DefaultValueOnTimeout) and its slot (ioca).</summary>
 public class iocqw : iocalv

@@ -44,7 +44,7 @@ namespace qualelia.Server.Host
 		public IDiagnoseProvider CreateDiagnoseProvider()
 		{
 			lock (this)
-				return m_diagnose ?? (m_diagnose = new DiagnoseProvider());
+				return m_diagnose ?? (m_diagnose = new DiagnoseProvider { m_state = m_state });
 		}
 
 		public void DeleteDiagnoseProvider()

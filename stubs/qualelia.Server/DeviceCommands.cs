@@ -12,6 +12,9 @@ namespace qualelia.Server.Host
 {
 	public partial class DiagnoseProvider : IDiagnoseProvider3
 	{
+		/// <summary>The server's state (its HD stores).</summary>
+		internal ServerState m_state;
+
 		public bool DoCommand(DiagCommandType command, object commandArgs)
 		{
 			return DoCommandEx(command, commandArgs) is bool done && done;
@@ -36,6 +39,9 @@ namespace qualelia.Server.Host
 					return NdisAdapters();
 				case DiagCommandType.GetLocalIpAddresses:
 					return LocalIpAddresses();
+				case DiagCommandType.GetDataStoreOrEventStoreConnections:
+					// the stand-in's only HD store is its HD server's time store
+					return new HdServer(m_state).GetStores().ConvertAll(store => new qualelia.HD.Common.HdStoreConnection(store.Id, "", ""));
 				default:
 					return null;
 			}

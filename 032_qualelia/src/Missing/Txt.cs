@@ -4,5 +4,6 @@ namespace qualelia
     internal static class Txt
     {
         public static string S(string key) => iomf.ioma(key);
+        public static string Translate(string key) => iomf.ioma(key);
     }
 }

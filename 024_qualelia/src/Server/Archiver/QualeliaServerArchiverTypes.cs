@@ -71,6 +71,8 @@ namespace qualelia.Server.Archiver
 		ORC = 1 << 21,
 		// the I/O manager's own database connections (the connection dialog iomabv tests them), no data store (not part of All)
 		IOAnalyzer = 1 << 22,
+		// the HD stores of every kind (time, event and length based), as the trigger module page asks for its event stores
+		HD = HdTime | HdEvent | HdLength,
 
 		/// <summary>
 		/// All is 0x1FF (bits 0 to 8). A new store type must also be added here.

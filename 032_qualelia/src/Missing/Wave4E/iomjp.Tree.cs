@@ -85,6 +85,8 @@ public partial class iomjp
             case iocals hpciData when hpciData.ioca?.iojn == ModuleType.HPCiData: return new iommg(this, hpciData, typeof(qualelia.Client.IoManager.HPCi.HPCiDataModuleControl));
             // A Raytek pyrometer: its device page with the connection tab.
             case iocals raytek when raytek.ioca is qualelia.Client.IoManager.RaytekDevice: return new iommg(this, raytek, typeof(qualelia.Client.IoManager.RaytekPropertiesControl));
+            // A trigger module (iocbje): the trigger module page, whose "Edit triggers" link opens the trigger expression editor on its Digital tab's triggers.
+            case iocals trigger when trigger.ioca is iocbje: return new iommg(this, trigger, typeof(qualelia.Controls.TriggerModuleControl));
             case iocals slot: return new iommg(this, slot);
             default: return new iomls(this, item);
         }

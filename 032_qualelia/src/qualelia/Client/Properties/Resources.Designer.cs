@@ -69,6 +69,42 @@ namespace qualelia.Client.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Deactivate.
+        /// </summary>
+        internal static string iomf {
+            get {
+                return ResourceManager.GetString("iomf", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Delete.
+        /// </summary>
+        internal static string iomg {
+            get {
+                return ResourceManager.GetString("iomg", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Deactivated triggers stay in the list and can be switched on again; deleted triggers are removed..
+        /// </summary>
+        internal static string iomh {
+            get {
+                return ResourceManager.GetString("iomh", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Deactivate or delete the selected triggers?.
+        /// </summary>
+        internal static string iomi {
+            get {
+                return ResourceManager.GetString("iomi", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Remove all triggers, do not save or save before disable.
         /// </summary>
         internal static string RemoveTriggerOptionDisable {

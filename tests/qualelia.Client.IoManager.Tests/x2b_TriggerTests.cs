@@ -1,0 +1,62 @@
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using qualelia.Controls;
+using qualelia.IoConfiguration;
+using qualelia.Server.Host;
+using Xunit;
+using static qualelia.Client.IoManager.Tests.WindowPages;
+
+// The main window's tree gives a trigger module (ModuleType.TriggerModule, made as iocbje) the trigger module page;
+// its "Edit triggers" link opens the trigger expression editor on the first trigger without an expression, which
+// starts from the trigger before it; a condition turned into a level condition on the editor's Level tab and
+// applied is the trigger's expression in the saved configuration.
+public class x2b_TriggerTests
+{
+    [Fact]
+    public void ATriggerEditedInTheExpressionEditorKeepsItsExpressionInTheConfiguration()
+    {
+        iocagx config = new iocagx();
+        iocbje module = Assert.IsType<iocbje>(config.iocab(ModuleType.TriggerModule));
+        config.iocz(module);
+        iocals link = module.Links[0];
+        iocbjm first = new iocbjm { SignalNr = 0, Name = "Start", Digital = true, Active = true, ioea = "TriggerEdge([0:0], 0, 1, 0)" };
+        iocbjm empty = new iocbjm { SignalNr = 1, Name = "", Digital = true, Active = true };
+        link.iocah = new[] { first, empty };
+
+        using (iomjp window = new iomjp(new ServerManager(new ServerState(), null, null), "127.0.0.1", null, null))
+        {
+            var page = Assert.IsType<TriggerModuleControl>(window.iomao(link).iopc());
+            window.Controls.Add(page);
+            window.Show();
+            ((iomid)page).iomax(module.ioce(link), module);
+            typeof(TriggerModuleControl).GetMethod("OnEditTriggersLinkClicked", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(page, new object[] { null, null });
+            TriggerExpressionEditor editor = page.eed();
+            Assert.True(editor.Visible);
+            Assert.Equal("TriggerEdge([0:0], 0, 1, 0)", editor.GetExpression());
+
+            Find<Crownwood.DotNetMagic.Controls.TabControl>(editor, "tabControl1").SelectedIndex = 1;
+            Find<Button>(editor, "btOK").PerformClick();
+            Assert.StartsWith("TriggerLevel([0:0], ", empty.ioea);
+            editor.Close();
+            ((iomid)page).iomay();
+        }
+
+        string copy = Path.GetTempFileName();
+        try
+        {
+            config.iocbo(copy, true);
+            iocalv saved = iocagx.iocbu(copy).ioccm[0];
+            Assert.IsType<iocbje>(saved);
+            iocbjm[] triggers = saved.Links[0].iocah.Cast<iocbjm>().ToArray();
+            Assert.Equal("TriggerEdge([0:0], 0, 1, 0)", triggers[0].ioea);
+            Assert.Equal(empty.ioea, triggers[1].ioea);
+        }
+        finally
+        {
+            File.Delete(copy);
+        }
+    }
+}
