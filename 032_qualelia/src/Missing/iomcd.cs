@@ -9,8 +9,11 @@ public delegate void iomcc(object sender, iomcd e);
 /// whether the change came as a side effect (not typed by the user), the row handle, the row
 /// object and the value before the edit.
 /// </summary>
-public partial class iomcd : EventArgs
+public partial class iomcd : qualelia.Plugins.PropertyEventArgs
 {
+    /// <summary>The column's field name (the changed property).</summary>
+    public override string Property => this.iomb;
+
     public iocbao ioma;
     public string iomb;
     public object iomc;

@@ -87,6 +87,8 @@ public partial class iomjp
             case iocals raytek when raytek.ioca is qualelia.Client.IoManager.RaytekDevice: return new iommg(this, raytek, typeof(qualelia.Client.IoManager.RaytekPropertiesControl));
             // A trigger module (iocbje): the trigger module page, whose "Edit triggers" link opens the trigger expression editor on its Digital tab's triggers.
             case iocals trigger when trigger.ioca is iocbje: return new iommg(this, trigger, typeof(qualelia.Controls.TriggerModuleControl));
+            // A TCNet station read raw: the TCNet raw module page (scan block, raw channels).
+            case iocals tcNetRaw when tcNetRaw.ioca is CTCNetStationRoModule: return new iommg(this, tcNetRaw, typeof(qualelia.IO.TCPUDP.TCNetRawModuleControl));
             case iocals slot: return new iommg(this, slot);
             default: return new iomls(this, item);
         }
