@@ -16,7 +16,7 @@ using System.Collections.Generic;
 /// Settings page and diagnostics grid for the sensor connections. The grid is bound to a fixed
 /// array of 16 rows, each of which is refreshed in place from diagnose messages.
 /// </summary>
-public class GocatorInterfaceControl : UserControl, IIoSettingsControl, IDiagnoseClient
+public partial class GocatorInterfaceControl : UserControl, IIoSettingsControl, IDiagnoseClient
 {
     private GocatorInterfaceSettings m_settings;
     private int m_diagMsg;
