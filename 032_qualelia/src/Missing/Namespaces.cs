@@ -99,3 +99,17 @@ namespace qualelia.Graphs
     {
     }
 }
+
+// SumCalcElement.cs imports qualelia.SignalTree, qualelia.Processing.Interfaces, .Management, .Cloning,
+// .Journal.Columns, .Journal.Columns.LegacyJournalColumns, .Journal.SqlServer, qualelia.Utility.Vcs,
+// qualelia.Utility.Compatibility and cytaRio.Shared.Algorithms, which no file of the tree fills.
+namespace qualelia.SignalTree { internal static class NamespaceMarker { } }
+namespace qualelia.Processing.Interfaces { internal static class NamespaceMarker { } }
+namespace qualelia.Processing.Management { internal static class NamespaceMarker { } }
+namespace qualelia.Processing.Cloning { internal static class NamespaceMarker { } }
+namespace qualelia.Processing.Journal.Columns { internal static class NamespaceMarker { } }
+namespace qualelia.Processing.Journal.Columns.LegacyJournalColumns { internal static class NamespaceMarker { } }
+namespace qualelia.Processing.Journal.SqlServer { internal static class NamespaceMarker { } }
+namespace qualelia.Utility.Vcs { internal static class NamespaceMarker { } }
+namespace qualelia.Utility.Compatibility { internal static class NamespaceMarker { } }
+namespace cytaRio.Shared.Algorithms { internal static class NamespaceMarker { } }
