@@ -236,6 +236,7 @@ namespace qualelia.IoConfiguration
         InspectraFanDiag = 240,
         InspectraOrderTransformation = 241,
         InspectraLicensedProfile = 242,
+        InspectraMasterFan = 243,
         HPCiData = 250,
         // a trigger module: its digital signals are triggers (iocbjm), each the result of an expression
         TriggerModule = 260,

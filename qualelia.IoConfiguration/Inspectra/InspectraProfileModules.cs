@@ -33,4 +33,24 @@ namespace cytaRio.Shared.Inspectra
 
         public bool iocdh { get; set; }
     }
+
+    /// <summary>
+    /// An Inspectra master fan (teach) module (ModuleType.InspectraMasterFan), filled again (iofp) when a setting its
+    /// signals come from changes: ioca the configuration's Inspectra profiles; ioco() the profile it is filled with
+    /// (null: none, so there are no calculations to configure); FilledEnveloping the enveloping preprocessing (ioch: its kind).
+    /// </summary>
+    public class InspectraMasterFanProfile : CInspectraBase
+    {
+        public new ProfileManagerBase ioca => iocc?.iocdh;
+
+        public ProfileBase ioco() => FilledProfile?.Profile;
+
+        public FilledEnvelopingInfo FilledEnveloping { get; } = new FilledEnvelopingInfo();
+
+        /// <summary>The kind of enveloping preprocessing (ioch; None: no enveloping).</summary>
+        public class FilledEnvelopingInfo
+        {
+            public cytaRio.Shared.Preprocessing.SpecificPreprocessType ioch { get; set; }
+        }
+    }
 }

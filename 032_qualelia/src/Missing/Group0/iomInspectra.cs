@@ -37,15 +37,66 @@ internal class iomaqj : iomjl
     /// <summary>The "configure profiles" link.</summary>
     protected LinkLabel iomjb;
 
+    /// <summary>The settings panel of the general page: it holds the two links (panels add their own).</summary>
+    protected Panel iomiy;
+
+    /// <summary>The "configure profiles" link, as the settings panel's designers name it.</summary>
+    protected LinkLabel iomiz => this.iomjb;
+
     public iomaqj()
     {
-        this.iomjb = new LinkLabel { AutoSize = true, Location = new Point(377, 180), Text = iomf.ioma("ConfigureProfiles") };
+        this.iomiy = new Panel { Location = new Point(377, 180), Size = new Size(338, 60), Name = "panelSetting" };
+        this.iomjb = new LinkLabel { AutoSize = true, Location = new Point(5, 3), Text = iomf.ioma("ConfigureProfiles") };
         this.iomjb.LinkArea = new LinkArea(0, this.iomjb.Text.Length);
         this.iomjb.LinkClicked += (s, e) => this.iouc(s, e);
-        this.iomja = new LinkLabel { AutoSize = true, Location = new Point(377, 204), Text = iomf.ioma("ConfigurePreprocessors") };
+        this.iomja = new LinkLabel { AutoSize = true, Location = new Point(5, 40), Text = iomf.ioma("ConfigurePreprocessors") };
         this.iomja.LinkArea = new LinkArea(0, this.iomja.Text.Length);
-        this.iomcw.Controls.Add(this.iomjb);
-        this.iomcw.Controls.Add(this.iomja);
+        this.iomja.LinkClicked += (s, e) => this.iouj(s, e);
+        this.iomiy.Controls.Add(this.iomjb);
+        this.iomiy.Controls.Add(this.iomja);
+        this.iomcw.Controls.Add(this.iomiy);
+    }
+
+    public override void iomax(object selectedObject, object module)
+    {
+        base.iomax(selectedObject, module);
+        this.ioug();
+    }
+
+    /// <summary>The module shown or its profile changed: panels show or hide their own settings panels (the base has none).</summary>
+    protected virtual void ioug()
+    {
+    }
+
+    /// <summary>"Configure preprocessors" was clicked; panels open the preprocessors (the base does nothing).</summary>
+    protected virtual void iouj(object sender, LinkLabelLinkClickedEventArgs e)
+    {
+    }
+
+    // Hooks of the panels that their overrides only hand on to the base; the base does nothing.
+    protected virtual void ioue()
+    {
+    }
+
+    protected virtual void iouh()
+    {
+    }
+
+    protected virtual void ioui()
+    {
+    }
+
+    /// <summary>
+    /// Opens the preprocessor manager of the window (the configuration's preprocessors the profiles filter with);
+    /// afterwards the panel shows the module again.
+    /// </summary>
+    public void ioma(object profiles)
+    {
+        cytaRio.Shared.Gui.Controls.IEditPreprocessors editor = this.FindForm() as cytaRio.Shared.Gui.Controls.IEditPreprocessors;
+        if (profiles == null || editor == null)
+            return;
+        if (editor.OpenPreprocessorManager(null))
+            this.iome();
     }
 
     /// <summary>The item the panel shows (the module).</summary>
@@ -89,6 +140,7 @@ internal class iomaqj : iomjl
     {
         this.iomr();
         this.iomcx.ExpandAllGridItems();
+        this.ioug();
     }
 
     protected override void ionk()

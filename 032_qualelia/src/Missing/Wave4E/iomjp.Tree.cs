@@ -32,6 +32,7 @@ public partial class iomjp
             case iocals codesys when codesys.ioca is CCodesysModuleConfig: return new iommg(this, codesys, typeof(iomCodesysModulePage));
             case iocals iec when iec.ioca is iocacz: return new iommg(this, iec, typeof(iomagd));
             // Inspectra fan diagnosis, order transformation and licensed profile modules (orbit-like modules): their panels.
+            case iocals masterFan when masterFan.ioca is cytaRio.Shared.Inspectra.InspectraMasterFanProfile: return new iommg(this, masterFan, typeof(qualelia.Client.InspectraTeachModuleControl));
             case iocals fan when fan.ioca is cytaRio.Shared.Inspectra.InspectraFanDiagProfile: return new iommg(this, fan, typeof(qualelia.Client.InspectraFanDiagControl));
             case iocals order when order.ioca is cytaRio.Shared.Inspectra.COrderTransformationProfile: return new iommg(this, order, typeof(qualelia.Client.OrderTransformationControl));
             case iocals licensed when licensed.ioca is cytaRio.Shared.Inspectra.InspectraProfileBaseLicensed: return new iommg(this, licensed, typeof(qualelia.Client.InspectraLicensedProfileControl));
