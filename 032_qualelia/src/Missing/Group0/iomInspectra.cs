@@ -55,6 +55,8 @@ internal class iomaqj : iomjl
         this.iomiy.Controls.Add(this.iomjb);
         this.iomiy.Controls.Add(this.iomja);
         this.iomcw.Controls.Add(this.iomiy);
+        // Panels that move the settings panel below the property grid keep its links in sight.
+        this.iomiy.BringToFront();
     }
 
     public override void iomax(object selectedObject, object module)
