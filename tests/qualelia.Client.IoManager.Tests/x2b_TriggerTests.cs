@@ -42,6 +42,7 @@ public class x2b_TriggerTests
             Assert.StartsWith("TriggerLevel([0:0], ", empty.ioea);
             editor.Close();
             ((iomid)page).iomay();
+            Assert.Equal("Start", empty.NameWithoutPrefix);
         }
 
         string copy = Path.GetTempFileName();
