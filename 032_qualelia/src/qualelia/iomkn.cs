@@ -10,7 +10,7 @@ using qualelia.Client;
 
 namespace qualelia
 {
-	public class PcmciaInterfaceControl : UserControl, IIoManagerMemoryControl, IIoManagerFileControl
+	public partial class PcmciaInterfaceControl : UserControl, IIoManagerMemoryControl, IIoManagerFileControl
     {
         private GroupBox groupBox1;
         private GroupBox groupBox2;

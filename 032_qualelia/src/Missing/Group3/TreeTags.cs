@@ -170,6 +170,7 @@ public class iommd : iomls
             case PcInterfaceType.LandScan: type = typeof(iomabk); break; // the line-scanner interface's options and its scanners (the readable interface group node's LandScanInterfaceControl)
             case PcInterfaceType.iec61850SVAnalyzer: type = typeof(Iec61850SVInterfaceControl); break; // the sampled-values connections' diagnostics (the readable interface group node's Iec61850SVInterfaceControl)
             case PcInterfaceType.ROHM_Gocator: type = typeof(GocatorInterfaceControl); break; // the Gocator interface's options and its connections (the readable interface group node's GocatorInterfaceControl)
+            case PcInterfaceType.Pcmcia: type = typeof(qualelia.PcmciaInterfaceControl); break; // the PCMCIA card's serial data, state, counters and memory (the readable interface group node's PcmciaInterfaceControl)
             case PcInterfaceType.Cam: type = typeof(iomagn); break;
             case PcInterfaceType.interfaceSimatic: type = typeof(iomadq); break;
             case PcInterfaceType.Ethernet_61850_Server: return new qualelia.Client.IoManager.Iec61850ServerNodeHandler(this.avj, ((iocarg)this.iomb).ioca).GetControl();
