@@ -157,46 +157,6 @@ public interface iomtn
     void iopo(object[] returnedData);
 }
 
-/// <summary>
-/// Diagnostics panel of one CPU of a controller group (iomto): ioma(cpu, provider) selects the CPU;
-/// it asks for that CPU's information after the group request and lists the answer.
-/// </summary>
-public class iomtl : UserControl, iomtn
-{
-    readonly ListView list = new ListView { Dock = DockStyle.Fill, View = System.Windows.Forms.View.Details, FullRowSelect = true };
-    int cpu = -1;
-
-    public iomtl()
-    {
-        this.list.Columns.Add(iomf.ioma("Name"), 200);
-        this.list.Columns.Add(iomf.ioma("Value"), 300);
-        this.Controls.Add(this.list);
-    }
-
-    public void ioma(int cpu, IDiagnoseProvider provider)
-    {
-        if (cpu != this.cpu)
-            this.list.Items.Clear();
-        this.cpu = cpu;
-    }
-
-    public void iopn(ArrayList requests)
-    {
-        if (this.cpu >= 0)
-            requests.Add(new DiagnoseRequest(DiagnoseRequestType.XPAdvInfo, this.cpu, 0, 0));
-    }
-
-    public void iopo(object[] returnedData)
-    {
-        // Slot 0 holds the group answer; the CPU's answer follows it.
-        if (returnedData == null || returnedData.Length < 2)
-            return;
-        object[] own = new object[returnedData.Length - 1];
-        Array.Copy(returnedData, 1, own, 0, own.Length);
-        DiagnoseList.Fill(this.list, own);
-    }
-}
-
 /// <summary>Connection page of a module: its panel (ione), load (iorc), store (iord) and read-only switch (iore).</summary>
 public interface iomzp
 {
