@@ -1,3 +1,6 @@
+// A signal's property changed in a signal grid (z.PropertyValueChanged) is this change under the name its users read.
+global using GridPropertyValueChangedEventArgs = iomcd;
+
 using System;
 using qualelia.IoConfiguration;
 
@@ -13,6 +16,12 @@ public partial class iomcd : qualelia.Plugins.PropertyEventArgs
 {
     /// <summary>The column's field name (the changed property).</summary>
     public override string Property => this.iomb;
+
+    public iocbao Signal => this.ioma;
+
+    public string PropertyName => this.iomb;
+
+    public object NewValue => this.iomc;
 
     public iocbao ioma;
     public string iomb;

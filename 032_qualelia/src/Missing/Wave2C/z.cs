@@ -264,7 +264,7 @@ public partial class z : UserControl
             return;
         object row = this.view.GetRow(e.RowHandle);
         this.iomh?.Invoke(this, new iomcd(row as iocbao, e.Column.FieldName, e.Value, false, e.RowHandle, row));
-        this.PropertyValueChanged?.Invoke(this, new GridPropertyValueChangedEventArgs(row as iocbao, e.Column.FieldName, e.Value));
+        this.PropertyValueChanged?.Invoke(this, new iomcd(row as iocbao, e.Column.FieldName, e.Value, false, e.RowHandle, row));
         if (e.Column.FieldName == "Active")
             this.iomg.Raise(this, EventArgs.Empty);
     }
