@@ -215,6 +215,7 @@ public partial class iocarg : iocahe
             : id.InterfaceType == PcInterfaceType.RE ? new iocaxq(config, id, inputs, outputs) // the raw Ethernet interface: each link's use, address and network adapter
             : id.InterfaceType == PcInterfaceType.QualeliaNE ? new iocib(config, id, inputs, outputs) // the qualelia NE card: its mode and memory regions, as its page reads it
             : id.InterfaceType == PcInterfaceType.Mmc || id.InterfaceType == PcInterfaceType.MmcRequest ? new iocakh(config, id, inputs, outputs) // the MMC (request) interface: its MMC settings
+            : id.InterfaceType == PcInterfaceType.Serial ? new iocakz(config, id, inputs, outputs) // the serial interface: its Modbus COM ports and their settings
             : id.InterfaceType == PcInterfaceType.ROHM_Gocator ? new qualelia.Client.IoManager.Gocator.GocatorInterfaceSettings(config, id, inputs, outputs) // the Gocator interface: its clear and inaccessible data options
             : id.InterfaceType == PcInterfaceType.iec61850SVAnalyzer ? new iocis(config, id, inputs, outputs) // the IEC 61850 sampled-values analyzer interface, as its page reads it
             : id.InterfaceType == PcInterfaceType.LandScan ? new iocain(config, id, inputs, outputs) // the line-scanner interface: its clear and inaccessible scanners options

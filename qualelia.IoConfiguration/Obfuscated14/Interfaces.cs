@@ -99,10 +99,59 @@ public class iocabm : iocarg
     }
 }
 
-/// <summary>A serial (COM) interface; ioca() adds a Modbus COM port to it (its next link).</summary>
+/// <summary>
+/// A serial (COM) interface; ioca() adds a Modbus COM port to it (its next link). Its input points are its COM
+/// ports, whose settings are kept as ComPort elements of the interface's element (iocarg.Save).
+/// </summary>
 public class iocakz : iocarg
 {
-    public iocakz(iocagx config, PhysId id) : base(config, id, 0, 0) { }
+    public iocakz(iocagx config, PhysId id, int inputs, int outputs) : base(config, id, 0, 0)
+    {
+        for (int i = 0; i < inputs; i++)
+            ioca();
+    }
+
+    internal override void SaveSettings(System.Xml.XmlWriter w)
+    {
+        foreach (iocarf point in iocc)
+        {
+            iocala.ComPortSettings port = (point as iocala)?.iocaw;
+            if (port == null)
+                continue;
+            w.WriteStartElement("ComPort");
+            w.WriteAttributeString("Active", port.Active ? "1" : "0");
+            w.WriteAttributeString("Port", port.Port);
+            w.WriteAttributeString("BaudRate", port.ComSettings.baudRate.ToString());
+            w.WriteAttributeString("Parity", port.ComSettings.parity.ToString());
+            w.WriteAttributeString("DataBits", port.ComSettings.dataBits.ToString());
+            w.WriteAttributeString("StopBits", port.ComSettings.stopBits.ToString());
+            w.WriteAttributeString("Ascii", port.IsAscii ? "1" : "0");
+            w.WriteAttributeString("Master", port.IsMaster ? "1" : "0");
+            w.WriteAttributeString("RTUFraming", port.RTUFraming.ToString());
+            w.WriteEndElement();
+        }
+    }
+
+    internal override void LoadSettings(System.Xml.XmlElement e)
+    {
+        System.Xml.XmlNodeList ports = e.SelectNodes("ComPort");
+        for (int i = 0; i < ports.Count && i < iocc.Count; i++)
+        {
+            iocala.ComPortSettings port = (iocc[i] as iocala)?.iocaw;
+            System.Xml.XmlElement p = (System.Xml.XmlElement)ports[i];
+            if (port == null)
+                continue;
+            port.Active = p.GetAttribute("Active") == "1";
+            port.Port = p.GetAttribute("Port");
+            if (int.TryParse(p.GetAttribute("BaudRate"), out int baud)) port.ComSettings.baudRate = baud;
+            if (System.Enum.TryParse(p.GetAttribute("Parity"), out qualelia.IO.CommBase.Parity parity)) port.ComSettings.parity = parity;
+            if (int.TryParse(p.GetAttribute("DataBits"), out int dataBits)) port.ComSettings.dataBits = dataBits;
+            if (System.Enum.TryParse(p.GetAttribute("StopBits"), out qualelia.IO.CommBase.StopBits stopBits)) port.ComSettings.stopBits = stopBits;
+            port.IsAscii = p.GetAttribute("Ascii") == "1";
+            port.IsMaster = p.GetAttribute("Master") == "1";
+            if (int.TryParse(p.GetAttribute("RTUFraming"), out int framing)) port.RTUFraming = framing;
+        }
+    }
 
     /// <summary>The serial ports of this computer, by name (the port page offers them).</summary>
     public string[] GetSerialPortNames()

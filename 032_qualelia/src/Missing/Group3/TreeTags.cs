@@ -171,6 +171,7 @@ public class iommd : iomls
             case PcInterfaceType.iec61850SVAnalyzer: type = typeof(Iec61850SVInterfaceControl); break; // the sampled-values connections' diagnostics (the readable interface group node's Iec61850SVInterfaceControl)
             case PcInterfaceType.ROHM_Gocator: type = typeof(GocatorInterfaceControl); break; // the Gocator interface's options and its connections (the readable interface group node's GocatorInterfaceControl)
             case PcInterfaceType.Pcmcia: type = typeof(qualelia.PcmciaInterfaceControl); break; // the PCMCIA card's serial data, state, counters and memory (the readable interface group node's PcmciaInterfaceControl)
+            case PcInterfaceType.Serial: type = typeof(iomuy); break; // the serial interface: adds a Modbus COM port (the readable interface group node's SerialInterfaceControl)
             case PcInterfaceType.Cam: type = typeof(iomagn); break;
             case PcInterfaceType.interfaceSimatic: type = typeof(iomadq); break;
             case PcInterfaceType.Ethernet_61850_Server: return new qualelia.Client.IoManager.Iec61850ServerNodeHandler(this.avj, ((iocarg)this.iomb).ioca).GetControl();
