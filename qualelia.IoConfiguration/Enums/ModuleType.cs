@@ -240,5 +240,6 @@ namespace qualelia.IoConfiguration
         HPCiData = 250,
         // a trigger module: its digital signals are triggers (iocbjm), each the result of an expression
         TriggerModule = 260,
+        SimadynData = 261,
     }
 }

@@ -113,3 +113,18 @@ namespace qualelia.Processing.Journal.SqlServer { internal static class Namespac
 namespace qualelia.Utility.Vcs { internal static class NamespaceMarker { } }
 namespace qualelia.Utility.Compatibility { internal static class NamespaceMarker { } }
 namespace cytaRio.Shared.Algorithms { internal static class NamespaceMarker { } }
+
+// Simadyn/SDDataModuleControl.cs imports qualelia.Client.Editors and qualelia.Client.Translations, which no file of the tree fills.
+namespace qualelia.Client.Editors
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace qualelia.Client.Translations
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

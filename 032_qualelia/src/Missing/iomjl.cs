@@ -143,7 +143,8 @@ public partial class iomjl : UserControl, iomid, iomih
     {
         bool analog = this.iomcz != null && this.iomcz.iocj(iocahb.All, true).Length > 0;
         bool digital = this.iomcz != null && this.iomcz.iocl(iocahb.Digital, true).Length > 0;
-        if (this.iomcv.TabPages.IndexOf(this.iomcw) != 0)
+        // The general page goes first; a page that took it away (the Simadyn data page) keeps it away.
+        if (this.iomcv.TabPages.Contains(this.iomcw) && this.iomcv.TabPages.IndexOf(this.iomcw) != 0)
         {
             this.iomcv.TabPages.Remove(this.iomcw);
             this.iomcv.TabPages.Insert(0, this.iomcw);

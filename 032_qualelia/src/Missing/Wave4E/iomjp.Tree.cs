@@ -90,6 +90,8 @@ public partial class iomjp
             case iocals trigger when trigger.ioca is iocbje: return new iommg(this, trigger, typeof(qualelia.Controls.TriggerModuleControl));
             // A TCNet station read raw: the TCNet raw module page (scan block, raw channels).
             case iocals tcNetRaw when tcNetRaw.ioca is CTCNetStationRoModule: return new iommg(this, tcNetRaw, typeof(qualelia.IO.TCPUDP.TCNetRawModuleControl));
+            // A Simadyn data module: its signal pages (the Simadyn data module page shows no module tab).
+            case iocals sdData when sdData.ioca?.iojn == ModuleType.SimadynData: return new iommg(this, sdData, typeof(qualelia.Client.IoManager.Simadyn.SDDataModuleControl));
             case iocals slot: return new iommg(this, slot);
             default: return new iomls(this, item);
         }
