@@ -323,8 +323,6 @@ namespace qualelia
 		DIAGSHM = 313,
 		// the OPC server page: the statistics of the server's open OPC client connections (OPCStatistics)
 		DRT_OpenConnectionStatistics = 315,
-		// the DP/L2B S7 request slave panel: the state of the S7 requests through a DP slave (Offset: bus, Size: slave; CS7RequestL2BCompatibleSlaveStatus)
-		CS7RequestSlaveStatus = 316,
 		// the qualelia clock's diagnose page: its registers (Id: the clock's serial), its flags and bits, whether its directory can be read
 		ProcessInfo = 330,
 		DiagFlags = 331,

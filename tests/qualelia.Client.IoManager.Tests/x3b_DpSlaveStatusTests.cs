@@ -52,7 +52,7 @@ namespace qualelia.Client.IoManager.Tests
                     var requests = new List<DiagnoseRequest>();
                     int wait = 0;
                     bus.ioma(window.GetDiagnosticsProvider(false), requests, ref wait);
-                    DiagnoseRequest request = requests.Single(r => r.RequestType == DiagnoseRequestType.CS7RequestSlaveStatus);
+                    DiagnoseRequest request = requests.Single(r => r.RequestType == DiagnoseRequestType.DpmsUpnpL2BReqSlave);
                     Assert.Equal(1, request.Offset);
                     Assert.Equal(12, request.Size);
 

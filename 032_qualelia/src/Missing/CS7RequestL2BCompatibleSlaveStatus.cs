@@ -3,7 +3,7 @@ using System;
 namespace qualelia
 {
     /// <summary>
-    /// The server's answer to DiagnoseRequestType.CS7RequestSlaveStatus: the state of the S7 requests made through a
+    /// The server's answer to DiagnoseRequestType.DpmsUpnpL2BReqSlave (Offset: bus, Size: slave): the state of the S7 requests made through a
     /// DP/L2B compatible slave (s7ReqState, the message counter, refresh and start-up times), the S7 slave's state
     /// and, when sysInfoValid is not 0, the S7 CPU's system data (function block versions as characters, ids,
     /// memory sizes, operand counts).

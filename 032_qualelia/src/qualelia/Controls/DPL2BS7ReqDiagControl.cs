@@ -37,7 +37,7 @@ namespace qualelia.Controls
             if (device == null || m_ctb == null)
                 return;
             DiagnoseRequest request = new DiagnoseRequest();
-            request.RequestType = DiagnoseRequestType.CS7RequestSlaveStatus;
+            request.RequestType = DiagnoseRequestType.DpmsUpnpL2BReqSlave;
             // The device address comes from the configured IP address. A provider that is not an
             // IDiagnoseProvider3 is passed on as null.
             request.Id = Functions.GetDiagDeviceId(m_ctb.IoEd.IpAddress, DpDiagDeviceType.DP, device as qualelia.IDiagnoseProvider3);
