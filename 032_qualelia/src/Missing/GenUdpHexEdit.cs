@@ -22,31 +22,18 @@ namespace qualelia.Client.IoManager.GenUdp
         /// <summary>The number of bytes shown.</summary>
         public new int Size => VisibleByteCount;
 
-        /// <summary>Shows the buffer as the whole memory.</summary>
-        public void SetMemory(byte[] buffer)
-        {
-            SetData(buffer);
-        }
+        // SetMemory(buffer), the whole memory, is the hex viewer's own (HexViewer.link2.cs).
 
         /// <summary>A memory of size bytes that holds the bytes (read at offset) at their place.</summary>
         public void SetMemory(byte[] bytes, int offset, int size)
         {
-            byte[] memory = new byte[size];
-            if (bytes != null && offset >= 0 && offset < size)
-                Buffer.BlockCopy(bytes, 0, memory, offset, Math.Min(bytes.Length, size - offset));
-            int cursor = CursorOffset;
-            SetData(memory);
-            CursorOffset = Math.Min(cursor, Math.Max(0, size - 1));
+            SetBytesAt(bytes, offset, size);
         }
 
         /// <summary>New bytes read at offset: count bytes of the source from sourceOffset, at targetOffset from that offset.</summary>
         public void SetMemory(byte[] source, int sourceOffset, int count, int targetOffset, int offset)
         {
-            byte[] memory = GetData();
-            int at = offset + targetOffset;
-            if (source == null || memory == null || at < 0 || at >= memory.Length)
-                return;
-            UpdateData(source, sourceOffset, Math.Min(count, Math.Min(source.Length - sourceOffset, memory.Length - at)), at);
+            UpdateBytesAt(source, sourceOffset, count, targetOffset, offset);
         }
 
         /// <summary>New bytes of the part shown (at targetOffset from the first address shown).</summary>

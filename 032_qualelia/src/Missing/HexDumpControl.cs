@@ -38,12 +38,7 @@ namespace qualelia
         /// <summary>A memory of length bytes that holds the bytes (read at address) at their place.</summary>
         public void SetBytes(byte[] bytes, int address, int length)
         {
-            byte[] memory = new byte[length];
-            if (bytes != null && address >= 0 && address < length)
-                Buffer.BlockCopy(bytes, 0, memory, address, Math.Min(bytes.Length, length - address));
-            int offset = CursorOffset;
-            SetData(memory);
-            CursorOffset = Math.Min(offset, Math.Max(0, length - 1));
+            SetBytesAt(bytes, address, length);
         }
 
         /// <summary>New bytes of the part shown: count bytes of the source from sourceOffset, at targetOffset from the first address shown.</summary>
@@ -55,11 +50,7 @@ namespace qualelia
         /// <summary>New bytes read at address: count bytes of the source from sourceOffset, at targetOffset from that address.</summary>
         public void AddBytes(byte[] source, int sourceOffset, int count, int targetOffset, int address)
         {
-            byte[] memory = GetData();
-            int at = address + targetOffset;
-            if (source == null || memory == null || at < 0 || at >= memory.Length)
-                return;
-            UpdateData(source, sourceOffset, Math.Min(count, Math.Min(source.Length - sourceOffset, memory.Length - at)), at);
+            UpdateBytesAt(source, sourceOffset, count, targetOffset, address);
         }
 
         /// <summary>The page no longer shows the dump: an open edit of its bytes is closed.</summary>

@@ -91,4 +91,27 @@ public partial class HexViewer
     {
         iomac();
     }
+
+    // The pages that show a card's memory a part at a time (the PcLink page's HexDumpControl, the generic UDP
+    // page's GenUdpHexEdit).
+    /// <summary>A memory of length bytes that holds the bytes (read at address) at their place; the cursor stays where it was, within the memory.</summary>
+    public void SetBytesAt(byte[] bytes, int address, int length)
+    {
+        byte[] memory = new byte[length];
+        if (bytes != null && address >= 0 && address < length)
+            Buffer.BlockCopy(bytes, 0, memory, address, Math.Min(bytes.Length, length - address));
+        int offset = CursorOffset;
+        SetData(memory);
+        CursorOffset = Math.Min(offset, Math.Max(0, length - 1));
+    }
+
+    /// <summary>New bytes read at address: count bytes of the source from sourceOffset, at targetOffset from that address; bytes past the memory are dropped.</summary>
+    public void UpdateBytesAt(byte[] source, int sourceOffset, int count, int targetOffset, int address)
+    {
+        byte[] memory = GetData();
+        int at = address + targetOffset;
+        if (source == null || memory == null || at < 0 || at >= memory.Length)
+            return;
+        UpdateData(source, sourceOffset, Math.Min(count, Math.Min(source.Length - sourceOffset, memory.Length - at)), at);
+    }
 }
