@@ -123,6 +123,18 @@ internal class iomaqj : iomjl
         iocagd module = this.iomcz as iocagd;
         if (manager == null || module == null)
             return;
+        // A process condition module's profiles are edited in the process condition profile editor.
+        if (module is ProcessConditionModule processCondition)
+        {
+            using (var form = new qualelia.ProcessCondition.InspectraEditProcessConditionProfilesForm(this, manager, processCondition, false, processCondition.FilledProfile.Profile as InspectraProcessConditionProfile))
+            {
+                form.StartPosition = FormStartPosition.CenterParent;
+                form.ShowDialog(this);
+                if (form.ProfilesChanged)
+                    this.ioud(this, null, null);
+            }
+            return;
+        }
         using (InspectraEditOrbitProfilesForm form = new InspectraEditOrbitProfilesForm(this, manager, module, false, null, start))
         {
             form.StartPosition = FormStartPosition.CenterParent;

@@ -84,7 +84,7 @@ namespace qualelia.ProcessCondition
                 return;
 
             ImageList.ImageCollection smallImacgeList = SignalTreeImageList.List.Images;
-            int imageIndex = ModuleImages.GetImageIndex(ModuleType.InspectraProcessCondition);
+            int imageIndex = iocalf.ioca(ModuleType.InspectraProcessCondition);
 
             // The icon is set only when the module image index is within the image list. Without a
             // main form, the default icon is kept.
@@ -230,7 +230,7 @@ namespace qualelia.ProcessCondition
                 new BindingList<InspectraProcessConditionProfile>();
 
             var doc = new XmlDocument();
-            List<ProfileBase> profiles = ioConfig.GetInspectraProfiles(ProfileBaseType.processCondition, true);
+            List<ProfileBase> profiles = ioConfig.GetInspectraProfiles(ProfileBaseType.ProcessCondition, true);
 
             for (int i = 0; i < profiles.Count; i++)
             {
@@ -423,7 +423,7 @@ namespace qualelia.ProcessCondition
 
                 if (copyToOriginal.ContainsKey(profSelected))
                 {
-                    List<IoModule> modules = this.ioConfig.GetModulesUsingProfile(copyToOriginal[profSelected]);
+                    List<iocalv> modules = this.ioConfig.ioca(copyToOriginal[profSelected]);
 
                     if (modules.Contains(this.module) && modules.Count == 1)
                     {
@@ -476,7 +476,7 @@ namespace qualelia.ProcessCondition
                 tableControl.ProcessConditionControl.LoadInputs(prof);
                 tableControl.ProcessConditionControl.Enabled = true;
 
-                protectionPanel.ShowProtectionState(prof);
+                protectionPanel.iomb(prof);
             }
             else
             {
@@ -611,13 +611,13 @@ namespace qualelia.ProcessCondition
             List<InspectraProcessConditionProfile> toAdd = new List<InspectraProcessConditionProfile>();
             List<InspectraProcessConditionProfile> toDelete = new List<InspectraProcessConditionProfile>();
             List<InspectraProcessConditionProfile> toUndo = new List<InspectraProcessConditionProfile>();
-            IEnumerable<ModuleBase> modules = this.ioConfig.GetModules();
+            IEnumerable<ModuleBase> modules = this.ioConfig.ioca();
 
             XmlDocument doc = new XmlDocument();
             // The same profile query as in fillProfilesList. Every original it returns is expected
             // to have an entry in originalToCopy, so the indexer lookups below would throw for a
             // profile that was added to the configuration while the dialog was open.
-            List<ProfileBase> profiles = ioConfig.GetInspectraProfiles(ProfileBaseType.processCondition, true);
+            List<ProfileBase> profiles = ioConfig.GetInspectraProfiles(ProfileBaseType.ProcessCondition, true);
 
             if (!hasChanges)
             {
@@ -717,7 +717,7 @@ namespace qualelia.ProcessCondition
             // name is therefore added after the old one has been removed.
             foreach (InspectraProcessConditionProfile pop in toDelete)
             {
-                ioConfig.DeleteProfile(pop);
+                ioConfig.RemoveProfile(pop);
             }
 
             foreach (InspectraProcessConditionProfile pop in toAdd)
@@ -737,7 +737,7 @@ namespace qualelia.ProcessCondition
                 processConditionModule.FilledProfile.GeneratedNamesToValues(null);
             }            
 
-            this.profilesManager.OnProfilesChanged();
+            this.profilesManager.iome();
             ProfilesChanged = true;
             return false;
         }
@@ -851,7 +851,7 @@ namespace qualelia.ProcessCondition
                     dlg.StartPosition = FormStartPosition.CenterParent;
                     profilesToExport.Clear();
                     if (dlg.ShowDialog(this) == DialogResult.OK)
-                        profilesToExport.AddRange(dlg.GetSelectedProfiles());
+                        profilesToExport.AddRange(dlg.ioma());
                 }
             }
 
@@ -861,7 +861,7 @@ namespace qualelia.ProcessCondition
             using (var dialog = new SaveFileDialog())
             {
                 dialog.DefaultExt = "processCondProfile";
-                dialog.Filter = ResourceStrings.GetString("IOInspectraFileFilter_InspectraProfile").Replace("*.inSpectraProfile", "*.processCondProfile").Replace("InSpectra", SharedStrings.GetString("ProcessCondition"));
+                dialog.Filter = ResourceStrings.GetString("IOInspectraFileFilter_InspectraProfile").Replace("*.inSpectraProfile", "*.processCondProfile").Replace("InSpectra", EnumUtilityShared.GetStringById("ProcessCondition"));
                 dialog.AddExtension = true;
                 dialog.Title = ResourceStrings.GetString("ExportToInspectraProfile").Replace("*.inSpectraProfile", "*.processCondProfile");
                 dialog.OverwritePrompt = true;
@@ -932,7 +932,7 @@ namespace qualelia.ProcessCondition
             this.EndLabelEdit(false);
             OpenFileDialog OpenDlg = new OpenFileDialog();
             OpenDlg.DefaultExt = "*.processCondProfile";
-            OpenDlg.Filter = ResourceStrings.GetString("IoImportInspectraFilter_InspectraOtherProfile").Replace("*.inSpectraProfile", "*.processCondProfile").Replace("InSpectra", SharedStrings.GetString("ProcessCondition"));
+            OpenDlg.Filter = ResourceStrings.GetString("IoImportInspectraFilter_InspectraOtherProfile").Replace("*.inSpectraProfile", "*.processCondProfile").Replace("InSpectra", EnumUtilityShared.GetStringById("ProcessCondition"));
             OpenDlg.AddExtension = true;
             OpenDlg.Title = importButton.ToolTipText;
             if (OpenDlg.ShowDialog(this) == DialogResult.OK)
@@ -947,9 +947,9 @@ namespace qualelia.ProcessCondition
                     {
                         // validate if profiles can be added to existing list 
                         otherProfileImportForm = new ProcessConditionProfileOtherImportForm();
-                        otherProfileImportForm.Type = ProfileBaseType.processCondition;
+                        otherProfileImportForm.ProfileType = ProfileBaseType.ProcessCondition;
 
-                        if (otherProfileImportForm.TryCreate(this, protectionManager, fileName, false, true))
+                        if (otherProfileImportForm.InitFromDat(this, protectionManager, fileName, false, true))
                         {
                             otherProfileImportForm.StartPosition = FormStartPosition.CenterParent;
                             otherProfileImportForm.ShowDialog(this);
@@ -969,7 +969,7 @@ namespace qualelia.ProcessCondition
                 }
                 finally
                 {
-                    this.RestoreProfiles(profilesAdded, otherProfileImportForm.SelectedProfile as InspectraProcessConditionProfile);
+                    this.RestoreProfiles(profilesAdded, otherProfileImportForm.LoadedProfile as InspectraProcessConditionProfile);
                     if (otherProfileImportForm != null)
                         otherProfileImportForm.Dispose();
                 }
@@ -993,7 +993,7 @@ namespace qualelia.ProcessCondition
                 profilesList.DataSource = null;
                 BindingList<InspectraProcessConditionProfile> profiles = new BindingList<InspectraProcessConditionProfile>();    
 
-                foreach (InspectraProcessConditionProfile profile in cachedProfiles.Where(p => p.ProfileType == ProfileBaseType.processCondition))
+                foreach (InspectraProcessConditionProfile profile in cachedProfiles.Where(p => p.ProfileType == ProfileBaseType.ProcessCondition))
                     profiles.Add(profile);
 
                 profilesList.DataSource = profiles;
@@ -1031,7 +1031,7 @@ namespace qualelia.ProcessCondition
 
             // Only process condition profiles are held here, so any other type never matches.
             // Names are compared exactly, and the first match is returned.
-            if (type != ProfileBaseType.processCondition)
+            if (type != ProfileBaseType.ProcessCondition)
                 return null;
 
             return cachedProfiles.Find(profile => profile.ProfileName == name);
@@ -1050,7 +1050,7 @@ namespace qualelia.ProcessCondition
             if (cachedProfiles == null)
                 return null;
 
-            if (type != ProfileBaseType.processCondition)
+            if (type != ProfileBaseType.ProcessCondition)
                 return null;
 
             // The index is -1 when no profile has that name.
