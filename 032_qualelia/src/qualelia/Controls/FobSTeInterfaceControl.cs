@@ -135,7 +135,7 @@ namespace qualelia.Controls
 
             cytaRio.Shared.Gui.Controls.TabControlStyle.Style(tabControl1);
             tabControl1.SelectedTab = tabConfig;
-            tabControl1.ImageList = IoConfiguration.SignalTreeImageList.List;
+            tabControl1.ImageList = qualelia.IoConfiguration.SignalTreeImageList.List;
             tabConfig.ImageIndex = 13;
             tabDiag.ImageIndex = 57;
             tabHex.ImageIndex = 56;
@@ -344,7 +344,7 @@ namespace qualelia.Controls
                 int id = (int)myBoard.PhysId;
                 // A provider without IDiagnoseProvider3, or a missing reply, leads to a null
                 // pciInfo; the resulting exception is logged by the catch below.
-                PciInfo pciInfo = (a_provider as IDiagnoseProvider3)?.DoCommandEx(DiagCommandType.GetQualeliaPciInfo, id) as PciInfo;
+                PciInfo pciInfo = (a_provider as IDiagnoseProvider3)?.DoCommandEx(DiagCommandType.GetPciInfo, id) as PciInfo;
                 tbBusNr.Text = pciInfo.BusNr.ToString();
                 tbSlotNr.Text = pciInfo.SlotNr.ToString();
 
@@ -359,12 +359,12 @@ namespace qualelia.Controls
 
 
                 DiagnoseRequest request = new DiagnoseRequest();
-                request.RequestType = DiagnoseRequestType.Info;
+                request.RequestType = DiagnoseRequestType.FobSTeBoardDiag;
                 request.Id = id;
                 var boardInfo = (a_provider as IDiagnoseProvider3).DoCommandEx(DiagCommandType.DoDiagnoseRequest, request) as CFobSTeBoardDiag;
                 SetBoardInfo(boardInfo);
 
-                var bridgeInfo = (a_provider as IDiagnoseProvider3).DoCommandEx(DiagCommandType.GetQesHelpText, id) as string[];
+                var bridgeInfo = (a_provider as IDiagnoseProvider3).DoCommandEx(DiagCommandType.FobDReadFlashInfo, id) as string[];
                 // Needs five entries: user image lines 0 and 1, golden image lines 2 and 3, board
                 // text 4. Lines 1 and 3 are appended only when not empty.
                 if (bridgeInfo != null && bridgeInfo.Length >= 5)
@@ -468,7 +468,7 @@ namespace qualelia.Controls
 
         private void RefreshDiagnoseRequest()
         {
-            qualelia.IDiagnoseProvider _provider = QualeliaAnalyzer.GetDiagProviderStatic(false);
+            qualelia.IDiagnoseProvider _provider = qualelia.Client.QualeliaAnalyzer.GetDiagProviderStatic(false);
             if (_provider != null)
             {
                 try
@@ -585,7 +585,7 @@ namespace qualelia.Controls
         {
             if ( (!this.tabHex.Selected) ) return;
 
-            IDiagnoseProvider _provider = QualeliaAnalyzer.GetDiagProviderStatic(false);
+            IDiagnoseProvider _provider = qualelia.Client.QualeliaAnalyzer.GetDiagProviderStatic(false);
             if ((_provider != null) && (_request != null) && (_request[0] != null))
             {
                 // Resetting the id first makes DataIn ignore any cyclic reply still in flight for
@@ -608,7 +608,7 @@ namespace qualelia.Controls
 
         private void WriteMemory(int address, byte[] buffer)
         {
-            IDiagnoseProvider _provider = QualeliaAnalyzer.GetDiagProviderStatic(false);
+            IDiagnoseProvider _provider = qualelia.Client.QualeliaAnalyzer.GetDiagProviderStatic(false);
             if ((_provider != null) && (buffer != null) && (buffer.Length != 0))
             {
                 // Writes go to the region of the active request, so the target follows the current
@@ -628,7 +628,7 @@ namespace qualelia.Controls
             // index.
             tabDiag_Leave();
 
-            IDiagnoseProvider provider = QualeliaAnalyzer.GetDiagProviderStatic(false);
+            IDiagnoseProvider provider = qualelia.Client.QualeliaAnalyzer.GetDiagProviderStatic(false);
             if (provider != null)
             {
                 provider.ClearRequests();
@@ -696,7 +696,7 @@ namespace qualelia.Controls
             if (_provider != null)
             {
                 DiagnoseRequest _req = new DiagnoseRequest();
-                _req.RequestType = DiagnoseRequestType.Info;
+                _req.RequestType = DiagnoseRequestType.FobSTeBoardDiag;
                 _req.Id = (int)myBoard.PhysId;
                 Bi = _provider.DoCommandEx(DiagCommandType.DoDiagnoseRequest, _req) as CFobSTeBoardDiag;
             }
