@@ -1,29 +1,13 @@
-using System.Xml;
 using qualelia.IoConfiguration;
 
 namespace qualelia.Client.IoManager.Gocator
 {
     /// <summary>
-    /// The Gocator interface with the settings its page edits: clearing the server's log and reading inaccessible
-    /// data, kept as attributes of the interface's element (iocarg.Save).
+    /// The Gocator interface: its page edits the same two settings as the Raytek interface's (clearing at start,
+    /// reading inaccessible data), kept as the Raytek interface keeps them.
     /// </summary>
-    public class GocatorInterfaceSettings : iocarg
+    public class GocatorInterfaceSettings : qualelia.Client.IoManager.Raytek.RaytekInterface
     {
         public GocatorInterfaceSettings(iocagx config, PhysId id, int inputs, int outputs) : base(config, id, inputs, outputs) { }
-
-        public bool Clear { get; set; }
-        public bool AllowInaccessible { get; set; }
-
-        internal override void SaveSettings(XmlWriter w)
-        {
-            w.WriteAttributeString("Clear", Clear ? "1" : "0");
-            w.WriteAttributeString("AllowInaccessible", AllowInaccessible ? "1" : "0");
-        }
-
-        internal override void LoadSettings(XmlElement e)
-        {
-            Clear = e.GetAttribute("Clear") == "1";
-            AllowInaccessible = e.GetAttribute("AllowInaccessible") == "1";
-        }
     }
 }
