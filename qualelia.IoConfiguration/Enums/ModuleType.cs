@@ -241,5 +241,7 @@ namespace qualelia.IoConfiguration
         // a trigger module: its digital signals are triggers (iocbjm), each the result of an expression
         TriggerModule = 260,
         SimadynData = 261,
+        // an X-Pact advanced data module: the data its links read from and write to an X-Pact advanced CPU
+        XPAdvData = 262,
     }
 }

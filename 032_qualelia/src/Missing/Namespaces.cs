@@ -128,3 +128,10 @@ namespace qualelia.Client.Translations
     {
     }
 }
+
+// XPAdv/XPAdvDataModuleControl.cs imports jallaNex.XPAdv, qualeliaClientIOControl, qualelia.CHPCiGenTool and
+// qualelia.Utility.Grids, which no file of the tree fills.
+namespace jallaNex.XPAdv { internal static class NamespaceMarker { } }
+namespace qualeliaClientIOControl { internal static class NamespaceMarker { } }
+namespace qualelia.CHPCiGenTool { internal static class NamespaceMarker { } }
+namespace qualelia.Utility.Grids { internal static class NamespaceMarker { } }

@@ -92,6 +92,8 @@ public partial class iomjp
             case iocals tcNetRaw when tcNetRaw.ioca is CTCNetStationRoModule: return new iommg(this, tcNetRaw, typeof(qualelia.IO.TCPUDP.TCNetRawModuleControl));
             // A Simadyn data module: its signal pages (the Simadyn data module page shows no module tab).
             case iocals sdData when sdData.ioca?.iojn == ModuleType.SimadynData: return new iommg(this, sdData, typeof(qualelia.Client.IoManager.Simadyn.SDDataModuleControl));
+            // An X-Pact advanced data module: its input and output data pages.
+            case iocals xpAdvData when xpAdvData.ioca?.iojn == ModuleType.XPAdvData: return new iommg(this, xpAdvData, typeof(qualelia.Client.IoManager.XPAdv.XPAdvDataModuleControl));
             case iocals slot: return new iommg(this, slot);
             default: return new iomls(this, item);
         }
