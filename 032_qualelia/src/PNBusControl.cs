@@ -170,14 +170,14 @@ public partial class PNBusControl : UserControl, IIoControl, IPageControl
 	protected void GenerateDiagRequests(IDiagnoseProvider _prov, List<DiagnoseRequest> _requests, ref int scanTime)
 	{
 		// Throws if the device has no links, which UpdateDiagnostics catches and logs.
-		qualelia.IoConfiguration.PhysId physId = m_Device.Links[0].m_LinkCfg.PhysIdentifier;
+		qualelia.IoConfiguration.PhysId physId = m_Device.Links[0].iocj;
 		// This sets Position on the local physId copy; the result of the cast is discarded.
 		physId.Position = 1;
 		_ = (int)physId;
 		_requests.Add(new DiagnoseRequest
 		{
 			RequestType = DiagnoseRequestType.PN,
-			Id = NetLink.GetDiagID(m_Device.IpAddress, DpDiagDeviceType.PN, _prov as IDiagnoseProvider3),
+			Id = qualelia.ServerConfig.DpmsDeviceControl.GetDeviceDiagIndex(m_Device.IpAddress, DpDiagDeviceType.PN, _prov as IDiagnoseProvider3),
 			Offset = m_unRefBoardIndex,
 			Size = 0
 		});
@@ -367,7 +367,7 @@ public partial class PNBusControl : UserControl, IIoControl, IPageControl
 		try
 		{
 			// Naming is refused in PhysicalOrVirtual mode before any confirmation is asked.
-			if (button == btSetName && m_Device.GetMode(m_unRefBoardIndex) == PNDeviceMode.PhysicalOrVirtual)
+			if (button == btSetName && m_Device.ioca(m_unRefBoardIndex) == PNDeviceMode.PhysicalOrVirtual)
 			{
 				MessageBox.Show(IIOManagerPage.ParentForm, IocaExpertResources.GetString("PNAssignNameNotAllowedInSinamicsMode"), button.Text, MessageBoxButtons.OK, MessageBoxIcon.Hand);
 				return;
@@ -378,24 +378,24 @@ public partial class PNBusControl : UserControl, IIoControl, IPageControl
 			{
 				return;
 			}
-			IDiagnoseProvider3 diagnoseProvider = IIOManagerPage.ParentForm.NetActiveSite(synchron: true) as IDiagnoseProvider3;
+			IDiagnoseProvider3 diagnoseProvider = IIOManagerPage.ParentForm.iomhb(true) as IDiagnoseProvider3;
 			if (diagnoseProvider == null)
 			{
 				return;
 			}
-			int iNetId = NetLink.GetDiagID(m_Device.IpAddress, DpDiagDeviceType.PN, diagnoseProvider);
+			int iNetId = qualelia.ServerConfig.DpmsDeviceControl.GetDeviceDiagIndex(m_Device.IpAddress, DpDiagDeviceType.PN, diagnoseProvider);
 			CPNDiagCommand cPNDiagCommand;
 			if (button == btSetName)
 			{
 				cPNDiagCommand = new CPNDiagCommand(iNetId, PNDiagCommandType.SetName, m_unRefBoardIndex);
-				using (DlgPNSetName dlgPNSetName = new DlgPNSetName())
+				using (qualelia.Controls.PNAssignNameForm dlgPNSetName = new qualelia.Controls.PNAssignNameForm())
 				{
-					dlgPNSetName.m_Name = tbDevName.Text;
+					dlgPNSetName.NameText = tbDevName.Text;
 					if (dlgPNSetName.ShowDialog(IIOManagerPage.ParentForm) != DialogResult.OK)
 					{
 						return;
 					}
-					cPNDiagCommand.Argument = dlgPNSetName.m_Name;
+					cPNDiagCommand.Argument = dlgPNSetName.NameText;
 				}
 				// This repaints the control; it does not reload the device data.
 				Update();
@@ -409,14 +409,14 @@ public partial class PNBusControl : UserControl, IIoControl, IPageControl
 					return;
 				}
 				cPNDiagCommand = new CPNDiagCommand(iNetId, PNDiagCommandType.SetMode, m_unRefBoardIndex);
-				using (DlgPNDevMode dlgPNDevMode = new DlgPNDevMode())
+				using (qualelia.Client.iomagv dlgPNDevMode = new qualelia.Client.iomagv())
 				{
-					dlgPNDevMode.m_Mode = m_Device.GetMode(m_unRefBoardIndex);
+					dlgPNDevMode.ioma = m_Device.ioca(m_unRefBoardIndex);
 					if (dlgPNDevMode.ShowDialog(IIOManagerPage.ParentForm) != DialogResult.OK)
 					{
 						return;
 					}
-					cPNDiagCommand.Argument = dlgPNDevMode.m_Mode;
+					cPNDiagCommand.Argument = dlgPNDevMode.ioma;
 				}
 			}
 			else if (button == btReboot)

@@ -73,11 +73,40 @@ public class iomrc : iomls, iocahe
     }
 }
 
-/// <summary>Handler of a PROFINET device position (0 and 1 devices, 2 the TAP) of a master; its item is the master's link of the kind shown.</summary>
+/// <summary>
+/// Handler of a PROFINET device position (0 and 1 devices, 2 the TAP) of a master; its item is the master's link of the kind shown.
+/// A device interface (X40, X41) shows the PROFINET bus page (PNBusControl: handed the master and the interface number).
+/// </summary>
 public class iomro : iomls
 {
     public iomro(iomie manager, int device, iocahb linkKind, iocash master) : base(manager, iomrc.MasterLink(master, linkKind))
     {
+        this.Device = device;
+        this.LinkKind = linkKind;
+        this.Master = master;
+    }
+
+    public int Device { get; private set; }
+
+    public iocahb LinkKind { get; private set; }
+
+    public iocash Master { get; private set; }
+
+    public override object iopa() => Device < 2 ? new IoConfigNode(Master) : base.iopa();
+
+    public override object iomx => Device < 2 ? (object)Device : base.iomx;
+
+    public override System.Windows.Forms.Control iopc()
+    {
+        if (Device >= 2)
+            return base.iopc();
+        System.Windows.Forms.Control control = this.avj.iomt["PNBusControl"] as System.Windows.Forms.Control;
+        if (control == null)
+        {
+            control = new PNBusControl();
+            this.avj.iomt["PNBusControl"] = control;
+        }
+        return control;
     }
 }
 

@@ -1,0 +1,134 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Crownwood.DotNetMagic.Controls;
+using qualelia.IoConfiguration;
+using qualelia.Server.Host;
+using Xunit;
+using static qualelia.Client.IoManager.Tests.WindowPages;
+
+namespace qualelia.Client.IoManager.Tests
+{
+    public class y3_ProfinetBusTests
+    {
+        // A PROFINET master's device interface node (X41) gets the PROFINET bus page: it shows the interface's mode kept
+        // with the master, asks the interface's diagnostics by the master's diagnose id and shows the answer to its own
+        // request (state, addresses, station name, one row per slot with its ARs and cycle times); the master's address
+        // and modes are kept by Apply.
+        [Fact]
+        public void DeviceInterfacePageAsksForItsDiagnosticsAndShowsTheSlots()
+        {
+            string serverFile = ServerState.IoConfigPath;
+            byte[] serverFileBefore = File.Exists(serverFile) ? File.ReadAllBytes(serverFile) : null;
+            try
+            {
+                iocagx config = iocagx.iocbu(Path.Combine(Path.GetDirectoryName(typeof(ServerState).Assembly.Location), "qualelia.Server.IoConfig.xml"));
+                iocarg itf = config.iocad(new PhysId(PcInterfaceType.Anx, 0));
+                var master = Assert.IsType<IocashPNInet>(config.iocab(ModuleType.CPCI5565));
+                master.Name = "PNMaster";
+                master.IpAddress = "10.9.8.7";
+                master.SetMode(1, PNDeviceMode.Sinamics);
+                itf.iocac(master.Links[0]);
+                config.iocz(master);
+                var state = new ServerState();
+                state.ApplyIoConfig(config, "test");
+                using (var window = new iomjp(new ServerManager(state, null, null), "127.0.0.1", null, null))
+                {
+                    window.Show();
+                    Application.DoEvents();
+                    TreeControl tree = Find<TreeControl>(window);
+                    tree.SelectedNode = Nodes(tree.Nodes).First(n => n.Text.StartsWith("X41"));
+                    Application.DoEvents();
+                    PNBusControl page = Find<PNBusControl>(window);
+                    Assert.True(page.Visible);
+                    Assert.Equal("Sinamics", Find<TextBox>(page, "tbMode").Text);
+
+                    qualelia.ServerConfig.DpmsDeviceControl.ClearDeviceCache();
+                    var provider = new Provider();
+                    ((iomih)page).ionl(provider);
+                    DiagnoseRequest request = provider.Requests.Single();
+                    Assert.Equal(DiagnoseRequestType.PN, request.RequestType);
+                    Assert.Equal(4, request.Id);
+                    Assert.Equal(1, request.Offset);
+
+                    ((iomih)page).iomac("pn", 6, new object[] { Answer() });
+                    Assert.Equal("", Find<TextBox>(page, "tbDevName").Text);
+                    ((iomih)page).iomac("pn", 7, new object[] { Answer() });
+                    Assert.Equal("device-41", Find<TextBox>(page, "tbDevName").Text);
+                    Assert.Equal("10.9.8.7", Find<TextBox>(page, "tbIpAddress").Text);
+                    Assert.EndsWith(" (2)", Find<TextBox>(page, "tbStatus").Text); // the state texts are not in the resources: shown as unknown
+                    var slots = ((Array)Find<DevExpress.XtraGrid.GridControl>(page, "grid").DataSource).Cast<object>().ToArray();
+                    Assert.Equal(2, slots.Length);
+                    Assert.Equal("4 bytes OUT", Row(slots[0], "ModuleId"));
+                    Assert.Equal("AR 0: 08-00-06-01-02-03 (primary)", Row(slots[0], "AplRel"));
+                    Assert.Equal("2 ms", Row(slots[0], "OutCycle"));
+                    Assert.Equal("GOOD", Row(slots[0], "OutState"));
+                    Assert.Equal(System.Drawing.Color.Tomato, Row(slots[1], "Color"));
+                    Assert.Equal("0x00000777", Row(slots[1], "ModuleId"));
+
+                    Find<Button>(window, "btApply").PerformClick();
+                    window.Close();
+                }
+                var applied = Assert.IsType<IocashPNInet>(iocagx.iocbu(serverFile).ioccm.Single(m => m.Name == "PNMaster"));
+                Assert.Equal("10.9.8.7", applied.IpAddress);
+                Assert.Equal(PNDeviceMode.Sinamics, applied.ioca(1));
+            }
+            finally
+            {
+                if (serverFileBefore != null)
+                    File.WriteAllBytes(serverFile, serverFileBefore);
+                else
+                    File.Delete(serverFile);
+            }
+        }
+
+        // The interface's answer: state 2 (data exchange), station name, address 10.9.8.7, AR 0 of controller
+        // 08-00-06-01-02-03 with a 2 ms output cycle; slot 1 (4 bytes out, good) primary in AR 0, slot 2 in no AR.
+        static byte[] Answer()
+        {
+            byte[] answer = new byte[24 + 240 + 8 * 16 + 2 * 12];
+            answer[0] = 2;
+            answer[22] = 2;
+            new byte[] { 10, 9, 8, 7 }.CopyTo(answer, 10);
+            System.Text.Encoding.ASCII.GetBytes("device-41").CopyTo(answer, 24);
+            int ar = 264;
+            answer[ar] = 1;
+            new byte[] { 8, 0, 6, 1, 2, 3 }.CopyTo(answer, ar + 2);
+            BitConverter.GetBytes(2000u).CopyTo(answer, ar + 8);
+            BitConverter.GetBytes(1000u).CopyTo(answer, ar + 12);
+            int slot = 264 + 8 * 16;
+            BitConverter.GetBytes(256u).CopyTo(answer, slot);
+            answer[slot + 4] = 1;
+            answer[slot + 6] = 1;
+            answer[slot + 7] = 1;
+            answer[slot + 8] = 4;
+            answer[slot + 9] = 128;
+            BitConverter.GetBytes(0x777u).CopyTo(answer, slot + 12);
+            answer[slot + 16] = 2;
+            return answer;
+        }
+
+        static object Row(object slot, string property) => slot.GetType().GetProperty(property).GetValue(slot);
+
+        static System.Collections.Generic.IEnumerable<Node> Nodes(NodeCollection nodes) =>
+            nodes.Cast<Node>().SelectMany(n => new[] { n }.Concat(Nodes(n.Nodes)));
+
+        class Provider : IDiagnoseProvider3
+        {
+            public System.Collections.Generic.List<DiagnoseRequest> Requests = new System.Collections.Generic.List<DiagnoseRequest>();
+            public object DoCommandEx(DiagCommandType command, object args) =>
+                command == DiagCommandType.PnDeviceDiag && (string)args == "10.9.8.7" ? (object)4 : null;
+            public bool DoCommand(DiagCommandType command, object args) { return false; }
+            public byte[] ReadMemory(int id, int offset, int size) { return null; }
+            public void WriteMemory(int id, int offset, byte[] data) { }
+            public string GetLastDriverError() { return ""; }
+            public void ResetProcessor(int id) { }
+            public int UpdateTime { get; set; }
+            public void ClearRequests() { Requests.Clear(); }
+            public int SetRequests(DiagnoseRequest[] requests, int updateTime) { Requests.AddRange(requests); return 7; }
+            public void Advise(IDiagnoseEventHandler eventHandler) { }
+            public void Unadvise(IDiagnoseEventHandler eventHandler) { }
+        }
+    }
+}
