@@ -21,14 +21,32 @@ namespace qualelia.Client.IoManager.Tests
         // given), selects the node named `node` (a top node, else one just below a top node), lets `edit` change the node's page, applies, and
         // gives the configuration the server's file then holds; the server's file is put back.
         public static iocagx ApplyOnPage<TPage>(string node, Action<TPage> edit, PcInterfaceType? added = null) where TPage : Control
+            => ApplyOnPage(config => { if (added != null) config.iocad(new PhysId(added.Value, 0)); },
+                tree => tree.Nodes.Cast<Node>().SingleOrDefault(n => n.Text.Split(' ')[0] == node)
+                    ?? tree.Nodes.Cast<Node>().SelectMany(n => n.Nodes.Cast<Node>()).First(n => n.Text.Split(' ')[0] == node), edit);
+
+        // Adds a module of the type, named `name`, on an interface of the kind `on` (the stand-in's, else a new one) to the
+        // stand-in's configuration (`setup` fills the interface and the module first, when given), and edits and
+        // applies the page of its node.
+        public static iocagx ApplyOnPage<TPage>(PcInterfaceType on, ModuleType type, string name, Action<TPage> edit, Action<iocarg, iocalv> setup = null) where TPage : Control
+            => ApplyOnPage(config =>
+            {
+                iocarg itf = config.iocd.FirstOrDefault(i => i.iokf == on) ?? config.iocad(new PhysId(on, 0));
+                iocalv module = config.iocab(type);
+                module.Name = name;
+                setup?.Invoke(itf, module);
+                itf.iocac(module.Links[0]);
+                config.iocz(module);
+            }, tree => Nodes(tree.Nodes).First(n => n.Text.EndsWith(name)), edit);
+
+        static iocagx ApplyOnPage<TPage>(Action<iocagx> add, Func<TreeControl, Node> node, Action<TPage> edit) where TPage : Control
         {
             string serverFile = ServerState.IoConfigPath;
             byte[] serverFileBefore = File.Exists(serverFile) ? File.ReadAllBytes(serverFile) : null;
             try
             {
                 iocagx config = iocagx.iocbu(Path.Combine(Path.GetDirectoryName(typeof(ServerState).Assembly.Location), "qualelia.Server.IoConfig.xml"));
-                if (added != null)
-                    config.iocad(new PhysId(added.Value, 0));
+                add(config);
                 var state = new ServerState();
                 state.ApplyIoConfig(config, "test");
                 using (var window = new iomjp(new ServerManager(state, null, null), "127.0.0.1", null, null))
@@ -36,8 +54,7 @@ namespace qualelia.Client.IoManager.Tests
                     window.Show();
                     Application.DoEvents();
                     TreeControl tree = Find<TreeControl>(window);
-                    tree.SelectedNode = tree.Nodes.Cast<Node>().SingleOrDefault(n => n.Text.Split(' ')[0] == node)
-                        ?? tree.Nodes.Cast<Node>().SelectMany(n => n.Nodes.Cast<Node>()).First(n => n.Text.Split(' ')[0] == node);
+                    tree.SelectedNode = node(tree);
                     Application.DoEvents();
                     edit(Find<TPage>(window));
                     Find<Button>(window, "btApply").PerformClick();
@@ -58,5 +75,8 @@ namespace qualelia.Client.IoManager.Tests
 
         public static IEnumerable<Control> All(Control parent) =>
             parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
+
+        public static IEnumerable<Node> Nodes(NodeCollection nodes) =>
+            nodes.Cast<Node>().SelectMany(n => new[] { n }.Concat(Nodes(n.Nodes)));
     }
 }

@@ -1,10 +1,8 @@
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using Crownwood.DotNetMagic.Controls;
 using qualelia.Controls;
 using qualelia.IoConfiguration;
-using qualelia.Server.Host;
 using Xunit;
 using static qualelia.Client.IoManager.Tests.WindowPages;
 
@@ -17,30 +15,13 @@ public class x5_MmcModuleTests
     [Fact]
     public void ASymbolPickedInTheBrowserAddressesTheFirstFreeChannel()
     {
-        string serverFile = ServerState.IoConfigPath;
-        byte[] serverFileBefore = File.Exists(serverFile) ? File.ReadAllBytes(serverFile) : null;
         string folder = Path.Combine(iomwn.ioma.iocd, "X5PROG");
         try
         {
-            iocagx config = new iocagx();
-            Assert.IsType<iocakh>(config.iocad(new PhysId(PcInterfaceType.Mmc, 0))).ioca.VEs.Add(new CMmcVe("VE1", "X5PROG"));
-            iocalv module = config.iocab(ModuleType.Mmc);
-            module.Links[0].iocj = new PhysId(PcInterfaceType.Mmc, 0);
-            config.iocz(module);
-            module.Links[0].iocag = new[] { new iocakk { SignalNr = 0, Name = "Speed", Active = true }, new iocakk { SignalNr = 1, Active = true } };
             Directory.CreateDirectory(folder);
             File.WriteAllText(Path.Combine(folder, "axes.adr"), "AXIS\tUNKNOWN\t100\t8\t1\nAXIS.POS\tREAL\t100\t4\t1\nAXIS.VEL\tREAL\t104\t4\t1\n");
-            var state = new ServerState();
-            state.ApplyIoConfig(config, "test");
-            using (var window = new iomjp(new ServerManager(state, null, null), "127.0.0.1", null, null))
+            iocagx config = ApplyOnPage<MmcModuleControl>(PcInterfaceType.Mmc, ModuleType.Mmc, "Mmc1", page =>
             {
-                window.Show();
-                Application.DoEvents();
-                var tree = Find<TreeControl>(window);
-                tree.ExpandAll();
-                tree.SelectedNode = Nodes(tree.Nodes).First(n => (n.Tag as iommg)?.iomf?.iojn == ModuleType.Mmc);
-                Application.DoEvents();
-                var page = Find<MmcModuleControl>(window);
                 // the channels' Symbol cells open the browser too
                 var grid = (DevExpress.XtraGrid.Views.Grid.GridView)Find<DevExpress.XtraGrid.GridControl>(page).MainView;
                 Assert.Equal("MmcSymbolGridEditor", grid.Columns["Symbol"].ColumnEdit.Name);
@@ -51,23 +32,19 @@ public class x5_MmcModuleTests
                 browser.SymbolName = "VE1\\AXIS.VEL";
                 Assert.Equal("AXIS.VEL", browser.SelectedSymbol.GetFullSymbolName());
                 Find<Button>(browser, "btOK").PerformClick();
-                Find<Button>(window, "btOK").PerformClick();
-            }
-            iocbah[] signals = state.IoDocument.ioccm.Single(m => m.iojn == ModuleType.Mmc).Links[0].iocag.Cast<iocbah>().ToArray();
+            }, (mmc, module) =>
+            {
+                Assert.IsType<iocakh>(mmc).ioca.VEs.Add(new CMmcVe("VE1", "X5PROG"));
+                module.Links[0].iocag = new[] { new iocakk { SignalNr = 0, Name = "Speed", Active = true }, new iocakk { SignalNr = 1, Active = true } };
+            });
+            iocbah[] signals = config.ioccm.Single(m => m.iojn == ModuleType.Mmc).Links[0].iocag.Cast<iocbah>().ToArray();
             Assert.Equal("VE1\\AXIS.VEL", Assert.IsType<iocakk>(signals[0]).Symbol);
             Assert.Equal("", signals[1].Symbol);
         }
         finally
         {
-            if (serverFileBefore != null)
-                File.WriteAllBytes(serverFile, serverFileBefore);
-            else
-                File.Delete(serverFile);
             if (Directory.Exists(folder))
                 Directory.Delete(folder, true);
         }
     }
-
-    static System.Collections.Generic.IEnumerable<Node> Nodes(NodeCollection nodes) =>
-        nodes.Cast<Node>().SelectMany(n => new[] { n }.Concat(Nodes(n.Nodes)));
 }
