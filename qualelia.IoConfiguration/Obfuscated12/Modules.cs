@@ -108,7 +108,7 @@ public class iocafn : iocagb
     }
 }
 
-/// <summary>An Inspectra orbit module: its orbit profile filled with the module's signals; iofp fills it again.</summary>
+/// <summary>An Inspectra orbit module (and, derived, a process condition module): its profile filled with the module's signals; iofp fills it again.</summary>
 public class iocagd : iocagb
 {
     public iocagd()
@@ -129,7 +129,7 @@ public class iocagd : iocagb
         {
             ProfileBase current = FilledProfile.Profile;
             if (!profiles.ContainsProfile(current))
-                FilledProfile.Profile = profiles.GetProfile(current.ProfileName, current.ProfileType) as InspectraOrbitProfile;
+                FilledProfile.Profile = profiles.GetProfile(current.ProfileName, current.ProfileType);
         }
         iocl();
     }

@@ -733,7 +733,7 @@ namespace qualelia.ProcessCondition
                 if (!(moduleBase is ProcessConditionModule processConditionModule))
                     continue;
 
-                processConditionModule.RefreshConfiguration();
+                processConditionModule.iofp();
                 processConditionModule.FilledProfile.GeneratedNamesToValues(null);
             }            
 
