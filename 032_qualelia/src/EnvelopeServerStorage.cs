@@ -30,7 +30,7 @@ internal class EnvelopeServerStorage
     internal EnvelopeServerStorage(EnvelopeSource envSource)
     {
         this.envSource = envSource;
-        this.server = IOManager.Instance.ServerManager as IPdaServerManager2;
+        this.server = iomjp.Instance.ServerManager as IPdaServerManager2;
     }
 
     /// <summary>
@@ -48,7 +48,7 @@ internal class EnvelopeServerStorage
     {
         get
         {
-            if (envSource == EnvelopeSource.cycle)
+            if (envSource == EnvelopeSource.Cycle)
             {
                 return serverCycleEnvelopesDir;
             }
@@ -60,7 +60,7 @@ internal class EnvelopeServerStorage
     {
         get
         {
-            if (envSource == EnvelopeSource.cycle)
+            if (envSource == EnvelopeSource.Cycle)
             {
                 return localCycleEnvelopesDir;
             }
@@ -103,7 +103,7 @@ internal class EnvelopeServerStorage
         {
             // Only null returns below mean the server manager or file handler was unavailable;
             // other failures are logged and a partial result is returned.
-            IPdaServerManager2 manager2 = IOManager.Instance.ServerManager as IPdaServerManager2;
+            IPdaServerManager2 manager2 = iomjp.Instance.ServerManager as IPdaServerManager2;
             if (manager2 == null)
             {
                 return null;
@@ -197,7 +197,7 @@ internal class EnvelopeServerStorage
     {
         try
         {
-            IPdaServerManager2 manager2 = IOManager.Instance.ServerManager as IPdaServerManager2;
+            IPdaServerManager2 manager2 = iomjp.Instance.ServerManager as IPdaServerManager2;
             if (manager2 == null)
             {
                 return false;
@@ -286,7 +286,7 @@ internal class EnvelopeServerStorage
     /// </summary>
     private void DeleteAllRemoteFilesForModule(int module)
     {
-        IPdaServerManager2 manager2 = IOManager.Instance.ServerManager as IPdaServerManager2;
+        IPdaServerManager2 manager2 = iomjp.Instance.ServerManager as IPdaServerManager2;
         if (manager2 == null)
         {
             return;

@@ -3,8 +3,8 @@ using qualelia;
 namespace qualelia.Client.IoManager
 {
     /// <summary>
-    /// The connection to the server as the Sinamics interface page reaches it: the diagnose provider
-    /// and the server's files of the open main window (iomjp.Instance).
+    /// The connection to the server as the Sinamics interface page and the generic profile editor reach it: the
+    /// diagnose provider, the protection of the profiles and the server's files of the open main window (iomjp.Instance).
     /// </summary>
     public class ServerConnection
     {
@@ -18,6 +18,9 @@ namespace qualelia.Client.IoManager
         {
             return iomjp.Instance?.GetDiagnoseProvider(false);
         }
+
+        /// <summary>The protection the server keeps for its profiles: that of the open main window's configuration (null when none is open).</summary>
+        public cytaRio.Shared.IProtectionManager ProtectionManager => iomjp.Instance?.IoConfig;
 
         /// <summary>Shows a file of the server (%serverpath% names the server's folder).</summary>
         public void OpenServerFile(string pathName, string fileName)

@@ -178,7 +178,7 @@ internal class iomaqj : iomjl
 /// locked protected profile (see the manager) gets a banner naming its protection scheme, and the
 /// contained controls are disabled; iomb sets the profile shown.
 /// </summary>
-internal class iomamr : Panel
+public class iomamr : Panel
 {
     readonly IProtectionManager manager;
     readonly Label banner;

@@ -443,7 +443,7 @@ namespace qualelia.IO
             if (profile != null)
             {
                 ShowProfile(profile);
-                _protectionFrame.SetProfile(profile);
+                _protectionFrame.iomb(profile);
             }
             else
             {
@@ -723,7 +723,7 @@ namespace qualelia.IO
                     exportProfiles.Clear();
                     if (dlg.ShowDialog(this) == DialogResult.OK)
                     {
-                        exportProfiles.AddRange(dlg.GetSelectedProfiles());
+                        exportProfiles.AddRange(dlg.ioma());
                     }
                 }
             }
@@ -866,12 +866,12 @@ namespace qualelia.IO
                             bool canOpen = false;
                             if (isText)
                             {
-                                if (dialog.LoadFromTextFile(pVerifier, file))
+                                if (dialog.InitFromText(pVerifier, file))
                                     canOpen = true;
                             }
                             else
                             {                               
-                                if (dialog.LoadFromFile(pVerifier, _protectionManager, file, false, true))
+                                if (dialog.InitFromDat(pVerifier, _protectionManager, file, false, true))
                                     canOpen = true;
                             }
                             
@@ -897,7 +897,7 @@ namespace qualelia.IO
                     }
                     finally
                     {
-                        OnImportFinished(change, dialog.SelectedProfile, pVerifier);
+                        OnImportFinished(change, dialog.LoadedProfile, pVerifier);
                         if (dialog != null)
                             dialog.Dispose();
                     }
