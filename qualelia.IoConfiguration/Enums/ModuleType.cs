@@ -243,5 +243,7 @@ namespace qualelia.IoConfiguration
         SimadynData = 261,
         // an X-Pact advanced data module: the data its links read from and write to an X-Pact advanced CPU
         XPAdvData = 262,
+        // a PLC-5 controller module of an Allen-Bradley Ethernet interface (the SLC 500's is SLC500)
+        Plc5 = 263,
     }
 }

@@ -54,6 +54,11 @@ public partial class iocagx : IAcqIoConfig
             link.iocag = new iocakk[0];
             link.iocah = new iocakk[0];
         }
+        else if (m is CAbPlcModule)
+        {
+            link.iocag = new qualelia.Controls.PLCProvider[0];
+            link.iocah = new qualelia.Controls.PLCProvider[0];
+        }
         m.Links = new[] { link };
         return m;
     }

@@ -71,13 +71,13 @@ public partial class iocals
         foreach (XmlElement s in e.GetElementsByTagName("Signal"))
         {
             bool isDigital = s.GetAttribute("Digital") == "1";
-            iocbao signal = iocbao.Load(s, opcUa ? (isDigital ? (iocbao)new iocanl(link, 0) : new iocanj(link, 0)) : module is iocamj ? (isDigital ? (iocbao)new OPCBinaryItem() : new OPCAnalogItem()) : module is iocacz ? new iocbbf() : module is iocaji ? new iocajf() : module is iocanq ? new iocanh() : module is ioclo ? new ioclp() : module is iocakb ? new iocajy() : module.iojn == ModuleType.Mmc ? new iocakk() : module is iocbje && isDigital ? new iocbjm() : isDigital ? new iocbao() : new iocbap());
+            iocbao signal = iocbao.Load(s, opcUa ? (isDigital ? (iocbao)new iocanl(link, 0) : new iocanj(link, 0)) : module is iocamj ? (isDigital ? (iocbao)new OPCBinaryItem() : new OPCAnalogItem()) : module is iocacz ? new iocbbf() : module is iocaji ? new iocajf() : module is iocanq ? new iocanh() : module is ioclo ? new ioclp() : module is iocakb ? new iocajy() : module.iojn == ModuleType.Mmc ? new iocakk() : module is CAbPlcModule ? new qualelia.Controls.PLCProvider() : module is iocbje && isDigital ? new iocbjm() : isDigital ? new iocbao() : new iocbap());
             signal.Link = link;
             (signal.Digital ? digital : analog).Add(signal);
         }
         // The OPC UA server's write tag module keeps its signals as arrays of their own types.
-        link.iocag = opcUa ? analog.Cast<iocanj>().ToArray() : module is iocacz ? analog.Cast<iocbbf>().ToArray() : module is iocaji ? analog.Cast<iocajf>().ToArray() : module is ioclo ? analog.Cast<ioclp>().ToArray() : module is iocakb ? analog.Cast<iocajy>().ToArray() : module.iojn == ModuleType.Mmc ? analog.Cast<iocakk>().ToArray() : analog.Cast<iocbap>().ToArray();
-        link.iocah = opcUa ? digital.Cast<iocanl>().ToArray() : module is ioclo ? digital.Cast<ioclp>().ToArray() : module is iocakb ? digital.Cast<iocajy>().ToArray() : module.iojn == ModuleType.Mmc ? digital.Cast<iocakk>().ToArray() : module is iocbje ? digital.Cast<iocbjm>().ToArray() : digital.ToArray();
+        link.iocag = opcUa ? analog.Cast<iocanj>().ToArray() : module is iocacz ? analog.Cast<iocbbf>().ToArray() : module is iocaji ? analog.Cast<iocajf>().ToArray() : module is ioclo ? analog.Cast<ioclp>().ToArray() : module is iocakb ? analog.Cast<iocajy>().ToArray() : module.iojn == ModuleType.Mmc ? analog.Cast<iocakk>().ToArray() : module is CAbPlcModule ? analog.Cast<qualelia.Controls.PLCProvider>().ToArray() : analog.Cast<iocbap>().ToArray();
+        link.iocah = opcUa ? digital.Cast<iocanl>().ToArray() : module is ioclo ? digital.Cast<ioclp>().ToArray() : module is iocakb ? digital.Cast<iocajy>().ToArray() : module.iojn == ModuleType.Mmc ? digital.Cast<iocakk>().ToArray() : module is CAbPlcModule ? digital.Cast<qualelia.Controls.PLCProvider>().ToArray() : module is iocbje ? digital.Cast<iocbjm>().ToArray() : digital.ToArray();
         return link;
     }
 }

@@ -145,6 +145,9 @@ public class iocbd
         return new Part { Index = index, File = file, Type = type };
     }
 
+    /// <summary>The controller kind the address is read for.</summary>
+    public ABEthPlcType GetPlcType() { return plcType; }
+
     public string iocb() { return member; }
     public int iocc() { return element; }
     public int iocd() { return Math.Max(sub, 0); }

@@ -71,16 +71,6 @@ namespace qualelia
     }
 }
 
-namespace qualelia.Controls
-{
-    /// <summary>An analog input provider of a PLC module: its operand (PLC-5/SLC address) and the address text shown.</summary>
-    public class AdvAIProviderBase
-    {
-        public OperandPlc5 Operand { get; set; }
-        public string Address { get; set; } = "";
-    }
-}
-
 namespace qualelia.IoConfiguration
 {
     /// <summary>A module of an I/O configuration data set: its number, name, type, whether it is enabled, and the configuration holding it.</summary>

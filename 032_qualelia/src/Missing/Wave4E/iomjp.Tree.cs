@@ -94,6 +94,8 @@ public partial class iomjp
             case iocals sdData when sdData.ioca?.iojn == ModuleType.SimadynData: return new iommg(this, sdData, typeof(qualelia.Client.IoManager.Simadyn.SDDataModuleControl));
             // An X-Pact advanced data module: its input and output data pages.
             case iocals xpAdvData when xpAdvData.ioca?.iojn == ModuleType.XPAdvData: return new iommg(this, xpAdvData, typeof(qualelia.Client.IoManager.XPAdv.XPAdvDataModuleControl));
+            // A PLC-5 / SLC 500 module: the PLC-5 module page of its controller kind, whose "Select operands" link and Address cells open the PLC-5 address form.
+            case iocals abPlc when abPlc.ioca is CAbPlcModule: return new iomAbPlcNode(this, abPlc);
             case iocals slot: return new iommg(this, slot);
             default: return new iomls(this, item);
         }

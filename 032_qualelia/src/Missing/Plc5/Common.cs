@@ -1,0 +1,8 @@
+namespace qualelia.Controls
+{
+    /// <summary>The I/O manager's texts by name (iomf) as the PLC-5 module page of qualelia.Controls reads them.</summary>
+    internal static class Common
+    {
+        public static string Translate(string key) => iomf.ioma(key);
+    }
+}
