@@ -152,13 +152,13 @@ public class iommd : iomls
             case PcInterfaceType.SimadynRequest:
             case PcInterfaceType.TDCRequest:
                 {
-                    // the request interface page in its Simadyn (not SD) or TDC variant (TDC captions, the TDC address
-                    // books), cached under the variant's name as the readable interface group node does
+                    // the request interface page in its Simadyn (not SD) or TDC variant (TDCConnectionsControl: TDC captions, the
+                    // TDC address books, no channel detection, the TDC log), cached under the variant's name as the readable interface group node does
                     bool tdc = ((iocarg)this.iomb).iokf == PcInterfaceType.TDCRequest;
                     string key = tdc ? "TDCRequestControl" : "SimadynRequestControl";
                     Control request = this.avj.iomt[key] as Control;
                     if (request == null)
-                        this.avj.iomt[key] = request = new iomut(tdc);
+                        this.avj.iomt[key] = request = tdc ? new qualelia.Client.IoManager.Controls.TDCConnectionsControl() : new iomut(false);
                     return request;
                 }
             case PcInterfaceType.MmcRequest: type = typeof(qualelia.Client.iomwr); break; // the MMC request interface's settings, VE programs and CPU/blade/VE diagnostics
