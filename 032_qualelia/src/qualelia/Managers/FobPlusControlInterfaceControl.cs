@@ -15,7 +15,7 @@ namespace qualelia.Managers
   /// <summary>
   /// Summary description for FobPlusControlInterfaceControl.
   /// </summary>
-  public class FobPlusControlInterfaceControl : UserControl, IProvideInterfaceManager, IActivateManager, IDiagnoseReceiver
+  public partial class FobPlusControlInterfaceControl : UserControl, IProvideInterfaceManager, IActivateManager, IDiagnoseReceiver
   {
     protected CModuleFobPlusControl _module;
     protected int _defaultRx = -1;
@@ -243,7 +243,7 @@ namespace qualelia.Managers
       try
       {
         int physIO = (int)_module.m_physIO;
-        PciInfo pci = (diagProvider as IDiagnoseProvider3)?.DoCommandEx(DiagCommandType.getBoardPciInfo, physIO) as PciInfo;
+        PciInfo pci = (diagProvider as IDiagnoseProvider3)?.DoCommandEx(DiagCommandType.GetPciInfo, physIO) as PciInfo;
 
         tbBusNr.Text = pci.BusNr.ToString();
         tbSlotNr.Text = pci.SlotNr.ToString();
@@ -255,14 +255,14 @@ namespace qualelia.Managers
         tbDevId.Text = "0x" + pci.DeviceId.ToString("X4");
         tbVendor.Text = pci.VendorName;
         DiagnoseRequest dr = new DiagnoseRequest();
-        dr.RequestType = DiagnoseRequestType.BoardPCIInfo;
+        dr.RequestType = DiagnoseRequestType.FobPlusControlBoardDiag;
         dr.Id = physIO;
 
         CFobPlusControlBoardDiag brdDiag = (diagProvider as IDiagnoseProvider3).DoCommandEx(DiagCommandType.DoDiagnoseRequest, dr) as CFobPlusControlBoardDiag;
         ConfigureDiagnosticData(brdDiag);
 
         //Diagnose data for CFobPlusControl board
-        string[] userinfos = (diagProvider as IDiagnoseProvider3).DoCommandEx(DiagCommandType.GetDebugInfo, physIO) as string[];
+        string[] userinfos = (diagProvider as IDiagnoseProvider3).DoCommandEx(DiagCommandType.FobDReadFlashInfo, physIO) as string[];
         // At least 5 entries are expected: user info lines 0 and 1, golden info lines 2 and 3, and
         // board info in line 4.
         if ((userinfos != null) && (userinfos.Length >= 5))
@@ -338,7 +338,7 @@ namespace qualelia.Managers
         }
         _diagnoseRequests = new DiagnoseRequest[1];
         _diagnoseRequests[0] = new DiagnoseRequest();
-        _diagnoseRequests[0].RequestType = DiagnoseRequestType.Binary;
+        _diagnoseRequests[0].RequestType = DiagnoseRequestType.Memory;
         _diagnoseRequests[0].Id = physIO;
         _diagnoseRequests[0].Offset = m_hexEditor.m_nOffset;
         _diagnoseRequests[0].Size = m_hexEditor.DISPLAY_CHARS;
@@ -349,7 +349,7 @@ namespace qualelia.Managers
         // DEMAND_STATUS = 0x24 get states of rx and tx
         _diagnoseRequests = new DiagnoseRequest[1];
         _diagnoseRequests[0] = new DiagnoseRequest();
-        _diagnoseRequests[0].RequestType = DiagnoseRequestType.BoardStatus;
+        _diagnoseRequests[0].RequestType = DiagnoseRequestType.Read;
         _diagnoseRequests[0].Id = physIO;
         _diagnoseRequests[0].Offset = 0x24;
         _diagnoseRequests[0].Size = 12;
@@ -512,7 +512,7 @@ namespace qualelia.Managers
       if (provider != null)
       {
         DiagnoseRequest dr = new DiagnoseRequest();
-        dr.RequestType = DiagnoseRequestType.BoardPCIInfo;
+        dr.RequestType = DiagnoseRequestType.FobPlusControlBoardDiag;
         dr.Id = (int)_module.m_physIO;
 
         diag = provider.DoCommandEx(DiagCommandType.DoDiagnoseRequest, dr) as CFobPlusControlBoardDiag;

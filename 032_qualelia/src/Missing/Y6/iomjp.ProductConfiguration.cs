@@ -1,0 +1,8 @@
+// The main window as the FOB PlusControl page reaches it (ProductConfigurationForm.form, GetDiagnoseProvider: see
+// Wave2A/MainForm.cs): a board's changed state shown in the tree (iomcj) and reloading a board's FPGA (iomhc).
+public partial class iomjp
+{
+    public void FormModified(iocarl board, bool keepSelection) => iomcj(board, keepSelection);
+
+    public void LoadFpga(int physId) => iomhc(physId);
+}
