@@ -27,8 +27,8 @@ namespace qualelia.Client.IoManager.Tests
 
         // Adds a module of the type, named `name`, on an interface of the kind `on` (the stand-in's, else a new one) to the
         // stand-in's configuration (`setup` fills the interface and the module first, when given), and edits and
-        // applies the page of its node.
-        public static iocagx ApplyOnPage<TPage>(PcInterfaceType on, ModuleType type, string name, Action<TPage> edit, Action<iocarg, iocalv> setup = null) where TPage : Control
+        // applies the page of its node (or of the node whose text starts with `node`, when given).
+        public static iocagx ApplyOnPage<TPage>(PcInterfaceType on, ModuleType type, string name, Action<TPage> edit, Action<iocarg, iocalv> setup = null, string node = null) where TPage : Control
             => ApplyOnPage(config =>
             {
                 iocarg itf = config.iocd.FirstOrDefault(i => i.iokf == on) ?? config.iocad(new PhysId(on, 0));
@@ -37,7 +37,7 @@ namespace qualelia.Client.IoManager.Tests
                 setup?.Invoke(itf, module);
                 itf.iocac(module.Links[0]);
                 config.iocz(module);
-            }, tree => Nodes(tree.Nodes).First(n => n.Text.EndsWith(name)), edit);
+            }, tree => Nodes(tree.Nodes).First(n => node == null ? n.Text.EndsWith(name) : n.Text.StartsWith(node)), edit);
 
         static iocagx ApplyOnPage<TPage>(Action<iocagx> add, Func<TreeControl, Node> node, Action<TPage> edit) where TPage : Control
         {

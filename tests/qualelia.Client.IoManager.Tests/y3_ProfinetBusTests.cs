@@ -1,10 +1,7 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using Crownwood.DotNetMagic.Controls;
 using qualelia.IoConfiguration;
-using qualelia.Server.Host;
 using Xunit;
 using static qualelia.Client.IoManager.Tests.WindowPages;
 
@@ -19,68 +16,42 @@ namespace qualelia.Client.IoManager.Tests
         [Fact]
         public void DeviceInterfacePageAsksForItsDiagnosticsAndShowsTheSlots()
         {
-            string serverFile = ServerState.IoConfigPath;
-            byte[] serverFileBefore = File.Exists(serverFile) ? File.ReadAllBytes(serverFile) : null;
-            try
+            iocagx config = ApplyOnPage<PNBusControl>(PcInterfaceType.Anx, ModuleType.CPCI5565, "PNMaster", page =>
             {
-                iocagx config = iocagx.iocbu(Path.Combine(Path.GetDirectoryName(typeof(ServerState).Assembly.Location), "qualelia.Server.IoConfig.xml"));
-                iocarg itf = config.iocad(new PhysId(PcInterfaceType.Anx, 0));
-                var master = Assert.IsType<IocashPNInet>(config.iocab(ModuleType.CPCI5565));
-                master.Name = "PNMaster";
+                Assert.True(page.Visible);
+                Assert.Equal("Sinamics", Find<TextBox>(page, "tbMode").Text);
+
+                qualelia.ServerConfig.DpmsDeviceControl.ClearDeviceCache();
+                var provider = new Provider();
+                ((iomih)page).ionl(provider);
+                DiagnoseRequest request = provider.Requests.Single();
+                Assert.Equal(DiagnoseRequestType.PN, request.RequestType);
+                Assert.Equal(4, request.Id);
+                Assert.Equal(1, request.Offset);
+
+                ((iomih)page).iomac("pn", 6, new object[] { Answer() });
+                Assert.Equal("", Find<TextBox>(page, "tbDevName").Text);
+                ((iomih)page).iomac("pn", 7, new object[] { Answer() });
+                Assert.Equal("device-41", Find<TextBox>(page, "tbDevName").Text);
+                Assert.Equal("10.9.8.7", Find<TextBox>(page, "tbIpAddress").Text);
+                Assert.EndsWith(" (2)", Find<TextBox>(page, "tbStatus").Text); // the state texts are not in the resources: shown as unknown
+                var slots = ((Array)Find<DevExpress.XtraGrid.GridControl>(page, "grid").DataSource).Cast<object>().ToArray();
+                Assert.Equal(2, slots.Length);
+                Assert.Equal("4 bytes OUT", Row(slots[0], "ModuleId"));
+                Assert.Equal("AR 0: 08-00-06-01-02-03 (primary)", Row(slots[0], "AplRel"));
+                Assert.Equal("2 ms", Row(slots[0], "OutCycle"));
+                Assert.Equal("GOOD", Row(slots[0], "OutState"));
+                Assert.Equal(System.Drawing.Color.Tomato, Row(slots[1], "Color"));
+                Assert.Equal("0x00000777", Row(slots[1], "ModuleId"));
+            }, (itf, module) =>
+            {
+                var master = Assert.IsType<IocashPNInet>(module);
                 master.IpAddress = "10.9.8.7";
                 master.SetMode(1, PNDeviceMode.Sinamics);
-                itf.iocac(master.Links[0]);
-                config.iocz(master);
-                var state = new ServerState();
-                state.ApplyIoConfig(config, "test");
-                using (var window = new iomjp(new ServerManager(state, null, null), "127.0.0.1", null, null))
-                {
-                    window.Show();
-                    Application.DoEvents();
-                    TreeControl tree = Find<TreeControl>(window);
-                    tree.SelectedNode = Nodes(tree.Nodes).First(n => n.Text.StartsWith("X41"));
-                    Application.DoEvents();
-                    PNBusControl page = Find<PNBusControl>(window);
-                    Assert.True(page.Visible);
-                    Assert.Equal("Sinamics", Find<TextBox>(page, "tbMode").Text);
-
-                    qualelia.ServerConfig.DpmsDeviceControl.ClearDeviceCache();
-                    var provider = new Provider();
-                    ((iomih)page).ionl(provider);
-                    DiagnoseRequest request = provider.Requests.Single();
-                    Assert.Equal(DiagnoseRequestType.PN, request.RequestType);
-                    Assert.Equal(4, request.Id);
-                    Assert.Equal(1, request.Offset);
-
-                    ((iomih)page).iomac("pn", 6, new object[] { Answer() });
-                    Assert.Equal("", Find<TextBox>(page, "tbDevName").Text);
-                    ((iomih)page).iomac("pn", 7, new object[] { Answer() });
-                    Assert.Equal("device-41", Find<TextBox>(page, "tbDevName").Text);
-                    Assert.Equal("10.9.8.7", Find<TextBox>(page, "tbIpAddress").Text);
-                    Assert.EndsWith(" (2)", Find<TextBox>(page, "tbStatus").Text); // the state texts are not in the resources: shown as unknown
-                    var slots = ((Array)Find<DevExpress.XtraGrid.GridControl>(page, "grid").DataSource).Cast<object>().ToArray();
-                    Assert.Equal(2, slots.Length);
-                    Assert.Equal("4 bytes OUT", Row(slots[0], "ModuleId"));
-                    Assert.Equal("AR 0: 08-00-06-01-02-03 (primary)", Row(slots[0], "AplRel"));
-                    Assert.Equal("2 ms", Row(slots[0], "OutCycle"));
-                    Assert.Equal("GOOD", Row(slots[0], "OutState"));
-                    Assert.Equal(System.Drawing.Color.Tomato, Row(slots[1], "Color"));
-                    Assert.Equal("0x00000777", Row(slots[1], "ModuleId"));
-
-                    Find<Button>(window, "btApply").PerformClick();
-                    window.Close();
-                }
-                var applied = Assert.IsType<IocashPNInet>(iocagx.iocbu(serverFile).ioccm.Single(m => m.Name == "PNMaster"));
-                Assert.Equal("10.9.8.7", applied.IpAddress);
-                Assert.Equal(PNDeviceMode.Sinamics, applied.ioca(1));
-            }
-            finally
-            {
-                if (serverFileBefore != null)
-                    File.WriteAllBytes(serverFile, serverFileBefore);
-                else
-                    File.Delete(serverFile);
-            }
+            }, "X41");
+            var applied = Assert.IsType<IocashPNInet>(config.ioccm.Single(m => m.Name == "PNMaster"));
+            Assert.Equal("10.9.8.7", applied.IpAddress);
+            Assert.Equal(PNDeviceMode.Sinamics, applied.ioca(1));
         }
 
         // The interface's answer: state 2 (data exchange), station name, address 10.9.8.7, AR 0 of controller
@@ -110,9 +81,6 @@ namespace qualelia.Client.IoManager.Tests
         }
 
         static object Row(object slot, string property) => slot.GetType().GetProperty(property).GetValue(slot);
-
-        static System.Collections.Generic.IEnumerable<Node> Nodes(NodeCollection nodes) =>
-            nodes.Cast<Node>().SelectMany(n => new[] { n }.Concat(Nodes(n.Nodes)));
 
         class Provider : IDiagnoseProvider3
         {
