@@ -70,7 +70,19 @@ public class ioczw : ClientLinkBase
 /// <summary>An IEPE module; ioca: its analog channels also log their minimum and maximum (".MinMax" columns).</summary>
 public class iocapl : iocalv
 {
+    [System.ComponentModel.DisplayName("LogMinMax")]
     public new bool ioca { get; set; }
+
+    /// <summary>The min/max logging is an attribute of the module's element.</summary>
+    internal override void SaveSettings(System.Xml.XmlWriter w)
+    {
+        w.WriteAttributeString("LogMinMax", ioca ? "1" : "0");
+    }
+
+    internal override void LoadSettings(System.Xml.XmlElement e)
+    {
+        ioca = e.GetAttribute("LogMinMax") == "1";
+    }
 }
 
 /// <summary>An analog signal of an IEPE module; iocb: it has a fixed range (Min/Max) instead of a sensitivity.</summary>

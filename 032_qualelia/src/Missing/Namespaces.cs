@@ -135,3 +135,11 @@ namespace jallaNex.XPAdv { internal static class NamespaceMarker { } }
 namespace qualeliaClientIOControl { internal static class NamespaceMarker { } }
 namespace qualelia.CHPCiGenTool { internal static class NamespaceMarker { } }
 namespace qualelia.Utility.Grids { internal static class NamespaceMarker { } }
+
+// UcoModuleControl.cs imports qualeliaShared.ML, which no file of the tree fills.
+namespace qualeliaShared.ML
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

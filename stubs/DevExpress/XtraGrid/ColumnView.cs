@@ -16,6 +16,8 @@ namespace DevExpress.XtraGrid.Views.Base
 {
     public abstract class BaseView : Component, ISupportInitialize
     {
+        /// <summary>The view was laid out again (LayoutChanged).</summary>
+        public event EventHandler Layout;
         public virtual object GetRow(int rowHandle) => null;
         public virtual DevExpress.XtraEditors.BaseEdit ActiveEditor => null;
         public virtual void ShowEditor() { }
@@ -66,7 +68,7 @@ namespace DevExpress.XtraGrid.Views.Base
         public virtual void BeginInit() { }
         public virtual void EndInit() { }
 
-        public virtual void LayoutChanged() { if (!IsUpdateLocked) GridControl?.ViewLayoutChanged(this); }
+        public virtual void LayoutChanged() { if (IsUpdateLocked) return; GridControl?.ViewLayoutChanged(this); this.Layout?.Invoke(this, EventArgs.Empty); }
         public virtual void Invalidate() { if (!IsUpdateLocked) GridControl?.Invalidate(); }
         public virtual void Refresh() { LayoutChanged(); GridControl?.Refresh(); }
         public virtual void RefreshData() { }

@@ -23,7 +23,7 @@ namespace qualelia.IoConfiguration
     /// An element of a module's link (a channel or counter): its signal number (Id.SignalNr selects
     /// the channel).
     /// </summary>
-    public class NodeElement
+    public class NodeElement : TreeListBase
     {
         public SignalId Id { get; set; }
     }

@@ -96,6 +96,12 @@ public partial class iomjp
             case iocals xpAdvData when xpAdvData.ioca?.iojn == ModuleType.XPAdvData: return new iommg(this, xpAdvData, typeof(qualelia.Client.IoManager.XPAdv.XPAdvDataModuleControl));
             // A PLC-5 / SLC 500 module: the PLC-5 module page of its controller kind, whose "Select operands" link and Address cells open the PLC-5 address form.
             case iocals abPlc when abPlc.ioca is CAbPlcModule: return new iomAbPlcNode(this, abPlc);
+            // An IEPE module opens the IEPE page, a PADU-SIT sub-module the PADU-SIT page with its reset tab, a PADU-S4X
+            // SIT diagnose module the PADU-SIT page with its frequency tab, a PADU-S4X UCO module the UCO page.
+            case iocals iepe when iepe.ioca is iocapl: return new iommg(this, iepe, typeof(qualelia.Client.IoManager.IepeModuleControl));
+            case iocals sit when sit.ioca is iocapd: return new iommg(this, sit, typeof(qualelia.Client.IoManager.PaduSitSubModuleWithResetControl));
+            case iocals sitDiag when sitDiag.ioca?.iojn is ModuleType.PaduS4XSitC81Ch16Diag or ModuleType.PaduS431I01Diag: return new iommg(this, sitDiag, typeof(qualelia.Client.IoManager.PaduSitSubModuleWithFreqControl));
+            case iocals uco when uco.ioca?.iojn == ModuleType.PaduS4XUcoDiag: return new iommg(this, uco, typeof(qualelia.Client.IoManager.UcoModuleControl));
             case iocals slot: return new iommg(this, slot);
             default: return new iomls(this, item);
         }

@@ -5,7 +5,7 @@ using qualelia;
 using qualelia.IoConfiguration;
 
 namespace qualelia.Client.IoManager {
-	internal class PaduSitSubModuleControl : iomjl {
+	internal partial class PaduSitSubModuleControl : iomjl {
 		private System.ComponentModel.IContainer components = null;
 
 		private bool analogHandlerAttached = false;

@@ -276,7 +276,7 @@ namespace qualelia.Client.IoManager
 
             // The analog page is adjusted again after every tab change, because the base handler
             // may have changed its layout.
-            PaduSitSubModuleWithFreqControl.AdjustAnalogPage(analogGrid);
+            PaduSitSubModuleWithFreqControl.GenericGridView_ResizeGrid(analogGrid);
         }
 
         void Grid_Layout(object sender, EventArgs e)

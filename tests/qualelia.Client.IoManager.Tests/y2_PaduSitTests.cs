@@ -1,0 +1,128 @@
+using System;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Crownwood.DotNetMagic.Controls;
+using DevExpress.XtraGrid.Views.Grid;
+using qualelia.Client.IoManager;
+using qualelia.IoConfiguration;
+using qualelia.Server.Host;
+using Xunit;
+using static qualelia.Client.IoManager.Tests.WindowPages;
+
+// The PADU module pages: a module added in the window (its add-module path, iomef) opens from its node the page of its
+// kind (IEPE, PADU-SIT sub-module with the reset tab, PADU-S4X SIT diagnose with the frequency tab, UCO); what is
+// changed on the page is in the configuration the window applies to the server.
+public class y2_PaduSitTests
+{
+    [Fact]
+    public void AnIepeModuleKeepsItsMinMaxLoggingAndAChannelRenamedOnItsPage()
+    {
+        iocagx saved = OnAddedModule<IepeModuleControl>(ModuleType.Iepe, (page, link) =>
+        {
+            TypeDescriptor.GetProperties(Find<PropertyGrid>(page, "propGrid").SelectedObject)["ioca"].SetValue(link.ioca, true);
+            GridView view = page.iomdd.View;
+            view.SetRowCellValue(0, view.Columns["Name"], "Bearing");
+        });
+        iocapl iepe = saved.ioccm.OfType<iocapl>().Single();
+        Assert.True(iepe.ioca);
+        Assert.Equal("Bearing", iepe.Links[0].iocag[0].Name);
+    }
+
+    [Fact]
+    public void ALockedSitSubModuleLetsOnlyTheActiveCellsOfItsSignalsBeEdited()
+    {
+        iocagx saved = OnAddedModule<PaduSitSubModuleWithResetControl>(ModuleType.SitModule, (page, link) =>
+        {
+            ((iocapd)link.ioca).ioca = true;
+            iocawh error = new iocawh { Name = "Err16", SignalNr = 16, Digital = true, Active = true };
+            link.iocah = new iocbao[] { error };
+            page.iomde.SetRowType(typeof(iocawh));
+            page.iomax(link, link.ioca);
+            page.iomak(error);
+            Application.DoEvents();
+            GridView view = page.iomde.View;
+            Assert.False(CanEdit(view, 0, "Name"));
+            Assert.False(CanEdit(view, 0, "DebounceTime"));
+            Assert.True(CanEdit(view, 0, "Active"));
+            view.SetRowCellValue(0, view.Columns["Active"], false);
+            // A SIT module of this kind shows no analog tab.
+            Assert.DoesNotContain(Find<Crownwood.DotNetMagic.Controls.TabControl>(page).TabPages.Cast<Crownwood.DotNetMagic.Controls.TabPage>(), p => p == page.iomdd.Parent);
+        }, analog: false);
+        iocalv sit = saved.ioccm.Single(m => m.iojn == ModuleType.SitModule);
+        Assert.IsType<iocapd>(sit);
+        Assert.False(sit.Links[0].iocah[0].Active);
+    }
+
+    [Fact]
+    public void APaduSitDiagnoseModuleKeepsAChannelRenamedOnTheFrequencyPage()
+    {
+        iocagx saved = OnAddedModule<PaduSitSubModuleWithFreqControl>(ModuleType.PaduS4XSitC81Ch16Diag, (page, link) =>
+        {
+            GridView view = page.iomdd.View;
+            view.SetRowCellValue(0, view.Columns["Name"], "L1 current");
+        });
+        Assert.Equal("L1 current", saved.ioccm.Single(m => m.iojn == ModuleType.PaduS4XSitC81Ch16Diag).Links[0].iocag[0].Name);
+    }
+
+    [Fact]
+    public void AUcoModuleKeepsAChannelSwitchedOffOnItsPage()
+    {
+        iocagx saved = OnAddedModule<UcoModuleControl>(ModuleType.PaduS4XUcoDiag, (page, link) =>
+        {
+            GridView view = page.iomdd.View;
+            view.SetRowCellValue(0, view.Columns["Active"], false);
+        });
+        Assert.False(saved.ioccm.Single(m => m.iojn == ModuleType.PaduS4XUcoDiag).Links[0].iocag[0].Active);
+    }
+
+    // Adds a module of the kind below the stand-in's first input, as the window's add-module menu does, gives it two
+    // channels, lets `edit` change its page, applies and returns the configuration the server's file then holds.
+    static iocagx OnAddedModule<TPage>(ModuleType kind, Action<TPage, iocals> edit, bool analog = true) where TPage : Control
+    {
+        string serverFile = ServerState.IoConfigPath;
+        byte[] before = File.Exists(serverFile) ? File.ReadAllBytes(serverFile) : null;
+        try
+        {
+            var state = new ServerState();
+            state.ApplyIoConfig(iocagx.iocbu(Path.Combine(Path.GetDirectoryName(typeof(ServerState).Assembly.Location), "qualelia.Server.IoConfig.xml")), "test");
+            using (var window = new iomjp(new ServerManager(state, null, null), "127.0.0.1", null, null))
+            {
+                window.Show();
+                Application.DoEvents();
+                TreeControl tree = All(window).OfType<TreeControl>().First();
+                typeof(iomjp).GetMethod("iomef", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(window, new object[] { kind, tree.Nodes[0].Nodes.Cast<Node>().Last(), "Padu" });
+                Application.DoEvents();
+                TPage page = All(window).OfType<TPage>().Single();
+                iocals link = ((iommg)tree.SelectedNode.Tag).iomf.Links[0];
+                if (analog)
+                {
+                    link.iocag = new iocbap[] { new iocbap { Name = "Ch1", SignalNr = 0, Active = true }, new iocbap { Name = "Ch2", SignalNr = 1, Active = true } };
+                    ((iomid)page).iomax(link, link.ioca);
+                    Application.DoEvents();
+                }
+                edit(page, link);
+                Find<Button>(window, "btApply").PerformClick();
+            }
+            return iocagx.iocbu(serverFile);
+        }
+        finally
+        {
+            if (before != null) File.WriteAllBytes(serverFile, before); else File.Delete(serverFile);
+        }
+    }
+
+    static bool CanEdit(GridView view, int row, string field)
+    {
+        view.CloseEditor();
+        view.FocusedRowHandle = row;
+        view.FocusedColumn = view.Columns[field];
+        view.ShowEditor();
+        bool editing = view.ActiveEditor != null;
+        view.CloseEditor();
+        return editing;
+    }
+}
