@@ -12,6 +12,7 @@ using qualelia;
 using qualelia.IoConfiguration;
 using qualelia.Processing;
 using qualelia.Capture.MachineVision;
+using ModuleType = qualelia.IoConfiguration.ModuleType;
 
 #endregion
 

@@ -245,5 +245,9 @@ namespace qualelia.IoConfiguration
         XPAdvData = 262,
         // a PLC-5 controller module of an Allen-Bradley Ethernet interface (the SLC 500's is SLC500)
         Plc5 = 263,
+        // a machine vision module: the data an exchange module of a machine vision server's program sends
+        MachineVisionIn = 270,
+        // a screen capture source
+        ScreenCam = 271,
     }
 }

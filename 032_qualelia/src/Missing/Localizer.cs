@@ -37,5 +37,10 @@ namespace qualelia.Utility
         {
             return iomf.dyf(fileName);
         }
+
+        public static Image GetImage(string fileName)
+        {
+            return ResourceHelper.GetImage(fileName);
+        }
     }
 }

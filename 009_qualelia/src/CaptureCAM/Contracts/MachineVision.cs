@@ -7,9 +7,44 @@ namespace qualelia.Capture.MachineVision
     {
     }
 
+    /// <summary>
+    /// An exchange module of a machine vision program: its name and id, the number of values it exchanges and
+    /// whether they are texts (MVisionPDAMessageType.Text) rather than numbers.
+    /// </summary>
+    [System.Serializable, DataContract]
+    public class CMVModuleInfo
+    {
+        public CMVModuleInfo(string name, ushort id, int valueCount, bool text)
+        {
+            Name = name;
+            Id = id;
+            ValueCount = valueCount;
+            Text = text;
+        }
+
+        [DataMember] public string Name { get; set; }
+        [DataMember] public ushort Id { get; set; }
+        [DataMember] public int ValueCount { get; set; }
+        [DataMember] public bool Text { get; set; }
+
+        public override string ToString()
+        {
+            return Name;
+        }
+    }
+
+    /// <summary>A program of a machine vision server (reply of MVGetProgramInfo): its id, name and exchange modules.</summary>
+    [DataContract]
+    public class MVProgramInfo
+    {
+        [DataMember] public uint Id { get; set; }
+        [DataMember] public string Name { get; set; }
+        [DataMember] public CMVModuleInfo[] InputModules { get; set; } = new CMVModuleInfo[0];
+        [DataMember] public CMVModuleInfo[] OutputModules { get; set; } = new CMVModuleInfo[0];
+    }
+
     // Replies of the machine vision services. No caller reads their fields yet.
     [DataContract] public class MVInfo { }
-    [DataContract] public class MVProgramInfo { }
     [DataContract] public class GeneralStats { }
     [DataContract] public class ProcedureStats { }
     [DataContract] public class VideoInputStats { }

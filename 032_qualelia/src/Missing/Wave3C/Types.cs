@@ -90,18 +90,18 @@ namespace qualelia.IoConfiguration
     [Serializable]
     public class CPdaMVProgramInfo
     {
-        public CPdaMVProgramInfo(object[] modules, string name, uint id)
+        public CPdaMVProgramInfo(qualelia.Capture.MachineVision.CMVModuleInfo[] modules, string name, uint id)
         {
-            InputModules = modules ?? new object[0];
-            OutputModules = modules ?? new object[0];
+            InputModules = modules ?? new qualelia.Capture.MachineVision.CMVModuleInfo[0];
+            OutputModules = modules ?? new qualelia.Capture.MachineVision.CMVModuleInfo[0];
             Name = name;
             Id = id;
         }
 
         public uint Id { get; set; }
         public string Name { get; set; }
-        public object[] InputModules { get; set; }
-        public object[] OutputModules { get; set; }
+        public qualelia.Capture.MachineVision.CMVModuleInfo[] InputModules { get; set; }
+        public qualelia.Capture.MachineVision.CMVModuleInfo[] OutputModules { get; set; }
 
         public override string ToString()
         {

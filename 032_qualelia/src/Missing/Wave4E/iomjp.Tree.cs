@@ -80,6 +80,10 @@ public partial class iomjp
             case iocals mqtt when mqtt.ioca is iocmf: return new iommg(this, mqtt, typeof(MqttModuleControl));
             // Gocator modules (iocaaq): the Gocator module page, with the sensors, their test, alignment and profiles on its Connection tab (GocatorConnControl).
             case iocals gocator when gocator.ioca is iocaaq: return new iommg(this, gocator, typeof(GocatorModuleControl));
+            // Machine vision modules (qualeliaMachineVisionModuleConfig): the module page with the server, program and exchange module on its process tab.
+            case iocals mv when mv.ioca is qualeliaMachineVisionModuleConfig: return new iommh(this, mv, typeof(qualeliaMachineVisionModuleControl), true);
+            // Screen capture modules (ModuleType.ScreenCam): the module page whose value requests are screen capture requests.
+            case iocals screen when screen.ioca?.iojn == ModuleType.ScreenCam: return new iommg(this, screen, typeof(qualeliaCaptureScreenCamModuleControl));
             // The qualelia clock: its module page with the clock diagnose tab.
             case iocals clock when clock.ioca is qualelia.Modules.ClockDevice: return new iommg(this, clock, typeof(qualelia.Modules.qualeliaClockModuleControl));
             // an HPCi data module: its CPU's data interfaces and interface statistics
