@@ -54,6 +54,33 @@ namespace qualelia.Client.IoManager.Tests
             Assert.Equal(PNDeviceMode.Sinamics, applied.ioca(1));
         }
 
+        // The master's TAP node (X42) gets the PROFINET sniffer panel: it asks for the sniffer status by the master's
+        // diagnose id and shows the answer to its own request only.
+        [Fact]
+        public void TapNodeShowsTheSnifferStatusOfTheMaster()
+        {
+            using (iomjp window = new iomjp())
+            {
+                var master = Assert.IsType<IocashPNInet>(new iocagx().iocab(ModuleType.CPCI5565));
+                master.IpAddress = "10.9.8.6";
+                var tap = new iomro(window, 2, iocahb.Input, master);
+                var page = Assert.IsType<PNDiagSnifferControl>(tap.iopc());
+                ((iomid)page).iomax(tap.iopa(), 2);
+                qualelia.ServerConfig.DpmsDeviceControl.ClearDeviceCache();
+                var provider = new Provider { DiagId = 5 };
+                ((iomih)page).ionl(provider);
+                DiagnoseRequest request = provider.Requests.Single();
+                Assert.Equal(DiagnoseRequestType.SnifferStatusPN, request.RequestType);
+                Assert.Equal(5, request.Id);
+
+                TextBox status = Find<TextBox>(page, "tbStatus");
+                ((iomih)page).iomac("tap", 6, new object[] { new CPNSnifferStatus { Status = 0 } });
+                Assert.Equal("", status.Text);
+                ((iomih)page).iomac("tap", 7, new object[] { new CPNSnifferStatus { Status = 0 } });
+                Assert.Equal(System.Drawing.Color.Red, status.BackColor);
+            }
+        }
+
         // The interface's answer: state 2 (data exchange), station name, address 10.9.8.7, AR 0 of controller
         // 08-00-06-01-02-03 with a 2 ms output cycle; slot 1 (4 bytes out, good) primary in AR 0, slot 2 in no AR.
         static byte[] Answer()
@@ -85,8 +112,9 @@ namespace qualelia.Client.IoManager.Tests
         class Provider : IDiagnoseProvider3
         {
             public System.Collections.Generic.List<DiagnoseRequest> Requests = new System.Collections.Generic.List<DiagnoseRequest>();
+            public int DiagId = 4;
             public object DoCommandEx(DiagCommandType command, object args) =>
-                command == DiagCommandType.PnDeviceDiag && (string)args == "10.9.8.7" ? (object)4 : null;
+                command == DiagCommandType.PnDeviceDiag ? (object)DiagId : null;
             public bool DoCommand(DiagCommandType command, object args) { return false; }
             public byte[] ReadMemory(int id, int offset, int size) { return null; }
             public void WriteMemory(int id, int offset, byte[] data) { }

@@ -75,7 +75,8 @@ public class iomrc : iomls, iocahe
 
 /// <summary>
 /// Handler of a PROFINET device position (0 and 1 devices, 2 the TAP) of a master; its item is the master's link of the kind shown.
-/// A device interface (X40, X41) shows the PROFINET bus page (PNBusControl: handed the master and the interface number).
+/// A device interface (X40, X41) shows the PROFINET bus page (PNBusControl: handed the master and the interface number),
+/// the TAP (X42) the PROFINET sniffer panel (PNDiagSnifferControl: handed the master).
 /// </summary>
 public class iomro : iomls
 {
@@ -92,19 +93,18 @@ public class iomro : iomls
 
     public iocash Master { get; private set; }
 
-    public override object iopa() => Device < 2 ? new IoConfigNode(Master) : base.iopa();
+    public override object iopa() => new IoConfigNode(Master);
 
-    public override object iomx => Device < 2 ? (object)Device : base.iomx;
+    public override object iomx => Device;
 
     public override System.Windows.Forms.Control iopc()
     {
-        if (Device >= 2)
-            return base.iopc();
-        System.Windows.Forms.Control control = this.avj.iomt["PNBusControl"] as System.Windows.Forms.Control;
+        string key = Device < 2 ? "PNBusControl" : "PNDiagSnifferControl";
+        System.Windows.Forms.Control control = this.avj.iomt[key] as System.Windows.Forms.Control;
         if (control == null)
         {
-            control = new PNBusControl();
-            this.avj.iomt["PNBusControl"] = control;
+            control = Device < 2 ? new PNBusControl() : (System.Windows.Forms.Control)new qualelia.Client.PNDiagSnifferControl();
+            this.avj.iomt[key] = control;
         }
         return control;
     }

@@ -14,7 +14,7 @@ namespace qualelia.Client
 	/// Diagnostics panel that adds one status request to the shared request list and later fills
 	/// its fields from the matching result.
 	/// </summary>
-	class PNDiagSnifferControl : UserControl, IPNDiagnoseControl
+	partial class PNDiagSnifferControl : UserControl, IPNDiagnoseControl
 	{
 		int snifferStatInd = -1;
 
