@@ -74,6 +74,8 @@ public class y2_PaduSitTests
         {
             GridView view = page.iomdd.View;
             view.SetRowCellValue(0, view.Columns["Active"], false);
+            // Its channels are on the analog tab (only a SIT sub-module's page hides that tab).
+            Assert.Contains(Find<Crownwood.DotNetMagic.Controls.TabControl>(page).TabPages.Cast<Crownwood.DotNetMagic.Controls.TabPage>(), p => p == page.iomdd.Parent);
         });
         Assert.False(saved.ioccm.Single(m => m.iojn == ModuleType.PaduS4XUcoDiag).Links[0].iocag[0].Active);
     }

@@ -103,7 +103,7 @@ namespace qualelia.Client.IoManager
         {
         }
 
-        /// <summary>Whether the analog tab is shown (analogGridNeeded: the module has analog channels).</summary>
+        /// <summary>Whether the analog tab of a SIT sub-module is shown (analogGridNeeded: the module has analog channels).</summary>
         protected virtual bool NeedAnalogTab(bool analogGridNeeded)
         {
             return analogGridNeeded;
@@ -128,12 +128,16 @@ namespace qualelia.Client.IoManager
         protected override void iomag(bool flag = false)
         {
             base.iomag(flag);
-            bool shown = iomcv.TabPages.Contains(iomdb);
-            bool need = NeedAnalogTab(shown);
-            if (shown && !need)
-                iomcv.TabPages.Remove(iomdb);
-            else if (!shown && need)
-                iomcv.TabPages.Insert(Math.Min(1, iomcv.TabPages.Count), iomdb);
+            // A SIT sub-module's page decides whether its analog tab is shown.
+            if (curModule is IoModuleSubModuleSit)
+            {
+                bool shown = iomcv.TabPages.Contains(iomdb);
+                bool need = NeedAnalogTab(shown);
+                if (shown && !need)
+                    iomcv.TabPages.Remove(iomdb);
+                else if (!shown && need)
+                    iomcv.TabPages.Insert(Math.Min(1, iomcv.TabPages.Count), iomdb);
+            }
             RefreshTab(flag);
         }
 
