@@ -65,6 +65,14 @@ namespace qualelia.IoConfiguration
 
         public string Text { get; private set; }
 
+        /// <summary>Takes another operand by its name (as the constructor reads it).</summary>
+        public void SetName(string text)
+        {
+            Text = (text ?? "").Trim().ToUpperInvariant();
+            type = -1;
+            error = Parse(Text) ? 0 : 1;
+        }
+
         public string DataType
         {
             get

@@ -17,7 +17,7 @@ namespace qualelia.IoManagement
     /// timeout, CPU name and an optional soft-redundancy operand. The Test and Scan buttons live on
     /// the embedded ConnectorControl.
     /// </summary>
-    internal class S7AnaRedundantConnection : System.Windows.Forms.UserControl, IConfigControl, IQualeliaCallback
+    internal partial class S7AnaRedundantConnection : System.Windows.Forms.UserControl, IConfigControl, IQualeliaCallback
     {
         public event EventHandler NameChanged;
 
@@ -191,7 +191,7 @@ namespace qualelia.IoManagement
 
         private void Analyze(object state)
         {
-            RunDiagnose(state, DiagCommandType.s7Analyze);
+            RunDiagnose(state, DiagCommandType.S7AnaTestConnection);
         }
 
         private void _buttonScan_Click(object sender, EventArgs e)
@@ -219,7 +219,7 @@ namespace qualelia.IoManagement
 
         private void Scan(object state)
         {
-            RunDiagnose(state, DiagCommandType.s7Scan);
+            RunDiagnose(state, DiagCommandType.S7AnaScanBus);
         }
 
         private void RunDiagnose(object state, DiagCommandType command)
