@@ -245,6 +245,8 @@ namespace qualelia.IoConfiguration
         XPAdvData = 262,
         // a PLC-5 controller module of an Allen-Bradley Ethernet interface (the SLC 500's is SLC500)
         Plc5 = 263,
+        // a Simotion module of a Simotion interface: its signals read symbols of a Simotion address book
+        Simotion = 264,
         // a machine vision module: the data an exchange module of a machine vision server's program sends
         MachineVisionIn = 270,
         // a screen capture source

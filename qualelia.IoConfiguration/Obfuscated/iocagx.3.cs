@@ -59,6 +59,11 @@ public partial class iocagx : IAcqIoConfig
             link.iocag = new qualelia.Controls.PLCProvider[0];
             link.iocah = new qualelia.Controls.PLCProvider[0];
         }
+        else if (m is IoModuleSimotion)
+        {
+            link.iocag = new IoConfigRow[0];
+            link.iocah = new IoConfigRow[0];
+        }
         m.Links = new[] { link };
         return m;
     }

@@ -13,12 +13,6 @@ public class SignalRow
 
 namespace qualelia.IoConfiguration
 {
-    /// <summary>A signal row of a Simotion module: the symbol of the address book it reads ("" while free).</summary>
-    public class IoConfigRow
-    {
-        public string Symbol { get; set; } = "";
-    }
-
     /// <summary>
     /// An element of a module's link (a channel or counter): its signal number (Id.SignalNr selects
     /// the channel).
