@@ -22,8 +22,8 @@ namespace qualelia.Client.IoManager.Tests
         // gives the configuration the server's file then holds; the server's file is put back.
         public static iocagx ApplyOnPage<TPage>(string node, Action<TPage> edit, PcInterfaceType? added = null) where TPage : Control
             => ApplyOnPage(config => { if (added != null) config.iocad(new PhysId(added.Value, 0)); },
-                tree => tree.Nodes.Cast<Node>().SingleOrDefault(n => n.Text.Split(' ')[0] == node)
-                    ?? tree.Nodes.Cast<Node>().SelectMany(n => n.Nodes.Cast<Node>()).First(n => n.Text.Split(' ')[0] == node), edit);
+                window => Find<TreeControl>(window).Nodes.Cast<Node>().SingleOrDefault(n => n.Text.Split(' ')[0] == node)
+                    ?? Find<TreeControl>(window).Nodes.Cast<Node>().SelectMany(n => n.Nodes.Cast<Node>()).First(n => n.Text.Split(' ')[0] == node), edit);
 
         // Adds a module of the type, named `name`, on an interface of the kind `on` (the stand-in's, else a new one) to the
         // stand-in's configuration (`setup` fills the interface and the module first, when given), and edits and
@@ -37,9 +37,11 @@ namespace qualelia.Client.IoManager.Tests
                 setup?.Invoke(itf, module);
                 itf.iocac(module.Links[0]);
                 config.iocz(module);
-            }, tree => Nodes(tree.Nodes).First(n => node == null ? n.Text.EndsWith(name) : n.Text.StartsWith(node)), edit);
+            }, window => Nodes(Find<TreeControl>(window).Nodes).First(n => node == null ? n.Text.EndsWith(name) : n.Text.StartsWith(node)), edit);
 
-        static iocagx ApplyOnPage<TPage>(Action<iocagx> add, Func<TreeControl, Node> node, Action<TPage> edit) where TPage : Control
+        // The skeleton of the above: `add` changes the stand-in's configuration, `node` gives the node to select in the
+        // open window (it may add it there first).
+        public static iocagx ApplyOnPage<TPage>(Action<iocagx> add, Func<iomjp, Node> node, Action<TPage> edit) where TPage : Control
         {
             string serverFile = ServerState.IoConfigPath;
             byte[] serverFileBefore = File.Exists(serverFile) ? File.ReadAllBytes(serverFile) : null;
@@ -53,8 +55,7 @@ namespace qualelia.Client.IoManager.Tests
                 {
                     window.Show();
                     Application.DoEvents();
-                    TreeControl tree = Find<TreeControl>(window);
-                    tree.SelectedNode = node(tree);
+                    Find<TreeControl>(window).SelectedNode = node(window);
                     Application.DoEvents();
                     edit(Find<TPage>(window));
                     Find<Button>(window, "btApply").PerformClick();

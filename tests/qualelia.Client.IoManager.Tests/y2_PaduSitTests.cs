@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -8,7 +7,6 @@ using Crownwood.DotNetMagic.Controls;
 using DevExpress.XtraGrid.Views.Grid;
 using qualelia.Client.IoManager;
 using qualelia.IoConfiguration;
-using qualelia.Server.Host;
 using Xunit;
 using static qualelia.Client.IoManager.Tests.WindowPages;
 
@@ -83,39 +81,23 @@ public class y2_PaduSitTests
     // Adds a module of the kind below the stand-in's first input, as the window's add-module menu does, gives it two
     // channels, lets `edit` change its page, applies and returns the configuration the server's file then holds.
     static iocagx OnAddedModule<TPage>(ModuleType kind, Action<TPage, iocals> edit, bool analog = true) where TPage : Control
-    {
-        string serverFile = ServerState.IoConfigPath;
-        byte[] before = File.Exists(serverFile) ? File.ReadAllBytes(serverFile) : null;
-        try
+        => ApplyOnPage<TPage>(config => { }, window =>
         {
-            var state = new ServerState();
-            state.ApplyIoConfig(iocagx.iocbu(Path.Combine(Path.GetDirectoryName(typeof(ServerState).Assembly.Location), "qualelia.Server.IoConfig.xml")), "test");
-            using (var window = new iomjp(new ServerManager(state, null, null), "127.0.0.1", null, null))
+            TreeControl tree = Find<TreeControl>(window);
+            typeof(iomjp).GetMethod("iomef", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(window, new object[] { kind, tree.Nodes[0].Nodes.Cast<Node>().Last(), "Padu" });
+            return tree.SelectedNode;
+        }, page =>
+        {
+            iocals link = ((iommg)Find<TreeControl>(page.FindForm()).SelectedNode.Tag).iomf.Links[0];
+            if (analog)
             {
-                window.Show();
+                link.iocag = new iocbap[] { new iocbap { Name = "Ch1", SignalNr = 0, Active = true }, new iocbap { Name = "Ch2", SignalNr = 1, Active = true } };
+                ((iomid)page).iomax(link, link.ioca);
                 Application.DoEvents();
-                TreeControl tree = All(window).OfType<TreeControl>().First();
-                typeof(iomjp).GetMethod("iomef", BindingFlags.NonPublic | BindingFlags.Instance)
-                    .Invoke(window, new object[] { kind, tree.Nodes[0].Nodes.Cast<Node>().Last(), "Padu" });
-                Application.DoEvents();
-                TPage page = All(window).OfType<TPage>().Single();
-                iocals link = ((iommg)tree.SelectedNode.Tag).iomf.Links[0];
-                if (analog)
-                {
-                    link.iocag = new iocbap[] { new iocbap { Name = "Ch1", SignalNr = 0, Active = true }, new iocbap { Name = "Ch2", SignalNr = 1, Active = true } };
-                    ((iomid)page).iomax(link, link.ioca);
-                    Application.DoEvents();
-                }
-                edit(page, link);
-                Find<Button>(window, "btApply").PerformClick();
             }
-            return iocagx.iocbu(serverFile);
-        }
-        finally
-        {
-            if (before != null) File.WriteAllBytes(serverFile, before); else File.Delete(serverFile);
-        }
-    }
+            edit(page, link);
+        });
 
     static bool CanEdit(GridView view, int row, string field)
     {
