@@ -34,7 +34,7 @@ namespace qualelia.Capture.MachineVision
     }
 
     /// <summary>A program of a machine vision server (reply of MVGetProgramInfo): its id, name and exchange modules.</summary>
-    [DataContract]
+    [System.Serializable, DataContract]
     public class MVProgramInfo
     {
         [DataMember] public uint Id { get; set; }

@@ -86,9 +86,9 @@ namespace qualelia.IoConfiguration
         public virtual bool IsBit { get { return false; } }
     }
 
-    /// <summary>A machine vision program of a server with the modules it exchanges data through.</summary>
+    /// <summary>A machine vision program of a server with the modules it exchanges data through (the server's program information, in the program list).</summary>
     [Serializable]
-    public class CPdaMVProgramInfo
+    public class CPdaMVProgramInfo : qualelia.Capture.MachineVision.MVProgramInfo
     {
         public CPdaMVProgramInfo(qualelia.Capture.MachineVision.CMVModuleInfo[] modules, string name, uint id)
         {
@@ -97,11 +97,6 @@ namespace qualelia.IoConfiguration
             Name = name;
             Id = id;
         }
-
-        public uint Id { get; set; }
-        public string Name { get; set; }
-        public qualelia.Capture.MachineVision.CMVModuleInfo[] InputModules { get; set; }
-        public qualelia.Capture.MachineVision.CMVModuleInfo[] OutputModules { get; set; }
 
         public override string ToString()
         {
