@@ -769,6 +769,10 @@ namespace qualelia
 		StartCoDeSys = 329,
 		// the connections of the data stores or event stores of a store type (the argument, a DataStoreType): a List of HdStoreConnection
 		GetDataStoreOrEventStoreConnections = 330,
+		// the qualeliaNetE interface page (iomaqr): resets the licence verifier's error counters (argument: the interface's PhysId)
+		qualeliaNetEResetVerificationCounters = 331,
+		// the qualeliaNetE interface page (iomaqr): makes the device with the id the interface's clock master (argument: the id)
+		ApplyClockMaster = 332,
 	}
 
 	public enum DAQSResetMode

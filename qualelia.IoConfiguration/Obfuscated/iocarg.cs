@@ -193,6 +193,7 @@ public partial class iocarg : iocahe
             : id.InterfaceType == PcInterfaceType.CP1616 ? new CPNControllerCfgInfo(config, id, inputs, outputs)
             : id.InterfaceType == PcInterfaceType.Egd ? new qualelia.Client.IoManager.EGD.EGDIMConfig.EGDIMClient(config, id, inputs, outputs)
             : id.InterfaceType == PcInterfaceType.FobF || id.InterfaceType == PcInterfaceType.L2B || id.InterfaceType == PcInterfaceType.FobSD ? new iocarl(config, id, inputs, outputs)
+            : id.InterfaceType == PcInterfaceType.QualeliaNetE || id.InterfaceType == PcInterfaceType.qualeliaNet ? new iocig(config, id, inputs, outputs) // the qualeliaNet(E) interface: its options, network adapters, debug channels and drift settings
             : id.InterfaceType == PcInterfaceType.FobPlusControl ? new CModuleFobPlusControl(config, id, inputs, outputs) // the FOB PlusControl board: bus, slot, interface (PCI express or FMC) and simulation
             : id.InterfaceType == PcInterfaceType.FobST || id.InterfaceType == PcInterfaceType.FobSTPlus || id.InterfaceType == PcInterfaceType.FobSTe ? new iocarl(config, id, inputs, outputs) // the FOB-SDe/TDCe PCI boards: bus, slot and interrupt mode, as their page (CFobSteBoard) reads them
             : id.InterfaceType == PcInterfaceType.Mqtt ? new MqttInterfaceConfig(config, id, inputs, outputs)

@@ -196,12 +196,31 @@ public class iocig : iocarg
     public iocgi[] iocag { get; private set; }
     public new iocih iocb { get; } = new iocih();
 
-    /// <summary>The module type an order number names; None when it names none.</summary>
-    public static new ModuleType ioca(string orderNumber)
+    /// <summary>The settings of the interface's clock drift calculation (its debug tab's drift dialog edits them).</summary>
+    public new iocbnx ioca { get; } = new iocbnx();
+
+    // Kept as attributes of the interface's element: the two options, the adapters (';'-separated) and the
+    // active debug channels (a bit each).
+    internal override void SaveSettings(System.Xml.XmlWriter w)
     {
-        ModuleType type;
-        string name = (orderNumber ?? "").Replace("-", "_").Replace(" ", "");
-        return Enum.TryParse(name, true, out type) && Enum.IsDefined(typeof(ModuleType), type) ? type : ModuleType.None;
+        w.WriteAttributeString("ClearOnNoData", iocad ? "1" : "0");
+        w.WriteAttributeString("StopOnBrokenConnection", iocae ? "1" : "0");
+        w.WriteAttributeString("Adapters", string.Join(";", iocaf));
+        int channels = 0;
+        for (int i = 0; i < iocag.Length; i++)
+            if (iocag[i].iocb) channels |= 1 << i;
+        w.WriteAttributeString("DebugChannels", channels.ToString());
+    }
+
+    internal override void LoadSettings(System.Xml.XmlElement e)
+    {
+        iocad = e.GetAttribute("ClearOnNoData") == "1";
+        iocae = e.GetAttribute("StopOnBrokenConnection") == "1";
+        iocaf.Clear();
+        iocaf.AddRange(e.GetAttribute("Adapters").Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries));
+        int.TryParse(e.GetAttribute("DebugChannels"), out int channels);
+        for (int i = 0; i < iocag.Length; i++)
+            iocag[i].iocb = (channels & (1 << i)) != 0;
     }
 }
 
@@ -307,5 +326,22 @@ public class iocxq : iocals
                 MinValues[i] = ranges[i][0];
                 MaxValues[i] = ranges[i][1];
             }
+    }
+}
+
+/// <summary>
+/// The module type an order number names (None when it names none), called as iocig.ioca(orderNumber): a static
+/// extension, since the qualeliaNet interface's instance ioca is its drift calculation settings.
+/// </summary>
+public static class iocigOrderNumbers
+{
+    extension(iocig)
+    {
+        public static ModuleType ioca(string orderNumber)
+        {
+            ModuleType type;
+            string name = (orderNumber ?? "").Replace("-", "_").Replace(" ", "");
+            return Enum.TryParse(name, true, out type) && Enum.IsDefined(typeof(ModuleType), type) ? type : ModuleType.None;
+        }
     }
 }

@@ -231,14 +231,14 @@ namespace qualelia.Utility
 
 			public void ObjectFound(string key, object obj)
 			{
-				if (command == DiagCommandType.QualeliaNetEDiscovery)
+				if (command == DiagCommandType.qualeliaLANDDiscovery)
 				{
 					owner?.ioma(obj as qualeliaLAND_DeviceInfo);
 					return;
 				}
 				// Only the network configuration command reports whether the device's settings
 				// were locked. The flag is handed to the owner in Finished.
-				if (command == DiagCommandType.QualeliaNetEConfigureNetwork && key == "LockedNetSettings")
+				if (command == DiagCommandType.qualeliaLANDApplyNetworkSettings && key == "LockedNetSettings")
 					locked = (bool)obj;
 			}
 
@@ -478,7 +478,7 @@ namespace qualelia.Utility
             {
                 reqs = new DiagnoseRequest[1];
                 reqs[0] = new DiagnoseRequest();
-                reqs[0].RequestType = DiagnoseRequestType.QualeliaNetEConnections;
+                reqs[0].RequestType = DiagnoseRequestType.HIDIRT_IBANETE;
                 reqs[0].Id = 71;
                 reqs[0].Offset = 0;
             }
@@ -486,7 +486,7 @@ namespace qualelia.Utility
             {
                 reqs = new DiagnoseRequest[1];
                 reqs[0] = new DiagnoseRequest();
-                reqs[0].RequestType = DiagnoseRequestType.QualeliaNetEVerificationStatus;
+                reqs[0].RequestType = DiagnoseRequestType.QualeliaNetELicenseDiag;
                 reqs[0].Id = 1;
                 reqs[0].Offset = 0;
                 reqs[0].Size = 0;
@@ -530,7 +530,7 @@ namespace qualelia.Utility
             // The offset is the count of debug messages already received, so each tick fetches
             // only newer ones (up to 256). It is reset to 0 whenever a configuration is loaded.
             MemRegion mem = new MemRegion(dbgMsgCounter, 256);
-            qualeliaDebugMessage[] dbgMessage = provider.DoCommandEx(DiagCommandType.GetibaNetEDebugMessages, mem) as
+            qualeliaDebugMessage[] dbgMessage = provider.DoCommandEx(DiagCommandType.QualeliaNetEGetDebugBuffer, mem) as
                 qualeliaDebugMessage[];
 			if (dbgMessage == null)
 				return;
@@ -622,11 +622,11 @@ namespace qualelia.Utility
                 icon = MessageBoxIcon.Asterisk;
 
 			string caption;
-			if (cmdType == DiagCommandType.QualeliaNetEDiscovery)
+			if (cmdType == DiagCommandType.qualeliaLANDDiscovery)
 				caption = iomf.ioma("DeviceDiscovery");
-			else if (cmdType == DiagCommandType.QualeliaNetEConfigureNetwork)
+			else if (cmdType == DiagCommandType.qualeliaLANDApplyNetworkSettings)
                 caption = iomf.ioma("ApplyNetworkSettings");
-			else if (cmdType == DiagCommandType.QualeliaNetEBlinkLED)
+			else if (cmdType == DiagCommandType.qualeliaLANDBlinkLED)
                 caption = iomf.ioma("BlinkLED");
 			else 
                 caption = "";
@@ -656,7 +656,7 @@ namespace qualelia.Utility
 			iomjp.ape.Cursor = gridDevices.Cursor = Cursors.Default;
 			// Only a successful network configuration shows a result here. Failures have already
 			// been reported through Report.
-			if (cmdType == DiagCommandType.QualeliaNetEConfigureNetwork && !failed)
+			if (cmdType == DiagCommandType.qualeliaLANDApplyNetworkSettings && !failed)
 			{
 				if (locked)
 					MessageBox.Show(this, iomf.ioma("ApplyNetworkSettingsSuccessButLocked"),
@@ -725,7 +725,7 @@ namespace qualelia.Utility
 				return;
 			}
 
-            DiagCommandType type = DiagCommandType.QualeliaNetEDiscovery;
+            DiagCommandType type = DiagCommandType.qualeliaLANDDiscovery;
             IDiagnoseProvider3 provider = iomjp.ape.iomhb(false) as IDiagnoseProvider3;
             if (provider == null)
                 return;
@@ -754,7 +754,7 @@ namespace qualelia.Utility
 			if (bBusy)
 				return;
 
-            const DiagCommandType type = DiagCommandType.QualeliaNetEBlinkLED;
+            const DiagCommandType type = DiagCommandType.qualeliaLANDBlinkLED;
             DevInfoWrapper dev = gridViewDevices.GetRow(gridViewDevices.FocusedRowHandle) as DevInfoWrapper;
             if (dev == null)
                 return;
@@ -894,7 +894,7 @@ namespace qualelia.Utility
             if (bBusy)
                 return;
 
-            const DiagCommandType type = DiagCommandType.QualeliaNetEConfigureNetwork;
+            const DiagCommandType type = DiagCommandType.qualeliaLANDApplyNetworkSettings;
             DevInfoWrapper editedDevInfo = gridViewDevices.GetRow(gridViewDevices.FocusedRowHandle) as DevInfoWrapper;
             if (editedDevInfo == null)
                 return;
@@ -909,7 +909,7 @@ namespace qualelia.Utility
 					 editedDevInfo.DeviceInfo, null);
                 // If querying the current owner fails, the stamp stays null and no overwrite
                 // warning is shown.
-                oldStamp = provider.DoCommandEx(DiagCommandType.QualeliaNetEVerifyOwner, args) as qualeliaNetE_OwnerStamp;
+                oldStamp = provider.DoCommandEx(DiagCommandType.qualeliaLANDGetOwnerStamp, args) as qualeliaNetE_OwnerStamp;
             }
             catch { }
 
