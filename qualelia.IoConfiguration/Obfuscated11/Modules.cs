@@ -83,6 +83,10 @@ public class iocaci
 public class iocagb : iocalv
 {
     public virtual void iocl() { }
+
+    /// <summary>Per linked module (its number), the markers of this module whose values that module takes as its offset.</summary>
+    [System.ComponentModel.Browsable(false)]
+    public Dictionary<int, List<cytaRio.Shared.Inspectra.CInspectraMarker>> MarkersForOffset { get; } = new Dictionary<int, List<cytaRio.Shared.Inspectra.CInspectraMarker>>();
 }
 
 /// <summary>A module in a slot of a rack: its slot type code (ioee) and slot number (ioef, -1: none).</summary>

@@ -143,3 +143,6 @@ namespace qualeliaShared.ML
     {
     }
 }
+// Imported by the Inspectra diagnostics tabs (qualelia/Controls/InspectraDiagnostics*.cs).
+namespace qualelia.Processing.Calculations.Rendering { internal static class NamespaceMarker { } }
+namespace cytaRio.Manager.Inspectra.Algorithms { internal static class NamespaceMarker { } }

@@ -9,9 +9,10 @@ using qualelia.IoConfiguration;
 /// Settings panel of a module (the generic module control): a tab control with the general page
 /// (property grid of the selected object, module picture) and the analog and binary channel pages;
 /// registers the module's diagnose requests while a provider is set. Subclasses add pages and
-/// requests (compare Padu16MModuleControl's ShowModule/ClearModule/DiagnoseResult).
+/// requests (compare Padu16MModuleControl's ShowModule/ClearModule/DiagnoseResult). It is the I/O manager's
+/// control base (IOManagerControlBase) its readable pages are written against: GetConfigModule is the module shown.
 /// </summary>
-public partial class iomjl : UserControl, iomid, iomih
+public partial class iomjl : qualelia.IOManagerControlBase, iomid, iomih
 {
     protected Crownwood.DotNetMagic.Controls.TabControl iomcv;
     protected Crownwood.DotNetMagic.Controls.TabPage iomcw;
@@ -22,6 +23,8 @@ public partial class iomjl : UserControl, iomid, iomih
 
     /// <summary>The module shown.</summary>
     protected iocalv iomcz;
+
+    public override IoModule GetConfigModule() => this.iomcz;
 
     /// <summary>Direction of the module's channels: Output for a module with output links only.</summary>
     protected iocahb iomdf = iocahb.Input;

@@ -59,10 +59,39 @@ internal class iomaqj : iomjl
         this.iomiy.BringToFront();
     }
 
+    /// <summary>The Inspectra diagnostics of a spectrum (FPGA filled profile) module and its Diagnostics tab.</summary>
+    private qualelia.Controls.InspectraDiagnosticsControl diagnosticsControl;
+    private cytaRio.Shared.Gui.Controls.TabPageEx diagnosticsTabPage;
+
     public override void iomax(object selectedObject, object module)
     {
         base.iomax(selectedObject, module);
+        this.ShowDiagnostics();
         this.ioug();
+    }
+
+    /// <summary>
+    /// A spectrum (FPGA filled profile) module gets the Inspectra diagnostics on a Diagnostics tab (compare
+    /// InspectraModuleControl.ETypeUpdated), shown afresh for the module; other modules have none.
+    /// </summary>
+    private void ShowDiagnostics()
+    {
+        iocafq spectrum = this.iomcz as iocafq;
+        if (spectrum == null)
+        {
+            if (this.diagnosticsTabPage != null && this.iomcv.TabPages.Contains(this.diagnosticsTabPage))
+                this.iomcv.TabPages.Remove(this.diagnosticsTabPage);
+            return;
+        }
+        if (this.diagnosticsControl == null)
+        {
+            this.diagnosticsControl = new qualelia.Controls.InspectraDiagnosticsControl(this);
+            this.diagnosticsTabPage = new cytaRio.Shared.Gui.Controls.TabPageEx(qualelia.Client.IOManagerResources.Diagnostics, this.diagnosticsControl, 56);
+        }
+        if (!this.iomcv.TabPages.Contains(this.diagnosticsTabPage))
+            this.iomcv.TabPages.Add(this.diagnosticsTabPage);
+        this.diagnosticsControl.MultiControl.InitControl(this, spectrum);
+        this.diagnosticsControl.Reset();
     }
 
     /// <summary>The module shown or its profile changed: panels show or hide their own settings panels (the base has none).</summary>

@@ -9,7 +9,11 @@ using System.Windows.Forms;
 namespace qualelia
 {
     public class IOModule { }
-    public class IOManagerControlBase : UserControl { }
+    /// <summary>The I/O manager's page base (built as the module page iomjl): GetConfigModule is the module the page shows (null: none).</summary>
+    public class IOManagerControlBase : UserControl
+    {
+        public virtual qualelia.IoConfiguration.IoModule GetConfigModule() => null;
+    }
     public class CPdaSimpleCombinedProfileIO { }
 
     /// <summary>One epoch (time class) of an HPCi symbol file; its sections are read on first Load().</summary>

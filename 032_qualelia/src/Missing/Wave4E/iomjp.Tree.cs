@@ -36,6 +36,8 @@ public partial class iomjp
             case iocals fan when fan.ioca is cytaRio.Shared.Inspectra.InspectraFanDiagProfile: return new iommg(this, fan, typeof(qualelia.Client.InspectraFanDiagControl));
             case iocals order when order.ioca is cytaRio.Shared.Inspectra.COrderTransformationProfile: return new iommg(this, order, typeof(qualelia.Client.OrderTransformationControl));
             case iocals licensed when licensed.ioca is cytaRio.Shared.Inspectra.InspectraProfileBaseLicensed: return new iommg(this, licensed, typeof(qualelia.Client.InspectraLicensedProfileControl));
+            // Inspectra spectrum (FPGA filled profile) modules: the Inspectra page with the Inspectra diagnostics tab.
+            case iocals spectrum when spectrum.ioca is iocafq: return new iommg(this, spectrum, typeof(iomaqj));
             // Inspectra orbit modules: the page whose "Configure profiles" opens the orbit profile editor.
             case iocals orbit when orbit.ioca is iocagd: return new iommg(this, orbit, typeof(InspectraOrbitModuleControl));
             // DP request modules (ModuleType.DeviceRequest, made as ioctb): the request page with the DP inspector on its Diagnostics tab.

@@ -46,12 +46,12 @@ namespace qualelia.Controls
       private cytaRio.Shared.Gui.Controls.TabPageEx        linkedModulesTabPage;
       protected cytaRio.Shared.Gui.Inspectra.Controls.InspectraBandTableControl bandControl;
       protected cytaRio.Shared.Gui.Inspectra.Controls.InspectraMarkerTableControl markerControl;
-      private qualelia.Controls.iomw                bandsettingspanel;
-      private qualelia.Controls.iomw                markersettingspanel;
+      private iomw                bandsettingspanel;
+      private iomw                markersettingspanel;
       protected System.Windows.Forms.LinkLabel configurebandsettingslabel;
       protected System.Windows.Forms.LinkLabel configuremarkersettingslabel;
       protected PropertyGrid             calculationsGrid;
-      private qualelia.Controls.iomw                configurecalculationspanel;
+      private iomw                configurecalculationspanel;
       protected System.Windows.Forms.LinkLabel editcalculationslabel;
       protected qualelia.Client.InspectraLinkedModulesControl linkedModulesControl;
 
@@ -109,7 +109,7 @@ namespace qualelia.Controls
 
 			UpdateTabPageVisibility();
 
-         realDiagnosticsControl.ioma(sumCalcModule);
+         realDiagnosticsControl.SetModule(sumCalcModule);
 		}
 
 		public iomapw         Status
@@ -119,7 +119,7 @@ namespace qualelia.Controls
 
 		public void ClearRealDiagnostics()
 		{
-			realDiagnosticsControl.iomb();
+			realDiagnosticsControl.Clear();
 		}
 
       public void RestoreSelectedTab()
@@ -242,7 +242,7 @@ namespace qualelia.Controls
 
 		public void ListDropped(List<iomapz> outputCounters, List<iomaqa> outputGroups)
 		{
-			realDiagnosticsControl.ioma(outputCounters, outputGroups);
+			realDiagnosticsControl.UpdateValues(outputCounters, outputGroups);
 		}
 
 		/// <summary>
