@@ -71,6 +71,31 @@ public class y7_MachineVisionModuleTests
         }
     }
 
+    // "Update signals": the program's exchange module the module is set to (by id, else by name) gives the module
+    // its program, module and one signal per value (texts for a text module; the signals it had keep their names);
+    // a program without that exchange module changes nothing.
+    [Fact]
+    public void UpdatingTheSignalsTakesTheExchangeModuleOfTheProgram()
+    {
+        var module = Assert.IsType<qualeliaMachineVisionModuleConfig>(new iocagx().iocab(ModuleType.MachineVisionIn));
+        module.ModuleName = "Camera 2";
+        module.Links[0].iocag = new[] { new iocbap { SignalNr = 0, Name = "Width" } };
+        var program = new qualelia.Capture.MachineVision.MVProgramInfo
+        {
+            Id = 7,
+            Name = "Sorting",
+            InputModules = new[] { new qualelia.Capture.MachineVision.CMVModuleInfo("Camera 1", 1, 2, false), new qualelia.Capture.MachineVision.CMVModuleInfo("Camera 2", 4, 3, true) },
+        };
+        module.SetMVConfigurations(new qualelia.Capture.MachineVision.MVProgramInfo { InputModules = program.InputModules.Take(1).ToArray() }, true, null);
+        Assert.Equal(0u, module.ProgramId);
+        Assert.Single(module.Links[0].iocag);
+
+        module.SetMVConfigurations(program, true, null);
+        Assert.Equal((7u, "Sorting", (ushort)4), (module.ProgramId, module.ProgramName, module.ModuleId));
+        Assert.Equal(new[] { "Width", "Value 2", "Value 3" }, module.Links[0].iocag.Select(s => s.Name));
+        Assert.All(module.Links[0].iocag, s => Assert.True(s.IsText));
+    }
+
     [Fact]
     public void TheScreenCapturePageAsksForItsSignalsAndShowsTheAnswers()
     {
