@@ -132,6 +132,7 @@ public class iommd : iomls
             case PcInterfaceType.FobSTe: type = typeof(qualelia.Controls.FobSTeInterfaceControl); break; // the FOB-SDe/TDCe board page: PCI data, interrupt mode, in use, firmware, memory (the readable interface group node's FobST/FobSTPlus page; its picture names FobSTe boards)
             case PcInterfaceType.FobPlusControl: type = typeof(qualelia.Managers.FobPlusControlInterfaceControl); break; // the FOB PlusControl board page: PCI data, interface, in use, simulation, firmware, memory (the readable interface group node's FobPlusControl page)
             case PcInterfaceType.QualeliaNetE: type = typeof(qualelia.Utility.iomaqr); break; // the qualeliaNetE interface page (its Name qualeliaNetEInterfaceControl, the readable interface group node's QualeliaNetE page): options, connections, device discovery, debug
+            case PcInterfaceType.Jami: type = typeof(qualelia.Devices.JAMI.Gui.JamiInterfaceControl); break; // the JAMI interface's station list, scan block list and memory (the readable interface group node's JamiInterfaceControl)
             case PcInterfaceType.HD:
             case PcInterfaceType.FobD: type = typeof(iomaij); break; // the FobD board page (its board an iocwr): PCI data, interrupt mode, diagnostics, DAQ device settings
             case PcInterfaceType.DAQC: type = typeof(iomagi); break; // the DAQ box page (its board an iocacn): LED sources, diagnostics, network settings

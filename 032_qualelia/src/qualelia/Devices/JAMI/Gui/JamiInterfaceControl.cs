@@ -17,7 +17,7 @@ using TabPage = Crownwood.DotNetMagic.Controls.TabPage;
 
 namespace qualelia.Devices.JAMI.Gui
 {
-	public class JamiInterfaceControl : UserControl, IDevSettingsPageUI, IDiagnoseMessageProvider
+	public partial class JamiInterfaceControl : UserControl, IDevSettingsPageUI, IDiagnoseMessageProvider
 	{
 		/// <summary>
 		/// Constructor.
@@ -91,7 +91,7 @@ namespace qualelia.Devices.JAMI.Gui
 				{
 					_reqArray = new DiagnoseRequest[2];
 					DiagnoseRequest req = new DiagnoseRequest();
-					req.RequestType = DiagnoseRequestType.Input;
+					req.RequestType = DiagnoseRequestType.Memory;
 					req.Id = id;
 					// All addresses are offsets from 131072. This request reads 12 bytes of ring
 					// status and the next reads 64 bytes, which is 512 bits, two per station.
@@ -100,7 +100,7 @@ namespace qualelia.Devices.JAMI.Gui
 					_reqArray[0] = req;
 
 					req = new DiagnoseRequest();
-					req.RequestType = DiagnoseRequestType.Input;
+					req.RequestType = DiagnoseRequestType.Memory;
 					req.Id = id;
 					req.Offset = 131072 + 224; //Background_CrLedDisplaysDriveOutput Byte 0 - 63;
 					req.Size = 64;
@@ -111,7 +111,7 @@ namespace qualelia.Devices.JAMI.Gui
 					//modbus enable bits for 1024 scan blocks
 					_reqArray = new DiagnoseRequest[1];
 					DiagnoseRequest req = new DiagnoseRequest();
-					req.RequestType = DiagnoseRequestType.Input;
+					req.RequestType = DiagnoseRequestType.Memory;
 					req.Id = id;
 					// 128 bytes give one enable bit per scan block, 1024 bits in all.
 					req.Offset = 131072 + 96; //Background_CrMaxScanBlocks Bit 0 - 1023;
@@ -130,7 +130,7 @@ namespace qualelia.Devices.JAMI.Gui
 						_hexEdit.SetEmptyData(_bMem);
 					_reqArray = new DiagnoseRequest[1];
 					_reqArray[0] = new DiagnoseRequest();
-					_reqArray[0].RequestType = DiagnoseRequestType.Input;
+					_reqArray[0].RequestType = DiagnoseRequestType.Memory;
 					_reqArray[0].Id = id;
 					_reqArray[0].Offset = _hexEdit.DisplayStartAddress;
 					_reqArray[0].Size = _hexEdit.DisplaySize;
