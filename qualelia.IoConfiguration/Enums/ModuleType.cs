@@ -247,6 +247,8 @@ namespace qualelia.IoConfiguration
         Plc5 = 263,
         // a Simotion module of a Simotion interface: its signals read symbols of a Simotion address book
         Simotion = 264,
+        // a SIMOLINK module: its two links carry the data received from and sent to the SIMOLINK ring
+        Simolink = 265,
         // a machine vision module: the data an exchange module of a machine vision server's program sends
         MachineVisionIn = 270,
         // a screen capture source

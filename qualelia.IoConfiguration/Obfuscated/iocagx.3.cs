@@ -64,7 +64,9 @@ public partial class iocagx : IAcqIoConfig
             link.iocag = new IoConfigRow[0];
             link.iocah = new IoConfigRow[0];
         }
-        m.Links = new[] { link };
+        m.Links = type == ModuleType.Simolink
+            ? new[] { link, new iocals { ioca = m, iocb = 1, iocc = iocahb.Output, iocd = type, Name = m.Name } }
+            : new[] { link };
         return m;
     }
 

@@ -24,5 +24,8 @@ namespace qualelia.DiagnosticPages
     internal static class IOManager
     {
         public static iomjp ActiveIOManager => iomjp.Instance;
+
+        /// <summary>The text of a key in the I/O manager's string resources (an unknown key as itself).</summary>
+        public static string TranslateText(string key) => global::iomf.ioma(key);
     }
 }

@@ -110,6 +110,8 @@ public partial class iomjp
             case iocals uco when uco.ioca?.iojn == ModuleType.PaduS4XUcoDiag: return new iommg(this, uco, typeof(qualelia.Client.IoManager.UcoModuleControl));
             // A Simotion module: the Simotion module page, whose "Select symbols" link and Symbol cells open its add symbols dialog on the module's address book.
             case iocals simotion when simotion.ioca is IoModuleSimotion: return new iommg(this, simotion, typeof(qualelia.IoManager.Forms.SimotionModuleControl));
+            // a SIMOLINK module's page (TreeViewPresenters' SimolinkPresenter makes it): its settings, links and signals, and the upload of its nodes
+            case iocals simolink when simolink.ioca?.iojn == ModuleType.Simolink: return new iommg(this, simolink, typeof(qualelia.DiagnosticPages.SimolinkModuleControl));
             case iocals slot: return new iommg(this, slot);
             default: return new iomls(this, item);
         }

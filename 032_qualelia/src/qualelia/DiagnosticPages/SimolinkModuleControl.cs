@@ -191,7 +191,7 @@ namespace qualelia.DiagnosticPages
             {
                 // The toggle is hidden when both links refer to the same PdaLink. This assumes
                 // Links always holds at least two entries.
-                linkShowAll.Visible = !(IoConfigPage.Links[0].PdaLink == IoConfigPage.Links[1].PdaLink);
+                linkShowAll.Visible = !(IoConfigPage.Links[0].ioch == IoConfigPage.Links[1].ioch);
             }
         }
 
@@ -207,7 +207,7 @@ namespace qualelia.DiagnosticPages
         {
             base.ShowLayout (organizeStyle, grouping, sortType);
 
-            linkShowAll.Visible = !(IoConfigPage.Links[0].PdaLink == IoConfigPage.Links[1].PdaLink);
+            linkShowAll.Visible = !(IoConfigPage.Links[0].ioch == IoConfigPage.Links[1].ioch);
         }
     }
 }

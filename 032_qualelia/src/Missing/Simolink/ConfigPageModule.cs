@@ -1,0 +1,20 @@
+namespace qualelia.IoConfiguration
+{
+    /// <summary>
+    /// A module as its page (GenericModuleControl.IoConfigPage) shows it: the module, its links (each with the interface
+    /// connection point it is assigned to, ioch) and whether its node is the selected one.
+    /// </summary>
+    internal class ConfigPageModule
+    {
+        public ConfigPageModule(iocalv module)
+        {
+            Module = module;
+        }
+
+        public iocalv Module { get; private set; }
+
+        public iocals[] Links => Module.Links;
+
+        public bool IsSelected { get; set; }
+    }
+}

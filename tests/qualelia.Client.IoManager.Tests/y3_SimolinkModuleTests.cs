@@ -1,0 +1,37 @@
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using qualelia.DiagnosticPages;
+using qualelia.IoConfiguration;
+using Xunit;
+using static qualelia.Client.IoManager.Tests.WindowPages;
+
+namespace qualelia.Client.IoManager.Tests
+{
+    public class y3_SimolinkModuleTests
+    {
+        // A SIMOLINK module gets the SIMOLINK page: its link edited on the page's property grid is applied; with only its first
+        // link assigned to the interface, "Show all links" is offered and shows the signal tabs of every link.
+        [Fact]
+        public void LinkEditedOnTheSimolinkPageIsAppliedAndAllLinksCanBeShown()
+        {
+            iocagx config = ApplyOnPage<SimolinkModuleControl>(PcInterfaceType.Anx, ModuleType.Simolink, "Ring", page =>
+            {
+                var link = Assert.IsType<iocals>(Find<DevExpress.XtraVerticalGrid.PropertyGridControl>(page, "propertyGrid").SelectedObject);
+                link.Name = "Receive";
+
+                LinkLabel showAll = Find<LinkLabel>(page, "linkShowAll");
+                Assert.True(showAll.Visible);
+                typeof(LinkLabel).GetMethod("OnLinkClicked", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(showAll, new object[] { new LinkLabelLinkClickedEventArgs(showAll.Links[0]) });
+                Assert.Equal("HideUnmappedLinks", showAll.Text);
+                var tabs = Find<Crownwood.DotNetMagic.Controls.TabControl>(page, "tp_main");
+                Assert.Equal("tpdg_analogInputs", tabs.SelectedTab.Name);
+            });
+            iocalv applied = config.ioccm.Single(m => m.Name == "Ring");
+            Assert.Equal(ModuleType.Simolink, applied.iojn);
+            Assert.Equal(2, applied.Links.Length);
+            Assert.Equal("Receive", applied.Links[0].Name);
+        }
+    }
+}
