@@ -52,6 +52,7 @@ namespace qualelia.IoConfiguration
         /// <summary>Local and remote TSAP of an S7-1200/1500 connection: resource id in the high byte, rack in the low byte (fields: the pages parse into them).</summary>
         [DataMember] public short LocalRes;
         [DataMember] public short RemoteRes;
+        [DataMember] bool useProjected;
 
         public CS7PCCPConfig(bool useProxy, S7CPUType cpuType)
         {
@@ -76,6 +77,8 @@ namespace qualelia.IoConfiguration
         /// <summary>Routing of the connection: the gateway's address and the S7 subnet id (e.g. "0011-0002"), empty without routing.</summary>
         public string GatewayAddress { get { return gatewayAddress; } set { gatewayAddress = value; } }
         public string SubnetIdAsString { get { return subnetId; } set { subnetId = value; } }
+        /// <summary>The connection uses the projected TSAPs LocalRes/RemoteRes (else the ones the connection type gives).</summary>
+        public bool UseProjected { get { return useProjected; } set { useProjected = value; } }
     }
 
     /// <summary>One access point of the PC's communication processors, as listed for the user to pick.</summary>

@@ -8,7 +8,7 @@ using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 
-public class S7Ana200ConfigControl : System.Windows.Forms.UserControl, IPCSetupControl, qualelia.IQualeliaCallback
+public partial class S7Ana200ConfigControl : System.Windows.Forms.UserControl, IPCSetupControl, qualelia.IQualeliaCallback
 {
 	private StatusTextBox statusBox;
 	private S7PCCPDeviceItem device;

@@ -1,7 +1,7 @@
 namespace qualelia.IoConfiguration
 {
     /// <summary>A module of the I/O configuration: its number, type and the device it sits on.</summary>
-    public abstract class IoModule : ModuleBase
+    public abstract class IoModule : ModuleBase, IReadOnlyItem
     {
         public int ModuleNr { get; set; }
 

@@ -8,3 +8,9 @@ public partial class iomjp
 
     public void OpenServerLog(string pathName, string fileName) => iomhy(pathName, fileName);
 }
+
+// The main window as the S7-200 PC/CP page reaches it (GlobalData.MainForm): whether the server runs on this PC.
+public partial class iomjp
+{
+    public bool IsServerLocal() => iomht();
+}

@@ -6,6 +6,13 @@ namespace qualelia.Utility
 {
     public static class NumericUpDownHelper
     {
+        /// <summary>Locks the spinner (no typing, no arrow steps) or unlocks it with the given step.</summary>
+        public static void SetReadOnly(NumericUpDown spinner, bool readOnly, int step)
+        {
+            spinner.ReadOnly = readOnly;
+            spinner.Increment = readOnly ? 0 : step;
+        }
+
         public static int GetIntValue(this NumericUpDown spinner)
         {
             // Convert.ToInt32 rounds a decimal to the nearest integer, with ties to even. So 2.5
