@@ -71,8 +71,14 @@ namespace qualelia.IoManager.Forms
         public virtual void OnDiagnoseResponse(string name, int requestId, object[] data) { }
         public override void DiagnoseResponse(string networkId, int diagId, object[] data) { OnDiagnoseResponse(networkId, diagId, data); }
 
-        /// <summary>The signal grids read the module's signals again.</summary>
-        protected void FillPages() { ReloadSignals(); }
+        /// <summary>The signal grids show their signals' values again (their rows and focus stay).</summary>
+        protected void FillPages()
+        {
+            _analogSignalsCtrl.iomby();
+            _digitalSignalsCtrl.iomby();
+        }
+
+        /// <summary>The signal grids read the module's signals again (after their counts changed).</summary>
         protected void ReloadSignals()
         {
             _analogSignalsCtrl.FillIn();
