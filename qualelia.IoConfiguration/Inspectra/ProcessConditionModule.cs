@@ -7,6 +7,7 @@ namespace qualelia.IoConfiguration
     /// </summary>
     public class ProcessConditionModule : iocagd
     {
+        [System.ComponentModel.Browsable(false)]
         public iocagx Configuration => iocc;
     }
 }
