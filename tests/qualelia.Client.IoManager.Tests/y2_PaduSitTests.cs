@@ -55,14 +55,30 @@ public class y2_PaduSitTests
     }
 
     [Fact]
-    public void APaduSitDiagnoseModuleKeepsAChannelRenamedOnTheFrequencyPage()
+    public void APaduSitDiagnoseModuleShowsItsFrequencySignalsOnTheirOwnTabWhenAsked()
     {
         iocagx saved = OnAddedModule<PaduSitSubModuleWithFreqControl>(ModuleType.PaduS4XSitC81Ch16Diag, (page, link) =>
         {
-            GridView view = page.iomdd.View;
-            view.SetRowCellValue(0, view.Columns["Name"], "L1 current");
+            // 12 channels, then 3 frequencies.
+            link.iocag = Enumerable.Range(0, 15).Select(n => new iocbap { Name = (n < 12 ? "I" : "F") + n, SignalNr = n, Active = true }).ToArray();
+            page.iomax(link, link.ioca);
+            PropertyGrid grid = Find<PropertyGrid>(page, "propGrid");
+            PropertyDescriptor show = TypeDescriptor.GetProperties(grid.SelectedObject)["ShowFreqSignals"];
+            show.SetValue(grid.SelectedObject, true);
+            typeof(PropertyGrid).GetMethod("OnPropertyValueChanged", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(grid, new object[] { new PropertyValueChangedEventArgs(new Item(show, true), false) });
+
+            Crownwood.DotNetMagic.Controls.TabPage tab = Find<Crownwood.DotNetMagic.Controls.TabControl>(page).TabPages
+                .Cast<Crownwood.DotNetMagic.Controls.TabPage>().Single(p => p.Title == "GridFrequency");
+            Find<Crownwood.DotNetMagic.Controls.TabControl>(page).SelectedTab = tab;
+            Application.DoEvents();
+            GridView view = ((ResetGrid)tab.Control).View;
+            Assert.Equal(new[] { "F12", "F13", "F14" }, Enumerable.Range(0, view.RowCount).Select(r => ((GSignalConfiguration)view.GetRow(r)).Name));
+            view.SetRowCellValue(0, view.Columns["Active"], false);
         });
-        Assert.Equal("L1 current", saved.ioccm.Single(m => m.iojn == ModuleType.PaduS4XSitC81Ch16Diag).Links[0].iocag[0].Name);
+        PaduS4XSitC81Ch16Diag diag = saved.ioccm.OfType<PaduS4XSitC81Ch16Diag>().Single();
+        Assert.True(diag.ShowFreqSignals);
+        Assert.False(diag.Links[0].iocag[12].Active);
     }
 
     [Fact]
@@ -98,6 +114,21 @@ public class y2_PaduSitTests
             }
             edit(page, link);
         });
+
+    // A line of the property grid, as the grid reports a changed value.
+    class Item : GridItem
+    {
+        readonly PropertyDescriptor descriptor;
+        readonly object value;
+        public Item(PropertyDescriptor descriptor, object value) { this.descriptor = descriptor; this.value = value; }
+        public override GridItemCollection GridItems => null;
+        public override GridItemType GridItemType => GridItemType.Property;
+        public override string Label => descriptor.Name;
+        public override GridItem Parent => null;
+        public override PropertyDescriptor PropertyDescriptor => descriptor;
+        public override object Value => value;
+        public override bool Select() => false;
+    }
 
     static bool CanEdit(GridView view, int row, string field)
     {

@@ -38,8 +38,8 @@ namespace qualelia.Client.IoManager
         /// <summary>The sub-module shown as the reset page sees it (null: none).</summary>
         protected IoModuleSubModule curModule => IoModuleSubModule.For(iomcz);
 
-        /// <summary>The module shown as the frequency and UCO pages see it (null: none).</summary>
-        protected UscModule _uscModule => UscModule.For(iomcz);
+        /// <summary>The module shown as the frequency and UCO pages see it (null: no PADU unit's module).</summary>
+        protected UscModule _uscModule => iomcz as UscModule;
 
         /// <summary>What the page shows of the module: its signals, or the reset signals of its errors.</summary>
         protected displayMode curTab = displayMode.Signals;

@@ -96,7 +96,8 @@ namespace qualelia.Client.IoManager
                     : module.Links.Length > 0 ? module.Links[0].NodeElements : new NodeElement[0];
             }
             SetupColumns();
-            grid.DataSource = elements ?? new NodeElement[0];
+            // The rows are bound as the elements they are (a signal's columns), not as bare elements.
+            grid.DataSource = new List<object>(elements ?? new NodeElement[0]);
             View.RefreshData();
         }
 

@@ -5,12 +5,12 @@ using qualelia.IoConfiguration;
 namespace qualelia.Client.IoManager
 {
     /// <summary>
-    /// A property of a UCO module's description shown in the property grid: the named string
-    /// setting of one element (XElement); a changed value is kept by the element.
+    /// A setting of an element of a UCO module's description (XElement) shown in the property grid
+    /// as a text; the encoder type (EncoderTypeDisplayString) is the element's EncoderType.
     /// </summary>
     public class TipPropXmlDescriptor : PropertyDescriptor
     {
-        readonly System.Collections.Generic.Dictionary<object, string> values = new System.Collections.Generic.Dictionary<object, string>();
+        string value = "";
 
         public TipPropXmlDescriptor(string name, XElement element, Attribute[] attributes)
             : base(name, attributes)
@@ -21,7 +21,7 @@ namespace qualelia.Client.IoManager
         /// <summary>The element whose setting the property is.</summary>
         public XElement XElement { get; }
 
-        public override Type ComponentType => typeof(object);
+        public override Type ComponentType => typeof(XElement);
         public override bool IsReadOnly => false;
         public override Type PropertyType => typeof(string);
         public override bool CanResetValue(object component) => false;
@@ -30,15 +30,15 @@ namespace qualelia.Client.IoManager
 
         public override object GetValue(object component)
         {
-            string value;
-            return values.TryGetValue(component ?? XElement, out value) ? value : "";
+            return Name == "EncoderTypeDisplayString" ? XElement.EncoderType : value;
         }
 
-        public override void SetValue(object component, object value)
+        public override void SetValue(object component, object newValue)
         {
-            values[component ?? XElement] = value as string ?? "";
             if (Name == "EncoderTypeDisplayString")
-                XElement.EncoderType = value as string ?? "";
+                XElement.EncoderType = newValue as string ?? "";
+            else
+                value = newValue as string ?? "";
             OnValueChanged(component, EventArgs.Empty);
         }
     }

@@ -13,15 +13,6 @@ public class SignalRow
 
 namespace qualelia.IoConfiguration
 {
-    /// <summary>
-    /// An element of a module's link (a channel or counter): its signal number (Id.SignalNr selects
-    /// the channel).
-    /// </summary>
-    public class NodeElement : TreeListBase
-    {
-        public SignalId Id { get; set; }
-    }
-
     /// <summary>A module of a device as the module selection lists it: shown name, tree image and whether it is hidden.</summary>
     public class CDeviceModuleItem
     {
