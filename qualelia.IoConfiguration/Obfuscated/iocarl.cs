@@ -11,4 +11,16 @@ public class iocarl : iocarg
 
     /// <summary>The board offers the third interrupt mode.</summary>
     public bool iohr { get; set; }
+
+    /// <summary>The interrupt mode is kept as an attribute of the interface's element.</summary>
+    internal override void SaveSettings(System.Xml.XmlWriter w)
+    {
+        w.WriteAttributeString("IntMode", ((int)ioif).ToString());
+    }
+
+    internal override void LoadSettings(System.Xml.XmlElement e)
+    {
+        if (int.TryParse(e.GetAttribute("IntMode"), out int mode))
+            ioif = (iocaha)mode;
+    }
 }

@@ -9,8 +9,8 @@ namespace qualelia.IoConfiguration
     /// A FOB PlusControl board (032 qualelia/Managers/FobPlusControlInterfaceControl.cs edits it): a PCI board
     /// (iocarl: bus, slot) under the page's names: its interface (PCI express or FMC, the board's interrupt mode
     /// ioif), in use (iogu), simulation (its first module slot's modules are off while it simulates), the module
-    /// slots (m_inputBits, m_outputBits) and the configuration it belongs to (Driver). The interface and the
-    /// simulation are kept as attributes of the interface's element (iocarg.Save).
+    /// slots (m_inputBits, m_outputBits) and the configuration it belongs to (Driver). The interface (as the
+    /// board's interrupt mode) and the simulation are kept as attributes of the interface's element (iocarg.Save).
     /// </summary>
     public class CModuleFobPlusControl : iocarl
     {
@@ -65,14 +65,13 @@ namespace qualelia.IoConfiguration
 
         internal override void SaveSettings(XmlWriter w)
         {
-            w.WriteAttributeString("Interface", ((int)ioif).ToString());
+            base.SaveSettings(w);
             w.WriteAttributeString("Simulation", m_bSimulation ? "1" : "0");
         }
 
         internal override void LoadSettings(XmlElement e)
         {
-            if (int.TryParse(e.GetAttribute("Interface"), out int mode))
-                ioif = (iocaha)mode;
+            base.LoadSettings(e);
             m_bSimulation = e.GetAttribute("Simulation") == "1";
         }
     }

@@ -7,17 +7,22 @@ using Xunit;
 
 public class y6_FobSTeTests
 {
-    // A FOB-SDe/TDCe board's node opens its page; taking the board out of use there reaches the server's I/O
-    // configuration with Apply.
+    // A FOB-SDe/TDCe board's node opens its page; the interrupt mode chosen there and taking the board out of use
+    // reach the server's I/O configuration with Apply.
     [Fact]
-    public void ABoardTakenOutOfUseIsStored()
+    public void TheInterruptModeAndUseAreStored()
     {
         iocagx config = ApplyOnPage<qualelia.Controls.FobSTeInterfaceControl>(PcInterfaceType.FobST, page =>
         {
+            ComboBox modes = Find<ComboBox>(page, "cbIntMode");
+            Assert.Equal(1, modes.SelectedIndex);
+            modes.SelectedIndex = 0;
             CheckBox inUse = Find<CheckBox>(page, "ckInuse");
             Assert.True(inUse.Checked);
             inUse.Checked = false;
         });
-        Assert.False(config.iocd.Single(i => i.iokf == PcInterfaceType.FobST).iogu);
+        var board = (iocarl)config.iocd.Single(i => i.iokf == PcInterfaceType.FobST);
+        Assert.Equal(iocaha.ioem, board.ioif);
+        Assert.False(board.iogu);
     }
 }
