@@ -1,10 +1,8 @@
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using qualelia.Controls;
 using qualelia.IoConfiguration;
-using qualelia.Server.Host;
 using Xunit;
 using static qualelia.Client.IoManager.Tests.WindowPages;
 
@@ -17,20 +15,10 @@ public class x2b_TriggerTests
     [Fact]
     public void ATriggerEditedInTheExpressionEditorKeepsItsExpressionInTheConfiguration()
     {
-        iocagx config = new iocagx();
-        iocbje module = Assert.IsType<iocbje>(config.iocab(ModuleType.TriggerModule));
-        config.iocz(module);
-        iocals link = module.Links[0];
-        iocbjm first = new iocbjm { SignalNr = 0, Name = "Start", Digital = true, Active = true, ioea = "TriggerEdge([0:0], 0, 1, 0)" };
-        iocbjm empty = new iocbjm { SignalNr = 1, Name = "", Digital = true, Active = true };
-        link.iocah = new[] { first, empty };
-
-        using (iomjp window = new iomjp(new ServerManager(new ServerState(), null, null), "127.0.0.1", null, null))
+        iocbjm empty = null;
+        iocagx config = ApplyOnPage<TriggerModuleControl>(PcInterfaceType.Virtual, ModuleType.TriggerModule, "Triggers", page =>
         {
-            var page = Assert.IsType<TriggerModuleControl>(window.iomao(link).iopc());
-            window.Controls.Add(page);
-            window.Show();
-            ((iomid)page).iomax(module.ioce(link), module);
+            empty = (iocbjm)((iommg)Find<Crownwood.DotNetMagic.Controls.TreeControl>(page.FindForm()).SelectedNode.Tag).iomf.Links[0].iocah[1];
             typeof(TriggerModuleControl).GetMethod("OnEditTriggersLinkClicked", BindingFlags.NonPublic | BindingFlags.Instance)
                 .Invoke(page, new object[] { null, null });
             TriggerExpressionEditor editor = page.eed();
@@ -41,23 +29,16 @@ public class x2b_TriggerTests
             Find<Button>(editor, "btOK").PerformClick();
             Assert.StartsWith("TriggerLevel([0:0], ", empty.ioea);
             editor.Close();
-            ((iomid)page).iomay();
-            Assert.Equal("Start", empty.NameWithoutPrefix);
-        }
-
-        string copy = Path.GetTempFileName();
-        try
+        }, (virtualItf, module) => module.Links[0].iocah = new[]
         {
-            config.iocbo(copy, true);
-            iocalv saved = iocagx.iocbu(copy).ioccm[0];
-            Assert.IsType<iocbje>(saved);
-            iocbjm[] triggers = saved.Links[0].iocah.Cast<iocbjm>().ToArray();
-            Assert.Equal("TriggerEdge([0:0], 0, 1, 0)", triggers[0].ioea);
-            Assert.Equal(empty.ioea, triggers[1].ioea);
-        }
-        finally
-        {
-            File.Delete(copy);
-        }
+            new iocbjm { SignalNr = 0, Name = "Start", Digital = true, Active = true, ioea = "TriggerEdge([0:0], 0, 1, 0)" },
+            new iocbjm { SignalNr = 1, Name = "", Digital = true, Active = true },
+        });
+        iocalv saved = config.ioccm.Single(m => m.Name == "Triggers");
+        Assert.IsType<iocbje>(saved);
+        iocbjm[] triggers = saved.Links[0].iocah.Cast<iocbjm>().ToArray();
+        Assert.Equal("TriggerEdge([0:0], 0, 1, 0)", triggers[0].ioea);
+        Assert.Equal(empty.ioea, triggers[1].ioea);
+        Assert.Equal("Start", triggers[1].NameWithoutPrefix);
     }
 }

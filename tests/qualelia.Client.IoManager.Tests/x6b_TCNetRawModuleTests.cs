@@ -1,10 +1,9 @@
 using System.ComponentModel;
-using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using qualelia.IO.TCPUDP;
 using qualelia.IoConfiguration;
-using qualelia.Server.Host;
 using Xunit;
 using static qualelia.Client.IoManager.Tests.WindowPages;
 
@@ -30,33 +29,15 @@ public class x6b_TCNetRawModuleTests
     [Fact]
     public void TheScanBlockSetOnThePageIsKeptInTheSavedConfiguration()
     {
-        iocagx config = new iocagx();
-        var module = Assert.IsType<CTCNetStationRoModule>(config.iocab(ModuleType.TCNetStationRo));
-        config.iocz(module);
-        iocals link = module.Links[0];
-        using (iomjp window = new iomjp(new ServerManager(new ServerState(), null, null), "127.0.0.1", null, null))
+        iocagx config = ApplyOnPage<TCNetRawModuleControl>(PcInterfaceType.TCNet, ModuleType.TCNetStationRo, "Station1", page =>
         {
-            window.Show();
-            var page = Assert.IsType<TCNetRawModuleControl>(window.iomao(link).iopc());
-            page.iomax(module.ioce(link), module);
             PropertyGrid grid = Find<PropertyGrid>(page);
-            Assert.Same(module, grid.SelectedObject);
+            var module = Assert.IsType<CTCNetStationRoModule>(grid.SelectedObject);
             PropertyDescriptor scanBlock = TypeDescriptor.GetProperties(grid.SelectedObject)["ScanBlock"];
             scanBlock.SetValue(module, 12);
             typeof(PropertyGrid).GetMethod("OnPropertyValueChanged", BindingFlags.NonPublic | BindingFlags.Instance)
                 .Invoke(grid, new object[] { new PropertyValueChangedEventArgs(new Item(scanBlock, 12), 0) });
-            page.iomay();
-        }
-
-        string copy = Path.GetTempFileName();
-        try
-        {
-            config.iocbo(copy, true);
-            Assert.Equal(12, Assert.IsType<CTCNetStationRoModule>(iocagx.iocbu(copy).ioccm[0]).ScanBlock);
-        }
-        finally
-        {
-            File.Delete(copy);
-        }
+        });
+        Assert.Equal(12, Assert.IsType<CTCNetStationRoModule>(config.ioccm.Single(m => m.Name == "Station1")).ScanBlock);
     }
 }

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using qualelia.IoConfiguration;
-using qualelia.Server.Host;
 using Xunit;
 using static qualelia.Client.IoManager.Tests.WindowPages;
 using TabControl = Crownwood.DotNetMagic.Controls.TabControl;
@@ -51,40 +50,18 @@ public class x8_GocatorModuleTests
     public void ASensorAddedOnTheConnectionTabIsKeptInTheModule()
     {
         Type.GetType("qualelia.View.GraphManViewPlugin, View.GraphMan", true).GetMethod("SetHostStatic").Invoke(null, new object[] { new ViewHost() });
-        iocagx config = new iocagx();
-        iocaaq module = Assert.IsType<iocaaq>(config.iocab(ModuleType.Gocator));
-        module.iocd.Add(new CGocatorSensor("Left") { IPAddress = "10.0.0.20", XOffset = 12.5 });
-        config.iocz(module);
-        iocals link = module.Links[0];
-        string copy = Path.GetTempFileName();
-        try
+        iocagx config = ApplyOnPage<GocatorModuleControl>(PcInterfaceType.ROHM_Gocator, ModuleType.Gocator, "Profiles", page =>
         {
-            using (iomjp window = new iomjp(new ServerManager(new ServerState(), null, null), "127.0.0.1", null, null))
-            {
-                window.Show();
-                Application.DoEvents();
-                var page = Assert.IsType<GocatorModuleControl>(window.iomao(link).iopc());
-                window.Controls.Add(page);
-                ((iomid)page).iomax(module.ioce(link), module);
-                Application.DoEvents();
-                TabControl tabs = Assert.IsType<TabControl>(Find<TabControl>(page));
-                Assert.IsType<GocatorConnControl>(tabs.TabPages[1].Control);
-                tabs.SelectedIndex = 1;
-                ToolStrip tools = Assert.IsType<ToolStrip>(Find<ToolStrip>(page, "sensorListToolstrip"));
-                Assert.NotNull(tools.Items["tsbAdd"]);
-                tools.Items["tsbAdd"].PerformClick();
-                ((iomid)page).iomay();
-            }
-            Assert.Equal(new[] { "Left", "Gocator 1" }, module.iocd.Select(s => s.Name));
-            config.iocbo(copy, true);
-            iocaaq saved = Assert.IsType<iocaaq>(iocagx.iocbu(copy).ioccm.Single());
-            Assert.Equal(new[] { "Left", "Gocator 1" }, saved.iocd.Select(s => s.Name));
-            Assert.Equal("10.0.0.20", saved.iocd[0].IPAddress);
-            Assert.Equal(12.5, saved.iocd[0].XOffset);
-        }
-        finally
-        {
-            File.Delete(copy);
-        }
+            TabControl tabs = Assert.IsType<TabControl>(Find<TabControl>(page));
+            Assert.IsType<GocatorConnControl>(tabs.TabPages[1].Control);
+            tabs.SelectedIndex = 1;
+            ToolStrip tools = Assert.IsType<ToolStrip>(Find<ToolStrip>(page, "sensorListToolstrip"));
+            Assert.NotNull(tools.Items["tsbAdd"]);
+            tools.Items["tsbAdd"].PerformClick();
+        }, (gocator, module) => ((iocaaq)module).iocd.Add(new CGocatorSensor("Left") { IPAddress = "10.0.0.20", XOffset = 12.5 }));
+        iocaaq saved = Assert.IsType<iocaaq>(config.ioccm.Single(m => m.Name == "Profiles"));
+        Assert.Equal(new[] { "Left", "Gocator 1" }, saved.iocd.Select(s => s.Name));
+        Assert.Equal("10.0.0.20", saved.iocd[0].IPAddress);
+        Assert.Equal(12.5, saved.iocd[0].XOffset);
     }
 }

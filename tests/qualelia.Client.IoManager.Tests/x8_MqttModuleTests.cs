@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using qualelia.IoConfiguration;
@@ -16,42 +15,23 @@ public class x8_MqttModuleTests
     public void TheBrokerTypedOnTheConnectionTabIsKeptInTheModule()
     {
         qualelia.Utility.CryptBase64.Install(); // as the client's start does: the broker password is kept encoded
-        iocagx config = new iocagx();
-        iocmf module = Assert.IsType<iocmf>(config.iocab(ModuleType.Mqtt));
-        module.ioce.BrokerIpAddress = "10.0.0.4";
-        module.ioce.BrokerPort = 1883;
-        config.iocz(module);
-        iocals link = module.Links[0];
-        string copy = Path.GetTempFileName();
-        try
+        iocagx config = ApplyOnPage<MqttModuleControl>(PcInterfaceType.Mqtt, ModuleType.Mqtt, "Broker1", page =>
         {
-            using (iomjp window = new iomjp(new ServerManager(new ServerState(), null, null), "127.0.0.1", null, null))
-            {
-                window.Show();
-                Application.DoEvents();
-                var page = Assert.IsType<MqttModuleControl>(window.iomao(link).iopc());
-                window.Controls.Add(page);
-                ((iomid)page).iomax(module.ioce(link), module);
-                Application.DoEvents();
-                TabControl tabs = Find<TabControl>(page);
-                Assert.IsType<OpcUaClientDiagnoseControl>(tabs.TabPages[tabs.TabPages.Count - 1].Control);
-                tabs.SelectedIndex = 1;
-                TextBox address = Find<TextBox>(page, "tbIPAddress");
-                Assert.Equal("10.0.0.4", address.Text);
-                address.Text = "10.0.0.5";
-                tabs.SelectedIndex = 0;
-                ((iomid)page).iomay();
-            }
-            Assert.Equal("10.0.0.5", module.ioce.BrokerIpAddress);
-            config.iocbo(copy, true);
-            iocmf saved = Assert.IsType<iocmf>(iocagx.iocbu(copy).ioccm.Single());
-            Assert.Equal("10.0.0.5", saved.ioce.BrokerIpAddress);
-            Assert.Equal(1883, saved.ioce.BrokerPort);
-        }
-        finally
+            TabControl tabs = Find<TabControl>(page);
+            Assert.IsType<OpcUaClientDiagnoseControl>(tabs.TabPages[tabs.TabPages.Count - 1].Control);
+            tabs.SelectedIndex = 1;
+            TextBox address = Find<TextBox>(page, "tbIPAddress");
+            Assert.Equal("10.0.0.4", address.Text);
+            address.Text = "10.0.0.5";
+            tabs.SelectedIndex = 0;
+        }, (mqtt, module) =>
         {
-            File.Delete(copy);
-        }
+            ((iocmf)module).ioce.BrokerIpAddress = "10.0.0.4";
+            ((iocmf)module).ioce.BrokerPort = 1883;
+        });
+        iocmf saved = Assert.IsType<iocmf>(config.ioccm.Single(m => m.Name == "Broker1"));
+        Assert.Equal("10.0.0.5", saved.ioce.BrokerIpAddress);
+        Assert.Equal(1883, saved.ioce.BrokerPort);
     }
     // A read-only MQTT module (a protected configuration): the Connection tab's fields can't be edited and leaving the
     // tab leaves the module's broker as it was.
