@@ -15,7 +15,7 @@ using MagicTabPage = Crownwood.DotNetMagic.Controls.TabPage;
 
 #endregion
 
-internal class DpmsBusControl : UserControl, IAssignInterfaceTabControl, IGetConfigNotifications
+internal partial class DpmsBusControl : UserControl, IAssignInterfaceTabControl, IGetConfigNotifications
 {
 	#region "Fields"
 
@@ -105,7 +105,7 @@ internal class DpmsBusControl : UserControl, IAssignInterfaceTabControl, IGetCon
 	/// </summary>
 	public void AssignObject(object node, object index)
 	{
-		module = (node as ConfigTreeNode).ConfigObject as DpmsModule;
+		module = (node as IoConfigNode).Entry as DpmsModule;
 		linkIndex = (int)index;
 		ArrangeBusPanels(module.RedundancyMode, true);
 		if (primaryBus != null)
@@ -251,7 +251,7 @@ internal class DpmsBusControl : UserControl, IAssignInterfaceTabControl, IGetCon
 	{
 		// The status request always comes first; each enabled bus then gets a request whose Offset
 		// carries its line index.
-		int deviceId = DpmsDiagnostics.GetDeviceId(module.IpAddress, DpDiagDeviceType.DP, provider as IDiagnoseProvider3);
+		int deviceId = qualelia.ServerConfig.DpmsDeviceControl.GetDeviceDiagIndex(module.IpAddress, DpDiagDeviceType.DP, provider as IDiagnoseProvider3);
 		DiagnoseRequest request = new DiagnoseRequest();
 		request.RequestType = DiagnoseRequestType.DpmsDeviceStatus;
 		request.Id = deviceId;

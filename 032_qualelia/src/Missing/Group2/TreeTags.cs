@@ -45,6 +45,24 @@ public class iomrc : iomls, iocahe
         return master.Links.Length > 0 ? master.Links[0] : null;
     }
 
+    /// <summary>A DPMS module's bus shows the DPMS bus page (DpmsBusControl: handed the module and the bus number).</summary>
+    public override object iopa() => this.iomo is DpmsModule ? new IoConfigNode(this.iomo) : base.iopa();
+
+    public override object iomx => this.iomo is DpmsModule ? (object)this.iomp : base.iomx;
+
+    public override System.Windows.Forms.Control iopc()
+    {
+        if (!(this.iomo is DpmsModule))
+            return base.iopc();
+        System.Windows.Forms.Control control = this.avj.iomt["DpmsBusControl"] as System.Windows.Forms.Control;
+        if (control == null)
+        {
+            control = new DpmsBusControl();
+            this.avj.iomt["DpmsBusControl"] = control;
+        }
+        return control;
+    }
+
     public ModuleType[] iocaa()
     {
         return new ModuleType[0];

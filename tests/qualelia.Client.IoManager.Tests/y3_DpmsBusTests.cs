@@ -1,0 +1,62 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using qualelia.IoConfiguration;
+using Xunit;
+using static qualelia.Client.IoManager.Tests.WindowPages;
+
+namespace qualelia.Client.IoManager.Tests
+{
+    public class y3_DpmsBusTests
+    {
+        // A DPMS module's bus node gets the DPMS bus page: it asks for the device status and that bus's diagnostics by the
+        // module's diagnose id and shows the answers to its own request (connection state, one tile per slave found);
+        // the module's address is kept by Apply.
+        [Fact]
+        public void BusNodePageAsksForTheBusDiagnosticsAndShowsTheSlaves()
+        {
+            iocagx config = ApplyOnPage<DpmsBusControl>(PcInterfaceType.Anx, ModuleType.UD9205_20_3X, "Dpms", page =>
+            {
+                qualelia.ServerConfig.DpmsDeviceControl.ClearDeviceCache();
+                var provider = new Provider();
+                ((iomih)page).ionl(provider);
+                Assert.Equal(2, provider.Requests.Count);
+                Assert.Equal(DiagnoseRequestType.DpmsDeviceStatus, provider.Requests[0].RequestType);
+                Assert.Equal(DiagnoseRequestType.DpmsBusDiagnostics, provider.Requests[1].RequestType);
+                Assert.All(provider.Requests, r => Assert.Equal(9, r.Id));
+                Assert.Equal(1, provider.Requests[1].Offset);
+
+                byte[] bus = new byte[System.Runtime.InteropServices.Marshal.SizeOf(typeof(iomakj)) + 127];
+                bus[bus.Length - 127 + 3] = 1;
+                bus[bus.Length - 127 + 5] = 0x41;
+                ((iomih)page).iomac("dpms", 6, new object[] { new byte[] { 0, 0, 17 }, bus });
+                Assert.NotEqual(System.Drawing.Color.Lime, Find<TextBox>(page, "tbStatus").BackColor);
+                ((iomih)page).iomac("dpms", 7, new object[] { new byte[] { 0, 0, 17 }, bus });
+                Assert.Equal(System.Drawing.Color.Lime, Find<TextBox>(page, "tbStatus").BackColor);
+                var tiles = Find<lorderel.iomaa>(page, "slaveView").info;
+                Assert.Equal(new[] { 3, 5 }, tiles.Select((t, i) => t.present ? i : -1).Where(i => i >= 0));
+                Assert.True(tiles[3].status);
+                Assert.False(tiles[5].status);
+            }, (itf, module) => ((DpmsModule)module).IpAddress = "10.9.8.5", "Dpms bus 1");
+            var applied = Assert.IsType<DpmsModule>(config.ioccm.Single(m => m.Name == "Dpms"));
+            Assert.Equal("10.9.8.5", applied.IpAddress);
+        }
+
+        class Provider : IDiagnoseProvider3
+        {
+            public List<DiagnoseRequest> Requests = new List<DiagnoseRequest>();
+            public object DoCommandEx(DiagCommandType command, object args) => command == DiagCommandType.DeviceDiag ? (object)9 : null;
+            public bool DoCommand(DiagCommandType command, object args) { return false; }
+            public byte[] ReadMemory(int id, int offset, int size) { return null; }
+            public void WriteMemory(int id, int offset, byte[] data) { }
+            public string GetLastDriverError() { return ""; }
+            public void ResetProcessor(int id) { }
+            public int UpdateTime { get; set; }
+            public void ClearRequests() { Requests.Clear(); }
+            public int SetRequests(DiagnoseRequest[] requests, int updateTime) { Requests.AddRange(requests); return 7; }
+            public void Advise(IDiagnoseEventHandler eventHandler) { }
+            public void Unadvise(IDiagnoseEventHandler eventHandler) { }
+        }
+    }
+}
