@@ -122,7 +122,13 @@ namespace qualelia.Client.IoManager
                     if (!hidden)
                         column.VisibleIndex = index++;
                     column.OptionsColumn.AllowEdit = definition.EditType != GridEditType.ReadOnly && definition.EditType != GridEditType.FixedText;
-                    if (definition.EditType == GridEditType.Edit)
+                    if (definition.EditType == GridEditType.Bool)
+                    {
+                        RepositoryItemCheckEdit check = new RepositoryItemCheckEdit();
+                        ownEditors.Add(check);
+                        column.ColumnEdit = check;
+                    }
+                    else if (definition.EditType == GridEditType.Edit)
                     {
                         RepositoryItemButtonEdit editor = new RepositoryItemButtonEdit();
                         ownEditors.Add(editor);
