@@ -293,6 +293,20 @@ public class iocafq : iocagb
         return FilledProfile.SpectrumProfile;
     }
 
+    /// <summary>The profile's name and the analyzed signal are attributes of the module's element.</summary>
+    internal override void SaveSettings(System.Xml.XmlWriter w)
+    {
+        w.WriteAttributeString("Profile", FilledProfile.Profile ?? "");
+        w.WriteAttributeString("Signal", Signal.ToString());
+    }
+
+    internal override void LoadSettings(System.Xml.XmlElement e)
+    {
+        FilledProfile.Profile = e.GetAttribute("Profile");
+        if (e.HasAttribute("Signal"))
+            Signal = SignalId.Parse(e.GetAttribute("Signal"));
+    }
+
     /// <summary>The profile's name (Profile) and the spectrum profile it stands for.</summary>
     public class FilledProfileInfo
     {

@@ -34,3 +34,22 @@ public class y1_InspectraDiagnosticsTests
         });
     }
 }
+
+// The window adds FPGA filled profile modules with a profile name and the signal they analyze; the configuration the
+// window applies keeps both.
+public class y1_FilledProfileModuleTests
+{
+    [Fact]
+    public void AFilledProfileModuleKeepsItsProfileAndSignalThroughTheWindowsApply()
+    {
+        var signal = new qualelia.SignalId(1, 2, false);
+        iocagx config = ApplyOnPage<iomaqj>(PcInterfaceType.Virtual, ModuleType.FPGAFilledProfile, "spectrum", page => { }, (device, module) =>
+        {
+            ((iocafq)module).FilledProfile.Profile = "bearing";
+            ((iocafq)module).Signal = signal;
+        });
+        iocafq read = Assert.Single(config.ioccm.OfType<iocafq>());
+        Assert.Equal("bearing", read.FilledProfile.Profile);
+        Assert.Equal(signal, read.Signal);
+    }
+}
