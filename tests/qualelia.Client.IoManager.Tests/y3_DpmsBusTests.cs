@@ -43,6 +43,34 @@ namespace qualelia.Client.IoManager.Tests
             Assert.Equal("10.9.8.5", applied.IpAddress);
         }
 
+        // The DPMS module's own node gets the overview page: it asks for the device status by the module's diagnose id and
+        // shows the device state and both lines' slaves from the answer to its own request.
+        [Fact]
+        public void ModuleNodeShowsTheDeviceStateAndBothLinesSlaves()
+        {
+            ApplyOnPage<IOManagement.iomalc>(PcInterfaceType.Anx, ModuleType.UD9205_20_3X, "Dpms", page =>
+            {
+                qualelia.ServerConfig.DpmsDeviceControl.ClearDeviceCache();
+                var provider = new Provider();
+                ((iomih)page).ionl(provider);
+                Assert.Equal(DiagnoseRequestType.DpmsDeviceStatus, provider.Requests.Single().RequestType);
+                Assert.Equal(9, provider.Requests.Single().Id);
+
+                byte[] states = new byte[64];
+                states[2] = 17;
+                states[(256 + 127) / 8] |= 1 << ((256 + 127) % 8); // line 1 active
+                states[(256 + 3) / 8] |= 1 << ((256 + 3) % 8);     // its slave 3 online
+                ((iomih)page).iomac("dpms", 6, new object[] { states });
+                Assert.NotEqual(System.Drawing.Color.Lime, Find<TextBox>(page, "tbStatus").BackColor);
+                ((iomih)page).iomac("dpms", 7, new object[] { states });
+                Assert.Equal(System.Drawing.Color.Lime, Find<TextBox>(page, "tbStatus").BackColor);
+                var lines = new[] { "gbSlaves0", "gbSlaves1" }.Select(g => Find<GroupBox>(page, g).Controls.OfType<lorderel.iomaa>().Single()).ToArray();
+                Assert.Equal(2, lines[0].info[3].mode);
+                Assert.Equal(0, lines[0].info[4].mode);
+                Assert.Equal(3, lines[1].info[3].mode);
+            }, (itf, module) => ((DpmsModule)module).IpAddress = "10.9.8.4");
+        }
+
         class Provider : IDiagnoseProvider3
         {
             public List<DiagnoseRequest> Requests = new List<DiagnoseRequest>();

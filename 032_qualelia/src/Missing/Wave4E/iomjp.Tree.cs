@@ -112,6 +112,8 @@ public partial class iomjp
             case iocals simotion when simotion.ioca is IoModuleSimotion: return new iommg(this, simotion, typeof(qualelia.IoManager.Forms.SimotionModuleControl));
             // a SIMOLINK module's page (TreeViewPresenters' SimolinkPresenter makes it): its settings, links and signals, and the upload of its nodes
             case iocals simolink when simolink.ioca?.iojn == ModuleType.Simolink: return new iommg(this, simolink, typeof(qualelia.DiagnosticPages.SimolinkModuleControl));
+            // a DPMS module's overview (both lines' slaves and the device state; its buses' nodes show the DPMS bus page)
+            case iocals dpms when dpms.ioca is DpmsModule: return new iommg(this, dpms, typeof(IOManagement.iomalc));
             case iocals slot: return new iommg(this, slot);
             default: return new iomls(this, item);
         }
