@@ -197,16 +197,23 @@ namespace qualelia.IoConfiguration
 
     /// <summary>
     /// The PADU-S4X SIT diagnose module of 16 channels: its first 12 elements are channels, the 3 after them
-    /// frequencies, shown on a Frequency tab of their own when ShowFreqSignals is set.
+    /// frequencies, shown on a Frequency tab of their own when ShowFreqSignals is set (a module whose first link
+    /// has no frequency elements yet has none to show).
     /// </summary>
     public class PaduS4XSitC81Ch16Diag : UnitConfiguration
     {
-        public bool ShowFreqSignals { get; set; }
+        bool showFreqSignals;
+
+        public bool ShowFreqSignals
+        {
+            get { return showFreqSignals && Links.Length > 0 && Links[0].iocag.Length + Links[0].iocah.Length >= 15; }
+            set { showFreqSignals = value; }
+        }
 
         internal override void SaveSettings(XmlWriter w)
         {
             base.SaveSettings(w);
-            w.WriteAttributeString("ShowFreqSignals", ShowFreqSignals ? "1" : "0");
+            w.WriteAttributeString("ShowFreqSignals", showFreqSignals ? "1" : "0");
         }
 
         internal override void LoadSettings(XmlElement e)

@@ -59,14 +59,19 @@ public class y2_PaduSitTests
     {
         iocagx saved = OnAddedModule<PaduSitSubModuleWithFreqControl>(ModuleType.PaduS4XSitC81Ch16Diag, (page, link) =>
         {
-            // 12 channels, then 3 frequencies.
-            link.iocag = Enumerable.Range(0, 15).Select(n => new iocbap { Name = (n < 12 ? "I" : "F") + n, SignalNr = n, Active = true }).ToArray();
+            // Switched on for a module without its frequency elements, it shows no frequency tab.
+            link.iocag = new iocbap[0];
             page.iomax(link, link.ioca);
             PropertyGrid grid = Find<PropertyGrid>(page, "propGrid");
             PropertyDescriptor show = TypeDescriptor.GetProperties(grid.SelectedObject)["ShowFreqSignals"];
             show.SetValue(grid.SelectedObject, true);
             typeof(PropertyGrid).GetMethod("OnPropertyValueChanged", BindingFlags.NonPublic | BindingFlags.Instance)
                 .Invoke(grid, new object[] { new PropertyValueChangedEventArgs(new Item(show, true), false) });
+            Assert.DoesNotContain(Find<Crownwood.DotNetMagic.Controls.TabControl>(page).TabPages.Cast<Crownwood.DotNetMagic.Controls.TabPage>(), p => p.Title == "GridFrequency");
+
+            // 12 channels, then 3 frequencies.
+            link.iocag = Enumerable.Range(0, 15).Select(n => new iocbap { Name = (n < 12 ? "I" : "F") + n, SignalNr = n, Active = true }).ToArray();
+            page.iomax(link, link.ioca);
 
             Crownwood.DotNetMagic.Controls.TabPage tab = Find<Crownwood.DotNetMagic.Controls.TabControl>(page).TabPages
                 .Cast<Crownwood.DotNetMagic.Controls.TabPage>().Single(p => p.Title == "GridFrequency");
