@@ -10,7 +10,7 @@ using qualelia.IoConfiguration;
 /// Module panel that adds a Connection tab and a Diagnostics tab to the base tabs, and feeds
 /// symbols picked in one shared symbol form into the analog and digital grids.
 /// </summary>
-internal class iomxt : iomjl
+internal partial class iomxt : iomjl
 {
 	private IContainer components;
 	protected Crownwood.DotNetMagic.Controls.TabPage connectionTab;

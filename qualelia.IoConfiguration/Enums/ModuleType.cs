@@ -253,5 +253,7 @@ namespace qualelia.IoConfiguration
         MachineVisionIn = 270,
         // a screen capture source
         ScreenCam = 271,
+        // a module reading a Sigmatek controller over its own connection (SigmatekModule)
+        Sigmatek = 272,
     }
 }

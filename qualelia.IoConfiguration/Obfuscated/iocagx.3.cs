@@ -49,6 +49,11 @@ public partial class iocagx : IAcqIoConfig
         }
         else if (m is iocbje)
             link.iocah = new iocbjm[0];
+        else if (m is SigmatekModule)
+        {
+            link.iocag = new iocbac[0];
+            link.iocah = new iocbac[0];
+        }
         else if (type == ModuleType.Mmc)
         {
             link.iocag = new iocakk[0];

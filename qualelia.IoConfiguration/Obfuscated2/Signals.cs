@@ -4,6 +4,9 @@
 public class iocbah : iocbap
 {
     public string Symbol { get; set; } = "";
+
+    /// <summary>The symbol is where the signal reads its value from (saved as the signal's source).</summary>
+    public override string Source { get { return Symbol; } set { Symbol = value ?? ""; } }
 }
 
 /// <summary>A Sigmatek address that keeps the data type of its variable.</summary>

@@ -86,6 +86,8 @@ public partial class iomjp
             case iocals mv when mv.ioca is qualeliaMachineVisionModuleConfig: return new iommh(this, mv, typeof(qualeliaMachineVisionModuleControl), true);
             // Screen capture modules (ModuleType.ScreenCam): the module page whose value requests are screen capture requests.
             case iocals screen when screen.ioca?.iojn == ModuleType.ScreenCam: return new iommg(this, screen, typeof(qualeliaCaptureScreenCamModuleControl));
+            // Sigmatek modules (SigmatekModule): the Sigmatek module page with the controller's address on its Connection tab and the diagnostics tab.
+            case iocals sigmatek when sigmatek.ioca is SigmatekModule: return new iommg(this, sigmatek, typeof(iomxt));
             // The qualelia clock: its module page with the clock diagnose tab.
             case iocals clock when clock.ioca is qualelia.Modules.ClockDevice: return new iommg(this, clock, typeof(qualelia.Modules.qualeliaClockModuleControl));
             // an HPCi data module: its CPU's data interfaces and interface statistics

@@ -19,7 +19,7 @@ namespace qualelia.Client
     /// Panel with one SigmatekDiagGrid per tab. Each poll requests data only for the tab selected
     /// at that moment.
     /// </summary>
-    internal class SigmatekDiagnoseControl : UserControl
+    internal partial class SigmatekDiagnoseControl : UserControl
     {
         private TabControl tabControl1;
         private TabPage tabAnalog;

@@ -15,7 +15,7 @@ using DevExpress.XtraGrid.Views.Grid;
 
 namespace qualelia.Client.IoManager
 {
-	internal class PlusControlSymbolBrowser : Form
+	internal partial class PlusControlSymbolBrowser : Form
 	{
 		private iomzy symbolProvider;
 		private bool dialogMode;
