@@ -19,7 +19,7 @@ namespace qualelia.Client.IoManager.Tests
             iocagx config = ApplyOnPage<DpmsBusControl>(PcInterfaceType.Anx, ModuleType.UD9205_20_3X, "Dpms", page =>
             {
                 qualelia.ServerConfig.DpmsDeviceControl.ClearDeviceCache();
-                var provider = new Provider();
+                var provider = new Provider { Address = "10.9.8.5" };
                 ((iomih)page).ionl(provider);
                 Assert.Equal(2, provider.Requests.Count);
                 Assert.Equal(DiagnoseRequestType.DpmsDeviceStatus, provider.Requests[0].RequestType);
@@ -51,7 +51,7 @@ namespace qualelia.Client.IoManager.Tests
             ApplyOnPage<IOManagement.iomalc>(PcInterfaceType.Anx, ModuleType.UD9205_20_3X, "Dpms", page =>
             {
                 qualelia.ServerConfig.DpmsDeviceControl.ClearDeviceCache();
-                var provider = new Provider();
+                var provider = new Provider { Address = "10.9.8.4" };
                 ((iomih)page).ionl(provider);
                 Assert.Equal(DiagnoseRequestType.DpmsDeviceStatus, provider.Requests.Single().RequestType);
                 Assert.Equal(9, provider.Requests.Single().Id);
@@ -74,7 +74,8 @@ namespace qualelia.Client.IoManager.Tests
         class Provider : IDiagnoseProvider3
         {
             public List<DiagnoseRequest> Requests = new List<DiagnoseRequest>();
-            public object DoCommandEx(DiagCommandType command, object args) => command == DiagCommandType.DeviceDiag ? (object)9 : null;
+            public string Address;
+            public object DoCommandEx(DiagCommandType command, object args) => command == DiagCommandType.DeviceDiag && (string)args == Address ? (object)9 : null;
             public bool DoCommand(DiagCommandType command, object args) { return false; }
             public byte[] ReadMemory(int id, int offset, int size) { return null; }
             public void WriteMemory(int id, int offset, byte[] data) { }

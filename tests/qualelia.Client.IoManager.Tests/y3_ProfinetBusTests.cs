@@ -67,7 +67,7 @@ namespace qualelia.Client.IoManager.Tests
                 var page = Assert.IsType<PNDiagSnifferControl>(tap.iopc());
                 ((iomid)page).iomax(tap.iopa(), 2);
                 qualelia.ServerConfig.DpmsDeviceControl.ClearDeviceCache();
-                var provider = new Provider { DiagId = 5 };
+                var provider = new Provider { DiagId = 5, Address = "10.9.8.6" };
                 ((iomih)page).ionl(provider);
                 DiagnoseRequest request = provider.Requests.Single();
                 Assert.Equal(DiagnoseRequestType.SnifferStatusPN, request.RequestType);
@@ -112,9 +112,10 @@ namespace qualelia.Client.IoManager.Tests
         class Provider : IDiagnoseProvider3
         {
             public System.Collections.Generic.List<DiagnoseRequest> Requests = new System.Collections.Generic.List<DiagnoseRequest>();
+            public string Address = "10.9.8.7";
             public int DiagId = 4;
             public object DoCommandEx(DiagCommandType command, object args) =>
-                command == DiagCommandType.PnDeviceDiag ? (object)DiagId : null;
+                command == DiagCommandType.PnDeviceDiag && (string)args == Address ? (object)DiagId : null;
             public bool DoCommand(DiagCommandType command, object args) { return false; }
             public byte[] ReadMemory(int id, int offset, int size) { return null; }
             public void WriteMemory(int id, int offset, byte[] data) { }
