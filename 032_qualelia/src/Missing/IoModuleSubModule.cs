@@ -6,7 +6,7 @@ namespace qualelia.Client.IoManager
 {
     /// <summary>
     /// A sub-module of a PADU-SIT unit as the reset page sees it: its kind and its links, each
-    /// listing the signals of that link as reset grid entries. One view is kept per configured module.
+    /// listing the signals it holds now as reset grid entries. One view is kept per configured module.
     /// </summary>
     public class IoModuleSubModule
     {
@@ -26,17 +26,6 @@ namespace qualelia.Client.IoManager
         protected IoModuleSubModule(iocalv module)
         {
             Module = module;
-            List<SubModuleLink> links = new List<SubModuleLink>();
-            foreach (iocals link in module.Links)
-            {
-                List<IoModuleInfoEntry> entries = new List<IoModuleInfoEntry>();
-                foreach (iocbap signal in link.iocag)
-                    entries.Add(new IoModuleInfoEntry(signal.Id, signal.Name));
-                foreach (iocbao signal in link.iocah)
-                    entries.Add(new IoModuleInfoEntry(signal.Id, signal.Name));
-                links.Add(new SubModuleLink(entries.ToArray()));
-            }
-            Links = links.ToArray();
         }
 
         /// <summary>The view of a configured module (null for none): SIT sub-modules as IoModuleSubModuleSit.</summary>
@@ -53,6 +42,24 @@ namespace qualelia.Client.IoManager
         /// <summary>The configured module.</summary>
         public iocalv Module { get; }
         public ModuleType ModuleType => Module.iojn;
-        public SubModuleLink[] Links { get; }
+
+        /// <summary>The entries of the module's links as they are now.</summary>
+        public SubModuleLink[] Links
+        {
+            get
+            {
+                List<SubModuleLink> links = new List<SubModuleLink>();
+                foreach (iocals link in Module.Links)
+                {
+                    List<IoModuleInfoEntry> entries = new List<IoModuleInfoEntry>();
+                    foreach (iocbap signal in link.iocag)
+                        entries.Add(new IoModuleInfoEntry(signal.Id, signal.Name));
+                    foreach (iocbao signal in link.iocah)
+                        entries.Add(new IoModuleInfoEntry(signal.Id, signal.Name));
+                    links.Add(new SubModuleLink(entries.ToArray()));
+                }
+                return links.ToArray();
+            }
+        }
     }
 }

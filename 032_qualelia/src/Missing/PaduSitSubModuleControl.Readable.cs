@@ -50,10 +50,7 @@ namespace qualelia.Client.IoManager
         /// <summary>The number of channels of the module shown (its analog and binary signals).</summary>
         protected int ChannelCount => iomcz == null ? 0 : iomcz.iocj(iocahb.All, true).Length + iomcz.iocl(iocahb.Digital, true).Length;
 
-        /// <summary>
-        /// Shows in the channel grids the columns a module of that many channels has: a grid of
-        /// more channels than fit without scrolling is grouped by row type.
-        /// </summary>
+        /// <summary>Lays the channel grids out again for a module of that many channels.</summary>
         protected void ApplyShowColumns(int channelCount)
         {
             ResetGrid analog = analogGrid;
