@@ -1,10 +1,9 @@
-using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Crownwood.DotNetMagic.Controls;
 using qualelia.IoConfiguration;
-using qualelia.Server.Host;
 using Xunit;
+using static qualelia.Client.IoManager.Tests.WindowPages;
 
 public class s3a_OpcUaServerPageTests
 {
@@ -13,45 +12,10 @@ public class s3a_OpcUaServerPageTests
     [Fact]
     public void OpcUaServerEnableIsApplied()
     {
-        string serverFile = ServerState.IoConfigPath;
-        byte[] serverFileBefore = File.Exists(serverFile) ? File.ReadAllBytes(serverFile) : null;
-        try
-        {
-            iocagx config = iocagx.iocbu(Path.Combine(Path.GetDirectoryName(typeof(ServerState).Assembly.Location), "qualelia.Server.IoConfig.xml"));
-            bool enabled = config.iocbb.ioca;
-            var state = new ServerState();
-            state.ApplyIoConfig(config, "test");
-            using (var window = new iomjp(new ServerManager(state, null, null), "127.0.0.1", null, null))
-            {
-                window.Show();
-                Application.DoEvents();
-                TreeControl tree = Find<TreeControl>(window);
-                tree.SelectedNode = tree.Nodes.Cast<Node>().Single(n => n.Key == "General").Nodes.Cast<Node>().Single(n => n.Key == "OpcUaServer");
-                Application.DoEvents();
-                Find<CheckBox>(Find<iomanr>(window), "ckEnable").Checked = !enabled;
-                Find<Button>(window, "btApply").PerformClick();
-            }
-            Assert.Equal(!enabled, iocagx.iocbu(ServerState.IoConfigPath).iocbb.ioca);
-        }
-        finally
-        {
-            if (serverFileBefore != null)
-                File.WriteAllBytes(serverFile, serverFileBefore);
-            else
-                File.Delete(serverFile);
-        }
-    }
-
-    static T Find<T>(Control parent, string name = null) where T : Control
-    {
-        foreach (Control c in parent.Controls)
-        {
-            if (c is T found && (name == null || c.Name == name))
-                return found;
-            T inner = Find<T>(c, name);
-            if (inner != null)
-                return inner;
-        }
-        return null;
+        bool enabled = false;
+        iocagx config = ApplyOnPage<iomanr>(standIn => enabled = standIn.iocbb.ioca,
+            window => Find<TreeControl>(window).Nodes.Cast<Node>().Single(n => n.Key == "General").Nodes.Cast<Node>().Single(n => n.Key == "OpcUaServer"),
+            page => Find<CheckBox>(page, "ckEnable").Checked = !enabled);
+        Assert.Equal(!enabled, config.iocbb.ioca);
     }
 }
