@@ -4,21 +4,19 @@ using System.IO;
 using qualelia.IoConfiguration;
 
 /// <summary>
-/// The local copies of the Sigmatek connections' address books (*.adr): iooc(force) brings them up to date once, or
-/// again when forced (after a scan of a connection), and tells whether a check ran; ioma(name) is the address book of
-/// a connection (file "name.adr"), read by the book itself and kept until the next check.
+/// The local copies of the Sigmatek connections' address books (*.adr), brought up to date with the server's as the
+/// PlusControl address books are (PlusControlAddressBookManager, from its server folder):
+/// iooc(force) does it once, or again when forced (after a scan of a connection), and tells whether a check ran;
+/// ioma(name) is the address book of a connection (file "name.adr"), read by the book itself and kept until the next check.
 /// </summary>
-public class SigmatekAddressBookFolder : AddressBookFolder
+internal class SigmatekAddressBookFolder : IoManagerSigmatek.PlusControl.PlusControlAddressBookManager
 {
     private readonly Dictionary<string, ioczk> books = new Dictionary<string, ioczk>(StringComparer.OrdinalIgnoreCase);
-    private bool checkedOnce;
 
     public bool iooc(bool force)
     {
-        if (checkedOnce && !force)
+        if (!iojq(force))
             return false;
-        checkedOnce = true;
-        Download();
         books.Clear();
         return true;
     }
@@ -36,12 +34,5 @@ public class SigmatekAddressBookFolder : AddressBookFolder
     protected override void OnCleared()
     {
         books.Clear();
-    }
-
-    /// <summary>Brings the local copies up to date with the server's; the base only makes the folder.</summary>
-    protected virtual void Download()
-    {
-        if (!string.IsNullOrEmpty(iocd))
-            Directory.CreateDirectory(iocd);
     }
 }

@@ -1,8 +1,3 @@
-using System;
-using System.IO;
-using System.Windows.Forms;
-using qualelia;
-using qualelia.Logging;
 using qualelia.Utility;
 
 /// <summary>
@@ -23,42 +18,5 @@ internal class iomxr : SigmatekAddressBookFolder
         iocd = ClientPath.GetAbsolutePath("Sigmatek");
     }
 
-    protected override void Download()
-    {
-        try
-        {
-            base.Download();
-            IPdaServerFiles files = (iomjp.ape?.ioma as IPdaServerManager2)?.GetServerSideFileHandler();
-            if (files == null)
-                return;
-            ServerFileInfo[] serverFiles = files.GetFilesInfo("%serverpath%Sigmatek", "*.adr");
-            // The server has no books: the local ones go too; else they are copied when any differs.
-            if (serverFiles == null || serverFiles.Length == 0)
-                ioca();
-            else if (Changed(serverFiles))
-            {
-                ioca();
-                using (iomb dialog = new iomb(serverFiles, iocd, files))
-                    if (dialog.ShowDialog() != DialogResult.OK)
-                        ioca();
-            }
-        }
-        catch (Exception ex)
-        {
-            qualeliaLogger.DebugFormat("Error when trying to retrieve Sigmatek addressbooks: {0}", ex);
-        }
-    }
-
-    private bool Changed(ServerFileInfo[] serverFiles)
-    {
-        if (!Directory.Exists(iocg))
-            return true;
-        FileInfo[] local = new DirectoryInfo(iocg).GetFiles("*.adr");
-        if (local.Length != serverFiles.Length)
-            return true;
-        for (int i = 0; i < local.Length; i++)
-            if (local[i].LastWriteTimeUtc != serverFiles[i].LastWriteTimeUtc || local[i].Length != serverFiles[i].FileSize)
-                return true;
-        return false;
-    }
+    protected override string ServerFolder => "%serverpath%Sigmatek";
 }

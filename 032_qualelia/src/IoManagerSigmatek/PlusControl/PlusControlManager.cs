@@ -116,6 +116,9 @@ internal class PlusControlAddressBookManager : ioczj {
   public void EnsureCreated() {
   }
 
+  /// <summary>The server folder the address books are copied from.</summary>
+  protected virtual string ServerFolder => "%serverpath%PlusControl";
+
   protected override void iojr() {
     try {
       base.iojr();
@@ -130,7 +133,7 @@ internal class PlusControlAddressBookManager : ioczj {
       }
 
       ServerFileInfo[] filesInfo =
-        serverSideFileHandler.GetFilesInfo("%serverpath%PlusControl", "*.adr");
+        serverSideFileHandler.GetFilesInfo(this.ServerFolder, "*.adr");
       // When the server has no address books, the local ones are cleared. When it has some, they
       // are downloaded only if they differ from the local copies.
       if (filesInfo == null || filesInfo.Length == 0) {
