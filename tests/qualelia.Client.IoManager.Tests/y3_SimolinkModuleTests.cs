@@ -11,7 +11,7 @@ namespace qualelia.Client.IoManager.Tests
     public class y3_SimolinkModuleTests
     {
         // A SIMOLINK module gets the SIMOLINK page: its link edited on the page's property grid is applied; with only its first
-        // link assigned to the interface, "Show all links" is offered and shows the signal tabs of every link.
+        // link assigned to the interface, the signal tabs show that link's signals and "Show all links" those of every link.
         [Fact]
         public void LinkEditedOnTheSimolinkPageIsAppliedAndAllLinksCanBeShown()
         {
@@ -22,12 +22,15 @@ namespace qualelia.Client.IoManager.Tests
 
                 LinkLabel showAll = Find<LinkLabel>(page, "linkShowAll");
                 Assert.True(showAll.Visible);
+                DataGridView analog = Find<DataGridView>(page, "analogGrid");
+                Assert.Empty(analog.Rows.Cast<DataGridViewRow>());
                 typeof(LinkLabel).GetMethod("OnLinkClicked", BindingFlags.Instance | BindingFlags.NonPublic)
                     .Invoke(showAll, new object[] { new LinkLabelLinkClickedEventArgs(showAll.Links[0]) });
                 Assert.Equal("HideUnmappedLinks", showAll.Text);
                 var tabs = Find<Crownwood.DotNetMagic.Controls.TabControl>(page, "tp_main");
                 Assert.Equal("tpdg_analogInputs", tabs.SelectedTab.Name);
-            });
+                Assert.Equal("Speed actual", analog.Rows.Cast<DataGridViewRow>().Single().Cells["Name"].Value);
+            }, (itf, module) => module.Links[1].iocag = new[] { new iocbap { Name = "Speed actual" } });
             iocalv applied = config.ioccm.Single(m => m.Name == "Ring");
             Assert.Equal(ModuleType.Simolink, applied.iojn);
             Assert.Equal(2, applied.Links.Length);

@@ -2,7 +2,8 @@ namespace qualelia.IoConfiguration
 {
     /// <summary>
     /// A module as its page (GenericModuleControl.IoConfigPage) shows it: the module, its links (each with the interface
-    /// connection point it is assigned to, ioch) and whether its node is the selected one.
+    /// connection point it is assigned to, ioch) and whether the module itself is what the page edits (IsSelected: false while
+    /// the page is shown for one of its links).
     /// </summary>
     internal class ConfigPageModule
     {

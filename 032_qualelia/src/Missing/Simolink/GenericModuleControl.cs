@@ -15,7 +15,8 @@ namespace qualelia
     /// the module pages that add to it (SimolinkModuleControl): tabs General (the module's settings in the property grid,
     /// below it an area of BalanceDynamicAreaHeight pixels for the page's own controls), Analog inputs and Digital inputs
     /// (the signals of the module's links: of every link, or only of those assigned to an interface; RefreshDiag).
-    /// The main window hands it the module of the selected node (iomid); the property grid edits the module at once.
+    /// The main window hands it the module of the selected node (iomid) and what the node edits (the node's link, else the
+    /// module); the property grid edits it at once.
     /// </summary>
     internal partial class GenericModuleControl : UserControl, iomid
     {
@@ -79,7 +80,7 @@ namespace qualelia
             if (IoConfigPage == null || IoConfigPage.Module != shown)
                 IoConfigPage = shown == null ? null : new ConfigPageModule(shown);
             if (IoConfigPage != null)
-                IoConfigPage.IsSelected = true;
+                IoConfigPage.IsSelected = gs == null || gs == module; // the module's own page, not one of its links'
             propertyGrid.SelectedObject = gs ?? module;
             ShowLayout(organizeStyle, grouping, sortType);
         }
