@@ -1,0 +1,31 @@
+using System.Linq;
+using System.Windows.Forms;
+using qualelia.IoConfiguration;
+using Xunit;
+using static qualelia.Client.IoManager.Tests.WindowPages;
+
+// The main window's tree gives an S7 request module (ModuleType.S7Ana) the request module page, whose
+// Connection tab holds the connection page of the module's S7 connection; what is edited there is applied to
+// the module's connection settings.
+public class y5b_S7AnaModuleTests
+{
+    [Fact]
+    public void TheConnectionPageEditsTheModulesConnection()
+    {
+        iocagx config = ApplyOnPage<S7AnaModuleControl>(PcInterfaceType.S7Analyzer, ModuleType.S7Ana, "S7Request1", page =>
+        {
+            iomady connection = Find<iomady>(page);
+            Assert.NotNull(connection.Parent);
+            Find<NumericUpDown>(connection, "spTimeout").Value = 7;
+            Find<ComboBox>(connection, "cbConnType").SelectedIndex = 1;
+        });
+        S7AnaModule applied = Assert.IsType<S7AnaModule>(config.ioccm.Single(m => m.Name == "S7Request1"));
+        Assert.Equal(7000, applied.iogs(0).Timeout);
+        Assert.Equal(1, applied.iogs(0).ConnTyp);
+
+        // An S7-200 CPU's module gets the S7-200 page on that tab instead.
+        ApplyOnPage<S7AnaModuleControl>(PcInterfaceType.S7Analyzer, ModuleType.S7Ana, "S7Request2",
+            page => Assert.NotNull(Find<S7Ana200ConfigControl>(page)?.Parent),
+            (itf, module) => ((S7AnaModule)module).CPUType = S7CPUType.S7_200);
+    }
+}
