@@ -5,7 +5,8 @@ using System.Xml;
 // The modules of PADU units as the PADU pages of the I/O manager see them (UscModule): their kind and their links,
 // each listing the configured signals of the link as grid elements (analog inputs first). A UCO module and the
 // SIT diagnose modules are units (UnitConfiguration: the address they are reached at); the SIT diagnose module
-// of 16 channels can show its frequency signals on a tab of their own (ShowFreqSignals).
+// of 16 channels can show its frequency signals on a tab of their own (ShowFreqSignals); a unit's inputs are acquired or
+// visualised (Mode).
 
 namespace qualelia.Client.IoManager
 {
@@ -162,7 +163,23 @@ namespace qualelia.IoConfiguration
     /// </summary>
     public class UnitConfiguration : iocalv, UscModule, ILockableModule
     {
+        InputTypeMode mode;
+
         public string IpAddress { get; set; } = "";
+
+        /// <summary>
+        /// How the unit's inputs are used: acquired (Acq) or visualised (Vis: a UCO unit's counters, elements 8-11 of
+        /// its second link, are then reset from its page; a UCO unit whose second link doesn't hold them stays acquired).
+        /// </summary>
+        public InputTypeMode Mode
+        {
+            get
+            {
+                bool counters = iojn != ModuleType.PaduS4XUcoDiag || (Links.Length > 1 && Links[1].iocag.Length + Links[1].iocah.Length >= 12);
+                return mode == InputTypeMode.Vis && !counters ? InputTypeMode.Acq : mode;
+            }
+            set { mode = value; }
+        }
 
         /// <summary>Where the unit is on the network (the unit itself holds its address).</summary>
         [Browsable(false)]
@@ -187,11 +204,14 @@ namespace qualelia.IoConfiguration
         internal override void SaveSettings(XmlWriter w)
         {
             w.WriteAttributeString("IpAddress", IpAddress);
+            w.WriteAttributeString("InputMode", mode.ToString());
         }
 
         internal override void LoadSettings(XmlElement e)
         {
             IpAddress = e.GetAttribute("IpAddress");
+            InputTypeMode loaded;
+            mode = System.Enum.TryParse(e.GetAttribute("InputMode"), out loaded) ? loaded : InputTypeMode.Acq;
         }
     }
 

@@ -87,16 +87,31 @@ public class y2_PaduSitTests
     }
 
     [Fact]
-    public void AUcoModuleKeepsAChannelSwitchedOffOnItsPage()
+    public void AUcoModuleKeepsAChannelSwitchedOffAndInVisModeOffersItsCountersForReset()
     {
         iocagx saved = OnAddedModule<UcoModuleControl>(ModuleType.PaduS4XUcoDiag, (page, link) =>
         {
             GridView view = page.iomdd.View;
             view.SetRowCellValue(0, view.Columns["Active"], false);
             // Its channels are on the analog tab (only a SIT sub-module's page hides that tab).
-            Assert.Contains(Find<Crownwood.DotNetMagic.Controls.TabControl>(page).TabPages.Cast<Crownwood.DotNetMagic.Controls.TabPage>(), p => p == page.iomdd.Parent);
+            Func<Crownwood.DotNetMagic.Controls.TabPage[]> tabs = () => Find<Crownwood.DotNetMagic.Controls.TabControl>(page).TabPages.Cast<Crownwood.DotNetMagic.Controls.TabPage>().ToArray();
+            Assert.Contains(tabs(), p => p == page.iomdd.Parent);
+
+            // Visualised without its counters it stays acquired: no reset tab.
+            UnitConfiguration uco = Assert.IsType<UnitConfiguration>(link.ioca);
+            uco.Mode = InputTypeMode.Vis;
+            page.iomax(link, uco);
+            Assert.DoesNotContain(tabs(), p => p.Title == "GridResetCounters");
+
+            // With its counters (elements 8-11 of its second link) they can be reset from their own tab.
+            uco.Links = new[] { link, new iocals { iocc = iocahb.Input, iocah = Enumerable.Range(0, 12).Select(n => new iocbao { Name = "C" + n, SignalNr = n, Digital = true, Active = true }).ToArray() } };
+            page.iomax(link, uco);
+            GridView reset = ((ResetGrid)tabs().Single(p => p.Title == "GridResetCounters").Control).View;
+            Assert.Equal(new[] { "C8", "C9", "C10", "C11" }, Enumerable.Range(0, reset.RowCount).Select(r => ((GSignalConfiguration)reset.GetRow(r)).Name));
         });
-        Assert.False(saved.ioccm.Single(m => m.iojn == ModuleType.PaduS4XUcoDiag).Links[0].iocag[0].Active);
+        UnitConfiguration savedUco = saved.ioccm.OfType<UnitConfiguration>().Single(m => m.iojn == ModuleType.PaduS4XUcoDiag);
+        Assert.False(savedUco.Links[0].iocag[0].Active);
+        Assert.Equal(InputTypeMode.Vis, savedUco.Mode);
     }
 
     // Adds a module of the kind below the stand-in's first input, as the window's add-module menu does, gives it two

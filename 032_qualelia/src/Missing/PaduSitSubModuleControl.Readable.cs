@@ -44,8 +44,8 @@ namespace qualelia.Client.IoManager
         /// <summary>What the page shows of the module: its signals, or the reset signals of its errors.</summary>
         protected displayMode curTab = displayMode.Signals;
 
-        /// <summary>How the module's inputs are used: acquired (Acq) or visualised (Vis).</summary>
-        protected InputTypeMode _inputMode = InputTypeMode.Acq;
+        /// <summary>How the module's inputs are used: a PADU unit's Mode (acquired, Acq, for any other module).</summary>
+        protected InputTypeMode _inputMode => (iomcz as UnitConfiguration)?.Mode ?? InputTypeMode.Acq;
 
         /// <summary>The number of channels of the module shown (its analog and binary signals).</summary>
         protected int ChannelCount => iomcz == null ? 0 : iomcz.iocj(iocahb.All, true).Length + iomcz.iocl(iocahb.Digital, true).Length;
