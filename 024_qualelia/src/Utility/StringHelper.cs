@@ -9,5 +9,11 @@ namespace qualelia.Utility
         {
             return new string(text.Where(c => !char.IsWhiteSpace(c)).ToArray());
         }
+
+        /// <summary>The text with each doubled backslash made single (as resource paths write a backslash).</summary>
+        public static string StringConvertDoubleSlash(string text)
+        {
+            return text?.Replace(@"\\", @"\");
+        }
     }
 }

@@ -148,6 +148,21 @@ internal class iomaqj : iomjl
     /// </summary>
     public virtual void ioma(iomaqh start, object profiles)
     {
+        // A spectrum module's profiles are edited in the spectrum profile editor, on the band or marker table asked for.
+        if (this.iomcz is iocafq spectrum)
+        {
+            iocjx spectrumProfiles = profiles as iocjx ?? spectrum.iocc?.iocdh as iocjx;
+            if (spectrumProfiles == null)
+                return;
+            PageToActivate page = start == iomaqh.ioma ? PageToActivate.BandTable : start == iomaqh.iomb ? PageToActivate.MarkerTable : PageToActivate.Properties;
+            using (var form = new qualelia.Manager.Inspectra.InspectraEditExpertProfilesForm(spectrumProfiles, this, new qualelia.CPdaSimpleCombinedProfileIO(spectrum), false, spectrum.ioco(), page))
+            {
+                form.ShowDialog(this);
+                if (form.ProfilesChanged)
+                    this.ioud(this, null, null);
+            }
+            return;
+        }
         iocjx manager = profiles as iocjx;
         iocagd module = this.iomcz as iocagd;
         if (manager == null || module == null)
@@ -173,9 +188,11 @@ internal class iomaqj : iomjl
         }
     }
 
-    /// <summary>"Configure profiles" was clicked; panels open their editor (the base has none).</summary>
+    /// <summary>"Configure profiles" was clicked; panels open their editor (the base opens a spectrum module's).</summary>
     protected virtual void iouc(object sender, LinkLabelLinkClickedEventArgs e)
     {
+        if (this.iomcz is iocafq)
+            this.ioma(iomaqh.iomd, this.iomcz.iocc?.iocdh);
     }
 
     /// <summary>A profile of the module (or the diagnosed one) changed: the values are shown again.</summary>

@@ -14,7 +14,6 @@ namespace qualelia
     {
         public virtual qualelia.IoConfiguration.IoModule GetConfigModule() => null;
     }
-    public class CPdaSimpleCombinedProfileIO { }
 
     /// <summary>One epoch (time class) of an HPCi symbol file; its sections are read on first Load().</summary>
     public class HPCiEpch

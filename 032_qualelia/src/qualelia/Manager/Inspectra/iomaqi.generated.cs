@@ -75,8 +75,8 @@ internal class InspectraEditExpertProfilesForm : InspectraEditExpertProfilesForm
 	/// <param name="a_bUserCanDeploy"></param>
 	/// <param name="a_profileToEdit"></param>
 	/// <param name="a_PageToActivate"></param>
-	internal InspectraEditExpertProfilesForm(IOManager a_manager, IOManagerContext a_context, CPdaSimpleCombinedProfileIO a_config, bool a_bUserCanDeploy, InspectraSpectrumProfile a_profileToEdit = null, PageToActivate a_PageToActivate = PageToActivate.Properties)
-		: base(ProfileBaseType.SpectrumProfile, a_manager, a_context, a_config, a_bUserCanDeploy, a_profileToEdit)
+	internal InspectraEditExpertProfilesForm(iocjx a_manager, IOManagerContext a_context, CPdaSimpleCombinedProfileIO a_config, bool a_bUserCanDeploy, InspectraSpectrumProfile a_profileToEdit = null, PageToActivate a_PageToActivate = PageToActivate.Properties)
+		: base(ProfileBaseType.Spectrum, a_manager, a_context, a_config, a_bUserCanDeploy, a_profileToEdit)
 	{
 		// Required for Windows Form Designer support
         InitializeComponent();		
@@ -115,7 +115,7 @@ internal class InspectraEditExpertProfilesForm : InspectraEditExpertProfilesForm
 		m_tabPageProperties = new TabPageEx(IOManagerResources.tabProperties, m_propGrid, -1);
 		m_tabControlEdit.TabPages.Add(m_tabPageProperties);
 
-		m_bandEditControl = new InspectraEditableBandTableControl(ProfileBaseType.SpectrumProfile);
+		m_bandEditControl = new InspectraEditableBandTableControl(ProfileBaseType.Spectrum);
 		m_bandEditControl.SpecialPlaceholdersChanged += m_bandEditControl_SpecialPlaceholdersChanged;
 		m_bandEditControl.Dock = System.Windows.Forms.DockStyle.Fill;
 		m_combinationEditControl = new InspectraEditableCombinationTableControl();
@@ -136,7 +136,7 @@ internal class InspectraEditExpertProfilesForm : InspectraEditExpertProfilesForm
 		m_tabMarkers = new TabPageEx(IOManagerResources.editMarkers, m_markerEditControl, -1);
 		m_tabControlEdit.TabPages.Add(m_tabMarkers);
 
-		m_placeholderEditControl = new InspectraEditablePlaceholderTableControl(m_privateProfileManager, false);
+		m_placeholderEditControl = new InspectraEditablePlaceholderTableControl(ProfileBaseType.Spectrum, false);
 		m_placeholderEditControl.Dock = System.Windows.Forms.DockStyle.Fill;
 
 		m_tabPlaceholders = new TabPageEx(IOManagerResources.tabPlaceholders, m_placeholderEditControl, -1);
@@ -193,7 +193,7 @@ internal class InspectraEditExpertProfilesForm : InspectraEditExpertProfilesForm
 
     protected override Control TabControlEdit=> m_tabControlEdit;
 
-    private IOManager Manager => m_profileManagerBase as IOManager;
+    private iocjx Manager => m_profileManagerBase as iocjx;
 
 	private CPdaSimpleCombinedProfileIO Config => m_iConfigObject as CPdaSimpleCombinedProfileIO;
 
@@ -411,7 +411,7 @@ internal class InspectraEditExpertProfilesForm : InspectraEditExpertProfilesForm
 		}
 		else
 		{
-			SetWizardMode(WizardFormMode.Properties);
+			SetWizardMode(WizardFormMode.None);
 			if ( newTab == m_tabPlaceholders )
 			{
 				// update placeholders
@@ -427,11 +427,11 @@ internal class InspectraEditExpertProfilesForm : InspectraEditExpertProfilesForm
 	{
 		base.PopulateMenuFileSave();
 
-		m_miFileSaveOptions.Image = IOManager.Images[(int)ImageIndex.ExportSomeProfiles_Small];
+		m_miFileSaveOptions.Image = iomjp.ape.ToolbarImages.Images[(int)ImageIndex.ExportSomeProfiles_Small];
 		m_miFileSaveOptions.Tag = 1;
 		m_menuFileSave.DropDownItems.Add(m_miFileSaveOptions);
 		
-		m_miFileSaveOptionCurrent.Image = IOManager.Images[(int)ImageIndex.ExportCurrentProfile_Small];
+		m_miFileSaveOptionCurrent.Image = iomjp.ape.ToolbarImages.Images[(int)ImageIndex.ExportCurrentProfile_Small];
 		m_miFileSaveOptionCurrent.Tag = 0;
 		m_menuFileSave.DropDownItems.Add(m_miFileSaveOptionCurrent);
 		m_miFileSaveOptions.Click += ExportButtonClick;
@@ -526,7 +526,7 @@ internal class InspectraEditExpertProfilesForm : InspectraEditExpertProfilesForm
 		XmlDocument xmlDoc = new XmlDocument();
 		// The list is taken before anything is added or removed, so the loops below only ever see
 		// the public profiles that existed when the dialog saved.
-		List<ProfileBase> PublicProfiles = m_tempProfileManager.PublicProfiles.FindAll( (profileBase) => profileBase.ProfileType == ProfileBaseType.SpectrumProfile );
+		List<ProfileBase> PublicProfiles = m_tempProfileManager.PublicProfiles.FindAll( (profileBase) => profileBase.ProfileType == ProfileBaseType.Spectrum );
 		if ( !a_bCancel )
 		{
 		    // This first pass only detects differences: a changed, deleted or new profile triggers
@@ -642,7 +642,7 @@ internal class InspectraEditExpertProfilesForm : InspectraEditExpertProfilesForm
 			bool bNeedsSave = false;
 			foreach (CProtectedInputSignal signal in combinedProfile.Signals)
 			{
-				if ( signal.IsFromProfileType(ProfileBaseType.SpectrumProfile) == false )
+				if ( signal.IsFromProfileType(ProfileBaseType.Spectrum) == false )
 					continue;
                 Dictionary<string, string> generatedNameToValue = new Dictionary<string, string>();
 				InspectraSpectrumProfile sensorProfile = signal.FilledProfile.SpectrumProfile;
@@ -693,7 +693,7 @@ internal class InspectraEditExpertProfilesForm : InspectraEditExpertProfilesForm
 		}
 
 		m_profileManagerBase.DeleteAllInitArrays();
-        ( m_profileManagerBase as IOManager )?.CleanupImageManagerForInspectraProfiles();
+        ( m_profileManagerBase as iocjx )?.CleanupImageManagerForInspectraProfiles();
 
 		//check if amount placeholders changed
 		//new placeholders were added?
