@@ -52,7 +52,7 @@ public partial class iocagx : IAcqIoConfig
         else if (m is SigmatekModule)
         {
             link.iocag = new iocbac[0];
-            link.iocah = new iocbac[0];
+            link.iocah = new iocbad[0];
         }
         else if (type == ModuleType.Mmc)
         {

@@ -57,6 +57,9 @@ public class ioczm
     public bool iocc { get; set; }
     public DataType iocd { get; set; }
     public string ioce { get; set; } = "";
+
+    /// <summary>The data type's name as the Sigmatek symbol cells take it (ioce).</summary>
+    public string iocj { get { return ioce; } }
     public string iocaa { get; set; } = "";
     public string iocbr { get; set; } = "";
 

@@ -3,7 +3,8 @@ namespace qualelia.IoConfiguration
     /// <summary>
     /// A module reading a Sigmatek controller over its own connection (ModuleType.Sigmatek): the controller's address,
     /// port and timeout (ioca, edited on the Sigmatek module page's Connection tab); its signals are Sigmatek
-    /// addresses (iocbac: a symbol of the controller's address book). The connection is kept as attributes of the
+    /// addresses (a symbol of the controller's address book: the analog ones keep its data type, iocbac, the digital
+    /// ones are given by name, iocbad). The connection is kept as attributes of the
     /// module's element.
     /// </summary>
     public class SigmatekModule : iocalv, iocbab

@@ -8,7 +8,8 @@ using static qualelia.Client.IoManager.Tests.WindowPages;
 
 // The main window's tree gives a Sigmatek module (ModuleType.Sigmatek, made as SigmatekModule) the Sigmatek module
 // page (iomxt): the controller's address typed on its Connection tab (iomxv) and a symbol picked in its symbol form
-// (the Sigmatek symbol browser) go into the module when the page is left and stay in the saved configuration.
+// (the Sigmatek symbol browser) go into the module when the page is left and stay in the saved configuration; the
+// Symbol cells of its grids open the symbol form for their row (SigmatekSymbolGridEditor).
 public class y7_SigmatekModuleTests
 {
     [Fact]
@@ -31,6 +32,7 @@ public class y7_SigmatekModuleTests
                 window.Controls.Add(page);
                 ((iomid)page).iomax(module.ioce(link), module);
                 Application.DoEvents();
+                Assert.All(All(page).OfType<z>(), grid => Assert.Equal("SigmatekSymbolGridEditor", grid.iomb.Columns["Symbol"].ColumnEdit.Name));
                 TextBox address = Find<TextBox>(page, "tbAddress");
                 Assert.Equal("10.0.0.7", address.Text);
                 address.Text = "10.0.0.8";

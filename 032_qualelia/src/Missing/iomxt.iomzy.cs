@@ -13,11 +13,24 @@ internal partial class iomxt : iomzy
 
     ioczc iomzy.ioma => null;
 
-    /// <summary>The rows of both signal grids are Sigmatek addresses (iocbac): their columns show the symbol and data type.</summary>
+    /// <summary>
+    /// The rows of the signal grids are Sigmatek addresses (analog iocbac, digital iocbad): their columns show the
+    /// symbol and data type, and a Symbol cell's button opens the symbol form for its row (SigmatekSymbolGridEditor).
+    /// </summary>
     protected override void OnLoad(EventArgs e)
     {
         iomdd.iomc(typeof(iocbac));
-        iomde.iomc(typeof(iocbac));
+        iomde.iomc(typeof(iocbad));
         base.OnLoad(e);
+    }
+
+    /// <summary>A grid built its columns: its Symbol column gets the symbol cell editor.</summary>
+    protected override void iombh(object sender, iomcl e)
+    {
+        base.iombh(sender, e);
+        z grid = sender as z;
+        DevExpress.XtraGrid.Columns.GridColumn symbol = grid?.iomb.Columns["Symbol"];
+        if (symbol != null)
+            symbol.ColumnEdit = new SigmatekSymbolGridEditor { Grid = grid }.Editor;
     }
 }

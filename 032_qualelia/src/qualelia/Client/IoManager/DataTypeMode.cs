@@ -27,5 +27,9 @@ namespace qualelia.Client.IoManager
 		Tags = 6,
 		Monitored = 7,
 		Symbols = 8,
+		/// <summary>The Sigmatek Symbol cell editor's modes: an analog address keeps the picked variable's data type (UseAt),
+		/// a digital one is given by the variable's name (UseName).</summary>
+		UseAt = 9,
+		UseName = 10,
 	}
 }
