@@ -772,6 +772,8 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
             Node node = new Node(tag, 224);
             node.Tag = new iomro(this, profinetDevice, linkKind, master);
             parent.Nodes.Add(node);
+            if (profinetDevice == 2 && master is IocashPNInet pnMaster)
+                node.Nodes.Add(new Node("AR", 224) { Tag = new Data(this, pnMaster, 0) });
             foreach (iocalv child in master.iodr)
             {
                 if ((child as iocasj).BusNr == profinetDevice)

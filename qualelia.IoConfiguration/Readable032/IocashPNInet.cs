@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using System.Xml;
 using qualelia.IoConfiguration;
 
@@ -10,6 +12,23 @@ using qualelia.IoConfiguration;
 public class IocashPNInet : iocash
 {
     public string IpAddress { get; set; } = "";
+
+    /// <summary>The master's key by which the server's PN diagnostics know it (its module number).</summary>
+    public ulong Key => (ulong)ModuleNr;
+
+    public iocagx Config => ((iocalv)this).iocc;
+
+    /// <summary>The diagnostic PROFINET devices (CPNDevice) kept with the master, saved as its PNDevice elements.</summary>
+    public List<object> IOObjects { get; } = new List<object>();
+
+    /// <summary>Adds a diagnostic object to the master; false when it is already there.</summary>
+    public bool AddIOObject(object io)
+    {
+        if (io == null || IOObjects.Contains(io))
+            return false;
+        IOObjects.Add(io);
+        return true;
+    }
 
     public bool IsUninitialized()
     {
@@ -28,6 +47,13 @@ public class IocashPNInet : iocash
         w.WriteAttributeString("IpAddress", IpAddress ?? "");
         for (int bus = 0; bus < Modes.Length; bus++)
             w.WriteAttributeString("Mode" + bus, Modes[bus].ToString());
+        foreach (CPNDevice device in IOObjects.OfType<CPNDevice>())
+        {
+            w.WriteStartElement("PNDevice");
+            w.WriteAttributeString("DeviceName", device.DeviceName ?? "");
+            w.WriteAttributeString("ControllerName", device.ControllerName ?? "");
+            w.WriteEndElement();
+        }
     }
 
     internal override void LoadSettings(XmlElement e)
@@ -38,5 +64,8 @@ public class IocashPNInet : iocash
             PNDeviceMode mode;
             Modes[bus] = System.Enum.TryParse(e.GetAttribute("Mode" + bus), out mode) ? mode : PNDeviceMode.Device;
         }
+        IOObjects.Clear();
+        foreach (XmlElement d in e.ChildNodes.OfType<XmlElement>().Where(n => n.Name == "PNDevice"))
+            IOObjects.Add(new CPNDevice { DeviceName = d.GetAttribute("DeviceName"), ControllerName = d.GetAttribute("ControllerName") });
     }
 }

@@ -138,7 +138,7 @@ namespace qualelia.Client
 
         public void SetData(IViewControlledObject data)
         {
-            pnio = data as IOManager.Data;
+            pnio = data as iomjp.Data;
             SetDeviceInfo(pnio.SelectedAR());
             arData = null;
             UpdateData();
@@ -151,11 +151,11 @@ namespace qualelia.Client
             // requests start, so SetDiagResults reads the device info at diagDataIndex and the AR
             // data at diagDataIndex + 1.
             diagDataIndex = requests.Count;
-            var reqInfo = new DiagnoseRequest(DiagnoseRequestType.GetCPNDeviceInfo, id, 0, 0);
+            var reqInfo = new DiagnoseRequest(DiagnoseRequestType.PNSnifferDeviceInfo, id, 0, 0);
             reqInfo.Extra = (UInt64)(pnio?.Device?.Module?.Key ?? 0);
             requests.Add(reqInfo);
 
-            var reqData = new DiagnoseRequest(DiagnoseRequestType.GetCPNARData, id, 0, 0);
+            var reqData = new DiagnoseRequest(DiagnoseRequestType.PNSnifferARData, id, 0, 0);
             // Remembers which AR the data was requested for. If the selection has moved by the
             // time results arrive, SetDiagResults raises a selection notification.
             arIDinUse = (UInt64)(pnio?.SelectedAR()?.Key ?? 0);
@@ -528,7 +528,7 @@ namespace qualelia.Client
             dev.DeviceName = device.Name;
             dev.ControllerName = ar.CtrlMac;
 
-            IOManager.Instance.UpdateConfig(module);
+            iomjp.Instance.UpdateConfig(module);
 
             btCreateDiag.Enabled = false;
         }
@@ -713,7 +713,7 @@ namespace qualelia.Client
         byte[] data;
         DigitalView digitalView;
 
-        IOManager.Data pnio;
+        iomjp.Data pnio;
 
         int diagDataIndex;
         UInt64 arIDinUse;
