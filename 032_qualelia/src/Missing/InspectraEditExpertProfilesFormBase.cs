@@ -75,7 +75,7 @@ namespace qualelia
             m_profileToEdit = profileToEdit;
 
             m_listBox = new EditableListBox { Name = "listBox1", Dock = DockStyle.Fill, AllowLabelEdit = true, IntegralHeight = false };
-            m_splitContainer = new SplitContainer { Name = "splitContainer1", Dock = DockStyle.Fill, SplitterDistance = 200 };
+            m_splitContainer = new SplitContainer { Name = "splitContainer1", Dock = DockStyle.Fill, FixedPanel = FixedPanel.Panel1 };
             m_menuStrip = new MenuStrip { Name = "menuStrip1" };
             m_menuFile = new ToolStripMenuItem("File") { Name = "menuFile" };
             m_menuFileSave = new ToolStripMenuItem("Export") { Name = "menuFileSave" };
@@ -155,6 +155,8 @@ namespace qualelia
         /// <summary>The copies of the manager's profiles of this type fill the list; the profile to edit is selected.</summary>
         protected virtual void Form_Load(object sender, EventArgs e)
         {
+            // The list keeps its width; the editor pane takes the rest of the dialog.
+            m_splitContainer.SplitterDistance = 300;
             var list = new BindingList<ProfileBase>();
             ProfileBase select = null;
             List<ProfileBase> originals = m_profileManagerBase == null ? new List<ProfileBase>()
