@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Xml;
+using qualelia.IoManagement;
 
 namespace qualelia.IoConfiguration
 {
@@ -7,14 +9,27 @@ namespace qualelia.IoConfiguration
     /// An S7 request module (ModuleType.S7Ana): the S7 device (iocayn) whose operands it requests through the
     /// CPU CPUName of an address book, over the connection settings iogs(index) (0; 1 for the second connection
     /// of a redundant device) that the connection pages (iomaeh) edit. CPUType is the CPU family of its first
-    /// connection; the settings are kept as attributes of the module's element and one S7Connection element
-    /// per connection.
+    /// connection. A redundant device (IsRedundant) has two connections, each with its name and, for software
+    /// redundancy, the operand that tells the active CPU (S7AnaRedundantIo). The settings are kept as attributes
+    /// of the module's element and one S7Connection element per connection.
     /// </summary>
-    public class S7AnaModule : iocalv, iocayn
+    public class S7AnaModule : iocalv, S7AnaRedundantIo
     {
         readonly List<CS7PCCPConfig> connections = new List<CS7PCCPConfig>();
 
         public string CPUName { get; set; } = "";
+
+        public bool IsRedundant { get; set; }
+
+        // edited on the redundant connection pages
+        [Browsable(false)]
+        public string[] ConnectionNames { get; } = { "", "" };
+
+        [Browsable(false)]
+        public bool[] UseSoftRed { get; } = new bool[2];
+
+        [Browsable(false)]
+        public S7Operand[] SoftRedOperand { get; } = { new S7Operand(""), new S7Operand("") };
 
         public S7CPUType CPUType
         {
@@ -33,9 +48,18 @@ namespace qualelia.IoConfiguration
         internal override void SaveSettings(XmlWriter w)
         {
             w.WriteAttributeString("CPUName", CPUName ?? "");
-            foreach (CS7PCCPConfig c in connections)
+            if (IsRedundant)
+                w.WriteAttributeString("Redundant", "1");
+            for (int i = 0; i < connections.Count; i++)
             {
+                CS7PCCPConfig c = connections[i];
                 w.WriteStartElement("S7Connection");
+                if (i < ConnectionNames.Length)
+                {
+                    w.WriteAttributeString("Name", ConnectionNames[i] ?? "");
+                    w.WriteAttributeString("SoftRed", UseSoftRed[i] ? "1" : "0");
+                    w.WriteAttributeString("SoftRedOperand", SoftRedOperand[i].Text ?? "");
+                }
                 w.WriteAttributeString("CPUType", ((int)c.CPUType).ToString());
                 w.WriteAttributeString("ConnMode", ((int)c.ConnMode).ToString());
                 w.WriteAttributeString("ConnTyp", c.ConnTyp.ToString());
@@ -60,12 +84,20 @@ namespace qualelia.IoConfiguration
         internal override void LoadSettings(XmlElement e)
         {
             CPUName = e.GetAttribute("CPUName");
+            IsRedundant = e.GetAttribute("Redundant") == "1";
             connections.Clear();
             foreach (XmlNode n in e.ChildNodes)
             {
                 XmlElement c = n as XmlElement;
                 if (c == null || c.Name != "S7Connection")
                     continue;
+                int i = connections.Count;
+                if (i < ConnectionNames.Length)
+                {
+                    ConnectionNames[i] = c.GetAttribute("Name");
+                    UseSoftRed[i] = c.GetAttribute("SoftRed") == "1";
+                    SoftRedOperand[i].SetName(c.GetAttribute("SoftRedOperand"));
+                }
                 connections.Add(new CS7PCCPConfig(c.GetAttribute("UseProxy") == "1", (S7CPUType)iocagx.Int(c, "CPUType"))
                 {
                     ConnMode = (S7ConnMode)iocagx.Int(c, "ConnMode"),

@@ -28,4 +28,23 @@ public class y5b_S7AnaModuleTests
             page => Assert.NotNull(Find<S7Ana200ConfigControl>(page)?.Parent),
             (itf, module) => ((S7AnaModule)module).CPUType = S7CPUType.S7_200);
     }
+
+    [Fact]
+    public void ARedundantModulesTwoConnectionsAreEditedOnTwoTabs()
+    {
+        iocagx config = ApplyOnPage<S7AnaModuleControl>(PcInterfaceType.S7Analyzer, ModuleType.S7Ana, "S7Redundant", page =>
+        {
+            var connections = All(page).OfType<qualelia.IoManagement.S7AnaRedundantConnection>().Where(c => c.Parent != null).ToArray();
+            Assert.Equal(2, connections.Length);
+            Find<TextBox>(connections[1], "tbConnName").Text = "CPU B";
+            Find<CheckBox>(connections[1], "ckUseSoftRed").Checked = true;
+            Find<TextBox>(connections[1], "tbSoftRedOperand").Text = "m10.1";
+        }, (itf, module) => ((S7AnaModule)module).IsRedundant = true);
+        S7AnaModule applied = Assert.IsType<S7AnaModule>(config.ioccm.Single(m => m.Name == "S7Redundant"));
+        Assert.True(applied.IsRedundant);
+        Assert.Equal("CPU B", applied.ConnectionNames[1]);
+        Assert.True(applied.UseSoftRed[1]);
+        Assert.Equal("M10.1", applied.SoftRedOperand[1].Text);
+        Assert.False(applied.UseSoftRed[0]);
+    }
 }

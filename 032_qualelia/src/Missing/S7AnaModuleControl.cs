@@ -8,14 +8,18 @@ using qualelia.IoConfiguration;
 /// Connection tab after the general page holding the connection page (iomaeh) of the module's connection, as
 /// the DP master's S7 request module page (iomald) holds its connection panels: S7-200 CPUs get the S7-200
 /// PC/CP page, S7-1200/1500 (TIA) CPUs the TSAP page iomaeb, S5 connections the S5 page, the others the
-/// TCP/IP and PC/CP page iomady. Showing the module loads the page (iosk), storing the view's edits and a
-/// change of the CPU family store it (iosl).
+/// TCP/IP and PC/CP page iomady; a redundant device gets the redundant connection page for each of its two
+/// connections, on two tabs titled by the connections' names. Showing the module loads the pages (iosk),
+/// storing the view's edits and a change of the CPU family or of the redundancy store them (iosl).
 /// </summary>
 internal class S7AnaModuleControl : iomik
 {
     readonly Dictionary<Type, Control> pages = new Dictionary<Type, Control>();
     Crownwood.DotNetMagic.Controls.TabPage connectionTab;
+    Crownwood.DotNetMagic.Controls.TabPage secondTab;
+    qualelia.IoManagement.S7AnaRedundantConnection secondPage;
     iomaeh connection;
+    iomaeh second;
 
     public override void iomax(object selectedObject, object module)
     {
@@ -26,6 +30,7 @@ internal class S7AnaModuleControl : iomik
     public override void iomay()
     {
         connection?.iosl();
+        second?.iosl();
         base.iomay();
     }
 
@@ -35,12 +40,13 @@ internal class S7AnaModuleControl : iomik
         S7AnaModule module = iomcz as S7AnaModule;
         if (module == null)
         {
-            if (connectionTab != null && iomcv.TabPages.Contains(connectionTab))
-                iomcv.TabPages.Remove(connectionTab);
-            connection = null;
+            ShowTab(connectionTab, null, 1);
+            ShowTab(secondTab, null, 2);
+            connection = second = null;
             return;
         }
-        Type kind = module.CPUType == S7CPUType.S7_200 ? typeof(S7Ana200ConfigControl)
+        Type kind = module.IsRedundant ? typeof(qualelia.IoManagement.S7AnaRedundantConnection)
+            : module.CPUType == S7CPUType.S7_200 ? typeof(S7Ana200ConfigControl)
             : module.CPUType == S7CPUType.S7_TIA ? typeof(qualelia.IOManagerNS.iomaeb)
             : module.iogs(0).ConnMode == S7ConnMode.S5 ? typeof(qualelia.IoManagement.S5Connection)
             : typeof(iomady);
@@ -50,25 +56,55 @@ internal class S7AnaModuleControl : iomik
         connection = (iomaeh)page;
         if (connectionTab == null)
             connectionTab = new Crownwood.DotNetMagic.Controls.TabPage(iomf.ioma("Connection"), page, iomcv.ImageList, 89);
-        connectionTab.Control = page;
-        if (iomcv.TabPages.IndexOf(connectionTab) != 1)
+        ShowTab(connectionTab, page, 1);
+        second = null;
+        if (module.IsRedundant)
         {
-            if (iomcv.TabPages.Contains(connectionTab))
-                iomcv.TabPages.Remove(connectionTab);
-            iomcv.TabPages.Insert(1, connectionTab);
+            if (secondPage == null)
+                secondPage = new qualelia.IoManagement.S7AnaRedundantConnection();
+            if (secondTab == null)
+                secondTab = new Crownwood.DotNetMagic.Controls.TabPage(iomf.ioma("Connection") + " 1", secondPage, iomcv.ImageList, 89);
+            second = secondPage;
+            connectionTab.Title = module.ConnectionNames[0] == "" ? iomf.ioma("Connection") : module.ConnectionNames[0];
+            secondTab.Title = module.ConnectionNames[1] == "" ? iomf.ioma("Connection") + " 1" : module.ConnectionNames[1];
+        }
+        else
+            connectionTab.Title = iomf.ioma("Connection");
+        ShowTab(secondTab, second as Control, 2);
+    }
+
+    /// <summary>Shows the tab with the page at the index, or takes it away (no page).</summary>
+    void ShowTab(Crownwood.DotNetMagic.Controls.TabPage tab, Control page, int index)
+    {
+        if (tab == null)
+            return;
+        if (page == null)
+        {
+            if (iomcv.TabPages.Contains(tab))
+                iomcv.TabPages.Remove(tab);
+            return;
+        }
+        tab.Control = page;
+        if (iomcv.TabPages.IndexOf(tab) != index)
+        {
+            if (iomcv.TabPages.Contains(tab))
+                iomcv.TabPages.Remove(tab);
+            iomcv.TabPages.Insert(Math.Min(index, iomcv.TabPages.Count), tab);
         }
     }
 
     protected override void iomae(object sender, PropertyValueChangedEventArgs e)
     {
         base.iomae(sender, e);
-        // Another CPU family has another connection page: the edits of the shown one are kept first (its own
-        // CPU box, if any, gives way to the family just chosen).
+        // Another CPU family or redundancy has other connection pages: the edits of the shown ones are kept
+        // first (a page's own CPU box gives way to the family just chosen).
         S7AnaModule module = iomcz as S7AnaModule;
-        if (module != null && e.ChangedItem?.PropertyDescriptor?.Name == "CPUType")
+        string name = e.ChangedItem?.PropertyDescriptor?.Name;
+        if (module != null && (name == "CPUType" || name == "IsRedundant"))
         {
             S7CPUType chosen = module.CPUType;
             connection?.iosl();
+            second?.iosl();
             module.CPUType = chosen;
             iomag(false);
             LoadConnection();
@@ -82,5 +118,7 @@ internal class S7AnaModuleControl : iomik
             return;
         connection.iosk(module, 0);
         connection.iosm(module.IsReadOnly);
+        second?.iosk(module, 1);
+        second?.iosm(module.IsReadOnly);
     }
 }

@@ -7,7 +7,7 @@ namespace qualelia.IoManagement
     /// of each connection, and for each whether the active CPU is told by an operand (software redundancy)
     /// and that operand.
     /// </summary>
-    internal interface S7AnaRedundantIo : iocayn
+    public interface S7AnaRedundantIo : iocayn
     {
         string[] ConnectionNames { get; }
         bool[] UseSoftRed { get; }
