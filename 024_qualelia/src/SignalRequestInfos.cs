@@ -170,6 +170,8 @@ namespace qualelia
 		LReal			= dtDouble,
 		// an XML document (a text result marked as XML) travels as unbounded Unicode text
 		XmlDocument		= dtWString,
+		// a Simadyn request signal of a channel that is not digital: the server takes its type from the symbol's attributes
+		CanAttribute	= 100,
 		// the field types of the I/O manager's hex viewer
 		Bit				= dtBool,
 		Byte			= dtByte,

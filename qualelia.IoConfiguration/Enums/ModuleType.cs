@@ -249,6 +249,8 @@ namespace qualelia.IoConfiguration
         Simotion = 264,
         // a SIMOLINK module: its two links carry the data received from and sent to the SIMOLINK ring
         Simolink = 265,
+        // a Simadyn request module of a Simadyn request interface: its signals request Simadyn symbols over the interface's channels
+        SDRequest = 266,
         // a machine vision module: the data an exchange module of a machine vision server's program sends
         MachineVisionIn = 270,
         // a screen capture source

@@ -64,6 +64,11 @@ public partial class iocagx : IAcqIoConfig
             link.iocag = new qualelia.Controls.PLCProvider[0];
             link.iocah = new qualelia.Controls.PLCProvider[0];
         }
+        else if (m is CSDRequestModule)
+        {
+            link.iocag = new CSDReqSignal[0];
+            link.iocah = new CSDReqSignal[0];
+        }
         else if (m is IoModuleSimotion)
         {
             link.iocag = new IoConfigRow[0];

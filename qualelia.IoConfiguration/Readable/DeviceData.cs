@@ -180,17 +180,16 @@ namespace qualelia.IoConfiguration
         }
     }
 
-    /// <summary>A requested Simadyn symbol.</summary>
+    /// <summary>A requested Simadyn symbol: a signal of a Simadyn request module (its symbol kept as the signal's source).</summary>
     [Serializable]
-    public class CSDReqSymbol
+    public class CSDReqSymbol : iocbah
     {
-        public string Symbol { get; set; }
     }
 
     [Serializable]
     public class CSDReqSignal : CSDReqSymbol
     {
-        public qualelia.DataType DataType { get; set; }
+        public qualelia.DataType DataType { get { return iogt; } set { iogt = value; } }
     }
 
     /// <summary>Type of a device's event book; only the standard book has entries the I/O manager parses.</summary>

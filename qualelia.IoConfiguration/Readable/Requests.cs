@@ -36,9 +36,9 @@ namespace qualelia.IoConfiguration
     [Serializable]
     public class CSDRequest { }
 
-    /// <summary>A Simadyn request module: its channels, found by their two letter short name.</summary>
+    /// <summary>A Simadyn request module (ModuleType.SDRequest): its signals (CSDReqSignal) request symbols; its channels, found by their two letter short name.</summary>
     [Serializable]
-    public class CSDRequestModule
+    public class CSDRequestModule : iocalv
     {
         public List<CSDChannel> Channels { get; set; } = new List<CSDChannel>();
 

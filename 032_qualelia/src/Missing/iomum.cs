@@ -1,7 +1,7 @@
 /// <summary>
 /// The Simadyn request module page as the Simadyn request interface page (iomut) tells it that the channel
-/// list changed (iomb: show it again); the window keeps that page under "SDRequestModuleControl". The page
-/// itself (jallaNex/SDRequestModuleControl.cs) is left out, so no page is found there yet.
+/// list changed (iomb: show it again); the window keeps that page (jallaNex/SDRequestModuleControl.cs, through its
+/// base IOModuleControlplc) under "SDRequestModuleControl" once a Simadyn request module's node has shown it.
 /// </summary>
 internal interface iomum
 {

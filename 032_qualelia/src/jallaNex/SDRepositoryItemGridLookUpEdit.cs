@@ -6,7 +6,6 @@ using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid;
 using System.Windows.Forms;
-using IoConfiguration = qualelia.IoConfiguration;
 
 namespace jallaNex
 {

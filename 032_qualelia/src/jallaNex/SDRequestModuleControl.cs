@@ -6,7 +6,6 @@ using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 using qualelia.Utility.Win32;
-using IoConfiguration = qualelia.IoConfiguration;
 
 namespace jallaNex
 {

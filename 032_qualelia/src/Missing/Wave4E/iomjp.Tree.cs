@@ -112,6 +112,8 @@ public partial class iomjp
             case iocals sit when sit.ioca is iocapd: return new iommg(this, sit, typeof(qualelia.Client.IoManager.PaduSitSubModuleWithResetControl));
             case iocals sitDiag when sitDiag.ioca?.iojn is ModuleType.PaduS4XSitC81Ch16Diag or ModuleType.PaduS431I01Diag: return new iommg(this, sitDiag, typeof(qualelia.Client.IoManager.PaduSitSubModuleWithFreqControl));
             case iocals uco when uco.ioca?.iojn == ModuleType.PaduS4XUcoDiag: return new iommg(this, uco, typeof(qualelia.Client.IoManager.UcoModuleControl));
+            // A Simadyn request module: the Simadyn request module page, whose "Select symbols" link and Symbol cells open its symbol dialog.
+            case iocals sdRequest when sdRequest.ioca is CSDRequestModule: return new iomSDRequestNode(this, sdRequest);
             // A Simotion module: the Simotion module page, whose "Select symbols" link and Symbol cells open its add symbols dialog on the module's address book.
             case iocals simotion when simotion.ioca is IoModuleSimotion: return new iommg(this, simotion, typeof(qualelia.IoManager.Forms.SimotionModuleControl));
             // a SIMOLINK module's page (TreeViewPresenters' SimolinkPresenter makes it): its settings, links and signals, and the upload of its nodes

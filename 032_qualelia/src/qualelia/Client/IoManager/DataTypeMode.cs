@@ -31,5 +31,8 @@ namespace qualelia.Client.IoManager
 		/// a digital one is given by the variable's name (UseName).</summary>
 		UseAt = 9,
 		UseName = 10,
+		/// <summary>The Simadyn request symbol dialog opened from a Symbol cell: word symbols for an analog grid, bit symbols for a digital one.</summary>
+		OnlyWord = 11,
+		OnlyBit = 12,
 	}
 }
