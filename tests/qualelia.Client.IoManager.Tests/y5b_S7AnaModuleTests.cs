@@ -12,7 +12,7 @@ public class y5b_S7AnaModuleTests
     [Fact]
     public void TheConnectionPageEditsTheModulesConnection()
     {
-        iocagx config = ApplyOnPage<S7AnaModuleControl>(PcInterfaceType.S7Analyzer, ModuleType.S7Ana, "S7Request1", page =>
+        iocagx config = ApplyOnPage<iomik>(PcInterfaceType.S7Analyzer, ModuleType.S7Ana, "S7Request1", page =>
         {
             iomady connection = Find<iomady>(page);
             Assert.NotNull(connection.Parent);
@@ -24,7 +24,7 @@ public class y5b_S7AnaModuleTests
         Assert.Equal(1, applied.iogs(0).ConnTyp);
 
         // An S7-200 CPU's module gets the S7-200 page on that tab instead.
-        ApplyOnPage<S7AnaModuleControl>(PcInterfaceType.S7Analyzer, ModuleType.S7Ana, "S7Request2",
+        ApplyOnPage<iomik>(PcInterfaceType.S7Analyzer, ModuleType.S7Ana, "S7Request2",
             page => Assert.NotNull(Find<S7Ana200ConfigControl>(page)?.Parent),
             (itf, module) => ((S7AnaModule)module).CPUType = S7CPUType.S7_200);
     }
@@ -32,7 +32,7 @@ public class y5b_S7AnaModuleTests
     [Fact]
     public void ARedundantModulesTwoConnectionsAreEditedOnTwoTabs()
     {
-        iocagx config = ApplyOnPage<S7AnaModuleControl>(PcInterfaceType.S7Analyzer, ModuleType.S7Ana, "S7Redundant", page =>
+        iocagx config = ApplyOnPage<iomik>(PcInterfaceType.S7Analyzer, ModuleType.S7Ana, "S7Redundant", page =>
         {
             var connections = All(page).OfType<qualelia.IoManagement.S7AnaRedundantConnection>().Where(c => c.Parent != null).ToArray();
             Assert.Equal(2, connections.Length);

@@ -7,7 +7,7 @@ using Crownwood.DotNetMagic.Controls;
 /// yet), iomo (the extended variant with co-master) and ioom() (the module's signals are addressed
 /// by symbols; false unless the module says so).
 /// </summary>
-public class iomik : iomjl
+public partial class iomik : iomjl
 {
     public iomik()
     {

@@ -43,7 +43,7 @@ public partial class iomjp
             // DP request modules (ModuleType.DeviceRequest, made as ioctb): the request page with the DP inspector on its Diagnostics tab.
             case iocals dp when dp.ioca is ioctb: return new iommg(this, dp, typeof(DPL2BS7ReqModuleControl));
             // S7 request modules (ModuleType.S7Ana, made as S7AnaModule): the request page with the connection page of its S7 connection.
-            case iocals s7Ana when s7Ana.ioca is S7AnaModule: return new iommg(this, s7Ana, typeof(S7AnaModuleControl));
+            case iocals s7Ana when s7Ana.ioca is S7AnaModule: return new iommg(this, s7Ana, typeof(iomik));
             case iocals logix when logix.ioca is iocaji: return new iommg(this, logix, typeof(qualelia.iomafi));
             // OPC UA client and loggers modules: the page with the connection tab and the address space browser.
             case iocals opcUaClient when opcUaClient.ioca is iocanq: return new iommg(this, opcUaClient, typeof(iomann));

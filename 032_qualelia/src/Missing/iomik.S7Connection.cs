@@ -4,15 +4,15 @@ using System.Windows.Forms;
 using qualelia.IoConfiguration;
 
 /// <summary>
-/// Page of an S7 request module (S7AnaModule, ModuleType.S7Ana): the request module page (iomik) with a
-/// Connection tab after the general page holding the connection page (iomaeh) of the module's connection, as
+/// The S7 request module page (iomik) of an S7 request module (S7AnaModule, ModuleType.S7Ana): a Connection tab
+/// after the general page holding the connection page (iomaeh) of the module's connection, as
 /// the DP master's S7 request module page (iomald) holds its connection panels: S7-200 CPUs get the S7-200
 /// PC/CP page, S7-1200/1500 (TIA) CPUs the TSAP page iomaeb, S5 connections the S5 page, the others the
 /// TCP/IP and PC/CP page iomady; a redundant device gets the redundant connection page for each of its two
 /// connections, on two tabs titled by the connections' names. Showing the module loads the pages (iosk),
 /// storing the view's edits and a change of the CPU family or of the redundancy store them (iosl).
 /// </summary>
-internal class S7AnaModuleControl : iomik
+public partial class iomik
 {
     readonly Dictionary<Type, Control> pages = new Dictionary<Type, Control>();
     Crownwood.DotNetMagic.Controls.TabPage connectionTab;
