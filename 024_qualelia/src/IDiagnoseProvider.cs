@@ -773,6 +773,8 @@ namespace qualelia
 		qualeliaNetEResetVerificationCounters = 331,
 		// the qualeliaNetE interface page (iomaqr): makes the device with the id the interface's clock master (argument: the id)
 		ApplyClockMaster = 332,
+		// the S7 PC/CP connection panel (PCCPConfigControl): the PC/CP access points the connection (argument: its CS7PCCPConfig, through its proxy when set) can use
+		PCCP_ListAP = 333,
 	}
 
 	public enum DAQSResetMode

@@ -53,6 +53,9 @@ namespace qualelia.IoConfiguration
         [DataMember] public short LocalRes;
         [DataMember] public short RemoteRes;
         [DataMember] bool useProjected;
+        [DataMember] string proxyAddress = "";
+        [DataMember] int proxyPort;
+        [DataMember] string password = "";
 
         public CS7PCCPConfig(bool useProxy, S7CPUType cpuType)
         {
@@ -79,6 +82,13 @@ namespace qualelia.IoConfiguration
         public string SubnetIdAsString { get { return subnetId; } set { subnetId = value; } }
         /// <summary>The connection uses the projected TSAPs LocalRes/RemoteRes (else the ones the connection type gives).</summary>
         public bool UseProjected { get { return useProjected; } set { useProjected = value; } }
+        /// <summary>The S7 proxy the connection goes through when UseProxy is set: its address and port.</summary>
+        public string ProxyAddress { get { return proxyAddress; } set { proxyAddress = value; } }
+        public int ProxyPort { get { return proxyPort; } set { proxyPort = value; } }
+        /// <summary>The PLC's connection password (SoftNet server connections).</summary>
+        public string Password { get { return password; } set { password = value; } }
+        /// <summary>The connection is routed: a gateway is set (the connection panel clears it without routing).</summary>
+        public bool UseRouting { get { return !string.IsNullOrEmpty(gatewayAddress); } }
     }
 
     /// <summary>One access point of the PC's communication processors, as listed for the user to pick.</summary>

@@ -4,5 +4,8 @@ namespace qualelia.Controls
     internal static class Common
     {
         public static string Translate(string key) => iomf.ioma(key);
+
+        /// <summary>The open I/O manager window (the S7 PC/CP connection panel's Common.Ape).</summary>
+        public static iomjp Ape => iomjp.ape;
     }
 }
