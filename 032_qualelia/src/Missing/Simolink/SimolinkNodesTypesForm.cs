@@ -1,3 +1,4 @@
+// STAND-IN for the upload from the SIMOLINK ring (a device this program cannot reach): see the summary below.
 using System.Linq;
 using System.Windows.Forms;
 using qualelia.IoConfiguration;
