@@ -19,9 +19,9 @@ namespace qualelia.Client.IoManager.Tests
             iocagx config = ApplyOnPage<DpmsBusControl>(PcInterfaceType.Anx, ModuleType.UD9205_20_3X, "Dpms", page =>
             {
                 qualelia.ServerConfig.DpmsDeviceControl.ClearDeviceCache();
-                var provider = new Provider { Address = "10.9.8.5" };
+                var provider = new Slice2LinkProvider { Answer = (c, a) => c == DiagCommandType.DeviceDiag && (string)a == "10.9.8.5" ? (object)9 : null };
                 ((iomih)page).ionl(provider);
-                Assert.Equal(2, provider.Requests.Count);
+                Assert.Equal(2, provider.Requests.Length);
                 Assert.Equal(DiagnoseRequestType.DpmsDeviceStatus, provider.Requests[0].RequestType);
                 Assert.Equal(DiagnoseRequestType.DpmsBusDiagnostics, provider.Requests[1].RequestType);
                 Assert.All(provider.Requests, r => Assert.Equal(9, r.Id));
@@ -32,7 +32,7 @@ namespace qualelia.Client.IoManager.Tests
                 bus[bus.Length - 127 + 5] = 0x41;
                 ((iomih)page).iomac("dpms", 6, new object[] { new byte[] { 0, 0, 17 }, bus });
                 Assert.NotEqual(System.Drawing.Color.Lime, Find<TextBox>(page, "tbStatus").BackColor);
-                ((iomih)page).iomac("dpms", 7, new object[] { new byte[] { 0, 0, 17 }, bus });
+                ((iomih)page).iomac("dpms", provider.RequestId, new object[] { new byte[] { 0, 0, 17 }, bus });
                 Assert.Equal(System.Drawing.Color.Lime, Find<TextBox>(page, "tbStatus").BackColor);
                 var tiles = Find<lorderel.iomaa>(page, "slaveView").info;
                 Assert.Equal(new[] { 3, 5 }, tiles.Select((t, i) => t.present ? i : -1).Where(i => i >= 0));
@@ -51,7 +51,7 @@ namespace qualelia.Client.IoManager.Tests
             ApplyOnPage<IOManagement.iomalc>(PcInterfaceType.Anx, ModuleType.UD9205_20_3X, "Dpms", page =>
             {
                 qualelia.ServerConfig.DpmsDeviceControl.ClearDeviceCache();
-                var provider = new Provider { Address = "10.9.8.4" };
+                var provider = new Slice2LinkProvider { Answer = (c, a) => c == DiagCommandType.DeviceDiag && (string)a == "10.9.8.4" ? (object)9 : null };
                 ((iomih)page).ionl(provider);
                 Assert.Equal(DiagnoseRequestType.DpmsDeviceStatus, provider.Requests.Single().RequestType);
                 Assert.Equal(9, provider.Requests.Single().Id);
@@ -62,30 +62,13 @@ namespace qualelia.Client.IoManager.Tests
                 states[(256 + 3) / 8] |= 1 << ((256 + 3) % 8);     // its slave 3 online
                 ((iomih)page).iomac("dpms", 6, new object[] { states });
                 Assert.NotEqual(System.Drawing.Color.Lime, Find<TextBox>(page, "tbStatus").BackColor);
-                ((iomih)page).iomac("dpms", 7, new object[] { states });
+                ((iomih)page).iomac("dpms", provider.RequestId, new object[] { states });
                 Assert.Equal(System.Drawing.Color.Lime, Find<TextBox>(page, "tbStatus").BackColor);
                 var lines = new[] { "gbSlaves0", "gbSlaves1" }.Select(g => Find<GroupBox>(page, g).Controls.OfType<lorderel.iomaa>().Single()).ToArray();
                 Assert.Equal(2, lines[0].info[3].mode);
                 Assert.Equal(0, lines[0].info[4].mode);
                 Assert.Equal(3, lines[1].info[3].mode);
             }, (itf, module) => ((DpmsModule)module).IpAddress = "10.9.8.4");
-        }
-
-        class Provider : IDiagnoseProvider3
-        {
-            public List<DiagnoseRequest> Requests = new List<DiagnoseRequest>();
-            public string Address;
-            public object DoCommandEx(DiagCommandType command, object args) => command == DiagCommandType.DeviceDiag && (string)args == Address ? (object)9 : null;
-            public bool DoCommand(DiagCommandType command, object args) { return false; }
-            public byte[] ReadMemory(int id, int offset, int size) { return null; }
-            public void WriteMemory(int id, int offset, byte[] data) { }
-            public string GetLastDriverError() { return ""; }
-            public void ResetProcessor(int id) { }
-            public int UpdateTime { get; set; }
-            public void ClearRequests() { Requests.Clear(); }
-            public int SetRequests(DiagnoseRequest[] requests, int updateTime) { Requests.AddRange(requests); return 7; }
-            public void Advise(IDiagnoseEventHandler eventHandler) { }
-            public void Unadvise(IDiagnoseEventHandler eventHandler) { }
         }
     }
 }

@@ -22,7 +22,7 @@ namespace qualelia.Client.IoManager.Tests
                 Assert.Equal("Sinamics", Find<TextBox>(page, "tbMode").Text);
 
                 qualelia.ServerConfig.DpmsDeviceControl.ClearDeviceCache();
-                var provider = new Provider();
+                var provider = new Slice2LinkProvider { Answer = (c, a) => c == DiagCommandType.PnDeviceDiag && (string)a == "10.9.8.7" ? (object)4 : null };
                 ((iomih)page).ionl(provider);
                 DiagnoseRequest request = provider.Requests.Single();
                 Assert.Equal(DiagnoseRequestType.PN, request.RequestType);
@@ -31,7 +31,7 @@ namespace qualelia.Client.IoManager.Tests
 
                 ((iomih)page).iomac("pn", 6, new object[] { Answer() });
                 Assert.Equal("", Find<TextBox>(page, "tbDevName").Text);
-                ((iomih)page).iomac("pn", 7, new object[] { Answer() });
+                ((iomih)page).iomac("pn", provider.RequestId, new object[] { Answer() });
                 Assert.Equal("device-41", Find<TextBox>(page, "tbDevName").Text);
                 Assert.Equal("10.9.8.7", Find<TextBox>(page, "tbIpAddress").Text);
                 Assert.EndsWith(" (2)", Find<TextBox>(page, "tbStatus").Text); // the state texts are not in the resources: shown as unknown
@@ -67,7 +67,7 @@ namespace qualelia.Client.IoManager.Tests
                 var page = Assert.IsType<PNDiagSnifferControl>(tap.iopc());
                 ((iomid)page).iomax(tap.iopa(), 2);
                 qualelia.ServerConfig.DpmsDeviceControl.ClearDeviceCache();
-                var provider = new Provider { DiagId = 5, Address = "10.9.8.6" };
+                var provider = new Slice2LinkProvider { Answer = (c, a) => c == DiagCommandType.PnDeviceDiag && (string)a == "10.9.8.6" ? (object)5 : null };
                 ((iomih)page).ionl(provider);
                 DiagnoseRequest request = provider.Requests.Single();
                 Assert.Equal(DiagnoseRequestType.SnifferStatusPN, request.RequestType);
@@ -76,7 +76,7 @@ namespace qualelia.Client.IoManager.Tests
                 TextBox status = Find<TextBox>(page, "tbStatus");
                 ((iomih)page).iomac("tap", 6, new object[] { new CPNSnifferStatus { Status = 0 } });
                 Assert.Equal("", status.Text);
-                ((iomih)page).iomac("tap", 7, new object[] { new CPNSnifferStatus { Status = 0 } });
+                ((iomih)page).iomac("tap", provider.RequestId, new object[] { new CPNSnifferStatus { Status = 0 } });
                 Assert.Equal(System.Drawing.Color.Red, status.BackColor);
             }
         }
@@ -108,24 +108,5 @@ namespace qualelia.Client.IoManager.Tests
         }
 
         static object Row(object slot, string property) => slot.GetType().GetProperty(property).GetValue(slot);
-
-        class Provider : IDiagnoseProvider3
-        {
-            public System.Collections.Generic.List<DiagnoseRequest> Requests = new System.Collections.Generic.List<DiagnoseRequest>();
-            public string Address = "10.9.8.7";
-            public int DiagId = 4;
-            public object DoCommandEx(DiagCommandType command, object args) =>
-                command == DiagCommandType.PnDeviceDiag && (string)args == Address ? (object)DiagId : null;
-            public bool DoCommand(DiagCommandType command, object args) { return false; }
-            public byte[] ReadMemory(int id, int offset, int size) { return null; }
-            public void WriteMemory(int id, int offset, byte[] data) { }
-            public string GetLastDriverError() { return ""; }
-            public void ResetProcessor(int id) { }
-            public int UpdateTime { get; set; }
-            public void ClearRequests() { Requests.Clear(); }
-            public int SetRequests(DiagnoseRequest[] requests, int updateTime) { Requests.AddRange(requests); return 7; }
-            public void Advise(IDiagnoseEventHandler eventHandler) { }
-            public void Unadvise(IDiagnoseEventHandler eventHandler) { }
-        }
     }
 }
