@@ -13,7 +13,7 @@ using qualelia.IoConfiguration;
 //   0 state, 1 mode (PNDeviceMode), 2-3 diagnosis bits (bit 0: diagnosis pending), 4-9 MAC address,
 //   10-13 IP address, 14-17 subnet mask, 18-21 gateway, 22-23 number of slots, 24-263 station name (ASCII, 0-padded),
 //   then the eight ARs (PNApplicationRelationData) and the slots (PNSlotInfoData).
-public partial class PNBusControl
+public partial class PNBusControl : IDiagnoseControl
 {
     private const int StationNameOffset = 24;
     private const int StationNameLength = 240;
@@ -42,6 +42,11 @@ public partial class PNBusControl
             return;
         ShowDiagnostics(results[0] as byte[]);
     }
+
+    // As a panel of the PN master's diagnostics page (PNDiagControl) it drops its requests and reads the answers the same way.
+    void IDiagnoseControl.ClearDiagnose(IDiagnoseProvider provider) => provider?.ClearRequests();
+
+    void IDiagnoseControl.UpdateDiagnoseInfo(string text, int type, object[] args) => ((iomih)this).iomac(text, type, args);
 
     /// <summary>Shows an answer of the interface; none (or one too short) clears the page.</summary>
     private unsafe void ShowDiagnostics(byte[] answer)

@@ -5,8 +5,9 @@ namespace qualelia.Client
 {
     // The PROFINET sniffer panel as the page of a PN master's TAP node (X42): handed the master (iomid), it asks for
     // the sniffer status of the master's TAP, addressed by the diagnose id the server gives the master's address, and
-    // shows the answer to its own request (iomih).
-    partial class PNDiagSnifferControl : iomid, iomih
+    // shows the answer to its own request (iomih); as a panel of the master's diagnostics page (IDiagnoseControl) it drops
+    // its requests and reads the answers the same way.
+    partial class PNDiagSnifferControl : iomid, iomih, IDiagnoseControl
     {
         private IocashPNInet master;
         private int requestId = -1;
@@ -35,5 +36,9 @@ namespace qualelia.Client
             if (id == requestId)
                 ProcessDiagnosticsResults(results);
         }
+
+        void IDiagnoseControl.ClearDiagnose(IDiagnoseProvider provider) => provider?.ClearRequests();
+
+        void IDiagnoseControl.UpdateDiagnoseInfo(string text, int type, object[] args) => ((iomih)this).iomac(text, type, args);
     }
 }

@@ -120,6 +120,8 @@ public partial class iomjp
             case iocals simolink when simolink.ioca?.iojn == ModuleType.Simolink: return new iommg(this, simolink, typeof(qualelia.DiagnosticPages.SimolinkModuleControl));
             // a DPMS module's overview (both lines' slaves and the device state; its buses' nodes show the DPMS bus page)
             case iocals dpms when dpms.ioca is DpmsModule: return new iommg(this, dpms, typeof(IOManagement.iomalc));
+            // a PROFINET master's diagnostics (PNDiagMasterControl: its device interfaces X40/X41 and its TAP in tabs)
+            case iocals pnMaster when pnMaster.ioca is IocashPNInet: return new iommg(this, pnMaster, typeof(qualelia.Client.PNDiagMasterControl));
             case iocals slot: return new iommg(this, slot);
             default: return new iomls(this, item);
         }
