@@ -255,7 +255,7 @@ namespace qualelia.Client.IoManager
     /// module control, or a shared panel the subclass picks in CreateDerivedControl) and the
     /// node's context menu. Built for a module and the configuration object (LorderelComponent) it shows.
     /// </summary>
-    public class ModuleControlBase : ModuleControl
+    public partial class ModuleControlBase : ModuleControl
     {
         /// <summary>The module of the tree the control was made for.</summary>
         protected IoModule m_moduleController;
@@ -265,11 +265,6 @@ namespace qualelia.Client.IoManager
 
         public ModuleControlBase()
         {
-        }
-
-        public ModuleControlBase(bool verticalDiagnostics)
-        {
-            m_verticalDiagnostics = verticalDiagnostics;
         }
 
         public ModuleControlBase(ModuleBase module, IocBase lorderelObject)
