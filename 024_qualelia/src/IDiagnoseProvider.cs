@@ -255,7 +255,7 @@ namespace qualelia
 		DRT_IEC61850_TAG = GetIEC61850ObjectInfo,
 		DRT_CpuUsage = CpuUsage,
 		LandscanConnDiag = LandScanConnections,
-		Mem = Memory,
+		Mem = 333, // the CaptureLite module page: the module's free memory (a text), not raw memory
 		OpcUAServerDiag = GetOPCUAServerDiag,
 		REDiag = RawEtherDiag,
 		ScreenCam = ScreenCamDiag,
@@ -774,7 +774,7 @@ namespace qualelia
 		// the qualeliaNetE interface page (iomaqr): makes the device with the id the interface's clock master (argument: the id)
 		ApplyClockMaster = 332,
 		// the S7 PC/CP connection panel (PCCPConfigControl): the PC/CP access points the connection (argument: its CS7PCCPConfig, through its proxy when set) can use
-		PCCP_ListAP = 333,
+		PCCP_ListAP = S7AnaListPCCPItfs,
 	}
 
 	public enum DAQSResetMode

@@ -54,7 +54,7 @@ namespace qualelia.IoConfiguration
         [DataMember] public short RemoteRes;
         [DataMember] bool useProjected;
         [DataMember] string proxyAddress = "";
-        [DataMember] int proxyPort;
+        [DataMember] int proxyPort = 9190; // the S7 proxy's own default port (016 RegistryHelper.GetPortNr)
         [DataMember] string password = "";
 
         public CS7PCCPConfig(bool useProxy, S7CPUType cpuType)
