@@ -6,6 +6,7 @@ using Crownwood.DotNetMagic.Controls;
 using qualelia.IoConfiguration;
 using qualelia.Server.Host;
 using Xunit;
+using static qualelia.Client.IoManager.Tests.WindowPages;
 
 namespace qualelia.Client.IoManager.Tests
 {
@@ -54,23 +55,15 @@ namespace qualelia.Client.IoManager.Tests
         [Fact]
         public void CaptureModulePageGetsTheSelectedModule()
         {
-            OnStandIn(state =>
+            Node camNode = null;
+            ApplyOnPage<qualeliaCaptureCAMModuleControl>(standIn => { }, window =>
             {
-                using (var window = new iomjp(new ServerManager(state, null, null), "127.0.0.1", null, null))
-                {
-                    window.Show();
-                    Application.DoEvents();
-                    TreeControl tree = Find<TreeControl>(window);
-                    typeof(iomjp).GetMethod("iomef", BindingFlags.NonPublic | BindingFlags.Instance)
-                        .Invoke(window, new object[] { ModuleType.ModuleTypeCaptureLite, tree.Nodes[0].Nodes.Cast<Node>().Last(), "Cam 1" });
-                    Application.DoEvents();
-                    Node camNode = tree.Nodes[0].Nodes[1].Nodes[0];
-                    tree.SelectedNode = camNode;
-                    Application.DoEvents();
-                    var page = Find<qualeliaCaptureCAMModuleControl>(window);
-                    Assert.Same(((iommg)camNode.Tag).iomf, page.IOObject);
-                }
-            });
+                TreeControl tree = Find<TreeControl>(window);
+                typeof(iomjp).GetMethod("iomef", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(window, new object[] { ModuleType.ModuleTypeCaptureLite, tree.Nodes[0].Nodes.Cast<Node>().Last(), "Cam 1" });
+                Application.DoEvents();
+                return camNode = tree.Nodes[0].Nodes[1].Nodes[0];
+            }, page => Assert.Same(((iommg)camNode.Tag).iomf, page.IOObject));
         }
 
         // An interface page (the stand-in's MELSEC interface) shows the interface's options; an option changed on the
@@ -78,24 +71,13 @@ namespace qualelia.Client.IoManager.Tests
         [Fact]
         public void InterfacePageOptionIsAppliedWithTheInterface()
         {
-            OnStandIn(state =>
+            iocagx applied = ApplyOnPage<Melsec.MelsecInterfaceControl>("Melsec", page =>
             {
-                using (var window = new iomjp(new ServerManager(state, null, null), "127.0.0.1", null, null))
-                {
-                    window.Show();
-                    Application.DoEvents();
-                    TreeControl tree = Find<TreeControl>(window);
-                    tree.SelectedNode = tree.Nodes.Cast<Node>().Single(n => n.Text == "Melsec");
-                    Application.DoEvents();
-                    var page = Find<Melsec.MelsecInterfaceControl>(window);
-                    CheckBox allowInaccessible = Find<CheckBox>(page, "ckAllowInaccessible");
-                    Assert.False(allowInaccessible.Checked);
-                    allowInaccessible.Checked = true;
-                    Find<Button>(window, "btApply").PerformClick();
-                }
-                Assert.True(((iocajw)state.IoDocument.iocd.Single(i => i.iokf == PcInterfaceType.Melsec)).iocb);
-                Assert.True(((iocajw)iocagx.iocbu(ServerState.IoConfigPath).iocd.Single(i => i.iokf == PcInterfaceType.Melsec)).iocb);
+                CheckBox allowInaccessible = Find<CheckBox>(page, "ckAllowInaccessible");
+                Assert.False(allowInaccessible.Checked);
+                allowInaccessible.Checked = true;
             });
+            Assert.True(((iocajw)applied.iocd.Single(i => i.iokf == PcInterfaceType.Melsec)).iocb);
         }
 
         // The stand-in server's state on its shipped configuration; the server's file is put back afterwards.
@@ -117,19 +99,6 @@ namespace qualelia.Client.IoManager.Tests
                 else
                     File.Delete(serverFile);
             }
-        }
-
-        static T Find<T>(Control parent, string name = null) where T : Control
-        {
-            foreach (Control c in parent.Controls)
-            {
-                if (c is T found && (name == null || c.Name == name))
-                    return found;
-                T inner = Find<T>(c, name);
-                if (inner != null)
-                    return inner;
-            }
-            return null;
         }
     }
 }

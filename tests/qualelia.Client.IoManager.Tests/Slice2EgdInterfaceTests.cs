@@ -1,12 +1,10 @@
-using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using Crownwood.DotNetMagic.Controls;
 using qualelia.Client;
 using qualelia.Client.IoManager.EGD;
 using qualelia.IoConfiguration;
-using qualelia.Server.Host;
 using Xunit;
+using static qualelia.Client.IoManager.Tests.WindowPages;
 
 public class Slice2EgdInterfaceTests
 {
@@ -15,34 +13,12 @@ public class Slice2EgdInterfaceTests
     [Fact]
     public void EgdPortIsAppliedWithTheInterface()
     {
-        string serverFile = ServerState.IoConfigPath;
-        byte[] before = File.Exists(serverFile) ? File.ReadAllBytes(serverFile) : null;
-        try
+        iocagx applied = ApplyOnPage<EgdInterfaceControl>("Egd", page =>
         {
-            var state = new ServerState();
-            state.ApplyIoConfig(iocagx.iocbu(Path.Combine(Path.GetDirectoryName(typeof(ServerState).Assembly.Location), "qualelia.Server.IoConfig.xml")), "test");
-            using (var window = new iomjp(new ServerManager(state, null, null), "127.0.0.1", null, null))
-            {
-                window.Show();
-                Application.DoEvents();
-                TreeControl tree = All(window).OfType<TreeControl>().First();
-                tree.SelectedNode = tree.Nodes.Cast<Node>().Single(n => n.Text == "Egd");
-                Application.DoEvents();
-                var page = All(window).OfType<EgdInterfaceControl>().Single();
-                NumericUpDown port = All(page).OfType<NumericUpDown>().Single();
-                Assert.Equal(18246, port.Value);
-                port.Value = 5000;
-                All(window).OfType<Button>().Single(b => b.Name == "btApply").PerformClick();
-            }
-            Assert.Equal(5000, state.IoDocument.iocd.OfType<EGDIMConfig.EGDIMClient>().Single().DiagnosePort);
-            Assert.Equal(5000, iocagx.iocbu(ServerState.IoConfigPath).iocd.OfType<EGDIMConfig.EGDIMClient>().Single().DiagnosePort);
-        }
-        finally
-        {
-            if (before != null) File.WriteAllBytes(serverFile, before); else File.Delete(serverFile);
-        }
+            NumericUpDown port = All(page).OfType<NumericUpDown>().Single();
+            Assert.Equal(18246, port.Value);
+            port.Value = 5000;
+        });
+        Assert.Equal(5000, applied.iocd.OfType<EGDIMConfig.EGDIMClient>().Single().DiagnosePort);
     }
-
-    static System.Collections.Generic.IEnumerable<Control> All(Control parent) =>
-        parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
 }

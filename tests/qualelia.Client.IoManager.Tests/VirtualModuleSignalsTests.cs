@@ -6,6 +6,7 @@ using Crownwood.DotNetMagic.Controls;
 using qualelia.IoConfiguration;
 using qualelia.Server.Host;
 using Xunit;
+using static qualelia.Client.IoManager.Tests.WindowPages;
 
 namespace qualelia.Client.IoManager.Tests
 {
@@ -16,41 +17,25 @@ namespace qualelia.Client.IoManager.Tests
         [Fact]
         public void SignalCountSetOnTheGeneralGridReachesTheServer()
         {
-            string serverFile = ServerState.IoConfigPath;
-            byte[] serverFileBefore = File.Exists(serverFile) ? File.ReadAllBytes(serverFile) : null;
-            try
+            iomjp shown = null;
+            iocagx config = ApplyOnPage<Control>(standIn => { }, window =>
             {
-                var state = new ServerState();
-                string standInConfig = Path.Combine(Path.GetDirectoryName(typeof(ServerState).Assembly.Location), "qualelia.Server.IoConfig.xml");
-                state.ApplyIoConfig(iocagx.iocbu(standInConfig), "test");
-                using (var window = new iomjp(new ServerManager(state, null, null), "127.0.0.1", null, null))
-                {
-                    window.Show();
-                    Application.DoEvents();
-                    TreeControl tree = Find<TreeControl>(window);
-                    typeof(iomjp).GetMethod("iomef", BindingFlags.NonPublic | BindingFlags.Instance)
-                        .Invoke(window, new object[] { ModuleType.CalculationModule, tree.Nodes[0].Nodes.Cast<Node>().Last(), "Calc B" });
-                    Application.DoEvents();
-                    tree.SelectedNode = tree.Nodes[0].Nodes[1].Nodes[0];
-                    Application.DoEvents();
-                    var module = Assert.IsAssignableFrom<IVariableNrSignalsModule>(Find<PropertyGrid>(window, "propGrid").SelectedObject);
-                    Assert.Equal(0, module.NrAnalogSignals);
-                    module.NrAnalogSignals = 3;
-                    module.NrDigitalSignals = 1;
-                    Find<Button>(window, "btApply").PerformClick();
-                    window.Close();
-                }
-                iocalv applied = iocagx.iocbu(serverFile).ioccm.Single(m => m.Name == "Calc B");
-                Assert.Equal(3, ((IVariableNrSignalsModule)applied).NrAnalogSignals);
-                Assert.Equal(1, applied.iocl(iocahb.Digital, true).Length);
-            }
-            finally
+                shown = window;
+                TreeControl tree = Find<TreeControl>(window);
+                typeof(iomjp).GetMethod("iomef", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(window, new object[] { ModuleType.CalculationModule, tree.Nodes[0].Nodes.Cast<Node>().Last(), "Calc B" });
+                Application.DoEvents();
+                return tree.Nodes[0].Nodes[1].Nodes[0];
+            }, page =>
             {
-                if (serverFileBefore != null)
-                    File.WriteAllBytes(serverFile, serverFileBefore);
-                else
-                    File.Delete(serverFile);
-            }
+                var module = Assert.IsAssignableFrom<IVariableNrSignalsModule>(Find<PropertyGrid>(shown, "propGrid").SelectedObject);
+                Assert.Equal(0, module.NrAnalogSignals);
+                module.NrAnalogSignals = 3;
+                module.NrDigitalSignals = 1;
+            });
+            iocalv applied = config.ioccm.Single(m => m.Name == "Calc B");
+            Assert.Equal(3, ((IVariableNrSignalsModule)applied).NrAnalogSignals);
+            Assert.Equal(1, applied.iocl(iocahb.Digital, true).Length);
         }
 
         // With the main window open, fewer signals set through the module's properties (as its grid sets them) are
@@ -82,19 +67,6 @@ namespace qualelia.Client.IoManager.Tests
                 using (var key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(keyPath))
                     key.DeleteValue(valueName, false);
             }
-        }
-
-        static T Find<T>(Control parent, string name = null) where T : Control
-        {
-            foreach (Control c in parent.Controls)
-            {
-                if (c is T found && (name == null || c.Name == name))
-                    return found;
-                T inner = Find<T>(c, name);
-                if (inner != null)
-                    return inner;
-            }
-            return null;
         }
     }
 }
