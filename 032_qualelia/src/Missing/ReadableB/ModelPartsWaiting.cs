@@ -20,6 +20,12 @@ namespace qualelia
         public IoList.IO_Type Type { get; set; }
         public LinkTarget Target { get; set; }
         public Link[] Links { get; set; } = new Link[0];
+
+        /// <summary>A link of a configuration module as a module link: its target is owned by the interface input it is connected to.</summary>
+        public static implicit operator ModuleLink(iocals link)
+        {
+            return link == null ? null : new ModuleLink { Target = new LinkTarget { Owner = link.ioch } };
+        }
     }
 
     /// <summary>

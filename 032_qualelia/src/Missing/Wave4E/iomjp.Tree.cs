@@ -66,6 +66,8 @@ public partial class iomjp
             case iocals pcLinkModule when pcLinkModule.ioch?.iocax.iokf == PcInterfaceType.PcLink: return new iommg(this, pcLinkModule, typeof(qualelia.Manager.iomve));
             // Modules of a fibre-optic interface (Fox32Net, DR16): the module page (name, enabled, sync source, status of its links) on its first link, the link page (speed, format, partner id) on the others.
             case iocals fox when fox.ioch?.iocax.iokf is PcInterfaceType.Fox32Net or PcInterfaceType.DR16: return new iommg(this, fox, fox == fox.ioca.Links[0] ? typeof(qualelia.Client.Fox32ModuleControl) : typeof(qualelia.Client.Fox32LinkControl));
+            // Modules of a MicroSigma UDP interface: the MicroSigma module page, whose signal grids take signals dropped from the MicroSigma signal browser.
+            case iocals microSigma when microSigma.ioch?.iocax.iokf == PcInterfaceType.MicroSigmaUdp: return new iommg(this, microSigma, typeof(qualelia.Client.IoManager.Hitachi.MicroSigmaUdpModuleControl));
             // MMS modules: the page with the connection tab, the diagnostics tab and the MMS symbol browser.
             case iocals mms when mms.ioca is ioclo: return new iommg(this, mms, typeof(MmsModuleControl));
             // Melsec modules: the page with the connection tab, the diagnostics tab and the operand browser ("Add operands").

@@ -12,7 +12,7 @@ namespace qualelia.Client.IoManager.Hitachi
     /// Module editor whose analog and digital signal tables accept signals dropped from the
     /// browser.
     /// </summary>
-    internal class MicroSigmaUdpModuleControl : ModuleControlBase
+    internal partial class MicroSigmaUdpModuleControl : ModuleControlBase
     {
         protected bool insertingSignals;
         /// <summary>
