@@ -257,5 +257,7 @@ namespace qualelia.IoConfiguration
         ScreenCam = 271,
         // a module reading a Sigmatek controller over its own connection (SigmatekModule)
         Sigmatek = 272,
+        // a scanCONTROL laser scanner read over Ethernet (CScanControlModule): its link settings are the scanner's
+        ScanControlModule = 273,
     }
 }

@@ -207,6 +207,7 @@ namespace qualelia.IoConfiguration
         public uint DeviceID { get; set; }
         public string DeviceName { get; set; }
         public string TargetIp { get; set; }
+        public ScanControlTypes scanCONTROLType { get; set; }
         public uint SerialNumber { get; set; }
         public uint DspVersion { get; set; }
         public uint FpgaVersion1 { get; set; }
@@ -227,12 +228,18 @@ namespace qualelia.IoConfiguration
         public float MeasuringFieldZStartPercent { get; set; }
         public float MeasuringFieldZSizePercent { get; set; }
         public bool MeasuringFieldActive { get; set; }
-        public uint Resample { get; set; }
+        public ResampleModes Resample { get; set; }
         public uint MedianFilter { get; set; }
         public uint AverageFilter { get; set; }
         public bool AutomaticThreshold { get; set; }
         public uint Threshold { get; set; }
 
         public override string ToString() { return DeviceName + " (" + TargetIp + ")"; }
+
+        /// <summary>The height (z points) of a profile of `resolution` points of a scanner of the type (ScanControlLinkInfo's table).</summary>
+        public static uint GetZResolution(uint resolution, ScanControlTypes type)
+        {
+            return ScanControlLinkInfo.GetZResolution(resolution, type);
+        }
     }
 }

@@ -68,6 +68,8 @@ public partial class iomjp
             case iocals fox when fox.ioch?.iocax.iokf is PcInterfaceType.Fox32Net or PcInterfaceType.DR16: return new iommg(this, fox, fox == fox.ioca.Links[0] ? typeof(qualelia.Client.Fox32ModuleControl) : typeof(qualelia.Client.Fox32LinkControl));
             // Modules of a MicroSigma UDP interface: the MicroSigma module page, whose signal grids take signals dropped from the MicroSigma signal browser.
             case iocals microSigma when microSigma.ioch?.iocax.iokf == PcInterfaceType.MicroSigmaUdp: return new iommg(this, microSigma, typeof(qualelia.Client.IoManager.Hitachi.MicroSigmaUdpModuleControl));
+            // scanCONTROL laser scanner modules: the control module page with the scanner's link on its Connection tab.
+            case iocals scanControl when scanControl.ioca is CScanControlModule: return new iommg(this, scanControl, typeof(qualelia.Plugins.ScanControlModuleControl));
             // MMS modules: the page with the connection tab, the diagnostics tab and the MMS symbol browser.
             case iocals mms when mms.ioca is ioclo: return new iommg(this, mms, typeof(MmsModuleControl));
             // Melsec modules: the page with the connection tab, the diagnostics tab and the operand browser ("Add operands").

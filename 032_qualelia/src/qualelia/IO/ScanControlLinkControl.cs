@@ -413,7 +413,7 @@ namespace qualelia.IO
                 }
                 else if (m_devices.Count > 0)
                 {
-                    if (cmd == DiagCommandType.ScanControlSearch)
+                    if (cmd == DiagCommandType.ScanControlSearchDevices)
                     {
                         // search done go to result dialog
                         uint started = 0;
@@ -426,7 +426,7 @@ namespace qualelia.IO
                         // finish before the modal dialog blocks.
                         ThreadPool.QueueUserWorkItem(new WaitCallback(OpenSearchDlg), started);
                     }
-                    if (cmd == DiagCommandType.ScanControlRead)
+                    if (cmd == DiagCommandType.ScanControlTargetInformation)
                     {
                         if (m_devices.Count > 0)
                         {
@@ -636,7 +636,7 @@ namespace qualelia.IO
             {
                 bool bRes = false;
 
-                if (commandType == DiagCommandType.ScanControlSearch)
+                if (commandType == DiagCommandType.ScanControlSearchDevices)
                 {
                     CScanControlInformationRequestArgs args
                         = new CScanControlInformationRequestArgs((long)-1, callback);
@@ -644,7 +644,7 @@ namespace qualelia.IO
                     // devices.
                     bRes = !(bool)(prov.DoCommandEx(commandType, args));
                 }
-                else if (commandType == DiagCommandType.ScanControlRead)
+                else if (commandType == DiagCommandType.ScanControlTargetInformation)
                 {
                     // A read needs a saved, editable link to take the id from.
                     if ((m_linkInfo == null) || m_linkInfo.IsReadOnly)
@@ -679,14 +679,14 @@ namespace qualelia.IO
 
         private void btSearch_Click(object sender, EventArgs e)
         {
-            OnDiagnoseCommand(DiagCommandType.ScanControlSearch, true, null);
+            OnDiagnoseCommand(DiagCommandType.ScanControlSearchDevices, true, null);
         }
 
         private void btReadProperties_Click(object sender, EventArgs e)
         {
             // The panel is saved first so the read uses the link's stored settings.
             SaveConfig();
-            OnDiagnoseCommand(DiagCommandType.ScanControlRead, true, null);
+            OnDiagnoseCommand(DiagCommandType.ScanControlTargetInformation, true, null);
         }
 
         private void cbResolution_SelectedIndexChanged(object sender, EventArgs e)
