@@ -137,6 +137,7 @@ public class iommd : iomls
             case PcInterfaceType.FobD: type = typeof(iomaij); break; // the FobD board page (its board an iocwr): PCI data, interrupt mode, diagnostics, DAQ device settings
             case PcInterfaceType.DAQC: type = typeof(iomagi); break; // the DAQ box page (its board an iocacn): LED sources, diagnostics, network settings
             case PcInterfaceType.DGM200P: type = typeof(qualelia.Client.iomis); break; // the card's diagnostic page
+            case PcInterfaceType.DGM200E: type = typeof(qualelia.Client.IoManager.DGM200EInterfaceControl); break; // the state of the DGM200E interface's links: network adapter, its state, packets received and sent (the readable interface group node's DGM200E page)
             case PcInterfaceType.S7Analyzer: type = typeof(S7AnalyzerInterfaceControl); break;
             case PcInterfaceType.ScanControl: type = typeof(qualelia.Client.IoManager.UCScanControlInterface); break;
             case PcInterfaceType.Email: type = typeof(iomajf); break; // the e-mail interface's accounts and message fields

@@ -20,6 +20,7 @@ using ICSharpCode.SharpZipLib.Zip;
 
 namespace qualelia.Plugins
 {
+    using IoConfig = global::iocagx; // the document type; the DGM200E page imports a namespace qualelia.IoConfig
     internal partial class S7AdbClientBase : S7Client
     {
         /// <summary>

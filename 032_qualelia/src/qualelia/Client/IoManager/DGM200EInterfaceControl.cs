@@ -236,12 +236,12 @@ namespace qualelia.Client.IoManager
             {
                 e.DisplayText = @"OK (0)";
             }
-            else if (row.DataType == qualelia.DataType.DT_DWORD)
+            else if (row.DataType == qualelia.DataType.dtUInt32)
             {
                 // Width follows the type: a DWORD of 4660 shows as 0x00001234, a WORD as 0x1234.
                 e.DisplayText = $"0x{(uint)t:X8}";
             }
-            else if (row.DataType == qualelia.DataType.DT_WORD)
+            else if (row.DataType == qualelia.DataType.dtUInt16)
             {
                 e.DisplayText = $"0x{(uint)t:X4}";
             }

@@ -25,6 +25,7 @@ using DevExpress.XtraEditors.Repository;
 
 namespace qualelia.Client.IoManager.IEC61850
 {
+    using IoConfig = global::iocagx; // the document type; the DGM200E page imports a namespace qualelia.IoConfig
     internal partial class Iec61850InterfaceControl : UserControl, IIec61850Interface, IDiagnoseListener
     {
         #region Fields

@@ -2,6 +2,7 @@ using qualelia.IoConfiguration;
 
 namespace qualelia.Client.IoManager.XPAdv
 {
+    using IoConfig = global::iocagx; // the document type; the DGM200E page imports a namespace qualelia.IoConfig
     /// <summary>
     /// Wraps one CPU data interface for grid display and keeps the resolved name of the linked PC
     /// port alongside it.
