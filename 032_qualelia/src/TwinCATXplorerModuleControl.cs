@@ -13,7 +13,7 @@ using TabControl = Crownwood.DotNetMagic.Controls.TabControl;
 /// Module settings panel that fills the analog and digital signal tables from the symbol picker and
 /// hosts the connection and diagnostics tabs.
 /// </summary>
-class TwinCATXplorerModuleControl : ModuleControl, ITwinCATSymbolPickerOwner
+partial class TwinCATXplorerModuleControl : ModuleControl, ITwinCATSymbolPickerOwner
 {
     private System.ComponentModel.IContainer components;
     protected TabPage connectionTab;

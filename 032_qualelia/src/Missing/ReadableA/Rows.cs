@@ -2,14 +2,8 @@ using System;
 using System.Windows.Forms;
 using cytaRio.Shared.PQU;
 
-/// <summary>
-/// A signal row of a symbol module's signal grid (TwinCAT, CODESYS analyzer): the PLC symbol the
-/// signal reads ("" while the row is free). Module-specific rows derive from it.
-/// </summary>
-public class SignalRow
-{
-    public string Symbol { get; set; } = "";
-}
+// A signal row of a symbol module's signal grid (TwinCAT, CODESYS analyzer), SignalRow, is the module's signal
+// (iocbao; its Symbol is the signal's source): Missing/Z7/TwinCATXplorerJoins.cs.
 
 namespace qualelia.IoConfiguration
 {

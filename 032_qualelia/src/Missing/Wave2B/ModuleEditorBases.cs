@@ -128,6 +128,7 @@ public partial class ModuleControl : iomjl
         SetTabPagesVisibility(flag);
         AddDiagnosticTab(flag);
         OnCreationMode(flag);
+        manageRights(iomcz != null); // the page's own tabs (connection, diagnostics) for the module shown
     }
 
     /// <summary>Lays out the general, analog and binary pages.</summary>

@@ -1,0 +1,34 @@
+using DevExpress.XtraGrid.Columns;
+using DevExpress.XtraGrid.Views.Base;
+
+// The tables of the TwinCAT Xplorer module page show the symbol each signal reads (its source) in the column "Symbol",
+// where the page's paste of picked symbols looks for free rows and writes the symbols.
+partial class TwinCATXplorerModuleControl
+{
+    protected override void OnCreationMode(bool creationmode)
+    {
+        base.OnCreationMode(creationmode);
+        foreach (z table in new[] { this.symbolTable, this.iec61131Table })
+        {
+            if (table.GridView.Columns["Symbol"] != null)
+                continue;
+            GridColumn column = table.GridView.Columns.AddField("Symbol");
+            column.Caption = iomf.ioma("Symbol");
+            column.UnboundType = DevExpress.Data.UnboundColumnType.String;
+            column.Visible = true;
+            column.VisibleIndex = 1;
+            table.GridView.CustomUnboundColumnData -= this.OnSymbolData;
+            table.GridView.CustomUnboundColumnData += this.OnSymbolData;
+        }
+    }
+
+    void OnSymbolData(object sender, CustomColumnDataEventArgs e)
+    {
+        if (e.Column.FieldName != "Symbol" || !(e.Row is iocbao signal))
+            return;
+        if (e.IsGetData)
+            e.Value = signal.Source ?? "";
+        else
+            signal.Source = e.Value as string;
+    }
+}
