@@ -75,6 +75,9 @@ public partial class iocagx : IProtectionScheme
         get { return profiles ?? (profiles = new iocjx(this)); }
     }
 
+    [System.ComponentModel.Browsable(false)]
+    public ProfileManagerBase Profiles => iocdh;
+
     /// <summary>Puts a loaded element under the scheme of that id; an unknown scheme leaves it unprotected.</summary>
     public void ReplaceProtectableElement(IProtectableElement e, Guid schemeIdentifier)
     {

@@ -119,6 +119,7 @@ public partial class iocbao : ISignal
         if (full && !string.IsNullOrEmpty(Comment2)) w.WriteAttributeString("Comment2", Comment2);
         if (!string.IsNullOrEmpty(Source)) w.WriteAttributeString("Source", Source);
         if (this is iocbjm trigger && !string.IsNullOrEmpty(trigger.ioea)) w.WriteAttributeString("Expression", trigger.ioea);
+        if (this is qualelia.IoConfiguration.ProjectSignal looked && looked.KeySelector != SignalId.Unassigned) w.WriteAttributeString("Key", looked.KeySelector.ToString());
         w.WriteEndElement();
     }
 
@@ -134,6 +135,7 @@ public partial class iocbao : ISignal
         signal.Comment1 = e.GetAttribute("Comment1");
         signal.Comment2 = e.GetAttribute("Comment2");
         if (signal is iocbjm trigger) trigger.ioea = e.GetAttribute("Expression");
+        if (signal is qualelia.IoConfiguration.ProjectSignal looked && e.HasAttribute("Key")) looked.KeySelector = SignalId.Parse(e.GetAttribute("Key"));
         return signal;
     }
 }

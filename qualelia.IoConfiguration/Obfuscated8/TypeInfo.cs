@@ -99,6 +99,7 @@ public static class iocalf
                 break;
             case ModuleType.CalculationModule:
             case ModuleType.UserDefined:
+            case ModuleType.LOOKUP_TABLE:
                 flags |= iocale.FLAG_VIRTUAL;
                 break;
         }

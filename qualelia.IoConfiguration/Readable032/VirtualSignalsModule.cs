@@ -15,7 +15,7 @@ namespace qualelia.IoConfiguration
             set
             {
                 iocals link = SignalLink();
-                link.iocag = Resize(link, link.iocag, value, () => new iocbap());
+                link.iocag = Resize(link, link.iocag, value, NewAnalogSignal);
             }
         }
 
@@ -28,6 +28,9 @@ namespace qualelia.IoConfiguration
                 link.iocah = Resize(link, link.iocah, value, () => new iocbao { Digital = true });
             }
         }
+
+        /// <summary>A new analog signal of the module (a lookup module's signals have a key signal).</summary>
+        protected virtual iocbap NewAnalogSignal() => new iocbap();
 
         /// <summary>The link that holds the signals; made when the module has none.</summary>
         private iocals SignalLink()

@@ -104,6 +104,8 @@ public partial class iomjp
             case iocals raytek when raytek.ioca is qualelia.Client.IoManager.RaytekDevice: return new iommg(this, raytek, typeof(qualelia.Client.IoManager.RaytekPropertiesControl));
             // A trigger module (iocbje): the trigger module page, whose "Edit triggers" link opens the trigger expression editor on its Digital tab's triggers.
             case iocals trigger when trigger.ioca is iocbje: return new iommg(this, trigger, typeof(qualelia.Controls.TriggerModuleControl));
+            // a lookup table module: the lookup module page (its table name and the key signals of its signals)
+            case iocals lookup when lookup.ioca is ModuleLookup: return new iommg(this, lookup, typeof(qualelia.Client.LookupModuleControl));
             // A TCNet station read raw: the TCNet raw module page (scan block, raw channels).
             case iocals tcNetRaw when tcNetRaw.ioca is CTCNetStationRoModule: return new iommg(this, tcNetRaw, typeof(qualelia.IO.TCPUDP.TCNetRawModuleControl));
             // A Simadyn data module: its signal pages (the Simadyn data module page shows no module tab).

@@ -8,6 +8,7 @@ using qualelia.IoConfiguration.Modules;
 using qualelia.IoConfiguration.ToolStripItems;
 using qualelia.Module.Common;
 using cytaRio.Shared;
+using qualelia.Client.IoManager;
 
 namespace qualelia.Module.Common.UserControls
 {
@@ -20,7 +21,7 @@ namespace qualelia.Module.Common.UserControls
 		private LookupGrid lookupGrid1;
 
 		public LookupTableProfileEditorForm(LookupTableProfileAdapter creator, ProfileManagerBox owner, CDeviceModuleItem module, bool isNew, ProfileBase toEdit = null)
-			: base(ProfileBaseType.IO_LOOKUP, creator, owner, module, isNew, toEdit)
+			: base(ProfileBaseType.LookupTable, creator, owner, module, isNew, toEdit)
 		{
 			// This must run first, because loadSignalTree receives lookupGrid1, which does not
 			// exist before InitializeComponent.
@@ -44,7 +45,7 @@ namespace qualelia.Module.Common.UserControls
 
 		protected override void SetFormIcon()
 		{
-			IntPtr handle = ((Bitmap)SignalTreeImageList.List.Images[ModuleItem.GetImageIndex(ModuleType.LOOKUP_TABLE)]).GetHicon();
+			IntPtr handle = ((Bitmap)SignalTreeImageList.List.Images[qualelia.Utility.ImageProvider.GetImageIndex(ModuleType.LOOKUP_TABLE)]).GetHicon();
 			Icon = Icon.FromHandle(handle);
 		}
 
@@ -84,7 +85,7 @@ namespace qualelia.Module.Common.UserControls
 		private void InitializeComponent()
 		{
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(LookupTableProfileEditorForm));
-            this.lookupGrid1 = new qualelia.Module.Common.UserControls.LookupGrid();
+            this.lookupGrid1 = new LookupGrid();
 			this.panel1.SuspendLayout();
 			this.panel3.SuspendLayout();
 			((System.ComponentModel.ISupportInitialize)(this.splitContainer1)).BeginInit();
