@@ -1,3 +1,4 @@
+using System.Linq;
 namespace qualelia.IoConfiguration
 {
     /// <summary>
@@ -17,5 +18,8 @@ namespace qualelia.IoConfiguration
         public iocals[] Links => Module.Links;
 
         public bool IsSelected { get; set; }
+
+        /// <summary>The module has no signal (its diagnostic pages have nothing to request).</summary>
+        public bool IsEmpty => Links.All(l => l.iocag.Length == 0 && l.iocah.Length == 0);
     }
 }

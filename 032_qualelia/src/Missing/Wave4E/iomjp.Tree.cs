@@ -72,6 +72,8 @@ public partial class iomjp
             case iocals microSigma when microSigma.ioch?.iocax.iokf == PcInterfaceType.MicroSigmaUdp: return new iommg(this, microSigma, typeof(qualelia.Client.IoManager.Hitachi.MicroSigmaUdpModuleControl));
             // scanCONTROL laser scanner modules: the control module page with the scanner's link on its Connection tab.
             case iocals scanControl when scanControl.ioca is CScanControlModule: return new iommg(this, scanControl, typeof(qualelia.Plugins.ScanControlModuleControl));
+            // Modules of an S7 protocol interface (the real-time interface of the S7 driver): the module page with the Diagnostics tab of its S7 requests.
+            case iocals s7Protocol when s7Protocol.ioch?.iocax.iokf == PcInterfaceType.S7_Protocol: return new iommg(this, s7Protocol, typeof(qualelia.DiagnosticPages.S7RequestModuleControl));
             // MMS modules: the page with the connection tab, the diagnostics tab and the MMS symbol browser.
             case iocals mms when mms.ioca is ioclo: return new iommg(this, mms, typeof(MmsModuleControl));
             // Melsec modules: the page with the connection tab, the diagnostics tab and the operand browser ("Add operands").
