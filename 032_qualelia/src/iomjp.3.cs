@@ -773,7 +773,10 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
             node.Tag = new iomro(this, profinetDevice, linkKind, master);
             parent.Nodes.Add(node);
             if (profinetDevice == 2 && master is IocashPNInet pnMaster)
+            {
                 node.Nodes.Add(new Node("AR", 224) { Tag = new Data(this, pnMaster, 0) });
+                node.Nodes.Add(new Node("Devices", 224) { Tag = new qualelia.Controls.PnTapNode(this, linkKind, pnMaster) });
+            }
             foreach (iocalv child in master.iodr)
             {
                 if ((child as iocasj).BusNr == profinetDevice)

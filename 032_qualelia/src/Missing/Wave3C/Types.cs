@@ -8,7 +8,8 @@ using System.Windows.Forms;
 
 namespace qualelia
 {
-    public class IOModule { }
+    /// <summary>A module of the I/O explorer's device model as its pages are handed it: Data is what the page shows (the TAP page: its IOStructure).</summary>
+    public class IOModule { public object Data { get; set; } }
     /// <summary>The I/O manager's page base (built as the module page iomjl): GetConfigModule is the module the page shows (null: none).</summary>
     public class IOManagerControlBase : UserControl
     {

@@ -144,7 +144,7 @@ namespace qualelia.Controls
         {
             var request = new DiagnoseRequest
             {
-                RequestType = DiagnoseRequestType.EnumCPNDevices
+                RequestType = DiagnoseRequestType.PNSnifferDeviceList
             };
             request.Id = ExtraDiagnoseIdHelper.ToIdRightRamle(this.ios.IpAddress, DpDiagDeviceType.PN, doc as IDiagnoseProvider3);
             requests.Add(request);
