@@ -46,6 +46,8 @@ namespace qualelia.View.Utility
         protected readonly TextBox m_editbox = new TextBox { BorderStyle = BorderStyle.None };
         protected TreeControl _tree;
         protected Image displayImage;
+        /// <summary>The images of a derived combo's drop-down tree and its own drawing (null: none).</summary>
+        protected ImageList _imageList;
         private readonly Button dropButton = new Button { Dock = DockStyle.Right, Width = 18, FlatStyle = FlatStyle.Flat, TabStop = false, Text = "\u25BE" };
         private readonly ToolStripDropDown dropDown = new ToolStripDropDown { AutoClose = true, Padding = Padding.Empty };
         private Control dropControl;
