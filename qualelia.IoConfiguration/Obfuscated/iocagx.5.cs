@@ -78,6 +78,9 @@ public partial class iocagx : IProtectionScheme
     [System.ComponentModel.Browsable(false)]
     public ProfileManagerBase Profiles => iocdh;
 
+    [System.ComponentModel.Browsable(false)]
+    public ProfileManagerBase ProfileManager => iocdh;
+
     /// <summary>Puts a loaded element under the scheme of that id; an unknown scheme leaves it unprotected.</summary>
     public void ReplaceProtectableElement(IProtectableElement e, Guid schemeIdentifier)
     {

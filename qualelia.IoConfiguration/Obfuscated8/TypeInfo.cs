@@ -100,6 +100,7 @@ public static class iocalf
             case ModuleType.CalculationModule:
             case ModuleType.UserDefined:
             case ModuleType.LOOKUP_TABLE:
+            case ModuleType.ParameterSet:
                 flags |= iocale.FLAG_VIRTUAL;
                 break;
         }

@@ -108,6 +108,8 @@ public partial class iomjp
             case iocals trigger when trigger.ioca is iocbje: return new iommg(this, trigger, typeof(qualelia.Controls.TriggerModuleControl));
             // a lookup table module: the lookup module page (its table name and the key signals of its signals)
             case iocals lookup when lookup.ioca is ModuleLookup: return new iommg(this, lookup, typeof(qualelia.Client.LookupModuleControl));
+            // a parameter set module: the parameter set module page (its profile and the dialog of the profile's sets)
+            case iocals parameterSet when parameterSet.ioca is qualelia.Data.ParameterSetModuleControlData: return new iommg(this, parameterSet, typeof(qualelia.Controls.ParameterSetModuleControl));
             // A TCNet station read raw: the TCNet raw module page (scan block, raw channels).
             case iocals tcNetRaw when tcNetRaw.ioca is CTCNetStationRoModule: return new iommg(this, tcNetRaw, typeof(qualelia.IO.TCPUDP.TCNetRawModuleControl));
             // A Simadyn data module: its signal pages (the Simadyn data module page shows no module tab).

@@ -62,6 +62,12 @@ namespace qualelia.Module.Common.UserControls
         {
         }
 
+        /// <summary>The new profile the dialog edits: the creator's.</summary>
+        protected virtual ProfileBase CreateNewProfile(ProfileManagerBox owner)
+        {
+            return creator.CreateProfile(owner);
+        }
+
         /// <summary>A new profile is started: the editor empties its controls.</summary>
         protected virtual void OnCreateNewProfile()
         {
@@ -107,7 +113,7 @@ namespace qualelia.Module.Common.UserControls
                 if (isNew || toEdit == null)
                 {
                     OnCreateNewProfile();
-                    ProfileBase created = creator.CreateProfile(owner);
+                    ProfileBase created = CreateNewProfile(owner);
                     listBox1.Items.Add(created);
                     Edit(created);
                 }

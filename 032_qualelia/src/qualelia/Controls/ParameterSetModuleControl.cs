@@ -138,7 +138,7 @@ namespace qualelia.Controls
                 listBox.BorderStyle = BorderStyle.None;
                 // Profile names are listed in alphabetical order, with the "add" entry always
                 // last.
-                var profiles = moduleDfa.Source.ProfileManager.GetInspectraProfiles(ProfileBaseType.ParameterSetProfile, true).Select(a => a.Name).OrderBy(a => a).ToArray();
+                var profiles = moduleDfa.Source.ProfileManager.GetInspectraProfiles(ProfileBaseType.ParameterSet, true).Select(a => a.Name).OrderBy(a => a).ToArray();
 
                 listBox.Items.AddRange(profiles);
                 string addCaption = IOManagerResources.iomah;
@@ -166,7 +166,7 @@ namespace qualelia.Controls
 
         private string AddProfile(bool bNew, string defaultName)
         {
-            using (TastenForm form = new TastenForm(this, this.m_source.Source.ProfileManager, this.m_source as ParameterSetModuleControlData, bNew, this.m_source.Source.ProfileManager.GetProfile(defaultName, ProfileBaseType.ParameterSetProfile)))
+            using (TastenForm form = new TastenForm(this, this.m_source.Source.ProfileManager, this.m_source as ParameterSetModuleControlData, bNew, this.m_source.Source.ProfileManager.GetProfile(defaultName, ProfileBaseType.ParameterSet)))
             {
                 form.StartPosition = FormStartPosition.CenterParent;
                 // The profile objects are captured before the dialog opens. If one is renamed
@@ -200,7 +200,7 @@ namespace qualelia.Controls
             var result = new Dictionary<ParameterSetModuleControlData, ParameterSetProfile>();
             foreach (ParameterSetModuleControlData module in this.m_config.Modules.OfType<ParameterSetModuleControlData>())
             {
-                var profile = this.m_config.ProfileManager.GetProfile(module.ParameterSetProfileName, ProfileBaseType.ParameterSetProfile) as ParameterSetProfile;
+                var profile = this.m_config.ProfileManager.GetProfile(module.ParameterSetProfileName, ProfileBaseType.ParameterSet) as ParameterSetProfile;
                 if (profile != null)
                     result[module] = profile;
             }
@@ -213,7 +213,7 @@ namespace qualelia.Controls
             {
                 // The module is updated only when the profile's name changed and the profile
                 // manager still finds it under its new name.
-                if (pair.Key.ParameterSetProfileName != pair.Value.Name && this.m_config.ProfileManager.GetProfile(pair.Value.Name, ProfileBaseType.ParameterSetProfile) != null)
+                if (pair.Key.ParameterSetProfileName != pair.Value.Name && this.m_config.ProfileManager.GetProfile(pair.Value.Name, ProfileBaseType.ParameterSet) != null)
                     pair.Key.ParameterSetProfileName = pair.Value.Name;
             }
         }
