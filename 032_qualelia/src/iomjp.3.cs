@@ -750,6 +750,8 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
     private void iombr(Node parent, iocash master, iocahb linkKind)
     {
         master.ioca();
+        if (master is IocashPNInet && (parent.Tag as iomls)?.ioma is iocals masterLink) // the master's diagnostics (X40, X41 and the TAP in tabs); the master's node keeps its module page
+            parent.Nodes.Add(new Node("Diagnostics", 224) { Tag = new iommg(this, masterLink, typeof(qualelia.Client.PNDiagMasterControl)) });
         // Positions 0 and 1 are devices labelled "X40" and "X41"; position 2 is always the fixed
         // "X42: TAP" entry.
         for (int profinetDevice = 0; profinetDevice < 3; profinetDevice++)

@@ -8,7 +8,7 @@ namespace qualelia.Client.IoManager.Tests
 {
     public class z3_ProfinetMasterTests
     {
-        // A PROFINET master's own node gets its diagnostics page: a tab per position, the bus page of X40 and X41 and
+        // A PROFINET master's Diagnostics node gets its diagnostics page: a tab per position, the bus page of X40 and X41 and
         // the sniffer panel of the TAP, each handed the master; the selected tab's panel asks by the master's diagnose id.
         [Fact]
         public void MasterNodeShowsItsInterfacesAndTapInTabs()
@@ -40,7 +40,7 @@ namespace qualelia.Client.IoManager.Tests
                 var master = Assert.IsType<IocashPNInet>(module);
                 master.IpAddress = "10.9.8.5";
                 master.SetMode(1, PNDeviceMode.Sinamics);
-            });
+            }, "Diagnostics");
             Assert.Equal("10.9.8.5", Assert.IsType<IocashPNInet>(config.ioccm.Single(m => m.Name == "PNMaster")).IpAddress);
         }
     }

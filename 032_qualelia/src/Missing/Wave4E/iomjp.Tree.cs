@@ -132,8 +132,6 @@ public partial class iomjp
             case iocals simolink when simolink.ioca?.iojn == ModuleType.Simolink: return new iommg(this, simolink, typeof(qualelia.DiagnosticPages.SimolinkModuleControl));
             // a DPMS module's overview (both lines' slaves and the device state; its buses' nodes show the DPMS bus page)
             case iocals dpms when dpms.ioca is DpmsModule: return new iommg(this, dpms, typeof(IOManagement.iomalc));
-            // a PROFINET master's diagnostics (PNDiagMasterControl: its device interfaces X40/X41 and its TAP in tabs)
-            case iocals pnMaster when pnMaster.ioca is IocashPNInet: return new iommg(this, pnMaster, typeof(qualelia.Client.PNDiagMasterControl));
             // a stand-alone FLEX unit's page (ModuleBase.cs's GenericFlexModuleControl makes it): its signals as the device lists them, its passport, the read of its configuration
             case iocals flex when flex.ioca?.iojn == ModuleType.iQ550Isolated: return new iommg(this, flex, typeof(qualelia.Module.Common.Front.FlexGeneric.FlexGenericModuleControl));
             case iocals slot: return new iommg(this, slot);
