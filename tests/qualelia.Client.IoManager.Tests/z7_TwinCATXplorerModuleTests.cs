@@ -2,6 +2,8 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using DevExpress.XtraEditors;
+using DevExpress.XtraGrid.Views.Grid;
 using qualelia.IoConfiguration;
 using Xunit;
 using static qualelia.Client.IoManager.Tests.WindowPages;
@@ -44,6 +46,44 @@ namespace qualelia.Client.IoManager.Tests
             Assert.Equal(DataType.dtInt16, oven.Links[0].iocag[1].iogt);
             Assert.Equal(".gAlarm", oven.Links[0].iocah[0].Source);
             Assert.True(oven.Links[0].iocah[0].Active);
+        }
+
+        // The button of a Symbol cell opens the symbol dialog on the module's connection; the variable taken there is the
+        // row's symbol (its signal's source) and stays in the saved configuration.
+        [Fact]
+        public void TheSymbolCellTakesAVariableFromTheSymbolDialog()
+        {
+            TwinCATSymbolProvider.Instance.Folder = data;
+            iocagx saved = ApplyOnPage<TwinCATXplorerModuleControl>(PcInterfaceType.TwinCATXplorer, ModuleType.itfTwincat, "Oven", page =>
+            {
+                page.Controls.OfType<Crownwood.DotNetMagic.Controls.TabControl>().First().SelectedIndex = 2; // Analog
+                GridView view = All(page).OfType<z>().First(g => g.GridView.DataRowCount == 2).GridView;
+                view.FocusedRowHandle = 1;
+                view.FocusedColumn = view.Columns["Symbol"];
+                view.ShowEditor();
+                var edit = Assert.IsType<ButtonEdit>(view.ActiveEditor);
+                var timer = new Timer { Interval = 100 };
+                timer.Tick += (sender, e) =>
+                {
+                    var dialog = Application.OpenForms.OfType<TwinCATSymbolSelectionForm>().FirstOrDefault(f => f.Visible);
+                    if (dialog == null)
+                        return;
+                    dialog.SelectedSignal = "MAIN.fTemp";
+                    if (Find<Button>(dialog, "btOK").Enabled)
+                        Find<Button>(dialog, "btOK").PerformClick(); // the timer runs on: its next tick ends the dialog's loop
+                };
+                timer.Start();
+                edit.PerformClick(edit.Properties.Buttons[0]);
+                timer.Dispose();
+            }, (itf, module) =>
+            {
+                ((iocbih)module).ioce.AdsAddress = "127.0.0.1.1.1";
+                ((iocbih)module).ioce.AdsPort = 851;
+                module.Links[0].iocag = new[] { new iocbap { SignalNr = 0 }, new iocbap { SignalNr = 1 } };
+            });
+
+            iocbih oven = Assert.IsType<iocbih>(saved.ioccm.Single(m => m.Name == "Oven"));
+            Assert.Equal(new[] { "", "MAIN.fTemp" }, oven.Links[0].iocag.Select(s => s.Source ?? ""));
         }
     }
 }

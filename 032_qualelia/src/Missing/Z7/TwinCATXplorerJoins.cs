@@ -2,13 +2,16 @@
 // others: its module is the TwinCAT module (iocbih: Config is its ADS connection), the direction of its signals the
 // configuration's iocahb, a symbol of the picker the TwinCAT address book's variable (a label: a bool variable, which
 // goes into the IEC 61131 table, the digital grid), the rows of its tables the module's signals (the symbol a row
-// reads is the signal's source), and its Diagnostics tab the TwinCAT Xplorer diagnose page.
+// reads is the signal's source), and its Diagnostics tab the TwinCAT Xplorer diagnose page. The Symbol cells of its tables
+// (TwinCATSymbolGridEditor) sit on the page's signal grids (TwinCATSymbolGridControl) whose rows are the signals.
 global using TwinCATXplorerModule = iocbih;
 global using SignalDirection = iocahb;
 global using TwinCATSymbol = qualelia.TwinCATVariableSymbol;
 global using SignalRow = iocbao;
 global using TwinCATSignalRow = iocbao;
 global using ModuleDiagnosticsPanel = qualelia.Client.TwinCATXplorerDiagnoseControl;
+global using TwinCATSymbolGridControl = z;
+global using SignalConfiguration = iocbao;
 
 using System.Windows.Forms;
 using qualelia.IoConfiguration;
@@ -46,6 +49,15 @@ internal static class TwinCATXplorerJoins
                 row.iogt = symbol.DataType;
             row.Active = true;
         }
+    }
+
+    extension(z grid)
+    {
+        /// <summary>The grid view of the signals.</summary>
+        public DevExpress.XtraGrid.Views.Grid.GridView m_grid => grid.iomb;
+
+        /// <summary>The grid edits a process image, whose symbol cells take several symbols at once: no grid of this window does.</summary>
+        public bool m_is_pic => false;
     }
 
     extension(qualelia.Client.TwinCATXplorerDiagnoseControl diagnostics)

@@ -2,8 +2,9 @@ using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Base;
 
 // The tables of the TwinCAT Xplorer module page show the symbol each signal reads (its source) in the column "Symbol",
-// where the page's paste of picked symbols looks for free rows and writes the symbols.
-partial class TwinCATXplorerModuleControl
+// where the page's paste of picked symbols looks for free rows and writes the symbols; the cell's button opens the
+// symbol dialog on the module's connection for that row (TwinCATSymbolGridEditor).
+partial class TwinCATXplorerModuleControl : qualelia.Client.IoManager.ITwinCATSymbolGridContainerControl
 {
     protected override void OnCreationMode(bool creationmode)
     {
@@ -17,9 +18,22 @@ partial class TwinCATXplorerModuleControl
             column.UnboundType = DevExpress.Data.UnboundColumnType.String;
             column.Visible = true;
             column.VisibleIndex = 1;
+            column.ColumnEdit = new qualelia.Client.IoManager.TwinCATSymbolGridEditor { m_owner = table }.Editor;
             table.GridView.CustomUnboundColumnData -= this.OnSymbolData;
             table.GridView.CustomUnboundColumnData += this.OnSymbolData;
         }
+    }
+
+    qualelia.Client.IoManager.TwinCATSymbolSelectionForm symbolDialog;
+
+    /// <summary>The symbol dialog (made once) on the address book of the module's connection.</summary>
+    public qualelia.Client.IoManager.TwinCATSymbolSelectionForm ShowSymbolSelectionForm()
+    {
+        if (this.symbolDialog == null || this.symbolDialog.IsDisposed)
+            this.symbolDialog = new qualelia.Client.IoManager.TwinCATSymbolSelectionForm(this);
+        this.connControl.PauseUpdating();
+        this.symbolDialog.SetConfig(this.getConfig());
+        return this.symbolDialog;
     }
 
     void OnSymbolData(object sender, CustomColumnDataEventArgs e)
