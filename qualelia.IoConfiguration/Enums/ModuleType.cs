@@ -259,5 +259,7 @@ namespace qualelia.IoConfiguration
         Sigmatek = 272,
         // a scanCONTROL laser scanner read over Ethernet (CScanControlModule): its link settings are the scanner's
         ScanControlModule = 273,
+        // a DP master's S7 request module (iocsn): its signals are requested from an S7 CPU reached as the DP slave SlaveNr
+        DpmsS7Request = 281,
     }
 }

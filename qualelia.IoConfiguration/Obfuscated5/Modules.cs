@@ -3,11 +3,28 @@ using qualelia.IoConfiguration;
 
 // Module kinds of the configuration (iocalv) whose controls and trees need more than iocalv holds.
 
-/// <summary>A DP slave module of a PCC: its slave number; iohc: its signals are read by S7 requests, not by operands.</summary>
-public class iocsn : iocalv
+/// <summary>
+/// A DP slave module of a PCC (ModuleType.DpmsS7Request): the S7 CPU (CPUName) reached as the DP slave SlaveNr;
+/// iohc: its signals are read by S7 requests, not by operands.
+/// </summary>
+public class iocsn : iocaze
 {
     public int SlaveNr { get; set; }
     public bool iohc { get; set; }
+
+    internal override void SaveSettings(System.Xml.XmlWriter w)
+    {
+        base.SaveSettings(w);
+        w.WriteAttributeString("SlaveNr", SlaveNr.ToString());
+        w.WriteAttributeString("S7Requests", iohc ? "1" : "0");
+    }
+
+    internal override void LoadSettings(System.Xml.XmlElement e)
+    {
+        base.LoadSettings(e);
+        SlaveNr = iocagx.Int(e, "SlaveNr");
+        iohc = e.GetAttribute("S7Requests") == "1";
+    }
 }
 
 /// <summary>A fibre-optic ring module: ioca holds the id of the device at each link position (the clock master and auto-detect target).</summary>

@@ -38,6 +38,20 @@ public class iocaze : iocalv
     public string CPUName { get; set; } = "";
     public bool iogz { get; set; }
     public bool ioha { get; set; }
+
+    internal override void SaveSettings(System.Xml.XmlWriter w)
+    {
+        w.WriteAttributeString("CPUName", CPUName ?? "");
+        w.WriteAttributeString("Symbolic", iogz ? "1" : "0");
+        w.WriteAttributeString("TiaOnly", ioha ? "1" : "0");
+    }
+
+    internal override void LoadSettings(System.Xml.XmlElement e)
+    {
+        CPUName = e.GetAttribute("CPUName");
+        iogz = e.GetAttribute("Symbolic") == "1";
+        ioha = e.GetAttribute("TiaOnly") == "1";
+    }
 }
 
 /// <summary>An S7 module reached through a CPU in a slot of its rack (DeviceSlot).</summary>

@@ -9,11 +9,18 @@ namespace qualelia.Controls
 
 namespace qualelia.Server.Archiver
 {
-    /// <summary>The I/O manager as the database connection dialog (iomabv) reaches it: the open window and its diagnose provider.</summary>
+    /// <summary>The I/O manager as the database connection dialog (iomabv) reaches it: the open window (its diagnose provider: IOManagerProvider).</summary>
     internal static class IOManager
     {
         public static iomjp Instance => iomjp.Instance;
+    }
+}
 
+namespace qualelia
+{
+    /// <summary>The open window's diagnose provider as the database connection dialog and the DP master's S7 request page ask for it.</summary>
+    internal static class IOManagerProvider
+    {
         public static IDiagnoseProvider GetProvider(this iomjp window, bool stopIfRunning) => window?.iomhb(stopIfRunning);
     }
 }

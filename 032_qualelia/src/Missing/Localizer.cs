@@ -28,6 +28,11 @@ namespace qualelia.Utility
             return iomf.ioma(key, args);
         }
 
+        public static string Translate(string key)
+        {
+            return iomf.ioma(key);
+        }
+
         public static string GetText(string key)
         {
             return iomf.ioma(key);

@@ -44,6 +44,9 @@ public partial class iomjp
             case iocals orbit when orbit.ioca is iocagd: return new iommg(this, orbit, typeof(InspectraOrbitModuleControl));
             // DP request modules (ModuleType.DeviceRequest, made as ioctb): the request page with the DP inspector on its Diagnostics tab.
             case iocals dp when dp.ioca is ioctb: return new iommg(this, dp, typeof(DPL2BS7ReqModuleControl));
+            // A DP master's S7 request module (ModuleType.DpmsS7Request, made as iocsn): the DP master's S7 request page with its
+            // Diagnostics tab, cached under its name DpmsS7RequestModuleControl (the S7 address book page looks for it there).
+            case iocals dpmsS7 when dpmsS7.ioca is iocsn: return new iommh(this, dpmsS7, typeof(qualelia.Client.DpmsS7RequestModuleControl));
             // S7 request modules (ModuleType.S7Ana, made as S7AnaModule): the request page with the connection page of its S7 connection.
             case iocals s7Ana when s7Ana.ioca is S7AnaModule: return new iommg(this, s7Ana, typeof(iomik));
             case iocals logix when logix.ioca is iocaji: return new iommg(this, logix, typeof(qualelia.iomafi));

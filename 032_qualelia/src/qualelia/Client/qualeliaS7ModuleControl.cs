@@ -56,7 +56,7 @@ namespace qualelia.Client
             // appear.
             if ( this._diagnoseTab == null )
             {
-                this._diagnoseTab = new TabPage( global::Localizer.Translate( "Diagnostics" ), this._diagnoseControl, this._tabControlComponents.ImageList, 56 );
+                this._diagnoseTab = new TabPage( Localizer.Translate( "Diagnostics" ), this._diagnoseControl, this._tabControlComponents.ImageList, 56 );
                 this._tabControlComponents.TabPages.Add( this._diagnoseTab );
             }
         }
