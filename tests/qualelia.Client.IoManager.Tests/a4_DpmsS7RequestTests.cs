@@ -9,7 +9,8 @@ using static qualelia.Client.IoManager.Tests.WindowPages;
 
 // The main window's tree gives a DP master's S7 request module (ModuleType.DpmsS7Request) the DP master's S7 request
 // page with its Diagnostics tab, kept in the window's page cache under the name the S7 address book page looks for;
-// the CPU set in its settings grid is the module's and stays in the saved configuration.
+// the CPU set in its settings grid is the module's and stays in the saved configuration; on the Diagnostics tab the
+// page asks the server for the module's S7 request system (a DP master's request module numbered from 1000000).
 public class a4_DpmsS7RequestTests
 {
     // A grid item of the page's property grid for a property of the module.
@@ -34,7 +35,12 @@ public class a4_DpmsS7RequestTests
         {
             Assert.Same(page, ((iomjp)page.FindForm()).iomt["DpmsS7RequestModuleControl"]);
             var tabs = Find<Crownwood.DotNetMagic.Controls.TabControl>(page);
-            Assert.Contains(tabs.TabPages.Cast<Crownwood.DotNetMagic.Controls.TabPage>(), t => t.Control is DpmsDiagnoseControl);
+            tabs.SelectedTab = tabs.TabPages.Cast<Crownwood.DotNetMagic.Controls.TabPage>().Single(t => t.Control is DpmsDiagnoseControl);
+            var provider = new qualelia.Client.IoManager.Tests.Slice2LinkProvider();
+            page.RefreshDiagnoseControl(provider);
+            Assert.Equal(qualelia.DiagCommandType.GetS7RequestSystemDiag, provider.Commands.Single().Item1);
+            Assert.Equal(1000000 + ((iocsn)Find<PropertyGrid>(page, "propGrid").SelectedObject).ModuleNr, provider.Commands.Single().Item2);
+            tabs.SelectedIndex = 0;
 
             PropertyGrid grid = Find<PropertyGrid>(page, "propGrid");
             var module = Assert.IsType<iocsn>(grid.SelectedObject);

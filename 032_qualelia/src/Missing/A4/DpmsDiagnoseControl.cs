@@ -13,10 +13,12 @@ namespace qualelia.Client
     {
         readonly Label deviceLabel;
         readonly iomaka requestSystem;
+        readonly bool showRequestSystem;
         iocalv device;
 
         public DpmsDiagnoseControl(bool showDevice, bool showRequestSystem)
         {
+            this.showRequestSystem = showRequestSystem;
             requestSystem = new iomaka();
             requestSystem.Dock = DockStyle.Fill;
             requestSystem.Visible = showRequestSystem;
@@ -43,7 +45,7 @@ namespace qualelia.Client
         /// <summary>Asks the server for the request system of the device.</summary>
         public void Fill(IDiagnoseProvider provider)
         {
-            if (requestSystem.Visible)
+            if (showRequestSystem)
                 requestSystem.Update(provider, device);
         }
 
