@@ -261,5 +261,7 @@ namespace qualelia.IoConfiguration
         ScanControlModule = 273,
         // a DP master's S7 request module (iocsn): its signals are requested from an S7 CPU reached as the DP slave SlaveNr
         DpmsS7Request = 281,
+        // an SM flex module: a shared memory board in a FLEX unit (SMFlexModule); its signals sit at addresses of the board's memory
+        SMFlex = 275,
     }
 }

@@ -1,4 +1,5 @@
 using System.Runtime.CompilerServices;
+using qualelia.Client.IoManager;
 
 namespace qualelia.BaseClientInterface
 {

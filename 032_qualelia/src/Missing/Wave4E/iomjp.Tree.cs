@@ -137,6 +137,8 @@ public partial class iomjp
             case iocals dpms when dpms.ioca is DpmsModule: return new iommg(this, dpms, typeof(IOManagement.iomalc));
             // a stand-alone FLEX unit's page (ModuleBase.cs's GenericFlexModuleControl makes it): its signals as the device lists them, its passport, the read of its configuration
             case iocals flex when flex.ioca?.iojn == ModuleType.iQ550Isolated: return new iommg(this, flex, typeof(qualelia.Module.Common.Front.FlexGeneric.FlexGenericModuleControl));
+            // an SM flex module's page: its signals at addresses of the board's memory, their values, and the board's diagnostics
+            case iocals smFlex when smFlex.ioca is SMFlexModule: return new iommg(this, smFlex, typeof(qualelia.Client.IoManager.SMFlexModuleControl));
             case iocals slot: return new iommg(this, slot);
             default: return new iomls(this, item);
         }

@@ -14,6 +14,7 @@ using qualelia.Plugins;
 
 namespace qualelia.Client.IoManager
 {
+	using Utility = qualelia.Utility; // TBHelper is qualelia.Utility's (cytaRio.Shared), not the I/O manager's qualelia.Client.Utility
 	internal class SMFlexDiagControl : SMDiagControl
 	{
         /// <summary>
