@@ -142,8 +142,16 @@ namespace qualelia.Client.IoManager
         /// <summary>The module shown (IDiagControlHost).</summary>
         public iocalv Module => iomcz;
 
-        /// <summary>The provider of the open window the diagnostics are asked through (null: none).</summary>
-        public IDiagnoseProvider3 DiagnoseProvider3 => iomjp.ape?.iomhb(false) as IDiagnoseProvider3;
+        IDiagnoseProvider handedProvider;
+
+        /// <summary>The provider the window handed the page, which its diagnostics are asked through too (null: none).</summary>
+        public IDiagnoseProvider3 DiagnoseProvider3 => handedProvider as IDiagnoseProvider3;
+
+        public override void ionl(IDiagnoseProvider provider)
+        {
+            handedProvider = provider;
+            base.ionl(provider);
+        }
 
         /// <summary>The link the module is read over: SNMP when only its second link is assigned, else its FLEX link.</summary>
         protected IoLinkType m_linkType
