@@ -263,5 +263,7 @@ namespace qualelia.IoConfiguration
         DpmsS7Request = 281,
         // an SM flex module: a shared memory board in a FLEX unit (SMFlexModule); its signals sit at addresses of the board's memory
         SMFlex = 275,
+        // a TCnet symbol module (TCNetSymModule): its input and output signals read and write symbols of a TCnet D-server
+        TCNetSym = 280,
     }
 }

@@ -79,11 +79,18 @@ public partial class iocagx : IAcqIoConfig
             link.iocag = new FlexAnalogSignal[0];
             link.iocah = new FlexDigitalSignal[0];
         }
+        else if (m is TCNetSymModule)
+        {
+            link.iocag = new iocbah[0];
+            link.iocah = new iocbah[0];
+        }
         // An SM flex module's second link reads its memory over SNMP.
         m.Links = type == ModuleType.Simolink
             ? new[] { link, new iocals { ioca = m, iocb = 1, iocc = iocahb.Output, iocd = type, Name = m.Name } }
             : m is SMFlexModule
             ? new[] { link, new iocals { ioca = m, iocb = 1, iocc = iocahb.Input, iocd = type, Name = m.Name, iocag = new FlexAnalogSignal[0], iocah = new FlexDigitalSignal[0] } }
+            : m is TCNetSymModule
+            ? new[] { link, new iocals { ioca = m, iocb = 1, iocc = iocahb.Output, iocd = type, Name = m.Name, iocag = new iocbah[0], iocah = new iocbah[0] } }
             : new[] { link };
         return m;
     }

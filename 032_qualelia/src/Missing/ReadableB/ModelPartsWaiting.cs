@@ -27,22 +27,6 @@ namespace qualelia
             return link == null ? null : new ModuleLink { Target = new LinkTarget { Owner = link.ioch } };
         }
     }
-
-    /// <summary>
-    /// A row of a signal grid of a symbol based module (TCNET): the symbol assigned to the signal
-    /// ("" for a free signal) and its data type.
-    /// </summary>
-    public class IOSignalGridRow
-    {
-        public string Symbol { get; set; } = "";
-        public DataType DataType { get; set; }
-
-        public void SetSymbol(IOSymbolItem symbol, DataType dataType)
-        {
-            Symbol = symbol.Name;
-            DataType = dataType;
-        }
-    }
 }
 
 namespace cytaRio.Shared.PQU

@@ -115,6 +115,8 @@ public partial class iomjp
             case iocals parameterSet when parameterSet.ioca is qualelia.Data.ParameterSetModuleControlData: return new iommg(this, parameterSet, typeof(qualelia.Controls.ParameterSetModuleControl));
             // A TCNet station read raw: the TCNet raw module page (scan block, raw channels).
             case iocals tcNetRaw when tcNetRaw.ioca is CTCNetStationRoModule: return new iommg(this, tcNetRaw, typeof(qualelia.IO.TCPUDP.TCNetRawModuleControl));
+            // A TCnet symbol module: the TCnet symbol module page, whose "Select symbols" link and Symbol cells open its symbol picker.
+            case iocals tcNetSym when tcNetSym.ioca is TCNetSymModule: return new iommg(this, tcNetSym, typeof(qualelia.Client.TCNetSymModuleControl));
             // A Simadyn data module: its signal pages (the Simadyn data module page shows no module tab).
             case iocals sdData when sdData.ioca?.iojn == ModuleType.SimadynData: return new iommg(this, sdData, typeof(qualelia.Client.IoManager.Simadyn.SDDataModuleControl));
             // An X-Pact advanced data module: its input and output data pages.
