@@ -16,7 +16,8 @@ public class SMFlexModule : iocvq
 
 public partial class iocbao
 {
-    /// <summary>Size of the signal's value in bytes (iofu) under the name the FLEX module pages use.</summary>
+    /// <summary>Size of the signal's value in bytes (iofu) under the name the FLEX module pages use (not another grid column).</summary>
+    [System.ComponentModel.Browsable(false)]
     public int DataSize { get { return iofu; } }
 }
 
