@@ -237,6 +237,8 @@ namespace qualelia.IoConfiguration
         InspectraOrderTransformation = 241,
         InspectraLicensedProfile = 242,
         InspectraMasterFan = 243,
+        // an Inspectra cycle teach module (qualelia.Inspectra.InspectraCycleProfile): a licensed profile module with reference curves of cycle sources
+        InspectraCycleTeach = 244,
         HPCiData = 250,
         // a trigger module: its digital signals are triggers (iocbjm), each the result of an expression
         TriggerModule = 260,

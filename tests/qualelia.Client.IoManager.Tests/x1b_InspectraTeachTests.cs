@@ -2,6 +2,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using cytaRio.Shared.Inspectra;
+using qualelia.Inspectra;
 using qualelia.IoConfiguration;
 using qualelia.Server.Host;
 using Xunit;

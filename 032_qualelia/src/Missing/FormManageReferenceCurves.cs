@@ -1,3 +1,8 @@
+// The cycle teach panel (qualelia/Client/InspectraCycleTeachControl.cs) reaches the two reference curve forms from
+// "using qualeliaShared", the master fan panel from "using qualeliaShared.Inspectra": one class each.
+global using FormManageReferenceCurves = qualeliaShared.Inspectra.FormManageReferenceCurves;
+global using FormRefCurveSettings = qualeliaShared.Inspectra.FormRefCurveSettings;
+
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;

@@ -9,8 +9,6 @@ global using SignalFilter = qualelia.IoConfiguration.SignalFilter;
 // IoHardwareNode: a module of the configuration (Links, ModuleNr, Type, Name, IsReadOnly; the
 // configuration's Modules are iterated as IoHardwareNode).
 global using IoHardwareNode = qualelia.IoConfiguration.IoModule;
-// Inspectra.X in qualelia.Client names the classes of cytaRio.Shared.Inspectra (InspectraCycleProfile, ...).
-global using Inspectra = cytaRio.Shared.Inspectra;
 // The Wago names of WagoModuleControl are the classes of its obfuscated twin iomtg and of the main
 // window's Wago nodes (ioMMN/ioMMP): the coupler iocbkb (EcoMode, terminals, ConnectionMode), its
 // bus terminals iocbgp (terminal.iocg.ioca is the grid kind) and the terminal signal rows.

@@ -33,11 +33,12 @@ public partial class iomjp
             case iocals twinCat when twinCat.ioca is iocbih: return new iommg(this, twinCat, typeof(iomTwinCATModulePage));
             case iocals codesys when codesys.ioca is CCodesysModuleConfig: return new iommg(this, codesys, typeof(iomCodesysModulePage));
             case iocals iec when iec.ioca is iocacz: return new iommg(this, iec, typeof(iomagd));
-            // Inspectra fan diagnosis, order transformation and licensed profile modules (orbit-like modules): their panels.
-            case iocals masterFan when masterFan.ioca is cytaRio.Shared.Inspectra.InspectraMasterFanProfile: return new iommg(this, masterFan, typeof(qualelia.Client.InspectraTeachModuleControl));
-            case iocals fan when fan.ioca is cytaRio.Shared.Inspectra.InspectraFanDiagProfile: return new iommg(this, fan, typeof(qualelia.Client.InspectraFanDiagControl));
-            case iocals order when order.ioca is cytaRio.Shared.Inspectra.COrderTransformationProfile: return new iommg(this, order, typeof(qualelia.Client.OrderTransformationControl));
-            case iocals licensed when licensed.ioca is cytaRio.Shared.Inspectra.InspectraProfileBaseLicensed: return new iommg(this, licensed, typeof(qualelia.Client.InspectraLicensedProfileControl));
+            // Inspectra cycle teach, master fan, fan diagnosis, order transformation and licensed profile modules (orbit-like modules): their panels.
+            case iocals cycle when cycle.ioca is qualelia.Inspectra.InspectraCycleProfile: return new iommg(this, cycle, typeof(qualelia.Client.InspectraCycleTeachControl));
+            case iocals masterFan when masterFan.ioca is qualelia.Inspectra.InspectraMasterFanProfile: return new iommg(this, masterFan, typeof(qualelia.Client.InspectraTeachModuleControl));
+            case iocals fan when fan.ioca is qualelia.Inspectra.InspectraFanDiagProfile: return new iommg(this, fan, typeof(qualelia.Client.InspectraFanDiagControl));
+            case iocals order when order.ioca is qualelia.Inspectra.COrderTransformationProfile: return new iommg(this, order, typeof(qualelia.Client.OrderTransformationControl));
+            case iocals licensed when licensed.ioca is qualelia.Inspectra.InspectraProfileBaseLicensed: return new iommg(this, licensed, typeof(qualelia.Client.InspectraLicensedProfileControl));
             // Inspectra spectrum (FPGA filled profile) modules: the Inspectra page with the Inspectra diagnostics tab.
             case iocals spectrum when spectrum.ioca is iocafq: return new iommg(this, spectrum, typeof(iomaqj));
             // Inspectra orbit modules: the page whose "Configure profiles" opens the orbit profile editor.
