@@ -53,7 +53,8 @@ public partial class iomjp : Form
     public Hashtable ConfigControls => iomt;
     public Hashtable PcInterfaceViews => iomt;
 
-    public event EventHandler Event_ConfigSavedLocally;
+    // The configuration was applied (and kept as the window's copy of the server's): ConfigurationApplied.
+    public event EventHandler Event_ConfigSavedLocally { add { ConfigurationApplied += value; } remove { ConfigurationApplied -= value; } }
     public event EventHandler VariablesChanged;
     public event EventHandler SolutionDialogClosed;
 
