@@ -105,7 +105,7 @@ internal class HPCiSymbolBrowser : System.Windows.Forms.Form
 		this.tabResources.Selected = true;
 		this.treeRes.ImageList = HPCiImages.ImageList;
 		this.treeSearch.ImageList = HPCiImages.ImageList;
-		this.lbSignalsFound.Text = UiStrings.Get("SignalsFound", 0);
+		this.lbSignalsFound.Text = iomf.ioma("SignalsFound", 0);
 		// In time-class mode the "show all" box takes the place of the hidden "hide unnamed" box.
 		// The other filters are not shown.
 		if (timeClassMode)
@@ -401,13 +401,13 @@ internal class HPCiSymbolBrowser : System.Windows.Forms.Form
 			if (!this.addMode)
 			{
 				this.btOK.Text = "OK";
-				this.btCancel.Text = UiStrings.Get("Cancel");
+				this.btCancel.Text = iomf.ioma("Cancel");
 				this.gridView.OptionsSelection.MultiSelect = false;
 			}
 			else
 			{
-				this.btOK.Text = UiStrings.Get("Add");
-				this.btCancel.Text = UiStrings.Get("Close");
+				this.btOK.Text = iomf.ioma("Add");
+				this.btCancel.Text = iomf.ioma("Close");
 				this.gridView.OptionsSelection.MultiSelect = true;
 			}
 		}
@@ -1115,7 +1115,7 @@ internal class HPCiSymbolBrowser : System.Windows.Forms.Form
 			}
 			else if (this.dataTypeMode == DataTypeMode.Digital)
 			{
-				if (signal.Type == qualelia.DataType.Analog)
+				if (signal.Type == qualelia.DataType.Float)
 					return false;
 			}
 		}
@@ -1285,7 +1285,7 @@ internal class HPCiSymbolBrowser : System.Windows.Forms.Form
 	private void FillResourceTree()
 	{
 		var dev =
-            HPCiSymbolProvider.Current;
+            qualelia.HD.PlugIn.iomvk.ioma;
 
         ((System.Collections.CollectionBase)this
                     .treeRes.Nodes)
@@ -1428,7 +1428,7 @@ internal class HPCiSymbolBrowser : System.Windows.Forms.Form
 
 		qualelia.IoConfiguration.CHPCiSignal sig;
 
-		HPCiSymbolProvider.Current.FindSymbol(symbol, out dev, out cs, out epch, out sig);
+		qualelia.HD.PlugIn.iomvk.ioma.FindSymbol(symbol, out dev, out cs, out epch, out sig);
 
 		// suppressEvents stays set through the whole tree walk so that setting the grid focus and
 		// selected node does not call back into SetSelectedSignal or write tbSymbol again. The
@@ -1626,7 +1626,7 @@ internal class HPCiSymbolBrowser : System.Windows.Forms.Form
 
 		this.symbolFilter = filter.GetSymbolFilter();
 
-		var dev = HPCiSymbolProvider.Current;
+		var dev = qualelia.HD.PlugIn.iomvk.ioma;
 
         ((System.Collections.CollectionBase)this.treeSearch.Nodes).Clear();
 
@@ -1696,7 +1696,7 @@ internal class HPCiSymbolBrowser : System.Windows.Forms.Form
 			this.treeSearch.Nodes[0].ExpandAll();
 			this.treeSearch.SelectedNode = this.treeSearch.Nodes[0];
 		}
-		this.lbSignalsFound.Text = UiStrings.Get("SignalsFound", this.signalsFound);
+		this.lbSignalsFound.Text = iomf.ioma("SignalsFound", this.signalsFound);
 	}
 
 	private void ckHideNoName_CheckedChanged(object sender, System.EventArgs e)

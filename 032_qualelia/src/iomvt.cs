@@ -16,7 +16,7 @@ using qualelia.HD.PlugIn;
 
 
 //--------------------------------------------------------------------------------
-internal class iomvt : iomjl
+internal partial class iomvt : iomjl, IoManagerHost
 {
 	#region Private members
 	iomw addPanel;
@@ -221,8 +221,8 @@ internal class iomvt : iomjl
 		// not only when it is created.
 		if (isModuleMode)
 		{
-			browser.ioma = ((iocabo)iomcz).TimeClass;
-			browser.iomb = linkNr;
+			browser.CC100TimeClass = ((iocabo)iomcz).TimeClass;
+			browser.TimeClassIndex = linkNr;
 		}
 
 		return browser;
@@ -328,22 +328,22 @@ internal class iomvt : iomjl
 		iomde.iomb.FocusedRowHandle = firstFreeDigital;
 		iomcv.SelectedTab = (selectDigital ? iomdc : iomdb);
 		iomvw signalBrowser = eci();
-		signalBrowser.iomb = true;
+		signalBrowser.AddMode = true;
 		if (sender == linkSelectDigital)
 		{
-			signalBrowser.ioma = DataTypeMode.Digital;
+			signalBrowser.DataTypeMode = DataTypeMode.Digital;
 		}
 		else if (sender == linkSelectAnalog)
 		{
-			signalBrowser.ioma = DataTypeMode.Analog;
+			signalBrowser.DataTypeMode = DataTypeMode.Analog;
 		}
 		else
 		{
-			signalBrowser.ioma = DataTypeMode.Auto;
+			signalBrowser.DataTypeMode = DataTypeMode.Auto;
 		}
 		// The browser opens at the last symbol entered before the first free row of the chosen
 		// kind, or at the first row's symbol.
-		signalBrowser.ioma = (selectDigital ? lastDigitalSymbol : lastAnalogSymbol);
+		signalBrowser.Symbol = (selectDigital ? lastDigitalSymbol : lastAnalogSymbol);
 		signalBrowser.Show();
 		signalBrowser.Activate();
 	}
@@ -362,7 +362,7 @@ internal class iomvt : iomjl
 				// Module mode places signals one by one from the focused row and stops at the
 				// first one that fails. A failure means no channel at the row, or the end of the
 				// grid was reached.
-				if (!ioma(signal, browser.ioma == DataTypeMode.Analog, useComment))
+				if (!ioma(signal, browser.DataTypeMode == DataTypeMode.Analog, useComment))
 				{
 					return;
 				}
@@ -373,6 +373,10 @@ internal class iomvt : iomjl
 			iomb(signals, useComment);
 		}
 	}
+
+	// The browser (IoManagerHost) hands its picked signals to ioma and its reload to ecj.
+	void IoManagerHost.AddSignals(List<CHPCiSignal> signals, bool useComment) => ioma(signals, useComment);
+	bool IoManagerHost.ReloadSymbols() => ecj();
 
 	//--------------------------------------------------------------------------------
 	public bool ioma(CHPCiSignal signal, bool analog, bool useComment)
@@ -811,7 +815,7 @@ internal class iomvt : iomjl
 		{
 			if (browser != null)
 			{
-				browser.ioma = module.TimeClass;
+				browser.CC100TimeClass = module.TimeClass;
 			}
 		}
 		else

@@ -87,8 +87,8 @@ internal class iomvu
             iomvw symbolChooser = ioForm.eci();
             if (symbolChooser != null)
             {
-                symbolChooser.iomb = false;
-                symbolChooser.ioma = (this.iomb.ioma ? DataTypeMode.Quality : DataTypeMode.Value);
+                symbolChooser.AddMode = false;
+                symbolChooser.DataTypeMode = (this.iomb.ioma ? DataTypeMode.Quality : DataTypeMode.Value);
                 string text = buttonEdit.Text;
                 // An empty cell starts the chooser at the symbol of the row above, so consecutive
                 // rows can be filled in sequence. Row 0 has no predecessor and keeps the empty
@@ -105,14 +105,14 @@ internal class iomvu
                         }
                     }
                 }
-                symbolChooser.ioma = text;
+                symbolChooser.Symbol = text;
                 if (symbolChooser.ShowDialog(this.iomb) == DialogResult.OK)
                 {
-                    buttonEdit.EditValue = symbolChooser.ioma;
+                    buttonEdit.EditValue = symbolChooser.Symbol;
                     buttonEdit.SelectAll();
                     // The chosen symbol goes both into the editor and the row, then the editor
                     // closes so the grid commits the value.
-                    row.iokb(symbolChooser.ioma, true, symbolChooser.iomc);
+                    row.iokb(symbolChooser.SelectedSignal, true, symbolChooser.UseComment);
                     gridView.CloseEditor();
                 }
             }

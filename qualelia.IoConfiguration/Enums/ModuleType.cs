@@ -267,5 +267,7 @@ namespace qualelia.IoConfiguration
         SMFlex = 275,
         // a TCnet symbol module (TCNetSymModule): its input and output signals read and write symbols of a TCnet D-server
         TCNetSym = 280,
+        // an HPCi request module of an HPCi request interface (iocabo): its signals request symbols of the HPCi address book
+        HPCiRequest = 274,
     }
 }

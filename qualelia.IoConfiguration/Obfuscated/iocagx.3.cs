@@ -69,6 +69,11 @@ public partial class iocagx : IAcqIoConfig
             link.iocag = new CSDReqSignal[0];
             link.iocah = new CSDReqSignal[0];
         }
+        else if (m is iocabo)
+        {
+            link.iocag = new iocabq[0];
+            link.iocah = new iocabs[0];
+        }
         else if (m is IoModuleSimotion)
         {
             link.iocag = new IoConfigRow[0];

@@ -119,6 +119,7 @@ public partial class iocbao : ISignal
         if (full && !string.IsNullOrEmpty(Comment2)) w.WriteAttributeString("Comment2", Comment2);
         if (!string.IsNullOrEmpty(Source)) w.WriteAttributeString("Source", Source);
         if (this is iocbjm trigger && !string.IsNullOrEmpty(trigger.ioea)) w.WriteAttributeString("Expression", trigger.ioea);
+        if (this is iocabs hpciBit) w.WriteAttributeString("Bit", hpciBit.BitNr.ToString());
         if (this is qualelia.IoConfiguration.ProjectSignal looked && looked.KeySelector != SignalId.Unassigned) w.WriteAttributeString("Key", looked.KeySelector.ToString());
         if (this is qualelia.IoConfiguration.FlexAnalogSignal || this is qualelia.IoConfiguration.FlexDigitalSignal) w.WriteAttributeString("Address", (this is iocbau a ? a.Address : ((iocbav)this).Address).ToString());
         if (this is qualelia.IoConfiguration.FlexDigitalSignal bit) w.WriteAttributeString("Bit", bit.BitNr.ToString());
@@ -137,6 +138,7 @@ public partial class iocbao : ISignal
         signal.Comment1 = e.GetAttribute("Comment1");
         signal.Comment2 = e.GetAttribute("Comment2");
         if (signal is iocbjm trigger) trigger.ioea = e.GetAttribute("Expression");
+        if (signal is iocabs hpciBit) hpciBit.BitNr = iocagx.Int(e, "Bit");
         if (signal is qualelia.IoConfiguration.ProjectSignal looked && e.HasAttribute("Key")) looked.KeySelector = SignalId.Parse(e.GetAttribute("Key"));
         if (signal is qualelia.IoConfiguration.FlexAnalogSignal analog) analog.Address = iocagx.Int(e, "Address");
         if (signal is qualelia.IoConfiguration.FlexDigitalSignal bit) { bit.Address = iocagx.Int(e, "Address"); bit.BitNr = iocagx.Int(e, "Bit"); }

@@ -10,34 +10,56 @@ using qualelia.IoConfiguration;
 /// <summary>The X-Pact module (its configuration is edited with the X-Pact address book editor).</summary>
 public class iocblq : iocalv { }
 
-/// <summary>An HPCi request module: the time class (cycle) whose signals its browser offers.</summary>
-public class iocabo : iocalv
+/// <summary>
+/// An HPCi request module (ModuleType.HPCiRequest): the time class (cycle) whose signals its browser offers,
+/// kept as an attribute of the module's element; its signal counts can be set (the page adds signals when the
+/// symbols picked don't fit).
+/// </summary>
+public class iocabo : iocalv, IVariableNrSignalsModule
 {
     public int TimeClass { get; set; }
+
+    public int NrAnalogSignals
+    {
+        get { return Links.Length == 0 ? 0 : Links[0].iocag.Length; }
+        set { if (Links.Length > 0) Links[0].iocag = Resize(Links[0], (iocabq[])Links[0].iocag, value, () => new iocabq()); }
+    }
+
+    public int NrDigitalSignals
+    {
+        get { return Links.Length == 0 ? 0 : Links[0].iocah.Length; }
+        set { if (Links.Length > 0) Links[0].iocah = Resize(Links[0], (iocabs[])Links[0].iocah, value, () => new iocabs { Digital = true }); }
+    }
+
+    /// <summary>The signals kept, the ones past the count dropped, new active ones added up to it.</summary>
+    static T[] Resize<T>(iocals link, T[] signals, int count, System.Func<T> create) where T : iocbao
+    {
+        T[] result = new T[System.Math.Max(0, count)];
+        for (int i = 0; i < result.Length; i++)
+        {
+            result[i] = i < signals.Length ? signals[i] : create();
+            result[i].Link = link;
+            result[i].SignalNr = i;
+        }
+        return result;
+    }
+
+    internal override void SaveSettings(System.Xml.XmlWriter w)
+    {
+        w.WriteAttributeString("TimeClass", TimeClass.ToString());
+    }
+
+    internal override void LoadSettings(System.Xml.XmlElement e)
+    {
+        TimeClass = iocagx.Int(e, "TimeClass");
+    }
 }
 
-/// <summary>
-/// A digital signal of an HPCi request module: the bit (BitNr) of its symbol. iokb addresses it by
-/// an address book signal (name after it when setName, comments too when useComment).
-/// </summary>
+/// <summary>A digital signal of an HPCi request module: the bit (BitNr) of its symbol, kept with the signal.</summary>
 public class iocabs : iocabq, iocbav
 {
     public int Address { get; set; }
     public int BitNr { get; set; }
-
-    public void iokb(CHPCiSignal signal, bool setName, bool useComment)
-    {
-        if (signal == null)
-            return;
-        HPCiSymbol = signal.GetFullSymbolName();
-        if (setName)
-            Name = HPCiSymbol;
-        if (useComment)
-        {
-            Comment1 = signal.Comment1;
-            Comment2 = signal.Comment2;
-        }
-    }
 }
 
 /// <summary>An EtherNet/IP adapter module read by the generic UDP driver: device id, port and connection mode.</summary>

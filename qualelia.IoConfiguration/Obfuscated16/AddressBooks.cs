@@ -25,7 +25,8 @@ public interface iocajl
 
 /// <summary>
 /// The HPCi address books in the local folder iock (toc.ini and *.tsv signal lists): the signals by name
-/// (ioct, read on first use), the check against the server (iojy/ioka) and removing the local files (iocb).
+/// (ioct, read on first use), the devices and time classes toc.ini sorts the lists into, the check against
+/// the server (iojy/ioka) and removing the local files (iocb).
 /// </summary>
 public class iocaay
 {
@@ -34,6 +35,9 @@ public class iocaay
     protected string iock = "";
     protected Dictionary<string, CHPCiSignal> ioct;
     private bool checkedOnce;
+    private HPCiDevice[] devices = new HPCiDevice[0];
+    private HPCiTimeClass[] timeClasses = new HPCiTimeClass[0];
+    private readonly Dictionary<CHPCiSignal, HPCiEpch> places = new Dictionary<CHPCiSignal, HPCiEpch>();
 
     /// <summary>The signals of the local files by name; read again when the cache was dropped.</summary>
     public Dictionary<string, CHPCiSignal> ioca()
@@ -41,13 +45,17 @@ public class iocaay
         if (ioct != null)
             return ioct;
         Dictionary<string, CHPCiSignal> signals = new Dictionary<string, CHPCiSignal>(StringComparer.OrdinalIgnoreCase);
+        Dictionary<string, List<CHPCiSignal>> lists = new Dictionary<string, List<CHPCiSignal>>(StringComparer.OrdinalIgnoreCase);
         try
         {
             if (Directory.Exists(iock))
                 foreach (string file in Directory.GetFiles(iock, "*.tsv"))
+                {
+                    List<CHPCiSignal> list = new List<CHPCiSignal>();
                     foreach (string line in File.ReadAllLines(file))
                     {
-                        // Name, data type, comment 1, comment 2, KKS name parts; a header row starts with "Name".
+                        // Name, data type, comment 1, comment 2, KKS name parts, logical address, CC100 time class
+                        // (empty: not a CC100 signal) and bit; a header row starts with "Name".
                         string[] col = line.Split('\t');
                         if (col[0].Trim().Length == 0 || col[0].Trim().Equals("Name", StringComparison.OrdinalIgnoreCase))
                             continue;
@@ -59,14 +67,126 @@ public class iocaay
                         if (col.Length > 4) s.KName = col[4];
                         if (col.Length > 5) s.KKName = col[5];
                         if (col.Length > 6) s.SName = col[6];
+                        if (col.Length > 7) s.LogicalAddress = col[7].Trim();
+                        int number;
+                        if (col.Length > 8 && int.TryParse(col[8].Trim(), out number))
+                        {
+                            s.IsCC100Signal = true;
+                            s.cc100TimeClass = number;
+                            if (col.Length > 9 && int.TryParse(col[9].Trim(), out number))
+                                s.cc100BitNr = number;
+                        }
                         signals[s.Name] = s;
+                        list.Add(s);
                     }
+                    lists[Path.GetFileName(file)] = list;
+                }
+            ReadContents(lists);
         }
         catch (Exception ex)
         {
             iojz(false, ex.Message);
         }
         return ioct = signals;
+    }
+
+    /// <summary>
+    /// Sorts the signal lists as toc.ini names them: lines "device\control system\epoch=file.tsv" in its
+    /// section [Epchs], lines "link number=file.tsv" in its section [TimeClasses].
+    /// </summary>
+    private void ReadContents(Dictionary<string, List<CHPCiSignal>> lists)
+    {
+        List<HPCiDevice> deviceList = new List<HPCiDevice>();
+        Dictionary<HPCiDevice, List<HPCiControlSystem>> systems = new Dictionary<HPCiDevice, List<HPCiControlSystem>>();
+        Dictionary<HPCiControlSystem, List<HPCiEpch>> epchs = new Dictionary<HPCiControlSystem, List<HPCiEpch>>();
+        List<HPCiTimeClass> classes = new List<HPCiTimeClass>();
+        places.Clear();
+        devices = new HPCiDevice[0];
+        timeClasses = new HPCiTimeClass[0];
+        string toc = Path.Combine(iock, "toc.ini");
+        string section = "";
+        foreach (string raw in File.Exists(toc) ? File.ReadAllLines(toc) : new string[0])
+        {
+            string line = raw.Trim();
+            if (line.StartsWith("[") && line.EndsWith("]"))
+            {
+                section = line.Substring(1, line.Length - 2).Trim();
+                continue;
+            }
+            int eq = line.IndexOf('=');
+            if (line.Length == 0 || line[0] == ';' || eq <= 0)
+                continue;
+            string key = line.Substring(0, eq).Trim();
+            List<CHPCiSignal> list;
+            if (!lists.TryGetValue(line.Substring(eq + 1).Trim(), out list))
+                list = new List<CHPCiSignal>();
+            HPCiEpch epch = null;
+            int link;
+            if (section.Equals("TimeClasses", StringComparison.OrdinalIgnoreCase) && int.TryParse(key, out link) && link >= 0)
+            {
+                while (classes.Count <= link)
+                    classes.Add(null);
+                epch = classes[link] = new HPCiTimeClass(key, list);
+            }
+            else if (section.Equals("Epchs", StringComparison.OrdinalIgnoreCase))
+            {
+                string[] path = key.Split('\\');
+                if (path.Length != 3)
+                    continue;
+                HPCiDevice device = deviceList.Find(d => d.Name == path[0]);
+                if (device == null)
+                {
+                    deviceList.Add(device = new HPCiDevice(path[0]));
+                    systems[device] = new List<HPCiControlSystem>();
+                }
+                HPCiControlSystem cs = systems[device].Find(c => c.Name == path[1]);
+                if (cs == null)
+                {
+                    systems[device].Add(cs = new HPCiControlSystem(path[1], device));
+                    epchs[cs] = new List<HPCiEpch>();
+                }
+                epchs[cs].Add(epch = new HPCiEpch(path[2], cs, list));
+            }
+            if (epch != null)
+                foreach (CHPCiSignal s in list)
+                    if (!places.ContainsKey(s))
+                        places[s] = epch;
+        }
+        foreach (HPCiDevice device in deviceList)
+        {
+            foreach (HPCiControlSystem cs in systems[device])
+                cs.Epchs = epchs[cs].ToArray();
+            device.ControlSystems = systems[device].ToArray();
+        }
+        devices = deviceList.ToArray();
+        timeClasses = classes.ToArray();
+    }
+
+    /// <summary>The devices of the address book (toc.ini's [Epchs]).</summary>
+    public HPCiDevice[] Devices
+    {
+        get { ioca(); return devices; }
+    }
+
+    /// <summary>The time classes of the HPCi links by link number (toc.ini's [TimeClasses]); null where a link has none.</summary>
+    public HPCiTimeClass[] TimeClasses
+    {
+        get { ioca(); return timeClasses; }
+    }
+
+    /// <summary>The signal of the symbol and where the address book lists it (device, control system, epoch); nulls for what is not found.</summary>
+    public void FindSymbol(string symbol, out HPCiDevice device, out HPCiControlSystem controlSystem, out HPCiEpch epch, out CHPCiSignal signal)
+    {
+        signal = ioca(symbol);
+        device = null;
+        controlSystem = null;
+        if (signal == null || !places.TryGetValue(signal, out epch))
+        {
+            epch = null;
+            return;
+        }
+        controlSystem = epch.ControlSystem;
+        device = controlSystem == null ? null : controlSystem.Device;
     }
 
     /// <summary>The signal of that name, or null.</summary>

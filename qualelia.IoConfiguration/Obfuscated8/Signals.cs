@@ -30,6 +30,27 @@ public class iocabq : iocbap
 {
     public string HPCiSymbol { get; set; } = "";
 
+    /// <summary>The symbol the signal reads is where its value comes from (kept in the configuration).</summary>
+    public override string Source { get { return HPCiSymbol; } set { HPCiSymbol = value ?? ""; } }
+
+    /// <summary>
+    /// Addresses the signal by an address book signal (the name after it when setName, its comments too
+    /// when useComment).
+    /// </summary>
+    public void iokb(CHPCiSignal signal, bool setName, bool useComment)
+    {
+        if (signal == null)
+            return;
+        HPCiSymbol = signal.GetFullSymbolName();
+        if (setName)
+            Name = HPCiSymbol;
+        if (useComment)
+        {
+            Comment1 = signal.Comment1;
+            Comment2 = signal.Comment2;
+        }
+    }
+
     /// <summary>Addresses the signal by the symbol; setName names a signal that has no name yet after it.</summary>
     public void iokb(string symbol, bool setName, bool useComment)
     {

@@ -42,22 +42,30 @@ namespace qualelia.IoConfiguration
     }
 
     /// <summary>
-    /// A signal of an HPCi address book: its name, data type, comments, KKS name parts
-    /// (KName, KKName, SName) and, for CC100 signals, the time class and bit number.
+    /// A signal of an HPCi address book: its name, data type, logical address, comments, KKS name parts
+    /// (KName, KKName, SName) and, for CC100 signals, the time class and bit number. Properties, so the
+    /// symbol browser's grid shows them.
     /// </summary>
     [Serializable]
     public class CHPCiSignal
     {
-        public string Name = "";
-        public DataType Type;
-        public string Comment1 = "";
-        public string Comment2 = "";
-        public string KName = "";
-        public string KKName = "";
-        public string SName = "";
-        public bool IsCC100Signal;
-        public int cc100TimeClass;
-        public int cc100BitNr;
+        public string Name { get; set; } = "";
+        public DataType Type { get; set; }
+        public string LogicalAddress { get; set; } = "";
+        public string Comment1 { get; set; } = "";
+        public string Comment2 { get; set; } = "";
+        public string KName { get; set; } = "";
+        public string KKName { get; set; } = "";
+        public string SName { get; set; } = "";
+        public bool IsCC100Signal { get; set; }
+        public int cc100TimeClass { get; set; }
+        public int cc100BitNr { get; set; }
+
+        /// <summary>The data type as the symbol browser's grid shows it (e.g. REAL, BOOL).</summary>
+        public string DataTypeAsString
+        {
+            get { return Type.ConvertToString(); }
+        }
 
         public bool HasKKSName
         {

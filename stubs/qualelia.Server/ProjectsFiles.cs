@@ -38,7 +38,9 @@ namespace qualelia.Server.Host
 			string folder = Resolve(path);
 			if (!Directory.Exists(folder))
 				return new ServerFileInfo[0];
-			return Directory.GetFiles(folder, pattern ?? "*").Select(f => new ServerFileInfo(f)).ToArray();
+			// several patterns are separated by ';' (e.g. "toc.ini;*.tsv", the address book files the I/O manager tracks)
+			return (pattern ?? "*").Split(';').Where(p => p.Trim().Length > 0).SelectMany(p => Directory.GetFiles(folder, p.Trim()))
+				.Distinct().Select(f => new ServerFileInfo(f)).ToArray();
 		}
 
 		public FileSystemEntry[] Browse(string path, bool bFilesOnly)

@@ -16,19 +16,6 @@ namespace qualelia
         public virtual qualelia.IoConfiguration.IoModule GetConfigModule() => null;
     }
 
-    /// <summary>One epoch (time class) of an HPCi symbol file; its sections are read on first Load().</summary>
-    public class HPCiEpch
-    {
-        public string Name { get; set; } = "";
-        public object[] Sections { get; protected set; } = new object[0];
-        public bool IsLoaded { get; protected set; }
-
-        public virtual void Load()
-        {
-            IsLoaded = true;
-        }
-    }
-
     /// <summary>Arguments of the diagnose command that creates a Logix address book; the server reports failures in ErrorMessage.</summary>
     [Serializable]
     public class CLogixAdbCreateArgs

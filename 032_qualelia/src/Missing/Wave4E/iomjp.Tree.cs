@@ -132,6 +132,8 @@ public partial class iomjp
             case iocals uco when uco.ioca?.iojn == ModuleType.PaduS4XUcoDiag: return new iommg(this, uco, typeof(qualelia.Client.IoManager.UcoModuleControl));
             // A Simadyn request module: the Simadyn request module page, whose "Select symbols" link and Symbol cells open its symbol dialog.
             case iocals sdRequest when sdRequest.ioca is CSDRequestModule: return new iomSDRequestNode(this, sdRequest);
+            // An HPCi request module: the HPCi module page in request mode, whose "Select symbols" link and Symbol cells open the HPCi symbol browser.
+            case iocals hpciRequest when hpciRequest.ioca is iocabo: return new iomHPCiRequestNode(this, hpciRequest);
             // A Simotion module: the Simotion module page, whose "Select symbols" link and Symbol cells open its add symbols dialog on the module's address book.
             case iocals simotion when simotion.ioca is IoModuleSimotion: return new iommg(this, simotion, typeof(qualelia.IoManager.Forms.SimotionModuleControl));
             // a SIMOLINK module's page (TreeViewPresenters' SimolinkPresenter makes it): its settings, links and signals, and the upload of its nodes

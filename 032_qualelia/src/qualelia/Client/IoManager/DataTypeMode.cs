@@ -11,6 +11,11 @@ namespace qualelia.Client.IoManager
 		Standard = Auto,
 		Auto = 0,
 		Analog = 1,
+		/// <summary>The HPCi symbol browser's name for Auto: signals of every type; its Symbol cell editor asks for Quality
+		/// symbols in an analog grid (Analog), for Value symbols in a digital one (Digital). Placed where Mono still prints
+		/// Auto, Analog and Digital as before.</summary>
+		Both = Auto,
+		Quality = Analog,
 		/// <summary>The PlusControl symbol grids' names: the analog grid asks for Float symbols, the digital grid for Int ones.</summary>
 		Float = Analog,
 		Digital = 2,
@@ -20,6 +25,7 @@ namespace qualelia.Client.IoManager
 		/// <summary>The X-Pact symbol form's name for Auto: no type is asked for, every variable is taken.</summary>
 		None = Auto,
 		Int = Digital,
+		Value = Digital,
 		/// <summary>The Codesys symbol browser's name for Auto: every variable is listed.</summary>
 		All = Auto,
 		/// <summary>The OPC UA symbol column editor's modes (iomano): the tags of a loggers module, the monitored
