@@ -3,6 +3,8 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using DevExpress.XtraEditors;
+using DevExpress.XtraGrid.Views.Grid;
 using qualelia.IoConfiguration;
 using Xunit;
 using static qualelia.Client.IoManager.Tests.WindowPages;
@@ -17,17 +19,7 @@ public class a7_HPCiRequestModuleTests
     {
         iocagx config = ApplyOnPage<iomvt>(PcInterfaceType.HPCiRequest, ModuleType.HPCiRequest, "Boiler", page =>
         {
-            // the page checked the address book against the server when it was shown; the local copy is put there now
-            string folder = (string)typeof(iocaay).GetField("iock", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(qualelia.HD.PlugIn.iomvk.ioma);
-            Directory.CreateDirectory(folder);
-            File.WriteAllLines(Path.Combine(folder, "toc.ini"), new[] { "[Epchs]", @"Unit1\Boiler\Fast=unit1.tsv" });
-            File.WriteAllLines(Path.Combine(folder, "unit1.tsv"), new[]
-            {
-                "Name\tType\tComment1\tComment2\tKName\tKKName\tSName\tAddress",
-                "10LAB01CP001\tFloat\tFeed pressure\t\t10LAB\t01CP001\tXQ01\t100",
-                "10LAB01CP002\tFloat\tFeed pressure 2\t\t10LAB\t01CP002\tXQ01\t101",
-                "10LAB01AA001\tBool\tFeed valve open\t\t10LAB\t01AA001\tXB01\t200",
-            });
+            string folder = WriteAddressbook();
             try
             {
                 LinkLabel link = Find<LinkLabel>(page, "linkEditSymbols");
@@ -47,8 +39,7 @@ public class a7_HPCiRequestModuleTests
             }
             finally
             {
-                File.Delete(Path.Combine(folder, "toc.ini"));
-                File.Delete(Path.Combine(folder, "unit1.tsv"));
+                DeleteAddressbook(folder);
             }
         }, (itf, module) =>
         {
@@ -60,5 +51,67 @@ public class a7_HPCiRequestModuleTests
         Assert.Equal(new[] { "10LAB01CP000", "10LAB01CP002" }, saved.Links[0].iocag.Cast<iocabq>().Select(s => s.HPCiSymbol));
         Assert.Equal("Feed pressure 2", saved.Links[0].iocag[1].Comment1);
         Assert.Equal("10LAB01AA001", ((iocabs)saved.Links[0].iocah.Single()).HPCiSymbol);
+    }
+
+    // The button of a digital signal's Symbol cell opens the browser as a dialog; the signal taken there addresses that signal.
+    [Fact]
+    public void TheSymbolCellTakesTheSignalPicked()
+    {
+        iocagx config = ApplyOnPage<iomvt>(PcInterfaceType.HPCiRequest, ModuleType.HPCiRequest, "Boiler", page =>
+        {
+            string folder = WriteAddressbook();
+            try
+            {
+                Find<Crownwood.DotNetMagic.Controls.TabControl>(page).SelectedIndex = 2; // Digital
+                GridView view = page.iomde.iomb;
+                view.FocusedRowHandle = 1;
+                view.FocusedColumn = view.Columns["HPCiSymbol"];
+                view.ShowEditor();
+                var edit = Assert.IsType<ButtonEdit>(view.ActiveEditor);
+                bool digitalOnly = false;
+                var timer = new Timer { Interval = 100 };
+                timer.Tick += (sender, e) =>
+                {
+                    var browser = Application.OpenForms.OfType<HPCiSymbolBrowser>().FirstOrDefault(f => f.Visible && f.Modal);
+                    if (browser == null)
+                        return;
+                    digitalOnly = browser.DataTypeMode == qualelia.Client.IoManager.DataTypeMode.Digital;
+                    browser.Symbol = "10LAB01AA001";
+                    Find<Button>(browser, "btOK").PerformClick(); // the timer runs on: its next tick ends the dialog's loop
+                };
+                timer.Start();
+                edit.PerformClick(edit.Properties.Buttons[0]);
+                timer.Dispose();
+                Assert.True(digitalOnly);
+            }
+            finally
+            {
+                DeleteAddressbook(folder);
+            }
+        }, (itf, module) => ((iocabo)module).NrDigitalSignals = 2);
+        iocalv saved = config.ioccm.OfType<iocabo>().Single();
+        Assert.Equal(new[] { "", "10LAB01AA001" }, saved.Links[0].iocah.Cast<iocabs>().Select(s => s.HPCiSymbol));
+    }
+
+    // The page checked the address book against the server when it was shown; the local copy is put there now.
+    static string WriteAddressbook()
+    {
+        string folder = (string)typeof(iocaay).GetField("iock", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(qualelia.HD.PlugIn.iomvk.ioma);
+        Directory.CreateDirectory(folder);
+        File.WriteAllLines(Path.Combine(folder, "toc.ini"), new[] { "[Epchs]", @"Unit1\Boiler\Fast=unit1.tsv" });
+        File.WriteAllLines(Path.Combine(folder, "unit1.tsv"), new[]
+        {
+            "Name\tType\tComment1\tComment2\tKName\tKKName\tSName\tAddress",
+            "10LAB01CP001\tFloat\tFeed pressure\t\t10LAB\t01CP001\tXQ01\t100",
+            "10LAB01CP002\tFloat\tFeed pressure 2\t\t10LAB\t01CP002\tXQ01\t101",
+            "10LAB01AA001\tBool\tFeed valve open\t\t10LAB\t01AA001\tXB01\t200",
+        });
+        return folder;
+    }
+
+    static void DeleteAddressbook(string folder)
+    {
+        File.Delete(Path.Combine(folder, "toc.ini"));
+        File.Delete(Path.Combine(folder, "unit1.tsv"));
     }
 }
