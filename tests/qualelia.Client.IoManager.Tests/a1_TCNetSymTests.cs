@@ -92,5 +92,38 @@ namespace qualelia.Client.IoManager.Tests
             Assert.Equal(new[] { "ST1.Speed", "", "ST1.Level" }, line.Links[0].iocag.Select(s => s.Source ?? ""));
             Assert.Equal(DataType.dtInt32, line.Links[0].iocag[2].iogt);
         }
+
+        // A closed window disposes its pages later (when the next window opens), when no window is open any more.
+        [Fact]
+        public void TheWindowClosedWithThePageShownIsDisposed()
+        {
+            string serverFile = qualelia.Server.Host.ServerState.IoConfigPath;
+            byte[] before = System.IO.File.ReadAllBytes(serverFile);
+            TCNetSymModuleControl page;
+            try
+            {
+                var state = new qualelia.Server.Host.ServerState();
+                iocagx config = state.IoDocument;
+                iocalv module = config.iocab(ModuleType.TCNetSym);
+                module.Name = "Line1";
+                (config.iocd.FirstOrDefault(i => i.iokf == PcInterfaceType.TCNet) ?? config.iocad(new PhysId(PcInterfaceType.TCNet, 0))).iocac(module.Links[0]);
+                config.iocz(module);
+                state.ApplyIoConfig(config, "test");
+                var window = new iomjp(new qualelia.Server.Host.ServerManager(state, null, null), "127.0.0.1", null, null);
+                window.Show();
+                Application.DoEvents();
+                var tree = Find<Crownwood.DotNetMagic.Controls.TreeControl>(window);
+                tree.SelectedNode = Nodes(tree.Nodes).First(n => n.Text.EndsWith("Line1"));
+                Application.DoEvents();
+                page = Find<TCNetSymModuleControl>(window);
+                window.Close();
+                window.Dispose();
+            }
+            finally
+            {
+                System.IO.File.WriteAllBytes(serverFile, before);
+            }
+            Assert.True(page.IsDisposed);
+        }
     }
 }

@@ -82,7 +82,8 @@ namespace qualelia.Client
 				{
 					components.Dispose();
 				}
-				MainForm.Instance.Event_ConfigSavedLocally -= new EventHandler(ConfigSavedLocallyEvent);
+				if (MainForm.Instance != null) // none once the window is closed (it disposes its pages then)
+					MainForm.Instance.Event_ConfigSavedLocally -= new EventHandler(ConfigSavedLocallyEvent);
 			}
 			base.Dispose( disposing );
 		}
