@@ -269,5 +269,7 @@ namespace qualelia.IoConfiguration
         TCNetSym = 280,
         // an HPCi request module of an HPCi request interface (iocabo): its signals request symbols of the HPCi address book
         HPCiRequest = 274,
+        // the spectrum (harmonics) sub-module of a PQU unit (iocawo): its analog signals are the unit's harmonics
+        PQUSpectrum = 282,
     }
 }

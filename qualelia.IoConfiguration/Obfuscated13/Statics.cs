@@ -61,6 +61,9 @@ public static class iocaub
 public static class iocauk
 {
     public static object ioca;
+
+    /// <summary>The provider (ioca) under the name the readable PQU sub-module pages set it by (SubModuleEditorHelper.EditHandler).</summary>
+    public static object EditHandler { get { return ioca; } set { ioca = value; } }
 }
 
 /// <summary>Grids show addresses in decimal instead of hexadecimal (iocg; the "ShowGridDecimalAddress" setting).</summary>

@@ -204,14 +204,12 @@ public class iocavm
     }
 }
 
-/// <summary>A PQU computing module with a flicker input (FlickerInput).</summary>
-public class iocavn : iocawm
+/// <summary>A PQU computing module with a flicker input (SubModuleAnalog.FlickerInput).</summary>
+public class iocavn : qualelia.IoConfiguration.SubModuleAnalog
 {
-    public iocavm FlickerInput { get; set; } = new iocavm();
 }
 
-/// <summary>The flicker module of a PQU unit; its input (FlickerInput).</summary>
-public class iocawp : iocawm
+/// <summary>The flicker module of a PQU unit; its input (SubModuleAnalog.FlickerInput).</summary>
+public class iocawp : qualelia.IoConfiguration.SubModuleAnalog
 {
-    public iocavm FlickerInput { get; set; } = new iocavm();
 }

@@ -11,10 +11,17 @@ using qualelia.Client.IoManager;
 public class iomdq : iocaur, iomew
 {
     private readonly Control page;
+    private readonly PropertyGrid properties;
 
     public iomdq(Control page)
     {
         this.page = page;
+    }
+
+    /// <summary>The provider of a page whose settings are in that property grid: it shows them anew after a choice.</summary>
+    public iomdq(PropertyGrid properties, Control page) : this(page)
+    {
+        this.properties = properties;
     }
 
     public object ionm(ITypeDescriptorContext context, IServiceProvider provider, object value)
@@ -24,6 +31,7 @@ public class iomdq : iocaur, iomew
 
     public void iomb()
     {
+        properties?.Refresh();
         page.Refresh();
     }
 }

@@ -23,6 +23,9 @@ namespace qualelia.Client
         /// <summary>The grid of the module's analog signals.</summary>
         protected ListGridBase m_ListGridBase => (ListGridBase)iomdd;
 
+        /// <summary>The grid of the module's binary signals.</summary>
+        protected ListGridBase m_ListGridBaseBinary => (ListGridBase)iomde;
+
         /// <summary>The page puts the analog page into the tabs itself.</summary>
         public LORDERELBaseControl()
         {
@@ -37,12 +40,13 @@ namespace qualelia.Client
 
         protected override z ionf(bool digital)
         {
-            return digital ? base.ionf(true) : new ListGridBase();
+            return new ListGridBase();
         }
 
         protected override void UpdateTabPages(bool force)
         {
             base.UpdateTabPages(force);
+            UpdateConfigTabPage();
             OnGridLayoutChanged(GridEditType.KeySelector.ToString(), 0, null);
         }
 
@@ -74,10 +78,17 @@ namespace qualelia.Client
                 m_ListGridBase.iombw();
         }
 
-        /// <summary>The General grid shows the module's settings again.</summary>
-        protected void UpdateConfigTabPage()
+        /// <summary>The General grid shows the module's settings again (also each time the pages are laid out; pages fill their grids here).</summary>
+        internal virtual void UpdateConfigTabPage()
         {
             iomcx.Refresh();
+        }
+
+        /// <summary>The grids build their columns, with their cell editors, again (after a setting that changes them).</summary>
+        protected void UpdateGridEditors()
+        {
+            m_ListGridBase.ioml();
+            m_ListGridBaseBinary.ioml();
         }
 
         /// <summary>The configuration document of the page: its modules, its profiles and the configuration the signal selectors browse.</summary>

@@ -1,5 +1,6 @@
 using System;
 using DevExpress.XtraGrid;
+using DevExpress.XtraGrid.Views.Grid;
 using qualelia.IoConfiguration;
 
 namespace qualelia.Client
@@ -27,6 +28,21 @@ namespace qualelia.Client
         }
 
         public GridControl GridControlForFocusedView => grid;
+
+        /// <summary>The grid view of the signals.</summary>
+        public GridView FocusedGridView => iomb;
+
+        /// <summary>Row filter, e.g. "[Disabled] = false".</summary>
+        public void AddDataFilter(string filter)
+        {
+            iome(filter);
+        }
+
+        /// <summary>Shows the analog or binary signals of a module (null: none), the inactive ones too when typeZeroOnly (the module has no active signal).</summary>
+        public void SetModuleConfig(iocalv config, bool analog, bool typeZeroOnly)
+        {
+            iombv(config, analog, typeZeroOnly);
+        }
 
         /// <summary>The columns are the browsable properties of the row type.</summary>
         public void LoadAllGridViews(Type rowType)
