@@ -93,6 +93,40 @@ public class a7_HPCiRequestModuleTests
         Assert.Equal(new[] { "", "10LAB01AA001" }, saved.Links[0].iocah.Cast<iocabs>().Select(s => s.HPCiSymbol));
     }
 
+    // A search given only a KName pattern (no SName, no symbol) lists the signals of the matching sections, in any case.
+    [Fact]
+    public void ASearchByKNameAloneFindsTheSectionsSignals()
+    {
+        ApplyOnPage<iomvt>(PcInterfaceType.HPCiRequest, ModuleType.HPCiRequest, "Boiler", page =>
+        {
+            string folder = WriteAddressbook();
+            try
+            {
+                typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Find<LinkLabel>(page, "linkEditSymbols"), new object[] { EventArgs.Empty });
+                HPCiSymbolBrowser browser = page.eci();
+                var timer = new Timer { Interval = 100 };
+                timer.Tick += (sender, e) =>
+                {
+                    var search = Application.OpenForms.OfType<HPCiSearchDialog>().FirstOrDefault(f => f.Visible);
+                    if (search == null)
+                        return;
+                    Find<TextBox>(search, "tbKName").Text = "10lab*";
+                    Find<Button>(search, "btOK").PerformClick();
+                };
+                timer.Start();
+                Find<Crownwood.DotNetMagic.Controls.TabControl>(browser).SelectedIndex = 1; // Search
+                Find<Button>(browser, "btSearch").PerformClick();
+                timer.Dispose();
+                Assert.Equal("3 signals found", Find<Label>(browser, "lbSignalsFound").Text);
+                Find<Button>(browser, "btCancel").PerformClick();
+            }
+            finally
+            {
+                DeleteAddressbook(folder);
+            }
+        });
+    }
+
     // The page checked the address book against the server when it was shown; the local copy is put there now.
     static string WriteAddressbook()
     {
