@@ -220,7 +220,8 @@ public partial class iocagx : IoConfigurationDocument
         foreach (iocalv m in modules)
             if (m.ModuleNr >= nr)
                 nr = m.ModuleNr + 1;
-        iocalv module = iocalv.OfKind(type);
+        // A new TwinCAT request module reads over EtherCAT net ids (iocalv.Load reads one saved over UDP as iocbhr).
+        iocalv module = type == ModuleType.TwincatRequest ? new iocbhs() : iocalv.OfKind(type);
         module.iojn = type;
         module.ModuleNr = nr;
         module.Name = type.ToString();

@@ -161,6 +161,7 @@ public partial class z : UserControl
         {
             this.loading = false;
         }
+        this.TableUpdated?.Invoke();
     }
 
     /// <summary>Shows the current values again (after values of the signals changed elsewhere).</summary>

@@ -28,6 +28,8 @@ public partial class iomjp
             case iocals cam when cam.ioca?.iojn == ModuleType.ModuleTypeCaptureLite: return new iommh(this, cam, typeof(qualelia.Client.IoManager.qualeliaCaptureCAMModuleControl));
             case iocals xpact when xpact.ioca?.iojn is ModuleType.XPact or ModuleType.XPactData: return new iommg(this, xpact, typeof(iomtq));
             // TwinCAT and Codesys modules: the page whose "Select symbols" opens their symbol browser.
+            // A TwinCAT request module (ModuleType.TwincatRequest, iocbhq): the TwinCAT request module page, its connection and request data on its Connection tab.
+            case iocals twinCatRequest when twinCatRequest.ioca is iocbhq: return new iommg(this, twinCatRequest, typeof(TwinCATRequestModuleControl));
             // A TwinCAT module of a TwinCAT Xplorer interface: the TwinCAT Xplorer module page.
             case iocals xplorer when xplorer.ioca is iocbih && xplorer.ioch?.iocax.iokf == PcInterfaceType.TwinCATXplorer: return new iommg(this, xplorer, typeof(TwinCATXplorerModuleControl));
             case iocals twinCat when twinCat.ioca is iocbih: return new iommg(this, twinCat, typeof(iomTwinCATModulePage));
