@@ -187,6 +187,7 @@ namespace qualelia
 		Read = RawAbsMemory,
 		Init = RawAbsMemory,
 		InterruptStatistics = InterruptInfo,
+		DIAG_REQUEST_DATFILE = PlaybackDiag, // the playback interface page: the file played back and the position (PlaybackDiag)
 		CHPCi_GetCPUStatus = HPCiCPUList,
 		HPCiCPUInfo = HPCiCPUDiag,
 		HPCiInfo = HPCiCtrlDiag,
@@ -512,6 +513,7 @@ namespace qualelia
 		GetHPCiInfo = DoDiagnoseRequest,
 		GetHPCiCPUInfo = DoDiagnoseRequest,
 		GetSetting = DoDiagnoseRequest, // a link setting (the request says which) read at once
+		DIAG_CMD_DATFILE_INFO = DoDiagnoseRequest, // the playback interface page: its DIAG_REQUEST_DATFILE request answered at once (PlaybackDiag)
 		GetInfoGcomLink = GcomLinkInfo, // the GCOM link page: the link's settings (CGcomLinkInfo)
 		SetValueGcomLink = DoDiagnoseRequest, // a GCOM link value set by a DiagnoseRequest (GcomGetException, offset 1: reset its counters)
 #if !SILENTL

@@ -15,7 +15,9 @@ namespace qualelia.View.GraphMan
         Portrait = TopToBottom,
         PortraitUpsideDown = BottomToTop,
         Multiple = LeftToRight,
-        SinglePlot = LeftToRight
+        SinglePlot = LeftToRight,
+        LayoutVertical = LeftToRight, // the playback interface page's names: graphs stacked vertically, time to the right
+        LayoutHorizontalUp = BottomToTop // graphs side by side, time running up
     }
 
     public enum ZoomDirection { Both, Horizontal, Vertical }
@@ -33,13 +35,13 @@ namespace qualelia.View.GraphMan
     public enum PlrXAxisMode { Time, Length }
 
     /// <summary>YT: value over time, YL: value over length, T2D/L2D: two-dimensional, T: time only.</summary>
-    public enum GraphType { YT, YL, T2D, L2D, T }
+    public enum GraphType { YT, YL, T2D, L2D, T, Primary = YT }
 
     public enum MarkerGridColType { Visible, Name, X1, X2, DeltaX, T1, T2, DeltaT, Y1, Y2, DeltaY, DyDx, Min, Max, Average }
 
-    public enum MarkerGridVisibility { Always, Never, Manual, WhenPaused, OnHover, OnHoverCompressed }
+    public enum MarkerGridVisibility { Always, Never, Manual, WhenPaused, OnHover, OnHoverCompressed, GridVisNone = Never }
 
-    public enum LegendFormat { Names, NamesAndValues, Custom, NoLegend }
+    public enum LegendFormat { Names, NamesAndValues, Custom, NoLegend, LegendSignalAll = NamesAndValues }
 
     public enum LegendStyle { Opaque, Transparent, Invisible, Default = Opaque }
 

@@ -88,7 +88,11 @@ namespace qualelia.View.GraphMan
 			OnPositionChanged(false);
 		}
 
-		/// <summary>Recomputes position and timestamp after the axis or the layout changed.</summary>
+		/// <summary>
+		/// Recomputes position and timestamp after the axis or the layout changed. The change is reported as no
+		/// move of the user's (the event's last argument false): the manager lays its markers out with true, and
+		/// a page that takes over only a finished drag (the playback interface page) must not take a layout as one.
+		/// </summary>
 		public void UpdatePosition(bool bInteractive)
 		{
 			XAxis axis = manager.XAxis;
@@ -102,7 +106,7 @@ namespace qualelia.View.GraphMan
 					scalePosition = axis.TimestampToScalePosition(timestamp);
 				}
 			}
-			OnPositionChanged(bInteractive);
+			OnPositionChanged(false);
 		}
 
 		private void OnPositionChanged(bool bInteractive)

@@ -471,14 +471,14 @@ namespace qualelia.Client
         public static string SnifferStatus4 => S("SnifferStatus4");
         public static string SnifferStatusUnknown => S("SnifferStatusUnknown");
         public static string spectrumProfile => S("spectrumProfile");
-        public static string StartMarkerCursor => S("StartMarkerCursor");
+        public static byte[] StartMarkerCursor => (byte[])ResourceManager.GetObject("StartMarkerCursor", Culture); // the cursor file of the playback page's start marker
         public static string statusFailedToRunText => S("statusFailedToRunText");
         public static string statusHalted => S("statusHalted");
         public static string statusNotOperational => S("statusNotOperational");
         public static string statusNotRunningText => S("statusNotRunningText");
         public static string statusOperational => S("statusOperational");
         public static string statusUnknown => S("statusUnknown");
-        public static string StopMarkerCursor => S("StopMarkerCursor");
+        public static byte[] StopMarkerCursor => (byte[])ResourceManager.GetObject("StopMarkerCursor", Culture); // the cursor file of the playback page's stop marker
         public static string strDiagnostics => S("strDiagnostics");
         public static string strInspectraIsRenamedAssignedInSignalsAndOtherViews => S("strInspectraIsRenamedAssignedInSignalsAndOtherViews");
         public static string strInspectraIsRenamedAssignedInSignalsInOtherViews => S("strInspectraIsRenamedAssignedInSignalsInOtherViews");

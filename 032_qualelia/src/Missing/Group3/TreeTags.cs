@@ -103,6 +103,7 @@ public class iommd : iomls
             case PcInterfaceType.Sinamics: type = typeof(qualelia.Client.IoManager.SinamicsInterfaceControl); break;
             case PcInterfaceType.Simotion: type = typeof(qualelia.IoConfiguration.Gui.SimotionInterfaceControl); break;
             case PcInterfaceType.CodesysAnalyzer: type = typeof(qualelia.CodesysAnalyzerInterfaceControl); break;
+            case PcInterfaceType.Playback: type = typeof(qualelia.Client.PlaybackInterfaceControl); break; // the playback interface's .dat file, logon, speed and time window, with the file's signals and a preview (the readable interface group node's PlaybackInterfaceControl)
             case PcInterfaceType.PVIXplorer: type = typeof(qualelia.Client.IoManager.PVIXplorerInterfaceControl); break;
             case PcInterfaceType.OpcClient:
                 {

@@ -27,7 +27,7 @@ using DevExpress.XtraPrinting;
 
 namespace qualelia.Client
 {
-	public class PlaybackInterfaceControl : System.Windows.Forms.UserControl, iLORDERELConfigControl, IViewInterface, IIOManagerDiagnoseSink
+	public partial class PlaybackInterfaceControl : System.Windows.Forms.UserControl, iLORDERELConfigControl, IViewInterface, IIOManagerDiagnoseSink
 	{
         private const int PlaybackProviderId = -3;
 

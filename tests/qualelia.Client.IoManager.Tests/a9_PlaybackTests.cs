@@ -1,0 +1,70 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using qualelia.Client;
+using qualelia.IoConfiguration;
+using Xunit;
+using static qualelia.Client.IoManager.Tests.WindowPages;
+
+public class a9_PlaybackTests
+{
+    // The page previews the file's signals with the graph plug-in, which the client resolves from its Plugins folder
+    // and hands the views' host at start; the test does both.
+    static a9_PlaybackTests()
+    {
+        string plugins = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(a9_PlaybackTests).Assembly.Location), "..", "..", "..", "..", "out", "Plugins"));
+        AppDomain.CurrentDomain.AssemblyResolve += (sender, e) =>
+        {
+            string file = Path.Combine(plugins, new AssemblyName(e.Name).Name + ".dll");
+            return File.Exists(file) ? Assembly.LoadFrom(file) : null;
+        };
+    }
+
+    // The views' host (sample time is system time; a digital id has a '.' before its signal number, as SignalId writes it).
+    class ViewHost : qualelia.Client.View.IViewHost3, qualelia.Client.Data.ITimeSynchronizer2, qualelia.Client.Data.IDataProvider
+    {
+        public qualelia.Client.Data.IChannelInfo[] AddReferences(string[] ids) => new qualelia.Client.Data.IChannelInfo[ids.Length];
+        public void RemoveReferences(string[] ids) { }
+        public bool IsDigital(string id) => id.Contains('.');
+        public qualelia.Client.Data.ITimeSynchronizer TimeSynchronizer => this;
+        public qualelia.Client.Data.IDataProvider DataProvider => this;
+        public ImageList GetChannelImageList() => new ImageList();
+        public string GetChannelIdFromClipboard(IDataObject dataObject) => null;
+        public void Style(object control) { }
+        public string HelpNamespace => string.Empty;
+        public qualelia.Client.View.IChannelTree CreateChannelTree() => null;
+        public object GetService(Type serviceType) => serviceType.IsInstanceOfType(this) ? this : null;
+        public qualelia.Client.Data.TimeRange SystemToSample(qualelia.Client.Data.TimeRange range) => range;
+        public long SystemToSample(long time) => time;
+        public qualelia.Client.Data.TimeRange SampleToSystem(qualelia.Client.Data.TimeRange range) => range;
+        public long SampleToSystem(long time) => time;
+        public qualelia.Client.Data.TimeRange SystemToSample(qualelia.Client.Data.TimeRange range, int baseHandlerId) => range;
+        public long SystemToSample(long time, int baseHandlerId) => time;
+        public qualelia.Client.Data.TimeRange SampleToSystem(qualelia.Client.Data.TimeRange range, int baseHandlerId) => range;
+        public long SampleToSystem(long time, int baseHandlerId) => time;
+    }
+
+    // The window opens the playback interface page for the stand-in's playback interface; a file named on the page
+    // switches the interface on, and the file, speed and time window (100 ns ticks) reach the server with Apply. A
+    // begin set after the end (both explicit) is saved swapped.
+    [Fact]
+    public void PlaybackFileSpeedAndWindowAreAppliedWithTheInterface()
+    {
+        Type.GetType("qualelia.View.GraphManViewPlugin, View.GraphMan", true).GetMethod("SetHostStatic").Invoke(null, new object[] { new ViewHost() });
+        iocagx applied = ApplyOnPage<PlaybackInterfaceControl>("Playback", page =>
+        {
+            Find<TextBox>(page, "tbDatFile").Text = @"\\server\data\run1.dat";
+            Find<NumericUpDown>(page, "spSpeed").Value = 2.5m;
+            Find<NumericUpDown>(page, "spBegin").Value = 5m;
+            Find<NumericUpDown>(page, "spEnd").Value = 2m;
+        });
+        csLORDERELDiagConfigItem playback = applied.iocd.OfType<csLORDERELDiagConfigItem>().Single();
+        Assert.Equal(@"\\server\data\run1.dat", playback.FileName);
+        Assert.True(playback.Active);
+        Assert.Equal(2.5, playback.Speed);
+        Assert.Equal(20000000L, playback.BeginTime);
+        Assert.Equal(50000000L, playback.EndTime);
+    }
+}
