@@ -289,7 +289,7 @@ namespace qualelia.Client
 					//check placeholders
 					if (!asked)
 					{
-						List<PlaceholderDefinition> toRemove = profile.GetPlaceholdersToRemoveWhenPruning(newPlaceholders);
+						List<string> toRemove = profile.GetPlaceholdersToRemoveWhenPruning(newPlaceholders);
 						if (toRemove.Count > 0)
 						{
 							string mess = IOManagerResources.RemoveUnusedPlaceholders;
