@@ -9,7 +9,9 @@ namespace qualelia.IoConfiguration
         S7_200,
         Logo,
         S7_TIA,
-        others
+        others,
+        /// <summary>The S5-style CPU 5xx family, whose areas (operand types 32 to 37) count from 1 and have no bits.</summary>
+        S7_CPU_5xx
     }
 
     /// <summary>

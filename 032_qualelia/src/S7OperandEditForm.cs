@@ -52,13 +52,13 @@ internal class S7OperandEditForm : Form
         //
         InitializeComponent();
 
-        // S7_300 is the default until CPUType is set; the setter also passes the type to the
+        // S7_300_400 is the default until CPUType is set; the setter also passes the type to the
         // operand.
-        cpuType = S7CPUType.S7_300;
+        cpuType = S7CPUType.S7_300_400;
         this.target = target;
         insertMode = true;
         operand = new S7Operand("",cpuType);
-        opTypes = new List<S7OpTypes.OpType>();
+        FillOpTypes();
         DataTypeMode = DataTypeMode.Auto;
         FillEditPanel();
         FormBorderStyle = FormBorderStyle.FixedDialog;
@@ -310,6 +310,8 @@ internal class S7OperandEditForm : Form
         set {
             cpuType = value;
             operand.SetCpuType(value);
+            FillOpTypes();
+            FillEditPanel();
         }
     }
 
@@ -352,6 +354,17 @@ internal class S7OperandEditForm : Form
         }
         else
             FillEditPanel();
+    }
+
+    /// <summary>Lists the areas of the CPU family (the data block entries go to the DB list when their block is chosen).</summary>
+    private void FillOpTypes()
+    {
+        opTypes = S7OpTypes.ForCpu(cpuType);
+        currentDBOpType = null;
+        listOperand.Items.Clear();
+        foreach (S7OpTypes.OpType op in opTypes)
+            if (op.GetParent() == null)
+                listOperand.Items.Add(op);
     }
 
     #region EDIT EVENTS
@@ -610,7 +623,7 @@ internal class S7OperandEditForm : Form
                     default:
                         break;
                 }
-            else if (cpuType == S7CPUType.S7_LOGO)
+            else if (cpuType == S7CPUType.Logo)
             {
                 if (op.Area == 128 || op.Area == 129 || op.Area == 130)			 //LOGO!AI/AQ/I
                     spAddress.Maximum = 255;

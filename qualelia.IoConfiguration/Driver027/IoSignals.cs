@@ -29,7 +29,7 @@ namespace qualelia.IoConfiguration
     public interface S7SignalEntry
     {
         string S7OperandName { get; }
-        string S7DataType { get; }
+        S7DataTypeEnum S7DataType { get; }
         string S7Symbol { get; }
     }
 
@@ -41,7 +41,7 @@ namespace qualelia.IoConfiguration
 
         public bool Valid { get { return Operand != null && Operand.GetError() == 0; } }
         public string S7OperandName { get { return Operand != null ? Operand.Text : ""; } }
-        public string S7DataType { get { return Operand != null ? Operand.DataType : ""; } }
+        public S7DataTypeEnum S7DataType { get { return Operand != null ? (S7DataTypeEnum)Operand.GetDataType() : S7DataTypeEnum.None; } }
 
         /// <summary>Reads the symbol's operand from now on; with setName the signal also takes the symbol's name.</summary>
         public void SetS7Connector(iocayz symbol, bool setName)
@@ -78,7 +78,7 @@ namespace qualelia.IoConfiguration
         public S7Operand Operand { get; set; }
         public string S7Symbol { get; set; } = "";
         public string S7OperandName { get { return Operand != null ? Operand.Text : ""; } }
-        public string S7DataType { get { return Operand != null ? Operand.DataType : ""; } }
+        public S7DataTypeEnum S7DataType { get { return Operand != null ? (S7DataTypeEnum)Operand.GetDataType() : S7DataTypeEnum.None; } }
 
         public IoSignalBase[] GetSignals()
         {

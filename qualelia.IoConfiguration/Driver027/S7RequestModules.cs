@@ -66,10 +66,13 @@ namespace qualelia.IoConfiguration
         public L2BSlave[] Slaves { get; set; } = new L2BSlave[0];
     }
 
-    public class S7RequestSignalState
+    /// <summary>The live state of an S7 request entry (the S7 request grid's value column).</summary>
+    public class S7RequestDynamicSignalInfo
     {
         /// <summary>0 when the value was read, the board's error byte otherwise, -1 when no answer.</summary>
         public int Error;
+        /// <summary>The text of error -1 (empty: the grid's general error text).</summary>
+        public string ErrorMsg = "";
         public float Value;
     }
 
@@ -81,8 +84,8 @@ namespace qualelia.IoConfiguration
         public string Unit;
         public string Comment;
         public string S7Operand;
-        public string S7DataType;
+        public S7DataTypeEnum S7DataType = S7DataTypeEnum.None;
         public string S7Symbol;
-        public readonly S7RequestSignalState Dynamic = new S7RequestSignalState();
+        public S7RequestDynamicSignalInfo Dynamic = new S7RequestDynamicSignalInfo();
     }
 }

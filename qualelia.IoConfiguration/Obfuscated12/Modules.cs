@@ -259,7 +259,7 @@ public class iocbbq : iocapb
 public class iocaif : iocalv { }
 
 /// <summary>A TCP/IP DIG512 module: 32 connectors of 16 digital signals; EditedConnectors: the connectors being edited.</summary>
-public class iocalg : iocalv
+public partial class iocalg : iocalv
 {
     private CS7Dig512Connector[] connectors;
 

@@ -68,6 +68,20 @@ namespace qualelia.IoConfiguration
             Add(44, "VB", 1, 133, logo); Add(45, "VW", 2, 134, logo);
         }
 
+        /// <summary>The areas of a CPU family by Id: LOGO! its own, S7-200 the S7 ones and its counters and pulses, others the S7 ones.</summary>
+        public static List<OpType> ForCpu(S7CPUType cpuType)
+        {
+            List<OpType> list = new List<OpType>();
+            foreach (OpType op in All.Values)
+            {
+                if (cpuType == S7CPUType.Logo ? op.CpuType == S7CPUType.Logo
+                    : op.CpuType == S7CPUType.S7_300_400 || (cpuType == S7CPUType.S7_200 && op.CpuType == S7CPUType.S7_200))
+                    list.Add(op);
+            }
+            list.Sort((a, b) => a.Id.CompareTo(b.Id));
+            return list;
+        }
+
         private static OpType Add(int id, string name, int size, int area, S7CPUType cpu, OpType parent = null)
         {
             OpType t = new OpType(id, name, size, area, cpu, parent);
