@@ -27,6 +27,8 @@ public partial class iomjp
             case iocals opc when opc.ioca is iocamj: return new iommh(this, opc, typeof(OPCModuleControl), false);
             case iocals cam when cam.ioca?.iojn == ModuleType.ModuleTypeCaptureLite: return new iommh(this, cam, typeof(qualelia.Client.IoManager.qualeliaCaptureCAMModuleControl));
             case iocals xpact when xpact.ioca?.iojn is ModuleType.XPact or ModuleType.XPactData: return new iommg(this, xpact, typeof(iomtq));
+            // Playback modules (CPlaybackChannel): the playback module page, cached under the name the playback interface page refreshes it by.
+            case iocals playback when playback.ioca is CPlaybackChannel: return new iommh(this, playback, typeof(qualelia.Client.PlaybackModuleControl));
             // TwinCAT and Codesys modules: the page whose "Select symbols" opens their symbol browser.
             // A TwinCAT request module (ModuleType.TwincatRequest, iocbhq): the TwinCAT request module page, its connection and request data on its Connection tab.
             case iocals twinCatRequest when twinCatRequest.ioca is iocbhq: return new iommg(this, twinCatRequest, typeof(TwinCATRequestModuleControl));
