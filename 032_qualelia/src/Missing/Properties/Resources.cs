@@ -28,5 +28,10 @@ namespace qualelia.Properties
         internal static string EmptySlot => S("EmptySlot");
         // the custom Codesys connection panel (ConfigCustom): its ini file dialogs
         internal static string IniFileFilter => S("IniFileFilter");
+        // the readable Codesys module page (CodesysAnalyzerModuleControl): its link, tabs and message
+        internal static string SelectSymbols => S("SelectSymbols");
+        internal static string Connection => S("Connection");
+        internal static string Diagnostics => S("Diagnostics");
+        internal static string NoMoreFreeSignals => S("NoMoreFreeSignals");
     }
 }
