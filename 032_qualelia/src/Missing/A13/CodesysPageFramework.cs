@@ -135,6 +135,12 @@ internal static class ConfigPageNames
         public bool m_analog => !symbol.IsDigital;
     }
 
+    extension(qualelia.Client.IoManager.DataTypeMode)
+    {
+        /// <summary>The Codesys Symbol cell editor's mode for a grid without data types (the digital grid): its symbols.</summary>
+        public static qualelia.Client.IoManager.DataTypeMode Integer => qualelia.Client.IoManager.DataTypeMode.Digital;
+    }
+
     extension(iocalv module)
     {
         /// <summary>The module's digital signals of a direction (inactive ones when includeInactive).</summary>

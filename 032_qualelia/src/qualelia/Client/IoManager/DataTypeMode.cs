@@ -40,7 +40,5 @@ namespace qualelia.Client.IoManager
 		/// <summary>The Simadyn request symbol dialog opened from a Symbol cell: word symbols for an analog grid, bit symbols for a digital one.</summary>
 		OnlyWord = 11,
 		OnlyBit = 12,
-		/// <summary>The readable Codesys page's Symbol cell editor's mode for a grid without data types (the digital grid): its symbols.</summary>
-		Integer = Digital,
 	}
 }
