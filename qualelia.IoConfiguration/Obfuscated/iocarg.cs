@@ -199,6 +199,7 @@ public partial class iocarg : iocahe
             : id.InterfaceType == PcInterfaceType.Mqtt ? new MqttInterfaceConfig(config, id, inputs, outputs)
             : id.InterfaceType == PcInterfaceType.EthernetIP ? new IOModuleConfig(config, id, inputs, outputs)
             : id.InterfaceType == PcInterfaceType.Raytek ? new qualelia.Client.IoManager.Raytek.RaytekInterface(config, id, inputs, outputs)
+            : id.InterfaceType == PcInterfaceType.MicroSigmaUdp ? new iocdu(config, id, inputs, outputs) // the MicroSigma UDP interface: its controller, ports, timeouts and address book
             : id.InterfaceType == PcInterfaceType.DTBoxUDP ? new qualelia.IoSettings.DTBoxNode(config, id, inputs, outputs)
             : id.InterfaceType == PcInterfaceType.DTBoxReq ? new qualeliaIoConfig.DriverConfiguration(config, id, inputs, outputs) // the DTBox request interface: its driver settings
             : id.InterfaceType == PcInterfaceType.PVIXplorer ? new qualelia.Client.IoManager.PVIXplorerSettings(config, id, inputs, outputs)

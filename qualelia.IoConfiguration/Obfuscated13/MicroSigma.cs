@@ -12,7 +12,7 @@ using qualelia.IoConfiguration;
 //   <Area ...>(nested areas)</Area></Area></Cluster></Resident></AddressBook>
 
 /// <summary>The interface of an IKS controller whose memory areas are read by resource modules (iocdr).</summary>
-public class iocdu : iocarg
+public partial class iocdu : iocarg
 {
     public iocdu(iocagx config, PhysId id, int inputs, int outputs) : base(config, id, inputs, outputs) { }
 }
@@ -21,6 +21,11 @@ public class iocdu : iocarg
 public partial class iocdy
 {
     private List<iocee> residents = new List<iocee>();
+
+    /// <summary>The MicroSigma directory, directory file folder and structure header the book was made from (attributes of its root).</summary>
+    public string MicroSigmaDir { get; private set; } = "";
+    public string DirFileFolder { get; private set; } = "";
+    public string Structure { get; private set; } = "";
 
     public List<iocee> iocb
     {
@@ -38,6 +43,10 @@ public partial class iocdy
         {
             XmlDocument doc = new XmlDocument();
             doc.Load(path);
+            // what the book was made from (MicroSigma UDP address books): directory, directory file folder, structure header
+            MicroSigmaDir = doc.DocumentElement?.GetAttribute("MicroSigmaDir") ?? "";
+            DirFileFolder = doc.DocumentElement?.GetAttribute("DirFileFolder") ?? "";
+            Structure = doc.DocumentElement?.GetAttribute("Structure") ?? "";
             foreach (XmlElement r in Children(doc.DocumentElement, "Resident"))
             {
                 iocee resident = new iocee { Name = r.GetAttribute("Name") };

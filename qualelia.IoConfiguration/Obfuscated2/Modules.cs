@@ -221,7 +221,7 @@ public class ioctb : iocalv
 }
 
 /// <summary>A module that reads a memory resource (iocb) of an IKS controller.</summary>
-public class iocdr : iocdp
+public partial class iocdr : iocdp
 {
     public iocdz iocb { get; set; }
 }

@@ -71,7 +71,7 @@ public class iocbnx
 /// block number (iocd), start address (ioce) and size in bytes (iocf, at most 4096), and the
 /// internal module number (ioca) it is read into.
 /// </summary>
-public class iocdz
+public partial class iocdz
 {
     public string iocj { get; set; } = "";
     public int iocc { get; set; }

@@ -38,6 +38,7 @@ namespace qualelia.Server.Host
 				case DiagCommandType.Ndis:
 					return NdisAdapters();
 				case DiagCommandType.GetLocalIpAddresses:
+				case DiagCommandType.MicroSigmaDiag: // the MicroSigma UDP page's local addresses
 					return LocalIpAddresses();
 				case DiagCommandType.GetDataStoreOrEventStoreConnections:
 					// the stand-in's only HD store is its HD server's time store

@@ -99,6 +99,7 @@ public class iommd : iomls
             case PcInterfaceType.EthernetIP: type = typeof(qualelia.Client.IoManager.EthernetIPInterfaceControl); break;
             case PcInterfaceType.Raytek: type = typeof(qualelia.Client.IoManager.Raytek.RaytekInterfaceControl); break;
             case PcInterfaceType.DTBoxUDP: type = typeof(qualelia.Client.IoManager.DTBoxUdpInterfaceControl); break;
+            case PcInterfaceType.MicroSigmaUdp: type = typeof(qualelia.Client.IoManager.qualeliaManagedMicroSigmaUDP.MicroSigmaUdpInterfaceControl); break; // the MicroSigma UDP interface's controller, ports, address book and connections
             case PcInterfaceType.DTBoxReq: type = typeof(qualelia.Client.IoManager.DTBoxReqInterfaceControl); break; // the DTBox request driver's settings and its connections' counters
             case PcInterfaceType.Sinamics: type = typeof(qualelia.Client.IoManager.SinamicsInterfaceControl); break;
             case PcInterfaceType.Simotion: type = typeof(qualelia.IoConfiguration.Gui.SimotionInterfaceControl); break;
