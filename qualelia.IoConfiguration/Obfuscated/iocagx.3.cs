@@ -84,6 +84,11 @@ public partial class iocagx : IAcqIoConfig
             link.iocag = new FlexAnalogSignal[0];
             link.iocah = new FlexDigitalSignal[0];
         }
+        else if (m is iocdr)
+        {
+            link.iocag = new iocbay[0];
+            link.iocah = new iocbba[0];
+        }
         else if (m is TCNetSymModule)
         {
             link.iocag = new iocbah[0];

@@ -123,6 +123,9 @@ public partial class iocbao : ISignal
         if (this is qualelia.IoConfiguration.ProjectSignal looked && looked.KeySelector != SignalId.Unassigned) w.WriteAttributeString("Key", looked.KeySelector.ToString());
         if (this is qualelia.IoConfiguration.FlexAnalogSignal || this is qualelia.IoConfiguration.FlexDigitalSignal) w.WriteAttributeString("Address", (this is iocbau a ? a.Address : ((iocbav)this).Address).ToString());
         if (this is qualelia.IoConfiguration.FlexDigitalSignal bit) w.WriteAttributeString("Bit", bit.BitNr.ToString());
+        // a resource module's variables (iocdr): their address in the resource, and the bit of one mapped as bits
+        if (this is iocbay resourceValue) w.WriteAttributeString("Address", resourceValue.Address.ToString());
+        if (this is iocbba resourceBit) { w.WriteAttributeString("Address", resourceBit.Address.ToString()); w.WriteAttributeString("Bit", resourceBit.BitNr.ToString()); }
         w.WriteEndElement();
     }
 
@@ -142,6 +145,8 @@ public partial class iocbao : ISignal
         if (signal is qualelia.IoConfiguration.ProjectSignal looked && e.HasAttribute("Key")) looked.KeySelector = SignalId.Parse(e.GetAttribute("Key"));
         if (signal is qualelia.IoConfiguration.FlexAnalogSignal analog) analog.Address = iocagx.Int(e, "Address");
         if (signal is qualelia.IoConfiguration.FlexDigitalSignal bit) { bit.Address = iocagx.Int(e, "Address"); bit.BitNr = iocagx.Int(e, "Bit"); }
+        if (signal is iocbay resourceValue) resourceValue.Address = iocagx.Int(e, "Address");
+        if (signal is iocbba resourceBit) { resourceBit.Address = iocagx.Int(e, "Address"); resourceBit.BitNr = iocagx.Int(e, "Bit"); }
         return signal;
     }
 }
