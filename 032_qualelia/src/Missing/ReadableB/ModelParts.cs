@@ -11,8 +11,11 @@ namespace qualelia.IoConfiguration
     /// id (position on the base device); Owner the link group holding it; Device the device plugged
     /// in at that position (null while unused).
     /// </summary>
-    public class Link : IoLink
+    public class Link : IoLink, ILinkRange
     {
+        /// <summary>The positions the link spans (one).</summary>
+        public virtual int LinkCount { get { return 1; } }
+
         public PhysId Address { get { return PhysicalId; } set { PhysicalId = value; } }
         public object Owner { get; set; }
         public object Device { get; set; }

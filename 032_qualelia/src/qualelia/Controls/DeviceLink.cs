@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using qualelia.IoConfiguration;
+using qualelia.Client.Data;
 
 namespace qualelia.Controls
 {
