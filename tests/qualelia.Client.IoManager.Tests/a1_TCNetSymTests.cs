@@ -61,7 +61,7 @@ namespace qualelia.Client.IoManager.Tests
             Assert.Equal("ST1.SetPoint", line.Links[1].iocag.Single().Source);
         }
 
-        // The button of a Symbol cell opens the picker for that signal; the symbol taken there is the signal's.
+        // The button of a Symbol cell opens the picker for that signal, once; the symbol taken there is the signal's.
         [Fact]
         public void TheSymbolCellTakesTheSymbolPicked()
         {
@@ -74,6 +74,8 @@ namespace qualelia.Client.IoManager.Tests
                 view.FocusedColumn = view.Columns["Symbol"];
                 view.ShowEditor();
                 var edit = Assert.IsType<ButtonEdit>(view.ActiveEditor);
+                int shown = 0;
+                page.GetSymbolProposalForm().VisibleChanged += (sender, e) => shown += ((Form)sender).Visible ? 1 : 0;
                 var timer = new Timer { Interval = 100 };
                 timer.Tick += (sender, e) =>
                 {
@@ -86,6 +88,7 @@ namespace qualelia.Client.IoManager.Tests
                 timer.Start();
                 edit.PerformClick(edit.Properties.Buttons[0]);
                 timer.Dispose();
+                Assert.Equal(1, shown); // once per click
             }, Setup);
 
             var line = Assert.IsType<TCNetSymModule>(saved.ioccm.Single(m => m.Name == "Line1"));

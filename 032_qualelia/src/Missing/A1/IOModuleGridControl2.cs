@@ -129,6 +129,7 @@ namespace qualelia.Client
             column.VisibleIndex = 1;
             if (this is SymbolProposalProvider)
                 column.ColumnEdit = new TCNetSymbolGridEditor { grid = grid }.RepositoryItemButtonEdit;
+            grid.GridView.CustomUnboundColumnData -= this.OnSymbolData; // the columns are made again when the module is shown anew
             grid.GridView.CustomUnboundColumnData += this.OnSymbolData;
         }
 
