@@ -13,7 +13,7 @@ using cytaRio.Shared.Inspectra;
 /// Moves envelope files per module between a local temp folder and the server, in subfolders named
 /// by module number under either the cycle or the normal envelope root.
 /// </summary>
-internal class EnvelopeServerStorage
+internal partial class EnvelopeServerStorage
 {
     private qualelia.IPdaServerManager2 server;
 

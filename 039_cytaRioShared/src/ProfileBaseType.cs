@@ -83,8 +83,5 @@ namespace cytaRio.Shared
         FtoPointer = 29,
         [Description("Controller")]
         Controller = 30,
-        // named by 032's computation profile dialog (the type of InspectraComputationProfile)
-        [Description("Computation")]
-        INSPECTRA_COMPUTATION = Computation,
 	}
 }

@@ -26,7 +26,7 @@ namespace qualelia.IoConfiguration
         public bool IsMaster { get; set; }
     }
 
-    public class IoConfigurationData
+    public partial class IoConfigurationData
     {
         public TimeSyncSettings TimeSync { get; } = new TimeSyncSettings();
     }

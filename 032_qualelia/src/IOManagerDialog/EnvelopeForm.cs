@@ -93,9 +93,9 @@ namespace IOManagerDialog
             {
                 if (moduleType != ModuleType.InspectraExpert)
                 {
-                    return EnvelopeSource.Inspectra;
+                    return EnvelopeSource.Cycle;
                 }
-                return EnvelopeSource.InspectraExpert;
+                return EnvelopeSource.Spectrum;
             }
         }
 
@@ -142,7 +142,7 @@ namespace IOManagerDialog
                 IntPtr iconHandle = ((Bitmap)images[imageIndex]).GetHicon();
                 Icon = Icon.FromHandle(iconHandle);
             }
-            if (Source == EnvelopeSource.InspectraExpert)
+            if (Source == EnvelopeSource.Spectrum)
             {
                 this.Text = IOManagerResources.iomqn;
             }
@@ -726,11 +726,11 @@ namespace IOManagerDialog
             {
                 // This decision reads the store's Source, while the Source property uses the
                 // module type. The two can differ.
-                if (envelopeStore.Source != EnvelopeSource.Inspectra)
+                if (envelopeStore.Source != EnvelopeSource.Cycle)
                 {
-                    return ProfileBaseType.InspectraExpert;
+                    return ProfileBaseType.Spectrum;
                 }
-                return ProfileBaseType.Inspectra;
+                return ProfileBaseType.Cycle;
             }
         }
 

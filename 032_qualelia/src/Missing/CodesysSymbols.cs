@@ -321,6 +321,9 @@ public class IoManagerApp
 
     public static IoManagerApp Instance { get; } = new IoManagerApp();
 
+    /// <summary>The I/O configuration data set the envelope editor lists the modules and profiles of.</summary>
+    public qualelia.IoConfiguration.IoConfigurationData Configuration { get; } = new qualelia.IoConfiguration.IoConfigurationData();
+
     /// <summary>The folder of the Codesys address books.</summary>
     public string CodesysFolder { get; set; } = qualelia.Utility.ClientPath.GetAbsolutePath("Codesys");
 

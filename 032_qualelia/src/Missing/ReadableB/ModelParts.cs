@@ -74,19 +74,6 @@ namespace qualelia
     }
 }
 
-namespace qualelia.IoConfiguration
-{
-    /// <summary>A module of an I/O configuration data set: its number, name, type, whether it is enabled, and the configuration holding it.</summary>
-    public class ModuleConfig
-    {
-        public int ModuleNr { get; set; }
-        public string Name { get; set; } = "";
-        public ModuleType ModuleType { get; set; }
-        public bool Enabled { get; set; } = true;
-        public IoConfigurationData Configuration { get; set; }
-    }
-}
-
 // The timing page names the configuration classes through the ioConfigHandler namespace
 // (ioConfigHandler.IOCModule, .IOCDevice, .IOCNetwork, .IOCGenericTCPInterfaceModule).
 namespace qualelia.ioConfigHandler

@@ -76,7 +76,7 @@ namespace qualelia.Client
 			IInspectraData acquisition,
 			bool allowprotectedsave,
 			cytaRio.Shared.Inspectra.InspectraComputationProfile selectProfile = null)
-			: base(ProfileBaseType.INSPECTRA_COMPUTATION, main, server, acquisition, allowprotectedsave, selectProfile)
+			: base(ProfileBaseType.Computation, main, server, acquisition, allowprotectedsave, selectProfile)
 		{
 			InitializeComponent();
 			InitCommon(m_tabControl);
