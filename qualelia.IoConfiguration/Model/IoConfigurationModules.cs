@@ -32,5 +32,13 @@ namespace qualelia.IoConfiguration
     public class ProfiledModule : ModuleConfig
     {
         public FilledInspectraProfile FilledProfile { get; } = new FilledInspectraProfile(null);
+
+        /// <summary>The type of the profiles the module measures with.</summary>
+        public ProfileBaseType ProfileType { get; set; }
+
+        public bool IsOfType(ProfileBaseType type)
+        {
+            return ProfileType == type;
+        }
     }
 }

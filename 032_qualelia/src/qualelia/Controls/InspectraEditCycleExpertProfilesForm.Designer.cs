@@ -4,6 +4,8 @@ using qualelia.IoConfiguration;
 
 namespace qualelia.Controls
 {
+    using Inspectra = iomaqj;
+
     class InspectraEditCycleExpertProfilesForm : InspectraEditExpertProfilesFormBase
     {
         protected cytaRio.Shared.Gui.Inspectra.PropertyGrid.PropertyGridInspectraCycleProfile profile;
@@ -78,9 +80,9 @@ namespace qualelia.Controls
             if (MainForm.ConfigFile == null)
                 return;
 
-            var list = IoConfiguration.SignalTreeImageList.List.Images;
+            var list = qualelia.IoConfiguration.SignalTreeImageList.List.Images;
 
-            const IoConfiguration.ModuleType moduleInfoType = IoConfiguration.ModuleType.Ipel;
+            const qualelia.IoConfiguration.ModuleType moduleInfoType = qualelia.IoConfiguration.ModuleType.Ipel;
 
             int indexOfImg = moduleInfoType.GetImageIndex();
             if (indexOfImg >= 0 && indexOfImg < list.Count)

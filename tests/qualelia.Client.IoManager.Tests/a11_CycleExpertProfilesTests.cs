@@ -1,0 +1,33 @@
+using System.Linq;
+using System.Windows.Forms;
+using cytaRio.Shared;
+using qualelia.Controls;
+using qualelia.IoConfiguration;
+using qualelia.Server.Host;
+using Xunit;
+using static qualelia.Client.IoManager.Tests.WindowPages;
+
+// The cycle expert profile dialog edits copies of the shared cycle profiles: a profile made there and OK'd joins the
+// shared profiles, the one it was opened with stays.
+public class a11_CycleExpertProfilesTests
+{
+    [Fact]
+    public void ACycleProfileMadeInTheDialogJoinsTheSharedProfiles()
+    {
+        var shared = new ProfileComposite();
+        ProfileBase first = ProfileBase.CreateProfile(true, ProfileBaseType.Cycle);
+        shared.AddProfile(first);
+        using (var window = new iomjp(new ServerManager(new ServerState(), null, null), "127.0.0.1", null, null)) // the expression editors' functions
+        using (var form = new InspectraEditCycleExpertProfilesForm(new EditProfileManager(shared), null, new IoConfigFile(window.IoConfig), true, null))
+        {
+            window.Show();
+            form.Show();
+            Assert.Single(Find<ListBox>(form, "listBox1").Items.Cast<ProfileBase>());
+            Find<Button>(form, "newButton").PerformClick();
+            Find<Button>(form, "buttonOk").PerformClick();
+        }
+        var cycles = shared.PublicProfiles.Where(p => p.ProfileType == ProfileBaseType.Cycle).ToList();
+        Assert.Equal(2, cycles.Count);
+        Assert.Contains(first, cycles);
+    }
+}
