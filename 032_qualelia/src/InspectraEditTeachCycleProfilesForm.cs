@@ -79,7 +79,7 @@ internal class InspectraEditTeachCycleProfilesForm : InspectraEditTeachProfilesF
 	private void InitializeTabPages()
 	{
 		_cycleProperties = new PropertyGridInspectraCycleProfile(null);
-		_teachProperties = new PropertyGridInspectraTeachProfilePart(null, isInspectraSystemProfile: false);
+		_teachProperties = new PropertyGridInspectraTeachProfilePart(null, bLockAll: false);
 		propGridCalculations_cycle.UseCompatibleTextRendering = true;
 		propGridCalculation_teach.UseCompatibleTextRendering = true;
 		ConfigurePropertyGridProperties(propGridCalculations_cycle, 115);
