@@ -33,5 +33,7 @@ namespace qualelia.Properties
         internal static string Connection => S("Connection");
         internal static string Diagnostics => S("Diagnostics");
         internal static string NoMoreFreeSignals => S("NoMoreFreeSignals");
+        // the delete entry of the SIMADYN D CPU symbol drop-down (SDCpuEditForm)
+        internal static string delete => S("delete");
     }
 }
