@@ -27,7 +27,7 @@ namespace qualelia.Data
         protected cytaRio.Shared.Gui.Controls.TabPageEx statsTab;
 
         internal InspectraEditAICycleProfilesForm(InspectraModelsDialogContext context, IoProfileManager manager, InspectraPropProfiles group, bool bSaveImmediately, InspectraCycleAIProfile selectedProfile = null, ProfileEditorStartMode startmode = ProfileEditorStartMode.profiles)
-            : base(ProfileBaseType.ONNXProfile, context, manager, (AidContext)group, bSaveImmediately, selectedProfile)
+            : base(ProfileBaseType.CycleAI, context, manager, (AidContext)group, bSaveImmediately, selectedProfile)
         {
             //memorize the profiles being edited, because we want to determine the ones being added, changed or removed
             m_dProfileFromBackup = new Dictionary<InspectraCycleAIProfile, InspectraCycleAIProfile>();
@@ -241,7 +241,7 @@ namespace qualelia.Data
             List<InspectraCycleAIProfile> lMod = new List<InspectraCycleAIProfile>();
             IEnumerable<InspectraPropProfiles> groups = profileManager.GetProfileGroups();
 
-            var availableProfiles = profileManager.PublicProfiles.FindAll(p => p.ProfileType == ProfileBaseType.ONNXProfile);
+            var availableProfiles = profileManager.PublicProfiles.FindAll(p => p.ProfileType == ProfileBaseType.CycleAI);
 
             XmlDocument doc = new XmlDocument();
 
@@ -364,7 +364,7 @@ namespace qualelia.Data
                 bool iHaveAFilterChanged = false;
                 foreach (InspectraExtra extra in group.Inspectra)
                 {
-                    if (extra.HasProfile(ProfileBaseType.ONNXProfile)
+                    if (extra.HasProfile(ProfileBaseType.CycleAI)
                         && extra.FilledProfile.Profile != null)
                         iHaveAFilterChanged = true;
                 }
