@@ -307,6 +307,8 @@ namespace qualelia
 		IpEthernetSnifferStatisticsRequestCode = ENIPStreamDetails,
 		// the PROFINET sniffer's status (CPNSnifferStatus) under the name of its diagnose page
 		SnifferStatusPN = PNSnifferInfo,
+		// the PROFINET decoupling device's diagnose page: the device's version, licences and signal counts (CPNDeviceVersionInfo)
+		DR_GONIO_DECOUPLING_PN = PNDiagVersionInfo,
 		GetLinkMode_Device = FobLinkMode, // the FOB link diagnose page: the link's data mode
 		GetLinkProtocol = FobLinkProtocol, // the FOB link diagnose page: the link's protocol
 		// the FOB PlusControl link page's name of its link diagnose (CFobPlusControlLinkDiagnose)
