@@ -22,6 +22,8 @@ public partial class iocbao : ISignal
 
     public string Unit { get; set; }
     public bool Active { get; set; } = true;
+    /// <summary>A status signal of its module (a diagnostic of the device, shown on the status tab), saved as Status="1".</summary>
+    public bool IsStatusSignal { get; set; }
     public string Comment1 { get; set; }
     public string Comment2 { get; set; }
 
@@ -118,6 +120,7 @@ public partial class iocbao : ISignal
         if (full && !string.IsNullOrEmpty(Comment1)) w.WriteAttributeString("Comment1", Comment1);
         if (full && !string.IsNullOrEmpty(Comment2)) w.WriteAttributeString("Comment2", Comment2);
         if (!string.IsNullOrEmpty(Source)) w.WriteAttributeString("Source", Source);
+        if (IsStatusSignal) w.WriteAttributeString("Status", "1");
         if (this is iocbjm trigger && !string.IsNullOrEmpty(trigger.ioea)) w.WriteAttributeString("Expression", trigger.ioea);
         if (this is iocabs hpciBit) w.WriteAttributeString("Bit", hpciBit.BitNr.ToString());
         if (this is qualelia.IoConfiguration.ProjectSignal looked && looked.KeySelector != SignalId.Unassigned) w.WriteAttributeString("Key", looked.KeySelector.ToString());
@@ -135,6 +138,7 @@ public partial class iocbao : ISignal
         signal.SignalNr = iocagx.Int(e, "Nr");
         signal.Digital = e.GetAttribute("Digital") == "1";
         signal.Active = e.GetAttribute("Active") != "0";
+        signal.IsStatusSignal = e.GetAttribute("Status") == "1";
         if (e.HasAttribute("DataType")) signal.iogt = (DataType)iocagx.Int(e, "DataType");
         signal.Unit = e.GetAttribute("Unit");
         signal.Name = e.GetAttribute("Name");

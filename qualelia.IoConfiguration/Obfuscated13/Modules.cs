@@ -205,9 +205,10 @@ public static class OpcUaClientModuleExtensions
 }
 
 /// <summary>
-/// A module with debug signals (ShowDebugSignals). ioca(mode, withDebug, includeInactive): its status
-/// signals, the signals of its status links (direction iocahb.Sit); they are diagnostics, so they
-/// are given only with debug signals shown or asked for.
+/// A module with debug signals (ShowDebugSignals, saved with the module). ioca(mode, withDebug,
+/// includeInactive): its status signals, the digital signals of the links of that direction that are
+/// status signals (iocbao.IsStatusSignal); they are diagnostics, so they are given only with debug
+/// signals shown or asked for.
 /// </summary>
 public class iocaoo : iocalv
 {
@@ -218,17 +219,20 @@ public class iocaoo : iocalv
         if (!withDebug && !ShowDebugSignals)
             return new iocbao[0];
         List<iocbao> result = new List<iocbao>();
-        foreach (iocals link in Links)
-            if (link.iocc == iocahb.Sit)
-            {
-                foreach (iocbao s in link.iocah)
-                    if (includeInactive || s.Active)
-                        result.Add(s);
-                foreach (iocbao s in link.iocag)
-                    if (includeInactive || s.Active)
-                        result.Add(s);
-            }
+        foreach (iocbao s in iocl(mode, includeInactive))
+            if (s.IsStatusSignal)
+                result.Add(s);
         return result.ToArray();
+    }
+
+    internal override void SaveSettings(XmlWriter w)
+    {
+        if (ShowDebugSignals) w.WriteAttributeString("ShowDebugSignals", "1");
+    }
+
+    internal override void LoadSettings(XmlElement e)
+    {
+        ShowDebugSignals = e.GetAttribute("ShowDebugSignals") == "1";
     }
 }
 

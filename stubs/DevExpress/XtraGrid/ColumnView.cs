@@ -272,6 +272,8 @@ namespace DevExpress.XtraGrid.Views.Base
             }
             if (visible && activeFilterString.Length > 0 && source[sourceIndex] is DataRowView drv)
                 visible = RowMatchesFilter(drv);
+            else if (visible && activeFilterString.Length > 0 && source[sourceIndex] != null)
+                visible = ObjectMatchesFilter(source[sourceIndex]);
             var e = new RowFilterEventArgs(sourceIndex, visible);
             OnCustomRowFilter(e);
             return e.Handled ? e.Visible : visible;
@@ -281,6 +283,29 @@ namespace DevExpress.XtraGrid.Views.Base
         bool RowMatchesFilter(DataRowView drv)
         {
             try { return Array.IndexOf(drv.Row.Table.Select(activeFilterString), drv.Row) >= 0; }
+            catch (Exception) { return true; }
+        }
+
+        // Tests an object row: the properties the filter names ([Name]) go into a one-row table that is tested the same way
+        // (a filter naming a property the row lacks leaves the row shown).
+        bool ObjectMatchesFilter(object row)
+        {
+            try
+            {
+                var table = new DataTable();
+                var values = new List<object>();
+                foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(activeFilterString, @"\[([^\]]+)\]"))
+                {
+                    string name = m.Groups[1].Value;
+                    if (table.Columns.Contains(name)) continue;
+                    PropertyDescriptor p = TypeDescriptor.GetProperties(row)[name];
+                    if (p == null) return true;
+                    table.Columns.Add(name, Nullable.GetUnderlyingType(p.PropertyType) ?? p.PropertyType);
+                    values.Add(p.GetValue(row) ?? DBNull.Value);
+                }
+                table.Rows.Add(values.ToArray());
+                return table.Select(activeFilterString).Length > 0;
+            }
             catch (Exception) { return true; }
         }
 

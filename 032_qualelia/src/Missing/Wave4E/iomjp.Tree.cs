@@ -88,6 +88,8 @@ public partial class iomjp
             case iocals melsec when melsec.ioca is iocakb: return new iommg(this, melsec, typeof(iomafa));
             // PQU spectrum sub-modules (ModuleType.PQUSpectrum, made as iocawo): the spectrum page (its analog signals, the enabled ones, several selectable).
             case iocals pquSpectrum when pquSpectrum.ioca is iocawo: return new iommg(this, pquSpectrum, typeof(qualelia.Client.PQUSpectrumSubModuleControl));
+            // PADU-SIT CPU sub-modules (ModuleType.CPU_FDA, made as iocavx): the PADU-SIT CPU page with its status tab.
+            case iocals paduSitCpu when paduSitCpu.ioca is iocavx: return new iomPaduSitCpuNode(this, paduSitCpu);
             // PQU modules: the PQU page (its channel grid, the settings with their PQU editors).
             case iocals pqu when pqu.ioca is iocawm: return new iommg(this, pqu, typeof(qualelia.Client.IoManager.iomgd));
             // the AN-X device's page (its address, address book, writing its block configuration), as its presenter in TreeViewPresenters.cs makes it
