@@ -11,7 +11,7 @@ namespace IOManager
     /// cell is told as Modified with the field it belongs to; UpdateColumns builds the columns anew
     /// from the rows' properties.
     /// </summary>
-    public class PQUGridControl : UserControl
+    public partial class PQUGridControl : UserControl
     {
         private readonly GridControl grid;
 

@@ -1,7 +1,7 @@
 namespace cytaRio.Shared.PQU
 {
     /// <summary>Information a PQU module computes, which an aggregation (PQUAggregationInformation) aggregates over its interval.</summary>
-    public class PQUInformation
+    public partial class PQUInformation
     {
     }
 }
