@@ -48,11 +48,11 @@ namespace qualelia.Utility
     internal class XMLEditorControl : Component
     {
         private readonly GroupBox group;
-        private readonly TextBox text;
+        private readonly Label text;
 
         public XMLEditorControl(object owner)
         {
-            text = new TextBox { Multiline = true, ReadOnly = true, Dock = DockStyle.Fill, ScrollBars = ScrollBars.Vertical, Name = "tbVersion" };
+            text = new Label { Dock = DockStyle.Fill, Name = "lbVersion" };
             group = new GroupBox { Text = "", Name = "gbVersion" };
             group.Controls.Add(text);
         }
