@@ -3,7 +3,7 @@
 // firmware or device licences: a camera server search finds none, a camera server's cameras are asked for
 // by reaching its address (nothing there is a camera server the stand-in can read), every other command
 // (device licence codes, firmware information, ...) has no answer (null, or false for DoCommand); the S7
-// address book commands: Addressbooks.cs. The network configuration, the network adapters and the local IP addresses are this machine's.
+// address book commands: Addressbooks.cs. A MicroSigma connection test is reported as not possible (no MicroSigma driver). The network configuration, the network adapters and the local IP addresses are this machine's.
 using System;
 using System.Net.Sockets;
 using qualelia.Utility;
@@ -29,6 +29,8 @@ namespace qualelia.Server.Host
 					return new ServiceLocator.HostResponse[0];
 				case DiagCommandType.CaptureCamGetCameras:
 					throw new InvalidOperationException(ReachCameraServer(commandArgs as string));
+				case DiagCommandType.MicroSigmaTest:
+					return TestMicroSigma(commandArgs as qualelia.IoConfiguration.MicroSigmaTestConnectionArgs);
 				case DiagCommandType.DIAG_CMD_DEFADBSERVER:
 					return true;
 				case DiagCommandType.DeleteAddressbook:
@@ -46,6 +48,16 @@ namespace qualelia.Server.Host
 				default:
 					return null;
 			}
+		}
+
+		/// <summary>A MicroSigma connection test: the stand-in has no MicroSigma driver, so it reports that and ends the test.</summary>
+		static bool TestMicroSigma(qualelia.IoConfiguration.MicroSigmaTestConnectionArgs args)
+		{
+			if (args?.Callback == null)
+				return false;
+			args.Callback.Report(qualeliaMessageType.Error, "The server has no MicroSigma driver: " + args.TargetIp + ":" + args.Port + " is not tested.", false);
+			args.Callback.Finished();
+			return false;
 		}
 
 		/// <summary>The host name and network adapters of this machine.</summary>
