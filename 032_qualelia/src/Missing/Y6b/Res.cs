@@ -10,6 +10,7 @@ namespace qualelia
     {
         internal static class Res
         {
+            public static System.Resources.ResourceManager ResourceManager => qualelia.Client.IOManagerResources.ResourceManager;
             public static string StrScan => iomf.ioma("StrScan");
             public static string S7PCCPBtnProxy => iomf.ioma("S7PCCPBtnProxy");
             public static string S7PCCPBtnLocal => iomf.ioma("S7PCCPBtnLocal");

@@ -404,13 +404,13 @@ namespace qualelia.Controls
         /// Looks only at the direct children of the root nodes, which are the marker nodes. Checked
         /// module nodes are never returned.
         /// </summary>
-        private List<TreeNode> getSelectedNodes() // gets all checked nodes
+        private List<Node> getSelectedNodes() // gets all checked nodes
         {
-            List<TreeNode> lijst = new List<TreeNode>();
+            List<Node> lijst = new List<Node>();
 
-            foreach (TreeNode x in treeView.Nodes)
+            foreach (Node x in treeView.Nodes)
             {
-                foreach (TreeNode y in x.Nodes)
+                foreach (Node y in x.Nodes)
                 {
                     if (y.Checked == true)
                     {
