@@ -124,6 +124,7 @@ public partial class iocbao : ISignal
         if (this is iocbjm trigger && !string.IsNullOrEmpty(trigger.ioea)) w.WriteAttributeString("Expression", trigger.ioea);
         if (this is iocabs hpciBit) w.WriteAttributeString("Bit", hpciBit.BitNr.ToString());
         if (this is qualelia.IoConfiguration.ProjectSignal looked && looked.KeySelector != SignalId.Unassigned) w.WriteAttributeString("Key", looked.KeySelector.ToString());
+        if (this is CPlaybackCameraAnalogSignalDescr camera) { w.WriteAttributeString("VideoServer", camera.VideoServer ?? ""); w.WriteAttributeString("Camera", camera.CameraNumber ?? ""); }
         if (this is qualelia.IoConfiguration.FlexAnalogSignal || this is qualelia.IoConfiguration.FlexDigitalSignal) w.WriteAttributeString("Address", (this is iocbau a ? a.Address : ((iocbav)this).Address).ToString());
         if (this is qualelia.IoConfiguration.FlexDigitalSignal bit) w.WriteAttributeString("Bit", bit.BitNr.ToString());
         // a resource module's variables (iocdr): their address in the resource, and the bit of one mapped as bits
@@ -147,6 +148,7 @@ public partial class iocbao : ISignal
         if (signal is iocbjm trigger) trigger.ioea = e.GetAttribute("Expression");
         if (signal is iocabs hpciBit) hpciBit.BitNr = iocagx.Int(e, "Bit");
         if (signal is qualelia.IoConfiguration.ProjectSignal looked && e.HasAttribute("Key")) looked.KeySelector = SignalId.Parse(e.GetAttribute("Key"));
+        if (signal is CPlaybackCameraAnalogSignalDescr camera) { camera.VideoServer = e.GetAttribute("VideoServer"); camera.CameraNumber = e.GetAttribute("Camera"); }
         if (signal is qualelia.IoConfiguration.FlexAnalogSignal analog) analog.Address = iocagx.Int(e, "Address");
         if (signal is qualelia.IoConfiguration.FlexDigitalSignal bit) { bit.Address = iocagx.Int(e, "Address"); bit.BitNr = iocagx.Int(e, "Bit"); }
         if (signal is iocbay resourceValue) resourceValue.Address = iocagx.Int(e, "Address");

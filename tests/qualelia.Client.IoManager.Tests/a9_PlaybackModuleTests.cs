@@ -30,4 +30,22 @@ public class a9_PlaybackModuleTests
         Assert.Equal(3, saved.FileModuleNr);
         Assert.Equal(new[] { "dummy", "3:0" }, saved.Links[0].iocag.Select(s => s.ctrlKey));
     }
+
+    // A camera playback module's analog signals name the video server and camera their pictures come from; both
+    // stay in the saved configuration.
+    [Fact]
+    public void ACameraPlaybackSignalKeepsItsVideoServerAndCamera()
+    {
+        iocagx applied = ApplyOnPage<PlaybackModuleControl>(PcInterfaceType.Playback, ModuleType.ModuleTypePlaybackCamera, "Cam1", page => { }, (itf, module) =>
+        {
+            CPlaybackCameraChannel playback = Assert.IsType<CPlaybackCameraChannel>(module);
+            playback.NrAnalogSignals = 1;
+            CPlaybackCameraAnalogSignalDescr signal = Assert.IsType<CPlaybackCameraAnalogSignalDescr>(playback.Links[0].iocag[0]);
+            signal.VideoServer = "capture1";
+            signal.CameraNumber = "2";
+        });
+        CPlaybackCameraAnalogSignalDescr saved = Assert.IsType<CPlaybackCameraAnalogSignalDescr>(applied.ioccm.Single(m => m.Name == "Cam1").Links[0].iocag[0]);
+        Assert.Equal("capture1", saved.VideoServer);
+        Assert.Equal("2", saved.CameraNumber);
+    }
 }
