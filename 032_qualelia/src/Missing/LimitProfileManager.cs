@@ -11,6 +11,9 @@ namespace qualelia.UCOUComm.DataTypeLimits
     {
         public Dictionary<string, Limitprofile> LimitProfiles { get; } = new Dictionary<string, Limitprofile>();
 
+        /// <summary>The profiles by name (LimitProfiles under the trigger editor's name).</summary>
+        public Dictionary<string, Limitprofile> Profiles => LimitProfiles;
+
         /// <summary>A profile name is not empty and has no leading or trailing blanks.</summary>
         public static bool IsLimitProfileNameCorrect(string name)
         {

@@ -17,6 +17,10 @@ namespace qualelia.Client
             _tree.AfterSelect += _tree_AfterSelect;
         }
 
+        /// <summary>Signals (FilterSignal) and modules (FilterModule) the drop-down offers; null: all.</summary>
+        public System.Func<CSignal, bool> FilterSignal { get; set; }
+        public System.Func<CModule, bool> FilterModule { get; set; }
+
         /// <summary>The configuration whose signals the drop-down offers.</summary>
         public CIoConfig IoConfig { get; set; }
 
@@ -47,9 +51,13 @@ namespace qualelia.Client
                 return;
             foreach (CModule module in IoConfig.Modules)
             {
+                if (FilterModule != null && !FilterModule(module))
+                    continue;
                 Node moduleNode = new Node(module.Name);
                 foreach (CSignal signal in module.Analog ?? new CSignal[0])
                 {
+                    if (FilterSignal != null && !FilterSignal(signal))
+                        continue;
                     Node signalNode = new Node(string.Format("{0}: {1}", signal.Id, signal.Name));
                     signalNode.Key = signal.Id.ToString();
                     moduleNode.Nodes.Add(signalNode);

@@ -3,6 +3,6 @@ namespace qualelia.Client
     public partial class TriggerPanel
     {
         /// <summary>The PQU configuration whose signals the expression editor of a custom trigger line offers.</summary>
-        public cytaRio.Shared.IConfig PQUConfig { get; set; }
+        internal PQUConfig PQUConfig { get; set; }
     }
 }

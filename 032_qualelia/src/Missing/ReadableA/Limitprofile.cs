@@ -28,6 +28,9 @@ namespace qualelia.Processing.SignalOperations
 
         public double[] Values { get; private set; }
 
+        /// <summary>The limit of a harmonic order (GetValueOfStatistic under the trigger editor's name).</summary>
+        public double GetValue(int order) => GetValueOfStatistic(order);
+
         public double GetValueOfStatistic(int order)
         {
             return order >= 0 && order < Values.Length ? Values[order] : -1;
@@ -66,8 +69,15 @@ namespace qualelia.Processing.SignalOperations
             iocn = new LimitValue();
         }
 
+        /// <summary>The name of the relative profile the harmonic level trigger takes first (no file gives the name of a default
+        /// relative profile; without one of that name it takes the first relative profile).</summary>
+        public const string DefaultRelativeProfileName = "Relative";
+
         public string Name { get; set; }
         public PQULimitProfileType LimitProfileType { get; set; }
+        /// <summary>The profile's type and harmonic limits as the trigger editor names them.</summary>
+        public PQULimitProfileType type => LimitProfileType;
+        public LimitprofileStatistic limits => Statistic;
         public bool ModuleDefault { get; set; }
         public LimitprofileStatistic Statistic { get; private set; }
 
