@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using qualelia;
 using qualelia.Client.IoManager;
 using qualelia.Plugin;
+// The TwinCAT address book; the TCnet symbol file of the same name is qualelia.Client.IoManager's.
+using CSymbolConfiguration = qualelia.Plugin.CSymbolConfiguration;
 
 /// <summary>
 /// The TwinCAT address books as the TwinCAT request page's communication variable list shows them: ioca(name) is the

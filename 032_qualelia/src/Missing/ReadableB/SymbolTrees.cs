@@ -88,7 +88,7 @@ namespace qualelia.IoConfiguration
     /// sub-structures. DataType is the structure type as the file names it ("ARRAY OF ..." for
     /// the synthesized array parents), ByteWidth its size in bytes.
     /// </summary>
-    public class CSymbolIOConfigurationTop : CSymbolIOConfigurationItem
+    public class CSymbolIOConfigurationTop : CSymbolIOConfigurationItem, qualelia.Client.IoManager.CSymbolNode
     {
         public string Name { get; set; }
         public object Parent { get; set; }
@@ -141,8 +141,9 @@ namespace qualelia.IoConfiguration
     /// A value of a symbol structure. Write: the value can be assigned to a signal; Boolean: its
     /// type is BOOL; Dimension above 0 for arrays. UpdateDataType derives Boolean from DataType.
     /// </summary>
-    public class CSymbolIOConfigurationBit : CSymbolIOConfigurationItem
+    public class CSymbolIOConfigurationBit : CSymbolIOConfigurationItem, qualelia.Client.IoManager.CSymbolNode
     {
+        public override bool IsBit { get { return true; } }
         public string Name { get; set; } = "";
         public object Parent { get; set; }
         public string DataType { get; set; } = "";
