@@ -35,5 +35,23 @@ namespace qualelia.Properties
         internal static string NoMoreFreeSignals => S("NoMoreFreeSignals");
         // the delete entry of the SIMADYN D CPU symbol drop-down (SDCpuEditForm)
         internal static string delete => S("delete");
+        // the TCnet scan block browser (TCNetSymbolBrowser): its icon, buttons, captions, speeds and map messages
+        internal static System.Drawing.Icon TCnet => iomf.dyf("TCnet.ico");
+        internal static string DataType => S("DataType");
+        internal static string Map => S("Map");
+        internal static string TCNetMapTooltip => S("TCNetMapTooltip");
+        internal static string TcNetMapScanBlocksSuccess => S("TcNetMapScanBlocksSuccess");
+        internal static string TcNetMapScanBlocksError => S("TcNetMapScanBlocksError");
+        internal static string TCNetMapModUpdateTime => S("TCNetMapModUpdateTime");
+        internal static string Speed => S("Speed");
+        internal static string Low => S("Low");
+        internal static string Middle => S("Middle");
+        internal static string High => S("High");
+        internal static string InvalidValue => S("InvalidValue");
+        internal static string Add => S("AddText");
+        internal static string Cancel => S("Cancel");
+        internal static string Close => S("Close");
+        internal static string error => S("error");
+        internal static string info => S("InfoText");
     }
 }

@@ -40,6 +40,13 @@ namespace qualelia.IoConfiguration
         public int Dimension { get; set; }
         public string Comment { get; set; } = "";
         public bool Supported { get; set; }
+        /// <summary>The scan block item holding the signal.</summary>
+        public qualelia.TCNETTransmitScanblockItemObject Parent { get; set; }
+
+        public string GetFullSymbolName()
+        {
+            return Parent == null ? Name : Parent.GetFullSymbolName() + "." + Name;
+        }
     }
 
     /// <summary>An analog signal of a PQU configuration: its function and, for harmonics, the order.</summary>
