@@ -18,7 +18,10 @@ namespace qualelia.View.Utility
             ctrl.Anchor = placeholder.Anchor;
             ctrl.Dock = placeholder.Dock;
             ctrl.TabIndex = placeholder.TabIndex;
-            ctrl.Visible = placeholder.Visible;
+            // Visible reads false for every control of a form not shown yet: the placeholder's own hiding is
+            // only known once its parent shows (a replacement made in a constructor stays visible).
+            if (placeholder.Visible || placeholder.Parent == null || placeholder.Parent.Visible)
+                ctrl.Visible = placeholder.Visible;
             ctrl.Enabled = placeholder.Enabled;
             if (parent != null)
             {

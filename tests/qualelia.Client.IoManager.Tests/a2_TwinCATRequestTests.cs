@@ -33,6 +33,44 @@ namespace qualelia.Client.IoManager.Tests
             Assert.Equal(512, ((iocbhq)request).iocb);
         }
 
+        // The EtherCAT slot list's symbol dialog entry opens the EtherCAT symbol dialog on the request's EtherCAT
+        // configuration; the symbol file source and its logon taken there are kept with the request.
+        [Fact]
+        public void TheSlotListsDialogEntryEditsTheEthercatSymbolSource()
+        {
+            qualelia.Utility.CryptBase64.Install(); // as the client's start does: passwords are kept encoded
+            iocagx saved = ApplyOnPage<TwinCATRequestModuleControl>(PcInterfaceType.TwinCATXplorer, ModuleType.TwincatRequest, "Request", page =>
+            {
+                page.Controls.OfType<Crownwood.DotNetMagic.Controls.TabControl>().First().SelectedIndex = 1; // Connection
+                Application.DoEvents();
+                var slots = Find<qualelia.Plugin.CtxEthercatSymbolDropDown>(page);
+                slots.DroppedDown = true;
+                var tree = (Crownwood.DotNetMagic.Controls.TreeControl)typeof(qualelia.View.Utility.CustomCombo).GetField("_tree", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(slots);
+                var entry = Nodes(tree.Nodes).Single(n => n.Text == IOManagerResources.symbolDialogNode);
+                var timer = new Timer { Interval = 100 };
+                timer.Tick += (sender, e) =>
+                {
+                    var dialog = Application.OpenForms.OfType<qualelia.Client.EthercatSymbolCreator>().FirstOrDefault(f => f.Visible);
+                    if (dialog == null)
+                        return;
+                    timer.Stop();
+                    Find<TextBox>(dialog, "tbFileName").Text = @"\\plc\ecat\line1.xml";
+                    Find<TextBox>(dialog, "tbUserName").Text = "service";
+                    Find<qualelia.View.Utility.PasswordEdit>(dialog).Password = "s3cret";
+                    Find<Button>(dialog, "btOk").PerformClick();
+                };
+                timer.Start();
+                tree.SelectedNode = entry;
+                timer.Dispose();
+                page.iomay();
+            });
+
+            iocbhs request = Assert.IsType<iocbhs>(saved.ioccm.Single(m => m.Name == "Request"));
+            Assert.Equal(@"\\plc\ecat\line1.xml", request.iocb.SourcePath);
+            Assert.Equal("service", request.iocb.Username);
+            Assert.Equal("s3cret", request.iocb.Password);
+        }
+
         // A request module over UDP is read back as one (its data path decides its class), with the server address and
         // port its data is sent to.
         [Fact]
