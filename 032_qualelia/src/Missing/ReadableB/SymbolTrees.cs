@@ -144,9 +144,12 @@ namespace qualelia.IoConfiguration
     public class CSymbolIOConfigurationBit : CSymbolIOConfigurationItem, qualelia.Client.IoManager.CSymbolNode
     {
         public override bool IsBit { get { return true; } }
+        string dataType = "";
+
         public string Name { get; set; } = "";
         public object Parent { get; set; }
-        public string DataType { get; set; } = "";
+        /// <summary>Setting it sets Boolean too: a tree asks a bit's type before it refreshes it.</summary>
+        public string DataType { get { return dataType; } set { dataType = value ?? ""; UpdateDataType(); } }
         public int Dimension { get; set; }
         public bool Write { get; set; }
         public bool Boolean { get; private set; }
