@@ -22,7 +22,7 @@ public class s2c_CodesysDiagnoseTests
         var provider = new Slice2LinkProvider();
         using (var window = new iomjp(new ServerManager(new ServerState(), null, null), "127.0.0.1", null, null))
         {
-            var page = Assert.IsType<iomCodesysModulePage>(window.iomao(module.Links[0]).iopc());
+            var page = Assert.IsType<qualelia.Client.CodesysAnalyzerModuleControl>(window.iomao(module.Links[0]).iopc());
             page.iomax(module.Links[0], module);
             var tabs = All(page).OfType<Crownwood.DotNetMagic.Controls.TabControl>().First();
             tabs.SelectedTab = tabs.TabPages.Cast<Crownwood.DotNetMagic.Controls.TabPage>().Single(t => t.Control is qualelia.Driver.Controls.CodesysDiagControl);

@@ -22,7 +22,7 @@ namespace qualelia.Client.IoManager.Tests
             config.iocz(module);
             using (var window = new iomjp(new ServerManager(new ServerState(), null, null), "127.0.0.1", null, null))
             {
-                var page = Assert.IsType<iomCodesysModulePage>(window.iomao(module.Links[0]).iopc());
+                var page = Assert.IsType<qualelia.Client.CodesysAnalyzerModuleControl>(window.iomao(module.Links[0]).iopc());
                 page.iomax(module.Links[0], module);
                 var connection = Find<qualelia.Driver.Controls.CodesysConnControl>(page);
                 var plcType = Find<ComboBox>(connection, "cbPlcType");

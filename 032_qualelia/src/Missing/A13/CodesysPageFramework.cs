@@ -58,8 +58,14 @@ public class IOManagerBaseUserControl : iomjl
         base.iomay();
     }
 
+    /// <summary>The signal grids show the columns of the module's signal class (e.g. the Symbol of symbol-addressed signals).</summary>
     protected override void iomag(bool flag = false)
     {
+        if (this.iomcz != null)
+        {
+            this.iomdd.iomc(this.iomcz.iocj(iocahb.All, true).GetType().GetElementType());
+            this.iomde.iomc(this.iomcz.iocl(iocahb.Digital, true).GetType().GetElementType());
+        }
         base.iomag(flag);
         this.ConnectionDialog(flag);
     }
@@ -308,13 +314,25 @@ namespace qualelia.Client
         {
         }
 
-        /// <summary>Reads the address books when onOk (the page's first showing); true when they were read.</summary>
+        /// <summary>Reads the address books when onOk (the page's first showing); true when the local copies changed.</summary>
         public virtual bool UpdateClientData(bool onOk)
         {
             if (!onOk)
                 return false;
+            string before = this.LocalState();
             this.ReadAdresses();
-            return true;
+            return this.LocalState() != before;
+        }
+
+        /// <summary>The local address books: their names, times and sizes.</summary>
+        string LocalState()
+        {
+            if (!Directory.Exists(this.m_localAddressFolder))
+                return "";
+            System.Text.StringBuilder state = new System.Text.StringBuilder();
+            foreach (string file in Directory.GetFiles(this.m_localAddressFolder, "*.adr"))
+                state.Append(file).Append('|').Append(File.GetLastWriteTimeUtc(file).Ticks).Append('|').Append(new FileInfo(file).Length).Append(';');
+            return state.ToString();
         }
 
         /// <summary>Removes the local copies of the address books.</summary>

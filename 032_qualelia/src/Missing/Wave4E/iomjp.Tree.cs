@@ -35,7 +35,8 @@ public partial class iomjp
             // A TwinCAT module of a TwinCAT Xplorer interface: the TwinCAT Xplorer module page.
             case iocals xplorer when xplorer.ioca is iocbih && xplorer.ioch?.iocax.iokf == PcInterfaceType.TwinCATXplorer: return new iommg(this, xplorer, typeof(TwinCATXplorerModuleControl));
             case iocals twinCat when twinCat.ioca is iocbih: return new iommg(this, twinCat, typeof(iomTwinCATModulePage));
-            case iocals codesys when codesys.ioca is CCodesysModuleConfig: return new iommg(this, codesys, typeof(iomCodesysModulePage));
+            // Codesys modules: the readable Codesys module page, cached under its name (the Codesys address book handler looks for it there).
+            case iocals codesys when codesys.ioca is CCodesysModuleConfig: return new iommh(this, codesys, typeof(qualelia.Client.CodesysAnalyzerModuleControl));
             case iocals iec when iec.ioca is iocacz: return new iommg(this, iec, typeof(iomagd));
             // Inspectra cycle teach, master fan, fan diagnosis, order transformation and licensed profile modules (orbit-like modules): their panels.
             case iocals cycle when cycle.ioca is qualelia.Inspectra.InspectraCycleProfile: return new iommg(this, cycle, typeof(qualelia.Client.InspectraCycleTeachControl));
