@@ -71,6 +71,7 @@ namespace qualelia.Client.IoManager
             if (analogGrid != null) analogGrid.Locked = locked;
             if (digitalGrid != null) digitalGrid.Locked = locked;
             Init(true);
+            ShowControlCollection(selectedObject, module);
         }
 
         void HookReadable()
