@@ -15,7 +15,8 @@ using qualelia.IoConfiguration;
 /// </summary>
 public partial class iocagx : IoConfigurationDocument
 {
-    private readonly List<iocalv> modules = new List<iocalv>();
+    /// <summary>The modules (ioccm; the global time base dialog reads them under this name).</summary>
+    public readonly List<iocalv> modules = new List<iocalv>();
 
     public iocagx()
     {

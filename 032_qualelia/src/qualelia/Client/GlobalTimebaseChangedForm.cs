@@ -17,6 +17,7 @@ using DevExpress.XtraGrid;
 
 namespace qualelia.Client
 {
+  using IoConfig = global::iocagx; // the document type; the DGM200E page imports a namespace qualelia.IoConfig
   class GlobalTimebaseChangedForm : Form
   {
     class ModuleInfo
