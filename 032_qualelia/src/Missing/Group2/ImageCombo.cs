@@ -59,7 +59,8 @@ public class ImageComboBox : ComboBox
         {
             object item = Items[e.Index];
             int x = e.Bounds.X + 2;
-            int image = item is ImageComboItem entry && entry.ImageIndex >= 0 ? entry.ImageIndex : DefaultImageIndex;
+            int image = item is ImageComboItem entry && entry.ImageIndex >= 0 ? entry.ImageIndex
+                : item is iomai listEntry && listEntry.ImageIndex >= 0 ? listEntry.ImageIndex : DefaultImageIndex;
             if (ImageList != null)
             {
                 if (image >= 0 && image < ImageList.Images.Count)

@@ -32,7 +32,7 @@ public class BorderPanel : Panel
 namespace qualelia.Controls
 {
     /// <summary>Entry of an auto-complete list: its text and the image shown in front of it.</summary>
-    public class AutoCompleteItem : ImageComboItem
+    public class AutoCompleteItem : iomai
     {
         public AutoCompleteItem(string text, int imageIndex) : base(text, imageIndex) { }
     }
