@@ -307,6 +307,8 @@ namespace qualelia
 		IpEthernetSnifferStatisticsRequestCode = ENIPStreamDetails,
 		// the PROFINET sniffer's status (CPNSnifferStatus) under the name of its diagnose page
 		SnifferStatusPN = PNSnifferInfo,
+		// the devices a PROFINET tap reports (List<CPNDeviceShortInfo>), as the PROFINET property grid asks for them
+		EnumCPNDevices = PNSnifferDeviceList,
 		// the PROFINET decoupling device's diagnose page: the device's version, licences and signal counts (CPNDeviceVersionInfo)
 		DR_GONIO_DECOUPLING_PN = PNDiagVersionInfo,
 		GetLinkMode_Device = FobLinkMode, // the FOB link diagnose page: the link's data mode
@@ -736,6 +738,8 @@ namespace qualelia
 		// EtherNet/IP ones are the diagnose connections above
 		DeviceDiag = 320,
 		PnDeviceDiag = CreatePNDiagConn,
+		// a PROFINET diagnose request answered at once (the PROFINET property grid's device list)
+		GetPNDeviceInfo = DoPNDiagCommand,
 		EcatDeviceDiag = CreateECATDiagConn,
 		EthernetIpDeviceDiag = CreateENIPDiagConn,
 		// the I/O manager's symbol browser, PTP time sync page and DMS port diagnosis

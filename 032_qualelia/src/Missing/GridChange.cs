@@ -13,6 +13,14 @@ public class GridChange : iomcd
 
     public string GridName { get; }
 
+    /// <summary>The change came as a side effect (set by the grid, e.g. undone or initial), not typed by the user.</summary>
+    public bool m_undoing => iomd;
+
+    public string m_fieldName => iomb;
+
+    /// <summary>The signal of the changed row (the row itself when it is a signal).</summary>
+    public iocbao m_curConnector => (iome as iocbao) ?? ioma;
+
     public object m_oldValue
     {
         get { return OldValue; }

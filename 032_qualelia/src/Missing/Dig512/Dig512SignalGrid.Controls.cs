@@ -7,6 +7,8 @@ using DevExpress.XtraGrid.Views.Grid;
 
 namespace qualelia.Utility.Controls.Grid
 {
+    internal delegate void GridChangeEventHandler(object sender, GridChange change);
+
     // The names the grids of qualelia.Controls (IOManagerGrid) give the Dig512 grid's members: the
     // connector view's columns are set up by PopulateDigitalGrid into gridExt (by default the grid's
     // own, InitMainViewColumns), gv is the connector view, a cell edit goes to OnCellValueChanged (by
@@ -28,6 +30,13 @@ namespace qualelia.Utility.Controls.Grid
 
         protected virtual void OnCellValueChanged(object sender, CellValueChangedEventArgs e) => Generic_CellValueChanged(sender, e);
 
-        protected void OnGridChange(object sender, GridChange change) => RaiseChanged(change);
+        /// <summary>A change of a signal of the grid as OnGridChange reports it (the Address column's).</summary>
+        public event GridChangeEventHandler GridChange;
+
+        protected void OnGridChange(object sender, GridChange change)
+        {
+            GridChange?.Invoke(sender, change);
+            RaiseChanged(change);
+        }
     }
 }

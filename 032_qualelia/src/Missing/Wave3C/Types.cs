@@ -8,8 +8,13 @@ using System.Windows.Forms;
 
 namespace qualelia
 {
-    /// <summary>A module of the I/O explorer's device model as its pages are handed it: Data is what the page shows (the TAP page: its IOStructure).</summary>
-    public class IOModule { public object Data { get; set; } }
+    /// <summary>A module of the I/O explorer's device model as its pages are handed it: Data is what the page shows (the TAP page: its IOStructure), Links its bus links (a rack interface module's own at index 1), ModuleType its kind.</summary>
+    public class IOModule
+    {
+        public object Data { get; set; }
+        public iocals[] Links { get; set; } = new iocals[0];
+        public qualelia.IoConfiguration.ModuleType ModuleType { get; set; }
+    }
     /// <summary>The I/O manager's page base (built as the module page iomjl): GetConfigModule is the module the page shows (null: none).</summary>
     public class IOManagerControlBase : UserControl
     {
