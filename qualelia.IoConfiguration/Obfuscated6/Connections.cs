@@ -48,10 +48,12 @@ public interface iocps
     void ioha();
 }
 
-/// <summary>The driver data of a DDCS device its sub-modules read: the speed of its data sets.</summary>
+/// <summary>The driver data of a DDCS device its sub-modules read: the speed of its data sets and of its parameter
+/// scans.</summary>
 public interface iocqu
 {
     int DataSetSpeed { get; }
+    int ParameterSpeed { get; }
 }
 
 /// <summary>An S7 request entry whose value is shown as a decimal, hex or binary number.</summary>
