@@ -44,6 +44,9 @@ public class ioccq
         iodx(true);
         return table != null && table.ioca();
     }
+
+    /// <summary>The books of the cache folder as last read (iodx), by name, with their symbol tables.</summary>
+    public IEnumerable<KeyValuePair<string, ioccs>> Books { get { return iocf; } }
 }
 
 namespace qualelia.ADM

@@ -25,6 +25,9 @@ public class ioccs
 
     public List<iocct> ioch { get; } = new List<iocct>();
 
+    /// <summary>The address book file the table is read from.</summary>
+    public string FilePath { get { return file; } }
+
     internal Dictionary<string, iocdc> Types { get; } = new Dictionary<string, iocdc>(StringComparer.OrdinalIgnoreCase);
 
     /// <summary>Reads the file again when it changed since it was read; true when it was read.</summary>

@@ -480,17 +480,17 @@ namespace qualelia.Controls
                 {
                     DTBoxModule mod = m as DTBoxModule;
                     if (mod != null && mod.AdbName == adb.Name)
-                        sb.AppendLine(m.Name + " (" + m.ModuleNr + ")");
+                        sb.Append(m.Name + " (" + m.ModuleNr + ")").Append("\r\n");
                 }
-                // AppendLine ends every entry with Environment.NewLine, which is two characters on
-                // Windows. Dropping the last one stops the memo cell from showing an empty extra
+                // Every entry ends with "\r\n", two characters, on every platform (the double click
+                // splits on it). Dropping the last one stops the memo cell from showing an empty extra
                 // line and keeps the double-click line count equal to the module count.
                 if (sb.Length > 0) sb.Remove(sb.Length - 2, 2);
                 refMods = sb.ToString();
 
                 sb.Clear();
                 foreach (IPAddress ip in adb.IpAddresses)
-                    sb.AppendLine(ip.ToString());
+                    sb.Append(ip.ToString()).Append("\r\n");
                 if (sb.Length > 0) sb.Remove(sb.Length - 2, 2);
                 ipAddressList = sb.ToString();
 
@@ -501,7 +501,7 @@ namespace qualelia.Controls
                 {
                     foreach (NetworkFile file in adb.LibFiles)
                         if (file != null && !string.IsNullOrEmpty(file.Path))
-                            sb.AppendLine(file.Path);
+                            sb.Append(file.Path).Append("\r\n");
                     // Unlike the other lists, the trailing line break is kept here.
                     libList = sb.ToString();
                 }
