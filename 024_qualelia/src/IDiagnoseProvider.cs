@@ -342,6 +342,11 @@ namespace qualelia
 		// the EGD interface page: the interface's counters and exchanges (CEgdDiag), the exchanges' data for its hex tab
 		DRIVER_EGD_INFO = EGDExchangeDiag,
 		EGD_EXCHANGES = EGDExchanges,
+		// the test providers of text and channel modules: a module's channel status text (Id: the module number),
+		// a Campbell module's memory (Id: its link, Offset, Size), the id behind a technology signal's source (Extra)
+		GetChannelStatus = 340,
+		CampbellModule = 341,
+		GetTechSignalId = 342,
 	}
 
 	public enum DiagCommandType

@@ -23,6 +23,9 @@ namespace qualelia.IoConfiguration
 
         /// <summary>The channel objects of the link (a camera module's link: its cameras), in the element type they were made with.</summary>
         public IoSignalBase[] Channels { get; set; } = new IoSignalBase[0];
+
+        /// <summary>The link as the diagnose requests address it (its packed physical address).</summary>
+        public IoLinkRef RefObject { get { return new IoLinkRef(PhysicalId); } }
     }
 
     /// <summary>What an S7 request entry shows of its operand.</summary>
