@@ -54,7 +54,7 @@ namespace qualelia.IoConfiguration
     }
 
     /// <summary>An interface of a board: its address and the module slots it carries.</summary>
-    public class IoInterface
+    public partial class IoInterface
     {
         public PhysId Id { get; set; }
         public IoSlot[] Slots { get; set; } = new IoSlot[0];
