@@ -8,12 +8,14 @@ using qualelia.IoConfiguration;
 
 /// <summary>
 /// An S7 connection that may be redundant: IsRedundant, iohc (addressed by operands rather than
-/// symbols is its negation on the settings page) and the connection names of the two modules (iohe).
+/// symbols is its negation on the settings page), the request settings (iohd) and the connection names (iohe)
+/// of the two modules.
 /// </summary>
 public interface iocazf
 {
     bool IsRedundant { get; }
     bool iohc { get; set; }
+    qualelia.IoConfiguration.S7RequestConnectionSettings[] iohd { get; }
     string[] iohe { get; }
 }
 
