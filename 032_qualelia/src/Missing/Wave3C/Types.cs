@@ -109,8 +109,6 @@ namespace qualelia.Client
         public bool HasCompilationErrors { get; set; }
     }
 
-    public class FobFastModule { }
-
     /// <summary>Result codes of the certificate diagnose commands.</summary>
     public enum DiagnoseErrors
     {
