@@ -13,8 +13,6 @@ namespace qualelia.Client.IoManager
 
         bool tabsMade;
 
-        protected z analogSignalGrid => iomdd;
-
         protected z digitalSignalGrid => iomde;
 
         public override void Initialize(object obj, object obj2)

@@ -38,7 +38,7 @@ public partial class iomjl : qualelia.IOManagerControlBase, iomid, iomih
     {
         this.iomcv = new Crownwood.DotNetMagic.Controls.TabControl();
         this.iomcw = new Crownwood.DotNetMagic.Controls.TabPage();
-        this.iomcx = new PropertyGrid();
+        this.iomcx = new DevExpress.XtraVerticalGrid.PropertyGridControl(); // a property grid that can be initialised in batches (ISupportInitialize), as the text creator page does
         this.iomcy = new PictureBox();
         this.iomdb = new Crownwood.DotNetMagic.Controls.TabPage();
         this.iomdc = new Crownwood.DotNetMagic.Controls.TabPage();

@@ -73,6 +73,7 @@ public partial class ModuleControl : iomjl
         DoDataBind(module, selectedObject);
         DoExpert(module, selectedObject);
         onActivated(selectedObject, module);
+        UpdateProcessor(CreateProcessor());
     }
 
     /// <summary>Shows the module: the selected object goes into the property grid.</summary>
