@@ -60,6 +60,19 @@ public class iocga : iocsd
         iodr.Remove(module);
         return true;
     }
+
+    /// <summary>Whether the module is connected to the channel.</summary>
+    public bool IsSignalAssigned(iocalv module, int channel)
+    {
+        int connected;
+        return module != null && channels.TryGetValue(module, out connected) && connected == channel;
+    }
+
+    /// <summary>Whether the module is connected to any channel.</summary>
+    public bool ContainsSignal(iocalv module)
+    {
+        return module != null && channels.ContainsKey(module);
+    }
 }
 
 /// <summary>A module built from the acquisition channel ioca of the device iodi.</summary>
