@@ -17,9 +17,31 @@ namespace qualelia.IoConfiguration
 
         /// <summary>The module's type under the name the device pages read it by.</summary>
         [System.ComponentModel.Browsable(false)]
-        public ModuleType ModuleType { get { return Type; } }
+        public override ModuleType ModuleType { get { return Type; } }
 
         public bool IsReadOnly { get; set; }
+
+        // The module as a hardware node of the I/O explorer (a board or network adapter with its buses): locked it
+        // offers no changes; GetItem is the node that serves a link type of it (the index-th added for the type).
+        public bool Locked { get; set; }
+
+        private readonly System.Collections.Generic.Dictionary<LinkType, System.Collections.Generic.List<IoNode>> items =
+            new System.Collections.Generic.Dictionary<LinkType, System.Collections.Generic.List<IoNode>>();
+
+        public void AddItem(LinkType type, IoNode item)
+        {
+            System.Collections.Generic.List<IoNode> list;
+            if (!items.TryGetValue(type, out list))
+                items[type] = list = new System.Collections.Generic.List<IoNode>();
+            list.Add(item);
+        }
+
+        /// <summary>The index-th node serving the link type, or null.</summary>
+        public IoNode GetItem(LinkType type, int index)
+        {
+            System.Collections.Generic.List<IoNode> list;
+            return items.TryGetValue(type, out list) && index >= 0 && index < list.Count ? list[index] : null;
+        }
 
         // Added for the driver library (027): the module's links and their signals.
         public IoLink[] Links { get; set; } = new IoLink[0];

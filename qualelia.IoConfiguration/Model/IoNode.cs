@@ -6,6 +6,11 @@ namespace qualelia.IoConfiguration
     /// </summary>
     public abstract class IoNode : IocBase
     {
+        /// <summary>The module the node stands for: the node itself when it is a module, else null.</summary>
+        public virtual ModuleBase Module { get { return this as ModuleBase; } }
+
+        /// <summary>The type of the node's module (None for a node that is no module).</summary>
+        public virtual ModuleType ModuleType { get { return ModuleType.None; } }
     }
 
     /// <summary>Base of the modules of the configuration tree; the module controls are made for it.</summary>

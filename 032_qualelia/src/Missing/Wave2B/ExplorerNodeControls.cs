@@ -6,18 +6,31 @@ namespace qualelia.Client.IoManager
 {
     /// <summary>
     /// Node control of the I/O explorer: the configuration item of a tree node (a node, a link, a
-    /// list of servers, ...), its settings panel and its context menu.
+    /// list of servers, ...), its settings panel and its context menu. It is a handler of a node of
+    /// the main window's tree (iomls, the window its manager): its panel (iopc) is GetPropertyControl's
+    /// (the handler's empty panel when it has none) and its menu (iopb) notifyselect's.
     /// </summary>
-    public class ModulePropertyControl
+    public class ModulePropertyControl : iomls
     {
         protected IoExplorerTreeView _tree;
         /// <summary>The configuration item of the node.</summary>
         protected object _moduletreenode;
 
         public ModulePropertyControl(IoExplorerTreeView tree, object data)
+            : base(iomjp.Instance, data)
         {
             _tree = tree;
             _moduletreenode = data;
+        }
+
+        public override Control iopc()
+        {
+            return GetPropertyControl() ?? base.iopc();
+        }
+
+        public override void iopb(ContextMenuStrip menu)
+        {
+            notifyselect(menu);
         }
 
         /// <summary>The node's item as a configuration object (null when it is none).</summary>

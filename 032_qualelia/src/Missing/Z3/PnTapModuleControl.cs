@@ -8,7 +8,7 @@ namespace qualelia.Controls
     /// TAP bus (IOexplorer_nodes.cs:524, cached as "PNTapControl"). Handed the master (iomid), it shows the master's TAP
     /// structure; the window's provider goes to its search (iomih.ionl) and the answers to it (iomih.iomac).
     /// </summary>
-    internal class PnTapModuleControl : PNTapControl, iomid, iomih
+    internal partial class PnTapModuleControl : PNTapControl, iomid, iomih
     {
         /// <summary>The devices the TAP last reported (null while none is read).</summary>
         public List<CPNDeviceShortInfo> Devices
