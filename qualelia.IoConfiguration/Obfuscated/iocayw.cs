@@ -128,6 +128,9 @@ public class iocayz : CSymbolObject
     public string iolb { get { return iola.ToUpperInvariant(); } }
     public string iocb { get; set; }
 
+    /// <summary>The signal's direction as the address book gives it: "I" an input, "O" an output.</summary>
+    public string Direction { get; set; } = "";
+
     /// <summary>The symbol has no absolute operand (an optimized block's symbol).</summary>
     public bool iocc { get { return iokz.Length == 0; } }
 

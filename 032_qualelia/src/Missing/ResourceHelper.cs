@@ -62,6 +62,7 @@ internal class ResourceHelper
     public static string Connection => iomf.ioma("Connection");
     public static string BrowserOverwiteSignals => iomf.ioma("BrowserOverwiteSignals");
     public static string error => iomf.ioma("error");
+    public static string None => iomf.ioma("None");
     public static string RangeEndLargerThanBegin => iomf.ioma("RangeEndLargerThanBegin");
     public static string PlusControlWrongId => iomf.ioma("PlusControlWrongId");
     public static string PlusControlTimeout => iomf.ioma("PlusControlTimeout");

@@ -73,6 +73,28 @@ namespace qualelia.Plugins
             return pdaCpus.Find(c => string.Equals(c.Name, cpuName, StringComparison.OrdinalIgnoreCase));
         }
 
+        /// <summary>The CPU of that name, its address book read again when the file was written since it was read.</summary>
+        public S7Cpu GetCpuUpdatedIfOlder(string cpuName)
+        {
+            S7Cpu cpu = GetCpu(cpuName);
+            if (cpu == null)
+                return null;
+            string file = Path.Combine(adbPath, cpu.Name + ".adr");
+            if (!File.Exists(file) || File.GetLastWriteTimeUtc(file) <= cpu.iocb)
+                return cpu;
+            try
+            {
+                S7Cpu read = ReadAddressbook(file);
+                pdaCpus[pdaCpus.IndexOf(cpu)] = read;
+                return read;
+            }
+            catch (Exception ex)
+            {
+                LogError(false, string.Format("Error reading S7 addressbook {0} : {1}", file, ex.Message));
+                return cpu;
+            }
+        }
+
         /// <summary>The symbol of that full name ("block.symbol", or the symbol alone) in the CPU, or null.</summary>
         public S7SymbolInfo FindSymbol(string symbol, S7Cpu cpu)
         {
@@ -154,7 +176,7 @@ namespace qualelia.Plugins
             for (int i = 0; i < count; i++)
             {
                 string[] f = ReadFields(reader);
-                block.iocdw.Add(new iocayz(block, f[0], f[1], f[2], f.Length > 4 ? f[4] : ""));
+                block.iocdw.Add(new iocayz(block, f[0], f[1], f[2], f.Length > 4 ? f[4] : "") { Direction = f.Length > 3 ? f[3] : "" });
             }
         }
 
