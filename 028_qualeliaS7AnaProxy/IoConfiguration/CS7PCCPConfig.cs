@@ -58,6 +58,7 @@ namespace qualelia.IoConfiguration
         [DataMember] string proxyAddress = "";
         [DataMember] int proxyPort = 9190; // the S7 proxy's own default port (016 RegistryHelper.GetPortNr)
         [DataMember] string password = "";
+        [DataMember] ushort maximumPduSize;
 
         public CS7PCCPConfig(bool useProxy, S7CPUType cpuType)
         {
@@ -89,6 +90,8 @@ namespace qualelia.IoConfiguration
         public int ProxyPort { get { return proxyPort; } set { proxyPort = value; } }
         /// <summary>The PLC's connection password (SoftNet server connections).</summary>
         public string Password { get { return password; } set { password = value; } }
+        /// <summary>The largest PDU (bytes) the connection asks the CPU for; 0 leaves it to the CPU.</summary>
+        public ushort MaximumPduSize { get { return maximumPduSize; } set { maximumPduSize = value; } }
         /// <summary>The connection is routed: a gateway is set (the connection panel clears it without routing).</summary>
         public bool UseRouting { get { return !string.IsNullOrEmpty(gatewayAddress); } }
     }

@@ -284,6 +284,9 @@ public partial class iocalg : iocalv
 public class iocbdn : iocalv
 {
     public new CS7PCCPConfig ioce { get; set; } = new CS7PCCPConfig(false, S7CPUType.S7_300_400);
+
+    /// <summary>The connection under the name the Sinumerik connection page reads it by.</summary>
+    public CS7PCCPConfig SinumerikConfig { get { return ioce; } set { ioce = value; } }
 }
 
 /// <summary>A channel slot of a device: a link whose owner (iocb) is the device holding the channel.</summary>

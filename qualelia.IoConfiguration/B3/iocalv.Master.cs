@@ -1,0 +1,5 @@
+/// <summary>The module's master, as the Sinumerik connection page names it: the number of the device (interface) it sits on.</summary>
+public partial class iocalv
+{
+    public int Master => DeviceNr;
+}
