@@ -5,6 +5,9 @@ using System.Linq;
 using System.Windows.Forms;
 using System.ComponentModel;
 using Crownwood.DotNetMagic.Controls;
+using TabControl = System.Windows.Forms.TabControl;
+using TabPage = System.Windows.Forms.TabPage;
+using CheckState = System.Windows.Forms.CheckState;
 using qualelia.Client.IoManager;
 using qualelia.IoConfiguration.Sinumerik;
 
