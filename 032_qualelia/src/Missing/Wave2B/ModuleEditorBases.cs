@@ -129,6 +129,7 @@ public partial class ModuleControl : iomjl
         SetTabPagesVisibility(flag);
         AddDiagnosticTab(flag);
         OnCreationMode(flag);
+        SwitchConnectionLayout(flag);
         manageRights(iomcz != null); // the page's own tabs (connection, diagnostics) for the module shown
     }
 
@@ -246,6 +247,7 @@ public partial class ModuleControl : iomjl
     public virtual void ApplyChanges() { }
     protected virtual void UpdateLicensing() { }
     public virtual void OnDataValidated() { }
+    /// <summary>The page's connection and diagnostics tabs are put in their places (after the pages were laid out).</summary>
     protected virtual void SwitchConnectionLayout(bool networkLayout) { }
     protected virtual void manageRights(bool seemsActive) { }
 }

@@ -18,7 +18,19 @@ public partial class iomjp
 {
     // Same things as the readable fields of iomjp.cs.
     private TreeControl apc { get => tree; set => tree = value; }
-    private iocagx apr { get => ioConfig; set => ioConfig = value; }
+    /// <summary>The configuration shown; replacing it (a configuration loaded from the server or a file) raises ConfigurationLoaded.</summary>
+    private iocagx apr
+    {
+        get => ioConfig;
+        set
+        {
+            ioConfig = value;
+            ConfigurationLoaded?.Invoke(this, System.EventArgs.Empty);
+        }
+    }
+
+    /// <summary>Another configuration was loaded (pages that keep state per configuration start anew).</summary>
+    public event System.EventHandler ConfigurationLoaded;
     private IIoManager aqm { get => ioManager; set => ioManager = value; }
     private IPdaServerManager aqn { get => serverManager; set => serverManager = value; }
     private HelpProvider apz { get => helpProvider; set => helpProvider = value; }
