@@ -347,6 +347,8 @@ namespace qualelia
 		GetChannelStatus = 340,
 		CampbellModule = 341,
 		GetTechSignalId = 342,
+		// the Inspectra module diagnostics page (InspectraModuleDiagControl): the module's diagnose (Id: its number)
+		InspectraDiagnose = Inspectra,
 	}
 
 	public enum DiagCommandType
@@ -788,6 +790,8 @@ namespace qualelia
 		ApplyClockMaster = 332,
 		// the S7 PC/CP connection panel (PCCPConfigControl): the PC/CP access points the connection (argument: its CS7PCCPConfig, through its proxy when set) can use
 		PCCP_ListAP = S7AnaListPCCPItfs,
+		// the Inspectra module diagnostics page (InspectraModuleDiagControl): the diagnose result of a module (argument: its number)
+		UpdateInspectraDiagnoseResult = 333,
 	}
 
 	public enum DAQSResetMode

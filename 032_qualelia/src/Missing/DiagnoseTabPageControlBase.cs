@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System.Windows.Forms;
 
 namespace qualelia.Client
@@ -6,14 +7,25 @@ namespace qualelia.Client
     /// Base of a module's diagnostics tab page that shows the module's signals in a grid (gridControl,
     /// there from the constructor on, so a page can hook its handlers before InitComponent lays it out).
     /// IsDataModified tells whether the page holds edits not yet taken over.
+    /// A page of a module (SetModule: moduleObject) may also have tabs of its own (innerTabControl), the module's
+    /// settings (propertyGrid) and the diagnose settings (diagSettingsControl); it asks for its diagnose
+    /// (GetDiagnoseRequest), takes the answers (UpdateDiagram, HandleDiagnoseData) and follows the module.
     /// </summary>
     public class DiagnoseTabPageControlBase : UserControl
     {
         protected DiagnoseGridControl gridControl;
+        protected DiagSettingsControl diagSettingsControl = new DiagSettingsControl();
+        protected Crownwood.DotNetMagic.Controls.TabControl innerTabControl = new Crownwood.DotNetMagic.Controls.TabControl();
+        protected PropertyGrid propertyGrid = new PropertyGrid();
+        /// <summary>The module the page shows; null: none.</summary>
+        protected iocalv moduleObject;
+        /// <summary>The request type of the page's own diagnose (GetDiagnoseRequest).</summary>
+        protected int requestTypeDiagnose = (int)DiagnoseRequestType.InspectraDiagnose;
 
         public DiagnoseTabPageControlBase()
         {
             gridControl = new DiagnoseGridControl();
+            propertyGrid.PropertyValueChanged += (s, e) => propertiesValueChanged(s, e);
         }
 
         /// <summary>Puts the grid onto the page, filling it.</summary>
@@ -26,5 +38,75 @@ namespace qualelia.Client
         }
 
         public virtual bool IsDataModified => false;
+
+        /// <summary>Shows the module (null: none): its settings in the property grid, its signals in the grid.</summary>
+        public void SetModule(iocalv module)
+        {
+            if (moduleObject != null)
+                clearModuleControl();
+            moduleObject = module;
+            propertyGrid.SelectedObject = module;
+            ReAddModuleSignals();
+            if (module != null)
+                updateModuleControl();
+        }
+
+        /// <summary>Takes the answers of the requests made with the provider.</summary>
+        public virtual void UpdateDiagram(IDiagnoseProvider diagProvider)
+        {
+        }
+
+        /// <summary>The request of the page's own diagnose; null: none.</summary>
+        public virtual DiagnoseRequest GetDiagnoseRequest()
+        {
+            return null;
+        }
+
+        /// <summary>Takes one diagnose answer of the request type.</summary>
+        public virtual void HandleDiagnoseData(string xml, int requestType, object[] objects)
+        {
+        }
+
+        /// <summary>Called once the page shows a module.</summary>
+        protected virtual void updateModuleControl()
+        {
+        }
+
+        /// <summary>Called before the page stops showing its module.</summary>
+        protected virtual void clearModuleControl()
+        {
+        }
+
+        /// <summary>Puts the page's own tabs from the index on.</summary>
+        protected virtual void reorderTab(int tabIndex)
+        {
+        }
+
+        /// <summary>Called when a signal of the module was received edited.</summary>
+        protected virtual void EditReceivedSignal()
+        {
+        }
+
+        /// <summary>Called after an edit of the module was taken over.</summary>
+        protected virtual void HandleAfterEdit()
+        {
+        }
+
+        /// <summary>A setting of the module changed in the property grid.</summary>
+        protected virtual void propertiesValueChanged(object s, PropertyValueChangedEventArgs e)
+        {
+        }
+
+        /// <summary>Shows the module's signals in the grid anew.</summary>
+        protected void ReAddModuleSignals()
+        {
+            gridControl.MainView.DataSource = moduleObject == null ? null : moduleObject.iocl(iocahb.Input, true);
+        }
+    }
+
+    /// <summary>The diagnose settings of a diagnostics page; the page gives the type of the encoder settings' signal grid (EncoderSettingsBtnFunc).</summary>
+    public class DiagSettingsControl : UserControl
+    {
+        public event System.Func<object, System.Type> EncoderSettingsBtnFunc;
     }
 }

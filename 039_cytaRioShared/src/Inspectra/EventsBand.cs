@@ -13,6 +13,10 @@ namespace cytaRio.Shared.Inspectra
         ActiveHigh,
         // named by View.FFT (019): no event result received
         NoInformation,
+        // named by the Inspectra module diagnostics page (032): an event's value, no event result
+        EventValueTrue = ActiveHigh,
+        EventValueFalse = InActive,
+        Default = NoInformation,
     }
 
     /// <summary>
