@@ -747,6 +747,8 @@ namespace qualelia
 		PnDeviceDiag = CreatePNDiagConn,
 		// a PROFINET diagnose request answered at once (the PROFINET property grid's device list)
 		GetPNDeviceInfo = DoPNDiagCommand,
+		// an XML request sent to a device (SendXmlFileArgs) whose answer the caller waits for (the EtherCAT diagnostics' identify and signal list)
+		SendXmlFileAndWaitForAnswer = SendXmlFile,
 		EcatDeviceDiag = CreateECATDiagConn,
 		EthernetIpDeviceDiag = CreateENIPDiagConn,
 		// the I/O manager's symbol browser, PTP time sync page and DMS port diagnosis

@@ -7,7 +7,7 @@ namespace qualelia.IoConfiguration
     /// A Dig512 connector of an EtherCAT slave (the rows of the EtherCAT form of the Dig512 grid):
     /// changing its symbol, direction or address reactivates all its signals.
     /// </summary>
-    public class EtherCATConnector : CDig512Connector
+    public partial class EtherCATConnector : CDig512Connector
     {
     }
 }

@@ -164,7 +164,7 @@ namespace qualelia.Client
     public class FieldDragInfo { }
 
     /// <summary>Row of the EtherCAT signal grid: a signal and the symbol it is connected to.</summary>
-    public class EtherCATSymbolConnector
+    public class EtherCATSymbolConnector : qualelia.IoConfiguration.CDig512Connector
     {
         public string Symbol { get; set; } = "";
 
