@@ -8,7 +8,7 @@ namespace qualelia.IoConfiguration
         /// <summary>Number of the device (interface) the module belongs to.</summary>
         public int DeviceNr { get; set; }
 
-        public abstract ModuleType Type { get; }
+        public abstract override ModuleType Type { get; }
 
         public ModuleType ModuleKind { get { return Type; } }
 

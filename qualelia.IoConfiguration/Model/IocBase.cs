@@ -10,6 +10,9 @@ namespace qualelia.IoConfiguration
 
         public IocKind Kind { get; set; }
 
+        /// <summary>The module type of the object (None for an object that is no module).</summary>
+        public virtual ModuleType Type { get { return ModuleType.None; } }
+
         /// <summary>True once the object uses the 64-bit configuration format.</summary>
         public bool IsConfig64 { get; set; }
 

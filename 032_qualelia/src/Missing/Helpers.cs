@@ -1,5 +1,8 @@
-/// <summary>The pages' way to the I/O manager's window (Win: the open iomjp, owner of their dialogs and of the wait cursor).</summary>
-internal static class Helpers
+namespace qualelia.IoManagement
 {
-    public static iomjp Win => iomjp.ape;
+    /// <summary>The pages' way to the I/O manager's window (Win: the open iomjp, owner of their dialogs and of the wait cursor).</summary>
+    internal static class Helpers
+    {
+        public static iomjp Win => iomjp.ape;
+    }
 }

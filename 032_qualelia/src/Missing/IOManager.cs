@@ -1,9 +1,11 @@
 namespace qualelia.Controls
 {
-    /// <summary>The I/O manager's main window as the pages of qualelia.Controls reach it (the open iomjp).</summary>
+    /// <summary>The I/O manager's main window as the pages of qualelia.Controls reach it (the open iomjp; the device pages call it ClientControl).</summary>
     internal static class IOManager
     {
         public static iomjp Instance => iomjp.Instance;
+
+        public static iomjp ClientControl => iomjp.Instance;
     }
 }
 

@@ -30,6 +30,17 @@ namespace qualelia.Client
         public bool Output { get; set; }
 
         public bool IsOutput() => Output;
+
+        /// <summary>Kind of PQU device: one without the orbit function takes no orbit modules.</summary>
+        public enum PQUDeviceType
+        {
+            PQU,
+            PQUNoOrbit,
+        }
+
+        public PQUDeviceType DeviceType { get; set; }
+
+        public PQUDeviceType GetDeviceType() => DeviceType;
     }
 
     /// <summary>Kinds of PQU signal functions.</summary>
