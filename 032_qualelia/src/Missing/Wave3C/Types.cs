@@ -178,11 +178,6 @@ namespace qualelia.Client
 
 namespace qualelia.Client.IoManager
 {
-    public class IoGroupSignalProperties
-    {
-        public string Symbol { get; set; } = "";
-    }
-
     public interface IDaqController
     {
         qualelia.IoConfiguration.ModuleType[] GetAllowedChildModuleTypes();
