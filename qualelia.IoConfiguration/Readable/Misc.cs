@@ -62,10 +62,10 @@ namespace qualelia.IoConfiguration
         public static Control Editor;
     }
 
-    /// <summary>The dialog that picks the active slaves of a bus, kept while the I/O manager is open.</summary>
+    /// <summary>The slaves page (or dialog) that picks the active slaves of a bus, kept while it is open.</summary>
     public static class ActiveSlavesEditor
     {
-        public static Form SlavesForm;
+        public static Control SlavesForm;
     }
 }
 
