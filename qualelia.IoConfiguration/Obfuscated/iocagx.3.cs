@@ -89,7 +89,7 @@ public partial class iocagx : IAcqIoConfig
             link.iocag = new iocbay[0];
             link.iocah = new iocbba[0];
         }
-        else if (m is TCNetSymModule)
+        else if (m is TCNetSymModule or qualeliaIoConfig.FM458RequestModuleConfigData)
         {
             link.iocag = new iocbah[0];
             link.iocah = new iocbah[0];

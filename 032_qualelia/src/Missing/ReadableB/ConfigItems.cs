@@ -56,12 +56,6 @@ namespace qualelia.IoConfiguration
         public int Order { get; set; }
     }
 
-    /// <summary>A signal row of an FM458/TDC request module; Symbol is the TDC symbol it reads ("" when free).</summary>
-    public class ConfigTag
-    {
-        public string Symbol { get; set; } = "";
-    }
-
     /// <summary>
     /// A signal of an OPC UA client module mapped to a server node: node id, node class and data
     /// type name of the node it reads.

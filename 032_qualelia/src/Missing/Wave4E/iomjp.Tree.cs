@@ -127,6 +127,8 @@ public partial class iomjp
             case iocals tcNetRaw when tcNetRaw.ioca is CTCNetStationRoModule: return new iommg(this, tcNetRaw, typeof(qualelia.IO.TCPUDP.TCNetRawModuleControl));
             // A TCnet symbol module: the TCnet symbol module page, whose "Select symbols" link and Symbol cells open its symbol picker.
             case iocals tcNetSym when tcNetSym.ioca is TCNetSymModule: return new iommg(this, tcNetSym, typeof(qualelia.Client.TCNetSymModuleControl));
+            // An FM458/TDC reply module (ModuleType.FM458Reply/FM458V2Reply): the FM458 request module page, its CPU and slave on its Connection tab, its "Edit FM458 symbols" link opening the TDC symbol editor.
+            case iocals fm458 when fm458.ioca is qualeliaIoConfig.FM458RequestModuleConfigData: return new iommg(this, fm458, typeof(qualelia.Plugins.FM458RequestModuleControl));
             // A Simadyn data module: its signal pages (the Simadyn data module page shows no module tab).
             case iocals sdData when sdData.ioca?.iojn == ModuleType.SimadynData: return new iommg(this, sdData, typeof(qualelia.Client.IoManager.Simadyn.SDDataModuleControl));
             // An X-Pact advanced data module: its input and output data pages.
