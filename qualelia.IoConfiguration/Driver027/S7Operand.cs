@@ -91,6 +91,15 @@ namespace qualelia.IoConfiguration
             SetName(text);
         }
 
+        /// <summary>A copy of an operand: its name, CPU family and data type.</summary>
+        public S7Operand(S7Operand other)
+        {
+            cpuType = other.cpuType;
+            SetName(other.Text);
+            dataType = other.dataType;
+            dataTypeText = other.dataTypeText;
+        }
+
         public string Text { get; private set; }
 
         /// <summary>Takes another operand by its name (as the constructor reads it; English I/Q as E/A).</summary>

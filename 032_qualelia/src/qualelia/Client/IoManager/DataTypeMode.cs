@@ -6,15 +6,15 @@ namespace qualelia.Client.IoManager
 	internal enum DataTypeMode
 	{
 		// Mono prints a value with several names by the one its binary search over the sorted names meets: the places of
-		// Standard, Float and Int keep Auto, Analog and Digital printed as before (None, Analog, Digital).
+		// Standard, Both, Auto, Float, Int, Ana and Dig keep Auto, Analog and Digital printed as before (None, Analog, Digital).
 		/// <summary>The PlusControl symbol browser's name for Auto: symbols of every type are offered.</summary>
 		Standard = Auto,
-		Auto = 0,
-		Analog = 1,
 		/// <summary>The HPCi symbol browser's name for Auto: signals of every type; its Symbol cell editor asks for Quality
 		/// symbols in an analog grid (Analog), for Value symbols in a digital one (Digital). Placed where Mono still prints
 		/// Auto, Analog and Digital as before.</summary>
 		Both = Auto,
+		Analog = 1,
+		Auto = 0,
 		Quality = Analog,
 		/// <summary>The PlusControl symbol grids' names: the analog grid asks for Float symbols, the digital grid for Int ones.</summary>
 		Float = Analog,
@@ -40,5 +40,8 @@ namespace qualelia.Client.IoManager
 		/// <summary>The Simadyn request symbol dialog opened from a Symbol cell: word symbols for an analog grid, bit symbols for a digital one.</summary>
 		OnlyWord = 11,
 		OnlyBit = 12,
+		/// <summary>The S7 TCP/IP variable tree's operand and symbol dialogs: word operands for an analog grid, bit operands for a digital one.</summary>
+		Ana = Analog,
+		Dig = Digital,
 	}
 }
