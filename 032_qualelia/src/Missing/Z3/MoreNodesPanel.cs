@@ -14,6 +14,9 @@ namespace qualelia.Controls
         private readonly ListView list;
         private LinkNode link;
         private int requestIndex = -1;
+        // A device's node shows the PROFINET device diagnose page (PNDiagDeviceControl, iomaha) above the rows: the
+        // device as the explorer's device node (its details are the page's, kept by the TAP's address and its key).
+        private iomaha devicePage;
 
         public MoreNodesPanel()
         {
@@ -55,8 +58,28 @@ namespace qualelia.Controls
             ShowRows();
         }
 
+        private void ShowDevicePage()
+        {
+            LinkPNDevice device = link as LinkPNDevice;
+            PnTapModuleControl tap = device?.Tap as PnTapModuleControl;
+            if (tap == null)
+            {
+                if (devicePage != null)
+                    devicePage.Visible = false;
+                return;
+            }
+            if (devicePage == null)
+            {
+                devicePage = new iomaha { Dock = DockStyle.Top };
+                Controls.Add(devicePage);
+            }
+            devicePage.Visible = true;
+            devicePage.iosx(new qualelia.Client.IoManager.PNDiagDeviceNodeControl(null, device.Link, new PnTapMasterNode(device.Ios.IpAddress), tap));
+        }
+
         private void ShowRows()
         {
+            ShowDevicePage();
             list.BeginUpdate();
             list.Items.Clear();
             if (link != null)
@@ -66,5 +89,19 @@ namespace qualelia.Controls
             }
             list.EndUpdate();
         }
+    }
+}
+
+namespace qualelia.Controls
+{
+    /// <summary>The PN master of a TAP as the explorer's hardware node of its devices: its address.</summary>
+    internal class PnTapMasterNode : PNHardwareNode
+    {
+        public PnTapMasterNode(string ipAddress)
+        {
+            IpAddress = ipAddress;
+        }
+
+        public override ModuleType Type => ModuleType.None;
     }
 }
