@@ -7,7 +7,7 @@ namespace qualelia
 	[Obfuscation]
 	// ERROR stands first: Mono names a value with several names by the one its sorted lookup meets, and this order
 	// keeps ToString() at Debug/Info/Warning/Error/Result/CommandReceived (the texts the reports print).
-	public enum qualeliaMessageType { ERROR = Error, ErrorMsg = Error, Debug = 0, Info, Warning, Error, Result, CommandReceived, Information = Info, SUCCESS = Info }
+	public enum qualeliaMessageType { ERROR = Error, ErrorMsg = Error, qualeliaError = Error, Debug = 0, Info, Warning, Error, Result, CommandReceived, Information = Info, SUCCESS = Info }
 
 	[Flags]
 	public enum PdaServerRightsFlag

@@ -161,7 +161,11 @@ namespace qualelia.Client
         }
     }
 
-    public class FieldDragInfo { }
+    /// <summary>The e-mail fields dragged from the field tree of the e-mail message page.</summary>
+    public class FieldDragInfo
+    {
+        public System.Collections.Generic.List<EmailFieldInfo> Fields { get; } = new System.Collections.Generic.List<EmailFieldInfo>();
+    }
 
     /// <summary>Row of the EtherCAT signal grid: a signal and the symbol it is connected to.</summary>
     public class EtherCATSymbolConnector : qualelia.IoConfiguration.CDig512Connector

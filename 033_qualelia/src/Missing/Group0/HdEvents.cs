@@ -9,41 +9,6 @@ using qualelia.HD.Client.Interfaces;
 using qualelia.IoConfiguration;
 using cytaRio.Shared.Gui.Data;
 
-namespace qualelia.Client
-{
-    /// <summary>
-    /// The I/O manager's configuration as its editors see it: the I/O configuration, the level an
-    /// HD level panel edits (IHDArchiverLevelControl.SetIoConfiguration) and the e-mail accounts and
-    /// fields the e-mail messages use (I/O manager's EmailModuleMsgCtrl).
-    /// </summary>
-    public class IOManagerConfiguration
-    {
-        public IOManagerConfiguration(CIoConfig ioConfiguration, object levelConfig)
-        {
-            IoConfiguration = ioConfiguration;
-            LevelConfig = levelConfig;
-        }
-
-        public CIoConfig IoConfiguration { get; }
-
-        /// <summary>The level the panel edits, e.g. an HDEventArchiverLevelConfiguration.</summary>
-        public object LevelConfig { get; }
-
-        public List<CEmailAccountSettings> EmailAccounts { get; } = new List<CEmailAccountSettings>();
-
-        public List<EmailField> EmailFields { get; } = new List<EmailField>();
-
-        /// <summary>The account messages without an own account use.</summary>
-        public Guid DefaultAccountId { get; set; }
-
-        /// <summary>The account with the GUID; the default account for an unknown one, null without accounts.</summary>
-        public CEmailAccountSettings GetEmailAccount(Guid id)
-        {
-            return EmailAccounts.Find(a => a.GUID == id) ?? EmailAccounts.Find(a => a.GUID == DefaultAccountId);
-        }
-    }
-}
-
 namespace cytaRio
 {
     /// <summary>
