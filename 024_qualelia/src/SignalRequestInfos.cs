@@ -130,6 +130,7 @@ namespace qualelia
         dtRawS5RealBig,
         dtWString,
         dtWGS84,
+        ioTBit = dtBool, // a bit, as the Profibus slaves page names it
 		dtStringMin		= 0x00100000,
 		dtStringMax		= 0x0010FFFF,
 		dtWStringMin	= 0x00200000,

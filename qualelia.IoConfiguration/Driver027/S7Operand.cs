@@ -85,6 +85,23 @@ namespace qualelia.IoConfiguration
             SetName(text);
         }
 
+        /// <summary>An input (E) or output (A) operand: a bit (E1.2) or, by the data type's size, a byte, word or double word (EB1, EW1, ED1).</summary>
+        public S7Operand(bool output, int address, int bitnr, qualelia.DataType dataType)
+        {
+            string area = output ? "A" : "E";
+            string size;
+            switch (dataType)
+            {
+                case qualelia.DataType.dtByte: case qualelia.DataType.dtSInt8: size = "B"; break;
+                case qualelia.DataType.dtInt16: case qualelia.DataType.dtUInt16: case qualelia.DataType.dtInt16Big: case qualelia.DataType.dtUInt16Big: size = "W"; break;
+                default: size = "D"; break;
+            }
+            SetName(dataType == qualelia.DataType.ioTBit ? area + address + "." + bitnr : area + size + address);
+        }
+
+        /// <summary>Addresses are shown in English mnemonics (I/Q) whatever the UI language (a configuration that says so).</summary>
+        public static bool English { get; set; }
+
         public S7Operand(string text, S7CPUType cpuType)
         {
             this.cpuType = cpuType;
@@ -270,7 +287,7 @@ namespace qualelia.IoConfiguration
         /// <summary>The operand in the mnemonics of the UI language: German E/A, otherwise I/Q.</summary>
         public string GetLocalizedName()
         {
-            if (error != 0 || cpuType == S7CPUType.Logo || CultureInfo.CurrentUICulture.TwoLetterISOLanguageName == "de")
+            if (error != 0 || cpuType == S7CPUType.Logo || !English && CultureInfo.CurrentUICulture.TwoLetterISOLanguageName == "de")
                 return Text;
             if (Text.StartsWith("E"))
                 return "I" + Text.Substring(1);

@@ -33,6 +33,10 @@ namespace qualelia.Properties
         internal static string Connection => S("Connection");
         internal static string Diagnostics => S("Diagnostics");
         internal static string NoMoreFreeSignals => S("NoMoreFreeSignals");
+        // the Profibus slaves page: its browse links and the question when its grids are full
+        internal static string NoMoreFreeSignalsExpand => S("NoMoreFreeSignalsExpand");
+        internal static string BrowseProfibus => S("BrowseProfibus");
+        internal static string BrowseProfibusSymbols => S("BrowseProfibusSymbols");
         // the delete entry of the SIMADYN D CPU symbol drop-down (SDCpuEditForm)
         internal static string delete => S("delete");
         // the TCnet scan block browser (TCNetSymbolBrowser): its icon, buttons, captions, speeds and map messages
