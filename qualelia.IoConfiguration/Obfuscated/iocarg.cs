@@ -225,6 +225,7 @@ public partial class iocarg : iocahe
             : id.InterfaceType == PcInterfaceType.LandScan ? new iocain(config, id, inputs, outputs) // the line-scanner interface: its clear and inaccessible scanners options
             : id.InterfaceType == PcInterfaceType.QualeliaCaptureHmi ? new iocacg(config, id, inputs, outputs) // the HMI data interface: its port and inaccessible channels option
             : id.InterfaceType == PcInterfaceType.QualeliaLogic ? new iocbfo(config, id, inputs, outputs) // the qualeliaLogic TCP/IP interface: its port
+            : id.InterfaceType == PcInterfaceType.S7_Protocol || id.InterfaceType == PcInterfaceType.VIP || id.InterfaceType == PcInterfaceType.TDC ? new qualelia.Plugins.TcpIpInterfaceInfo(config, id, inputs, outputs) // the S7, VIP and TDC protocol interfaces: their port
             : id.InterfaceType == PcInterfaceType.GenUdp ? new qualelia.Drivers.CGenUdpInterface(config, id, inputs, outputs) // the generic UDP interface: its ports
             : id.InterfaceType == PcInterfaceType.Scramnet ? new qualelia.PciState(config, id, inputs, outputs) // the Scramnet card: its PCI location and swap mode
             : id.InterfaceType == PcInterfaceType.PcLink ? new qualelia.IoPcLinkManager(config, id, inputs, outputs) // the PcLink card: its firmware, drop number and drop depth

@@ -1,5 +1,6 @@
 // What the S7 TCP/IP interface page and the S7 TCP/IP variable tree's cell editors (qualelia/Plugins/S7TcpIpUI.cs)
-// read: their base, the TCP/IP interface page iomlo under the names they use; the interface with its port; the
+// read: their base, the TCP/IP interface page iomlo under the names they use (the interface with its port is
+// TcpIpInterfaceInfo, qualelia.IoConfiguration/B3); the
 // subscribers panel with its grid of variable rows; the variable tree with its operand and symbol dialogs.
 using System;
 using System.Collections.Generic;
@@ -76,14 +77,6 @@ namespace qualelia.Plugins
         {
             ioma(connections);
         }
-    }
-
-    /// <summary>A TCP/IP interface of the server (VIP, S7 or TDC protocol) with the port it listens on.</summary>
-    public class TcpIpInterfaceInfo : iocarg
-    {
-        public TcpIpInterfaceInfo(iocagx config, PhysId id, int inputs, int outputs) : base(config, id, inputs, outputs) { }
-
-        public int PortNr { get; set; }
     }
 
     /// <summary>A diagnostics item a grid row added (its row).</summary>

@@ -175,6 +175,9 @@ public class iommd : iomls
             case PcInterfaceType.GenUdp: type = typeof(qualelia.Client.GenUdpInterfaceControl); break; // the generic UDP interface's ports, connections and memory
             case PcInterfaceType.GenTcpOutput: type = typeof(GenTcpOutputInterfaceControl); break; // the generic TCP output interface's connections
             case PcInterfaceType.QualeliaLogic: type = typeof(qualeliaLogic.iomjo); break; // the qualeliaLogic TCP/IP interface's port and connections (the readable interface group node's QualeliaLogicInterfaceControl)
+            case PcInterfaceType.S7_Protocol:
+            case PcInterfaceType.VIP:
+            case PcInterfaceType.TDC: type = typeof(qualelia.Plugins.S7TcpIpInterfaceControl); break; // the S7, VIP and TDC protocol interfaces' port (reset to the protocol's default), firewall exceptions, TCP/UDP open state and connections
             case PcInterfaceType.QualeliaCaptureHmi: type = typeof(iomyf); break; // the HMI data interface's port, inaccessible channels option and connections (the readable interface group node's QualeliaCaptureHmiInterfaceControl)
             case PcInterfaceType.LandScan: type = typeof(iomabk); break; // the line-scanner interface's options and its scanners (the readable interface group node's LandScanInterfaceControl)
             case PcInterfaceType.iec61850SVAnalyzer: type = typeof(Iec61850SVInterfaceControl); break; // the sampled-values connections' diagnostics (the readable interface group node's Iec61850SVInterfaceControl)
