@@ -35,10 +35,13 @@ public class b2_FM458RequestTests
         {
             PropertyGrid grid = Find<PropertyGrid>(page, "propGrid");
             var module = Assert.IsType<FM458ConfigData>(grid.SelectedObject);
-            PropertyDescriptor cpu = TypeDescriptor.GetProperties(module)["CPUName"];
-            cpu.SetValue(module, "CPU1");
-            typeof(PropertyGrid).GetMethod("OnPropertyValueChanged", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(grid, new object[] { new PropertyValueChangedEventArgs(new Item(cpu, "CPU1"), "") });
+            foreach (var (name, value) in new (string, object)[] { ("BusNr", 1), ("CPUName", "CPU1") })
+            {
+                PropertyDescriptor property = TypeDescriptor.GetProperties(module)[name];
+                property.SetValue(module, value);
+                typeof(PropertyGrid).GetMethod("OnPropertyValueChanged", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(grid, new object[] { new PropertyValueChangedEventArgs(new Item(property, value), "") });
+            }
 
             var stream = Find<FM458streamTab>(page);
             Assert.Contains(stream.Controls.OfType<TextBox>(), t => t.Text == "CPU1");
@@ -49,6 +52,7 @@ public class b2_FM458RequestTests
         var applied = Assert.IsType<FM458ConfigData>(config.ioccm.Single(m => m.Name == "Fm458"));
         Assert.Equal("CPU1", applied.CPUName);
         Assert.Equal(3, applied.SlaveFormat);
+        Assert.Equal(1, applied.BusNr);
     }
 
     // The "Edit FM458 symbols" link opens the TDC symbol editor modeless; a connection added there goes on the first free

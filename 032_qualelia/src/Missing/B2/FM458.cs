@@ -27,8 +27,11 @@ public partial class ModuleControl
     protected z m_analogData => iomdd;
     protected z m_digitalData => iomde;
 
-    /// <summary>The direction of the module: input when it has no output link.</summary>
-    protected iocahb Direction => iomcz != null && iomcz.iocb(iocahb.Output) == 0 ? iocahb.Input : iocahb.Output;
+    /// <summary>
+    /// The direction of the module, as a request module's links are laid out: input when its second link reads the
+    /// replies (its first sends the requests), else output (its one link).
+    /// </summary>
+    protected iocahb Direction => iomcz != null && iomcz.Links.Length > 1 && iomcz.Links[1].iocc == iocahb.Input ? iocahb.Input : iocahb.Output;
 }
 
 public partial class z
