@@ -23,6 +23,7 @@ namespace qualelia.IoConfiguration
 
         // The module as a hardware node of the I/O explorer (a board or network adapter with its buses): locked it
         // offers no changes; GetItem is the node that serves a link type of it (the index-th added for the type).
+        [System.ComponentModel.Browsable(false)]
         public bool Locked { get; set; }
 
         private readonly System.Collections.Generic.Dictionary<LinkType, System.Collections.Generic.List<IoNode>> items =

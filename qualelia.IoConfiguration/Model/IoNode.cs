@@ -7,9 +7,11 @@ namespace qualelia.IoConfiguration
     public abstract class IoNode : IocBase
     {
         /// <summary>The module the node stands for: the node itself when it is a module, else null.</summary>
+        [System.ComponentModel.Browsable(false)]
         public virtual ModuleBase Module { get { return this as ModuleBase; } }
 
         /// <summary>The type of the node's module (None for a node that is no module).</summary>
+        [System.ComponentModel.Browsable(false)]
         public virtual ModuleType ModuleType { get { return ModuleType.None; } }
     }
 
