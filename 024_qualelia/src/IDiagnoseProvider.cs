@@ -349,6 +349,8 @@ namespace qualelia
 		GetTechSignalId = 342,
 		// the Inspectra module diagnostics page (InspectraModuleDiagControl): the module's diagnose (Id: its number)
 		InspectraDiagnose = Inspectra,
+		// the Inspectra export options page (iomaph.cs): the results of the module's calculation (Id: its number)
+		Inspectra_Calculation_Result_Data = Inspectra,
 	}
 
 	public enum DiagCommandType
@@ -794,6 +796,8 @@ namespace qualelia
 		PCCP_ListAP = S7AnaListPCCPItfs,
 		// the Inspectra module diagnostics page (InspectraModuleDiagControl): the diagnose result of a module (argument: its number)
 		UpdateInspectraDiagnoseResult = 333,
+		// the Inspectra export options page (iomaph.cs): the spectrum profile and settings the module edits (argument: its number)
+		Inspectra_Config_Spectrum_Data = 334,
 	}
 
 	public enum DAQSResetMode

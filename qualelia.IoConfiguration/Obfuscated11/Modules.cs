@@ -80,7 +80,7 @@ public class iocaci
 }
 
 /// <summary>An Inspectra (Orbit) module; iocl resets its diagnostics.</summary>
-public class iocagb : iocalv
+public partial class iocagb : iocalv
 {
     public virtual void iocl() { }
 

@@ -17,6 +17,10 @@ namespace cytaRio.Shared.Inspectra
         EventValueTrue = ActiveHigh,
         EventValueFalse = InActive,
         Default = NoInformation,
+        // named by the Inspectra export options page (032): an event's value, no event result
+        HighHigh = ActiveHigh,
+        HighNormal = InActive,
+        Inactive = NoInformation,
     }
 
     /// <summary>

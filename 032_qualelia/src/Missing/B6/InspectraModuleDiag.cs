@@ -99,6 +99,12 @@ namespace qualelia.Client
         {
             return module.iocc == null || !module.iocc.ioccm.Contains(module);
         }
+
+        /// <summary>The module was deleted: it is no longer in a configuration (IsRemoved).</summary>
+        public static bool IsDisposed(this iocalv module)
+        {
+            return module.IsRemoved();
+        }
     }
 
     /// <summary>The signals table of the Inspectra module diagnostics page.</summary>

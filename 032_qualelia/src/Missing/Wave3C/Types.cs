@@ -16,9 +16,9 @@ namespace qualelia
         public qualelia.IoConfiguration.ModuleType ModuleType { get; set; }
     }
     /// <summary>The I/O manager's page base (built as the module page iomjl): GetConfigModule is the module the page shows (null: none).</summary>
-    public class IOManagerControlBase : UserControl
+    public partial class IOManagerControlBase : UserControl
     {
-        public virtual qualelia.IoConfiguration.IoModule GetConfigModule() => null;
+        public virtual qualelia.IoConfiguration.IoModule GetConfigModule() => _module;
     }
 
     /// <summary>Arguments of the diagnose command that creates a Logix address book; the server reports failures in ErrorMessage.</summary>
