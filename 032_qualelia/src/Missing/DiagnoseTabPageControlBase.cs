@@ -7,7 +7,7 @@ namespace qualelia.Client
     /// Base of a module's diagnostics tab page that shows the module's signals in a grid (gridControl,
     /// there from the constructor on, so a page can hook its handlers before InitComponent lays it out).
     /// IsDataModified tells whether the page holds edits not yet taken over.
-    /// A page of a module (SetModule: moduleObject) may also have tabs of its own (innerTabControl), the module's
+    /// A page of a module (SetModule: moduleObject) may also have tabs (innerTabControl), the module's
     /// settings (propertyGrid) and the diagnose settings (diagSettingsControl); it asks for its diagnose
     /// (GetDiagnoseRequest), takes the answers (UpdateDiagram, HandleDiagnoseData) and follows the module.
     /// </summary>
@@ -15,7 +15,7 @@ namespace qualelia.Client
     {
         protected DiagnoseGridControl gridControl;
         protected DiagSettingsControl diagSettingsControl = new DiagSettingsControl();
-        protected Crownwood.DotNetMagic.Controls.TabControl innerTabControl = new Crownwood.DotNetMagic.Controls.TabControl();
+        private Crownwood.DotNetMagic.Controls.TabControl tabs;
         protected PropertyGrid propertyGrid = new PropertyGrid();
         /// <summary>The module the page shows; null: none.</summary>
         protected iocalv moduleObject;
@@ -28,13 +28,34 @@ namespace qualelia.Client
             propertyGrid.PropertyValueChanged += (s, e) => propertiesValueChanged(s, e);
         }
 
-        /// <summary>Puts the grid onto the page, filling it.</summary>
+        /// <summary>Puts the grid onto the page, filling it (unless the page's tabs hold it).</summary>
         protected void InitComponent()
         {
             SuspendLayout();
-            gridControl.Dock = DockStyle.Fill;
-            Controls.Add(gridControl);
+            if (gridControl.Parent == null)
+            {
+                gridControl.Dock = DockStyle.Fill;
+                Controls.Add(gridControl);
+            }
             ResumeLayout(false);
+        }
+
+        /// <summary>The page's tabs, made when first used: the grid on the first, the page's own after it.</summary>
+        protected Crownwood.DotNetMagic.Controls.TabControl innerTabControl
+        {
+            get
+            {
+                if (tabs == null)
+                {
+                    tabs = new Crownwood.DotNetMagic.Controls.TabControl { Dock = DockStyle.Fill };
+                    var signals = new Crownwood.DotNetMagic.Controls.TabPage { Title = iomf.ioma("Signals") };
+                    gridControl.Dock = DockStyle.Fill;
+                    signals.Controls.Add(gridControl);
+                    tabs.TabPages.Add(signals);
+                    Controls.Add(tabs);
+                }
+                return tabs;
+            }
         }
 
         public virtual bool IsDataModified => false;
