@@ -64,6 +64,11 @@ public partial class iocagx : IAcqIoConfig
             link.iocag = new qualelia.Controls.PLCProvider[0];
             link.iocah = new qualelia.Controls.PLCProvider[0];
         }
+        else if (m is iocaxh)
+        {
+            link.iocag = new PviSignal[0];
+            link.iocah = new PviSignal[0];
+        }
         else if (m is CSDRequestModule)
         {
             link.iocag = new CSDReqSignal[0];

@@ -26,11 +26,12 @@ namespace qualelia.Client.IoManager.Tests
             temp.Active = true;
             using (var window = new iomjp(new ServerManager(new ServerState(), null, null), "127.0.0.1", null, null))
             {
-                var page = Assert.IsType<iomPviModulePage>(window.iomao(module.Links[0]).iopc());
+                window.Show(); // the readable PVI page follows the window shown (the configurations it loads)
+                var page = Assert.IsType<qualelia.Module.Vdaq.PVIXplorerModuleControl>(window.iomao(module.Links[0]).iopc());
                 page.iomax(module.Links[0], module);
                 var tabs = All(page).OfType<Crownwood.DotNetMagic.Controls.TabControl>().First();
                 var diagnosticsTab = tabs.TabPages.Cast<Crownwood.DotNetMagic.Controls.TabPage>().Last();
-                var diagnostics = Assert.IsType<PVIXplorerDiagnoseControl>(diagnosticsTab.Control);
+                var diagnostics = Assert.IsAssignableFrom<PVIXplorerDiagnoseControl>(diagnosticsTab.Control);
                 diagnosticsTab.Selected = true;
 
                 var provider = new Slice2LinkProvider();

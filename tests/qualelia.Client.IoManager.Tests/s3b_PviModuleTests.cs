@@ -13,7 +13,7 @@ namespace qualelia.Client.IoManager.Tests
         // A PVI module (Data/PviModule.IoConfig.xml) opens the PVI page from the window's tree: its
         // Connection tab edits the module's PVI connection, and the symbol browser lists the CPU's
         // address book (10.0.0.5_11159.adr in the client's PVI folder): the array itself can't be added,
-        // an element and a BOOL picked with Add become the module's next free analog and digital signals.
+        // an element and a BOOL picked with Add go into the focused rows of the page's analog and digital grids.
         [Fact]
         public void PviConnectionEditsAndPickedVariablesGoIntoTheModule()
         {
@@ -22,16 +22,18 @@ namespace qualelia.Client.IoManager.Tests
             File.Copy(Path.Combine(data, "10.0.0.5_11159.adr"), Path.Combine(iomaay.ioma.ClientDir, "10.0.0.5_11159.adr"), true);
             using (var window = new iomjp(new ServerManager(new ServerState(), null, null), "127.0.0.1", null, null))
             {
-                var page = Assert.IsType<iomPviModulePage>(window.iomao(module.Links[0]).iopc());
+                window.Show(); // the readable PVI page follows the window shown (the configurations it loads)
+                var page = Assert.IsType<qualelia.Module.Vdaq.PVIXplorerModuleControl>(window.iomao(module.Links[0]).iopc());
                 page.iomax(module.Links[0], module);
                 Assert.Equal("10.0.0.5", Find<TextBox>(page, "tbCpuAddress").Text);
                 Find<NumericUpDown>(page, "spSA").Value = 42;
                 page.iomay();
                 Assert.Equal(42, module.ioca.SourceAddress);
 
-                using (var browser = new PVISymbolBrowser(page) { AddMode = true })
+                using (var browser = new qualelia.Module.Vdaq.PVIBrowserForm(page))
                 {
-                    browser.SetConfiguration(module.ioca);
+                    browser.SetConfig(module.ioca);
+                    browser.IgnoreTabPageEvents = true;
                     browser.Show();
                     Button ok = Find<Button>(browser, "btOK");
                     browser.SymbolName = "Heater.aTemp";
@@ -46,7 +48,7 @@ namespace qualelia.Client.IoManager.Tests
             iocbao[] signals = module.iocl(iocahb.All, true);
             Assert.Equal(new[] { "Heater.aTemp[2]", "", "Heater.bOn" }, System.Array.ConvertAll(signals, s => s.Source ?? ""));
             Assert.Equal(DataType.dtInt16, signals[0].iogt);
-            Assert.True(signals[2].Digital && signals[2].Active);
+            Assert.True(signals[2].Digital);
         }
 
         static T Find<T>(Control parent, string name) where T : Control

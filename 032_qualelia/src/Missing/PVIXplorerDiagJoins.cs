@@ -19,15 +19,26 @@ public static class PVIXplorerDiagJoins
         public iocbap[] GetAnalogSignals(SignalFilter filter, bool includeInactive) =>
             Filter(module.iocj(iocahb.All, includeInactive && filter != SignalFilter.Used), filter);
 
-        /// <summary>The digital signals of the module's links, filtered as the analog ones.</summary>
+        /// <summary>The digital signals of the module's links, filtered as the analog ones, in an array of the module's signal class.</summary>
         public iocbao[] GetDigitalSignals(SignalFilter filter, bool includeInactive) =>
-            Filter(module.ioco<iocbao>(iocahb.All, false, true, includeInactive && filter != SignalFilter.Used).ToArray(), filter);
+            OfClass(Filter(module.ioco<iocbao>(iocahb.All, false, true, includeInactive && filter != SignalFilter.Used).ToArray(), filter), module.iocl(iocahb.All, true).GetType().GetElementType());
     }
 
     extension(iomjl page)
     {
         /// <summary>Registers the requests of the page's shown tabs again (after a tab change).</summary>
         public void Reset() => page.ioml();
+    }
+
+    // The signals in an array of the class all of them are (as the module's own lists are), so callers can take it as
+    // an array of that class or of the interfaces it implements.
+    static iocbao[] OfClass(iocbao[] signals, System.Type type)
+    {
+        if (!signals.All(type.IsInstanceOfType))
+            return signals;
+        var typed = (iocbao[])System.Array.CreateInstance(type, signals.Length);
+        signals.CopyTo(typed, 0);
+        return typed;
     }
 
     static T[] Filter<T>(T[] signals, SignalFilter filter) where T : iocbao =>

@@ -58,8 +58,9 @@ public partial class iomjp
             case iocals logix when logix.ioca is iocaji: return new iommg(this, logix, typeof(qualelia.iomafi));
             // OPC UA client and loggers modules: the page with the connection tab and the address space browser.
             case iocals opcUaClient when opcUaClient.ioca is iocanq: return new iommg(this, opcUaClient, typeof(iomann));
-            // PVI modules: the connection page and the symbol browser of the CPU's address book.
-            case iocals pvi when pvi.ioca is iocaxh: return new iommg(this, pvi, typeof(iomPviModulePage));
+            // PVI modules: the readable PVI module page (its Connection and Diagnostics tabs, its "Select symbols" opening the
+            // PVI browser on the CPU's address book).
+            case iocals pvi when pvi.ioca is iocaxh: return new iommg(this, pvi, typeof(qualelia.Module.Vdaq.PVIXplorerModuleControl));
             // Text splitter modules: the page that shows the received text and splits it into the signals.
             case iocals text when text.ioca is iocbgz: return new iommg(this, text, typeof(iomfj));
             // TCP/IP modules (the Dig512 and generic kinds, or any module on an S7 TCP/IP interface): iomml picks their TCP/IP page.
