@@ -271,5 +271,7 @@ namespace qualelia.IoConfiguration
         HPCiRequest = 274,
         // the spectrum (harmonics) sub-module of a PQU unit (iocawo): its analog signals are the unit's harmonics
         PQUSpectrum = 282,
+        // a text creator module (TextCreatorConfigData): the server puts its values together into a text (its text channel value)
+        TextCreator = 276,
     }
 }

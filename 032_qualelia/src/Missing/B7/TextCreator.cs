@@ -69,11 +69,6 @@ namespace qualelia.Client.IoManager
 
 namespace qualelia.Client.IoManager.TextCreator
 {
-    /// <summary>A text creator module: a module whose values the server puts together into a text.</summary>
-    internal abstract class TextCreatorConfigData : iocalv
-    {
-    }
-
     /// <summary>
     /// The preview tab of the text creator page. In preview mode it shows the text the server puts together
     /// for the module (the module's text channel value), in actual mode the actual values the page receives,

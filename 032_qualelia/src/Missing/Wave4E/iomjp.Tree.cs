@@ -61,6 +61,8 @@ public partial class iomjp
             // PVI modules: the readable PVI module page (its Connection and Diagnostics tabs, its "Select symbols" opening the
             // PVI browser on the CPU's address book).
             case iocals pvi when pvi.ioca is iocaxh: return new iommg(this, pvi, typeof(qualelia.Module.Vdaq.PVIXplorerModuleControl));
+            // Text creator modules (ModuleType.TextCreator): the text creator page with its preview of the composed text.
+            case iocals textCreator when textCreator.ioca is qualelia.Client.IoManager.TextCreator.TextCreatorConfigData: return new iommg(this, textCreator, typeof(qualelia.Client.IoManager.TextCreator.TextCreatorModule));
             // Text splitter modules: the page that shows the received text and splits it into the signals.
             case iocals text when text.ioca is iocbgz: return new iommg(this, text, typeof(iomfj));
             // TCP/IP modules (the Dig512 and generic kinds, or any module on an S7 TCP/IP interface): iomml picks their TCP/IP page.
