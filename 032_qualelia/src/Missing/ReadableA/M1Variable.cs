@@ -6,20 +6,22 @@ namespace qualelia.Client.IoManager
     /// A variable of an M1 module's symbol file as the symbol editor lists it. Name is the path in
     /// the module ('/' between levels, '.' between a structure and its member, "[i]" for an array
     /// element); the key is module/name without the element index, so all elements of an array
-    /// share the key of the array.
+    /// share the key of the array. As an element of the controller's symbol tree (CM1Object) its parent is its module,
+    /// so its full symbol name is module/name.
     /// </summary>
-    public class M1Variable
+    public class M1Variable : qualelia.IoConfiguration.CM1Object
     {
         public M1Variable(string module, string name)
         {
             Module = module;
             Name = name;
+            if (!string.IsNullOrEmpty(module))
+                Parent = new qualelia.IoConfiguration.CM1Object { Name = module };
             ArrayMin = int.MaxValue;
             ArrayMax = int.MinValue;
         }
 
         public string Module { get; }
-        public string Name { get; }
         public string Address { get; set; }
         public string DataType { get; set; }
         public string Access { get; set; }
