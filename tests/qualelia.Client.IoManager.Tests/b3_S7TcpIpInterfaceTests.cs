@@ -22,5 +22,21 @@ namespace qualelia.Client.IoManager.Tests
             });
             Assert.Equal(4200, config.iocd.OfType<TcpIpInterfaceInfo>().Single(i => i.iokf == PcInterfaceType.S7_Protocol).PortNr);
         }
+
+        // A VIP and a TDC interface open the same page with their own protocol's port, the one its Default button gives.
+        [Theory]
+        [InlineData(PcInterfaceType.VIP, 5001)]
+        [InlineData(PcInterfaceType.TDC, 4171)]
+        public void VipAndTdcInterfacesShowTheirProtocolsPort(PcInterfaceType type, int port)
+        {
+            iocagx config = ApplyOnPage<S7TcpIpInterfaceControl>(type, page =>
+            {
+                NumericUpDown spinner = Find<NumericUpDown>(page, "spPortNr");
+                Assert.Equal(port, spinner.Value);
+                spinner.Value = 1234;
+                Find<Button>(page, "btReset").PerformClick();
+            });
+            Assert.Equal(port, config.iocd.OfType<TcpIpInterfaceInfo>().Single(i => i.iokf == type).PortNr);
+        }
     }
 }
