@@ -60,6 +60,8 @@ internal class ResourceHelper
 
     public static string NoMoreFreeSignals => iomf.ioma("NoMoreFreeSignals");
     public static string Connection => iomf.ioma("Connection");
+    public static string Diagnostics => iomf.ioma("Diagnostics");
+    public static string NoMoreFreeSignalsExpand => iomf.ioma("NoMoreFreeSignalsExpand");
     public static string BrowserOverwiteSignals => iomf.ioma("BrowserOverwiteSignals");
     public static string error => iomf.ioma("error");
     public static string None => iomf.ioma("None");
