@@ -10,6 +10,7 @@ using static qualelia.Client.IoManager.Tests.WindowPages;
 
 // The main window's tree gives an FM458/TDC reply module (ModuleType.FM458V2Reply, made as FM458ConfigData) the FM458
 // request module page: the CPU set in its settings grid reaches its Connection tab and stays in the saved configuration,
+// as does the slave number set on the Connection tab,
 // and its symbol link (the FM458 one for a reply module) is enabled once the CPU is one of the TDC project.
 public class b2_FM458RequestTests
 {
@@ -45,6 +46,7 @@ public class b2_FM458RequestTests
 
             var stream = Find<FM458streamTab>(page);
             Assert.Contains(stream.Controls.OfType<TextBox>(), t => t.Text == "CPU1");
+            stream.Controls.OfType<NumericUpDown>().First().Value = 7;
             LinkLabel link = Find<LinkLabel>(page, "linkEditSymbols");
             Assert.True(link.Enabled);
             Assert.Contains("FM458", link.Text);
@@ -53,6 +55,7 @@ public class b2_FM458RequestTests
         Assert.Equal("CPU1", applied.CPUName);
         Assert.Equal(3, applied.SlaveFormat);
         Assert.Equal(1, applied.BusNr);
+        Assert.Equal(7, applied.SlaveNr);
     }
 
     // The "Edit FM458 symbols" link opens the TDC symbol editor modeless; a connection added there goes on the first free

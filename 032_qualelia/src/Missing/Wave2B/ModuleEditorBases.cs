@@ -88,13 +88,14 @@ public partial class ModuleControl : iomjl
     public virtual void DoExpert(object modToUse, object allDatForModule) { }
     public virtual void onActivated(object sender, object module) { }
 
-    // Leaving the module.
+    // Leaving the module (also before the window applies the configuration: the page takes in what its own tabs hold).
     public override void iomay()
     {
         ResetModule();
         OnHide();
         onDeactivated();
         KillFocus();
+        OnDataValidated();
     }
 
     /// <summary>Leaves the module: its diagnose requests are withdrawn.</summary>
