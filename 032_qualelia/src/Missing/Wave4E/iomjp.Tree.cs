@@ -53,6 +53,8 @@ public partial class iomjp
             // A DP master's S7 request module (ModuleType.DpmsS7Request, made as iocsn): the DP master's S7 request page with its
             // Diagnostics tab, cached under its name DpmsS7RequestModuleControl (the S7 address book page looks for it there).
             case iocals dpmsS7 when dpmsS7.ioca is iocsn: return new iommh(this, dpmsS7, typeof(qualelia.Client.DpmsS7RequestModuleControl));
+            // S7 analyzer modules (ModuleType.moduleTypeS7Analyzer, S7Driver, S7GenericTrigger, S7S5Analyzer): the S7 analyzer module page with its connection tabs.
+            case iocals s7Analyzer when s7Analyzer.ioca is IOConfigurationAnalogS7: return new iommg(this, s7Analyzer, typeof(qualelia.Client.IoManager.S7Analyzer.S7AnalyzerModuleControl));
             // S7 request modules (ModuleType.S7Ana, made as S7AnaModule): the request page with the connection page of its S7 connection.
             case iocals s7Ana when s7Ana.ioca is S7AnaModule: return new iommg(this, s7Ana, typeof(iomik));
             case iocals logix when logix.ioca is iocaji: return new iommg(this, logix, typeof(qualelia.iomafi));
