@@ -164,6 +164,8 @@ namespace qualelia
 		Unassigned		= dtDummy,
 		// a controller type the symbol browsers can't read into a signal
 		Unsupported		= dtDummy,
+		// a controller symbol whose type maps to no signal type (the Sigmatek symbol browser)
+		unknown			= dtDummy,
 		// the names of the I/O manager's diagnose grids
 		UInt32			= dtUInt32,
 		Int32			= dtInt32,

@@ -14,6 +14,7 @@ internal static class Localizer
     public static string GetText(string key) => qualelia.Utility.Localizer.GetText(key);
     public static Icon GetIcon(string fileName) => qualelia.Utility.Localizer.GetIcon(fileName);
     public static Image GetImage(string fileName) => qualelia.Utility.Localizer.GetImage(fileName);
+    public static Bitmap GetBitmap(string fileName) => iomf.iomb(fileName);
 }
 
 namespace qualelia.Utility
