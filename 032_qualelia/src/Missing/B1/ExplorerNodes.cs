@@ -27,7 +27,6 @@ global using SimotionModuleControl = qualelia.IoManager.Forms.SimotionModuleCont
 global using qualeliaClockModuleControl = qualelia.Modules.qualeliaClockModuleControl;
 global using PnTapModuleControl = qualelia.Controls.PnTapModuleControl;
 global using PNDiagDeviceControl = iomaha;
-global using EmailAlertControl = iomjl;
 global using QPanelModuleControl = iomjl;
 global using DpmsBusModuleControl = DpmsBusControl;
 
@@ -96,6 +95,15 @@ namespace qualelia.Client.IoManager
         {
             grid.SelectedObject = globals?.IoConfig;
             grid.Enabled = globals != null && !globals.LockedForModification();
+        }
+    }
+
+    /// <summary>The e-mail alert page: it hosts the alert's message page (EmailModuleMsgCtrl).</summary>
+    internal class EmailAlertControl : UserControl
+    {
+        public EmailAlertControl()
+        {
+            Controls.Add(new EmailModuleMsgCtrl { Dock = DockStyle.Fill });
         }
     }
 
