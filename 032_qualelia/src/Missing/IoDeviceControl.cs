@@ -7,7 +7,7 @@ using qualelia.IoConfiguration;
 /// with the provider and UpdateDiagnoseValues shows the answers. A device page that reads no live
 /// values replaces both.
 /// </summary>
-internal class IoDeviceControl : ModuleControl
+internal partial class IoDeviceControl : ModuleControl
 {
     /// <summary>The module the page shows.</summary>
     protected iocalv CurrentModule

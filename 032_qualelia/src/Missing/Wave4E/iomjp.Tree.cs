@@ -76,6 +76,8 @@ public partial class iomjp
                 return new iommg(this, genUdp, genUdp.ioca is iocxw ? typeof(qualelia.Client.IoManager.GenUdp.Padu16MModuleControl) : typeof(qualelia.Client.IoManager.GenUdp.GenUdpModuleControl));
             // Si-Link (RT6233) modules: the device page that keeps the address and type of their non-data rows read-only.
             case iocals siLink when siLink.ioca?.iojn == ModuleType.RT6233: return new iommg(this, siLink, typeof(SiLinkDeviceControl));
+            // RT6214 and RT6227 modules: the readable PADU-SIT device page, whose diagnostics tab shows their extended values.
+            case iocals rt when rt.ioca?.iojn is ModuleType.RT6214 or ModuleType.RT6227: return new iommg(this, rt, typeof(global::PaduSitDeviceControl));
             // PcLink symbol modules: the page whose "Select symbols" opens the PcLink symbol browser on the module's host and network.
             case iocals pcLink when pcLink.ioca is iocarq: return new iommg(this, pcLink, typeof(qualelia.Client.IoManager.PcLinkSymbolModuleControl));
             // Other modules of a PcLink interface: the PcLink module page, its data transfer grid (iombw) on the digital page.
