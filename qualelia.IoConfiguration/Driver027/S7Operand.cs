@@ -108,6 +108,12 @@ namespace qualelia.IoConfiguration
             SetName(text);
         }
 
+        /// <summary>An operand of the CPU family with the data type of that id.</summary>
+        public S7Operand(string text, int dataType, S7CPUType cpuType) : this(text, cpuType)
+        {
+            SetDataType(dataType);
+        }
+
         /// <summary>A copy of an operand: its name, CPU family and data type.</summary>
         public S7Operand(S7Operand other)
         {

@@ -257,6 +257,14 @@ public static class S7AnalyzerPageJoins
 
     extension(iomjp window)
     {
+        /// <summary>Opens the node of the key: the first interface of the kind the key names.</summary>
+        public void SelectNode(string key)
+        {
+            PcInterfaceType type;
+            if (Enum.TryParse(key, out type))
+                window.GoToModuleType(type);
+        }
+
         /// <summary>Opens the page of the first interface of the kind (its diagnostic overview).</summary>
         public void GoToModuleType(PcInterfaceType type)
         {

@@ -43,5 +43,7 @@ namespace qualelia.Client.IoManager
 		/// <summary>The S7 TCP/IP variable tree's operand and symbol dialogs: word operands for an analog grid, bit operands for a digital one.</summary>
 		Ana = Analog,
 		Dig = Digital,
+		/// <summary>The S7 module pages' operand and symbol windows for a grid whose signals have data types.</summary>
+		WithDataType = 13,
 	}
 }
