@@ -273,5 +273,7 @@ namespace qualelia.IoConfiguration
         PQUSpectrum = 282,
         // a text creator module (TextCreatorConfigData): the server puts its values together into a text (its text channel value)
         TextCreator = 276,
+        // a SINAMICS drive module of a SINAMICS interface (SinamicsModule): its signals read drive parameters (the parameter as the signal's symbol)
+        SinamicsDrive = 277,
     }
 }

@@ -9,40 +9,6 @@ using qualelia.IoConfiguration;
 using CTabControl = Crownwood.DotNetMagic.Controls.TabControl;
 using CTabPage = Crownwood.DotNetMagic.Controls.TabPage;
 
-namespace qualelia
-{
-    /// <summary>A device module a device module page shows: its device type, whether it can't be edited, and whether diagnostics exist for a device type.</summary>
-    public class IoDeviceModule
-    {
-        public string Name { get; set; } = "";
-        public int DeviceType { get; set; }
-        public bool IsReadOnly { get; set; }
-
-        /// <summary>Diagnostics exist for the module's devices of any type (a module kind may say otherwise).</summary>
-        public virtual bool SupportsDiagnostics(int deviceType)
-        {
-            return true;
-        }
-    }
-
-    /// <summary>A SINAMICS drive module: the drive's address (its connection) and the numbers of analog and digital signals the user sets.</summary>
-    public class SinamicsModule : IoDeviceModule, qualelia.Controls.IoConfiguration.IVariableNrSignalsModule
-    {
-        public string IpAddress { get; set; } = "";
-        public int DriveObject { get; set; } = 1;
-        public int NrAnalogSignals { get; set; }
-        public int NrDigitalSignals { get; set; }
-    }
-}
-
-namespace qualelia.Controls.IoConfiguration
-{
-    /// <summary>A module whose numbers of signals the user sets, as the device module pages of namespace qualelia.Controls name it (IoConfiguration there is this namespace).</summary>
-    public interface IVariableNrSignalsModule : qualelia.IoConfiguration.IVariableNrSignalsModule
-    {
-    }
-}
-
 namespace qualelia.Controls
 {
     /// <summary>A page that takes the drive parameters chosen in its add form as signals.</summary>
@@ -51,18 +17,37 @@ namespace qualelia.Controls
         void AddSignals(List<DiagnoseSignal> signals);
     }
 
-    /// <summary>A signal row of a device module page: its symbol (the drive parameter it reads) and, for digital rows, the bit.</summary>
+    /// <summary>A signal row of a device module page: a signal of the module (iocbah) with its name and symbol (the drive parameter it reads); digital rows show the bit the symbol ends in.</summary>
     public class SinamicsSgnlsRow
     {
-        public int Nr { get; set; }
-        public string Symbol { get; set; } = "";
+        readonly iocbah signal;
+
+        public SinamicsSgnlsRow(iocbah signal)
+        {
+            this.signal = signal;
+        }
+
+        public int Nr => signal.SignalNr + 1;
+
+        public string Name
+        {
+            get { return signal.Name; }
+            set { signal.Name = value; }
+        }
+
+        public string Symbol
+        {
+            get { return signal.Symbol; }
+            set { signal.Symbol = value ?? ""; }
+        }
+
         public int BitNr { get; set; } = -1;
     }
 
-    /// <summary>A signal list of a device module page: one row per signal of the module.</summary>
+    /// <summary>A signal list of a device module page: one row per signal of the module's kind (analog or digital) on its first link.</summary>
     public class DeviceSignalsControl : GridControl
     {
-        readonly List<SinamicsSgnlsRow> rows = new List<SinamicsSgnlsRow>();
+        List<SinamicsSgnlsRow> rows = new List<SinamicsSgnlsRow>();
 
         public GridView GridView => (GridView)MainView;
 
@@ -73,14 +58,20 @@ namespace qualelia.Controls
             RefreshDataSource();
         }
 
-        /// <summary>The list gets as many rows as the module has signals (the rows there keep their symbols).</summary>
-        public void SetCount(int count)
+        /// <summary>Lists the given signals of the module.</summary>
+        public void SetSignals(IEnumerable<iocbao> signals)
         {
-            while (rows.Count < count)
-                rows.Add(new SinamicsSgnlsRow { Nr = rows.Count + 1 });
-            if (rows.Count > count)
-                rows.RemoveRange(count, rows.Count - count);
+            rows = signals.OfType<iocbah>().Select(signal => new SinamicsSgnlsRow(signal)).ToList();
             Init();
+        }
+    }
+
+    internal static class DeviceModuleExtensions
+    {
+        /// <summary>Diagnostics exist for a module's devices of any type.</summary>
+        public static bool SupportsDiagnostics(this iocalv module, int deviceType)
+        {
+            return true;
         }
     }
 
@@ -89,7 +80,7 @@ namespace qualelia.Controls
     /// module info grid and the page's own panel) and the analog and digital signal lists; SetDataSource shows a module,
     /// GetDataSource takes the page's edits over; the signal pages show while the module has signals of their kind.
     /// </summary>
-    internal class DeviceModuleControl : UserControl
+    internal class DeviceModuleControl : UserControl, iomid
     {
         protected CTabControl tabPages;
         protected CTabPage tabMainPage;
@@ -101,7 +92,7 @@ namespace qualelia.Controls
         protected DeviceSignalsControl digitalSignalsControl;
 
         /// <summary>The module shown.</summary>
-        protected IoDeviceModule ioModule;
+        protected iocalv ioModule;
 
         /// <summary>The id the page's diagnose requests are registered under.</summary>
         protected int diagIdCounter;
@@ -130,8 +121,20 @@ namespace qualelia.Controls
             propertiesGrid.PropertyValueChanged += (s, e) => UpdateNrOfSignals();
         }
 
-        /// <summary>The module's device type.</summary>
-        protected int DeviceType => ioModule == null ? 0 : ioModule.DeviceType;
+        /// <summary>The module's device type (its module type).</summary>
+        protected int DeviceType => ioModule == null ? 0 : (int)ioModule.iojn;
+
+        /// <summary>The window shows a module (the node's module, else what the node edits).</summary>
+        void iomid.iomax(object data, object context)
+        {
+            SetDataSource(null, context as iocalv ?? data as iocalv);
+        }
+
+        /// <summary>The window leaves the module: the page's edits go to it.</summary>
+        void iomid.iomay()
+        {
+            GetDataSource();
+        }
 
         /// <summary>Leaves a margin of the given height below the main page's grids for the page's own panel.</summary>
         protected void SetMargin(int margin)
@@ -143,13 +146,13 @@ namespace qualelia.Controls
         /// <summary>Shows a module (appliedModule) of an application (appl).</summary>
         public virtual void SetDataSource(object appl, object appliedModule)
         {
-            ioModule = appliedModule as IoDeviceModule;
+            ioModule = appliedModule as iocalv;
             propertiesGrid.SelectedObject = ioModule;
             moduleInfoGrid.Rows.Clear();
             if (ioModule != null)
             {
                 moduleInfoGrid.Rows.Add(global::iomf.ioma("Name"), ioModule.Name);
-                moduleInfoGrid.Rows.Add(global::iomf.ioma("Type"), ioModule.GetType().Name);
+                moduleInfoGrid.Rows.Add(global::iomf.ioma("Type"), ioModule.iojn.ToString());
             }
             CheckRights();
             UpdateNrOfSignals();
@@ -195,9 +198,9 @@ namespace qualelia.Controls
         /// <summary>The signal lists get the module's numbers of signals.</summary>
         protected void UpdateNrOfSignals()
         {
-            IVariableNrSignalsModule signals = ioModule as IVariableNrSignalsModule;
-            analogSignalsControl.SetCount(signals == null ? 0 : signals.NrAnalogSignals);
-            digitalSignalsControl.SetCount(signals == null ? 0 : signals.NrDigitalSignals);
+            iocals link = ioModule == null || ioModule.Links.Length == 0 ? null : ioModule.Links[0];
+            analogSignalsControl.SetSignals(link == null ? new iocbao[0] : link.iocag);
+            digitalSignalsControl.SetSignals(link == null ? new iocbao[0] : link.iocah);
             AssignAffinity(false);
         }
 
@@ -292,7 +295,7 @@ namespace qualelia.Controls
             Controls.Add(info);
         }
 
-        public void SetDataSource(IoDeviceModule module, int deviceType)
+        public void SetDataSource(iocalv module, int deviceType)
         {
             info.Text = module == null ? "" : module.Name + " (" + deviceType + ")";
         }

@@ -162,6 +162,8 @@ public partial class iomjp
             case iocals flex when flex.ioca?.iojn == ModuleType.iQ550Isolated: return new iommg(this, flex, typeof(qualelia.Module.Common.Front.FlexGeneric.FlexGenericModuleControl));
             // an SM flex module's page: its signals at addresses of the board's memory, their values, and the board's diagnostics
             case iocals smFlex when smFlex.ioca is SMFlexModule: return new iommg(this, smFlex, typeof(qualelia.Client.IoManager.SMFlexModuleControl));
+            // a SINAMICS drive module's page: the drive's connection, its signals (drive parameters, added by the page's add form) and diagnostics
+            case iocals sinamics when sinamics.ioca is SinamicsModule: return new iommg(this, sinamics, typeof(qualelia.Controls.SinamicsModuleControl));
             case iocals slot: return new iommg(this, slot);
             default: return new iomls(this, item);
         }
