@@ -49,9 +49,16 @@ namespace qualelia.IoConfiguration
         public bool IsReadOnly { get; set; }
     }
 
-    /// <summary>A group of modules.</summary>
+    /// <summary>A group of modules; Settings.IsCpb: a CPB group.</summary>
     public class IocGroup : IocBase
     {
+        public IocGroupSettings Settings { get; } = new IocGroupSettings();
+    }
+
+    /// <summary>The settings of a group: IsCpb, the group is a CPB group.</summary>
+    public class IocGroupSettings
+    {
+        public bool IsCpb { get; set; }
     }
 
     /// <summary>
