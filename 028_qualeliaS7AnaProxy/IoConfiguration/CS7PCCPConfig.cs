@@ -11,9 +11,7 @@ namespace qualelia.IoConfiguration
         S7_TIA,
         others,
         /// <summary>The S5-style CPU 5xx family, whose areas (operand types 32 to 37) count from 1 and have no bits.</summary>
-        S7_CPU_5xx,
-        /// <summary>A CPU of a TIA project as the S7 analyzer module page names it (its comment is marked ".TIA").</summary>
-        S7_PACPU = S7_TIA
+        S7_CPU_5xx
     }
 
     /// <summary>

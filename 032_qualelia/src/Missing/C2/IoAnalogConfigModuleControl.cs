@@ -222,6 +222,15 @@ public partial class z
 
 namespace qualelia.Client.IoManager.S7Analyzer
 {
+    /// <summary>
+    /// The CPU families as the S7 analyzer module page names them: S7_PACPU is a CPU of a TIA project (its comment is
+    /// marked ".TIA"). Not a value of the enum qualelia.IoConfiguration.S7CPUType, whose CPU type lists would show it twice.
+    /// </summary>
+    internal static class S7CPUType
+    {
+        public const qualelia.IoConfiguration.S7CPUType S7_PACPU = qualelia.IoConfiguration.S7CPUType.S7_TIA;
+    }
+
     /// <summary>The client as the S7 analyzer module page reaches it: Program.provider is the I/O manager's main window.</summary>
     internal static class Client
     {

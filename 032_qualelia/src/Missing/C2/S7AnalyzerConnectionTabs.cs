@@ -67,7 +67,7 @@ namespace qualelia.Client.IoManager.S7Analyzer
         {
             if (module == null)
                 return;
-            S7CPUType before = module.CPUType;
+            qualelia.IoConfiguration.S7CPUType before = module.CPUType;
             base.SetValues();
             if (module.CPUType != before)
                 CPChanged?.Invoke(this, EventArgs.Empty);
