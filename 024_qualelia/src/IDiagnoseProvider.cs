@@ -351,6 +351,11 @@ namespace qualelia
 		InspectraDiagnose = Inspectra,
 		// the Inspectra export options page (iomaph.cs): the results of the module's calculation (Id: its number)
 		Inspectra_Calculation_Result_Data = Inspectra,
+		// the TCNet board interface page's names: the board's info, its stations in the ring, the blocks it reads and their read timing
+		TCNetGetInfo = TCNetBoardDiag,
+		TCNetGetStations = TCNetInringMap,
+		TCNetGetReadBlocks = TCNetTalkerMap,
+		TCNetGetReadBlockDiags = TCNetAcqDiag,
 	}
 
 	public enum DiagCommandType
@@ -798,6 +803,10 @@ namespace qualelia
 		UpdateInspectraDiagnoseResult = 333,
 		// the Inspectra export options page (iomaph.cs): the spectrum profile and settings the module edits (argument: its number)
 		Inspectra_Config_Spectrum_Data = 334,
+		// the TCNet board interface page's names: its info request answered at once, the reset of its read timing, the address book made from its files
+		TCNetRoControl = DoDiagnoseRequest,
+		TCNetResetTiming = TCNetResetAcqDiag,
+		TCNetInitialise = TCNetCreateAddressbook,
 	}
 
 	public enum DAQSResetMode

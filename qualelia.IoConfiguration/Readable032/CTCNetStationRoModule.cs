@@ -8,11 +8,11 @@ namespace qualelia.IoConfiguration
     /// network, read at their addresses. 032's TCNet raw module page (qualelia/IO/TCPUDP/TCNetRawModuleControl.cs)
     /// shows it; its scan block is kept as an attribute of the module's element.
     /// </summary>
-    public class CTCNetStationRoModule : iocalv
+    public class CTCNetStationRoModule : CTCNetModule
     {
-        /// <summary>The number of the scan block the module's signals are read from.</summary>
-        [Category("TCNet")]
-        public int ScanBlock { get; set; }
+        /// <summary>When the scan block was last read (the address book editor's time information).</summary>
+        [Browsable(false)]
+        public string UpdateTimeStr { get; set; } = "";
 
         internal override void SaveSettings(XmlWriter w)
         {

@@ -12,7 +12,7 @@ using qualelia.IoConfiguration;
 
 // What the other model's Inspectra module page (qualelia/Module/Inspectra/InspectraModuleControl.cs) calls: its
 // module model, its profile entries, its signal monitors, its diagnostics tab, the profile and preprocessing editors
-// it opens and what its base page gives it. Nothing creates the page and no kind of iocalv.OfKind creates its modules.
+// it opens and what its base page gives it (the client window is qualelia.Client.ClientApp). Nothing creates the page and no kind of iocalv.OfKind creates its modules.
 namespace qualelia.qualeliaIO.IOManagerOui
 {
     /// <summary>A panel with a border line (BorderColor) holding a page's configure links.</summary>
@@ -92,17 +92,6 @@ namespace qualelia.Module.Inspectra
     public class CyclePro2Module : InspectraModule { }
     public class CyclePro2ExpertModule : InspectraModule { }
     public class CyclePro4I1OModule : InspectraModule { }
-
-    /// <summary>What a page reaches of the client: the diagnose provider of the window's server.</summary>
-    public class ClientApp
-    {
-        public static ClientApp Current { get; } = new ClientApp();
-
-        public IDiagnoseProvider GetDiagnoseProvider(bool stopIfRunning)
-        {
-            return iomjp.ape?.iomhb(stopIfRunning);
-        }
-    }
 
     /// <summary>A grid of a module's signals (Bind: the module's analog inputs or outputs) with their current values.</summary>
     public class SignalMonitorControl : UserControl

@@ -123,9 +123,6 @@ namespace qualelia.Client
         PrivKeyExported
     }
 
-    public class CTCNetOutS_Symbol { }
-    public class CTCNetInS_Symbol { }
-
     /// <summary>The trigger page: holds the configuration the trigger line editors read and hears of their changes.</summary>
     public partial class TriggerPanel : UserControl
     {
