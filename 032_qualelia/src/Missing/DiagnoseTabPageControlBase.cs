@@ -14,9 +14,26 @@ namespace qualelia.Client
     public class DiagnoseTabPageControlBase : UserControl
     {
         protected DiagnoseGridControl gridControl;
-        protected DiagSettingsControl diagSettingsControl = new DiagSettingsControl();
         private Crownwood.DotNetMagic.Controls.TabControl tabs;
-        protected PropertyGrid propertyGrid = new PropertyGrid();
+        private DiagSettingsControl diagSettings;
+        private PropertyGrid settingsGrid;
+
+        /// <summary>The diagnose settings (made when first used).</summary>
+        protected DiagSettingsControl diagSettingsControl => diagSettings ?? (diagSettings = new DiagSettingsControl());
+
+        /// <summary>The module's settings (made when first used).</summary>
+        protected PropertyGrid propertyGrid
+        {
+            get
+            {
+                if (settingsGrid == null)
+                {
+                    settingsGrid = new PropertyGrid();
+                    settingsGrid.PropertyValueChanged += (s, e) => propertiesValueChanged(s, e);
+                }
+                return settingsGrid;
+            }
+        }
         /// <summary>The module the page shows; null: none.</summary>
         protected iocalv moduleObject;
         /// <summary>The request type of the page's own diagnose (GetDiagnoseRequest).</summary>
@@ -25,7 +42,6 @@ namespace qualelia.Client
         public DiagnoseTabPageControlBase()
         {
             gridControl = new DiagnoseGridControl();
-            propertyGrid.PropertyValueChanged += (s, e) => propertiesValueChanged(s, e);
         }
 
         /// <summary>Puts the grid onto the page, filling it (unless the page's tabs hold it).</summary>
