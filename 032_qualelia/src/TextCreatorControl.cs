@@ -24,6 +24,8 @@ using qualelia.View.Utility;
 using cytaRio.Shared.Gui.Controls.Tree;
 using ConfigType = qualelia.IoConfiguration.CIoConfig;
 using System.Threading;
+using Profiler = qualelia.Utility.Profiler;
+using CSignalTreeEx = cytaRio.Shared.Gui.Controls.Tree.CSignalTreeEx;
 
 internal class TextCreatorControl : UserControl, cytaRio.Shared.ICopyPasteHandler
 {

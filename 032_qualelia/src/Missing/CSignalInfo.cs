@@ -21,6 +21,7 @@ namespace qualelia.Client.IoManager.TextCreator
 
         public bool IsSignal { get; }
         public SignalId Guid { get; }
+        public SignalId Id => Guid;
         public string Name { get; }
     }
 }
