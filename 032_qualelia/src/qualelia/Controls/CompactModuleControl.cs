@@ -6,6 +6,8 @@ namespace qualelia.Controls
     using System;
     using System.Windows.Forms;
     using Crownwood.DotNetMagic.Controls;
+    using TabPage = Crownwood.DotNetMagic.Controls.TabPage;
+    using TabControl = Crownwood.DotNetMagic.Controls.TabControl;
 
     /// <summary>
     /// User control for the configuration of compact modules.
