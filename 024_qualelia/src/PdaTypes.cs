@@ -5,9 +5,9 @@ namespace qualelia
 {
 	[Serializable]
 	[Obfuscation]
-	// ERROR stands first: Mono names a value with several names by the one its sorted lookup meets, and this order
-	// keeps ToString() at Debug/Info/Warning/Error/Result/CommandReceived (the texts the reports print).
-	public enum qualeliaMessageType { ERROR = Error, ErrorMsg = Error, qualeliaError = Error, Debug = 0, Info, Warning, Error, Result, CommandReceived, Information = Info, SUCCESS = Info }
+	// Information stands first: Mono names a value with several names by the one its sorted lookup meets, and this
+	// order keeps ToString() at Debug/Info/Warning/Error/Result/CommandReceived (the texts the reports print).
+	public enum qualeliaMessageType { Information = Info, Debug = 0, Info, Warning, Error, Result, CommandReceived, ERROR = Error, ErrorMsg = Error, qualeliaError = Error, SUCCESS = Info }
 
 	[Flags]
 	public enum PdaServerRightsFlag
