@@ -1,11 +1,10 @@
 // Names the PLC-5 / SLC 500 module page (qualelia/Controls/src-lorderelPlcModuleControl.cs) gives classes the
 // tree holds: its signal grids are the module page's grids z (analogView/digitalView of PlcModuleControl), its
 // operand form OperandEditForm is the PLC-5 address form (qualelia/Plugins/Plc5AddressEditForm.cs, made with the
-// page and the PLC type, handing its address to the page's SetOperand) and its bordered link panel the add panel
-// (its Common.Translate is Common.cs beside this file).
+// page and the PLC type, handing its address to the page's SetOperand); its bordered link panel ControlPanel is the add
+// panel (Missing/D2/OpcUAModulePage.cs; its Common.Translate is Common.cs beside this file).
 global using SignalGridControl = z;
 global using OperandEditForm = qualelia.Plugins.Plc5AddressEditForm;
-global using ControlPanel = qualelia.Controls.AddPanel;
 
 /// <summary>The members the PLC-5 page and its operand cell call on its grids and its operand form.</summary>
 internal static class Plc5PageMembers
