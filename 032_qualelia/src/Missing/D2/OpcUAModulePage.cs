@@ -324,10 +324,10 @@ namespace ControlPanel
     {
         public static JadeClientHost client { get; } = new JadeClientHost();
 
-        /// <summary>A module was renamed.</summary>
+        /// <summary>A module was renamed (the main window raises no such event yet, so a page's browser is reset only on its first module).</summary>
+#pragma warning disable 67
         public event EventHandler ModuleRenamed;
-
-        public void OnModuleRenamed() { ModuleRenamed?.Invoke(this, EventArgs.Empty); }
+#pragma warning restore 67
 
         public void AddOwnedForm(Form form)
         {
