@@ -203,7 +203,8 @@ namespace qualelia.Controls
             ShowSelected();
         }
 
-        private static IEnumerable<Control> Descendants(Control parent)
+        /// <summary>The control's descendants, the Crownwood tab pages and their controls among them.</summary>
+        internal static IEnumerable<Control> Descendants(Control parent)
         {
             IEnumerable<Control> children = parent.Controls.Cast<Control>();
             if (parent is Crownwood.DotNetMagic.Controls.TabControl tabs)

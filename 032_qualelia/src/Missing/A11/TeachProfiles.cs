@@ -211,7 +211,7 @@ namespace qualelia.Manager.IOManagerInspectra
         {
             Text = FormText;
             AssignConfigurationIcon();
-            foreach (cytaRio.Shared.Gui.Inspectra.Controls.InspectraEditableBandTableControl table in Descendants(this).OfType<cytaRio.Shared.Gui.Inspectra.Controls.InspectraEditableBandTableControl>())
+            foreach (cytaRio.Shared.Gui.Inspectra.Controls.InspectraEditableBandTableControl table in qualelia.Controls.InspectraEditExpertProfilesFormBase.Descendants(this).OfType<cytaRio.Shared.Gui.Inspectra.Controls.InspectraEditableBandTableControl>())
                 table.BandControl.InitAfterConfigIsAvailable(_session?.Ioc, true);
             if (_manager != null)
             {
@@ -224,16 +224,6 @@ namespace qualelia.Manager.IOManagerInspectra
                 }
             }
             ShowSelected();
-        }
-
-        private static IEnumerable<Control> Descendants(Control parent)
-        {
-            IEnumerable<Control> children = parent.Controls.Cast<Control>();
-            if (parent is Crownwood.DotNetMagic.Controls.TabControl tabs)
-                children = children.Concat(tabs.TabPages.Cast<Control>());
-            if (parent is Crownwood.DotNetMagic.Controls.TabPage page && page.Control != null)
-                children = children.Concat(new[] { page.Control });
-            return children.Distinct().SelectMany(c => new[] { c }.Concat(Descendants(c)));
         }
 
         /// <summary>Adds a copy of the profile to the working profiles; returns the copy.</summary>
