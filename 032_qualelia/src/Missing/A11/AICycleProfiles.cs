@@ -143,72 +143,33 @@ namespace qualelia.Data
     /// The profile dialog of the models: copies of the manager's public profiles of one type (New, Delete), the derived
     /// editor's tabs, OK and Cancel; a close without OK asks to keep the changes; SaveEditedProfiles writes them.
     /// </summary>
-    internal class EditProfilesBaseForm : Form
+    internal class EditProfilesBaseForm : ProfileCopiesForm
     {
-        protected readonly ProfileBaseType profileType;
         protected InspectraModelsDialogContext context;
         protected IoProfileManager profileManager;
         protected AidContext aidContext;
-        protected readonly bool saveImmediately;
         protected CProtectedElementsOnlyProtectionManager editProtectionScheme = new CProtectedElementsOnlyProtectionManager();
-        /// <summary>The copies shown in the list.</summary>
-        protected BindingList<ProfileBase> EditedProfiles = new BindingList<ProfileBase>();
+        private Label availableLabel = new Label { AutoSize = true };
 
-        protected ListBox listBox1;
-        protected SplitContainer splitContainer1;
-        protected Panel panel1, panel2, panel3;
-        protected Button buttonOk, button3;
-        private Button newButton, deleteButton;
-        private Label availableLabel;
-        private readonly ProfileBase selectedProfile;
-        private bool okPressed;
-
+        /// <summary>The dialog saves on OK whether or not bSaveImmediately asks it to.</summary>
         public EditProfilesBaseForm(ProfileBaseType type, InspectraModelsDialogContext context, IoProfileManager manager, AidContext aidContext, bool bSaveImmediately, ProfileBase selected)
+            : base(type, selected)
         {
-            profileType = type;
             this.context = context;
             profileManager = manager;
             this.aidContext = aidContext;
-            saveImmediately = bSaveImmediately;
-            selectedProfile = selected;
-
-            listBox1 = new ListBox { Name = "listBox1", Dock = DockStyle.Fill, IntegralHeight = false };
-            splitContainer1 = new SplitContainer { Name = "splitContainer1", Dock = DockStyle.Fill, FixedPanel = FixedPanel.Panel1 };
-            panel2 = new FlowLayoutPanel { Name = "panel2", Dock = DockStyle.Top, Height = 52 };
-            availableLabel = new Label { AutoSize = true };
-            newButton = new Button { Name = "newButton" };
-            deleteButton = new Button { Name = "deleteButton" };
-            newButton.Click += (s, e) => NewProfile();
-            deleteButton.Click += (s, e) => DeleteProfile();
+            // the available profiles' label stands above New and Delete
+            panel2.Height = 52;
             panel2.Controls.Add(availableLabel);
+            panel2.Controls.SetChildIndex(availableLabel, 0);
             ((FlowLayoutPanel)panel2).SetFlowBreak(availableLabel, true);
-            panel2.Controls.Add(newButton);
-            panel2.Controls.Add(deleteButton);
-            splitContainer1.Panel1.Controls.Add(listBox1);
-            splitContainer1.Panel1.Controls.Add(panel2);
-            buttonOk = new Button { Name = "buttonOk" };
-            button3 = new Button { Name = "button3" };
-            buttonOk.Click += (s, e) => { okPressed = true; Close(); };
-            button3.Click += (s, e) => { okPressed = false; Close(); };
-            panel3 = new FlowLayoutPanel { Name = "panel3", Dock = DockStyle.Right, FlowDirection = FlowDirection.RightToLeft, Width = 170 };
-            panel3.Controls.Add(button3);
-            panel3.Controls.Add(buttonOk);
-            panel1 = new Panel { Name = "panel1", Dock = DockStyle.Bottom, Height = 32 };
-            panel1.Controls.Add(panel3);
-            Controls.Add(splitContainer1);
-            Controls.Add(panel1);
         }
 
         /// <summary>Puts the derived editor's tab control beside the list and binds the list; the copies are made when the dialog loads.</summary>
         protected void InitializeProfileControllerForm(Control tabControl)
         {
-            tabControl.Dock = DockStyle.Fill;
-            if (tabControl.Parent == null)
-                splitContainer1.Panel2.Controls.Add(tabControl);
-            listBox1.DisplayMember = "ProfileName";
-            listBox1.DataSource = EditedProfiles;
-            listBox1.SelectedIndexChanged += (s, e) => ShowSelected();
-            listBox1.DoubleClick += (s, e) => ListBox1DoubleClick(s, e);
+            PlaceTabs(tabControl);
+            BindList(ListBox1DoubleClick);
             Load += (s, e) => LoadProfiles();
         }
 
@@ -222,11 +183,7 @@ namespace qualelia.Data
             button3.Text = "Cancel";
         }
 
-        protected void FlatProperties(PropertyGrid grid, int labelWidth)
-        {
-            grid.HelpVisible = true;
-            grid.Tag = labelWidth;
-        }
+        protected void FlatProperties(PropertyGrid grid, int labelWidth) => SetGrid(grid, labelWidth);
 
         protected virtual string MsgAvailableProfile => string.Empty;
 
@@ -235,70 +192,23 @@ namespace qualelia.Data
         private void LoadProfiles()
         {
             SetIcon();
-            if (profileManager != null)
-            {
-                foreach (ProfileBase profile in profileManager.PublicProfiles.Where(p => p.ProfileType == profileType))
-                {
-                    ProfileBase copy = AddProfileInternal(profile, EditedProfiles);
-                    if (profile == selectedProfile)
-                        listBox1.SelectedItem = copy;
-                }
-            }
-            ShowSelected();
+            ShowCopies(profileManager?.PublicProfiles.Where(p => p.ProfileType == profileType), AddProfileInternal);
         }
 
         /// <summary>Adds a copy of the profile to the list; returns the copy.</summary>
-        protected virtual ProfileBase AddProfileInternal(ProfileBase p, BindingList<ProfileBase> list)
-        {
-            ProfileBase copy = p.Clone();
-            list.Add(copy);
-            return copy;
-        }
+        protected virtual ProfileBase AddProfileInternal(ProfileBase p, BindingList<ProfileBase> list) => AddClone(p, list);
 
-        private void ShowSelected()
-        {
-            ProfileBase profile = listBox1.SelectedItem as ProfileBase;
-            if (profile == null)
-                OnCleared();
-            else
-                OnSelectedIndexChanged(profile);
-        }
+        protected override void ShowNone() => OnCleared();
 
-        protected virtual void OnCleared()
-        {
-            deleteButton.Enabled = false;
-        }
+        protected override void ShowProfile(ProfileBase profile) => OnSelectedIndexChanged(profile);
 
-        protected virtual void OnSelectedIndexChanged(ProfileBase p)
-        {
-            deleteButton.Enabled = true;
-        }
+        protected virtual void OnCleared() => deleteButton.Enabled = false;
+
+        protected virtual void OnSelectedIndexChanged(ProfileBase p) => deleteButton.Enabled = true;
 
         protected virtual void ListBox1DoubleClick(object sender, EventArgs e) { }
 
-        private void NewProfile()
-        {
-            ProfileBase profile = ProfileBase.CreateProfile(true, profileType);
-            profile.ProfileName = ProfileBase.GetUniqueName(EditedProfiles.ToList(), profileType, profile.ProfileName);
-            EditedProfiles.Add(profile);
-            listBox1.SelectedItem = profile;
-            ShowSelected();
-        }
-
-        private void DeleteProfile()
-        {
-            ProfileBase profile = listBox1.SelectedItem as ProfileBase;
-            string error;
-            if (profile == null)
-                return;
-            if (CanRemove(profile, out error))
-            {
-                MessageBox.Show(this, error, Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                return;
-            }
-            EditedProfiles.Remove(profile);
-            ShowSelected();
-        }
+        protected override bool ProfileInUse(ProfileBase profile, out string message) => CanRemove(profile, out message);
 
         /// <summary>True (with the error) when elements use the profile, which then is not removed.</summary>
         protected virtual bool CanRemove(ProfileBase p, out string error)
@@ -317,13 +227,7 @@ namespace qualelia.Data
                 OnProfileEditorClosing();
         }
 
-        /// <summary>The copies changed and the dialog closes without OK: save them (modified), drop them, or go on editing (cancel).</summary>
-        protected void CheckModifiedProfile(ref bool modified, ref bool cancel)
-        {
-            DialogResult answer = MessageBox.Show(this, IOManagerResources.iomcx, Text, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
-            modified = answer == DialogResult.Yes;
-            cancel = answer == DialogResult.Cancel;
-        }
+        protected void CheckModifiedProfile(ref bool modified, ref bool cancel) => AskToSave(ref modified, ref cancel);
 
         /// <summary>Writes the copies to the manager (modified) or asks when they changed; true keeps the dialog open.</summary>
         protected virtual bool SaveEditedProfiles(ref bool modified)
@@ -331,16 +235,10 @@ namespace qualelia.Data
             return false;
         }
 
-        protected override void OnFormClosing(FormClosingEventArgs e)
+        protected override bool SaveOnClose(ref bool save)
         {
-            base.OnFormClosing(e);
-            bool modified = okPressed || saveImmediately && okPressed;
             OnProfileEditorClosing();
-            if (SaveEditedProfiles(ref modified))
-                e.Cancel = true;
-            else
-                DialogResult = modified ? DialogResult.OK : DialogResult.Cancel;
-            okPressed = false;
+            return SaveEditedProfiles(ref save);
         }
     }
 }

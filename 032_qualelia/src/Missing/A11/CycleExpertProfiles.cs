@@ -100,82 +100,38 @@ namespace qualelia.Controls
     /// Delete), the derived editor's tab control beside it, OK and Cancel. The edits stay on the copies; OK or a
     /// confirmed close hands them to the derived dialog's CheckAndSave.
     /// </summary>
-    internal class InspectraEditExpertProfilesFormBase : Form
+    internal class InspectraEditExpertProfilesFormBase : ProfileCopiesForm
     {
-        protected readonly ProfileBaseType m_profileType;
         protected EditProfileManager m_manager;
         protected object m_factoryManager;
-        protected iomaqj m_client;
         protected IoConfigFile m_config;
         protected ProfileComposite m_globalComposite;
         protected readonly bool m_userEditProfiles;
-        /// <summary>The copies shown in the list.</summary>
-        protected BindingList<ProfileBase> m_boundProfiles = new BindingList<ProfileBase>();
-
-        protected ListBox m_listBoxProfiles;
-        protected SplitContainer mainTable;
-        protected Panel panel1, panel2, panel3;
-        protected Button buttonOk, button3;
-        private Button m_newButton, m_deleteButton;
-        private readonly ProfileBase m_profileToEdit;
-        private bool m_save;
 
         public InspectraEditExpertProfilesFormBase(ProfileBaseType type, EditProfileManager manager, iomaqj client, IoConfigFile config, bool userEditProfiles, ProfileBase profileToEdit)
+            : base(type, profileToEdit)
         {
-            m_profileType = type;
             m_manager = manager;
             m_factoryManager = manager;
-            m_client = client;
             m_config = config;
             m_globalComposite = manager?.Profiles;
             m_userEditProfiles = userEditProfiles;
-            m_profileToEdit = profileToEdit;
-
-            m_listBoxProfiles = new ListBox { Name = "listBox1", Dock = DockStyle.Fill, IntegralHeight = false };
-            mainTable = new SplitContainer { Name = "splitContainer1", Dock = DockStyle.Fill, FixedPanel = FixedPanel.Panel1 };
-            panel2 = new FlowLayoutPanel { Name = "panel2", Dock = DockStyle.Top, Height = 30 };
-            m_newButton = new Button { Name = "newButton", Text = "New" };
-            m_deleteButton = new Button { Name = "deleteButton", Text = "Delete" };
-            m_newButton.Click += (s, e) => NewProfile();
-            m_deleteButton.Click += (s, e) => DeleteProfile();
-            panel2.Controls.Add(m_newButton);
-            panel2.Controls.Add(m_deleteButton);
-            mainTable.Panel1.Controls.Add(m_listBoxProfiles);
-            mainTable.Panel1.Controls.Add(panel2);
-            buttonOk = new Button { Name = "buttonOk", Text = "OK" };
-            button3 = new Button { Name = "button3", Text = "Cancel" };
-            buttonOk.Click += (s, e) => { m_save = true; Close(); };
-            button3.Click += (s, e) => { m_save = false; Close(); };
-            panel3 = new FlowLayoutPanel { Name = "panel3", Dock = DockStyle.Right, FlowDirection = FlowDirection.RightToLeft, Width = 170 };
-            panel3.Controls.Add(button3);
-            panel3.Controls.Add(buttonOk);
-            panel1 = new Panel { Name = "panel1", Dock = DockStyle.Bottom, Height = 32 };
-            panel1.Controls.Add(panel3);
-            Controls.Add(mainTable);
-            Controls.Add(panel1);
             Load += (s, e) => EditProfilesForm_Load(s, e);
         }
 
-        /// <summary>Puts the derived editor's tab control beside the list.</summary>
-        protected void InitTabControl(Control tabControl)
-        {
-            tabControl.Dock = DockStyle.Fill;
-            if (tabControl.Parent == null)
-                mainTable.Panel2.Controls.Add(tabControl);
-        }
+        /// <summary>The copies shown in the list.</summary>
+        protected BindingList<ProfileBase> m_boundProfiles => EditedProfiles;
+        protected ListBox m_listBoxProfiles => listBox1;
+        protected SplitContainer mainTable => splitContainer1;
 
-        protected void InitListBox()
-        {
-            m_listBoxProfiles.DisplayMember = "ProfileName";
-            m_listBoxProfiles.DataSource = m_boundProfiles;
-            m_listBoxProfiles.SelectedIndexChanged += (s, e) => ShowSelected();
-        }
+        protected void InitTabControl(Control tabControl) => PlaceTabs(tabControl);
+
+        protected void InitListBox() => BindList(null);
 
         /// <summary>The property grid of the derived editor: its description text and label column.</summary>
         protected void SetPropertyGridParams(PropertyGrid grid, int labelWidth)
         {
-            grid.HelpVisible = true;
-            grid.Tag = labelWidth;
+            SetGrid(grid, labelWidth);
             grid.Text = PropGridDescriptionText;
         }
 
@@ -187,83 +143,23 @@ namespace qualelia.Controls
         protected virtual void EditProfilesForm_Load(object sender, EventArgs e)
         {
             SetFormIcon();
-            // the derived editor's band tables compile their expressions against the configuration file
-            foreach (cytaRio.Shared.Gui.Inspectra.Controls.InspectraEditableBandTableControl table in Descendants(this).OfType<cytaRio.Shared.Gui.Inspectra.Controls.InspectraEditableBandTableControl>())
-                table.BandControl.InitAfterConfigIsAvailable(m_config?.ConfigFile, m_userEditProfiles);
-            if (m_globalComposite != null)
-            {
-                foreach (ProfileBase profile in m_globalComposite.PublicProfiles.Where(p => p.ProfileType == m_profileType))
-                {
-                    ProfileBase copy = AddAndFetchProfile(profile, m_boundProfiles);
-                    if (profile == m_profileToEdit)
-                        m_listBoxProfiles.SelectedItem = copy;
-                }
-            }
-            m_newButton.Enabled = m_deleteButton.Enabled = m_userEditProfiles;
-            ShowSelected();
-        }
-
-        /// <summary>The control's descendants, the Crownwood tab pages and their controls among them.</summary>
-        internal static IEnumerable<Control> Descendants(Control parent)
-        {
-            IEnumerable<Control> children = parent.Controls.Cast<Control>();
-            if (parent is Crownwood.DotNetMagic.Controls.TabControl tabs)
-                children = children.Concat(tabs.TabPages.Cast<Control>());
-            if (parent is Crownwood.DotNetMagic.Controls.TabPage page && page.Control != null)
-                children = children.Concat(new[] { page.Control });
-            return children.Distinct().SelectMany(c => new[] { c }.Concat(Descendants(c)));
+            InitBandTables(m_config?.ConfigFile, m_userEditProfiles);
+            newButton.Enabled = deleteButton.Enabled = m_userEditProfiles;
+            ShowCopies(m_globalComposite?.PublicProfiles.Where(p => p.ProfileType == profileType), AddAndFetchProfile);
         }
 
         /// <summary>Adds a copy of the profile to the list; returns the copy.</summary>
-        protected virtual ProfileBase AddAndFetchProfile(ProfileBase p, BindingList<ProfileBase> boundPr)
-        {
-            ProfileBase copy = p.Clone();
-            boundPr.Add(copy);
-            return copy;
-        }
+        protected virtual ProfileBase AddAndFetchProfile(ProfileBase p, BindingList<ProfileBase> boundPr) => AddClone(p, boundPr);
 
-        private void ShowSelected()
-        {
-            ProfileBase profile = m_listBoxProfiles.SelectedItem as ProfileBase;
-            if (profile == null)
-                FillEmptyFields();
-            else
-                profileListBox_SelectedValueChanged(profile);
-        }
+        protected override void ShowNone() => FillEmptyFields();
 
-        protected virtual void FillEmptyFields()
-        {
-            m_deleteButton.Enabled = false;
-        }
+        protected override void ShowProfile(ProfileBase profile) => profileListBox_SelectedValueChanged(profile);
 
-        protected virtual void profileListBox_SelectedValueChanged(ProfileBase profileToBeSelected)
-        {
-            m_deleteButton.Enabled = m_userEditProfiles;
-        }
+        protected virtual void FillEmptyFields() => deleteButton.Enabled = false;
 
-        private void NewProfile()
-        {
-            ProfileBase profile = ProfileBase.CreateProfile(true, m_profileType);
-            profile.ProfileName = ProfileBase.GetUniqueName(m_boundProfiles.ToList(), m_profileType, profile.ProfileName);
-            m_boundProfiles.Add(profile);
-            m_listBoxProfiles.SelectedItem = profile;
-            ShowSelected();
-        }
+        protected virtual void profileListBox_SelectedValueChanged(ProfileBase profileToBeSelected) => deleteButton.Enabled = m_userEditProfiles;
 
-        private void DeleteProfile()
-        {
-            ProfileBase profile = m_listBoxProfiles.SelectedItem as ProfileBase;
-            string message;
-            if (profile == null)
-                return;
-            if (IsUsedInOtherModules(profile, out message))
-            {
-                MessageBox.Show(this, message, Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                return;
-            }
-            m_boundProfiles.Remove(profile);
-            ShowSelected();
-        }
+        protected override bool ProfileInUse(ProfileBase profile, out string message) => IsUsedInOtherModules(profile, out message);
 
         /// <summary>True (with the message) when modules use the profile, which then is not deleted.</summary>
         protected virtual bool IsUsedInOtherModules(ProfileBase profileOriginal, out string message)
@@ -281,13 +177,7 @@ namespace qualelia.Controls
             Validate();
         }
 
-        /// <summary>The copies changed and the dialog closes without OK: save them (save), drop them, or go on editing (ignore).</summary>
-        protected void GetOverwriteConfirmation(ref bool save, ref bool ignore)
-        {
-            DialogResult answer = MessageBox.Show(this, IOManagerResources.iomcx, Text, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
-            save = answer == DialogResult.Yes;
-            ignore = answer == DialogResult.Cancel;
-        }
+        protected void GetOverwriteConfirmation(ref bool save, ref bool ignore) => AskToSave(ref save, ref ignore);
 
         /// <summary>Writes the copies to the shared profiles (save) or asks when they changed; true keeps the dialog open.</summary>
         protected virtual bool CheckAndSave(ref bool cancelPressed)
@@ -295,16 +185,10 @@ namespace qualelia.Controls
             return false;
         }
 
-        protected override void OnFormClosing(FormClosingEventArgs e)
+        protected override bool SaveOnClose(ref bool save)
         {
-            base.OnFormClosing(e);
-            bool save = m_save;
             HideSettings();
-            if (CheckAndSave(ref save))
-                e.Cancel = true;
-            else
-                DialogResult = save ? DialogResult.OK : DialogResult.Cancel;
-            m_save = false;
+            return CheckAndSave(ref save);
         }
     }
 }

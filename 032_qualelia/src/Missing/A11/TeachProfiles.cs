@@ -124,84 +124,37 @@ namespace qualelia.Manager.IOManagerInspectra
     /// OK and Cancel. The dialog's editor logic stands among the manager's items while it is open (with the module's
     /// profile); a close without OK asks to keep the changes; UpdateModifiedProfiles writes them.
     /// </summary>
-    internal class InspectraEditTeachProfilesForm : Form
+    internal class InspectraEditTeachProfilesForm : ProfileCopiesForm
     {
-        protected readonly ProfileBaseType _profileType;
         protected ProfileManagerInternalForms _manager;
         protected IocSession _session;
-        protected ConfigurationModule _module;
-        protected readonly bool _lockConfigAfterExit;
         protected object _editLogic;
         protected IocEditorLogic _logic;
         protected CProtectedElementsOnlyProtectionManager _protectionData = new CProtectedElementsOnlyProtectionManager();
-        protected BindingList<ProfileBase> _profileList = new BindingList<ProfileBase>();
-
-        protected ListBox listBoxProfiles;
-        protected SplitContainer splitContainer1;
-        protected Panel panel1, panel2, panel3;
-        protected Button buttonOk, buttonCancel;
-        private Button newButton, deleteButton;
-        private readonly ProfileBase _profileToEdit;
-        private bool _save;
 
         public InspectraEditTeachProfilesForm(ProfileBaseType type, ProfileManagerInternalForms manager, IocSession session, ConfigurationModule module, bool lockConfigAfterExit, ProfileBase profile)
+            : base(type, profile)
         {
-            _profileType = type;
             _manager = manager;
             _session = session;
-            _module = module;
-            _lockConfigAfterExit = lockConfigAfterExit;
-            _profileToEdit = profile;
             _editLogic = session?.EditorLogic;
             _logic = new InspectraOneProfileEditorLogic(session?.Ioc) { Profile = module?.Profile };
-
-            listBoxProfiles = new ListBox { Name = "listBox1", Dock = DockStyle.Fill, IntegralHeight = false };
-            splitContainer1 = new SplitContainer { Name = "splitContainer1", Dock = DockStyle.Fill, FixedPanel = FixedPanel.Panel1 };
-            panel2 = new FlowLayoutPanel { Name = "panel2", Dock = DockStyle.Top, Height = 30 };
-            newButton = new Button { Name = "newButton", Text = "New" };
-            deleteButton = new Button { Name = "deleteButton", Text = "Delete" };
-            newButton.Click += (s, e) => NewProfile();
-            deleteButton.Click += (s, e) => DeleteProfile();
-            panel2.Controls.Add(newButton);
-            panel2.Controls.Add(deleteButton);
-            splitContainer1.Panel1.Controls.Add(listBoxProfiles);
-            splitContainer1.Panel1.Controls.Add(panel2);
-            buttonOk = new Button { Name = "buttonOk", Text = "OK" };
-            buttonCancel = new Button { Name = "button3", Text = "Cancel" };
-            buttonOk.Click += (s, e) => { _save = true; Close(); };
-            buttonCancel.Click += (s, e) => { _save = false; Close(); };
-            panel3 = new FlowLayoutPanel { Name = "panel3", Dock = DockStyle.Right, FlowDirection = FlowDirection.RightToLeft, Width = 170 };
-            panel3.Controls.Add(buttonCancel);
-            panel3.Controls.Add(buttonOk);
-            panel1 = new Panel { Name = "panel1", Dock = DockStyle.Bottom, Height = 32 };
-            panel1.Controls.Add(panel3);
-            Controls.Add(splitContainer1);
-            Controls.Add(panel1);
         }
 
-        /// <summary>Puts the derived editor's tab control beside the list.</summary>
-        protected void FillTabs(Control tabControl)
-        {
-            tabControl.Dock = DockStyle.Fill;
-            if (tabControl.Parent == null)
-                splitContainer1.Panel2.Controls.Add(tabControl);
-        }
+        protected BindingList<ProfileBase> _profileList => EditedProfiles;
+        protected ListBox listBoxProfiles => listBox1;
+        protected Button buttonCancel => button3;
+
+        protected void FillTabs(Control tabControl) => PlaceTabs(tabControl);
 
         /// <summary>Binds the list; the copies are made when the dialog loads (after the derived editor made its controls).</summary>
         protected void Initialize()
         {
-            listBoxProfiles.DisplayMember = "ProfileName";
-            listBoxProfiles.DataSource = _profileList;
-            listBoxProfiles.SelectedIndexChanged += (s, e) => ShowSelected();
-            listBoxProfiles.DoubleClick += (s, e) => listBoxProfiles_DoubleClick(s, e);
+            BindList(listBoxProfiles_DoubleClick);
             Load += (s, e) => LoadProfiles();
         }
 
-        protected void ConfigurePropertyGridProperties(PropertyGrid grid, int labelWidth)
-        {
-            grid.HelpVisible = true;
-            grid.Tag = labelWidth;
-        }
+        protected void ConfigurePropertyGridProperties(PropertyGrid grid, int labelWidth) => SetGrid(grid, labelWidth);
 
         protected virtual string FormText => Text;
 
@@ -211,73 +164,25 @@ namespace qualelia.Manager.IOManagerInspectra
         {
             Text = FormText;
             AssignConfigurationIcon();
-            foreach (cytaRio.Shared.Gui.Inspectra.Controls.InspectraEditableBandTableControl table in qualelia.Controls.InspectraEditExpertProfilesFormBase.Descendants(this).OfType<cytaRio.Shared.Gui.Inspectra.Controls.InspectraEditableBandTableControl>())
-                table.BandControl.InitAfterConfigIsAvailable(_session?.Ioc, true);
-            if (_manager != null)
-            {
-                _manager.Items.Add(_logic);
-                foreach (ProfileBase profile in _manager.GetInspectraProfiles(_profileType, includePsm2: true))
-                {
-                    ProfileBase copy = InitializeWorkingProfile(profile, _profileList);
-                    if (profile == _profileToEdit)
-                        listBoxProfiles.SelectedItem = copy;
-                }
-            }
-            ShowSelected();
+            InitBandTables(_session?.Ioc, true);
+            _manager?.Items.Add(_logic);
+            ShowCopies(_manager?.GetInspectraProfiles(profileType, includePsm2: true), InitializeWorkingProfile);
         }
 
         /// <summary>Adds a copy of the profile to the working profiles; returns the copy.</summary>
-        protected virtual ProfileBase InitializeWorkingProfile(ProfileBase originalProfile, BindingList<ProfileBase> workingProfiles)
-        {
-            ProfileBase copy = originalProfile.Clone();
-            workingProfiles.Add(copy);
-            return copy;
-        }
+        protected virtual ProfileBase InitializeWorkingProfile(ProfileBase originalProfile, BindingList<ProfileBase> workingProfiles) => AddClone(originalProfile, workingProfiles);
 
-        private void ShowSelected()
-        {
-            ProfileBase profile = listBoxProfiles.SelectedItem as ProfileBase;
-            if (profile == null)
-                InitControlValues();
-            else
-                SelectListBoxProfile(profile);
-        }
+        protected override void ShowNone() => InitControlValues();
 
-        protected virtual void InitControlValues()
-        {
-            deleteButton.Enabled = false;
-        }
+        protected override void ShowProfile(ProfileBase profile) => SelectListBoxProfile(profile);
 
-        protected virtual void SelectListBoxProfile(ProfileBase profile)
-        {
-            deleteButton.Enabled = true;
-        }
+        protected virtual void InitControlValues() => deleteButton.Enabled = false;
+
+        protected virtual void SelectListBoxProfile(ProfileBase profile) => deleteButton.Enabled = true;
 
         protected virtual void listBoxProfiles_DoubleClick(object sender, EventArgs e) { }
 
-        private void NewProfile()
-        {
-            ProfileBase profile = ProfileBase.CreateProfile(true, _profileType);
-            profile.ProfileName = ProfileBase.GetUniqueName(_profileList.ToList(), _profileType, profile.ProfileName);
-            _profileList.Add(profile);
-            listBoxProfiles.SelectedItem = profile;
-            ShowSelected();
-        }
-
-        private void DeleteProfile()
-        {
-            ProfileBase profile = listBoxProfiles.SelectedItem as ProfileBase;
-            string message;
-            if (profile == null)
-                return;
-            if (ShowProfileIsInUseDlg(profile, out message))
-            {
-                MessageBox.Show(this, message, Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                return;
-            }
-            _profileList.Remove(profile);
-            ShowSelected();
-        }
+        protected override bool ProfileInUse(ProfileBase profile, out string message) => ShowProfileIsInUseDlg(profile, out message);
 
         /// <summary>True (with the message) when items use the profile, which then is not deleted.</summary>
         protected virtual bool ShowProfileIsInUseDlg(ProfileBase profile, out string msg)
@@ -296,13 +201,7 @@ namespace qualelia.Manager.IOManagerInspectra
                 GridModifications();
         }
 
-        /// <summary>The copies changed and the dialog closes without OK: save them (save), drop them, or go on editing (appliedChanges).</summary>
-        protected void ConfirmSaveChanges(ref bool save, ref bool appliedChanges)
-        {
-            DialogResult answer = MessageBox.Show(this, IOManagerResources.iomcx, Text, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
-            save = answer == DialogResult.Yes;
-            appliedChanges = answer == DialogResult.Cancel;
-        }
+        protected void ConfirmSaveChanges(ref bool save, ref bool appliedChanges) => AskToSave(ref save, ref appliedChanges);
 
         /// <summary>Writes the copies to the manager (save) or asks when they changed; true keeps the dialog open.</summary>
         protected virtual bool UpdateModifiedProfiles(ref bool save)
@@ -310,19 +209,14 @@ namespace qualelia.Manager.IOManagerInspectra
             return false;
         }
 
-        protected override void OnFormClosing(FormClosingEventArgs e)
+        /// <summary>The dialog's editor logic leaves the manager's items when the dialog closes.</summary>
+        protected override bool SaveOnClose(ref bool save)
         {
-            base.OnFormClosing(e);
-            bool save = _save;
             GridModifications();
             if (UpdateModifiedProfiles(ref save))
-                e.Cancel = true;
-            else
-            {
-                DialogResult = save ? DialogResult.OK : DialogResult.Cancel;
-                _manager?.Items.Remove(_logic);
-            }
-            _save = false;
+                return true;
+            _manager?.Items.Remove(_logic);
+            return false;
         }
     }
 }
