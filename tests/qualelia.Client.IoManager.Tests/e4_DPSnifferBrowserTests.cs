@@ -18,7 +18,7 @@ namespace qualelia.Client.IoManager.Tests
 {
     // The DP sniffer browser (nothing in the window opens it: no module kind is a DP sniffer module) browses the
     // Profibus slaves of an S7 CPU's address book as the address book generator writes them: the DP master system
-    // "(1) ...", its slaves "(address) name" and their slots "(slot) name" with the signals.
+    // "(1) ...", its slaves "(address) name" and their slots "(slot) name" with the signals (English operands I/Q).
     public class e4_DPSnifferBrowserTests
     {
         const string System1 = "(1) DP master system (1)";
@@ -31,14 +31,14 @@ namespace qualelia.Client.IoManager.Tests
             "NrBlocks:\t2",
             "",
             "Inputs\t1\t0",
-            "\tStart\tE 0.0\tBOOL\tI\tStart button",
+            "\tStart\tI 0.0\tBOOL\tI\tStart button",
             System1 + "\t0\t2",
             "\t(3) ET200M\t0\t2",
             "\t\t(4) DI16xDC24V\t2\t0",
-            "\t\t\tValveOpen\tE 0.1\tBOOL\tI\tValve open",
-            "\t\t\tValveClosed\tE 0.2\tBOOL\tI\tValve closed",
+            "\t\t\tValveOpen\tI 0.1\tBOOL\tI\tValve open",
+            "\t\t\tValveClosed\tI 0.2\tBOOL\tI\tValve closed",
             "\t\t(6) AI4x12Bit\t1\t0",
-            "\t\t\tPressure\tEW 256\tWORD\tI\tPress pressure",
+            "\t\t\tPressure\tIW 256\tWORD\tI\tPress pressure",
             "\t(5) Drive\t0\t0",
             "");
 
@@ -107,7 +107,7 @@ namespace qualelia.Client.IoManager.Tests
             Enumerable.Range(0, view.DataRowCount).Select(r => view.GetRowCellValue(r, field) as string).ToList();
 
         // The browser opened for the CPU's book and its DP system lists the system's slaves (the book's other folders
-        // are no DP systems), shows the first slave's signals with German addresses, and hands the chosen signals to
+        // are no DP systems), shows the first slave's signals with German addresses (E/A), and hands the chosen signals to
         // its owner with the bus chosen.
         [Fact]
         public void BrowserListsTheSlavesOfTheDpSystemAndAddsTheChosenSignals()
@@ -163,7 +163,7 @@ namespace qualelia.Client.IoManager.Tests
         }
 
         // The sniffer's slave table is asked for the bus and the slave's DP address; the table set for them is what
-        // the grid shows (the bit of "E 0.1"; "EW 256" lies beyond the table: not connected).
+        // the grid shows (the bit of "I 0.1"; "IW 256" lies beyond the table: not connected).
         [Fact]
         public void PolledSlaveTableShowsTheSignalValues()
         {
