@@ -18,6 +18,8 @@ public partial class iomjp
             case iocix chain: return new iomqx(this, chain);
             case iociu holder: return new iomqh(this, holder);
             case iocarg fieldbus: return new iommd(this, fieldbus);
+            // the links of an L2B, GCOM or PCMCIA interface: their link pages as pages of the window's panel
+            case iocarf linkPage when linkPage.iocax.iokf is PcInterfaceType.L2B or PcInterfaceType.Gcom or PcInterfaceType.Pcmcia: return new iomLinkPageNode(this, linkPage);
             case iocarf link: return new iomme(this, link);
             case CXPactConfiguration xpactConfiguration: return new iomXPactConfigNode(this, xpactConfiguration);
             // A terminal keeps the direction it already has.

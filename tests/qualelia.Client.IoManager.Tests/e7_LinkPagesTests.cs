@@ -1,0 +1,91 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Windows.Forms;
+using Crownwood.DotNetMagic.Controls;
+using qualelia.IoConfiguration;
+using Xunit;
+using TabControl = Crownwood.DotNetMagic.Controls.TabControl;
+using TabPage = Crownwood.DotNetMagic.Controls.TabPage;
+
+namespace qualelia.Client.IoManager.Tests
+{
+    // The link pages the link node (ioMME.cs) opens for the links of L2B, GCOM and PCMCIA interfaces, opened from
+    // the link's node in the window on the server stand-in's configuration: the page is handed the node's link and
+    // reads the card by the link's address when it gets the diagnose provider.
+    public class e7_LinkPagesTests
+    {
+        // The node of the interface's link with that number (the window names it "<interface> / In <n>").
+        static Node LinkNode(iomjp window, PcInterfaceType type, int linkNr) =>
+            WindowPages.Nodes(WindowPages.Find<TreeControl>(window).Nodes).First(n => n.Tag is iomme && ((iocarf)((iomls)n.Tag).ioma).iocax.iokf == type && ((iocarf)((iomls)n.Tag).ioma).ioca.LinkNr == linkNr);
+
+        // An interface of the type with three input links (numbers 0 to 2).
+        static iocarg ThreeLinks(iocagx config, PcInterfaceType type)
+        {
+            iocarg itf = config.iocad(new PhysId(type, 0));
+            itf.iocc.Add(new iocarf(itf, new PhysId(type, 0, 1), iocahb.Input));
+            itf.iocc.Add(new iocarf(itf, new PhysId(type, 0, 2), iocahb.Input));
+            return itf;
+        }
+
+        // The third link of an L2B card serves slaves 8 to 11; its page reads the card's link memory by the link's address.
+        [Fact]
+        public void L2BLinkNodeShowsItsSlavesAndReadsItsLink()
+        {
+            Slice2LinkProvider provider = new Slice2LinkProvider();
+            provider.Memory[150] = System.BitConverter.GetBytes((short)40).Concat(Encoding.ASCII.GetBytes("MICRO-ID")).ToArray();
+            iocagx applied = WindowPages.ApplyOnPage<JallaNex.FormAddDialog.L2BInterfaceLinkControl>(config => ThreeLinks(config, PcInterfaceType.L2B), window => LinkNode(window, PcInterfaceType.L2B, 2), page =>
+            {
+                TabControl slaves = WindowPages.Find<TabControl>(page, "tabControlSlaves");
+                Assert.Equal(new[] { "Slave 8", "Slave 9", "Slave 10", "Slave 11" }, slaves.TabPages.Cast<TabPage>().Select(p => p.Title));
+
+                ((iomih)page).ionl(provider);
+                Assert.Equal("MICRO-ID", WindowPages.Find<TextBox>(page, "tbMicroId").Text);
+                Assert.All(provider.Requests, r => Assert.Equal((int)new PhysId(PcInterfaceType.L2B, 0, 2), r.Id));
+            });
+            Assert.Equal(3, applied.iocd.Single(i => i.iokf == PcInterfaceType.L2B).iocc.Count);
+        }
+
+        // The second link of a GCOM interface groups its message rows by the message grouping of the interface's
+        // second link setting, and reads its card memory by the link's address and its link state by its number.
+        [Fact]
+        public void GcomLinkNodeGroupsItsMessagesByItsLinksSettings()
+        {
+            Slice2LinkProvider provider = new Slice2LinkProvider();
+            iocagx applied = WindowPages.ApplyOnPage<GcomInterfaceLinkControl>(config =>
+            {
+                iocaaa gcom = (iocaaa)ThreeLinks(config, PcInterfaceType.Gcom);
+                gcom.iocb(0, "9");
+                gcom.iocb(1, "1,2;5-7");
+            }, window => LinkNode(window, PcInterfaceType.Gcom, 1), page =>
+            {
+                var rows = (IEnumerable<GcomInterfaceLinkControl.GcomDiagRow>)typeof(GcomInterfaceLinkControl).GetField("diagData", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(page);
+                // the 12 counter rows, then one row per message number: groups 1 and 2 have the types 3 and 4, the rest is ungrouped (259)
+                int[] messageTypes = rows.Skip(12).Select(r => (int)r.Type).ToArray();
+                Assert.Equal(256, messageTypes.Length);
+                Assert.Equal(new[] { 259, 3, 3, 259, 259, 4, 4, 4, 259, 259 }, messageTypes.Take(10));
+
+                ((iomih)page).ionl(provider);
+                Assert.Equal((int)new PhysId(PcInterfaceType.Gcom, 0, 1), provider.Requests[0].Id);
+                Assert.Equal(DiagnoseRequestType.GcomGetException, provider.Requests[1].RequestType);
+                Assert.Equal(1, provider.Requests[1].Id);
+                Assert.Equal(1, provider.Commands.Single(c => c.Item1 == DiagCommandType.GetInfoGcomLink).Item2);
+            });
+            Assert.Equal("1,2;5-7", (string)((iocaaa)applied.iocd.Single(i => i.iokf == PcInterfaceType.Gcom)).iocb(1));
+        }
+
+        // A PCMCIA card's link opens the card's page, which reads the card by its board id, the card's address.
+        [Fact]
+        public void PcmciaLinkNodeReadsTheCard()
+        {
+            Slice2LinkProvider provider = new Slice2LinkProvider();
+            WindowPages.ApplyOnPage<PcmciaInterfaceControl>(config => config.iocad(new PhysId(PcInterfaceType.Pcmcia, 0)), window => LinkNode(window, PcInterfaceType.Pcmcia, 0), page =>
+            {
+                ((iomih)page).ionl(provider);
+                Assert.Equal(3, provider.Requests.Length);
+                Assert.All(provider.Requests, r => Assert.Equal((int)new PhysId(PcInterfaceType.Pcmcia, 0), r.Id));
+            });
+        }
+    }
+}
