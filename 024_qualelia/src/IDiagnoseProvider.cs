@@ -347,6 +347,8 @@ namespace qualelia
 		GetChannelStatus = 340,
 		CampbellModule = 341,
 		GetTechSignalId = 342,
+		// the DP sniffer browser's slave table poll (Id: the DP table, Offset: the connection, Size: the module type)
+		GeneralRequest = 343,
 		// the Inspectra module diagnostics page (InspectraModuleDiagControl): the module's diagnose (Id: its number)
 		InspectraDiagnose = Inspectra,
 		// the Inspectra export options page (iomaph.cs): the results of the module's calculation (Id: its number)
@@ -805,6 +807,8 @@ namespace qualelia
 		Inspectra_Config_Spectrum_Data = 334,
 		// the TCNet board interface page's names: its info request answered at once, the reset of its read timing, the address book made from its files
 		TCNetRoControl = DoDiagnoseRequest,
+		// the DP sniffer browser's slave table poll, answered at once
+		DPSnifferSlaveTablePollPrepare = DoDiagnoseRequest,
 		TCNetResetTiming = TCNetResetAcqDiag,
 		TCNetInitialise = TCNetCreateAddressbook,
 	}

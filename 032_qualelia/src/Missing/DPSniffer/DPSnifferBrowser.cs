@@ -34,18 +34,6 @@ namespace qualelia.Client
         {
         }
 
-        /// <summary>The slave table poll's request kind, which the enum of part 024 does not hold (its number is not known).</summary>
-        private static class DiagnoseRequestType
-        {
-            public const qualelia.DiagnoseRequestType GeneralRequest = (qualelia.DiagnoseRequestType)1000;
-        }
-
-        /// <summary>The slave table poll is a diagnose request the server answers at once (DoDiagnoseRequest).</summary>
-        private static class DiagCommandType
-        {
-            public const qualelia.DiagCommandType DPSnifferSlaveTablePollPrepare = qualelia.DiagCommandType.DoDiagnoseRequest;
-        }
-
         /// <summary>
         /// Shows the slave table polled for the grid's slave: answers[0] the table, the bytes of the slave's I/O area
         /// as the sniffer read them, byte n at index n. A row shows its bit ("I 0.1") or word ("IW 2", two bytes, high
