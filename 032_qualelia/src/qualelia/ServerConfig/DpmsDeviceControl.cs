@@ -434,7 +434,7 @@ namespace qualelia.ServerConfig
                     {
                         // first request new config
                         GinaConfigArgs request = cfg.GetConfigFiles();
-                        var answer = provider.DoCommandEx(DiagCommandType.ReadDpmsXmlConfig, request) as GinaConfigArgs;
+                        var answer = provider.DoCommandEx(DiagCommandType.ReadGinaConfiguration, request) as GinaConfigArgs;
 
                         if (answer == null)
                             return;
