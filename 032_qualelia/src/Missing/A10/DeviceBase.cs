@@ -100,7 +100,7 @@ namespace qualelia.IoConfiguration
     }
 
     /// <summary>What the link configurations know of module types.</summary>
-    public static class LinkConfigs
+    public static partial class LinkConfigs
     {
         /// <summary>The number of module type values (one more than the highest), the size of a flag per type.</summary>
         public static int GetExistentTypes()

@@ -3,7 +3,7 @@
 // iomjp.Tree.cs), and the generic module page iomjl for a kind that has no page of its own (as the tree's default).
 global using CanDeviceUserControl = iomjl;
 global using CanModuleUserControl = qualelia.Controls.CanUnitControl;
-global using CompactModuleUserControl = iomjl;
+global using CompactModuleUserControl = qualelia.Controls.CompactModuleControl;
 global using DDCSSubModuleUserControl = iomjl;
 global using EtherCATDiagUserControl = qualelia.Client.EtherCATDiagModuleControl;
 global using EtherCATModuleUserControl = qualelia.Client.EtherCATPanel;
