@@ -6,7 +6,7 @@ namespace qualelia.Client.IoManager
     /// A module of the presenters' configuration tree: its links (each CfgLink names it as its
     /// Module) and whether it is locked (a locked module takes no data).
     /// </summary>
-    public class CfgModule : ModuleBase
+    public partial class CfgModule : ModuleBase
     {
         public bool Locked { get; set; }
 

@@ -9,7 +9,7 @@ namespace qualelia.Client.IoManager
     /// the link's module. Subclasses pick the settings panel; the base shows one shared instance of
     /// the given sub-module control type, or none.
     /// </summary>
-    public class CloudPresenter : IOPresenter
+    public partial class CloudPresenter : IOPresenter
     {
         protected CfgModule m_theModule;
         protected Type m_subModuleType;
