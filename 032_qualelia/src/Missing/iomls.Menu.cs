@@ -9,7 +9,10 @@ public partial class iomls
     /// Adds the "add module" (insert) or "replace module" submenu with the shared module items of
     /// the given types, sorted; nothing when none of them has an item.
     /// </summary>
-    protected void AddModuleMenu(ModuleType[] modTypes, ContextMenuStrip menu, bool isInsert)
+    protected void AddModuleMenu(ModuleType[] modTypes, ContextMenuStrip menu, bool isInsert) => AddModuleItems(modTypes, menu, isInsert);
+
+    /// <summary>The submenu of AddModuleMenu, also for the configuration tree's presenters (CloudPresenter).</summary>
+    internal static void AddModuleItems(ModuleType[] modTypes, ContextMenuStrip menu, bool isInsert)
     {
         if (modTypes == null || modTypes.Length == 0)
             return;

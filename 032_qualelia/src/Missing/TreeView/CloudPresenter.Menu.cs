@@ -26,27 +26,6 @@ namespace qualelia.Client.IoManager
         /// Adds the "add module" (insert) or "replace module" submenu with the main window's shared items of the
         /// given module types, sorted; nothing when none of them has an item.
         /// </summary>
-        protected void AddModuleMenuItems(ModuleType[] modTypes, ContextMenuStrip menu, bool isInsert)
-        {
-            if (modTypes == null || modTypes.Length == 0)
-                return;
-            modTypes = (ModuleType[])modTypes.Clone();
-            Array.Sort(modTypes, iocalf.ioca);
-            ToolStripMenuItem newModules = null;
-            foreach (ModuleType type in modTypes)
-            {
-                int index = (int)type;
-                ToolStripMenuItem[] items = iomjp.apt.iomae;
-                ToolStripMenuItem menuItem = index >= 0 && index < items.Length ? items[index] : null;
-                if (menuItem == null)
-                    continue;
-                ((iomkx)menuItem.Tag).iomb = isInsert ? iomkw.ioma : iomkw.iomb;
-                if (newModules == null)
-                    newModules = new ToolStripMenuItem(iomf.ioma(isInsert ? "addModule" : "replaceModule"));
-                newModules.DropDownItems.Add(menuItem);
-            }
-            if (newModules != null)
-                menu.Items.Add(newModules);
-        }
+        protected void AddModuleMenuItems(ModuleType[] modTypes, ContextMenuStrip menu, bool isInsert) => iomls.AddModuleItems(modTypes, menu, isInsert);
     }
 }
