@@ -1,8 +1,11 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using qualelia.IoConfiguration;
 using qualelia.ServerConfig;
+using qualelia.ViewUtilities.Controls;
 using Xunit;
 using static qualelia.Client.IoManager.Tests.WindowPages;
 using TabControl = Crownwood.DotNetMagic.Controls.TabControl;
@@ -37,7 +40,7 @@ namespace qualelia.Client.IoManager.Tests
         {
             OnPage((page, tabs) =>
             {
-                Type[] dpmsS = { null, typeof(qualelia.ViewUtilities.Controls.SignalGrid), typeof(qualelia.ViewUtilities.Controls.SignalGrid), typeof(DpmsDiagnosticsControl), typeof(ProfibusBrowserControl), typeof(DpmsEventLogControl) };
+                Type[] dpmsS = { null, typeof(SignalGrid), typeof(SignalGrid), typeof(DpmsDiagnosticsControl), typeof(ProfibusBrowserControl), typeof(DpmsEventLogControl) };
                 page.LoadConfig(new DpmsSDeviceConfig());
                 Assert.Equal(dpmsS, tabs.TabPages.Cast<TabPage>().Select(p => p.Control?.GetType()));
                 page.LoadConfig(new DpmsDeviceConfig());
@@ -103,6 +106,63 @@ namespace qualelia.Client.IoManager.Tests
                 page.OnDataReceived("", DiagDataType, new object[] { new byte[] { 0x02, 0x05 } });
                 Assert.Equal("02 05", Find<TextBox>(Find<ProfibusBrowserControl>(page), "data").Text);
             });
+        }
+
+        // The configuration files are written to the chosen folder from a configuration that validates, and read back
+        // into a new generic module linked to the device; a new module that gets no signals from the files is removed
+        // again. The folder dialog and the message boxes are answered with OK; the main window is open, as the page
+        // tells it about a new module.
+        [Fact]
+        public void ConfigurationFilesAreWrittenAndReadBackIntoANewModule()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "e2-dpms-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            qualelia.Utility.Profiler.WriteProfileString("DPMS", "ConfigurationFilesPath", folder);
+            try
+            {
+                ApplyOnPage<Crownwood.DotNetMagic.Controls.TreeControl>(config => { return; }, window => Find<Crownwood.DotNetMagic.Controls.TreeControl>(window).Nodes[0], tree => OnPage((page, tabs) =>
+                {
+                    Form host = page.FindForm();
+                    using (var timer = new Timer { Interval = 100 })
+                    {
+                        timer.Tick += (s, e) =>
+                        {
+                            foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f != host && !(f is iomjp)).ToList())
+                                ((Button)dialog.AcceptButton ?? All(dialog).OfType<Button>().First(b => b.Text.Replace("&", "") == "OK")).PerformClick();
+                        };
+                        timer.Start();
+                        var cfg = new DpmsSDeviceConfig { IpAddress = "192.168.1.20" };
+                        page.LoadConfig(cfg);
+                        Click(page, "linkWriteFiles");
+                        Click(page, "linkReadFiles");
+                        Assert.Empty(cfg.Modules);
+                        Assert.Empty(cfg.Owner.Modules);
+
+                        var module = (GenericModuleConfig)cfg.Owner.CreateModule(ModuleType.GenericModule);
+                        cfg.Owner.AddModule(module);
+                        cfg.LinkModule(module);
+                        module.Signals().Add(new DpSignalConfig { Name = "Speed", Address = 0x1A, DPDirection = DPChannelDirection.Input, Module = module });
+                        module.Signals().Add(new DpSignalConfig { Name = "Setpoint", Address = 0x10, DPDirection = DPChannelDirection.Output, Module = module });
+                        Click(page, "linkWriteFiles");
+                        cfg.Owner.RemoveModule(module);
+                        Click(page, "linkReadFiles");
+                    }
+                    var read = Assert.Single(page.Config.Modules);
+                    Assert.Equal(new[] { "Speed 1A Input", "Setpoint 10 Output" }, read.Signals().Select(x => x.Name + " " + x.Address.ToString("X") + " " + x.DPDirection));
+                    Assert.Equal(1, Find<SignalGrid>(page, "inputGrid").GridView.RowCount);
+                    Assert.Equal(1, Find<SignalGrid>(page, "outputGrid").GridView.RowCount);
+                }));
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        private static void Click(Control page, string link)
+        {
+            LinkLabel label = Find<LinkLabel>(page, link);
+            typeof(LinkLabel).GetMethod("OnLinkClicked", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(label, new object[] { new LinkLabelLinkClickedEventArgs(label.Links[0]) });
         }
     }
 }
