@@ -87,5 +87,26 @@ namespace qualelia.Client.IoManager.Tests
                 Assert.All(provider.Requests, r => Assert.Equal((int)new PhysId(PcInterfaceType.Pcmcia, 0), r.Id));
             });
         }
+
+        // An empty slot (a module of type None) on a FobF link opens the FOB link placeholder page, which asks for the
+        // values, the mode and the protocol of the slot's link by the link's address and shows the answers.
+        [Fact]
+        public void EmptySlotShowsItsFobLinksValues()
+        {
+            Slice2LinkProvider provider = new Slice2LinkProvider();
+            provider.Answer = (command, args) => (int)FobLinkModeEnum.fmReal;
+            iocagx applied = WindowPages.ApplyOnPage<jallaNex.DummyModuleControl>(PcInterfaceType.FobF, ModuleType.Analog, "EmptySlot", page =>
+            {
+                ((iomih)page).ionl(provider);
+                Assert.Equal(new[] { (int)DiagnoseRequestType.ReadModuleData, (int)DiagnoseRequestType.GetLinkMode_Device, (int)DiagnoseRequestType.GetLinkProtocol }, provider.Requests.Select(r => (int)r.RequestType));
+                Assert.All(provider.Requests, r => Assert.Equal((int)new PhysId(PcInterfaceType.FobF, 0), r.Id));
+
+                object[] values = Enumerable.Range(0, 16).Select(i => (object)(float)i).ToArray();
+                ((iomih)page).iomac("link", provider.RequestId, new object[] { values, (int)FobLinkModeEnum.fmReal, (int)FobLinkProtocolEnum.m5Mbit });
+                Assert.Equal("3", WindowPages.Find<TextBox>(page, "tbAn3").Text);
+                Assert.Equal("11", WindowPages.Find<TextBox>(page, "tbDig3").Text);
+            }, (itf, module) => module.iojn = ModuleType.None);
+            Assert.Equal(ModuleType.None, applied.ioccm.Single(m => m.Name == "EmptySlot").iojn);
+        }
     }
 }

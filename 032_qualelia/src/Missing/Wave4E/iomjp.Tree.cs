@@ -166,6 +166,8 @@ public partial class iomjp
             case iocals smFlex when smFlex.ioca is SMFlexModule: return new iommg(this, smFlex, typeof(qualelia.Client.IoManager.SMFlexModuleControl));
             // a SINAMICS drive module's page: the drive's connection, its signals (drive parameters, added by the page's add form) and diagnostics
             case iocals sinamics when sinamics.ioca is SinamicsModule: return new iommg(this, sinamics, typeof(qualelia.Controls.SinamicsModuleControl));
+            // an empty slot (a module of type None): the page ioMMG.cs chooses, its FOB link placeholder page as a page of the window's panel
+            case iocals emptySlot when emptySlot.ioca?.iojn == ModuleType.None: return new iomEmptySlotNode(this, emptySlot);
             case iocals slot: return new iommg(this, slot);
             default: return new iomls(this, item);
         }
