@@ -11,14 +11,24 @@ using TabPage = Crownwood.DotNetMagic.Controls.TabPage;
 
 namespace qualelia.Client.IoManager.Tests
 {
-    // The link pages the link node (ioMME.cs) opens for the links of L2B, GCOM and PCMCIA interfaces, opened from
-    // the link's node in the window on the server stand-in's configuration: the page is handed the node's link and
-    // reads the card by the link's address when it gets the diagnose provider.
+    // The link pages the link node (ioMME.cs) opens for the links of L2B, GCOM and PCMCIA interfaces and the FOB link
+    // placeholder page an empty slot's node (ioMMG.cs) opens, opened from the node in the window on the server
+    // stand-in's configuration: the page is handed the node's link and reads the card by the link's address when it
+    // gets the diagnose provider.
     public class e7_LinkPagesTests
     {
         // The node of the interface's link with that number (the window names it "<interface> / In <n>").
         static Node LinkNode(iomjp window, PcInterfaceType type, int linkNr) =>
             WindowPages.Nodes(WindowPages.Find<TreeControl>(window).Nodes).First(n => n.Tag is iomme && ((iocarf)((iomls)n.Tag).ioma).iocax.iokf == type && ((iocarf)((iomls)n.Tag).ioma).ioca.LinkNr == linkNr);
+
+        // The node of the link with that number, after the node of the interface's first link was selected: the
+        // links of an interface share one page, which has to follow the node.
+        static Node AfterFirstLink(iomjp window, PcInterfaceType type, int linkNr)
+        {
+            WindowPages.Find<TreeControl>(window).SelectedNode = LinkNode(window, type, 0);
+            Application.DoEvents();
+            return LinkNode(window, type, linkNr);
+        }
 
         // An interface of the type with three input links (numbers 0 to 2).
         static iocarg ThreeLinks(iocagx config, PcInterfaceType type)
@@ -29,13 +39,14 @@ namespace qualelia.Client.IoManager.Tests
             return itf;
         }
 
-        // The third link of an L2B card serves slaves 8 to 11; its page reads the card's link memory by the link's address.
+        // The third link of an L2B card serves slaves 8 to 11 (also when its first link was shown before); its page
+        // reads the card's link memory by the link's address.
         [Fact]
         public void L2BLinkNodeShowsItsSlavesAndReadsItsLink()
         {
             Slice2LinkProvider provider = new Slice2LinkProvider();
             provider.Memory[150] = System.BitConverter.GetBytes((short)40).Concat(Encoding.ASCII.GetBytes("MICRO-ID")).ToArray();
-            iocagx applied = WindowPages.ApplyOnPage<JallaNex.FormAddDialog.L2BInterfaceLinkControl>(config => ThreeLinks(config, PcInterfaceType.L2B), window => LinkNode(window, PcInterfaceType.L2B, 2), page =>
+            iocagx applied = WindowPages.ApplyOnPage<JallaNex.FormAddDialog.L2BInterfaceLinkControl>(config => ThreeLinks(config, PcInterfaceType.L2B), window => AfterFirstLink(window, PcInterfaceType.L2B, 2), page =>
             {
                 TabControl slaves = WindowPages.Find<TabControl>(page, "tabControlSlaves");
                 Assert.Equal(new[] { "Slave 8", "Slave 9", "Slave 10", "Slave 11" }, slaves.TabPages.Cast<TabPage>().Select(p => p.Title));
@@ -48,7 +59,8 @@ namespace qualelia.Client.IoManager.Tests
         }
 
         // The second link of a GCOM interface groups its message rows by the message grouping of the interface's
-        // second link setting, and reads its card memory by the link's address and its link state by its number.
+        // second link setting (not the first link's, shown before), and reads its card memory by the link's address
+        // and its link state by its number.
         [Fact]
         public void GcomLinkNodeGroupsItsMessagesByItsLinksSettings()
         {
@@ -58,7 +70,7 @@ namespace qualelia.Client.IoManager.Tests
                 iocaaa gcom = (iocaaa)ThreeLinks(config, PcInterfaceType.Gcom);
                 gcom.iocb(0, "9");
                 gcom.iocb(1, "1,2;5-7");
-            }, window => LinkNode(window, PcInterfaceType.Gcom, 1), page =>
+            }, window => AfterFirstLink(window, PcInterfaceType.Gcom, 1), page =>
             {
                 var rows = (IEnumerable<GcomInterfaceLinkControl.GcomDiagRow>)typeof(GcomInterfaceLinkControl).GetField("diagData", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(page);
                 // the 12 counter rows, then one row per message number: groups 1 and 2 have the types 3 and 4, the rest is ungrouped (259)
