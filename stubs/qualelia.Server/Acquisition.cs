@@ -217,7 +217,8 @@ namespace qualelia.Server.Host
 		public void Advise(IDiagnoseEventHandler eventHandler) { }
 		public void Unadvise(IDiagnoseEventHandler eventHandler) { }
 
-		public byte[] ReadMemory(int id, int offset, int size) { throw new NotSupportedException("The stand-in server has no acquisition boards."); }
+		/// <summary>No board answers at any id: nothing is read (callers take null as a failed read).</summary>
+		public byte[] ReadMemory(int id, int offset, int size) { return null; }
 		public void WriteMemory(int id, int offset, byte[] data) { throw new NotSupportedException("The stand-in server has no acquisition boards."); }
 		public void ResetProcessor(int id) { throw new NotSupportedException("The stand-in server has no acquisition boards."); }
 	}

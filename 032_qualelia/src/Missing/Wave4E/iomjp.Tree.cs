@@ -227,6 +227,8 @@ public partial class iomjp
     private void iomct(iocbgp terminal) => UpdateDigital(terminal);
     private void iomcv(object sender, System.Windows.Forms.DragEventArgs e) => OnDragOver(sender, e);
     private void iomcw(object sender, System.Windows.Forms.DragEventArgs e) => OnDragDrop(sender, e);
-    private void iomcx(TreeControl tree, NodeEventArgs e) => OnMouseDownNoteEvent(tree, e);
+    // After the selected node's page is shown, the window hands it the diagnose provider (iomhs), as the panel's page switch
+    // expects (PanelHW.SetPanel: the page's object is set first, since handing the provider triggers its requests).
+    private void iomcx(TreeControl tree, NodeEventArgs e) { OnMouseDownNoteEvent(tree, e); if (apc.SelectedNode == e.Node) iomhs(); }
     private void iomda(TreeControl tree, StartDragEventArgs e) => OnStartNodeDrag(tree, e);
 }
