@@ -2,7 +2,8 @@ using System.Windows.Forms;
 
 /// <summary>
 /// The shared entries of the module tree's right-click menus: each entry is made once and added to every menu that offers
-/// it, so state set on an entry (Checked) stays on it until the next menu sets it again.
+/// it, so state set on an entry (Checked) stays on it until the next menu sets it again. What an entry does when clicked
+/// belongs to the window that shows the module tree, which no built code makes: the entries carry no action here.
 /// </summary>
 public class AppContextMenuStrips
 {
