@@ -1,7 +1,8 @@
-// Kind of the channels of a bus terminal: analog (iocj), digital (iock).
+// Kind of the channels of a bus terminal: analog (iocj), digital (iock, read as Digital too), special (Special).
 public enum iocbgg
 {
-    Digital = 0,
+    Special = 0,
     iocj = 1,
     iock = 2,
+    Digital = iock,
 }

@@ -56,7 +56,7 @@ public static class iocbgo
 
     private static iocbgn S(string nr, string text, int inputs, int outputs, bool configurable)
     {
-        return new iocbgn(iocbgg.Digital, nr, text, iocahb.iocey, inputs, outputs) { iocl = configurable, iocm = configurable, iocy = configurable };
+        return new iocbgn(iocbgg.Special, nr, text, iocahb.iocey, inputs, outputs) { iocl = configurable, iocm = configurable, iocy = configurable };
     }
 
     public static readonly iocbgn[] iocg =
@@ -210,6 +210,30 @@ public class iocbgq : iocalv
             return false;
         Renumber();
         return true;
+    }
+
+    /// <summary>Writes the terminals in bus order, by their type's number (elements of the module's element).</summary>
+    internal override void SaveSettings(System.Xml.XmlWriter w)
+    {
+        foreach (iocbgp terminal in iolu)
+        {
+            w.WriteStartElement("Terminal");
+            w.WriteAttributeString("Nr", terminal.iocg.iocc);
+            w.WriteEndElement();
+        }
+    }
+
+    /// <summary>Reads the terminals back from the catalogue by number; a configurable one gets its own copy.</summary>
+    internal override void LoadSettings(System.Xml.XmlElement e)
+    {
+        foreach (System.Xml.XmlElement t in e.SelectNodes("Terminal"))
+        {
+            string nr = t.GetAttribute("Nr");
+            iocbgn type = System.Array.Find(iocbgo.iocg, k => k.iocc == nr) ?? System.Array.Find(iocbgo.ioch, k => k.iocc == nr) ?? System.Array.Find(iocbgo.ioca(false), k => k.iocc == nr);
+            if (type != null)
+                iolu.Add(new iocbgp(this, type.iocl ? new iocbgn(type, nr) : type));
+        }
+        Renumber();
     }
 
     private void Renumber()

@@ -142,7 +142,7 @@ public partial class iocbao
             bool output = Link.Direction == LinkDirection.DataOut;
             foreach (iocbgp terminal in module.iolu)
             {
-                if ((terminal.iocg.ioca == iocbgg.iock) != Digital && terminal.iocg.ioca != iocbgg.Digital)
+                if ((terminal.iocg.ioca == iocbgg.iock) != Digital && terminal.iocg.ioca != iocbgg.Special)
                     continue;
                 int channels = output ? terminal.iocg.iocg : terminal.iocg.iocf;
                 if (position < channels)

@@ -1,7 +1,7 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Xml;
 using System.Windows.Forms;
 using Crownwood.DotNetMagic.Controls;
 using qualelia;
@@ -15,39 +15,27 @@ using Xunit;
 public class e8_ResxPagesTests
 {
     // A WAGO coupler's bus terminal node opens the WAGO terminal page: its Analog tab, with the coupler's
-    // analog channels. No module kind of the configuration is made as a terminal module yet, so the coupler is
-    // put into the window's configuration the way the configuration makes a module (one input link on a free
-    // input of an interface) and the window's tree is built again; the window is not applied (a configuration read
-    // back from the server has no terminal modules).
+    // analog channels. The coupler (a module of type IMAQ with a 750-467 terminal and two analog channels) is in
+    // the server's configuration the window reads.
     [Fact]
     public void WagoTerminalNodeOpensTheTerminalPage()
     {
-        WagoModuleControl page = null;
         string tab = null;
         int rows = -1;
-        OnWindow(window =>
+        ApplyOnPage<WagoModuleControl>(config =>
         {
-            iocagx config = window.IoConfig;
-            var coupler = new iocbkb { iojn = ModuleType.IMAQ, Name = "Coupler", ModuleNr = config.ioccm.Max(m => m.ModuleNr) + 1 };
-            var link = new iocals { iocc = iocahb.Input, iocd = ModuleType.IMAQ, Name = "Coupler" };
-            Set(link, "ioca", coupler);
-            var channels = new iocbap[] { new iocbkk { Name = "AI 1", SignalNr = 0 }, new iocbkk { Name = "AI 2", SignalNr = 1 } };
-            foreach (iocbap channel in channels)
-                Set(channel, "Link", link);
-            link.iocag = channels;
-            coupler.Links = new[] { link };
-            coupler.iopb(iocbgo.iocg.First(t => t.iocc == "750-467"));
-            config.iocd.First().iocac(link);
+            var doc = new XmlDocument();
+            doc.LoadXml("<IoConfiguration><Module Nr='0' Type='" + (int)ModuleType.IMAQ + "' Name='Coupler' Enabled='1' Timebase='1000'><Terminal Nr='750-467' />"
+                + "<Link Nr='0' Dir='1' Type='" + (int)ModuleType.IMAQ + "'><Signal Nr='0' Digital='0' Active='1' Name='AI 1' /><Signal Nr='1' Digital='0' Active='1' Name='AI 2' /></Link></Module></IoConfiguration>");
+            iocalv coupler = iocagx.iocbv(doc).ioccm.Single();
+            coupler.ModuleNr = config.CreateModule(ModuleType.IMAQ).ModuleNr;
+            config.iocd.First().iocac(coupler.Links[0]);
             config.iocz(coupler);
-            window.UpdateAllIos();
-            return Nodes(Find<TreeControl>(window).Nodes).First(n => n.Text.StartsWith("750-467"));
-        }, window =>
+        }, window => Nodes(Find<TreeControl>(window).Nodes).First(n => n.Text.StartsWith("750-467")), page =>
         {
-            page = Find<WagoModuleControl>(window);
             tab = Find<Crownwood.DotNetMagic.Controls.TabControl>(page).SelectedTab.Title;
             rows = Find<z>(page, "analogGrid").Grid.DataRowCount;
         });
-        Assert.NotNull(page);
         Assert.Equal("Analog", tab);
         Assert.Equal(2, rows);
     }
@@ -82,39 +70,6 @@ public class e8_ResxPagesTests
         Assert.Equal((2.5).ToString() + " ms", cycle);
         Assert.Equal("1/1", found);
     }
-
-    // Opens the window on the stand-in's configuration, selects the node `node` gives (it may add it first) and
-    // lets `check` look at the window; nothing is applied and the server's file is put back.
-    static void OnWindow(Func<iomjp, Node> node, Action<iomjp> check)
-    {
-        string serverFile = ServerState.IoConfigPath;
-        byte[] serverFileBefore = File.Exists(serverFile) ? File.ReadAllBytes(serverFile) : null;
-        try
-        {
-            iocagx config = iocagx.iocbu(Path.Combine(Path.GetDirectoryName(typeof(ServerState).Assembly.Location), "qualelia.Server.IoConfig.xml"));
-            var state = new ServerState();
-            state.ApplyIoConfig(config, "test");
-            using (var window = new iomjp(new ServerManager(state, null, null), "127.0.0.1", null, null))
-            {
-                window.Show();
-                Application.DoEvents();
-                Find<TreeControl>(window).SelectedNode = node(window);
-                Application.DoEvents();
-                check(window);
-            }
-        }
-        finally
-        {
-            if (serverFileBefore != null)
-                File.WriteAllBytes(serverFile, serverFileBefore);
-            else
-                File.Delete(serverFile);
-        }
-    }
-
-    // The module and signal of a link are set by the configuration itself (internal setters).
-    static void Set(object o, string name, object value) =>
-        o.GetType().GetProperty(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(o, value);
 
     static object Field(object o, string name) =>
         o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
