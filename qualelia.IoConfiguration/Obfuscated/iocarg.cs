@@ -13,10 +13,12 @@ public partial class iocarg : iocahe
     {
         ioca = config;
         iocb = id;
+        // The points of the fibre-optic FobF and FobD boards are fibre-optic links (iocxh), as their link pages (iomja, iomaim) and board pages take them.
+        bool fibre = id.InterfaceType == PcInterfaceType.FobF || id.InterfaceType == PcInterfaceType.FobD;
         for (int i = 0; i < inputs; i++)
-            iocc.Add(new iocarf(this, new PhysId(id.InterfaceType, id.InterfaceNr, i), iocahb.Input));
+            iocc.Add(fibre ? new iocxh(this, new PhysId(id.InterfaceType, id.InterfaceNr, i), iocahb.Input) : new iocarf(this, new PhysId(id.InterfaceType, id.InterfaceNr, i), iocahb.Input));
         for (int i = 0; i < outputs; i++)
-            ioce.Add(new iocarf(this, new PhysId(id.InterfaceType, id.InterfaceNr, i), iocahb.Output));
+            ioce.Add(fibre ? new iocxh(this, new PhysId(id.InterfaceType, id.InterfaceNr, i), iocahb.Output) : new iocarf(this, new PhysId(id.InterfaceType, id.InterfaceNr, i), iocahb.Output));
     }
 
     public iocagx ioca { get; internal set; }
