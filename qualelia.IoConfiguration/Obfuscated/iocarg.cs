@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml;
 using qualelia.IoConfiguration;
 
@@ -165,6 +166,18 @@ public partial class iocarg : iocahe
         w.WriteAttributeString("Visible", iocg ? "1" : "0");
         if (!string.IsNullOrEmpty(name)) w.WriteAttributeString("Name", name);
         SaveSettings(w);
+        // The settings the FobD link page (iomaim) edits on a fibre-optic link: mirror mode, start without master, reserved bandwidth.
+        foreach (iocarf p in All())
+            if (p is iocwt f && (f.MirrorMode != 0 || f.ioep || f.ioeo != 0))
+            {
+                w.WriteStartElement("FibreLink");
+                w.WriteAttributeString("Nr", f.iocaa.ToString());
+                w.WriteAttributeString("Dir", ((int)f.iocab).ToString());
+                w.WriteAttributeString("Mirror", ((int)f.MirrorMode).ToString());
+                w.WriteAttributeString("StartWithoutMaster", f.ioep ? "1" : "0");
+                w.WriteAttributeString("ReservedBandwidth", f.ioeo.ToString());
+                w.WriteEndElement();
+            }
         w.WriteEndElement();
     }
 
@@ -245,6 +258,13 @@ public partial class iocarg : iocahe
         itf.iocg = e.GetAttribute("Visible") != "0";
         itf.name = e.GetAttribute("Name");
         itf.LoadSettings(e);
+        foreach (XmlElement f in e.SelectNodes("FibreLink"))
+            if (itf.All().FirstOrDefault(p => p.ioca.LinkNr == iocagx.Int(f, "Nr") && (int)p.iocab == iocagx.Int(f, "Dir")) is iocwt link)
+            {
+                link.MirrorMode = (qualelia.FlexMirrorMode)iocagx.Int(f, "Mirror");
+                link.ioep = f.GetAttribute("StartWithoutMaster") == "1";
+                link.ioeo = iocagx.Int(f, "ReservedBandwidth");
+            }
         return itf;
     }
 }

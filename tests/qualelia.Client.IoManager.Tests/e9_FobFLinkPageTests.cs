@@ -47,25 +47,19 @@ namespace qualelia.Client.IoManager.Tests
         }
 
         // The FobD board's link node opens its link page (iomaim) on the link, a fibre-optic link: a bandwidth typed in
-        // reserves it on the link (in bytes).
+        // reserves it on the link (in bytes), which the configuration keeps.
         [Fact]
-        public void FobDLinkNodeEditsItsLink()
+        public void FobDLinkNodeReservesBandwidthOnItsLink()
         {
-            iocwt link = null;
-            WindowPages.ApplyOnPage<iomaim>(config => config.iocad(new PhysId(PcInterfaceType.FobD, 0)), window =>
-            {
-                Node node = LinkNode(window, "FobD / In 1");
-                link = (iocwt)((iomls)node.Tag).ioma;
-                return node;
-            }, page =>
-            {
-                WindowPages.Find<NumericUpDown>(page, "spReserveBW").Value = 2.5m;
-            });
+            iocagx applied = WindowPages.ApplyOnPage<iomaim>(config => config.iocad(new PhysId(PcInterfaceType.FobD, 0)), window => LinkNode(window, "FobD / In 1"),
+                page => WindowPages.Find<NumericUpDown>(page, "spReserveBW").Value = 2.5m);
+            iocwt link = (iocwt)applied.iocd.Single(i => i.iokf == PcInterfaceType.FobD).iocc.Single();
             Assert.Equal(2560, link.ioeo);
+            Assert.Equal(FlexMirrorMode.Disabled, link.MirrorMode);
         }
 
         // Only the fibre-optic boards' points are fibre-optic links, inputs and outputs alike, also when the
-        // configuration file is read back; another board's points stay plain connection points.
+        // configuration file is read back, each with its own settings; another board's points stay plain connection points.
         [Fact]
         public void OnlyFibreOpticBoardsHaveFibreOpticLinksAfterReadBack()
         {
@@ -73,7 +67,10 @@ namespace qualelia.Client.IoManager.Tests
             try
             {
                 iocagx config = iocagx.iocbu(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(ServerState).Assembly.Location), "qualelia.Server.IoConfig.xml"));
-                config.iocad(new PhysId(PcInterfaceType.FobD, 0));
+                iocarg fobD = config.iocad(new PhysId(PcInterfaceType.FobD, 0));
+                ((iocwt)fobD.ioce[0]).MirrorMode = FlexMirrorMode.Master;
+                ((iocwt)fobD.ioce[0]).ioep = true;
+                ((iocwt)fobD.iocc[0]).ioeo = -2560;
                 config.iocad(new PhysId(PcInterfaceType.L2B, 0));
                 config.iocbo(file, true);
                 iocagx read = iocagx.iocbu(file);
@@ -83,6 +80,10 @@ namespace qualelia.Client.IoManager.Tests
                     Assert.All(board.iocc.Concat(board.ioce), p => Assert.Equal(kind != PcInterfaceType.L2B, p is iocxh));
                     Assert.All(board.ioce, p => Assert.Equal(iocahb.Output, p.iocab));
                 }
+                iocarg readFobD = read.iocd.Single(i => i.iokf == PcInterfaceType.FobD);
+                iocwt input = (iocwt)readFobD.iocc[0], output = (iocwt)readFobD.ioce[0];
+                Assert.Equal(new object[] { FlexMirrorMode.Disabled, false, -2560 }, new object[] { input.MirrorMode, input.ioep, input.ioeo });
+                Assert.Equal(new object[] { FlexMirrorMode.Master, true, 0 }, new object[] { output.MirrorMode, output.ioep, output.ioeo });
             }
             finally
             {
