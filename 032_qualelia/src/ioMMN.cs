@@ -82,7 +82,7 @@ internal class iommn : iommg
                     ToolStripMenuItem toolStripMenuItem4 = array3[array[j]];
                     (toolStripMenuItem4.Tag as iomky).iomb = iomkw.ioma;
                     // Inputs are grouped by one channel count and outputs by the other.
-                    if (terminal.ioce != iocahb.Output)
+                    if (terminal.ioce != iocahb.iocez)
                     {
                         ioma(list, terminal.iocf).DropDownItems.Add(toolStripMenuItem4);
                     }

@@ -191,7 +191,68 @@ public class iocbgq : iocalv
             return false;
         iolu.Add(new iocbgp(this, type));
         Renumber();
+        object self = this;
+        if (self is iocbkb)
+            AddChannels(iolu[iolu.Count - 1]);
         return true;
+    }
+
+    /// <summary>
+    /// A coupler's signals are its terminals' channels in bus order (iocbao.WagoModule): the appended terminal's
+    /// channels are appended to each link, as many as it has in the link's direction, not yet in use.
+    /// </summary>
+    private void AddChannels(iocbgp terminal)
+    {
+        foreach (iocals link in Links)
+        {
+            int count = link.Direction == LinkDirection.DataOut ? terminal.iocg.iocg : terminal.iocg.iocf;
+            if (terminal.iocg.ioca != iocbgg.iock)
+                link.iocag = Append(link, link.iocag, count, false);
+            if (terminal.iocg.ioca != iocbgg.iocj)
+                link.iocah = Append(link, link.iocah, count, true);
+        }
+    }
+
+    private static T[] Append<T>(iocals link, T[] signals, int count, bool digital) where T : iocbao, new()
+    {
+        List<T> list = new List<T>(signals);
+        int nr = 0;
+        foreach (T s in signals)
+            nr = System.Math.Max(nr, s.SignalNr + 1);
+        for (int i = 0; i < count; i++)
+            list.Add(new T { Link = link, SignalNr = nr + i, Digital = digital, Active = false });
+        return list.ToArray();
+    }
+
+    /// <summary>The removed terminal's channels leave each link: those after the channels of the terminals before it.</summary>
+    private void RemoveChannels(iocbgp terminal)
+    {
+        foreach (iocals link in Links)
+        {
+            bool output = link.Direction == LinkDirection.DataOut;
+            int count = output ? terminal.iocg.iocg : terminal.iocg.iocf;
+            if (terminal.iocg.ioca != iocbgg.iock)
+                link.iocag = Remove(link.iocag, Start(terminal, output, false), count);
+            if (terminal.iocg.ioca != iocbgg.iocj)
+                link.iocah = Remove(link.iocah, Start(terminal, output, true), count);
+        }
+    }
+
+    private int Start(iocbgp terminal, bool output, bool digital)
+    {
+        int start = 0;
+        for (int i = 0; iolu[i] != terminal; i++)
+            if ((iolu[i].iocg.ioca == iocbgg.iock) == digital || iolu[i].iocg.ioca == iocbgg.Special)
+                start += output ? iolu[i].iocg.iocg : iolu[i].iocg.iocf;
+        return start;
+    }
+
+    private static T[] Remove<T>(T[] signals, int start, int count)
+    {
+        List<T> list = new List<T>(signals);
+        if (start < list.Count)
+            list.RemoveRange(start, System.Math.Min(count, list.Count - start));
+        return list.ToArray();
     }
 
     /// <summary>Moves the terminal to the index.</summary>
@@ -206,6 +267,9 @@ public class iocbgq : iocalv
     /// <summary>Removes the terminal; false when it is not in the module.</summary>
     public bool iopd(iocbgp terminal)
     {
+        object self = this;
+        if (self is iocbkb && iolu.Contains(terminal))
+            RemoveChannels(terminal);
         if (!iolu.Remove(terminal))
             return false;
         Renumber();

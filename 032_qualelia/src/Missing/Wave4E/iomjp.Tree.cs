@@ -24,6 +24,8 @@ public partial class iomjp
             case CXPactConfiguration xpactConfiguration: return new iomXPactConfigNode(this, xpactConfiguration);
             // A terminal keeps the direction it already has.
             case iocbgp terminal: return new iommp(this, terminal, terminal.iocl);
+            // A WAGO coupler's link (its module iocbkb): the terminal module node, the terminal page with the coupler's terminals and its add-terminal menu.
+            case iocals coupler when coupler.ioca is iocbkb: return new iommn(this, coupler);
             // Modules with a page of their own: the OPC module's page on the working configuration, the
             // CaptureCAM page cached under the name the window's closing looks for, the X-Pact page.
             case iocals opc when opc.ioca is iocamj: return new iommh(this, opc, typeof(OPCModuleControl), false);
