@@ -218,7 +218,8 @@ public partial class iomjp
     private Node iomcd(iocix chain, Node parent) => GetNodeByChain(chain, parent);
     private Node iomcg(string[] path, int index, NodeCollection nodes) => GetNodeByPath(path, index, nodes);
     internal void iomch(iocalv module) => OpenLink(module);
-    internal void iomci(iocarf device, bool keepSelection) => UpdateAssembly(device, keepSelection);
+    // A link page that changed only its own link, with no device (the FobD link page's mirror mode), passes null: no node to rebuild.
+    internal void iomci(iocarf device, bool keepSelection) { if (device != null) UpdateAssembly(device, keepSelection); }
     internal void iomcj(iocarg assembly, bool keepSelection) => UpdateAssembly(assembly, keepSelection);
     internal void iomck(iocarg assembly) => UpdateAssembly(assembly);
     internal void iomcl() => UpdateAllIos();
