@@ -160,6 +160,33 @@ public class iocbgq : iocalv
 
     public List<iocbgp> iolu { get; } = new List<iocbgp>();
 
+    /// <summary>The coupler is reached over Ethernet: one of its links sits on an Ethernet interface.</summary>
+    public bool IsEthernetMode()
+    {
+        foreach (iocals link in Links)
+            if (link.iocj.InterfaceType == PcInterfaceType.Ethernet)
+                return true;
+        return false;
+    }
+
+    /// <summary>The analog signals of the coupler's terminals (inactive ones included).</summary>
+    public iocbap[] GetAnalogIoTags(ModuleType type, bool ethernetMode)
+    {
+        return iocj(iocahb.All, true);
+    }
+
+    /// <summary>The digital signals of the coupler's terminals (inactive ones included).</summary>
+    public iocbao[] GetDigitalIoTags(ModuleType type, bool ethernetMode)
+    {
+        return iocl(iocahb.Digital, true);
+    }
+
+    /// <summary>The links' state changed (e.g. a link was enabled): the coupler is checked again.</summary>
+    public void UpdateLinkPropertiesStatus()
+    {
+        iocar();
+    }
+
     /// <summary>The terminal types that may be added; null when the module is full (extended: up to 250).</summary>
     public iocbgj iopa(bool extended)
     {

@@ -17,33 +17,6 @@ public partial class iocbkb
         return EcoMode;
     }
 
-    /// <summary>The coupler is reached over Ethernet: one of its links sits on an Ethernet interface.</summary>
-    public bool IsEthernetMode()
-    {
-        foreach (iocals link in Links)
-            if (link.iocj.InterfaceType == PcInterfaceType.Ethernet)
-                return true;
-        return false;
-    }
-
-    /// <summary>The analog signals of the coupler's terminals (inactive ones included).</summary>
-    public iocbap[] GetAnalogIoTags(ModuleType type, bool ethernetMode)
-    {
-        return iocj(iocahb.All, true);
-    }
-
-    /// <summary>The digital signals of the coupler's terminals (inactive ones included).</summary>
-    public iocbao[] GetDigitalIoTags(ModuleType type, bool ethernetMode)
-    {
-        return iocl(iocahb.Digital, true);
-    }
-
-    /// <summary>The links' state changed (e.g. a link was enabled): the coupler is checked again.</summary>
-    public void UpdateLinkPropertiesStatus()
-    {
-        iocar();
-    }
-
     /// <summary>Takes the status byte the coupler reported.</summary>
     public void ReadStatusFlags(int flags)
     {

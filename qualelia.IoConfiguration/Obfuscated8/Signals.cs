@@ -99,6 +99,15 @@ public class iocapb : iocbjy
 {
     public static bool ioctq;
 
+    /// <summary>A client module is made (and read) in its FLEX device: outputs on the device's link 0, inputs on link 1 (iomtf).</summary>
+    public iocapb()
+    {
+        iocaoz device = new iocaoz();
+        device.Links = new[] { new iocals { ioca = device, iocc = iocahb.Output }, new iocals { ioca = device, iocc = iocahb.Input } };
+        device.iodr.Add(this);
+        ioed = device;
+    }
+
     public iocqg ioed { get; set; }
     public int ioee { get; set; }
     public string ParentIpAddress { get { return ioed != null ? ioed.IpAddress : ""; } }

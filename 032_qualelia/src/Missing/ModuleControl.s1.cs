@@ -5,12 +5,12 @@ public partial class ModuleControl
 {
     protected z analogGrid => iomdd;
 
-    iocbkb modToUse;
+    iocbgq modToUse;
 
-    /// <summary>The coupler the page edits: the shown module unless one was picked (null picks again).</summary>
-    protected iocbkb myModToUse
+    /// <summary>The terminal module the page edits (a coupler, or a flex client module on the Flex page iomtf): the shown module unless one was picked (null picks again).</summary>
+    protected iocbgq myModToUse
     {
-        get { return modToUse ?? _module as iocbkb; }
+        get { return modToUse ?? _module as iocbgq; }
         set { modToUse = value; }
     }
 
