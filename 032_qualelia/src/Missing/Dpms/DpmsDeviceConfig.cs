@@ -85,13 +85,13 @@ namespace qualelia.ServerConfig
             IPAddress address;
             if (!IPAddress.TryParse(IpAddress ?? "", out address) || address.AddressFamily != System.Net.Sockets.AddressFamily.InterNetwork)
             {
-                dlg.AddMessage("Invalid IP address: " + IpAddress);
+                dlg.AddError("Invalid IP address: " + IpAddress);
                 faults++;
             }
             IEnumerable<DpSignalConfig> signals = Modules.Where(m => checkDisabled || m.Enabled).SelectMany(m => m.Signals());
             foreach (var twice in signals.GroupBy(s => new { Output = s.DPDirection == DPChannelDirection.Output, s.Address }).Where(g => g.Count() > 1))
             {
-                dlg.AddMessage(string.Join(", ", twice.Select(s => s.Name)) + ": 0x" + twice.Key.Address.ToString("X"));
+                dlg.AddError(string.Join(", ", twice.Select(s => s.Name)) + ": 0x" + twice.Key.Address.ToString("X"));
                 faults++;
             }
             return faults == 0;
