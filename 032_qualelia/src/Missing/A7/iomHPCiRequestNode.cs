@@ -4,7 +4,7 @@ using qualelia.IoConfiguration;
 /// <summary>
 /// Node of an HPCi request module (iocabo): its page is the HPCi module page in request mode (its "Select
 /// symbols" link and Symbol cells open the HPCi symbol browser on the whole address book), kept under
-/// "HPCiRequestModuleControl" as the left-out presenter of these modules (HpciRequestPresenter,
+/// "HPCiRequestModuleControl" as the presenter of these modules (HpciRequestPresenter,
 /// qualelia/Client/IoManager/TreeViewPresenters.cs) keeps it.
 /// </summary>
 internal class iomHPCiRequestNode : iommg

@@ -3,7 +3,7 @@ using qualelia.IoConfiguration;
 
 /// <summary>
 /// Node of a PLC-5 or SLC 500 module (CAbPlcModule): its module page is made for the module's controller kind
-/// and kept once a kind ("Plc5ModuleControl", "Slc500ModuleControl"), as the left-out presenter of these
+/// and kept once a kind ("Plc5ModuleControl", "Slc500ModuleControl"), as the presenter of these
 /// modules (Ab500Presenter, qualelia/Client/IoManager/TreeViewPresenters.cs) keeps it.
 /// </summary>
 internal class iomAbPlcNode : iommg

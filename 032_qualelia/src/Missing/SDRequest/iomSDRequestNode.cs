@@ -3,7 +3,7 @@ using qualelia.IoConfiguration;
 
 /// <summary>
 /// Node of a Simadyn request module (CSDRequestModule): its page is the Simadyn request module page, kept under
-/// "SDRequestModuleControl" as the left-out presenter of these modules (SdRequestPresenter, qualelia/Client/IoManager/
+/// "SDRequestModuleControl" as the presenter of these modules (SdRequestPresenter, qualelia/Client/IoManager/
 /// TreeViewPresenters.cs) keeps it, where the Simadyn request interface page (iomut) looks it up.
 /// </summary>
 internal class iomSDRequestNode : iommg
