@@ -65,5 +65,22 @@ namespace qualelia.Client.IoManager.Tests
                 Assert.Equal(1, Requests(page)[1].Id);
             });
         }
+
+        // The server's answers reach the page on the hardware panel: the panel's timer hands the newest answer to the
+        // shown page, also when the page is only an iomih (the GCOM link page shows its link's open/bound state).
+        [Fact]
+        public void TheServersAnswerReachesTheShownLinkPage()
+        {
+            WindowPages.ApplyOnPage<GcomInterfaceLinkControl>(ThreeLinks, window => LinkNode(window, 1), page =>
+            {
+                Control panel = page;
+                while (!(panel is qualelia.Manager.PanelHW))
+                    panel = panel.Parent;
+                ((qualelia.Manager.PanelHW)panel).OnNewDiagnoseInfo("localhost", RequestHandle(page), new object[] { null, new qualelia.Driver.CGcomDiag { IsActive = true, IsOpen = true } });
+                typeof(qualelia.Manager.PanelHW).GetMethod("OnDiagnoseTimer", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(panel, new object[] { null, null });
+                Assert.Equal("1", WindowPages.Find<TextBox>(page, "tbOpen").Text);
+                Assert.Equal("0", WindowPages.Find<TextBox>(page, "tbBound").Text);
+            });
+        }
     }
 }

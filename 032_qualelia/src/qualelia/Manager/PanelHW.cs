@@ -307,6 +307,8 @@ namespace qualelia.Manager
 						IDiagnoseControl dig = pnlContainer.Controls[0] as IDiagnoseControl;
 						if (dig != null)
 							dig.UpdateDiagnoseInfo(text, type, args);
+						else
+							(pnlContainer.Controls[0] as iomih)?.iomac(text, type, args);
 					}
 				}
 				catch (Exception ex)
