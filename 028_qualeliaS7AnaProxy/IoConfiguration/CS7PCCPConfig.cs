@@ -11,7 +11,9 @@ namespace qualelia.IoConfiguration
         S7_TIA,
         others,
         /// <summary>The S5-style CPU 5xx family, whose areas (operand types 32 to 37) count from 1 and have no bits.</summary>
-        S7_CPU_5xx
+        S7_CPU_5xx,
+        /// <summary>No CPU family known yet (a page before it has read a module's connection).</summary>
+        Undefined
     }
 
     /// <summary>

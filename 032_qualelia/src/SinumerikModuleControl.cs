@@ -33,13 +33,13 @@ internal class SinumerikModuleControl : iomjl
 		this.cpuType = S7CPUType.Undefined;
 		this.InitializeComponent();
 		this.AttachRowCellStyleHandlers();
-		iomadr.efl();
+		iomadr.InitArtwork();
 		this.iomdd.iomb.FocusedRowChanged += this.OnGridFocusedRowChanged;
-		this.iomdd.iomj += this.OnSignalPropertyChanged;
-		this.iomdd.iomh += this.OnGridContextMenu;
+		this.iomdd.iomh += this.OnSignalPropertyChanged;
+		this.iomdd.iomj += this.OnGridContextMenu;
 		this.iomde.iomb.FocusedRowChanged += this.OnGridFocusedRowChanged;
-		this.iomde.iomj += this.OnSignalPropertyChanged;
-		this.iomde.iomh += this.OnGridContextMenu;
+		this.iomde.iomh += this.OnSignalPropertyChanged;
+		this.iomde.iomj += this.OnGridContextMenu;
 		this.iomcv.SelectedIndex = 0;
 		this.iomcv.SelectionChanged += this.OnTabSelectionChanged;
 		this.diagnosticsControl = new SinumerikDiagnoseControl(this);
@@ -428,7 +428,7 @@ internal class SinumerikModuleControl : iomjl
 			{
 				mainForm.Activate();
 			}
-			this.UpdateDynamicAddressing(this.iomt() as iocbmv);
+			this.UpdateDynamicAddressing(this.GetConfigModule() as iocbmv);
 		}
 	}
 
@@ -724,7 +724,7 @@ internal class SinumerikModuleControl : iomjl
 		this.linkEditVariables = new LinkLabel();
 		this.iomcv.SuspendLayout();
 		this.iomcw.SuspendLayout();
-		this.iomcy.BeginInit();
+		((ISupportInitialize)this.iomcy).BeginInit();
 		this.iomdb.SuspendLayout();
 		this.iomdc.SuspendLayout();
 		this.addPanel.SuspendLayout();
@@ -775,7 +775,7 @@ internal class SinumerikModuleControl : iomjl
 		this.iomcv.ResumeLayout(false);
 		this.iomcw.ResumeLayout(false);
 		this.iomcw.PerformLayout();
-		this.iomcy.EndInit();
+		((ISupportInitialize)this.iomcy).EndInit();
 		this.iomdb.ResumeLayout(false);
 		this.iomdc.ResumeLayout(false);
 		this.addPanel.ResumeLayout(false);
@@ -785,13 +785,13 @@ internal class SinumerikModuleControl : iomjl
 
 	internal static void ConfigureSourceEditors(z grid, CIoConfig config)
 	{
-		qualelia.Client.Utility.Controls.Grid.RepositoryItemSignalTreeGridEdit sourceEditor = grid.ioma.RepositoryItems[GridEditType.Sinumerik.ToString()] as qualelia.Client.Utility.Controls.Grid.RepositoryItemSignalTreeGridEdit;
+		qualelia.Client.Utility.Controls.Grid.RepositoryItemSignalTreeGridEdit sourceEditor = grid.GridControl.RepositoryItems[GridEditType.Sinumerik.ToString()] as qualelia.Client.Utility.Controls.Grid.RepositoryItemSignalTreeGridEdit;
 		if (sourceEditor != null)
 		{
 			sourceEditor.SignalTree.Config = config;
 			sourceEditor.SignalTree.MultiSelect = false;
 			sourceEditor.SignalTree.Filter = SignalTreeFilter.Sinumerik;
-			GridView gridView = grid.ioma.FocusedView as GridView;
+			GridView gridView = grid.GridControl.FocusedView as GridView;
 			if (gridView != null)
 			{
 				gridView.Columns["RowSource"].ColumnEdit = sourceEditor;

@@ -108,7 +108,7 @@ internal class SinumerikSymbolGridEditor
 			{
 				moduleControl.SymbolBrowser.LoadSignal(signal);
 			}
-			moduleControl.SymbolBrowser.k_ = true;
+			moduleControl.SymbolBrowser.CloseOnApply = true;
 			moduleControl.SymbolBrowser.Activate();
 			// A handler is added on every click and removed only when the browser closes, so
 			// repeated clicks stack up handlers.
@@ -130,7 +130,7 @@ internal class SinumerikSymbolGridEditor
 		// Dynamic addressing is refreshed only when the user closes the browser.
 		if (sender == moduleControl.SymbolBrowser && e.CloseReason == CloseReason.UserClosing)
 		{
-			moduleControl.UpdateDynamicAddressing(moduleControl.iomt() as iocbmv);
+			moduleControl.UpdateDynamicAddressing(moduleControl.GetConfigModule() as iocbmv);
 		}
 	}
 
