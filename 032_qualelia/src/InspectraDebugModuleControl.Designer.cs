@@ -28,15 +28,15 @@ class InspectraDebugModuleControl : iomjl
 
         iomdd.iomc(typeof (iocagn));
         iomdd.iombv(null, true, false);
-        iomdd.iomb = true;
-        iomdd.iomb += analogTable_EditEntryChanged;
+        iomdd.vt = true;
+        iomdd.EditEntryChanged += analogTable_EditEntryChanged;
 
-        iomdd.iomc += ModuleControlChanged;
-        iomdd.iomj += analogTable_HasReferencedCell;
+        iomdd.iomh += ModuleControlChanged;
+        iomdd.HasReferencedCell += analogTable_HasReferencedCell;
 
         iomdd.iomb.OptionsSelection.MultiSelect = true;
 
-        iomdd.iomh += iomdd_PopupMenuShowing;
+        iomdd.iomj += iomdd_PopupMenuShowing;
         
         // add additional tab for analog signals
         iomcv.TabPages.Add(iomdb);
@@ -67,7 +67,7 @@ class InspectraDebugModuleControl : iomjl
     {
         iomcv.SuspendLayout();
         iomcw.SuspendLayout();
-        iomcy.BeginInit();
+        ((System.ComponentModel.ISupportInitialize)iomcy).BeginInit();
         iomdb.SuspendLayout();
         iomdc.SuspendLayout();
         SuspendLayout();
@@ -90,7 +90,7 @@ class InspectraDebugModuleControl : iomjl
         iomcv.ResumeLayout(false);
         iomcw.ResumeLayout(false);
         iomcw.PerformLayout();
-        iomcy.EndInit();
+        ((System.ComponentModel.ISupportInitialize)iomcy).EndInit();
         iomdb.ResumeLayout(false);
         iomdc.ResumeLayout(false);
         ResumeLayout(false);

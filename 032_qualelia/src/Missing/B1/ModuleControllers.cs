@@ -27,7 +27,6 @@ global using InspectraMCARBarsControl = iomjl;
 global using InspectraProcessConditionControl = iomjl;
 global using InspectraStatisticsControl = iomjl;
 global using InspectraTeachControl = qualelia.Client.InspectraTeachModuleControl;
-global using InspectraDebugModuleControl = iomjl;
 global using FlexGenericModuleControl = qualelia.Module.Common.Front.FlexGeneric.FlexGenericModuleControl;
 global using PQUAggregationSubModuleControl = IOManager.PQUAggregationSubModuleControl;
 global using PQUSubModuleControl = IOManager.PQUSubModuleControl;

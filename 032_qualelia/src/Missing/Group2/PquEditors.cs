@@ -6,7 +6,8 @@ using qualelia.Client.IoManager;
 /// <summary>
 /// Editor provider of a PQU module page (set into iocauk.ioca while the page loads): the
 /// flicker wiring editor (iocaur) of the page's properties, shown over the page; after a wiring
-/// choice the page is redrawn. (The input editor iomgk stays out of the build, see the csproj.)
+/// choice the page is redrawn. (The input editor iomgk is set into iocatv.ioca by the spectrum page
+/// qualelia/Client/IoManager/PQUSpectrumSubModuleControl.cs, not by this provider.)
 /// </summary>
 public class iomdq : iocaur, iomew
 {

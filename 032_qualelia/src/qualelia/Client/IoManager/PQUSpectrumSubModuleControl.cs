@@ -44,7 +44,7 @@ namespace qualelia.Client.IoManager
 
             iomdd.iombv((iocalv)null, true, false);
 
-            iomdd.iomb = false;
+            iomdd.vt = false;
 
             ((ColumnView)iomdd.iomb).FocusedRowChanged += AnalogView_FocusedRowChanged;
             ((ColumnView)iomdd.iomb).CellValueChanged += AnalogView_CellValueChanged;
@@ -211,7 +211,7 @@ namespace qualelia.Client.IoManager
             // them. They are set before the base load.
             iocatv.ioca = new iomgk(iomcx);
 
-            CInterferenceFactorEditor.Form = this;
+            CInterferenceFactorEditor.Form = ParentForm;
             
             CPQULimitProfileNameEditor.Editor = new iomgo(); 
 

@@ -30,7 +30,7 @@ namespace qualelia.Client.IoManager
                 using (var flb = new ListBox())
                 {
                     List<PQUInput> inputs = new List<PQUInput>(u.iocah(false));
-                    inputs.Sort(iocawa.ioca);
+                    inputs.Sort(PQUInputOrder.Compare);
                     foreach (var i in inputs)
                     {
                         var item = new iocawa(i, u);
