@@ -55,9 +55,24 @@ public class iocaze : iocalv
 }
 
 /// <summary>An S7 module reached through a CPU in a slot of its rack (DeviceSlot).</summary>
-public class iocasn : iocaze
+public class iocasn : iocaze, iocazf
 {
     public int DeviceSlot { get; set; }
+
+    /// <summary>A redundant CPU: the module has two connections (iohd, iohe 0 and 1).</summary>
+    public bool IsRedundant { get; set; }
+
+    /// <summary>The signals are read by S7 requests, not by operands.</summary>
+    [System.ComponentModel.Browsable(false)]
+    public bool iohc { get; set; }
+
+    /// <summary>The request settings of the module's two connections (the second one used when IsRedundant).</summary>
+    [System.ComponentModel.Browsable(false)]
+    public S7RequestConnectionSettings[] iohd { get; } = { new S7RequestConnectionSettings(), new S7RequestConnectionSettings() };
+
+    /// <summary>The names of the module's two connections.</summary>
+    [System.ComponentModel.Browsable(false)]
+    public string[] iohe { get; } = { "", "" };
 }
 
 /// <summary>The server's network adapters (iocc), fetched once and kept for the pages that list them.</summary>

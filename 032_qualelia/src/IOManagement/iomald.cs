@@ -27,9 +27,9 @@ namespace IOManagement
 		{
 			InitializeComponent();
 			iomfa = new iomalg();
-			iomfa.ioma += new EventHandler(OnConnectionNameChanged);
-			iomfa.iomb += new EventHandler(OnS7RequestChanged);
-			iomfa.iomc += new EventHandler(OnLinkSettingChanged);
+			iomfa.ConnectionNameChanged += new EventHandler(OnConnectionNameChanged);
+			iomfa.OperandModeChanged += new EventHandler(OnS7RequestChanged);
+			iomfa.SlaveNrChanged += new EventHandler(OnLinkSettingChanged);
 			iomgy = null;
 			iomie = true;
 			AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
@@ -99,12 +99,12 @@ namespace IOManagement
 				if (iomgy == null)
 				{
 					iomgy = new iomalg();
-					iomgy.ioma += new EventHandler(OnConnectionNameChanged);
-					iomgy.ioma = true;
-					iomgy.iomb = true;
+					iomgy.ConnectionNameChanged += new EventHandler(OnConnectionNameChanged);
+					iomgy.UseSecondModule = true;
+					iomgy.ShowConnName = true;
 				}
 
-				iomfa.iomb = true;
+				iomfa.ShowConnName = true;
 				if (iomgs == null)
 				{
 					// The second connection tab is built once and then only removed or
@@ -128,7 +128,7 @@ namespace IOManagement
 			}
 			else
 			{
-				iomfa.iomb = false;
+				iomfa.ShowConnName = false;
 				if (iomgs != null && this.iomcv.TabPages.Contains(iomgs))
 				{
 					this.iomcv.TabPages.Remove(iomgs);
@@ -176,8 +176,8 @@ namespace IOManagement
 		protected override void ionk()
 		{
 			base.ionk();
-			iomfa?.ioma(iomcz.IsReadOnly);
-			iomgy?.ioma(iomcz.IsReadOnly);
+			iomfa?.DisableControls(iomcz.IsReadOnly);
+			iomgy?.DisableControls(iomcz.IsReadOnly);
 		}
 		#endregion
 		#region "Base events"
@@ -186,14 +186,14 @@ namespace IOManagement
 			base.iomae(sender, e);
 			if (e.ChangedItem.PropertyDescriptor.Name == "CPUName") // CPU name change
 			{
-				iomfa.ioma(iomu);
+				iomfa.SetCurrentCpu(iomu);
 			}
 			else if (e.ChangedItem.PropertyDescriptor.Name == "SlaveNr") // SlaveNr change
 			{
 				iocsn module = iomcz as iocsn;
 				if (module != null)
 				{
-					iomfa.ioma(module.SlaveNr);
+					iomfa.UpdateSlaveNr(module.SlaveNr);
 				}
 			}
 			else if (e.ChangedItem.PropertyDescriptor.Name == "DeviceSlot") // Rack / slot change
@@ -201,7 +201,7 @@ namespace IOManagement
 				iocasn module = iomcz as iocasn;
 				if (module != null)
 				{
-					iomfa.ioma(module.DeviceSlot);
+					iomfa.UpdateSlaveNr(module.DeviceSlot);
 					// The link index is 1 when iomdf equals iocahb.bbv and 0 otherwise; the other
 					// handlers pick it the same way.
 					iomjp.ape.iombs(iomcz.Links[iomdf == iocahb.bbv ? 1 : 0]);
@@ -244,17 +244,17 @@ namespace IOManagement
 				// creates iomgy.
 				iomag();
 			}
-			iomfa.ioma(module);
+			iomfa.SetValues(module);
 			if (module.IsRedundant)
-				iomgy.ioma(module);
+				iomgy.SetValues(module);
 		}
 
 		public override void iomay()
 		{
 			iocazf module = iomcz as iocazf;
-			iomfa.iomb();
+			iomfa.GetValues();
 			if (module.IsRedundant)
-				iomgy?.iomb();
+				iomgy?.GetValues();
 			base.iomay();
 		}
 
@@ -280,9 +280,9 @@ namespace IOManagement
 			if (tpOld == iomez)
 			{
 				iocazf module = iomcz as iocazf;
-				iomfa.iomb();
+				iomfa.GetValues();
 				if (iomgy != null)
-					iomgy.iomc();
+					iomgy.UpdateControls();
 				// Leaving the connection tab saves its edits and syncs the visibility of iombm
 				// with the module; layout is redone only when it actually changed.
 				bool visible = ((iocaze)module).iogz;
@@ -305,27 +305,27 @@ namespace IOManagement
 
 			if (sender == iomfa)
 			{
-				module.iohe[0] = iomfa.ioma;
-				iomez.Title = iomfa.ioma;
+				module.iohe[0] = iomfa.ConnectionName;
+				iomez.Title = iomfa.ConnectionName;
 			}
 			else if (sender == iomgy)
 			{
-				module.iohe[1] = iomgy.ioma;
-				iomgs.Title = iomgy.ioma;
+				module.iohe[1] = iomgy.ConnectionName;
+				iomgs.Title = iomgy.ConnectionName;
 			}
 		}
 
 		private void OnS7RequestChanged(object sender, EventArgs e)
 		{
 			iocsn module = iomcz as iocsn;
-			if (module == null || module.iohc == iomfa.iomd)
+			if (module == null || module.iohc == iomfa.OperandModeOff)
 				return;
 
 			// Rebuilding the pages may change the selection, so the selected page is kept and
 			// restored if it still exists.
 			Crownwood.DotNetMagic.Controls.TabPage selectedPage = iomcv.SelectedTab;
 
-			module.iohc = iomfa.iomd;
+			module.iohc = iomfa.OperandModeOff;
 			iomr();
 			ioml();
 
