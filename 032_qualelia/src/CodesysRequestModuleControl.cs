@@ -73,7 +73,7 @@ internal class CodesysRequestModuleControl : qualelia.Client.CodesysAnalyzerModu
     private void OnItemManagerChanged(object sender, EventArgs e)
     {
         var requestConfig = this.iomcz as iocps;
-        bool haveChanged = requestConfig.ioca();
+        bool haveChanged = ((iocalv)requestConfig).ioca();
         this.m_handler.ioqy();
 
         // Name is overwritten with ReqInstance and iomh is called only when ioca reports a change,
@@ -81,10 +81,10 @@ internal class CodesysRequestModuleControl : qualelia.Client.CodesysAnalyzerModu
         if (haveChanged)
         {
             ((iocalv) requestConfig).Name = requestConfig.ReqInstance;
-            iomh(requestConfig);
+            iomh((iocalv)requestConfig);
         }
 
-        iomc();
+        DestroyAnalogSelector();
     }
 
     protected override void ionk()

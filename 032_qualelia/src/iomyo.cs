@@ -141,7 +141,7 @@ public class iomyo : UserControl, iomyu {
 			if (!String.IsNullOrEmpty(a)) {
 				MessageBox.Show(this, a, btCreateAdb.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
 			} else
-				iomyw.ioma.iohd(true);
+				qualelia.Client.PluginHandlerUsingAddressbooks.NewInstance.UpdateClientData(true);
 		}
 	}
 
@@ -205,7 +205,7 @@ public class iomyo : UserControl, iomyu {
 	public event EventHandler ioma;
 
 	private void OnInstanceChosen(ioman a, ioman.q b) {
-		var info = b?.ioma as CCodReqInstanceInfo;
+		var info = b?.Tag as CCodReqInstanceInfo;
 		if (info != null) {
 			// Confirmation is asked only when a different, non-empty instance name would be
 			// overwritten. No is the default button.
@@ -245,7 +245,7 @@ public class iomyo : UserControl, iomyu {
 		if (a == null || a.Count == 0) {
 			foreach(var st in instanceButtons.ioma ) {
 				st.iomb = false;
-				st.ioma = null;
+				st.Tag = null;
 			}
 			if (instanceButtons.ioma != null) { // clear selection as well
 				instanceButtons.ioma = null;
@@ -263,15 +263,15 @@ public class iomyo : UserControl, iomyu {
 					// connected (split by whether a data path type is set), and otherwise
 					// configured but not connected.
 					if (!inst.IsConfigured) {
-						entry.ioma(iomam.iome);
+						entry.mode = iomam.iome;
 						entry.ioma = null;
 						entry.ioma = false;
 					} else if (inst.IsConnected) {
-						entry.ioma(inst.byDataPathType == 0 ? iomam.iomb : iomam.iomc);
+						entry.mode = inst.byDataPathType == 0 ? iomam.iomb : iomam.iomc;
 						entry.ioma = inst.IsBroadcastOk ? null : this.warningImage;
 						entry.ioma = false;
 					} else {
-						entry.ioma(iomam.ioma);
+						entry.mode = iomam.ioma;
 						entry.ioma = null;
 						entry.ioma = inst.IsBroadcastOk;
 					}
@@ -283,10 +283,10 @@ public class iomyo : UserControl, iomyu {
 					sb.AppendLine(this.dataPathTexts[inst.byDataPathType != 0 ? 0 : 1]);
 					entry.iomb = sb.ToString();
 
-					entry.ioma = inst;
+					entry.Tag = inst;
 					entry.iomb = true;
 				} else {
-					entry.ioma = null;
+					entry.Tag = null;
 					entry.iomb = false;
 				}
 			}
@@ -308,7 +308,7 @@ public class iomyo : UserControl, iomyu {
 		var selInst =  instanceButtons.ioma;
 		// Only a visible button yields an instance, because hidden buttons keep no info.
 		if (selInst != null && selInst.iomb == true) {
-			inst = selInst.ioma as CCodReqInstanceInfo;
+			inst = selInst.Tag as CCodReqInstanceInfo;
 		}
 
 		if ( inst != null) {
