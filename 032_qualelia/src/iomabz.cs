@@ -42,16 +42,16 @@ internal class iomabz : iomjl
 		// The SQL editor control is created here rather than in InitializeComponent because its
 		// tab page needs the image list of iomcv and is inserted later by iomag.
 		sqlControl = new iomacb();
-		sqlEditor = sqlControl.ioma;
-		sqlControl.iomd += OnShowParameters;
-		sqlControl.iomc += OnTestSql;
-		sqlControl.ioma += OnDatabaseChanged;
-		sqlControl.iomb += OnAddDatabase;
+		sqlEditor = sqlControl.ResultPanel;
+		sqlControl.GetParametersClicked += OnShowParameters;
+		sqlControl.TestQueryClicked += OnTestSql;
+		sqlControl.ConnectionChanged += OnDatabaseChanged;
+		sqlControl.CreateSqlConnection += OnAddDatabase;
 		// The SQL page is not added to iomcv here; iomag always removes it and reinserts it at
 		// index 1, so it stays second however often the titles refresh.
 		sqlPage = new TabPage("SQL", sqlControl, this.iomcv.ImageList, 291);
 		this.iomcv.SelectionChanged += OnTabSelectionChanged;
-		sqlControl.iome += OnApplyQueryResult;
+		sqlControl.StatusChanged += OnApplyQueryResult;
 	}
 
 	/// <summary>
@@ -61,7 +61,7 @@ internal class iomabz : iomjl
 	private void CreateBufferTab()
 	{
 		bufferControl = new FileBufferConfigControl();
-		bufferTabPage = new TabPage(Resources.iome, bufferControl, IoConfiguration.SignalTreeImageList.List, 299);
+		bufferTabPage = new TabPage(qualelia.Client.Properties.Resources.Buffer, bufferControl, IoConfiguration.SignalTreeImageList.List, 299);
 	}
 
 	private void OnSignalPropertyChanged(object sender, iomcd e)
@@ -150,7 +150,7 @@ internal class iomabz : iomjl
 					}
 					else
 					{
-						addNewAnswer = DialogResult.Yes == MessageBox.Show(IOManagerResources.iomakc, string.Format(IOManagerResources.iombed, sqlControl.iomd),
+						addNewAnswer = DialogResult.Yes == MessageBox.Show(IOManagerResources.iomakc, string.Format(IOManagerResources.iombed, sqlControl.StatusText),
 							MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
 						addNewAsked = true;
 						if (addNewAnswer)
@@ -184,7 +184,7 @@ internal class iomabz : iomjl
 					}
 					else
 					{
-						addNewAnswer = DialogResult.Yes == MessageBox.Show(IOManagerResources.iomakc, string.Format(IOManagerResources.iombed, sqlControl.iomd), 
+						addNewAnswer = DialogResult.Yes == MessageBox.Show(IOManagerResources.iomakc, string.Format(IOManagerResources.iombed, sqlControl.StatusText), 
 							MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
 						addNewAsked = true;
 						if (addNewAnswer)
@@ -264,12 +264,12 @@ internal class iomabz : iomjl
 					}
 					else if (type == typeof(decimal) || type == typeof(double))
 					{
-						analog.iogt = DataType.Float64;
+						analog.iogt = DataType.Double;
 						analog.CurrentValue = Convert.ToDouble(value);
 					}
 					else if (type == typeof(float))
 					{
-						analog.iogt = DataType.Float32;
+						analog.iogt = DataType.Float;
 						analog.CurrentValue = Convert.ToSingle(value);
 					}
 					else if (type == typeof(short))
@@ -291,7 +291,7 @@ internal class iomabz : iomjl
 					{
 						// long and ulong are stored as Float64 because no 64-bit integer DataType
 						// is set here. Values above 2^53 lose precision.
-						analog.iogt = DataType.Float64;
+						analog.iogt = DataType.Double;
 						analog.CurrentValue = Convert.ToDouble(value);
 					}
 					else if (type == typeof(uint))
@@ -342,17 +342,17 @@ internal class iomabz : iomjl
 
 	private void OnDatabaseChanged(object sender, EventArgs e)
 	{
-		ioma.iocd = sqlControl.ioma;
-		var sqlConfig = ioma.iocd();
+		ioma.iocd = sqlControl.SelectedConnectionId;
+		var sqlConfig = ioma.SelectedSqlConnection();
 		// With no database selected the editor falls back to MSSqlServer syntax.
-		DBType type = sqlConfig == null ? DBType.MSSqlServer : sqlConfig.DBType;
+		DBType type = sqlConfig == null ? DBType.MsSqlServer : sqlConfig.DBType;
 		int imageIndex = ioma.iocv;
 		sqlPage.ImageIndex = imageIndex;
 		sqlControl.DbType = type;
 		iomcw.ImageIndex = imageIndex;
 
 		iomjp.ape.iombu(null, imageIndex, -2);
-		iomn();
+		iomr();
 	}
 
 	private void OnAddDatabase(object sender, EventArgs e)
@@ -360,18 +360,18 @@ internal class iomabz : iomjl
 		var pos = PointToScreen(Location);
 		using (var dlg = new iomabv())
 		{
-			dlg.ioma = false;
-			dlg.ioma = null;
+			dlg.IsEdit = false;
+			dlg.Configuration = null;
 			dlg.Location = new System.Drawing.Point(pos.X + 10, pos.Y + 10);
 			if (dlg.ShowDialog() == DialogResult.OK)
 			{
-				var idx = ioma.ioce.ioca(dlg.ioma);
-				sqlControl.ioma(ioma.iocb());
-				sqlControl.ioma = idx;
+				var idx = ioma.ioce.ioca(dlg.Configuration);
+				sqlControl.SetConnections(ioma.SqlConnections());
+				sqlControl.SelectedConnectionId = idx;
 			}
 			else
 			{
-				sqlControl.ioma = ioma.iocd;
+				sqlControl.SelectedConnectionId = ioma.iocd;
 			}
 		}
 	}
@@ -391,16 +391,16 @@ internal class iomabz : iomjl
 		}
 		if (newPage == sqlPage)
 		{
-			var mode = iomacb.fv.ioma;
+			var mode = iomacb.Layout.None;
 			if (ioma.ioca == iocahb.iomb)
 			{
-				mode = iomacb.fv.iomb;
+				mode = iomacb.Layout.BelowSql;
 			}
-			sqlControl.ioma(mode);
+			sqlControl.ApplyLayout(mode);
 		}
 		if (newPage == iomcw)
 		{
-			iomn();
+			iomr();
 		}
 	}
 
@@ -441,27 +441,27 @@ internal class iomabz : iomjl
 			tabs.RemoveAt(index);
 		}
 
-		sqlControl.ioma(ioma.iocb());
+		sqlControl.SetConnections(ioma.SqlConnections());
 		// An index that no longer resolves to a database is reset to -1, so the editor shows no
 		// selection instead of a stale entry.
 		if (ioma.ioce?.ioca(ioma.iocd) == null)
 		{
 			ioma.iocd = -1;
 		}
-		sqlControl.ioma = ioma.iocd;
-		sqlControl.ioma(ioma.iocc);
-		sqlControl.ioma = ioma.iocb;
+		sqlControl.SelectedConnectionId = ioma.iocd;
+		sqlControl.SetParameterMappings(ioma.iocc);
+		sqlControl.SqlText = ioma.iocb;
 
 		if (ioma.ioca == iocahb.iomb)
 		{
-			sqlControl.iomb();
+			sqlControl.ClearResults();
 		}
 
 		ionk();
-		sqlControl.ioma(((iocalv)ioma).iocc.CreateConfiguration());
-		sqlControl.ioma(ioma.ioce != null);
+		sqlControl.SetIoConfig(((iocalv)ioma).iocc.CreateConfiguration());
+		sqlControl.SetEventsEnabled(ioma.ioce != null);
 
-		iomn();
+		iomr();
 	}
 
 	/// <summary>
@@ -470,10 +470,10 @@ internal class iomabz : iomjl
 	/// </summary>
 	public override void iomay()
 	{
-		ioma.iocd = sqlControl.ioma;
-		ioma.iocb = sqlControl.ioma;
+		ioma.iocd = sqlControl.SelectedConnectionId;
+		ioma.iocb = sqlControl.SqlText;
 		ioma.iocc.Clear();
-		ioma.iocc.AddRange(sqlControl.eep());
+		ioma.iocc.AddRange(sqlControl.GetParameterMappings());
 		bufferControl?.ApplyChanges();
 
 		base.iomay();
@@ -483,23 +483,23 @@ internal class iomabz : iomjl
 	{
 		// Texts of 3 characters or fewer after trimming are rejected as too short to hold a
 		// statement.
-		if (sqlControl.ioma.Trim().Length <= 3)
+		if (sqlControl.SqlText.Trim().Length <= 3)
 		{
-			MessageBox.Show(this, qualelia.Client.IOManagerResources.iomazd, sqlControl.iomc, MessageBoxButtons.OK);
+			MessageBox.Show(this, qualelia.Client.IOManagerResources.iomazd, sqlControl.GetParametersButtonText, MessageBoxButtons.OK);
 			return;
 		}
 		var statements = ExtractSqlParameters();
-		sqlControl.ioma(statements);
+		sqlControl.UpdateParameters(statements);
 	}
 
 
 	private string[]? ExtractSqlParameters()
 	{
-		var selectedDb = ioma.iocd();
+		var selectedDb = ioma.SelectedSqlConnection();
 		// Returns null when no database is selected; OnTestSql treats this as an empty parameter
 		// set.
 		if (selectedDb == null) return null;
-		var statements = iomabw.ioma(selectedDb.DBType, sqlControl.ioma);
+		var statements = SqlSyntaxHighlighting.GetParameterNames(selectedDb.DBType, sqlControl.SqlText);
 		return statements;
 	}
 
@@ -511,23 +511,23 @@ internal class iomabz : iomjl
 		}
 		ioma.ioch = true;
 
-		if (sqlControl.ioma.Trim().Length <= 3)
+		if (sqlControl.SqlText.Trim().Length <= 3)
 		{
-			MessageBox.Show(this, qualelia.Client.IOManagerResources.iomazc, sqlControl.iomb, MessageBoxButtons.OK, MessageBoxIcon.Error);
+			MessageBox.Show(this, qualelia.Client.IOManagerResources.iomazc, sqlControl.TestQueryButtonText, MessageBoxButtons.OK, MessageBoxIcon.Error);
 			return;
 		}
 
 		// SQL query - reject statements that modify data
 		if (ioma.ioca == iocahb.iomb)
 		{
-			var cmdString = sqlControl.ioma.TrimStart();
+			var cmdString = sqlControl.SqlText.TrimStart();
 			// Only the leading keyword is checked, so query mode can still pass a modifying
 			// statement that starts with something else, such as a WITH clause.
 			if (cmdString.StartsWith("INSERT", StringComparison.OrdinalIgnoreCase) ||
 			    cmdString.StartsWith("UPDATE", StringComparison.OrdinalIgnoreCase) ||
 			    cmdString.StartsWith("DELETE", StringComparison.OrdinalIgnoreCase))
 			{
-				MessageBox.Show(this, iocah.ioca("SqlCommandStatementFound"), sqlControl.iomb, MessageBoxButtons.OK, MessageBoxIcon.Error);
+				MessageBox.Show(this, iocah.ioca("SqlCommandStatementFound"), sqlControl.TestQueryButtonText, MessageBoxButtons.OK, MessageBoxIcon.Error);
 				return;
 			}
 		}
@@ -536,15 +536,15 @@ internal class iomabz : iomjl
 		try
 		{
 			SetEnabled(false);
-			var cfg = ioma.ioce.ioca(sqlControl.ioma);
+			var cfg = ioma.ioce.ioca(sqlControl.SelectedConnectionId);
 			SqlRequest request = new SqlRequest
 			{
 				DbType = cfg.DBType,
 				ConnectionString = cfg.GetConnectionString(),
 				ConnectionTimeout = cfg.ConnectionTimeout,
 				IsCommand = this.ioma.ioca == iocahb.iomc,
-				SqlContent = sqlControl.ioma,
-				Parameters = sqlControl.eep().ToDictionary(x => x.SqlParameter, x => x.TestValue),
+				SqlContent = sqlControl.SqlText,
+				Parameters = sqlControl.GetParameterMappings().ToDictionary(x => x.SqlParameter, x => x.TestValue),
 				CommandTimeout = this.ioma.CommandTimeout
 			};
 
@@ -554,7 +554,7 @@ internal class iomabz : iomjl
 			var unknowns = request.Parameters.Where(x => string.IsNullOrEmpty(x.Value?.ToString() ?? null) && sqlStatementParams.Contains(x.Key));
 			if (unknowns.Any())
 			{
-				MessageBox.Show(string.Format(qualelia.Client.IOManagerResources.iomazf, string.Join("", unknowns.Select(x => "\r\n - " + x.Key))), sqlControl.iomb, MessageBoxButtons.OK,
+				MessageBox.Show(string.Format(qualelia.Client.IOManagerResources.iomazf, string.Join("", unknowns.Select(x => "\r\n - " + x.Key))), sqlControl.TestQueryButtonText, MessageBoxButtons.OK,
 					MessageBoxIcon.Warning);
 			}
 
@@ -563,14 +563,14 @@ internal class iomabz : iomjl
 			var missingParameterMappings = request.Parameters.Where(x => !sqlStatementParams.Contains(x.Key)).Select(x => x.Key).ToArray();
 			if (missingParameterMappings.Any())
 			{
-				MessageBox.Show(string.Format(qualelia.Client.IOManagerResources.iomaze, string.Join("", missingParameterMappings.Select(x => "\r\n - " + x))), sqlControl.iomb, MessageBoxButtons.OK,
+				MessageBox.Show(string.Format(qualelia.Client.IOManagerResources.iomaze, string.Join("", missingParameterMappings.Select(x => "\r\n - " + x))), sqlControl.TestQueryButtonText, MessageBoxButtons.OK,
 					MessageBoxIcon.Warning);
 				foreach (var name in missingParameterMappings)
 				{
 					request.Parameters.Remove(name);
 				}
 			}
-			iocbmg.ioca(request, sqlControl.eep(), iomcz.iocc!);
+			iocbmg.ioca(request, sqlControl.GetParameterMappings(), iomcz.iocc!);
 			var provider = iomjp.ape.iomhb(false) as IDiagnoseProvider3;
 			if (provider != null)
 			{
@@ -581,19 +581,19 @@ internal class iomabz : iomjl
 						var response = provider.DoCommandEx(DiagCommandType.SqlTestConnection, request) as SqlResponse;
 						if (response!.IsSuccessful)
 						{
-							sqlControl.iomb(); //clear message window
+							sqlControl.ClearResults(); //clear message window
 
 							if (response is SqlQueryResponse sqlQueryResponse)
 							{
-								sqlControl.ioma(sqlQueryResponse);
+								sqlControl.ShowTestResult(sqlQueryResponse);
 
 								if (sqlQueryResponse.ResultSet.Any())
 								{
-									MessageBox.Show(this, qualelia.Client.IOManagerResources.iomazj, sqlControl.iomb, MessageBoxButtons.OK, MessageBoxIcon.Information);
+									MessageBox.Show(this, qualelia.Client.IOManagerResources.iomazj, sqlControl.TestQueryButtonText, MessageBoxButtons.OK, MessageBoxIcon.Information);
 								}
 								else
 								{
-									MessageBox.Show(this, qualelia.Client.IOManagerResources.iomazl, sqlControl.iomb, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+									MessageBox.Show(this, qualelia.Client.IOManagerResources.iomazl, sqlControl.TestQueryButtonText, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 								}
 								// Only a successful query result is kept for OnApplyQueryResult;
 								// command results and failures leave the earlier response in
@@ -602,19 +602,19 @@ internal class iomabz : iomjl
 							}
 							else
 							{
-								MessageBox.Show(this, qualelia.Client.IOManagerResources.iomazk, sqlControl.iomb, MessageBoxButtons.OK, MessageBoxIcon.Information);
+								MessageBox.Show(this, qualelia.Client.IOManagerResources.iomazk, sqlControl.TestQueryButtonText, MessageBoxButtons.OK, MessageBoxIcon.Information);
 							}
 						}
 						else
 						{
-							MessageBox.Show(this, qualelia.Client.IOManagerResources.iomazi + "\n" + (response?.ErrorMessage), sqlControl.iomb, MessageBoxButtons.OK, MessageBoxIcon.Error);
+							MessageBox.Show(this, qualelia.Client.IOManagerResources.iomazi + "\n" + (response?.ErrorMessage), sqlControl.TestQueryButtonText, MessageBoxButtons.OK, MessageBoxIcon.Error);
 						}
 						return;
 					}
 					catch (Exception exception)
 					{
 						qualeliaLogger.DebugFormat("Failed to test connection: {0}", exception);
-						MessageBox.Show(this, string.Format(qualelia.Client.IOManagerResources.iomayv, exception.Message), sqlControl.iomb, MessageBoxButtons.OK, MessageBoxIcon.Error);
+						MessageBox.Show(this, string.Format(qualelia.Client.IOManagerResources.iomayv, exception.Message), sqlControl.TestQueryButtonText, MessageBoxButtons.OK, MessageBoxIcon.Error);
 						return;
 					}
 				}

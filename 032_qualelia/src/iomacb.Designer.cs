@@ -96,10 +96,10 @@ partial class iomacb
         // 
         // queryResults
         // 
-        this.queryResults.ioma = false;
+        this.queryResults.ApplyEnabled = false;
         resources.ApplyResources(this.queryResults, "queryResults");
         this.queryResults.Name = "queryResults";
-        this.queryResults.ioma += new System.EventHandler(this.handleStatusChanged);
+        this.queryResults.StatusChanged += new System.EventHandler(this.handleStatusChanged);
         // 
         // gbSqlConfig
         // 

@@ -122,7 +122,7 @@ public partial class iomacb : UserControl, IDbSpecific
     /// <summary>
     /// Gets the status text of the query results.
     /// </summary>
-    internal string StatusText => queryResults.ioma;
+    internal string StatusText => queryResults.StatusText;
 
     private void InitializeSyntaxHighlighting()
     {
@@ -525,7 +525,7 @@ public partial class iomacb : UserControl, IDbSpecific
             btGetparameters.Enabled = false;
             gcParameterBinding.Enabled = false;
             queryResults.ioma();
-            queryResults.ioma = false;
+            queryResults.ApplyEnabled = false;
         }
         this.cbConnection.Enabled = enabled;
     }

@@ -1,0 +1,57 @@
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using qualelia.IoConfiguration;
+using qualelia.IoConfiguration.SqlDatabase;
+using qualelia.Server.Archiver;
+using qualelia.Server.Host;
+using Xunit;
+using static qualelia.Client.IoManager.Tests.WindowPages;
+
+// The SQL database module page (iomabz, nothing in the window opens it: no module kind makes its module iocbmn) shown
+// on a query module whose statement runs on an SQL Server connection: its SQL tab's editor (iomacb) shows the
+// statement; a statement typed there whose parameters "Get parameters" reads adds the new parameter after the kept
+// one (with its test value), and leaving the page (apply) writes statement, parameters and connection to the module.
+public class f3_SqlDatabaseModulePageTests
+{
+    [Fact]
+    public void AStatementEditedOnThePageIsAppliedToTheModule()
+    {
+        iocagx config = iocagx.iocbu(Path.Combine(Path.GetDirectoryName(typeof(ServerState).Assembly.Location), "qualelia.Server.IoConfig.xml"));
+        var module = new iocbmn { Name = "Line 1", iocb = "SELECT temp FROM plant WHERE line = @line" };
+        module.NrAnalogSignals = 1;
+        config.iocz(module);
+        module.iocd = module.ioce.ioca(new DbMsSqlServerConfiguration { ConnectionConfigId = 0, DbName = "plant" });
+        module.iocc.Add(new SqlParameterMapping { SqlParameter = "line", TestValue = 3 });
+        const string statement = "SELECT temp, speed FROM plant WHERE line = @line AND shift = @shift";
+
+        using (var window = new iomjp(new ServerManager(new ServerState(), null, null), "127.0.0.1", null, null))
+        using (var host = new Form { Width = 800, Height = 600 })
+        {
+            window.Show();
+            Application.DoEvents();
+            var page = new iomabz { Dock = DockStyle.Fill };
+            host.Controls.Add(page);
+            host.Show();
+            page.iomax(module, module);
+            // The base's ShowModule lays the pages out with iomag(false), past the page's iomag() that puts its
+            // SQL tab second; the window's relayout of a module page (iomag(), as after a device check) does that.
+            page.iomag();
+            Application.DoEvents();
+            iomacb editor = Find<iomacb>(page);
+            ((Crownwood.DotNetMagic.Controls.TabPage)editor.Parent).Selected = true; // the SQL tab
+            Application.DoEvents();
+            Assert.Equal("SELECT temp FROM plant WHERE line = @line", editor.SqlText);
+            Assert.Equal(0, editor.SelectedConnectionId);
+
+            editor.SqlText = statement;
+            Find<Button>(editor, "btGetparameters").PerformClick();
+            page.iomay();
+        }
+
+        Assert.Equal(statement, module.iocb);
+        Assert.Equal(new[] { "line", "shift" }, module.iocc.Select(p => p.SqlParameter));
+        Assert.Equal(3, module.iocc[0].TestValue);
+        Assert.Equal("plant", module.SelectedSqlConnection().DbName);
+    }
+}
