@@ -34,9 +34,9 @@ internal class iomadg : Form
     private Label label2;
     private Crownwood.DotNetMagic.Controls.TabControl tabControl1;
     private Crownwood.DotNetMagic.Controls.TabPage tabSymbol;
-    private SymbolTree treeSym;
+    private SimotionSymbolTree treeSym;
     private Crownwood.DotNetMagic.Controls.TabPage tabSearch;
-    private SymbolTree treeSearch;
+    private SimotionSymbolTree treeSearch;
     private Button btSearch;
     private TextBox tbSearch;
     private Button btCancel;
@@ -79,7 +79,7 @@ internal class iomadg : Form
             // when it really changes.
             if (updating == value) return;
             updating = value;
-            (this.tabSearch.Selected ? this.treeSearch : this.treeSym).iomb = value;
+            (this.tabSearch.Selected ? this.treeSearch : this.treeSym).SuppressSelectEvent = value;
             }
         }
 
@@ -120,8 +120,8 @@ internal class iomadg : Form
             this.dataTypeMode = value;
             this.treeSym.Nodes.Clear();
             this.treeSearch.Nodes.Clear();
-            this.treeSym.ioma = value;
-            this.treeSearch.ioma = value;
+            this.treeSym.DataTypeMode = value;
+            this.treeSearch.DataTypeMode = value;
             }
         }
         
@@ -175,7 +175,7 @@ internal class iomadg : Form
         if (symbolFile == null) return;
         
         // Refreshes the symbol file before the tree is filled.
-        symbolFile.ioca();
+        symbolFile.Refresh();
 
         string symbol = this.Symbol;
 
@@ -370,7 +370,7 @@ internal class iomadg : Form
             iocbdc equal;
             // As a last resort the symbol file resolves the text, and the tree is opened at the
             // data point's parent iocbdb.
-            if (symbolFile.ioca(text, out equal) && equal != null)
+            if (symbolFile.TryGetDataPoint(text, out equal) && equal != null)
                 db = equal.Parent as iocbdb;
 
             if (db != null)
@@ -522,7 +522,7 @@ internal class iomadg : Form
             string symbol = this.tbSymbol.Text;
             // Symbols are reloaded only when the update reports success; the typed symbol is
             // restored either way.
-            if (iomada.ioma.ioma(symbolFile))
+            if (iomada.ioma.UpdateBooks(symbolFile))
                 {
                 LoadSymbols();
                 }
@@ -537,8 +537,8 @@ internal class iomadg : Form
 
         string symbol = this.Symbol;  
 
-        this.treeSym.ioma = hideUnsupported;
-        this.treeSearch.ioma = hideUnsupported;
+        this.treeSym.FilterByType = hideUnsupported;
+        this.treeSearch.FilterByType = hideUnsupported;
         // Both trees are rebuilt under the new filter, and the current symbol is then selected
         // again.
         this.treeSym.Nodes.Clear();
@@ -588,8 +588,8 @@ internal class iomadg : Form
         this.btSearch = new Button();
         this.tbSearch = new TextBox();
         this.btCancel = new Button();
-        this.treeSym = new SymbolTree();
-        this.treeSearch = new SymbolTree();
+        this.treeSym = new SimotionSymbolTree();
+        this.treeSearch = new SimotionSymbolTree();
         this.tabControl1.SuspendLayout();
         this.tabSymbol.SuspendLayout();
         this.tabSearch.SuspendLayout();
@@ -610,7 +610,7 @@ internal class iomadg : Form
         // 
         resources.ApplyResources(this.ckHideUnsupported, "ckHideUnsupported");
         this.ckHideUnsupported.Checked = true;
-        this.ckHideUnsupported.CheckState = CheckState.Checked;
+        this.ckHideUnsupported.CheckState = System.Windows.Forms.CheckState.Checked;
         this.ckHideUnsupported.Name = "ckHideUnsupported";
         this.ckHideUnsupported.UseVisualStyleBackColor = true;
         this.ckHideUnsupported.CheckedChanged += new EventHandler(this.ckHideUnsupported_CheckedChanged);
@@ -720,13 +720,13 @@ internal class iomadg : Form
         resources.ApplyResources(this.treeSym, "treeSym");
         this.treeSym.FocusNode = null;
         this.treeSym.HideLineNodes = null;
-        this.treeSym.ioma = true;
+        this.treeSym.FilterByType = true;
         this.treeSym.HotBackColor = Color.Empty;
         this.treeSym.HotForeColor = Color.Empty;
         this.treeSym.HotTrack = false;
-        this.treeSym.iomb = false;
+        this.treeSym.SuppressSelectEvent = false;
         this.treeSym.LabelEdit = false;
-        this.treeSym.ioma = DataTypeMode.Auto;
+        this.treeSym.DataTypeMode = DataTypeMode.Auto;
         this.treeSym.Name = "treeSym";
         this.treeSym.SelectedNode = null;
         this.treeSym.SelectedNoFocusBackColor = SystemColors.Highlight;
@@ -743,13 +743,13 @@ internal class iomadg : Form
         this.treeSearch.ClickExpand = ClickExpandAction.Expand;
         this.treeSearch.FocusNode = null;
         this.treeSearch.HideLineNodes = null;
-        this.treeSearch.ioma = true;
+        this.treeSearch.FilterByType = true;
         this.treeSearch.HotBackColor = Color.Empty;
         this.treeSearch.HotForeColor = Color.Empty;
         this.treeSearch.HotTrack = false;
-        this.treeSearch.iomb = false;
+        this.treeSearch.SuppressSelectEvent = false;
         this.treeSearch.LabelEdit = false;
-        this.treeSearch.ioma = DataTypeMode.Auto;
+        this.treeSearch.DataTypeMode = DataTypeMode.Auto;
         this.treeSearch.Name = "treeSearch";
         this.treeSearch.SelectedNode = null;
         this.treeSearch.SelectedNoFocusBackColor = SystemColors.Highlight;

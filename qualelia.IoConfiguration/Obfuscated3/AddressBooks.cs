@@ -138,6 +138,111 @@ public class iocbcz
     public string ioca { get; set; } = "";
     public DateTime iocg { get; set; }
     public string ioch { get; set; } = "";
+
+    private readonly List<iocbdc> dataPoints = new List<iocbdc>();
+    private readonly Dictionary<string, iocbdc> byName = new Dictionary<string, iocbdc>(StringComparer.OrdinalIgnoreCase);
+    private DateTime readTime;
+
+    /// <summary>The book's file (name.adr in the Simotion folder); set by the cache that hands the book out.</summary>
+    public string FileName { get; set; } = "";
+
+    /// <summary>
+    /// The data points read by Refresh, in the order of the file. Each one's Parent is its unit (iocbdb), its name
+    /// the last part of the dotted name; an array (iocbdd) has the bounds ioces..iocet and the type of its elements.
+    /// </summary>
+    public List<iocbdc> DataPoints { get { return dataPoints; } }
+
+    /// <summary>
+    /// Reads the book's file again when it changed since it was read (or was never read): one data point a line,
+    /// its dotted name (units and data point) and its data type separated by a tab, then optionally its access
+    /// (Read, Write, ReadWrite; Read when left out). An array's type is written "ARRAY [lo..hi] OF type". Lines
+    /// starting with ';' and lines of an unknown type are skipped; a STRUCT or ARRAY of structures is listed but
+    /// can't be read by a signal (iocc false). True when the file was read.
+    /// </summary>
+    public bool Refresh()
+    {
+        if (string.IsNullOrEmpty(FileName) || !File.Exists(FileName))
+        {
+            dataPoints.Clear();
+            byName.Clear();
+            readTime = default(DateTime);
+            return false;
+        }
+        DateTime time = File.GetLastWriteTimeUtc(FileName);
+        if (time == readTime && dataPoints.Count > 0)
+            return false;
+        dataPoints.Clear();
+        byName.Clear();
+        Dictionary<string, iocbdb> units = new Dictionary<string, iocbdb>(StringComparer.OrdinalIgnoreCase);
+        foreach (string line in File.ReadAllLines(FileName))
+        {
+            string[] parts = line.Split('\t');
+            if (parts.Length < 2 || line.StartsWith(";"))
+                continue;
+            string name = parts[0].Trim();
+            iocbdc point = NewDataPoint(parts[1].Trim());
+            if (point == null || name.Length == 0 || byName.ContainsKey(name))
+                continue;
+            iocbcw access;
+            point.ioceq = parts.Length > 2 && Enum.TryParse(parts[2].Trim(), true, out access) ? access : iocbcw.Read;
+            int dot = name.LastIndexOf('.');
+            point.Name = name.Substring(dot + 1);
+            point.Parent = dot > 0 ? Unit(units, name.Substring(0, dot)) : null;
+            dataPoints.Add(point);
+            byName[name] = point;
+        }
+        readTime = time;
+        return true;
+    }
+
+    /// <summary>
+    /// The data point of a dotted name; for an element of an array ("unit.arr[3]", within its bounds) the array.
+    /// False when the book has none.
+    /// </summary>
+    public bool TryGetDataPoint(string symbol, out iocbdc dataPoint)
+    {
+        dataPoint = null;
+        if (string.IsNullOrEmpty(symbol))
+            return false;
+        if (byName.TryGetValue(symbol, out dataPoint))
+            return true;
+        int bracket = symbol.LastIndexOf('[');
+        int index;
+        iocbdc array;
+        if (bracket > 0 && symbol.EndsWith("]") && int.TryParse(symbol.Substring(bracket + 1, symbol.Length - bracket - 2), out index)
+            && byName.TryGetValue(symbol.Substring(0, bracket), out array) && array is iocbdd
+            && index >= ((iocbdd)array).ioces && index <= ((iocbdd)array).iocet)
+        {
+            dataPoint = array;
+            return true;
+        }
+        return false;
+    }
+
+    private static iocbdc NewDataPoint(string type)
+    {
+        System.Text.RegularExpressions.Match array = System.Text.RegularExpressions.Regex.Match(type,
+            @"^ARRAY\s*\[\s*(-?\d+)\s*\.\.\s*(-?\d+)\s*\]\s*OF\s+(\w+)$", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+        int typeIndex = Array.FindIndex(iocbcx.ioca, t => string.Equals(t.ioce, array.Success ? array.Groups[3].Value : type, StringComparison.OrdinalIgnoreCase));
+        if (typeIndex < 0)
+            return null;
+        bool readable = iocbcx.ioca[typeIndex].ioce != "STRUCT" && iocbcx.ioca[typeIndex].ioce != "ARRAY";
+        if (!array.Success)
+            return new iocbdc { iocep = typeIndex, iocc = readable };
+        int low = int.Parse(array.Groups[1].Value), high = int.Parse(array.Groups[2].Value);
+        return new iocbdd { iocep = typeIndex, iocc = readable, Dimension = 1, ioces = low, iocet = high, iocer = low };
+    }
+
+    private static iocbdb Unit(Dictionary<string, iocbdb> units, string name)
+    {
+        iocbdb unit;
+        if (!units.TryGetValue(name, out unit))
+        {
+            int dot = name.LastIndexOf('.');
+            units[name] = unit = new iocbdb { Name = name.Substring(dot + 1), Parent = dot > 0 ? Unit(units, name.Substring(0, dot)) : null };
+        }
+        return unit;
+    }
 }
 
 /// <summary>
