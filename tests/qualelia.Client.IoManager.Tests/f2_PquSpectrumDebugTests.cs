@@ -88,4 +88,24 @@ public class f2_PquSpectrumDebugTests
         view.SetRowCellValue(0, view.Columns["Name"], "Flow");
         Assert.True(entry.iocf);
     }
+
+    // A new row made in the debug page's grid is a new debug signal of the module (its entry, which the module gives
+    // numbered after its last one), added to the module's link and shown in the grid.
+    [Fact]
+    public void ANewRowOnTheDebugPageIsANewDebugSignalOfTheModule()
+    {
+        var config = new iocagx();
+        var debug = new iocafn { Name = "Debug", Links = new[] { new iocals { iocag = new iocbap[] { new iocagn { Name = "Flow", SignalNr = 4, Active = true } } } } };
+        config.iocz(debug);
+
+        var page = (InspectraDebugModuleControl)new qualelia.Client.IoManager.InspectraDBGModuleControl(null, debug).CreateDerivedControl();
+        page.iomax(debug.Links[0], debug);
+        GridView view = (GridView)All(page).OfType<GridControl>().First(g => ((GridView)g.MainView).RowCount == 1).MainView;
+        view.AddNewRow();
+
+        Assert.Equal(new[] { 4, 5 }, debug.Links[0].iocag.Select(s => s.SignalNr));
+        iocagn added = Assert.IsType<iocagn>(debug.Links[0].iocag[1]);
+        Assert.Equal(2, view.DataRowCount);
+        Assert.Contains(added, Enumerable.Range(0, view.DataRowCount).Select(view.GetRow));
+    }
 }
