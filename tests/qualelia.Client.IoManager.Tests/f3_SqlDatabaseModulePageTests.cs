@@ -54,4 +54,47 @@ public class f3_SqlDatabaseModulePageTests
         Assert.Equal(3, module.iocc[0].TestValue);
         Assert.Equal("plant", module.SelectedSqlConnection().DbName);
     }
+
+    // A test query's rows shown below the statement on the SQL tab go along to the Analog tab (the page moves the
+    // editor's result panel onto the signal tab opened), so the result stays in view beside the signals it fills.
+    [Fact]
+    public void TheQueryResultGoesAlongToTheAnalogTab()
+    {
+        iocagx config = iocagx.iocbu(Path.Combine(Path.GetDirectoryName(typeof(ServerState).Assembly.Location), "qualelia.Server.IoConfig.xml"));
+        var module = new iocbmn { Name = "Line 1", iocb = "SELECT temp FROM plant" };
+        module.NrAnalogSignals = 1;
+        config.iocz(module);
+        module.iocd = module.ioce.ioca(new DbMsSqlServerConfiguration { ConnectionConfigId = 0, DbName = "plant" });
+
+        using (var window = new iomjp(new ServerManager(new ServerState(), null, null), "127.0.0.1", null, null))
+        using (var host = new Form { Width = 800, Height = 600 })
+        {
+            window.Show();
+            var page = new iomabz { Dock = DockStyle.Fill };
+            host.Controls.Add(page);
+            host.Show();
+            page.iomax(module, module);
+            page.iomag(); // as in the test above
+            iomacb editor = Find<iomacb>(page);
+            var sqlTab = (Crownwood.DotNetMagic.Controls.TabPage)editor.Parent;
+            sqlTab.Selected = true;
+            editor.ShowTestResult(new qualelia.DBCloud.Commands.SqlQueryResponse
+            {
+                IsSuccessful = true,
+                ResultColumnNames = new[] { "temp" },
+                ResultColumnTypes = new[] { typeof(double) },
+                ResultSet = new System.Collections.Generic.List<object[]> { new object[] { 21.5 }, new object[] { 22.0 } },
+            });
+            Assert.NotNull(Find<iomacc>(editor));
+
+            var analog = All(page).OfType<Crownwood.DotNetMagic.Controls.TabPage>().Single(p => p.Name == "analogPage");
+            analog.Selected = true;
+            Application.DoEvents();
+
+            Assert.Null(Find<iomacc>(editor));
+            iomacc results = Find<iomacc>(analog);
+            Assert.Equal(2, Find<DataGridView>(results).Rows.Count);
+            Assert.Equal(21.5, Find<DataGridView>(results).Rows[0].Cells[0].Value);
+        }
+    }
 }
