@@ -1,11 +1,14 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using TabControl = Crownwood.DotNetMagic.Controls.TabControl;
 using TabPage = Crownwood.DotNetMagic.Controls.TabPage;
 using qualelia;
 using qualelia.IoConfiguration;
+using qualelia.Server.Host;
+using qualelia.Utility;
 using Xunit;
 using static qualelia.Client.IoManager.Tests.WindowPages;
 
@@ -133,5 +136,39 @@ public class f6_CodesysRequestPageTests
         Assert.Equal(1210, module.ReqPortNr);
         Assert.True(module.AllowInvalidSymbols);
         Assert.Equal("Oven", module.ReqInstance);
+    }
+    // "Create address book" runs the request's setup command on the server; when it ends without an error the
+    // client's Codesys address books (the symbol window's) are brought up to date with the server's.
+    [Fact]
+    public void AfterCreatingTheAddressBookTheClientHasTheServersBooks()
+    {
+        string serverFolder = ServerFiles.Resolve(@"%serverpath%Codesys\Addressbooks", true);
+        string clientBook = Path.Combine(ClientPath.GetAbsolutePath("Codesys"), "10.0.0.5_1202.adr");
+        try
+        {
+            var state = new ServerState();
+            state.ApplyIoConfig(iocagx.iocbu(Path.Combine(Path.GetDirectoryName(typeof(ServerState).Assembly.Location), "qualelia.Server.IoConfig.xml")), "test");
+            using (var window = new iomjp(new ServerManager(state, null, null), "127.0.0.1", null, null))
+            {
+                window.Show();
+                Application.DoEvents();
+                var module = new RequestModule { Name = "Press", ReqInstance = "Press" };
+                OnConnectionPage(module, (page, manager, provider) =>
+                {
+                    Assert.False(File.Exists(clientBook));
+                    File.WriteAllText(Path.Combine(serverFolder, "10.0.0.5_1202.adr"), "PLC_PRG.rTemp\tREAL\n");
+                    Find<Button>(manager, "btCreateAdb").PerformClick();
+                    Application.DoEvents();
+                    Assert.True(File.Exists(clientBook));
+                    Assert.True(Find<Button>(manager, "btCreateAdb").Enabled);
+                });
+                window.Close();
+            }
+        }
+        finally
+        {
+            Directory.Delete(serverFolder, true);
+            File.Delete(clientBook);
+        }
     }
 }
