@@ -2,7 +2,7 @@
 // they give them: each is the built page of its module kind (the page the window's tree opens for it, Missing/Wave4E/
 // iomjp.Tree.cs), and the generic module page iomjl for a kind that has no page of its own (as the tree's default).
 global using ModuleControlCodesysAnalyzer = qualelia.Client.CodesysAnalyzerModuleControl;
-global using CodeSysRequestModuleControl = qualelia.Client.CodesysAnalyzerModuleControl;
+global using CodeSysRequestModuleControl = CodesysRequestModuleControl;
 global using QUALELIAMachineVisionModuleControl = qualeliaMachineVisionModuleControl;
 global using PaduDModuleControl = iomjl;
 global using DPL2BS7ReqDecoderModuleControl = DPL2BS7ReqModuleControl;
