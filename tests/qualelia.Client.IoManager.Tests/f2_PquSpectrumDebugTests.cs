@@ -54,6 +54,8 @@ public class f2_PquSpectrumDebugTests
                 harmonics.Owner.Hide();
                 harmonics.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == iocah.ioca("PQU.DisableAllOddHarmonics")).PerformClick();
                 Application.DoEvents();
+                // the page stays in the controllers' cache: the form does not dispose it
+                form.Controls.Remove(page);
                 form.Close();
             }
         });
@@ -107,5 +109,51 @@ public class f2_PquSpectrumDebugTests
         iocagn added = Assert.IsType<iocagn>(debug.Links[0].iocag[1]);
         Assert.Equal(2, view.DataRowCount);
         Assert.Contains(added, Enumerable.Range(0, view.DataRowCount).Select(view.GetRow));
+    }
+
+    // The input editor the spectrum page sets for PQU settings (iocatv.ioca, iomgk) drops down the inputs of the unit's grid
+    // type in PQUInput order (a grid without neutral: the currents, then the line voltages), with the setting's input
+    // preselected, and gives the picked input as a new setting of the same unit.
+    [Fact]
+    public void TheSpectrumPagesInputEditorOffersTheInputsOfTheUnitsGrid()
+    {
+        var config = new iocagx();
+        iocalv module = config.iocab(ModuleType.PQUSpectrum);
+        config.iocz(module);
+        var page = (qualelia.Client.IoManager.PQUSpectrumSubModuleControl)new qualelia.Client.IoManager.PQUSpectrumSubModuleControlBase(null, module).CreateDerivedControl();
+        page.iomax(module.Links[0], module);
+        var editor = Assert.IsAssignableFrom<iocatu>(iocatv.ioca);
+
+        var unit = new iocavw { iocc = PQUGridType.GridWithoutNPE };
+        var setting = new iocawa(PQUInput.LineVoltage23, unit);
+        var picker = new InputPicker();
+        var picked = Assert.IsType<iocawa>(editor.ione(null, picker, setting));
+
+        Assert.Equal(new[] { PQUInput.PhaseCurrent1, PQUInput.PhaseCurrent2, PQUInput.PhaseCurrent3, PQUInput.LineVoltage12, PQUInput.LineVoltage23, PQUInput.LineVoltage31 }, picker.Listed);
+        Assert.Equal(PQUInput.LineVoltage23, picker.Preselected);
+        Assert.NotSame(setting, picked);
+        Assert.Equal(PQUInput.LineVoltage31, picked.ioca);
+        Assert.Same(unit, picked.iocb);
+    }
+
+    // The drop-down of a property grid: notes the inputs listed and the one preselected, then picks the last one.
+    class InputPicker : System.IServiceProvider, System.Windows.Forms.Design.IWindowsFormsEditorService
+    {
+        public PQUInput[] Listed;
+        public PQUInput? Preselected;
+
+        public object GetService(System.Type type) => type == typeof(System.Windows.Forms.Design.IWindowsFormsEditorService) ? this : null;
+
+        public void DropDownControl(Control control)
+        {
+            var list = (ListBox)control;
+            Listed = list.Items.Cast<iocawa>().Select(i => i.ioca).ToArray();
+            Preselected = (list.SelectedItem as iocawa)?.ioca;
+            list.SelectedIndex = list.Items.Count - 1;
+        }
+
+        public void CloseDropDown() { }
+
+        public DialogResult ShowDialog(Form dialog) => DialogResult.None;
     }
 }
