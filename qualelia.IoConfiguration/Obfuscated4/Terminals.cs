@@ -230,6 +230,20 @@ public class iocbgq : iocalv
     /// </summary>
     private void AddChannels(iocbgp terminal)
     {
+        // An output terminal on a coupler without an output link: the link is made (the window takes the coupler's
+        // Links[1] as its outputs, PdaForm.OpenDigital), on its input link's interface, else on the one of the
+        // unmapped links (as the window places a new module's link, iomjp.5.cs).
+        if (terminal.iocg.iocg > 0 && !System.Array.Exists(Links, l => l.Direction == LinkDirection.DataOut))
+        {
+            iocals output = new iocals { ioca = this, iocb = Links.Length, iocc = iocahb.Output, iocd = iojn, Name = Name };
+            Links = new List<iocals>(Links) { output }.ToArray();
+            string message = "";
+            iocarg bus = Links[0].ioch != null ? Links[0].ioch.iocax : null;
+            if (bus != null && bus.iocab(output, ref message))
+                bus.iocac(output);
+            else if (iocc != null)
+                iocc.ioce.iocac(output);
+        }
         foreach (iocals link in Links)
         {
             int count = link.Direction == LinkDirection.DataOut ? terminal.iocg.iocg : terminal.iocg.iocf;
@@ -282,13 +296,51 @@ public class iocbgq : iocalv
         return list.ToArray();
     }
 
-    /// <summary>Moves the terminal to the index.</summary>
+    /// <summary>Moves the terminal to the index; a coupler's channels of the terminal go with it (taken out at its old place, put in at its new one).</summary>
     public void iopc(iocbgp terminal, int index)
     {
+        object self = this;
+        int[] from = self is iocbkb && iolu.Contains(terminal) ? Starts(terminal) : null;
         if (!iolu.Remove(terminal))
             return;
         iolu.Insert(System.Math.Max(0, System.Math.Min(index, iolu.Count)), terminal);
         Renumber();
+        if (from == null)
+            return;
+        int[] to = Starts(terminal);
+        for (int i = 0; i < Links.Length; i++)
+        {
+            iocals link = Links[i];
+            int count = link.Direction == LinkDirection.DataOut ? terminal.iocg.iocg : terminal.iocg.iocf;
+            if (terminal.iocg.ioca != iocbgg.iock)
+                link.iocag = Move(link.iocag, from[2 * i], to[2 * i], count);
+            if (terminal.iocg.ioca != iocbgg.iocj)
+                link.iocah = Move(link.iocah, from[2 * i + 1], to[2 * i + 1], count);
+        }
+    }
+
+    /// <summary>Where the terminal's channels start on each link: analog (2 * link index) and digital (2 * link index + 1).</summary>
+    private int[] Starts(iocbgp terminal)
+    {
+        int[] starts = new int[2 * Links.Length];
+        for (int i = 0; i < Links.Length; i++)
+        {
+            bool output = Links[i].Direction == LinkDirection.DataOut;
+            starts[2 * i] = Start(terminal, output, false);
+            starts[2 * i + 1] = Start(terminal, output, true);
+        }
+        return starts;
+    }
+
+    private static T[] Move<T>(T[] signals, int from, int to, int count)
+    {
+        if (from >= signals.Length)
+            return signals;
+        List<T> list = new List<T>(signals);
+        List<T> block = list.GetRange(from, System.Math.Min(count, list.Count - from));
+        list.RemoveRange(from, block.Count);
+        list.InsertRange(System.Math.Min(to, list.Count), block);
+        return list.ToArray();
     }
 
     /// <summary>Removes the terminal; false when it is not in the module.</summary>
