@@ -226,7 +226,7 @@ public class iocbls : iocbap
 }
 
 /// <summary>A signal of a data box request, addressed by a symbol of the box (empty: free).</summary>
-public class iocck : iocbao
+public class iocck : iocbap
 {
     public string Symbol { get; set; } = "";
 

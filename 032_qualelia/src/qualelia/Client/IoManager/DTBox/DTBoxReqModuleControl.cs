@@ -41,7 +41,7 @@ namespace qualelia.Client.IoManager.DTBox
           this.AutoScaleMode = AutoScaleMode.None;
           iomi(190); 
 
-          iomjp.ape.ioma += new EventHandler(this.OnNamesChanged);
+          iomjp.ape.ConfigurationApplied += new EventHandler(this.OnNamesChanged);
        }
 
        protected override void iomae(object a, PropertyValueChangedEventArgs @as)
@@ -654,7 +654,7 @@ namespace qualelia.Client.IoManager.DTBox
                 components.Dispose();
              // Detaches from the main form's event so the static instance no longer holds this
              // control.
-             iomjp.ape.ioma -= new EventHandler(this.OnNamesChanged);
+             iomjp.ape?.ConfigurationApplied -= new EventHandler(this.OnNamesChanged);
           }
           base.Dispose(a);
        }
