@@ -49,12 +49,12 @@ internal class iomtz : iomjl {
 
     protected override void iomar(IDiagnoseProvider provider, List<qualelia.DiagnoseRequest> requests, ref int count) {
         iocbkr module = this.iomcz as iocbkr;
-        if (module == null || ((iocbkq)module).ioca == null) {
+        if (module == null || ((iocbkq)module).ioca() == null) {
             return;
         }
 
         // Requests are built only for signals that already have a non-empty symbol.
-        iomdi.ioma(module.Links[0], ((iocbkq)module).ioca.ioca, requests, ((Func<iocbao, bool>)((signal) => {
+        iomdi.ioma(module.Links[0], ((iocbkq)module).ioca(), requests, ((Func<iocbao, bool>)((signal) => {
             return (signal as iocbks).Symbol.Length != 0;
         })));
     }
@@ -91,7 +91,7 @@ internal class iomtz : iomjl {
             this.iomcz.iocar();
             iomjp.ape.iomch(this.iomcz);
 
-            this.iomp(this.iomcz);
+            this.iomh(this.iomcz);
             this.ioml();
         }
         else {
@@ -99,7 +99,7 @@ internal class iomtz : iomjl {
         }
     }
 
-    public bool ioma {
+    public bool IsXPact {
         get {
             return (this.iomcz is iocbkr);
         }
@@ -127,7 +127,7 @@ internal class iomtz : iomjl {
         if (iomcz == null) {
             return null;
         }
-        return ((iocbkq)iomcz).ioca();
+        return ((iocbkq)iomcz).Resources();
     }
 
     /// <summary>
@@ -228,8 +228,8 @@ internal class iomtz : iomjl {
 
         iomud form = this.ebl();
         form.iomf = true;
-        form.ioma = DataTypeMode.Auto;
-        form.iomc = this.ioma;
+        form.DataTypeMode = DataTypeMode.Auto;
+        form.iomc = this.IsXPact;
         form.iome = this.ioma();
         if (lastSignal != null) {
             form.ioma = lastSignal.Resource;
@@ -363,7 +363,7 @@ internal class iomtz : iomjl {
         this.linkEditSymbols = new LinkLabel();
         this.iomcv.SuspendLayout();
         this.iomcw.SuspendLayout();
-        this.iomcy.BeginInit();
+        ((System.ComponentModel.ISupportInitialize)this.iomcy).BeginInit();
         this.iomdb.SuspendLayout();
         this.iomdc.SuspendLayout();
         this.addPanel.SuspendLayout();
@@ -410,7 +410,7 @@ internal class iomtz : iomjl {
         this.iomcv.ResumeLayout(false);
         this.iomcw.ResumeLayout(false);
         this.iomcw.PerformLayout();
-        this.iomcy.EndInit();
+        ((System.ComponentModel.ISupportInitialize)this.iomcy).EndInit();
         this.iomdb.ResumeLayout(false);
         this.iomdc.ResumeLayout(false);
         this.addPanel.ResumeLayout(false);

@@ -48,9 +48,9 @@ internal class iomua {
             iomud form = moduleControl.ebl();
             if (form != null) {
                 form.iomf = false;
-                form.ioma = this.iomb.ioma ? qualelia.Client.IoManager.DataTypeMode.Analog : qualelia.Client.IoManager.DataTypeMode.Digital;
+                form.DataTypeMode = this.iomb.ioma ? qualelia.Client.IoManager.DataTypeMode.Analog : qualelia.Client.IoManager.DataTypeMode.Digital;
                 form.iome = moduleControl.ioma();
-                form.iomc = moduleControl.ioma;
+                form.iomc = moduleControl.IsXPact;
                 string text = edit.Text;
                 // An empty cell is prefilled with the previous row's symbol, giving a starting
                 // point for consecutive signals.
