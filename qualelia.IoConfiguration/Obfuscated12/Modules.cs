@@ -76,6 +76,12 @@ public class iocagn : iocbap
 /// <summary>The Inspectra debug module: its rows are debug signals (iocagn) referring to signals of other modules.</summary>
 public class iocafn : iocagb
 {
+    /// <summary>A new debug module: its debug signals sit on its input link, as a new module's signals (iocagx.iocab).</summary>
+    public iocafn()
+    {
+        Links = new[] { new iocals { ioca = this, iocc = iocahb.Input, iocag = new iocagn[0] } };
+    }
+
     /// <summary>A fresh debug signal for the grid's new-item row (column-bound cells only), numbered after the last one.</summary>
     public object ioca(bool columnBound)
     {

@@ -16,6 +16,9 @@ using static qualelia.Client.IoManager.Tests.WindowPages;
 // - The PQU spectrum page (qualelia/Client/IoManager/PQUSpectrumSubModuleControl.cs, of the spectrum controller
 //   PQUSpectrumSubModuleControlBase): its grid menu's Harmonics entries switch the module's harmonics on or off.
 // - The Inspectra debug module page (InspectraDebugModuleControl.Designer.cs, of the controller
+//   InspectraDBGModuleControl): its own iomag (which the module page's ShowModule calls) fills its analog grid with
+//   the debug module's debug signals (iocagn, on the module's input link), grouped by their kind; the module checks
+//   an edited one and gives the entry of a new row.
 public class f2_PquSpectrumDebugTests
 {
     // The spectrum page of the spectrum controller, on a spectrum module with four harmonics (orders 2 to 5), while the
@@ -74,13 +77,17 @@ public class f2_PquSpectrumDebugTests
         source.Links[0].iocag = new iocbap[] { new iocbap { Name = "Flow", Active = true } };
         config.iocz(source);
         var entry = new iocagn { Name = "Flow", Active = true };
-        var debug = new iocafn { Name = "Debug", Links = new[] { new iocals { iocag = new iocbap[] { entry } } } };
+        var debug = new iocafn { Name = "Debug" };
+        debug.Links[0].iocag = new iocbap[] { entry };
         config.iocz(debug);
 
         var controller = new qualelia.Client.IoManager.InspectraDBGModuleControl(null, debug);
         var page = Assert.IsType<InspectraDebugModuleControl>(controller.CreateDerivedControl());
         page.iomax(debug.Links[0], debug);
-        GridView view = (GridView)All(page).OfType<GridControl>().First(g => ((GridView)g.MainView).RowCount == 1).MainView;
+        // the page's own iomag fills its analog grid with the module's debug signals, grouped by their kind
+        GridView view = page.iomdd.iomb;
+        Assert.Equal(1, view.GroupCount);
+        Assert.Equal(1, view.DataRowCount);
         Assert.Same(entry, view.GetRow(0));
 
         view.SetRowCellValue(0, view.Columns["Name"], "Pressure");
@@ -97,12 +104,14 @@ public class f2_PquSpectrumDebugTests
     public void ANewRowOnTheDebugPageIsANewDebugSignalOfTheModule()
     {
         var config = new iocagx();
-        var debug = new iocafn { Name = "Debug", Links = new[] { new iocals { iocag = new iocbap[] { new iocagn { Name = "Flow", SignalNr = 4, Active = true } } } } };
+        var debug = new iocafn { Name = "Debug" };
+        debug.Links[0].iocag = new iocbap[] { new iocagn { Name = "Flow", SignalNr = 4, Active = true } };
         config.iocz(debug);
 
         var page = (InspectraDebugModuleControl)new qualelia.Client.IoManager.InspectraDBGModuleControl(null, debug).CreateDerivedControl();
         page.iomax(debug.Links[0], debug);
-        GridView view = (GridView)All(page).OfType<GridControl>().First(g => ((GridView)g.MainView).RowCount == 1).MainView;
+        GridView view = page.iomdd.iomb;
+        Assert.Equal(1, view.DataRowCount);
         view.AddNewRow();
 
         Assert.Equal(new[] { 4, 5 }, debug.Links[0].iocag.Select(s => s.SignalNr));

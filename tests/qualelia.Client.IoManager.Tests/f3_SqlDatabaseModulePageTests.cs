@@ -34,9 +34,6 @@ public class f3_SqlDatabaseModulePageTests
             host.Controls.Add(page);
             host.Show();
             page.iomax(module, module);
-            // The base's ShowModule lays the pages out with iomag(false), past the page's iomag() that puts its
-            // SQL tab second; the window's relayout of a module page (iomag(), as after a device check) does that.
-            page.iomag();
             Application.DoEvents();
             iomacb editor = Find<iomacb>(page);
             ((Crownwood.DotNetMagic.Controls.TabPage)editor.Parent).Selected = true; // the SQL tab
@@ -74,7 +71,6 @@ public class f3_SqlDatabaseModulePageTests
             host.Controls.Add(page);
             host.Show();
             page.iomax(module, module);
-            page.iomag(); // as in the test above
             iomacb editor = Find<iomacb>(page);
             var sqlTab = (Crownwood.DotNetMagic.Controls.TabPage)editor.Parent;
             sqlTab.Selected = true;

@@ -93,7 +93,7 @@ public partial class iomjl : qualelia.IOManagerControlBase, iomid, iomih
         // The node of a module is its link: the General grid shows the module's settings (as the module page's
         // property change handling expects), other items (sub-modules, profiles) themselves.
         this.iomcx.SelectedObject = selectedObject is iocals && this.iomcz != null ? this.iomcz : selectedObject ?? this.iomcz;
-        this.iomag(false);
+        this.iomag();
         this.ionk();
         this.ioml();
     }
