@@ -16,10 +16,12 @@ public partial class iocarg : iocahe
         iocb = id;
         // The points of the fibre-optic FobF and FobD boards are fibre-optic links (iocxh), as their link pages (iomja, iomaim) and board pages take them.
         bool fibre = id.InterfaceType == PcInterfaceType.FobF || id.InterfaceType == PcInterfaceType.FobD;
+        // The points of the FOB-SD and FOB-TDC boards are SD links (ioczp: the names of their BGT, own station and partner), as their link page (iomjg) takes them.
+        bool sd = id.InterfaceType == PcInterfaceType.FobSD || id.InterfaceType == PcInterfaceType.FobTDC;
         for (int i = 0; i < inputs; i++)
-            iocc.Add(fibre ? new iocxh(this, new PhysId(id.InterfaceType, id.InterfaceNr, i), iocahb.Input) : new iocarf(this, new PhysId(id.InterfaceType, id.InterfaceNr, i), iocahb.Input));
+            iocc.Add(fibre ? new iocxh(this, new PhysId(id.InterfaceType, id.InterfaceNr, i), iocahb.Input) : sd ? new ioczp(this, new PhysId(id.InterfaceType, id.InterfaceNr, i), iocahb.Input) : new iocarf(this, new PhysId(id.InterfaceType, id.InterfaceNr, i), iocahb.Input));
         for (int i = 0; i < outputs; i++)
-            ioce.Add(fibre ? new iocxh(this, new PhysId(id.InterfaceType, id.InterfaceNr, i), iocahb.Output) : new iocarf(this, new PhysId(id.InterfaceType, id.InterfaceNr, i), iocahb.Output));
+            ioce.Add(fibre ? new iocxh(this, new PhysId(id.InterfaceType, id.InterfaceNr, i), iocahb.Output) : sd ? new ioczp(this, new PhysId(id.InterfaceType, id.InterfaceNr, i), iocahb.Output) : new iocarf(this, new PhysId(id.InterfaceType, id.InterfaceNr, i), iocahb.Output));
     }
 
     public iocagx ioca { get; internal set; }
@@ -178,6 +180,22 @@ public partial class iocarg : iocahe
                 w.WriteAttributeString("ReservedBandwidth", f.ioeo.ToString());
                 w.WriteEndElement();
             }
+        // The settings the SD link page (iomjg) edits on an SD link: its BGT, own and partner names, software version and detection options.
+        foreach (iocarf p in All())
+            if (p is ioczp l && (l.BgtName != "" || l.OwnName != "" || l.PartnerName != "" || l.SoftwareVersion != "" || l.ioce || l.iocf || l.iocg))
+            {
+                w.WriteStartElement("SDLink");
+                w.WriteAttributeString("Nr", p.ioca.LinkNr.ToString());
+                w.WriteAttributeString("Dir", ((int)p.iocab).ToString());
+                w.WriteAttributeString("BgtName", l.BgtName);
+                w.WriteAttributeString("OwnName", l.OwnName);
+                w.WriteAttributeString("PartnerName", l.PartnerName);
+                w.WriteAttributeString("SoftwareVersion", l.SoftwareVersion);
+                w.WriteAttributeString("AutoDisable", l.ioce ? "1" : "0");
+                w.WriteAttributeString("BgtRestart", l.iocf ? "1" : "0");
+                w.WriteAttributeString("LinkReconnect", l.iocg ? "1" : "0");
+                w.WriteEndElement();
+            }
         w.WriteEndElement();
     }
 
@@ -189,7 +207,7 @@ public partial class iocarg : iocahe
     /// <summary>An interface of the class that keeps the settings of its kind (read and added interfaces alike).</summary>
     internal static iocarg OfKind(iocagx config, PhysId id, int inputs, int outputs)
     {
-        // the HD (FobD), DA, DAQ box and iur interfaces, the CaptureCAM server, MELSEC, Modbus master, TwinCAT Xplorer, Sinumerik, ABB MMS, M1 Xplorer, Sigmatek, Logix Xplorer, AN-X, EGD, MQTT, EtherNet/IP, Raytek, DTBox UDP, PVI Xplorer, OPC client and S7 Xplorer interfaces and the FobF, L2B and FobSD PCI boards (iocarl) are read back as the kinds their settings pages show
+        // the HD (FobD), DA, DAQ box and iur interfaces, the CaptureCAM server, MELSEC, Modbus master, TwinCAT Xplorer, Sinumerik, ABB MMS, M1 Xplorer, Sigmatek, Logix Xplorer, AN-X, EGD, MQTT, EtherNet/IP, Raytek, DTBox UDP, PVI Xplorer, OPC client and S7 Xplorer interfaces and the FobF, L2B, FobSD and FobTDC PCI boards (iocarl) are read back as the kinds their settings pages show
         return id.InterfaceType == PcInterfaceType.HD || id.InterfaceType == PcInterfaceType.FobD ? new iocwr(config, id, inputs, outputs) // the FobD board, also under the readable interface group node's name FobD
             : id.InterfaceType == PcInterfaceType.DA ? new iocib(config, id, inputs, outputs)
             : id.InterfaceType == PcInterfaceType.DAQC ? new iocacn(config, id, inputs, outputs) // the DAQ box
@@ -207,7 +225,7 @@ public partial class iocarg : iocahe
             : id.InterfaceType == PcInterfaceType.Anx ? new qualelia.Driver.AnxInterfaceConfig(config, id, inputs, outputs)
             : id.InterfaceType == PcInterfaceType.CP1616 ? new CPNControllerCfgInfo(config, id, inputs, outputs)
             : id.InterfaceType == PcInterfaceType.Egd ? new qualelia.Client.IoManager.EGD.EGDIMConfig.EGDIMClient(config, id, inputs, outputs)
-            : id.InterfaceType == PcInterfaceType.FobF || id.InterfaceType == PcInterfaceType.L2B || id.InterfaceType == PcInterfaceType.FobSD ? new iocarl(config, id, inputs, outputs)
+            : id.InterfaceType == PcInterfaceType.FobF || id.InterfaceType == PcInterfaceType.L2B || id.InterfaceType == PcInterfaceType.FobSD || id.InterfaceType == PcInterfaceType.FobTDC ? new iocarl(config, id, inputs, outputs)
             : id.InterfaceType == PcInterfaceType.QualeliaNetE || id.InterfaceType == PcInterfaceType.qualeliaNet ? new iocig(config, id, inputs, outputs) // the qualeliaNet(E) interface: its options, network adapters, debug channels and drift settings
             : id.InterfaceType == PcInterfaceType.FobPlusControl ? new CModuleFobPlusControl(config, id, inputs, outputs) // the FOB PlusControl board: bus, slot, interface (PCI express or FMC) and simulation
             : id.InterfaceType == PcInterfaceType.FobST || id.InterfaceType == PcInterfaceType.FobSTPlus || id.InterfaceType == PcInterfaceType.FobSTe ? new iocarl(config, id, inputs, outputs) // the FOB-SDe/TDCe PCI boards: bus, slot and interrupt mode, as their page (CFobSteBoard) reads them
@@ -264,6 +282,17 @@ public partial class iocarg : iocahe
                 link.MirrorMode = (qualelia.FlexMirrorMode)iocagx.Int(f, "Mirror");
                 link.ioep = f.GetAttribute("StartWithoutMaster") == "1";
                 link.ioeo = iocagx.Int(f, "ReservedBandwidth");
+            }
+        foreach (XmlElement f in e.SelectNodes("SDLink"))
+            if (itf.All().FirstOrDefault(p => p.ioca.LinkNr == iocagx.Int(f, "Nr") && (int)p.iocab == iocagx.Int(f, "Dir")) is ioczp link)
+            {
+                link.BgtName = f.GetAttribute("BgtName");
+                link.OwnName = f.GetAttribute("OwnName");
+                link.PartnerName = f.GetAttribute("PartnerName");
+                link.SoftwareVersion = f.GetAttribute("SoftwareVersion");
+                link.ioce = f.GetAttribute("AutoDisable") == "1";
+                link.iocf = f.GetAttribute("BgtRestart") == "1";
+                link.iocg = f.GetAttribute("LinkReconnect") == "1";
             }
         return itf;
     }

@@ -129,6 +129,7 @@ public class iommd : iomls
             case PcInterfaceType.FobF: type = typeof(iomiy); break; // the board page (as the first commit's interface node iommf shows it), with its firmware dialog
             case PcInterfaceType.L2B: type = typeof(iomjw); break; // the L2B board page (the L2B interface group's board control), on the FobF page's base
             case PcInterfaceType.FobSD: type = typeof(iomjf); break; // the FOB-SD PCI board page (FOBSD-PCI_Configurator.template.cs), on the FobF page's base
+            case PcInterfaceType.FobTDC: type = typeof(jallaNex.iomji); break; // the FOB-TDC PCI board page (its picture FOBTDC-PCI.png, the FOBSD page's LED layout), on the FobF page's base
             case PcInterfaceType.FobST:
             case PcInterfaceType.FobSTPlus:
             case PcInterfaceType.FobSTe: type = typeof(qualelia.Controls.FobSTeInterfaceControl); break; // the FOB-SDe/TDCe board page: PCI data, interrupt mode, in use, firmware, memory (the readable interface group node's FobST/FobSTPlus page; its picture names FobSTe boards)
