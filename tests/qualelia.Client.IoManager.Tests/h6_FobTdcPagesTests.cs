@@ -28,6 +28,22 @@ namespace qualelia.Client.IoManager.Tests
             Assert.Equal("TDC01", link.iocb);
         }
 
+        // On interface 0 without an FOB-TDC-M module the page shows the link's detection options; the BGT restart checked
+        // on a FobSD link is kept by Apply, the other options stay off.
+        [Fact]
+        public void SdLinkPageKeepsTheBgtRestartOption()
+        {
+            iocagx applied = WindowPages.ApplyOnPage<belveRio.iomjg>(config => config.iocad(new PhysId(PcInterfaceType.FobSD, 0)),
+                window => Node(window, "FobSD / In 1"), page =>
+                {
+                    Assert.Equal("FOB-SD name:", WindowPages.Find<Label>(page, "lbFobSD1").Text);
+                    WindowPages.Find<CheckBox>(page, "ckBgtRestart").Checked = true;
+                });
+            ioczp link = (ioczp)applied.iocd.Single(i => i.iokf == PcInterfaceType.FobSD).iocc.First();
+            Assert.True(link.iocf);
+            Assert.False(link.ioce || link.iocg);
+        }
+
         // The FobTDC interface node opens the FOB-TDC board page (it showed an empty page); the interrupt mode chosen on it
         // is kept on the board by Apply.
         [Fact]
