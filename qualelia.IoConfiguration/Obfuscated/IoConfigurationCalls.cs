@@ -114,8 +114,9 @@ public static class IoConfigurationCalls
     /// <summary>The module whose link is assigned to the X-Pact interface's point at the position (a board link's InterfacePos), or null.</summary>
     public static iocalv ioca(this iocbko itf, int position)
     {
-        iocarf point = IoConfigurationCalls.ioca((iocarg)itf, position);
-        return point?.iocac.Select(l => l.ioca).FirstOrDefault(m => m != null);
+        // the board links are positions on the interface's first point, as the import (iomtw) and a free link's node (iomub) assign them
+        iocarf point = IoConfigurationCalls.ioca((iocarg)itf, 0);
+        return point?.iocac.Where(l => l.iocj.Position == position).Select(l => l.ioca).FirstOrDefault(m => m != null);
     }
 
     /// <summary>The input point of the interface with the link number, or null.</summary>

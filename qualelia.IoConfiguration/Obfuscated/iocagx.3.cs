@@ -94,6 +94,11 @@ public partial class iocagx : IAcqIoConfig
             link.iocag = new iocbay[0];
             link.iocah = new iocbba[0];
         }
+        else if (m is iocbkq)
+        {
+            link.iocag = iocbkq.Tags(link, false);
+            link.iocah = iocbkq.Tags(link, true);
+        }
         else if (m is TCNetSymModule or qualeliaIoConfig.FM458RequestModuleConfigData)
         {
             link.iocag = new iocbah[0];

@@ -61,6 +61,7 @@ public partial class iocarf : qualelia.IoConfiguration.IoDevice
             link.ioch.iocac.Remove(link);
         iocac.Add(link);
         link.ioch = this;
-        link.iocj = ioca;
+        // A link that addresses this point already keeps its position on it (iocac(link, position): an X-Pact link module's board link).
+        link.iocj = new PhysId(ioca.InterfaceType, ioca.InterfaceNr, ioca.LinkNr, link.iocj.Value >> 8 == ioca.Value >> 8 ? link.iocj.Position : 0);
     }
 }

@@ -250,6 +250,8 @@ public class iocbks : iocbap
 {
     public iocblg Resource { get; set; }
     public string Symbol { get; set; } = "";
+    /// <summary>The symbol is what the configuration file keeps of the tag (its Source attribute).</summary>
+    public override string Source { get { return Symbol; } set { Symbol = value ?? ""; } }
     public int UpdateTime { get; set; }
     public bool iomj { get; set; }
 

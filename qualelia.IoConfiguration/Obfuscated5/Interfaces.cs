@@ -94,7 +94,12 @@ public class iocbcj : iocarg
 /// <summary>A database interface (the X-Pact interface): its project (ioca) with the X-Pact configurations read from it.</summary>
 public class iocbko : iocarg
 {
-    public iocbko(iocagx config, PhysId id, int inputs, int outputs) : base(config, id, inputs, outputs) { }
+    public iocbko(iocagx config, PhysId id, int inputs, int outputs) : base(config, id, inputs, outputs)
+    {
+        // Its input points are X-Pact points (iocbkp): the tree shows the project's configurations, boards and links there.
+        for (int i = 0; i < iocc.Count; i++)
+            iocc[i] = new iocbkp(this, iocc[i].ioca, iocahb.Input);
+    }
 
     public new CXPactProject ioca { get; } = new CXPactProject();
 

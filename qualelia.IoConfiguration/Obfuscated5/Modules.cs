@@ -111,6 +111,18 @@ public class iocbkq : iocalv
                         return boardLink;
         return null;
     }
+
+    /// <summary>The number of analog and of digital X-Pact tags a new link module's link holds (the tree names no count).</summary>
+    public const int TagCount = 32;
+
+    /// <summary>The tags of a new link of the module (iocagx.iocab): TagCount empty X-Pact tags, numbered from 0, the digital ones when digital.</summary>
+    internal static iocbks[] Tags(iocals link, bool digital)
+    {
+        iocbks[] tags = new iocbks[TagCount];
+        for (int i = 0; i < tags.Length; i++)
+            tags[i] = new iocbks { Link = link, SignalNr = i, Digital = digital };
+        return tags;
+    }
 }
 
 public class iocbkr : iocbkq { }
