@@ -11,6 +11,10 @@ internal class TwinCATSymbolPicker : qualelia.Controls.TwinCATSymbolBrowser
 {
     public TwinCATSymbolPicker(ITwinCATSymbolPickerOwner owner) : base(new Owner(owner))
     {
+        // The books are the server's: fetched into the client's TwinCAT folder (once unless forced, as the TwinCAT
+        // module page does before its browser), and read anew when they were.
+        if (TwinCATSymbolFileManager.Instance.DownloadFiles(false))
+            TwinCATSymbolProvider.Instance.InvalidateSymbolTables(false);
     }
 
     /// <summary>The picker stays open and adds the selected symbols (false: OK closes it).</summary>
