@@ -20,6 +20,8 @@ public class S7AddressbookImportTests
         string serverBooks = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "S7");
         string oldRoot = ClientPath.GetAbsolutePath("");
         Directory.CreateDirectory(root);
+        // the generator's own data folder, which it makes beside the client's working folder
+        Directory.CreateDirectory(Path.Combine(root, "S7Adb"));
         string project = Path.Combine(root, "plant.xml");
         File.WriteAllText(project, "<Project><Device Name=\"PLC_Press\"><TagTable Name=\"Tags\">" +
             "<Tag Name=\"Start\" DataType=\"Bool\" Address=\"%I0.0\"/><Tag Name=\"Speed\" DataType=\"Int\" Address=\"%IW2\"/></TagTable>" +

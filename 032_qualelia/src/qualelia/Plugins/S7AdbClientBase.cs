@@ -652,7 +652,7 @@ namespace qualelia.Plugins
 
 		protected string CreateLocalTempDir()
 		{
-			string folderName = ClientPath.GetAbsolutePath("S7ADB");
+			string folderName = ClientPath.GetAbsolutePath("S7Adb");
             try
             {
                 if (!Directory.Exists(folderName))
