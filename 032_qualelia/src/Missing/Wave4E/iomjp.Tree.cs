@@ -30,6 +30,7 @@ public partial class iomjp
             // CaptureCAM page cached under the name the window's closing looks for, the X-Pact page.
             case iocals opc when opc.ioca is iocamj: return new iommh(this, opc, typeof(OPCModuleControl), false);
             case iocals cam when cam.ioca?.iojn == ModuleType.ModuleTypeCaptureLite: return new iommh(this, cam, typeof(qualelia.Client.IoManager.qualeliaCaptureCAMModuleControl));
+            case iocals xpactLink when xpactLink.ioca is iocbkr: return new iommg(this, xpactLink, typeof(iomtz));
             case iocals xpact when xpact.ioca?.iojn is ModuleType.XPact or ModuleType.XPactData: return new iommg(this, xpact, typeof(iomtq));
             // Playback modules (CPlaybackChannel): the playback module page, cached under the name the playback interface page refreshes it by.
             case iocals playback when playback.ioca is CPlaybackChannel: return new iommh(this, playback, typeof(qualelia.Client.PlaybackModuleControl));
