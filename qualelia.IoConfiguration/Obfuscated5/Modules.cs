@@ -12,17 +12,6 @@ public class iocsn : iocaze, iocazf
     public int SlaveNr { get; set; }
     public bool iohc { get; set; }
 
-    /// <summary>A redundant CPU: the module has two connections (iohd, iohe 0 and 1).</summary>
-    public bool IsRedundant { get; set; }
-
-    /// <summary>The request settings of the module's two connections (the second one used when IsRedundant).</summary>
-    [System.ComponentModel.Browsable(false)]
-    public S7RequestConnectionSettings[] iohd { get; } = { new S7RequestConnectionSettings(), new S7RequestConnectionSettings() };
-
-    /// <summary>The names of the module's two connections.</summary>
-    [System.ComponentModel.Browsable(false)]
-    public string[] iohe { get; } = { "", "" };
-
     internal override void SaveSettings(System.Xml.XmlWriter w)
     {
         base.SaveSettings(w);

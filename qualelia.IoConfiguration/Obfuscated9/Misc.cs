@@ -31,13 +31,25 @@ public enum iocang
 
 /// <summary>
 /// An S7 module addressed through a CPU's address book: CPUName, iogz its signals are given by
-/// symbols of that address book, ioha only TIA address books may be chosen.
+/// symbols of that address book, ioha only TIA address books may be chosen; IsRedundant, iohd and iohe: the
+/// connections of its S7 request modules (iocazf).
 /// </summary>
 public class iocaze : iocalv
 {
     public string CPUName { get; set; } = "";
     public bool iogz { get; set; }
     public bool ioha { get; set; }
+
+    /// <summary>A redundant CPU: the module has two connections (iohd, iohe 0 and 1).</summary>
+    public bool IsRedundant { get; set; }
+
+    /// <summary>The request settings of the module's two connections (the second one used when IsRedundant).</summary>
+    [System.ComponentModel.Browsable(false)]
+    public S7RequestConnectionSettings[] iohd { get; } = { new S7RequestConnectionSettings(), new S7RequestConnectionSettings() };
+
+    /// <summary>The names of the module's two connections.</summary>
+    [System.ComponentModel.Browsable(false)]
+    public string[] iohe { get; } = { "", "" };
 
     internal override void SaveSettings(System.Xml.XmlWriter w)
     {
@@ -59,20 +71,9 @@ public class iocasn : iocaze, iocazf
 {
     public int DeviceSlot { get; set; }
 
-    /// <summary>A redundant CPU: the module has two connections (iohd, iohe 0 and 1).</summary>
-    public bool IsRedundant { get; set; }
-
     /// <summary>The signals are read by S7 requests, not by operands.</summary>
     [System.ComponentModel.Browsable(false)]
     public bool iohc { get; set; }
-
-    /// <summary>The request settings of the module's two connections (the second one used when IsRedundant).</summary>
-    [System.ComponentModel.Browsable(false)]
-    public S7RequestConnectionSettings[] iohd { get; } = { new S7RequestConnectionSettings(), new S7RequestConnectionSettings() };
-
-    /// <summary>The names of the module's two connections.</summary>
-    [System.ComponentModel.Browsable(false)]
-    public string[] iohe { get; } = { "", "" };
 }
 
 /// <summary>The server's network adapters (iocc), fetched once and kept for the pages that list them.</summary>
