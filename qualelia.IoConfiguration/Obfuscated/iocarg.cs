@@ -18,10 +18,15 @@ public partial class iocarg : iocahe
         bool fibre = id.InterfaceType == PcInterfaceType.FobF || id.InterfaceType == PcInterfaceType.FobD;
         // The points of the FOB-SD and FOB-TDC boards are SD links (ioczp: the names of their BGT, own station and partner), as their link page (iomjg) takes them.
         bool sd = id.InterfaceType == PcInterfaceType.FobSD || id.InterfaceType == PcInterfaceType.FobTDC;
+        iocarf Point(int nr, iocahb dir)
+        {
+            PhysId point = new PhysId(id.InterfaceType, id.InterfaceNr, nr);
+            return fibre ? new iocxh(this, point, dir) : sd ? new ioczp(this, point, dir) : new iocarf(this, point, dir);
+        }
         for (int i = 0; i < inputs; i++)
-            iocc.Add(fibre ? new iocxh(this, new PhysId(id.InterfaceType, id.InterfaceNr, i), iocahb.Input) : sd ? new ioczp(this, new PhysId(id.InterfaceType, id.InterfaceNr, i), iocahb.Input) : new iocarf(this, new PhysId(id.InterfaceType, id.InterfaceNr, i), iocahb.Input));
+            iocc.Add(Point(i, iocahb.Input));
         for (int i = 0; i < outputs; i++)
-            ioce.Add(fibre ? new iocxh(this, new PhysId(id.InterfaceType, id.InterfaceNr, i), iocahb.Output) : sd ? new ioczp(this, new PhysId(id.InterfaceType, id.InterfaceNr, i), iocahb.Output) : new iocarf(this, new PhysId(id.InterfaceType, id.InterfaceNr, i), iocahb.Output));
+            ioce.Add(Point(i, iocahb.Output));
     }
 
     public iocagx ioca { get; internal set; }
