@@ -30,6 +30,7 @@ namespace qualelia.HD.Client
         {
             this.userType = userType;
             channelManager = new HdChannelManager(this);
+            eventManager = new HdEventManager(this);
             ServerHost = "";
             ConnectionError = "";
             ShowConnectionError = true;
@@ -50,9 +51,10 @@ namespace qualelia.HD.Client
         public TimeSpan AdvanceSpan { get; private set; }
         public List<HdReaderStore> Stores { get { return stores; } }
         readonly HdChannelManager channelManager;
-        /// <summary>The channel references are kept whether connected or not; event and user services exist only while connected.</summary>
+        readonly HdEventManager eventManager;
+        /// <summary>The channel references and the event requests are kept whether connected or not; the user service exists only while connected.</summary>
         public IHdChannelManager ChannelManager { get { return channelManager; } }
-        public IHdEventManager EventManager { get { return null; } }
+        public IHdEventManager EventManager { get { return eventManager; } }
         public IHdUserManager UserManager { get { return userManager; } }
         public IHdTimeSynchronizer TimeSynchronizer { get { return timeSynchronizer; } }
         public bool DisableAutoReconnect { get; set; }
@@ -60,10 +62,10 @@ namespace qualelia.HD.Client
         public long Throughput { get { return 0; } }
 
         public event EventHandler ConnectionChanged;
+        public event Action<EventAckResponse> Acknowledged;
 #pragma warning disable 67 // raised by a live server only
         public event Action<HdNotification> Notify;
         public event Action<IList<string>, IList<long>> Advance;
-        public event Action<EventAckResponse> Acknowledged;
         public event Action<string> SignalDataUpdated;
         public event Action SignalsUpdated;
 #pragma warning restore 67
@@ -169,6 +171,15 @@ namespace qualelia.HD.Client
                 if (SignalsUpdated != null) SignalsUpdated();
                 if (ConnectionChanged != null) ConnectionChanged(this, EventArgs.Empty);
             }
+        }
+
+        /// <summary>The server while connected, else null.</summary>
+        internal IHdServer Server { get { return server; } }
+
+        /// <summary>The server's report of events acknowledged through this reader.</summary>
+        internal void OnAcknowledged(EventAckResponse response)
+        {
+            if (Acknowledged != null) Acknowledged(response);
         }
 
         /// <summary>The signal of an HD id in a store of the connected server (matched by store and signal); null when there is none.</summary>

@@ -42,7 +42,7 @@ namespace qualelia.HD.Client.Interfaces
     {
         List<string> GetStoreNames();
         List<MultiEventQuery> GetQueries();
-        /// <summary>Replaces the saved queries on the server; returns 0 on success.</summary>
+        /// <summary>Replaces the saved queries on the server: 0 when the server is not reached, 1 when they were changed elsewhere (not forced), 2 when replaced.</summary>
         int SetQueries(List<MultiEventQuery> oldQueries, List<MultiEventQuery> newQueries, bool force);
         List<EventQuery.FieldExpression> GetQueryFields(string hdId);
         HdSegmentText GetSignalText(string hdId);

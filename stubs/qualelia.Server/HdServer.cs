@@ -2,7 +2,8 @@
 // no HD store is written or read. It answers from the acquisition stand-in's own state: one time store,
 // named after the server, holding the signals of its I/O configuration, whose values at any time are
 // computed from the time as the live data's are (LiveData.cs); the users and passwords are the server's
-// (UserStore); layouts are kept in memory while it runs. It listens on 127.0.0.1 only.
+// (UserStore); layouts are kept in memory while it runs. Beside it an event store (HdEventStore.cs) holds
+// the events of the server's log and of its digital signals' edges. It listens on 127.0.0.1 only.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -23,10 +24,12 @@ namespace qualelia.Server.Host
 
 		readonly ServerState m_state;
 		readonly Dictionary<string, byte[]> m_layouts = new Dictionary<string, byte[]>(StringComparer.OrdinalIgnoreCase);
+		readonly HdEventStore m_events;
 
 		public HdServer(ServerState state)
 		{
 			m_state = state;
+			m_events = new HdEventStore(state);
 		}
 
 		public override object InitializeLifetimeService()
@@ -82,7 +85,7 @@ namespace qualelia.Server.Host
 			return m_state.Users.GetUsers().Select(u => new HdUser(u.UserName)).ToList();
 		}
 
-		/// <summary>The store of the server's signals: the active analog and digital signals of its I/O configuration.</summary>
+		/// <summary>The store of the server's signals (the active analog and digital signals of its I/O configuration) and the event store.</summary>
 		public List<HdReaderStore> GetStores()
 		{
 			var store = new HdReaderStore(new HdStoreId(m_state.ServerName, 0, m_state.ServerName), HdStoreType.Time);
@@ -97,7 +100,7 @@ namespace qualelia.Server.Host
 							Comment2 = signal.Comment2,
 							Type = signal.Digital ? HdChannelType.Digital : HdChannelType.Analog
 						});
-			return new List<HdReaderStore> { store };
+			return new List<HdReaderStore> { store, new EventReaderStore(new HdStoreId(m_state.ServerName, 0, HdEventStore.Name)) };
 		}
 
 		public float[] GetValues(string storeName, string signalId, long begin, long end, int maxCount, out long first, out long step)
@@ -130,6 +133,41 @@ namespace qualelia.Server.Host
 		{
 			lock (m_layouts)
 				m_layouts[layoutDirectory ?? ""] = layout;
+		}
+
+		public List<EventWriterSignal> GetEventSignals(string storeName)
+		{
+			return m_events.GetSignals(storeName);
+		}
+
+		public List<EventReaderData> ReadEvents(string storeName, List<string> eventIds, TimeRangeUtc range, int maxCount)
+		{
+			return m_events.Read(storeName, eventIds, range, maxCount);
+		}
+
+		public List<EventReaderData> QueryEvents(MultiEventQuery query, int maxCount)
+		{
+			return m_events.Query(query, maxCount);
+		}
+
+		public EventAckResponse Acknowledge(EventAckRequest request)
+		{
+			return m_events.Acknowledge(request);
+		}
+
+		public bool Annotate(EventNoteRequest request)
+		{
+			return m_events.Annotate(request);
+		}
+
+		public List<MultiEventQuery> GetQueries()
+		{
+			return m_events.GetQueries();
+		}
+
+		public int SetQueries(List<MultiEventQuery> oldQueries, List<MultiEventQuery> newQueries, bool force)
+		{
+			return m_events.SetQueries(oldQueries, newQueries, force);
 		}
 	}
 }

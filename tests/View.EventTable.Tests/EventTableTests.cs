@@ -117,14 +117,14 @@ namespace View.EventTable.Tests
         static readonly string Dir = Path.GetDirectoryName(typeof(EventTableTests).Assembly.Location);
 
         /// <summary>What the client's ViewPluginManager does: load the dll and create the class its attribute names.</summary>
-        static IViewPlugin LoadPlugin()
+        internal static IViewPlugin LoadPlugin()
         {
             Assembly asm = Assembly.LoadFrom(Path.Combine(Dir, "View.EventTable.dll"));
             var attr = (ViewPluginClassAttribute)asm.GetCustomAttributes(typeof(ViewPluginClassAttribute), false).Single();
             return (IViewPlugin)Activator.CreateInstance(attr.PluginType);
         }
 
-        static void Pump(Func<bool> done)
+        internal static void Pump(Func<bool> done)
         {
             var sw = Stopwatch.StartNew();
             while (!done() && sw.Elapsed < TimeSpan.FromSeconds(10))
@@ -135,9 +135,9 @@ namespace View.EventTable.Tests
         }
 
         // The table shows the message column (a layout without columns shows none).
-        const string Columns = "<Columns><Column Name=\"Message\">200</Column></Columns>";
+        internal const string Columns = "<Columns><Column Name=\"Message\">200</Column></Columns>";
 
-        static string[] Messages(GridView gridView) =>
+        internal static string[] Messages(GridView gridView) =>
             Enumerable.Range(0, gridView.RowCount).Select(h => gridView.GetRowCellDisplayText(h, "Message")).OrderBy(t => t).ToArray();
 
         [Fact]

@@ -16,7 +16,7 @@ public class HdServerTests
     // Configure → Select HD server with the stand-in's HD server: the client's HD reader logs in with the HD
     // settings of the client's configuration (admin); a wrong password is refused and the reader stays
     // disconnected. Connected, the HD signal tree the client docks lists the server's store with the signals of
-    // its I/O configuration, a signal's channel reads its values from the store, and the client's user context
+    // its I/O configuration (named after the server, beside its event store), a signal's channel reads its values from the store, and the client's user context
     // counts the HD user as logged on (status bar). When the HD server ends, the reader notices.
     [Fact]
     public void HdReaderConnectsAndFillsTheSignalTree()
@@ -42,7 +42,7 @@ public class HdServerTests
 
                 reader.UserLoginInfo.Password = hd.Password;
                 Assert.Equal(HdConnectResult.Ok, reader.ConnectEx(hd.Address, hd.PortNr));
-                TreeNode store = ((TreeView)tree.Control).Nodes.Cast<TreeNode>().Single();
+                TreeNode store = ((TreeView)tree.Control).Nodes.Cast<TreeNode>().Single(n => n.Text == Environment.MachineName);
                 Assert.Equal(new[] { "Temperature", "Pressure", "Speed", "Force", "Pump on", "Valve open" },
                     store.Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray());
                 Assert.Equal(HdChannelType.Digital, HdId.GetType((string)store.Nodes[4].Tag));
