@@ -293,7 +293,8 @@ int32_t Polygon(void *hdc, const POINT *points, int32_t count)
     return end(g, pen, brush);
 }
 
-/* Ellipse and Rectangle fill the box without its right and bottom edge and draw the outline inside it. */
+/* Ellipse and Rectangle fill the box without its right and bottom edge and draw the outline inside it; a box
+ * of no width or height is outlined as a line (019's spectra draw their one-pixel bars so). */
 int32_t Ellipse(void *hdc, int32_t left, int32_t top, int32_t right, int32_t bottom)
 {
     void *pen, *brush, *g = begin(hdc, &pen, &brush);
@@ -310,7 +311,7 @@ int32_t Rectangle(void *hdc, int32_t left, int32_t top, int32_t right, int32_t b
     if (g != NULL && brush != NULL)
         FillRectangleI(g, brush, left, top, right - left, bottom - top);
     if (g != NULL && pen != NULL)
-        DrawRectangleI(g, pen, left, top, right - left - 1, bottom - top - 1);
+        DrawRectangleI(g, pen, left, top, right > left ? right - left - 1 : 0, bottom > top ? bottom - top - 1 : 0);
     return end(g, pen, brush);
 }
 

@@ -169,6 +169,39 @@ namespace View.selleTro.Tests
         }
 
         /// <summary>
+        /// On screen the chart draws the curve through gdi32 on the HDC of its Graphics (under Mono the stand-in
+        /// stubs/gdi32, mapped by qualelia.View.Utility.dll.config): painted as the window paints it, the chart
+        /// shows the curve of the samples the host hands it.
+        /// </summary>
+        [Fact]
+        public void ChartPaintsTheCurveOnScreen()
+        {
+            var host = new TestHost { Samples = Wave(3000, 200, -5, 5) };
+            using (IView view = LoadPlugin().CreateView("ScopeView", host))
+            {
+                view.AddChannel("[0:0]");
+                for (long ms = 1000; ms <= 3000; ms += 500)
+                    ((IMultiSourceView)view).AdvanceTime(new[] { new AdvanceInfo(ms * TestHost.Timebase, false) });
+                view.MainControl.Size = new Size(400, 300);
+                view.GetType().GetMethod("DoLayout").Invoke(view, null);
+                object manager = view.GetType().GetProperty("Manager").GetValue(view);
+                var chart = (Control)manager.GetType().GetProperty("Chart").GetValue(manager);
+                int n = 0;
+                using (var bmp = new Bitmap(chart.Width, chart.Height))
+                {
+                    chart.DrawToBitmap(bmp, new Rectangle(Point.Empty, chart.Size));
+                    for (int x = 0; x < bmp.Width; x++)
+                        for (int y = 0; y < bmp.Height; y++)
+                        {
+                            Color c = bmp.GetPixel(x, y);
+                            if (c.B - c.R > 80 && c.B - c.G > 80) n++;
+                        }
+                }
+                Assert.True(n > 300, "curve pixels " + n);
+            }
+        }
+
+        /// <summary>
         /// In normal mode the view redraws only when the trigger fires: samples that stay below the
         /// level (0, rising) show nothing, the first rising crossing brings them on the chart.
         /// </summary>
