@@ -1,13 +1,13 @@
 /* Stand-in for the gdi32 drawing calls that Mono lacks off Windows (its own config sends gdi32 to libgdiplus,
- * which has none of them): the views' curves drawn between Graphics.GetHdc and ReleaseHdc (qualelia.View.Utility's
- * Gdi32 for 003 and 037, 024's FastGDI for 019) and the block copy of 032's ImageListBox. Under Mono the HDC that
- * GetHdc hands out is libgdiplus' GpGraphics itself (GdipGetDC), locked ("busy") until ReleaseHdc, so each call
- * draws through a second GpGraphics on the same surface that GdipCreateFromHDC makes of it, with libgdiplus'
- * flat API, opened at run time. As on Windows a DC starts with the black pen, the white brush, no clip and no
- * transform (not those of the Graphics it came from); this library keeps each DC's selected pen and brush,
- * graphics mode, world transform, clip rectangle (in device pixels) and the states SaveDC saved, by HDC, and
- * forgets a DC once it is back to that start. Pens and brushes are their COLORREF, width and style.
- * Mapped in by the .config dllmap beside qualelia.View.Utility.dll, qualelia.dll and qualelia.Client.IoManager.dll. */
+ * which has only BitBlt, with which 032's ImageListBox copies its item): the views' curves drawn between
+ * Graphics.GetHdc and ReleaseHdc (qualelia.View.Utility's Gdi32 for 003 and 037, 024's FastGDI for 019).
+ * Under Mono the HDC that GetHdc hands out is libgdiplus' GpGraphics itself (GdipGetDC), locked ("busy") until
+ * ReleaseHdc, so each call draws through a second GpGraphics on the same surface that GdipCreateFromHDC makes of
+ * it, with libgdiplus' flat API, opened at run time. As on Windows a DC starts with the black pen, the white
+ * brush, no clip and no transform (not those of the Graphics it came from); this library keeps each DC's selected
+ * pen and brush, graphics mode, world transform, clip rectangle (in device pixels) and the states SaveDC saved,
+ * by HDC, and forgets a DC once it is back to that start. Pens and brushes are their COLORREF, width and style.
+ * Mapped in by the .config dllmap beside qualelia.View.Utility.dll and qualelia.dll. */
 #include <dlfcn.h>
 #include <pthread.h>
 #include <stdint.h>
@@ -47,16 +47,11 @@ static int (*DrawEllipseI)(void *, void *, int, int, int, int);
 static int (*FillEllipseI)(void *, void *, int, int, int, int);
 static int (*DrawRectangleI)(void *, void *, int, int, int, int);
 static int (*FillRectangleI)(void *, void *, int, int, int, int);
-static void *(*cairo_get_target)(void *);
-static void (*cairo_set_source_surface)(void *, void *, double, double);
-static void (*cairo_set_operator)(void *, int);
-static void (*cairo_rectangle)(void *, double, double, double, double);
-static void (*cairo_fill)(void *);
 
 static void load(void)
 {
-    void *gdip = dlopen("libgdiplus.so.0", RTLD_NOW), *cairo = dlopen("libcairo.so.2", RTLD_NOW);
-    if (gdip == NULL || cairo == NULL)
+    void *gdip = dlopen("libgdiplus.so.0", RTLD_NOW);
+    if (gdip == NULL)
         return;
 #define SYM(lib, var, name) *(void **)&var = dlsym(lib, name)
     SYM(gdip, CreateFromHDC, "GdipCreateFromHDC"); SYM(gdip, DeleteGraphics, "GdipDeleteGraphics");
@@ -69,9 +64,6 @@ static void load(void)
     SYM(gdip, FillPolygonI, "GdipFillPolygonI"); SYM(gdip, DrawEllipseI, "GdipDrawEllipseI");
     SYM(gdip, FillEllipseI, "GdipFillEllipseI"); SYM(gdip, DrawRectangleI, "GdipDrawRectangleI");
     SYM(gdip, FillRectangleI, "GdipFillRectangleI");
-    SYM(cairo, cairo_get_target, "cairo_get_target"); SYM(cairo, cairo_set_source_surface, "cairo_set_source_surface");
-    SYM(cairo, cairo_set_operator, "cairo_set_operator"); SYM(cairo, cairo_rectangle, "cairo_rectangle");
-    SYM(cairo, cairo_fill, "cairo_fill");
 }
 
 /* The DC's entry; a new one (at the start state) if create and the DC has none. */
@@ -312,22 +304,5 @@ int32_t Rectangle(void *hdc, int32_t left, int32_t top, int32_t right, int32_t b
         FillRectangleI(g, brush, left, top, right - left, bottom - top);
     if (g != NULL && pen != NULL)
         DrawRectangleI(g, pen, left, top, right > left ? right - left - 1 : 0, bottom > top ? bottom - top - 1 : 0);
-    return end(g, pen, brush);
-}
-
-/* A copy (SRCCOPY, the one operation its caller passes) from one GetHdc to another. The flat API hands out no
- * graphics' image, so the pixels are taken from the cairo context with which libgdiplus draws (the second member
- * of its GpGraphics, after the backend kind) and painted through the context of the destination's graphics. */
-int32_t BitBlt(void *dst, int32_t x, int32_t y, int32_t width, int32_t height, void *src, int32_t xSrc, int32_t ySrc, uint32_t rop)
-{
-    void *pen, *brush, *g = begin(dst, &pen, &brush);
-    (void)rop;
-    if (g != NULL) {
-        void *ct = ((void **)g)[1];
-        cairo_set_source_surface(ct, cairo_get_target(((void **)src)[1]), x - xSrc, y - ySrc);
-        cairo_set_operator(ct, 1); /* CAIRO_OPERATOR_SOURCE */
-        cairo_rectangle(ct, x, y, width, height);
-        cairo_fill(ct);
-    }
     return end(g, pen, brush);
 }
