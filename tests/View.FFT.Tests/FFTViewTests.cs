@@ -174,6 +174,35 @@ namespace View.FFT.Tests
         }
 
         /// <summary>
+        /// The sine channel dragged from the client's signal tree (a ChannelDragObject, Copy, as the tree
+        /// hands it over) and dropped on the view becomes its curve, whose spectrum reaches the observers.
+        /// </summary>
+        [Fact]
+        public void SignalDroppedFromTheTreeIsCalculated()
+        {
+            var host = new TestHost();
+            IView view = host.LoadPlugin("View.FFT.dll").CreateView("FFTView");
+            var form = new Form { ClientSize = new Size(600, 400) };
+            view.MainControl.Dock = DockStyle.Fill;
+            form.Controls.Add(view.MainControl);
+            Assert.NotEqual(IntPtr.Zero, ((Control)view).Handle);
+            var data = new DataObject(new ChannelDragObject(new[] { "S" }));
+            foreach (string handler in new[] { "OnDragEnter", "OnDragDrop" })
+                typeof(Control).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(view, new object[] { new DragEventArgs(data, 0, 100, 100, DragDropEffects.Copy, DragDropEffects.None) });
+            var results = new System.Collections.Generic.List<ObserverData>();
+            var observed = (IObservedFFT)view;
+            observed.NewResult += results.Add;
+            Assert.Equal(new[] { "S" }, observed.SpectrumIds);
+
+            AdvanceUntil(view, () => results.Count > 0);
+            Assert.NotEmpty(results);
+            Assert.True(results[results.Count - 1].binValues.Max() > 2.0);
+            view.Dispose();
+            form.Dispose();
+        }
+
+        /// <summary>
         /// View.Zaldalin's peak view observes the FFT view its layout names (as the client joins them:
         /// layout loaded, then UpdateObservedViews) and lists the spectrum's highest peaks; with no marker
         /// near a peak and time input, a row's value is 1 / (pi f) of the peak's frequency f.

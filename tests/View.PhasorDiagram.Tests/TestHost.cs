@@ -53,7 +53,8 @@ namespace View.PhasorDiagram.Tests
         public bool IsStandardModule(int moduleNumber) => false;
         public int GetModuleNumber(string id) => id == GridId ? 11 : -1;
 
-        public ChannelType GetChannelType(string id) => id == GridId ? ChannelType.ExtensionChannel0 : ChannelType.Analog;
+        // the client's typing of an id ("{p:11}": the PQU module 11, the grid)
+        public ChannelType GetChannelType(string id) => cytaRio.Shared.Gui.Data.PdaId.GetType(id);
         public string GetDisplayName(string id) => id;
         public int GetChannelDimension(string id) => 1;
         public Image GetImage(string id) => null;
