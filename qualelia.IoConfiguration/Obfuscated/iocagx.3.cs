@@ -36,7 +36,8 @@ public partial class iocagx : IAcqIoConfig
         if (type == ModuleType.None)
             return null;
         iocalv m = CreateModule(type);
-        iocals link = new iocals { ioca = m, iocc = iocahb.Input, iocd = type, Name = m.Name };
+        iocals link = iocals.OfKind(type);
+        link.ioca = m; link.iocc = iocahb.Input; link.iocd = type; link.Name = m.Name;
         if (type == ModuleType.OpcUAServerModule)
         {
             link.iocag = new iocanj[0];

@@ -17,6 +17,9 @@ public partial class iocagx
     /// <summary>The settings of the server's OPC server (the OPC server node's page).</summary>
     public qualelia.OPCConfigProperties OPCServer { get; } = new qualelia.OPCConfigProperties();
 
+    /// <summary>The remote configuration (the remote configuration node's page): whether remote clients may change the configuration.</summary>
+    public iocayh RemoteConfig { get; } = new iocayh();
+
     protected override int Hash()
     {
         return iocbp(true).OuterXml.GetHashCode();
@@ -25,7 +28,7 @@ public partial class iocagx
     private void SaveParts(XmlWriter w)
     {
         foreach (var part in new KeyValuePair<string, object>[] { new KeyValuePair<string, object>("Watchdog", iocau),
-            new KeyValuePair<string, object>("IecTime", iocaw), new KeyValuePair<string, object>("PTP", iocax), new KeyValuePair<string, object>("OPCServer", OPCServer) })
+            new KeyValuePair<string, object>("IecTime", iocaw), new KeyValuePair<string, object>("PTP", iocax), new KeyValuePair<string, object>("OPCServer", OPCServer), new KeyValuePair<string, object>("RemoteConfig", RemoteConfig) })
         {
             w.WriteStartElement(part.Key);
             SettingsXml.Write(w, part.Value);
@@ -51,6 +54,7 @@ public partial class iocagx
             case "IecTime": SettingsXml.Read(e, iocaw); break;
             case "PTP": SettingsXml.Read(e, iocax); break;
             case "OPCServer": SettingsXml.Read(e, OPCServer); break;
+            case "RemoteConfig": SettingsXml.Read(e, RemoteConfig); break;
             case "Snmp": iocba.ioca(e); break;
             case "Iec61850Server": LoadIec61850Server(e); break;
             case "MultiStation": iocbe.Read(e); break;

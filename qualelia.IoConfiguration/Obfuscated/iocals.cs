@@ -54,24 +54,28 @@ public partial class iocals
         w.WriteEndElement();
     }
 
+    /// <summary>A link of the kind the module's kind has: a current-loop unit's links are the links its clients connect to (ioczw), a fibre-optic ring module's hold its ring positions (iocgn).</summary>
+    internal static iocals OfKind(ModuleType kind)
+    {
+        return kind == ModuleType.UR_CURRENT_I4 ? new ioczw() : kind == ModuleType.SIXU_TAH1 ? new iocgn() : new iocals();
+    }
+
     internal static iocals Load(XmlElement e, iocalv module)
     {
-        iocals link = new iocals
-        {
-            ioca = module,
-            iocb = iocagx.Int(e, "Nr"),
-            iocc = (iocahb)iocagx.Int(e, "Dir"),
-            iocd = (ModuleType)iocagx.Int(e, "Type"),
-            iocj = new PhysId(uint.Parse(e.GetAttribute("PhysId") == "" ? "0" : e.GetAttribute("PhysId"))),
-            Name = e.GetAttribute("Name"),
-            LinkType = (LinkType)iocagx.Int(e, "LinkType"),
-        };
+        iocals link = OfKind(module.iojn);
+        link.ioca = module;
+        link.iocb = iocagx.Int(e, "Nr");
+        link.iocc = (iocahb)iocagx.Int(e, "Dir");
+        link.iocd = (ModuleType)iocagx.Int(e, "Type");
+        link.iocj = new PhysId(uint.Parse(e.GetAttribute("PhysId") == "" ? "0" : e.GetAttribute("PhysId")));
+        link.Name = e.GetAttribute("Name");
+        link.LinkType = (LinkType)iocagx.Int(e, "LinkType");
         List<iocbao> analog = new List<iocbao>(), digital = new List<iocbao>();
         bool opcUa = module.iojn == ModuleType.OpcUAServerModule;
         foreach (XmlElement s in e.GetElementsByTagName("Signal"))
         {
             bool isDigital = s.GetAttribute("Digital") == "1";
-            iocbao signal = iocbao.Load(s, opcUa ? (isDigital ? (iocbao)new iocanl(link, 0) : new iocanj(link, 0)) : module is iocamj ? (isDigital ? (iocbao)new OPCBinaryItem() : new OPCAnalogItem()) : module is iocacz ? new iocbbf() : module is iocaji ? new iocajf() : module is iocanq ? new iocanh() : module is ioclo ? new ioclp() : module is iocakb ? new iocajy() : module.iojn == ModuleType.Mmc ? new iocakk() : module is SigmatekModule ? (isDigital ? (iocbao)new iocbad { Digital = true } : new iocbac()) : module is CAbPlcModule ? new qualelia.Controls.PLCProvider() : module is IoModuleSimotion ? new IoConfigRow() : module is iocaxh ? new PviSignal() : module is TCNetSymModule or CCodesysModuleConfig or qualeliaIoConfig.FM458RequestModuleConfigData or SinamicsModule ? new iocbah() : module is CSDRequestModule ? new CSDReqSignal() : module is iocabo ? (isDigital ? (iocbao)new iocabs { Digital = true } : new iocabq()) : module is SMFlexModule ? (isDigital ? (iocbao)new FlexDigitalSignal() : new FlexAnalogSignal()) : module is iocdr ? (isDigital ? (iocbao)new iocbba { Digital = true } : new iocbay()) : module is iocbje && isDigital ? new iocbjm() : module is ModuleLookup && !isDigital ? new ProjectSignal() : module is CPlaybackCameraChannel && !isDigital ? new CPlaybackCameraAnalogSignalDescr() : module is iocbkq ? new iocbks() : isDigital ? new iocbao() : new iocbap());
+            iocbao signal = iocbao.Load(s, opcUa ? (isDigital ? (iocbao)new iocanl(link, 0) : new iocanj(link, 0)) : module is iocamj ? (isDigital ? (iocbao)new OPCBinaryItem() : new OPCAnalogItem()) : module is iocacz ? new iocbbf() : module is iocaji ? new iocajf() : module is iocanq ? new iocanh() : module is ioclo ? new ioclp() : module is iocakb ? new iocajy() : module.iojn == ModuleType.Mmc ? new iocakk() : module is SigmatekModule ? (isDigital ? (iocbao)new iocbad { Digital = true } : new iocbac()) : module is CAbPlcModule ? new qualelia.Controls.PLCProvider() : module is IoModuleSimotion ? new IoConfigRow() : module is iocaxh ? new PviSignal() : module is TCNetSymModule or CCodesysModuleConfig or qualeliaIoConfig.FM458RequestModuleConfigData or SinamicsModule ? new iocbah() : module is CSDRequestModule ? new CSDReqSignal() : module is iocabo ? (isDigital ? (iocbao)new iocabs { Digital = true } : new iocabq()) : module is SMFlexModule ? (isDigital ? (iocbao)new FlexDigitalSignal() : new FlexAnalogSignal()) : module is iocdr ? (isDigital ? (iocbao)new iocbba { Digital = true } : new iocbay()) : module is iocbje && isDigital ? new iocbjm() : module is ModuleLookup && !isDigital ? new ProjectSignal() : module is CPlaybackCameraChannel && !isDigital ? new CPlaybackCameraAnalogSignalDescr() : module is iocbkq ? new iocbks() : module is iocxw && !isDigital ? new iocxx() : isDigital ? new iocbao() : new iocbap());
             signal.Link = link;
             (signal.Digital ? digital : analog).Add(signal);
         }

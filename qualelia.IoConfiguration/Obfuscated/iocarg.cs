@@ -269,6 +269,7 @@ public partial class iocarg : iocahe
             : id.InterfaceType == PcInterfaceType.PcLink ? new qualelia.IoPcLinkManager(config, id, inputs, outputs) // the PcLink card: its firmware, drop number and drop depth
             : id.InterfaceType == PcInterfaceType.Modbus ? new qualelia.Hardware.ModbusCifX.ModbusCifXData(config, id, inputs, outputs) // the Modbus interface of a CIFX board: its network, answer, swap and sequence options
             : id.InterfaceType == PcInterfaceType.GenTcp ? new qualelia.ioConfigHandler.IOCGenericTCPInterfaceModule(config, id, inputs, outputs) // the generic TCP interface: its ports and send buffer size
+            : id.InterfaceType == PcInterfaceType.TCNet ? new qualelia.Client.CIOManConfigTCNet(config, id, inputs, outputs) // the TCnet board interface: its board, scan settings and address book
             : id.InterfaceType == PcInterfaceType.Playback ? new csLORDERELDiagConfigItem(config, id, inputs, outputs) // the playback interface: its .dat file, logon, speed and time window
             : new iocarg(config, id, inputs, outputs);
     }

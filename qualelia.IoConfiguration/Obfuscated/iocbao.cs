@@ -128,6 +128,8 @@ public partial class iocbao : ISignal
         if (this is qualelia.IoConfiguration.FlexAnalogSignal || this is qualelia.IoConfiguration.FlexDigitalSignal) w.WriteAttributeString("Address", (this is iocbau a ? a.Address : ((iocbav)this).Address).ToString());
         if (this is qualelia.IoConfiguration.FlexDigitalSignal bit) w.WriteAttributeString("Bit", bit.BitNr.ToString());
         // a resource module's variables (iocdr): their address in the resource, and the bit of one mapped as bits
+        // a multi-head module's sub-module channel: its sub-module type and range
+        if (this is iocxx channel) { w.WriteAttributeString("SubModule", channel.ioca ?? ""); w.WriteAttributeString("Min", channel.Min.ToString(System.Globalization.CultureInfo.InvariantCulture)); w.WriteAttributeString("Max", channel.Max.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
         if (this is iocbay resourceValue) w.WriteAttributeString("Address", resourceValue.Address.ToString());
         if (this is iocbba resourceBit) { w.WriteAttributeString("Address", resourceBit.Address.ToString()); w.WriteAttributeString("Bit", resourceBit.BitNr.ToString()); }
         w.WriteEndElement();
@@ -151,6 +153,7 @@ public partial class iocbao : ISignal
         if (signal is CPlaybackCameraAnalogSignalDescr camera) { camera.VideoServer = e.GetAttribute("VideoServer"); camera.CameraNumber = e.GetAttribute("Camera"); }
         if (signal is qualelia.IoConfiguration.FlexAnalogSignal analog) analog.Address = iocagx.Int(e, "Address");
         if (signal is qualelia.IoConfiguration.FlexDigitalSignal bit) { bit.Address = iocagx.Int(e, "Address"); bit.BitNr = iocagx.Int(e, "Bit"); }
+        if (signal is iocxx channel) { channel.ioca = e.GetAttribute("SubModule"); channel.Min = e.HasAttribute("Min") ? double.Parse(e.GetAttribute("Min"), System.Globalization.CultureInfo.InvariantCulture) : 0; channel.Max = e.HasAttribute("Max") ? double.Parse(e.GetAttribute("Max"), System.Globalization.CultureInfo.InvariantCulture) : 0; }
         if (signal is iocbay resourceValue) resourceValue.Address = iocagx.Int(e, "Address");
         if (signal is iocbba resourceBit) { resourceBit.Address = iocagx.Int(e, "Address"); resourceBit.BitNr = iocagx.Int(e, "Bit"); }
         return signal;

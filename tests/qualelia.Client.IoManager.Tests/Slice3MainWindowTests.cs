@@ -29,7 +29,7 @@ namespace qualelia.Client.IoManager.Tests
                     Application.DoEvents();
                     TreeControl tree = Find<TreeControl>(window, "tree");
                     Assert.NotEmpty(state.IoDocument.iocd);
-                    Assert.Equal(state.IoDocument.iocd.Count + 6, tree.Nodes.Count); // and General, Addressbooks, SNMP, TimeSync, Protection, Multi-station
+                    Assert.Equal(state.IoDocument.iocd.Count + 7, tree.Nodes.Count); // and General, Addressbooks, SNMP, TimeSync, Protection, RemoteConfig, Multi-station
                     window.Close();
                 }
             }

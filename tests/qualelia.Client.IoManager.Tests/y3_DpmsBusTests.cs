@@ -43,13 +43,18 @@ namespace qualelia.Client.IoManager.Tests
             Assert.Equal("10.9.8.5", applied.IpAddress);
         }
 
-        // The DPMS module's own node gets the overview page: it asks for the device status by the module's diagnose id and
+        // The DPMS overview page (the DPMS module's own node opens the DPMS device page; nothing opens the overview, so it
+        // is shown in a form of its own, handed the module): it asks for the device status by the module's diagnose id and
         // shows the device state and both lines' slaves from the answer to its own request.
         [Fact]
-        public void ModuleNodeShowsTheDeviceStateAndBothLinesSlaves()
+        public void OverviewPageShowsTheDeviceStateAndBothLinesSlaves()
         {
-            ApplyOnPage<IOManagement.iomalc>(PcInterfaceType.Anx, ModuleType.UD9205_20_3X, "Dpms", page =>
+            using (Form form = new Form())
             {
+                var page = new IOManagement.iomalc();
+                form.Controls.Add(page);
+                form.Show();
+                ((iomid)page).iomax(null, new DpmsModule { IpAddress = "10.9.8.4" });
                 qualelia.ServerConfig.DpmsDeviceControl.ClearDeviceCache();
                 var provider = new Slice2LinkProvider { Answer = (c, a) => c == DiagCommandType.DeviceDiag && (string)a == "10.9.8.4" ? (object)9 : null };
                 ((iomih)page).ionl(provider);
@@ -68,7 +73,7 @@ namespace qualelia.Client.IoManager.Tests
                 Assert.Equal(2, lines[0].info[3].mode);
                 Assert.Equal(0, lines[0].info[4].mode);
                 Assert.Equal(3, lines[1].info[3].mode);
-            }, (itf, module) => ((DpmsModule)module).IpAddress = "10.9.8.4");
+            }
         }
     }
 }

@@ -5,76 +5,11 @@ using System.Linq;
 using System.Windows.Forms;
 using qualelia.IoConfiguration;
 
-// What the TCNet board interface page (qualelia/Client/TCNetInterfaceConfigurationControl.cs) calls: the interface's
-// settings of the other configuration model (CIOManConfigTCNet) with its connections, the client window it is shown
+// What the TCNet board interface page (qualelia/Client/TCNetInterfaceConfigurationControl.cs) calls: the client window it is shown
 // in (ClientApp.ViewParent), the address book editor and the scan block description it hands back, the board
-// diagnosis and the station/block view. Nothing creates the page (the window's tree opens no interface page for
-// PcInterfaceType.TCNet).
+// diagnosis and the station/block view. The interface's settings (CIOManConfigTCNet) are the model's TCnet interface.
 namespace qualelia.Client
 {
-    public enum TCNetBoardType { Unknown, TCNet100, TCNet1g, TCNetPCIe }
-
-    /// <summary>Scan cycles and network distances of a TCNet-100/1G board.</summary>
-    public class TCNetHWSettings
-    {
-        public ushort HScanCycle { get; set; } = 10;
-        public ushort MScanCycle { get; set; } = 20;
-        public ushort LScanCycle { get; set; } = 100;
-        public ushort MaxNodeDist { get; set; } = 1;
-        public ushort MaxRepeater { get; set; } = 1;
-    }
-
-    /// <summary>Scan cycles and network sizes of a TCNet PCIe board.</summary>
-    public class TCNetHWSettingsPCIe
-    {
-        public ushort HScanCycle { get; set; } = 10;
-        public ushort MScanCycle { get; set; } = 20;
-        public ushort LScanCycle { get; set; } = 100;
-        public ushort MaxNodeDist { get; set; } = 10;
-        public ushort LoopTotalExt { get; set; } = 10;
-        public ushort MaxUtghJtgiDist { get; set; } = 10;
-        public ushort NumTg { get; set; }
-        public ushort NumUtgh { get; set; }
-        public ushort NumJtgi { get; set; }
-    }
-
-    /// <summary>The modules' links of a connection of the interface.</summary>
-    public class CIOManConnection
-    {
-        public List<CSignalOffsetList> Connections { get; } = new List<CSignalOffsetList>();
-
-        /// <summary>Adds the link; false when it holds no signals to read.</summary>
-        public bool AddConnection(CSignalOffsetList link)
-        {
-            if (link == null || Connections.Contains(link))
-                return false;
-            Connections.Add(link);
-            return true;
-        }
-    }
-
-    /// <summary>The settings of a TCNet board interface: its board, scan settings, address book and the connections of its modules.</summary>
-    public class CIOManConfigTCNet
-    {
-        private readonly List<CIOManConnection> connections = new List<CIOManConnection> { new CIOManConnection() };
-
-        public TCNetBoardType HardwareType { get; set; }
-        public TCNetHWSettings HWSettings { get; } = new TCNetHWSettings();
-        public TCNetHWSettingsPCIe HWSettingsPCIe { get; } = new TCNetHWSettingsPCIe();
-        public PhysId BoardNr { get; set; }
-        public string AddrBookFile { get; set; } = "";
-        public string StructFilesFolder { get; set; } = "";
-        public string Username { get; set; } = "";
-        public string Password { get; set; } = "";
-        public bool UseAddrBookComments { get; set; }
-
-        /// <summary>The connection of the index; null: none.</summary>
-        public CIOManConnection GetConnection(int index)
-        {
-            return index >= 0 && index < connections.Count ? connections[index] : null;
-        }
-    }
-
     /// <summary>The client's configuration as the interface pages change it: modules made, added and checked.</summary>
     public class CConfiguration
     {

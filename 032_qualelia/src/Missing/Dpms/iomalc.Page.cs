@@ -4,7 +4,7 @@ using qualelia.Client.IoManager.Dpms;
 
 namespace IOManagement
 {
-    // The DPMS overview page (its designer names it DPSnifferDiagnoseControl) as the page of a DPMS module's node: handed
+    // The DPMS overview page (its designer names it DPSnifferDiagnoseControl; no node opens it, a DPMS module's opens the device page): handed
     // the module (iomid), it asks for the device status (DiagnoseRequestType.DpmsDeviceStatus) by the module's diagnose id
     // and shows both lines' slaves and the device's state from the answer to its own request (iomih); no answer shows it
     // offline. The memory image overload draws a device memory image, which opens with the same status block.

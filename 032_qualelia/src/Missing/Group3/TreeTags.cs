@@ -106,6 +106,7 @@ public class iommd : iomls
             case PcInterfaceType.CodesysAnalyzer: type = typeof(qualelia.CodesysAnalyzerInterfaceControl); break;
             case PcInterfaceType.Playback: type = typeof(qualelia.Client.PlaybackInterfaceControl); break; // the playback interface's .dat file, logon, speed and time window, with the file's signals and a preview (the readable interface group node's PlaybackInterfaceControl)
             case PcInterfaceType.PVIXplorer: type = typeof(qualelia.Client.IoManager.PVIXplorerInterfaceControl); break;
+            case PcInterfaceType.TCNet: type = typeof(qualelia.Client.TCNetInterfaceConfigurationControl); break; // the TCnet board's scan settings, address book, stations and blocks (the readable interface group node's TCNetInterfaceControl)
             case PcInterfaceType.OpcClient:
                 {
                     // the page is made for one direction: interface number 1 is the output one, as the page's reset addresses it

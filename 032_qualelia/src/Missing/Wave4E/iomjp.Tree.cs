@@ -161,8 +161,8 @@ public partial class iomjp
             case iocals simotion when simotion.ioca is IoModuleSimotion: return new iommg(this, simotion, typeof(qualelia.IoManager.Forms.SimotionModuleControl));
             // a SIMOLINK module's page (TreeViewPresenters' SimolinkPresenter makes it): its settings, links and signals, and the upload of its nodes
             case iocals simolink when simolink.ioca?.iojn == ModuleType.Simolink: return new iommg(this, simolink, typeof(qualelia.DiagnosticPages.SimolinkModuleControl));
-            // a DPMS module's overview (both lines' slaves and the device state; its buses' nodes show the DPMS bus page)
-            case iocals dpms when dpms.ioca is DpmsModule: return new iommg(this, dpms, typeof(IOManagement.iomalc));
+            // a DPMS module's device page (its address and redundancy mode, diagnostics, the PROFIBUS browser a slave tile of its buses' DPMS bus page opens)
+            case iocals dpms when dpms.ioca is DpmsModule: return new iommg(this, dpms, typeof(qualelia.ServerConfig.DpmsDeviceControl));
             // a stand-alone FLEX unit's page (ModuleBase.cs's GenericFlexModuleControl makes it): its signals as the device lists them, its passport, the read of its configuration
             case iocals flex when flex.ioca?.iojn == ModuleType.iQ550Isolated: return new iommg(this, flex, typeof(qualelia.Module.Common.Front.FlexGeneric.FlexGenericModuleControl));
             // an SM flex module's page: its signals at addresses of the board's memory, their values, and the board's diagnostics
@@ -201,6 +201,8 @@ public partial class iomjp
         // the time synchronisation of the acquisition (its sources, the PTP master, the qualelia clock)
         iomConfigNode("TimeSync", new qualelia.Client.IoManager.TimeSyncNodeHandler(this, apr));
         iomConfigNode("Protection", new qualelia.Client.IoManager.ProtectionNodeHandler(this, apr));
+        // whether remote clients may change the configuration
+        iomConfigNode("RemoteConfig", new qualelia.Client.IoManager.RemoteConfigNodeHandler(this, apr.RemoteConfig));
         // the multi-station page; its node is marked off while the station runs alone
         iombv(iomConfigNode("MS_Multistation", new qualelia.Client.IoManager.MultiStationNodeHandler(this, apr)), apr.iocbe.multistationmode != MultiStationMode.standalone);
     }
