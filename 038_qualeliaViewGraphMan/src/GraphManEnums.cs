@@ -34,8 +34,8 @@ namespace qualelia.View.GraphMan
 
     public enum PlrXAxisMode { Time, Length }
 
-    /// <summary>YT: value over time, YL: value over length, T2D/L2D: two-dimensional, T: time only.</summary>
-    public enum GraphType { YT, YL, T2D, L2D, T, Primary = YT }
+    /// <summary>YT (also named T): value over time, YL: value over length, T2D/L2D: two-dimensional.</summary>
+    public enum GraphType { YT, YL, T2D, L2D, T = YT, Primary = YT }
 
     public enum MarkerGridColType { Visible, Name, X1, X2, DeltaX, T1, T2, DeltaT, Y1, Y2, DeltaY, DyDx, Min, Max, Average }
 

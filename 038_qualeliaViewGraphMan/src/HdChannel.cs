@@ -65,6 +65,8 @@ namespace qualelia.View.GraphMan
                 default:
                     break;
             }
+            // the reader's channels read over time are typed by their values (Analog, Digital, ...)
+            if (chan is IHdTimeChannel) return new HdTimeChannel(chan);
             return new HdErrorChannel(id);
         }
 

@@ -57,6 +57,8 @@ namespace qualelia.HD.Client
         public static HdChannelType GetType(string id)
         {
             HdChannelType t;
+            // an id of the client's own (local) data is a result channel
+            if (!IsHdId(id)) return HdChannelType.Result;
             return Enum.TryParse(Part(id, 1), out t) ? t : HdChannelType.Unknown;
         }
 

@@ -45,8 +45,9 @@ namespace qualelia.HD.Client
 
         public long NextY()
         {
+            long x = X;
             Next();
-            return X;
+            return X - x;
         }
 
         public long GetTimebaseMin(long begin, long end) { return step; }

@@ -16,7 +16,7 @@ namespace View.GraphMan.Tests
     /// The test's host: channel "Sine", one sample per millisecond for 10 s, 3 + 2·sin(2π t / 1 s); sample time 0
     /// is the system time at which the host was made.
     /// </summary>
-    class TestHost : IViewHost3, IDataProvider2, ITimeSynchronizer2
+    class TestHost : IViewHost3, IDataProvider2, ITimeSynchronizer2, IChannelIdParser
     {
         public readonly long Start = DateTime.Now.Ticks;
         public TimeRange SystemToSample(TimeRange range) => new TimeRange(range.Begin - Start, range.End - Start);
@@ -39,6 +39,12 @@ namespace View.GraphMan.Tests
         public string HelpNamespace => string.Empty;
         public IChannelTree CreateChannelTree() => null;
         public object GetService(Type serviceType) => serviceType.IsInstanceOfType(this) ? this : null;
+
+        // the client's channel id parser: its live signals are analog signals
+        public ChannelType GetChannelType(string id) => id == "Sine" ? ChannelType.Signal : ChannelType.Unknown;
+        public string GetDisplayName(string id) => id;
+        public int GetChannelDimension(string id) => 1;
+        public Image GetImage(string id) => null;
 
         Signal Get(string id) => id == "Sine" ? new Signal(id, F) : null;
         public IChannelInfo[] AddReferences(string[] ids) => ids.Select(id => (IChannelInfo)Get(id)).ToArray();
@@ -121,7 +127,7 @@ namespace View.GraphMan.Tests
         /// What the client's ViewPluginManager does (attribute, plug-in class, view), then the live trend view
         /// gets channel "Sine" and is advanced over its 10 s of data, 100 ms a step.
         /// </summary>
-        static IView OpenTrendWithSine(out Form form)
+        static IView OpenTrendWithSine(out Form form, bool dropped = false)
         {
             string dir = Path.GetDirectoryName(typeof(GraphManTests).Assembly.Location);
             Assembly asm = Assembly.LoadFrom(Path.Combine(dir, "View.GraphMan.dll"));
@@ -136,7 +142,18 @@ namespace View.GraphMan.Tests
             view.MainControl.Dock = DockStyle.Fill;
             form.Controls.Add(view.MainControl);
             form.Show();
-            view.AddChannel("Sine");
+            if (dropped)
+            {
+                // the signal tree's drag: its ChannelDragObject, dropped in the middle of the view
+                var data = new DataObject(typeof(ChannelDragObject).FullName, new ChannelDragObject("Sine"));
+                Point at = view.MainControl.PointToScreen(new Point(400, 250));
+                var over = new DragEventArgs(data, 0, at.X, at.Y, DragDropEffects.Copy, DragDropEffects.None);
+                Call(view, "OnDragOver", over);
+                Assert.Equal(DragDropEffects.Copy, over.Effect);
+                Call(view, "OnDragDrop", new DragEventArgs(data, 0, at.X, at.Y, DragDropEffects.Copy, DragDropEffects.Copy));
+            }
+            else
+                view.AddChannel("Sine");
             for (long t = 0; t <= (long)TestHost.N * TestHost.Timebase; t += TimeSpan.TicksPerMillisecond * 100)
             {
                 view.AdvanceTime(t, false);
@@ -188,6 +205,37 @@ namespace View.GraphMan.Tests
                 }
                 if (Environment.GetEnvironmentVariable("GMT_SHOT") != null)
                     System.Diagnostics.Process.Start("import", "-window root " + Environment.GetEnvironmentVariable("GMT_SHOT")).WaitForExit();
+            }
+            finally
+            {
+                view.Dispose();
+                form.Dispose();
+            }
+        }
+
+        /// <summary>
+        /// A live signal dropped from the client's signal tree (its channel id parser says: an analog signal) is
+        /// taken by the live trend ("Recorder"), which draws its values: coloured pixels across a quarter of the plot.
+        /// </summary>
+        [Fact]
+        public void TrendGraphTakesADroppedLiveSignalAndDrawsIt()
+        {
+            IView view = OpenTrendWithSine(out Form form, dropped: true);
+            try
+            {
+                var graphs = (IList)Get(view, "Graphs");
+                var content = (Control)Get(Assert.Single(graphs.Cast<object>()), "content");
+                using (var bmp = new Bitmap(content.Width, content.Height))
+                {
+                    using (Graphics g = Graphics.FromImage(bmp))
+                        Call(content, "PrintContent", g);
+                    int columns = Enumerable.Range(0, bmp.Width).Count(x => Enumerable.Range(0, bmp.Height).Any(y =>
+                    {
+                        Color c = bmp.GetPixel(x, y);
+                        return Math.Max(c.R, Math.Max(c.G, c.B)) - Math.Min(c.R, Math.Min(c.G, c.B)) >= 80;
+                    }));
+                    Assert.InRange(columns, content.Width / 5, content.Width / 3);
+                }
             }
             finally
             {

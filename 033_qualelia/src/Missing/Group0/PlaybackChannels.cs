@@ -432,26 +432,19 @@ namespace cytaRio
     }
 
     /// <summary>
-    /// Time base of the HD reader's data (provider slot 1 of qualeliaTS): one channel info per id
-    /// (events get an HdEventChannelInfo), counted per reference and bound to the reader's channel;
-    /// times pass the reader's clock (server time) and the client's synchronisation offset.
+    /// Time base of the HD reader's data (provider slot 1 of qualeliaTS): references go to the HD live data
+    /// provider, whose channels fill with the reader's values at each of its advances; times pass the reader's
+    /// clock (server time) and the client's synchronisation offset.
     /// </summary>
     internal class HdTimeBaseHandler : TimeBaseHandler
     {
-        private sealed class Entry
-        {
-            public HdChannelInfo Info;
-            public int References;
-        }
-
-        private readonly IHdChannelManager manager;
+        private readonly ibaef provider;
         private readonly IHdTimeSynchronizer synchronizer;
-        private readonly Dictionary<string, Entry> entries = new Dictionary<string, Entry>();
 
-        public HdTimeBaseHandler(IHdChannelManager manager, IHdTimeSynchronizer synchronizer)
+        public HdTimeBaseHandler(ibaef provider, IHdTimeSynchronizer synchronizer)
             : base(1)
         {
-            this.manager = manager;
+            this.provider = provider;
             this.synchronizer = synchronizer;
         }
 
@@ -462,41 +455,12 @@ namespace cytaRio
 
         public override IChannelInfo2[] AddReferences(string[] ids)
         {
-            IHdChannel[] channels = manager.AddReferences(ids);
-            IChannelInfo2[] infos = new IChannelInfo2[ids.Length];
-            lock (entries)
-            {
-                for (int i = 0; i < ids.Length; i++)
-                {
-                    Entry entry;
-                    if (!entries.TryGetValue(ids[i], out entry))
-                    {
-                        HdChannelInfo info = global::qualelia.HD.Client.HdId.GetType(ids[i]) == HdChannelType.Event
-                            ? new HdEventChannelInfo(ids[i], synchronizer)
-                            : new HdChannelInfo(ids[i], synchronizer);
-                        entry = new Entry { Info = info };
-                        entries.Add(ids[i], entry);
-                        info.InitChannel(channels != null && i < channels.Length ? channels[i] : null);
-                    }
-                    entry.References++;
-                    infos[i] = entry.Info;
-                }
-            }
-            return infos;
+            return provider.ibabn(ids);
         }
 
         public override void RemoveReferences(string[] ids)
         {
-            lock (entries)
-            {
-                foreach (string id in ids)
-                {
-                    Entry entry;
-                    if (entries.TryGetValue(id, out entry) && --entry.References <= 0)
-                        entries.Remove(id);
-                }
-            }
-            manager.RemoveReferences(ids);
+            provider.ibabo(ids);
         }
 
         public override bool IsDigital(string id)
@@ -527,15 +491,7 @@ namespace cytaRio
 
         public override void Dispose()
         {
-            string[] ids;
-            lock (entries)
-            {
-                ids = new string[entries.Count];
-                entries.Keys.CopyTo(ids, 0);
-                entries.Clear();
-            }
-            if (ids.Length > 0)
-                manager.RemoveReferences(ids);
+            provider.Dispose();
         }
     }
 }

@@ -80,10 +80,14 @@ namespace qualelia.Client
 
 		/// <summary>
 		/// Loads the layouts of an HD user from the HD server. Returns true when they were read; changedLayout is
-		/// true when the loaded layout was also applied.
+		/// true when the loaded layout was also applied. When the server holds no layout in the user's directory,
+		/// the views and the current layout file stay as they are.
 		/// </summary>
 		private bool LoadLayouts(string userDirectory, out bool changedLayout)
 		{
+			changedLayout = false;
+			if (!ha.UserManager.HasLayout(userDirectory))
+				return false;
 			bool notApplied = RetrieveLayoutFromHdServer(userDirectory, out bool loaded);
 			changedLayout = loaded && !notApplied;
 			return loaded;
