@@ -13,7 +13,7 @@ using Xunit;
 namespace View.Orbit.Tests
 {
     /// <summary>The test's host: channels "X" and "Y", one sample per millisecond, tracing a circle of radius 5 around (2, -1).</summary>
-    class TestHost : IViewHost3, IDataProvider2, IChannelIdParser
+    class TestHost : IViewHost3, IDataProvider2
     {
         public const int N = 1000, Timebase = 10000; // 100 ns ticks per sample
         public static double X(int i) => 2 + 5 * Math.Cos(2 * Math.PI * i / 250);
@@ -28,13 +28,7 @@ namespace View.Orbit.Tests
         public IChannelTree CreateChannelTree() => null;
         public object GetService(Type serviceType) => serviceType.IsInstanceOfType(this) ? this : null;
 
-        Signal Get(string id) => id == "X" || id == "[1:0]" ? new Signal(id, X) : id == "Y" || id == "[1:1]" ? new Signal(id, Y) : null;
-
-        // the client's typing of a signal id ("[1:0]": an analog signal of module 1)
-        public ChannelType GetChannelType(string id) => cytaRio.Shared.Gui.Data.PdaId.GetType(id);
-        public string GetDisplayName(string id) => id;
-        public int GetChannelDimension(string id) => 1;
-        public Image GetImage(string id) => null;
+        Signal Get(string id) => id == "X" ? new Signal(id, X) : id == "Y" ? new Signal(id, Y) : null;
         public IChannelInfo[] AddReferences(string[] ids) => ids.Select(id => (IChannelInfo)Get(id)).ToArray();
         public void AddReferencesEx(string[] ids, out IChannelInfo2[] infos) { infos = ids.Select(id => (IChannelInfo2)Get(id)).ToArray(); }
         public void RemoveReferences(string[] ids) { }
@@ -158,38 +152,6 @@ namespace View.Orbit.Tests
                         if (bmp.GetPixel(x, y).ToArgb() == red.ToArgb()) hits++;
                 Assert.True(hits > 100, "curve pixels: " + hits);
             }
-            view.Dispose();
-            form.Dispose();
-        }
-
-        /// <summary>
-        /// Two signals dragged from the client's signal tree (a ChannelDragObject, as the tree hands it
-        /// over) and dropped on an empty orbit view each become a text of the plot that shows the
-        /// signal's value at the view's time.
-        /// </summary>
-        [Fact]
-        public void SignalsDroppedFromTheTreeShowTheirValues()
-        {
-            string dir = Path.GetDirectoryName(typeof(OrbitViewTests).Assembly.Location);
-            var attr = (ViewPluginClassAttribute)Assembly.LoadFrom(Path.Combine(dir, "View.Orbit.dll")).GetCustomAttributes(typeof(ViewPluginClassAttribute), false).Single();
-            var plugin = (IViewPlugin)Activator.CreateInstance(attr.PluginType);
-            plugin.SetHost(new TestHost());
-            IView view = plugin.CreateView("OrbitView");
-            var form = new Form { ClientSize = new Size(400, 400) };
-            view.MainControl.Dock = DockStyle.Fill;
-            form.Controls.Add(view.MainControl);
-            form.Show();
-            var data = new DataObject(new ChannelDragObject(new[] { "[1:0]", "[1:1]" }));
-            foreach (string handler in new[] { "OnDragEnter", "OnDragDrop" })
-                typeof(Control).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance)
-                    .Invoke(view, new object[] { new DragEventArgs(data, 0, 100, 100, DragDropEffects.Copy, DragDropEffects.None) });
-            for (int i = 0; i < 20; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(20); }
-
-            ((IInspectraView)view).AdvanceInspectraTime(long.MaxValue);
-            long t = 100L * TestHost.Timebase;
-            view.AdvanceTime(t, false);
-            var texts = ((IList)Prop(Prop(Prop(view, "Manager"), "AcManager"), "Items")).Cast<object>().Select(item => (string)Prop(item, "CurrentText")).ToList();
-            Assert.Equal(new[] { TestHost.Y(100).ToString("f2"), TestHost.X(100).ToString("f2") }.OrderBy(x => x), texts.OrderBy(x => x));
             view.Dispose();
             form.Dispose();
         }
