@@ -59,6 +59,8 @@ namespace qualelia.View.EventTable
             treeHost.AutoSize = false;
             treeHost.Size = new Size(300, 450);
             treeHost.Margin = new Padding(0, 0, 0, 0);
+            // Mono lays the host out shorter than the tree and centres the tree in it, which hides its first nodes
+            treeHost.ControlAlign = ContentAlignment.TopLeft;
             this.stripTree = new ToolStripDropDown();
             this.stripTree.Padding = new Padding(0, 0, 0, 0);
             this.stripTree.ShowItemToolTips = false;

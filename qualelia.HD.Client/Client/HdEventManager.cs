@@ -60,7 +60,6 @@ namespace qualelia.HD.Client
             }
         }
 
-        /// <summary>The fields of the event (of every event of the store for the asterisk id).</summary>
         public List<EventQuery.FieldExpression> GetQueryFields(string hdId)
         {
             return Signals(hdId).SelectMany(s => s.FloatFields.Select(f => new EventQuery.FieldExpression(EventQuery.FieldType.Float, f))
@@ -73,10 +72,12 @@ namespace qualelia.HD.Client
             return signal == null ? null : new HdSegmentText { Name = signal.Name, Comment1 = signal.Comment1, Comment2 = signal.Comment2 };
         }
 
+        /// <summary>The definitions of an event (of every event of the store for the asterisk id); none for a store that holds no events.</summary>
         IEnumerable<EventWriterSignal> Signals(string hdId)
         {
-            string id = HdId.GetSubId(hdId);
-            return Server.GetEventSignals(HdId.GetStoreName(hdId)).Where(s => id == HdId.Asterisk || s.Id == id);
+            string store = HdId.GetStoreName(hdId), id = HdId.GetSubId(hdId);
+            if (!GetStoreNames().Contains(store)) return Enumerable.Empty<EventWriterSignal>();
+            return Server.GetEventSignals(store).Where(s => id == HdId.Asterisk || s.Id == id);
         }
 
         public int AddQueryRequest(MultiEventQuery query, int maxCount)

@@ -132,7 +132,9 @@ namespace qualelia.HD.Client
 
         bool StoreVisible(HdReaderStore store)
         {
-            if (store.Hidden || (logicalFilter & HdTreeLogicalFilter.StoresMask) == 0) return false;
+            // event stores also show where the filter asks for events (the event table's live selection)
+            HdTreeLogicalFilter shown = store.Type == HdStoreType.Event ? HdTreeLogicalFilter.StoresMask | HdTreeLogicalFilter.Events : HdTreeLogicalFilter.StoresMask;
+            if (store.Hidden || (logicalFilter & shown) == 0) return false;
             if (storeNameFilters.Count > 0 && !storeNameFilters.Contains(store.Id.StoreName)) return false;
             switch (storeTypeFilter)
             {
