@@ -29,4 +29,22 @@ public class a11_AICycleProfilesTests
         Assert.Equal(2, profiles.Count);
         Assert.Contains(first, profiles);
     }
+
+    // A profile without a valid model shows its samples per cycle as a text in the grid's one-line text box: on one
+    // line, as a line break there overruns libgdiplus's heap under Mono while the box measures its text.
+    [Fact]
+    public void TheGridShowsTheTextOfAProfileWithoutModelOnOneLine()
+    {
+        var manager = new IoProfileManager();
+        manager.AddProfile(ProfileBase.CreateProfile(true, ProfileBaseType.CycleAI));
+        using (var window = new iomjp(new ServerManager(new ServerState(), null, null), "127.0.0.1", null, null)) // the expression editors' functions
+        using (var form = new InspectraEditAICycleProfilesForm(new InspectraEditAICycleProfilesFormContext(), manager, new InspectraPropProfiles(window.IoConfig), false))
+        {
+            window.Show();
+            form.Show();
+            string text = Find<TextBox>(Find<PropertyGrid>(form)).Text;
+            Assert.StartsWith("That ONNX", text);
+            Assert.DoesNotContain("\n", text);
+        }
+    }
 }

@@ -308,8 +308,9 @@ namespace cytaRio.Shared.Gui.Inspectra.PropertyGrid
                 if (InspectraCycleAIProfile == null)
                     return NrSamplesPerCycle.ToString();
                 // If model is invalid, write resource-string UnknownNoONNX
+                // on one line: the grid shows it in a one-line text box, where under Mono a line break overruns libgdiplus's heap
                 if (!InspectraCycleAIProfile.ModelWithMetadata.Valid)
-                    return Resources.UnknownNoONNX;
+                    return string.Join(" ", Resources.UnknownNoONNX.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries));
                 // else returns string
                 else 
                     return NrSamplesPerCycle.ToString();
