@@ -41,7 +41,7 @@ namespace View.GraphMan.Tests
         public object GetService(Type serviceType) => serviceType.IsInstanceOfType(this) ? this : null;
 
         // the client's channel id parser: its live signals are analog signals
-        public ChannelType GetChannelType(string id) => id == "Sine" ? ChannelType.Signal : ChannelType.Unknown;
+        public ChannelType GetChannelType(string id) => id == "Sine" ? ChannelType.Analog : ChannelType.Unknown;
         public string GetDisplayName(string id) => id;
         public int GetChannelDimension(string id) => 1;
         public Image GetImage(string id) => null;

@@ -98,15 +98,16 @@ namespace qualelia.Client
 			SwitchLayout(m_layoutTreeView.SelectedLayout);
 		}
 
-		/// <summary>The HD server changed the references of channels: the views read their channels again.</summary>
+		/// <summary>
+		/// The HD server changed the references of channels: the views read their channels again, once what changed
+		/// them is done (a view that releases its channels while it is closed is no longer among the views then).
+		/// </summary>
 		private void ReferencesChanged(object sender, EventArgs e)
 		{
-			if (InvokeRequired)
-			{
-				BeginInvoke(new EventHandler(ReferencesChanged), sender, e);
-				return;
-			}
-			ht.OnChannelsUpdated();
+			if (IsHandleCreated)
+				BeginInvoke(new Action(() => ht.OnChannelsUpdated()));
+			else
+				ht.OnChannelsUpdated();
 		}
 
 		#endregion
@@ -123,10 +124,12 @@ namespace qualelia.Client
 				lblHdUser.Enabled = hdLoggedIn;
 		}
 
-		/// <summary>The HD user's layouts changed: the layouts toolbar and the rights-dependent buttons follow.</summary>
+		/// <summary>
+		/// The HD user's layout rights apply: the rights-dependent layout buttons follow. The layouts themselves are
+		/// not rebuilt here (LoadLayouts has shown the server's layouts when it read them).
+		/// </summary>
 		private void UpdateHdLayoutButtons()
 		{
-			UpdateWorkspaceToolStrip();
 			UpdateRights();
 		}
 
