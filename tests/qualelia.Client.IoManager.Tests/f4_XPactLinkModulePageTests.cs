@@ -45,6 +45,8 @@ namespace qualelia.Client.IoManager.Tests
                 {
                     window.Show();
                     Application.DoEvents();
+                    // a manager on the client's folder of now (one made while a test had its own client folder keeps that)
+                    typeof(qualelia.iomtv).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
                     qualelia.iomtv.ioma.Reset(); // the books are checked against the server's again
                     try
                     {

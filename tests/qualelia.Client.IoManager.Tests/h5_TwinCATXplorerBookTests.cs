@@ -27,7 +27,8 @@ namespace qualelia.Client.IoManager.Tests
             if (File.Exists(local))
                 File.Delete(local);
             TwinCATSymbolProvider.Instance.Folder = TwinCATSymbolFileManager.Instance.ClientDir;
-            TwinCATSymbolProvider.Instance.InvalidateSymbolTables(false);
+            // tables other tests made (on their folders) are dropped: a table keeps the folder it was made on
+            ((System.Collections.IDictionary)typeof(TwinCATSymbolProvider).GetField("tables", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(TwinCATSymbolProvider.Instance)).Clear();
             try
             {
                 iocagx saved = ApplyOnPage<TwinCATXplorerModuleControl>(PcInterfaceType.TwinCATXplorer, ModuleType.itfTwincat, "Kiln", page =>
