@@ -27,7 +27,7 @@ namespace qualelia.User.Forms.Controls
 
         readonly SplitContainer split = new SplitContainer { Dock = DockStyle.Fill, FixedPanel = FixedPanel.Panel1, SplitterDistance = 220 };
         readonly UserTreeView tree = new UserTreeView { Dock = DockStyle.Fill };
-        readonly FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 34, FlowDirection = FlowDirection.LeftToRight, Padding = new Padding(2) };
+        readonly FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, AutoSize = true, FlowDirection = FlowDirection.LeftToRight, Padding = new Padding(2) };
         readonly Button btnAddUser, btnAddADUser, btnRemove, btnPassword, btnLogin, btnImport, btnExport;
         readonly List<IUserProvider> providers = new List<IUserProvider>();
         readonly HashSet<IUserProvider> editing = new HashSet<IUserProvider>();

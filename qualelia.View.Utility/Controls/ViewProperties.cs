@@ -38,6 +38,7 @@ namespace qualelia.View.Utility
                     control = createControl();
                     if (control != null && autoScroll)
                         control.Dock = DockStyle.Fill;
+                    (control as IViewPropertyControl)?.LoadProperties();
                 }
                 return control;
             }

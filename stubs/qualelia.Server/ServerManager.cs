@@ -71,13 +71,13 @@ namespace qualelia.Server.Host
 		/// <summary>The I/O configuration has no hardware to be checked against: the acquisition just starts.</summary>
 		public bool Start(IValidateCallback callback)
 		{
-			m_state.SetRunning(true, Info.UserName);
+			m_state.SetRunning(true, GetLoggedOnUser().UserName);
 			return m_state.Running;
 		}
 
 		public void Stop()
 		{
-			m_state.SetRunning(false, Info.UserName);
+			m_state.SetRunning(false, GetLoggedOnUser().UserName);
 		}
 
 		public bool IsRunning()

@@ -549,11 +549,11 @@ namespace qualelia.Client
 			ik.SelectedLayout?.Clear(this);
 		}
 
-		/// <summary>Makes a layout the current one and shows it.</summary>
+		/// <summary>Makes a layout the current one and shows it; with none (all layouts cleared) a new empty layout, as at a start without a layout file.</summary>
 		private void ibace(ibaay layout)
 		{
 			if (layout == null)
-				return;
+				layout = ik.AddLayout();
 			ik.SelectedLayout = layout;
 			UpdateWorkspaceToolStrip(layout);
 			ibafo();

@@ -237,6 +237,7 @@ namespace qualelia.Client
 				miDiagnostics.Enabled = true;
 				tbDiagnostics.Enabled = true;
 				miServerSettings.Enabled = true;
+				m_menuSecurity.Enabled = true;
 				int status = client.GetCurrentStatus();
 				if (status >= 0)
 				{
@@ -350,6 +351,7 @@ namespace qualelia.Client
 				miDiagnostics.Enabled = false;
 				tbDiagnostics.Enabled = false;
 				miServerSettings.Enabled = false;
+				m_menuSecurity.Enabled = false;
 				acqStart.Enabled = false;
 				miStart.Enabled = false;
 				miStop.Enabled = false;
