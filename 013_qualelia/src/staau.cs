@@ -528,6 +528,9 @@ private void miStatus_Click(object sender, EventArgs e)
  {
  serverStarter.Disconnect();
  notifyIcon.Dispose();
+ // Exit ends the monitor: the closing rule (a shown window only goes to the tray) is for closing the window.
+ // It reads WindowState, which under Mono, once the window was shown (/max), is the X server's and stays Normal.
+ Closing -= Statusfrm_Closing;
  Application.Exit();
  }
  private void notifyIcon_Click(object sender, EventArgs e)
