@@ -140,7 +140,7 @@ namespace qualelia.HD.Client
                 return id;
             }
 
-            /// <summary>Reads the values of the request from the server; without a server (or signal) its callback is never called.</summary>
+            /// <summary>Reads the values of the request from the server; without a server (or signal) its callback gets no values.</summary>
             public void ExecuteRequest(int requestId)
             {
                 Request request;
@@ -151,8 +151,9 @@ namespace qualelia.HD.Client
                     requests.Remove(requestId);
                 }
                 IHdTimeIterator values = reader.ReadValues(Id, request.Begin, request.End, request.MaxCount);
-                if (values != null && request.Callback != null)
-                    request.Callback(requestId, values);
+                // without a server (or signal) the request is answered with no values: who waits for it goes on
+                if (request.Callback != null)
+                    request.Callback(requestId, values ?? new HdValueIterator(new HdReaderSignal { Name = Name }, null, request.Begin, 1));
             }
         }
     }
