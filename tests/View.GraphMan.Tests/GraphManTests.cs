@@ -8,6 +8,9 @@ using System.Reflection;
 using System.Windows.Forms;
 using qualelia.Client.Data;
 using qualelia.Client.View;
+using qualelia.HD.Client;
+using qualelia.HD.Client.Interfaces;
+using qualelia.HD.Common;
 using Xunit;
 
 namespace View.GraphMan.Tests
@@ -38,10 +41,12 @@ namespace View.GraphMan.Tests
         public void Style(object control) { }
         public string HelpNamespace => string.Empty;
         public IChannelTree CreateChannelTree() => null;
-        public object GetService(Type serviceType) => serviceType.IsInstanceOfType(this) ? this : null;
+        public object GetService(Type serviceType) => serviceType == typeof(IHdReader) ? Reader : serviceType.IsInstanceOfType(this) ? this : null;
+        /// <summary>The client's HD reader, the HD trend's data source.</summary>
+        public IHdReader Reader;
 
         // the client's channel id parser: its live signals are analog signals
-        public ChannelType GetChannelType(string id) => id == "Sine" ? ChannelType.Analog : ChannelType.Unknown;
+        public ChannelType GetChannelType(string id) => id == "Sine" || HdId.IsHdId(id) ? ChannelType.Analog : ChannelType.Unknown;
         public string GetDisplayName(string id) => id;
         public int GetChannelDimension(string id) => 1;
         public Image GetImage(string id) => null;
@@ -127,31 +132,61 @@ namespace View.GraphMan.Tests
         /// What the client's ViewPluginManager does (attribute, plug-in class, view), then the live trend view
         /// gets channel "Sine" and is advanced over its 10 s of data, 100 ms a step.
         /// </summary>
-        static IView OpenTrendWithSine(out Form form, bool dropped = false)
+        static IView OpenView(string type, TestHost host, out Form form)
         {
             string dir = Path.GetDirectoryName(typeof(GraphManTests).Assembly.Location);
             Assembly asm = Assembly.LoadFrom(Path.Combine(dir, "View.GraphMan.dll"));
             var attrs = asm.GetCustomAttributes(typeof(ViewPluginClassAttribute), false).Cast<ViewPluginClassAttribute>().ToList();
             Assert.Equal(2, attrs.Count);
             var plugin = (IViewPlugin)Activator.CreateInstance(attrs.Single(a => a.PluginType.Name == "GraphManViewPlugin").PluginType);
-            plugin.SetHost(new TestHost());
-            Assert.Contains(plugin.GetViews(), v => v.Type == "TrendGraph");
+            plugin.SetHost(host);
+            Assert.Contains(plugin.GetViews(), v => v.Type == type);
 
-            IView view = plugin.CreateView("TrendGraph");
+            IView view = plugin.CreateView(type);
             form = new Form { ClientSize = new Size(800, 500) };
             view.MainControl.Dock = DockStyle.Fill;
             form.Controls.Add(view.MainControl);
             form.Show();
-            if (dropped)
+            return view;
+        }
+
+        /// <summary>The signal tree's drag: its ChannelDragObject, dropped in the middle of the view.</summary>
+        static void Drop(IView view, string id)
+        {
+            var data = new DataObject(typeof(ChannelDragObject).FullName, new ChannelDragObject(id));
+            Point at = view.MainControl.PointToScreen(new Point(400, 250));
+            var over = new DragEventArgs(data, 0, at.X, at.Y, DragDropEffects.Copy, DragDropEffects.None);
+            Call(view, "OnDragOver", over);
+            Assert.Equal(DragDropEffects.Copy, over.Effect);
+            Call(view, "OnDragDrop", new DragEventArgs(data, 0, at.X, at.Y, DragDropEffects.Copy, DragDropEffects.Copy));
+        }
+
+        /// <summary>The columns of a graph's plot that hold coloured (curve) pixels; run: the longest row of them.</summary>
+        static int CurveColumns(object graph, out int run)
+        {
+            var content = (Control)Get(graph, "content");
+            using (var bmp = new Bitmap(content.Width, content.Height))
             {
-                // the signal tree's drag: its ChannelDragObject, dropped in the middle of the view
-                var data = new DataObject(typeof(ChannelDragObject).FullName, new ChannelDragObject("Sine"));
-                Point at = view.MainControl.PointToScreen(new Point(400, 250));
-                var over = new DragEventArgs(data, 0, at.X, at.Y, DragDropEffects.Copy, DragDropEffects.None);
-                Call(view, "OnDragOver", over);
-                Assert.Equal(DragDropEffects.Copy, over.Effect);
-                Call(view, "OnDragDrop", new DragEventArgs(data, 0, at.X, at.Y, DragDropEffects.Copy, DragDropEffects.Copy));
+                using (Graphics g = Graphics.FromImage(bmp))
+                    Call(content, "PrintContent", g);
+                Func<int, int, bool> curve = (x, y) =>
+                {
+                    Color c = bmp.GetPixel(x, y);
+                    return Math.Max(c.R, Math.Max(c.G, c.B)) - Math.Min(c.R, Math.Min(c.G, c.B)) >= 80;
+                };
+                run = 0;
+                for (int y = 0; y < bmp.Height; y++)
+                    for (int x = 0, n = 0; x < bmp.Width; x++)
+                        run = Math.Max(run, n = curve(x, y) ? n + 1 : 0);
+                return Enumerable.Range(0, bmp.Width).Count(x => Enumerable.Range(0, bmp.Height).Any(y => curve(x, y)));
             }
+        }
+
+        static IView OpenTrendWithSine(out Form form, bool dropped = false)
+        {
+            IView view = OpenView("TrendGraph", new TestHost(), out form);
+            if (dropped)
+                Drop(view, "Sine");
             else
                 view.AddChannel("Sine");
             for (long t = 0; t <= (long)TestHost.N * TestHost.Timebase; t += TimeSpan.TicksPerMillisecond * 100)
@@ -223,24 +258,64 @@ namespace View.GraphMan.Tests
             IView view = OpenTrendWithSine(out Form form, dropped: true);
             try
             {
-                var graphs = (IList)Get(view, "Graphs");
-                var content = (Control)Get(Assert.Single(graphs.Cast<object>()), "content");
-                using (var bmp = new Bitmap(content.Width, content.Height))
-                {
-                    using (Graphics g = Graphics.FromImage(bmp))
-                        Call(content, "PrintContent", g);
-                    int columns = Enumerable.Range(0, bmp.Width).Count(x => Enumerable.Range(0, bmp.Height).Any(y =>
-                    {
-                        Color c = bmp.GetPixel(x, y);
-                        return Math.Max(c.R, Math.Max(c.G, c.B)) - Math.Min(c.R, Math.Min(c.G, c.B)) >= 80;
-                    }));
-                    Assert.InRange(columns, content.Width / 5, content.Width / 3);
-                }
+                object graph = Assert.Single(((IList)Get(view, "Graphs")).Cast<object>());
+                int width = ((Control)Get(graph, "content")).Width;
+                Assert.InRange(CurveColumns(graph, out int run), width / 5, width / 3);
             }
             finally
             {
                 view.Dispose();
                 form.Dispose();
+            }
+        }
+
+        /// <summary>
+        /// Two signals dragged from the HD signal tree onto the HD trend (the client's HD reader connected to the
+        /// stand-in's HD server) get a graph each, and the HD trend draws their values from the HD server over
+        /// most of its time axis (the server computes them for any time).
+        /// </summary>
+        [Fact]
+        public void HdTrendDrawsDroppedHdSignals()
+        {
+            var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            probe.Start();
+            int hdPort = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            using (System.Diagnostics.Process server = StandInServer.Start(out int port, "/hdport:" + hdPort))
+            using (IHdReader reader = HdClient.CreateReader(HdUserType.PdaClient))
+            {
+                IView view = null;
+                Form form = null;
+                try
+                {
+                    reader.UserLoginInfo.UserName = "admin";
+                    reader.UserLoginInfo.Password = "";
+                    HdConnectResult result;
+                    for (int i = 0; (result = reader.ConnectEx("127.0.0.1", hdPort)) != HdConnectResult.Ok && i < 50; i++)
+                        System.Threading.Thread.Sleep(100);
+                    Assert.Equal(HdConnectResult.Ok, result);
+                    view = OpenView("HdTrendGraph", new TestHost { Reader = reader }, out form);
+                    List<HdReaderSignal> signals = reader.Stores.Find(s => s.Id.StoreName == Environment.MachineName).Signals;
+                    Drop(view, signals[0].Id);
+                    Drop(view, signals[1].Id);
+                    Pump(200);
+                    var graphs = ((IList)Get(view, "Graphs")).Cast<object>().ToList();
+                    Assert.Equal(2, graphs.Count);
+                    int width = ((Control)Get(graphs[0], "content")).Width;
+                    foreach (object graph in graphs)
+                    {
+                        // a curve over the values' times: no line runs across the plot
+                        Assert.InRange(CurveColumns(graph, out int run), width * 3 / 4, width);
+                        Assert.InRange(run, 1, width / 10);
+                    }
+                }
+                finally
+                {
+                    view?.Dispose();
+                    form?.Dispose();
+                    if (!server.HasExited)
+                        server.Kill();
+                }
             }
         }
 
