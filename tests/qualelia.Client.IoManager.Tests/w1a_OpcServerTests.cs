@@ -11,7 +11,7 @@ namespace qualelia.Client.IoManager.Tests
         [Fact]
         public void ServerSwitchedOnWithMoreConnectionsIsStored()
         {
-            iocagx config = ApplyOnPage<OPCServerControl>("OPCServer", page =>
+            iocagx config = ApplyOnPage<OPCServerControl>("OPC", page =>
             {
                 Find<CheckBox>(page, "ckEnabled").Checked = true;
                 Find<NumericUpDown>(page, "spMaxConnections").Value = 32;
