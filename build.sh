@@ -19,7 +19,8 @@ status=0 passed=0 failed=0 skipped=0
 for dll in tests/*/bin/Debug/*.Tests.dll; do
   [ -e "$dll" ] || continue
   log=$(mktemp)
-  timeout 1200 xvfb-run -a mono "$runner" "$dll" -noappdomain 2>&1 | tee "$log"
+  # one test class at a time: forms made on two threads at once corrupt libgdiplus' (pango's) heap
+  timeout 1200 xvfb-run -a mono "$runner" "$dll" -noappdomain -parallel none 2>&1 | tee "$log"
   [ "${PIPESTATUS[0]}" -eq 0 ] || status=1
   grep -qE 'Total: 0$' "$log" && { rm -f "$log"; continue; }   # a test project with no test yet
   line=$(grep -E 'Total: [0-9]+, Errors' "$log" | tail -1)

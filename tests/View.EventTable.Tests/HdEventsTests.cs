@@ -36,7 +36,7 @@ namespace View.EventTable.Tests
 
         // The event table over the client's HD reader connected to the stand-in's HD server: live, it lists the
         // events of the server's event store (its log, with the HD login); a saved query for the log's Info events
-        // whose text holds "HD login" lists that one event; Acknowledge all acknowledges it on the server, and the
+        // whose text holds "HD login" lists that one event; ticking its Ack cell acknowledges it on the server, and the
         // query run again shows it acknowledged.
         [Fact]
         public void ListsLiveAndQueriedHdEventsAndAcknowledgesOne()
@@ -80,7 +80,7 @@ namespace View.EventTable.Tests
                         var sb = new StringBuilder();
                         using (var w = XmlWriter.Create(sb, new XmlWriterSettings { OmitXmlDeclaration = true }))
                             query.SaveToXml(w, true);
-                        doc.LoadXml("<View><EventTable><Mode>2</Mode>" + EventTableTests.Columns + sb + "</EventTable></View>");
+                        doc.LoadXml("<View><EventTable><Mode>2</Mode><Columns><Column Name=\"Message\">200</Column><Column Name=\"AckState\">60</Column></Columns>" + sb + "</EventTable></View>");
                         view.LoadFromXml(doc.DocumentElement);
                         EventTableTests.Pump(() => gridView.RowCount == 1);
                         Assert.StartsWith("HD login of admin", EventTableTests.Messages(gridView).Single());
@@ -88,9 +88,13 @@ namespace View.EventTable.Tests
 
                         EventAckResponse acknowledged = null;
                         reader.Acknowledged += r => acknowledged = r;
-                        ToolStripItem[] buttons = view.MainControl.Controls.OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>()).ToArray();
-                        buttons.Single(b => b.Name == "btnAckAll").PerformClick();
+                        // the user clicks the row's Ack cell: its check editor opens over the cell and is ticked
+                        var grid = (DataGridView)gridView.GridControl;
+                        grid.CurrentCell = grid.Rows[0].Cells.Cast<DataGridViewCell>().Single(c => c.OwningColumn.Tag == gridView.Columns.ColumnByFieldName("AckState"));
+                        gridView.ShowEditor();
+                        ((DevExpress.XtraEditors.CheckEdit)gridView.ActiveEditor).Toggle();
                         Assert.Equal("Info", acknowledged.Items.Single().EventId);
+                        ToolStripItem[] buttons = view.MainControl.Controls.OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>()).ToArray();
                         buttons.Single(b => b.Name == "btnQuery").PerformClick();
                         EventTableTests.Pump(() => gridView.RowCount == 1 && 2.Equals(gridView.GetRowCellValue(0, "AckState")));
                         Assert.Equal(2, gridView.GetRowCellValue(0, "AckState"));

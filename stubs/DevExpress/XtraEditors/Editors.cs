@@ -116,6 +116,13 @@ namespace DevExpress.XtraEditors
             try { EditValue = value; } finally { lockEditValue--; }
         }
 
+        /// <summary>The start value of the grid's in-place editor: the cell's value, which no one changed, so no change events.</summary>
+        internal void SetStartValue(object value)
+        {
+            editValue = value;
+            UpdateDisplay();
+        }
+
         /// <summary>Shows the current value in the hosted control.</summary>
         protected virtual void UpdateDisplay() { }
         protected internal virtual void OnPropertiesChanged() { viewInfo = null; UpdateDisplay(); Invalidate(); }
