@@ -1,4 +1,6 @@
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using qualelia.Controls;
 using qualelia.IoConfiguration;
@@ -47,36 +49,34 @@ namespace qualelia.Client.IoManager.Tests
             }
         }
 
-        // The Codesys module's page owns the symbol browser, which lists the address book of the module's
-        // connection: the array itself can't be added (the OK button stays off, and the page passes it
-        // over); an element and a global BOOL picked with Add become the module's analog and digital signals.
+        // The Codesys module's page in the window ("Select symbols" on its General page) opens the symbol
+        // browser on the address book of the module's connection: a REAL, a BOOL and an INT picked with Add
+        // become three named, active signals (the analog ones one after the other), which Apply sends to the server.
         [Fact]
         public void CodesysPickedVariablesBecomeTheModulesSignals()
         {
             IoManagerApp.Instance.CodesysFolder = data;
-            CCodesysModuleConfig module = Assert.IsType<CCodesysModuleConfig>(Module(1));
-            using (var page = new iomCodesysModulePage())
-            using (var browser = new CodesysSymbolBrowser(page) { ActionMode = true })
+            iocagx config = WindowPages.ApplyOnPage<qualelia.Client.CodesysAnalyzerModuleControl>(PcInterfaceType.CodesysAnalyzer, ModuleType.CodesysAnalyzer, "Press", page =>
             {
-                page.iomax(module.Links[0], module);
-                browser.SetCodesysConfig(module.CodesysConfig);
-                browser.Show();
-                Button ok = Find<Button>(browser, "btOK");
-                browser.Symbol = "PLC_PRG.aLevel";
-                Assert.False(ok.Enabled);
-                CodesysSymbolFolder folder = null;
-                CodesysSymbolVariable array = null;
-                IoManagerApp.Instance.GetCodesysSymbolSource(module.CodesysConfig.AddressbookName).FindSymbol("PLC_PRG.aLevel", ref folder, ref array);
-                Assert.True(page.AddSymbol(array)); // picked in the tree: passed over, an array without its index is no signal
-                browser.Symbol = "PLC_PRG.aLevel[3]";
-                Assert.Equal("INT", Find<TextBox>(browser, "tbDatatype").Text);
-                ok.PerformClick();
-                browser.Symbol = ".gxAlarm";
-                ok.PerformClick();
-                iocbao[] signals = module.iocl(iocahb.All, true);
-                Assert.Equal(new[] { "PLC_PRG.aLevel[3]", "", ".gxAlarm" }, System.Array.ConvertAll(signals, s => s.Name ?? ""));
-                Assert.Equal(DataType.dtInt16, signals[0].iogt);
-            }
+                typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(WindowPages.Find<LinkLabel>(page, "linkEditSymbols"), new object[] { System.EventArgs.Empty });
+                CodesysSymbolBrowser browser = page.FindForm().OwnedForms.OfType<CodesysSymbolBrowser>().Single();
+                foreach (string symbol in new[] { "PLC_PRG.rTemp", "PLC_PRG.xValve", "PLC_PRG.iSpeed" })
+                {
+                    browser.Symbol = symbol;
+                    Find<Button>(browser, "btOK").PerformClick();
+                }
+                page.CloseSelectionWindow();
+            }, (itf, module) =>
+            {
+                ((CCodesysModuleConfig)module).CodesysConfig.Address = "127.0.0.1";
+                ((CCodesysModuleConfig)module).CodesysConfig.Port = 1200;
+                module.Links[0].iocag = new iocbap[] { new iocbah { Active = false }, new iocbah { SignalNr = 1, Active = false } };
+                module.Links[0].iocah = new iocbao[] { new iocbah { Digital = true, Active = false } };
+            });
+            iocalv saved = config.ioccm.OfType<CCodesysModuleConfig>().Single(m => m.Name == "Press");
+            Assert.Equal(new[] { "PLC_PRG.rTemp PLC_PRG.rTemp True", "PLC_PRG.iSpeed PLC_PRG.iSpeed True", "PLC_PRG.xValve PLC_PRG.xValve True" },
+                System.Array.ConvertAll(saved.iocl(iocahb.All, true), s => s.Name + " " + s.Source + " " + s.Active));
         }
 
         // The TwinCAT address books are the server's (%serverpath%TwinCAT): TwinCATSymbolFileManager fetches

@@ -36,6 +36,24 @@ public class IOManagerBaseUserControl : iomjl
     protected iocalv m_analyserModule => this.iomcz;
     protected int m_idRequest => this.iomdh;
 
+    /// <summary>
+    /// A signal given a symbol in its grid's Symbol column (added from the selection window, picked with the cell
+    /// editor or typed) reads it: it is named after it and active.
+    /// </summary>
+    public IOManagerBaseUserControl()
+    {
+        this.iomdd.iomh += this.OnSymbolChanged;
+        this.iomde.iomh += this.OnSymbolChanged;
+    }
+
+    void OnSymbolChanged(object sender, iomcd e)
+    {
+        if (e.iomb != "Symbol" || e.ioma == null)
+            return;
+        e.ioma.Name = System.Convert.ToString(e.iomc);
+        e.ioma.Active = e.ioma.Name.Length > 0;
+    }
+
     public override void iomax(object selectedObject, object module)
     {
         this.SetModuleConfig(module ?? selectedObject, selectedObject);

@@ -322,7 +322,8 @@ namespace qualelia.Client
 
         /// <summary>
         /// Writes the symbol's full name into the analog or digital table, as chosen by m_analog.
-        /// If that tab was not shown, the first row with an empty Symbol is used instead of the
+        /// If that tab was not shown, or its focused row has a symbol (after the other table's last
+        /// row focus moves to this table's first row), the first row with an empty Symbol is used instead of the
         /// focused row. Returns false when no empty row exists or the row is not a SignalRow.
         /// </summary>
         public virtual bool AddSymbolAnalog(CSymbol symbol)
@@ -352,7 +353,7 @@ namespace qualelia.Client
                 view = gridDig.General;
             }
             int rowNr = view.FocusedRowHandle;
-            if (hasNoFreeRow)
+            if (hasNoFreeRow || Convert.ToString(view.GetRowCellValue(rowNr, view.Columns["Symbol"])) != "")
             {
                 bool b = false;
                 DevExpress.XtraGrid.Columns.GridColumn gc = view.Columns["Symbol"];
