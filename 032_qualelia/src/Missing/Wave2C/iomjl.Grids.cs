@@ -71,6 +71,7 @@ public partial class iomjl
         grid.LayoutNeeded = (layout, direction, analog) => this.iomaz(layout, direction, !digital);
         grid.iomf -= this.iombh;
         grid.iomf += this.iombh;
+        grid.TableUpdated += () => this.AttachSymbolEditor(grid);
         return grid;
     }
 
