@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Windows.Forms;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
@@ -8,6 +10,9 @@ using System.Runtime.Serialization;
 using System.Threading;
 using qualelia.Client;
 using qualelia.Client.Data;
+using AdvanceInfo = qualelia.Client.View.AdvanceInfo;
+using IMultiSourceView = qualelia.Client.View.IMultiSourceView;
+using IViewHost3 = qualelia.Client.View.IViewHost3;
 using qualelia.HD.Client;
 using qualelia.HD.Client.Interfaces;
 using qualelia.HD.Common;
@@ -106,5 +111,59 @@ public class HdLiveDataTests
                     host.Kill();
             }
         }
+    }
+    // An HD signal dropped on the watch window: the window takes the channel from the client's data manager and
+    // reads its value at the time of the channel's own source in the refresh tick's advance infos (source 0
+    // PDA, source 1 HD), so its Value column shows the HD server's values.
+    [Fact]
+    public void HdSignalDroppedOnTheWatchWindowShowsAValue()
+    {
+        using (Process host = StartWithHd(out IHdReader reader))
+        using (reader)
+        {
+            try
+            {
+                var hdData = new qualelia.Plugins.HdLiveDataProvider(reader);
+                var manager = new cytaRio.qualeliaTS { HdHandler = new cytaRio.HdTimeBaseHandler(hdData, reader.TimeSynchronizer) };
+                manager.Sources[1] = hdData;
+                string id = reader.Stores.Find(s => s.Id.StoreName == Environment.MachineName).Signals[0].Id;
+                using (var view = (IMultiSourceView)new qualelia.View.Standard.StandardViewsPlugin().CreateView("WatchWindow", new ViewHost(manager)))
+                {
+                    view.AddChannel(id);
+                    var item = ((IList)view.MainControl.GetType().GetField("items", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view.MainControl))[0];
+                    PropertyInfo value = item.GetType().GetProperty("Value");
+                    // the view area's refresh tick: each source's time in its slot of the advance infos
+                    for (int i = 0; i < 100 && (string)value.GetValue(item) == ""; i++)
+                    {
+                        Thread.Sleep(100);
+                        view.AdvanceTime(new[] { new AdvanceInfo(manager.Sources[0].ibaa(DateTime.Now, 100, out _, out _), false),
+                            new AdvanceInfo(manager.Sources[1].ibaa(DateTime.Now, 100, out _, out _), false) });
+                    }
+                    string text = (string)value.GetValue(item);
+                    Assert.NotEqual("", text);
+                    Assert.InRange(double.Parse(text.Split(' ')[0]), -10.0, 10.0);
+                }
+                manager.RemoveReferences(new[] { id });
+            }
+            finally
+            {
+                if (!host.HasExited)
+                    host.Kill();
+            }
+        }
+    }
+
+    class ViewHost : IViewHost3
+    {
+        readonly cytaRio.qualeliaTS manager;
+        public ViewHost(cytaRio.qualeliaTS manager) { this.manager = manager; }
+        public ITimeSynchronizer TimeSynchronizer => manager;
+        public IDataProvider DataProvider => manager;
+        public ImageList GetChannelImageList() => new ImageList();
+        public string GetChannelIdFromClipboard(IDataObject dataObject) => null;
+        public void Style(object control) { }
+        public string HelpNamespace => string.Empty;
+        public qualelia.Client.View.IChannelTree CreateChannelTree() => null;
+        public object GetService(Type serviceType) => serviceType.IsInstanceOfType(manager) ? manager : null;
     }
 }

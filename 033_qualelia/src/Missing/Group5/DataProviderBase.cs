@@ -153,7 +153,8 @@ internal class ibaeg : IChannelInfo2
 		return ibad == null ? null : ibad.Clone();
 	}
 
-	public int ProviderId { get { return 0; } }
+	/// <summary>Slot 1 of the data manager, the HD time source: views read the channel at that source's time.</summary>
+	public int ProviderId { get { return 1; } }
 
 	/// <summary>Binds the channel the server reported as not valid: requests can go out, the data stays empty.</summary>
 	public virtual void ibag(IHdChannel channel)
