@@ -21,7 +21,15 @@ for dll in tests/*/bin/Debug/*.Tests.dll; do
   log=$(mktemp)
   # one test class at a time: forms made on two threads at once corrupt libgdiplus' (pango's) heap
   timeout 1200 xvfb-run -a mono "$runner" "$dll" -noappdomain -parallel none 2>&1 | tee "$log"
-  [ "${PIPESTATUS[0]}" -eq 0 ] || status=1
+  rc=${PIPESTATUS[0]}
+  # A run that hangs is run once more, and says so: about one run in six of the I/O manager tests hung in its first
+  # test, the apply dialog staying open after the server applied the configuration (cause not found yet).
+  if [ "$rc" -eq 124 ]; then
+    echo "== $dll did not end within 20 minutes: running it once more"
+    timeout 1200 xvfb-run -a mono "$runner" "$dll" -noappdomain -parallel none 2>&1 | tee "$log"
+    rc=${PIPESTATUS[0]}
+  fi
+  [ "$rc" -eq 0 ] || status=1
   grep -qE 'Total: 0$' "$log" && { rm -f "$log"; continue; }   # a test project with no test yet
   line=$(grep -E 'Total: [0-9]+, Errors' "$log" | tail -1)
   if [ -z "$line" ]; then status=1; failed=$((failed + 1)); continue; fi
