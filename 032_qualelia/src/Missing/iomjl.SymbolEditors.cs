@@ -6,11 +6,11 @@ public partial class iomjl
 {
     /// <summary>
     /// The grid's columns were built anew with its signals: the Symbol column of a symbol module page's grid
-    /// gets the page's symbol cell editor, which finds the page three parents above the grid.
+    /// gets the page's symbol cell editor, which finds the page three parents above the grid. A grid that shows
+    /// the generic signal columns shows those of its signals' class first, the Symbol among them.
     /// </summary>
     void AttachSymbolEditor(z grid)
     {
-        DevExpress.XtraGrid.Columns.GridColumn symbol = grid.iomb.Columns[this is iomann ? "DisplayName" : "Symbol"];
         RepositoryItem editor = this is iomann ? new qualelia.Client.IoManager.iomano { iomb = grid }.ioma
             : this is qualelia.Module.Vdaq.PVIXplorerModuleControl ? new qualelia.Module.Vdaq.PVISymbolGridEditor { _control = grid }.Editor
             : this is iomtz ? new iomua { iomb = grid }.ioma
@@ -19,7 +19,12 @@ public partial class iomjl
             : this is qualelia.Plugins.FM458RequestModuleControl ? new qualelia.Plugins.FM458SymbolGridEditor { GridContainer = grid }.ButtonEdit
             : this is qualelia.Client.IoManager.PcLinkSymbolModuleControl ? (RepositoryItem)new qualelia.HD.PlugIn.iomvj { iomb = grid }.ioma
             : null;
-        if (symbol != null && editor != null)
-            symbol.ColumnEdit = editor;
+        string column = this is iomann ? "DisplayName" : "Symbol";
+        if (editor == null)
+            return;
+        if (grid.iomb.Columns[column] == null && grid.iomb.DataRowCount > 0)
+            grid.iomc(grid.iomb.GetRow(0).GetType());
+        if (grid.iomb.Columns[column] != null)
+            grid.iomb.Columns[column].ColumnEdit = editor;
     }
 }
