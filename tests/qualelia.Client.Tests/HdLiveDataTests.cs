@@ -39,6 +39,17 @@ public class HdLiveDataTests
         return host;
     }
 
+    // The client's data manager as the client window joins it to the HD reader when the reader connects.
+    static cytaRio.qualeliaTS ClientDataManager(IHdReader reader)
+    {
+        var client = (ClientInstanceControl)FormatterServices.GetUninitializedObject(typeof(ClientInstanceControl));
+        var manager = new cytaRio.qualeliaTS();
+        typeof(ClientInstanceControl).GetField("m_dataManager", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(client, manager);
+        typeof(ClientInstanceControl).GetField("m_client", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(client, reader);
+        typeof(ClientInstanceControl).GetMethod("JoinHdLiveData", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(client, null);
+        return manager;
+    }
+
     // A user whose layouts live on the HD server logs in there (Select HD server, or a reconnect) while the
     // server holds no layout for him: the client window's LoadLayouts says none was read and leaves the
     // opened layout file as it was (before, it was emptied before the server was asked).
@@ -84,9 +95,7 @@ public class HdLiveDataTests
         {
             try
             {
-                var hdData = new qualelia.Plugins.HdLiveDataProvider(reader);
-                var manager = new cytaRio.qualeliaTS { HdHandler = new cytaRio.HdTimeBaseHandler(hdData, reader.TimeSynchronizer) };
-                manager.Sources[1] = hdData;
+                cytaRio.qualeliaTS manager = ClientDataManager(reader);
                 // Temperature, the first signal of the store named after the server (a sine of amplitude 10)
                 string id = reader.Stores.Find(s => s.Id.StoreName == Environment.MachineName).Signals[0].Id;
                 manager.AddReferencesEx(new[] { id }, out IChannelInfo2[] infos);
@@ -123,9 +132,7 @@ public class HdLiveDataTests
         {
             try
             {
-                var hdData = new qualelia.Plugins.HdLiveDataProvider(reader);
-                var manager = new cytaRio.qualeliaTS { HdHandler = new cytaRio.HdTimeBaseHandler(hdData, reader.TimeSynchronizer) };
-                manager.Sources[1] = hdData;
+                cytaRio.qualeliaTS manager = ClientDataManager(reader);
                 string id = reader.Stores.Find(s => s.Id.StoreName == Environment.MachineName).Signals[0].Id;
                 using (var view = (IMultiSourceView)new qualelia.View.Standard.StandardViewsPlugin().CreateView("WatchWindow", new ViewHost(manager)))
                 {

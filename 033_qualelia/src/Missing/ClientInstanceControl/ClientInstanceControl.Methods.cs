@@ -67,15 +67,20 @@ namespace qualelia.Client
 
 		private void UpdateConnectionState()
 		{
-			// from the HD reader's first connection on, its live data reach the views through the data manager's HD slot
+			JoinHdLiveData();
+			UpdateStatusBar();
+			UpdateComponentStatus();
+		}
+
+		/// <summary>From the HD reader's first connection on, its live data reach the views through the data manager's HD slot.</summary>
+		private void JoinHdLiveData()
+		{
 			if (m_dataManager.HdHandler == null && m_client != null && m_client.IsConnected())
 			{
 				var hdData = new qualelia.Plugins.HdLiveDataProvider(m_client);
 				m_dataManager.HdHandler = new cytaRio.HdTimeBaseHandler(hdData, m_client.TimeSynchronizer);
 				m_dataManager.Sources[1] = hdData;
 			}
-			UpdateStatusBar();
-			UpdateComponentStatus();
 		}
 
 		private void AttachServer(ServerInteractionFacade server, LayoutModel layoutModel, bool allowShareAsActiveX)
