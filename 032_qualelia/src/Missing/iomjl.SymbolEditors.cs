@@ -18,6 +18,7 @@ public partial class iomjl
             : this is MmsModuleControl ? new MmsSymbolGridEditor { grid = grid }.Editor
             : this is qualelia.Plugins.FM458RequestModuleControl ? new qualelia.Plugins.FM458SymbolGridEditor { GridContainer = grid }.ButtonEdit
             : this is qualelia.Client.IoManager.PcLinkSymbolModuleControl ? (RepositoryItem)new qualelia.HD.PlugIn.iomvj { iomb = grid }.ioma
+            : this is qualelia.Client.CodesysAnalyzerModuleControl ? new qualelia.Client.IOPropertyGridGridEditor { m_dialogParent = grid }.RepositoryItemSymbolSelectionButtonEdit
             : null;
         string column = this is iomann ? "DisplayName" : "Symbol";
         if (editor == null)

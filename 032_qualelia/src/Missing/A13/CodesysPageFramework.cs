@@ -3,11 +3,11 @@
 // (ConfigPage) is the module panel's connection page contract iomyu, a symbol of the selection window is the
 // Codesys address book's variable, the signal direction the configuration's iocahb, the symbol cell editor's
 global using DownloadFileProgressDialog = iomb;
-// grid an I/O property grid (qualelia.Controls.IOPropertyGrid, its signal grids z).
+// grid (IOPropertyGrid: m_grid its view, the page three parents above it) the page's signal grid z.
 global using ConfigPage = iomyu;
 global using CSymbol = CodesysSymbolVariable;
 global using ioDirection = iocahb;
-global using IOPropertyGrid = qualelia.Controls.IOPropertyGrid;
+global using IOPropertyGrid = z;
 
 using System;
 using System.Collections;

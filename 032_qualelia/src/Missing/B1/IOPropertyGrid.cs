@@ -16,8 +16,7 @@ namespace qualelia.Controls
     /// <summary>
     /// The property grid of an entity of the I/O explorer's device model (a module or channel) with the entity's
     /// input and output signal grids below it. ResetNodes shows an entity; a changed property goes to
-    /// OnPropertyValueChanged. m_grid is the view of the signal grid last focused (the input grid at first), and
-    /// m_useDataTypes tells whether its signals take data types.
+    /// OnPropertyValueChanged.
     /// </summary>
     internal class IOPropertyGrid : UserControl
     {
@@ -26,16 +25,12 @@ namespace qualelia.Controls
         protected readonly IOManagerGrid m_outputGrid;
         protected object m_entity;
         protected GridEntityType m_type;
-        private IOManagerGrid m_focusedGrid;
 
         public IOPropertyGrid()
         {
             m_propertyGrid = new PropertyGrid { Dock = DockStyle.Fill, Name = "m_propertyGrid" };
             m_inputGrid = new IOManagerGrid { Dock = DockStyle.Fill, Name = "m_inputGrid" };
             m_outputGrid = new IOManagerGrid { Dock = DockStyle.Fill, Name = "m_outputGrid" };
-            m_focusedGrid = m_inputGrid;
-            m_inputGrid.Enter += delegate { m_focusedGrid = m_inputGrid; };
-            m_outputGrid.Enter += delegate { m_focusedGrid = m_outputGrid; };
 
             var tabs = new TabControl { Dock = DockStyle.Fill };
             var inputPage = new TabPage("Input");
@@ -52,12 +47,6 @@ namespace qualelia.Controls
 
             m_propertyGrid.PropertyValueChanged += OnPropertyValueChanged;
         }
-
-        /// <summary>The view of the signal grid last focused.</summary>
-        public DevExpress.XtraGrid.Views.Grid.GridView m_grid => m_focusedGrid.iomb;
-
-        /// <summary>The focused grid's signals take data types (analog signals); binary signals are read as integers.</summary>
-        public bool m_useDataTypes => m_focusedGrid.ioma.Analog;
 
         /// <summary>Shows an entity (anew, after a property that names its nodes changed).</summary>
         protected void ResetNodes(object entity)
