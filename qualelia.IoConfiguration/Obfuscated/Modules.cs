@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 
 /// <summary>
 /// A module of a PQU unit: the unit it belongs to (ioca) and its link shown in the tree (iocb);
@@ -41,8 +43,40 @@ public class iocawm : iocalv
     }
 }
 
-/// <summary>A FLEX device module at an IP address holding its client modules (iodr); ioctm: the I/O manager's hook while its form is open.</summary>
-public class iocaoz : iocqg
+/// <summary>
+/// A FLEX device module at an IP address holding its client modules (iodr); ioctm: the I/O manager's hook while its form is open.
+/// The device is the module its link in the interface shows (a FLEX input or X82 module, whose node lists its slots); a
+/// client module group (iocqg) is shown through its first client module instead.
+/// </summary>
+public class iocaoz : iocvq, iocahf
 {
     public static object ioctm;
+
+    public List<iocalv> iodr { get; } = new List<iocalv>();
+    public virtual bool iocci(iocalv module) { return SubModules.Add(this, iodr, module); }
+    public virtual bool ioccj(iocalv module) { return SubModules.Remove(this, iodr, module); }
+
+    private string moduleNrs = "";
+
+    /// <summary>The address and the numbers of the client modules (each keeps its slot, iocaos.ioee) are attributes of the device's element.</summary>
+    internal override void SaveSettings(System.Xml.XmlWriter w)
+    {
+        w.WriteAttributeString("IpAddress", IpAddress ?? "");
+        w.WriteAttributeString("Modules", string.Join(",", iodr.Select(m => m.ModuleNr)));
+    }
+
+    internal override void LoadSettings(System.Xml.XmlElement e)
+    {
+        IpAddress = e.GetAttribute("IpAddress");
+        moduleNrs = e.GetAttribute("Modules");
+    }
+
+    /// <summary>Once the configuration's modules are read: takes its client modules, in the order of their slots, as the tree walks them.</summary>
+    internal void TakeModules(iocagx config)
+    {
+        foreach (string nr in moduleNrs.Split(new[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries))
+            if (config.ioca(int.Parse(nr)) is iocaos module && !iodr.Contains(module))
+                iodr.Add(module);
+        iodr.Sort((a, b) => ((iocaos)a).ioee.CompareTo(((iocaos)b).ioee));
+    }
 }

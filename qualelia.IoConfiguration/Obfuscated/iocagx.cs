@@ -257,6 +257,8 @@ public partial class iocagx : IoConfigurationDocument
                 cfg.iocd.Add(iocarg.Load((XmlElement)n, cfg));
             else if (n is XmlElement && n.Name == "OpcUaServer")
                 cfg.iocbb.Load((XmlElement)n);
+        foreach (iocaoz device in cfg.modules.OfType<iocaoz>())
+            device.TakeModules(cfg);
         Dictionary<string, iocbao> signals = new Dictionary<string, iocbao>();
         foreach (iocalv m in cfg.modules)
             foreach (iocals l in m.Links)

@@ -89,11 +89,18 @@ public partial class iocagb : iocalv
     public Dictionary<int, List<cytaRio.Shared.Inspectra.CInspectraMarker>> MarkersForOffset { get; } = new Dictionary<int, List<cytaRio.Shared.Inspectra.CInspectraMarker>>();
 }
 
-/// <summary>A module in a slot of a rack: its slot type code (ioee) and slot number (ioef, -1: none).</summary>
+/// <summary>
+/// A module in a slot of its device: the slot (ioee; on a FLEX device 0..4 are its connectors X1..X5, 101, 150 and 201..210
+/// lie beyond them) and its address (ioef, -1: none). Read as such when its element names its slot.
+/// </summary>
 public class iocaos : iocalv
 {
     public int ioee { get; set; }
     public int ioef { get; set; } = -1;
+
+    internal override void SaveSettings(System.Xml.XmlWriter w) => w.WriteAttributeString("ClientSlot", ioee.ToString());
+
+    internal override void LoadSettings(System.Xml.XmlElement e) => ioee = iocagx.Int(e, "ClientSlot");
 }
 
 /// <summary>

@@ -168,14 +168,11 @@ public class iocbfo : iocarg
 }
 
 /// <summary>A device that holds client modules (iodr), e.g. a network client.</summary>
-public class iocqg : iocvq, iocahf
+public class iocqg : iocaoz
 {
-    public List<iocalv> iodr { get; } = new List<iocalv>();
     /// <summary>The texts the DP inspector gives the slaves of bus 0 (iocc) and bus 1 (iocd), by station address.</summary>
     public new string[] iocc { get; } = new string[128];
     public new string[] iocd { get; } = new string[128];
-    public virtual bool iocci(iocalv module) { return SubModules.Add(this, iodr, module); }
-    public virtual bool ioccj(iocalv module) { return SubModules.Remove(this, iodr, module); }
 }
 
 /// <summary>A client module at a position (ioee) of its device.</summary>

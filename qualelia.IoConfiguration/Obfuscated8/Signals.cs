@@ -102,7 +102,7 @@ public class iocapb : iocbjy
     /// <summary>A client module is made (and read) in its FLEX device: outputs on the device's link 0, inputs on link 1 (iomtf).</summary>
     public iocapb()
     {
-        iocaoz device = new iocaoz();
+        iocqg device = new iocqg();
         device.Links = new[] { new iocals { ioca = device, iocc = iocahb.Output }, new iocals { ioca = device, iocc = iocahb.Input } };
         device.iodr.Add(this);
         ioed = device;
