@@ -134,7 +134,9 @@ public class iomdf : qualelia.Client.IoManager.SDCpuEditorBase, IValidateCallbac
 
 	protected override void OnLoad(EventArgs e)
 	{
-		worker.RunWorkerAsync(this.mode);
+		// started from the message loop: Mono calls OnLoad while it makes the window, before InvokeRequired knows the
+		// window's thread, and an answer come meanwhile was handled on the worker's thread, where closeTimer never ticks
+		BeginInvoke((MethodInvoker)(() => worker.RunWorkerAsync(this.mode)));
 		base.OnLoad(e);
 	}
 
