@@ -54,9 +54,9 @@ internal class MmsSymbolGridEditor
 				return;
 			}
 			iomaod2.MultipleSelection = false;
-			// Integer signal grids ask the browser for integer variables, others for floating
-			// point.
-			iomaod2.DatatypeMode = (ioma ? DataTypeMode.Int : DataTypeMode.Float);
+			// Analog signal grids ask the browser for analog variables, digital grids for digital
+			// ones.
+			iomaod2.DatatypeMode = (ioma ? DataTypeMode.Analog : DataTypeMode.Digital);
 			string text = ((BaseEdit)buttonEdit).Text;
 			if (text == "")
 			{
