@@ -3,7 +3,7 @@
 // firmware or device licences: a camera server search finds none, a camera server's cameras are asked for
 // by reaching its address (nothing there is a camera server the stand-in can read), every other command
 // (device licence codes, firmware information, ...) has no answer (null, or false for DoCommand); the S7
-// address book commands: Addressbooks.cs. A MicroSigma connection test is reported as not possible (no MicroSigma driver). The network configuration, the network adapters and the local IP addresses are this machine's.
+// address book commands: Addressbooks.cs; the X-Pact project load: XPactProjects.cs. A MicroSigma connection test is reported as not possible (no MicroSigma driver). The network configuration, the network adapters and the local IP addresses are this machine's.
 using System;
 using System.Net.Sockets;
 using qualelia.Utility;
@@ -42,6 +42,8 @@ namespace qualelia.Server.Host
 				case DiagCommandType.GetLocalIpAddresses:
 				case DiagCommandType.MicroSigmaDiag: // the MicroSigma UDP page's local addresses
 					return LocalIpAddresses();
+				case DiagCommandType.XPactLoadProject:
+					return LoadXPactProject(commandArgs as XPactLoadProjectArgs);
 				case DiagCommandType.GetDataStoreOrEventStoreConnections:
 					// the stand-in's only HD store is its HD server's time store
 					return new HdServer(m_state).GetStores().ConvertAll(store => new qualelia.HD.Common.HdStoreConnection(store.Id, "", ""));
