@@ -22,8 +22,8 @@ for dll in tests/*/bin/Debug/*.Tests.dll; do
   # one test class at a time: forms made on two threads at once corrupt libgdiplus' (pango's) heap
   timeout 1200 xvfb-run -a mono "$runner" "$dll" -noappdomain -parallel none 2>&1 | tee "$log"
   rc=${PIPESTATUS[0]}
-  # A run that hangs is run once more, and says so: about one run in six of the I/O manager tests hung in its first
-  # test, the apply dialog staying open after the server applied the configuration (cause not found yet).
+  # A run that hangs is run once more, and says so: after a native crash (a libgdiplus heap corruption, seen in one
+  # fresh-clone run of the I/O manager tests in five, cause not found yet) mono's crash reporter does not end.
   if [ "$rc" -eq 124 ]; then
     echo "== $dll did not end within 20 minutes: running it once more"
     timeout 1200 xvfb-run -a mono "$runner" "$dll" -noappdomain -parallel none 2>&1 | tee "$log"
