@@ -7,7 +7,11 @@ public partial class iomjp : Form
     /// <summary>The open main window of the I/O manager (the most recently opened one), or null.</summary>
     public static iomjp ape => Application.OpenForms.OfType<iomjp>().LastOrDefault();
 
-    public static iomjp Instance => ape;
+    /// <summary>
+    /// The open main window, else the one being made or disposed (Current, set by the window's constructor and cleared
+    /// at the end of its Dispose): the pages it disposes after it has closed reach it, as the PVI page's Dispose does.
+    /// </summary>
+    public static iomjp Instance => ape ?? Current;
 
     /// <summary>The window's title, the caption of its message boxes.</summary>
     public string GetCaption() => Text;

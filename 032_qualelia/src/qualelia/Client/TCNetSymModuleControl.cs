@@ -82,8 +82,7 @@ namespace qualelia.Client
 				{
 					components.Dispose();
 				}
-				if (MainForm.Instance != null) // none once the window is closed (it disposes its pages then)
-					MainForm.Instance.Event_ConfigSavedLocally -= new EventHandler(ConfigSavedLocallyEvent);
+				MainForm.Instance.Event_ConfigSavedLocally -= new EventHandler(ConfigSavedLocallyEvent);
 			}
 			base.Dispose( disposing );
 		}
