@@ -118,3 +118,84 @@ public abstract class OpcUaAddressBookBase
         }
     }
 }
+
+/// <summary>
+/// The reading of an address book file: one tab-separated line per node, full name ⇥ node id ⇥ type
+/// (⇥ comment), '#' lines are comments. The full name is the names from the top folder down, '.'
+/// separated (as OpcUATag.GetFullSymbolName); the type is "Folder", a simple type's name
+/// (OpcUAType.SimpleTypes; other names are kept as unsupported types) or one with index ranges for an
+/// array ("Double[0..9]", "Int16[1..3,0..4]"). A parent the book has no line for (yet) is made as a
+/// folder; its own line, when it comes, gives it its node id and type.
+/// </summary>
+public partial class iocaoj
+{
+    partial void Read(string path)
+    {
+        if (path == null)
+            return;
+        Dictionary<string, OpcUATag> tags = new Dictionary<string, OpcUATag>();
+        foreach (string line in File.ReadAllLines(path))
+        {
+            string[] parts = line.Split('\t');
+            Opc.Ua.NodeId id;
+            OpcUAType type;
+            int[] first, last;
+            if (line.TrimStart().StartsWith("#") || parts.Length < 3)
+                continue;
+            try
+            {
+                id = Opc.Ua.NodeId.Parse(parts[1].Trim());
+                type = TypeOf(parts[2].Trim(), out first, out last);
+            }
+            catch (System.Exception) // a node id or index range that can't be read: the line is left out
+            {
+                continue;
+            }
+            string name = parts[0].Trim();
+            OpcUATag tag;
+            if (!tags.TryGetValue(name, out tag))
+            {
+                tag = first != null ? new OpcUAArrayTag(first, last) : new OpcUATag();
+                tag.Name = name.Substring(name.LastIndexOf('.') + 1);
+                Add(tags, name, tag);
+            }
+            tag.Type = type;
+            tag.NodeId = id;
+            tag.Comment = parts.Length > 3 ? parts[3].Trim() : "";
+        }
+    }
+
+    /// <summary>Puts the tag of the full name below its parent (made as a folder when missing) or at the top.</summary>
+    private void Add(Dictionary<string, OpcUATag> tags, string name, OpcUATag tag)
+    {
+        tags[name] = tag;
+        int dot = name.LastIndexOf('.');
+        if (dot < 0)
+        {
+            iocb.Add(tag);
+            return;
+        }
+        string parentName = name.Substring(0, dot);
+        OpcUATag parent;
+        if (!tags.TryGetValue(parentName, out parent))
+            Add(tags, parentName, parent = new OpcUATag { Name = parentName.Substring(parentName.LastIndexOf('.') + 1), Type = OpcUAType.FolderType });
+        parent.AddChild(tag);
+    }
+
+    /// <summary>The type of the text; first and last: the index ranges of an array type, else null.</summary>
+    private static OpcUAType TypeOf(string text, out int[] first, out int[] last)
+    {
+        first = last = null;
+        int open = text.IndexOf('[');
+        if (open > 0 && text.EndsWith("]"))
+        {
+            string[] ranges = text.Substring(open + 1, text.Length - open - 2).Split(',');
+            first = ranges.Select(r => int.Parse(r.Substring(0, r.IndexOf("..")).Trim())).ToArray();
+            last = ranges.Select(r => int.Parse(r.Substring(r.IndexOf("..") + 2).Trim())).ToArray();
+            text = text.Substring(0, open).Trim();
+        }
+        if (text == OpcUAType.FolderType.Name)
+            return OpcUAType.FolderType;
+        return OpcUAType.SimpleTypes.FirstOrDefault(t => t.Name == text) ?? new OpcUAType(new OpcUATypeId(Opc.Ua.NodeId.Null), text);
+    }
+}

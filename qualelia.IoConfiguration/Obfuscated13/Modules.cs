@@ -120,13 +120,39 @@ public class iocack : iocalv { }
 /// (iocb), the logon (iocc; a certificate logon uses the module's certificate) and extra options of
 /// the address book creation (iocd). iocb(uri) sets the endpoint from an entered address.
 /// </summary>
-public class iocanq : iocalv, ICertifiable, ICertificateInfoDisplayNode
+[Serializable]
+public class iocanq : iocalv, ICertifiable, ICertificateInfoDisplayNode, System.Runtime.Serialization.ISerializable
 {
     private readonly CertificateInfo certificate;
 
     public iocanq()
     {
         certificate = new CertificateInfo(this, CertificateRequirement.Valid | CertificateRequirement.PrivateKey);
+    }
+
+    /// <summary>
+    /// The module as the server gets it with a command's arguments (COpcUAClientConnectionArgs): its name and
+    /// its settings as SaveSettings writes them; its configuration and links stay with the client.
+    /// </summary>
+    protected iocanq(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) : this()
+    {
+        Name = info.GetString("Name");
+        XmlDocument settings = new XmlDocument();
+        settings.LoadXml(info.GetString("Settings"));
+        LoadSettings(settings.DocumentElement);
+    }
+
+    public void GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+    {
+        System.IO.StringWriter settings = new System.IO.StringWriter();
+        using (XmlWriter w = XmlWriter.Create(settings))
+        {
+            w.WriteStartElement("Module");
+            SaveSettings(w);
+            w.WriteEndElement();
+        }
+        info.AddValue("Name", Name);
+        info.AddValue("Settings", settings.ToString());
     }
 
     public new int ioca { get; set; } = 10000;

@@ -3,7 +3,7 @@
 // firmware or device licences: a camera server search finds none, a camera server's cameras are asked for
 // by reaching its address (nothing there is a camera server the stand-in can read), every other command
 // (device licence codes, firmware information, ...) has no answer (null, or false for DoCommand); the S7
-// address book commands: Addressbooks.cs; the X-Pact project load: XPactProjects.cs. A MicroSigma connection test is reported as not possible (no MicroSigma driver). The network configuration, the network adapters and the local IP addresses are this machine's.
+// address book commands: Addressbooks.cs; the X-Pact project load: XPactProjects.cs; the OPC UA client module's connection test and address book: OpcUaClientCommands.cs. A MicroSigma connection test is reported as not possible (no MicroSigma driver). The network configuration, the network adapters and the local IP addresses are this machine's.
 using System;
 using System.Net.Sockets;
 using qualelia.Utility;
@@ -31,6 +31,9 @@ namespace qualelia.Server.Host
 					throw new InvalidOperationException(ReachCameraServer(commandArgs as string));
 				case DiagCommandType.MicroSigmaTest:
 					return TestMicroSigma(commandArgs as qualelia.IoConfiguration.MicroSigmaTestConnectionArgs);
+				case DiagCommandType.TestConnectionToOpcUAServer:
+				case DiagCommandType.CreateAdbForOpcUAServer:
+					return ReachOpcUaServer(command, commandArgs as qualelia.IoConfiguration.COpcUAClientConnectionArgs);
 				case DiagCommandType.DIAG_CMD_DEFADBSERVER:
 					return true;
 				case DiagCommandType.DeleteAddressbook:

@@ -96,20 +96,35 @@ public class j3_SymbolEditorsOnScreenTests
         }
     }
 
-    // The OPC UA client module's analog DisplayName cell opens the OPC UA browser as a dialog; the node id typed
-    // there with OK is the second analog signal's tag.
+    // The OPC UA client module's analog DisplayName cell opens the OPC UA browser as a dialog on the module's address
+    // book, the server's "Line server.adr" fetched into the client's OpcUA folder; the tag Line1 > Temperature picked in
+    // its list with OK is the second analog signal's tag.
     [Fact]
     public void TheOpcUaTagCellOpensTheBrowser()
     {
-        iocalv saved = PickInCell<iomann>("Line server", "DisplayName", form =>
+        string books = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "OpcUA");
+        Directory.CreateDirectory(books);
+        File.Copy(Path.Combine(Data, "Line server.adr"), Path.Combine(books, "Line server.adr"), true);
+        try
         {
-            var browser = form as OpcUAClientSymbolBrowser;
-            if (browser == null)
-                return false;
-            Find<TextBox>(browser, "tbNodeId").Text = "ns=2;i=1001";
-            Find<Button>(browser, "btOK").PerformClick();
-            return true;
-        }, page => page.iomdd.iomb);
-        Assert.Equal(new[] { "", "ns=2;i=1001" }, saved.Links[0].iocag.Cast<iocanh>().Select(s => s.DisplayName ?? ""));
+            iocalv saved = PickInCell<iomann>("Line server", "DisplayName", form =>
+            {
+                var browser = form as OpcUAClientSymbolBrowser;
+                if (browser == null)
+                    return false;
+                TreeControl symbols = Find<TreeControl>(browser, "treeSym");
+                Node line = symbols.Nodes.Cast<Node>().Single(n => n.Text == "Line1");
+                line.Expand();
+                symbols.SelectedNode = line.Nodes.Cast<Node>().Single(n => n.Text == "Temperature");
+                Find<Button>(browser, "btOK").PerformClick();
+                return true;
+            }, page => page.iomdd.iomb);
+            Assert.Equal(new[] { "", "ns=2;s=Line1.Temperature" }, saved.Links[0].iocag.Cast<iocanh>().Select(s => s.DisplayName ?? ""));
+        }
+        finally
+        {
+            File.Delete(Path.Combine(books, "Line server.adr"));
+            File.Delete(Path.Combine(ClientPath.GetAbsolutePath("OpcUA"), "Line server.adr"));
+        }
     }
 }

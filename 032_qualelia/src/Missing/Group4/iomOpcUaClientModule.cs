@@ -108,6 +108,9 @@ internal class iomann : iomjl, iomanm
             if (iomjp.ape != null)
                 iomjp.ape.AddOwnedForm(this.browser);
         }
+        // The browser reads the module's address book, "<module name>.adr", fetched from the server's books.
+        iomanq.ioma.iolw(false);
+        this.browser.SetSymbolFile(this.iomcz?.Name);
         return this.browser;
     }
 
