@@ -259,6 +259,8 @@ public partial class iocagx : IoConfigurationDocument
                 cfg.iocbb.Load((XmlElement)n);
         foreach (iocaoz device in cfg.modules.OfType<iocaoz>())
             device.TakeModules(cfg);
+        foreach (iocoi device in cfg.modules.OfType<iocoi>())
+            device.TakeModules(cfg);
         Dictionary<string, iocbao> signals = new Dictionary<string, iocbao>();
         foreach (iocalv m in cfg.modules)
             foreach (iocals l in m.Links)

@@ -216,7 +216,7 @@ public partial class iocalv : IoModule
     internal static iocalv Load(XmlElement e, iocagx owner)
     {
         // A TwinCAT request module is the request class of its data path (UDP or EtherCAT net ids).
-        iocalv m = (ModuleType)iocagx.Int(e, "Type") == ModuleType.TwincatRequest && iocagx.Int(e, "DataPath") == (int)TwinCATRequestDataPath.IpAddress ? new iocbhr() : (ModuleType)iocagx.Int(e, "Type") == ModuleType.TwincatRequest ? new iocbhs() : e.HasAttribute("ClientSlot") ? new iocaos() : OfKind((ModuleType)iocagx.Int(e, "Type"));
+        iocalv m = (ModuleType)iocagx.Int(e, "Type") == ModuleType.TwincatRequest && iocagx.Int(e, "DataPath") == (int)TwinCATRequestDataPath.IpAddress ? new iocbhr() : (ModuleType)iocagx.Int(e, "Type") == ModuleType.TwincatRequest ? new iocbhs() : e.HasAttribute("ClientSlot") ? new iocaos() : e.HasAttribute("PcLinkHost") ? new iocarq() : OfKind((ModuleType)iocagx.Int(e, "Type"));
         m.iocc = owner;
         m.Container = owner;
         m.ModuleNr = iocagx.Int(e, "Nr");

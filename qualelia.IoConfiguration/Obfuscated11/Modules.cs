@@ -133,12 +133,24 @@ public class iocoi : iocalv, iocahf
     {
         w.WriteAttributeString("IpAddress", IpAddress ?? "");
         w.WriteAttributeString("AdbName", iocb ?? "");
+        w.WriteAttributeString("Modules", string.Join(",", iodr.ConvertAll(m => m.ModuleNr.ToString())));
     }
 
     internal override void LoadSettings(System.Xml.XmlElement e)
     {
         IpAddress = e.GetAttribute("IpAddress");
         iocb = e.GetAttribute("AdbName");
+        moduleNrs = e.GetAttribute("Modules");
+    }
+
+    private string moduleNrs = "";
+
+    /// <summary>Once the configuration's modules are read: takes the modules whose numbers the device keeps (Modules).</summary>
+    internal void TakeModules(iocagx config)
+    {
+        foreach (string nr in moduleNrs.Split(new[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries))
+            if (config.ioca(int.Parse(nr)) is iocalv module && !iodr.Contains(module))
+                iodr.Add(module);
     }
 
     public virtual bool iocci(iocalv module) { return SubModules.Add(this, iodr, module); }

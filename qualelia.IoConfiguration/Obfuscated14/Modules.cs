@@ -130,6 +130,19 @@ public class iocarq : iocalv
 {
     public string iogf { get; set; } = "";
     public string iogg { get; set; } = "";
+
+    /// <summary>The host and network are attributes of the module's element; the host's marks it (a module of an AN-X device) when read back.</summary>
+    internal override void SaveSettings(System.Xml.XmlWriter w)
+    {
+        w.WriteAttributeString("PcLinkHost", iogf ?? "");
+        w.WriteAttributeString("PcLinkNetwork", iogg ?? "");
+    }
+
+    internal override void LoadSettings(System.Xml.XmlElement e)
+    {
+        iogf = e.GetAttribute("PcLinkHost");
+        iogg = e.GetAttribute("PcLinkNetwork");
+    }
 }
 
 /// <summary>

@@ -150,6 +150,7 @@ public class iocaca
 public class iocarv : iocbap
 {
     public string Symbol { get; set; } = "";
+    public override string Source { get { return Symbol; } set { Symbol = value ?? ""; } }
     public int DropNr { get; set; }
     public int RegisterNr { get; set; }
 
@@ -177,6 +178,7 @@ public class iocarw : iocbao
     }
 
     public string Symbol { get; set; } = "";
+    public override string Source { get { return Symbol; } set { Symbol = value ?? ""; } }
     public int DropNr { get; set; }
     public int RegisterNr { get; set; }
     public int BitNr { get; set; }

@@ -296,7 +296,7 @@ public partial class z : UserControl
         if (this.iomk == null)
             return;
         iomck args = new iomck(e.Column, e.ListSourceRowIndex, e.DisplayText);
-        this.iomk(this, args);
+        this.iomk(this.view, args);
         e.DisplayText = args.ioma;
     }
 

@@ -1,5 +1,5 @@
 // The address book managers the window resets, reached by their short names as the pieces use them.
-global using iomvd = qualelia.Manager.iomvd;
+global using iomvd = PcLinkAddressbookManager;
 global using iomvk = qualelia.HD.PlugIn.iomvk;
 using System;
 using System.Collections;

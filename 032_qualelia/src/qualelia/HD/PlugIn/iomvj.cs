@@ -53,7 +53,7 @@ namespace qualelia.HD.PlugIn
 				if (dialog != null)
 				{
 					dialog.MultiSelect = false;
-					dialog.TypeMode = iomb.ioma ? DataTypeMode.Digital : DataTypeMode.Analog;
+					dialog.TypeMode = iomb.ioma ? DataTypeMode.Analog : DataTypeMode.Digital;
 					
 					string symbol = buttonEdit.Text;
 					// An empty cell starts the dialog with the value from the same column one row
