@@ -19,6 +19,10 @@ status=0 passed=0 failed=0 skipped=0
 for dll in tests/*/bin/Debug/*.Tests.dll; do
   [ -e "$dll" ] || continue
   log=$(mktemp)
+  # each test dll runs in an empty home of its own: Mono keeps the file dialogs' last folder (~/.mono/mwf_config) and
+  # the registry there, and a last folder since removed sent the S7 import's file dialog to a missing ~/Desktop, whose
+  # message box nothing closed
+  export HOME=$(mktemp -d)
   # one test class at a time: forms made on two threads at once corrupt libgdiplus' (pango's) heap
   timeout 1200 xvfb-run -a mono "$runner" "$dll" -noappdomain -parallel none 2>&1 | tee "$log"
   rc=${PIPESTATUS[0]}
