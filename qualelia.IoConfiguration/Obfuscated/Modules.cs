@@ -74,9 +74,7 @@ public class iocaoz : iocvq, iocahf
     /// <summary>Once the configuration's modules are read: takes its client modules, in the order of their slots, as the tree walks them.</summary>
     internal void TakeModules(iocagx config)
     {
-        foreach (string nr in moduleNrs.Split(new[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries))
-            if (config.ioca(int.Parse(nr)) is iocaos module && !iodr.Contains(module))
-                iodr.Add(module);
+        SubModules.Take<iocaos>(config, moduleNrs, iodr);
         iodr.Sort((a, b) => ((iocaos)a).ioee.CompareTo(((iocaos)b).ioee));
     }
 }

@@ -146,12 +146,7 @@ public class iocoi : iocalv, iocahf
     private string moduleNrs = "";
 
     /// <summary>Once the configuration's modules are read: takes the modules whose numbers the device keeps (Modules).</summary>
-    internal void TakeModules(iocagx config)
-    {
-        foreach (string nr in moduleNrs.Split(new[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries))
-            if (config.ioca(int.Parse(nr)) is iocalv module && !iodr.Contains(module))
-                iodr.Add(module);
-    }
+    internal void TakeModules(iocagx config) => SubModules.Take<iocalv>(config, moduleNrs, iodr);
 
     public virtual bool iocci(iocalv module) { return SubModules.Add(this, iodr, module); }
     public virtual bool ioccj(iocalv module) { return SubModules.Remove(this, iodr, module); }

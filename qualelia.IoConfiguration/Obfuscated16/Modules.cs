@@ -33,6 +33,14 @@ public static class SubModules
     {
         return module != null && !owner.IsReadOnly && list.Remove(module);
     }
+
+    /// <summary>Once the configuration's modules are read: adds to the list the modules of type T whose numbers a device kept ("1,3").</summary>
+    public static void Take<T>(iocagx config, string moduleNrs, List<iocalv> list) where T : iocalv
+    {
+        foreach (string nr in moduleNrs.Split(new[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries))
+            if (config.ioca(int.Parse(nr)) is T module && !list.Contains(module))
+                list.Add(module);
+    }
 }
 
 /// <summary>A module of an M1 controller: iocar its object id on the controller, ioce the controller's connection.</summary>
