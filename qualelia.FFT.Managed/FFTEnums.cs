@@ -32,12 +32,16 @@ namespace qualelia.FFT.Managed
 		LengthOrder = Length,
 	}
 
-	/// <summary>Which value of each spectrum line the calculator returns.</summary>
+	/// <summary>
+	/// Which value of each spectrum line the calculator returns. The view saves and loads a curve's
+	/// component as Magnitude or else ModulusSquare, and its first start stores No as its curves' component
+	/// (no old preference read): No, Amplitude and Magnitude are one value, as Power and ModulusSquare are.
+	/// </summary>
 	public enum FFTComponent
 	{
 		No = 0,
 		/// <summary>Peak amplitude |X|.</summary>
-		Amplitude = 1,
+		Amplitude = No,
 		Magnitude = Amplitude,
 		/// <summary>Squared amplitude |X|².</summary>
 		Power = 2,
