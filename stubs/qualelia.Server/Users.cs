@@ -51,6 +51,9 @@ namespace qualelia.Server.Host
 					throw new UnauthorizedAccessException("Wrong user name or password.");
 				m_loggedOn.Remove(session);
 				m_loggedOn.Add(session, m_users[userName]);
+				// the server's client list names the user a client session now works as
+				ServerManager manager = session as ServerManager;
+				if (manager != null) manager.Info.UserName = m_users[userName].UserName;
 			}
 		}
 
