@@ -16,13 +16,16 @@ namespace qualelia.View.selleTro
 
 		public Curve Curve { get { return curve; } }
 
-		/// <summary>The channel's name, or its id while the channel is not available.</summary>
+		/// <summary>
+		/// The channel's name, also while the channel gets no data (the server does not acquire: its channel
+		/// is not valid, but knows its signal); the id where no signal of that id is known.
+		/// </summary>
 		public string Signal
 		{
 			get
 			{
 				var info = curve.ChannelInfo;
-				if (info != null && info.Valid && info.Channel != null && !string.IsNullOrEmpty(info.Channel.Name))
+				if (info != null && info.Channel != null && !string.IsNullOrEmpty(info.Channel.Name))
 					return info.Channel.Name;
 				return curve.Id;
 			}

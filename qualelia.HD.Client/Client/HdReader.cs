@@ -303,11 +303,15 @@ namespace qualelia.HD.Client
             return null;
         }
 
-        /// <summary>"store\name" (with the server when asked); ids that are no HD id are returned as they are.</summary>
+        /// <summary>
+        /// "store\name" (with the server when asked): the name of the signal in its store where the permissions
+        /// show names, else the id within the store; ids that are no HD id are returned as they are.
+        /// </summary>
         public string GetDisplayName(string id, HdSignalNamePermissions permissions, HdSignalNamePermissions fallback, bool withStore)
         {
             if (!HdId.IsHdId(id)) return id;
-            string name = HdId.GetSubId(id);
+            HdReaderSignal signal = (permissions & HdSignalNamePermissions.Name) != 0 ? FindSignal(id) : null;
+            string name = signal != null && !string.IsNullOrEmpty(signal.Name) ? signal.Name : HdId.GetSubId(id);
             string field = HdId.GetEventFieldName(id);
             if (!string.IsNullOrEmpty(field)) name += "." + field;
             if (withStore) name = HdId.GetStoreName(id) + "\\" + name;
