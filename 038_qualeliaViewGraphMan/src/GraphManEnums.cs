@@ -39,7 +39,11 @@ namespace qualelia.View.GraphMan
 
     public enum MarkerGridColType { Visible, Name, X1, X2, DeltaX, T1, T2, DeltaT, Y1, Y2, DeltaY, DyDx, Min, Max, Average }
 
-    public enum MarkerGridVisibility { Always, Never, Manual, WhenPaused, OnHover, OnHoverCompressed, GridVisNone = Never }
+    /// <summary>
+    /// In the order of the properties page's items (GraphManPropertiesTab), whose index is the value. The hover modes
+    /// of the HD and analyzer defaults show no marker grid in these graphs, as Never.
+    /// </summary>
+    public enum MarkerGridVisibility { Never, WhenPaused, Always, Manual, OnHover = Never, OnHoverCompressed = Never, GridVisNone = Never }
 
     public enum LegendFormat { Names, NamesAndValues, Custom, NoLegend, LegendSignalAll = NamesAndValues }
 

@@ -4,21 +4,36 @@ using System.Windows.Forms;
 
 namespace qualelia.Client.View
 {
-    /// <summary>What a colour of the print settings is used for.</summary>
+    /// <summary>
+    /// What a colour of the print settings is used for. The client's print page (Preferences, Printing) shows every
+    /// name but the last (Custom) as one of its five default colours, in this order, saved under the name.
+    /// </summary>
     public enum ColorPurpose
     {
         Background,
         Foreground,
-        Text,
-        Border,
         Chart,
-        ChartPanel,
         Grid,
-        GridLines = Grid,
         Axis,
-        Marker,
-        Strip,
-        View
+        Custom
+    }
+
+    /// <summary>
+    /// The names some views give these purposes; they are no names of the enum, since the client's print page takes
+    /// every name of it as a default colour. Marker and Strip are colours of a view's own, past Custom.
+    /// </summary>
+    public static class ColorPurposeNames
+    {
+        extension(ColorPurpose)
+        {
+            public static ColorPurpose Text => ColorPurpose.Foreground;
+            public static ColorPurpose Border => ColorPurpose.Foreground;
+            public static ColorPurpose View => ColorPurpose.Background;
+            public static ColorPurpose ChartPanel => ColorPurpose.Chart;
+            public static ColorPurpose GridLines => ColorPurpose.Grid;
+            public static ColorPurpose Marker => ColorPurpose.Custom + 1;
+            public static ColorPurpose Strip => ColorPurpose.Custom + 2;
+        }
     }
 
     /// <summary>One replaceable colour of a view's print settings.</summary>

@@ -166,9 +166,13 @@ namespace qualelia.View.Utility
             settings.AllowTransparent = cbTransparent.Checked;
             settings.Defaults = false;
             if (linked != null)
+            {
+                // the client's printing page (the one with the views' lists) keeps its colours as the client's defaults
+                settings.SaveToRegistry();
                 foreach (IList<PrintColor> list in linked)
                     foreach (PrintColor pc in list)
                         pc.Color = settings.GetColor(pc.Purpose, pc.Color);
+            }
         }
     }
 }

@@ -1,0 +1,37 @@
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using qualelia.Client.View;
+using qualelia.View.Utility;
+using Xunit;
+
+public class PreferencesPrintingTests
+{
+    /// <summary>The Printing page as the preferences dialog (ibaco) makes it: the client's print colours and the views' lists.</summary>
+    static PrintColorControl Page()
+    {
+        var page = new PrintColorControl(new viapptool.ColorPrintSettings(), new List<IList<PrintColor>>());
+        page.LoadProperties();
+        return page;
+    }
+
+    static List<ButtonColorEdit> Colours(Control page) => page.Controls.Cast<Control>()
+        .SelectMany(c => c.Controls.OfType<ButtonColorEdit>()).ToList();
+
+    // Configure → Preferences → Printing: the page shows the client's five default print colours (background,
+    // foreground, chart, grid, axis); a colour changed there and kept with OK is what the page shows when opened again.
+    [Fact]
+    public void PrintingPageKeepsAChangedColour()
+    {
+        using (PrintColorControl page = Page())
+        {
+            List<ButtonColorEdit> colours = Colours(page);
+            Assert.Equal(new[] { Color.White, Color.Black, Color.White, Color.LightGray, Color.Black }, colours.Select(b => b.SelectedColor));
+            colours[3].SelectedColor = Color.Red;
+            page.SaveProperties();
+        }
+        using (PrintColorControl page = Page())
+            Assert.Equal(Color.Red.ToArgb(), Colours(page)[3].SelectedColor.ToArgb());
+    }
+}
