@@ -38,7 +38,9 @@ namespace qualelia.IoConfiguration
         public int GatewayMode { get; set; }
         public string GatewayAddress { get; set; } = "";
         public int GatewayPort { get; set; } = 1210;
-        public string GatewayPassword { get; set; } = "";
+        string gatewayPassword = "";
+        /// <summary>The gateway's password; the mask the V2 pages show in its place ("******") sets nothing, so a page applied untouched keeps it.</summary>
+        public string GatewayPassword { get { return gatewayPassword; } set { if (value != "******") gatewayPassword = value; } }
         public CodesysDriverType DriverType { get; set; }
         public bool UseIpAddress { get; set; } = true;
         public string Address { get; set; } = "";

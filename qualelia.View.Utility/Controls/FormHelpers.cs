@@ -22,7 +22,10 @@ namespace qualelia.View.Utility
             // only known once its parent shows (a replacement made in a constructor stays visible).
             if (placeholder.Visible || placeholder.Parent == null || placeholder.Parent.Visible)
                 ctrl.Visible = placeholder.Visible;
-            ctrl.Enabled = placeholder.Enabled;
+            // Enabled reads false too under a disabled parent: only then is the placeholder's own state not known (a
+            // replacement made while its panel is off follows the panel once it is on).
+            if (placeholder.Parent == null || placeholder.Parent.Enabled)
+                ctrl.Enabled = placeholder.Enabled;
             if (parent != null)
             {
                 int index = parent.Controls.GetChildIndex(placeholder);

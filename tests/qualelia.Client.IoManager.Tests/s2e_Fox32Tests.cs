@@ -22,6 +22,7 @@ public class s2e_Fox32Tests
             config.iocz(module);
             Assert.True(device.iocc[1].iocac(module.Links[0], 0));
             var page = Assert.IsType<Fox32ModuleControl>(window.iomao(module.Links[0]).iopc());
+            iomjp.Current = null; // this bare window (no tree) only makes the page: the rename rebuilds no window's nodes
             ((iomid)page).iomax(module.ioce(module.Links[0]), module);
 
             Find<TextBox>(page, "tbModName").Text = "Mill line";

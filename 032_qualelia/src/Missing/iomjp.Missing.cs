@@ -4,14 +4,14 @@ using System.Windows.Forms;
 // Members of the main window that its callers use and no piece of iomjp declares.
 public partial class iomjp : Form
 {
-    /// <summary>The open main window of the I/O manager (the most recently opened one), or null.</summary>
-    public static iomjp ape => Application.OpenForms.OfType<iomjp>().LastOrDefault();
-
     /// <summary>
-    /// The open main window, else the one being made or disposed (Current, set by the window's constructor and cleared
-    /// at the end of its Dispose): the pages it disposes after it has closed reach it, as the PVI page's Dispose does.
+    /// The open main window of the I/O manager (the most recently opened one), else the one being made or disposed
+    /// (Current, set by the window's constructor and cleared at the end of its Dispose), or null: the pages it
+    /// disposes after it has closed reach it, as the PVI and Logix pages' Dispose do.
     /// </summary>
-    public static iomjp Instance => ape ?? Current;
+    public static iomjp ape => Application.OpenForms.OfType<iomjp>().LastOrDefault() ?? Current;
+
+    public static iomjp Instance => ape;
 
     /// <summary>The window's title, the caption of its message boxes.</summary>
     public string GetCaption() => Text;

@@ -4,8 +4,8 @@ using System.Windows.Forms;
 namespace IOManager
 {
     /// <summary>
-    /// The I/O manager as its PQU pages reach it: the open I/O manager window (Instance, null while none
-    /// is open), whose tree shows an item's node anew (UpdateNode) or selects it (SelectNode); imageList
+    /// The I/O manager as its PQU pages reach it: the open I/O manager window (Instance: iomjp.ape, null while none
+    /// is open, made or disposed), whose tree shows an item's node anew (UpdateNode) or selects it (SelectNode); imageList
     /// holds the tree's images.
     /// </summary>
     class IOManagerPlugin
@@ -21,7 +21,7 @@ namespace IOManager
         {
             get
             {
-                iomjp open = Application.OpenForms.OfType<iomjp>().FirstOrDefault();
+                iomjp open = iomjp.ape;
                 return open == null ? null : new IOManagerPlugin(open);
             }
         }
