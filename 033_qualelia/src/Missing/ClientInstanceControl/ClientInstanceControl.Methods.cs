@@ -223,7 +223,7 @@ namespace qualelia.Client
 		private void ShowStartPage()
 		{
 			if (ik.Layouts.Count == 0)
-				LoadDefaultLayout(false);
+				LoadEmptyLayout(false);
 			if (m_startPage == null || m_startPage.IsDisposed)
 				return;
 			m_startPage.Visible = true;
@@ -714,8 +714,20 @@ namespace qualelia.Client
 			statusMain.Text = text;
 		}
 
-		/// <summary>Drops the current layouts and starts with one empty layout.</summary>
+		/// <summary>
+		/// Shows the layouts of the client's layout file again (the one opened or saved last, as at start), read
+		/// against the connected server; without one, or when it does not load, one empty layout.
+		/// </summary>
 		private void LoadDefaultLayout(bool clearUserStrings)
+		{
+			if (LoadCurrentLayout())
+				ConfigurationChanged(false);
+			else
+				LoadEmptyLayout(clearUserStrings);
+		}
+
+		/// <summary>Drops the current layouts and starts with one empty layout.</summary>
+		private void LoadEmptyLayout(bool clearUserStrings)
 		{
 			ik.Clear(true, clearUserStrings);
 			ibace(ik.AddLayout());
@@ -763,7 +775,7 @@ namespace qualelia.Client
 			AskForSaveProject();
 			ibacc();
 			ibaca();
-			LoadDefaultLayout(false);
+			LoadEmptyLayout(false);
 			ConfigurationChanged(true);
 		}
 

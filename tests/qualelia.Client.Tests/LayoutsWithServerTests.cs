@@ -1,0 +1,109 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using qualelia;
+using qualelia.Client;
+using Xunit;
+
+public class LayoutsWithServerTests
+{
+    // The client's main window (ClientForm) on a configuration file in the given folder (its data folder, which
+    // holds its layout file CurrentLayout.lay), at the stand-in's port.
+    static void WithClient(int serverPort, string dir, Action<ClientForm> act)
+    {
+        // the client's native stand-ins, libraries and view plug-ins, which the build puts beside the program (out/)
+        string bin = Path.GetDirectoryName(typeof(ClientForm).Assembly.Location);
+        string built = Path.Combine(bin, "..", "..", "..", "..", "out");
+        foreach (string file in Directory.GetFiles(built, "libqualelia-*.so").Concat(Directory.GetFiles(built, "*.dll")).Concat(Directory.GetFiles(Path.Combine(built, "Plugins"))))
+        {
+            string copy = Path.Combine(bin, file.Substring(built.Length + 1));
+            Directory.CreateDirectory(Path.GetDirectoryName(copy));
+            if (!File.Exists(copy))
+                File.Copy(file, copy);
+        }
+        ClientConfiguration.SetConfigurationFileName(new[] { "/config:\"" + Path.Combine(dir, "client.cfg") + "\"" });
+        var config = new ClientConfiguration();
+        config.ServerInfo.Address = "127.0.0.1";
+        config.ServerInfo.PortNr = serverPort;
+        Assert.True(config.WriteCfg());
+        // the boxes the client asks in (Clear layouts' question) are answered Yes
+        var answer = new System.Windows.Forms.Timer { Interval = 100 };
+        answer.Tick += (s, e) =>
+        {
+            foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                box.DialogResult = DialogResult.Yes;
+        };
+        answer.Start();
+        try
+        {
+            using (var form = new ClientForm())
+            {
+                form.Show();
+                act(form);
+                form.Close();
+            }
+        }
+        finally
+        {
+            answer.Dispose();
+        }
+    }
+
+    static ToolStripMenuItem Menu(ClientForm form, string menu, string item)
+    {
+        MenuStrip bar = Find<MenuStrip>(form);
+        return (ToolStripMenuItem)((ToolStripMenuItem)bar.Items[menu]).DropDownItems[item];
+    }
+
+    static T Find<T>(Control c) where T : Control
+        => c as T ?? c.Controls.Cast<Control>().Select(Find<T>).FirstOrDefault(x => x != null);
+
+    static bool WaitFor(Func<bool> done, int milliseconds = 20000)
+    {
+        var watch = Stopwatch.StartNew();
+        while (!done() && watch.ElapsedMilliseconds < milliseconds) { Application.DoEvents(); Thread.Sleep(20); }
+        return done();
+    }
+
+    // A ScopeView saved in the client's layout file (SaveCurrentLayout, as at the client's close), the client started
+    // again on that file while the server is down, then the server started: once the client has connected (the
+    // connect handler, which each reconnect runs as well), it still shows the file's view (before, the handler's
+    // LoadDefaultLayout dropped the layouts for one empty layout whenever a layout file was in use, so a reconnect
+    // emptied the view area).
+    [Fact]
+    public void ConnectKeepsTheViewsOfTheLayoutFile()
+    {
+        string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "layouts" + Guid.NewGuid().ToString("N"))).FullName;
+        Process host = StandInServer.Start(out int port, "/hdport:0");
+        try
+        {
+            host.Kill();
+            host.WaitForExit();
+            WithClient(port, dir, form =>
+            {
+                form.ClientInstance.ViewContainer.AddView("ScopeView");
+                Assert.True(form.ClientInstance.SaveCurrentLayout());
+            });
+            WithClient(port, dir, form =>
+            {
+                ClientInstanceControl client = form.ClientInstance;
+                Assert.Single(client.ViewContainer.GetContainedViews("ScopeView"));
+                host = StandInServer.Start(out _, "/port:" + port + " /hdport:0");
+                Assert.True(WaitFor(() => client.ClientInstance != null && client.ClientInstance.Connected, 30000));
+                // the connect handler runs on the window's thread
+                WaitFor(() => false, 2000);
+                Assert.Single(client.ViewContainer.GetContainedViews("ScopeView"));
+            });
+        }
+        finally
+        {
+            if (!host.HasExited)
+                host.Kill();
+            Directory.Delete(dir, true);
+        }
+    }
+}
