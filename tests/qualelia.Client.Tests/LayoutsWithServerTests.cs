@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -104,6 +106,44 @@ public class LayoutsWithServerTests
             if (!host.HasExited)
                 host.Kill();
             Directory.Delete(dir, true);
+        }
+    }
+
+    // Signals on the watch window while the server acquires, then Layout → Clear layouts twice: the rows keep
+    // showing new values (before, the layouts unsubscribed the watch window's signals, which each layout's xml
+    // holds, and the rows stood still).
+    [Fact]
+    public void WatchWindowRowsKeepTheirValuesAfterClearLayouts()
+    {
+        string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "layouts" + Guid.NewGuid().ToString("N"))).FullName;
+        using (Process host = StandInServer.Start(out int port, "/hdport:0"))
+        {
+            try
+            {
+                WithClient(port, dir, form =>
+                {
+                    ClientInstanceControl client = form.ClientInstance;
+                    Assert.True(WaitFor(() => client.ClientInstance != null && client.ClientInstance.Connected));
+                    Menu(form, "configureMenu", "startServerMenu").PerformClick();
+                    Assert.True(WaitFor(() => client.ClientInstance.IsRunning()));
+                    client.AddChannelsToWatchWindow(new List<string> { "[1:1]" });
+                    object item = ((IList)client.WatchView.MainControl.GetType().GetField("items", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(client.WatchView.MainControl))[0];
+                    Func<string> value = () => (string)item.GetType().GetProperty("Value").GetValue(item);
+                    Assert.True(WaitFor(() => value() != ""));
+                    Menu(form, "layoutMenu", "clearLayoutMenu").PerformClick();
+                    Menu(form, "layoutMenu", "clearLayoutMenu").PerformClick();
+                    // the data of a signal no longer referenced stop coming a moment later
+                    WaitFor(() => false, 2000);
+                    string shown = value();
+                    Assert.True(WaitFor(() => value() != "" && value() != shown, 5000));
+                });
+            }
+            finally
+            {
+                if (!host.HasExited)
+                    host.Kill();
+                Directory.Delete(dir, true);
+            }
         }
     }
 }

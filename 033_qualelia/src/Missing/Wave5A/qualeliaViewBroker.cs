@@ -10,7 +10,8 @@ namespace cytaRio.Shared.Gui.Views.Search
 		/// <summary>
 		/// Adds to signals every signal id (once) that the views of the layout name: the text of elements
 		/// and the values of attributes whose name speaks of a channel or signal (or is "Id") and that
-		/// parse as a signal id.
+		/// parse as a signal id. The watch window the layout keeps (WatchWindows) is the client's docked
+		/// window, not a view of the layout: it holds the references of its rows itself.
 		/// </summary>
 		public static void SearchInLayout(XmlDocument layout, List<string> signals)
 		{
@@ -20,6 +21,8 @@ namespace cytaRio.Shared.Gui.Views.Search
 
 		private static void Search(XmlElement element, List<string> signals)
 		{
+			if (element.Name == "WatchWindows")
+				return;
 			if (NamesSignal(element.Name) && element.ChildNodes.Count == 1 && element.FirstChild is XmlText)
 				Add(element.InnerText, signals);
 			foreach (XmlAttribute attribute in element.Attributes)
