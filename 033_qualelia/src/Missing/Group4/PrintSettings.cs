@@ -84,6 +84,13 @@ class ibaca : qualelia.PrintForm
 
 	public PrinterSettings NewPrinterSettings { get; private set; }
 
+	// PrintForm gives its Cancel button DialogResult.Cancel but names no CancelButton: Escape closes the dialog through it.
+	protected override void OnLoad(EventArgs e)
+	{
+		base.OnLoad(e);
+		CancelButton = Controls["btnCancel"] as IButtonControl;
+	}
+
 	protected override void OnFormClosing(FormClosingEventArgs e)
 	{
 		base.OnFormClosing(e);

@@ -265,7 +265,11 @@ namespace qualelia.Client
 		internal void ibady(object sender, EventArgs e)
 		{
 			using (cytaRio.Dialogs.Monitor.ChannelsOverview overview = new cytaRio.Dialogs.Monitor.ChannelsOverview(this))
+			{
+				// CenterParent over a client window lower than the dialog put its tab header above the screen: kept inside it, as Windows places a centred dialog.
+				overview.Shown += (s, a) => overview.Top = Math.Max(overview.Top, Screen.FromControl(overview).WorkingArea.Top);
 				overview.ShowDialog(this);
+			}
 		}
 	}
 }
