@@ -113,7 +113,10 @@ namespace View.GraphMan.Tests
 
             IViewPreferences again = LoadPreferences();
             page = ShowYAxisPage(again, out form);
-            Assert.Equal(wanted, ((CheckBox)page.Controls.Find("ckFlip", true).Single()).Checked);
+            flip = (CheckBox)page.Controls.Find("ckFlip", true).Single();
+            Assert.Equal(wanted, flip.Checked);
+            flip.Checked = !wanted;             // the saved choice back as it was: the other tests' trend views read it
+            again.SavePreferences();
             form.Close();
             again.Dispose();
         }
