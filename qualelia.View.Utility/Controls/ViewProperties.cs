@@ -223,7 +223,7 @@ namespace qualelia.View.Utility
         {
             this.properties = properties;
             Text = Properties.Resources.Properties;
-            Size = new Size(640, 480);
+            Size = new Size(900, 540);
             StartPosition = FormStartPosition.CenterParent;
             ShowInTaskbar = false;
             var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, AutoSize = true };
