@@ -1,0 +1,68 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using Crownwood.DotNetMagic.Docking;
+using qualelia.Client.View;
+using Xunit;
+
+namespace View.Plugins.Tests
+{
+    /// <summary>The client's host with its docking service (keeps the windows a plug-in registers) and its channel trees.</summary>
+    class DockingTestHost : TestHost, IViewHost3, IDockingService
+    {
+        public readonly List<Window> Windows = new List<Window>();
+
+        IChannelTree IViewHost2.CreateChannelTree() => new Tree();
+
+        class Tree : IChannelTree
+        {
+            public Control Control { get; } = new TreeView();
+            public ChannelTreeFilter Filter { get; set; }
+            public string SelectedChannel { get; set; }
+            public bool MultiSelect { get; set; }
+            public bool AllowDrag { get; set; }
+            public string[] GetSelectedChannels() => new string[0];
+            public void SelectChannels(string[] channels) { }
+            public string AddSpecialNode(string text, Image image) => text;
+            public event ChannelNodeEventHandler AfterSelect { add { } remove { } }
+            public event EventHandler AfterSelectionChanged { add { } remove { } }
+            public event ChannelNodeEventHandler DoubleClick { add { } remove { } }
+        }
+
+        public IDockingWindow RegisterControl(string windowId, Control control, string title, Image icon, State defaultState, Size size)
+        {
+            var w = new Window { Id = windowId, Control = control, Title = title };
+            Windows.Add(w);
+            return w;
+        }
+
+        public class Window : IDockingWindow
+        {
+            public string Id { get; set; }
+            public string Title { get; set; }
+            public Control Control { get; set; }
+            public bool ShowInFullScreen { get; set; }
+            public event EventHandler VisibleChanged { add { } remove { } }
+            public void Show() { }
+            public void Hide() { }
+            public bool IsVisible() => false;
+        }
+    }
+
+    public class PlrPluginTests
+    {
+        [Fact]
+        public void PlrPluginLoadsAndRegistersItsDesignerWindows()
+        {
+            var host = new DockingTestHost();
+            IViewPlugin2 plugin = host.LoadPlugin("View.Plr.dll");
+            Assert.Contains(plugin.GetViews(), v => v.Type == "PLR view");
+            // toolbox, properties, control library, dynamics editor, dynamics value line
+            Assert.Equal(5, host.Windows.Count);
+            Assert.All(host.Windows, w => Assert.NotNull(w.Control));
+            Assert.Contains(host.Windows, w => w.Control.GetType().Name == "DockableLibrary");
+        }
+    }
+}
