@@ -132,6 +132,7 @@ public partial class iocbao : ISignal
         if (this is iocxx channel) { w.WriteAttributeString("SubModule", channel.ioca ?? ""); w.WriteAttributeString("Min", channel.Min.ToString(System.Globalization.CultureInfo.InvariantCulture)); w.WriteAttributeString("Max", channel.Max.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
         if (this is iocbay resourceValue) w.WriteAttributeString("Address", resourceValue.Address.ToString());
         if (this is iocbba resourceBit) { w.WriteAttributeString("Address", resourceBit.Address.ToString()); w.WriteAttributeString("Bit", resourceBit.BitNr.ToString()); }
+        if (this is iocbks tag && tag.Resource != null) w.WriteAttributeString("Resource", tag.Resource.Name);
         w.WriteEndElement();
     }
 
@@ -156,6 +157,7 @@ public partial class iocbao : ISignal
         if (signal is iocxx channel) { channel.ioca = e.GetAttribute("SubModule"); channel.Min = e.HasAttribute("Min") ? double.Parse(e.GetAttribute("Min"), System.Globalization.CultureInfo.InvariantCulture) : 0; channel.Max = e.HasAttribute("Max") ? double.Parse(e.GetAttribute("Max"), System.Globalization.CultureInfo.InvariantCulture) : 0; }
         if (signal is iocbay resourceValue) resourceValue.Address = iocagx.Int(e, "Address");
         if (signal is iocbba resourceBit) { resourceBit.Address = iocagx.Int(e, "Address"); resourceBit.BitNr = iocagx.Int(e, "Bit"); }
+        if (signal is iocbks tag && e.HasAttribute("Resource")) tag.Resource = new iocblg { Name = e.GetAttribute("Resource") };
         return signal;
     }
 }

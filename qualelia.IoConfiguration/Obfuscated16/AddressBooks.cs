@@ -475,7 +475,8 @@ public class iocblc : XPactAddressBooks
 
 /// <summary>
 /// An XPact address book (.adr): sections "[resource]" naming the OPC resource, then one tag a line
-/// ("tag" or "tag=..."); ';' starts a comment. Read by ioca(progress) and on the first look-up.
+/// ("tag" or "tag=DataType,Address,Comment", the comment kept by its resource); ';' starts a comment. Read by
+/// ioca(progress) and on the first look-up.
 /// </summary>
 public class iocbld
 {
@@ -500,12 +501,16 @@ public class iocbld
         {
             string line = lines[i].Trim();
             if (line.StartsWith("["))
-                resource = new iocblg();
+                resource = new iocblg { Name = line.Trim('[', ']').Trim() };
             else if (line.Length > 0 && line[0] != ';')
             {
-                string tag = line.Split('=')[0].Trim();
+                string[] parts = line.Split(new[] { '=' }, 2);
+                string tag = parts[0].Trim();
                 if (tag.Length > 0)
                     tags[tag] = new KeyValuePair<iocblg, string>(resource, tag);
+                string[] values = parts.Length > 1 ? parts[1].Split(new[] { ',' }, 3) : new string[0];
+                if (tag.Length > 0 && values.Length > 2)
+                    resource.Comments[tag] = values[2].Trim();
             }
             if (progress != null)
                 progress(i + 1, lines.Length);

@@ -239,8 +239,18 @@ public class iocck : iocbap
     }
 }
 
-/// <summary>A resource (server) of the OPC address book that tags are read from.</summary>
-public class iocblg { }
+/// <summary>
+/// A resource of an X-Pact address book (its section "[name]") that tags are read from: its name, which the tags'
+/// Resource column shows and the configuration keeps, and the comments of its tags (by tag, the third value of
+/// "tag=DataType,Address,Comment").
+/// </summary>
+public class iocblg
+{
+    public string Name { get; set; } = "";
+    public System.Collections.Generic.Dictionary<string, string> Comments { get; } = new System.Collections.Generic.Dictionary<string, string>(System.StringComparer.OrdinalIgnoreCase);
+
+    public override string ToString() { return Name; }
+}
 
 /// <summary>
 /// An OPC tag signal: the resource and symbol it reads, its update time in ms; iomj marks rows
@@ -255,11 +265,13 @@ public class iocbks : iocbap
     public int UpdateTime { get; set; }
     public bool iomj { get; set; }
 
+    /// <summary>Reads the tag from the resource; setName names the signal after the symbol, or after its comment in the resource with useComment.</summary>
     public void iopu(iocblg resource, string symbol, bool setName, bool useComment)
     {
         Resource = resource;
         Symbol = symbol ?? "";
+        string comment;
         if (setName)
-            Name = Symbol;
+            Name = useComment && resource != null && resource.Comments.TryGetValue(Symbol, out comment) && comment.Length > 0 ? comment : Symbol;
     }
 }

@@ -95,7 +95,8 @@ namespace qualelia.Client.IoManager.Tests
         }
 
         // "Select symbols" opens the symbol form with the book's symbols; a digital symbol added there goes into the
-        // first digital tag without a symbol, with the resource the book reads it from.
+        // first digital tag without a symbol, with the resource the book reads it from; the page ticks the form's
+        // "Use comment" for an X-Pact link module (iomc = IsXPact), so the tag is named by the symbol's comment.
         [Fact]
         public void TheSymbolAddedOnTheFormGoesIntoTheFirstFreeDigitalTag()
         {
@@ -113,7 +114,7 @@ namespace qualelia.Client.IoManager.Tests
                 Assert.True(form.Visible);
 
                 Assert.Equal("Press1.Drive.Running", digital[0].Symbol);
-                Assert.Equal("Press1.Drive.Running", digital[0].Name);
+                Assert.Equal("Motor running", digital[0].Name);
                 string tag = "press1.drive.running";
                 Assert.Same(page.ioma().ioca(tag, ref tag), digital[0].Resource);
                 Assert.Equal("", digital[1].Symbol);

@@ -16,7 +16,9 @@ namespace qualelia.Client.IoManager.Tests
     // does: on the interface page the project database Data/j5_Press1.XPactProject.xml is named and "Load project"
     // pressed; the server loads the project, whose configuration CFG1 has a board link feeding that position, so the
     // module's node is listed below it. On its page an analog Symbol cell's button opens the symbol form on the book
-    // CFG1.adr of the server's X-Pact folder; the symbol chosen there is the tag's symbol in the server's file after Apply.
+    // CFG1.adr of the server's X-Pact folder; the symbol chosen there with "Use comment" ticked is the tag's symbol in
+    // the server's file after Apply, the row's Resource column shows the symbol's resource RES2, which the file keeps,
+    // and the tag is named by the symbol's comment.
     public class j5_XPactLinkTests
     {
         [Fact]
@@ -26,7 +28,7 @@ namespace qualelia.Client.IoManager.Tests
             string serverBook = Path.Combine(ServerFiles.Resolve("%serverpath%XPact", true), "CFG1.adr");
             File.WriteAllLines(serverBook, new[] { "[RES2]", "Press1.Drive.Speed=LREAL,%MD200,Motor speed" });
             typeof(qualelia.iomtv).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            string error = null;
+            string error = null, shown = null;
             try
             {
                 iocagx saved = ApplyOnPage<iomtz>(
@@ -79,6 +81,7 @@ namespace qualelia.Client.IoManager.Tests
                                 return;
                             picked = true;
                             Find<TextBox>(form, "tbSymbol").Text = "Press1.Drive.Speed";
+                            Find<CheckBox>(form, "ckUseComment").Checked = true;
                             Find<Button>(form, "btOK").PerformClick();
                         };
                         timer.Start();
@@ -86,10 +89,14 @@ namespace qualelia.Client.IoManager.Tests
                         timer.Dispose();
                         Assert.True(picked, "no symbol form");
                         view.CloseEditor();
+                        shown = view.GetRowCellDisplayText(1, view.Columns["Resource"]);
                     });
                 iocbks tag = saved.ioccm.Single(m => m.Name == "Press1Link").Links[0].iocag.OfType<iocbks>().Single(t => t.Symbol.Length != 0);
                 Assert.Equal("Press1.Drive.Speed", tag.Symbol);
                 Assert.False(tag.Digital);
+                Assert.Equal("RES2", shown);
+                Assert.Equal("RES2", tag.Resource?.ToString());
+                Assert.Equal("Motor speed", tag.Name);
             }
             finally
             {

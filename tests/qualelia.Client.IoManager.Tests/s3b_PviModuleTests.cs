@@ -20,6 +20,9 @@ namespace qualelia.Client.IoManager.Tests
             iocaxh module = Assert.IsType<iocaxh>(iocagx.iocbu(Path.Combine(data, "PviModule.IoConfig.xml")).ioccm[0]);
             Directory.CreateDirectory(iomaay.ioma.ClientDir);
             File.Copy(Path.Combine(data, "10.0.0.5_11159.adr"), Path.Combine(iomaay.ioma.ClientDir, "10.0.0.5_11159.adr"), true);
+            // the browser fetches the server's books first (when the client has not fetched them yet)
+            string serverBook = Path.Combine(ServerFiles.Resolve("%serverpath%PVI", true), "10.0.0.5_11159.adr");
+            File.Copy(Path.Combine(data, "10.0.0.5_11159.adr"), serverBook, true);
             using (var window = new iomjp(new ServerManager(new ServerState(), null, null), "127.0.0.1", null, null))
             {
                 window.Show(); // the readable PVI page follows the window shown (the configurations it loads)
@@ -45,6 +48,7 @@ namespace qualelia.Client.IoManager.Tests
                     ok.PerformClick();
                 }
             }
+            File.Delete(serverBook);
             iocbao[] signals = module.iocl(iocahb.All, true);
             Assert.Equal(new[] { "Heater.aTemp[2]", "", "Heater.bOn" }, System.Array.ConvertAll(signals, s => s.Source ?? ""));
             Assert.Equal(DataType.dtInt16, signals[0].iogt);

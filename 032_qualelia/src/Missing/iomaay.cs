@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using qualelia;
 using qualelia.Client.IoManager;
@@ -45,9 +46,14 @@ internal class iomaay : AdrFileManager
         return book;
     }
 
+    /// <summary>Fetches the server's books (once, unless forced); after a fetch the open PVI symbol browsers show their book anew.</summary>
     public bool ionu(bool force)
     {
-        return DownloadFiles(force);
+        if (!DownloadFiles(force))
+            return false;
+        foreach (PVISymbolBrowser browser in new List<Form>(Application.OpenForms.Cast<Form>()).OfType<PVISymbolBrowser>())
+            browser.RefreshSymbols();
+        return true;
     }
 
     protected override void DoDownloadFiles()

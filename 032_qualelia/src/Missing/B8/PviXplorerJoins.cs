@@ -55,10 +55,23 @@ namespace qualelia.Module.Vdaq
         {
         }
 
-        /// <summary>The PVI configuration whose address book is browsed.</summary>
+        /// <summary>The PVI configuration whose address book is browsed: the server's books are fetched first (once), as for the module page's browser.</summary>
         public void SetConfig(CPVIConfig config)
         {
+            iomaay.ioma.ionu(false);
             SetConfiguration(config);
+        }
+
+        /// <summary>
+        /// Mono's ShowDialog disables every form of Application.OpenForms before it runs the dialog, so a browser
+        /// shown by "Select symbols" and only hidden by its Close (add mode) came up as a Symbol cell's dialog
+        /// disabled itself: the dialog enables itself when it shows.
+        /// </summary>
+        protected override void OnVisibleChanged(EventArgs e)
+        {
+            if (Visible && Modal)
+                Enabled = true;
+            base.OnVisibleChanged(e);
         }
 
         /// <summary>Set: the browser adds the picked variables to the page's grids and stays open; cleared: one variable for a cell.</summary>

@@ -77,7 +77,7 @@ namespace qualelia.IoConfiguration
                         string resource = line.Trim('[', ']').Trim();
                         if (!readTags.ContainsKey(resource))
                         {
-                            readTags[resource] = new iocblg();
+                            readTags[resource] = new iocblg { Name = resource };
                             readResources.Add(resource);
                         }
                     }
