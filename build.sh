@@ -23,16 +23,27 @@ for dll in tests/*/bin/Debug/*.Tests.dll; do
   # the registry there, and a last folder since removed sent the S7 import's file dialog to a missing ~/Desktop, whose
   # message box nothing closed
   export HOME=$(mktemp -d)
-  # one test class at a time: forms made on two threads at once corrupt libgdiplus' (pango's) heap
-  timeout 1200 xvfb-run -a mono "$runner" "$dll" -noappdomain -parallel none 2>&1 | tee "$log"
-  rc=${PIPESTATUS[0]}
-  # A run that hangs is run once more, and says so: after a native crash (a libgdiplus heap corruption, seen in one
-  # fresh-clone run of the I/O manager tests in five, cause not found yet) mono's crash reporter does not end.
-  if [ "$rc" -eq 124 ]; then
-    echo "== $dll did not end within 20 minutes: running it once more"
-    timeout 1200 xvfb-run -a mono "$runner" "$dll" -noappdomain -parallel none 2>&1 | tee "$log"
-    rc=${PIPESTATUS[0]}
-  fi
+  # one test class at a time: forms made on two threads at once corrupt libgdiplus' (pango's) heap.
+  # A run that hangs (20 minutes) or ends in a native crash is run again, up to three runs, and the log says so: a
+  # libgdiplus heap corruption (cause not found yet) still ends some fresh-clone runs of the I/O manager tests, and
+  # mono's crash reporter then does not end, so a crash ("Native Crash Reporting") ends the run at once.
+  for attempt in 1 2 3; do
+    : > "$log"; rm -f "$log.rc"
+    setsid bash -c 'timeout 1200 xvfb-run -a mono "$0" "$1" -noappdomain -parallel none > "$2" 2>&1; echo $? > "$2.rc"' \
+      "$runner" "$dll" "$log" &
+    pid=$!
+    tail -n +1 -f --pid=$pid "$log" &
+    while [ ! -e "$log.rc" ]; do
+      if grep -q 'Native Crash Reporting' "$log"; then
+        sleep 5; pkill -KILL -s $pid; wait $pid 2>/dev/null; echo 134 > "$log.rc"
+      fi
+      sleep 2
+    done
+    wait $pid 2>/dev/null; sleep 1
+    rc=$(cat "$log.rc"); rm -f "$log.rc"
+    { [ "$rc" -eq 124 ] || [ "$rc" -eq 134 ]; } && [ "$attempt" -lt 3 ] || break
+    echo "== $dll hung or crashed (exit $rc): running it once more"
+  done
   [ "$rc" -eq 0 ] || status=1
   grep -qE 'Total: 0$' "$log" && { rm -f "$log"; continue; }   # a test project with no test yet
   line=$(grep -E 'Total: [0-9]+, Errors' "$log" | tail -1)
