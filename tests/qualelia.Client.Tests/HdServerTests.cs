@@ -46,6 +46,10 @@ public class HdServerTests
                 Assert.Equal(new[] { "Temperature", "Pressure", "Speed", "Force", "Pump on", "Valve open" },
                     store.Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray());
                 Assert.Equal(HdChannelType.Digital, HdId.GetType((string)store.Nodes[4].Tag));
+                // a signal dragged from the tree onto the watch window is labelled through the client's channel id
+                // parser, which asks the reader with names permitted: the store and the signal's name, not its id
+                Assert.Equal(Environment.MachineName + "\\Temperature", reader.GetDisplayName((string)store.Nodes[0].Tag,
+                    HdSignalNamePermissions.Name, HdSignalNamePermissions.Name, true));
                 // the client's HD channel of Temperature (10 ms): one second of the store's values, a sine of amplitude 10
                 var channel = qualelia.Plugins.HdChannelWrapper.Create(reader.ChannelManager.AddReferences(new[] { (string)store.Nodes[0].Tag })[0]);
                 long end = DateTime.UtcNow.Ticks;
