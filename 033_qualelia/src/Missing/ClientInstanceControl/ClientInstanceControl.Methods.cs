@@ -619,12 +619,7 @@ namespace qualelia.Client
 
 		private void OnChannelsOverviewClick(object sender, EventArgs e)
 		{
-			using (var dlg = new cytaRio.Dialogs.Monitor.ChannelsOverview(this))
-			{
-				// CenterParent over a client window lower than the dialog put its tab header above the screen: kept inside it, as Windows places a centred dialog.
-				dlg.Shown += (s, a) => dlg.Top = Math.Max(dlg.Top, Screen.FromControl(dlg).WorkingArea.Top);
-				dlg.ShowDialog(this);
-			}
+			ibady(sender, e);
 		}
 
 		private void OnUserManagementMenuClicked(object sender, EventArgs e)
