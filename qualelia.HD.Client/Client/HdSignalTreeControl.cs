@@ -139,8 +139,7 @@ namespace qualelia.HD.Client
             switch (storeTypeFilter)
             {
                 case HdTreeTypeFilter.Event: case HdTreeTypeFilter.Events: return store.Type == HdStoreType.Event;
-                case HdTreeTypeFilter.Length: case HdTreeTypeFilter.LengthBased: return store.Type == HdStoreType.Length;
-                case HdTreeTypeFilter.TimeBased: return store.Type == HdStoreType.Time;
+                case HdTreeTypeFilter.LengthBased: return store.Type == HdStoreType.Length;
             }
             return true;
         }

@@ -102,8 +102,7 @@ namespace qualelia.HD.Client
             switch (StoreTypeFilter)
             {
                 case HdTreeTypeFilter.Event: case HdTreeTypeFilter.Events: return s.Type == HdStoreType.Event;
-                case HdTreeTypeFilter.Length: case HdTreeTypeFilter.LengthBased: return s.Type == HdStoreType.Length;
-                case HdTreeTypeFilter.TimeBased: return s.Type == HdStoreType.Time;
+                case HdTreeTypeFilter.LengthBased: return s.Type == HdStoreType.Length;
             }
             return true;
         }

@@ -67,8 +67,10 @@ namespace qualelia.HD.Client.Interfaces
 
     public enum HdTreeTypeFilter
     {
-        Normal, Primary, Calculated, Channel, Event, Events, Length, LengthBased, TimeBased, Store, DataStore,
-        Analog, Digital, AnalogAndDigital, Adapter, Measure, Modules, MyLanDataExpress, Pda, Recordings, RequestChannels
+        Normal, Calculated, Event, Events, LengthBased, TimeBased, Store, DataStore,
+        Analog, Digital, AnalogAndDigital, Adapter, Modules, MyLanDataExpress, Pda, Recordings, RequestChannels,
+        // the views name a time store filter and a length store filter each by several names
+        Primary = TimeBased, Measure = TimeBased, Length = LengthBased, Channel = LengthBased
     }
 
     [Flags]

@@ -7,6 +7,9 @@ using System.Reflection;
 using System.Windows.Forms;
 using qualelia.Client.Data;
 using qualelia.Client.View;
+using qualelia.HD.Client;
+using qualelia.HD.Client.Interfaces;
+using qualelia.HD.Common;
 using Xunit;
 
 namespace View.GraphMan.Tests
@@ -47,14 +50,14 @@ namespace View.GraphMan.Tests
             public event ChannelNodeEventHandler DoubleClick { add { } remove { } }
         }
 
-        static IViewPreferences LoadPreferences()
+        static IViewPreferences LoadPreferences(IViewHost3 host = null)
         {
             string dir = Path.GetDirectoryName(typeof(PreferencePageLayoutTests).Assembly.Location);
             Assembly asm = Assembly.LoadFrom(Path.Combine(dir, "View.GraphMan.dll"));
             var attr = asm.GetCustomAttributes(typeof(ViewPluginClassAttribute), false).Cast<ViewPluginClassAttribute>()
                 .Single(a => a.PluginType.Name == "GraphManViewPlugin");
             var plugin = (IViewPlugin)Activator.CreateInstance(attr.PluginType);
-            plugin.SetHost(new PageHost());
+            plugin.SetHost(host ?? new PageHost());
             IViewPreferences prefs = plugin.GetPreferences();
             prefs.LoadPreferences();
             return prefs;
@@ -62,7 +65,11 @@ namespace View.GraphMan.Tests
 
         static Control ShowYAxisPage(IViewPreferences prefs, out Form form)
         {
-            IViewPreferencesNode node = prefs.Nodes[0].Nodes.Single(n => n.NodeName == "Y Axis");
+            return ShowPage(prefs.Nodes[0].Nodes.Single(n => n.NodeName == "Y Axis"), out form);
+        }
+
+        static Control ShowPage(IViewPreferencesNode node, out Form form)
+        {
             Control page = node.PreferencesControl;
             form = new Form { ClientSize = new Size(720, 520) };
             var panel = new Panel { Dock = DockStyle.Fill };
@@ -119,6 +126,34 @@ namespace View.GraphMan.Tests
             again.SavePreferences();
             form.Close();
             again.Dispose();
+        }
+
+        /// <summary>
+        /// The HD trend graph's Time page shows the HD time range editor with its unit box, the Length page the length
+        /// unit, range, gap and modes; neither shows the other's fields.
+        /// </summary>
+        [Fact]
+        public void HdTimeAndLengthPagesShowTheirOwnFields()
+        {
+            using (IHdReader reader = HdClient.CreateReader(HdUserType.PdaClient))
+            {
+                IViewPreferences prefs = LoadPreferences(new TestHost { Reader = reader });
+                IViewPreferencesNode hd = prefs.Nodes.Single(n => n.NodeName == "HD trend graph");
+
+                Control time = ShowPage(hd.Nodes.Single(n => n.NodeName == "Time"), out Form form);
+                Assert.True(time.Controls.Find("cbTimeUnit", true).Single().Visible);
+                Assert.False(time.Controls.Find("lblSeconds", true).Single().Visible);
+                Assert.Empty(time.Controls.Find("tbTimeRange", true));      // the HD range editor in its place
+                Assert.False(time.Controls.Find("pnlLength", true).Single().Visible);
+                form.Close();
+
+                Control length = ShowPage(hd.Nodes.Single(n => n.NodeName == "Length"), out form);
+                Assert.True(length.Controls.Find("pnlLength", true).Single().Visible);
+                Assert.Empty(length.Controls.Find("tbLengthRange", true));
+                Assert.False(length.Controls.Find("pnlTime", true).Single().Visible);
+                form.Close();
+                prefs.Dispose();
+            }
         }
     }
 }
