@@ -31,7 +31,7 @@ internal static class ibaaj
             {
                 ClientInstanceControl instance = control as ClientInstanceControl;
                 if (instance != null)
-                    instances.Add(new ibaah(instance.ibaa, instance.Name, null));
+                    instances.Add(new ibaah(instance.ibaa, instance.Name, instance.ServerInteractionFacade?.DataStore));
                 else
                     Collect(control, instances);
             }
