@@ -72,13 +72,18 @@ namespace qualelia.Server.Archiver
             StopTrigger.Type = TriggerType.FallingEdge;
             UnconditionalStart = true;
             UnconditionalStop = true;
+            // as the Files and Info fields pages keep them for a level starting unconditionally: taken at close, reused
+            FileConfig.TechnoFileNameAtStart = false;
+            FileConfig.ReuseTechnoFileName = true;
+            FileConfig.InfoFieldsAtStart = false;
+            FileConfig.ReuseInfoFields = true;
             MaxRecordTime = TimeSpan.FromMinutes(10);
             StartTriggerHandlingMode = TriggerHandlingMode.Ignore;
             extensionLimit = 3;
             PauseSignal = SignalId.Unassigned;
             StopPrevention = new ArchiverStopPreventionConfig();
             IsVersionCompatible = true;
-            MaxOverlappedFiles = 1;
+            MaxOverlappedFiles = 2;
             FlushInterval = -10;
             Password = "";
             VideoChannels = new List<VideoTriggerChannelConfiguration>();
