@@ -377,7 +377,7 @@ namespace qualelia.Client
 
 		public ibabj()
 		{
-			note.Text = ClientResources.StrLicenseLimited;
+			note.Text = "Limited use without licence: one PLR view with at most two signals";
 		}
 
 		public void ibaa(Control view)
