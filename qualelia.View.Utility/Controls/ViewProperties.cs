@@ -255,9 +255,12 @@ namespace qualelia.View.Utility
 
         void ShowPage(IViewPreferencesNode node)
         {
+            foreach (Control shown in page.Controls)
+                (shown as IViewPropertyControl2)?.UnSelected();
             page.Controls.Clear();
             Control c = node?.PreferencesControl;
             if (c == null) return;
+            (c as IViewPropertyControl2)?.Selected();
             c.Location = Point.Empty;
             page.Controls.Add(c);
         }
@@ -273,6 +276,13 @@ namespace qualelia.View.Utility
         {
             btnOk.Enabled = enable;
             btnApply.Enabled = enable;
+        }
+
+        protected override void OnShown(EventArgs e)
+        {
+            // CenterParent over a client window lower than the dialog put its title bar above the screen: kept inside it, as Windows places a centred dialog.
+            Top = Math.Max(Top, Screen.FromControl(this).WorkingArea.Top);
+            base.OnShown(e);
         }
 
         protected override void OnFormClosed(FormClosedEventArgs e)

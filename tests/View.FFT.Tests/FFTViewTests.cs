@@ -30,7 +30,7 @@ namespace View.FFT.Tests
         public string GetChannelIdFromClipboard(IDataObject dataObject) => null;
         public void Style(object control) { }
         public string HelpNamespace => string.Empty;
-        public IChannelTree CreateChannelTree() => null;
+        public IChannelTree CreateChannelTree() => new Tree();
         public object GetService(Type serviceType) => serviceType.IsInstanceOfType(this) ? this : null;
 
         // the client's view container: the views of the layout by guid
@@ -91,6 +91,22 @@ namespace View.FFT.Tests
             public float GetFloat(long time) => (float)GetDouble(time);
             public double GetDouble(long time) => S(Math.Min(N - 1, time / Timebase));
             public long GetLong(long time) => (long)GetDouble(time);
+        }
+
+        /// <summary>The client's channel tree as the view's channel pickers drop it down: empty.</summary>
+        class Tree : IChannelTree
+        {
+            public Control Control { get; } = new TreeView();
+            public ChannelTreeFilter Filter { get; set; }
+            public string SelectedChannel { get; set; }
+            public bool MultiSelect { get; set; }
+            public bool AllowDrag { get; set; }
+            public string[] GetSelectedChannels() => new string[0];
+            public void SelectChannels(string[] channels) { }
+            public string AddSpecialNode(string text, Image image) => text;
+            public event ChannelNodeEventHandler AfterSelect { add { } remove { } }
+            public event EventHandler AfterSelectionChanged { add { } remove { } }
+            public event ChannelNodeEventHandler DoubleClick { add { } remove { } }
         }
 
         /// <summary>Samples from index i up to the end time (exclusive).</summary>
@@ -198,6 +214,40 @@ namespace View.FFT.Tests
             AdvanceUntil(view, () => results.Count > 0);
             Assert.NotEmpty(results);
             Assert.True(results[results.Count - 1].binValues.Max() > 2.0);
+            view.Dispose();
+            form.Dispose();
+        }
+
+        /// <summary>
+        /// Right-click → Properties… opens the view's properties dialog at its General page, which shows the view's
+        /// layout (a single spectrum, 2D); Contour there and OK make the view a contour plot.
+        /// </summary>
+        [Fact]
+        public void PropertiesGeneralPageShowsAndSetsTheLayout()
+        {
+            var view = (FFTView)CreateFFTView(new TestHost(), out Form form);
+            bool shown2D = false;
+            Exception error = null;
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                Form dlg = Application.OpenForms.OfType<qualelia.View.Utility.ViewPropertiesForm>().FirstOrDefault();
+                if (dlg == null) return;
+                timer.Stop();
+                try
+                {
+                    shown2D = ((RadioButton)dlg.Controls.Find("radio2D", true).Single()).Checked;
+                    ((RadioButton)dlg.Controls.Find("radioContour", true).Single()).Checked = true;
+                    dlg.AcceptButton.PerformClick();
+                }
+                catch (Exception ex) { error = ex; dlg.Close(); }
+            };
+            timer.Start();
+            view.OnShowProperties(null, EventArgs.Empty);
+            timer.Dispose();
+            Assert.Null(error);
+            Assert.True(shown2D);
+            Assert.Equal(LayoutMode.Contour, view.Manager.LayoutManager.LayoutMode);
             view.Dispose();
             form.Dispose();
         }
