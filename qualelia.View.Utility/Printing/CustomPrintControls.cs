@@ -128,7 +128,8 @@ namespace qualelia.View.Utility
 
         /// <summary>
         /// Edits the colours of settings; with linked lists (the print colours of several views) the
-        /// settings get one colour per purpose found in them, and saving sets that colour in every list.
+        /// settings get one colour per purpose below Custom found in them (those the settings keep), and saving sets
+        /// that colour in every list.
         /// </summary>
         public PrintColorControl(PrintColorSettings settings, List<IList<PrintColor>> linked)
         {
@@ -137,7 +138,7 @@ namespace qualelia.View.Utility
             if (linked != null)
                 foreach (IList<PrintColor> list in linked)
                     foreach (PrintColor pc in list)
-                        if (!this.settings.PrintColors.Exists(c => c.Purpose == pc.Purpose))
+                        if (pc.Purpose < ColorPurpose.Custom && !this.settings.PrintColors.Exists(c => c.Purpose == pc.Purpose))
                             this.settings.PrintColors.Add(new PrintColor(pc.Description, pc.Purpose, pc.Color));
             Controls.Add(table);
         }
@@ -155,6 +156,7 @@ namespace qualelia.View.Utility
                 table.Controls.Add(b);
             }
             cbTransparent.Checked = settings.AllowTransparent;
+            if (!settings.SupportTransparency) return;
             table.Controls.Add(cbTransparent);
             table.SetColumnSpan(cbTransparent, 2);
         }

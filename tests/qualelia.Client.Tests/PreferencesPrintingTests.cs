@@ -8,10 +8,11 @@ using Xunit;
 
 public class PreferencesPrintingTests
 {
-    /// <summary>The Printing page as the preferences dialog (ibaco) makes it: the client's print colours and the views' lists.</summary>
+    /// <summary>The Printing page as the preferences dialog (ibaco) makes it: the client's print colours and the views' lists (one with a strip colour of its own).</summary>
     static PrintColorControl Page()
     {
-        var page = new PrintColorControl(new viapptool.ColorPrintSettings(), new List<IList<PrintColor>>());
+        var view = new List<PrintColor> { new PrintColor("Strip", ColorPurpose.Custom + 2, Color.Blue) };
+        var page = new PrintColorControl(new viapptool.ColorPrintSettings(), new List<IList<PrintColor>> { view });
         page.LoadProperties();
         return page;
     }
@@ -20,7 +21,8 @@ public class PreferencesPrintingTests
         .SelectMany(c => c.Controls.OfType<ButtonColorEdit>()).ToList();
 
     // Configure → Preferences → Printing: the page shows the client's five default print colours (background,
-    // foreground, chart, grid, axis); a colour changed there and kept with OK is what the page shows when opened again.
+    // foreground, chart, grid, axis) and nothing they do not keep (no view's strip colour, no Transparent box); a colour
+    // changed there and kept with OK is what the page shows when opened again.
     [Fact]
     public void PrintingPageKeepsAChangedColour()
     {
@@ -28,6 +30,7 @@ public class PreferencesPrintingTests
         {
             List<ButtonColorEdit> colours = Colours(page);
             Assert.Equal(new[] { Color.White, Color.Black, Color.White, Color.LightGray, Color.Black }, colours.Select(b => b.SelectedColor));
+            Assert.Empty(page.Controls.Cast<Control>().SelectMany(c => c.Controls.OfType<CheckBox>()));
             colours[3].SelectedColor = Color.Red;
             page.SaveProperties();
         }
