@@ -18,10 +18,12 @@ public partial class iocarg : iocahe
         bool fibre = id.InterfaceType == PcInterfaceType.FobF || id.InterfaceType == PcInterfaceType.FobD;
         // The points of the FOB-SD and FOB-TDC boards are SD links (ioczp: the names of their BGT, own station and partner), as their link page (iomjg) takes them.
         bool sd = id.InterfaceType == PcInterfaceType.FobSD || id.InterfaceType == PcInterfaceType.FobTDC;
+        // The points of the energy controller interface are network links (iocbv: adapter, port, active), as their link page (iomalj) takes them.
+        bool net = id.InterfaceType == PcInterfaceType.EnergyControllerIO;
         iocarf Point(int nr, iocahb dir)
         {
             PhysId point = new PhysId(id.InterfaceType, id.InterfaceNr, nr);
-            return fibre ? new iocxh(this, point, dir) : sd ? new ioczp(this, point, dir) : new iocarf(this, point, dir);
+            return fibre ? new iocxh(this, point, dir) : sd ? new ioczp(this, point, dir) : net ? new iocbv(this, point, dir) : new iocarf(this, point, dir);
         }
         for (int i = 0; i < inputs; i++)
             iocc.Add(Point(i, iocahb.Input));
@@ -84,8 +86,8 @@ public partial class iocarg : iocahe
 
     /// <summary>
     /// The module types that may be assigned to the links of a direction: those the module table
-    /// offers that the configuration's licence grants or that are virtual, output modules for the
-    /// output direction.
+    /// offers, output modules for the output direction (the configuration's licence is applied by
+    /// those who offer them, e.g. the window's FilterModuleTypes, which Shift lifts).
     /// </summary>
     public ModuleType[] iocaa(iocahb direction)
     {
@@ -95,8 +97,7 @@ public partial class iocarg : iocahe
         {
             iocale info = iocalf.ioca(t);
             bool outputType = info.HasFlag(iocale.FLAG_DIGITAL_OUTPUT) || info.HasFlag(iocale.FLAG_ANALOGUE_OUTPUT);
-            bool granted = info.HasFlag(iocale.FLAG_VIRTUAL) || (ioca != null && ioca.ioccx.ioca(t));
-            if (info && granted && !types.Contains(t) && (direction == iocahb.All || outputType == output))
+            if (info && !types.Contains(t) && (direction == iocahb.All || outputType == output))
                 types.Add(t);
         }
         return types.ToArray();
@@ -201,6 +202,18 @@ public partial class iocarg : iocahe
                 w.WriteAttributeString("LinkReconnect", l.iocg ? "1" : "0");
                 w.WriteEndElement();
             }
+        // The settings the energy controller link page (iomalj) edits on a network link: active, port and network adapter.
+        foreach (iocarf p in All())
+            if (p is iocbv n && (n.iocf || n.iocc != 0 || n.ioca != ""))
+            {
+                w.WriteStartElement("NetLink");
+                w.WriteAttributeString("Nr", p.ioca.LinkNr.ToString());
+                w.WriteAttributeString("Dir", ((int)p.iocab).ToString());
+                w.WriteAttributeString("Active", n.iocf ? "1" : "0");
+                w.WriteAttributeString("Port", n.iocc.ToString());
+                w.WriteAttributeString("Adapter", n.ioca);
+                w.WriteEndElement();
+            }
         w.WriteEndElement();
     }
 
@@ -257,7 +270,7 @@ public partial class iocarg : iocahe
             : id.InterfaceType == PcInterfaceType.RE ? new iocaxq(config, id, inputs, outputs) // the raw Ethernet interface: each link's use, address and network adapter
             : id.InterfaceType == PcInterfaceType.QualeliaNE ? new iocib(config, id, inputs, outputs) // the qualelia NE card: its mode and memory regions, as its page reads it
             : id.InterfaceType == PcInterfaceType.Mmc || id.InterfaceType == PcInterfaceType.MmcRequest ? new iocakh(config, id, inputs, outputs) // the MMC (request) interface: its MMC settings
-            : id.InterfaceType == PcInterfaceType.Serial ? new iocakz(config, id, inputs, outputs) // the serial interface: its Modbus COM ports and their settings
+            : id.InterfaceType == PcInterfaceType.Serial || id.InterfaceType == PcInterfaceType.ComPort ? new iocakz(config, id, inputs, outputs) // the serial and COM port interfaces: their Modbus COM ports and their settings, as the COM port link page (ComPortLinkControl) takes them
             : id.InterfaceType == PcInterfaceType.ROHM_Gocator ? new qualelia.Client.IoManager.Gocator.GocatorInterfaceSettings(config, id, inputs, outputs) // the Gocator interface: its clear and inaccessible data options
             : id.InterfaceType == PcInterfaceType.iec61850SVAnalyzer ? new iocis(config, id, inputs, outputs) // the IEC 61850 sampled-values analyzer interface, as its page reads it
             : id.InterfaceType == PcInterfaceType.LandScan ? new iocain(config, id, inputs, outputs) // the line-scanner interface: its clear and inaccessible scanners options
@@ -299,6 +312,13 @@ public partial class iocarg : iocahe
                 link.ioce = f.GetAttribute("AutoDisable") == "1";
                 link.iocf = f.GetAttribute("BgtRestart") == "1";
                 link.iocg = f.GetAttribute("LinkReconnect") == "1";
+            }
+        foreach (XmlElement f in e.SelectNodes("NetLink"))
+            if (itf.All().FirstOrDefault(p => p.ioca.LinkNr == iocagx.Int(f, "Nr") && (int)p.iocab == iocagx.Int(f, "Dir")) is iocbv link)
+            {
+                link.iocf = f.GetAttribute("Active") == "1";
+                link.iocc = iocagx.Int(f, "Port");
+                link.ioca = f.GetAttribute("Adapter");
             }
         return itf;
     }

@@ -26,9 +26,9 @@ namespace qualelia.Client.IoManager.Tests
                     Application.DoEvents();
                     TreeControl tree = Find<TreeControl>(window);
                     Node add = tree.Nodes[0].Nodes.Cast<Node>().Last();
-                    ModuleType[] assignable = ((iocarg)((iomoq)add.Tag).ioma).iocaa(iocahb.IoDirIn);
-                    Assert.Contains(ModuleType.UserDefined, iomjp.FilterModuleTypes(assignable));
-                    Assert.DoesNotContain(ModuleType.OPC, assignable);
+                    ModuleType[] offered = iomjp.FilterModuleTypes(((iocarg)((iomoq)add.Tag).ioma).iocaa(iocahb.IoDirIn));
+                    Assert.Contains(ModuleType.UserDefined, offered);
+                    Assert.DoesNotContain(ModuleType.OPC, offered);
                     typeof(iomjp).GetMethod("iomef", BindingFlags.NonPublic | BindingFlags.Instance)
                         .Invoke(window, new object[] { ModuleType.UserDefined, add, "Calc A" });
                     Application.DoEvents();

@@ -11,7 +11,7 @@ using TabPage = Crownwood.DotNetMagic.Controls.TabPage;
 
 namespace qualelia.Client.IoManager.Tests
 {
-    // The link pages the link node (ioMME.cs) opens for the links of L2B, GCOM and PCMCIA interfaces and the FOB link
+    // The link pages the link node (ioMME.cs) opens for the links of L2B, GCOM, PCMCIA and energy controller interfaces and the FOB link
     // placeholder page an empty slot's node (ioMMG.cs) opens, opened from the node in the window on the server
     // stand-in's configuration: the page is handed the node's link and reads the card by the link's address when it
     // gets the diagnose provider.
@@ -98,6 +98,16 @@ namespace qualelia.Client.IoManager.Tests
                 Assert.Equal(3, provider.Requests.Length);
                 Assert.All(provider.Requests, r => Assert.Equal((int)new PhysId(PcInterfaceType.Pcmcia, 0), r.Id));
             });
+        }
+
+        // An energy controller interface's link opens its link page with its network link: the port set there is applied
+        // and read back from the server's file.
+        [Fact]
+        public void EnergyControllerLinkNodeKeepsItsPort()
+        {
+            iocagx applied = WindowPages.ApplyOnPage<iomalj>(config => config.iocad(new PhysId(PcInterfaceType.EnergyControllerIO, 0)), window => LinkNode(window, PcInterfaceType.EnergyControllerIO, 0),
+                page => WindowPages.Find<NumericUpDown>(page, "nudPortNo").Value = 7);
+            Assert.Equal(7, ((iocbv)applied.iocd.Single(i => i.iokf == PcInterfaceType.EnergyControllerIO).iocc[0]).iocc);
         }
 
         // An empty slot (a module of type None) on a FobF link opens the FOB link placeholder page, which asks for the

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows.Forms;
 using qualelia.IoConfiguration;
 
@@ -7,9 +8,10 @@ public partial class iomls
 {
     /// <summary>
     /// Adds the "add module" (insert) or "replace module" submenu with the shared module items of
-    /// the given types, sorted; nothing when none of them has an item.
+    /// the given types, sorted; nothing when none of them has an item. As the window's FilterModuleTypes, only
+    /// types the configuration grants or virtual ones, unless Shift is held (or iomjp.ape.iomd).
     /// </summary>
-    protected void AddModuleMenu(ModuleType[] modTypes, ContextMenuStrip menu, bool isInsert) => AddModuleItems(modTypes, menu, isInsert);
+    protected void AddModuleMenu(ModuleType[] modTypes, ContextMenuStrip menu, bool isInsert) => AddModuleItems(modTypes?.Where(t => (Control.ModifierKeys & Keys.Shift) == Keys.Shift || iomjp.ape.iomd || iocalf.ioca(t).HasFlag(iocale.FLAG_VIRTUAL) || iomjp.ape.IoConfig.ioccx.ioca(t)).ToArray(), menu, isInsert);
 
     /// <summary>The submenu of AddModuleMenu, also for the configuration tree's presenters (CloudPresenter).</summary>
     internal static void AddModuleItems(ModuleType[] modTypes, ContextMenuStrip menu, bool isInsert)
