@@ -163,7 +163,7 @@ namespace qualelia.Server.Host
 		public void DeleteInspectraDataProvider() { }
 		public IInspectraCalculationInformationProvider CreateInspectraCalculationInformationProvider() { return new InspectraCalculationInformationProvider(); }
 		public void DeleteInspectraCalculationInformationProvider() { }
-		public IPQUInformationProvider CreatePQUInformationProvider() { throw NoHardware(); }
+		public IPQUInformationProvider CreatePQUInformationProvider() { return new PQUInformationProvider(); }
 		public void DeletePQUInformationProvider() { }
 		public IOPCDiagnoseProvider CreateOPCDiagnoseProvider() { throw NoHardware(); }
 		public void DeleteOPCDiagnoseProvider() { }
@@ -174,6 +174,15 @@ namespace qualelia.Server.Host
 	{
 		public object GetInspectraCalculationInformation(int moduleNumber) { return null; }
 		public object GetMetadata() { return new CIoMetadata(); }
+	}
+
+	/// <summary>The information of the PQU and Wago modules: the stand-in runs none, so it has no module information and no grids.</summary>
+	public class PQUInformationProvider : MarshalByRefObject, IPQUInformationProvider
+	{
+		public object GetPQUInformation(int moduleNumber) { return null; }
+		public object GetWagoInformation(int moduleNumber) { return null; }
+		public object GetAllPQUGrids() { return null; }
+		public object GetAllWagoGrids() { return null; }
 	}
 
 	/// <summary>Keeps the client's diagnose requests; with no driver there is nothing to answer them with.</summary>

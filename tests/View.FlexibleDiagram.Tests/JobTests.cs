@@ -6,6 +6,8 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
+using System.Windows.Forms;
+using Crownwood.DotNetMagic.Controls;
 using qualelia.Client.View;
 using Xunit;
 
@@ -60,6 +62,49 @@ namespace View.FlexibleDiagram.Tests
                 Assert.Equal(new[] { 10.0 }, Advance(view, curve));
                 host.Values["[1:0]"] = 90;
                 Assert.Equal(new[] { 90.0 }, Advance(view, curve));
+            }
+        }
+
+        /// <summary>
+        /// Properties → Items → Add cursor, then Add harmonics on a PQU diagram: each adds its entry to the tree and
+        /// shows its page (the cursor's; "Spectrum 1" with its grid of harmonics), and OK returns to the view, which
+        /// then holds both (besides its interactive marker).
+        /// </summary>
+        [Fact]
+        public void ItemsMenuAddsACursorAndHarmonics()
+        {
+            var host = new TestHost();
+            IViewPlugin2 plugin = LoadPlugin(host);
+            using (IView view = plugin.CreateView(plugin.GetViews().Single().Type))
+            {
+                var shown = new List<string>();
+                Exception error = null;
+                var timer = new System.Windows.Forms.Timer { Interval = 100 };
+                timer.Tick += (s, e) =>
+                {
+                    timer.Stop();
+                    Form form = Application.OpenForms.Cast<Form>().Single(f => f.GetType().Name == "FDPropertiesForm");
+                    try
+                    {
+                        foreach (string item in new[] { "tsmiCursorAdded", "tsmiHarmonicsAdded" })
+                        {
+                            ((ToolStripMenuItem)Get(form, item)).PerformClick();
+                            Node node = ((TreeControl)Get(form, "propTree")).SelectedNode;
+                            Control page = ((IViewPreferencesNode)node.Tag).PreferencesControl;
+                            shown.Add(node.Text + ": " + page.GetType().Name);
+                        }
+                        var harmonics = (DataGridView)Get(((IViewPreferencesNode)((TreeControl)Get(form, "propTree")).SelectedNode.Tag).PreferencesControl, "gridControlLabels");
+                        shown.Add(harmonics.Columns[0].HeaderText + " rows: " + harmonics.RowCount);
+                    }
+                    catch (Exception ex) { error = ex; }
+                    ((Button)Get(form, "btOk")).PerformClick();
+                };
+                timer.Start();
+                view.GetType().GetMethod("ShowProperties").Invoke(view, new object[] { null });
+                Assert.Null(error);
+                Assert.Equal(new[] { "Marker 1 (201): ControlCursor", "Spectrum 1 (1): ControlCurves", "Harmonic rows: 51" }, shown);
+                Assert.Equal(new[] { "ItemCurve", "ItemCursor", "ItemCursor" },
+                    ((IEnumerable)Get(Get(Get(view, "manager"), "AcManager"), "Items")).Cast<object>().Select(i => i.GetType().Name));
             }
         }
 

@@ -73,8 +73,6 @@ namespace FlexibleDiagram.Settings
             cbStyleTop.SelectedIndex = 0;
             cbStyleBot.SelectedIndex = 0;
 
-            tbPositionBot.Visible = !settings.IsInteractive;
-            tbPositionTop.Visible = !settings.IsInteractive;
             lbPositionBot.Visible = !settings.IsInteractive;
             lbPositionTop.Visible = !settings.IsInteractive;
             lbOffsetBot.Visible = !settings.IsInteractive;
