@@ -78,10 +78,10 @@ public partial class iocalv : IoModule
         System.Type type = null, linkType = null;
         foreach (iocals link in Links)
         {
-            if ((mode == iocahb.Input || mode == iocahb.Output) && link.iocc != mode)
-                continue;
             // Without signals the array has the element type of the links' digital arrays (callers cast it to the module's signal class).
             linkType = linkType ?? link.iocah.GetType().GetElementType();
+            if ((mode == iocahb.Input || mode == iocahb.Output) && link.iocc != mode)
+                continue;
             foreach (iocbao s in link.Signals)
                 if ((!onlyDigital || s.Digital) && (includeInactive || s.Active))
                 {
@@ -150,9 +150,11 @@ public partial class iocalv : IoModule
     public iocbap[] iocj(iocahb mode, bool includeInactive)
     {
         List<iocbap> result = new List<iocbap>();
-        System.Type type = null;
+        System.Type type = null, linkType = null;
         foreach (iocals link in Links)
         {
+            // Without a link of the direction the array has the element type of the module's links' analog arrays.
+            linkType = linkType ?? link.iocag.GetType().GetElementType();
             if ((mode == iocahb.Input || mode == iocahb.Output) && link.iocc != mode)
                 continue;
             System.Type t = link.iocag.GetType().GetElementType();
@@ -161,7 +163,7 @@ public partial class iocalv : IoModule
                 if (includeInactive || s.Active)
                     result.Add(s);
         }
-        iocbap[] array = (iocbap[])System.Array.CreateInstance(type ?? typeof(iocbap), result.Count);
+        iocbap[] array = (iocbap[])System.Array.CreateInstance(type ?? linkType ?? typeof(iocbap), result.Count);
         result.CopyTo(array);
         return array;
     }

@@ -78,29 +78,43 @@ namespace qualelia.Server.Host
 			return m_state.IoDocument.ioccc();
 		}
 
-		/// <summary>Applies the I/O manager's configuration, keeps it beside the server and tells the clients.</summary>
+		/// <summary>Applies the I/O manager's configuration, keeps it beside the server and tells the clients; an invalid one is refused.</summary>
 		public bool SetNewIOConfigurationCompressed(ref CompressedXml newConfig, IValidateCallback callback)
 		{
 			iocagx document = iocagx.ioccd(newConfig);
+			if (!Check(document, callback))
+				return false;
 			m_state.ApplyIoConfig(document, "I/O manager");
 			CIoConfig config = m_state.IoConfig;
 			m_events.Send((int)IoManagerEventFlag.IoConfigChanged, h => h.OnIoConfigChanged(m_state.ServerName, "I/O manager", config));
 			return true;
 		}
 
-		/// <summary>A configuration is valid when it can be read; there is no hardware to check it against.</summary>
+		/// <summary>A configuration is valid when it can be read and passes its own check; there is no hardware to check it against.</summary>
 		public bool ValidateIOConfigurationCompressed(ref CompressedXml newConfig, bool bLoading, IValidateCallback callback)
 		{
 			try
 			{
-				iocagx.ioccd(newConfig);
-				return true;
+				return Check(iocagx.ioccd(newConfig), callback);
 			}
 			catch (Exception ex)
 			{
 				Console.WriteLine("I/O configuration not valid: " + ex.Message);
 				return false;
 			}
+		}
+
+		/// <summary>The configuration's own check (module numbers used once, modules named): each module it finds invalid is reported to the callback.</summary>
+		static bool Check(iocagx document, IValidateCallback callback)
+		{
+			document.ioci(false);
+			var messages = new List<ValidationMessage>();
+			foreach (iocalv module in document.ioccm)
+				if (!module.iocd)
+					messages.Add(new ValidationMessage(0, qualeliaMessageType.Error, module.DisplayName + ": " + module.iocm, 52));
+			if (messages.Count > 0)
+				callback?.Report(messages.ToArray());
+			return messages.Count == 0;
 		}
 
 		/// <summary>No hardware answers an auto detection: the detected configuration is empty.</summary>

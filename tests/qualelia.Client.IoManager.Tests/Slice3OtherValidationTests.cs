@@ -1,8 +1,12 @@
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
+using Crownwood.DotNetMagic.Controls;
 using qualelia;
+using qualelia.IoConfiguration;
 using qualelia.Server.Host;
 using Xunit;
+using static qualelia.Client.IoManager.Tests.WindowPages;
 
 namespace qualelia.Client.IoManager.Tests
 {
@@ -39,6 +43,47 @@ namespace qualelia.Client.IoManager.Tests
                 File.Delete(import);
                 if (serverFileBefore != null)
                     File.WriteAllBytes(serverFile, serverFileBefore);
+            }
+        }
+
+        // A configuration whose module number is used twice is refused: the window shows the configuration's own
+        // message for the module, and the server keeps the configuration it had.
+        [Fact]
+        public void AConfigurationWithAModuleNumberUsedTwiceIsRefused()
+        {
+            string serverFile = ServerState.IoConfigPath;
+            byte[] serverFileBefore = File.ReadAllBytes(serverFile);
+            try
+            {
+                iocagx edited = iocagx.iocbu(serverFile);
+                // both made before either is added: they get the same number
+                iocalv first = edited.CreateModule(ModuleType.Analog), second = edited.CreateModule(ModuleType.Analog);
+                edited.AddModule(first);
+                edited.AddModule(second);
+                IAcqIoConfig config = edited;
+                bool applied;
+                string[] shown = null;
+                using (var window = new iomdf(new ServerManager(new ServerState(), null, null)))
+                using (var timer = new Timer { Interval = 100 })
+                {
+                    timer.Tick += (s, e) =>
+                    {
+                        if (!Find<Button>(window, "btOK").Enabled)
+                            return;
+                        timer.Stop();
+                        shown = Nodes(Find<TreeControl>(window).Nodes).Select(n => n.Text).ToArray();
+                        window.Close();
+                    };
+                    timer.Start();
+                    applied = window.SetNewIoConfiguration(ref config);
+                }
+                Assert.False(applied);
+                Assert.Contains(string.Format("{0}: Analog: The module number {0} is used twice.", first.ModuleNr), shown);
+                Assert.Equal(serverFileBefore, File.ReadAllBytes(serverFile));
+            }
+            finally
+            {
+                File.WriteAllBytes(serverFile, serverFileBefore);
             }
         }
     }

@@ -18,11 +18,14 @@ namespace qualelia.Client.IoManager.Tests
     // module's node is listed below it. On its page an analog Symbol cell's button opens the symbol form on the book
     // CFG1.adr of the server's X-Pact folder; the symbol chosen there with "Use comment" ticked is the tag's symbol in
     // the server's file after Apply, the row's Resource column shows the symbol's resource RES2, which the file keeps,
-    // and the tag is named by the symbol's comment.
+    // and the tag is named by the symbol's comment. With selectSymbolsFirst the page's "Select symbols" opens the form
+    // first (it lists the book's symbol) and its Close hides it; the cell's button then opens it enabled as its dialog.
     public class j5_XPactLinkTests
     {
-        [Fact]
-        public void AProjectLoadedOnTheInterfacePageListsTheLinkModuleWhoseSymbolCellTakesABookSymbol()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void AProjectLoadedOnTheInterfacePageListsTheLinkModuleWhoseSymbolCellTakesABookSymbol(bool selectSymbolsFirst)
         {
             string data = Path.Combine(Path.GetDirectoryName(typeof(j5_XPactLinkTests).Assembly.Location), "Data");
             string serverBook = Path.Combine(ServerFiles.Resolve("%serverpath%XPact", true), "CFG1.adr");
@@ -67,12 +70,19 @@ namespace qualelia.Client.IoManager.Tests
                     page =>
                     {
                         Assert.Null(error);
+                        if (selectSymbolsFirst)
+                        {
+                            typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Find<LinkLabel>(page, "linkEditSymbols"), new object[] { System.EventArgs.Empty });
+                            var symbols = Application.OpenForms.OfType<iomud>().Single(f => f.Visible);
+                            Assert.Equal(new[] { "Press1.Drive.Speed" }, Find<ListBox>(symbols, "lbSymbols").Items.Cast<object>().Select(i => i.ToString()));
+                            Find<Button>(symbols, "btCancel").PerformClick();
+                        }
                         GridView view = All(page).OfType<z>().First(grid => grid.ioma).iomb;
                         view.FocusedRowHandle = 1;
                         view.FocusedColumn = view.Columns["Symbol"];
                         view.ShowEditor();
                         var edit = Assert.IsType<ButtonEdit>(view.ActiveEditor);
-                        bool picked = false;
+                        bool picked = false, enabled = false;
                         var timer = new Timer { Interval = 100 };
                         timer.Tick += (sender, e) =>
                         {
@@ -80,6 +90,8 @@ namespace qualelia.Client.IoManager.Tests
                             if (picked || form == null)
                                 return;
                             picked = true;
+                            if (!(enabled = form.Enabled))
+                                form.DialogResult = DialogResult.Cancel;
                             Find<TextBox>(form, "tbSymbol").Text = "Press1.Drive.Speed";
                             Find<CheckBox>(form, "ckUseComment").Checked = true;
                             Find<Button>(form, "btOK").PerformClick();
@@ -88,6 +100,7 @@ namespace qualelia.Client.IoManager.Tests
                         edit.PerformClick(edit.Properties.Buttons[0]);
                         timer.Dispose();
                         Assert.True(picked, "no symbol form");
+                        Assert.True(enabled, "the symbol form is disabled");
                         view.CloseEditor();
                         shown = view.GetRowCellDisplayText(1, view.Columns["Resource"]);
                     });

@@ -178,6 +178,18 @@ internal class iomud : Form
         page.ioma(ioma, iomb, digital, iomc);
     }
 
+    /// <summary>
+    /// Mono's ShowDialog disables every form of Application.OpenForms before it runs the dialog, so the form shown by
+    /// "Select symbols" and only hidden by its Close came up as a Symbol cell's dialog disabled itself: the dialog
+    /// enables itself when it shows.
+    /// </summary>
+    protected override void OnVisibleChanged(EventArgs e)
+    {
+        if (Visible && Modal)
+            Enabled = true;
+        base.OnVisibleChanged(e);
+    }
+
     void btCancel_Click(object sender, EventArgs e)
     {
         // In add mode the form is only hidden, so the page opens it again as it was.
