@@ -15,7 +15,7 @@ public class LayoutsWithServerTests
 {
     // The client's main window (ClientForm) on a configuration file in the given folder (its data folder, which
     // holds its layout file CurrentLayout.lay), at the stand-in's port.
-    static void WithClient(int serverPort, string dir, Action<ClientForm> act)
+    internal static void WithClient(int serverPort, string dir, Action<ClientForm> act)
     {
         // the client's native stand-ins, libraries and view plug-ins, which the build puts beside the program (out/)
         string bin = Path.GetDirectoryName(typeof(ClientForm).Assembly.Location);
@@ -61,10 +61,10 @@ public class LayoutsWithServerTests
         return (ToolStripMenuItem)((ToolStripMenuItem)bar.Items[menu]).DropDownItems[item];
     }
 
-    static T Find<T>(Control c) where T : Control
+    internal static T Find<T>(Control c) where T : Control
         => c as T ?? c.Controls.Cast<Control>().Select(Find<T>).FirstOrDefault(x => x != null);
 
-    static bool WaitFor(Func<bool> done, int milliseconds = 20000)
+    internal static bool WaitFor(Func<bool> done, int milliseconds = 20000)
     {
         var watch = Stopwatch.StartNew();
         while (!done() && watch.ElapsedMilliseconds < milliseconds) { Application.DoEvents(); Thread.Sleep(20); }
