@@ -295,15 +295,17 @@ public partial class iocarg : iocahe
         itf.iocg = e.GetAttribute("Visible") != "0";
         itf.name = e.GetAttribute("Name");
         itf.LoadSettings(e);
+        // the link point a link element names by its number and direction
+        iocarf Point(XmlElement f) => itf.All().FirstOrDefault(p => p.ioca.LinkNr == iocagx.Int(f, "Nr") && (int)p.iocab == iocagx.Int(f, "Dir"));
         foreach (XmlElement f in e.SelectNodes("FibreLink"))
-            if (itf.All().FirstOrDefault(p => p.ioca.LinkNr == iocagx.Int(f, "Nr") && (int)p.iocab == iocagx.Int(f, "Dir")) is iocwt link)
+            if (Point(f) is iocwt link)
             {
                 link.MirrorMode = (qualelia.FlexMirrorMode)iocagx.Int(f, "Mirror");
                 link.ioep = f.GetAttribute("StartWithoutMaster") == "1";
                 link.ioeo = iocagx.Int(f, "ReservedBandwidth");
             }
         foreach (XmlElement f in e.SelectNodes("SDLink"))
-            if (itf.All().FirstOrDefault(p => p.ioca.LinkNr == iocagx.Int(f, "Nr") && (int)p.iocab == iocagx.Int(f, "Dir")) is ioczp link)
+            if (Point(f) is ioczp link)
             {
                 link.BgtName = f.GetAttribute("BgtName");
                 link.OwnName = f.GetAttribute("OwnName");
@@ -314,7 +316,7 @@ public partial class iocarg : iocahe
                 link.iocg = f.GetAttribute("LinkReconnect") == "1";
             }
         foreach (XmlElement f in e.SelectNodes("NetLink"))
-            if (itf.All().FirstOrDefault(p => p.ioca.LinkNr == iocagx.Int(f, "Nr") && (int)p.iocab == iocagx.Int(f, "Dir")) is iocbv link)
+            if (Point(f) is iocbv link)
             {
                 link.iocf = f.GetAttribute("Active") == "1";
                 link.iocc = iocagx.Int(f, "Port");
