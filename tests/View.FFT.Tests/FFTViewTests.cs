@@ -30,7 +30,7 @@ namespace View.FFT.Tests
         public string GetChannelIdFromClipboard(IDataObject dataObject) => null;
         public void Style(object control) { }
         public string HelpNamespace => string.Empty;
-        public IChannelTree CreateChannelTree() => new Tree();
+        public IChannelTree CreateChannelTree() => new EmptyChannelTree();
         public object GetService(Type serviceType) => serviceType.IsInstanceOfType(this) ? this : null;
 
         // the client's view container: the views of the layout by guid
@@ -91,22 +91,6 @@ namespace View.FFT.Tests
             public float GetFloat(long time) => (float)GetDouble(time);
             public double GetDouble(long time) => S(Math.Min(N - 1, time / Timebase));
             public long GetLong(long time) => (long)GetDouble(time);
-        }
-
-        /// <summary>The client's channel tree as the view's channel pickers drop it down: empty.</summary>
-        class Tree : IChannelTree
-        {
-            public Control Control { get; } = new TreeView();
-            public ChannelTreeFilter Filter { get; set; }
-            public string SelectedChannel { get; set; }
-            public bool MultiSelect { get; set; }
-            public bool AllowDrag { get; set; }
-            public string[] GetSelectedChannels() => new string[0];
-            public void SelectChannels(string[] channels) { }
-            public string AddSpecialNode(string text, Image image) => text;
-            public event ChannelNodeEventHandler AfterSelect { add { } remove { } }
-            public event EventHandler AfterSelectionChanged { add { } remove { } }
-            public event ChannelNodeEventHandler DoubleClick { add { } remove { } }
         }
 
         /// <summary>Samples from index i up to the end time (exclusive).</summary>

@@ -22,7 +22,7 @@ namespace View.FlexibleDiagram.Tests
         public string GetChannelIdFromClipboard(IDataObject dataObject) => null;
         public void Style(object control) { }
         public string HelpNamespace => string.Empty;
-        public IChannelTree CreateChannelTree() => new Tree();
+        public IChannelTree CreateChannelTree() => new EmptyChannelTree();
         public object GetService(Type serviceType) => serviceType.IsInstanceOfType(this) ? this : null;
 
         public IChannelInfo[] AddReferences(string[] ids) => ids.Select(id => new ChannelInfo(id, this)).ToArray<IChannelInfo>();
@@ -34,22 +34,6 @@ namespace View.FlexibleDiagram.Tests
         public string GetDisplayName(string id) => id;
         public int GetChannelDimension(string id) => 1;
         public Image GetImage(string id) => null;
-
-        // the tree of the property pages' signal boxes: lists none of the channels
-        class Tree : IChannelTree
-        {
-            public Control Control { get; } = new TreeView();
-            public ChannelTreeFilter Filter { get; set; }
-            public string SelectedChannel { get; set; }
-            public bool MultiSelect { get; set; }
-            public bool AllowDrag { get; set; }
-            public string[] GetSelectedChannels() => new string[0];
-            public void SelectChannels(string[] channels) { }
-            public string AddSpecialNode(string text, Image image) => text;
-            public event ChannelNodeEventHandler AfterSelect { add { } remove { } }
-            public event EventHandler AfterSelectionChanged { add { } remove { } }
-            public event ChannelNodeEventHandler DoubleClick { add { } remove { } }
-        }
 
         class ChannelInfo : IChannelInfo2, IChannelData, IChannelDataIterator, IChannel
         {

@@ -14,22 +14,7 @@ namespace View.Plugins.Tests
     {
         public readonly List<Window> Windows = new List<Window>();
 
-        IChannelTree IViewHost2.CreateChannelTree() => new Tree();
-
-        class Tree : IChannelTree
-        {
-            public Control Control { get; } = new TreeView();
-            public ChannelTreeFilter Filter { get; set; }
-            public string SelectedChannel { get; set; }
-            public bool MultiSelect { get; set; }
-            public bool AllowDrag { get; set; }
-            public string[] GetSelectedChannels() => new string[0];
-            public void SelectChannels(string[] channels) { }
-            public string AddSpecialNode(string text, Image image) => text;
-            public event ChannelNodeEventHandler AfterSelect { add { } remove { } }
-            public event EventHandler AfterSelectionChanged { add { } remove { } }
-            public event ChannelNodeEventHandler DoubleClick { add { } remove { } }
-        }
+        IChannelTree IViewHost2.CreateChannelTree() => new EmptyChannelTree();
 
         public IDockingWindow RegisterControl(string windowId, Control control, string title, Image icon, State defaultState, Size size)
         {
