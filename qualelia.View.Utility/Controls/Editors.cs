@@ -51,6 +51,7 @@ namespace qualelia.View.Utility
         public PasswordEditWithConfirmation()
         {
             Height = 46;
+            Padding = new Padding(0, 0, 20, 0); // room for the error icon beside the boxes
             Controls.Add(second);
             Controls.Add(new Panel { Dock = DockStyle.Top, Height = 4 });
             Controls.Add(first);
@@ -96,7 +97,7 @@ namespace qualelia.View.Utility
             var c = new PasswordEditWithConfirmation();
             Size size = placeholder.Size;
             placeholder.ReplaceControl(c);
-            c.Size = new Size(size.Width, Math.Max(size.Height, c.first.Height * 2 + 4));
+            c.Size = new Size(size.Width + c.Padding.Right, Math.Max(size.Height, c.first.Height * 2 + 4));
             return c;
         }
     }

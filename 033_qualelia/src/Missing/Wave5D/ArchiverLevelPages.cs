@@ -98,8 +98,8 @@ namespace qualelia.Client.Properties
 {
 	partial class Resources
 	{
-		/// <summary>Texts of the level page by name (the name itself while the resources hold none).</summary>
-		internal static string FilePassword => ResourceManager.GetString("FilePassword", resourceCulture) ?? "FilePassword";
-		internal static string FlushWarning => ResourceManager.GetString("FlushWarning", resourceCulture) ?? "FlushWarning";
+		/// <summary>Texts of the level page: the file password rule and the flush question.</summary>
+		internal static string FilePassword => ResourceManager.GetString("FilePassword", resourceCulture);
+		internal static string FlushWarning => ResourceManager.GetString("FlushWarning", resourceCulture);
 	}
 }
