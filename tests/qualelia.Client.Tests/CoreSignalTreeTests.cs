@@ -1,4 +1,9 @@
+using System;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
+using cytaRio.Data;
+using qualelia;
 using qualelia.Client;
 using qualelia.IoConfiguration;
 using Xunit;
@@ -19,5 +24,35 @@ public class CoreSignalTreeTests
         var texts = pane.SignalTree.Tree.EnumerateNodes().Select(n => n.Text).ToList();
         Assert.Contains(texts, t => t.Contains("Generator"));
         Assert.Contains(texts, t => t.Contains("Temperature"));
+    }
+
+    // The client's main window connected to the stand-in, then the configuration the server reports applied (its
+    // IoConfigChanged, which the client takes in cb_IoConfigChanged): the pane shows the new module with its signal
+    // (before, the pane kept the configuration it was handed on connect, also after Stop/Start).
+    [Fact]
+    public void PaneFollowsAnAppliedConfiguration()
+    {
+        string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "pane" + Guid.NewGuid().ToString("N"))).FullName;
+        using (Process host = StandInServer.Start(out int port, "/hdport:0"))
+        {
+            try
+            {
+                LayoutsWithServerTests.WithClient(port, dir, form =>
+                {
+                    ClientInstanceControl client = form.ClientInstance;
+                    Func<bool> shows(string text) => () => client._clientControl.SignalTree.Tree.EnumerateNodes().Any(n => n.Text.Contains(text));
+                    Assert.True(LayoutsWithServerTests.WaitFor(shows("Generator")));
+                    var ram = new CSignal(new SignalId(2, 0, false), "Ram force", "kN", DataType.Float, 1000, true, false, "", "");
+                    client.cb_IoConfigChanged("", "", new CIoConfig(new[] { new CModule("Press line", 2, 0, 0, new[] { ram }, new CSignal[0]) }, new CGroup[0]));
+                    Assert.True(shows("Ram force")());
+                });
+            }
+            finally
+            {
+                if (!host.HasExited)
+                    host.Kill();
+                Directory.Delete(dir, true);
+            }
+        }
     }
 }

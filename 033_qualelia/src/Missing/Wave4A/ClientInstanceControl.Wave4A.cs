@@ -24,8 +24,8 @@ namespace qualelia.Client
 		}
 
 		/// <summary>
-		/// Gives the PDA signal tree (ic) the I/O configuration and metadata of the connected server;
-		/// null clears the tree when the server disconnects.
+		/// Gives the PDA signal tree (ic) the I/O configuration and metadata of the connected server, and
+		/// each one the server reports changed; null clears the tree when the server disconnects.
 		/// </summary>
 		private sealed class PdaSignalTreeBinding
 		{
@@ -34,17 +34,21 @@ namespace qualelia.Client
 			public PdaSignalTreeBinding(ClientInstanceControl owner)
 			{
 				this.owner = owner;
+				owner.IoConfigChanged += (origin, creator, config) => Show(config);
 			}
 
 			public PdaClient Client
 			{
-				set
-				{
-					if (owner.ic == null)
-						return;
-					owner.ic.Config = value?.ClientCallBack?.IoConfiguration;
-					owner.ic.Metadata = value == null ? null : owner.ibahe();
-				}
+				set { Show(value?.ClientCallBack?.IoConfiguration); }
+			}
+
+			/// <summary>Shows the configuration (an applied one too, as IoConfigChanged carries it) with its metadata.</summary>
+			private void Show(qualelia.IoConfiguration.CIoConfig config)
+			{
+				if (owner.ic == null)
+					return;
+				owner.ic.Config = config;
+				owner.ic.Metadata = config == null ? null : owner.ibahe();
 			}
 		}
 
