@@ -79,10 +79,13 @@ namespace qualelia.View.Utility
     {
         private readonly PrintColorSettings settings;
 
-        public PrintPropertiesNode(PrintColorSettings settings) : this(Properties.Resources.Printing, null, settings) { }
+        public PrintPropertiesNode(PrintColorSettings settings) : this(Properties.Resources.Printing, null, settings, false) { }
 
-        public PrintPropertiesNode(string name, Image image, PrintColorSettings settings)
-            : base(name, image, () => { var c = new PrintColorControl(settings); c.LoadProperties(); return c; })
+        /// <summary>A view's page under Preferences (named after the view): OK keeps its colours as the view's defaults.</summary>
+        public PrintPropertiesNode(string name, Image image, PrintColorSettings settings) : this(name, image, settings, true) { }
+
+        PrintPropertiesNode(string name, Image image, PrintColorSettings settings, bool preferences)
+            : base(name, image, () => { var c = new PrintColorControl(settings, preferences); c.LoadProperties(); return c; })
         {
             this.settings = settings;
         }

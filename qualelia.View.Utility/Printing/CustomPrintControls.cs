@@ -123,8 +123,12 @@ namespace qualelia.View.Utility
         private readonly CheckBox cbTransparent = new CheckBox { AutoSize = true, Text = "Transparent" };
         private readonly List<ButtonColorEdit> buttons = new List<ButtonColorEdit>();
         private readonly List<IList<PrintColor>> linked;
+        private readonly bool preferences;
 
         public PrintColorControl(PrintColorSettings settings) : this(settings, null) { }
+
+        /// <summary>With preferences (a view's page under Preferences), saving keeps the colours as the view's defaults.</summary>
+        public PrintColorControl(PrintColorSettings settings, bool preferences) : this(settings, null) { this.preferences = preferences; }
 
         /// <summary>
         /// Edits the colours of settings; with linked lists (the print colours of several views) the
@@ -167,6 +171,8 @@ namespace qualelia.View.Utility
                 settings.PrintColors[i].Color = buttons[i].SelectedColor;
             settings.AllowTransparent = cbTransparent.Checked;
             settings.Defaults = false;
+            if (preferences)
+                settings.SaveToRegistry();
             if (linked != null)
             {
                 // the client's printing page (the one with the views' lists) keeps its colours as the client's defaults

@@ -29,12 +29,30 @@ public class PreferencesPrintingTests
         using (PrintColorControl page = Page())
         {
             List<ButtonColorEdit> colours = Colours(page);
-            Assert.Equal(new[] { Color.White, Color.Black, Color.White, Color.LightGray, Color.Black }, colours.Select(b => b.SelectedColor));
+            Assert.Equal(new[] { Color.White, Color.Black, Color.White, Color.LightGray, Color.Black }.Select(c => c.ToArgb()), colours.Select(b => b.SelectedColor.ToArgb()));
             Assert.Empty(page.Controls.Cast<Control>().SelectMany(c => c.Controls.OfType<CheckBox>()));
             colours[3].SelectedColor = Color.Red;
             page.SaveProperties();
         }
         using (PrintColorControl page = Page())
             Assert.Equal(Color.Red.ToArgb(), Colours(page)[3].SelectedColor.ToArgb());
+    }
+
+    // Preferences → Printing → a view's page (made as a plug-in's GetPreferences makes it, named after the view): a colour
+    // kept with OK is what the page shows when it is made again.
+    [Fact]
+    public void ViewPageUnderPrintingKeepsAChangedColour()
+    {
+        var node = new PrintPropertiesNode("ScopeView", null, new viapptool.ColorPrintSettings());
+        Colours(node.PreferencesControl)[3].SelectedColor = Color.Blue;
+        node.SaveProperties();
+        node.DisposeControl();
+        node = new PrintPropertiesNode("ScopeView", null, new viapptool.ColorPrintSettings());
+        ButtonColorEdit grid = Colours(node.PreferencesControl)[3];
+        Color kept = grid.SelectedColor;
+        grid.SelectedColor = Color.LightGray; // the default again, where the main page's test starts
+        node.SaveProperties();
+        node.DisposeControl();
+        Assert.Equal(Color.Blue.ToArgb(), kept.ToArgb());
     }
 }
