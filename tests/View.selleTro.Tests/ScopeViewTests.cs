@@ -226,5 +226,59 @@ namespace View.selleTro.Tests
                 Assert.True(after > before + 200, "curve pixels before " + before + ", after the crossing " + after);
             }
         }
+
+        /// <summary>Whether the control lies whole in the client area of each of its parents up to the given one.</summary>
+        static bool ShownWhole(Control c, Control top)
+        {
+            var r = new Rectangle(Point.Empty, c.Size);
+            for (; c != top; c = c.Parent)
+            {
+                r.Offset(c.Location);
+                if (!c.Parent.ClientRectangle.Contains(r)) return false;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// The view's Properties dialog: the Signals page lists the view's two curves in rows that show, and
+        /// the Base axis and Value axes pages show every box at its width, the value editor's boxes too.
+        /// </summary>
+        [Fact]
+        public void PropertyPagesShowTheCurvesAndEveryBoxWhole()
+        {
+            using (IView view = LoadPlugin().CreateView("ScopeView", new TestHost()))
+            {
+                view.AddChannel("[0:0]");
+                view.AddChannel("[0:1]");
+                view.MainControl.Size = new Size(400, 300);
+                view.GetType().GetMethod("DoLayout").Invoke(view, null);
+                var seen = new System.Collections.Generic.List<string>();
+                EventHandler idle = null;
+                idle = (s, e) =>
+                {
+                    Application.Idle -= idle;
+                    Form form = Application.OpenForms.OfType<qualelia.View.Utility.ViewPropertiesForm>().Single();
+                    TreeView tree = form.Controls.OfType<TreeView>().Single();
+                    foreach (TreeNode tn in tree.Nodes[0].Nodes.Cast<TreeNode>().Take(3))
+                    {
+                        tree.SelectedNode = tn;
+                        Application.DoEvents();
+                        Control page = ((IViewPreferencesNode)tn.Tag).PreferencesControl;
+                        var grid = page.Controls.OfType<DevExpress.XtraGrid.GridControl>().SingleOrDefault();
+                        if (grid != null)
+                            seen.Add(tn.Text + ": " + ((DevExpress.XtraGrid.Views.Grid.GridView)grid.MainView).IsRowVisible(1));
+                        var boxes = new System.Collections.Generic.List<Control>();
+                        void Walk(Control c) { foreach (Control k in c.Controls) { if (k is ComboBox || k is NumericUpDown || k is TextBox) boxes.Add(k); else Walk(k); } }
+                        Walk(page);
+                        if (grid == null)
+                            seen.Add(tn.Text + ": " + boxes.Count + " boxes, " + boxes.Count(b => b.Width >= 120 && ShownWhole(b, page.Parent)) + " whole");
+                    }
+                    form.Close();
+                };
+                Application.Idle += idle;
+                ((IViewWithProperties)view).ShowProperties(null);
+                Assert.Equal(new[] { "Signals: Visible", "Base axis: 8 boxes, 8 whole", "Value axes: 6 boxes, 6 whole" }, seen);
+            }
+        }
     }
 }

@@ -28,6 +28,7 @@ namespace qualelia.View.selleTro.Settings
 			this.settings = settings;
 			// The driving channel belongs to a view, not to the defaults.
 			tbChannel.Enabled = !showingDefaults;
+			AutoSize = true;
 			Controls.Add(Page.Table(
 				"Mode", comboMode, "", checkCenter, "Memory length (ms)", udMemory, Properties.Resources.Signal, tbChannel,
 				"Position", comboPosition, Properties.Resources.Value, valueEditor));
@@ -80,6 +81,7 @@ namespace qualelia.View.selleTro.Settings
 			comboAxis.Enabled = !showingDefaults;
 			shown = Math.Max(0, Math.Min(index, settings.axisValueSettingsList.Count - 1));
 			comboAxis.SelectedIndexChanged += (s, e) => { Keep(); Show(comboAxis.SelectedIndex); };
+			AutoSize = true;
 			Controls.Add(Page.Table(Properties.Resources.ValueAxis, comboAxis, "Position", comboPosition, Properties.Resources.Value, valueEditor));
 		}
 
@@ -166,7 +168,7 @@ namespace qualelia.View.selleTro.Settings
 		/// <summary>Pairs of label text and control, one row each.</summary>
 		public static TableLayoutPanel Table(params object[] rows)
 		{
-			var t = new TableLayoutPanel { ColumnCount = 2, AutoSize = true, Dock = DockStyle.Top };
+			var t = new TableLayoutPanel { ColumnCount = 2, AutoSize = true };
 			for (int i = 0; i + 1 < rows.Length; i += 2)
 			{
 				t.Controls.Add(new Label { Text = (string)rows[i], AutoSize = true, Anchor = AnchorStyles.Left });
