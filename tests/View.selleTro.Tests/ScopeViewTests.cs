@@ -241,7 +241,8 @@ namespace View.selleTro.Tests
 
         /// <summary>
         /// The view's Properties dialog: the Signals page lists the view's two curves in rows that show, and
-        /// the Base axis and Value axes pages show every box at its width, the value editor's boxes too.
+        /// the Base axis and Value axes pages show every box at its width, the value editor's boxes too; the
+        /// Value axes page shows the axis' range (-10 to 10), not the empty editor's.
         /// </summary>
         [Fact]
         public void PropertyPagesShowTheCurvesAndEveryBoxWhole()
@@ -272,12 +273,14 @@ namespace View.selleTro.Tests
                         Walk(page);
                         if (grid == null)
                             seen.Add(tn.Text + ": " + boxes.Count + " boxes, " + boxes.Count(b => b.Width >= 120 && ShownWhole(b, page.Parent)) + " whole");
+                        if (tn.Text == "Value axes")
+                            seen.Add("Min " + boxes.OfType<NumericUpDown>().First().Value);
                     }
                     form.Close();
                 };
                 Application.Idle += idle;
                 ((IViewWithProperties)view).ShowProperties(null);
-                Assert.Equal(new[] { "Signals: Visible", "Base axis: 8 boxes, 8 whole", "Value axes: 6 boxes, 6 whole" }, seen);
+                Assert.Equal(new[] { "Signals: Visible", "Base axis: 8 boxes, 8 whole", "Value axes: 6 boxes, 6 whole", "Min -10" }, seen);
             }
         }
     }

@@ -106,9 +106,9 @@ namespace qualelia.View.selleTro.Settings
 
 		public void LoadProperties()
 		{
+			Show(shown);
 			if (comboAxis.Items.Count > 0)
 				comboAxis.SelectedIndex = shown;
-			Show(shown);
 		}
 
 		public void SaveProperties()
