@@ -189,6 +189,7 @@ public class iocala : iocarf
     /// bits), ASCII or RTU telegrams, master or slave, and the RTU frame gap (up to 0: automatic,
     /// above 0: set by hand; its size is the gap).
     /// </summary>
+    [System.Serializable]
     public class ComPortSettings
     {
         public bool Active { get; set; }

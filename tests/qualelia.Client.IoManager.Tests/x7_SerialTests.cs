@@ -1,5 +1,7 @@
 using System.Linq;
 using System.Windows.Forms;
+using Crownwood.DotNetMagic.Controls;
+using qualelia.Client.IoManager.Controls;
 using qualelia.IoConfiguration;
 using static qualelia.Client.IoManager.Tests.WindowPages;
 using Xunit;
@@ -20,5 +22,21 @@ public class x7_SerialTests
         Assert.False(((iocala)serial.iocc[0]).iocaw.Active);
         Assert.True(((iocala)serial.iocc[1]).iocaw.Active);
         Assert.Equal("COM2", ((iocala)serial.iocc[1]).iocaw.Port);
+    }
+
+    // A COM port's page: the baud rate and ASCII chosen there reach the server's I/O configuration with Apply.
+    [Fact]
+    public void ComPortPageSettingsAreApplied()
+    {
+        iocagx config = ApplyOnPage<ComPortLinkControl>(c => c.iocad(new PhysId(PcInterfaceType.ComPort, 0)),
+            window => Nodes(Find<TreeControl>(window).Nodes).First(n => n.Text == "ComPort / In 1"), page =>
+            {
+                Find<ComboBox>(page, "cbBaud").Text = "38400";
+                Find<RadioButton>(page, "rbAscii").Checked = true;
+                Find<Button>(page, "btApply").Name = ""; // the page's own Apply, so that the window's is clicked
+            });
+        var port = ((iocala)config.iocd.Single(i => i.iokf == PcInterfaceType.ComPort).iocc[0]).iocaw;
+        Assert.Equal(38400, port.ComSettings.baudRate);
+        Assert.True(port.IsAscii);
     }
 }

@@ -5,10 +5,8 @@ namespace qualelia.Client.IoManager.Controls
     {
         void iomid.iomax(object data, object context) => OnModuleSelected(data, context);
 
-        /// <summary>Leaving the page: its settings are kept as the controls changed them, nothing to withdraw.</summary>
-        void iomid.iomay()
-        {
-        }
+        /// <summary>Writes the controls back into the bound COM port (the I/O manager's Apply).</summary>
+        void iomid.iomay() => ApplyConfig();
 
         void iomih.ionl(qualelia.IDiagnoseProvider provider) => UpdateDiagnosticInfo(provider);
 
