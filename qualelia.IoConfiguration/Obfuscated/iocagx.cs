@@ -329,7 +329,8 @@ public partial class iocagx : IoConfigurationDocument
             w.WriteAttributeString("Version", "1");
             if (!string.IsNullOrEmpty(Name)) w.WriteAttributeString("Name", Name);
             SaveSettings(w);
-            foreach (iocarg i in iocd)
+            // the interface of the unmapped links (ioce), which a look-up makes, is kept once it has points
+            foreach (iocarg i in iocd.Where(i => i.iokf != PcInterfaceType.Unmapped || i.iocd > 0))
                 i.Save(w);
             foreach (iocalv m in modules)
                 m.Save(w, full);

@@ -110,6 +110,28 @@ namespace qualelia.Client.IoManager.Tests
             Assert.Equal(7, ((iocbv)applied.iocd.Single(i => i.iokf == PcInterfaceType.EnergyControllerIO).iocc[0]).iocc);
         }
 
+        // Deleting an interface's link from its node (as a COM port's node offers it) looks up the interface of the
+        // unmapped links; the applied file keeps no such interface while it has no points.
+        [Fact]
+        public void DeletedLinkLeavesNoEmptyInterface()
+        {
+            const string keyPath = @"Software\qualelia\cytaRio\Client\MessageBoxes", valueName = "DoNotShowIoManagerDeleteConfirmation";
+            using (var key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(keyPath))
+                key.SetValue(valueName, (int)DialogResult.Yes, Microsoft.Win32.RegistryValueKind.DWord);
+            try
+            {
+                iocagx applied = WindowPages.ApplyOnPage<iomalj>(config => config.iocad(new PhysId(PcInterfaceType.EnergyControllerIO, 0)), window => LinkNode(window, PcInterfaceType.EnergyControllerIO, 0),
+                    page => iomjp.apt.iomaf.PerformClick());
+                Assert.Empty(applied.iocd.Single(i => i.iokf == PcInterfaceType.EnergyControllerIO).iocc);
+                Assert.DoesNotContain(applied.iocd, i => i.iokf == PcInterfaceType.Unmapped);
+            }
+            finally
+            {
+                using (var key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(keyPath))
+                    key.DeleteValue(valueName);
+            }
+        }
+
         // An empty slot (a module of type None) on a FobF link opens the FOB link placeholder page, which asks for the
         // values, the mode and the protocol of the slot's link by the link's address and shows the answers.
         [Fact]
