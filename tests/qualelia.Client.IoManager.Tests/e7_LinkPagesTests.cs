@@ -100,13 +100,13 @@ namespace qualelia.Client.IoManager.Tests
             });
         }
 
-        // An energy controller interface's link opens its link page with its network link: the port set there is applied
+        // An energy controller interface's link opens its link page with its network link: the port typed there is applied
         // and read back from the server's file.
         [Fact]
         public void EnergyControllerLinkNodeKeepsItsPort()
         {
             iocagx applied = WindowPages.ApplyOnPage<iomalj>(config => config.iocad(new PhysId(PcInterfaceType.EnergyControllerIO, 0)), window => LinkNode(window, PcInterfaceType.EnergyControllerIO, 0),
-                page => WindowPages.Find<NumericUpDown>(page, "nudPortNo").Value = 7);
+                page => WindowPages.Find<NumericUpDown>(page, "nudPortNo").Text = "7");
             Assert.Equal(7, ((iocbv)applied.iocd.Single(i => i.iokf == PcInterfaceType.EnergyControllerIO).iocc[0]).iocc);
         }
 

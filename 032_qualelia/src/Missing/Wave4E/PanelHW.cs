@@ -1,3 +1,4 @@
+using System.Reflection;
 using System.Windows.Forms;
 
 namespace qualelia.Manager
@@ -10,6 +11,27 @@ namespace qualelia.Manager
 
         void iomid.iomax(object data, object context) => SetObject(data, context);
 
-        void iomid.iomay() => ApplyChangesToObject();
+        void iomid.iomay()
+        {
+            TakeTypedNumbers(ActivePanelControl());
+            ApplyChangesToObject();
+        }
+
+        static readonly MethodInfo validateEditText = typeof(UpDownBase).GetMethod("ValidateEditText", BindingFlags.Instance | BindingFlags.NonPublic);
+
+        // Under Mono a number box whose text was last set to the text it already showed keeps its Value through the
+        // next typed edit; each box of the page takes the text it shows (its own ValidateEditText) before the page is
+        // written back.
+        static void TakeTypedNumbers(Control parent)
+        {
+            if (parent == null)
+                return;
+            foreach (Control control in parent.Controls)
+            {
+                if (control is NumericUpDown box)
+                    validateEditText.Invoke(box, null);
+                TakeTypedNumbers(control);
+            }
+        }
     }
 }
