@@ -1,6 +1,4 @@
 using System;
-using System.Diagnostics;
-using System.IO;
 using System.Linq;
 using cytaRio.Data;
 using qualelia;
@@ -32,27 +30,14 @@ public class CoreSignalTreeTests
     [Fact]
     public void PaneFollowsAnAppliedConfiguration()
     {
-        string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "pane" + Guid.NewGuid().ToString("N"))).FullName;
-        using (Process host = StandInServer.Start(out int port, "/hdport:0"))
+        LayoutsWithServerTests.WithServerAndClient(form =>
         {
-            try
-            {
-                LayoutsWithServerTests.WithClient(port, dir, form =>
-                {
-                    ClientInstanceControl client = form.ClientInstance;
-                    Func<bool> shows(string text) => () => client._clientControl.SignalTree.Tree.EnumerateNodes().Any(n => n.Text.Contains(text));
-                    Assert.True(LayoutsWithServerTests.WaitFor(shows("Generator")));
-                    var ram = new CSignal(new SignalId(2, 0, false), "Ram force", "kN", DataType.Float, 1000, true, false, "", "");
-                    client.cb_IoConfigChanged("", "", new CIoConfig(new[] { new CModule("Press line", 2, 0, 0, new[] { ram }, new CSignal[0]) }, new CGroup[0]));
-                    Assert.True(shows("Ram force")());
-                });
-            }
-            finally
-            {
-                if (!host.HasExited)
-                    host.Kill();
-                Directory.Delete(dir, true);
-            }
-        }
+            ClientInstanceControl client = form.ClientInstance;
+            Func<bool> shows(string text) => () => client._clientControl.SignalTree.Tree.EnumerateNodes().Any(n => n.Text.Contains(text));
+            Assert.True(LayoutsWithServerTests.WaitFor(shows("Generator")));
+            var ram = new CSignal(new SignalId(2, 0, false), "Ram force", "kN", DataType.Float, 1000, true, false, "", "");
+            client.cb_IoConfigChanged("", "", new CIoConfig(new[] { new CModule("Press line", 2, 0, 0, new[] { ram }, new CSignal[0]) }, new CGroup[0]));
+            Assert.True(shows("Ram force")());
+        });
     }
 }

@@ -1,6 +1,4 @@
 using System;
-using System.Diagnostics;
-using System.IO;
 using System.Windows.Forms;
 using qualelia.Client;
 using Xunit;
@@ -13,28 +11,15 @@ public class DialogsChannelsOverviewWithServerTests
     [Fact]
     public void ChannelsOverviewListsTheChannelsTheViewsRequest()
     {
-        string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "overview" + Guid.NewGuid().ToString("N"))).FullName;
-        using (Process host = StandInServer.Start(out int port, "/hdport:0"))
+        LayoutsWithServerTests.WithServerAndClient(form =>
         {
-            try
-            {
-                LayoutsWithServerTests.WithClient(port, dir, form =>
-                {
-                    ClientInstanceControl client = form.ClientInstance;
-                    LayoutsWithServerTests.WaitFor(() => client.ClientInstance != null && client.ClientInstance.Connected);
-                    qualelia.Client.View.IView view = client.ViewContainer.AddView("ScopeView");
-                    foreach (string id in new[] { "[1:0]", "[1:1]", "[1:2]" })
-                        view.AddChannel(id);
-                    using (var overview = new cytaRio.Dialogs.Monitor.ChannelsOverview(client))
-                        Assert.Equal(3, LayoutsWithServerTests.Find<ListView>(overview).Items.Count);
-                });
-            }
-            finally
-            {
-                if (!host.HasExited)
-                    host.Kill();
-                Directory.Delete(dir, true);
-            }
-        }
+            ClientInstanceControl client = form.ClientInstance;
+            LayoutsWithServerTests.WaitFor(() => client.ClientInstance != null && client.ClientInstance.Connected);
+            qualelia.Client.View.IView view = client.ViewContainer.AddView("ScopeView");
+            foreach (string id in new[] { "[1:0]", "[1:1]", "[1:2]" })
+                view.AddChannel(id);
+            using (var overview = new cytaRio.Dialogs.Monitor.ChannelsOverview(client))
+                Assert.Equal(3, LayoutsWithServerTests.Find<ListView>(overview).Items.Count);
+        });
     }
 }

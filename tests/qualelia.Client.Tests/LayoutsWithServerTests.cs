@@ -55,6 +55,25 @@ public class LayoutsWithServerTests
         }
     }
 
+    // The same, at a stand-in started for it (without HD server), in a folder of its own; both are gone after.
+    internal static void WithServerAndClient(Action<ClientForm> act)
+    {
+        string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "layouts" + Guid.NewGuid().ToString("N"))).FullName;
+        using (Process host = StandInServer.Start(out int port, "/hdport:0"))
+        {
+            try
+            {
+                WithClient(port, dir, act);
+            }
+            finally
+            {
+                if (!host.HasExited)
+                    host.Kill();
+                Directory.Delete(dir, true);
+            }
+        }
+    }
+
     static ToolStripMenuItem Menu(ClientForm form, string menu, string item)
     {
         MenuStrip bar = Find<MenuStrip>(form);
@@ -115,35 +134,22 @@ public class LayoutsWithServerTests
     [Fact]
     public void WatchWindowRowsKeepTheirValuesAfterClearLayouts()
     {
-        string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "layouts" + Guid.NewGuid().ToString("N"))).FullName;
-        using (Process host = StandInServer.Start(out int port, "/hdport:0"))
+        WithServerAndClient(form =>
         {
-            try
-            {
-                WithClient(port, dir, form =>
-                {
-                    ClientInstanceControl client = form.ClientInstance;
-                    Assert.True(WaitFor(() => client.ClientInstance != null && client.ClientInstance.Connected));
-                    Menu(form, "configureMenu", "startServerMenu").PerformClick();
-                    Assert.True(WaitFor(() => client.ClientInstance.IsRunning()));
-                    client.AddChannelsToWatchWindow(new List<string> { "[1:1]" });
-                    object item = ((IList)client.WatchView.MainControl.GetType().GetField("items", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(client.WatchView.MainControl))[0];
-                    Func<string> value = () => (string)item.GetType().GetProperty("Value").GetValue(item);
-                    Assert.True(WaitFor(() => value() != ""));
-                    Menu(form, "layoutMenu", "clearLayoutMenu").PerformClick();
-                    Menu(form, "layoutMenu", "clearLayoutMenu").PerformClick();
-                    // the data of a signal no longer referenced stop coming a moment later
-                    WaitFor(() => false, 2000);
-                    string shown = value();
-                    Assert.True(WaitFor(() => value() != "" && value() != shown, 5000));
-                });
-            }
-            finally
-            {
-                if (!host.HasExited)
-                    host.Kill();
-                Directory.Delete(dir, true);
-            }
-        }
+            ClientInstanceControl client = form.ClientInstance;
+            Assert.True(WaitFor(() => client.ClientInstance != null && client.ClientInstance.Connected));
+            Menu(form, "configureMenu", "startServerMenu").PerformClick();
+            Assert.True(WaitFor(() => client.ClientInstance.IsRunning()));
+            client.AddChannelsToWatchWindow(new List<string> { "[1:1]" });
+            object item = ((IList)client.WatchView.MainControl.GetType().GetField("items", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(client.WatchView.MainControl))[0];
+            Func<string> value = () => (string)item.GetType().GetProperty("Value").GetValue(item);
+            Assert.True(WaitFor(() => value() != ""));
+            Menu(form, "layoutMenu", "clearLayoutMenu").PerformClick();
+            Menu(form, "layoutMenu", "clearLayoutMenu").PerformClick();
+            // the data of a signal no longer referenced stop coming a moment later
+            WaitFor(() => false, 2000);
+            string shown = value();
+            Assert.True(WaitFor(() => value() != "" && value() != shown, 5000));
+        });
     }
 }
