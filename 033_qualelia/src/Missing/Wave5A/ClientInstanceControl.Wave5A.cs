@@ -46,6 +46,8 @@ namespace qualelia.Client
 				return;
 			using (iomjp ioManagerForm = new iomjp(server, clientConfiguration.ServerInfo.Address, ServiceHost, this))
 			{
+				// its top (toolbar and the tree's first nodes) kept on screen, as for the Channels overview below
+				ioManagerForm.Shown += (s, a) => ioManagerForm.Top = Math.Max(ioManagerForm.Top, Screen.FromControl(ioManagerForm).WorkingArea.Top);
 				if (!ioManagerForm.ReopenDialog)
 					ioManagerForm.ShowDialog(this);
 			}
