@@ -263,8 +263,8 @@ namespace qualelia.View.Utility
         public override int GetHashCode() => Colors.Count == 0 ? 0 : Colors[0] ^ Colors.Count;
     }
 
-    /// <summary>A grid combo of colours: items are the colours of Colors, drawn as swatches.</summary>
-    public class RepositoryItemColorComboEdit : RepositoryItemComboBox
+    /// <summary>A grid combo of colours: an item per colour of Colors, valued by its index and drawn as a swatch with its name.</summary>
+    public class RepositoryItemColorComboEdit : RepositoryItemImageComboBox
     {
         private Color[] colors = new Color[0];
 
@@ -275,7 +275,15 @@ namespace qualelia.View.Utility
             {
                 colors = value ?? new Color[0];
                 Items.Clear();
-                foreach (Color c in colors) Items.Add(c);
+                var swatches = new DevExpress.Utils.ImageCollection();
+                for (int i = 0; i < colors.Length; i++)
+                {
+                    var swatch = new Bitmap(16, 12);
+                    using (Graphics g = Graphics.FromImage(swatch)) { g.Clear(colors[i]); g.DrawRectangle(Pens.Black, 0, 0, 15, 11); }
+                    swatches.Images.Add(swatch);
+                    Items.Add(new DevExpress.XtraEditors.Controls.ImageComboBoxItem(ColorTranslator.ToHtml(colors[i]), i, i));
+                }
+                SmallImages = swatches;
             }
         }
     }

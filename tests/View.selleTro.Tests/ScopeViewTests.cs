@@ -283,5 +283,43 @@ namespace View.selleTro.Tests
                 Assert.Equal(new[] { "Signals: Visible", "Base axis: 8 boxes, 8 whole", "Value axes: 6 boxes, 6 whole", "Min -10" }, seen);
             }
         }
+
+        /// <summary>
+        /// The Signals page's Color cell: the colour picked in its drop-down becomes the curve's colour index,
+        /// and the cell shows that colour.
+        /// </summary>
+        [Fact]
+        public void SignalsPageColorCellSetsTheCurvesColorIndex()
+        {
+            using (IView view = LoadPlugin().CreateView("ScopeView", new TestHost()))
+            {
+                view.AddChannel("[0:0]");
+                string seen = null;
+                EventHandler idle = null;
+                idle = (s, e) =>
+                {
+                    Application.Idle -= idle;
+                    Form form = Application.OpenForms.OfType<qualelia.View.Utility.ViewPropertiesForm>().Single();
+                    TreeView tree = form.Controls.OfType<TreeView>().Single();
+                    tree.SelectedNode = tree.Nodes[0].Nodes[0];
+                    Application.DoEvents();
+                    var grid = ((IViewPreferencesNode)tree.SelectedNode.Tag).PreferencesControl.Controls.OfType<DevExpress.XtraGrid.GridControl>().Single();
+                    var gv = (DevExpress.XtraGrid.Views.Grid.GridView)grid.MainView;
+                    gv.FocusedColumn = gv.Columns.ColumnByFieldName("ColorIndex");
+                    try
+                    {
+                        gv.ShowEditor();
+                        ((DevExpress.XtraEditors.ComboBoxEdit)gv.ActiveEditor).SelectedIndex = 2;
+                        gv.CloseEditor();
+                        seen = gv.GetRowCellValue(0, gv.FocusedColumn) + " " + gv.GetRowCellDisplayText(0, gv.FocusedColumn);
+                    }
+                    catch (Exception ex) { seen = ex.Message; }
+                    form.Close();
+                };
+                Application.Idle += idle;
+                ((IViewWithProperties)view).ShowProperties(null);
+                Assert.Equal("2 #55FF55", seen);
+            }
+        }
     }
 }
