@@ -58,7 +58,8 @@ namespace qualelia.Client.IoManager.Tests
                     Find<TreeControl>(window).SelectedNode = node(window);
                     Application.DoEvents();
                     edit(Find<TPage>(window));
-                    Find<Button>(window, "btApply").PerformClick();
+                    // the window's Apply (a page may have its own button of that name)
+                    Find<Button>(Find<Panel>(window, "pnlBottom"), "btApply").PerformClick();
                 }
                 return iocagx.iocbu(serverFile);
             }
