@@ -58,8 +58,7 @@ namespace qualelia.Client.IoManager.Tests
                     Find<TreeControl>(window).SelectedNode = node(window);
                     Application.DoEvents();
                     edit(Find<TPage>(window));
-                    // the window's Apply (a page may have its own button of that name)
-                    Find<Button>(Find<Panel>(window, "pnlBottom"), "btApply").PerformClick();
+                    Find<Button>(window, "btApply").PerformClick();
                 }
                 return iocagx.iocbu(serverFile);
             }
