@@ -58,7 +58,8 @@ namespace qualelia.Client.IoManager.Tests
                     Find<TreeControl>(window).SelectedNode = node(window);
                     Application.DoEvents();
                     edit(Find<TPage>(window));
-                    Find<Button>(window, "btApply").PerformClick();
+                    // the window's Apply in its bottom panel (a page may have its own btApply)
+                    All(window).OfType<Button>().First(b => b.Name == "btApply" && b.Parent.Parent == window).PerformClick();
                 }
                 return iocagx.iocbu(serverFile);
             }

@@ -33,7 +33,6 @@ public class x7_SerialTests
             {
                 Find<ComboBox>(page, "cbBaud").Text = "38400";
                 Find<RadioButton>(page, "rbAscii").Checked = true;
-                Find<Button>(page, "btApply").Name = ""; // the page's own Apply, so that the window's is clicked
             });
         var port = ((iocala)config.iocd.Single(i => i.iokf == PcInterfaceType.ComPort).iocc[0]).iocaw;
         Assert.Equal(38400, port.ComSettings.baudRate);

@@ -46,8 +46,7 @@ namespace qualelia.Client
 				return;
 			using (iomjp ioManagerForm = new iomjp(server, clientConfiguration.ServerInfo.Address, ServiceHost, this))
 			{
-				// its top (toolbar and the tree's first nodes) kept on screen, as for the Channels overview below
-				ioManagerForm.Shown += (s, a) => ioManagerForm.Top = Math.Max(ioManagerForm.Top, Screen.FromControl(ioManagerForm).WorkingArea.Top);
+				KeepTopOnScreen(ioManagerForm); // its toolbar and the tree's first nodes
 				if (!ioManagerForm.ReopenDialog)
 					ioManagerForm.ShowDialog(this);
 			}
@@ -268,10 +267,18 @@ namespace qualelia.Client
 		{
 			using (cytaRio.Dialogs.Monitor.ChannelsOverview overview = new cytaRio.Dialogs.Monitor.ChannelsOverview(this))
 			{
-				// CenterParent over a client window lower than the dialog put its tab header above the screen: kept inside it, as Windows places a centred dialog.
-				overview.Shown += (s, a) => overview.Top = Math.Max(overview.Top, Screen.FromControl(overview).WorkingArea.Top);
+				KeepTopOnScreen(overview); // its tab header
 				overview.ShowDialog(this);
 			}
+		}
+
+		/// <summary>
+		/// CenterParent over a client window lower than the dialog puts its top above the screen: once shown it is kept
+		/// inside it, as Windows places a centred dialog.
+		/// </summary>
+		static void KeepTopOnScreen(Form dialog)
+		{
+			dialog.Shown += (s, a) => dialog.Top = Math.Max(dialog.Top, Screen.FromControl(dialog).WorkingArea.Top);
 		}
 	}
 }
