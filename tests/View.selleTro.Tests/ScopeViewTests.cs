@@ -285,11 +285,10 @@ namespace View.selleTro.Tests
         }
 
         /// <summary>
-        /// The Signals page's Color cell: the colour picked in its drop-down becomes the curve's colour index,
-        /// and the cell shows that colour.
+        /// Opens the editor of the Signals page's Color cell of a view with one curve, edits it, closes it and
+        /// tells the cell's value and text.
         /// </summary>
-        [Fact]
-        public void SignalsPageColorCellSetsTheCurvesColorIndex()
+        static string EditColorCell(Action<DevExpress.XtraEditors.ComboBoxEdit> edit)
         {
             using (IView view = LoadPlugin().CreateView("ScopeView", new TestHost()))
             {
@@ -309,7 +308,7 @@ namespace View.selleTro.Tests
                     try
                     {
                         gv.ShowEditor();
-                        ((DevExpress.XtraEditors.ComboBoxEdit)gv.ActiveEditor).SelectedIndex = 2;
+                        edit((DevExpress.XtraEditors.ComboBoxEdit)gv.ActiveEditor);
                         gv.CloseEditor();
                         seen = gv.GetRowCellValue(0, gv.FocusedColumn) + " " + gv.GetRowCellDisplayText(0, gv.FocusedColumn);
                     }
@@ -318,8 +317,25 @@ namespace View.selleTro.Tests
                 };
                 Application.Idle += idle;
                 ((IViewWithProperties)view).ShowProperties(null);
-                Assert.Equal("2 #55FF55", seen);
+                return seen;
             }
+        }
+
+        /// <summary>
+        /// The Signals page's Color cell: the colour picked in its drop-down becomes the curve's colour index,
+        /// and the cell shows that colour.
+        /// </summary>
+        [Fact]
+        public void SignalsPageColorCellSetsTheCurvesColorIndex()
+        {
+            Assert.Equal("2 #55FF55", EditColorCell(edit => edit.SelectedIndex = 2));
+        }
+
+        /// <summary>A colour code typed into the Color cell names none of its colours: the cell keeps the curve's colour (0, #5555FF).</summary>
+        [Fact]
+        public void ColorCellKeepsTheColourWhenTypedTextNamesNone()
+        {
+            Assert.Equal("0 #5555FF", EditColorCell(edit => edit.Controls.OfType<TextBox>().Single().Text = "#FF00FF"));
         }
     }
 }

@@ -579,13 +579,13 @@ namespace DevExpress.XtraEditors
             Properties.RaiseSelectedValueChanged(EventArgs.Empty);
         }
 
-        /// <summary>Typed text selects the item of that text when there is one.</summary>
+        /// <summary>Typed text selects the item of that text when there is one (an image combo's value is always one of its items).</summary>
         protected override void ParseEditorValue()
         {
             string text = MaskBox.Text;
             foreach (object item in Properties.Items)
                 if (string.Equals(Properties.GetItemText(item), text, StringComparison.CurrentCultureIgnoreCase)) { SetEditValueFromInner(ItemValue(item)); return; }
-            base.ParseEditorValue();
+            if (!(this is ImageComboBoxEdit)) base.ParseEditorValue();
         }
 
         protected override void OnDoubleClick(EventArgs e)
