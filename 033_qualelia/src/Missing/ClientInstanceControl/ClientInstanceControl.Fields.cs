@@ -195,7 +195,7 @@ namespace qualelia.Client
 		private List<ToolStripMenuItem> addViewMenuItems { get { return lstVAitems; } }
 		private List<ToolStripButton> addViewToolbarItems { get { return lstVAbuttons; } }
 		private UserImageList m_UserIcons = new UserImageList(), m_imageList;
-		private ImageList m_ImageViewer;
+		private ImageList m_ImageViewer { get { return smallImageList; } }
 		private Timer m_consoleInfoTimer;
 		private IPdaActiveXNativeCtrl activeXControl { get { return m_nativePdaActiveX; } }
 		private IPdaActiveXNativeCtrl m_Document { get { return m_nativePdaActiveX; } }
@@ -222,7 +222,7 @@ namespace qualelia.Client
 		private ToolStrip mainToolStrip = new ToolStrip(), hdToolStrip = new ToolStrip(), viewToolStrip = new ToolStrip(), layoutToolStrip = new ToolStrip(), tsExpressions = new ToolStrip();
 		/// <summary>Entries of the ActiveX toolbars in the tools menu.</summary>
 		private ToolStripMenuItem toolBarMain = new ToolStripMenuItem(), toolBarLayout = new ToolStripMenuItem();
-		private ToolStrip m_toolStripDisplay = new ToolStrip(), m_toolStripTools = new ToolStrip();
+		private ToolStrip m_toolStripTools = new ToolStrip();
 		private ToolStripComboBox m_cmbDisplayCombo = new ToolStripComboBox();
 		private ToolStripItem windowsMenuButton = new ToolStripButton();
 		private ToolStripMenuItem windowLayoutMenuItem = new ToolStripMenuItem(), windowsMenuItem = new ToolStripMenuItem();
@@ -267,6 +267,7 @@ namespace qualelia.Client
 		private ToolStrip m_toolStripActiveX { get { return activeXBar; } }
 		private ToolStrip m_toolStripLayouts { get { return layoutsBar; } }
 		private ToolStrip m_capturingView { get { return layoutsBar; } }
+		private ToolStrip m_toolStripDisplay { get { return dataStoreBar; } }
 		private ToolStripContainer toolStripContainer { get { return toolStripContainer1; } }
 		private ToolStripContainer m_vActiveManager { get { return toolStripContainer1; } }
 		private ToolStripMenuItem m_MenuAddView { get { return addViewMenu; } }

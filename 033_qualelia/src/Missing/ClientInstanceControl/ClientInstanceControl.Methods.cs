@@ -247,15 +247,24 @@ namespace qualelia.Client
 			return false;
 		}
 
+		/// <summary>The layouts are as last loaded from or saved to the client's layout file (m_layoutData).</summary>
 		private bool HasLayoutBeenSaved()
 		{
-			return !m_layoutModified;
+			string file = Path.GetTempFileName();
+			try
+			{
+				return m_layoutData != null && SaveLayout(file) && m_layoutData.SequenceEqual(File.ReadAllBytes(file));
+			}
+			finally
+			{
+				File.Delete(file);
+			}
 		}
 
 		private void SendCurrentLayoutLocal()
 		{
 			if (SaveCurrentLayout())
-				m_layoutModified = false;
+				m_layoutData = File.ReadAllBytes(gs.LayoutFile);
 		}
 
 		/// <summary>Saves the current layout and puts it into the layout folders of the given HD users.</summary>
@@ -278,12 +287,12 @@ namespace qualelia.Client
 			ik.LayoutChanged();
 		}
 
-		/// <summary>Loads a layout file into the layout collection.</summary>
+		/// <summary>Loads a layout file into the layout collection; the client's layout file (gs.LayoutFile) stays the one the exit saves and the next start reads.</summary>
 		private bool ibaby(string fileName)
 		{
 			if (!LoadLayout(fileName))
 				return false;
-			gs.LayoutFile = fileName;
+			m_lastLayoutFile = fileName;
 			return true;
 		}
 
@@ -296,11 +305,11 @@ namespace qualelia.Client
 			return loaded;
 		}
 
-		/// <summary>Saves the layouts to a file and makes it the current layout file.</summary>
+		/// <summary>Saves the layouts to a file, the last one opened or saved (the recent layouts).</summary>
 		private void ibacd(string fileName)
 		{
 			if (SaveLayout(fileName))
-				gs.LayoutFile = fileName;
+				m_lastLayoutFile = fileName;
 		}
 
 		/// <summary>Selects a layout given by name (a view key that is no view GUID).</summary>
@@ -338,14 +347,14 @@ namespace qualelia.Client
 			return recent.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
 		}
 
-		/// <summary>The recently used layouts changed: the current layout file goes to the top of the list.</summary>
+		/// <summary>The recently used layouts changed: the layout file opened or saved last goes to the top of the list.</summary>
 		internal void ibae()
 		{
 			List<string> recent = new List<string>(ibacl());
-			if (!string.IsNullOrEmpty(gs?.LayoutFile))
+			if (!string.IsNullOrEmpty(m_lastLayoutFile))
 			{
-				recent.RemoveAll(f => string.Equals(f, gs.LayoutFile, StringComparison.OrdinalIgnoreCase));
-				recent.Insert(0, gs.LayoutFile);
+				recent.RemoveAll(f => string.Equals(f, m_lastLayoutFile, StringComparison.OrdinalIgnoreCase));
+				recent.Insert(0, m_lastLayoutFile);
 			}
 			if (recent.Count > 10)
 				recent.RemoveRange(10, recent.Count - 10);
@@ -436,15 +445,17 @@ namespace qualelia.Client
 			CreateViewItems();
 		}
 
-		// The status images; the designer's toolbars menu switches the toolbars.
+		// The status images and the toolbars; the designer's toolbars menu switches the toolbars.
 		private void LoadSettings()
 		{
 			LoadImages();
+			// InitToolbarsAndIcons empties the top tool strip panel and joins the strips on its first row, once the window is
+			// up: under Mono, strips laid out while their windows were made went back to the designer's places below the panel.
+			BeginInvoke(new Action(InitToolbarsAndIcons));
 			// the client's keyboard shortcuts (F1, F10, F11, Ctrl+P, Ctrl+U, …), which the views and menus reach through it
 			CreateShortCutManager();
 			// DisplayStyleMenuItem_Click and OnToolbarMenuItemClick read the style and the toolbar from the entries' Tag.
 			lb.Tag = ibaas.ibab; la.Tag = ibaas.ibac; ks.Tag = ibaas.ibad; kx.Tag = ibaas.ibae; om.Tag = ibaas.ibaf; ou.Tag = ibaas.ibag;
-			ku.Tag = lp; kv.Tag = lf; kw.Tag = ll;
 		}
 
 		private void UpdateMenus()
@@ -714,7 +725,7 @@ namespace qualelia.Client
 		}
 
 		/// <summary>
-		/// Shows the layouts of the client's layout file again (the one opened or saved last, as at start), read
+		/// Shows the layouts of the client's layout file again (as at start), read
 		/// against the connected server; without one, or when it does not load, one empty layout.
 		/// </summary>
 		private void LoadDefaultLayout(bool clearUserStrings)
@@ -769,9 +780,9 @@ namespace qualelia.Client
 			return hj != null && hj.Connected;
 		}
 
+		// Its callers (File → New, a failed File → Open) have asked about saving before.
 		private void NewProj()
 		{
-			AskForSaveProject();
 			ibacc();
 			ibaca();
 			LoadEmptyLayout(false);
@@ -786,7 +797,7 @@ namespace qualelia.Client
 		/// <summary>Asks whether the modified layout is to be saved, and saves it on yes.</summary>
 		private void AskForSaveProject()
 		{
-			if (!m_layoutModified)
+			if (HasLayoutBeenSaved())
 				return;
 			if (MessageBox.Show(this, global::ibalm.ibaa("AskSaveLayout"), Text, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
 				SendCurrentLayoutLocal();

@@ -820,6 +820,8 @@ namespace qualelia.Client
 		public bool LoadCurrentLayout()
 		{
 			bool bRetVal = this.LoadLayout(gs.LayoutFile);
+			if (bRetVal)
+				m_layoutData = File.ReadAllBytes(gs.LayoutFile);
 			// Once a layout older than version 7 has loaded, a copy of it is kept for going back.
 			if (bRetVal && ik.Version < 7)
 			{
