@@ -175,8 +175,11 @@ namespace Crownwood.DotNetMagic.Docking
         private void Place(Content c, WindowContent w)
         {
             if (!Contents.Contains(c)) Contents.Add(c);
-            c.ParentWindowContent?.Contents.Remove(c);
-            if (c.ParentWindowContent != null && c.ParentWindowContent.TabControl.TabPages.Contains(c.Page)) c.ParentWindowContent.TabControl.TabPages.Remove(c.Page);
+            WindowContent old = c.ParentWindowContent;
+            old?.Contents.Remove(c);
+            if (old != null && old.TabControl.TabPages.Contains(c.Page)) old.TabControl.TabPages.Remove(c.Page);
+            // a window left without contents goes from its zone
+            if (old != null && old != w && old.Contents.Count == 0) { old.ParentZone.Windows.Remove(old); old.ParentZone.Controls.Remove(old); }
             c.ParentWindowContent = w;
             c.State = w.ParentZone.State;
             w.Contents.Add(c);

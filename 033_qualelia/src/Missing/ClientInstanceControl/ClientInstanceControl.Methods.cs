@@ -470,8 +470,7 @@ namespace qualelia.Client
 
 		private void UpdateMenuAndToolbarVisibility()
 		{
-			if (IsActiveX)
-				UpdateLayoutForActiveX();
+			UpdateLayoutForActiveX();
 		}
 
 		private void UpdateToolbarStates()
