@@ -22,11 +22,27 @@ namespace qualelia.View.Utility
     /// <summary>A NumericUpDown that takes typed text as its value at once, not only when focus leaves.</summary>
     public class ImmediateNumericUpDown : ExtendedNumericUpDown
     {
+        bool typing;
+
+        // Only typed text becomes the value, and the text is left as typed (formatted when the box is left).
         protected override void OnTextChanged(EventArgs e)
         {
             base.OnTextChanged(e);
-            if (decimal.TryParse(Text, NumberStyles.Number, CultureInfo.CurrentCulture, out decimal v) && v >= Minimum && v <= Maximum && v != Value)
-                Value = v;
+            if (!UserEdit || !decimal.TryParse(Text, NumberStyles.Number, CultureInfo.CurrentCulture, out decimal v) || v < Minimum || v > Maximum)
+                return;
+            UserEdit = false;
+            typing = true;
+            Value = v;
+            typing = false;
+            UserEdit = true;
+        }
+
+        protected override void UpdateEditText()
+        {
+            if (!typing)
+                base.UpdateEditText();
+            // Mono leaves ChangingText set when the text already was the value's, and then takes the next typed key for its own
+            ChangingText = false;
         }
     }
 

@@ -67,4 +67,34 @@ public class a9_PlaybackTests
         Assert.Equal(20000000L, playback.BeginTime);
         Assert.Equal(50000000L, playback.EndTime);
     }
+
+    // A begin at the file's begin keeps its stored time (the box shows it at 3 places) through the window's Apply
+    // with no edit.
+    [Fact]
+    public void ApplyWithNoEditKeepsTheBeginAtFileBegin()
+    {
+        Type.GetType("qualelia.View.GraphManViewPlugin, View.GraphMan", true).GetMethod("SetHostStatic").Invoke(null, new object[] { new ViewHost() });
+        iocagx applied = ApplyOnPage<PlaybackInterfaceControl>(config => config.iocd.OfType<csLORDERELDiagConfigItem>().Single().BeginTime = -20005000,
+            window => Nodes(Find<Crownwood.DotNetMagic.Controls.TreeControl>(window).Nodes).First(n => n.Text.Split(' ')[0] == "Playback"), page => { });
+        Assert.Equal(-20005000L, applied.iocd.OfType<csLORDERELDiagConfigItem>().Single().BeginTime);
+    }
+
+    // Typing 1.2345 into the begin (3 places) shows the keys as typed and takes the number at once: the begin is
+    // explicit at once and is saved (before the end at 5 s) as 12345000 ticks.
+    [Fact]
+    public void ATypedBeginShowsAsTypedAndIsTakenAtOnce()
+    {
+        Type.GetType("qualelia.View.GraphManViewPlugin, View.GraphMan", true).GetMethod("SetHostStatic").Invoke(null, new object[] { new ViewHost() });
+        iocagx applied = ApplyOnPage<PlaybackInterfaceControl>(config => config.iocd.OfType<csLORDERELDiagConfigItem>().Single().EndTime = 50000000,
+            window => Nodes(Find<Crownwood.DotNetMagic.Controls.TreeControl>(window).Nodes).First(n => n.Text.Split(' ')[0] == "Playback"), page =>
+        {
+            TextBox begin = Find<TextBox>(Find<NumericUpDown>(page, "spBegin"));
+            begin.SelectAll();
+            foreach (char key in "1.2345")
+                begin.SelectedText = key.ToString();
+            Assert.Equal("1.2345", begin.Text);
+            Assert.True(Find<RadioButton>(page, "rbBeginAt").Checked);
+        });
+        Assert.Equal(12345000L, applied.iocd.OfType<csLORDERELDiagConfigItem>().Single().BeginTime);
+    }
 }

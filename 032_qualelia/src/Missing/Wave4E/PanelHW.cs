@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Reflection;
 using System.Windows.Forms;
 
@@ -20,15 +21,16 @@ namespace qualelia.Manager
         static readonly MethodInfo validateEditText = typeof(UpDownBase).GetMethod("ValidateEditText", BindingFlags.Instance | BindingFlags.NonPublic);
 
         // Under Mono a number box whose text was last set to the text it already showed keeps its Value through the
-        // next typed edit; each box of the page takes the text it shows (its own ValidateEditText) before the page is
-        // written back.
+        // next typed edit; each box of the page whose text is not the one it shows for its Value takes that text (its own
+        // ValidateEditText) before the page is written back.
         static void TakeTypedNumbers(Control parent)
         {
             if (parent == null)
                 return;
             foreach (Control control in parent.Controls)
             {
-                if (control is NumericUpDown box)
+                if (control is NumericUpDown box && (box.Hexadecimal ? ((long)box.Value).ToString("X", CultureInfo.CurrentCulture)
+                        : box.Value.ToString((box.ThousandsSeparator ? "N" : "F") + box.DecimalPlaces, CultureInfo.CurrentCulture)) != box.Text)
                     validateEditText.Invoke(box, null);
                 TakeTypedNumbers(control);
             }
