@@ -5,6 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
+using System.Linq;
 using System.Drawing;
 using System.Windows.Forms;
 using DevExpress.Data;
@@ -189,6 +190,20 @@ namespace DevExpress.XtraGrid.Views.Base
         }
 
         internal void DataChanged() { dataDirty = true; if (!IsUpdateLocked) RefreshData(); }
+
+        // A list changed with its events off shows its new rows when the view is laid out again; the focused row handle stays.
+        public override void LayoutChanged()
+        {
+            if (!IsUpdateLocked && list != null && (list.Count != source.Count || Enumerable.Range(0, list.Count).Any(i => !Equals(list[i], source[i]))))
+            {
+                source.Clear();
+                ReadList();
+                selected.RemoveAll(i => i >= source.Count);
+                BuildRows();
+                if (!IsValidRowHandle(focusedRowHandle)) SetFocusedRow(Math.Min(focusedRowHandle, rows.Count - 1), true);
+            }
+            base.LayoutChanged();
+        }
 
         public override void RefreshData()
         {

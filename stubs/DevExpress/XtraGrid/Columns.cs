@@ -240,7 +240,7 @@ namespace DevExpress.XtraGrid.Columns
         IEnumerator<GridColumn> IEnumerable<GridColumn>.GetEnumerator() { foreach (GridColumn c in List) yield return c; }
 
         protected override void OnInsertComplete(int index, object value) { var c = (GridColumn)value; c.view = view; if (c.Visible && c.VisibleIndex < 0) c.VisibleIndex = view.NextVisibleIndex(); view.LayoutChanged(); view.DataChanged(); }
-        protected override void OnRemoveComplete(int index, object value) { ((GridColumn)value).view = null; Renumber(); view.DataChanged(); }
+        protected override void OnRemoveComplete(int index, object value) { ((GridColumn)value).view = null; Renumber(); view.LayoutChanged(); view.DataChanged(); }
         protected override void OnClearComplete() { view.DataChanged(); }
 
         // Visible columns in display order.
