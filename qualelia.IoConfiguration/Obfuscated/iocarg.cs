@@ -69,14 +69,15 @@ public partial class iocarg : iocahe
         foreach (iocarf p in ioce) yield return p;
     }
 
-    private iocarf FreePoint(iocals link)
+    private iocarf FreePoint(iocals link, bool add = false)
     {
         foreach (iocarf p in link.iocc == iocahb.Output ? ioce : iocc)
             if (p.iocac.Count == 0)
                 return p;
-        if (iokf != PcInterfaceType.Unmapped)
+        if (iokf != PcInterfaceType.Unmapped && !add)
             return null;
-        // The interface of the unmapped links (iocagx.ioce) gets a new point for each link.
+        // The interface of the unmapped links (iocagx.ioce) gets a new point for each link, any other one for a
+        // module added to it (iocahe.iocac) once its points all hold links.
         bool output = link.iocc == iocahb.Output;
         List<iocarf> points = output ? ioce : iocc;
         iocarf added = new iocarf(this, new PhysId(iocb.InterfaceType, iocb.InterfaceNr, points.Count), output ? iocahb.Output : iocahb.Input);
@@ -135,15 +136,14 @@ public partial class iocarg : iocahe
                 link.ioch = null;
     }
 
-    // As a link host (iocahe): the module types of both directions; assigning reports whether a free
-    // point took the link, releasing whether a point of this interface held it.
+    // As a link host (iocahe): the module types of both directions; assigning puts the link on a free point,
+    // a new one when all hold links (the window's add-module handler shows the module under this interface);
+    // releasing reports whether a point of this interface held it.
     ModuleType[] iocahe.iocaa() { return iocaa(iocahb.All); }
 
     bool iocahe.iocac(iocals link)
     {
-        if (FreePoint(link) == null)
-            return false;
-        iocac(link);
+        FreePoint(link, true).Assign(link);
         return true;
     }
 

@@ -50,6 +50,29 @@ namespace qualelia.Client.IoManager.Tests
             });
         }
 
+        // A module added at the Virtual interface's "Click to add module" entry once its 8 inputs all hold modules
+        // is shown and selected under the interface, on an input of its own.
+        [Fact]
+        public void ModuleAddedToAFullInterfaceIsShownUnderIt()
+        {
+            OnStandIn(state =>
+            {
+                using (var window = new iomjp(new ServerManager(state, null, null), "127.0.0.1", null, null))
+                {
+                    window.Show();
+                    Application.DoEvents();
+                    TreeControl tree = Find<TreeControl>(window);
+                    for (int nr = 2; nr <= 9; nr++)
+                        typeof(iomjp).GetMethod("iomef", BindingFlags.NonPublic | BindingFlags.Instance)
+                            .Invoke(window, new object[] { ModuleType.UserDefined, tree.Nodes[0].Nodes.Cast<Node>().Last(), "Press line " + nr });
+                    Application.DoEvents();
+                    Assert.Equal("9: Press line 9", tree.SelectedNode?.Text);
+                    Assert.Equal("Virtual / In 9", tree.SelectedNode.Parent.Text);
+                    Assert.Same(tree.Nodes[0], tree.SelectedNode.Parent.Parent);
+                }
+            });
+        }
+
         // The page the window's panel shows for a module node that is no content provider (the CaptureCAM module's
         // page) is handed the node's object and module, as the generic module page is.
         [Fact]
