@@ -154,14 +154,21 @@ public partial class iocarg : iocahe
         return held;
     }
 
-    /// <summary>Removes a connection point (a module card) from the interface; releaseLinks also releases the links assigned to it.</summary>
+    /// <summary>
+    /// Removes a connection point (a module card) from the interface; releaseLinks also moves the links assigned to it
+    /// (from any other interface) to the interface of the unmapped links (iocagx.ioce), whose node the window's delete handler shows again.
+    /// </summary>
     public void ioky(iocarf point, bool releaseLinks)
     {
         if (!iocc.Remove(point) && !ioce.Remove(point))
             return;
         if (releaseLinks)
             foreach (iocals l in point.iocac.ToArray())
+            {
                 point.iocad(l);
+                if (iokf != PcInterfaceType.Unmapped)
+                    ioca.ioce.iocac(l);
+            }
     }
 
     internal void Save(XmlWriter w)

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -115,15 +116,36 @@ namespace qualelia.Client.IoManager.Tests
         [Fact]
         public void DeletedLinkLeavesNoEmptyInterface()
         {
-            const string keyPath = @"Software\qualelia\cytaRio\Client\MessageBoxes", valueName = "DoNotShowIoManagerDeleteConfirmation";
-            using (var key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(keyPath))
-                key.SetValue(valueName, (int)DialogResult.Yes, Microsoft.Win32.RegistryValueKind.DWord);
-            try
+            WithoutDeleteQuestion(() =>
             {
                 iocagx applied = WindowPages.ApplyOnPage<iomalj>(config => config.iocad(new PhysId(PcInterfaceType.EnergyControllerIO, 0)), window => LinkNode(window, PcInterfaceType.EnergyControllerIO, 0),
                     page => iomjp.apt.iomaf.PerformClick());
                 Assert.Empty(applied.iocd.Single(i => i.iokf == PcInterfaceType.EnergyControllerIO).iocc);
                 Assert.DoesNotContain(applied.iocd, i => i.iokf == PcInterfaceType.Unmapped);
+            });
+        }
+
+        // An input deleted with the module on it leaves the module on the interface of the unmapped links (whose node the
+        // window's delete handler shows again), not on the deleted input's address.
+        [Fact]
+        public void DeletedInputLeavesItsModuleUnmapped()
+        {
+            WithoutDeleteQuestion(() =>
+            {
+                iocagx applied = WindowPages.ApplyOnPage<Control>(config => { }, window => LinkNode(window, PcInterfaceType.Virtual, 0),
+                    page => iomjp.apt.iomaf.PerformClick());
+                Assert.Equal(PcInterfaceType.Unmapped, applied.ioccm.Single(m => m.Name == "Generator").Links[0].ioch?.iocax.iokf);
+            });
+        }
+
+        static void WithoutDeleteQuestion(Action test)
+        {
+            const string keyPath = @"Software\qualelia\cytaRio\Client\MessageBoxes", valueName = "DoNotShowIoManagerDeleteConfirmation";
+            using (var key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(keyPath))
+                key.SetValue(valueName, (int)DialogResult.Yes, Microsoft.Win32.RegistryValueKind.DWord);
+            try
+            {
+                test();
             }
             finally
             {
