@@ -579,14 +579,17 @@ namespace DevExpress.XtraEditors
             Properties.RaiseSelectedValueChanged(EventArgs.Empty);
         }
 
-        /// <summary>Typed text selects the item of that text when there is one (an image combo's value is always one of its items).</summary>
+        /// <summary>Typed text selects the item of that text when there is one, else becomes the value where TakesUnlistedText.</summary>
         protected override void ParseEditorValue()
         {
             string text = MaskBox.Text;
             foreach (object item in Properties.Items)
                 if (string.Equals(Properties.GetItemText(item), text, StringComparison.CurrentCultureIgnoreCase)) { SetEditValueFromInner(ItemValue(item)); return; }
-            if (!(this is ImageComboBoxEdit)) base.ParseEditorValue();
+            if (TakesUnlistedText) base.ParseEditorValue();
         }
+
+        /// <summary>Typed text that names no item becomes the value.</summary>
+        protected virtual bool TakesUnlistedText => true;
 
         protected override void OnDoubleClick(EventArgs e)
         {
@@ -609,6 +612,8 @@ namespace DevExpress.XtraEditors
         public override string EditorTypeName => "ImageComboBoxEdit";
         public new RepositoryItemImageComboBox Properties => base.Properties as RepositoryItemImageComboBox;
         protected override object ItemValue(object item) => item is ImageComboBoxItem i ? i.Value : item;
+        // an image combo's value is always one of its items
+        protected override bool TakesUnlistedText => false;
         protected override int ItemIndexOfValue(object value)
         {
             ImageComboBoxItem i = Properties.Items.GetItem(value);

@@ -196,10 +196,7 @@ namespace DevExpress.XtraGrid.Views.Base
         {
             if (!IsUpdateLocked && list != null && (list.Count != source.Count || Enumerable.Range(0, list.Count).Any(i => !Equals(list[i], source[i]))))
             {
-                source.Clear();
-                ReadList();
-                selected.RemoveAll(i => i >= source.Count);
-                BuildRows();
+                ReadRows();
                 if (!IsValidRowHandle(focusedRowHandle)) SetFocusedRow(Math.Min(focusedRowHandle, rows.Count - 1), true);
             }
             base.LayoutChanged();
@@ -210,10 +207,7 @@ namespace DevExpress.XtraGrid.Views.Base
             if (IsUpdateLocked) { dataDirty = true; return; }
             object focusedRow = GetRow(focusedRowHandle);
             if (list == null || (GridControl != null && DataSource != null && !ReferenceEquals(ListBindingHelper.GetList(DataSource, ParentView == null ? GridControl.DataMember ?? "" : ""), list))) BindList();
-            source.Clear();
-            ReadList();
-            selected.RemoveAll(i => i >= source.Count);
-            BuildRows();
+            ReadRows();
             dataDirty = false;
             int h = focusedRow == null ? -1 : GetRowHandle(source.IndexOf(focusedRow));
             if (h == GridControl.InvalidRowHandle || h < 0 && focusedRowHandle >= 0) h = Math.Min(Math.Max(focusedRowHandle, 0), rows.Count - 1);
@@ -509,6 +503,15 @@ namespace DevExpress.XtraGrid.Views.Base
 
         // the rows of the list, read as the grid reads an IList: through its indexer and Count
         void ReadList() { if (list != null) for (int i = 0; i < list.Count; i++) source.Add(list[i]); }
+
+        // The source rows read from the list again, and their row handles built anew.
+        void ReadRows()
+        {
+            source.Clear();
+            ReadList();
+            selected.RemoveAll(i => i >= source.Count);
+            BuildRows();
+        }
 
         // ---- focus ----
 
