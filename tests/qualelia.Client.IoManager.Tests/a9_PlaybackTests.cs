@@ -73,9 +73,7 @@ public class a9_PlaybackTests
     [Fact]
     public void ApplyWithNoEditKeepsTheBeginAtFileBegin()
     {
-        Type.GetType("qualelia.View.GraphManViewPlugin, View.GraphMan", true).GetMethod("SetHostStatic").Invoke(null, new object[] { new ViewHost() });
-        iocagx applied = ApplyOnPage<PlaybackInterfaceControl>(config => config.iocd.OfType<csLORDERELDiagConfigItem>().Single().BeginTime = -20005000,
-            window => Nodes(Find<Crownwood.DotNetMagic.Controls.TreeControl>(window).Nodes).First(n => n.Text.Split(' ')[0] == "Playback"), page => { });
+        iocagx applied = ApplyOnPlayback(playback => playback.BeginTime = -20005000, page => { });
         Assert.Equal(-20005000L, applied.iocd.OfType<csLORDERELDiagConfigItem>().Single().BeginTime);
     }
 
@@ -84,9 +82,7 @@ public class a9_PlaybackTests
     [Fact]
     public void ATypedBeginShowsAsTypedAndIsTakenAtOnce()
     {
-        Type.GetType("qualelia.View.GraphManViewPlugin, View.GraphMan", true).GetMethod("SetHostStatic").Invoke(null, new object[] { new ViewHost() });
-        iocagx applied = ApplyOnPage<PlaybackInterfaceControl>(config => config.iocd.OfType<csLORDERELDiagConfigItem>().Single().EndTime = 50000000,
-            window => Nodes(Find<Crownwood.DotNetMagic.Controls.TreeControl>(window).Nodes).First(n => n.Text.Split(' ')[0] == "Playback"), page =>
+        iocagx applied = ApplyOnPlayback(playback => playback.EndTime = 50000000, page =>
         {
             TextBox begin = Find<TextBox>(Find<NumericUpDown>(page, "spBegin"));
             begin.SelectAll();
@@ -96,5 +92,13 @@ public class a9_PlaybackTests
             Assert.True(Find<RadioButton>(page, "rbBeginAt").Checked);
         });
         Assert.Equal(12345000L, applied.iocd.OfType<csLORDERELDiagConfigItem>().Single().BeginTime);
+    }
+
+    // The Playback page (its view host set) applied after `set` changed the stand-in's Playback interface and `edit` the page.
+    static iocagx ApplyOnPlayback(Action<csLORDERELDiagConfigItem> set, Action<PlaybackInterfaceControl> edit)
+    {
+        Type.GetType("qualelia.View.GraphManViewPlugin, View.GraphMan", true).GetMethod("SetHostStatic").Invoke(null, new object[] { new ViewHost() });
+        return ApplyOnPage(config => set(config.iocd.OfType<csLORDERELDiagConfigItem>().Single()),
+            window => Nodes(Find<Crownwood.DotNetMagic.Controls.TreeControl>(window).Nodes).First(n => n.Text.Split(' ')[0] == "Playback"), edit);
     }
 }

@@ -1,5 +1,3 @@
-using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using qualelia.Client;
@@ -13,32 +11,22 @@ public class ExitSessionTests
     [Fact]
     public void ExitKeepsTheSession()
     {
-        string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "exit" + Guid.NewGuid().ToString("N"))).FullName;
-        string saved = Path.Combine(dir, "saved.lay");
-        byte[] written = null;
-        using (Process host = StandInServer.Start(out int port, "/hdport:0"))
+        LayoutsWithServerTests.WithServer((port, dir) =>
         {
-            try
+            string saved = Path.Combine(dir, "saved.lay");
+            byte[] written = null;
+            LayoutsWithServerTests.WithClient(port, dir, form =>
             {
-                LayoutsWithServerTests.WithClient(port, dir, form =>
-                {
-                    form.ClientInstance.ViewContainer.AddView("ScopeView");
-                    form.ClientInstance.SaveLayoutTo(saved);
-                    written = File.ReadAllBytes(saved);
-                    form.ClientInstance.ViewContainer.AddView("ScopeView");
-                });
-                LayoutsWithServerTests.WithClient(port, dir, form =>
-                {
-                    Assert.Equal(2, form.ClientInstance.ViewContainer.GetContainedViews("ScopeView").Count());
-                });
-                Assert.Equal(written, File.ReadAllBytes(saved));
-            }
-            finally
+                form.ClientInstance.ViewContainer.AddView("ScopeView");
+                form.ClientInstance.SaveLayoutTo(saved);
+                written = File.ReadAllBytes(saved);
+                form.ClientInstance.ViewContainer.AddView("ScopeView");
+            });
+            LayoutsWithServerTests.WithClient(port, dir, form =>
             {
-                if (!host.HasExited)
-                    host.Kill();
-                Directory.Delete(dir, true);
-            }
-        }
+                Assert.Equal(2, form.ClientInstance.ViewContainer.GetContainedViews("ScopeView").Count());
+            });
+            Assert.Equal(written, File.ReadAllBytes(saved));
+        });
     }
 }

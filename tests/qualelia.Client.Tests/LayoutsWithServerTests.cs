@@ -56,14 +56,17 @@ public class LayoutsWithServerTests
     }
 
     // The same, at a stand-in started for it (without HD server), in a folder of its own; both are gone after.
-    internal static void WithServerAndClient(Action<ClientForm> act)
+    internal static void WithServerAndClient(Action<ClientForm> act) => WithServer((port, dir) => WithClient(port, dir, act));
+
+    // A stand-in started (without HD server) and a folder of its own for `act`; both are gone after.
+    internal static void WithServer(Action<int, string> act)
     {
         string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "layouts" + Guid.NewGuid().ToString("N"))).FullName;
         using (Process host = StandInServer.Start(out int port, "/hdport:0"))
         {
             try
             {
-                WithClient(port, dir, act);
+                act(port, dir);
             }
             finally
             {
