@@ -170,37 +170,6 @@ namespace qualelia.Client
 		}
 	}
 
-	/// <summary>
-	/// Copies local files into a folder of the server (e.g. "%serverpath%Projects"), reached through the
-	/// UNC name the server gives for the files it holds there.
-	/// </summary>
-	public class FileUploadForm : FileCopyForm
-	{
-		private readonly string[] localFiles;
-		private readonly string serverFolder;
-		private readonly IPdaServerFiles serverFiles;
-
-		public FileUploadForm(string[] localFiles, string serverFolder, IPdaServerFiles serverFiles)
-		{
-			this.localFiles = localFiles;
-			this.serverFolder = serverFolder;
-			this.serverFiles = serverFiles;
-		}
-
-		protected override List<KeyValuePair<string, string>> GetCopies(out string error)
-		{
-			error = null;
-			ServerFileInfo known = serverFiles?.GetFilesInfo(serverFolder, "*")?.FirstOrDefault(f => !string.IsNullOrEmpty(f.UNCFileName));
-			if (known == null)
-			{
-				error = serverFolder;
-				return null;
-			}
-			string target = Path.GetDirectoryName(known.UNCFileName);
-			return localFiles.Select(f => new KeyValuePair<string, string>(f, Path.Combine(target, Path.GetFileName(f)))).ToList();
-		}
-	}
-
 	/// <summary>The project side of the connected server as the open-project dialog uses it, with the user's rights.</summary>
 	public class qualeliaAnalyzerProject
 	{
