@@ -476,6 +476,9 @@ namespace qualelia.Client
 		private void UpdateToolbarStates()
 		{
 			UpdateArchiveToolbar(hj, gy);
+			// the layouts list holds the handlers themselves, which UpdateWorkspaceToolStrip detaches while it rebuilds the list
+			le.SelectedIndexChanged -= OnLayoutsListSelectedIndexChanged; le.SelectedIndexChanged += SelectWorkspaceCB;
+			le.TextChanged -= OnLayoutsListTextChanged; le.TextChanged += _WorkspaceSelector_TextChanged;
 		}
 
 		#endregion
