@@ -69,21 +69,26 @@ public partial class iocarg : iocahe
         foreach (iocarf p in ioce) yield return p;
     }
 
-    private iocarf FreePoint(iocals link, bool add = false)
+    private iocarf FreePoint(iocals link)
     {
         foreach (iocarf p in link.iocc == iocahb.Output ? ioce : iocc)
             if (p.iocac.Count == 0)
                 return p;
-        if (iokf != PcInterfaceType.Unmapped && !add)
+        if (iokf != PcInterfaceType.Unmapped)
             return null;
-        // The interface of the unmapped links (iocagx.ioce) gets a new point for each link, any other one for a
-        // module added to it (iocahe.iocac) once its points all hold links.
+        // The interface of the unmapped links (iocagx.ioce) gets a new point for each link, numbered past its highest one.
         bool output = link.iocc == iocahb.Output;
         List<iocarf> points = output ? ioce : iocc;
-        iocarf added = new iocarf(this, new PhysId(iocb.InterfaceType, iocb.InterfaceNr, points.Count), output ? iocahb.Output : iocahb.Input);
+        iocarf added = new iocarf(this, new PhysId(iocb.InterfaceType, iocb.InterfaceNr, Past(points)), output ? iocahb.Output : iocahb.Input);
         points.Add(added);
         return added;
     }
+
+    /// <summary>
+    /// The number past the highest point's: a new point's, and the file's Inputs/Outputs, from which the constructor makes the
+    /// points below it again (the count would leave out the highest ones once a point was deleted).
+    /// </summary>
+    private static int Past(List<iocarf> points) { return points.Select(p => p.ioca.LinkNr + 1).DefaultIfEmpty().Max(); }
 
     /// <summary>
     /// The module types that may be assigned to the links of a direction: those the module table
@@ -136,14 +141,19 @@ public partial class iocarg : iocahe
                 link.ioch = null;
     }
 
-    // As a link host (iocahe): the module types of both directions; assigning puts the link on a free point,
-    // a new one when all hold links (the window's add-module handler shows the module under this interface);
-    // releasing reports whether a point of this interface held it.
+    // As a link host (iocahe): the module types of both directions; assigning reports whether a free point took the
+    // link (a full interface refuses it and puts it on the interface of the unmapped links, as the window's add-module
+    // handler adds its module either way); releasing whether a point of this interface held it.
     ModuleType[] iocahe.iocaa() { return iocaa(iocahb.All); }
 
     bool iocahe.iocac(iocals link)
     {
-        FreePoint(link, true).Assign(link);
+        if (FreePoint(link) == null)
+        {
+            ioca.ioce.iocac(link);
+            return false;
+        }
+        iocac(link);
         return true;
     }
 
@@ -175,8 +185,8 @@ public partial class iocarg : iocahe
     {
         w.WriteStartElement("Interface");
         w.WriteAttributeString("PhysId", iocb.Value.ToString());
-        w.WriteAttributeString("Inputs", iocc.Count.ToString());
-        w.WriteAttributeString("Outputs", ioce.Count.ToString());
+        w.WriteAttributeString("Inputs", Past(iocc).ToString());
+        w.WriteAttributeString("Outputs", Past(ioce).ToString());
         w.WriteAttributeString("InUse", iogu ? "1" : "0");
         w.WriteAttributeString("Visible", iocg ? "1" : "0");
         if (!string.IsNullOrEmpty(name)) w.WriteAttributeString("Name", name);

@@ -51,9 +51,9 @@ namespace qualelia.Client.IoManager.Tests
         }
 
         // A module added at the Virtual interface's "Click to add module" entry once its 8 inputs all hold modules
-        // is shown and selected under the interface, on an input of its own.
+        // is refused there, and shown and selected on the interface of the unmapped links.
         [Fact]
-        public void ModuleAddedToAFullInterfaceIsShownUnderIt()
+        public void ModuleAddedToAFullInterfaceIsShownUnmapped()
         {
             OnStandIn(state =>
             {
@@ -67,8 +67,8 @@ namespace qualelia.Client.IoManager.Tests
                             .Invoke(window, new object[] { ModuleType.UserDefined, tree.Nodes[0].Nodes.Cast<Node>().Last(), "Press line " + nr });
                     Application.DoEvents();
                     Assert.Equal("9: Press line 9", tree.SelectedNode?.Text);
-                    Assert.Equal("Virtual / In 9", tree.SelectedNode.Parent.Text);
-                    Assert.Same(tree.Nodes[0], tree.SelectedNode.Parent.Parent);
+                    Assert.Equal("Unmapped / In 1", tree.SelectedNode.Parent.Text);
+                    Assert.Equal("Unmapped", tree.SelectedNode.Parent.Parent.Text);
                 }
             });
         }

@@ -138,6 +138,21 @@ namespace qualelia.Client.IoManager.Tests
             });
         }
 
+        // An input deleted below the one a module is on leaves that module on its input in the applied configuration.
+        [Fact]
+        public void DeletedInputLeavesTheModuleAboveOnItsInput()
+        {
+            WithoutDeleteQuestion(() =>
+            {
+                iocagx applied = WindowPages.ApplyOnPage<Control>(config =>
+                {
+                    config.ioccm.Single(m => m.Name == "Generator").Links[0].iocj = new PhysId(PcInterfaceType.Virtual, 0, 7);
+                    config.ioci(true);
+                }, window => LinkNode(window, PcInterfaceType.Virtual, 0), page => iomjp.apt.iomaf.PerformClick());
+                Assert.Equal(7, applied.ioccm.Single(m => m.Name == "Generator").Links[0].ioch?.ioca.LinkNr);
+            });
+        }
+
         static void WithoutDeleteQuestion(Action test)
         {
             const string keyPath = @"Software\qualelia\cytaRio\Client\MessageBoxes", valueName = "DoNotShowIoManagerDeleteConfirmation";
