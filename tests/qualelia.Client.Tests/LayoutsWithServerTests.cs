@@ -77,7 +77,7 @@ public class LayoutsWithServerTests
         }
     }
 
-    static ToolStripMenuItem Menu(ClientForm form, string menu, string item)
+    internal static ToolStripMenuItem Menu(ClientForm form, string menu, string item)
     {
         MenuStrip bar = Find<MenuStrip>(form);
         return (ToolStripMenuItem)((ToolStripMenuItem)bar.Items[menu]).DropDownItems[item];

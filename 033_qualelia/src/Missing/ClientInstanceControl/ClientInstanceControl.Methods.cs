@@ -451,7 +451,7 @@ namespace qualelia.Client
 			LoadImages();
 			// InitToolbarsAndIcons empties the top tool strip panel and joins the strips on its first row, once the window is
 			// up: under Mono, strips laid out while their windows were made went back to the designer's places below the panel.
-			BeginInvoke(new Action(InitToolbarsAndIcons));
+			BeginInvoke(new Action(() => { InitToolbarsAndIcons(); Common.JoinShownFirst(m_vActiveManager.TopToolStripPanel); }));
 			// the client's keyboard shortcuts (F1, F10, F11, Ctrl+P, Ctrl+U, …), which the views and menus reach through it
 			CreateShortCutManager();
 			// DisplayStyleMenuItem_Click and OnToolbarMenuItemClick read the style and the toolbar from the entries' Tag.

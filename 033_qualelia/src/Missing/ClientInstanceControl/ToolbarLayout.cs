@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
 
@@ -24,6 +26,33 @@ namespace qualelia.Client
 		public static void Visible2(ToolStrip strip, bool visible)
 		{
 			strip.Visible = visible;
+		}
+
+		/// <summary>
+		/// Joins the strips of panel again in their order, the shown ones first, now and whenever its width or a strip's visibility
+		/// changes. Under Mono a panel keeps the rows it made at each join, where a hidden strip takes its width, while it is as high
+		/// as its shown strips wrapped at its width: a strip after a hidden one, or wrapped at a narrower width, lay below its edge.
+		/// </summary>
+		public static void JoinShownFirst(ToolStripPanel panel)
+		{
+			List<ToolStrip> order = panel.Controls.Cast<ToolStrip>().ToList();
+			int width = -1;
+			bool joining = false;
+			EventHandler join = (s, e) =>
+			{
+				if (joining || !panel.Visible || s == panel && panel.Width == width)
+					return;
+				joining = true;
+				width = panel.Width;
+				panel.Controls.Clear();
+				foreach (ToolStrip strip in order.OrderBy(t => !t.Visible))
+					panel.Join(strip);
+				joining = false;
+			};
+			join(null, EventArgs.Empty);
+			panel.SizeChanged += join;
+			foreach (ToolStrip strip in order)
+				strip.VisibleChanged += join;
 		}
 
 		/// <summary>Writes where the strips of stripsOwner sit on the tool strip panels found under panelsOwner.</summary>
