@@ -577,9 +577,17 @@ namespace qualelia.Client
 			ibafo();
 		}
 
-		/// <summary>Shows the views of the current layout.</summary>
+		/// <summary>The current layout as ibafo last found it.</summary>
+		private ibaay m_shownLayout;
+
+		/// <summary>Shows the views of the current layout; a layout the collection has just switched to shows them already (its SelectedLayout setter).</summary>
 		private void ibafo()
 		{
+			if (ik.SelectedLayout != m_shownLayout)
+			{
+				m_shownLayout = ik.SelectedLayout;
+				return;
+			}
 			ik.SelectedLayout?.UpdateLayout(this);
 		}
 

@@ -165,7 +165,10 @@ namespace qualelia.Client
 		public Guid Pop() { return undo.Pop(); }
 	}
 
-	/// <summary>The view tree of the main form (layouts and their views), docked in the client's panel.</summary>
+	/// <summary>
+	/// Holder of the main form's tree state in the client's panel: it ends the loading and gives the expanded nodes
+	/// when the client closes. It shows nothing (the signal tree is the docking manager's "SignalTree" content).
+	/// </summary>
 	public class MainFormTreeView : UserControl
 	{
 		private readonly ClientInstanceControl owner;
@@ -175,7 +178,7 @@ namespace qualelia.Client
 		public MainFormTreeView(ClientInstanceControl owner)
 		{
 			this.owner = owner;
-			Dock = DockStyle.Left;
+			Visible = false;
 			Controls.Add(tree);
 		}
 
