@@ -319,6 +319,75 @@ namespace View.GraphMan.Tests
             }
         }
 
+        /// <summary>
+        /// The properties dialog's page of the trend's graph (its node selected, as Properties… opens it): the signals grid's
+        /// Color cell of the focused (selected) row shows the colour's text (#0000FF) beside its swatch, pixels unlike its
+        /// background right of the swatch.
+        /// </summary>
+        [Fact]
+        public void SignalsGridColorCellShowsItsText()
+        {
+            IView view = OpenTrendWithSine(out Form form);
+            var properties = new qualelia.View.GraphMan.PropertiesForm();
+            try
+            {
+                properties.LoadDatasource((qualelia.View.GraphMan.GraphManager)view, ((IList)Get(view, "Graphs"))[0]);
+                properties.Show();
+                Pump(10);
+                var grid = (DataGridView)properties.Controls.Find("gridControl1", true).Single();
+                Assert.Equal("#0000FF", grid[1, 0].FormattedValue);
+                Rectangle cell = grid.GetCellDisplayRectangle(1, 0, false);
+                using (var bmp = new Bitmap(grid.Width, grid.Height))
+                {
+                    grid.DrawToBitmap(bmp, new Rectangle(Point.Empty, grid.Size));
+                    Color back = bmp.GetPixel(cell.Right - 3, cell.Y + 3);
+                    int text = 0;
+                    for (int x = cell.X + 25; x < cell.Right - 3; x++)
+                        for (int y = cell.Y + 3; y < cell.Bottom - 3; y++)
+                            if (bmp.GetPixel(x, y) != back) text++;
+                    Assert.True(text > 20, "text pixels: " + text);
+                }
+            }
+            finally
+            {
+                properties.Dispose();
+                view.Dispose();
+                form.Dispose();
+            }
+        }
+
+        /// <summary>
+        /// The ScopeView's properties dialog (its Signals page, as Properties… opens it) with a curve: the Filled cell is
+        /// a check box, as the page's check edit gives it, not the text "Unchecked".
+        /// </summary>
+        [Fact]
+        public void ScopeViewSignalsPageShowsFilledAsACheckBox()
+        {
+            string dir = Path.GetDirectoryName(typeof(GraphManTests).Assembly.Location);
+            Assembly asm = Assembly.LoadFrom(Path.Combine(dir, "View.selleTro.dll"));
+            var plugin = (IViewPlugin2)Activator.CreateInstance(((ViewPluginClassAttribute)asm.GetCustomAttributes(typeof(ViewPluginClassAttribute), false).Single()).PluginType);
+            using (IView view = plugin.CreateView("ScopeView", new TestHost()))
+            {
+                view.AddChannel("Sine");
+                string seen = null;
+                EventHandler idle = null;
+                idle = (s, e) =>
+                {
+                    Application.Idle -= idle;
+                    Form form = Application.OpenForms.OfType<qualelia.View.Utility.ViewPropertiesForm>().Single();
+                    TreeView tree = form.Controls.OfType<TreeView>().Single();
+                    tree.SelectedNode = tree.Nodes[0].Nodes[0];
+                    Application.DoEvents();
+                    var grid = (DataGridView)form.Controls.Find("gridControl", true).Single();
+                    seen = grid.Rows.Count + " " + grid[grid.Columns["colFilled"].Index, 0].GetType().Name;
+                    form.Close();
+                };
+                Application.Idle += idle;
+                ((IViewWithProperties)view).ShowProperties(null);
+                Assert.Equal("1 DataGridViewCheckBoxCell", seen);
+            }
+        }
+
         /// <summary>The Y axis maps its scale onto its pixels both ways, and zooming in and out walks its zoom stack.</summary>
         [Fact]
         public void YAxisMapsValuesToPixelsAndStacksZooms()
