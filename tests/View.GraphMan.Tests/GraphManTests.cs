@@ -356,38 +356,6 @@ namespace View.GraphMan.Tests
             }
         }
 
-        /// <summary>
-        /// The ScopeView's properties dialog (its Signals page, as Properties… opens it) with a curve: the Filled cell is
-        /// a check box, as the page's check edit gives it, not the text "Unchecked".
-        /// </summary>
-        [Fact]
-        public void ScopeViewSignalsPageShowsFilledAsACheckBox()
-        {
-            string dir = Path.GetDirectoryName(typeof(GraphManTests).Assembly.Location);
-            Assembly asm = Assembly.LoadFrom(Path.Combine(dir, "View.selleTro.dll"));
-            var plugin = (IViewPlugin2)Activator.CreateInstance(((ViewPluginClassAttribute)asm.GetCustomAttributes(typeof(ViewPluginClassAttribute), false).Single()).PluginType);
-            using (IView view = plugin.CreateView("ScopeView", new TestHost()))
-            {
-                view.AddChannel("Sine");
-                string seen = null;
-                EventHandler idle = null;
-                idle = (s, e) =>
-                {
-                    Application.Idle -= idle;
-                    Form form = Application.OpenForms.OfType<qualelia.View.Utility.ViewPropertiesForm>().Single();
-                    TreeView tree = form.Controls.OfType<TreeView>().Single();
-                    tree.SelectedNode = tree.Nodes[0].Nodes[0];
-                    Application.DoEvents();
-                    var grid = (DataGridView)form.Controls.Find("gridControl", true).Single();
-                    seen = grid.Rows.Count + " " + grid[grid.Columns["colFilled"].Index, 0].GetType().Name;
-                    form.Close();
-                };
-                Application.Idle += idle;
-                ((IViewWithProperties)view).ShowProperties(null);
-                Assert.Equal("1 DataGridViewCheckBoxCell", seen);
-            }
-        }
-
         /// <summary>The Y axis maps its scale onto its pixels both ways, and zooming in and out walks its zoom stack.</summary>
         [Fact]
         public void YAxisMapsValuesToPixelsAndStacksZooms()

@@ -240,7 +240,8 @@ namespace View.selleTro.Tests
         }
 
         /// <summary>
-        /// The view's Properties dialog: the Signals page lists the view's two curves in rows that show, and
+        /// The view's Properties dialog: the Signals page lists the view's two curves in rows that show, its Filled
+        /// cells check boxes (the page's check edit, the curves bound after the columns were made), and
         /// the Base axis and Value axes pages show every box at its width, the value editor's boxes too; the
         /// Value axes page shows the axis' range (-10 to 10), not the empty editor's.
         /// </summary>
@@ -267,7 +268,7 @@ namespace View.selleTro.Tests
                         Control page = ((IViewPreferencesNode)tn.Tag).PreferencesControl;
                         var grid = page.Controls.OfType<DevExpress.XtraGrid.GridControl>().SingleOrDefault();
                         if (grid != null)
-                            seen.Add(tn.Text + ": " + ((DevExpress.XtraGrid.Views.Grid.GridView)grid.MainView).IsRowVisible(1));
+                            seen.Add(tn.Text + ": " + ((DevExpress.XtraGrid.Views.Grid.GridView)grid.MainView).IsRowVisible(1) + " " + grid[grid.Columns["colFilled"].Index, 0].GetType().Name);
                         var boxes = new System.Collections.Generic.List<Control>();
                         void Walk(Control c) { foreach (Control k in c.Controls) { if (k is ComboBox || k is NumericUpDown || k is TextBox) boxes.Add(k); else Walk(k); } }
                         Walk(page);
@@ -280,7 +281,7 @@ namespace View.selleTro.Tests
                 };
                 Application.Idle += idle;
                 ((IViewWithProperties)view).ShowProperties(null);
-                Assert.Equal(new[] { "Signals: Visible", "Base axis: 8 boxes, 8 whole", "Value axes: 6 boxes, 6 whole", "Min -10" }, seen);
+                Assert.Equal(new[] { "Signals: Visible DataGridViewCheckBoxCell", "Base axis: 8 boxes, 8 whole", "Value axes: 6 boxes, 6 whole", "Min -10" }, seen);
             }
         }
 
