@@ -67,8 +67,8 @@ namespace View.FlexibleDiagram.Tests
 
         /// <summary>
         /// Properties → Items → Add cursor, then Add harmonics on a PQU diagram: each adds its entry to the tree and
-        /// shows its page (the cursor's; "Spectrum 1" with its grid of harmonics), and OK returns to the view, which
-        /// then holds both (besides its interactive marker).
+        /// shows its page (the cursor's; "Spectrum 1" with its captioned grid of harmonics inside its group, below the
+        /// group's caption), and OK returns to the view, which then holds both (besides its interactive marker).
         /// </summary>
         [Fact]
         public void ItemsMenuAddsACursorAndHarmonics()
@@ -94,7 +94,8 @@ namespace View.FlexibleDiagram.Tests
                             shown.Add(node.Text + ": " + page.GetType().Name);
                         }
                         var harmonics = (DataGridView)Get(((IViewPreferencesNode)((TreeControl)Get(form, "propTree")).SelectedNode.Tag).PreferencesControl, "gridControlLabels");
-                        shown.Add(harmonics.Columns[0].HeaderText + " rows: " + harmonics.RowCount);
+                        shown.Add(string.Join(", ", harmonics.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).Select(c => c.HeaderText))
+                            + " rows: " + harmonics.RowCount + " below " + harmonics.Parent.Text + ": " + harmonics.Parent.DisplayRectangle.Contains(harmonics.Bounds));
                     }
                     catch (Exception ex) { error = ex; }
                     ((Button)Get(form, "btOk")).PerformClick();
@@ -102,7 +103,7 @@ namespace View.FlexibleDiagram.Tests
                 timer.Start();
                 view.GetType().GetMethod("ShowProperties").Invoke(view, new object[] { null });
                 Assert.Null(error);
-                Assert.Equal(new[] { "Marker 1 (201): ControlCursor", "Spectrum 1 (1): ControlCurves", "Harmonic rows: 51" }, shown);
+                Assert.Equal(new[] { "Marker 1 (201): ControlCursor", "Spectrum 1 (1): ControlCurves", "Harmonic, Label, Enabled rows: 51 below Signals: True" }, shown);
                 Assert.Equal(new[] { "ItemCurve", "ItemCursor", "ItemCursor" },
                     ((IEnumerable)Get(Get(Get(view, "manager"), "AcManager"), "Items")).Cast<object>().Select(i => i.GetType().Name));
             }
