@@ -167,6 +167,7 @@ public partial class iocarg : iocahe
     /// <summary>
     /// Removes a connection point (a module card) from the interface; releaseLinks also moves the links assigned to it
     /// (from any other interface) to the interface of the unmapped links (iocagx.ioce), whose node the window's delete handler shows again.
+    /// A point of that interface itself takes its links' modules out of the configuration: they have no other place to go.
     /// </summary>
     public void ioky(iocarf point, bool releaseLinks)
     {
@@ -178,6 +179,8 @@ public partial class iocarg : iocahe
                 point.iocad(l);
                 if (iokf != PcInterfaceType.Unmapped)
                     ioca.ioce.iocac(l);
+                else
+                    ioca.iocaa(l.ioca);
             }
     }
 

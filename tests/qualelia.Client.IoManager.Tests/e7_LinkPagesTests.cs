@@ -138,6 +138,36 @@ namespace qualelia.Client.IoManager.Tests
             });
         }
 
+        // Inputs deleted with their modules show the modules on the interface of the unmapped links at once: the first one
+        // while the tree shows no such interface yet, the second one on a new input of it.
+        [Fact]
+        public void DeletedInputsShowTheirModulesUnmappedAtOnce()
+        {
+            WithoutDeleteQuestion(() => WindowPages.ApplyOnPage<Control>(PcInterfaceType.Virtual, ModuleType.UserDefined, "Second", page =>
+            {
+                TreeControl tree = WindowPages.Find<TreeControl>(iomjp.ape);
+                foreach (int nr in new[] { 0, 1 })
+                {
+                    tree.SelectedNode = LinkNode(iomjp.ape, PcInterfaceType.Virtual, nr);
+                    iomjp.apt.iomaf.PerformClick();
+                }
+                Assert.Equal(new[] { "Unmapped / In 1 1: Generator", "Unmapped / In 2 2: Second" },
+                    WindowPages.Nodes(tree.Nodes).Where(n => n.Parent != null && n.Parent.Text.StartsWith("Unmapped /")).Select(n => n.Parent.Text + " " + n.Text));
+            }));
+        }
+
+        // An input of the interface of the unmapped links deleted with its module takes the module out of the configuration.
+        [Fact]
+        public void DeletedUnmappedInputTakesItsModuleOut()
+        {
+            WithoutDeleteQuestion(() =>
+            {
+                iocagx applied = WindowPages.ApplyOnPage<Control>(config => config.ioce.iocac(config.ioccm.Single(m => m.Name == "Generator").Links[0]),
+                    window => LinkNode(window, PcInterfaceType.Unmapped, 0), page => iomjp.apt.iomaf.PerformClick());
+                Assert.DoesNotContain(applied.ioccm, m => m.Name == "Generator");
+            });
+        }
+
         // An input deleted below the one a module is on leaves that module on its input in the applied configuration.
         [Fact]
         public void DeletedInputLeavesTheModuleAboveOnItsInput()

@@ -1,3 +1,4 @@
+using System.Linq;
 using Crownwood.DotNetMagic.Controls;
 
 // Tree helpers of the main window that its pieces call by short names; they hand on to the
@@ -7,8 +8,25 @@ public partial class iomjp
     /// <summary>The node under <paramref name="nodes"/> whose handler holds <paramref name="item"/>, or null.</summary>
     private Node iomcb(NodeCollection nodes, object item) => FindItemNode(nodes, item);
 
-    /// <summary>The node of the tree whose handler holds <paramref name="item"/> (an interface, module or link), or null.</summary>
-    private Node iomcc(object item) => FindItemNode(apc.Nodes, item);
+    /// <summary>
+    /// The node of the tree whose handler holds <paramref name="item"/> (an interface, module or link), or null. For a point of the
+    /// interface of the unmapped links (the window's delete handler, iomen, asks for its first one after an input deleted with its
+    /// modules put them there, each on a point of its own) that interface's node is built first when one of its points that hold
+    /// links has no node: again in place, or new at its place among the interfaces' nodes (the others stay).
+    /// </summary>
+    private Node iomcc(object item)
+    {
+        if (item is iocarf p && p.iocax.iokf == qualelia.IoConfiguration.PcInterfaceType.Unmapped
+            && (apl == cp.iomb ? p.iocax.iocc : p.iocax.ioce).Exists(q => q.iocac.Count > 0 && FindItemNode(apc.Nodes, q) == null))
+        {
+            Node shown = FindItemNode(apc.Nodes, p.iocax);
+            if (shown != null)
+                iombx(shown, false, true);
+            else
+                iomas(p.iocax, apc.Nodes.Cast<Node>().Count(n => n.Tag is iomls t && t.ioma is iocarg c && apr.iocd.IndexOf(c) < apr.iocd.IndexOf(p.iocax)));
+        }
+        return FindItemNode(apc.Nodes, item);
+    }
 
     /// <summary>
     /// The node of the link, or null; a link on the interface of the unmapped links that has none yet (the module a full
