@@ -11,31 +11,35 @@ public partial class iomjp
     /// <summary>
     /// The node of the tree whose handler holds <paramref name="item"/> (an interface, module or link), or null. For a point of the
     /// interface of the unmapped links (the window's delete handler, iomen, asks for its first one after an input deleted with its
-    /// modules put them there, each on a point of its own) that interface's node is built first when one of its points that hold
-    /// links has no node: again in place, or new at its place among the interfaces' nodes (the others stay).
+    /// modules put them there, each on a point of its own) that interface's node is shown first when one of its points that hold
+    /// links has no node.
     /// </summary>
     private Node iomcc(object item)
     {
         if (item is iocarf p && p.iocax.iokf == qualelia.IoConfiguration.PcInterfaceType.Unmapped
             && (apl == cp.iomb ? p.iocax.iocc : p.iocax.ioce).Exists(q => q.iocac.Count > 0 && FindItemNode(apc.Nodes, q) == null))
-        {
-            Node shown = FindItemNode(apc.Nodes, p.iocax);
-            if (shown != null)
-                iombx(shown, false, true);
-            else
-                iomas(p.iocax, apc.Nodes.Cast<Node>().Count(n => n.Tag is iomls t && t.ioma is iocarg c && apr.iocd.IndexOf(c) < apr.iocd.IndexOf(p.iocax)));
-        }
+            ShowUnmapped(p.iocax);
         return FindItemNode(apc.Nodes, item);
     }
 
     /// <summary>
     /// The node of the link, or null; a link on the interface of the unmapped links that has none yet (the module a full
-    /// interface refused, iomef) gets that interface's node built again first (the tree, when it shows none: iomcj).
+    /// interface refused, iomef) gets that interface's node shown first.
     /// </summary>
     private Node iomcf(object link)
     {
         if (link is iocals l && l.ioch?.iocax.iokf == qualelia.IoConfiguration.PcInterfaceType.Unmapped && FindItemNode(apc.Nodes, link) == null)
-            iomcj(l.ioch.iocax, false);
+            ShowUnmapped(l.ioch.iocax);
         return FindItemNode(apc.Nodes, link);
+    }
+
+    /// <summary>The node of the interface of the unmapped links built again in place, or new at its place among the interfaces' nodes (the others stay).</summary>
+    private void ShowUnmapped(iocarg unmapped)
+    {
+        Node shown = FindItemNode(apc.Nodes, unmapped);
+        if (shown != null)
+            iombx(shown, false, true);
+        else
+            iomas(unmapped, apc.Nodes.Cast<Node>().Count(n => n.Tag is iomls t && t.ioma is iocarg c && apr.iocd.IndexOf(c) < apr.iocd.IndexOf(unmapped)));
     }
 }
