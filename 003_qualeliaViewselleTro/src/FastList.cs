@@ -20,13 +20,11 @@ namespace qualelia.View.selleTro
 		public int Count { get { return count; } }
 		
 		/// <summary>
-		/// One doubling is enough for Add, because Add writes at most four items and the capacity
-		/// is at least that after one doubling only if it was not zero; an initial capacity of 0
-		/// never grows.
+		/// Doubles the capacity; a capacity of 0 grows to 1. Add doubles until its items fit.
 		/// </summary>
 		private void DoubleCapacity()
 		{
-			T[] newData = new T[data.Length * 2];
+			T[] newData = new T[Math.Max(data.Length * 2, 1)];
 			data.CopyTo(newData, 0);
 			data = newData;
 		}
@@ -39,21 +37,21 @@ namespace qualelia.View.selleTro
 
 		public void Add(T p1, T p2)
 		{
-			if (count + 2 > data.Length) DoubleCapacity();
+			while (count + 2 > data.Length) DoubleCapacity();
 			data[count++] = p1;
 			data[count++] = p2;
 		}
 
 		public void Add(T p1, T p2, T p3)
 		{
-			if (count + 3 > data.Length) DoubleCapacity();
+			while (count + 3 > data.Length) DoubleCapacity();
 			data[count++] = p1;
 			data[count++] = p2;
 			data[count++] = p3;
 		}
 		public void Add(T p1, T p2, T p3, T p4)
 		{
-			if (count + 4 > data.Length) DoubleCapacity();
+			while (count + 4 > data.Length) DoubleCapacity();
 			data[count++] = p1;
 			data[count++] = p2;
 			data[count++] = p3;
