@@ -243,6 +243,8 @@ namespace qualelia.View.selleTro
 			for(double pos = temp2; pos <= max; pos += div)
 			{				
 				ticks.Add(new ScaleTick(TransformToPixel(pos), RemoveZeros (String.Format(fmt, pos))));
+				if (pos + div == pos)
+					break;
 			}
 			if(div != 
 				0)
@@ -263,7 +265,7 @@ namespace qualelia.View.selleTro
 		{
 			// Clamped to ±PIXEL_LIMIT so far off-scale values don't overflow the drawing
 			// coordinates.
-			return Math.Min(PIXEL_LIMIT, Math.Max((int)Math.Floor((scaleValue - min) * ratio) + pixMin,-PIXEL_LIMIT));
+			return (int)Math.Min(PIXEL_LIMIT, Math.Max(Math.Floor((scaleValue - min) * ratio) + pixMin,-PIXEL_LIMIT));
 		}
 		/// <summary>
 		/// More efficient way to do multiple transformations from scale values to pixel values.
