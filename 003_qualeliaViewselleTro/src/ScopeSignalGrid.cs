@@ -530,7 +530,7 @@ namespace qualelia.View.selleTro
             
             //calculate size of rectangles
             Image img = manager.Res.GetImageChannelType(parser.GetChannelType(curve.Id));
-            Rectangle pictureRect = new Rectangle(5, 0, img.Width, grid.RowTemplate.Height);
+            Rectangle pictureRect = new Rectangle(5, 0, img != null ? img.Width : 0, grid.RowTemplate.Height);
             Rectangle textRect = new Rectangle(pictureRect.Right, 0, signalWidth, grid.RowTemplate.Height);
             //draw it
             Bitmap dragImg = new Bitmap(Math.Min(255, textRect.Right), Math.Min(255, grid.RowTemplate.Height));
