@@ -139,7 +139,7 @@ internal class GridChannelEditor
 		if (value != null)
 		{
 			SpecialNode s = GetSpecialNodeFromValue(value);
-			e.DisplayText = s != null ? s.DisplayText : parser.GetDisplayName(value);
+			e.DisplayText = s != null ? s.DisplayText : (parser != null ? parser.GetDisplayName(value) : value);
 		}
 		else
 			e.DisplayText = string.Empty;
