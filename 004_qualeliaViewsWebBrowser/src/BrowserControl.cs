@@ -196,7 +196,7 @@ namespace qualelia.Views.WebBrowser
                 {
                     // A missing or unreadable file leaves size and time at -1, which still differs
                     // from a recorded real file and so forces a load.
-                    FileInfo fi = new FileInfo(address);
+                    FileInfo fi = new FileInfo(uri.LocalPath);
                     lastSize = fi.Length;
                     lastTime = fi.LastWriteTimeUtc.Ticks;
                 }
