@@ -187,6 +187,7 @@ namespace qualelia.Views.WebBrowser
                 IChannelInfo2 info = bAdd ? null : this.placeholderInfos[n];
                 UpdateChannelInfo(ref info, this.Placeholders[n].SignalId);
                 if (bAdd) this.placeholderInfos.Add(info);
+                else this.placeholderInfos[n] = info;
             }
 
             //update what's wrong
@@ -349,6 +350,7 @@ namespace qualelia.Views.WebBrowser
             if (iterator == null || range.IsEmpty) return false;
             
             iterator.GotoX(range.Begin);
+            long baseShift = backShift;
             //iterate while advance time until signals advance time is reached
             while (!iterator.IsEob())
             {
@@ -358,9 +360,9 @@ namespace qualelia.Views.WebBrowser
                 {
                     bFired = true;
                     // The shift grows by how far the edge lies behind the advance time, so
-                    // placeholder values are read at the edge; with several edges the distances
-                    // add up.
-                    backShift += (newStamp - iterator.CurrentX); //add shift
+                    // placeholder values are read at the edge; with several edges the last one
+                    // is used.
+                    backShift = baseShift + (newStamp - iterator.CurrentX); //add shift
                 }
                 // The last value is kept across calls so an edge split between two advances is
                 // still seen once.
