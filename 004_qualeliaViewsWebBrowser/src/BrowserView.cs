@@ -172,11 +172,11 @@ namespace qualelia.Views.WebBrowser
         public void ApplySettings(BrowserSettings newSettings)
         {
             var old = settings;
+            settings = newSettings.Clone();
             // EqualsNotOverride leaves out the override values, so a change only to them skips the
             // toolbar and address bar updates.
-            if (!settings.EqualsNotOverride(newSettings))
+            if (!old.EqualsNotOverride(newSettings))
             {
-                settings = newSettings.Clone();
                 UpdateToolbarVisibility();
                 browserControl.UpdateAddressBarVisibility(settings.ShowAddressBar);
                 // The address bar is read-only when the view is locked or the settings ask for it.
@@ -523,7 +523,13 @@ namespace qualelia.Views.WebBrowser
             // Every update is queued, even one for a cancelled download, so the timer can close
             // its form.
             itemQueue.Enqueue(item);
-            if (pendingDownloads.TryGetValue(item.Id, out DownloadForm form))
+            DownloadForm form;
+            bool found;
+            lock (pendingDownloads)
+            {
+                found = pendingDownloads.TryGetValue(item.Id, out form);
+            }
+            if (found)
             {
                 // Returning false tells the caller to stop the download the user cancelled in its
                 // form.
@@ -536,13 +542,17 @@ namespace qualelia.Views.WebBrowser
         {
             while (itemQueue.TryDequeue(out DownloadItem item))
             {
-                if (!pendingDownloads.TryGetValue(item.Id, out DownloadForm form))
+                DownloadForm form;
+                lock (pendingDownloads)
                 {
-                    // A download cancelled before any form exists never gets one.
-                    if (item.IsCancelled) continue;
-                    form = new DownloadForm(item.Id);
-                    form.FormClosed += OnDownloadFormClosed;
-                    pendingDownloads.Add(item.Id, form);
+                    if (!pendingDownloads.TryGetValue(item.Id, out form))
+                    {
+                        // A download cancelled before any form exists never gets one.
+                        if (item.IsCancelled) continue;
+                        form = new DownloadForm(item.Id);
+                        form.FormClosed += OnDownloadFormClosed;
+                        pendingDownloads.Add(item.Id, form);
+                    }
                 }
                 if (item.IsCancelled)
                 {
@@ -565,7 +575,10 @@ namespace qualelia.Views.WebBrowser
             if (sender is DownloadForm form)
             {
                 form.FormClosed -= OnDownloadFormClosed;
-                pendingDownloads.Remove(form.Id);
+                lock (pendingDownloads)
+                {
+                    pendingDownloads.Remove(form.Id);
+                }
             }
         }
 
@@ -580,6 +593,7 @@ namespace qualelia.Views.WebBrowser
                 downloadTimer = null;
             }
 
+            lock (pendingDownloads)
             if (pendingDownloads.Count > 0)
             {
                 foreach (var f in pendingDownloads.Values)
