@@ -189,7 +189,7 @@ namespace qualelia.Views.WebBrowser
             bDisableTextChanged = false;
        
             foreach (AddressPlaceholder ph in settings.MonitorSettings.Placeholders)
-                placeholders.Add(ph);
+                ((BindingList<AddressPlaceholder>)gridControl.DataSource).Add(ph);
         }
 
 		public void SaveProperties()
