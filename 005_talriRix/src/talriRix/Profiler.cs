@@ -318,7 +318,7 @@ namespace talriRix
         /// <returns>The object in the registry, defaultVal if the entry was not found</returns>
         public object ReadProfileObject(string section, string entry, object defaultVal, bool localMachine)
         {
-            using (var key = this.GetKey(section, writable: true, localMachine: localMachine))
+            using (var key = this.GetKey(section, writable: false, localMachine: localMachine))
             {
                 if (key == null)
                 {
