@@ -57,6 +57,18 @@ namespace talriRix.Tests
         }
 
         [Fact]
+        public void UpgradeThatWritesMuchOutputRunsToItsEnd()
+        {
+            // The upgrade program writes 200 kB, more than a pipe holds, to its redirected output.
+            var upgrade = Path.Combine(_folder, "qualeliaDongleUpgrade_T4711_2024.exe");
+            File.WriteAllText(upgrade, "#!/bin/sh\nhead -c 200000 /dev/zero | tr '\\0' x\necho done >&2\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + upgrade).WaitForExit();
+            var run = new System.Threading.Thread(() => ProgramMethod("RunProcess").Invoke(null, new object[] { upgrade })) { IsBackground = true };
+            run.Start();
+            Assert.True(run.Join(20000), "the upgrade program still runs after 20 s");
+        }
+
+        [Fact]
         public void UpgradeLogWithoutSuccessIsRefused()
         {
             var log = Path.Combine(Path.GetTempPath(), "DongleUpgrade", Serial + ".log");

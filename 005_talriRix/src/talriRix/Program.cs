@@ -202,6 +202,8 @@ namespace talriRix
                 }
             };
             process.Start();
+            process.BeginOutputReadLine();
+            process.BeginErrorReadLine();
             process.WaitForExit();
         }
 
