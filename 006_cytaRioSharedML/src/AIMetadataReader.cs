@@ -32,9 +32,10 @@ namespace cytaRio.Shared.ML
                 int size = 1;
                 foreach (var dim in nodeMeta.Dimensions)
                 {
-                    // A shape of [1, 64] gives 64 signals; a dimension reported as -1 makes the
-                    // product negative.
-                    size *= dim;
+                    // A shape of [1, 64] gives 64 signals; a dimension reported as -1 is dynamic
+                    // and counts as 1.
+                    if (dim >= 0)
+                        size *= dim;
                 }
 
                 metadata.OutputIndex = index;
@@ -63,6 +64,8 @@ namespace cytaRio.Shared.ML
             AIMetadata aiMetadata = new AIMetadata();
             aiMetadata.OutputMetadata = metadatas.ToArray();
             aiMetadata.NrInputSamples = numberOfInputSamples;
+
+            session.Dispose();
 
             return aiMetadata;
         }
