@@ -58,7 +58,7 @@ namespace qualelia.View.Standard.DigiMeter
 				channelId = channelId,
 				resetId = resetId,
 				style = style,
-				customTitle = customTitle,
+				customTitle = customTitle.Clone(),
 				titleMode = titleMode,
 				back = back,
 				fore = fore,
