@@ -375,9 +375,9 @@ namespace qualelia.View.Standard.TextDigiMeter
             btnDigit.SelectedColor = settings.ledChar;
             rbAuto.Checked = settings.ledCharCountAuto;
             rbFixed.Checked = !settings.ledCharCountAuto;
-            // Unlike udUpdate this value is not clamped, so a stored count outside 1..256 would
-            // throw here.
-            spChars.Value = settings.ledCharCount;
+            // Like udUpdate this value is clamped, so a stored count outside 1..256 shows at the
+            // nearest limit.
+            spChars.Value = Math.Max(spChars.Minimum, Math.Min(spChars.Maximum, settings.ledCharCount));
         }
 
         /// <summary>
