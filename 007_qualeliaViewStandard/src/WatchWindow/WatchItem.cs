@@ -82,6 +82,8 @@ namespace qualelia.View.Standard.WatchWindow
             }
             else
                 prevVal = Double.NaN;
+            if (newVal.Length == 0)
+                prevVal = Double.NaN;
             
             // Returns true only when the displayed text actually changed, including a change to
             // empty.
