@@ -862,7 +862,7 @@ namespace qualelia.View.Standard.WatchWindow
             {
                 btUp.Enabled = false;
                 btDown.Enabled = false;
-                btDelete.Enabled = true;
+                btDelete.Enabled = AllowChangeSignals;
                 btSection.Enabled = false;
                 return;
             }
@@ -1011,6 +1011,7 @@ namespace qualelia.View.Standard.WatchWindow
             }
             else
             {
+                Array.Sort(selection);
                 items.MoveUp(selection);
                 UpdateOrder();
                 gridView.LayoutChanged();
@@ -1070,6 +1071,7 @@ namespace qualelia.View.Standard.WatchWindow
             }
             else
             {
+                Array.Sort(selection);
                 items.MoveDown(selection);
                 UpdateOrder();
                 gridView.LayoutChanged();
