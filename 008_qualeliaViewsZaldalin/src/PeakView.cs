@@ -97,6 +97,8 @@ namespace qualelia.Views.Zaldalin
             // last. pFore, bBack and bText always exist because the constructor applies settings.
             base.Dispose(disposing); // dispose all child controls
 
+            if (observedViews.Count > 0) RemoveObservedView(observedViews[0]);
+
             provider.BeginRemoveReferences();
             RemoveChannels();
             provider.EndRemoveReferences();
