@@ -34,9 +34,10 @@ namespace qualelia.CaptureCAM
         public AlternativeLiveSourceConfig(CameraType camtype)
             : this(camtype, null)
         {
-            // Throws for camera types other than Axis, Onvif and RTSP, because _source is then
-            // null.
-            _source.SetAlternativeFlag();
+            // Camera types other than Axis, Onvif and RTSP have no source, so there is no flag to
+            // set.
+            if (_source != null)
+                _source.SetAlternativeFlag();
         }
 
         /// <summary>
