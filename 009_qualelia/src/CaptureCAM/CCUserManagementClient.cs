@@ -111,6 +111,7 @@ namespace qualelia.CaptureCAM
                 ((ICommunicationObject)Channel).Closed -= new EventHandler(OnChannelClose);
 
                 //try logout
+                LoginData loggedInUser = currentUser;
                 try
                 {
                     Logout();
@@ -118,6 +119,7 @@ namespace qualelia.CaptureCAM
                 catch (Exception)
                 {
                 }
+                currentUser = loggedInUser;
 
                 if (InnerChannel.State != CommunicationState.Faulted)
                     InnerChannel.Close();
