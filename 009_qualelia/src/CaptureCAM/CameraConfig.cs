@@ -519,8 +519,8 @@ namespace qualelia.CaptureCAM
                     XmlNode node;
                     using (XmlWriter xmlWriter = XmlWriter.Create(stream, writerSettings))
                     {
-                        // An editable config is wrapped in a dummy root so that ChildNodes[0] is
-                        // the node holding the "Camera" children that LoadFromXml expects.
+                        // An editable config is wrapped in a dummy root; the "Camera" element
+                        // inside it is the node that LoadFromXml expects.
                         if (!this.ReadOnly)
                             xmlWriter.WriteStartElement("CameraConfig_Root");
                         this.SaveToXml(xmlWriter);
@@ -533,6 +533,8 @@ namespace qualelia.CaptureCAM
                     doc.Load(stream);
 
                     node = doc.ChildNodes[0];
+                    if (!this.ReadOnly)
+                        node = node["Camera"];
 
                     //deserialize data
                     cloned = new CameraConfig(this.camType, this.ServerIsV4);
