@@ -50,9 +50,9 @@ namespace qualelia.CaptureCAM {
     /// </summary>
     public double ZoomFactorH {
       get {
-        // A negative value marks "unset", for example data from before version 3. It is replaced
+        // A value of zero or less marks "unset", for example data from before version 3. It is replaced
         // by ZoomFactor on first read and kept from then on.
-        if (zoomFactorH < 0)
+        if (zoomFactorH <= 0)
           zoomFactorH = ZoomFactor;
         return zoomFactorH;
       }
