@@ -67,6 +67,7 @@ namespace qualelia.CaptureCAM {
       DisablePTZ = XmlHelper.LoadElementBool(root, "DisablePTZ", true);
       EnablePDAControlPTZ = XmlHelper.LoadElementBool(root, "EnablePDAControlPTZ", false);
       SupportedPTZ = XmlHelper.LoadElementBool(root, "SupportedPTZ", false);
+      ReadOnly = bIsReadOnly;
     }
 
     public virtual void Import(XmlNode camNode) {
