@@ -161,7 +161,7 @@ namespace qualelia.CaptureCAM {
     }
 
     public virtual void SaveToXml(XmlWriter writer) {
-      XmlHelper.AddElement(writer, "Directory", Directory);
+      XmlHelper.AddElement(writer, "Directory", directory);
       // Under config v4 the percentages are carried by the StorageData elements, so they are not
       // written twice.
       if (!UseConfigV4) {
