@@ -145,7 +145,7 @@ namespace qualelia.CaptureCAM.HMI
             public override int GetHashCode()
             {
                 // CameraName and Address must not be null here, or GetHashCode throws.
-                return Id.GetHashCode() ^ CameraName.GetHashCode() ^ Address.GetHashCode();
+                return Id.GetHashCode() ^ CameraName.GetHashCode() ^ StringComparer.OrdinalIgnoreCase.GetHashCode(Address);
             }
 
             public override bool Equals(object obj)
@@ -238,8 +238,10 @@ namespace qualelia.CaptureCAM.HMI
 
             CameraIdentifier id = new CameraIdentifier(config.HmiCamId, config.CameraName, config.HMIAddress);
             Tuple<int, string> current;
-            // This reads currentSessions without taking sessionLock.
-            return currentSessions.TryGetValue(id, out current) && (current.Item1 == config.sessionId || current.Item2 == captureId);
+            // This reads currentSessions under sessionLock.
+            lock (sessionLock) {
+                return currentSessions.TryGetValue(id, out current) && (current.Item1 == config.sessionId || current.Item2 == captureId);
+            }
         }
 
         public static bool CanConnect(string captureId, HMICameraConfig config) {
@@ -251,7 +253,9 @@ namespace qualelia.CaptureCAM.HMI
             // Connecting is allowed when there is no owner, when the owner's session id is greater
             // than or equal to this one's (so a lower id may take over), or when the same capture
             // id already owns it.
-            return !currentSessions.TryGetValue(id, out current) || current.Item1 >= config.sessionId || current.Item2 == captureId;
+            lock (sessionLock) {
+                return !currentSessions.TryGetValue(id, out current) || current.Item1 >= config.sessionId || current.Item2 == captureId;
+            }
         }
 
         public static void SetCurrentSession(string captureId, HMICameraConfig config) {
@@ -510,6 +514,8 @@ namespace qualelia.CaptureCAM.HMI
             if (BitDepth != comp.BitDepth) return false;
             if (LossFactor != comp.LossFactor) return false;
             if (UseTCPIP != comp.UseTCPIP) return false;
+            if (UseId != comp.UseId) return false;
+            if (UseId && HmiCamId != comp.HmiCamId) return false;
             if (FrameDuration != comp.FrameDuration) return false;
             if (GopSize != comp.GopSize) return false;
             // Compares decrypted passwords, so two configs match even when their stored ciphertext
