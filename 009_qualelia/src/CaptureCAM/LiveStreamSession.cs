@@ -119,9 +119,9 @@ namespace qualelia.CaptureCAM
             // vs 640x480 gives 480000+307200-2*307200 = 172800.
             int overlapArea = Math.Min(width, Width) * Math.Min(Height, height);
             int restArea = width * height + Width * Height - 2 * overlapArea;
-            // Adding 0.5 rounds to nearest; very large products can exceed the uint range when
-            // cast.
-            return (uint)(aspectRatioScorePercentage * restArea + 0.5);
+            // Adding 0.5 rounds to nearest; products beyond the uint range score the maximum.
+            double score = aspectRatioScorePercentage * restArea + 0.5;
+            return score >= UInt32.MaxValue ? UInt32.MaxValue : (uint)score;
         }
         static public string CreateStreamId(string cameraId, int streamId)
         {
