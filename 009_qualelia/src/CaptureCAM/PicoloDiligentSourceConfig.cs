@@ -173,6 +173,7 @@ namespace qualelia.CaptureCAM
         public void InitSource(List<CameraConfig> cams)
         {
             int newConnector = 1;
+            HashSet<int> usedConnectors = new HashSet<int>();
 
             if (cams != null)
             {
@@ -182,13 +183,15 @@ namespace qualelia.CaptureCAM
                     {
                         if (config.Source is PicoloDiligentSourceConfig sourceConfig)
                         {
-                            if (sourceConfig.Connector == newConnector)
-                            {
-                                ++newConnector;
-                            }
+                            usedConnectors.Add(sourceConfig.Connector);
                         }
                     }
                 }
+            }
+
+            while (usedConnectors.Contains(newConnector))
+            {
+                ++newConnector;
             }
 
             Connector = newConnector;
