@@ -406,7 +406,7 @@ namespace qualelia.CaptureCAM
                 }
 
                 // now get information for secondary channels if available
-                if ((availableCodecs.Length > 1) | bDualChannel)
+                if ((availableCodecs != null && availableCodecs.Length > 1) | bDualChannel)
                 {
                     // Numbered keys start at 1, so ImageSize1..ImageSizeN map to the codecs 1..N.
                     for (int i = 1; i <= iCount; i++)
