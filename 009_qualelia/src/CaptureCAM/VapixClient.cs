@@ -627,6 +627,10 @@ namespace qualelia.CaptureCAM
             }
             catch (Exception ex)
             {
+                if (ex.Message.Contains("401"))
+                {
+                    bLoginFailed = true;
+                }
                 if (ex.Message.Contains("Timeout"))
                 {
                     qualeliaLogger.DebugFormat("Timeout while CheckLogin().{0}{1}", Environment.NewLine, ex.Message);
@@ -734,6 +738,8 @@ namespace qualelia.CaptureCAM
                 qualeliaLogger.LogFormat(Level.Exception, "VapixRequest WebException occurred (url: {0})", RequestUrl);
                 LogWebException(ex, "VapixRequest()");
                 pars.MessageBuilder.AppendLine(ex.Message);
+                if (getResponseType == VapixResponse.XmlDocument)
+                    throw;
             }
             catch (OperationCanceledException ocex)
             {
@@ -743,6 +749,8 @@ namespace qualelia.CaptureCAM
             {
                 pars.MessageBuilder.AppendLine(ex.Message);
                 qualeliaLogger.LogFormat(Level.Exception, "VapixRequest Exception occurred (url: {0}): {1}", RequestUrl, ex);
+                if (getResponseType == VapixResponse.XmlDocument)
+                    throw;
             }
             if (getResponseType == VapixResponse.XmlDocument)
                 return pars.Doc;
@@ -1115,7 +1123,11 @@ namespace qualelia.CaptureCAM
             // we need to strip off the port number here again. The issue here is that IPv6 test of the client can't connect
             // because of the port in the request: http://[fe80::213:eff:fea9:53f%13]:5555
             string strippedAddress = address;
-            int idxPort = strippedAddress.IndexOf(':');
+            int idxPort = strippedAddress.LastIndexOf(':');
+            if (idxPort < strippedAddress.LastIndexOf(']') || (idxPort != strippedAddress.IndexOf(':') && strippedAddress.IndexOf(']') < 0))
+            {
+                idxPort = -1;
+            }
             if ((idxPort != -1) && (protocol != "axrtsphttp") && (protocol != "axrtsphttps"))       // rtsphttp(s) protocols need to keep port number
             {
                 strippedAddress = strippedAddress.Substring(0, idxPort);
@@ -1855,7 +1867,7 @@ namespace qualelia.CaptureCAM
             }
             else if (string.Compare(parameterName, "zoom", StringComparison.OrdinalIgnoreCase) == 0)
             {
-                setParameter = (pr, val) => pr.position.z = PtzConvertCoordinateToFloat(val, ptz_limits.absZoomMin, ptz_limits.absZoomMax, -1f, 1f);
+                setParameter = (pr, val) => pr.position.z = PtzConvertCoordinateToFloat(val, ptz_limits.absZoomMin, ptz_limits.absZoomMax, 0f, 1f);
             }
             else
                 return false;
