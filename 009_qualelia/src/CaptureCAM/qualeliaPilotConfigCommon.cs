@@ -602,7 +602,6 @@ namespace qualelia.CaptureCAM
 			bool result = false;
 
 			if (config != null
-				&& Enabled
 				&& Enabled == config.Enabled
 				&& EnabledAllCameras == config.EnabledAllCameras
 				&& PortNr == config.PortNr
