@@ -441,8 +441,8 @@ namespace qualelia.View.Orbit
         }
 
         /// <summary>
-        /// Only the distance placeholder (index 5) is re-evaluated on a unit change; the unit text
-        /// itself (index 4) is not checked here.
+        /// Only the distance placeholder (index 5) and the unit text (index 4) are re-evaluated on a
+        /// unit change.
         /// </summary>
         public void UnitUpdated()
         {
@@ -450,7 +450,7 @@ namespace qualelia.View.Orbit
                 return;
             if (CachedPlaceholderInstances != null)
             {
-                if (CachedPlaceholderInstances.Find(x => x.Placeholder.Index == 5) != null)
+                if (CachedPlaceholderInstances.Find(x => x.Placeholder.Index == 5 || x.Placeholder.Index == 4) != null)
                 {
                     Update();
                     return;
