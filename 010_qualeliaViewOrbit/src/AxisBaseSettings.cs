@@ -103,8 +103,7 @@ namespace qualelia.View.Orbit
         public AxisBaseSettings Clone()
         {
             
-            // Clone copies the display fields and ticks only. The manual range and the scaling
-            // mode come from the constructor defaults instead of this instance.
+            // Clone copies the display fields, the manual range, the scaling mode and the ticks.
             return new AxisBaseSettings(0, Mode, bMainAxis) 
             {
                 name = name,
@@ -115,7 +114,10 @@ namespace qualelia.View.Orbit
                 position = position,
                 Flipped = Flipped,
                 Label = Label,
-                MainAxis = MainAxis
+                MainAxis = MainAxis,
+                ManualMin = manualMin,
+                ManualMax = manualMax,
+                ScalingMode = scalingMode
             };
         }
         
@@ -179,9 +181,10 @@ namespace qualelia.View.Orbit
 
             settings.Flipped = XmlHelper.LoadElementBool(node, "Flipped", settings.Flipped);
 
-            // A missing TickList element makes list null, and SelectNodes then throws. The ticks
+            // A missing TickList element keeps the ticks from the constructor. Otherwise the ticks
             // from the constructor are replaced by the saved ones.
             XmlNode list = node["TickList"];
+            if (list == null) return settings;
             XmlNodeList nodes = list.SelectNodes("child::Tick");
 
             settings.tickList.ticks.Clear();

@@ -156,6 +156,24 @@ namespace View.Orbit.Tests
             form.Dispose();
         }
 
+        /// <summary>A layout whose base axis has no tick list loads with its X/Y pair and base axis.</summary>
+        [Fact]
+        public void LayoutWithoutBaseAxisTickListLoads()
+        {
+            string dir = Path.GetDirectoryName(typeof(OrbitViewTests).Assembly.Location);
+            var attr = (ViewPluginClassAttribute)Assembly.LoadFrom(Path.Combine(dir, "View.Orbit.dll")).GetCustomAttributes(typeof(ViewPluginClassAttribute), false).Single();
+            var plugin = (IViewPlugin)Activator.CreateInstance(attr.PluginType);
+            plugin.SetHost(new TestHost());
+            IView view = plugin.CreateView("OrbitView");
+            var doc = new XmlDocument();
+            doc.LoadXml(Layout.Replace("<TickList />", ""));
+            view.LoadFromXml(doc.DocumentElement);
+            object manager = Prop(view, "Manager");
+            Assert.Single((IList)Prop(Prop(manager, "AcManager"), "Items"));
+            Assert.Single((IList)Prop(Prop(manager, "AbManager"), "Axes"));
+            view.Dispose();
+        }
+
         /// <summary>An image file dropped on an empty view becomes an image item, and the view shows its chart.</summary>
         [Fact]
         public void DroppedImageShowsTheChart()
