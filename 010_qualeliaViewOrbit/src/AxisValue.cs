@@ -519,6 +519,7 @@ namespace qualelia.View.Orbit
 			    res.firstDynScale = false;
 			res.layout.Notation = settings.notation;
 			res.layout.Position = settings.prefPosition;
+			res.prefPos = settings.prefPosition;
 				
 			res.name = settings.name;
 
@@ -539,6 +540,7 @@ namespace qualelia.View.Orbit
             res.customLabel = settings.CustomLabel;
 
             res.bFlipped = settings.Flipped;
+            res.layout.Flipped = res.bFlipped;
             res.bShowAxis = settings.ShowAxis;
             
 			return res;
