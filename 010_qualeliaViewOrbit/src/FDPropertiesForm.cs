@@ -888,7 +888,8 @@ namespace qualelia.View.Orbit
 
 			//Retrieve the selected node
 			List<Node> selectedNodeList = propTree.SortedSelectedNodes;
-			foreach (Node selectedNode in selectedNodeList)
+			// Processed from last to first so the indices of the remaining selected axes stay valid.
+			foreach (Node selectedNode in Enumerable.Reverse(selectedNodeList))
 			{
 				qualelia.Client.View.IViewPreferencesNode propNode = selectedNode.Tag as qualelia.Client.View.IViewPreferencesNode;
 				if (propNode != null)
