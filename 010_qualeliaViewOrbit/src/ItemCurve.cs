@@ -105,9 +105,9 @@ namespace qualelia.View.Orbit
 
             bool clientInfoChanged = UpdateClientInfoAndChannels();
 
-            // The non-visual branch runs when EqualsNonVisualSettings returns true, not when the
-            // settings differ.
-            if (clientInfoChanged || oldSettings.EqualsNonVisualSettings(newSettings))
+            // The non-visual branch runs when EqualsNonVisualSettings returns false, that is when
+            // the settings differ.
+            if (clientInfoChanged || oldSettings.EqualsNonVisualSettings(newSettings) == false)
             {
                 // Clearing comes before ResetAdvanceParameters, so the next read starts again from
                 // previousX = -1 with an empty curve.
@@ -411,7 +411,7 @@ namespace qualelia.View.Orbit
             {
                  // buffer is a separate history of painted results capped at BufferSize, oldest
                  // first. If BufferSize is 0 or less, the buffer is emptied before each add.
-                 while (buffer.Count >= settings.BufferSize)
+                 while (buffer.Count > 0 && buffer.Count >= settings.BufferSize)
                     buffer.RemoveFirst();
                  buffer.AddLast(cData);
             }
