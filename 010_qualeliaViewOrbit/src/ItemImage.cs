@@ -348,8 +348,8 @@ namespace qualelia.View.Orbit
 
 		private void UpdateImagePosition(Graphics gfx)
 		{
-			// In Enlarge mode the position is not updated, so the rectangle starts at
-			// imagePosition as last set, which is (0,0) until a non-Enlarge pass.
+			// In Enlarge mode the position is not updated, because the rectangle is taken
+			// directly from the clip bounds.
 			if(settings.SizeMode == SizeMode.Enlarge)			
 				return;
             
@@ -364,8 +364,8 @@ namespace qualelia.View.Orbit
 			if (settings.SizeMode == SizeMode.Enlarge)
 			{
 				imageRectangle = new Rectangle(
-					imagePosition.X,
-					imagePosition.Y,
+					(int)gfx.Clip.GetBounds(gfx).X,
+					(int)gfx.Clip.GetBounds(gfx).Y,
 					(int)gfx.Clip.GetBounds(gfx).Width,
 					(int)gfx.Clip.GetBounds(gfx).Height
 				);
