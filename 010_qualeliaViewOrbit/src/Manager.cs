@@ -1294,7 +1294,7 @@ namespace qualelia.View.Orbit
 			bool bNewValueAxis;
 			int valueAxisIndex;
 			AxisValueSettings settings = GetValueAxisSettingsOnDrop(newSettings, out bNewValueAxis, out valueAxisIndex);
-			if (bNewValueAxis)
+			if (bNewValueAxis && !newSettings.acSettings.AxisSettingsList.Contains(settings))
 			{
 				newSettings.acSettings.AxisSettingsList.Add(settings);
 			}
@@ -1302,8 +1302,8 @@ namespace qualelia.View.Orbit
 			bool bNewBaseAxis;
 			int baseAxisIndex;
 			AxisBaseSettings xAxisSettings = GetBaseAxisSettingsOnDrop(newSettings, out bNewBaseAxis, out baseAxisIndex);
-			// The new base axis is added only when a new value axis was needed.
-			if (bNewValueAxis)
+			// The base axis is added only when a new value axis was needed and it is not in the list yet.
+			if (bNewValueAxis && !newSettings.abSettings.AxisSettingsList.Contains(xAxisSettings))
 			{
 				newSettings.abSettings.AxisSettingsList.Add(xAxisSettings);
 			}
@@ -1326,13 +1326,13 @@ namespace qualelia.View.Orbit
 		}
 
 		/// <summary>
-		/// Returns the main base axis, or adds one. The loop is bounded by the value axis count and
-		/// baseAxisIndex is taken from that list, so the two lists are assumed to run in parallel.
+		/// Returns the main base axis, or adds one. baseAxisIndex of a new axis is taken from the
+		/// value axis list, so the two lists are assumed to run in parallel.
 		/// </summary>
 		private AxisBaseSettings GetBaseAxisSettingsOnDrop(ManagerSettings managerSettings, out bool bNew, out int baseAxisIndex)
 		{
 			AxisBaseSettings result;
-			for (int i = 0; i < managerSettings.acSettings.AxisSettingsList.Count; i++)
+			for (int i = 0; i < managerSettings.abSettings.AxisSettingsList.Count; i++)
 			{
 				AxisBaseSettings axisSettings = managerSettings.abSettings.AxisSettingsList[i];
 				if (axisSettings.MainAxis)
