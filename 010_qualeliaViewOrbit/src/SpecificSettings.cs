@@ -200,6 +200,9 @@ namespace qualelia.View.Orbit
             this.bufferSize = Profiler.ReadProfileInt(section, "bufferSize", DefaultBufferSize);
             this.nrToSkip = Profiler.ReadProfileInt(section, "nrToSkip", DefaultNrToSkip);
             this.bEnableResultSkipping = Profiler.ReadProfileBool(section, "enableResultSkipping", false);
+
+            //// spezielle Settings
+            this.specificSettings.LoadFromRegistry();
         }
 
 
