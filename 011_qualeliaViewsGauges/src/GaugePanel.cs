@@ -51,8 +51,7 @@ namespace qualelia.Views.Gauges
 			gc.CircularGauges.Clear();
 			gc.LinearGauges.Clear();
 			gc.AutoLayout = false;
-			// UpdateTime divides 1 by this value as integers, so any rate above 1 gives a zero
-			// TimeSpan; with 20 it is 0 seconds, not 0.05.
+			// UpdateTime is the reciprocal of this value; with 20 it is 0.05 seconds.
 			gc.RefreshRate = 20;
 
 			gc.BackFrame.FrameShape = BackFrameShape.Rectangular;
@@ -175,7 +174,7 @@ namespace qualelia.Views.Gauges
 
 		public TimeSpan UpdateTime
 		{
-			get { return TimeSpan.FromSeconds(1 / gc.RefreshRate); }
+			get { return TimeSpan.FromSeconds(1.0 / gc.RefreshRate); }
 		}
 
         bool pause;
