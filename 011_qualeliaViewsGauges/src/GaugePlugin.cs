@@ -30,7 +30,6 @@ namespace qualelia.Views.Gauges
         public GaugePlugin() : this(null) { }
         public GaugePlugin(string hostName)
         {
-            host = null;
             this.hostName = hostName;
             views = new ViewInfo[] {
                                     new ViewInfo (GaugePanel.PluginViewType, Resources.GaugePanel, Resources.gauge_small, Resources.gauge_large)
