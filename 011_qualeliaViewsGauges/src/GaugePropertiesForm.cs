@@ -1287,7 +1287,7 @@ namespace qualelia.Views.Gauges
                         // pointer. The absolute point is then turned back into coordinates
                         // relative to the parent.
                         PointF newLoc = new PointF(e.X - moveOffset.Width, e.Y - moveOffset.Height);
-                        newLoc = gc.GetRelPoint(gb.ParentElement, newLoc);
+                        newLoc = gc.GetRelPoint(gb.ParentObject, newLoc);
                         gb.Location.X = newLoc.X;
                         gb.Location.Y = newLoc.Y;
                         (scInner.Panel1.Controls[0] as GaugesControl).UpdateLocation();
