@@ -268,6 +268,8 @@ namespace qualelia.Views.Gauges
 
         private void checkLeds_CheckedChanged(object sender, EventArgs e)
         {
+            if (init)
+                return;
             if (checkLeds.Checked)
                 n.LedDimColor = Color.FromArgb(30, Color.Black);
             else
