@@ -281,9 +281,12 @@ namespace qualelia.Views.Gauges
                 {
                     c.Type = CircularPointerType.Needle;
                     gbCap.Visible = true;
+                    bool wasInit = init;
+                    init = true;
                     checkOnTop.Checked = c.CapOnTop;
                     checkVisible.Checked = c.CapVisible;
                     checkReflection.Checked = c.CapReflection;
+                    init = wasInit;
                     Utils.SetValue(udCapSize, c.CapWidth);   
                 }
                 else if (comboType.SelectedIndex == 1)
@@ -332,8 +335,11 @@ namespace qualelia.Views.Gauges
                     udBulbSize.Top = comboStyle.Top;
                     lblBulbSize.Visible = udBulbSize.Visible = true;
 
+                    bool wasInit = init;
+                    init = true;
                     Utils.SetValue(udBulbSize, l.ThermometerBulbSize);
                     Utils.SetValue(udBulbOffset, l.ThermometerBulbOffset);
+                    init = wasInit;
                 }
             }
 
