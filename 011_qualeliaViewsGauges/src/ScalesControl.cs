@@ -68,10 +68,13 @@ namespace qualelia.Views.Gauges
 
                 if (b != null)
                 {
+                    udRangeMin.Minimum = b.Logarithmic ? 0.00001M : -1000000M;
                     Utils.SetValue(udRangeMin, b.Minimum);
                     Utils.SetValue(udRangeMax, b.Maximum);
                     checkRangeReverse.Checked = b.Reversed;
                     checkRangeLog.Checked = b.Logarithmic;
+                    radioMajCustom.Enabled = !b.Logarithmic;
+                    radioMinCustom.Enabled = !b.Logarithmic;
 
                     Utils.SetValue(udWidth, b.Width);
                     Utils.SetValue(udShadow, b.ShadowOffset);
@@ -324,7 +327,7 @@ namespace qualelia.Views.Gauges
             
             // In log mode, tick intervals are forced to automatic. Checking the auto radios runs
             // the tick handlers, which set the intervals to NaN. When log is switched off, the
-            // custom radios are not re-enabled here.
+            // custom radios are enabled again.
             if (checkRangeLog.Checked)
             {
                 radioMajAuto.Checked = true;
@@ -334,6 +337,8 @@ namespace qualelia.Views.Gauges
                 radioMinCustom.Enabled = false;
                 udMinCustom.Enabled = false;
             }
+            radioMajCustom.Enabled = !checkRangeLog.Checked;
+            radioMinCustom.Enabled = !checkRangeLog.Checked;
             b.Logarithmic = checkRangeLog.Checked;
 
         }
