@@ -256,6 +256,15 @@ namespace qualelia.DBCloud
 						cmd.Connection = connection;
 						cmd.Transaction = transaction;
 						cmd.CommandTimeout = commandTimeout;
+						if (DBType == DBType.Oracle)
+						{
+							try
+							{
+								dynamic oracleCommand = cmd;
+								oracleCommand.BindByName = true;
+							}
+							catch { }
+						}
 						foreach (var parameter in parameters)
 						{
 							var param = factory.CreateParameter();
@@ -2320,6 +2329,7 @@ namespace qualelia.DBCloud
 						TimeSpan timeout = TimeSpan.FromSeconds(command.CommandTimeout + 10);
 						if (t.Wait(timeout))
 						{
+							response.AffectedRows = t.Result;
 							response.ErrorMessage = null;
 							response.IsSuccessful = true;
 						}
@@ -2720,6 +2730,7 @@ DROP TABLE {fullTableName}";
 			{
 				//DB_ID and SCHEMA_ID are not parameterizable, at least not on tested MS SQL Express 2008 R2 and SQL Express 2012
 				string command;
+				string useCommand = null;
 				if (databaseName != null)
 				{
 					var databaseLiteral = databaseName.Replace("'", "''");
@@ -2731,7 +2742,7 @@ DROP TABLE {fullTableName}";
 					// Database must be in use when schema is created, otherwise it will be created in the majore db instead of the
 					// current minor db
 					command = $"\r\nUSE {quotedDatabaseName}; -- database must be in use to create the schema within it.";
-					Exec(command);
+					useCommand = command;
 				}
 				if (schemaName != null)
 				{
@@ -2741,7 +2752,10 @@ DROP TABLE {fullTableName}";
 DECLARE @u VARCHAR(1000) = (SELECT USER);
 IF SCHEMA_ID('{schemaLiteral}') IS NULL
 	EXEC ('CREATE SCHEMA [{quotedSchemaLiteral}] AUTHORIZATION [' + @u +']')";
-					Exec(command);
+					if (useCommand != null)
+						Exec(useCommand, command);
+					else
+						Exec(command);
 				}
 			}
 
@@ -3731,9 +3745,17 @@ WHERE
 					var tbl = UnescapeSchemaObjectName(columnsFilter[0]);
 					if (tbl.Length > 2 && tbl[0] == '`' && tbl[tbl.Length - 1] == '`') //strip backticks
 						tbl = tbl.Substring(1, tbl.Length - 2);
+					// A filter with a database part is split, and the table is searched in that
+					// database.
+					string filterSchema, filterTable;
+					ExtractTableNameParts(columnsFilter[0], out _, out filterSchema, out filterTable);
+					if (filterSchema != null)
+						tbl = filterTable;
 					// LIKE treats "_" and "%" in the name as wildcards, so similar names can match
 					// as well. Only whether a row exists is used.
-					cmd.CommandText = string.IsNullOrWhiteSpace(database) ? 
+					cmd.CommandText = filterSchema != null ?
+						"SHOW TABLES IN " + NormalizeColumnName(filterSchema) + " LIKE @tableName" :
+						string.IsNullOrWhiteSpace(database) ? 
 						"SHOW TABLES LIKE @tableName" :
 						"SHOW TABLES IN " + database + " LIKE @tableName";
 					var tableNameParam = cmd.CreateParameter();
