@@ -97,7 +97,7 @@ namespace qualelia.Server.Archiver
         }
 
         /// <summary>
-        /// UseSid is not among the copied fields, so the target keeps its own value.
+        /// UseSid is among the copied fields, so the target takes the source's value.
         /// </summary>
         public override void Edit(BaseDbSpecificConfiguration connectionConfig)
         {
@@ -111,6 +111,7 @@ namespace qualelia.Server.Archiver
                 this.DbName = dbOracle.DbName;
                 this.DbAddress = dbOracle.DbAddress;
                 this.UseOsAuthentication = dbOracle.UseOsAuthentication;
+                this.UseSid = dbOracle.UseSid;
             }
         }
 
