@@ -64,6 +64,7 @@ namespace ChangeCfg
 					return ServiceControllerStatus.Stopped;
 				}
 
+				serviceController.Refresh();
 				return serviceController.Status;
 			}
 		}
