@@ -353,7 +353,7 @@ namespace qualelia.Client
                 // A node reused from a previous pass keeps its children only when it already
                 // carries a LevelTag for the same data index; otherwise its file children belong
                 // to another level and are dropped before the tag is replaced.
-                if (node2.Tag is not LevelTag tag || tag.DataIndex != i)
+                if (node2.Tag is not LevelTag tag || tag.GetType() != typeof(LevelTag) || tag.DataIndex != i)
                 {
                     node2.Nodes.Clear();
                     node2.Tag = new LevelTag(archiverLevelStatus, i);
