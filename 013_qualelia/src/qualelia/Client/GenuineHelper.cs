@@ -60,9 +60,14 @@ namespace qualelia.Client
                 else
                 {
                     cPdaServer.HostGuid = (Guid)guid;
-                    // This assumes a list already exists for a GUID found on the host; a missing
-                    // key throws KeyNotFoundException.
-                    m_UserLists[cPdaServer.HostGuid].Add(cPdaServer);
+                    // A GUID found on the host whose list was removed gets a new list.
+                    List<CPdaServer> userList;
+                    if (!m_UserLists.TryGetValue(cPdaServer.HostGuid, out userList))
+                    {
+                        userList = new List<CPdaServer>();
+                        m_UserLists[cPdaServer.HostGuid] = userList;
+                    }
+                    userList.Add(cPdaServer);
                 }
                 qualeliaLogger.DebugFormat("Server {0} added to list with GUID {1}", cPdaServer.HostGuid,
                     cPdaServer.HostGuid);
