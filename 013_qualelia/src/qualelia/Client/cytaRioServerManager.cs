@@ -497,11 +497,12 @@ namespace qualelia.Client
 					{
 						using (new WaitCursor())
 						{
-							// Reloading server info from settings may overwrite the user name or
-							// Windows-user choice just taken from the dialog, because it runs
-							// after they are copied into m_info.
+							// Server info is reloaded from settings, then the user name and
+							// Windows-user choice from the dialog are applied again on top of it.
 							if (m_settings != null)
 								m_settings.GetServerInfo(m_info);
+							m_info.UseCurrentWindowsUser = userInfo.UseCurrentWindowsUser;
+							m_info.UserName = userInfo.UserName;
 							m_manager =
                                 server.Connect(m_oIKeepAlive, ref m_strLogMessage, false, _versionAsInt,
 									GetLoginUsername(), userInfo.Password);
