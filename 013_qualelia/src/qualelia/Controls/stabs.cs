@@ -96,6 +96,7 @@ namespace qualelia.Controls
 							SetNodeCheckState(father, NodeCheckState.Indeterminate);
 						}
 					}
+					UpdateAncestorCheckStates(father);
 				}
 				// set all child nodes to checked
 				SetChildrenCheckState(node, NodeCheckState.Checked);
@@ -134,6 +135,7 @@ namespace qualelia.Controls
 						if(uncheckFather)
 							SetNodeCheckState(father, NodeCheckState.Unchecked);
 					}
+					UpdateAncestorCheckStates(father);
 				}
 				// set all child nodes to unchecked
 				SetChildrenCheckState(node, NodeCheckState.Unchecked);
@@ -162,6 +164,26 @@ namespace qualelia.Controls
                     SetChildrenCheckState(node, naState);
                 }
             } //end foreach node in parent.Nodes
+        }
+
+        /// <summary>
+        /// Recomputes the state of every ancestor above node from its children.
+        /// </summary>
+        private void UpdateAncestorCheckStates(TreeNode node)
+        {
+            for (TreeNode p = node.Parent; p != null; p = p.Parent)
+            {
+                bool allChecked = true;
+                bool allUnchecked = true;
+                foreach (TreeNode tn in p.Nodes)
+                {
+                    NodeCheckState s = GetNodeCheckState(tn);
+                    if (s != NodeCheckState.Checked) allChecked = false;
+                    if (s != NodeCheckState.Unchecked) allUnchecked = false;
+                }
+                SetNodeCheckState(p, allChecked ? NodeCheckState.Checked :
+                    (allUnchecked ? NodeCheckState.Unchecked : NodeCheckState.Indeterminate));
+            }
         }
 
         protected override void OnHandleCreated(EventArgs e)
@@ -526,9 +548,10 @@ namespace qualelia.Controls
 						tn = tn.NextNode;
 					}
 
-					// With Ctrl+Shift the range is added to the existing selection, so tn can end
-					// up in the list twice if it was already selected.
-					selectedNodes.Add(tn);
+					// With Ctrl+Shift the range is added to the existing selection, so tn is only
+					// added if it is not already selected.
+					if (!selectedNodes.Contains(tn))
+						selectedNodes.Add(tn);
 				}
 				else
 				{
