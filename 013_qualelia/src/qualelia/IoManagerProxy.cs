@@ -941,6 +941,8 @@ namespace qualelia
                         qualeliaLogger.DebugFormat("InnerException : {0} at\r\n {1}", ex.InnerException.Message, ex.InnerException.StackTrace);
                 }
 
+                if (this.m_OpcUaDiagnoseProvider != null)
+                    this.m_OpcUaDiagnoseProvider.Dispose();
                 this.m_OpcUaDiagnoseProvider = null;
             }
         }
