@@ -136,12 +136,13 @@ namespace qualelia.Utility
 				try
 				{
 					// Delegate BeginInvoke requires exactly one subscriber; with more it throws,
-					// and that exception is swallowed, so nothing runs.
+					// and that exception is reported through RunWorkerCompleted, so nothing runs.
 					DoWork.BeginInvoke(this, e, workercallback, e);
 				}
-				catch (Exception)
+				catch (Exception x)
 				{
 					// the operation could not be started
+					OnRunWorkerCompleted(new WorkerCompletedEventArgs(null, x, false));
 				}
 			}
         }
