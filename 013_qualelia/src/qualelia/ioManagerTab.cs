@@ -470,7 +470,7 @@ namespace qualelia
 		{
 			if (closeTab)
 			{
-				AddDiagnoseProvider();
+				RemoveDiagnoseProvider();
 			}
 		}
 
