@@ -145,7 +145,7 @@ namespace qualelia.Installer.FOBDNetwork
         // sets the description to null.
         if (devDescr.StartsWith("%") && devDescr.EndsWith("%"))
         {
-          strDict.TryGetValue(devDescr, out devDescr);
+          strDict.TryGetValue(devDescr.Trim('%'), out devDescr);
         }
         // Hardware IDs are stored in upper case, so comparisons must use upper case too.
         devices.Add(new Device(devString.ToUpperInvariant(), devDescr));
