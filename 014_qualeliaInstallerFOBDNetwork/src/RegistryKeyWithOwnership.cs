@@ -18,9 +18,9 @@ namespace qualelia.Installer.FOBDNetwork
         public RegistryKeyWithOwnership(string regPath)
         {
             this.regPath = regPath;
-            // Opening with only ChangePermissions is enough to read and rewrite the key's ACL; the
-            // caller must already hold that right or the open fails.
-            using (var subKey = Registry.LocalMachine.OpenSubKey(regPath, RegistryKeyPermissionCheck.ReadWriteSubTree, RegistryRights.ChangePermissions))
+            // Opening with ReadPermissions and ChangePermissions is enough to read and rewrite the key's ACL; the
+            // caller must already hold those rights or the open fails.
+            using (var subKey = Registry.LocalMachine.OpenSubKey(regPath, RegistryKeyPermissionCheck.ReadWriteSubTree, RegistryRights.ReadPermissions | RegistryRights.ChangePermissions))
             {
                 var security = subKey.GetAccessControl();
                 foreach (RegistryAccessRule rule in security.GetAccessRules(true, true, typeof(SecurityIdentifier)))
@@ -45,7 +45,7 @@ namespace qualelia.Installer.FOBDNetwork
         {
             if (bResetPermissions)
             {
-                using (var subKey = Registry.LocalMachine.OpenSubKey(regPath, RegistryKeyPermissionCheck.ReadWriteSubTree, RegistryRights.ChangePermissions))
+                using (var subKey = Registry.LocalMachine.OpenSubKey(regPath, RegistryKeyPermissionCheck.ReadWriteSubTree, RegistryRights.ReadPermissions | RegistryRights.ChangePermissions))
                 {
                     var security = subKey.GetAccessControl();
                     var resetRule = new RegistryAccessRule(adminGroup, oldRights, AccessControlType.Allow);
