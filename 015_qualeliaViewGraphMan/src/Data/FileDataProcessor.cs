@@ -177,7 +177,7 @@ namespace qualelia.View.GraphMan.Data
                 index = mappingNeeded ? (int)(currentLength * timeBaseRatio + timeBaseOffset) : currentLength;
                 if (index < 0)
                 {
-                    xOffset = (long)(targetLength * 10000000.0);
+                    xOffset = (long)((lengthStart + (i + 1) * precision) * 10000000.0);
                     continue;
                 }
                 double secondValue = index < numSignal ? signal.Data[index] : firstValue; 
