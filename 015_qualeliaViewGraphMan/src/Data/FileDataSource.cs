@@ -52,6 +52,7 @@ namespace qualelia.View.GraphMan.Data
 		private AutoResetEvent waitEvent;
 		private bool bStop;
 		private IPdaDatFileReader fileReader;
+		private FileDataInfo readerInfo;
 
 		// -----------------------------------------------------------
 		// contructor
@@ -288,6 +289,7 @@ namespace qualelia.View.GraphMan.Data
 				// load keeps the previous reader usable for LoadSignal.
 				if (fileReader != null) fileReader.Close();
 				fileReader = reader;
+				readerInfo = newInfo;
 				if (bStop) return;
 				// Signal updates are committed on the GUI thread in OnFileLoaded, not here. UI
 				// code never sees a half-loaded store.
@@ -516,9 +518,10 @@ namespace qualelia.View.GraphMan.Data
 			{
 				// Works on a copy and writes the possibly widened range back. The load thread is
 				// the only writer after the file commit.
-				qualelia.Client.Data.TimeRange rng = CurrentFileInfo.Range;
-				List<CFileChannelInfo.CFileChannelUpdate> updates = DataStore.LoadSignalData(CurrentFileInfo.IoConfig, fileReader, ref rng, CurrentFileInfo.PostProcessingOptions, CurrentFileInfo.LengthBased, signal);
-				CurrentFileInfo.Range = rng;
+				FileDataInfo info = readerInfo ?? CurrentFileInfo;
+				qualelia.Client.Data.TimeRange rng = info.Range;
+				List<CFileChannelInfo.CFileChannelUpdate> updates = DataStore.LoadSignalData(info.IoConfig, fileReader, ref rng, info.PostProcessingOptions, info.LengthBased, signal);
+				info.Range = rng;
 				guiThread.Post(OnSignalLoaded, updates);
 			}
 			catch (Exception e)
