@@ -1302,7 +1302,7 @@ namespace qualelia.View.GraphMan.Data
 					var signals = new List<CSignal>();
 					for (int i = 0; i < list.Count; ++i)
 					{
-						if (bInvalid)
+						if (bInvalid && list[i].Tag is CModule)
 						{
 							signals.AddRange(((CModule)list[i].Tag).Analog);
 							signals.AddRange(((CModule)list[i].Tag).Digital);
