@@ -281,7 +281,7 @@ namespace qualelia.View.GraphMan.Data
 
             // Length-based files always get a unit-of-length info field; the configured unit is
             // the default.
-            if (lengthBased && !this.infoFields.ContainsKey("$QDR_UnitOfLength"))
+            if (lengthBased && !this.infoFields.ContainsKey("$QDR_UnitOfLength".ToLower()))
             {
                 this.infoFields.Add("$QDR_UnitOfLength", settings.LengthUnit);
                 infoFields.Add("$QDR_UnitOfLength");
