@@ -558,6 +558,8 @@ namespace qualelia.View.GraphMan
         /// </summary>
         private void AddReferences()
         {
+            if (dataProvider == null)
+                return;
             string[] channels = new string[] { offlineConfig.ClearGraphChannelID };
             dataProvider.AddReferencesEx(channels, out IChannelInfo2[] foundChannels);
             if (foundChannels != null && foundChannels.Length >= 1)
