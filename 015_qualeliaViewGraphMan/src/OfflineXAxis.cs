@@ -181,7 +181,9 @@ namespace qualelia.View.GraphMan
                 }
             }
 
-            OfflineManager.LivePosMarker.SetPosition(livePos, 0);
+            var offlineManager = OfflineManager;
+            if (offlineManager != null)
+                offlineManager.LivePosMarker.SetPosition(livePos, 0);
 
             if (bNeedsRedraw)
             {
@@ -280,7 +282,7 @@ namespace qualelia.View.GraphMan
                 break;
             case OfflineXAxisRangeMode.Percentage:
                 lscale.SpanSoll = TimeSpan.FromSeconds(range.Range.TotalSeconds * config.RangePercentage / 100);
-                lscale.SetReference(lscale.SpanSoll.Ticks);
+                lscale.SetReference(range.Begin + lscale.SpanSoll.Ticks);
                 break;
             case OfflineXAxisRangeMode.Fixed:
                 lscale.SpanSoll = TimeSpan.FromSeconds(config.FixedRange);
