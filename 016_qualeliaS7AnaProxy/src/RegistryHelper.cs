@@ -105,7 +105,7 @@ namespace qualelia.S7AnaProxy
                     return false;
 
                 if (bAutoStart)
-                    reg.SetValue(AutoRunValue, Application.ExecutablePath);
+                    reg.SetValue(AutoRunValue, "\"" + Application.ExecutablePath + "\"");
                 else
                     reg.DeleteValue(AutoRunValue, false);
 
