@@ -93,7 +93,12 @@ namespace qualelia.S7AnaProxy
             // Ends the message loop only when an exit was requested; a plain Stop leaves the app
             // running.
             if (status == ManagerStatus.Inactive && bExitAfterUnload)
-                ExitThread();
+            {
+                if (contextMenu.InvokeRequired)
+                    contextMenu.BeginInvoke(new MethodInvoker(ExitThread));
+                else
+                    ExitThread();
+            }
         }
 
         protected override void Dispose(bool disposing)
@@ -305,6 +310,12 @@ namespace qualelia.S7AnaProxy
             {
                 statusForm.WindowState = FormWindowState.Minimized;
                 e.Cancel = true;
+            }
+            else
+            {
+                statusForm.Resize -= new EventHandler(OnStatusFormResize);
+                statusForm.FormClosing -= new FormClosingEventHandler(OnStatusFormClosing);
+                statusForm = null;
             }
         }
 
