@@ -175,7 +175,7 @@ namespace qualelia.S7AnaProxy
                     {
                         // Centres a 16-pixel image horizontally in the cell and aligns it to the
                         // cell top.
-                        e.Graphics.DrawImageUnscaled(image, new Point((e.Bounds.X + e.Bounds.Width - 16) / 2, e.Bounds.Y));
+                        e.Graphics.DrawImageUnscaled(image, new Point(e.Bounds.X + (e.Bounds.Width - 16) / 2, e.Bounds.Y));
                     }
                 }
             }
