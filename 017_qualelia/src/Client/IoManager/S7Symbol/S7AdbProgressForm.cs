@@ -144,7 +144,8 @@ namespace qualelia.Client.IoManager.S7Symbol
                 generator.Abort();
 
             // wait until update is aborted
-            finishedEvent.WaitOne(); ;
+            while (!finished && !finishedEvent.WaitOne(50))
+                Application.DoEvents();
         }
 
         DialogResult ShowMessageBox(string msg, MessageBoxButtons buttons, MessageBoxIcon icon)
