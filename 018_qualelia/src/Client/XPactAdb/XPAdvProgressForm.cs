@@ -191,8 +191,11 @@ namespace qualelia.Client.XPactAdb
 							}
 						}
 					}
-					catch (Exception)
-					{ }
+					catch (Exception ex)
+					{
+						ShowMessageBox(String.Format(Properties.Resources.ErrorAdbCreateRfm,
+							"Reflective memory", ex.Message), MessageBoxButtons.OK, MessageBoxIcon.Error);
+					}
 				}
 
 				// toc.ini is written before cleanup and zipping, so the archive includes it.
