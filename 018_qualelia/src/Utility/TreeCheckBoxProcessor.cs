@@ -109,8 +109,13 @@ namespace qualelia.Utility
 		/// </remarks>
 		public void UpdateChecks()
 		{
+			bool oldIgnore = IgnoreCheckChange;
+			IgnoreCheckChange = true;
+
 			// update checkboxes
 			UpdateChecksForNodes(tree.Nodes);
+
+			IgnoreCheckChange = oldIgnore;
 		}
 
 
