@@ -370,13 +370,14 @@ namespace qualelia.View.FFT
 			Axis oldTickAxis = tickAxis;
 			// When the main axis is not the tick generator, the settings index of the generating
 			// entry is shifted by one because entry 0 is the main axis. If no entry has
-			// TickGenerator set, FindIndex returns -1 and the index becomes -2.
+			// TickGenerator set, the main axis generates the ticks.
 			if (settings.axisSettingsList[0].TickGenerator)
 				tickAxis = baseAxis;
 			else
-				tickAxis = factorAxes[
-					settings.axisSettingsList.FindIndex(s => s.TickGenerator) - 1
-				];
+			{
+				int tickIdx = settings.axisSettingsList.FindIndex(s => s.TickGenerator) - 1;
+				tickAxis = tickIdx >= 0 ? factorAxes[tickIdx] : baseAxis;
+			}
 			if (oldTickAxis != tickAxis)
 			{
 				manager.ResetMarkerManager();
