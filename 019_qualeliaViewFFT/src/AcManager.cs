@@ -526,6 +526,18 @@ namespace qualelia.View.FFT
             }
          }
 
+         if (cs == null)
+         {
+            if (manager.View.Mode == FFTView.ViewMode.FFT)
+            {
+               cs = FFTCurveSettings.LoadFromRegistry(manager.MainInputMode, UnusedColorIndex(), dataId, advanceId, hidden, Guid.NewGuid());
+            }
+            else
+            {
+               cs = CycleCurveSettings.LoadFromRegistry(UnusedColorIndex(), dataId, hidden, Guid.NewGuid());
+            }
+         }
+
          Curve c = new Curve(manager, cs, true);
          curves.Add(c);
          curveToAxis.Add(c, vAxis);
@@ -734,7 +746,7 @@ namespace qualelia.View.FFT
             return;
 
          CurveSettings cs = c.CreateSettings();
-         if (!c.Hidden || Curves.Count > 1)
+         if (c.Hidden || Curves.Count > 1)
          {
             cs.Hidden = !cs.Hidden;
             c.ApplySettings(cs, new SettingsActions(false, false), false);
@@ -1122,7 +1134,7 @@ namespace qualelia.View.FFT
             this.synchronizationCurveId = curveSettings[0].CurveId;
          }
 
-         if (synchronizationCurveId != sc1)
+         if (this.synchronizationCurveId != sc1)
          {
             ResetPaintData();
             actions.clearAllDataOffline = true;
