@@ -24,6 +24,7 @@ namespace qualelia.View.FFT
 
 		protected override void OnVisibleChanged(EventArgs e)
 		{
+			base.OnVisibleChanged(e);
 			if (this.Visible) allSlavesManager.VisualizeSubControls();
 		}
 
