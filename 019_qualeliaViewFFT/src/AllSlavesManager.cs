@@ -382,7 +382,10 @@ namespace qualelia.View.FFT
 
                                 for (int i = 0; i < activeSlaveManagers.Length; i++)
                                 {
-                                    activeSlaves.Add(activeSlaveManagers[i]);
+                                    if (activeSlaveManagers[i] != null)
+                                    {
+                                        activeSlaves.Add(activeSlaveManagers[i]);
+                                    }
                                 }
 
                                 sliceManagers.AddRange(loadedSliceManagers);
@@ -763,26 +766,26 @@ namespace qualelia.View.FFT
                     slgm.TableVisible = specificState.TableVisible;
                     slgm.GraphVisible = specificState.GraphVisible;
                 }
-                if (slgm.Active)
+                if (slvm.Active)
                 {
-                    if (!activeSlaves.Contains(slgm))
+                    if (!activeSlaves.Contains(slvm))
                     {
-                        InsertInListBasedOnOrderingInOtherList(activeSlaves, allSlaves, slgm);
+                        InsertInListBasedOnOrderingInOtherList(activeSlaves, allSlaves, slvm);
                     }
-                    if (inActiveSlaves.Contains(slgm))
+                    if (inActiveSlaves.Contains(slvm))
                     {
-                        inActiveSlaves.Remove(slgm);
+                        inActiveSlaves.Remove(slvm);
                     }
                 }
                 else
                 {
-                    if (activeSlaves.Contains(slgm))
+                    if (activeSlaves.Contains(slvm))
                     {
-                        activeSlaves.Remove(slgm);
+                        activeSlaves.Remove(slvm);
                     }
-                    if (!inActiveSlaves.Contains(slgm))
+                    if (!inActiveSlaves.Contains(slvm))
                     {
-                        inActiveSlaves.Add(slgm);
+                        inActiveSlaves.Add(slvm);
                     }
                 }
             }
@@ -1945,7 +1948,7 @@ namespace qualelia.View.FFT
                     var slvmSource = dobj.SourceSlave;
 
                     // Drops onto or from collapsed slaves do not reorder anything.
-                    if (slvmHere.IsCollapsed() || slvmSource.IsCollapsed())
+                    if (slvmHere == null || slvmHere.IsCollapsed() || slvmSource.IsCollapsed())
                     {
                         return;
                     }
@@ -2275,9 +2278,9 @@ namespace qualelia.View.FFT
             // AllSlavesControl coordinates, in which the slave bounds are stored.
             var allSlavesControlLocation = allSlavesControl.PointToClient(scrollPanel.PointToScreen(scrollPanelMouseLocation));
 
-            // The first slave whose bounds contain the point gets the wheel. Inactive slaves are
-            // included, so this relies on their bounds not overlapping active ones.
-            foreach (var allslvm in allSlaves)
+            // The first active slave whose bounds contain the point gets the wheel. Inactive
+            // slaves are not included, since their bounds may be stale.
+            foreach (var allslvm in activeSlaves)
             {
                 if (allslvm.Bounds.Contains(allSlavesControlLocation))
                 {
