@@ -542,6 +542,8 @@ namespace qualelia.View.FFT
 			if (dynSettings.IsStatic())
 				return dynSettings.DefaultValue;
 			bool calculatedValueValid;
+			if (dynVal == null)
+				return double.MinValue;
 			double val = dynVal.GetAveragedValue(timeRange, out calculatedValueValid);
 			if (calculatedValueValid)
 				return val;
