@@ -91,6 +91,8 @@ namespace qualelia.View.FFT
             Manager man = Parent.Manager as Manager;
             if (man == null)
                 return;
+            if (rect.Width <= 0 || rect.Height <= 0)
+                return;
 
             Matrix originalMatrix = null;
             if (bHorizontal)
