@@ -68,9 +68,8 @@ namespace qualelia.View.FFT
         if (!this.bManualScalingMode)
           return;
         this.bManualScalingMode = false;
-        // Clearing the ids drops the channel references once manual scaling is off.
-        this.MinId = "";
-        this.MaxId = "";
+        // The channel references are dropped once manual scaling is off; the ids are kept.
+        this.RemoveChannelReferences();
       }
     }
 
