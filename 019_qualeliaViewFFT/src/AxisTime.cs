@@ -284,7 +284,7 @@ namespace qualelia.View.FFT
 					if (nrPlanes <= 1)
 						this.scale = ScaleDouble.Create(ScaleType.Linear, 0, 1, 0, 1);
 					else
-						this.scale = ScaleDouble.Create(ScaleType.Linear, 1, nrPlanes, Math.Max(1, nrPlanes - this.ManualNrPlanesToUse + 1), nrPlanes);
+						this.scale = ScaleDouble.Create(ScaleType.Linear, 1, nrPlanes, Math.Max(1, nrPlanes - (s.manualNrPlanesAutomatic ? nrPlanes : s.manualNrPlanes) + 1), nrPlanes);
 				}
 				else
 				{
@@ -409,7 +409,7 @@ namespace qualelia.View.FFT
         /// <summary>
         /// Builds the axis and then overwrites the scale the constructor made from registry
         /// settings. The Scaled handler attached in the constructor stays on the replaced scale.
-        /// axisTimeType and manualNrPlanesAutomatic are not copied.
+        /// axisTimeType and manualNrPlanesAutomatic are copied from the XML settings.
         /// </summary>
         public static AxisTime LoadFromXml(XmlNode node, Manager manager)
         {
@@ -433,6 +433,8 @@ namespace qualelia.View.FFT
 			axis.scale.Scaled += new EventHandler(axis.OnScaled);
 			axis.manualNrPlanes = s.manualNrPlanes;
 			axis.manualTimeRangeMs = s.manualTimeRangeMs;
+			axis.axisTimeType = s.axisTimeType;
+			axis.manualNrPlanesAutomatic = s.manualNrPlanesAutomatic;
 			//create layout
             axis.layout.Notation = s.notation;
             axis.layout.Position = s.prefPosition;
