@@ -264,7 +264,7 @@ namespace qualelia.View.FFT
         private int GetRecordByAxisValue(double val)
         {
             int record = -1;
-            if (axis.CurrentAxisTimeType == AxisTimeType.RecordNumber)
+            if (axis.CurrentAxisTimeType == AxisTimeType.TimePlanes)
             {
                 // Axis record numbers start at 1 while records start at 0, so axis value 3 selects
                 // record 2.
