@@ -125,13 +125,13 @@ namespace qualelia.View.FFT
             {
                 return;
             }
-            if (!(col.Tag is int))
+            if (!(col.Tag is Guid))
             {
                 return;
             }
-            int curveWrapperIndex = (int)col.Tag;
+            Guid columnCurveId = (Guid)col.Tag;
 
-            int colorIndex = element.GetColorIndex(curveWrapperIndex);
+            int colorIndex = element.GetColorIndex(element.Properties.FindIndex((x) => { return x.CurveId == columnCurveId; }));
             if (colorIndex >= 0 && colorIndex < this.configDisplayManager.ResourceSettings.colorPool.Length)
             {
                 e.Appearance.ForeColor = this.configDisplayManager.ResourceSettings.colorPool[colorIndex];
