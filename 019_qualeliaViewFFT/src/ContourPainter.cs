@@ -139,9 +139,9 @@ namespace qualelia.View.FFT
 						}
 						else
 						{
-							// This non-interpolating branch normalises the raw value against the
-							// linearised limits, unlike the interpolating branch above.
-							var fla = (data[scr_freq] - minLin) / div;
+							// This non-interpolating branch normalises the linearised value against the
+							// linearised limits, like the interpolating branch above.
+							var fla = (ScaleDecibel.LinearizeStatic(data[scr_freq]) - minLin) / div;
 							c = colorManager.GetColor(fla);
 						}
 						pxs[i] = c;
@@ -188,7 +188,7 @@ namespace qualelia.View.FFT
 						}
 						else
 						{
-							var fla = (data[scr_freq] - minLin) / div;
+							var fla = (ScaleLog.LinearizeStatic(data[scr_freq]) - minLin) / div;
 							c = colorManager.GetColor(fla);
 						}
 						pxs[i] = c;
@@ -502,8 +502,8 @@ namespace qualelia.View.FFT
 					{
 						int dest = y * width;
                         // The first screen row of a new plane is copied as is; later rows for that
-                        // plane are blended.
-                        if (!interpolate || planeIndex > prevPlaneIndex)
+                        // plane are blended with the next plane, if there is one.
+                        if (!interpolate || planeIndex > prevPlaneIndex || planeIndex + 1 >= planePixels.Count)
 						{
 							Array.Copy(planePixels[planeIndex].Pixels.Array,
 								0,
@@ -551,7 +551,7 @@ namespace qualelia.View.FFT
 					if (isInPixelRange)
 					{
 						int dest = y * width;
-                        if (!interpolate || planeIndex < prevPlaneIndex)
+                        if (!interpolate || planeIndex < prevPlaneIndex || planeIndex == 0)
                         {
 	                        Array.Copy(planePixels[planeIndex].Pixels.Array,
 		                        0,
