@@ -275,13 +275,16 @@ namespace qualelia.View.FFT
                 // An all-zero array sized to the band count stands for no band curve.
                 return new double[GetDataLength(true)];
             }
-            // Two cache slots are kept, keyed by function and difference config; the first slot is
-            // filled once, and every later miss overwrites the second.
-            if (cachedBandCurveFunction1 == bandCurveFunction && dc.EqualsNotOverride(dc1))
+            // Two cache slots are kept, keyed by function, difference config, event mode and
+            // reference for limits; the first slot is filled once, and every later miss overwrites
+            // the second.
+            if (cachedBandCurveFunction1 == bandCurveFunction && dc.EqualsNotOverride(dc1)
+                && Equals(cachedEventMode1, eventMode) && Equals(cachedReferenceForLimits1, referenceForLimits))
             {
                 return cachedBandCurveData1;
             }
-            if (cachedBandCurveFunction2 == bandCurveFunction && dc.EqualsNotOverride(dc2))
+            if (cachedBandCurveFunction2 == bandCurveFunction && dc.EqualsNotOverride(dc2)
+                && Equals(cachedEventMode2, eventMode) && Equals(cachedReferenceForLimits2, referenceForLimits))
             {
                 return cachedBandCurveData2;
             }
@@ -308,12 +311,16 @@ namespace qualelia.View.FFT
                 // The config is cloned so that later changes by the caller do not change the cache
                 // key.
                 dc1 = dc.Clone();
+                cachedEventMode1 = eventMode;
+                cachedReferenceForLimits1 = referenceForLimits;
             }
             else
             {
                 cachedBandCurveFunction2 = bandCurveFunction;
                 cachedBandCurveData2 = data;
                 dc2 = dc.Clone();
+                cachedEventMode2 = eventMode;
+                cachedReferenceForLimits2 = referenceForLimits;
             }
             return data;
         }
@@ -354,6 +361,10 @@ namespace qualelia.View.FFT
         private double[] cachedBandCurveData2;
         private DifferenceConfig dc1;
         private DifferenceConfig dc2;
+        private Inspectra.InspectraEventMode cachedEventMode1;
+        private Inspectra.InspectraEventMode cachedEventMode2;
+        private Inspectra.InspectraTeachReferenceForLimits cachedReferenceForLimits1;
+        private Inspectra.InspectraTeachReferenceForLimits cachedReferenceForLimits2;
         #endregion
     }
 }
