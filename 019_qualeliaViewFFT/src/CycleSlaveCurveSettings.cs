@@ -129,8 +129,8 @@ namespace qualelia.View.FFT
             #endregion
 
             #region Hidden
-            // Assigns Hidden to itself, so the flag keeps its current value.
-            if (bPortHiddenParameter) s.Hidden = s.Hidden;
+            // Copies the main curve's hidden flag.
+            if (bPortHiddenParameter) s.Hidden = curveSettings.Hidden;
             #endregion
 
             return s;
@@ -181,7 +181,7 @@ namespace qualelia.View.FFT
             #endregion
 
             #region Hidden
-            if (bPortHiddenParameter) slcs.Hidden = slcs.Hidden;
+            if (bPortHiddenParameter) slcs.Hidden = curveSettings.Hidden;
             #endregion
 
             return slcs;
