@@ -290,7 +290,7 @@ namespace qualelia.View.FFT.Dialogs
 		    {
 		        foreach (UserControl control in controlCurves)
 		        {
-		            ((ControlCurve)control).LoadProperties();
+		            ((IViewPropertyControl)control).LoadProperties();
 		        }
 		    }
 
@@ -370,8 +370,8 @@ namespace qualelia.View.FFT.Dialogs
 
 		    if (applyToPreferences)
 		    {
-		        acSettings.axisSettingsList[0].SaveToRegistry();
-		        settings.colorSettings.SaveToRegistry();
+		        acSettings.axisSettingsList[index].SaveToRegistry();
+		        cs.SaveToRegistry();
 		    }
 		}
 
@@ -435,9 +435,9 @@ namespace qualelia.View.FFT.Dialogs
 
 		private void UpdateDecibelLabels()
 		{
-			List<int> curveIdx = settings.acSettings.order[index];
+			List<int> curveIdx = index < settings.acSettings.order.Length ? settings.acSettings.order[index] : null;
 
-            var curveSettings = settings.acSettings.curveSettingsList[curveIdx[0]] as FFTCurveSettings;
+            var curveSettings = curveIdx != null && curveIdx.Count > 0 ? settings.acSettings.curveSettingsList[curveIdx[0]] as FFTCurveSettings : null;
             var isPowerSpectrum = curveSettings != null && curveSettings.CalcSettings.Component == qualelia.FFT.Managed.FFTComponent.Power;
             // Power spectra use 10·log10 and all other components 20·log10; a limit of 100 shows
             // as 20 dB for power and 40 dB otherwise.
