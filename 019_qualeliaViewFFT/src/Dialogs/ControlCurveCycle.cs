@@ -140,9 +140,9 @@ namespace qualelia.View.FFT.Dialogs
             var calcSettings = curveSettings.Clone() as CycleCurveSettings;
             calcSettings.TbData = nDataRateFactor;
 
-            // The data source combo is disabled after every refresh, so the channel can only be
-            // picked while this runs on the first load.
-            this.comboData.Enabled = false;
+            // As on the spectrum curve page, the channel can be picked while the curve has no
+            // Inspectra channel.
+            this.comboData.Enabled = string.IsNullOrEmpty(curveSettings.InspectraId);
         }
 
         public void LoadProperties()
