@@ -23,6 +23,11 @@ namespace qualelia.View.FFT.Dialogs
         /// </summary>
         private bool selected;
 
+        /// <summary>
+        /// Indicates whether the controls have been loaded from the settings at least once.
+        /// </summary>
+        private bool loaded;
+
         private IContainer components;
         private GroupBox gbAdditionalLegend;
         private CheckBox cbEnableAddLegend;
@@ -171,6 +176,7 @@ namespace qualelia.View.FFT.Dialogs
             if (!selected)
                 return;
 
+            loaded = true;
             cbShowGraph.Checked = generalSettings.GraphVisible;
             cbShowTable.Checked = generalSettings.TableVisible;
 
@@ -291,7 +297,16 @@ namespace qualelia.View.FFT.Dialogs
             // Fresh settings objects for the current view mode take the control values and are
             // saved as defaults, leaving the open view's settings unchanged. If the page was never
             // selected, nothing is saved.
-            SaveProperties(true, new GraphSlaveGeneralSettings(info.ViewMode, typeof(SpectrumManager)), new AdditonalLegendSettings(), new SpectrumBandTableSettings(info.ViewMode));
+            bool wasSelected = selected;
+            selected = loaded;
+            try
+            {
+                SaveProperties(true, new GraphSlaveGeneralSettings(info.ViewMode, typeof(SpectrumManager)), new AdditonalLegendSettings(), new SpectrumBandTableSettings(info.ViewMode));
+            }
+            finally
+            {
+                selected = wasSelected;
+            }
         }
 
         public bool CanApplyToPreferences()
