@@ -198,6 +198,10 @@ namespace qualelia.View.FFT.Dialogs
             // are removed, then re-added from the two grids. Markers of other curves, and other
             // kinds of marker, stay in place.
             Guid curveGuid = GetCurveIndexCurveGuid();
+            if (!(this.gridControlNonLinked.DataSource is BindingList<MarkerDefinition>) || !(this.gridControlLinked.DataSource is BindingList<MarkerDefinition>))
+            {
+                return;
+            }
             // Walks backwards so RemoveAt does not shift the entries still to be visited. With 5
             // entries, removing index 3 leaves indices 0 to 2 where they were.
             for ( int markerIdx= this.markerSettings.StaticMarkerDefinitions.Count -1; markerIdx >= 0; markerIdx--)
