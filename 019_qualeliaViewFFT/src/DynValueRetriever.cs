@@ -74,7 +74,7 @@ namespace qualelia.View.FFT
             IChannelInfo2[] infos=null;
             provider.AddReferencesEx(new string[] { dynValueSettings.ChannelId }, out infos);
             // Without a matching channel both fields stay null; a later GetAveragedValue on a
-            // dynamic setting will then fail on the null retriever.
+            // dynamic setting will then return the default value.
             if (infos.Length == 0 || infos[0] == null)
             {
                 //nothing todo, 
@@ -140,6 +140,7 @@ namespace qualelia.View.FFT
             }
             else if (!string.IsNullOrEmpty(dynValueSettings.ChannelId))
             {
+                if (dataRetriever == null) return dynValueSettings.DefaultValue;
                 // Rounded to 7 decimals; a negative result, including the MinValue failure marker,
                 // is reported as not ok.
                 double value = Math.Round(dataRetriever.GetAverage(timeRef, timeRefEnd, out ok), 7);
