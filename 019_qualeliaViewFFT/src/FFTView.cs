@@ -1367,10 +1367,10 @@ namespace qualelia.View.FFT
         private void btnMarkers_ButtonClick( object sender, EventArgs e )
         {
             ToolStripSplitButton sb = sender as ToolStripSplitButton;
-            if ( sb == null )
+            if ( sb == null && sender != null )
                 return;
             // Ignores clicks on the arrow part.
-            if ( sb.DropDownButtonPressed )
+            if ( sb != null && sb.DropDownButtonPressed )
                 return;
 
             IManager imanagerSelected = GetSelectedIManager();
