@@ -543,7 +543,9 @@ namespace qualelia.View.FFT
 						continue;
 					double tmp = manager.AcManager.GetValueAxis(curve).CurrentScale.TransformToPixel(curveY);
 					double tmp2 = manager.AbManager.BaseAxis.CurrentScale.TransformToPixel(curveX);
-					PointF pTestPoint = new PointF((float)tmp2, (float)tmp);
+					PointF pTestPoint = manager.LayoutManager.BaseAlign == Alignment.Horizontal
+						? new PointF((float)tmp2, (float)tmp)
+						: new PointF((float)tmp, (float)tmp2);
 					Color curveColor = manager.Res.colorPool[i];
 					// The arrow uses the RGB inverse of the curve color, so it stays distinct from
 					// the curve it points at.
@@ -1258,8 +1260,8 @@ namespace qualelia.View.FFT
 						if (!bWasPausedBeforeDragging)
 						{
 							manager.UnPause(false);
-							manager.Legend.StallVisualUpdates(false);
 						}
+						manager.Legend.StallVisualUpdates(false);
 
 						using (Graphics gfx = CreateGraphics())
 						{
