@@ -278,7 +278,7 @@ namespace qualelia.View.FFT
                     }
                     else
                     {
-                        visibleBars.Add(new BarBin(binFreq, binMinPixel, binMinPixels[hii + 1], binValue,
+                        visibleBars.Add(new BarBin(binFreq, binMinPixel, binMinPixels[hi], binValue,
                                                     vScale.TransformToPixel(binValue)));
                         hii = hi;
                         binMinPixel = binMinPixels[hi];
