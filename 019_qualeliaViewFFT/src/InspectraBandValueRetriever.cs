@@ -26,28 +26,28 @@ namespace qualelia.View.FFT
         /// </summary>
         public double GetBandValue(Guid curveId, int bandNumber, bool minTrueMaxFalse, out bool ok)
         {
+            List<BandInformation> bands = this.curveId == curveId ? this.bandInformations : null;
             if (this.curveId == curveId)
             {
                 // fine!
             }
             else
             {
-                // The band list found for another curve is held only in a local, so the lookup
-                // below always uses the list from the constructor.
+                // For another curve, the band list of its most recent curve data is used.
                 Curve curve = allCurves.Find(x => x.GetCurveId() == curveId);
                 if(curve != null)
                 {
                     var curveData = curve.GetMostRecentCurveData();
                     if(curveData != null)
                     {
-                        var bandInformations = curveData.BandInformations;
+                        bands = curveData.BandInformations;
                     }
                 }
             }
 
-            if (bandInformations != null)
+            if (bands != null)
             {
-                BandInformation bandInfo = bandInformations.Find(x => x.Result.BandNumber == bandNumber);
+                BandInformation bandInfo = bands.Find(x => x.Result.BandNumber == bandNumber);
                 if (bandInfo != null)
                 {
                     ok = true;
