@@ -234,7 +234,7 @@ namespace qualelia.View.FFT.LayoutControls
 				bool aSlaveIsShowingACursorLine = allSlavesManager.SpectrumManager.GraphVisible;
 				bool mainManagerIsShowingACursorLine = !manager.LayoutManager.MainWindowInvisible;
 
-				bool delete = (keyData & Keys.Delete) == Keys.Delete;
+				bool delete = (keyData & Keys.KeyCode) == Keys.Delete;
 				bool control = (keyData & Keys.Control) == Keys.Control;
 
 				// A Delete that one of the charts has handled stops the key from also going to the
@@ -713,7 +713,7 @@ namespace qualelia.View.FFT.LayoutControls
 		        // With the main window invisible its height is 0. If there are no slaves either,
 		        // the ratio would be 0 / 0, so printRect.Height is used instead and the ratio
 		        // becomes 1.
-		        if (heightMainWindow <= 0)
+		        if (heightMainWindow <= 0 && (firstSlaveManagerHeight <= 0 || !manager.LayoutManager.MainWindowInvisible))
 		            heightMainWindow = printRect.Height;
 
 		        // Share of the print height given to the main window, in proportion to the
