@@ -220,10 +220,10 @@ namespace qualelia.View.FFT.LayoutControls
         {
             if (this.vScroll.Visible)
             {
-                // Setting Value to Maximum may go beyond the usual Maximum - LargeChange + 1
-                // limit; the content is still moved to that offset.
-                this.vScroll.Value = this.vScroll.Maximum;
-                this.HandleScroll(this, new ScrollEventArgs(ScrollEventType.ThumbPosition, this.vScroll.Maximum, ScrollOrientation.VerticalScroll));
+                // The largest reachable Value is Maximum - LargeChange + 1, which shows the last
+                // page; the content is moved to that offset.
+                this.vScroll.Value = this.vScroll.Maximum - this.vScroll.LargeChange + 1;
+                this.HandleScroll(this, new ScrollEventArgs(ScrollEventType.ThumbPosition, this.vScroll.Value, ScrollOrientation.VerticalScroll));
             }
         }
 
