@@ -1027,7 +1027,7 @@ namespace qualelia.View.FFT
             bool horiz = (BaseAlign == Alignment.Horizontal);
             int pMouse = horiz ? p.Y : p.X;
             int pBackPlaneOrigin = horiz ? backPlaneOrigin.Y : backPlaneOrigin.X;
-            double offset = horiz ? planeOffset.Width : planeOffset.Height;
+            double offset = horiz ? planeOffset.Height : planeOffset.Width;
             // The distance from the back plane along the time direction is divided by the plane
             // step, which gives a fractional record index. The offset is 0 with one plane, which
             // makes the division infinite or NaN.
