@@ -194,7 +194,7 @@ namespace qualelia.View.FFT
             ColorScheme cs = listBox1.SelectedItem as ColorScheme;
             if (cs != null)
             {
-                textBox1.ReadOnly = cs.ReadOnly && bReadonly;
+                textBox1.ReadOnly = cs.ReadOnly || bReadonly;
                 cbInterpolateFrequencies.Enabled = !(cs.ReadOnly || bReadonly);
                 cbInterpolatePlanes.Enabled = !(cs.ReadOnly || bReadonly);
                 colorControl.ReadOnly = cs.ReadOnly && !bReadonly;
