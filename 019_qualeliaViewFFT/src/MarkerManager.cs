@@ -3418,8 +3418,8 @@ namespace qualelia.View.FFT
 
             while (amountOfSteps > 0 && foundValidFrequency)
             {
-                // set new freq to high value
-                newFreq = double.MaxValue;
+                // set new freq to the far end in the moving direction
+                newFreq = moveUp ? double.MaxValue : double.MinValue;
                 foundValidFrequency = false;
 
                 // check all curves
@@ -3438,8 +3438,8 @@ namespace qualelia.View.FFT
                         nextTemp = (Math.Ceiling(Math.Round(currentFreqCopy / curve.DeltaBase, 7)) * curve.DeltaBase) - curve.DeltaBase;
                     }
 
-                    // use the smallest 'nextTemp'
-                    if (nextTemp < newFreq)
+                    // use the nearest 'nextTemp' in the moving direction
+                    if (moveUp ? nextTemp < newFreq : nextTemp > newFreq)
                     {
                         // there was a changed (not the max value anymore), so the interactive
                         // marker needs to move one more time
