@@ -144,6 +144,9 @@ namespace qualelia.View.FFT
             Profiler.WriteProfileBool(section, "BoldFundamental", BoldFundamental);
             Profiler.WriteProfileBool(section, "BoldHarmonics", BoldHarmonics);
             Profiler.WriteProfileBool(section, "BoldSidebands", BoldSidebands);
+            Profiler.WriteProfileInt(section, "DashStyleFundamental", (int)DashStyleFundamental);
+            Profiler.WriteProfileInt(section, "DashStyleHarmonics", (int)DashStyleHarmonics);
+            Profiler.WriteProfileInt(section, "DashStyleSidebands", (int)DashStyleSidebands);
         }
 
         /// <summary>
@@ -305,8 +308,8 @@ namespace qualelia.View.FFT
                         ms.InteractiveMarkerDefinition.Factor = 1;
                         ms.InteractiveMarkerDefinition.Freq.ChannelId = "";
                         ms.InteractiveMarkerDefinition.Freq.DefaultValue = freq;
-                        ms.InteractiveMarkerDefinition.HarmonicAbove = XmlHelper.LoadElementInt(node, "harmonicBelow", 0);
-                        ms.InteractiveMarkerDefinition.HarmonicBelow = XmlHelper.LoadElementInt(node, "harmonicAbove", 0);
+                        ms.InteractiveMarkerDefinition.HarmonicAbove = XmlHelper.LoadElementInt(node, "harmonicAbove", 0);
+                        ms.InteractiveMarkerDefinition.HarmonicBelow = XmlHelper.LoadElementInt(node, "harmonicBelow", 0);
                         ms.InteractiveMarkerDefinition.SidebandCount = XmlHelper.LoadElementInt(node, "sidebandCount", 0);
                         ms.InteractiveMarkerDefinition.SidebandOffset.DefaultValue = XmlHelper.LoadElementDouble(node, "sidebandOffset", 0);
                         ms.InteractiveMarkerDefinition.SidebandOffset.ChannelId = null;
