@@ -589,7 +589,7 @@ namespace qualelia.View.FFT
             double deltaBase = -1;
             double maxBase = -1;
 
-            SlaveCurveSettings slaveSettings = SlaveCurveSettings.GetSlaveCurveSettings(newSettings, deltaBase, maxBase, false);
+            SlaveCurveSettings slaveSettings = GetSlaveCurveSettings(newSettings, deltaBase, maxBase, false);
 
             ScatterSlaveCurve boostCurve = new ScatterSlaveCurve(this, slaveSettings);
             AcManager.AddCurve(boostCurve);
@@ -659,12 +659,12 @@ namespace qualelia.View.FFT
             if (MarkerNeedsChange || HarmonicsNeedsChange) 
             {
                 var newSettings = CreateSettings() as SlaveGraphManagerSettings;
-                var newGenSettings = newSettings.generalSettings;
+                var newGenSettings = newSettings.generalSettings as ScatterSlaveGeneralSettings;
 
                 if (MarkerNeedsChange)
-                    scatterGenSettings.MarkerId = mainWindowMarkerSettings.InteractiveMarkerDefinition.Id;
+                    newGenSettings.MarkerId = mainWindowMarkerSettings.InteractiveMarkerDefinition.Id;
                 if (HarmonicsNeedsChange)
-                    scatterGenSettings.MarkerHarmonic = 1;
+                    newGenSettings.MarkerHarmonic = 1;
 
                 SettingsActions actions = new SettingsActions(false);
                 ApplyPropertiesSettings(newSettings, actions);
