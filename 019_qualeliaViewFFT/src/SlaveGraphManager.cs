@@ -1488,11 +1488,13 @@ namespace qualelia.View.FFT {
       {
         case Keys.Left:
         case Keys.Right:
+        case Keys.L:
+        case Keys.R:
           keyStep.Reset();
           return true;
 
         // Releasing Shift during a run scales the step back down without resetting. Mode 6 goes
-        // back to 5, but mode 7 is switched to 8 rather than from 8.
+        // back to 5, and mode 8 goes back to 7.
         case Keys.ShiftKey:
           if (keyStep.timer.Enabled || keyStepMouseWheel.timer.Enabled)
           {
@@ -1503,9 +1505,9 @@ namespace qualelia.View.FFT {
               keyStep.ChangeHandlerWithoutReset(new StepHandler(KeyRightWithoutShift));
             }
 
-            if (keyStep.Mode == 7)
+            if (keyStep.Mode == 8)
             {
-              keyStep.Mode = 8;
+              keyStep.Mode = 7;
               keyStep.ChangeStaticStepSize(0, numberOfStepsFromShiftToNormal);
               keyStep.ChangeHandlerWithoutReset(new StepHandler(KeyLeftWithoutShift));
             }
