@@ -227,7 +227,7 @@ namespace qualelia.View.FFT
 
             // Extra width goes in front of the axes, so the plot area lines up with wider
             // neighbours while the axes stay next to it.
-            leftTotal += dimLeftShift;
+            leftTotal = rLeft - slaveManager.GripperBounds.Width + gripperWidth + dimLeftShift;
 
             // position and resize left dimensions
             foreach (Axis aV in axesLeft)
