@@ -21,6 +21,7 @@ namespace qualelia.View.FFT
         public LegendArrow arrow;
         public LegendNode node;
         public string text;
+        public SlaveCurve curve;
         /// <summary>
         /// Text from errorIndex on is drawn in red; -1 means the whole text uses the curve colour.
         /// </summary>
@@ -276,8 +277,7 @@ namespace qualelia.View.FFT
 
             slaveManager.View.RaiseBeginDrag();
 
-            // Integer division by the row height gives the row, and so the curve index, under the
-            // mouse.
+            // Integer division by the row height gives the row under the mouse.
             int index = (e.Y - rText.Y) / rowHeight;
             // The drag image is at most 255 px wide. Magenta is painted as the background and
             // passed to DragImage as the transparent colour.
@@ -301,7 +301,7 @@ namespace qualelia.View.FFT
             // real remove at end of drag-drop
             SlaveCurve curveRemove = null;
 
-            SlaveCurve sc = slaveManager.AcManager.Curves[index];
+            SlaveCurve sc = this.entries[index].curve ?? slaveManager.AcManager.Curves[index];
             SlaveCurveSettings settings = sc.CreateSettings();
 
             using (DragImage d = this.dragImage = new DragImage(dragImage, Color.Magenta))
@@ -440,6 +440,7 @@ namespace qualelia.View.FFT
 
                     e.iColorCurve = metadata.ColorIndex;
                     e.iColorAxis = av.ColorIndex;
+                    e.curve = curves[i];
                     e.text = $"{metadata.Description}{(!string.IsNullOrEmpty(metadata.SpectrumUnit) ? " (" + metadata.SpectrumUnit + ")" : "")}";
                     this.entries.Add(e);
 
