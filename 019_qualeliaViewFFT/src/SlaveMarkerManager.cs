@@ -384,7 +384,8 @@ namespace qualelia.View.FFT
             if (c == null)
                 return false;
 
-            var pipeSize = GetTickValueOfInteractiveMarker();
+            var pipeSize = this.manager.AbManager.BaseAxis.CurrentScale.TransformToScaleFromContinuousPixel(
+                           this.manager.AbManager.TickAxis.CurrentScale.TransformToContinuousPixel(GetTickValueOfInteractiveMarker()));
 
             yValue = c.VisibleValueAt(pipeSize, this.manager.AbManager.TickAxis.Scale.Type);
 
@@ -1332,7 +1333,7 @@ namespace qualelia.View.FFT
 
             foreach (SlaveMarker m in visMarkers)
             {
-                if (m.Collapsed)
+                if (colEnabled && m.Collapsed)
                 {
                     continue;
                 }
@@ -1645,7 +1646,7 @@ namespace qualelia.View.FFT
                 // mouse event.
                 if (oldX != newX)
                 {
-                    iMarker.tickFreq = valAxFreqCoeff.TransformToScale(newX);
+                    iMarker.tickFreq = newTick;
                     if (onlyIntegersForMarkerPosition)
                         iMarker.tickFreq = Math.Round(iMarker.tickFreq);
                     if (iMarker.tickFreq < valAxFreqCoeff.Min)
@@ -1698,9 +1699,9 @@ namespace qualelia.View.FFT
                         nextValue = Math.Ceiling(Math.Round(nextFreq / c.DeltaBase, 7)) * c.DeltaBase - c.DeltaBase;
                     }
 
-                    // Across curves the smallest candidate is kept. If no curve has a positive
+                    // Across curves the nearest candidate is kept. If no curve has a positive
                     // DeltaBase, nothing succeeds and −1 is returned.
-                    if (nextValue < tickFreq)
+                    if (moveUp ? nextValue < tickFreq : (!succes || nextValue > tickFreq))
                     {
                         succes = true;
                         tickFreq = nextValue;
@@ -1735,6 +1736,8 @@ namespace qualelia.View.FFT
 
                 Guid idOfInteractiveMarker = settings.Ids[0];
                 SlaveMarker iMarker = currentMarkers.Find(x => x.Id == idOfInteractiveMarker);
+                if (iMarker == null)
+                    return;
                 ScaleDouble valAxFreqCoeff = this.manager.AbManager.TickAxis.CurrentScale;
 
                 if (stepMode == 1 && this.manager.AcManager.Curves.Count == 0)
@@ -1827,7 +1830,7 @@ namespace qualelia.View.FFT
                             nextValue = Math.Ceiling(Math.Round(nextFreq / c.DeltaBase, 7)) * c.DeltaBase - c.DeltaBase;
                         }
 
-                        if (nextValue < tickFreq)
+                        if (moveUp ? nextValue < tickFreq : (!succes || nextValue > tickFreq))
                         {
                             succes = true;
                             tickFreq = nextValue;
@@ -1913,7 +1916,7 @@ namespace qualelia.View.FFT
             List<SlaveCurve> curves = this.manager.AcManager.Curves.FindAll(x => x.DeltaBase > 0);
             double min = -1;
             double max = Double.MinValue;
-            double baseFreq = marker.baseFreq;
+            double baseFreq = marker.tickFreq;
             baseFreq = this.manager.AbManager.BaseAxis.CurrentScale.TransformToScaleFromContinuousPixel(
                        this.manager.AbManager.TickAxis.CurrentScale.TransformToContinuousPixel(baseFreq));
 
