@@ -359,8 +359,7 @@ namespace qualelia.View.FFT
             harmonicBelow.RemoveAt(index);
             harmonicAbove.RemoveAt(index);
             sidebandCount.RemoveAt(index);
-            // InspectraModuleNumbers is not removed here, so after a removal its entries no longer
-            // line up by index with the other lists.
+            InspectraModuleNumbers.RemoveAt(index);
             MarkerHarmonicsModeList.RemoveAt(index);
             sidebandOffset.RemoveAt(index);
             Colors.RemoveAt(index);
