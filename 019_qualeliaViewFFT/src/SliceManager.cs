@@ -615,14 +615,15 @@ namespace qualelia.View.FFT
             }
             if (markerMissing || harmonicMissing)
             {
-                // The settings are taken before the fixes below, but generalSettings is changed in
-                // place first, so the marker comparison in ApplyPropertiesSettings sees the fixed
-                // values.
+                // The fixes below go to a copy of the general settings held by the new settings,
+                // so the marker comparison in ApplyPropertiesSettings sees them as a change.
                 SlaveGraphManagerSettings settings = CreateSettings() as SlaveGraphManagerSettings;
+                SliceSlaveGeneralSettings fixedGeneralSettings = (SliceSlaveGeneralSettings)generalSettings.Clone();
+                settings.generalSettings = fixedGeneralSettings;
                 if (markerMissing)
-                    sliceSlaveGeneralSettings.MarkerId = s.InteractiveMarkerDefinition.Id;
+                    fixedGeneralSettings.MarkerId = s.InteractiveMarkerDefinition.Id;
                 if (harmonicMissing)
-                    sliceSlaveGeneralSettings.MarkerHarmonic = 1;
+                    fixedGeneralSettings.MarkerHarmonic = 1;
                 SettingsActions actions = new SettingsActions(false, false);
                 ApplyPropertiesSettings(settings, actions);
                 PerformActions(actions);
