@@ -55,8 +55,9 @@ namespace qualelia.View.FFT
             double[] data = this.paintData.GetData();
             // The base axis starts at 1, so 1 is subtracted before dividing by the step; both
             // indices are clamped to the data range.
-            int iLow = Math.Max(0, Math.Min(data.Length - 1, (int)Math.Floor((sd.Min - 1) / this.paintData.GetDeltaBase())));
-            int iUpp = Math.Max(0, Math.Min(data.Length - 1, (int)Math.Ceiling((sd.Max - 1) / this.paintData.GetDeltaBase())));
+            int difference = this.slaveManager.View.GetPlaneCountSetting() - this.slaveManager.View.GetNbOfRecordsWithData(GetCurveId());
+            int iLow = Math.Max(0, Math.Min(data.Length - 1, (int)Math.Floor((sd.Min - 1) / this.paintData.GetDeltaBase()) - difference));
+            int iUpp = Math.Max(0, Math.Min(data.Length - 1, (int)Math.Ceiling((sd.Max - 1) / this.paintData.GetDeltaBase()) - difference));
             if (data.Length != 0)
             {
                 for (int i = iLow; i <= iUpp; i++)
