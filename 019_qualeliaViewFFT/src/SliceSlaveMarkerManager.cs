@@ -102,6 +102,7 @@ namespace qualelia.View.FFT
 
                 SliceSlaveMarkerSettings newSetting = CreateSettings() as SliceSlaveMarkerSettings;
 
+                newSetting.Ids.Clear();
                 newSetting.sidebandOffset.Clear();
                 newSetting.sidebandCount.Clear();
                 newSetting.harmonicAbove.Clear();
