@@ -35,9 +35,9 @@ namespace qualelia.View.FFT
         {
             SliceSlaveMarkerSettings s = new SliceSlaveMarkerSettings();
             SlaveMarkerSettings.LoadFromXmlHelp(s, node);
-            // Read from the node passed in, not from its "Markers" child, whereas SaveToXmlHelp
-            // writes the element inside "Markers".
-            s.LinkMarkerWithMainWindow = XmlHelper.LoadElementBool(node, "LinkMarkerWithMainWindow", true);
+            // Read from the "Markers" child, where SaveToXmlHelp writes the element.
+            XmlNode markersNode = node["Markers"] ?? node;
+            s.LinkMarkerWithMainWindow = XmlHelper.LoadElementBool(markersNode, "LinkMarkerWithMainWindow", true);
             return s;
         }
     }
