@@ -1106,11 +1106,9 @@ namespace qualelia.View.FFT
                 spectrumBandMetadata = BandTableManager.GetFocusedSpectrumBandMetadata(out bandNumber, out curveGuid);
             else
                 spectrumBandMetadata = null;
-            // Without a focused band there is nothing to hide again. The method returns here, so
-            // the pause is not released and the Z state is not cleared.
-            if (spectrumBandMetadata == null)
-                return;
-            if (!bandWasEnabled)
+            // Without a focused band there is nothing to hide again, but the pause is still
+            // released and the Z state is still cleared.
+            if (spectrumBandMetadata != null && !bandWasEnabled)
             {
                 EnableOrDisableBand(spectrumBandMetadata, curveGuid, false);
             }
@@ -1479,11 +1477,10 @@ namespace qualelia.View.FFT
             if (bandsVisibilityChangedSPACE && bandNumbersVisChangedSPACE.Count > 0)
             {
                 SpectrumSlaveCurve curve = acManager.GetCurveWithId(curveGuidOldSPACE) as SpectrumSlaveCurve;
-                Guid curveId = curve.GetCurveId();
-                // The curve is dereferenced on the line above, so this null check never prevents a
-                // NullReferenceException when the curve is no longer present.
+                // The curve may no longer be present, so it is read only after this null check.
                 if (curve != null)
                 {
+                    Guid curveId = curve.GetCurveId();
                     foreach (var metadata in View.GetSpectrumBandMetadata(curveId))
                     {
                         if (bandNumbersVisChangedSPACE.Contains(metadata.BandNumber))
@@ -1601,11 +1598,12 @@ namespace qualelia.View.FFT
         }
 
         /// <summary>
-        /// enableBand is not read. Only the metadata object is passed on, so its ShowBand value
-        /// decides whether the band is shown.
+        /// enableBand is written to the metadata's ShowBand value before the metadata is passed
+        /// on, so it decides whether the band is shown.
         /// </summary>
         private void EnableOrDisableBand(ViewBandMetadata spectrumBandMetadata, Guid curveGuid, bool enableBand)
         {
+            spectrumBandMetadata.ShowBand = enableBand;
             View.UpdateSpectrumBandMetadata(curveGuid, spectrumBandMetadata);
         }
 
