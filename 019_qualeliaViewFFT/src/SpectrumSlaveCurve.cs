@@ -436,14 +436,15 @@ namespace qualelia.View.FFT
             SlaveCurveSettings oldSettings = settings;
             settings = newSettings.Clone();
             bool dataChanged = oldSettings.DataId != Settings.DataId || oldSettings.InspectraId != Settings.InspectraId || oldSettings.AdvanceId != Settings.AdvanceId;
-            FFTSlaveCurveSettings newFFTSettings = newSettings as FFTSlaveCurveSettings;
+            FFTSlaveCurveSettings newFFTSettings = FFTSettings;
+            FFTSlaveCurveSettings oldFFTSettings = oldSettings as FFTSlaveCurveSettings;
             if (newFFTSettings != null)
             {
-                // Input mode and start length are written into the caller's settings object, not
-                // into the stored clone.
+                // Input mode and start length are written into the stored clone, not into the
+                // caller's settings object.
                 newFFTSettings.CalculationSettings.InputMode = slaveManager.View.GetInputMode();
                 newFFTSettings.CalculationSettings.StartLength = slaveManager.View.GetStartLength(settings.CurveId);
-                dataChanged = dataChanged || newFFTSettings.CalculationSettings.InputMode != FFTSettings.CalculationSettings.InputMode;
+                dataChanged = dataChanged || oldFFTSettings == null || oldFFTSettings.CalculationSettings.InputMode != FFTSettings.CalculationSettings.InputMode;
                 // Any input mode other than Time always counts as a data change and forces a
                 // recalculation.
                 dataChanged = dataChanged || FFTSettings.CalculationSettings.InputMode != qualelia.FFT.Managed.FFTInputMode.Time;
