@@ -149,9 +149,8 @@ namespace qualelia.View.FFT
                 && !slaveManager.Legend.MouseMove(e))
             {
                 Point mousePoint = e.Location;
-                // Stops at the first curve with a box under the mouse. A curve without one clears
-                // the highlight, so the highlight survives only when the hit curve is reached
-                // before any miss clears it.
+                // Stops at the first curve with a box under the mouse. The highlight is cleared
+                // only when no curve has a box under the mouse.
                 foreach (Guid id in dictionaryWithParametersValues.Keys)
                 {
                     List<TimeParameterWithValue> curveTimeParValuesList = dictionaryWithParametersValues[id];
@@ -172,18 +171,17 @@ namespace qualelia.View.FFT
                             tpwvToHighLight = newTpwvToHighlight;
                             this.Invalidate();
                         }
-                        break;
+                        return;
                     }
-
-                    // Repaints only when a highlight is being removed, to avoid redrawing on every
-                    // move over empty space.
-                    if (tpwvToHighLight != null)
-                    {
-                        this.Invalidate();
-                    }
-                    tpwvToHighLight = null;
-
                 }
+
+                // Repaints only when a highlight is being removed, to avoid redrawing on every
+                // move over empty space.
+                if (tpwvToHighLight != null)
+                {
+                    this.Invalidate();
+                }
+                tpwvToHighLight = null;
             }
         }
 
