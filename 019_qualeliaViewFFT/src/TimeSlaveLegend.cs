@@ -63,9 +63,9 @@ namespace qualelia.View.FFT
 						// Adds the larger of 4 pixels or 10 percent. For a width of 30 that is
 						// max(34, 33) = 34, and for 100 it is max(104, 110) = 110.
 						int width = (int)(Math.Ceiling(Math.Max(textSize.Width + 4, textSize.Width * 1.1)));	// to fix clipping of small cases DevExpress didn't have
-						// Every row takes the current running height, so height never grows past
-						// the 16 pixel minimum here.
-						textSize = new Size(width, size.Height);
+						// Every row keeps its measured height, so height grows past the 16 pixel
+						// minimum when the text needs it.
+						textSize = new Size(width, textSize.Height);
 
 						size.Height = Math.Max(size.Height, textSize.Height);
 						size.Width = Math.Max(size.Width, textSize.Width);
