@@ -201,10 +201,10 @@ namespace qualelia.View.FFT
         {
             XmlNodeList ids = parentNode.SelectNodes("descendant::ChannelId");
             XmlNode secondaryAxisId = parentNode.SelectSingleNode("descendant::Slave");
-            // The leading // searches from the document root, not from parentNode, so markers and
-            // zones of any FFTView in the same document are matched.
-            XmlNode markersNode = parentNode.SelectSingleNode("//FFTView/child::Markers");
-            XmlNode zonesNode = parentNode.SelectSingleNode("//FFTView/child::Zones");
+            // The search starts at parentNode, so only markers and zones of this FFTView are
+            // matched.
+            XmlNode markersNode = parentNode.SelectSingleNode("descendant-or-self::FFTView/child::Markers");
+            XmlNode zonesNode = parentNode.SelectSingleNode("descendant-or-self::FFTView/child::Zones");
 
             List<XmlNode> channelForZones = new List<XmlNode>();
             // Collects ChannelId nodes that must not be loaded; the node instances are compared by
