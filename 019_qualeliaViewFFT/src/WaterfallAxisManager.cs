@@ -251,7 +251,7 @@ namespace qualelia.View.FFT
             }
             else
             {
-                if ((int)Math.Round(labelLocation.X - width) < endLocation.X)
+                if (labelLocation.X < endLocation.X)
                     ret = false;
             }
             return ret;
