@@ -664,7 +664,7 @@ namespace qualelia.View.FFT
 			foreach (var z in this.xZones)
 			{
 				DeltaZone zone = z as DeltaZone;
-				if (zone != null && zone.IsInspectraZone)
+				if (zone != null && zone.IsInspectraZone && zone.CurveChannelId == curveGuid)
 				{
 					// When the global switches disallow showing bands, enable is false, so
 					// `md.ShowBand && enable` also stays false. A zone is only changed when its
@@ -723,8 +723,8 @@ namespace qualelia.View.FFT
 				DeltaZone zone = z as DeltaZone;
 				if (zone != null && zone.IsInspectraZone)
 				{
-					// Matches by band number across all curves' band zones.
-					if (zone.BandNumber == bandNumber && zone.Disabled == enabled)
+					// Matches by band number among the band zones of the given curve.
+					if (zone.CurveChannelId == curveGuid && zone.BandNumber == bandNumber && zone.Disabled == enabled)
 					{
 						DeltaZoneSettings settings = zone.SettingsClone() as DeltaZoneSettings;
 						settings.Enabled = enabled;
