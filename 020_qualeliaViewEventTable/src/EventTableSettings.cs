@@ -209,7 +209,7 @@ namespace qualelia.View.EventTable
             s.GroupField = XmlHelper.LoadElementString(xmlIn, "GroupField", s.GroupField);
             s.GroupSignalId = XmlHelper.LoadElementString(xmlIn, "GroupSignalId", s.GroupSignalId);
             s.AutoExpandGroups = XmlHelper.LoadElementBool(xmlIn, "AutoExpandGroups", s.AutoExpandGroups);
-            s.font = XmlHelper.LoadElementFont(xmlIn, "Font", s.font);
+            s.Font = XmlHelper.LoadElementFont(xmlIn, "Font", s.font);
             s.BackColor = XmlHelper.LoadElementColor(xmlIn, "Back", s.BackColor);
             s.ForeColor = XmlHelper.LoadElementColor(xmlIn, "Fore", s.ForeColor);
             s.GridColor = XmlHelper.LoadElementColor(xmlIn, "Grid", s.GridColor);
@@ -337,7 +337,7 @@ namespace qualelia.View.EventTable
             var p = EventTablePlugin.Profiler;
             var s = new EventTableSettings();
             // The font comes from the profile, and the constructor's font is the fallback.
-            s.font = p.ReadProfileFont(section, "font", s.font);
+            s.Font = p.ReadProfileFont(section, "font", s.font);
             s.ForeColor = p.ReadProfileColor(section, "foreColor", s.ForeColor);
             s.BackColor = p.ReadProfileColor(section, "backColor", s.BackColor);
             s.GridColor = p.ReadProfileColor(section, "gridColor", s.GridColor);
