@@ -155,16 +155,21 @@ namespace qualelia.View.EventTable
             //resize the value to fit the other controls
             tbValue.Width = tbFieldName.Width;
             comboValue.Bounds = tbValue.Bounds;
-            // The event editor takes the value box's place. tbEvent only supplied its tab index.
-            editEvent.Bounds = tbValue.Bounds;
-            // The popup is half again as wide as the editor and 300 high. For example, a 200 wide
-            // editor gets a 300 by 300 popup.
-            editEvent.Properties.PopupControl.Size = new System.Drawing.Size(editEvent.Width * 3 / 2, 300);
-            editCustom.Properties.PopupControl.Size = new System.Drawing.Size(editCustom.Width * 3 / 2, 300);
+            if (editEvent != null)
+            {
+                // The event editor takes the value box's place. tbEvent only supplied its tab index.
+                editEvent.Bounds = tbValue.Bounds;
+                // The popup is half again as wide as the editor and 300 high. For example, a 200 wide
+                // editor gets a 300 by 300 popup.
+                editEvent.Properties.PopupControl.Size = new System.Drawing.Size(editEvent.Width * 3 / 2, 300);
+                editCustom.Properties.PopupControl.Size = new System.Drawing.Size(editCustom.Width * 3 / 2, 300);
+            }
 
             // Reapply visibility and value lists once sizes are final. Setting the same selection
             // again would not raise the event.
+            int valueIndex = comboValue.SelectedIndex;
             comboField_SelectedIndexChanged(this, new EventArgs());
+            comboValue.SelectedIndex = valueIndex;
         }
 
         private void comboField_SelectedIndexChanged(object sender, EventArgs e)
@@ -182,12 +187,14 @@ namespace qualelia.View.EventTable
                 comboValue.Items.AddRange(new object[] { Properties.Resources.TriggerIn, Properties.Resources.TriggerOut});
             }
             // The custom field name stays visible but can only be edited for Custom.
-            editCustom.Enabled = (field == RuleField.Custom);
-            editEvent.Visible = (field == RuleField.Event);
+            if (editCustom != null)
+                editCustom.Enabled = (field == RuleField.Custom);
+            if (editEvent != null)
+                editEvent.Visible = (field == RuleField.Event);
             comboValue.Visible = (field == RuleField.Ack || field == RuleField.Trigger);
             // tbValue is the free-text value for every other field, including the value of a
             // Custom condition.
-            tbValue.Visible = !editEvent.Visible && !comboValue.Visible;
+            tbValue.Visible = (editEvent == null || !editEvent.Visible) && !comboValue.Visible;
             
         }
 
@@ -212,7 +219,7 @@ namespace qualelia.View.EventTable
             // Each box's TextChanged writes to the other one, so without this flag they would call
             // each other endlessly.
             ignoreValueChanged = true; //prevent call feedback loop
-            if (sender == tbValue)
+            if (sender == tbValue && editEvent != null)
             {
                 editEvent.Text = tbValue.Text;
             }
@@ -284,14 +291,14 @@ namespace qualelia.View.EventTable
             }
             else if (field == RuleField.Event)
             {
-                ret = new RuleExpression(field, editEvent.Text);
+                ret = new RuleExpression(field, editEvent != null ? editEvent.Text : tbValue.Text);
                 if (treeEvent != null)
                     ret.SignalId = treeEvent.SelectedSignalId;
             }
             else if (field == RuleField.Custom)
             {
                 ret = new RuleExpression(field, tbValue.Text);
-                ret.FieldName = editCustom.Text;
+                ret.FieldName = editCustom != null ? editCustom.Text : tbFieldName.Text;
                 if (treeCustom != null)
                     ret.SignalId = treeCustom.SelectedSignalId;
             }
@@ -315,8 +322,10 @@ namespace qualelia.View.EventTable
             // Clear every editor first so text from a previously chosen field is not left behind.
             // Clearing editEvent also clears tbValue and the event tree selection.
             tbValue.Text = String.Empty;
-            editEvent.Text = String.Empty;
-            editCustom.Text = String.Empty;
+            if (editEvent != null)
+                editEvent.Text = String.Empty;
+            if (editCustom != null)
+                editCustom.Text = String.Empty;
 
             if (expr.Field == RuleField.Ack || expr.Field == RuleField.Trigger)
             {
@@ -326,7 +335,10 @@ namespace qualelia.View.EventTable
             }
             else if (expr.Field == RuleField.Event)
             {
-                editEvent.Text = expr.Value;
+                if (editEvent != null)
+                    editEvent.Text = expr.Value;
+                else
+                    tbValue.Text = expr.Value;
                 // Set the id after the text, because the text change clears the selected id
                 // through ClearSignalId.
                 if (treeEvent != null)
@@ -334,7 +346,10 @@ namespace qualelia.View.EventTable
             }
             else if (expr.Field == RuleField.Custom)
             {
-                editCustom.Text = expr.FieldName;
+                if (editCustom != null)
+                    editCustom.Text = expr.FieldName;
+                else
+                    tbFieldName.Text = expr.FieldName;
                 // Set after editCustom.Text for the same reason: the text change would clear this
                 // id.
                 if (treeCustom != null)
