@@ -180,11 +180,12 @@ namespace qualelia.View.EventTable
             Rectangle bounds = this.ClientRectangle;
             //size grip
             SizeGripPosition gripPos = ((SimplePopupBaseSizeableFormViewInfo)this.ViewInfo).GripObjectInfo.GripPosition;
-            // 25 pixels are reserved for the grip bar. With the grip on top the tree moves down;
-            // otherwise its height shrinks.
+            // 25 pixels are reserved for the grip bar. The tree's height shrinks; with the grip on
+            // top the tree also moves down.
             if (gripPos == SizeGripPosition.RightTop || gripPos == SizeGripPosition.LeftTop)
             {
                 bounds.Y += 25;
+                bounds.Height -= 25;
             }
             else
             {
