@@ -503,6 +503,10 @@ namespace qualelia.S7AnaProxy
 						mngStatus = ManagerStatus.Waiting;
 					}
 				}
+				if (devices.Count == 0)
+				{
+					connectedHostName = "";
+				}
 				if (bError)
 				{
 					global::qualelia.Logging.qualeliaLogger.Log(global::qualelia.Logging.Level.Warning, global::qualelia.Utility.Localizer.Format("LogDeviceAborted", deviceNr, hostName));
