@@ -1204,11 +1204,11 @@ namespace PhasorDiagram
 
         public GridSettings CreateSettings()
         {
-            // grid is dereferenced without a check, so this needs a grid to have been set.
+            // Without a grid there are no specific settings to copy, so they stay null.
             return new GridSettings(manager.View.PLRHost)
             {
                 DisplaySettings = displaySettings.Clone(),
-                SpecificSettings = grid.SpecificSettings.Clone(),
+                SpecificSettings = grid?.SpecificSettings.Clone(),
                 TableSettings = tableManager.CreateSettings()
             };
         }
