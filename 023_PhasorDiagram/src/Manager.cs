@@ -578,7 +578,7 @@ namespace PhasorDiagram
                 return;
             }
 			// wago
-			if (wagoInfoProv != null && channelParser.GetChannelType(id) == ChannelType.ExtensionChannel1)
+			if (wagoInfoProv != null && channelParser != null && channelParser.GetChannelType(id) == ChannelType.ExtensionChannel1)
 			{
 				DropId(id);
 				return;
