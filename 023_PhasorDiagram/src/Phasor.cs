@@ -355,7 +355,7 @@ namespace PhasorDiagram
 
             // This is reached even when provider is null or id is empty; a failed lookup leaves
             // info null and the phasor inactive.
-            infos = provider.AddReferences(new string[] { id });
+            infos = provider?.AddReferences(new string[] { id });
             if (infos != null && infos.Length > 0)
                 info = infos[0];
         }
