@@ -311,9 +311,10 @@ namespace PhasorDiagram
                 }
             }
 
-            // This is called even when the id is empty, and prov is not checked for null here the
+            // This is called even when the id is empty, but only when a provider is present, the
             // way it is above.
-            updatedInfo = prov.AddReferences(new string[] { id });
+            if (prov != null)
+                updatedInfo = prov.AddReferences(new string[] { id });
 
             // When the provider returns nothing, info stays null, IsActive is false and
             // AdvanceTime does nothing.
