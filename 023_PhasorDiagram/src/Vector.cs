@@ -474,8 +474,9 @@ namespace PhasorDiagram
                 info = null;
             }
 
-            // Unlike the release path, this line calls the provider without a null check.
-            infos = provider.AddReferences(new string[] { id });
+            // As on the release path, the provider is only called when it is present.
+            if (provider != null)
+                infos = provider.AddReferences(new string[] { id });
             if (infos != null && infos.Length > 0)
                 info = infos[0];
         }
