@@ -57,7 +57,7 @@ namespace qualelia.IoConfiguration
     }
 
     /// <summary>
-    /// Copies fmtStr directly instead of rebuilding it, but bUseComma is not copied.
+    /// Copies fmtStr directly instead of rebuilding it.
     /// </summary>
     public void CopyFormat(CustomTechnoFormat fmt)
     {
@@ -68,6 +68,7 @@ namespace qualelia.IoConfiguration
       this.formatType = fmt.formatType;
       this.swapMode = fmt.swapMode;
       this.bRemoveTrailingZeros = fmt.RemoveTrailingZeros;
+      this.bUseComma = fmt.bUseComma;
     }
 
     public int NrDigits
