@@ -219,7 +219,7 @@ namespace qualelia.IoConfiguration
             // The id check runs right after BrokerIpAddress and ClientId are loaded, because it
             // needs both of them.
             if (!MqttIdDuplicatesChecker.Instance.IsValidId(BrokerIpAddress, ClientId, bIsArchiver))
-                MqttIdDuplicatesChecker.Instance.GetDefaultClientId(BrokerIpAddress, bIsArchiver);
+                ClientId = MqttIdDuplicatesChecker.Instance.GetDefaultClientId(BrokerIpAddress, bIsArchiver);
             UseSSL = XmlHelper.LoadElementBool(pNode, "UseSSL", UseSSL);
             PersistentSession = XmlHelper.LoadElementBool(pNode, "PersistentSession", PersistentSession);
             QoS = (Qos)XmlHelper.LoadElementInt(pNode, "QoS", (int)QoS);
