@@ -83,10 +83,9 @@ namespace qualelia.Server.Archiver
             string leftPart = new string('0', nrDigits);
             string rightPart = nrDecimals > 0 ? '.' + new string('0', nrDecimals) : "";
             string lead = "";
-            // DoNotShow writes a leading space and ShowSpace writes none, while Parse maps a
-            // leading space to ShowSpace. A format that is saved and then parsed can therefore
-            // change its sign mode, so check both directions before changing either branch.
-            if (plusSign == EventFloatFormatPlusSign.DoNotShow)
+            // DoNotShow writes no lead and ShowSpace writes a leading space, matching Parse, which
+            // maps a leading space to ShowSpace. Check both directions before changing either branch.
+            if (plusSign == EventFloatFormatPlusSign.ShowSpace)
                 lead = " ";
             else if (plusSign == EventFloatFormatPlusSign.ShowPlus)
                 lead = "+";
@@ -120,7 +119,7 @@ namespace qualelia.Server.Archiver
         {
             // Builds the smallest number that fills nrDigits integer places, so the result shows
             // the format's layout. Example: 3 digits and 2 decimals give 100.0, formatted as "
-            // 100.00" when the sign is hidden. EventSignalField saves this text as "Format" and
+            // 100.00" when the sign is shown as a space. EventSignalField saves this text as "Format" and
             // compares with it in IsSame.
             double val = 1.0 * Math.Pow(10.0, nrDigits - 1);
             return this.Format(val);
