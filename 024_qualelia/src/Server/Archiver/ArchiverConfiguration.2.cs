@@ -319,8 +319,8 @@ namespace qualelia.Server.Archiver
 
         /// <summary>
         /// Rebuilds MindSphereSignals from Signals and the IO configuration. Signals not found in
-        /// the IO configuration are dropped. A signal keeps its registered MindSphereId when its id
-        /// was already present.
+        /// the IO configuration are dropped. A signal keeps its registered MindSphereId when its key
+        /// (name for STRING signals, id otherwise) was already present.
         /// </summary>
         public void SyncSignalLists(CIoConfig ioConfig)
         {
@@ -335,10 +335,11 @@ namespace qualelia.Server.Archiver
                     var mindSphereName = String.IsNullOrEmpty(servsig.Name) ? signal.SignalId.IdString : servsig.Name;
                     var unit = String.IsNullOrEmpty(servsig.Unit) ? "raw" : servsig.Unit;
                     ArchiverMindSphereSignal InfoBigDataSignal = new ArchiverMindSphereSignal(signal.SignalId, signal.Profile, mindSphereName, servsig.DataType, unit, servsig.Comment1);
-                    if (this.MindSphereSignals.ContainsKey(signal.SignalId.ToString()))
-                        InfoBigDataSignal.MindSphereId = this.MindSphereSignals[signal.SignalId.ToString()].MindSphereId;
+                    var key = InfoBigDataSignal.MindSphereDataType == "STRING" ? InfoBigDataSignal.Name : InfoBigDataSignal.SignalId.ToString();
+                    if (this.MindSphereSignals.ContainsKey(key))
+                        InfoBigDataSignal.MindSphereId = this.MindSphereSignals[key].MindSphereId;
 
-                    newDic[InfoBigDataSignal.SignalId.ToString()] = InfoBigDataSignal;
+                    newDic[key] = InfoBigDataSignal;
                 }
             }
 
