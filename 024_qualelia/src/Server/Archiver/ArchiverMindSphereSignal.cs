@@ -167,7 +167,7 @@ namespace qualelia.Server.Archiver
             if (i == 0)
                 i = Unit.CompareTo(signal.Unit);
             if (i == 0 && Profile == null)
-                i = -1;
+                return signal.Profile == null ? 0 : -1;
             if (i == 0 && signal.Profile == null)
                 i = 1;
             if (i == 0 && !Profile.IsSame(signal.Profile))
