@@ -52,9 +52,9 @@ namespace qualelia.Server.Archiver
             XmlHelper.AddElement(xmlOut, "QoS", (int)QoS);
             XmlHelper.AddElement(xmlOut, "SendMode", (int)SendMode);
             XmlHelper.AddElement(xmlOut, "SendRetain", SendRetain);
-            // Trigger elements are written only in the trigger send modes, and then TriggerSignal
-            // must be set or this throws.
-            if (SendMode == MqttSendMode.OnTriggerFalling || SendMode == MqttSendMode.OnTriggerRising)
+            // Trigger elements are written only in the trigger send modes, and only when
+            // TriggerSignal is set.
+            if ((SendMode == MqttSendMode.OnTriggerFalling || SendMode == MqttSendMode.OnTriggerRising) && TriggerSignal != null)
             {
                 XmlHelper.AddElement(xmlOut, "TriggerId", TriggerSignal.SignalId.ToString());
                 XmlHelper.AddElement(xmlOut, "TriggerProfile", TriggerSignal.Profile.Name);
