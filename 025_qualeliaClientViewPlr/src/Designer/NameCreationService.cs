@@ -41,12 +41,15 @@ namespace qualelia.Client.View.Plr.Designer
         public string CreateName(IContainer container, Type dataType)
         {
             Int32 Counter;
-            if (Counters.TryGetValue(dataType.ToString(), out Counter))
+            if (!Counters.TryGetValue(dataType.ToString(), out Counter))
+                Counter = 0;
+            String Name;
+            do
+            {
                 Counter += 1;
-            else
-                Counter = 1;
+                Name = dataType.Name + Counter.ToString();
+            } while (container != null && container.Components[Name] != null);
             Counters[dataType.ToString()] = Counter;
-            String Name = dataType.Name + Counter.ToString();
             return Name;
         }
 
