@@ -569,6 +569,11 @@ namespace qualelia.Client.View.Plr.Designer
             // the standard selection change event
             ISelectionService selectionService = (ISelectionService)designerHost.GetService(typeof(ISelectionService));
             selectionService.SelectionChanged -= OnSelectionChanged;
+            if (editControlPointsBehavior != null)
+            {
+                editControlPointsBehavior.Stop();
+                editControlPointsBehavior = null;
+            }
 
             // close the designer host
             designSurface.Dispose();
@@ -987,11 +992,9 @@ namespace qualelia.Client.View.Plr.Designer
 			// change events raised while a transaction is open update each outline only once.
 			foreach (ComponentChangedEventArgs changedEventArgs in updateAdornersBuffer)
 			{
-				// A non-control entry leaves the method at once. The remaining entries are not
-				// processed, the buffer is not cleared, and the location and boundary updates
-				// below are skipped.
+				// A non-control entry is skipped, and the remaining entries are still processed.
 				if (!(changedEventArgs.Component is Control))
-					return;
+					continue;
 
 				// all the events deliver the control as the first part
 				Control adornedControl = (Control)changedEventArgs.Component;
@@ -1801,9 +1804,8 @@ namespace qualelia.Client.View.Plr.Designer
 			int iControls = mainUserControl.Controls.Count;
 			for (int i = 0; i < iControls; ++i)
 			{
-				// Index 0 on each pass reads the same first child every time, because nothing is
-				// removed from the collection in this loop.
-				var control1 = mainUserControl.Controls[0];
+				// Index i is used, because nothing is removed from the collection in this loop.
+				var control1 = mainUserControl.Controls[i];
 				IView view = PlrSurface.GetViewFromControl(control1);
 				var glyphSet = controlGlyphSets.Find(el => el.Control == control1);
 				if (glyphSet != null) // not find only due to design mode ...
