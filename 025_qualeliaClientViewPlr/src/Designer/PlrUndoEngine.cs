@@ -224,9 +224,9 @@ namespace qualelia.Client.View.Plr.Designer
             public override void ComponentChanged(ComponentChangedEventArgs e)
             {
                 if (addControls.Count > 0 || removeControls.Count > 0) return;
-                // A change that follows a z-order snapshot completes that snapshot rather than
+                // A Controls change that follows a z-order snapshot completes that snapshot rather than
                 // being recorded as a property change.
-                if (changes.Count > 0 && changes[changes.Count - 1] is ControlsZOrderChange) 
+                if (changes.Count > 0 && changes[changes.Count - 1] is ControlsZOrderChange && e.Member != null && e.Member.Name == "Controls") 
                     (changes[changes.Count - 1] as ControlsZOrderChange).Commit();
                 else
                     changes.Add(new PropertyChange(e));
