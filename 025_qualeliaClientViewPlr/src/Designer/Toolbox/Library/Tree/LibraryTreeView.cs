@@ -53,8 +53,8 @@ namespace qualelia.Client.View.Plr.Designer.Toolbox.Library.Tree
     }
 
     /// <summary>
-    /// Only switches label editing. The context menus are rebuilt on the next selection change, and
-    /// drag, drop and key handling read the flag on every event.
+    /// Switches label editing and rebuilds the context menus. Drag, drop and key handling read the
+    /// flag on every event.
     /// </summary>
     public bool EditEnabled
     {
@@ -63,6 +63,8 @@ namespace qualelia.Client.View.Plr.Designer.Toolbox.Library.Tree
       {
         editEnabled = value;
         treecontrol.LabelEdit = value;
+        treecontrol.ContextMenuNode = CreateContextMenuNode();
+        treecontrol.ContextMenuSpace = CreateContextMenuSpace();
       }
     }
 
@@ -73,7 +75,7 @@ namespace qualelia.Client.View.Plr.Designer.Toolbox.Library.Tree
 
     /// <summary>
     /// The context menus are built here while EditEnabled is still false, so both are null until
-    /// the selection first changes.
+    /// EditEnabled is set.
     /// </summary>
     public LibraryTreeView()
     {
