@@ -111,9 +111,9 @@ namespace qualelia.Client.View.Plr.Dynamics.Data
                     {
                         string propertyName = property.Key;
                         object s2Val = s2.Properties.Get(propertyName);
-                        // A property missing or null in state2 is not reported; Equals is called
-                        // on the state1 value, so a null there throws.
-                        if (s2Val != null && !property.Value.Equals(s2Val))
+                        // A property missing or null in state2 is not reported; a null state1
+                        // value differs from any non-null state2 value.
+                        if (s2Val != null && !object.Equals(property.Value, s2Val))
                         {
                             if (!stateDiff.DifferingProperties.TryGetValue(propertyName, out var viewPropertyDiffs))
                             {
