@@ -38,11 +38,17 @@ namespace qualelia.Client.View.Plr.Dynamics.Evaluate
         public static PropertyEvaluator CreatePropertyEvaluator(Data.Dynamic dynamic, PlaceholderInstance pi,
             PropertyDescriptor propertyDescriptor)
         {
-            // Frames lacking this placeholder are dropped, so list positions can differ from frame
-            // indices when some frames omit it.
+            // Frames lacking this placeholder take the value of the previous frame (or the first frame
+            // that has it), so list positions match frame indices.
             List<FramePlaceholder> framePlaceholders = dynamic.Frames
-                .Select(frame => frame.FindFramePlaceholderByGuid(pi.Id))
-                .Where(framePlaceholder => framePlaceholder != null).ToList();
+                .Select(frame => frame.FindFramePlaceholderByGuid(pi.Id)).ToList();
+            FramePlaceholder firstPresent = framePlaceholders.FirstOrDefault(fp => fp != null);
+            for (int i = 0; i < framePlaceholders.Count; i++)
+            {
+                if (framePlaceholders[i] == null)
+                    framePlaceholders[i] = i > 0 ? framePlaceholders[i - 1] : firstPresent;
+            }
+            framePlaceholders.RemoveAll(fp => fp == null);
 
             return new PropertyEvaluator
             {
