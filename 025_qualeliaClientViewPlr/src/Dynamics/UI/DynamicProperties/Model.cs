@@ -18,8 +18,8 @@ namespace qualelia.Client.View.Plr.Dynamics.UI.DynamicProperties
         public List<PlaceholderRow> PlaceholderRows { get; set; }
 
         /// <summary>
-        /// Writes editor values back by frame index, so editor i must belong to frame i; First
-        /// throws if a frame lacks the placeholder.
+        /// Writes editor values back in frame order; frames that lack the placeholder have no
+        /// editor and are skipped.
         /// </summary>
         public void Save(Data.Dynamic dynamic)
         {
@@ -27,10 +27,13 @@ namespace qualelia.Client.View.Plr.Dynamics.UI.DynamicProperties
             {
                 foreach (PropertyRow prop in pr.Properties)
                 {
+                    int editorIndex = 0;
                     for (int i = 0; i < dynamic.Frames.Count; i++)
                     {
-                        var framePlaceholder = dynamic.Frames[i].FramePlaceholders.First(fv => fv.PlaceholderId == pr.PlaceholderInstance.Id);
-                        PropertyEditor propEd = prop.FramePropertyEditors[i];
+                        var framePlaceholder = dynamic.Frames[i].FramePlaceholders.FirstOrDefault(fv => fv.PlaceholderId == pr.PlaceholderInstance.Id);
+                        if (framePlaceholder == null)
+                            continue;
+                        PropertyEditor propEd = prop.FramePropertyEditors[editorIndex++];
                         framePlaceholder.Property.Value = propEd.Value.Value;
                     }
                 }
