@@ -203,9 +203,9 @@ namespace qualelia.Client.View.Plr.Dynamics.UI
 
     private void SaveDynamic()
     {
-      // Stores the edited list itself, so later edits reach the settings directly until a new
-      // model clones it again.
-      plrView.DynamicManager.DynamicSettings.Dynamics = model.Dynamics;
+      // Stores a copy of each edited dynamic, so later edits stay on the model until the next
+      // save.
+      plrView.DynamicManager.DynamicSettings.Dynamics = model.Dynamics.Select(dynamic => dynamic.Clone()).ToList();
     }
 
     private void CancelDynamic()
