@@ -131,6 +131,10 @@ namespace qualelia.Client.View.Plr.Dynamics.UI.Editor
             // This is computed from the incoming view before ResetDesignMode clears the current
             // one. Design mode is re-entered only when the new view has a designer host.
             bool wasDesignerVisible = plrView?.Designer?.DesignerHost != null;
+            if (this.plrView != null)
+            {
+                this.plrView.DynamicManager.DynamicsChanged -= OnDynamicsChanged;
+            }
             ResetDesignMode();
             this.plrView = plrView;
             dynamicQPanelInteraction = new DynamicQPanelInteraction(plrView);
@@ -304,8 +308,8 @@ namespace qualelia.Client.View.Plr.Dynamics.UI.Editor
             // states. With frames {0, 5, 10}, only row 2 (frame 1) is removable.
             btRemoveFrame.Enabled =
                 isDynamicSelected &&
-                gridView1.FocusedRowHandle > 0 &&
-                gridView1.FocusedRowHandle < model.SelectedDynamic.Frames.Count - 1 &&
+                gridView1.FocusedRowHandle > 1 &&
+                gridView1.FocusedRowHandle < model.SelectedDynamic.Frames.Count &&
                 model.SelectedDynamic.Frames.Count > 2;
 
             UpdateEditModeButtonAndStateTable();
