@@ -69,13 +69,8 @@ namespace qualelia.Client.View.Plr.Dynamics.UI.Model
         }
 
         selectedDynamic = value;
-        // Clearing the selection raises no event, so listeners keep the evaluator of the removed
+        // Clearing the selection raises the event too, so listeners stop showing the removed
         // dynamic.
-        if(value == null)
-        {
-          return;
-        }
-
         OnSelectedDynamicChanged();
       }
     }
