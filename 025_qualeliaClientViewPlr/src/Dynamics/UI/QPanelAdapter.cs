@@ -310,9 +310,9 @@ namespace qualelia.Client.View.Plr.Dynamics.UI
       model.OnViewOrPropertiesChanged();
       plrView.Designer.OnUpdatePropertyWindowRequired();
 
-      // The baseline is set from the snapshot taken before the edits to other views above, so
-      // those copies still count as change on the next check.
-      savedState = state;
+      // The baseline is taken after the edits to other views above, so those copies do not
+      // count as change on the next check.
+      savedState = model.StateManager.GetState();
     }
 
     private void UpdateDynamicEvaluator()
