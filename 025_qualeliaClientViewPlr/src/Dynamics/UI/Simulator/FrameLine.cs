@@ -14,7 +14,7 @@ namespace qualelia.Client.View.Plr.Dynamics.UI.Simulator
     public partial class FrameLine : UserControl
     {
         /// <summary>
-        /// The range is recomputed only in OnPaint, so the setter and mouse handlers always use the
+        /// The range is recomputed in OnPaint and in the progress setter; the mouse handlers use the
         /// range from the last paint.
         /// </summary>
         float minimum = float.MaxValue;
@@ -76,6 +76,14 @@ namespace qualelia.Client.View.Plr.Dynamics.UI.Simulator
                     return;
 
                 dynamicProgress = value;
+
+                minimum = float.MaxValue;
+                maximum = float.MinValue;
+                foreach (Frame frame in Dynamic.Frames)
+                {
+                    minimum = Math.Min(minimum, frame.Value);
+                    maximum = Math.Max(maximum, frame.Value);
+                }
 
                 // A negative FrameIndex keeps the previous slider position but still stores the
                 // new progress.
