@@ -46,9 +46,9 @@ namespace qualelia.Client.View.Plr.FileEnum
             if (fileSystemWatcher != null)
                 fileSystemWatcher.EnableRaisingEvents = false;
 
-            // If the path was missing the stopwatch is null here, but Dispose only calls Stop when
-            // a watcher exists.
-            timeSinceLastDelayedEvent.Stop();
+            // If the path was missing the stopwatch is null here, so it is only stopped when it
+            // exists.
+            timeSinceLastDelayedEvent?.Stop();
         }
 
         public void Dispose()
