@@ -91,7 +91,8 @@ namespace qualelia.Client.View.Plr
             // The spin boxes hold -32768..32767, so the stored region is clamped into that range
             // before display; NumericUpDown throws on values outside Minimum/Maximum.
             this.numMinPosX.Value = Math.Max(this.numMinPosX.Minimum, 
-                Math.Min(this.numMinPosX.Maximum, region.Location.X));
+                Math.Min(this.numMinPosX.Maximum, region == Rectangle.Empty ?
+                    this.vI.View.MainControl.Location.X : region.Location.X));
             int maxX;
             // An empty region means no dynamic range was saved yet. Its width is 0, so the max
             // position equals the control's current X and the object cannot move.
@@ -107,7 +108,8 @@ namespace qualelia.Client.View.Plr
             this.ckInvertX.Checked = this.vI.InvertX;
 
             this.numMinPosY.Value = Math.Max(this.numMinPosY.Minimum,
-                Math.Min(this.numMinPosY.Maximum, region.Location.Y));
+                Math.Min(this.numMinPosY.Maximum, region == Rectangle.Empty ?
+                    this.vI.View.MainControl.Location.Y : region.Location.Y));
             int maxY;
             if (region == Rectangle.Empty)
                 maxY = this.vI.View.MainControl.Location.Y + region.Height;
