@@ -111,7 +111,7 @@ namespace qualelia.Client.View.Plr
             }
 
             var viewObjectsNode = plrNode["ViewObjects"];
-            foreach (XmlNode viewNode in viewObjectsNode.GetElementsByTagName("ViewObject"))
+            foreach (XmlNode viewNode in viewObjectsNode.SelectNodes("ViewObject"))
             {
                 LoadView(viewNode);
             }
@@ -278,7 +278,7 @@ namespace qualelia.Client.View.Plr
             {
                 foreach (XmlNode channelNode in dynamicNode.SelectNodes("descendant::ChannelId"))
                 {
-                    channels.Add(XmlHelper.LoadElementString(channelNode, "ChannelId"));
+                    channels.Add(channelNode.InnerText);
                 }
             }
         }
