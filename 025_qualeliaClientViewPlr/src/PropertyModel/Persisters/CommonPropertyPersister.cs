@@ -58,7 +58,7 @@ namespace qualelia.Client.View.Plr.PropertyModel.Persisters
 
         public void Save(IList<Property> values)
         {
-            if (view is PlrView)
+            if (view is PlrView || view.MainControl == null)
             {
                 return;
             }
@@ -68,8 +68,8 @@ namespace qualelia.Client.View.Plr.PropertyModel.Persisters
             var propertyCollection = new PropertyCollection(Load())
                 .Union(new PropertyCollection(values));
 
-            // MainControl is not null-checked here, unlike in Load, so Save assumes the element
-            // has a main control.
+            // MainControl is null-checked above, as in Load, so the element has a main control
+            // here.
             view.ViewName = propertyCollection.GetString(Properties.Name);
             view.MainControl.Width = propertyCollection.GetInt(Properties.Width);
             view.MainControl.Height = propertyCollection.GetInt(Properties.Height);
