@@ -38,5 +38,27 @@ namespace qualelia.S7AnaProxy.Tests
             Assert.True(toggledBack);
             Assert.Equal(ManagerStatus.Unloaded, CStatusManager.Instance.Status);
         }
+
+        [Fact]
+        public void ExitFromTheTrayEndsTheMessageLoop()
+        {
+            int port = RegistryHelper.GetPortNr();
+            RegistryHelper.SetPortNr(9314);
+            StatusContext context = new StatusContext(false, false);
+            int ticks = 0;
+            var timer = new Timer { Interval = 500 };
+            timer.Tick += (s, e) =>
+            {
+                if (++ticks == 2)
+                    context.ExitApplication(); // the tray's Exit
+                else if (ticks == 20)
+                    Application.ExitThread();
+            };
+            timer.Start();
+            Application.Run(context);
+            timer.Dispose();
+            RegistryHelper.SetPortNr(port);
+            Assert.True(ticks < 20, "Exit did not end the tray's message loop");
+        }
     }
 }
