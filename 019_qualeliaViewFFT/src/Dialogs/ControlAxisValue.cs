@@ -557,7 +557,7 @@ namespace qualelia.View.FFT.Dialogs
 		    ColorSettings cs = settings.colorSettings.Clone();
 		    SaveProperties(acSettings, cs, true);
 
-		    List<int> curveIdx = settings.acSettings.order[index];
+		    List<int> curveIdx = index < settings.acSettings.order.Length ? settings.acSettings.order[index] : new List<int>();
 		    int ti = tabControl.SelectedIndex;
 		    // Only the curve tab currently shown is applied to preferences.
 		    if (ti >= 0 && ti < curveIdx.Count)
