@@ -237,6 +237,22 @@ namespace View.FFT.Tests
         }
 
         /// <summary>
+        /// The view's only curve, hidden from its legend, stays shown: the view always shows one
+        /// curve, and a hidden sole curve could never be shown again.
+        /// </summary>
+        [Fact]
+        public void SoleCurveStaysShownWhenHidden()
+        {
+            var view = (FFTView)CreateFFTView(new TestHost(), out Form form);
+            AcManager acManager = view.Manager.AcManager;
+            Curve curve = acManager.Curves.Single();
+            acManager.HideOrVisualizeCurve(curve);
+            Assert.False(curve.Hidden);
+            view.Dispose();
+            form.Dispose();
+        }
+
+        /// <summary>
         /// View.Zaldalin's peak view observes the FFT view its layout names (as the client joins them:
         /// layout loaded, then UpdateObservedViews) and lists the spectrum's highest peaks; with no marker
         /// near a peak and time input, a row's value is 1 / (pi f) of the peak's frequency f.
