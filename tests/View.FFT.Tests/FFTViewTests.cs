@@ -253,6 +253,23 @@ namespace View.FFT.Tests
         }
 
         /// <summary>
+        /// Markers → Center current, with the interactive marker off, turns the marker on before it
+        /// centres it, so the centred marker is shown.
+        /// </summary>
+        [Fact]
+        public void CenterCurrentTurnsTheInteractiveMarkerOn()
+        {
+            var view = (FFTView)CreateFFTView(new TestHost(), out Form form);
+            view.Manager.SetSelected(true);
+            Assert.False(view.Manager.GetInteractiveMarkerActiveAndEnabled());
+            typeof(FFTView).GetMethod("CenterCurrentOnViewClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(view, new object[] { null, EventArgs.Empty });
+            Assert.True(view.Manager.GetInteractiveMarkerActiveAndEnabled());
+            view.Dispose();
+            form.Dispose();
+        }
+
+        /// <summary>
         /// View.Zaldalin's peak view observes the FFT view its layout names (as the client joins them:
         /// layout loaded, then UpdateObservedViews) and lists the spectrum's highest peaks; with no marker
         /// near a peak and time input, a row's value is 1 / (pi f) of the peak's frequency f.
