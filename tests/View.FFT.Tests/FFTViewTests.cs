@@ -270,6 +270,27 @@ namespace View.FFT.Tests
         }
 
         /// <summary>
+        /// Properties → Time Axis, planes by number, Manual 3: the time axis shows the newest three
+        /// planes of the plane count, not the planes of the count set before.
+        /// </summary>
+        [Fact]
+        public void TimeAxisShowsTheNewManualPlaneCount()
+        {
+            var view = (FFTView)CreateFFTView(new TestHost(), out Form form);
+            ManagerSettings settings = view.Manager.CreateSettings();
+            AxisTimeSettings timeAxis = settings.atSettings.AxisTimeSettings;
+            timeAxis.axisTimeType = AxisTimeType.NrPlanes;
+            timeAxis.manualNrPlanesAutomatic = false;
+            timeAxis.manualNrPlanes = 3;
+            view.Manager.ApplySettings(settings);
+            int planes = view.Manager.LayoutManager.PlaneCountSetting;
+            Assert.Equal(planes - 2, view.Manager.AtManager.Axis.CurrentScale.Min);
+            Assert.Equal(planes, view.Manager.AtManager.Axis.CurrentScale.Max);
+            view.Dispose();
+            form.Dispose();
+        }
+
+        /// <summary>
         /// View.Zaldalin's peak view observes the FFT view its layout names (as the client joins them:
         /// layout loaded, then UpdateObservedViews) and lists the spectrum's highest peaks; with no marker
         /// near a peak and time input, a row's value is 1 / (pi f) of the peak's frequency f.
