@@ -37,10 +37,10 @@ namespace qualelia.DBCloud.Tests
             return db;
         }
 
-        static TimeSeriesTableDefinition ArchiveTable(DB db)
+        static TimeSeriesTableDefinition ArchiveTable(DB db, string name = "arch_check")
         {
             var time = db.CreateTimeColumn();
-            var def = new TimeSeriesTableDefinition("arch_check") { TimeColumnName = time.Name, Timebase = TimeSpan.FromMilliseconds(1) };
+            var def = new TimeSeriesTableDefinition(name) { TimeColumnName = time.Name, Timebase = TimeSpan.FromMilliseconds(1) };
             def.Columns.Add(time);
             foreach (var sig in new[] { Tuple.Create("sig_a", DataType.dtFloat), Tuple.Create("sig_b", DataType.dtDouble),
                 Tuple.Create("sig_c", DataType.dtBool), Tuple.Create("sig_d", DataType.dtString0 + 40) })
@@ -99,6 +99,17 @@ namespace qualelia.DBCloud.Tests
             Assert.True(again.IsAllOk(false), again.GetErrorSummary());
             Console.WriteLine("{0}: missing table -> {1} \"{2}\"; dropped sig_b -> {3} \"{4}\"; after fix -> {5}",
                 type, missing.TableStatus, created, string.Join(", ", check.Columns.Select(c => c.Definition.Name + ":" + c.Status)), changed, again.TableStatus);
+        }
+
+        [Fact]
+        public void MySqlFindsTableGivenWithItsDatabase()
+        {
+            var db = Connect(Config(DBType.MySql));
+            Assert.True(db.ExecuteCommand("DROP TABLE IF EXISTS arch_check", new Dictionary<string, object>(), 10).IsSuccessful);
+            Assert.True(db.AlterTable(db.CheckTable(ArchiveTable(db)), out string created), created);
+
+            var check = db.CheckTable(ArchiveTable(db, Database + ".arch_check"));
+            Assert.True(check.IsAllOk(false), check.TableStatus + " " + check.GetErrorSummary());
         }
 
         [Theory]
