@@ -55,5 +55,45 @@ namespace qualelia.Capture.Tests
             var display = (CameraDisplayConfig)dcs.ReadObject(ms);
             Assert.True(cam.DisplaySettings.IsSame(display), "display contract");
         }
+
+        [Fact]
+        public void EditableCameraConfigClones()
+        {
+            var cam = new CameraConfig(CameraType.Axis, false) { Id = "4", Name = "Gate 4" };
+            var axis = (AxisSourceConfig)cam.Source;
+            axis.Address = "cam-gate4";
+            axis.Resolution = "1280x720";
+            cam.Storage.Directory = "/var/video/gate4";
+            cam.Stream.LiveStreamPortNr = 25954;
+
+            CameraConfig clone;
+            Assert.True(cam.Clone(out clone));
+            Assert.False(clone.ReadOnly);
+            Assert.Equal("cam-gate4", ((AxisSourceConfig)clone.Source).Address);
+            Assert.True(cam.IsSame(clone));
+        }
+
+        [Fact]
+        public void DisabledStorageKeepsItsDirectoryThroughXml()
+        {
+            var cam = new CameraConfig(CameraType.Axis, false) { Id = "5", Name = "Gate 5" };
+            var storage = (CameraStorageConfig)cam.Storage;
+            storage.Directory = "/var/video/gate5";
+            storage.Enabled = false;
+            cam.Stream.LiveStreamPortNr = 25955;
+
+            var sb = new StringBuilder();
+            using (var w = XmlWriter.Create(sb, new XmlWriterSettings { OmitXmlDeclaration = true }))
+                cam.SaveToXml(w);
+            var doc = new XmlDocument();
+            doc.LoadXml(sb.ToString());
+            var loaded = new CameraConfig(CameraType.Axis, false);
+            loaded.LoadFromXml(doc.DocumentElement, false);
+            var loadedStorage = (CameraStorageConfig)loaded.Storage;
+
+            Assert.False(loadedStorage.Enabled);
+            loadedStorage.Enabled = true; // re-enabled, the directory comes back
+            Assert.Equal("/var/video/gate5", loadedStorage.Directory);
+        }
     }
 }
