@@ -90,5 +90,29 @@ namespace qualelia.S7AnaProxy.Tests
                 host.Abort();
             }
         }
+
+        [Fact]
+        public void HostThatLeftBeforeAnyRequestFreesTheProxy()
+        {
+            ServiceHost host = new ServiceHost(typeof(CProxyData));
+            host.AddServiceEndpoint(typeof(IS7AnaDataProxy), Binding(), "net.tcp://localhost:9313/S7AnaDataProxy");
+            host.Open();
+            try
+            {
+                var factory = new ChannelFactory<IS7AnaDataProxy>(Binding(), "net.tcp://localhost:9313/S7AnaDataProxy");
+                IS7AnaDataProxy first = factory.CreateChannel();
+                Assert.True(first.Connect(1, "hostA"));
+                first.Disconnect();
+
+                IS7AnaDataProxy second = factory.CreateChannel();
+                Assert.True(second.Connect(1, "hostB"));
+                second.Disconnect();
+                factory.Close();
+            }
+            finally
+            {
+                host.Abort();
+            }
+        }
     }
 }
