@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Crownwood.DotNetMagic.Controls;
 using ICSharpCode.SharpZipLib.Zip;
@@ -189,6 +190,28 @@ namespace qualelia.Client.IoManager.S7Symbol.Tests
             Assert.Equal(System.Drawing.Color.Red, problem.ForeColor);
             // a project that fails to load leaves no CPU behind
             Assert.DoesNotContain("S7AdbCpu>", File.ReadAllText(Path.Combine(root, "S7adb_cpus.xml")));
+        }
+
+        [Fact]
+        public void Progress_AbortClickedTwiceReturns()
+        {
+            string s7p = S7ProjectFiles.MakeStep7Project(Path.Combine(dir, "P1"));
+            List<S7AdbCpu> cpus = new List<S7AdbCpu> { new S7AdbCpu(false, s7p, "P1\\Station1\\CPU315\\S7 Program", "CPU315", -1) { HwConfigFile = S7ProjectFiles.MakeHwConfig(dir) } };
+            bool hung = false;
+            using (S7AdbProgressForm form = new S7AdbProgressForm(cpus, dir))
+            {
+                System.Threading.AutoResetEvent finishedEvent = (System.Threading.AutoResetEvent)typeof(S7AdbProgressForm).GetField("finishedEvent", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                form.Shown += (s, e) =>
+                {
+                    Button abort = (Button)form.Controls["btAbort"];
+                    abort.PerformClick();
+                    // the second click must not wait for a run that has already ended
+                    using (new System.Threading.Timer(_ => { hung = true; finishedEvent.Set(); }, null, 20000, System.Threading.Timeout.Infinite))
+                        abort.PerformClick();
+                };
+                form.ShowDialog();
+            }
+            Assert.False(hung);
         }
     }
 }
