@@ -618,8 +618,8 @@ namespace qualelia.CaptureCAM
 		{
 			if (!String.IsNullOrEmpty(fulladress))
 			{
-				int index = fulladress.IndexOf(':');
-				if (index > 0)
+				int index = fulladress.LastIndexOf(':');
+				if (index > 0 && index > fulladress.LastIndexOf(']'))
 				{
 					Address = fulladress.Substring(0, index);
 					int port;
