@@ -88,6 +88,42 @@ namespace qualelia.Client.XPactAdb.Tests
             Directory.Delete(root, true);
         }
 
+        [Fact]
+        public void ProgressFormReportsProjectDatabaseThatCannotBeOpened()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "xpadv-nodb-" + Guid.NewGuid().ToString("N"));
+            string destDir = Path.Combine(root, "adb");
+            Directory.CreateDirectory(destDir);
+            // a project without its db\proj.mdb
+            CXPAdvProject project = new CXPAdvProject { Locations = new[] { new CXPAdvProjectLocation(Path.Combine(root, "project")) }, ExtraLanguage = "de" };
+            CXPAdvConfig config = new CXPAdvConfig("CFG1", 7, 0);
+            config.RfmVars = new CXPAdvRfmVars(config);
+            project.Configurations.Add(config);
+
+            List<string> boxes = new List<string>();
+            using (XPAdvProgressForm form = new XPAdvProgressForm(project, new List<CXPAdvResource>(),
+                new List<CXPAdvRfmVars> { config.RfmVars }, destDir, null, new bool[1]))
+            {
+                Timer answer = new Timer { Interval = 100 };
+                answer.Tick += (s, e) =>
+                {
+                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f != form).ToArray())
+                    {
+                        // Mono's message box keeps its text in a field
+                        FieldInfo text = box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                        boxes.Add(text != null ? (string)text.GetValue(box) : box.Text);
+                        box.Close();
+                    }
+                };
+                form.Shown += (s, e) => answer.Start();
+                form.ShowDialog();
+                answer.Dispose();
+            }
+            Assert.Single(boxes);
+            Assert.Contains("Reflective memory", boxes[0]);
+            Directory.Delete(root, true);
+        }
+
         class Progress : IXPAdvProgressReporter
         {
             public readonly List<string> Phases = new List<string>();
