@@ -73,6 +73,35 @@ namespace qualelia.Tests
         }
 
         [Fact]
+        public void TriggerTopicWithoutTriggerSignalIsSavedAndRead()
+        {
+            // a topic set to send on a trigger before its trigger signal is picked
+            InstallEncryptor();
+            ArchiverConfiguration config = new ArchiverConfiguration(null);
+            MqttLevelConfiguration mqtt = new MqttLevelConfiguration();
+            mqtt.Settings.Password = "";
+            mqtt.Topics.Add(new MqttTopicConfiguration { SendMode = MqttSendMode.OnTriggerRising });
+            config.MqttLevels.Add(mqtt);
+
+            ArchiverConfiguration read = ArchiverConfiguration.DeserializeFromXml(config.SerializeToXml());
+            Assert.Equal(MqttSendMode.OnTriggerRising, read.MqttLevels[0].Topics[0].SendMode);
+            Assert.Null(read.MqttLevels[0].Topics[0].TriggerSignal);
+        }
+
+        [Fact]
+        public void EventFieldFormatKeepsItsSignAfterSaving()
+        {
+            // EventSignalField saves the format's text and reads it back through Parse
+            foreach (EventFloatFormatPlusSign sign in Enum.GetValues(typeof(EventFloatFormatPlusSign)))
+            {
+                EventFloatFormat format = new EventFloatFormat { NrDigits = 3, PlusSign = sign };
+                EventFloatFormat read = new EventFloatFormat(format.ToString());
+                Assert.Equal(sign, read.PlusSign);
+                Assert.Equal(format.Format(1.5), read.Format(1.5));
+            }
+        }
+
+        [Fact]
         public void TechnostringSectionsOfOldFilesBecomeSignals()
         {
             // an I/O configuration with a technostring module, and its technostring definitions
