@@ -327,7 +327,7 @@ namespace qualelia.Client
 						// snapshot is missing, or it belongs to a different index, the node held
 						// another level last time, so its children are dropped and a new snapshot
 						// is made.
-						if (statusSnapshot == null || statusSnapshot._index != i)
+						if (statusSnapshot == null || statusSnapshot.GetType() != typeof(ArchiverLevelStatusSnapshot) || statusSnapshot._index != i)
 						{
 							level.Nodes.Clear();
 							level.Tag = new ArchiverLevelStatusSnapshot(sLevel, i);
