@@ -612,8 +612,9 @@ namespace qualelia.Net {
 						Logging.qualeliaLogger.DebugFormat("InnerException : {0} at\r\n {1}", e.InnerException.Message, e.InnerException.StackTrace);
 					}
 				}
-				// Unlike ChangeMe, this path only clears the field and does not dispose the OPC UA
-				// proxy.
+				if (m_OpcUAProvider != null) {
+					m_OpcUAProvider.Dispose();
+				}
 				m_OpcUAProvider = null;
 			}
 		}
