@@ -143,7 +143,7 @@ namespace qualelia.Installer.WDMDrv
                 {
                     // If the token is not in the table, TryGetValue sets name to null, so the
                     // device is stored with a null name.
-                    strings.TryGetValue(name, out name);
+                    strings.TryGetValue(name.Trim('%'), out name);
                 }
 
                 // Hardware ids are upper-cased so later comparisons with plugged-in device ids,
