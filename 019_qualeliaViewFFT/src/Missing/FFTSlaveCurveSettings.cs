@@ -68,7 +68,7 @@ namespace qualelia.View.FFT
 
         /// <summary>
         /// Same as the overload above but fills an existing instance (null: a new one) and returns it;
-        /// with bPortHiddenParameter the instance keeps its own Hidden flag.
+        /// with bPortHiddenParameter it takes the main curve's Hidden flag.
         /// </summary>
         public static FFTSlaveCurveSettings GetFFTSlaveCurveSettings(FFTCurveSettings curveSettings, FFTSlaveCurveSettings slcs, FFTView view, SpectrumManager spectrumManager, double deltaBase, double maxBase, bool bPortHiddenParameter)
         {
@@ -85,6 +85,7 @@ namespace qualelia.View.FFT
             slcs.CalculationSettings = curveSettings.CalcSettings.Clone();
             slcs.CalculationSettings.InputMode = view.GetInputMode();
             slcs.CalculationSettings.StartLength = view.GetStartLength(curveSettings.CurveId);
+            if (bPortHiddenParameter) slcs.Hidden = curveSettings.Hidden;
             return slcs;
         }
 
