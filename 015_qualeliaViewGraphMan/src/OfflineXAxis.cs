@@ -209,7 +209,6 @@ namespace qualelia.View.GraphMan
 
             newUnzoomedScale.SetLimits(fileRange.Begin, fileRange.End);
             // Percentage and Fixed start at the file's beginning, and Full shows the whole file.
-            // Percentage uses the span itself as reference, which assumes the file begins at 0.
             switch (config.RangeMode)
             {
             case OfflineXAxisRangeMode.Full:
@@ -218,7 +217,7 @@ namespace qualelia.View.GraphMan
                 break;
             case OfflineXAxisRangeMode.Percentage:
                 newUnzoomedScale.SpanSoll = TimeSpan.FromSeconds(fileRange.Range.TotalSeconds * config.RangePercentage / 100);
-                newUnzoomedScale.SetReference(newUnzoomedScale.SpanSoll.Ticks);
+                newUnzoomedScale.SetReference(fileRange.Begin + newUnzoomedScale.SpanSoll.Ticks);
                 break;
             case OfflineXAxisRangeMode.Fixed:
                 newUnzoomedScale.SpanSoll = TimeSpan.FromSeconds(config.FixedRange);
