@@ -1,0 +1,42 @@
+using System;
+using System.IO;
+using System.Reflection;
+using Xunit;
+
+namespace View.GraphMan.Tests
+{
+    /// <summary>The offline trend's file data: signals converted to length, text files read.</summary>
+    public class FileDataTests
+    {
+        static readonly Assembly Asm = Assembly.LoadFrom(Path.Combine(Path.GetDirectoryName(typeof(FileDataTests).Assembly.Location), "View.GraphMan.dll"));
+        const BindingFlags All = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+
+        static object Signal(double[] data, long timeBase, long xOffset)
+        {
+            Type t = Asm.GetType("qualelia.View.GraphMan.Data.ReadSignal`1", true).MakeGenericType(typeof(double));
+            object s = Activator.CreateInstance(t);
+            t.GetField("Data").SetValue(s, data);
+            t.GetField("TimeBase").SetValue(s, timeBase);
+            t.GetField("XOffset").SetValue(s, xOffset);
+            return s;
+        }
+
+        /// <summary>
+        /// A length signal (0 m, 1 m, … one a second) that starts 2 s before the data signal (10, 11, … from 2 s):
+        /// the data over length starts at 2 m with the value 10, where the length was at the data's first sample.
+        /// </summary>
+        [Fact]
+        public void LengthSignalStartingBeforeTheDataPlacesTheDataAtItsLength()
+        {
+            object lengths = Signal(new double[] { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9 }, TimeSpan.TicksPerSecond, 0);
+            object signal = Signal(new double[] { 10, 11, 12, 13, 14, 15, 16, 17 }, TimeSpan.TicksPerSecond, 2 * TimeSpan.TicksPerSecond);
+            Type processorType = Asm.GetType("qualelia.View.GraphMan.Data.FileDataProcessor", true);
+            object processor = Activator.CreateInstance(processorType, All, null, new object[] { null }, null);
+            object result = processorType.GetMethod("TimeToLength", All, null, new[] { signal.GetType(), lengths.GetType(), typeof(double) }, null)
+                .Invoke(processor, new object[] { signal, lengths, 1.0 });
+            var data = (double[])result.GetType().GetField("Data").GetValue(result);
+            Assert.Equal(10, data[0], 6);
+            Assert.Equal(2 * TimeSpan.TicksPerSecond, (long)result.GetType().GetField("XOffset").GetValue(result));
+        }
+    }
+}
