@@ -38,5 +38,32 @@ namespace View.GraphMan.Tests
             Assert.Equal(10, data[0], 6);
             Assert.Equal(2 * TimeSpan.TicksPerSecond, (long)result.GetType().GetField("XOffset").GetValue(result));
         }
+
+        /// <summary>A length-based text file whose info rows give the unit of length "mm" shows that unit, not the default "m".</summary>
+        [Fact]
+        public void TextFileUnitOfLengthComesFromTheFile()
+        {
+            string file = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllText(file, "a\tb\n$QDR_UnitOfLength\tmm\nComment\tx\n1\t2\n3\t4\n");
+                Type settingsType = Asm.GetType("qualelia.View.GraphMan.TextFileSettings", true);
+                object settings = Activator.CreateInstance(settingsType, true);
+                settingsType.GetField("Delimiter").SetValue(settings, '\t');
+                settingsType.GetField("HasInfoFields").SetValue(settings, true);
+                settingsType.GetField("RowInfoFields").SetValue(settings, 1);
+                settingsType.GetField("RowData").SetValue(settings, 3);
+                settingsType.GetField("Lengthbased").SetValue(settings, true);
+                Type readerType = Asm.GetType("qualelia.View.GraphMan.Data.TextFileReader", true);
+                object reader = Activator.CreateInstance(readerType, All, null, new[] { settings }, null);
+                readerType.GetMethod("Open", All).Invoke(reader, new object[] { file, null, null, null });
+                readerType.GetMethod("GetConfig", All).Invoke(reader, null);
+                Assert.Equal("mm", (string)readerType.GetMethod("ReadInfoField", All).Invoke(reader, new object[] { null, "$QDR_UnitOfLength" }));
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
     }
 }
