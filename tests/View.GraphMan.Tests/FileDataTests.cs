@@ -65,5 +65,29 @@ namespace View.GraphMan.Tests
                 File.Delete(file);
             }
         }
+
+        /// <summary>
+        /// The offline trend's X axis set to show 50 % of a file whose time runs from -5 s to 5 s starts its window at
+        /// the file's beginning: -5 s to 0 s.
+        /// </summary>
+        [Fact]
+        public void PercentageRangeStartsAtTheFilesBeginning()
+        {
+            Type managerType = Asm.GetType("qualelia.View.GraphMan.OfflineEmbeddedGraphManager", true);
+            using (var manager = (System.Windows.Forms.Control)Activator.CreateInstance(managerType, All, null, new object[] { new TestHost() }, null))
+            {
+                MethodInfo createGraph = managerType.GetMethod("CreateGraph", new[] { Asm.GetType("qualelia.View.GraphMan.GraphType", true), typeof(int) });
+                createGraph.Invoke(manager, new[] { Enum.Parse(createGraph.GetParameters()[0].ParameterType, "YT"), -1 });
+                object axis = managerType.GetProperty("XAxis").GetValue(manager);
+                object config = axis.GetType().GetProperty("Config").GetValue(axis);
+                Type modeType = config.GetType().GetField("RangeMode").FieldType;
+                config.GetType().GetField("RangeMode").SetValue(config, Enum.Parse(modeType, "Percentage"));
+                config.GetType().GetField("RangePercentage").SetValue(config, 50f);
+                long second = TimeSpan.TicksPerSecond;
+                axis.GetType().GetMethod("SetFileRange").Invoke(axis, new object[] { new qualelia.Client.Data.TimeRange(-5 * second, 5 * second) });
+                Assert.Equal(-5 * second, (long)axis.GetType().GetProperty("XTicks").GetValue(axis));
+                Assert.Equal(0, (long)axis.GetType().GetProperty("YTicks").GetValue(axis));
+            }
+        }
     }
 }
