@@ -3,9 +3,21 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using System.Xml;
 using Crownwood.DotNetMagic.Docking;
 using qualelia.Client.View;
+using qualelia.Client.View.Plr;
+using qualelia.Client.View.Plr.Dynamics;
+using qualelia.Client.View.Plr.Dynamics.Data;
+using qualelia.Client.View.Plr.Dynamics.Evaluate;
+using qualelia.Client.View.Plr.Dynamics.UI.DynamicProperties;
+using qualelia.Client.View.Plr.PropertyModel;
+using qualelia.Client.View.Plr.PropertyModel.Core;
+using qualelia.Client.View.Plr.PropertyModel.UI.Editor;
+using qualelia.View.Utility;
+using qualelia.View.Utility.SettingSupport;
 using Xunit;
+using PropertyDescriptor = qualelia.Client.View.Plr.PropertyModel.Core.Descriptor.PropertyDescriptor;
 
 namespace View.Plugins.Tests
 {
@@ -48,6 +60,22 @@ namespace View.Plugins.Tests
             Assert.Equal(5, host.Windows.Count);
             Assert.All(host.Windows, w => Assert.NotNull(w.Control));
             Assert.Contains(host.Windows, w => w.Control.GetType().Name == "DockableLibrary");
+        }
+
+        [Fact]
+        public void StateDifferenceReportsAPropertyThatWasNullBefore()
+        {
+            var guid = new ViewGuidReference(Guid.NewGuid().ToString());
+            var before = new QPanelState();
+            before.AddViewState(new QPanelViewState { ViewGuid = guid });
+            before.GetViewState(guid).Properties.Set("Text", null);
+            var after = new QPanelState();
+            after.AddViewState(new QPanelViewState { ViewGuid = guid });
+            after.GetViewState(guid).Properties.Set("Text", "On");
+
+            QPanelStateDifference difference = new QPanelStateManager(null).Difference(before, after);
+
+            Assert.Equal("On", difference.DifferingProperties["Text"].Single().NewValue);
         }
     }
 }
