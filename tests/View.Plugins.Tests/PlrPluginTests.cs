@@ -62,6 +62,16 @@ namespace View.Plugins.Tests
             Assert.Contains(host.Windows, w => w.Control.GetType().Name == "DockableLibrary");
         }
 
+        /// <summary>A dynamic of three states whose placeholder has a value in the last two only (values 1 and 2).</summary>
+        static Dynamic DynamicWithoutFirstValue(PlaceholderInstance pi)
+        {
+            var dynamic = new Dynamic();
+            dynamic.Frames.Add(new Frame { Value = 2 });
+            dynamic.Frames[1].FramePlaceholders.Add(new FramePlaceholder(pi, 1));
+            dynamic.Frames[2].FramePlaceholders.Add(new FramePlaceholder(pi, 2));
+            return dynamic;
+        }
+
         [Fact]
         public void StateDifferenceReportsAPropertyThatWasNullBefore()
         {
@@ -76,6 +86,15 @@ namespace View.Plugins.Tests
             QPanelStateDifference difference = new QPanelStateManager(null).Difference(before, after);
 
             Assert.Equal("On", difference.DifferingProperties["Text"].Single().NewValue);
+        }
+
+        [Fact]
+        public void PropertyEvaluatorTakesEachStatesOwnValue()
+        {
+            var pi = new PlaceholderInstance();
+            PropertyEvaluator evaluator = PropertyEvaluatorFactory.CreatePropertyEvaluator(DynamicWithoutFirstValue(pi), pi, new PropertyDescriptor());
+
+            Assert.Equal(1, evaluator.Evaluate(new DynamicProgress { FrameIndex = 1, FrameProgress = 0 }));
         }
     }
 }
