@@ -72,6 +72,13 @@ namespace View.Plugins.Tests
             return dynamic;
         }
 
+        class ValueEditor : PropertyEditor
+        {
+            public override Control Control => null;
+            public override Property Value { get; set; }
+            public override event EventHandler Changed { add { } remove { } }
+        }
+
         [Fact]
         public void StateDifferenceReportsAPropertyThatWasNullBefore()
         {
@@ -95,6 +102,39 @@ namespace View.Plugins.Tests
             PropertyEvaluator evaluator = PropertyEvaluatorFactory.CreatePropertyEvaluator(DynamicWithoutFirstValue(pi), pi, new PropertyDescriptor());
 
             Assert.Equal(1, evaluator.Evaluate(new DynamicProgress { FrameIndex = 1, FrameProgress = 0 }));
+        }
+
+        [Fact]
+        public void DynamicPropertiesAreSavedWhenAStateHasNoValue()
+        {
+            var pi = new PlaceholderInstance();
+            Dynamic dynamic = DynamicWithoutFirstValue(pi);
+            // the grid's model makes editors for the states that hold the placeholder only
+            var model = new Model
+            {
+                PlaceholderRows = new List<PlaceholderRow>
+                {
+                    new PlaceholderRow
+                    {
+                        PlaceholderInstance = pi,
+                        Properties = new List<PropertyRow>
+                        {
+                            new PropertyRow
+                            {
+                                FramePropertyEditors = new List<PropertyEditor>
+                                {
+                                    new ValueEditor { Value = new Property { Value = 10 } },
+                                    new ValueEditor { Value = new Property { Value = 20 } },
+                                },
+                            },
+                        },
+                    },
+                },
+            };
+
+            model.Save(dynamic);
+
+            Assert.Equal(new object[] { 10, 20 }, dynamic.Frames.Skip(1).Select(f => f.FindFramePlaceholderByGuid(pi.Id).Property.Value));
         }
     }
 }
