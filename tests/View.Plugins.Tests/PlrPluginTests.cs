@@ -136,5 +136,22 @@ namespace View.Plugins.Tests
 
             Assert.Equal(new object[] { 10, 20 }, dynamic.Frames.Skip(1).Select(f => f.FindFramePlaceholderByGuid(pi.Id).Property.Value));
         }
+
+        [Fact]
+        public void PlrPluginListsTheChannelsOfItsDynamics()
+        {
+            var doc = new XmlDocument();
+            XmlElement plrNode = doc.CreateElement("PlrView");
+            doc.AppendChild(doc.CreateElement("Layout")).AppendChild(plrNode);
+            // the dynamics as PlrViewSaver writes them
+            var settings = new DynamicSettings();
+            settings.Dynamics.Add(new Dynamic { ChannelId = new ChannelId("[1:0]") });
+            settings.VisitAll(new SaveToXmlVisitor(plrNode.AppendChild(doc.CreateElement("Dynamics"))));
+            var channels = new List<string>();
+
+            new DockingTestHost().LoadPlugin("View.Plr.dll").GetChannels(doc.DocumentElement, channels);
+
+            Assert.Contains("[1:0]", channels);
+        }
     }
 }
