@@ -153,5 +153,24 @@ namespace View.Plugins.Tests
 
             Assert.Contains("[1:0]", channels);
         }
+
+        [Fact]
+        public void PositionPageKeepsAnObjectWithoutDynamicRegionInPlace()
+        {
+            var host = new DockingTestHost();
+            using (IView view = host.LoadPlugin("View.Plr.dll").CreateView("PLR view", host))
+            {
+                view.MainControl.Location = new Point(40, 30);
+                var instance = new PlrViewInstance(host, view) { DynamicRegion = Rectangle.Empty };
+                // the Common → Position page of the object's properties
+                var page = (IViewPropertyControl)Activator.CreateInstance(
+                    typeof(PlrViewInstance).Assembly.GetType("qualelia.Client.View.Plr.PlrCommonSettingsPositionControl"), instance, host);
+
+                page.LoadProperties();
+                page.SaveProperties();
+
+                Assert.Equal(new Point(40, 30), view.MainControl.Location);
+            }
+        }
     }
 }
