@@ -46,11 +46,11 @@ namespace qualelia.View.Standard.TextDigiMeter
             ret.plrHost = this.plrHost;
             ret.section = this.section;
             // The clone gets its own Font instance, so disposing one copy's font leaves the other
-            // usable. customTitle is still shared by reference.
+            // usable.
             ret.font = new Font(this.font, this.font.Style);
             ret.updateTime = this.updateTime;
             ret.channelId = this.channelId;
-            ret.customTitle = this.customTitle;
+            ret.customTitle = this.customTitle.Clone();
             ret.titleMode = this.titleMode;
             ret.back = this.back;
             ret.fore = this.fore;
