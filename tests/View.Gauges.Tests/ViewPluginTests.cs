@@ -163,6 +163,40 @@ namespace View.Gauges.Tests
             }
         }
 
+        /// <summary>A readout with its own LED dim colour, shown on the readout page of the properties dialog, keeps that colour.</summary>
+        [Fact]
+        public void ReadoutPageKeepsTheLedDimColor()
+        {
+            Type type = Assembly.LoadFrom(Path.Combine(Dir, "View.Gauges.dll")).GetType("qualelia.Views.Gauges.NumIndsControl");
+            var readout = new NumericIndicator { LedDimColor = Color.FromArgb(80, Color.Red) };
+            using (var page = (Control)Activator.CreateInstance(type, new TreeHost()))
+            {
+                type.GetProperty("NamedElement").SetValue(page, readout);
+                Assert.Equal(Color.FromArgb(80, Color.Red), readout.LedDimColor);
+            }
+        }
+
+        /// <summary>The test's host with a channel tree, as the properties pages take one.</summary>
+        class TreeHost : TestHost, IViewHost2
+        {
+            public new IChannelTree CreateChannelTree() => new Tree();
+
+            class Tree : IChannelTree
+            {
+                public Control Control { get; } = new Control();
+                public ChannelTreeFilter Filter { get; set; }
+                public string SelectedChannel { get; set; }
+                public bool MultiSelect { get; set; }
+                public bool AllowDrag { get; set; }
+                public string[] GetSelectedChannels() => new string[0];
+                public void SelectChannels(string[] channels) { }
+                public string AddSpecialNode(string text, Image image) => text;
+                public event ChannelNodeEventHandler AfterSelect { add { } remove { } }
+                public event EventHandler AfterSelectionChanged { add { } remove { } }
+                public event ChannelNodeEventHandler DoubleClick { add { } remove { } }
+            }
+        }
+
         /// <summary>The DigiMeter shows the last value of the span the host hands it.</summary>
         [Fact]
         public void DigiMeterShowsTheValueTheHostHandsIt()
