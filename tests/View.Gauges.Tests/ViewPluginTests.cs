@@ -176,6 +176,21 @@ namespace View.Gauges.Tests
             }
         }
 
+        /// <summary>A gauge's marker pointer switched to a needle on the pointer page keeps its visible cap.</summary>
+        [Fact]
+        public void PointerSwitchedToNeedleKeepsItsCap()
+        {
+            var gauge = new CircularGauge();
+            var pointer = new CircularPointer { Type = CircularPointerType.Marker };
+            gauge.Pointers.Add(pointer);
+            using (var page = new qualelia.Views.Gauges.PointersControl(new TreeHost()))
+            {
+                page.NamedElement = pointer;
+                ((ComboBox)page.Controls.Find("comboType", true)[0]).SelectedIndex = 0;
+                Assert.True(pointer.CapVisible);
+            }
+        }
+
         /// <summary>The test's host with a channel tree, as the properties pages take one.</summary>
         class TreeHost : TestHost, IViewHost2
         {
