@@ -191,6 +191,25 @@ namespace View.Gauges.Tests
             }
         }
 
+        /// <summary>After one scale was made logarithmic on the scale page, a linear scale from 0 shown next keeps its minimum when its width changes.</summary>
+        [Fact]
+        public void LinearScaleKeepsItsMinimumAfterALogarithmicOne()
+        {
+            var gauge = new CircularGauge();
+            var first = new CircularScale { Name = "First" };
+            var second = new CircularScale { Name = "Second" };
+            gauge.Scales.Add(first);
+            gauge.Scales.Add(second);
+            using (var page = new qualelia.Views.Gauges.ScalesControl())
+            {
+                page.NamedElement = first;
+                ((CheckBox)page.Controls.Find("checkRangeLog", true)[0]).Checked = true;
+                page.NamedElement = second;
+                ((NumericUpDown)page.Controls.Find("udWidth", true)[0]).Value += 1;
+                Assert.Equal(0, second.Minimum);
+            }
+        }
+
         /// <summary>The test's host with a channel tree, as the properties pages take one.</summary>
         class TreeHost : TestHost, IViewHost2
         {
