@@ -319,6 +319,7 @@ namespace qualelia.Client.View.Plr.Dynamics.UI
     {
       if(model.SelectedDynamic == null)
       {
+        dynamicEvaluator = null;
         return;
       }
 
@@ -352,11 +353,11 @@ namespace qualelia.Client.View.Plr.Dynamics.UI
       {
         model.ApplyDefaultStates();
         // Clearing the evaluator's memory makes the next evaluation start fresh from the defaults.
-        dynamicEvaluator.ResetPreviousProgress();
+        dynamicEvaluator?.ResetPreviousProgress();
       }
       else
       {
-        dynamicEvaluator.Evaluate(model.DynamicProgress);
+        dynamicEvaluator?.Evaluate(model.DynamicProgress);
       }
 
       ignorePropertiesApplied = true;

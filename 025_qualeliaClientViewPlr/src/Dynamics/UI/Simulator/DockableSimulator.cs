@@ -245,6 +245,8 @@ namespace qualelia.Client.View.Plr.Dynamics.UI.Simulator
             cbDynamic.SelectedIndex = index;
             if (Model.SelectedDynamic == null)
             {
+                frameLine.Dynamic = null;
+                dynamicEvaluator = null;
                 return;
             }
 
