@@ -97,12 +97,11 @@ namespace qualelia.Client.View.Plr.Dynamics.UI.DynamicProperties
                     };
 
                     table.Controls.Add(propD, 0, row);
-                    for (int i = 0; i < numFrames; i++)
+                    // Frames that lack the placeholder have no editor (see Model.Save).
+                    for (int i = 0; i < prop.FramePropertyEditors.Count; i++)
                     {
                         int column = i + 1;
 
-                        // Assumes every property row has one editor per frame; missing frame
-                        // placeholders leave fewer editors and this index throws.
                         var propEd = prop.FramePropertyEditors[i].Control;
                         propEd.Anchor = AnchorStyles.Left | AnchorStyles.Right;
                         table.Controls.Add(propEd, column, row);
