@@ -75,7 +75,10 @@ namespace qualelia.Utility
 
         public void UpdateChecks()
         {
+            bool oldIgnore = this.IgnoreCheckChange;
+            this.IgnoreCheckChange = true;
             UpdateChecksForNodes(this.tree.Nodes);
+            this.IgnoreCheckChange = oldIgnore;
         }
 
         /// <summary>
