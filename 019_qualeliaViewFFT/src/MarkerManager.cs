@@ -510,7 +510,7 @@ namespace qualelia.View.FFT
 			if (curve == null)
 				return false;
 
-			double freq = GetTickValueOfInteractiveMarker();
+			double freq = manager.AbManager.BaseAxis.CurrentScale.TransformToScaleFromContinuousPixel(manager.AbManager.TickAxis.CurrentScale.TransformToContinuousPixel(GetTickValueOfInteractiveMarker()));
 
 			yValue = curve.VisibleValueAt(freq, recordNumber, manager.AbManager.TickAxis.Scale.Type);
 
