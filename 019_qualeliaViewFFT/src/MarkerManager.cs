@@ -2518,7 +2518,7 @@ namespace qualelia.View.FFT
 
                 bool highlighted = highlightedMarkerIds.Contains(m.Id);
 
-                if (!m.Collapsed)
+                if (!collapsingMarkers || !m.Collapsed)
                 {
                     if (highlighted)
                         mPenNonConst.Width += 1;
@@ -2561,7 +2561,7 @@ namespace qualelia.View.FFT
                 {
                     Marker m = sideMinAndMaxMarkers[i];
 
-                    if (!m.Collapsed)
+                    if (!collapsingMarkers || !m.Collapsed)
                     {
                         bool highlighted = highlightedMarkerIds.Contains(m.Id);
 
