@@ -375,8 +375,9 @@ namespace qualelia.View.FFT
         {
             // The id is read before removal because the list index no longer points to this curve
             // afterwards.
-            Guid curveId = slaveManager.AcManager.Curves[this.iCurve].GetCurveId();
-            slaveManager.AcManager.Remove(slaveManager.AcManager.Curves[this.iCurve]);
+            SlaveCurve sc = this.entries[this.iCurve].curve ?? slaveManager.AcManager.Curves[this.iCurve];
+            Guid curveId = sc.GetCurveId();
+            slaveManager.AcManager.Remove(sc);
             slaveManager.AfterCurveRemovedOrAdded();
             slaveManager.View.RemoveAllColorBands(curveId);
         }
