@@ -46,6 +46,7 @@ namespace qualelia.View.FFT
 						CurveMetadata cmd = list[0];
 						entry.iColorCurve = cmd.ColorIndex;
 						entry.iColorAxis = value.ColorIndex;
+						entry.curve = curves[i];
 						entry.text = cmd.SignalText + " (#" + cmd.NumberOfSamples.ToString() + (!String.IsNullOrEmpty(cmd.InputUnit) ? ", " + cmd.InputUnit : String.Empty) + ")";
 						this.entries.Add(entry);
 
