@@ -457,7 +457,7 @@ namespace qualelia.View.FFT
                     // Adds at least 4 px or 10 % to the measured width. Example: 100 becomes 110,
                     // 20 becomes 24.
                     int textWidth = (int)Math.Ceiling(Math.Max(sR.Width + 4, sR.Width * 1.1));
-                    sR = new Size(textWidth, sMax.Height);
+                    sR = new Size(textWidth, sR.Height);
                     sMax.Height = Math.Max(sMax.Height, sR.Height);
                     sMax.Width = Math.Max(sMax.Width, sR.Width);
                 }
