@@ -696,7 +696,7 @@ namespace qualelia.View.FFT
 			foreach (var z in this.xZones)
 			{
 				DeltaZone zone = z as DeltaZone;
-				if (zone != null && zone.IsInspectraZone)
+				if (zone != null && zone.IsInspectraZone && zone.CurveChannelId == curveGuid)
 				{
 					bool enable = allow;
 					if (!enable)
