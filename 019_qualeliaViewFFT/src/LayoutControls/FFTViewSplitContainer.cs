@@ -224,7 +224,7 @@ namespace qualelia.View.FFT.LayoutControls
 			IManager selectedManager = fftView.GetSelectedIManager();
 			// 257 is WM_KEYUP and 256 is WM_KEYDOWN. SpaceUp is only sent after spaceDownSent is
 			// set.
-			if (spaceDownSent && msg.Msg == 257 && ((keyData & Keys.Space) == Keys.Space))
+			if (spaceDownSent && msg.Msg == 257 && ((keyData & Keys.KeyCode) == Keys.Space))
 			{
 				allSlavesManager.SpectrumManager.SpaceUp();
 				spaceDownSent = false;
