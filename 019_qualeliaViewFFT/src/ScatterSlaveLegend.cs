@@ -66,6 +66,7 @@ namespace qualelia.View.FFT
 						CurveMetadata cmd = list[0];
 						entry.iColorCurve = cmd.ColorIndex;
 						entry.iColorAxis = value.ColorIndex;
+						entry.curve = curves[i];
 
 						if (!isMarkerActive)
 							entry.errorIndex = cmd.SignalText.Length + 2;
@@ -86,7 +87,7 @@ namespace qualelia.View.FFT
 
 						// Larger of 4 pixels or 10 percent, plus one, so a width of 30 gives 35.
 						int width = (int)(Math.Ceiling(Math.Max(textSize.Width + 4, textSize.Width * 1.1))) + 1;	// to fix clipping of small cases DevExpress didn't have
-						textSize = new Size(width, size.Height);
+						textSize = new Size(width, textSize.Height);
 
 						size.Height = Math.Max(size.Height, textSize.Height);
 						size.Width = Math.Max(size.Width, textSize.Width);

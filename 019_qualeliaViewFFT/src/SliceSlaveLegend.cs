@@ -68,6 +68,7 @@ namespace qualelia.View.FFT
 						CurveMetadata cmd = list[0];
 						entry.iColorCurve = cmd.ColorIndex;
 						entry.iColorAxis = value.ColorIndex;
+						entry.curve = curves[i];
 
 						string sliceName = (sliceGenSettings.SliceMode == SliceMode.Spectrum ? Properties.Resources.Spectrum : Properties.Resources.Marker);
 
@@ -92,7 +93,7 @@ namespace qualelia.View.FFT
 						// This is the time legend formula plus one more pixel, so a width of 30
 						// gives 35.
 						int width = (int)(Math.Ceiling(Math.Max(textSize.Width + 4, textSize.Width * 1.1))) + 1;	// to fix clipping of small cases DevExpress didn't have
-						textSize = new Size(width, size.Height);
+						textSize = new Size(width, textSize.Height);
 
 						size.Height = Math.Max(size.Height, textSize.Height);
 						size.Width = Math.Max(size.Width, textSize.Width);
