@@ -87,6 +87,7 @@ namespace qualelia.View.FFT
                 ScatterSlaveMarkerSettings scatterSettings = CreateSettings() as ScatterSlaveMarkerSettings;
 
                 //clear
+                scatterSettings.Ids.Clear();
                 scatterSettings.sidebandOffset.Clear();
                 scatterSettings.sidebandCount.Clear();
                 scatterSettings.harmonicAbove.Clear();

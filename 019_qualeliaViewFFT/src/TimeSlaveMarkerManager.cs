@@ -40,6 +40,7 @@ namespace qualelia.View.FFT
             {
                 SlaveMarkerSettings newSetting = CreateSettings();
 
+                newSetting.Ids.Clear();
                 newSetting.sidebandOffset.Clear();
                 newSetting.sidebandCount.Clear();
                 newSetting.harmonicAbove.Clear();
