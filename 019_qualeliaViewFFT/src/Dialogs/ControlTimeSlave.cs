@@ -16,6 +16,11 @@ namespace qualelia.View.FFT.Dialogs
 
         private bool selected = false;
 
+        /// <summary>
+        /// Indicates whether the controls have been loaded from the settings at least once.
+        /// </summary>
+        private bool loaded;
+
         private System.ComponentModel.IContainer components;
         private GroupBox gbVisiblity;
         private CheckBox cbShowGraph;
@@ -51,6 +56,7 @@ namespace qualelia.View.FFT.Dialogs
         {
             if (!selected)
                 return;
+            loaded = true;
             this.cbShowGraph.Checked = settings.GraphVisible;
             this.cbShowTable.Checked = settings.TableVisible;
         }
@@ -88,7 +94,16 @@ namespace qualelia.View.FFT.Dialogs
         {
             // Writes the state into a fresh settings object for this view mode and stores it as
             // the default, leaving the edited settings alone.
-            SaveProperties(true, new GraphSlaveGeneralSettings(info.ViewMode, typeof(TimeManager)));
+            bool wasSelected = selected;
+            selected = loaded;
+            try
+            {
+                SaveProperties(true, new GraphSlaveGeneralSettings(info.ViewMode, typeof(TimeManager)));
+            }
+            finally
+            {
+                selected = wasSelected;
+            }
         }
 
         public bool CanApplyToPreferences()
