@@ -227,6 +227,45 @@ namespace View.selleTro.Tests
             }
         }
 
+        /// <summary>
+        /// A layout whose value axis shows large values zoomed into a tiny range (1e12 to 1e12 + 0.0001, its
+        /// tick step below the values' resolution) lays out: the view does not hang.
+        /// </summary>
+        [Fact]
+        public void ValueAxisZoomedIntoLargeValuesLaysOut()
+        {
+            Exception error = null;
+            var run = new System.Threading.Thread(() =>
+            {
+                try
+                {
+                    using (IView view = LoadPlugin().CreateView("ScopeView", new TestHost()))
+                    {
+                        view.AddChannel("[0:0]");
+                        var text = new StringWriter();
+                        using (var xml = new System.Xml.XmlTextWriter(text))
+                        {
+                            xml.WriteStartElement("View");
+                            view.SaveToXml(xml);
+                            xml.WriteEndElement();
+                        }
+                        var doc = new System.Xml.XmlDocument();
+                        doc.LoadXml(text.ToString());
+                        doc.SelectSingleNode("//AxisValueSettings/min").InnerText = "1000000000000";
+                        doc.SelectSingleNode("//AxisValueSettings/max").InnerText = "1000000000000.0001";
+                        view.LoadFromXml(doc.DocumentElement);
+                        CurvePixels(view);
+                    }
+                }
+                catch (Exception ex) { error = ex; }
+            });
+            run.Start();
+            bool done = run.Join(10000);
+            if (!done) run.Abort();
+            Assert.True(done, "the layout still runs after 10 s");
+            Assert.Null(error);
+        }
+
         /// <summary>Whether the control lies whole in the client area of each of its parents up to the given one.</summary>
         static bool ShownWhole(Control c, Control top)
         {
