@@ -292,7 +292,7 @@ namespace qualelia.View.selleTro
 						minValue = buffer[i];
 					if (buffer[i] > maxValue)
 						maxValue = buffer[i];
-					pixels.Add(pixMin + (int)Math.Floor((buffer[i] - min) * ratio));
+					pixels.Add(pixMin + (int)Math.Min(PIXEL_LIMIT, Math.Max(Math.Floor((buffer[i] - min) * ratio), -PIXEL_LIMIT)));
 				}
 			}
 			else
@@ -303,7 +303,7 @@ namespace qualelia.View.selleTro
 						minValue = buffer[i];
 					if (buffer[i] > maxValue)
 						maxValue = buffer[i];
-					pixels.Add(pixMin + (int)((buffer[i] - min) * ratio));
+					pixels.Add(pixMin + (int)Math.Min(PIXEL_LIMIT, Math.Max((buffer[i] - min) * ratio, -PIXEL_LIMIT)));
 				}
 			}
 		}
@@ -343,7 +343,7 @@ namespace qualelia.View.selleTro
 					minValue = v;
 				if (v > maxValue)
 					maxValue = v;
-				pixels.Add(this.pixMin + (int)((v - min) * ratio));
+				pixels.Add(this.pixMin + (int)Math.Min(PIXEL_LIMIT, Math.Max((v - min) * ratio, -PIXEL_LIMIT)));
 			}
 		}
 
