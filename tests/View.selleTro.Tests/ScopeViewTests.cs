@@ -227,6 +227,23 @@ namespace View.selleTro.Tests
             }
         }
 
+        /// <summary>Loads the view's own layout again with the given range of its value axis, as a saved layout brings it.</summary>
+        static void LoadValueAxisRange(IView view, string min, string max)
+        {
+            var text = new StringWriter();
+            using (var xml = new System.Xml.XmlTextWriter(text))
+            {
+                xml.WriteStartElement("View");
+                view.SaveToXml(xml);
+                xml.WriteEndElement();
+            }
+            var doc = new System.Xml.XmlDocument();
+            doc.LoadXml(text.ToString());
+            doc.SelectSingleNode("//AxisValueSettings/min").InnerText = min;
+            doc.SelectSingleNode("//AxisValueSettings/max").InnerText = max;
+            view.LoadFromXml(doc.DocumentElement);
+        }
+
         /// <summary>
         /// A layout whose value axis shows large values zoomed into a tiny range (1e12 to 1e12 + 0.0001, its
         /// tick step below the values' resolution) lays out: the view does not hang.
@@ -242,18 +259,7 @@ namespace View.selleTro.Tests
                     using (IView view = LoadPlugin().CreateView("ScopeView", new TestHost()))
                     {
                         view.AddChannel("[0:0]");
-                        var text = new StringWriter();
-                        using (var xml = new System.Xml.XmlTextWriter(text))
-                        {
-                            xml.WriteStartElement("View");
-                            view.SaveToXml(xml);
-                            xml.WriteEndElement();
-                        }
-                        var doc = new System.Xml.XmlDocument();
-                        doc.LoadXml(text.ToString());
-                        doc.SelectSingleNode("//AxisValueSettings/min").InnerText = "1000000000000";
-                        doc.SelectSingleNode("//AxisValueSettings/max").InnerText = "1000000000000.0001";
-                        view.LoadFromXml(doc.DocumentElement);
+                        LoadValueAxisRange(view, "1000000000000", "1000000000000.0001");
                         CurvePixels(view);
                     }
                 }
@@ -264,6 +270,43 @@ namespace View.selleTro.Tests
             if (!done) run.Abort();
             Assert.True(done, "the layout still runs after 10 s");
             Assert.Null(error);
+        }
+
+        /// <summary>
+        /// A value axis zoomed into -0.000001 to 0.000001: a signal stepping between 0.0000005 and -100, far below
+        /// the range, is drawn from its level in the chart down to the bottom edge, not up to the top edge.
+        /// </summary>
+        [Fact]
+        public void ValueFarBelowAZoomedAxisIsDrawnBelow()
+        {
+            var host = new TestHost { Samples = Wave(3000, 200, -100, 0.0000005) };
+            using (IView view = LoadPlugin().CreateView("ScopeView", host))
+            {
+                view.AddChannel("[0:0]");
+                LoadValueAxisRange(view, "-0.000001", "0.000001");
+                for (long ms = 1000; ms <= 3000; ms += 500)
+                    ((IMultiSourceView)view).AdvanceTime(new[] { new AdvanceInfo(ms * TestHost.Timebase, false) });
+                view.MainControl.Size = new Size(400, 300);
+                view.GetType().GetMethod("DoLayout").Invoke(view, null);
+                object manager = view.GetType().GetProperty("Manager").GetValue(view);
+                var chart = (Control)manager.GetType().GetProperty("Chart").GetValue(manager);
+                int top = 0, bottom = 0;
+                using (var bmp = new Bitmap(chart.Width, chart.Height))
+                {
+                    chart.DrawToBitmap(bmp, new Rectangle(Point.Empty, chart.Size));
+                    for (int x = 0; x < bmp.Width; x++)
+                        for (int y = 0; y < bmp.Height; y++)
+                        {
+                            Color c = bmp.GetPixel(x, y);
+                            if (c.B - c.R > 80 && c.B - c.G > 80)
+                            {
+                                if (y < 10) top++;
+                                else if (y >= bmp.Height - 10) bottom++;
+                            }
+                        }
+                }
+                Assert.True(top == 0 && bottom > 50, "curve pixels at the top edge " + top + ", at the bottom edge " + bottom);
+            }
         }
 
         /// <summary>Whether the control lies whole in the client area of each of its parents up to the given one.</summary>
