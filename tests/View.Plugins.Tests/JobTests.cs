@@ -48,6 +48,39 @@ namespace View.Plugins.Tests
             }
         }
 
+        /// <summary>The Refresh button loads a shown file again once the file has changed.</summary>
+        [Fact]
+        public void BrowserViewRefreshLoadsAChangedFileAgain()
+        {
+            var host = new TestHost();
+            IViewPlugin2 plugin = host.LoadPlugin("View.WebBrowser.dll");
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".html");
+            System.IO.File.WriteAllText(file, "<html>1</html>");
+            string address = new Uri(file).AbsoluteUri;
+            try
+            {
+                using (var form = new Form())
+                using (IView view = plugin.CreateView("WebBrowser", host))
+                {
+                    view.MainControl.Dock = DockStyle.Fill;
+                    form.Controls.Add(view.MainControl);
+                    form.Show();
+                    view.LoadFromXml(Xml("<View><BrowserSettings><ShowToolbar>1</ShowToolbar><MonitorSettings>" +
+                        "<MonitoringType>0</MonitoringType><AddressBase>" + address + "</AddressBase></MonitorSettings></BrowserSettings></View>"));
+                    var browser = Find<ChromiumWebBrowser>(view.MainControl);
+                    Assert.True(WaitFor(() => browser.Address == address && !browser.IsLoading), "browser shows: " + browser.Address);
+                    int loads = 0;
+                    browser.LoadingStateChanged += (s, e) => { if (e.IsLoading) loads++; };
+                    System.IO.File.WriteAllText(file, "<html>the changed page</html>");
+                    Find<ToolStrip>(view.MainControl).Items[2].PerformClick();
+                    WaitFor(() => loads > 0, 2000);
+                    Assert.Equal(1, loads);
+                    form.Close();
+                }
+            }
+            finally { System.IO.File.Delete(file); }
+        }
+
         [Fact]
         public void CamViewShowsItsCameraWithThePlayerNotInstalledNotice()
         {
