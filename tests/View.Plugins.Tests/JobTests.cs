@@ -11,6 +11,12 @@ using Xunit;
 
 namespace View.Plugins.Tests
 {
+    /// <summary>The host with the client's channel trees, which the browser's property page drops down.</summary>
+    class ChannelTreeTestHost : TestHost, IViewHost3
+    {
+        IChannelTree IViewHost2.CreateChannelTree() => new EmptyChannelTree();
+    }
+
     public class JobTests
     {
         static bool WaitFor(Func<bool> done, int ms = 5000)
@@ -79,6 +85,34 @@ namespace View.Plugins.Tests
                 }
             }
             finally { System.IO.File.Delete(file); }
+        }
+
+        /// <summary>The view's Properties dialog lists the address placeholders of its settings.</summary>
+        [Fact]
+        public void BrowserPropertiesListTheSavedPlaceholders()
+        {
+            var host = new ChannelTreeTestHost();
+            IViewPlugin2 plugin = host.LoadPlugin("View.WebBrowser.dll");
+            using (IView view = plugin.CreateView("WebBrowser", host))
+            {
+                view.LoadFromXml(Xml("<View><BrowserSettings><MonitorSettings><MonitoringType>0</MonitoringType>" +
+                    "<AddressBase>http://127.0.0.1/?a={0}&amp;b={1}</AddressBase><Placeholders>" +
+                    "<Placeholder><Nr>0</Nr><SignalId>[0:0]</SignalId></Placeholder>" +
+                    "<Placeholder><Nr>1</Nr><SignalId>[0:1]</SignalId></Placeholder>" +
+                    "</Placeholders></MonitorSettings></BrowserSettings></View>"));
+                int rows = -1;
+                EventHandler idle = null;
+                idle = (s, e) =>
+                {
+                    Application.Idle -= idle;
+                    Form form = Application.OpenForms.OfType<qualelia.View.Utility.ViewPropertiesForm>().Single();
+                    rows = ((DevExpress.XtraGrid.Views.Grid.GridView)Find<DevExpress.XtraGrid.GridControl>(form).MainView).RowCount;
+                    form.Close();
+                };
+                Application.Idle += idle;
+                ((IViewWithProperties)view).ShowProperties(null);
+                Assert.Equal(2, rows);
+            }
         }
 
         [Fact]
