@@ -115,6 +115,35 @@ namespace View.Plugins.Tests
             }
         }
 
+        /// <summary>
+        /// A trigger that rises twice within one advance (at 1200 and 1600 ms) refreshes the address with the
+        /// placeholder's value one sample before the last rising edge, 1599, not at an earlier time.
+        /// </summary>
+        [Fact]
+        public void BrowserTriggerFillsThePlaceholderWithItsValueAtTheLastEdge()
+        {
+            var host = new DataTestHost();
+            host.Signals["trig"] = ms => (ms >= 1200 && ms < 1300) || (ms >= 1600 && ms < 1700) ? 1 : 0;
+            host.Signals["val"] = ms => ms;
+            IViewPlugin2 plugin = host.LoadPlugin("View.WebBrowser.dll");
+            using (var form = new Form())
+            using (IView view = plugin.CreateView("WebBrowser", host))
+            {
+                view.MainControl.Dock = DockStyle.Fill;
+                form.Controls.Add(view.MainControl);
+                form.Show();
+                view.LoadFromXml(Xml("<View><BrowserSettings><RefreshSettings><RefreshType>2</RefreshType><TriggerSignalId>trig</TriggerSignalId>" +
+                    "<MinimumSecondsBetweenLoads>0</MinimumSecondsBetweenLoads></RefreshSettings><MonitorSettings><MonitoringType>0</MonitoringType>" +
+                    "<AddressBase>http://127.0.0.1/?v={0}</AddressBase><Placeholders><Placeholder><Nr>0</Nr><SignalId>val</SignalId></Placeholder>" +
+                    "</Placeholders></MonitorSettings></BrowserSettings></View>"));
+                var browser = Find<ChromiumWebBrowser>(view.MainControl);
+                foreach (long ms in new long[] { 1000, 2000 })
+                    ((IMultiSourceView)view).AdvanceTime(new[] { new AdvanceInfo(ms * 10000, false) });
+                Assert.Equal("http://127.0.0.1/?v=1599", browser.Address);
+                form.Close();
+            }
+        }
+
         [Fact]
         public void CamViewShowsItsCameraWithThePlayerNotInstalledNotice()
         {

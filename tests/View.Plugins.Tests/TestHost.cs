@@ -52,6 +52,59 @@ namespace View.Plugins.Tests
         }
     }
 
+    /// <summary>A host whose channels hold one sample per millisecond (10000 ticks): the value its function gives for the time in ms.</summary>
+    class DataTestHost : TestHost, IDataProvider2
+    {
+        public readonly Dictionary<string, Func<long, float>> Signals = new Dictionary<string, Func<long, float>>();
+
+        public void AddReferencesEx(string[] ids, out IChannelInfo2[] infos)
+            => infos = ids.Select(id => Signals.TryGetValue(id ?? "", out var f) ? new SampleChannel(id, f, 0, long.MaxValue) : null).ToArray();
+
+        /// <summary>The channel, its data and an iterator over samples [i, end).</summary>
+        class SampleChannel : IChannelInfo2, IChannel, IChannelData, IChannelDataIterator
+        {
+            const long Tb = 10000;
+            readonly Func<long, float> f;
+            long i;
+            readonly long end;
+            public SampleChannel(string id, Func<long, float> f, long i, long end) { Id = id; this.f = f; this.i = i; this.end = end; }
+            public string Id { get; }
+            public IChannel Channel => this;
+            public bool Valid { get => true; set { } }
+            public IChannelData Data => this;
+            public IChannelData CloneData() => this;
+            public int ProviderId => 0;
+            public string IdString => Id;
+            public string Name => Id;
+            public string Unit => "";
+            public bool Digital => false;
+            public bool IsText => false;
+            public int ImageIndex => 0;
+            public string Comment1 => "";
+            public string Comment2 => "";
+            public int DataType => 0;
+            public int Timebase => (int)Tb;
+            public long TimebaseL => Tb;
+            public TimeRange AvailableTimeRange => new TimeRange(0, long.MaxValue);
+            public IChannelDataIterator Read(ref TimeRange range) => new SampleChannel(Id, f, range.Begin / Tb, range.End / Tb);
+            public float GetFloat(long time) => f(time / Tb);
+            public double GetDouble(long time) => f(time / Tb);
+            public long GetLong(long time) => (long)f(time / Tb);
+            long IChannelDataIterator.Timebase => Tb;
+            public long CurrentX => i * Tb;
+            public float CurrentValue => f(i);
+            public float CurrentFloat => f(i);
+            public double CurrentDouble => f(i);
+            public long CurrentLong => (long)f(i);
+            public bool CurrentBool => f(i) != 0;
+            public void GotoX(long x) { i = x / Tb; }
+            public void NextX(long x) { i = x / Tb; }
+            public void Next() { i++; }
+            public void NextPoint() { i++; }
+            public bool IsEob() => i >= end;
+        }
+    }
+
     class CameraChannel : ICameraChannel
     {
         public string IdString { get; set; }
