@@ -149,7 +149,7 @@ namespace qualelia.Utility.Controls.Grid
 				SpecialNode sn = GetSpecialNodeFromValue(id);
 				// Special values show their own text; any other string is passed to the channel
 				// parser for a display name.
-				e.DisplayText = sn != null ? sn.DisplayText : parser.GetDisplayName(id);
+				e.DisplayText = sn != null ? sn.DisplayText : (parser != null ? parser.GetDisplayName(id) : id);
 			}
 			else
 			{
