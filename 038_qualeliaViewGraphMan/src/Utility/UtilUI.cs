@@ -275,23 +275,22 @@ namespace qualelia.View.GraphMan.Utility
 
         void DoubleCapacity()
         {
-            T[] tmp = new T[data.Length * 2];
+            T[] tmp = new T[Math.Max(data.Length * 2, 1)];
             data.CopyTo(tmp, 0);
             data = tmp;
         }
 
         public void Add(T p)
         {
-            // A single doubling is enough here because at most 4 items are added at once. This
-            // assumes a starting capacity of at least 4 (0 would never grow).
-            if (count + 1 > data.Length)
+            // Doubles until the items fit; a capacity of 0 grows to 1.
+            while (count + 1 > data.Length)
                 DoubleCapacity();
             data[count++] = p;
         }
 
         public void Add(T p1, T p2)
         {
-            if (count + 2 > data.Length)
+            while (count + 2 > data.Length)
                 DoubleCapacity();
             data[count++] = p1;
             data[count++] = p2;
@@ -299,7 +298,7 @@ namespace qualelia.View.GraphMan.Utility
 
         public void Add(T p1, T p2, T p3)
         {
-            if (count + 3 > data.Length)
+            while (count + 3 > data.Length)
                 DoubleCapacity();
             data[count++] = p1;
             data[count++] = p2;
@@ -308,7 +307,7 @@ namespace qualelia.View.GraphMan.Utility
 
         public void Add(T p1, T p2, T p3, T p4)
         {
-            if (count + 4 > data.Length)
+            while (count + 4 > data.Length)
                 DoubleCapacity();
             data[count++] = p1;
             data[count++] = p2;
