@@ -145,7 +145,10 @@ namespace qualelia.Graph
                 double step = MajorStep;
                 if (!(step > 0) || (hi - lo) / step > 200) step = NiceStep(hi - lo, Math.Max(2, pixLength / 60));
                 for (double v = Math.Ceiling(lo / step - 1e-9) * step; v <= hi + step * 1e-9; v += step)
+                {
                     res.Add(new KeyValuePair<double, string>(v, FormatValue(v)));
+                    if (v + step == v) break;
+                }
             }
             if (res.Count > 0 && IsSkipFirstLabel) res[0] = new KeyValuePair<double, string>(res[0].Key, null);
             if (res.Count > 1 && IsSkipLastLabel) res[res.Count - 1] = new KeyValuePair<double, string>(res[res.Count - 1].Key, null);
@@ -169,7 +172,11 @@ namespace qualelia.Graph
             }
             double step = MinorStep;
             if (!(step > 0) || (hi - lo) / step > 1000) step = NiceStep(hi - lo, Math.Max(2, pixLength / 60)) / 5;
-            for (double v = Math.Ceiling(lo / step - 1e-9) * step; v <= hi + step * 1e-9; v += step) res.Add(v);
+            for (double v = Math.Ceiling(lo / step - 1e-9) * step; v <= hi + step * 1e-9; v += step)
+            {
+                res.Add(v);
+                if (v + step == v) break;
+            }
             return res;
         }
 
