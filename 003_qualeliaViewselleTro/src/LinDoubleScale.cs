@@ -265,7 +265,15 @@ namespace qualelia.View.selleTro
 		{
 			// Clamped to ±PIXEL_LIMIT so far off-scale values don't overflow the drawing
 			// coordinates.
-			return (int)Math.Min(PIXEL_LIMIT, Math.Max(Math.Floor((scaleValue - min) * ratio) + pixMin,-PIXEL_LIMIT));
+			return ClampToPixelLimit(Math.Floor((scaleValue - min) * ratio) + pixMin);
+		}
+		/// <summary>
+		/// Clamps a pixel offset to ±PIXEL_LIMIT before the cast, so a value far off the scale
+		/// cannot overflow the int.
+		/// </summary>
+		private static int ClampToPixelLimit(double pixel)
+		{
+			return (int)Math.Min(PIXEL_LIMIT, Math.Max(pixel, -PIXEL_LIMIT));
 		}
 		/// <summary>
 		/// More efficient way to do multiple transformations from scale values to pixel values.
@@ -292,7 +300,7 @@ namespace qualelia.View.selleTro
 						minValue = buffer[i];
 					if (buffer[i] > maxValue)
 						maxValue = buffer[i];
-					pixels.Add(pixMin + (int)Math.Min(PIXEL_LIMIT, Math.Max(Math.Floor((buffer[i] - min) * ratio), -PIXEL_LIMIT)));
+					pixels.Add(pixMin + ClampToPixelLimit(Math.Floor((buffer[i] - min) * ratio)));
 				}
 			}
 			else
@@ -303,7 +311,7 @@ namespace qualelia.View.selleTro
 						minValue = buffer[i];
 					if (buffer[i] > maxValue)
 						maxValue = buffer[i];
-					pixels.Add(pixMin + (int)Math.Min(PIXEL_LIMIT, Math.Max((buffer[i] - min) * ratio, -PIXEL_LIMIT)));
+					pixels.Add(pixMin + ClampToPixelLimit((buffer[i] - min) * ratio));
 				}
 			}
 		}
@@ -343,7 +351,7 @@ namespace qualelia.View.selleTro
 					minValue = v;
 				if (v > maxValue)
 					maxValue = v;
-				pixels.Add(this.pixMin + (int)Math.Min(PIXEL_LIMIT, Math.Max((v - min) * ratio, -PIXEL_LIMIT)));
+				pixels.Add(this.pixMin + ClampToPixelLimit((v - min) * ratio));
 			}
 		}
 

@@ -77,13 +77,7 @@ namespace qualelia.Client.View.Plr.Dynamics.UI.Simulator
 
                 dynamicProgress = value;
 
-                minimum = float.MaxValue;
-                maximum = float.MinValue;
-                foreach (Frame frame in Dynamic.Frames)
-                {
-                    minimum = Math.Min(minimum, frame.Value);
-                    maximum = Math.Max(maximum, frame.Value);
-                }
+                UpdateRange();
 
                 // A negative FrameIndex keeps the previous slider position but still stores the
                 // new progress.
@@ -105,6 +99,18 @@ namespace qualelia.Client.View.Plr.Dynamics.UI.Simulator
             }
         }
 
+        /// <summary>The range of the frame values, from the smallest to the largest.</summary>
+        private void UpdateRange()
+        {
+            minimum = float.MaxValue;
+            maximum = float.MinValue;
+            foreach (Frame frame in Dynamic.Frames)
+            {
+                minimum = Math.Min(minimum, frame.Value);
+                maximum = Math.Max(maximum, frame.Value);
+            }
+        }
+
         private void TimeLine_Load(object sender, EventArgs e)
         {
             // ResizeRedraw is needed because every position scales with Width; double buffering
@@ -116,13 +122,7 @@ namespace qualelia.Client.View.Plr.Dynamics.UI.Simulator
             if (dynamic == null)
                 return;
 
-            minimum = float.MaxValue;
-            maximum = float.MinValue;
-            foreach (Frame frame in Dynamic.Frames)
-            {
-                minimum = Math.Min(minimum, frame.Value);
-                maximum = Math.Max(maximum, frame.Value);
-            }
+            UpdateRange();
 
             // With equal values (including a single frame), only the base paint runs, which avoids
             // dividing by a zero range.
