@@ -555,9 +555,11 @@ namespace qualelia.Client.View.Plr.PropertyModel
             if (ph == null)
                 return;
 
-            // Clone keeps the source's Id, so the copy carries the same Id as the row it came
-            // from.
-            this.currentPlaceholders.Add(new PlaceholderInstanceViewModel(ph.Clone()));
+            // Clone keeps the source's Id, so the copy is given a new Id of its own before it is
+            // added.
+            var clone = ph.Clone();
+            clone.Id = Guid.NewGuid();
+            this.currentPlaceholders.Add(new PlaceholderInstanceViewModel(clone));
             // The list was changed directly rather than through the BindingList, so the grid must
             // be told to reload.
             gridControl.RefreshDataSource();
