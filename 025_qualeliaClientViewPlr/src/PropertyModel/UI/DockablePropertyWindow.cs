@@ -264,8 +264,7 @@ namespace qualelia.Client.View.Plr.PropertyModel.UI
             plrManager.SetMainDesignPlrView(pc.PlrView);
             bBlockUpdate = false;
             
-            plrView = pc.PlrView;
-            UpdateWindow(true);
+            SetPlrView(pc.PlrView);
         }
 
         private void CbPlrView_EnabledChanged(object sender, EventArgs e)
