@@ -55,7 +55,7 @@ namespace qualelia.Client.View.Plr.PropertyModel.View
             var pc = new PropertyCollection(values);
 
             // A custom extension is kept only if the chosen value is none of the three known ones;
-            // picking Jpg overwrites it with ".jpg".
+            // Jpg, which a custom extension also shows as, sets ".jpg" only over a known or empty one.
             string fext = settings.FileExtension; //this remains if it is custom
             switch ((Properties.ImageFileExtensionEnum)pc.GetEnum(Properties.ImageFileExtension))
             {
@@ -66,7 +66,8 @@ namespace qualelia.Client.View.Plr.PropertyModel.View
                     fext = ".png";
                     break;
                 case Properties.ImageFileExtensionEnum.Jpg:
-                    fext = ".jpg";
+                    if (string.IsNullOrEmpty(fext) || fext == ".bmp" || fext == ".png")
+                        fext = ".jpg";
                     break;
             }
             
