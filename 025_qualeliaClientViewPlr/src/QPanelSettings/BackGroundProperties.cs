@@ -442,10 +442,14 @@ namespace qualelia.Client.View.Plr.QPanelSettings
             // backslash-separated elements are read.
             if (xmlIn["AllowedUsers2"] != null)
             {
-                // An empty string splits into one empty element, so loading an empty list yields
-                // one user with an empty name and type 0.
-                names = XmlHelper.LoadElementString(xmlIn, "AllowedUsers2", string.Empty).Split('\t');
-                types = XmlHelper.LoadElementString(xmlIn, "AllowedUserTypes2", string.Empty).Split('\t');
+                // An empty string would split into one empty element, so an empty list is left
+                // empty.
+                string namesText = XmlHelper.LoadElementString(xmlIn, "AllowedUsers2", string.Empty);
+                if (namesText.Length > 0)
+                {
+                    names = namesText.Split('\t');
+                    types = XmlHelper.LoadElementString(xmlIn, "AllowedUserTypes2", string.Empty).Split('\t');
+                }
             }
             else
             {
