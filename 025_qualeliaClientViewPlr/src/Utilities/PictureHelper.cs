@@ -201,9 +201,9 @@ namespace qualelia.Client.View.Plr.Utilities
             // may be the caller's own image rather than a copy.
             try
             {
-                // Works on a copy that is redrawn onto itself through the matrix. The fourth row
+                // Draws the source onto a new blank bitmap through the matrix. The fourth row
                 // leaves alpha as it is.
-                Bitmap destination = new Bitmap(source);
+                Bitmap destination = new Bitmap(source.Width, source.Height);
                 using (Graphics g = Graphics.FromImage(destination))
                 using (ImageAttributes ia = new ImageAttributes())
                 {
@@ -218,7 +218,7 @@ namespace qualelia.Client.View.Plr.Utilities
                                 new float[]{0,0,0,0,1}
                         });
                     ia.SetColorMatrix(cm,ColorMatrixFlag.Default, ColorAdjustType.Bitmap);
-                    g.DrawImage(destination, new Rectangle(0, 0, width, height), 0, 0, width, height, GraphicsUnit.Pixel, ia);
+                    g.DrawImage(source, new Rectangle(0, 0, width, height), 0, 0, width, height, GraphicsUnit.Pixel, ia);
                     return destination;
                 }
             }
