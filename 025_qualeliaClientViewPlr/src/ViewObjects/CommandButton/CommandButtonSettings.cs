@@ -508,27 +508,25 @@ namespace qualelia.Client.View.Plr.ViewObjects.CommandButton
             xmlOut.AddElement("ChannelID", ChannelID);
             xmlOut.AddElement("ShortcutKey", (int)ShortcutKey);
 
-            // With no commands, only the general settings are written. Commands, colours, border
-            // and tooltip are left out, so loading falls back to the defaults for them.
-            if (Commands.Count == 0)
+            // With no commands, the flat first-command elements are left out and an empty
+            // Commands element is written; all other settings are still written.
+            if (Commands.Count > 0)
             {
-                xmlOut.WriteEndElement();
-                return;
-            }
-            //save comands
-            var cmd = Commands[0];
-            xmlOut.AddElement("CommandType", (int)cmd.CommandType);
-            xmlOut.AddElement("CommandEvent", (int)cmd.CommandEvent);
-            xmlOut.AddElement("Layout", cmd.Layout);
-            // Write complete command line for backwards compatibility
-            xmlOut.AddElement("CmdLine", cmd.CmdLineCommand + " " + cmd.CmdLineParameters);
-            xmlOut.AddElement("ApplicationTitle", cmd.Application.WindowTitle);
-            xmlOut.AddElement("ShowPrintSetup", cmd.ShowPrintSetup);
-            xmlOut.AddElement("PrintTitle", cmd.PrintTitle);
+                //save comands
+                var cmd = Commands[0];
+                xmlOut.AddElement("CommandType", (int)cmd.CommandType);
+                xmlOut.AddElement("CommandEvent", (int)cmd.CommandEvent);
+                xmlOut.AddElement("Layout", cmd.Layout);
+                // Write complete command line for backwards compatibility
+                xmlOut.AddElement("CmdLine", cmd.CmdLineCommand + " " + cmd.CmdLineParameters);
+                xmlOut.AddElement("ApplicationTitle", cmd.Application.WindowTitle);
+                xmlOut.AddElement("ShowPrintSetup", cmd.ShowPrintSetup);
+                xmlOut.AddElement("PrintTitle", cmd.PrintTitle);
 
-            // pulsdig channel id got removed but is kept for backwards compatibility
-            xmlOut.AddElement("PulseDigChannelID", cmd.CommandChannelID);
-            xmlOut.AddElement("AllViews", cmd.AllViews);
+                // pulsdig channel id got removed but is kept for backwards compatibility
+                xmlOut.AddElement("PulseDigChannelID", cmd.CommandChannelID);
+                xmlOut.AddElement("AllViews", cmd.AllViews);
+            }
 
             // save all commands
             xmlOut.WriteStartElement("Commands");
