@@ -281,6 +281,8 @@ namespace qualelia.Client.View.Plr.ViewObjects.CommandButton
 
 		private void gridView_CellValueChanged(object sender, CellValueChangedEventArgs e)
 		{
+			if (e.Column != null && e.Column.FieldName == nameof(CommandButtonCommandViewModel.ButtonEvent))
+				SaveCommandProperties(e.RowHandle);
 			LoadCommandProperties(e.RowHandle);
 		}
 
