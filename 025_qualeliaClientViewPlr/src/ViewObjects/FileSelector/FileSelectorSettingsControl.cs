@@ -400,6 +400,11 @@ namespace qualelia.Client.View.Plr.ViewObjects.FileSelector
             // index of 2 yields "{2}" and the next add yields "{3}".
             string newPlaceholder = "{" + placeholderIndex.ToString() + "}";
             placeholderIndex++;
+            while (IsPlaceholderInUse(newPlaceholder))
+            {
+                newPlaceholder = "{" + placeholderIndex.ToString() + "}";
+                placeholderIndex++;
+            }
             placeholders.Insert(newItemRowHandle, new PlaceholderItem(newPlaceholder));
 
             ignoreRowChanges = true;
@@ -450,6 +455,19 @@ namespace qualelia.Client.View.Plr.ViewObjects.FileSelector
             SelectPlaceholderRow(rowHandle + 1);
             UpdatePlaceholderButtons();
             ignoreRowChanges = false;
+        }
+
+
+        private bool IsPlaceholderInUse(string name)
+        {
+            foreach (PlaceholderItem placeholder in placeholders)
+            {
+                if (placeholder.Placeholder == name)
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
 
