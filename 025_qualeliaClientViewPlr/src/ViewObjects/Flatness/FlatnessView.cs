@@ -172,7 +172,7 @@ namespace qualelia.Client.View.Plr.ViewObjects.Flatness
         private void SetFont(FontSpec fs, bool bigger)
         {
             Font f = settings.general.font;
-            fs.Family = f.FontFamily.ToString();
+            fs.Family = f.FontFamily.Name;
             fs.Size = bigger ? f.Size + 2 : f.Size;
             fs.IsBold = f.Bold;
             fs.IsItalic = f.Italic;
