@@ -47,7 +47,7 @@ namespace qualelia.Client.View.Plr.ViewObjects.Flatness
       List<string> ids = new List<string>();
       // Releases either the single vector reference or the individual coefficient references,
       // matching how they were added in SetVector/UpdateChannels.
-      if (view.settings.features.isPolynomial && HasVectorChannel()) ids.Add(vector.Id);
+      if (vector != null) ids.Add(vector.Id);
       else foreach (Coef c in coefs) if (c.HasChannel) ids.Add(c.ChannelId);
       view.provider.RemoveReferences(ids.ToArray());
     }
