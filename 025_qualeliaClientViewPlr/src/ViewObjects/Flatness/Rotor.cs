@@ -503,8 +503,8 @@ namespace qualelia.Client.View.Plr.ViewObjects.Flatness
         public void MakeVisible()
         {
             if (innerCurve.IsVisible) return; // do nothing already visible
-            // The flag is never cleared here, so each later ResetVisibility call hides the inner
-            // curve again.
+            // The flag is cleared by the next ResetVisibility call, so the inner curve is hidden
+            // only once.
             resetVisibility = true; // visibility must be reset later.
             innerCurve.IsVisible = true; 
         }
@@ -519,6 +519,7 @@ namespace qualelia.Client.View.Plr.ViewObjects.Flatness
             // Hides the inner curve even if AdvanceValue showed it again in the meantime.
             if (resetVisibility)
                 innerCurve.IsVisible = false;
+            resetVisibility = false;
         }
     }
 }
