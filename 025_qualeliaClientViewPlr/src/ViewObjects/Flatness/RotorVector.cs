@@ -62,6 +62,7 @@ namespace qualelia.Client.View.Plr.ViewObjects.Flatness
                 {
                     // Rotors beyond the subchannel count keep whatever channel they had; extra
                     // subchannels are ignored.
+                    if (channels[i].SubChannels != null)
                     for (int j = 0; j < view.rotors.Count && j < channels[i].SubChannels.Length; ++j)
                         view.rotors[j].SetChannel(channels[i].SubChannels[j], true, i);
                     return;
