@@ -467,7 +467,7 @@ namespace qualelia.Client.View.Plr.ViewObjects.Flatness
                 {
                     XmlNode channelIdNode = node["ChannelID"];
                     strip.ChannelId = (channelIdNode == null)
-                        ? string.Empty : (channelIdNode.Value == null) ? string.Empty : channelIdNode.Value;
+                        ? string.Empty : channelIdNode.InnerText;
                 }
             }
             // Coefficients are always rebuilt from the XML; with neither "ProfileConfig" nor
