@@ -88,7 +88,7 @@ namespace qualelia.Client.View.Plr.ViewObjects.Flatness
         stripBox.Location.Y = min;
         // The box spans the whole current value-axis range; the height is the distance between the
         // axis limits whether or not they straddle zero.
-        if ((min < 0 && max < 0) || (min > 0 && max > 0)) stripBox.Location.Height = max - min;
+        if ((min < 0 && max < 0) || (min > 0 && max > 0)) stripBox.Location.Height = Math.Abs(max - min);
         else stripBox.Location.Height = Math.Abs(max) + Math.Abs(min);
       }
       else
@@ -102,7 +102,7 @@ namespace qualelia.Client.View.Plr.ViewObjects.Flatness
         max = rotateY ? view.gp.XAxis.Scale.Max : view.gp.XAxis.Scale.Min;
         //correct rotated min/max    
         stripBox.Location.X = max;
-        if ((min < 0 && max < 0) || (min > 0 && max > 0)) stripBox.Location.Width = max - min;
+        if ((min < 0 && max < 0) || (min > 0 && max > 0)) stripBox.Location.Width = Math.Abs(max - min);
         else stripBox.Location.Width = Math.Abs(max) + Math.Abs(min);
       }
     }
