@@ -70,6 +70,7 @@ namespace qualelia.Client.View.Plr.ViewObjects.Group
             // Pinning both limits to the current size blocks any later size change from outside.
             MinimumSize = Size;
             MaximumSize = Size;
+            base.OnSizeChanged(e);
         }
 
         protected override void Dispose(bool disposing)
