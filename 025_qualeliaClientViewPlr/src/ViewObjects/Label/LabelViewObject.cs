@@ -535,13 +535,23 @@ namespace qualelia.Client.View.Plr.ViewObjects.Label
                 // A clone of the old bitmap is kept so the new background can be compared with it;
                 // the label is only updated when the pixels differ, which avoids flicker.
                 var oldBackground = (Bitmap)background?.Clone();
+                var previousBackground = background;
 
                 var newBackground = (Bitmap) TransparencyHelper.CalculateBackground(viewHost3, label);
                 background = newBackground;
 
                 var isBackgroundEqual = ImagesComparer.AreEqual(oldBackground, background);
+                oldBackground?.Dispose();
                 if (!isBackgroundEqual)
+                {
                     SetTransparentBackground();
+                    previousBackground?.Dispose();
+                }
+                else
+                {
+                    background = previousBackground;
+                    newBackground?.Dispose();
+                }
             }
             else
             {
@@ -571,6 +581,7 @@ namespace qualelia.Client.View.Plr.ViewObjects.Label
             label.SuspendLayout();
 
             var oldBackground = (Bitmap) background?.Clone();
+            var previousBackground = background;
 
             var newBackground = (Bitmap) TransparencyHelper.CalculateBackground(transparencyControlDictionary, label);
             background = newBackground;
@@ -580,8 +591,17 @@ namespace qualelia.Client.View.Plr.ViewObjects.Label
             transparencyControlDictionary.ResetPaintEventOccured();
 
             var isBackgroundEqual = ImagesComparer.AreEqual(oldBackground, background);
+            oldBackground?.Dispose();
             if (!isBackgroundEqual)
+            {
                 SetTransparentBackground();
+                previousBackground?.Dispose();
+            }
+            else
+            {
+                background = previousBackground;
+                newBackground?.Dispose();
+            }
 
             label.ResumeLayout(true);
         }
