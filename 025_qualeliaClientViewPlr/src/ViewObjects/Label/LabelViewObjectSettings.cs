@@ -138,10 +138,10 @@ namespace qualelia.Client.View.Plr.ViewObjects.Label {
 
 			numberFormatter.LoadFromXml(xmlLabelNode);
 			unitType = (UnitType) XmlHelper.LoadElementInt(xmlLabelNode, "unitType", (int) unitType);
-			// The custom unit may be a full user string beside the label node; if not, it falls
-			// back to a plain string inside the label node with the dictionary turned off.
-			if(xmlIn["customUnit"] != null)
-				customUnit.LoadFromXml(xmlIn["customUnit"]);
+			// The custom unit may be a full user string inside the label node; if not, it falls
+			// back to a plain string with the dictionary turned off.
+			if(xmlLabelNode["customUnit"] != null)
+				customUnit.LoadFromXml(xmlLabelNode["customUnit"]);
 			else
 				customUnit = new UserString(XmlHelper.LoadElementString(xmlLabelNode, "customUnit", string.Empty), false);
 
