@@ -570,7 +570,7 @@ namespace qualelia.Client.View.Plr.ViewObjects.NStateLabel
                     menu = null;
                 }
             }
-            MainControl.Dispose();
+            base.Dispose(disposing);
         }
 
         private void RemoveReferences()
