@@ -513,8 +513,8 @@ namespace qualelia.Client.View.Plr.ViewObjects.NStateLabel
             // state list.
             settings.NoState.CopyFrom(lst[0]);
             settings.DefaultState.CopyFrom(lst[1]);
-            // The old states are disposed before the list is replaced with the edited rows.
-            settings.States.ForEach(s => s.Dispose());
+            // Old states no longer held by the grid are disposed before the list is replaced with the edited rows.
+            settings.States.ForEach(s => { if(!lst.Exists(x => ReferenceEquals(x, s))) s.Dispose(); });
 			settings.States = new List<StateLabelInfo>(lst);
             settings.States.RemoveRange(0, 2);
             settings.States.ForEach(s =>
