@@ -353,7 +353,7 @@ namespace qualelia.Client.View.Plr.ViewObjects.NStatePicture
             // Keeps an existing reference to the same id, and an empty id leaves the view
             // unassigned; Dispose relies on this by passing an empty string to release the
             // reference.
-            if (null != this.channelInfo || string.IsNullOrEmpty(id))
+            if (null != this.channelInfo || string.IsNullOrEmpty(id) || UnassignedId == id)
                 return;
 
             IDataProvider2 provider = this.host.GetService(typeof(IDataProvider2)) as IDataProvider2;
