@@ -71,7 +71,7 @@ namespace qualelia.Client.View.Plr.ViewObjects.NStatePicture {
 							if (state.image == null)
 								state.image = Resources.imgDefault;
 						}
-						catch (Exception) { }
+						catch (Exception) { state.image = Resources.imgDefault; }
 					});
 				else if (state.image == null)
 					state.image = Resources.imgDefault;
