@@ -145,8 +145,10 @@ namespace qualelia.Client.View.Plr.ViewObjects.RadioButtonStrip
             }
 
             // When the current value matches no option, every button is cleared.
-            if (!optionValues.Contains(rbSettings.Value))
+            if (!optionValues.Contains(readValue))
             {
+                rbSettings.Value = readValue;
+                disableChangeEvent = true;
                 // uncheck all radio buttons
                 for (int i = 0; i < mainControl.Controls.Count; i++)
                 {
@@ -154,6 +156,7 @@ namespace qualelia.Client.View.Plr.ViewObjects.RadioButtonStrip
                     if (currentButton.Checked)
                         currentButton.Checked = false;
                 }
+                disableChangeEvent = false;
                 return;
             }
 
