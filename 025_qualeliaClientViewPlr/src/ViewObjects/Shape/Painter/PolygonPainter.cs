@@ -74,6 +74,10 @@ namespace qualelia.Client.View.Plr.ViewObjects.Shape.Painter
             // The hit region grows by half the line width plus one pixel; for example width 4
             // grows it by 3, so the drawn border stays inside the region.
             int moveAmount = shape.LineWidth / 2 + 1;
+            if (shape.ControlPoints.Count == 0)
+            {
+                return new Region(Rectangle.Empty);
+            }
             return new Region(CreatePolygonFromControlPoints(shape.ControlPoints).Rotate((2 * System.Math.PI * shape.Rotation) / 360).ScaleOnRectangle(targetRectangle).Inflate(moveAmount).GetPath());
         }
 
