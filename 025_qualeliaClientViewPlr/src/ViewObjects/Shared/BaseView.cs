@@ -128,6 +128,7 @@ namespace qualelia.Client.View.Plr.ViewObjects.Shared
         /// </summary>
         protected virtual void UpdateEnabledState()
         {
+            propMenu.Enabled = !bLocked && bEnabled;
             var mainControl = MainControl;
             if (mainControl == null)
             {
