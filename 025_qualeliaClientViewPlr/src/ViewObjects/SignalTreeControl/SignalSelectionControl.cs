@@ -69,11 +69,20 @@ namespace qualelia.Client.View.Plr.ViewObjects.SignalTreeControl
                 return;
             }
 
-            this.channelTree.SetSignalTreeDisplayMode(DataProviderType.PerformanceData, this.settings.SignalTreeDisplayMode);
-            this.channelTree.SetSignalTreeDisplayMode(DataProviderType.HistoricalData, this.settings.SignalTreeDisplayMode);
-            this.channelTree.SetCheckedKeys(DataProviderType.PerformanceData, settings.SelectedPdaIds);
-            this.channelTree.SetCheckedKeys(DataProviderType.HistoricalData, this.settings.SelectedHdIds);
-            this.lastSignalTreeMode = this.settings.SignalTreeDisplayMode;
+            bool wasIgnoringNodeChecks = this.ignoreNodeChecks;
+            this.ignoreNodeChecks = true;
+            try
+            {
+                this.channelTree.SetSignalTreeDisplayMode(DataProviderType.PerformanceData, this.settings.SignalTreeDisplayMode);
+                this.channelTree.SetSignalTreeDisplayMode(DataProviderType.HistoricalData, this.settings.SignalTreeDisplayMode);
+                this.channelTree.SetCheckedKeys(DataProviderType.PerformanceData, settings.SelectedPdaIds);
+                this.channelTree.SetCheckedKeys(DataProviderType.HistoricalData, this.settings.SelectedHdIds);
+                this.lastSignalTreeMode = this.settings.SignalTreeDisplayMode;
+            }
+            finally
+            {
+                this.ignoreNodeChecks = wasIgnoringNodeChecks;
+            }
         }
 
         public void LoadProperties()
