@@ -355,7 +355,10 @@ namespace qualelia.Client.View.Plr.ViewObjects.SignalTreeControl
                 gfx.FillRectangle(SystemBrushes.Highlight, 0, 0, bitmap.Width, bitmap.Height);
                 foreach (var signal in signals)
                 {
-                    gfx.DrawImageUnscaled(imgLst.Images[signal.ImageIndex], imgRect);
+                    if (signal.ImageIndex < imgLst.Images.Count)
+                    {
+                        gfx.DrawImageUnscaled(imgLst.Images[signal.ImageIndex], imgRect);
+                    }
                     gfx.DrawString(signal.Name, gridViewResults.PaintAppearance.Row.Font, SystemBrushes.HighlightText, textRect.Location);
                     textRect.Offset(0, textRect.Height);
                     imgRect.Offset(0, imgRect.Height);
