@@ -209,7 +209,7 @@ namespace qualelia.Client.View.Plr.ViewObjects.Slider
             // expressed relative to that control rather than to this one.
             Point p = sc.PointToClient(this.PointToScreen(e.Location));
 
-            if (PointOnGripper(p))
+            if (PointOnGripper(e.Location))
             {
                 return;
             }
@@ -219,7 +219,7 @@ namespace qualelia.Client.View.Plr.ViewObjects.Slider
                 return;
             }
 
-            float xOry = (this.slider.Orientation == Orientation.Horizontal) ? p.X : (this.ClientRectangle.Bottom - p.Y);
+            float xOry = (this.slider.Orientation == Orientation.Horizontal) ? e.Location.X : (this.ClientRectangle.Bottom - e.Location.Y);
             float fractionValue = this.slider.Layout.GetFractionValue(xOry);
 
             float currentFractionValue = this.slider.FractionValue;
