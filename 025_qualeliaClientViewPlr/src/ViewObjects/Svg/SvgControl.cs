@@ -12,6 +12,7 @@ namespace qualelia.Client.View.Plr.ViewObjects.Svg
         private readonly IViewHost3 viewHost3;
         private SvgSettings settings;
         private SvgDocument svgDocument;
+        private SvgDocument propertiesDocument;
 
         public SvgControl(IViewHost3 viewHost3)
         {
@@ -38,7 +39,12 @@ namespace qualelia.Client.View.Plr.ViewObjects.Svg
                 return;
             try
             {
-                ApplyProperties();
+                // Element transforms are added once per loaded document.
+                if (propertiesDocument != svgDocument)
+                {
+                    propertiesDocument = svgDocument;
+                    ApplyProperties();
+                }
                 Image = svgDocument.Draw(ClientSize.Width, ClientSize.Height);
             }
             catch (Exception ex)
@@ -48,8 +54,8 @@ namespace qualelia.Client.View.Plr.ViewObjects.Svg
         }
 
         /// <summary>
-        /// Each call adds transforms to the element and does not replace them, so transforms from
-        /// earlier renders remain in the list.
+        /// Each call adds transforms to the element and does not replace them, so Render calls it
+        /// once per loaded document.
         /// </summary>
         private void ApplyProperties()
         {
@@ -177,6 +183,8 @@ namespace qualelia.Client.View.Plr.ViewObjects.Svg
                     LoadImage(Properties.Resources.defaultsymbol);
                 }
             }
+            if (null == svgDocument)
+                return;
             VisitChildren(svgDocument);
             ApplyTransformations();
             Render();
@@ -228,6 +236,9 @@ namespace qualelia.Client.View.Plr.ViewObjects.Svg
                 {
                     // Falls back to the default symbol when the file cannot be parsed.
                     LoadImage(Properties.Resources.defaultsymbol);
+                    VisitChildren(svgDocument);
+                    ApplyTransformations();
+                    Render();
                 }
             });
         }
