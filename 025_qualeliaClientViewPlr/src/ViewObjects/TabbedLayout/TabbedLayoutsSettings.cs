@@ -441,6 +441,8 @@ namespace qualelia.Client.View.Plr.ViewObjects.TabbedLayout
                 //remove check from startup layout if that is the one being removed
                 if (startupLayout == gridView.FocusedRowHandle)
                     ckStartLayout.Checked = false;
+                else if (startupLayout > gridView.FocusedRowHandle)
+                    startupLayout--;
 
                 itemsList.RemoveAt(gridView.FocusedRowHandle);
                 UpdateButtons();
@@ -461,6 +463,8 @@ namespace qualelia.Client.View.Plr.ViewObjects.TabbedLayout
             TabbedLayoutsSettingsItem temp = itemsList[iFocused];
             itemsList[iFocused] = itemsList[iFocused - 1];
             itemsList[iFocused - 1] = temp;
+            if (startupLayout == iFocused) startupLayout = iFocused - 1;
+            else if (startupLayout == iFocused - 1) startupLayout = iFocused;
 
             gridView.FocusedRowHandle = iFocused - 1;
             gridView.GridControl.RefreshDataSource();
@@ -478,6 +482,8 @@ namespace qualelia.Client.View.Plr.ViewObjects.TabbedLayout
             TabbedLayoutsSettingsItem temp = itemsList[iFocused];
             itemsList[iFocused] = itemsList[iFocused + 1];
             itemsList[iFocused + 1] = temp;
+            if (startupLayout == iFocused) startupLayout = iFocused + 1;
+            else if (startupLayout == iFocused + 1) startupLayout = iFocused;
 
             gridView.FocusedRowHandle = iFocused + 1;
             gridView.GridControl.RefreshDataSource();
