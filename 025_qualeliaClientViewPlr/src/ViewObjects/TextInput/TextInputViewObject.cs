@@ -301,9 +301,9 @@ namespace qualelia.Client.View.Plr.ViewObjects.TextInput
             // comparison such as "5" against "5.00" matches as strings.
             string value = inputCtrl.TextBox.Text;
 
-            // The comparison channel is the destination in IO_Equal mode and the response channel
-            // otherwise; it decides whether the text is compared raw or reformatted.
-            var ch = Settings.IoMode == IoMode.IO_Equal ? destChannel : respChannel;
+            // The comparison channel is the destination in every mode; it decides whether the
+            // text is compared raw or reformatted.
+            var ch = destChannel;
             if (ch is ITextChannelInfo3 text && text.IsTextChannel)
             {
                 return value;
@@ -925,7 +925,7 @@ namespace qualelia.Client.View.Plr.ViewObjects.TextInput
                 printGfx.SetClip(buttonRect);
                 button.Print(printGfx, buttonRect);
                 this.BackColor = Color.Transparent;
-                TextBox.BackColor = settings.TextBackColor;
+                TextBox.BackColor = Color.FromArgb(255, settings.TextBackColor);
                 TextBox.ForeColor = settings.TextColor;
             }
 
