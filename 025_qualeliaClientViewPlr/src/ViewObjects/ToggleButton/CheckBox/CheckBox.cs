@@ -68,9 +68,11 @@ namespace qualelia.Client.View.Plr.ViewObjects.ToggleButton.CheckBox
             mainControl.ForeColor = castedSettings.ForeColor;
             mainControl.BackColor = castedSettings.BackColor;
             mainControl.Text = castedSettings.Text.Resolve(viewHost3);
-            // This assignment is not guarded by disableChangEvent. If it changes the state, the
-            // handler stores it and writes it to the target.
+            // This assignment is guarded by disableChangEvent, so the value is not written to the
+            // target.
+            disableChangEvent = true;
             mainControl.Checked = castedSettings.Checked;
+            disableChangEvent = false;
         }
 
         public override void AdvanceTime(AdvanceInfo[] advanceInfos)
