@@ -799,7 +799,7 @@ internal unsafe partial class Module1
 
     internal static uint GetVectorSize(VectorBase* vector)
     {
-        return (uint)(*(int*)((byte*)vector + 8) - *(int*)vector >> 2);
+        return (uint)(*(int*)((byte*)vector + 4) - *(int*)vector >> 2);
     }
 
     internal static uint GetAllocMaxSize(VectorAllocator* allocator)
