@@ -85,7 +85,7 @@ namespace qualelia.CaptureCAM
 		protected override void OnSizeChanged(EventArgs e)
 		{
 			// Rebuilds the picture on every resize, but it does not depend on size. The old bitmap
-			// is replaced without being disposed.
+			// is disposed when it is replaced.
 			CreateImage();
 			Invalidate(false);
 		}
@@ -173,7 +173,8 @@ namespace qualelia.CaptureCAM
 			gfxTitle.DrawString(text, font, Brushes.Yellow, r, sf);
 			
 			gfxTitle.Dispose();
-			// The earlier bitmap, if any, is not disposed before this assignment.
+			// The earlier bitmap, if any, is disposed before this assignment.
+			ReleaseImage();
 			image = bmpTitle;
 		}
 
