@@ -400,10 +400,13 @@ namespace qualelia.Installer.WDMDrv
                 File.Copy(infFilePath, Path.Combine(installPath, driverFiles.InfDestinationName), true);
                 File.Copy(sysFilePath, Path.Combine(installPath, driverFiles.SysDestinationName), true);
                 File.Copy(catFilePath, Path.Combine(installPath, driverFiles.CatDestinationName), true);
-                // Requires OtherFiles to be non-null, which the constructor guarantees.
-                foreach (Tuple<string, string> tup in driverFiles.OtherFiles)
+                // OtherFiles may be null, in which case there are no other files to copy.
+                if (driverFiles.OtherFiles != null)
                 {
-                    File.Copy(Path.Combine(tempPath, tup.Item2), Path.Combine(installPath, tup.Item2), true);
+                    foreach (Tuple<string, string> tup in driverFiles.OtherFiles)
+                    {
+                        File.Copy(Path.Combine(tempPath, tup.Item2), Path.Combine(installPath, tup.Item2), true);
+                    }
                 }
             }
             catch (Exception ex)

@@ -24,8 +24,7 @@ namespace qualelia.Installer.WDMDrv
 
         /// <summary>
         /// Item1 is the resource name (prefixed with "Driver."), Item2 the file name used both in
-        /// the temp folder and in the install path; AddDriverPackage iterates this without a null
-        /// check, so pass an empty array rather than null.
+        /// the temp folder and in the install path; null means no other files.
         /// </summary>
         public Tuple<string, string>[] OtherFiles; // resource files and destination filenames, other files that are needed for this driver
 
