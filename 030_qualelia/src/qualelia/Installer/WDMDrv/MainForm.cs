@@ -125,7 +125,7 @@ namespace qualelia.Installer.WDMDrv
 			base.OnLoad(e);
 			// Autorun starts the install from OnLoad so the form is created and shown state is set
 			// up before progress and log calls arrive.
-			if(bAutorun)
+			if(bAutorun && btnInstall.Enabled)
 				btnInstall_Click(this, EventArgs.Empty);
 		}
 		#endregion
