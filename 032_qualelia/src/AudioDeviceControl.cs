@@ -18,6 +18,8 @@ public class AudioDeviceControl : UserControl
 
 	private string _ipAddress;
 
+	private string _savedAudioDeviceName;
+
 	private bool _diagInProg;
 
 	private IContainer components;
@@ -62,6 +64,7 @@ public class AudioDeviceControl : UserControl
 			_ipAddress = string.Empty;
 		}
 		_audio = audioConfig as AudioConfiguration;
+		_savedAudioDeviceName = _audio?.AudioRecordingDeviceName;
 		_diagInProg = false;
 		// The device query runs on the thread pool. The selection below uses the items the combo
 		// box holds now; the wait cursor is reset when the query finishes.
@@ -215,7 +218,7 @@ public class AudioDeviceControl : UserControl
 		{
 			return false;
 		}
-		string orgAudioDeviceName = _audio.AudioRecordingDeviceName;
+		string orgAudioDeviceName = _savedAudioDeviceName;
 		if (cbAudioDevices.SelectedItem != null)
 		{
 			_audio.AudioRecordingDeviceName = (cbAudioDevices.SelectedItem as AudioRecordingDevice).DeviceName;
@@ -224,6 +227,7 @@ public class AudioDeviceControl : UserControl
 		{
 			_audio.AudioRecordingDeviceName = string.Empty;
 		}
+		_savedAudioDeviceName = _audio.AudioRecordingDeviceName;
 		int orgChannels = _audio.NumberOfChannels;
 		if (cbChannels.SelectedIndex == 0)
 		{
