@@ -195,8 +195,11 @@ internal class BitmaskControl : UserControl
         set
         {
             // TrackBar throws ArgumentOutOfRangeException for values outside 0..49. Setting the
-            // value here does not raise Scroll, so the three displays keep their old marker.
+            // value here does not raise Scroll, so the three displays are updated directly.
             trackBar1.Value = value;
+            validMaskDisplay.SignalIndex = value;
+            okMaskDisplay.SignalIndex = value;
+            errorMaskDisplay.SignalIndex = value;
         }
     }
 
@@ -212,7 +215,7 @@ internal class BitmaskControl : UserControl
     private void trackBar1_Scroll(object sender, EventArgs e)
     {
         // The handler runs only on user scrolling, so this is the one place where the index is
-        // passed on to the displays and to listeners.
+        // passed on to listeners; the SignalIndex setter also passes it on to the displays.
         int index = trackBar1.Value;
         validMaskDisplay.SignalIndex = index;
         okMaskDisplay.SignalIndex = index;
