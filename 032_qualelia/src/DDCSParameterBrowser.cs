@@ -77,6 +77,9 @@ internal class DDCSParameterBrowser : Form
 
         this.rb_Analog.Checked = Profiler.ReadProfileBool("DDCSParameter", "Analog", true);
         this.rb_Digital.Checked = !rb_Analog.Checked;
+        // The download result is marshalled with BeginInvoke, which needs the window handle.
+        if (!IsHandleCreated)
+            CreateHandle();
         UpdateTreeView();
     }
 
