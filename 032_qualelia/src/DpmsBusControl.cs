@@ -99,6 +99,16 @@ internal partial class DpmsBusControl : UserControl, IAssignInterfaceTabControl,
 		refreshTimer.Enabled = Parent != null;
 	}
 
+	protected override void OnVisibleChanged(EventArgs e)
+	{
+		base.OnVisibleChanged(e);
+		// The timer resumes when the control is shown again while attached to a parent.
+		if (Visible && Parent != null)
+		{
+			refreshTimer.Enabled = true;
+		}
+	}
+
 	/// <summary>
 	/// Expects a ConfigTreeNode holding a DpmsModule and a boxed int index; the layout is rebuilt
 	/// before the panels get the module, so both panels exist when configured.
@@ -303,7 +313,8 @@ internal partial class DpmsBusControl : UserControl, IAssignInterfaceTabControl,
 			// Results follow request order: index 0 is the shared device status, and the next
 			// entries hold the bus data.
 			primaryBus.SetStatusData(results[0] as byte[]);
-			if (results.Length > 1)
+			int redundantIndex = primaryBus.IsDiagnosticsEnabled ? 2 : 1;
+			if (primaryBus.IsDiagnosticsEnabled && results.Length > 1)
 			{
 				primaryBus.SetBusData(results[1] as byte[]);
 			}
@@ -315,9 +326,9 @@ internal partial class DpmsBusControl : UserControl, IAssignInterfaceTabControl,
 			{
 				// Both lines show the same module status.
 				redundantBus.SetStatusData(results[0] as byte[]);
-				if (results.Length > 2)
+				if (redundantBus.IsDiagnosticsEnabled && results.Length > redundantIndex)
 				{
-					redundantBus.SetBusData(results[2] as byte[]);
+					redundantBus.SetBusData(results[redundantIndex] as byte[]);
 				}
 				else
 				{
