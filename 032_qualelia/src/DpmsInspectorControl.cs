@@ -152,6 +152,7 @@ partial class DpmsInspectorControl : System.Windows.Forms.UserControl, iomie
         {
             //a different card has been selected, get the proper data
             selectedId = id;
+            slaveDataCache = null;
             reselect = true;
         }
 
