@@ -135,6 +135,10 @@ internal partial class EnvelopeServerStorage
                         {
                             // Step 1: Get all the server side txt-files
                             ServerFileInfo[] envs = fileHandler.GetFilesInfo(GetServerModuleDir(module), "*.txt");
+                            if (envs == null)
+                            {
+                                continue;
+                            }
 
                             // The dialog is shown once per module and is modal, so downloads run
                             // module by module before any local file is parsed.
