@@ -70,7 +70,8 @@ internal class EtherCatSlaveControl : iomalw
     {
         base.iomax(previous,next);
         iocals idPrev = previous as iocals;
-        diagnosticsControl.ioma(idPrev.ioca);
+        if (idPrev != null)
+            diagnosticsControl.ioma(idPrev.ioca);
     }
 
     protected override void iomar(IDiagnoseProvider provider, List<DiagnoseRequest> requests, ref int index)
