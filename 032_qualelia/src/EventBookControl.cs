@@ -319,8 +319,8 @@ internal class EventBookControl : UserControl, ICopyPasteHandler
     private void btExport_Click(object sender, System.EventArgs e)
     {
         // Default name is the config name plus a local timestamp, e.g. Dev1_20240131_154500.tsv;
-        // the cast assumes config is an iocalv.
-        string fileName = (config as iocalv).Name + "_" + System.DateTime.Now.ToString("yyyyMMdd_HHmmss") + ".tsv";
+        // the name part is left empty when config is not an iocalv.
+        string fileName = (config is iocalv ? ((iocalv)config).Name : "") + "_" + System.DateTime.Now.ToString("yyyyMMdd_HHmmss") + ".tsv";
         using (SaveFileDialog saveFileDialog = new SaveFileDialog())
         {
             saveFileDialog.Title = btExport.Text;
