@@ -67,7 +67,7 @@ public class FileBufferConfigControl : UserControl
         EnsureDefaultFileBufferPath(settings);
         tbDir.Text = settings.FileBufferPath;
         spPeriodicFlush.DecimalPlaces = 3;
-        spPeriodicFlush.Value = settings.PeriodicFlushTimeoutMs / 1000;
+        spPeriodicFlush.Value = settings.PeriodicFlushTimeoutMs / 1000m;
         ckPeriodicFlush.Checked = settings.PeriodicFlushEnabled;
         _updating = false;
         // The status boxes show "?" until the first fill-level and removal-time values are
@@ -92,7 +92,7 @@ public class FileBufferConfigControl : UserControl
         // If no file handler is returned, the path becomes "".
         if (string.IsNullOrWhiteSpace(settings.FileBufferPath) || settings.FileBufferPath.Trim() == ".")
         {
-            var fileHandle = GetServerManager ().GetServerSideFileHandler ();
+            var fileHandle = GetServerManager ()?.GetServerSideFileHandler ();
             settings.FileBufferPath = fileHandle?.GetLocalPath (@"%serverprogramdata%\qualelia\cytaRio\FileBuffer") ?? "";
         }
     }
@@ -118,7 +118,7 @@ public class FileBufferConfigControl : UserControl
         _bufferSettings.FileBufferPath = tbDir.Text;
         _bufferSettings.MaxBufferSizeInMB = (double)this.spMaxMemBufferSize.Value;
         _bufferSettings.PeriodicFlushEnabled = this.ckPeriodicFlush.Checked;
-        _bufferSettings.PeriodicFlushTimeoutMs = (int) this.spPeriodicFlush.Value*1000;
+        _bufferSettings.PeriodicFlushTimeoutMs = (int) (this.spPeriodicFlush.Value*1000);
     }
 
     private void btBrowse_Click(object sender, EventArgs e)
