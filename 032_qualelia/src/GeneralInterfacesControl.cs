@@ -713,7 +713,7 @@ public class GeneralInterfacesControl : UserControl
                 foreach (int row in m_interfaceVisibilityView.GetSelectedRows())
                 {
                     source = m_interfaceVisibilityView.GetRow(row) as InterfaceVisibility;
-                    if (source != null)
+                    if (source != null && !(source.Visible && source.HasModulesMapped()))
                     {
                         source.Visible = value;
                         ConfigurationDebug.Instance.iomck(source.Interface);
@@ -749,6 +749,10 @@ public class GeneralInterfacesControl : UserControl
                         // The loop ends at the first row that is not an InterfaceVisibility.
                         if (source == null)
                             return;
+
+                        //configured points will not be changeable
+                        if (source.Visible && source.HasModulesMapped())
+                            continue;
 
                         source.Visible = value;
 
