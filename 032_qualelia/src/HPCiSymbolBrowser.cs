@@ -757,13 +757,14 @@ internal class HPCiSymbolBrowser : System.Windows.Forms.Form
 
 			// Setting the focus here would raise FocusedRowChanged. The signal is set once below
 			// instead, and GetRow(0) gives null on an empty list, which disables OK.
+			var wasSuppressed = this.suppressEvents;
 			this.suppressEvents = true;
 
             this.gridView.FocusedRowHandle =
                 0;
 
 			this.suppressEvents =
-                false;
+                wasSuppressed;
 
             var sig =
                 this.gridView.GetRow(0)
@@ -773,7 +774,8 @@ internal class HPCiSymbolBrowser : System.Windows.Forms.Form
                         qualelia.IoConfiguration.CHPCiSignal
                         ;
 
-            this.SetSelectedSignal(sig, true);
+            if (!wasSuppressed)
+                this.SetSelectedSignal(sig, true);
 		}
 		else
 		{
