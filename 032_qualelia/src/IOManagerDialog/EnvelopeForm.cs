@@ -48,8 +48,8 @@ namespace IOManagerDialog
         private bool suppressFilterEvents;
 
         /// <summary>
-        /// A null module is checked before moduleType is read, but module.Configuration and
-        /// module.ModuleNr are still read below.
+        /// A null module is checked before moduleType is read; without a module the application
+        /// configuration is used and no module is preselected.
         /// </summary>
         internal EnvelopeForm(ModuleConfig module, Dictionary<int, List<InspectraEnvelopeHolder>> envelopes, IEnvelopeStore store)
         {
@@ -59,7 +59,7 @@ namespace IOManagerDialog
             }
             envelopeStore = store;
             originalEnvelopes = envelopes;
-            configuration = module.Configuration;
+            configuration = module != null ? module.Configuration : IoManagerApp.Instance.Configuration;
             profileManager = configuration.ProfileManager;
             // These flags are set before the steps below so that selection and checkbox events
             // raised during setup are ignored.
@@ -75,7 +75,7 @@ namespace IOManagerDialog
             InitializeComponent();
             SetupIconAndTitle();
             cbFilter.Checked = module != null;
-            FillModules(module.ModuleNr, moduleNames);
+            FillModules(module != null ? module.ModuleNr : -1, moduleNames);
             SetToolTips();
             CreateEnvelopeEditor();
             suppressSelectionEvents = false;
@@ -642,12 +642,10 @@ namespace IOManagerDialog
             foreach (KeyValuePair<int, List<InspectraEnvelopeHolder>> entry in edited)
             {
                 List<InspectraEnvelopeHolder> originalList;
-                // The loop stops at the first new non-empty module, so later new modules are not
-                // added to changedModules. The return value is still true.
+                // Every new non-empty module is added to changedModules.
                 if (!original.TryGetValue(entry.Key, out originalList) && entry.Value.Count > 0)
                 {
                     changedModules.Add(entry.Key);
-                    break;
                 }
             }
             return changedModules.Count > 0 || removedModules.Count > 0;
