@@ -13,6 +13,7 @@ public class Iec61850ServerAddLNForm : Iec61850ServerAddItemForm
         {
             lnTypes = value;
             listItems.Items.Clear();
+            System.Collections.Generic.List<qualelia.IoConfiguration.Iec61850ServerCfg_LN_Type> shown = new System.Collections.Generic.List<qualelia.IoConfiguration.Iec61850ServerCfg_LN_Type>();
             // Types for which iockj.ioca returns null get no list entry.
             foreach (qualelia.IoConfiguration.Iec61850ServerCfg_LN_Type lnType in lnTypes)
             {
@@ -20,8 +21,10 @@ public class Iec61850ServerAddLNForm : Iec61850ServerAddItemForm
                 if (info != null)
                 {
                     listItems.Items.Add(info.ioce);
+                    shown.Add(lnType);
                 }
             }
+            lnTypes = shown.ToArray();
         }
     }
 
