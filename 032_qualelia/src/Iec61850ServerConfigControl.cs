@@ -94,7 +94,7 @@ public partial class Iec61850ServerConfigControl : UserControl, IConfigControl, 
                 // the data set while signal assignments still refer to the old one.
                 string id = "{ds:" + ds.Parent.ObjectReference + Iec61850Server_ConfigItem.m_objRefSepDS + m_currentSelectedTagName + "}";
                 Iec61850Server_TagRef[] refs = m_server.FindTagReference(id);
-                if (refs != null)
+                if (refs != null && Iec61850Server_Configuration.IsValidAcsiName(name))
                 {
                     // change all occurrences
                     foreach (Iec61850Server_TagRef tr in refs)
