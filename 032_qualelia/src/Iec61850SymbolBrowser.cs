@@ -816,7 +816,7 @@ internal class Iec61850SymbolBrowser : Form
 				data.DataSetName = dataSet.GetFullSymbolName();
 			}
 		}
-		else
+		else if (addressBook != null)
 		{
 			attributes = new List<iocadn>();
 			foreach (iocadk device in addressBook.iocb)
