@@ -139,7 +139,7 @@ class InspectraDebugModuleControl : iomjl
     // popup menu initialization
     void iomdd_PopupMenuShowing(object sender, qualelia.Controls.GridContextMenuEventArgs e)
     {
-        if (!iomcz.IsReadOnly)
+        if (!iomcz.IsReadOnly && removeSignalMenuItem != null)
             // debugsignale k\u00f6nnen gel\u00f6scht werden
             e.TopMenu.Items.Add(removeSignalMenuItem);
     }
