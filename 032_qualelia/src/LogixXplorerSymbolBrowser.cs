@@ -730,10 +730,9 @@ internal class LogixXplorerSymbolBrowser : Form
 		treeSym.Nodes.Clear();
 		treeSearch.Nodes.Clear();
 		
+		FillSymbolTree();
 		if (tabSearch.Selected)
 			btSearch_Click(sender, e);
-		else
-			FillSymbolTree();
 
 		// force refresh
 		tbSymbol.Text = "";
