@@ -501,7 +501,7 @@ internal class MqttModuleControl : ModuleControl, IBrowseConnectionControl
     public MqttModule GetCurrentDataBase()
     {
         if (_diagnoseOpcUaModule != null)
-            return new MqttModule(null);
+            return _diagnoseOpcUaModule;
         else
             return null;
     }
