@@ -220,9 +220,9 @@ class OpcUAClientSymbolBrowser : Form
         {
             if (form != null)
             {
-                form.ShowMessage(text, caption, buttons, icon);
+                return form.ShowMessage(text, caption, buttons, icon);
             }
-            // Every question during the update is answered Yes after the message is shown.
+            // Without a form, every question during the update is answered Yes.
             return DialogResult.Yes;
         }
     }
@@ -393,7 +393,9 @@ class OpcUAClientSymbolBrowser : Form
                     {
                         tabControl1.TabPages.Remove(tabSearch);
                     }
+                    loading = true;
                     ckHideUnsupported.Checked = false;
+                    loading = false;
                     ckHideUnsupported.Enabled = false;
                     btUpdateSymbols.Visible = false;
                 }
@@ -1566,9 +1568,8 @@ class OpcUAClientSymbolBrowser : Form
                         AddTagNodes(new OpcUATag[1] { opcUATag2 }, node.Nodes, null);
                         e.Node.Nodes.Clear();
                         // The children are moved out of the temporary node one at a time. Each Add
-                        // reparents a node, so the loop relies on the enumeration surviving that
-                        // change.
-                        foreach (Node node2 in node.Nodes[0].Nodes)
+                        // reparents a node, so the loop walks a copy of the collection.
+                        foreach (Node node2 in node.Nodes[0].Nodes.Cast<Node>().ToList())
                         {
                             e.Node.Nodes.Add(node2);
                         }
@@ -1592,7 +1593,7 @@ class OpcUAClientSymbolBrowser : Form
                         Node node3 = new Node();
                         AddTagNodes(new OpcUATag[1] { opcUATag2 }, node3.Nodes, null);
                         e.Node.Nodes.Clear();
-                        foreach (Node node4 in node3.Nodes[0].Nodes)
+                        foreach (Node node4 in node3.Nodes[0].Nodes.Cast<Node>().ToList())
                         {
                             e.Node.Nodes.Add(node4);
                         }
