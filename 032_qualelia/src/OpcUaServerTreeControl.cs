@@ -735,9 +735,9 @@ public class OpcUaServerTreeControl : TreeControl
         foreach (Node selected in SortedSelectedNodes)
         {
             iocanv tag = selected.Tag as iocanv;
-            if (!((tag.iocp & iocant.iocb) == iocant.iocb))
+            if (tag == null || !((tag.iocp & iocant.iocb) == iocant.iocb))
             {
-                return;
+                continue;
             }
 
             if (nextSelection == null)
@@ -1184,8 +1184,6 @@ public class OpcUaServerTreeControl : TreeControl
             if (writeTag == null)
                 continue;
 
-            writeTag.iocb = -1;                 //init to unassigned module
-
             iocalv virtualModule = null;        //The virtual module/unit to be used
 
             //virtual unit already exists, continue
@@ -1204,6 +1202,7 @@ public class OpcUaServerTreeControl : TreeControl
             //create a new virtual unit to connect this OPC channel
             if (virtualModule == null)
             {
+                writeTag.iocb = -1;                 //init to unassigned module
                 virtualModule = ioConfig.iocab((ModuleType)0x16B);
                 if (virtualModule == null)
                 {
@@ -1231,6 +1230,7 @@ public class OpcUaServerTreeControl : TreeControl
                 modulesCreated = true;
                 // The module is added to the configuration only after a link has been assigned.
                 ioConfig.iocz(virtualModule);
+                writeTag.iocb = virtualModule.ModuleNr;
             }
 
             //assign the signals of the write tag to the module
