@@ -224,12 +224,10 @@ internal class PVISymbolBrowser : Form
             {
                 iocaxa child = block.ioca(i);
                 Node node2 = CreateSymbolNode(child, _isSearch, _filter);
-                // Block children stop at the first child that yields no nodes, so every later
-                // child is skipped as well, unlike the symbol loop below, which only leaves out
-                // empty entries.
-                if (node2.Nodes.Count <= 0)
-                    break;
-                node.Nodes.Add(node2);
+                // Block children that yield no nodes are left out, like the empty entries in the
+                // symbol loop below.
+                if (node2.Nodes.Count > 0)
+                    node.Nodes.Add(node2);
             }
             return;
         }
