@@ -402,8 +402,8 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
         for (int i = 0; i < link.Links.Length; ++i)
         {
             iocals sio = link.Links[i];
-            // Channels without a device have no node and are skipped.
-            if (sio.ioch == null)
+            // Empty slots and channels without a device have no node and are skipped.
+            if (sio == null || sio.ioch == null)
                 continue;
 
             Node node = GetNodeByChannel(sio);
