@@ -86,11 +86,11 @@ public partial class S7Ana200ConfigControl : System.Windows.Forms.UserControl, I
 		this.spAddr.Value = (decimal)this.config.PLCNr;
 		short num3 = this.config.LocalRes;
 		short num2 = this.config.RemoteRes;
-		this.tbLocalResId.Text = (num3 >> 8).ToString("X2");
+		this.tbLocalResId.Text = ((num3 >> 8) & 0xFF).ToString("X2");
 		// LocalRes packs two bytes: high byte is the ResId, low byte the RackID, each shown as two
 		// hex digits. Example: 0x1002 shows "10" and "02".
 		this.tbLocalRackID.Text = (num3 & 0xFF).ToString("X2");
-		this.tbRemoteResId.Text = (num2 >> 8).ToString("X2");
+		this.tbRemoteResId.Text = ((num2 >> 8) & 0xFF).ToString("X2");
 		this.tbRemoteRackID.Text = (num2 & 0xFF).ToString("X2");
 		bool useProjected = this.config.UseProjected;
 		if (useProjected)
