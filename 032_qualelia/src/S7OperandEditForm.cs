@@ -571,6 +571,7 @@ internal class S7OperandEditForm : Form
             // lower them.
             spDBAddress.Maximum = 65535;
             spDBBitNr.Maximum = 7;                               //7 Bit im Byte Max
+            spAddress.Maximum = 65535;
             
             if (s7)// CPU Besonderheiten
             {
@@ -783,12 +784,11 @@ internal class S7OperandEditForm : Form
     private void FillDataTypes()
     {
         // OK is allowed when a type is chosen and the data type mode accepts this area size: 0 for
-        // Digital, 2 for Dig512, 1 for Technostring, or any size in Auto.
+        // Digital, 2 for Dig512, 1 for Technostring, or any size in Auto and the other modes.
         btOk.Enabled = operand.GetOperandType() >= 0 &&
-            (dataTypeMode == DataTypeMode.Auto ||
-             ((operand.GetOperandTypeSize() == 0) == (dataTypeMode == DataTypeMode.Digital)) ||
-             ((operand.GetOperandTypeSize() == 2) == (dataTypeMode == DataTypeMode.Dig512)) ||
-             ((operand.GetOperandTypeSize() == 1) == (dataTypeMode == DataTypeMode.Technostring)));
+            (dataTypeMode == DataTypeMode.Digital ? operand.GetOperandTypeSize() == 0 :
+             dataTypeMode == DataTypeMode.Dig512 ? operand.GetOperandTypeSize() == 2 :
+             dataTypeMode == DataTypeMode.Technostring ? operand.GetOperandTypeSize() == 1 : true);
 
         S7OpTypes.DataTypeItem oldTypeObj = cbDataType.SelectedItem as S7OpTypes.DataTypeItem;
         // A hand-typed length such as "STRING[20]" has no list item, so an item is built from the
