@@ -594,9 +594,9 @@ internal class TCNetSymbolBrowser : Form
 									}
 								}
 							}
-							SetSymbol(null, symbolToSelect, false);
 						}
 					}
+					SetSymbol(null, symbolToSelect, false);
 				}
 			}
 		}
