@@ -484,6 +484,7 @@ internal class TextCreatorControl : UserControl, cytaRio.Shared.ICopyPasteHandle
 		// Choosing a signal switches to the per-dataset mode automatically. Clearing it switches
 		// to the other mode.
 		rbDatametPerDataset.Checked = cmbxCustomDummy.SignalId != SignalId.Unassigned;
+		rbAllDGMAChange.Checked = !rbDatametPerDataset.Checked;
 	}
 
 	private void SetMoveButtons(int selectedRow)
