@@ -28,14 +28,14 @@ namespace View.jallaNex {
         }
 
         /// <summary>
-        /// Writes the controls back without range checks; the casts rely on the designer maxima,
-        /// and a value above the target type's range is not clamped here.
+        /// Writes the controls back; the sbyte fields are clamped to their range, and the other
+        /// casts rely on the designer maxima.
         /// </summary>
         public void SaveSettings(iocbnx config) {
-            // The control allows up to 100000000, so a value above 127 will not fit in sbyte; the
-            // conversion from decimal throws OverflowException rather than wrapping.
-            config.ioca = (sbyte)nudOffsetFilterCoeff.Value;
-            config.iocb = (sbyte)nudPPBFilterCoeff.Value;
+            // The control allows up to 100000000, so a value above 127 will not fit in sbyte; it is
+            // clamped first because the conversion from decimal throws OverflowException rather than wrapping.
+            config.ioca = (sbyte)Math.Max(Math.Min(nudOffsetFilterCoeff.Value, sbyte.MaxValue), sbyte.MinValue);
+            config.iocb = (sbyte)Math.Max(Math.Min(nudPPBFilterCoeff.Value, sbyte.MaxValue), sbyte.MinValue);
             // The designer leaves Minimum at its default of 0, so the cast to uint never sees a
             // negative value.
             config.iocc = (uint)nudNumOfFramesInitFilter.Value;
