@@ -163,9 +163,8 @@ namespace dorraDor
 			{
 				signalTree.Config = config;
 			}
-			// Needs signalTree.Config to be set by now; if config is still null here, this
-			// dereferences null.
-			CSignal signal = signalTree.Config.Search(Value);
+			// Without a config there is nothing to search, so no node is selected.
+			CSignal signal = signalTree.Config == null ? null : signalTree.Config.Search(Value);
 			if (signal != null)
 			{
 				rx.SelectedNode = signalTree.GetSignalNode(signal.Id);
