@@ -60,7 +60,7 @@ internal class iommg : iomls
     /// </summary>
     public override void iopb(ContextMenuStrip menu)
     {
-        if (this.iomf.IsReadOnly)
+        if (this.iomf == null || this.iomf.IsReadOnly)
         {
             return;
         }
