@@ -443,7 +443,7 @@ public class iomace : UserControl, iomid, iomih
 			}
 			// With auto-publish on, the Modules folder gets no check box either, matching its
 			// children built in AddModules.
-			Node content2 = AddNode(node6, 3u, "Modules", ImgFolderClosed, !ckAutoPublish.Checked);
+			Node content2 = AddNode(node6, 3u, "Modules", ImgFolderClosed, ckAutoPublish.Checked);
 			AddModules(content2);
 			Node node10 = AddNode(node6, 4u, "Clients", ImgFolderClosed);
 			Node node11 = AddNode(node10, 1u, "Connections", ImgTable);
@@ -462,7 +462,7 @@ public class iomace : UserControl, iomid, iomih
 	private void AddModules(Node a)
 	{
 		qualelia.IoConfiguration.CIoConfig ioConfig = ioData.ioccq(false);
-		bool num = ckAutoPublish.Checked;
+		bool num = !ckAutoPublish.Checked;
 		foreach (qualelia.IoConfiguration.CModule module in ioConfig.Modules)
 		{
 			// The module number is used directly as the OID sub-id, so two modules with the same
@@ -1079,7 +1079,10 @@ public class iomace : UserControl, iomid, iomih
 
 	private void ckAutoPublish_CheckedChanged(object _, EventArgs a)
 	{
+		List<QualeliaSnmpOid> checkedOids = new List<QualeliaSnmpOid>();
+		GetCheckedOids(tree.Nodes, checkedOids);
 		BuildTree();
+		SetCheckedOids(checkedOids);
 	}
 
 	private void ckEnable_CheckedChanged(object _, EventArgs a)
