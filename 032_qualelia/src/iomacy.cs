@@ -206,7 +206,7 @@ internal class iomacy : iomah
       iomai noneItem = new iomai( iocah.ioca( "NoAddressbook" ), iomadt.ccr );
       iomai createItem = new iomai( iocah.ioca( "CreateAddressbook" ), iomadt.ccq );
       _ = context.Instance;
-      string current = value.ToString();
+      string current = value?.ToString();
       iomai selected = string.IsNullOrEmpty( current ) ? noneItem : null;
       list.Items.Add( noneItem );
       if (iocbde.iocc != null && iocbde.iocc.Length != 0)
