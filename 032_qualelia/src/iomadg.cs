@@ -145,8 +145,12 @@ internal class iomadg : Form
         // The same symbol file is already loaded, so the trees are kept.
         if (symbolFile != null && symbolFile.ioca == csffile) return;
         this.treeSym.Nodes.Clear();
-        // With no file name the tree stays empty, and the old symbolFile is still kept.
-        if (String.IsNullOrEmpty(csffile)) return;
+        // With no file name the tree stays empty, and no symbolFile is kept.
+        if (String.IsNullOrEmpty(csffile))
+            {
+            symbolFile = null;
+            return;
+            }
         symbolFile = iomada.ioma.ioca(csffile);
         this.treeSym.SymbolTable = symbolFile;
         this.treeSearch.SymbolTable = symbolFile;
@@ -408,6 +412,7 @@ internal class iomadg : Form
                     ShowDataPoint(null, text, false);
                     }
                 }
+            ShowDataPoint(null, text, false);
             }
         finally
             {
