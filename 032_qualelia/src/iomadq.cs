@@ -187,7 +187,7 @@ public class iomadq : UserControl, iomid
     private void btDelete_Click(object d, EventArgs ep)
     {
         PhysId physId = iocbbk.ioca(PcInterfaceType.Undefined, 0);
-        int[] selected = gridView1.GetSelectedRows();
+        int[] selected = Array.FindAll(gridView1.GetSelectedRows(), h => !gridView1.IsGroupRow(h));
         if (selected.Length == 0)
             return;
         // Selecting every row passes null instead of a name list, which the callee is given as the
