@@ -290,7 +290,7 @@ internal class iomadr : iomah
             iocaze module = context.Instance as iocaze;
             // Modules flagged this way are offered only TIA address books.
             bool onlyTia = module != null && module.ioha;
-            string current = value.ToString();
+            string current = value?.ToString();
             iomai selected = string.IsNullOrEmpty(current) ? optionNone : null;
 
             vb.Items.Add(optionNone);
@@ -340,6 +340,7 @@ internal class iomadr : iomah
         if (string.IsNullOrEmpty(v))
             return artwork.Images[iomadt.ccr];
 
+        if (iocmt.iocc != null)
         foreach (iocayv adb in iocmt.iocc)
         {
             if (adb.ioca == v)
