@@ -2470,6 +2470,7 @@ internal partial class iomadt : Form
             {
                 // Reloads only when creation reports success. Restoring the text afterwards
                 // re-resolves the selection.
+                this.cpu = null;
                 this.LoadCpu();
             }
             this.tbSymbol.Text = text;
