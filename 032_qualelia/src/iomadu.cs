@@ -10,7 +10,7 @@ using qualelia.IoConfiguration;
 using qualelia.S7V3;
 
 /// <summary>
-/// Modal progress dialog that runs symbols.ioca on a worker and closes with OK when it completes;
+/// Modal progress dialog that runs symbols.ioca on a worker and closes with OK when it completes successfully;
 /// the control box is hidden, so the user cannot close it early.
 /// </summary>
 public class iomadu : Form
@@ -104,7 +104,7 @@ public class iomadu : Form
     // Forces the bar to full even if the last callback was below max; setting DialogResult then
     // closes the modal dialog.
     progress.Position = 100;
-    DialogResult = DialogResult.OK;
+    DialogResult = e.Error == null ? DialogResult.OK : DialogResult.Abort;
   }
 
   private void worker_ProgressChanged(object sender, qualelia.Controls.WorkerProgressEventArgs e)
