@@ -540,7 +540,7 @@ public partial class iomafy : TreeControl {
                 warning = string.Format(iomf.ioma("IEC61850_DataSetIsReferenced"), dataSet.iofq, warning);
             }
         }
-        else if (item is iockv || item is iockv) {
+        else if (item is iockt || item is iockv) {
             iockn[] entries = item.iocj.ioca(item);
             if (entries != null && entries.Length > 0) {
                 warning = null;
