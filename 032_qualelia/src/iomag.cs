@@ -283,7 +283,7 @@ public class HexWriteForm : Form
 		}
 
 		byte[] data = TextToBytes(tbData.Text, dataType);
-		// Null comes only from empty text, so an empty value field writes nothing.
+		// Null comes from empty text or a parse error, so such a value field writes nothing.
 		if(data == null)
 			return;
 
@@ -372,7 +372,7 @@ public class HexWriteForm : Form
 				// A minus sign is parsed as signed and then reinterpreted, e.g. -1 becomes all
 				// ones, so each cast below yields that type's all-ones value.
 				if (this.tbData.Text.IndexOf("-") != -1)
-                    val = (ulong) long.Parse(this.tbData.Text, ns);
+                    val = (ulong) -long.Parse(this.tbData.Text.Replace("-", ""), ns);
 				else  
 					val = ulong.Parse(this.tbData.Text,ns);
 				switch(type)
@@ -434,9 +434,10 @@ public class HexWriteForm : Form
 		catch(Exception exc)
 		{
 			MessageBox.Show(exc.Message);
+			return null;
 		}
-		// After a parse error the caller gets eight zero bytes, enough for any type, so the write
-		// goes ahead with zeros.
+		// After a parse error the caller gets null, so nothing is written; otherwise eight zero
+		// bytes, enough for any type.
 		return new byte[8];
 	}
 
