@@ -24,6 +24,8 @@ public class iomagh : System.Windows.Forms.Form, IPaduSFWUpdateProgressReporter
     public string ckb => status;
 
     private IDiagnoseProvider3 diagProvider;
+
+    private string reqIds;
     #endregion
 
     #region Constructor
@@ -31,8 +33,14 @@ public class iomagh : System.Windows.Forms.Form, IPaduSFWUpdateProgressReporter
     {
         InitializeComponent();
         diagProvider = dProv;
-        // Loading runs on a pool thread so the constructor returns and the dialog can be shown;
+        // Loading runs on a pool thread, started once the dialog is shown and its handle exists;
         // the form itself goes in the state as the progress reporter.
+        this.reqIds = reqIds;
+    }
+
+    protected override void OnShown(EventArgs e)
+    {
+        base.OnShown(e);
         ThreadPool.QueueUserWorkItem(new WaitCallback(ThreadLoadFW), new object[] { reqIds, this });
     }
     #endregion
