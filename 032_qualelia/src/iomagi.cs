@@ -719,12 +719,14 @@ public class iomagi : UserControl, iomid, iomih, iomii
 	{
 		PhysId physId = ((iocarg)ckg).iocb;
 		// Diagnostics are requested for position 0 regardless of the selected position, so one
-		// ticket serves the whole board.
+		// ticket serves the whole board; hex memory access uses the configured position.
 		physId.Position = 0; // keep position zero because diagnostics are not linked to a specific position
 
 		int id = (int)physId;
 		if (tabHex.Selected)
 		{
+			physId = ((iocarg)ckg).iocb;
+			id = (int)physId;
 			// The start address is clamped so a full editor page fits within the memory size: e.g.
 			// with size 4096, page 256 and saved offset 4000, reading starts at 3840; a negative
 			// result is raised to 0.
