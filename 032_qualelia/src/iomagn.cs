@@ -275,7 +275,7 @@ internal class iomagn : UserControl, iomid, iomih
 		qualelia.Utility.TBHelper.Update(tbInvalidLength, individualDiag100.InvalidLengthCounter);
 		qualelia.Utility.TBHelper.Update(tbInvalidTrackerId, individualDiag100.InvalidTrackerIdCounter);
 		// The grid always keeps at least 64 rows; with 70 connections it grows to 70, with 10 it
-		// stays 64 and the rows past the reported ones keep their last values.
+		// stays 64 and the rows past the reported ones are reset to blank.
 		int num = Math.Max(64, individualDiag100.Connections.Count);
 		// A new array is built only when the row count changes; otherwise the existing row objects
 		// are updated in place and the view is just repainted.
@@ -294,6 +294,10 @@ internal class iomagn : UserControl, iomid, iomih
 		for (int j = 0; j < individualDiag100.Connections.Count; j++)
 		{
 			connectionInfos[j].UpdateInfo(individualDiag100.Connections[j], ((iocarg)data).ioca);
+		}
+		for (int k = individualDiag100.Connections.Count; k < connectionInfos.Length; k++)
+		{
+			connectionInfos[k] = new qualelia.Client.IoManager.qualeliaCaptureCAM.CaptureCAMConnectionInfo();
 		}
 		// Rebinding is needed only after the array was replaced, since the grid still points at
 		// the old one.
