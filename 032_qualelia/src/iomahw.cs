@@ -703,7 +703,7 @@ internal class iomahw : Form
 
     private void OnEnableResourceCheckedChanged(object sender, EventArgs e)
     {
-        if (_selectedVariable == null)
+        if (_selectedVariable == null || treeRes.SelectedNode == null)
             return;
 
         _selectedVariable.iocd = ckEnableResource.Checked;
