@@ -982,6 +982,7 @@ internal class iomajf : UserControl, iomid
 		int selectedIndex = listBoxAccounts.SelectedIndex;
 		if (selectedIndex >= 0)
 		{
+			SaveAccount(currentAccount);
 			accounts.Add(accounts[selectedIndex].Clone());
 		}
 	}
@@ -989,9 +990,9 @@ internal class iomajf : UserControl, iomid
 	private void tbAccountName_TextChanged(object sender, EventArgs e)
 	{
 		int selectedIndex = listBoxAccounts.SelectedIndex;
-		if (selectedIndex >= 0)
+		if (selectedIndex >= 0 && currentAccount != null)
 		{
-			accounts[selectedIndex].AccountName = tbAccountName.Text;
+			currentAccount.AccountName = tbAccountName.Text;
 			listBoxAccounts.Refresh();
 		}
 	}
