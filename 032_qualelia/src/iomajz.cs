@@ -451,6 +451,8 @@ class iomajz : Control {
                     graphics.FillRectangle(warningBrush, bar);
                 }
 
+                bar = new Rectangle(plotLeft + column * columnWidth + InnerMargin, valueY, barWidth, plotBottom - valueY);
+
                 // float.MaxValue and float.MinValue act as "no range yet". The dashed range is
                 // drawn once either end is set.
                 if (channel.iome != float.MaxValue || channel.iomf != float.MinValue)
