@@ -138,7 +138,8 @@ namespace iomap
       m_addButtonItem.ToolTipText = IOManagerResources.TtNew;
       m_cloneButtonItem.ToolTipText = IOManagerResources.TtClone;
       m_deleteButtonItem.ToolTipText = IOManagerResources.TtDelete;
-      m_importButton.Image = IomaFormManager.TheIoMAFormManager.ToolbarImages.Images[13];
+      if (IomaFormManager.TheIoMAFormManager != null)
+        m_importButton.Image = IomaFormManager.TheIoMAFormManager.ToolbarImages.Images[13];
     }
 
     /// <summary>
@@ -749,6 +750,8 @@ namespace iomap
           catch (System.IO.FileFormatException fe)
           {
             MessageBox.Show(fe.Message, String.Empty, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+            openFileDialog.Dispose();
+            return;
           }
 
           var newCSettings = new CPreprocessSettings(config);
