@@ -244,6 +244,11 @@ public class iomaqw : UserControl, iomid, iomih, iomii
 
   private void SetRegionCount(int count)
   {
+    if (this.regionOffsets.Length < count)
+    {
+      Array.Resize(ref this.regionOffsets, count);
+      Array.Resize(ref this.regionCursors, count);
+    }
     if (this.cbMemRegion.Items.Count > count)
     {
       // The selection is lowered before items are removed so it never points past the end. A count
