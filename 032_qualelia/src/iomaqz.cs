@@ -15,6 +15,7 @@ internal class iomaqz : iomjl
   private List<iocei> connectionPaths;
   private uint cachedOriginIp;
   private uint cachedTargetIp;
+  private string cachedDeviceName;
   private bool isQuerying;
 
   public iomaqz()
@@ -34,9 +35,9 @@ internal class iomaqz : iomjl
 
   private void OnConnectionPathsRequested(string deviceName, List<iocei> paths, uint originIp, uint targetIp)
   {
-    // The list is refetched when missing or older than 5 seconds. The timer restarts only after a
+    // The list is refetched when missing, older than 5 seconds or for another device. The timer restarts only after a
     // query, so without a provider every request retries.
-    if (this.connections == null || this.refreshTimer.Elapsed.TotalSeconds > 5.0)
+    if (this.connections == null || this.refreshTimer.Elapsed.TotalSeconds > 5.0 || this.cachedDeviceName != deviceName)
     {
       // Stops a nested request from starting a second query while DoCommandEx runs.
       if (this.isQuerying)
@@ -50,6 +51,7 @@ internal class iomaqz : iomjl
       {
         int num = qualelia.ServerConfig.DpmsDeviceControl.GetDeviceDiagIndex(deviceName, DpDiagDeviceType.ENIP, diagnoseProvider3);
         this.connections = diagnoseProvider3.DoCommandEx(DiagCommandType.GetENIPConnections, (object) new DiagnoseRequest(DiagnoseRequestType.ENIPQueryConnectionsRequest, num, 0, 0)) as List<ENIPConnectionInfo>;
+        this.cachedDeviceName = deviceName;
         this.refreshTimer.Restart();
       }
       this.isQuerying = false;
