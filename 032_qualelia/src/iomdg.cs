@@ -140,7 +140,16 @@ public class iomdg : Form
 		{
 			Icon = ParentForm.Icon;
 		}
-		UpdateInfo();
+		try
+		{
+			UpdateInfo();
+		}
+		catch (Exception ex)
+		{
+			qualeliaLogger.DebugFormat("Error in PROFIBUS info dialog : {0}", ex.Message);
+			btStart_Click(this, EventArgs.Empty);
+			return;
+		}
 		timerDisplay.ioma = secondsLeft;
 		timer.Enabled = true;
 	}
