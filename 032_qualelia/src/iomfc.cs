@@ -43,9 +43,9 @@ class iomfc
     {
         activeEdit = sender as ButtonEdit;
         string value = activeEdit.EditValue as string;
-        // A cell with no string value never opens the dialog.
+        // A cell with no string value opens the dialog with no signals chosen.
         if (value == null)
-            return;
+            value = string.Empty;
 
         GridView view = iomd.iomb;
 
