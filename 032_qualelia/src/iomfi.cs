@@ -134,7 +134,7 @@ public class iomfi : UserControl
         {
             // Stays -1 / columns == 0 when nothing is selected. SelectedText therefore returns
             // line 0 in line mode even without a selection.
-            return selectionStart / columns;
+            return selectionStart / Math.Max(1, columns);
         }
     }
 
@@ -144,18 +144,19 @@ public class iomfi : UserControl
         {
             // In line mode start is a line number and end is ignored; the whole row becomes the
             // selection. Example: line 2, 80 columns gives cells 160..239.
-            start *= columns;
+            int step = Math.Max(1, columns);
+            start *= step;
             if (start == selectionStart)
             {
                 return;
             }
             selectionStart = start;
-            selectionEnd = start + columns - 1;
+            selectionEnd = start + step - 1;
             Invalidate();
             if (SelectionChanged != null)
             {
                 // Line mode reports the line index twice; text mode reports cell indices.
-                SelectionChanged(start / columns, start / columns);
+                SelectionChanged(start / step, start / step);
             }
         }
         else
