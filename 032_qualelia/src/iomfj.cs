@@ -370,9 +370,9 @@ class iomfj : iomjl
         if (iomcz is iocbgb &&
             iomcz.Links[0].iocah.Length > 0)
         {
-            // The name request's index in the list is also its index in the result array passed to
-            // iomac, because the results are built in list order from i.
-            nameRequestIndex = b.Count;
+            // The name request's index in the result array passed to iomac is its list index less
+            // i, because the results are built in list order from i.
+            nameRequestIndex = b.Count - i;
 
             DiagnoseRequest req = new DiagnoseRequest();
             req.RequestType = qualelia.DiagnoseRequestType.iogar;
@@ -1222,7 +1222,7 @@ class iomfj : iomjl
         // (8) removes the last character, and tab (9) is ignored.
         if (e.KeyChar == (char)8) // smart backspace
         {
-            if (bb.Length > 0)
+            if (bb != null && bb.Length > 0)
                 bb = bb.Remove(bb.Length - 1, 1);
         }
         else
