@@ -549,7 +549,7 @@ internal class iomja : UserControl, iomih, iomid
     protected void iomb()
     {
         IDiagnoseProvider provider = iomjp.ape.iomhb(false);
-        if (provider == null)
+        if (provider == null || iomm == null)
         {
             return;
         }
