@@ -99,7 +99,9 @@ internal class iomje: iomjl
 		for (int i = 0; i < this.iomcz.Links.Length; i++)
 		{
 			iocyb link = this.iomcz.Links[i] as iocyb;
-			if (link != null && (bool) link.iock && link.iocc == (iocahb) 1 && results.Length > resultIndex)
+			if (link != null && (bool) link.iock && link.iocc == (iocahb) 1 && results.Length > resultIndex
+				&& (link.iocj.InterfaceType == qualelia.IoConfiguration.PcInterfaceType.qualeliaFOB_D
+					|| link.iocj.InterfaceType == qualelia.IoConfiguration.PcInterfaceType.PCI_SD))
 			{
 				byte[] buffer = results[resultIndex++] as byte[];
 				if (buffer != null)
