@@ -192,7 +192,8 @@ using System.ComponentModel;
             {
                 iocals inew = ill;
                 ill = apr.iocan(inew, mt, false);
-                iomei(inew, ill);
+                if (ill != null)
+                    iomei(inew, ill);
             }
 
             if (ill != null)
@@ -733,7 +734,7 @@ using System.ComponentModel;
             if (nout == null || ni < 0)
                 return;
 
-            if (apc.SelectedNode != null && apc.SelectedNode.Tag is iomoo)
+            if (apc.SelectedNode != null && apc.SelectedNode.Tag is iomoo && ((iomoo)apc.SelectedNode.Tag).ioma is iocaaw)
                 apc.SelectedNode.Nodes.Insert(ni, nout);
             else
                 apc.Nodes.Insert(ni, nout);
