@@ -119,7 +119,10 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
             else if (item is iocard && !((iocard)item).iocf)
                 node.OverlayImageIndex = SignalTreeImageList.OverlayDisabledIndex;
 
-            parent.Nodes.Insert(index, node);
+            if (index == int.MaxValue)
+                parent.Nodes.Add(node);
+            else
+                parent.Nodes.Insert(index, node);
             parent.Expand();
         }
         else
