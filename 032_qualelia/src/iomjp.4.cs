@@ -819,6 +819,7 @@ public partial class iomjp : Form, iomie, iocamf, iocame, cytaRio.Shared.Gui.Con
                         int movedBefore = 0;
                         iocaaw sourceGroup = signalNodesDrag.iomb;
                         List<iocbao> movableSignals = new List<iocbao>();
+                        List<Node> movableNodes = new List<Node>();
                         for (int i = 0; i < array.Length; i++)
                         {
                             // Linked signals of the source group stay where they are; only
@@ -826,6 +827,7 @@ public partial class iomjp : Form, iomie, iocamf, iocame, cytaRio.Shared.Gui.Con
                             if (sourceGroup.iocr(array[i]) == null)
                             {
                                 movableSignals.Add(array[i]);
+                                movableNodes.Add(signalNodesDrag.iomc[i]);
                             }
                             // The signal index is num minus the number of child groups. Signals
                             // that come before the drop point in the same group shift the index
@@ -846,7 +848,7 @@ public partial class iomjp : Form, iomie, iocamf, iocame, cytaRio.Shared.Gui.Con
                             // The model entry and its tree node are removed together, one pair at
                             // a time.
                             sourceGroup.iocm(array[i], false);
-                            signalNodesDrag.iomc[i].Remove();
+                            movableNodes[i].Remove();
                         }
                     }
                 }
@@ -971,6 +973,10 @@ public partial class iomjp : Form, iomie, iocamf, iocame, cytaRio.Shared.Gui.Con
             num = selectedNode.Index + 1;
             groupNode = selectedNode.Parent;
             insertAfterSignal = true;
+        }
+        if (groupNode == null)
+        {
+            return;
         }
         iocaaw group = ((iomls)groupNode.Tag).ioma as iocaaw;
         if (group == null)
