@@ -271,7 +271,12 @@ public partial class iomjp : Form, iomie, iocamf, iocame, cytaRio.Shared.Gui.Con
             {
                 return;
             }
-            ((iocaaw)tag).ioch(this.apr);
+            foreach (Node selectedNode in selected)
+            {
+                var selectedGroup = ((iomls)selectedNode.Tag).ioma as iocaaw;
+                if (selectedGroup != null)
+                    selectedGroup.ioch(this.apr);
+            }
             nodes = selected[0].Parent != null ? selected[0].Parent.Nodes : this.apc.Nodes;
             // If the deleted block ends just before the last top-level node, the selection is
             // cleared before removal.
@@ -749,7 +754,7 @@ public partial class iomjp : Form, iomie, iocamf, iocame, cytaRio.Shared.Gui.Con
         }
         else if (tsNewUpdate > tsOldUpdate)
         {
-            if (tsNewUpdate > TimeSpan.FromSeconds(1.0).Ticks && MessageBox.Show(this, global::iomf.ioma("WarningClientUpdateTimeIncreased", iomje(tsOldValidEnd), iomje(tsNewValidEnd)), global::iomf.ioma("WarningClientUpdateTimeCaption"), MessageBoxButtons.YesNo, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2) != DialogResult.Yes)
+            if (tsNewUpdate > TimeSpan.FromSeconds(1.0).Ticks && MessageBox.Show(this, global::iomf.ioma("WarningClientUpdateTimeIncreased", iomje(tsOldUpdate), iomje(tsNewUpdate)), global::iomf.ioma("WarningClientUpdateTimeCaption"), MessageBoxButtons.YesNo, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2) != DialogResult.Yes)
                 return false;
         }
         return true;
