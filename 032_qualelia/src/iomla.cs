@@ -1014,11 +1014,11 @@ public class iomla : UserControl, iomid, iomih, iomii
         {
             int id = (int)((iocarg)rmInterface).iocb;
 
-            // If the provider is not an IDiagnoseProvider3, pciInfo is null and the next block
-            // throws. The catch then skips the node id read, the memory read and the request
-            // setup.
+            // If the provider is not an IDiagnoseProvider3, pciInfo is null and the PCI fields
+            // are left as they are.
             PciInfo pciInfo = (provider as IDiagnoseProvider3)?.DoCommandEx(DiagCommandType.DiagCmdGetLocalPciInfo, id) as PciInfo;
 
+            if (pciInfo != null)
             {
                 tbBusNr.Text = pciInfo.BusNr.ToString();
                 tbSlotNr.Text = pciInfo.SlotNr.ToString();
