@@ -255,7 +255,7 @@ class RepositoryItemHexEdit : DevExpress.XtraEditors.Repository.RepositoryItemTe
 	{
 		get
 		{
-			return showDecimal && !alwaysDecimal;
+			return showDecimal || alwaysDecimal;
 		}
 	}
 
