@@ -1151,11 +1151,12 @@ internal partial class iomtt : iocbly
         catch (Exception excp)
         {
             MessageBox.Show(iomjp.ape, excp.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            return;
         }
 
 
 
-        // This runs even after an extraction error, so a partial import can still be uploaded.
+        // This runs only after the extraction completed without an error.
         UploadToServer(sPath);
 
 
