@@ -940,7 +940,10 @@ internal class iomut : UserControl, iomid
         protected virtual void iopv()
 		{
 			// pass the whole channel list to the module
-			iomur.ioma.ioca(currentConfig);
+			if (useSD)
+				iomus.ioma.ioca(currentConfig);
+			else
+				iomur.ioma.ioca(currentConfig);
             // This static flag is set before the module control is told to refresh.
             iomui.iome = true;
             iomum view = iomjp.ape.iomt["SDRequestModuleControl"] as iomum;
@@ -1346,7 +1349,7 @@ internal class iomut : UserControl, iomid
                     // don't show an item for unused links
                     // or the link of the selected row
                     // and don't show a link if it has 50 channels
-                    if (linkVMs[i].Link.ioch && currentConfig.iocb[i].Count < 50
+                    if (linkVMs[i].Link.ioch && currentConfig.iocb[linkVMs[i].Link.ioih].Count < 50
                         && this.mainView.GetDetailView(i, 0) != view)
                     {
                         // TDC channels only on special links
@@ -1454,11 +1457,12 @@ internal class iomut : UserControl, iomid
                 { }
             }
             // destination view not created yet: add to the config directly
-            else if (data.dest < currentConfig.iocb.Length)
+            else if (data.dest < linkVMs.Length)
             {
-                currentConfig.iocb[data.dest].Add(dev);
+                currentConfig.iocb[linkVMs[data.dest].Link.ioih].Add(dev);
             }
 
+            iomb();
             UpdateModuleDeviceInfo();
         }
 
