@@ -243,7 +243,8 @@ public class iomva : UserControl, iomih, iomid
 			hexView.SetData(data, hexView.FirstVisibleAddress, MemorySize);
 
 			// get specific info
-			qualelia.IoConfiguration.CRawEtherLinkInfo info = (provider as qualelia.IDiagnoseProvider3).DoCommandEx(qualelia.DiagCommandType.GetRawEtherLinkInfo, link.ioca.LinkNr) as qualelia.IoConfiguration.CRawEtherLinkInfo;
+			qualelia.IDiagnoseProvider3 provider3 = provider as qualelia.IDiagnoseProvider3;
+			qualelia.IoConfiguration.CRawEtherLinkInfo info = provider3 == null ? null : provider3.DoCommandEx(qualelia.DiagCommandType.GetRawEtherLinkInfo, link.ioca.LinkNr) as qualelia.IoConfiguration.CRawEtherLinkInfo;
 			// Without link info every field shows "?" and the active box turns red.
 			if (info == null)
 			{
