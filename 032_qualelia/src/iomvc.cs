@@ -185,6 +185,9 @@ public class iomvc : Form
 
 			UpdateTree(node.Nodes, item.Nodes);
 		}
+
+		while (nodes.Count > items.Count)
+			nodes.RemoveAt(nodes.Count - 1);
 	}
 
 	private void tim_Tick(object sender, EventArgs e)
