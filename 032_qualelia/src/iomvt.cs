@@ -50,10 +50,12 @@ internal partial class iomvt : iomjl, IoManagerHost
 			iomdd.AllowDrop = true;
             iomdd.DragOver += OnDragOver;
             iomdd.DragDrop += OnDragDrop;
+            iomdd.iomb.FocusedRowChanged += OnFocusedRowChanged;
 
             iomde.AllowDrop = true;
             iomde.DragOver += OnDragOver;
             iomde.DragDrop += OnDragDrop;
+            iomde.iomb.FocusedRowChanged += OnFocusedRowChanged;
 
             iomcv.AllowDrop = true;
             iomcv.DragOver += OnDragOver;
