@@ -117,7 +117,7 @@ internal class iomwo : UserControl, iomwq
 
     private void veGrid_CellMouseUp(object sender, DataGridViewCellMouseEventArgs e)
     {
-        if (e.Button == MouseButtons.Left && e.ColumnIndex == 0)
+        if (e.Button == MouseButtons.Left && e.ColumnIndex == 0 && e.RowIndex >= 0)
         {
             // A name cell that holds no string is ignored.
             string veName = this.veGrid[0, e.RowIndex].Value as string;
