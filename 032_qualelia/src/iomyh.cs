@@ -172,8 +172,8 @@ internal class iomyh : ScrollableControl
 
 	private void OnScrollTimerTick(object sender, EventArgs e)
 	{
-		// This timer is the only place dragEnd is updated, so the rectangle also follows a still
-		// mouse while the view scrolls.
+		// This timer updates dragEnd while dragging (OnMouseUp sets its final value), so the
+		// rectangle also follows a still mouse while the view scrolls.
 		Point point = this.PointToClient(Control.MousePosition);
 		Rectangle rectangle = new Rectangle(0, 0, this.Width, this.Height);
 		if (!rectangle.Contains(point))
@@ -341,6 +341,7 @@ internal class iomyh : ScrollableControl
 			// never sets a region.
 			if (!this.isDragging && (Math.Abs(p.X - this.dragStart.X) > 10 || Math.Abs(p.Y - this.dragStart.Y) > 10))
 			{
+				this.dragEnd = p;
 				this.isDragging = true;
 			}
 		}
@@ -356,6 +357,9 @@ internal class iomyh : ScrollableControl
 			if (this.isDragging)
 			{
 				this.isDragging = false;
+				int x = Math.Max(0, Math.Min(e.X, this.ClientRectangle.Width - 1));
+				int y = Math.Max(0, Math.Min(e.Y, this.ClientRectangle.Height - 1));
+				this.dragEnd = new Point(x - this.AutoScrollPosition.X, y - this.AutoScrollPosition.Y);
 				this.ScreenRegion = new Rectangle(Math.Min(this.dragStart.X, this.dragEnd.X), Math.Min(this.dragStart.Y, this.dragEnd.Y), Math.Abs(this.dragStart.X - this.dragEnd.X) + 1, Math.Abs(this.dragStart.Y - this.dragEnd.Y) + 1);
 				this.EndSelection();
 			}
