@@ -385,7 +385,7 @@ public class iomyo : UserControl, iomyu {
 				TBHelper.UpdateBackColor(tbDiagStatus, SystemColors.Control);
 			}
 
-			btUseInstance.Enabled = true;
+			btUseInstance.Enabled = !tbInstance.ReadOnly;
 			return;
 		}
 
