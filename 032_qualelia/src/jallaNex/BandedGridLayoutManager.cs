@@ -105,7 +105,7 @@ namespace jallaNex
 
                 band.Band = bandedGridView.Bands[band.Name];
 
-                if (band.Band == null)
+                if (!IsBound(band))
                     return;
 
                 tempbands.Add(band);
@@ -123,6 +123,18 @@ namespace jallaNex
         #endregion Public
 
         #region Private
+
+        private static bool IsBound(BandLayout layout)
+        {
+            if (layout.Band == null)
+                return false;
+            foreach (var child in layout.Children)
+            {
+                if (!IsBound(child))
+                    return false;
+            }
+            return true;
+        }
 
         //save layout to profile
         private void WriteLayout()
@@ -361,7 +373,7 @@ namespace jallaNex
                     pos = 0;
                     while(true)
                     {
-                        end = sub.IndexOf('|', pos);
+                        end = IndexOfSeparator(sub, pos);
                         string s;
                         if (end == -1)
                             s = sub.Substring(pos);
@@ -382,6 +394,21 @@ namespace jallaNex
 
                 // An entry with an empty name is rejected.
                 return (Name.Length > 0);
+            }
+
+            private static int IndexOfSeparator(string text, int start)
+            {
+                int depth = 0;
+                for (int i = start; i < text.Length; i++)
+                {
+                    if (text[i] == '[')
+                        depth++;
+                    else if (text[i] == ']')
+                        depth--;
+                    else if (text[i] == '|' && depth == 0)
+                        return i;
+                }
+                return -1;
             }
 
             public string Serialize()
@@ -415,7 +442,7 @@ namespace jallaNex
                 Band.Visible = VisibleIndex >= 0;
 
                 if( Band.Visible && Band.VisibleIndex != VisibleIndex )
-                    Band.View.Bands.MoveTo(VisibleIndex, Band);
+                    (Band.ParentBand != null ? Band.ParentBand.Children : Band.View.Bands).MoveTo(VisibleIndex, Band);
                 
                 Band.Width = Width;
 
