@@ -289,6 +289,8 @@ namespace jallaNex.Controls.Dig512
 
 		public TechnoStringTree Tree;
 
+		private bool ownsTree = true;
+
 		/// <summary>
 		/// Both this type and TextSignalEdit register from their static constructors, so the editor
 		/// is registered whichever type is touched first.
@@ -327,6 +329,7 @@ namespace jallaNex.Controls.Dig512
 			{
 				// The tree reference is shared with the source item, not rebuilt.
 				Tree = source.Tree;
+				ownsTree = false;
 			}
 			base.Assign(item);
 		}
@@ -340,7 +343,8 @@ namespace jallaNex.Controls.Dig512
 		{
 			if (disposing && Tree != null)
 			{
-				Tree.Dispose();
+				if (ownsTree)
+					Tree.Dispose();
 				Tree = null;
 			}
 			base.Dispose(disposing);
