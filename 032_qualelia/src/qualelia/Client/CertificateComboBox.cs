@@ -157,6 +157,7 @@ namespace qualelia.Client
 
                 if (!String.IsNullOrEmpty(thumbprint) && !thumbprintIndices.ContainsKey(thumbprint))
                 {
+                    missingItem.Tag = thumbprint;
                     Items.Add(missingItem);
                     selectedIndex = 1;
                 }
