@@ -672,7 +672,7 @@ namespace qualelia.Client
         {
             // Unknown is returned when the reply is not a DiagnoseErrors. Callers treat that as a
             // failure that has already been reported. For the three listed errors the message is
-            // shown here, but that error code is returned instead of Unknown.
+            // shown here and Unknown is returned as well.
             DiagnoseErrors error = DiagnoseErrors.Unknown;
             var args = new CExportCertificateArgs(thumbPrint);
             object result = provider.DoCommandEx(DiagCommandType.ExportCertificateWithPrivKey, args);
@@ -684,6 +684,7 @@ namespace qualelia.Client
                     MessageBox.Show(this, StringResources.Get("ExportCertificateFailed", StringResources.Get("strUnknown")),
                         StringResources.Get("ExportCertificateCaption"),
                         MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    error = DiagnoseErrors.Unknown;
                 }
             }
             return error;
