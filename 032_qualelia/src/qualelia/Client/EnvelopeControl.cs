@@ -200,12 +200,14 @@ namespace qualelia.Client
 
         private void btnProfile_Click(object sender, System.EventArgs e)
         {
-            // Fills only the text boxes. The envelope takes the new values through their Validated
-            // handlers.
+            // Fills the text boxes and runs their Validated handlers, so the envelope takes the new
+            // values.
             cytaRio.Shared.ProfileBase profile = profileGetter.GetProfile();
             if (profile == null) return;
             this.tbProfileName.Text = profile.Name;
             this.tbProfileHash.Text = profile.HashValue;
+            tbProfileName_Validated(this.tbProfileName, EventArgs.Empty);
+            tbProfileHash_Validated(this.tbProfileHash, EventArgs.Empty);
         }
         #endregion
     }
