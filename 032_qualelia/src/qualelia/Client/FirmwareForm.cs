@@ -442,7 +442,7 @@ namespace qualelia.Client
                 }
 #endif
                 if (!d.DoCommand(DiagCommandType.DWriteFirmware, fwArgs))
-                    m_firmwareTransfer = null;
+                    AfterWrite(true, 0, false);
             }
             catch (Exception e)
             {
