@@ -186,7 +186,7 @@ namespace qualelia.Client
             if (fastModule.IsAdvanced == ckAdvanced.Checked) return;
 
             //when revert to simple => if not valid link => set default => warn/ask
-            if (!fastModule.FastModeIsValid())
+            if (!ckAdvanced.Checked && !fastModule.FastModeIsValid())
             {
                 // Leaving advanced mode with a link mode that simple mode cannot hold needs
                 // confirmation; the default button is No, so pressing Enter keeps advanced mode.
