@@ -265,8 +265,8 @@ namespace qualelia.Client
 		{
 			// Starts from the last data folder rather than the box text; cancelling returns that
 			// same value.
-			lastDir = BrowseFolder(lastDir);
-			tbDir.Text = lastDir;
+			string dir = BrowseFolder(lastDir);
+			tbDir.Text = dir;
 		}
 
 		private void btBrowse2_Click(object sender, EventArgs e)
