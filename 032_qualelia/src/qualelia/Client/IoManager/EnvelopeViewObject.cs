@@ -15,6 +15,7 @@ namespace qualelia.Client.IoManager
         {
             this.envelope = envelope;
             this.envelopeRows = new List<EnvelopeRow>();
+            UpdateEnvelopeRows();
         }
 
         public string Name
