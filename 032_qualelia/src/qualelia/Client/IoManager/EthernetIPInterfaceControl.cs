@@ -464,12 +464,13 @@ namespace qualelia.Client.IoManager
                     m_hexControl.SetLimit(m_size);
                 }
 
-                // Rows past the diag length keep whatever connection they held before; they are
-                // only rebuilt when the size changes.
+                // Rows past the diag length are reset to empty rows.
                 for (int i = 0; i < ethernetIPDiag.ConnectionDiag.Length; ++i)
                 {
                     m_connData[i].UpdateInfo(ethernetIPDiag.ConnectionDiag[i]);
                 }
+                for (int i = ethernetIPDiag.ConnectionDiag.Length; i < m_connData.Length; ++i)
+                    m_connData[i] = new EthernetIPConnectionInfo();
                 gridView1.Invalidate();
             }
             else if (tabHex.Selected && tabHex.Visible)
