@@ -64,10 +64,12 @@ namespace qualelia.Client.IoManager
             this.numUpDownTHDValue.ReadOnly = limitProfile.iocm;
             
             var thdLimitRow = limitProfile.iocn;
-            // Without a THD row, the THD editor's visibility and value are left as the previous
-            // profile set them.
+            // Without a THD row, the THD editor is hidden.
             if (thdLimitRow == null)
+            {
+                this.numUpDownTHDValue.Visible = false;
                 return;
+            }
             PQULimitProfileType lpType = limitProfile.iocl;
             this.numUpDownTHDValue.Visible = lpType == PQULimitProfileType.Fixed
                                 || lpType == PQULimitProfileType.Individual;
@@ -98,7 +100,7 @@ namespace qualelia.Client.IoManager
         private void numUpDownTHDValue_ValueChanged(object sender, System.EventArgs e)
         {
             var limitProfile = this.LimitProfile;
-            if (limitProfile == null)
+            if (limitProfile == null || limitProfile.iocm)
                 return;
 
             var cb = limitProfile.iocn;
