@@ -57,7 +57,7 @@ namespace qualelia.Client.IoManager.MultiStation
 			DevExpress.XtraGrid.Views.Grid.GridView view = this.grid.MainView as DevExpress.XtraGrid.Views.Grid.GridView;
 			Form dlg = this.grid.FindForm();
 
-			// Any exception, including a missing row or editor, is swallowed and leaves the row
+			// Any exception, including a missing row, is swallowed and leaves the row
 			// unchanged.
 			try
 			{
@@ -77,8 +77,13 @@ namespace qualelia.Client.IoManager.MultiStation
 					station.PortNr = comport.PortNr;
 					// A station is active exactly when an address was chosen.
 					station.Active = !string.IsNullOrEmpty(comport.STAddress);
-					item.EditValue = comport.STAddress;
-					item.SelectAll();
+					if (item != null)
+					{
+						item.EditValue = comport.STAddress;
+						item.SelectAll();
+					}
+					else
+						station.Address = comport.STAddress;
 					view.CloseEditor();
 					// For synced stations, picking a host that IsSecondSlave reports tells the
 					// dialog to reset its master.
