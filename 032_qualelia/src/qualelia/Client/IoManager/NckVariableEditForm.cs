@@ -37,6 +37,8 @@ namespace qualelia.Client.IoManager
 
         private bool closeOnApply;
 
+        private bool addMode;
+
         private NckTemplateCatalog templateCatalog;
 
         private const string SearchResultsTabName = "tpSearchResults";
@@ -122,14 +124,14 @@ namespace qualelia.Client.IoManager
         }
 
         /// <summary>
-        /// Add mode is read from the visibility of the Add button. Setting it switches the buttons
+        /// Add mode is kept in a field that follows the last mode set. Setting it switches the buttons
         /// and reapplies the tree filter.
         /// </summary>
         public bool IsAddMode
         {
             get
             {
-                return btAdd.Visible;
+                return addMode;
             }
             set
             {
@@ -236,6 +238,7 @@ namespace qualelia.Client.IoManager
 
         private void SetEditMode(bool edit)
         {
+            addMode = !edit;
             cboHideUnsupported.Visible = edit;
             btAdd.Visible = !edit;
             btnAddOrEditSignal.Visible = edit;
