@@ -52,7 +52,7 @@ namespace qualelia.Client.IOManager
         private void GridView_CustomDrawGroupRow(object sender, RowObjectCustomDrawEventArgs e)
         {
             //first get row of the group
-            var item = this._info.GridView.GetRow(e.RowHandle) as PQUStandardIOWrapper;
+            var item = this._info.GridView.GetRow(this._info.GridView.GetDataRowHandleByGroupRowHandle(e.RowHandle)) as PQUStandardIOWrapper;
             // Rows that are not PQUStandardIOWrapper items keep the default group drawing.
             if (item == null) return;
             //Then get the GridGroupRowInfo from e.Info
