@@ -101,6 +101,7 @@ internal class CellularMonitorBridgeConverter : DynamicBridgeEnumConverter
 
         // The handler is attached only after SelectedItem is set, so preselecting the current
         // entry does not count as a user pick and close the drop-down.
+        newValue = null;
         listBox.SelectedIndexChanged += OnListBoxSelectedIndexChanged;
         // DropDownControl blocks until the drop-down closes, which is why the handler is detached
         // and the service cleared right after it.
