@@ -91,6 +91,7 @@ internal class CellularMonitorFrequencyConverter : DynamicFrequencyEnumConverter
 
         // Subscribing after preselection keeps the initial SelectedItem assignment from being
         // taken as a choice.
+        newValue = null;
         listBox.SelectedIndexChanged += OnListBoxSelectedIndexChanged;
         // The call blocks until CloseDropDown or a click outside; only then is the handler removed
         // and the service dropped.
