@@ -88,6 +88,7 @@ internal class MeasurementProfileNameConverter : DynamicBridgeStringConverter
         // that and its text.
         Tuple<string, MeasurementProfileDescription?> tuple2 = new Tuple<string, MeasurementProfileDescription>(GetCustomProfileString(), null);
         listBox.Items.Add(tuple2);
+        newValue = null;
         listBox.SelectedIndexChanged += OnListBoxSelectedIndexChanged;
         service!.DropDownControl(listBox);
         listBox.SelectedIndexChanged -= OnListBoxSelectedIndexChanged;
