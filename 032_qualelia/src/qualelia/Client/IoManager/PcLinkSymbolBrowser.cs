@@ -388,7 +388,7 @@ namespace qualelia.Client.IoManager
 
 		/// <summary>
 		/// Focuses and selects the first visible row whose name equals s; with no match nothing is
-		/// focused. The walk only advances past rows with a string name.
+		/// focused. Rows without a string name are skipped.
 		/// </summary>
 		private void SelectSymbol(string s)
 		{
@@ -410,6 +410,8 @@ namespace qualelia.Client.IoManager
 						id = gridView.GetNextVisibleRow(id);
 					}
 				}
+				else
+					id = gridView.GetNextVisibleRow(id);
 			}
 			gridView.FocusedRowHandle = DevExpress.XtraGrid.GridControl.InvalidRowHandle;
 		}
@@ -443,7 +445,10 @@ namespace qualelia.Client.IoManager
 			} 
 			else
 			{
-				_selectedSymbol = gridView.GetRowCellValue(gridView.FocusedRowHandle, colName).ToString();
+				object name = gridView.GetRowCellValue(gridView.FocusedRowHandle, colName);
+				if (name == null)
+					return;
+				_selectedSymbol = name.ToString();
 				this.DialogResult = DialogResult.OK;
 			}
 		}
