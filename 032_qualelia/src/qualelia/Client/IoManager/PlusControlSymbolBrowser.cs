@@ -519,6 +519,8 @@ namespace qualelia.Client.IoManager
 
 		private void OnUpdateSymbols(object sender, EventArgs e)
 		{
+			if (device == null)
+				return;
 			using (new qualelia.Utility.WaitCursor())
 			{
 				List<ioczm> symbols = new List<ioczm>();
