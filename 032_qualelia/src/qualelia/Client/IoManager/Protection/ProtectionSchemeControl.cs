@@ -21,7 +21,7 @@ namespace qualelia.Client.IoManager.Protection
     public ProtectionSchemeControl(bool isNew, bool bNewFileVersions)
     {
       InitializeComponent();
-      _bNewFileVersions = isNew;
+      _bNewFileVersions = bNewFileVersions;
 
       // Starts read-only. ReadOnly must be assigned after InitializeComponent because the setter
       // touches the child controls.
