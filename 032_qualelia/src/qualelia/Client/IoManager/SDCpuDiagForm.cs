@@ -207,8 +207,8 @@ namespace qualelia.Client.IoManager
 
 
         /// <summary>
-        /// Reuses child nodes by position and only adds nodes that are missing, expanding the
-        /// parent when it does so. Empty data clears all children.
+        /// Reuses child nodes by position, adds nodes that are missing, expanding the parent when
+        /// it does so, and removes surplus ones. Empty data clears all children.
         /// </summary>
         private void UpdateTreeNodeData(Node node, ArrayList data)
         {
@@ -234,6 +234,10 @@ namespace qualelia.Client.IoManager
                     node.Expand();
                 }
                 UpdateTreeNodeData(child, infoNode.Children);
+            }
+            while (node.Nodes.Count > data.Count)
+            {
+                node.Nodes.RemoveAt(node.Nodes.Count - 1);
             }
         }
 
