@@ -197,7 +197,7 @@ namespace qualelia.Client.IoManager
 				int iDip = XmlHelper.LoadElementHexInt(m_parentElemForDiag, "Dip", 0);
 				Utility.TBHelper.Update(tbConsMode, StaticHelper.GetLocalizedString((iDip & 0x10) != 0 ? "On" : "Off"));
 
-				long lBaseAddr = XmlHelper.LoadElementHexInt(m_parentElemForDiag, "BaseAddress32", 0);
+				long lBaseAddr = (uint)XmlHelper.LoadElementHexInt(m_parentElemForDiag, "BaseAddress32", 0);
 				// Example: BaseAddress32 = 0x12345678 and BaseAddress64 = 0x1 give 0x112345678.
 				lBaseAddr |= ((long)XmlHelper.LoadElementHexInt(m_parentElemForDiag, "BaseAddress64", 0)) << 32;
 
