@@ -168,12 +168,11 @@ namespace qualelia.Client.IoManager
 				return;
 
 			bool bTreeUpdate = false;
-			// j advances for every link, skipped ones included, while requests were only added for
-			// enabled Flex links. The reply positions therefore match only when the skipped links
-			// come after the Flex ones.
+			// j advances only for enabled Flex links, matching the requests added in
+			// AddPollRequest.
 			int j = m_nNbRequestByDefault;
 
-			for (int i = 0; i < m_oModuleConfig.Links.Length; ++i, ++j)
+			for (int i = 0; i < m_oModuleConfig.Links.Length; ++i)
 			{
 				IoLinkSettings link = m_oModuleConfig.Links[i];
 
@@ -205,6 +204,7 @@ namespace qualelia.Client.IoManager
 						}
 					}
 				}
+				++j;
 			}
 			// The link modes are rebuilt only when a reported mode differs from the stored one.
 			if (bTreeUpdate)
