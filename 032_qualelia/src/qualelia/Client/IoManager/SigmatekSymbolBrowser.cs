@@ -627,6 +627,8 @@ namespace qualelia.Client.IoManager
 
         private void btUpdateSymbols_Click(object sender, EventArgs e)
         {
+            if (_sigmatek == null)
+                return;
              _manager.SigReadGlobals(_sigmatek.ConnectionName);	            
         }
 
