@@ -119,10 +119,15 @@ namespace qualelia.Client.IoManager
 
 			if (this.InvokeRequired)
 			{
-				this.BeginInvoke(new MethodInvoker(() => AddMessage(type, text, imageIndex, replaceLast)));
+				this.BeginInvoke(new MethodInvoker(() => AddMessageNode(text, imageIndex, replaceLast)));
 				return;
 			}
 
+			AddMessageNode(text, imageIndex, replaceLast);
+		}
+
+		private void AddMessageNode(string text, int imageIndex, bool replaceLast)
+		{
 			// With replaceLast and no existing message, a new node is added instead.
 			if (replaceLast && currentNodes.Count > 0)
 			{
