@@ -609,9 +609,9 @@ namespace qualelia.Client.IoManager
 		}
 		public override Control GetControl()
 		{
-      // Both the XPact and the XPactData types get XPactModuleControl; every other type gets the
-      // data control.
-      if((m_theModule.ModuleType == ModuleType.XPact) || (m_theModule.ModuleType == ModuleType.XPactData))
+      // Only the XPact type gets XPactModuleControl; every other type, XPactData included, gets
+      // the data control.
+      if(m_theModule.ModuleType == ModuleType.XPact)
       {
 				Control ctrl = _controls["XPactModuleControl"] as Control;
 				if(ctrl == null)
