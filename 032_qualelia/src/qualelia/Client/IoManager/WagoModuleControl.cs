@@ -321,7 +321,7 @@ namespace qualelia.Client.IoManager
                 // master sees the new address or eco mode for all of them.
                 for (int i = 0; i < myModToUse.Links.Length; i++)
                 {
-                    if (myModToUse.Links[i].Enabled)
+                    if ((myModToUse.Links[i] != null) && myModToUse.Links[i].Enabled)
                         m.ChangeWorkingModule(myModToUse.Links[i].Device, false);
                 }
                 m.ChangeWagoModule(myModToUse);
@@ -331,7 +331,7 @@ namespace qualelia.Client.IoManager
                     // Eco mode changes the row type that GetAnalogType returns, so the analog grid
                     // has to be rebuilt, not just refreshed.
                     analogGrid.ResetGrid();  //necessary if network type was changed
-                    analogGrid.AddMappings(myModToUse, true, false, myModuleType);
+                    analogGrid.AddMappings(myModToUse, true, myModToUse.IsEthernetMode(), myModuleType);
                 }
 
                 FormatPropGrid();
@@ -432,7 +432,7 @@ namespace qualelia.Client.IoManager
                 {
                     DiagnoseRequest req = new DiagnoseRequest();
                     // Only Ethernet links get a status request. An enabled DataIn link on another
-                    // interface is skipped, and DiagnoseResponse still advances past it by index.
+                    // interface is skipped, and DiagnoseResponse skips it the same way.
                     if (linkObj.Server.InterfaceType == PcInterfaceType.Ethernet)
                     {
                         req.RequestType = DiagnoseRequestType.DataWord;
@@ -468,7 +468,8 @@ namespace qualelia.Client.IoManager
                 var linkObj = myModToUse.Links[i];
                 // A short response array is tolerated. Once data runs out, the remaining links
                 // keep their previous state.
-                if ((linkObj != null) && linkObj.Enabled && (linkObj.Direction == LinkDirection.DataIn) && (data.Length > idx))
+                if ((linkObj != null) && linkObj.Enabled && (linkObj.Direction == LinkDirection.DataIn) &&
+                    (linkObj.Server.InterfaceType == PcInterfaceType.Ethernet) && (data.Length > idx))
                 {
                     byte[] dat = data[idx++] as byte[];
                     if (dat != null)
