@@ -533,8 +533,10 @@ namespace qualelia.Client.IOManager
 					MessageBox.Show(IOManagerMainForm.Instance, IOManagerResources.TerminalInfoNotReadable, IOManagerResources.CheckFirmwareCaption);
 				}
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				qualeliaLogger.DebugFormat("Wago: firmware check failed: " + ex);
+				MessageBox.Show(IOManagerMainForm.Instance, ex.Message, IOManagerResources.CheckFirmwareCaption);
 			}
 			finally
 			{
@@ -1004,11 +1006,11 @@ namespace qualelia.Client.IOManager
 		{
 			if (HasCurrentTransformerRatios)
 			{
-				nudCTI1.Value = info.CTRatioI1;
-				nudCTI2.Value = info.CTRatioI2;
-				nudCTI3.Value = info.CTRatioI3;
+				setDoubleNumericUpDown(nudCTI1, info.CTRatioI1);
+				setDoubleNumericUpDown(nudCTI2, info.CTRatioI2);
+				setDoubleNumericUpDown(nudCTI3, info.CTRatioI3);
 				if (HasNeutralCurrentTransformer)
-					this.nudCTIN.Value = info.CTRatioIN;
+					setDoubleNumericUpDown(this.nudCTIN, info.CTRatioIN);
 			}
 
 			this.label3.Visible = HasCurrentTransformerRatios;
@@ -1225,8 +1227,8 @@ namespace qualelia.Client.IOManager
 			if (HasShuntSettings)
 			{
 				// The shunt current list contains the doubles 1.5 and 2.5. These are boxed as
-				// double, so this int cast needs an integer entry to be selected.
-				info.ShuntCurrent = (int)this.comboShuntCurrent.SelectedItem;
+				// double, so the entry is converted rather than unboxed.
+				info.ShuntCurrent = Convert.ToInt32(this.comboShuntCurrent.SelectedItem);
 				info.ShuntVoltage = (int)this.comboShuntVoltage.SelectedItem;
 			}
 		}
