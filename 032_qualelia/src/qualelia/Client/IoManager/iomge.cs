@@ -41,7 +41,7 @@ namespace qualelia.Client.IoManager
                 return;
 
             // A change on the module is passed to the shared iomjp.ape instance. Subscribe is
-            // called on every load, so repeated loads add the handler more than once.
+            // called on every load; the handler from the previous load is removed first in iomax.
             input.ioca += ioma;
         }
 
@@ -65,6 +65,7 @@ namespace qualelia.Client.IoManager
         public override void iomax(object set, object state)
         {
             iocaty.ioca = new iomgi(iomcx, this);
+            Unsubscribe(iomcz as iocava);
             base.iomax(set, state);
 
             Subscribe();
