@@ -32,10 +32,10 @@ namespace qualelia.Client.IoManager
             _control = new qualeliaCaptureCAMServerControl(this);
             this.tabCtrl.SelectedIndex = 0;
             this.tabCtrl.SelectionChanged += new SelectTabHandler(tabCtrl_SelectionChanged);
-            // The pre-trigger picker lists post-trigger channels and the post-trigger picker lists
-            // pre-channels, as wired here.
-            this.easyTriggerPreTrigger.RequestChannels += new IoConfigurationClass.ChannelsRequestHandler(GetHwChannelsTrigger);
-            this.easyTriggerPostTrigger.RequestChannels += new IoConfigurationClass.ChannelsRequestHandler(GetHwChannelsPre);
+            // The pre-trigger picker lists pre-channels and the post-trigger picker lists
+            // post-trigger channels, as wired here.
+            this.easyTriggerPreTrigger.RequestChannels += new IoConfigurationClass.ChannelsRequestHandler(GetHwChannelsPre);
+            this.easyTriggerPostTrigger.RequestChannels += new IoConfigurationClass.ChannelsRequestHandler(GetHwChannelsTrigger);
             this.AutoScaleMode = AutoScaleMode.None;
         }
 
