@@ -124,10 +124,12 @@ namespace qualelia.Client.IoManager.qualeliaManagedMicroSigmaUDP
             tbIP.Text = con.Settings.MicroSigmaControllerIP;
             con.Settings.UDPPortList = tbPortList.Text;
             con.Settings.MinBackoffTimeMs = Convert.ToInt32(spMinTime.Value);
-            // Int32.Parse throws on empty or non-numeric text, and callers of UpdateConfiguration
-            // do not catch it.
-            con.Settings.ConfigurationPort = Int32.Parse(tbConfigPort.Text);
-            con.Settings.DiagnoseUdpPort = Int32.Parse(tbDiagPort.Text);
+            // Empty or non-numeric text keeps the previously stored port.
+            int iPort;
+            if (Int32.TryParse(tbConfigPort.Text, out iPort))
+                con.Settings.ConfigurationPort = iPort;
+            if (Int32.TryParse(tbDiagPort.Text, out iPort))
+                con.Settings.DiagnoseUdpPort = iPort;
         }
 
         public void Initialize(object configuration, object system)
@@ -292,9 +294,9 @@ namespace qualelia.Client.IoManager.qualeliaManagedMicroSigmaUDP
             MainForm.Instance.Cursor = Cursors.WaitCursor;
             try
             {
-                // DoCommandEx may return something other than a list, leaving localIPAdresses
-                // null. The Count check below would then throw.
-                localIPAdresses = da.DoCommandEx(DiagCommandType.MicroSigmaDiag, null) as List<string>;
+                // DoCommandEx may return something other than a list; localIPAdresses then
+                // becomes an empty list.
+                localIPAdresses = (da.DoCommandEx(DiagCommandType.MicroSigmaDiag, null) as List<string>) ?? new List<string>();
                 cbUnSyncedLocalIP.Items.Clear();
                 if (localIPAdresses != null)
                 {
