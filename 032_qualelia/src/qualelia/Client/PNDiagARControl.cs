@@ -492,6 +492,11 @@ namespace qualelia.Client
 
             var module = pnio.Device.Module;
             var device = pnio.Device.GetDeviceInfo();
+            if (device == null)
+            {
+                btCreateDiag.Enabled = false;
+                return;
+            }
 
             foreach (var io in module.IOObjects)
             {
@@ -587,12 +592,12 @@ namespace qualelia.Client
                         DataStatus = "BAD (INVALID)";
                         Color = Color.Orange;
                     }
-                    else if ((info.DataStatus & 0x20) == 0)
+                    else if ((info.DataStatus & 0x10) == 0)
                     {
                         DataStatus = "BAD (STOPPED)";
                         Color = Color.Orange;
                     }
-                    else if ((info.DataStatus & 0x40) == 0)
+                    else if ((info.DataStatus & 0x20) == 0)
                     {
                         DataStatus = "BAD (STATION)";
                         Color = Color.Orange;
