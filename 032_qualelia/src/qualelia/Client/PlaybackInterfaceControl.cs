@@ -139,7 +139,7 @@ namespace qualelia.Client
             // Swapping happens only when both ends are explicit positions, because a negative
             // value marks "use the file limit" and comparing it with a positive value would say
             // nothing about order.
-            if( _config.BeginTime > _config.EndTime && _config.BeginTime >= 0 && _config.EndTime >= 0 )
+            if( _config.BeginTime > _config.EndTime && _config.BeginTime >= 0 && _config.EndTime > 0 )
             {
                 long temp = _config.BeginTime;
                 _config.BeginTime = _config.EndTime;
