@@ -96,6 +96,7 @@ namespace qualelia.Client
             var cont = context.Instance as ProfileContainerBase;
             var inspectra = cont as InspectraModule;
             filledProfile = null;
+            profileUnknown = null;
             foreach (var attr in context.PropertyDescriptor.Attributes)
             {
                 if (attr is FilledProfileAttribute fpa)
@@ -336,6 +337,7 @@ namespace qualelia.Client
             // assume that context.Instance always returns an object that implements ProfileContainerBase
             var container = context.Instance as ProfileContainerBase;
             filledProfile = null;
+            preprocessUnknown = null;
             foreach(var attr in context.PropertyDescriptor.Attributes)
             {
                 if (attr is FilledProfileAttribute fpa)
