@@ -65,7 +65,7 @@ namespace qualelia.Client
 				int rowNumber = view.GetDataSourceRowIndex(rowHandle);
 				var list = view.DataSource as ComputationList;
 
-				if(list != null)
+				if(list != null && rowNumber >= 0)
 				{
 					var comp = list[rowNumber] as ComputationItem;
 					if(comp != null)
