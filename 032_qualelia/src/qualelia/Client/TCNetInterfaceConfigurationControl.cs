@@ -771,8 +771,8 @@ namespace qualelia.Client
 
 		private void CopyTypes(CSignalGroup group, UnitScanBlockDlg desc, CSignalOffsetList iomap, List<CTCNetInS_Symbol> bbIns, List<CTCNetOutS_Symbol> bbOuts)
 		{
-			// Lengths and cursors are shared across the recursion through ref. Subgroups therefore
-			// continue filling free slots where the parent left off instead of restarting at 0.
+			// Lengths and cursors are local to each group: a subgroup starts again at slot 0 of the
+			// same lists, and the parent takes the lengths back from the lists after it.
 			int BBInLen = bbIns.Count;
 			int BBOutLen = bbOuts.Count;
 
@@ -827,6 +827,8 @@ namespace qualelia.Client
 					CSignalGroup subGroup = item as CSignalGroup;
 
 					CopyTypes(subGroup, desc, iomap, bbIns, bbOuts);
+					BBInLen = bbIns.Count;
+					BBOutLen = bbOuts.Count;
 				}
 			}
 		}
