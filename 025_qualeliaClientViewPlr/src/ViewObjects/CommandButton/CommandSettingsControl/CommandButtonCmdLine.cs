@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace qualelia.Client.View.Plr.ViewObjects.CommandButton.CommandSettingsControl
@@ -141,9 +142,12 @@ namespace qualelia.Client.View.Plr.ViewObjects.CommandButton.CommandSettingsCont
             // new row goes first.
             int index = gridViewPlaceholders.FocusedRowHandle + 1;
             if (index < 0) index = 0;
-            // The default name is the current count in braces, e.g. "{3}" when three rows exist.
-            // After removals it can repeat an existing name, which validation then rejects.
-            string ph = "{" + placeholders.Count.ToString() + "}";
+            // The default name is the current count in braces, e.g. "{3}" when three rows exist;
+            // after removals a name still in use is skipped for the next free number.
+            int nr = placeholders.Count;
+            string ph = "{" + nr.ToString() + "}";
+            while (placeholders.Any(p => p.Placeholder == ph))
+                ph = "{" + (++nr).ToString() + "}";
             placeholders.Insert(index, new PlaceholderItem(ph));
             // Suppresses the focus-change handler while the row is selected, and the buttons are
             // updated once afterwards.
