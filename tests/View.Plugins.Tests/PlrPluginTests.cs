@@ -172,5 +172,30 @@ namespace View.Plugins.Tests
                 Assert.Equal(new Point(40, 30), view.MainControl.Location);
             }
         }
+
+        [Fact]
+        public void ButtonWithoutCommandsKeepsItsColoursInTheLayout()
+        {
+            var host = new DockingTestHost();
+            host.LoadPlugin("View.Plr.dll");
+            Type type = typeof(PlrViewInstance).Assembly.GetType("qualelia.Client.View.Plr.ViewObjects.CommandButton.CommandButtonSettings");
+            object settings = Activator.CreateInstance(type);
+            ((System.Collections.IList)type.GetField("Commands").GetValue(settings)).Clear();
+            type.GetField("BackColor").SetValue(settings, Color.Red);
+            var text = new System.IO.StringWriter();
+            using (var xmlOut = new XmlTextWriter(text))
+            {
+                xmlOut.WriteStartElement("View");
+                type.GetMethod("SaveToXml").Invoke(settings, new object[] { host, xmlOut });
+                xmlOut.WriteEndElement();
+            }
+            var doc = new XmlDocument();
+            doc.LoadXml(text.ToString());
+            object loaded = Activator.CreateInstance(type);
+
+            type.GetMethod("LoadFromXml").Invoke(loaded, new object[] { host, doc.DocumentElement });
+
+            Assert.Equal(Color.Red.ToArgb(), ((Color)type.GetField("BackColor").GetValue(loaded)).ToArgb());
+        }
     }
 }
