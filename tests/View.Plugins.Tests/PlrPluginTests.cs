@@ -197,5 +197,39 @@ namespace View.Plugins.Tests
 
             Assert.Equal(Color.Red.ToArgb(), ((Color)type.GetField("BackColor").GetValue(loaded)).ToArgb());
         }
+
+        /// <summary>The client's host with its language manager, which a command button's settings page asks for.</summary>
+        class LanguageTestHost : DockingTestHost, ILanguageManager
+        {
+            public IList<System.Globalization.CultureInfo> GetSupportedCultures() => new System.Globalization.CultureInfo[0];
+            public void ChangeLanguage(string cultureName) { }
+        }
+
+        [Fact]
+        public void ButtonCommandKeepsItsPanelEditsWhenItsEventChanges()
+        {
+            var host = new LanguageTestHost();
+            host.LoadPlugin("View.Plr.dll");
+            const System.Reflection.BindingFlags Private = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+            System.Reflection.Assembly plr = typeof(PlrViewInstance).Assembly;
+            Type settingsType = plr.GetType("qualelia.Client.View.Plr.ViewObjects.CommandButton.CommandButtonSettings");
+            Type commandType = plr.GetType("qualelia.Client.View.Plr.ViewObjects.CommandButton.CommandButtonCommand");
+            Type pageType = plr.GetType("qualelia.Client.View.Plr.ViewObjects.CommandButton.ControlCommands");
+            object settings = Activator.CreateInstance(settingsType);
+            object command = ((System.Collections.IList)settingsType.GetField("Commands").GetValue(settings))[0];
+            commandType.GetField("CommandType").SetValue(command, Enum.Parse(commandType.GetField("CommandType").FieldType, "CmdLine"));
+            commandType.GetField("CmdLineCommand").SetValue(command, "old.exe");
+            var page = (IViewPropertyControl)Activator.CreateInstance(pageType, settings, null, host, false);
+            page.LoadProperties();
+            Control panel = ((Control)pageType.GetField("pnlCommandSettings", Private).GetValue(page)).Controls[0];
+            ((Control)panel.GetType().GetField("tbCmdLineCommand", Private).GetValue(panel)).Text = "new.exe";
+            var grid = (DevExpress.XtraGrid.Views.Grid.GridView)pageType.GetField("gridView", Private).GetValue(page);
+
+            grid.SetRowCellValue(0, "ButtonEvent", ((string[])pageType.GetField("ButtonEventStrings", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null))[0]);
+            page.SaveProperties();
+
+            command = ((System.Collections.IList)settingsType.GetField("Commands").GetValue(settings))[0];
+            Assert.Equal("new.exe", commandType.GetField("CmdLineCommand").GetValue(command));
+        }
     }
 }
