@@ -231,5 +231,30 @@ namespace View.Plugins.Tests
             command = ((System.Collections.IList)settingsType.GetField("Commands").GetValue(settings))[0];
             Assert.Equal("new.exe", commandType.GetField("CmdLineCommand").GetValue(command));
         }
+
+        /// <summary>A view object of the PLR view, made as the panel makes it from its type name.</summary>
+        static IView CreateViewObject(IViewHost3 host, string type)
+        {
+            var plugin = (IViewPlugin2)Activator.CreateInstance(
+                typeof(PlrViewInstance).Assembly.GetType("qualelia.Client.View.Plr.ViewObjects.LocalViewObjectsPlugin"));
+            return plugin.CreateView(type, host);
+        }
+
+        [Fact]
+        public void LabelKeepsTheDictionaryFlagOfItsCustomUnitThroughALayout()
+        {
+            using (IView view = CreateViewObject(new TestHost(), "Label"))
+            {
+                var doc = new XmlDocument();
+                doc.LoadXml("<View><LabelViewObject><customUnit useDictionary=\"1\">unit.key</customUnit></LabelViewObject></View>");
+                view.LoadFromXml(doc.DocumentElement);
+                var sw = new System.IO.StringWriter();
+                view.SaveToXml(new XmlTextWriter(sw));
+                doc.LoadXml(sw.ToString());
+
+                Assert.Equal("1", ((XmlElement)doc.DocumentElement["customUnit"]).GetAttribute("useDictionary"));
+            }
+        }
+
     }
 }
