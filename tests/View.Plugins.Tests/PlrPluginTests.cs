@@ -256,5 +256,40 @@ namespace View.Plugins.Tests
             }
         }
 
+        /// <summary>A host whose channel writer keeps what views write to their target channels.</summary>
+        class WritingTestHost : DataTestHost, IViewHost3, qualelia.Client.Data.IChannelDataWriter
+        {
+            public readonly List<string> Written = new List<string>();
+            object IViewHost3.GetService(Type serviceType) => serviceType.IsInstanceOfType(this) ? this : null;
+            public float GetCurrentValue(string id) => 0;
+            public void FlipDigitalChannel(string id) { }
+            public void WriteChannelValue(string id, float value) => Written.Add(id + "=" + value);
+            public void WriteTextChannelValue(string id, string value) => Written.Add(id + "=" + value);
+        }
+
+        [Fact]
+        public void RadioButtonStripWritesNothingWhileItsChannelMatchesNoOption()
+        {
+            var host = new WritingTestHost();
+            host.Signals["target"] = ms => ms < 1000 ? 1 : 5;
+            using (IView view = CreateViewObject(host, "RadioButtonStrip"))
+            {
+                var settings = (qualelia.Client.View.Plr.ViewObjects.RadioButtonStrip.RadioButtonStripSettings)((qualelia.Client.View.Plr.ViewObjects.Shared.BaseView)view).GetSettings();
+                settings.NumericTargetChannel = new ChannelId("target");
+                settings.Options = new List<qualelia.Client.View.Plr.ViewObjects.RadioButtonStrip.Option>
+                {
+                    new qualelia.Client.View.Plr.ViewObjects.RadioButtonStrip.Option { Value = 1 },
+                    new qualelia.Client.View.Plr.ViewObjects.RadioButtonStrip.Option { Value = 2 },
+                };
+                settings.Value = 1;
+                view.LoadFromXml(new XmlDocument().CreateElement("View"));
+                host.Written.Clear();
+
+                foreach (long ms in new long[] { 500, 2000, 2100 })
+                    ((IMultiSourceView)view).AdvanceTime(new[] { new AdvanceInfo(ms * 10000, false) });
+
+                Assert.Empty(host.Written);
+            }
+        }
     }
 }
