@@ -291,5 +291,29 @@ namespace View.Plugins.Tests
                 Assert.Empty(host.Written);
             }
         }
+
+        [Fact]
+        public void TabbedLayoutsKeepTheStartupTabWhenATabAboveItIsRemoved()
+        {
+            var asm = typeof(PlrViewInstance).Assembly;
+            var settings = Activator.CreateInstance(asm.GetType("qualelia.Client.View.Plr.ViewObjects.TabbedLayout.TabbedLayoutsSettings"));
+            var doc = new XmlDocument();
+            doc.LoadXml("<View><TabbedLayoutsSettings><StartupLayout>2</StartupLayout><TabbedItems>" + string.Concat(Enumerable.Range(0, 3).Select(i =>
+                "<TabbedItem><Name>tab" + i + "</Name><Visible /><Selected /><Guid>" + Guid.NewGuid() + "</Guid></TabbedItem>")) + "</TabbedItems></TabbedLayoutsSettings></View>");
+            settings.GetType().GetMethod("LoadFromXml").Invoke(settings, new object[] { doc.DocumentElement });
+            var page = (Control)Activator.CreateInstance(asm.GetType("qualelia.Client.View.Plr.ViewObjects.TabbedLayout.TabbedLayoutsSettingsControl"),
+                settings, new DockingTestHost(), "layout+", true);
+            using (page)
+            {
+                ((IViewPropertyControl)page).LoadProperties();
+                // the first tab is focused in the grid and removed
+                var gridView = (DevExpress.XtraGrid.Views.Grid.GridView)page.GetType().GetField("gridView", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(page);
+                gridView.FocusedRowHandle = 0;
+                page.GetType().GetMethod("btRemove_Click", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(page, new object[] { null, EventArgs.Empty });
+                ((IViewPropertyControl)page).SaveProperties();
+
+                Assert.Equal(1, settings.GetType().GetProperty("StartupLayout").GetValue(settings));
+            }
+        }
     }
 }
