@@ -88,8 +88,8 @@ namespace qualelia.Installer.WDMDrv
             for (int i = 2; i < 6; i++)
             {
                 manufactSuffix = line.GetString(i);
-                // An empty field ends the list; manufactSuffix is then empty, not null, so the
-                // section name below becomes "manufact." with a trailing dot.
+                // An empty field ends the list; manufactSuffix is then empty, not null, and the
+                // bare section name is used below.
                 if (String.IsNullOrEmpty(manufactSuffix))
                     break;
 
@@ -124,9 +124,9 @@ namespace qualelia.Installer.WDMDrv
             }
 
 
-            // A null suffix only happens if the Manufacturer line had no suffix fields at all, in
+            // A null or empty suffix means no suffix was found on the Manufacturer line, in
             // which case the bare section name is used.
-            SetupApiWrapper.InfLine deviceLine = infInput.FindFirstLine(manufactSuffix == null ? manufact : String.Format("{0}.{1}", manufact, manufactSuffix));
+            SetupApiWrapper.InfLine deviceLine = infInput.FindFirstLine(String.IsNullOrEmpty(manufactSuffix) ? manufact : String.Format("{0}.{1}", manufact, manufactSuffix));
             if (deviceLine == null)
                 throw new Exception(Properties.Resources.ErrorInfParsingDevices);
 
