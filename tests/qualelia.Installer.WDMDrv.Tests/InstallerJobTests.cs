@@ -96,5 +96,20 @@ namespace qualelia.Installer.WDMDrv.Tests
             // the box Program shows when the mutex is taken (MutexFailCaption)
             Assert.Equal("qualelia WDM driver installer", shown);
         }
+
+        [Fact]
+        public void AutorunDoesNotInstallWhenInstallIsOff()
+        {
+            // Under Mono the OS counts as unsupported, so Install is off and autorun must not run the job.
+            object installer = Activator.CreateInstance(T("Installer"), true, false, false, "");
+            using (var form = (Form)Activator.CreateInstance(T("MainForm"), installer, true, false))
+            {
+                form.Show();
+                Application.DoEvents();
+                Assert.False(form.IsDisposed);
+                Assert.Contains("Unsupported operating system", ((RichTextBox)Field(form, "rtbStatus")).Text);
+            }
+        }
+
     }
 }
