@@ -111,5 +111,19 @@ namespace qualelia.Installer.WDMDrv.Tests
             }
         }
 
+        [Fact]
+        public void EmptyManufacturerSuffixUsesTheUndecoratedModels()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "WDMDrv.Tests.plain.inf");
+            File.WriteAllText(path, "[Version]\nSignature = \"$WINDOWS NT$\"\nClass = qualelia\nClassGuid = {06223186-cc5d-42b8-8577-eef6fee1ed9e}\n" +
+                "Provider = qualelia AG\nDriverVer = 01/15/2024,1.0.0.0\n[Manufacturer]\nqualelia AG = qualelia,\n" +
+                "[qualelia]\nPCI card = WDMDrv_Install, PCI\\VEN_167F&DEV_0001\n");
+            using (var inf = new SetupApiWrapper.InfFile(path))
+            {
+                object parsed = Activator.CreateInstance(T("ParsedInf"), BindingFlags.Public | BindingFlags.Instance, null, new object[] { inf, true }, null);
+                var devices = (System.Collections.IList)Prop(parsed, "Devices");
+                Assert.Equal(@"PCI\VEN_167F&DEV_0001", Prop(Assert.Single(devices), "DeviceID"));
+            }
+        }
     }
 }
