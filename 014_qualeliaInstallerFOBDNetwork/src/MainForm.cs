@@ -74,7 +74,7 @@ namespace qualelia.Installer.FOBDNetwork
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
-            if (bAutorun)
+            if (bAutorun && btnInstall.Enabled)
                 btnInstall_Click(this, EventArgs.Empty);
         }
 
