@@ -129,7 +129,7 @@ namespace qualelia.Installer.FOBDNetwork
 
       //find Model Line
       InfLine modelsLine = infInput.FindFirstLine(
-        (manufactSuffix == null) ? manufact : string.Format("{0}.{1}", manufact, manufactSuffix));
+        string.IsNullOrEmpty(manufactSuffix) ? manufact : string.Format("{0}.{1}", manufact, manufactSuffix));
       if (modelsLine == null)
       {
         throw new System.Exception(Properties.Resources.ErrorInfParsingDevices);
