@@ -62,6 +62,7 @@ namespace qualelia.Client.View.Plr.ViewObjects.Flatness
         if (vector.Id == id)
         {
           //reuse
+          if (vector.SubChannels != null)
           for (int ix = 0; ix < coefs.Length && ix < vector.SubChannels.Length; ix++)
             coefs[ix].SetChannel(vector.SubChannels[ix], true);
           return;
