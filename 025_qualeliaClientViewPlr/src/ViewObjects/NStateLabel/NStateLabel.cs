@@ -674,7 +674,7 @@ namespace qualelia.Client.View.Plr.ViewObjects.NStateLabel
                 RemoveStateChannelInfo();
             }
 
-            if (string.IsNullOrEmpty(id))
+            if (string.IsNullOrEmpty(id) || UnassignedId == id)
                 return;
 
             IDataProvider2 dataProvider = viewHost3.GetService(typeof(IDataProvider2)) as IDataProvider2;
