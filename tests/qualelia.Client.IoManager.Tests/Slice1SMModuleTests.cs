@@ -42,4 +42,23 @@ public class Slice1SMModuleTests
         public void Advise(IDiagnoseEventHandler eventHandler) { }
         public void Unadvise(IDiagnoseEventHandler eventHandler) { }
     }
+
+    // A link on no interface before the FOB link: the reply to the FOB link's only request sets that link's mode.
+    [Fact]
+    public void ReportedModeReachesTheFobLinkAfterAnUnassignedLink()
+    {
+        var unassigned = new iocyb { iocc = iocahb.Input };
+        var link = new iocyb { iocc = iocahb.Input };
+        var module = new iocalv { iojn = ModuleType.SM128, Links = new iocals[] { unassigned, link } };
+        new iocarg(null, new PhysId(PcInterfaceType.FobD, 0, 0), 1, 0).iocac(link);
+        var provider = new Provider();
+        using (var page = new SMModuleControl())
+        {
+            page.iomax(null, module);
+            page.ionl(provider);
+            Assert.Equal((int)link.iocj.Value, provider.Requests.Single().Id);
+            page.iomac("sm", 7, new object[] { (int)FobLinkModeEnum.fmReal });
+        }
+        Assert.Equal(FobLinkModeEnum.fmReal, ((ModbusLinkSettings)new IoLinkSettings(link).Settings).FobLinkMode);
+    }
 }
