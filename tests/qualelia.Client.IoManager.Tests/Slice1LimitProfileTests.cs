@@ -36,4 +36,18 @@ public class Slice1LimitProfileTests
         Assert.Equal(PQULimitProfileType.Fixed, profile.LimitProfileType);
         Assert.Equal(-1, profile.iocn.iock);
     }
+
+    // The spin buttons of a locked profile's THD editor leave the profile's THD limit as it is.
+    [Fact]
+    public void LockedProfileKeepsItsThdLimit()
+    {
+        var profile = new Limitprofile("Default") { ModuleDefault = true, LimitProfileType = PQULimitProfileType.Fixed };
+        profile.iocn.iock = 8;
+        using (var control = new LimitProfileControl())
+        {
+            control.SetLimitProfile(profile);
+            ((NumericUpDown)control.Controls.Find("numUpDownTHDValue", true).Single()).UpButton();
+        }
+        Assert.Equal(8, profile.iocn.iock);
+    }
 }
