@@ -28,4 +28,20 @@ public class a12_MicroSigmaUdpInterfaceTests
         Assert.Equal(4001, itf.Settings.DiagnoseUdpPort);
         Assert.Equal(3000, itf.Settings.Timeout);
     }
+
+    // An emptied port box keeps the port stored before; the other settings are applied.
+    [Fact]
+    public void AnEmptiedPortBoxKeepsThePortStoredBefore()
+    {
+        int before = -1;
+        iocagx config = ApplyOnPage<MicroSigmaUdpInterfaceControl>(PcInterfaceType.MicroSigmaUdp, page =>
+        {
+            before = page.Configuration.Settings.DiagnoseUdpPort;
+            Find<TextBox>(page, "tbConfigPort").Text = "4000";
+            Find<TextBox>(page, "tbDiagPort").Text = "";
+        });
+        iocdu itf = config.iocd.OfType<iocdu>().Single();
+        Assert.Equal(4000, itf.Settings.ConfigurationPort);
+        Assert.Equal(before, itf.Settings.DiagnoseUdpPort);
+    }
 }
