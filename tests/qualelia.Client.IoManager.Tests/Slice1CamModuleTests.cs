@@ -27,4 +27,18 @@ public class Slice1CamModuleTests
         Assert.Equal(3100, module.PortNr);
         Assert.Equal(3, module.CamVersion);
     }
+
+    // The pre-trigger picker lists a camera's first channel and its four trigger channels, the post-trigger
+    // picker the four trigger channels.
+    [Fact]
+    public void EachTriggerPickerListsItsOwnChannels()
+    {
+        var module = new qualeliaCaptureCAMModule { Name = "cam", NrCameras = 1, Container = new IoDevice() };
+        using (var control = new qualeliaCaptureCAMModuleControl())
+        {
+            ((iomid)control).iomax(module, null);
+            Assert.Equal(5, ((EasyTriggerPicker)control.Controls.Find("easyTriggerPreTrigger", true).Single()).Channels.Length);
+            Assert.Equal(4, ((EasyTriggerPicker)control.Controls.Find("easyTriggerPostTrigger", true).Single()).Channels.Length);
+        }
+    }
 }
