@@ -120,7 +120,7 @@ public class iomalj : UserControl, iomih, iomid, iomii
                 return;
             }
             else if (tabControl.SelectedTab as object == tabDiag) {
-                DGM200ELinkInfo info = (provider as IDiagnoseProvider3).DoCommandEx(DiagCommandType.DGM200EGetLinkInfo, ((iocarf)link).ioca.LinkNr) as DGM200ELinkInfo;
+                DGM200ELinkInfo info = (provider as IDiagnoseProvider3)?.DoCommandEx(DiagCommandType.DGM200EGetLinkInfo, ((iocarf)link).ioca.LinkNr) as DGM200ELinkInfo;
                 if (info is null) {
                     tbStatus.Text = "?";
                     tbName.Text = "?";
