@@ -408,9 +408,9 @@ class SimotionAddressBookManager : iocbcy
         catch (Exception ex)
         {
             MessageBox.Show((IWin32Window)iomjp.ape, ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+            return;
         }
-        // Files extracted before an error are still uploaded, since the upload runs after the
-        // catch.
+        // The upload runs only after every file was extracted without an error.
         this.UploadAddressBooks(path);
     }
 
