@@ -502,9 +502,9 @@ namespace velviDor
 			}
 			catch(Exception ex)
 			{
-				// Files extracted before the error stay in place and are still uploaded by ege
-				// below.
+				// Files extracted before the error stay in place but are not uploaded.
 				MessageBox.Show(iomjp.ape, ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Error);
+				return;
 			}
 
 			//upload files
