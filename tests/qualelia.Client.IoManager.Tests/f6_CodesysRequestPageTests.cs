@@ -171,4 +171,18 @@ public class f6_CodesysRequestPageTests
             File.Delete(clientBook);
         }
     }
+
+    // A read-only module's page offers no way to take an instance over: a poll that shows the selected instance's
+    // diagnostics leaves "Use selected instance" disabled.
+    [Fact]
+    public void AReadOnlyModuleKeepsUseInstanceDisabledAfterAPoll()
+    {
+        var module = new RequestModule { Name = "Line", ReqInstance = "Press", IsReadOnly = true };
+        OnConnectionPage(module, (page, manager, provider) =>
+        {
+            page.iomac("codreq", 7, new object[] { new List<CCodReqInstanceInfo> { press, oven } });
+            Assert.Equal("10.0.0.5", Find<TextBox>(manager, "tbDiagAddress").Text);
+            Assert.False(Find<Button>(manager, "btUseInstance").Enabled);
+        });
+    }
 }
