@@ -217,7 +217,7 @@ namespace qualelia.Controls
                 AutoCompleteItem AciNewAddressbook = new AutoCompleteItem(SharedStrings.Get("CreateAddressbook"), AutoCompleteImageList.New);
 
                 object instance = context.Instance;
-                string strCurrValue = value.ToString();
+                string strCurrValue = value?.ToString();
                 // An empty current value preselects the no-address-book entry; an unknown value
                 // leaves nothing selected.
                 AutoCompleteItem AciCurrentValue = string.IsNullOrEmpty(strCurrValue) ? AciNoAddressbook : null;
