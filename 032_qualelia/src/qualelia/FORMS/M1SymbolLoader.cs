@@ -110,7 +110,7 @@ namespace qualelia.Forms
 		{
 			progress.Position = 100;
 			// Setting DialogResult closes the modal dialog, so completion also dismisses it.
-			DialogResult = DialogResult.OK;
+			DialogResult = e.Error == null ? DialogResult.OK : DialogResult.Abort;
 		}
 
 		private void OnProgressChanged(object sender, qualelia.Controls.WorkerProgressEventArgs e)
