@@ -49,5 +49,64 @@ namespace qualelia.Client.IoManager.Tests
                 Assert.Equal(BitConverter.GetBytes(1.5f), written);
             }
         }
+
+        // a hex value entered with a minus sign is written as its two's complement, e.g. -1 as all ones
+        [Fact]
+        public void WriteFormWritesANegativeHexValueAsAllOnes()
+        {
+            using (HexViewer viewer = new HexViewer())
+            using (HexWriteForm form = new HexWriteForm(viewer))
+            {
+                viewer.SetData(new byte[32]);
+                byte[] written = null;
+                viewer.WriteData += (a, b) => written = b;
+                form.Show();
+                ShowHexAddress(viewer, true);
+                form.SetData(0x10, BitConverter.GetBytes(0));
+                Find<TextBox>(form, "tbData").Text = "-1";
+                ClosingMessageBoxes(() => Find<Button>(form, "btApply").PerformClick());
+                Assert.Equal(new byte[] { 0xFF, 0xFF, 0xFF, 0xFF }, written);
+            }
+        }
+
+        // a value that does not parse is refused and nothing is written
+        [Fact]
+        public void WriteFormWritesNothingForAValueThatDoesNotParse()
+        {
+            using (HexViewer viewer = new HexViewer())
+            using (HexWriteForm form = new HexWriteForm(viewer))
+            {
+                viewer.SetData(new byte[32]);
+                byte[] written = null;
+                viewer.WriteData += (a, b) => written = b;
+                form.Show();
+                ShowHexAddress(viewer, false);
+                Find<RadioButton>(form, "rbDec").Checked = true;
+                Find<TextBox>(form, "tbOffset").Text = "4";
+                Find<TextBox>(form, "tbData").Text = "12a";
+                Assert.Equal(1, ClosingMessageBoxes(() => Find<Button>(form, "btApply").PerformClick()));
+                Assert.Null(written);
+            }
+        }
+
+        // runs the action, closing each message box it shows; returns how many it showed
+        static int ClosingMessageBoxes(Action action)
+        {
+            int shown = 0;
+            using (Timer timer = new Timer { Interval = 50 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name.Contains("MessageBox"));
+                    if (box == null)
+                        return;
+                    shown++;
+                    box.Close();
+                };
+                timer.Start();
+                action();
+            }
+            return shown;
+        }
     }
 }
