@@ -26,4 +26,25 @@ public class s3a_EmailInterfaceTests
         Assert.Equal("cytaRio@example.com", account.EmailAddress);
         Assert.Equal(account.GUID, itf.iocc);
     }
+
+    // An account left without a name gets "host:port" when another account is added; the added account
+    // keeps its own name.
+    [Fact]
+    public void AddedAccountKeepsItsNameWhenThePreviousOneGetsTheDefault()
+    {
+        string added = null;
+        iocagx config = ApplyOnPage<iomajf>(PcInterfaceType.Email, page =>
+        {
+            Find<Button>(page, "btnAdd").PerformClick();
+            Find<TextBox>(page, "tbServerName").Text = "smtp.example.com";
+            Find<TextBox>(page, "tbAccountName").Text = "";
+            Find<Button>(page, "btnAdd").PerformClick();
+            added = Find<TextBox>(page, "tbAccountName").Text;
+        });
+        var itf = (iocto)config.iocd.Single(i => i.iokf == PcInterfaceType.Email);
+        string[] names = itf.ioca.Select(a => a.AccountName).ToArray();
+        Assert.StartsWith("smtp.example.com:", names[0]);
+        Assert.Equal(added, names[1]);
+        Assert.NotEqual(names[0], added);
+    }
 }
