@@ -32,5 +32,44 @@ namespace qualelia.Client.IoManager.Tests
                 File.Delete(cid);
             }
         }
+
+        // Deleting a data object that a data set entry references asks first (IEC61850_AttributeIsReferenced
+        // lists the entries); answering No keeps it.
+        [Fact]
+        public void DeletingAReferencedDataObjectAsksFirst()
+        {
+            iockg server = new iocagx().Iec61850Server;
+            iockh device = server.ioca[0];
+            var lln0 = (iockq)device.LogicalNodes.First();
+            iockt mod = ((iockk)lln0).iocb.First(o => o.Name == "Mod");
+            lln0.iocb.ioca().ioca(device.Name, lln0, mod.Name, "stVal", Iec61850FC.ST);
+            using (var form = new Form())
+            using (var tree = new iomafy { Dock = DockStyle.Fill })
+            {
+                form.Controls.Add(tree);
+                form.Show();
+                tree.ViewType = iomafx.iomb;
+                tree.Iec61850ServerCfg = server;
+                tree.SelectedNode = tree.GetNodeFromKey(mod.iofr);
+                int asked = 0;
+                using (var timer = new Timer { Interval = 50 })
+                {
+                    timer.Tick += (s, e) =>
+                    {
+                        Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name.Contains("MessageBox"));
+                        if (box == null)
+                            return;
+                        asked++;
+                        box.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(c.Controls.Cast<Control>())).OfType<Button>()
+                            .First(b => b.Text.Replace("&", "") == "No").PerformClick();
+                    };
+                    timer.Start();
+                    typeof(iomafy).GetMethod("OnDeleteClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                        .Invoke(tree, new object[] { tree, System.EventArgs.Empty });
+                }
+                Assert.Equal(1, asked);
+                Assert.Contains(mod, ((iockk)lln0).iocb);
+            }
+        }
     }
 }
