@@ -47,4 +47,27 @@ public class a10_S7OperandFormTests
             Assert.Equal("E4.0", form.Operand.GetName());
         }
     }
+
+    // In the digital mode OK takes a bit area only, not a word; in the analog mode, as the S7 variable tree opens the
+    // dialog for an analog grid, a word area is taken.
+    [Fact]
+    public void OkTakesTheAreaSizeOfTheMode()
+    {
+        using (var form = new S7OperandEditForm(new Collected()))
+        {
+            form.DataTypeMode = DataTypeMode.Digital;
+            form.Show();
+            Application.DoEvents();
+            TextBox operand = Find<TextBox>(form, "tbOperand");
+            Button ok = Find<Button>(form, "btOk");
+            operand.Text = "MW4";
+            Assert.False(ok.Enabled);
+            operand.Text = "M4.1";
+            Assert.True(ok.Enabled);
+
+            form.DataTypeMode = DataTypeMode.Analog;
+            operand.Text = "MW6";
+            Assert.True(ok.Enabled);
+        }
+    }
 }
