@@ -101,4 +101,14 @@ public class a9_PlaybackTests
         return ApplyOnPage(config => set(config.iocd.OfType<csLORDERELDiagConfigItem>().Single()),
             window => Nodes(Find<Crownwood.DotNetMagic.Controls.TreeControl>(window).Nodes).First(n => n.Text.Split(' ')[0] == "Playback"), edit);
     }
+
+    // A begin at an explicit time and an end at the file's end (its box at zero) stay so through the window's Apply.
+    [Fact]
+    public void ApplyKeepsAnExplicitBeginBeforeTheFileEnd()
+    {
+        iocagx applied = ApplyOnPlayback(playback => { playback.BeginTime = 50000000; playback.EndTime = 0; }, page => { });
+        csLORDERELDiagConfigItem saved = applied.iocd.OfType<csLORDERELDiagConfigItem>().Single();
+        Assert.Equal(50000000L, saved.BeginTime);
+        Assert.Equal(0L, saved.EndTime);
+    }
 }
