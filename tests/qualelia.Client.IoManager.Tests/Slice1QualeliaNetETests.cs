@@ -47,4 +47,19 @@ public class Slice1QualeliaNetETests
             Assert.Equal(DialogResult.Ignore, cfg.DialogResult);
         }
     }
+
+    // The NetE drift settings dialog saves a filter coefficient above 127, which its box takes, as the largest the
+    // setting holds.
+    [Fact]
+    public void DriftSettingsSaveACoefficientAbove127AsTheLargest()
+    {
+        var settings = new iocbnx();
+        using (var dlg = new View.jallaNex.qualeliaNetEDebugDriftSettingsForm())
+        {
+            dlg.LoadSettings(settings);
+            ((NumericUpDown)dlg.Controls.Find("nudOffsetFilterCoeff", true).Single()).Value = 200;
+            dlg.SaveSettings(settings);
+        }
+        Assert.Equal(sbyte.MaxValue, settings.ioca);
+    }
 }
