@@ -38,6 +38,7 @@ namespace qualelia.Client.Utility.Controls.Grid
         }
 
         CSignalTreeEx signalTree;
+        bool ownsTree = true;
 
         public RepositoryItemSignalTreeGridEdit()
         {
@@ -74,6 +75,7 @@ namespace qualelia.Client.Utility.Controls.Grid
             if (source == null) return;
             // Clones share the same tree instance rather than a copy.
             signalTree = source.signalTree;
+            ownsTree = false;
         } 
 
         public SignalTreeGridEdit CreateSignalTreeEdit()
@@ -87,8 +89,9 @@ namespace qualelia.Client.Utility.Controls.Grid
             {
                 if (SignalTree != null)
                 {
-                    // The item owns the tree and disposes it together with itself.
-                    SignalTree.Dispose();
+                    // The item owns the tree, unless Assign made it a copy, and disposes it together with itself.
+                    if (ownsTree)
+                        SignalTree.Dispose();
                     SignalTree = null;
                 }
             }
