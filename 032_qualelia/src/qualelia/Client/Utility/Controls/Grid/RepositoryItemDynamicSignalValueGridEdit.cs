@@ -80,6 +80,7 @@ namespace qualelia.Client.Utility.Controls.Grid
         /// </summary>
         private SignalId toExclude;
         private CSignalTreeEx signalTree;
+        private bool ownsTree = true;
         /// <summary>
         /// Object containing the static value
         /// </summary>
@@ -160,6 +161,7 @@ namespace qualelia.Client.Utility.Controls.Grid
             // Clones share the tree, the images and the static value object by reference.
             toExclude = source.toExclude;
             signalTree = source.signalTree;
+            ownsTree = false;
             staticValue = source.staticValue;
             imagePropValue = source.imagePropValue;
             imageSignal = source.imageSignal;
@@ -176,8 +178,9 @@ namespace qualelia.Client.Utility.Controls.Grid
             {
                 if (SignalTree != null)
                 {
-                    // The item owns the tree and disposes it together with itself.
-                    SignalTree.Dispose();
+                    // The item owns the tree, unless Assign made it a copy, and disposes it together with itself.
+                    if (ownsTree)
+                        SignalTree.Dispose();
                     SignalTree = null;
                 }
             }
