@@ -53,4 +53,35 @@ public class a15_TCNetSymbolBrowserTests
         }
         Assert.Equal(new[] { speed }, page.Created);
     }
+
+    // A symbol typed in that the file does not have, after one it has, leaves nothing chosen: OK is disabled.
+    [Fact]
+    public void AnUnknownSymbolTypedAfterAKnownOneDisablesOk()
+    {
+        TCNETAdapterParams file = InstanceTCNETAdapterWrapper.Instance.GetAdapterParams("a15Unknown");
+        var telegram = new TCNETTransmitTelegramObject("ST1", 1);
+        var scanblock = new TCNETTransmitScanblockObject(telegram, "TB1", 1);
+        var receive = new TCNETReceiveScanblockObject("ST1_SB1", 0) { Parent = scanblock };
+        var item = new TCNETTransmitScanblockItemObject(receive, "Drive", "STRUCT");
+        var speed = new TCNETSignalObject { Parent = item, Name = "Speed", DataType = "REAL", Supported = true, StartAddress = 32 };
+        item.Signals.Add(speed);
+        receive.Items.Add(item);
+        scanblock.Items.Add(receive);
+        telegram.Scanblocks.Add(scanblock);
+        file.Telegrams.Add(telegram);
+        file.Changed = true;
+
+        using (var form = new TCNetSymbolBrowser(new Page()))
+        {
+            form.FormMode = Mode.Select;
+            form.DataType = DataTypeMode.Analog;
+            form.SetAdr(new InstanceTCNETAdapterAddress { FullAdress = "a15Unknown.adr" });
+            form.Show();
+            form.m_sSelectedSymbol = "ST1_SB1.Drive.Speed";
+            Assert.True(Find<Button>(form, "btOK").Enabled);
+
+            form.m_sSelectedSymbol = "Pump";
+            Assert.False(Find<Button>(form, "btOK").Enabled);
+        }
+    }
 }
