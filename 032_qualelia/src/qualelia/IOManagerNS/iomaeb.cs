@@ -43,9 +43,9 @@ namespace qualelia.IOManagerNS
 
             // High byte of each TSAP goes to the first box, low byte to the second; e.g. 0x0102
             // shows as "01" and "02".
-            tbLocalResId.Text = (las >> 8).ToString("X2");
+            tbLocalResId.Text = ((las >> 8) & 255).ToString("X2");
             tbLocalRackID.Text = (las & 255).ToString("X2");
-            this.tbRemoteResId.Text = (rres >> 8).ToString("X2");
+            this.tbRemoteResId.Text = ((rres >> 8) & 255).ToString("X2");
             this.tbRemoteRackID.Text = (rres & 255).ToString("X2");
         }
 
