@@ -93,4 +93,30 @@ public class f3_SqlDatabaseModulePageTests
             Assert.Equal(21.5, Find<DataGridView>(results).Rows[0].Cells[0].Value);
         }
     }
+
+    // A write module's periodic flush timeout of a fraction of a second (10.5 s) shown on the Buffer tab stays
+    // 10500 ms when the page is left.
+    [Fact]
+    public void AFractionalFlushTimeoutIsKeptByTheBufferTab()
+    {
+        iocagx config = iocagx.iocbu(Path.Combine(Path.GetDirectoryName(typeof(ServerState).Assembly.Location), "qualelia.Server.IoConfig.xml"));
+        var module = new iocbmn { Name = "Line 1", ioca = iocahb.iomc };
+        config.iocz(module);
+        module.iocg.PeriodicFlushEnabled = true;
+        module.iocg.PeriodicFlushTimeoutMs = 10500;
+
+        using (var window = new iomjp(new ServerManager(new ServerState(), null, null), "127.0.0.1", null, null))
+        using (var host = new Form { Width = 800, Height = 600 })
+        {
+            window.Show();
+            var page = new iomabz { Dock = DockStyle.Fill };
+            host.Controls.Add(page);
+            host.Show();
+            page.iomax(module, module);
+            Assert.Equal(10.5m, Find<NumericUpDown>(Find<FileBufferConfigControl>(page), "spPeriodicFlush").Value);
+            page.iomay();
+        }
+
+        Assert.Equal(10500, module.iocg.PeriodicFlushTimeoutMs);
+    }
 }
