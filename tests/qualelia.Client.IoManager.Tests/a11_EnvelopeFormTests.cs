@@ -48,4 +48,40 @@ public class a11_EnvelopeFormTests
                 Directory.Delete(folder, true);
         }
     }
+
+    // Curves added in the editor to two expert modules that had none are both kept on the server.
+    [Fact]
+    public void CurvesAddedToTwoNewModulesAreBothKeptOnTheServer()
+    {
+        string folder = ServerFiles.Resolve("%serverpath%Envelopes");
+        var modules = new[] { 2, 3 }.Select(nr => new ModuleConfig { ModuleNr = nr, Name = "expert" + nr, ModuleType = ModuleType.InspectraExpert, Configuration = IoManagerApp.Instance.Configuration }).ToList();
+        try
+        {
+            using (var window = new iomjp(new ServerManager(new ServerState(), null, null), "127.0.0.1", null, null))
+            {
+                window.Show();
+                IoManagerApp.Instance.Configuration.Modules.AddRange(modules);
+                using (var form = new EnvelopeForm(modules[0], new Dictionary<int, List<InspectraEnvelopeHolder>>(), new EnvelopeServerStorage(EnvelopeSource.Spectrum)))
+                {
+                    form.Show();
+                    ToolStripItem add = Find<ToolStrip>(form, "toolStrip1").Items["addButtonItem"];
+                    add.PerformClick();
+                    ComboBox combo = Find<ComboBox>(form, "comboModules");
+                    combo.SelectedItem = combo.Items.Cast<object>().Single(i => (int)i.GetType().GetField("ModuleNr").GetValue(i) == 3);
+                    add.PerformClick();
+                    Find<Button>(form, "buttonOk").PerformClick();
+                }
+
+                var read = new FormManageReferenceCurves(EnvelopeSource.Spectrum).ioma();
+                Assert.Single(Assert.Contains(2, read));
+                Assert.Single(Assert.Contains(3, read));
+            }
+        }
+        finally
+        {
+            modules.ForEach(m => IoManagerApp.Instance.Configuration.Modules.Remove(m));
+            if (Directory.Exists(folder))
+                Directory.Delete(folder, true);
+        }
+    }
 }
