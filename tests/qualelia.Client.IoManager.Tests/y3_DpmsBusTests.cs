@@ -75,5 +75,31 @@ namespace qualelia.Client.IoManager.Tests
                 Assert.Equal(3, lines[1].info[3].mode);
             }
         }
+
+        // A redundant DPMS module's bus page shows the two lines on tabs: with the redundant line's tab shown, only that
+        // line's diagnostics are asked for, and the answer to them goes to the redundant line's slaves.
+        [Fact]
+        public void TheRedundantLineShowsItsOwnBusDiagnostics()
+        {
+            ApplyOnPage<DpmsBusControl>(PcInterfaceType.Anx, ModuleType.UD9205_20_3X, "Dpms", page =>
+            {
+                Find<Crownwood.DotNetMagic.Controls.TabControl>(page).SelectedIndex = 1;
+                Application.DoEvents();
+                qualelia.ServerConfig.DpmsDeviceControl.ClearDeviceCache();
+                var provider = new Slice2LinkProvider { Answer = (c, a) => c == DiagCommandType.DeviceDiag && (string)a == "10.9.8.5" ? (object)9 : null };
+                ((iomih)page).ionl(provider);
+                Assert.Equal(1, provider.Requests.Last().Offset);
+
+                byte[] bus = new byte[System.Runtime.InteropServices.Marshal.SizeOf(typeof(iomakj)) + 127];
+                bus[bus.Length - 127 + 3] = 1;
+                ((iomih)page).iomac("dpms", provider.RequestId, new object[] { new byte[] { 0, 0, 17 }, bus });
+                DpmsBusPanel redundant = All(page).OfType<DpmsBusPanel>().Single(p => p.LinkIndex == 1);
+                Assert.True(Find<lorderel.iomaa>(redundant, "slaveView").info[3].present);
+            }, (itf, module) =>
+            {
+                ((DpmsModule)module).IpAddress = "10.9.8.5";
+                ((DpmsModule)module).RedundancyMode = true;
+            }, iomf.ioma("RedundantBus"));
+        }
     }
 }
