@@ -134,7 +134,7 @@ internal class ibahy : ArchiverFormPanel, ibagl
 		buffer.MaxFileBufferHours = (int)spFileHours.Value;
 		buffer.PersistentFileBuffer = ckPersistent.Checked;
 		buffer.PeriodicFlushEnabled = ckFlush.Checked;
-		buffer.PeriodicFlushTimeoutMs = (int)spFlush.Value * 1000;
+		buffer.PeriodicFlushTimeoutMs = (int)(spFlush.Value * 1000);
 	}
 
 	public void ibaby()
