@@ -532,26 +532,10 @@ namespace qualelia.Client.View.Plr.ViewObjects.Label
 
             if (Settings.UseTransparentBackground)
             {
-                // A clone of the old bitmap is kept so the new background can be compared with it;
-                // the label is only updated when the pixels differ, which avoids flicker.
-                var oldBackground = (Bitmap)background?.Clone();
-                var previousBackground = background;
-
+                // The new background is compared with the old one; the label is only updated when
+                // the pixels differ, which avoids flicker.
                 var newBackground = (Bitmap) TransparencyHelper.CalculateBackground(viewHost3, label);
-                background = newBackground;
-
-                var isBackgroundEqual = ImagesComparer.AreEqual(oldBackground, background);
-                oldBackground?.Dispose();
-                if (!isBackgroundEqual)
-                {
-                    SetTransparentBackground();
-                    previousBackground?.Dispose();
-                }
-                else
-                {
-                    background = previousBackground;
-                    newBackground?.Dispose();
-                }
+                ReplaceBackground(newBackground);
             }
             else
             {
@@ -580,28 +564,13 @@ namespace qualelia.Client.View.Plr.ViewObjects.Label
 
             label.SuspendLayout();
 
-            var oldBackground = (Bitmap) background?.Clone();
-            var previousBackground = background;
-
             var newBackground = (Bitmap) TransparencyHelper.CalculateBackground(transparencyControlDictionary, label);
-            background = newBackground;
 
             // Resetting after the capture means paints that happen during the capture count toward
             // the next tick.
             transparencyControlDictionary.ResetPaintEventOccured();
 
-            var isBackgroundEqual = ImagesComparer.AreEqual(oldBackground, background);
-            oldBackground?.Dispose();
-            if (!isBackgroundEqual)
-            {
-                SetTransparentBackground();
-                previousBackground?.Dispose();
-            }
-            else
-            {
-                background = previousBackground;
-                newBackground?.Dispose();
-            }
+            ReplaceBackground(newBackground);
 
             label.ResumeLayout(true);
         }
@@ -620,6 +589,23 @@ namespace qualelia.Client.View.Plr.ViewObjects.Label
             }
             return borderSize;
         }
+        /// <summary>
+        /// Shows the new background and disposes the old one when their pixels differ; otherwise
+        /// the new one is disposed and the label keeps its background.
+        /// </summary>
+        private void ReplaceBackground(Bitmap newBackground)
+        {
+            if (ImagesComparer.AreEqual(background, newBackground))
+            {
+                newBackground?.Dispose();
+                return;
+            }
+            var previousBackground = background;
+            background = newBackground;
+            SetTransparentBackground();
+            previousBackground?.Dispose();
+        }
+
         private void SetTransparentBackground()
         {
             label.BackgroundImage = background;
