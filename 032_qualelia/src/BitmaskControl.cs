@@ -215,11 +215,9 @@ internal class BitmaskControl : UserControl
     private void trackBar1_Scroll(object sender, EventArgs e)
     {
         // The handler runs only on user scrolling, so this is the one place where the index is
-        // passed on to listeners; the SignalIndex setter also passes it on to the displays.
+        // passed on to listeners; the SignalIndex setter passes it on to the displays.
         int index = trackBar1.Value;
-        validMaskDisplay.SignalIndex = index;
-        okMaskDisplay.SignalIndex = index;
-        errorMaskDisplay.SignalIndex = index;
+        SignalIndex = index;
         if (SignalIndexChanged != null)
         {
             SignalIndexChanged(this, index);
