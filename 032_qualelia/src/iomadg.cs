@@ -407,11 +407,10 @@ internal class iomadg : Form
                                 }
                             }
                         }
-                    // The db node stays selected, but no data point is shown because the exact
-                    // element was not found.
-                    ShowDataPoint(null, text, false);
                     }
                 }
+            // Nothing matched, or the db node stays selected without its exact element: no data
+            // point is shown.
             ShowDataPoint(null, text, false);
             }
         finally
