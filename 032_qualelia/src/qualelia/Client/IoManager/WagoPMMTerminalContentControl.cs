@@ -535,7 +535,7 @@ namespace qualelia.Client.IOManager
 			}
 			catch (Exception ex)
 			{
-				qualeliaLogger.DebugFormat("Wago: firmware check failed: " + ex);
+				qualeliaLogger.DebugFormat("Wago: firmware check failed: {0}", ex);
 				MessageBox.Show(IOManagerMainForm.Instance, ex.Message, IOManagerResources.CheckFirmwareCaption);
 			}
 			finally
