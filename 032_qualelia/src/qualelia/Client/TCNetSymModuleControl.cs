@@ -701,8 +701,16 @@ namespace qualelia.Client
                 m_bGridEndReached[1] = true;
             }
 
-            this.dgvInput.GridView.FocusedRowHandle = nFreeInput;
-            this.dgvOutput.GridView.FocusedRowHandle = nFreeOutput;
+            m_bAddingSymbols = true;
+            try
+            {
+                this.dgvInput.GridView.FocusedRowHandle = nFreeInput;
+                this.dgvOutput.GridView.FocusedRowHandle = nFreeOutput;
+            }
+            finally
+            {
+                m_bAddingSymbols = false;
+            }
 
             this.m_tabControl.SelectedTab = bOutputsFirst ? tabOutputs : tabInputs;
             SymbolProposalForm dlg = GetSymbolProposalForm();
