@@ -147,6 +147,7 @@ namespace qualelia.Client
             if (String.IsNullOrEmpty(szProfileName))
                 szProfileName = GetDefaultProfileNameForSignal();
             SelectProfile(szProfileName);
+            UpdateLevel();
             UpdateValueHintsTriggerLine();
             m_boRefreshing = false;
         }
