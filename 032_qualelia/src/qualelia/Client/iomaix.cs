@@ -294,9 +294,8 @@ class iomaiy : iomls {
     }
 
     public override void iopb(ContextMenuStrip menu) {
-        // Only telegram nodes offer the rebuild entry; telegram 0 is excluded because the test is
-        // greater than zero.
-        if (iomw > 0 && iomx < 0) {
+        // Only telegram nodes offer the rebuild entry; the root and datagram nodes are excluded.
+        if (iomw >= 0 && iomx < 0) {
             // The item is created once per node and reused, so repeated menu openings do not
             // attach extra Click handlers.
             if (recreateMenuItem == null) {
