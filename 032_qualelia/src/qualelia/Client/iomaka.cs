@@ -24,7 +24,7 @@ namespace qualelia.Client
         {
             CS7UdpRequestSystemDiag data = null;
             var dpNew = dp as IDiagnoseProvider3;
-            if (dp != null && selected != null)
+            if (dpNew != null && selected != null)
             {
                 // The two subtypes get their module number shifted into separate ranges before the
                 // query: module 5 is sent as 1000005 for iocsn and 2000005 for iocasn, and as 5
