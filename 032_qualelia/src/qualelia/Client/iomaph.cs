@@ -547,10 +547,13 @@ namespace qualelia.Client
             }
             index++;
 
-            // The diagnostics page is always removed here, so after a tab selection only the
-            // linked-modules page of these two remains.
-            if (this.configMainSession.TabPages.IndexOf(this.tabPageDiagnostics) >= 0)
-                this.configMainSession.TabPages.Remove(this.tabPageDiagnostics);
+            // Moves the diagnostics page to the position right after the linked-modules page.
+            if (this.configMainSession.TabPages.IndexOf(this.tabPageDiagnostics) != index)
+            {
+                if (this.configMainSession.TabPages.Contains(this.tabPageDiagnostics))
+                    this.configMainSession.TabPages.Remove(this.tabPageDiagnostics);
+                this.configMainSession.TabPages.Insert(index, this.tabPageDiagnostics);
+            }
             index++;
         }
         #endregion select tab
