@@ -54,10 +54,12 @@ namespace qualelia.Client
 		{
 			module = newModule;
             // The cast to iocalv throws if the module is not one, and a null module gives a
-            // NullReferenceException. Once hidden, the marker grid is never shown again by this
-            // class.
+            // NullReferenceException. The marker grid is shown again when a module of the checked
+            // type is set.
             if(((iocalv)(newModule)).iojn != qualelia.IoConfiguration.ModuleType.ModuleTypeDeviceActiveTwo)
 			    HideMarkerGrid();
+            else
+                markerGrid.Visible = true;
             // Rows from the previous module are cleared in place, so the existing BindingList
             // instances stay bound.
             System.ComponentModel.BindingList<iomapz> bandList = bandGrid.DataSource as System.ComponentModel.BindingList<iomapz>;
