@@ -44,6 +44,7 @@ namespace qualelia.Client
 		public string ValueMask { get { return valueMask; } }
 
         private CSignalTreeEx signalTree;
+        private bool signalTreeShared;
         /// <summary>
         /// The setter configures the tree for single selection of signals only and adds the
         /// Unassigned node. A null value throws here.
@@ -54,6 +55,7 @@ namespace qualelia.Client
             set
             {
                 signalTree = value;
+                signalTreeShared = false;
                 signalTree.MultiSelect = false;
                 signalTree.Filter = SignalTreeFilter.OnlySignals;
                 signalTree.AddSpecialNode(SignalId.Unassigned.CompactNr, IOManagerResources.iomazu, 166);
@@ -73,8 +75,8 @@ namespace qualelia.Client
         }
 
         /// <summary>
-        /// The signal tree is shared by reference, not copied. Disposing either item disposes the
-        /// tree that the other still holds.
+        /// The signal tree is shared by reference, not copied. Only the item the tree was set on
+        /// disposes it.
         /// </summary>
         public override void Assign(RepositoryItem item)
         {
@@ -86,13 +88,14 @@ namespace qualelia.Client
 
             valueMask = castItem.valueMask;
             signalTree = castItem.signalTree;
+            signalTreeShared = true;
         }
 
         protected override void Dispose(bool disposing)
         {
             if (disposing)
             {
-                if (signalTree != null)
+                if (signalTree != null && !signalTreeShared)
                 {
                     signalTree.Dispose();
                     signalTree = null;
@@ -193,7 +196,8 @@ namespace qualelia.Client
         protected override void OnClosing(CancelEventArgs e)
         {
             base.OnClosing(e);
-            signalTree.Tree.AfterSelect -= new Crownwood.DotNetMagic.Controls.NodeEventHandler(OnTreeAfterSelect);
+            if (signalTree != null)
+                signalTree.Tree.AfterSelect -= new Crownwood.DotNetMagic.Controls.NodeEventHandler(OnTreeAfterSelect);
         }
 
         private System.Drawing.Size savedSize;
