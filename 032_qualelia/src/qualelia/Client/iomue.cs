@@ -98,7 +98,7 @@ namespace qualelia.Client
             // 
             // btAbort
             // 
-            this.btAbort.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+            this.btAbort.DialogResult = System.Windows.Forms.DialogResult.None;
             resources.ApplyResources(this.btAbort, "btAbort");
             this.btAbort.Name = "btAbort";
             this.btAbort.Click += new System.EventHandler(this.OnAbort);
@@ -197,8 +197,8 @@ namespace qualelia.Client
 
 		private void OnAbort(object sender, EventArgs e)
 		{
-			// Only sets a flag; btAbort's Cancel result is not what closes this dialog, since the
-			// Completed path sets OK.
+			// Only sets a flag; the dialog closes when the worker finishes and the Completed path
+			// sets OK.
 			cancelled = true;
 		}
     }
