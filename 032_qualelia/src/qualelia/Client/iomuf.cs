@@ -92,6 +92,7 @@ namespace qualelia.Client
                 cbLinks.SelectedIndex = 0;
                 cbLinks.Text = cbLinks.SelectedItem.ToString();
             }
+            iome();
             repositoryItemCheckEdit1.EditValueChanged += new System.EventHandler(this.OnEditValueChanged);
             ckMacroFilter.Checked = Profiler.ReadProfileBool("CFC", "MacroFilter", true);
             // The default timeout is 10; spTimeout has a minimum of 1, so a stored value below
