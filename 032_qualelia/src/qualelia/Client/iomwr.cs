@@ -646,8 +646,9 @@ namespace qualelia.Client
 
         protected void DiagnoseTab2(object[] objs)
         {
-            // Unlike DiagnoseTab1 there is no null check here, and a null CMmcInfo resets the tree
-            // to the bare overview node.
+            // Unlike DiagnoseTab1, a null result array or a null CMmcInfo resets the tree to the
+            // bare overview node.
+            if (objs == null) { OnStatusOfCpu((CMmcInfo)null); return; }
             if (objs.Length < 1) return;
             CMmcInfo mmc = objs[0] as CMmcInfo;
             OnStatusOfCpu(mmc);
