@@ -68,7 +68,8 @@ namespace qualelia.Configuration.IO
             this.Text = $"{val / 3600:D2}:{val % 3600 / 60:D2}:{val % 60:D2}";
             this.editBox.SelectionStart = 3 * _curSegment;
             this.editBox.SelectionLength = 2;
-            this.editBox.Focus();
+            if (this.ContainsFocus)
+                this.editBox.Focus();
         }
         /// <summary>
         /// Increments the value by the set increment (like clicking arrow up).
