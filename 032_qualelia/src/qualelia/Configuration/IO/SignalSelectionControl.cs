@@ -120,7 +120,7 @@ namespace qualelia.Configuration.IO
                 return value;
             
             _service = (IWindowsFormsEditorService)provider.GetService(typeof(IWindowsFormsEditorService));
-            if (_service == null)
+            if (_service == null || context == null)
                 return value;
             
             // The module is taken from the instance itself or from the profile, group or voltages
