@@ -200,7 +200,8 @@ namespace qualelia.Controls
 				AsyncCallback callback = new AsyncCallback(this.WorkCompletedCallback);
 				try
 				{
-					this.doWorkHandler.BeginInvoke(this, obj, callback, obj);
+					WorkerDoWorkEventHandler worker = new WorkerDoWorkEventHandler(this.doWorkHandler.Invoke);
+					worker.BeginInvoke(this, obj, callback, obj);
 				}
 				catch (Exception)
 				{
