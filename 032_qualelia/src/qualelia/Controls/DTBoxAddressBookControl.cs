@@ -53,9 +53,10 @@ namespace qualelia.Controls
         {
             // The configuration comes in as the sender. Any other sender leaves the grid
             // unchanged.
-            config = sender as IoConfigVersion;
-            if (config == null)
+            var newConfig = sender as IoConfigVersion;
+            if (newConfig == null)
                 return;
+            config = newConfig;
 
             DTBoxManager.Instance.ReloadAddressBooks(true);
 
