@@ -145,9 +145,9 @@ namespace qualelia.Controls
                 {
                     int tempMax = this.maxValue;
                     // Doubling stops only once the value is below the maximum. Example: max 128,
-                    // value 300 gives 256, then 512. A maximum of 0 or below never grows and this
-                    // loop never ends.
-                    while (this.currentValue >= this.maxValue)
+                    // value 300 gives 256, then 512. A maximum of 0 or below cannot grow by
+                    // doubling, so it is left as it is.
+                    while (this.currentValue >= this.maxValue && this.maxValue > 0)
                     {
                         this.maxValue *= 2;
                     }
