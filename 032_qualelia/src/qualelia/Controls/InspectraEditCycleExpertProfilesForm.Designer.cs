@@ -281,7 +281,7 @@ namespace qualelia.Controls
             }
 
             foreach (var f in addUs)
-                m_globalComposite.GetProfileUsage(f);
+                m_globalComposite.RemoveProfile(f);
             foreach (var f in newOnes)
                 m_globalComposite.AddProfile(f);
 
