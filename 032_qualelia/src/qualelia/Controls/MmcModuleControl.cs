@@ -161,7 +161,7 @@ namespace qualelia.Controls
             if (selectedRow < 0)
             {
                 isAnalog = false;
-                iocakk[] itemsDigital = iomcz.iocl(iocahb.MmcAnalog, true) as iocakk[];
+                iocakk[] itemsDigital = iomcz.iocl(iocahb.Digital, true) as iocakk[];
                 lastRow = itemsDigital.Length > 0 ? (iocakk)itemsDigital[0] : null;
 
                 for (int i = 0; i < itemsDigital.Length; ++i)
