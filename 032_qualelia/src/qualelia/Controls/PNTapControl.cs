@@ -386,7 +386,7 @@ namespace qualelia.Controls
 
         private string GetNameForAR(CPNDeviceInfo deviceInfo, int iIndex)
         {
-            if (deviceInfo != null && iIndex < deviceInfo.ARs.Count)
+            if (deviceInfo != null && deviceInfo.ARs != null && iIndex < deviceInfo.ARs.Count)
                 return deviceInfo.ARs[iIndex].GetName();
             return "AR";
         }
