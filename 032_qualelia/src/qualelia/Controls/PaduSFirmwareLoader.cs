@@ -28,7 +28,7 @@ namespace qualelia.Controls
             a.Reporter = this;
             this.InitializeComponent();
             m_provider = b;
-            ThreadPool.QueueUserWorkItem( new WaitCallback( this.RunUpdate ), a );
+            this.Shown += ( s, e ) => ThreadPool.QueueUserWorkItem( new WaitCallback( this.RunUpdate ), a );
         }
 
         private void RunUpdate( object a )
