@@ -953,8 +953,12 @@ namespace qualelia.Controls
                     {
                         // The node Image is used first. If it is missing, the list icon at
                         // ImageIndex is used.
-                        gbm.DrawImageUnscaled(((Node)src_nodes[i]).Image != null ? ((Node)src_nodes[i]).Image : 
-                            m_tree.ImageList.Images[((Node)src_nodes[i]).ImageIndex], 2, y);
+                        Image img = ((Node)src_nodes[i]).Image;
+                        int imgIndex = ((Node)src_nodes[i]).ImageIndex;
+                        if (img == null && imgIndex >= 0 && imgIndex < m_tree.ImageList.Images.Count)
+                            img = m_tree.ImageList.Images[imgIndex];
+                        if (img != null)
+                            gbm.DrawImageUnscaled(img, 2, y);
                         gbm.DrawString(((Node)src_nodes[i]).Text, m_tree.Font, SystemBrushes.HighlightText, 20, y);
                         y += rowlen;
                     }
