@@ -156,9 +156,9 @@ namespace qualelia.Controls
 
         public string ConnectionString
         {
-            // Only user and database are joined, even when the user box is disabled: "u1" and
-            // "db1" give "u1@db1".
-            get { return tbUser.Text + "@" + cbDbName.Text; }
+            // User, server and database are joined, and a disabled user box adds no user name:
+            // "u1", "srv" and "db1" give "u1@srv/db1".
+            get { return User + "@" + cbAddress.Text + "/" + cbDbName.Text; }
         }
 
         private void CheckConnectionStringChanged(object sender, EventArgs e)
