@@ -595,6 +595,13 @@ namespace qualelia.Controls
                 provider.Operand.SetAddress(baseEdit.Text);
 
                 var wndOpEditForm = Plc5ModuleCtrl.GetOperandEditForm();
+                // An open form of the link label cannot be shown as a dialog: it is closed, and
+                // a new one is made.
+                if (null != wndOpEditForm && wndOpEditForm.Visible)
+                {
+                    wndOpEditForm.Close();
+                    wndOpEditForm = Plc5ModuleCtrl.GetOperandEditForm();
+                }
 
                 if (null != wndOpEditForm)
                 {
