@@ -729,7 +729,7 @@ namespace qualelia.Data
 
          SlavesBusConfig sds = m_config as SlavesBusConfig;
          // In redundancy mode the bus number can only be edited on ModuleDiag rows.
-         if (sds.Parent.RedundancyMode && sColName == "BusNr" && direction != DPDirection.ModuleDiag)
+         if (sds != null && sds.Parent.RedundancyMode && sColName == "BusNr" && direction != DPDirection.ModuleDiag)
             e.Cancel = true;
       }
 
