@@ -318,6 +318,7 @@ namespace qualelia.Dialogs
 
     private void OnTreeAfterSelect(TreeControl sender, NodeEventArgs e)
     {
+      if(updating) return;
       ioclw symbol = e.Node.Tag as ioclw;
       if(symbol != null)
         this.UpdateSelectedSymbol(symbol, e.Node.Key as string, true);
@@ -388,6 +389,7 @@ namespace qualelia.Dialogs
               return; // symbol found
             }
           }
+          UpdateSelectedSymbol(null, text, false);
         }
       }
       finally
