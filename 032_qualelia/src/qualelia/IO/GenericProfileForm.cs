@@ -969,14 +969,17 @@ namespace qualelia.IO
             base.OnFormClosing(e);
 
             // ValidateOnClose returns true to keep the form open. Only the OK button counts as
-            // accepted; the close state is reset to Other afterwards, so closing any other way is
-            // treated as not accepted.
+            // accepted; the close state is reset to Other when the form stays open, so a later
+            // close any other way is treated as not accepted.
             bool accepted = _closeState == DialogCloseState.Ok;
             if (ValidateOnClose(ref accepted))
             {
                 e.Cancel = true;
             }
-            _closeState = DialogCloseState.Other;
+            if (e.Cancel)
+            {
+                _closeState = DialogCloseState.Other;
+            }
         }
 
         /// <summary>
