@@ -703,6 +703,8 @@ namespace qualelia.IO
             if (nrSamplesFromFirst.Value > res)
                 nrSamplesFromFirst.Value = 0;
             nrSamplesFromFirst.Maximum = res;
+            if (nrSamples.Value + nrSamplesFromFirst.Value > res)
+                nrSamples.Value = res - nrSamplesFromFirst.Value;
             nrSamples.Maximum = res;
             if (atMaximum)
                 nrSamples.Value = res - nrSamplesFromFirst.Value;
