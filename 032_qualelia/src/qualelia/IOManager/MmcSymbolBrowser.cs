@@ -591,7 +591,7 @@ namespace qualelia.iomanager
             // A bracket at position 0 is not treated as an index.
             if (loc > 0)
             {
-                text = b.Substring( 0, loc );
+                text = b.Substring( 0, loc ).ToUpper();
                 type = 0;
 
                 if (loc < b.Length - 2)
