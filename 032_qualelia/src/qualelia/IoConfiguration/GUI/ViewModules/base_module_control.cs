@@ -187,10 +187,14 @@ namespace qualelia.IoConfiguration.GUI.ViewModules
 
 		protected void SetWebBrowserControl()
 		{
-			// The browser is created once per control instance. It is not recreated when a
-			// different module is shown, and modules with empty Documentation get no browser at
-			// all.
-			if (m_webBrowser != null) return;
+			// The browser is recreated for each module shown, and modules with empty
+			// Documentation get no browser at all.
+			if (m_webBrowser != null)
+			{
+				modTab.Controls.Remove(m_webBrowser);
+				m_webBrowser.Dispose();
+				m_webBrowser = null;
+			}
 			string val = io_List.Documentation;
             if (string.IsNullOrEmpty(val))
 				return;
@@ -245,11 +249,13 @@ namespace qualelia.IoConfiguration.GUI.ViewModules
 		{
 			if (io_List.IsPlaceholder)
 			{
-				// Placeholder modules have no General tab. The tab is removed but never added back
-				// here.
+				// Placeholder modules have no General tab. The tab is removed here and added back
+				// for other modules.
 				if (tabControl1.TabPages.Contains(modTab))
 					tabControl1.TabPages.Remove(modTab);
 			}
+			else if (!tabControl1.TabPages.Contains(modTab))
+				tabControl1.TabPages.Insert(0, modTab);
 			if (io_List.GetNrIOs(designType, configLocked).Length != 0)
 			{
 				if (!tabControl1.TabPages.Contains(tabPageMonitor))
@@ -864,7 +870,7 @@ namespace qualelia.IoConfiguration.GUI.ViewModules
                 currentRowSignalType = designGrid.GridViewBlockType();
             // A non-empty prefix is returned only when the focused block type derives from
             // ISignalGridSignal. Property names then become "SGName", "SGComment1" and so on.
-            if (currentRowSignalType == null || !currentRowSignalType.IsSubclassOf(typeof(ISignalGridSignal)))
+            if (currentRowSignalType == null || !typeof(ISignalGridSignal).IsAssignableFrom(currentRowSignalType))
                 return string.Empty;
             return "SG";
         }
