@@ -823,7 +823,7 @@ internal class InspectraEditExpertProfilesForm : InspectraEditExpertProfilesForm
 			// A property that belongs to a copy group is reported as its group, so the whole group
 			// is copied.
 			if ( m_category != null )  //property belongs to a category
-				return;
+				m_targetProperty = null;
 
 		}
 		else
