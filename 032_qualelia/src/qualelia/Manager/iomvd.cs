@@ -55,7 +55,7 @@ namespace qualelia.Manager
             // check runs.
             changed |= m_refreshNeeded;
             m_refreshNeeded = false;
-            CheckServerAddressbooks();
+            changed |= CheckServerAddressbooks();
             return base.iomv(changed);
         }
 
