@@ -184,7 +184,8 @@ namespace qualelia.Managers
       if (_module.m_propInterface != it)
       {
         _module.m_propInterface = it;
-        _module.Driver.SetModified(false);
+        _module.Driver.SetModified(true);
+        ProductConfigurationForm.form.FormModified(_module, false);
         // The interface enum value minus 1 is clamped into the combo range 0..1, so an
         // out-of-range enum value still selects an existing entry.
         int k = Math.Max(0, Math.Min(m_strInterruptModes.Length - 1, (int)_module.m_propInterface - 1));
