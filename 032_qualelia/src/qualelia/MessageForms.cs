@@ -587,6 +587,24 @@ namespace qualelia
             gradientTimer.Interval = 10;
         }
         /// <summary>
+        /// Clean up any resources being used.
+        /// </summary>
+        /// <param name="disposing">if set to <c>true</c> [disposing].</param>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                if (components != null)
+                    components.Dispose();
+                if (gradientImage != null)
+                {
+                    gradientImage.Dispose();
+                    gradientImage = null;
+                }
+            }
+            base.Dispose(disposing);
+        }
+        /// <summary>
         /// Gets or sets the Interval of timer tick count for Speed of GradientWaitingBar
         /// </summary>
         /// <value>The System.Windows.Forms.Timer Ticks count.</value>
