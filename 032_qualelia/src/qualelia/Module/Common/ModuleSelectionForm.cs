@@ -124,15 +124,7 @@ namespace qualelia.Module.Common
             {
                 foreach (CDeviceModuleItem child in group.Modules)
                 {
-                    if (child is GroupModuleItem)
-                    {
-                        node = CreateModuleNode(child);
-                        node.Tag = module;
-                    }
-                    else
-                    {
-                        node.Nodes.Add(CreateModuleNode(child));
-                    }
+                    node.Nodes.Add(CreateModuleNode(child));
                 }
             }
             else
