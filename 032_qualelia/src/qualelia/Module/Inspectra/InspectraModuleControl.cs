@@ -794,6 +794,7 @@ namespace qualelia.Module.Inspectra
 						this.tabControl.TabPages.Remove(diagnosticsTabPage);
 					}
 					diagnosticsControl = null;
+					diagnosticsTabPage = null;
 				}
 			}
 
