@@ -417,7 +417,7 @@ namespace qualelia.Modules.IoModules
 			}
 			var bitNr = 0;
 			//PDA server sends symbols in format @"#1.1.1" or @"#1.1.1.1" or "#Q", not in ZickZack
-			string[] parts = symbol.Split('.');
+			string[] parts = symbol.TrimStart('#').Split('.');
 			// Symbols with fewer than three dotted parts, or with parts that are not numbers,
 			// leave the address columns as they were, and the name is still written.
 			if (parts.Length >= 3)
