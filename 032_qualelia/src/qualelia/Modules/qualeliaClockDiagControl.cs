@@ -48,7 +48,7 @@ namespace qualelia.Modules
                 qualelia.DiagnoseRequest req = new qualelia.DiagnoseRequest(DiagnoseRequestType.ProcessInfo);
                 req.Id = (int)qualeliaClockDevice.GetSerial();			// serial
                 req.Offset = 0;
-                req.Size = qualeliaClockDevice.GetSerial();				// len of registers
+                req.Size = 1;				// len of registers
                 requests.Add(req);
             }
 
