@@ -116,7 +116,7 @@ namespace qualelia.Modules
             req.RequestType = DiagnoseRequestType.ProcessInfo;
             req.Id = (int)qualeliaMpbClient.GetSerial();			    // serial
             req.Offset = 0;
-            req.Size = qualeliaMpbClient.GetSerial();				// len of registers
+            req.Size = 1;				// len of registers
             requests.Add(req);
 
             // add own requests
