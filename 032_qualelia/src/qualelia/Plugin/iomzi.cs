@@ -202,9 +202,9 @@ namespace qualelia.Plugin
                 {
                     foreach (CSymbolProcess sp in symbols)
                     {
-                        // GetParentList returns parents nearest-first, while the path is walked
-                        // from index 0. So with parents [P1, P0], node P1 is created at root level
-                        // and P0 below it.
+                        // GetParentList returns parents root-first, and the path is walked
+                        // from index 0. So with parents [P0, P1], node P0 is created at root level
+                        // and P1 below it.
                         List<CSymbolProcess> parents = GetParentList(sp);
                         parents.Add(sp);
 
@@ -325,7 +325,7 @@ namespace qualelia.Plugin
 
             while (parent != null)
             {
-                processParents.Add(parent);
+                processParents.Insert(0, parent);
                 parent = parent.Parent as CSymbolProcess;
             }
 
