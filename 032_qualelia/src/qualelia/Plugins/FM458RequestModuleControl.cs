@@ -715,6 +715,8 @@ namespace qualelia.Plugins
             }
           }
           SymbolEditor.SymbolData = TDCGR.GetSymbolFromFullName(text, rmCtrl.TypeOfCPU());
+          if (SymbolEditor.Visible)
+            SymbolEditor.Hide();
 
           if (SymbolEditor.ShowDialog(GridContainer) == DialogResult.OK)
           {
