@@ -51,9 +51,9 @@ namespace qualelia.Plugins.Mitsubishi
                     return;
 
                 MelsecOperand o;
-                // The result of TryParse is ignored, so whatever it puts into o becomes the cell
-                // value even for text that does not parse.
-                MelsecOperand.TryParse(s, pardc.DefaultAddressMode, out o);
+                // Text that does not parse is left as typed text and does not replace the cell value.
+                if (!MelsecOperand.TryParse(s, pardc.DefaultAddressMode, out o))
+                    return;
                 e.Value = o;
                 e.Handled = true;
             }
