@@ -68,7 +68,7 @@ namespace qualelia.Plugins
         // called by the IoManager to supply and refresh this panel with an Io object
         {
 
-			iocjf iif = eventInfo as iocjf;
+			iocjf iif = objectinfo as iocjf;
 			if (iif != null)
 			{
                 iocjn nc = iif;
