@@ -62,7 +62,9 @@ namespace qualelia.Plugins
 
 		private void closeForm(object sender, FormClosingEventArgs e)
 		{
-			// Cancelling the close keeps the form alive. Closing only hides it.
+			// Cancelling a user close keeps the form alive. Closing by the user only hides it.
+			if (e.CloseReason != CloseReason.UserClosing)
+				return;
 			e.Cancel = true;
 			this.Hide();
 		}
