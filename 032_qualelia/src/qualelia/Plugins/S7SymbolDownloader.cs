@@ -53,11 +53,17 @@ namespace qualelia.Plugins
 
             m_diagProv = p;
             m_destination = destination;
-            // The download runs on a pool thread so the dialog stays responsive; Report and
-            // Finished marshal back to the UI thread.
-            ThreadPool.QueueUserWorkItem(DownloadProc, p);
             Cursor = Cursors.WaitCursor;
             dpS7.Cursor = Cursors.WaitCursor;
+        }
+
+        protected override void OnShown(EventArgs e)
+        {
+            base.OnShown(e);
+
+            // The download runs on a pool thread so the dialog stays responsive; Report and
+            // Finished marshal back to the UI thread.
+            ThreadPool.QueueUserWorkItem(DownloadProc, m_diagProv);
         }
 
         void DownloadProc(object parameters)
@@ -179,6 +185,7 @@ namespace qualelia.Plugins
             // btOk
             // 
             this.btOk.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right;
+            this.btOk.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.btOk.Location = new System.Drawing.Point(564, 378);
             this.btOk.Name = "btOk";
             this.btOk.Size = new System.Drawing.Size(75, 23);
