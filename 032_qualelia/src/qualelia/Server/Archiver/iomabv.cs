@@ -230,6 +230,7 @@ namespace qualelia.Server.Archiver
             ctrl.AddressHandling = configuration.AddressHandling;
             ctrl.Port = configuration.Port;
             ctrl.SID = configuration.DbName;
+            ctrl.UseSid = configuration.UseSid;
             // SetAddress runs after AddressHandling, Port and SID are set. It may depend on them,
             // so keep this order.
             ctrl.SetAddress(configuration.DbAddress);
