@@ -310,10 +310,12 @@ namespace qualelia.ServerConfig
 
         public override void OnDataReceived(string command, int nDataType, object[] arguments)
         {
-            // Only diagnostic data is handled here; every other data type is dropped, not passed
-            // to the base.
+            // Only diagnostic data is handled here; every other data type is passed to the base.
             if (nDataType != diagDataType)
+            {
+                base.OnDataReceived(command, nDataType, arguments);
                 return;
+            }
 
             if (this.tabControl.SelectedTab == tabPageDiagnostics)
             {
@@ -633,7 +635,7 @@ namespace qualelia.ServerConfig
                 {
                     GinaConfigArgs files = ((DpmsDeviceConfig)this.Config).GetConfigFiles();
                     for (int i = 0; i < files.ConfigFiles.Length; i++)
-                        File.WriteAllText(Path.Combine(path, files.FileNames[i]), files.ConfigFiles[i]);
+                        File.WriteAllText(Path.Combine(path, files.FileNames[i]), files.ConfigFiles[i], Encoding.GetEncoding(1252));
                 }
 
                 MessageBox.Show(StringResources.GetString("DPMSWriteOk"));
