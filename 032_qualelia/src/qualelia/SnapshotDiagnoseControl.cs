@@ -553,15 +553,18 @@ namespace qualelia
                         subModuleDiagnoseObjects.Add(subModuleDiag);
 
                         // A row at the same position is reused even if it belonged to another
-                        // sub-module on the last poll. Its module object and index stay as they
-                        // were when the row was created.
+                        // sub-module on the last poll. Its module object and index are taken
+                        // from this poll.
                         if (dataSourceIndex < bindingList.Count)
                         {
                             // module already exists, update
-                            if (bindingList[dataSourceIndex].Update(subModuleDiag))
+                            SnapshotSubModuleViewModel existingModule =
+                                new SnapshotSubModuleViewModel(bindingList[dataSourceIndex].SubModuleDiagnoseObject, moduleDiag, subModuleIndex);
+                            if (existingModule.Update(subModuleDiag))
                             {
                                 dataChanged = true;
                             }
+                            bindingList[dataSourceIndex] = existingModule;
                         }
                         else
                         {
@@ -1097,10 +1100,6 @@ namespace qualelia
             args.Percent = (float)value.Percentage / 100;
             Rectangle r = myCoordRect.InterPolateBounds(progress);
 
-            // Paints a fixed 50x50 yellow circle at the graphics origin on every call, before any
-            // bounds check.
-            e.Graphics.FillEllipse(new SolidBrush(Color.Yellow), new Rectangle(0, 0, 50, 50));
-           
             // A segment that lies completely outside the cell, such as a new job before it slides
             // in or a finished job after it slides out, is skipped.
             if (r.Left >= e.Bounds.Right)
