@@ -73,7 +73,7 @@ namespace qualelia.TreeViewCS
                         bool foundPart = false;
                         foreach (TreeNode ndTmp in parNode.Nodes)
                         {
-                            if (!ndTmp.Checked)
+                            if (GetCheckState(ndTmp) != CheckedState.Checked)
                             {
                                 foundPart = true;
                                 break;
@@ -128,7 +128,7 @@ namespace qualelia.TreeViewCS
                         bool foundPart = false;
                         foreach (TreeNode ndTmp in parNode.Nodes)
                         {
-                            if (ndTmp.Checked)
+                            if (GetCheckState(ndTmp) != CheckedState.Unchecked)
                             {
                                 foundPart = true;
                                 break;
@@ -463,7 +463,8 @@ namespace qualelia.TreeViewCS
 							iterator = iterator.NextNode;
 							firstNodeIndex++;
 						}
-						multipleSelectedNodes.Add(iterator);
+						if(multipleSelectedNodes.Contains(iterator) == false)
+							multipleSelectedNodes.Add(iterator);
 					}
 					else
 					{
