@@ -179,7 +179,7 @@ namespace qualelia.UserControls.ModuleDiagControls.GenericDeviceModuleDiag
                             ModuleVersionInfo versionInfo = null;
                             // Device slots start at 0: slot 0 fills row X1, and slot 5 goes into a
                             // row named X6 created on demand.
-                            if (slot < versions.Count)
+                            if (slot < 5)
                             {
                                 versionInfo = versions[slot];
                                 versionInfo.Changed = false;
