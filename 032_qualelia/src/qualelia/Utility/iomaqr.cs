@@ -565,7 +565,7 @@ namespace qualelia.Utility
 				return;
 
 		    int iNumber;
-		    if (Int32.TryParse(chkBox.Name.Substring("chkDbgCh".Length), out iNumber))
+		    if (Int32.TryParse(chkBox.Name.Substring("ckDbgCh".Length), out iNumber))
                 ioc.iocag[iNumber].iocb = chkBox.Checked;
 		}
 
