@@ -867,9 +867,11 @@ namespace qualelia.View.Forms
                     return;
                 using (new WaitCursor())
                 {
-                    // BGTObject being found is taken to mean a node keyed by the group name exists
-                    // at the root.
+                    // A node keyed by the group name exists at the root only when the processor
+                    // filter does not exclude that group.
                     Node nc = treeCFC.GetNodeFromKey(CPUKey);
+                    if (nc == null)
+                        return;
                     node = nc;
                     nc.Expand();
 
