@@ -319,14 +319,15 @@ namespace qualelia
         public void iomb(IBANETECFG_IMG_DESCR descr)
         {
             // The casts can't overflow the uint because Maximum is 16777216; for the ushort fields
-            // the cap is 1024, except FragmentSize, whose 16777216 cap is above ushort range.
+            // the cap is 1024, except FragmentSize, whose 16777216 cap is above ushort range, so
+            // it is clamped to 65535.
             descr.TotalSizeOfImage = (uint)numImgSize.Value;
             descr.Fragmented = ckFragmented.Checked;
             // Only the fields for the chosen mode are written, so the fields for the other mode
             // keep what they held before.
             if(descr.Fragmented)
             {
-                descr.FragmentSize = (ushort)numFragSize.Value;
+                descr.FragmentSize = (ushort)Math.Min(numFragSize.Value, ushort.MaxValue);
                 descr.NumOfFragments = (ushort)numFragNumber.Value;
             }
             else
