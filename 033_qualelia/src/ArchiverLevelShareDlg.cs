@@ -113,7 +113,7 @@ public class ArchiverLevelShareDlg : Form
 			{
 				currentShare.Value.MaxUsers = (int)numSimulUsers.Value;
 			}
-			else
+			else if (currentShare.Value.MaxUsers != -2)
 			{
 				currentShare.Value.MaxUsers = -1;
 			}
@@ -161,7 +161,7 @@ public class ArchiverLevelShareDlg : Form
 			{
 				currentShare.Value.MaxUsers = (int)numSimulUsers.Value;
 			}
-			else
+			else if (currentShare.Value.MaxUsers != -2)
 			{
 				currentShare.Value.MaxUsers = -1;
 			}
