@@ -96,7 +96,6 @@ public class BouncingProgressBar : UserControl {
         }
         this.DrawBorder(g);
         barBrush.Dispose();
-        g.Dispose();
     }
     public BarStyle Style {
         get {
