@@ -31,25 +31,25 @@ public class Indicator : Label {
     private void DrawBar(Graphics g) {
         int left = 0;
         int top = 0;
-        // The fill is value / (maximum - minimum) of the size. For example, value 25 in 0..100 on
+        // The fill is (value - minimum) / (maximum - minimum) of the size. For example, value 25 in 0..100 on
         // a 200 px label fills 50 px.
-        int width = (int)System.Math.Round((double)((double)value / (double)(maximum - minimum) * this.Width));
+        int width = (int)System.Math.Round((double)((double)(value - minimum) / (double)(maximum - minimum) * this.Width));
         int height = this.Height;
         System.Drawing.Drawing2D.LinearGradientMode gradientMode = System.Drawing.Drawing2D.LinearGradientMode.Horizontal;
         switch (direction) {
             case FillDirection.RightToLeft:
                 // For RightToLeft the left edge is moved in and the full width is kept. Value 25
                 // of 100 on 200 px starts the fill at 150.
-                left = (int)System.Math.Round(this.Width * (1 - value / (double)(maximum - minimum)));
+                left = (int)System.Math.Round(this.Width * (1 - (value - minimum) / (double)(maximum - minimum)));
                 width = this.Width;
                 break;
             case FillDirection.TopToBottom:
                 width = this.Width;
-                height = (int)System.Math.Round((double)((double)value / (double)(maximum - minimum) * this.Height));
+                height = (int)System.Math.Round((double)((double)(value - minimum) / (double)(maximum - minimum) * this.Height));
                 gradientMode = System.Drawing.Drawing2D.LinearGradientMode.Vertical;
                 break;
             case FillDirection.BottomToTop:
-                top = (int)System.Math.Round(this.Height * (1 - value / (double)(maximum - minimum)));
+                top = (int)System.Math.Round(this.Height * (1 - (value - minimum) / (double)(maximum - minimum)));
                 width = this.Width;
                 gradientMode = System.Drawing.Drawing2D.LinearGradientMode.Vertical;
                 break;
