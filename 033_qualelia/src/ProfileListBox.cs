@@ -45,7 +45,7 @@ internal class ProfileListBox : EditableListBox {
 
     protected override void OnDrawItem(DrawItemEventArgs e) {
         // Only real item rows are custom drawn. Any other index is handed to the base class.
-        if (e.Index < Items.Count) {
+        if (e.Index >= 0 && e.Index < Items.Count) {
             if ((e.State & DrawItemState.Selected) == DrawItemState.Selected) {
                 e.Graphics.FillRectangle(Brushes.Moccasin, e.Bounds);
             } else {
