@@ -280,9 +280,9 @@ namespace cytaRio.Client.Controls.ArchiverConfig
 			// interval, so the interval survives while flushing is off. For example, -10 means off
 			// with 10 kept.
 			ckFlush.Checked = curLevel.FlushInterval > 0;
-			// An absolute value of 0 or above 1000 is outside the spinner range of 1 to 1000, and
-			// Value throws.
-			spFlush.Value = Math.Abs(curLevel.FlushInterval);
+			// An absolute value of 0 or above 1000 is outside the spinner range of 1 to 1000, so
+			// it is clamped to that range.
+			spFlush.Value = Math.Min(spFlush.Maximum, Math.Max(spFlush.Minimum, Math.Abs((decimal)curLevel.FlushInterval)));
 			
 			ckAsyncFileAccess.Checked = curLevel.AsyncFileAccess;
 			ckParallelProcessing.Checked = curLevel.ParallelProcessing;
