@@ -35,7 +35,7 @@ internal class InspectraChannelDataIterator : IInspectraChannelDataIterator, ICh
 			// it.
 			_i = -2147483647;
 		}
-		if (x >= _end || x >= _data[_data._count - 1].X)
+		if (x >= _end || x > _data[_data._count - 1].X)
 		{
 			_i = -2147483647;
 		}
