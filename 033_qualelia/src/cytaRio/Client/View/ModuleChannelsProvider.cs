@@ -18,6 +18,10 @@ public class ModuleChannelsProvider : IModuleChannelsProvider
 	/// </summary>
 	public List<string> GetAnalogChannels(int modnr, bool signalModuleNr)
 	{
+		if (_ici._config == null)
+		{
+			return new List<string>();
+		}
 		return _ici._config.GetAnalogSignals(modnr, signalModuleNr);
 	}
 }
