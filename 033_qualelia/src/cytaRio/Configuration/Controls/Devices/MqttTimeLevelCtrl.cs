@@ -207,7 +207,11 @@ namespace cytaRio.Configuration.Controls.Devices
 				xCertLoginHelper.Enabled = !isLocked;
 			}
 			else
+			{
+				tbUserName.ReadOnly = false;
+				xTbPassword.ReadOnly = false;
 				ResetLoginUi((CMqttConnectorSettings.LoginMode) cbAuthMode.SelectedIndex);
+			}
 
 			// last will
 			ckLastWill.Enabled = !isLocked;
