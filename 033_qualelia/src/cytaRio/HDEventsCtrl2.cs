@@ -256,12 +256,11 @@ namespace cytaRio
                             }
                             config.Active = localEventData.Active;
                         }
-                        // A new event takes one more than the highest Id collected so far. With
-                        // Ids 0, 3 and 5 already in signals it gets 6. Only configs earlier in
-                        // this walk are counted.
+                        // A new event takes one more than the highest Id in the whole tree or
+                        // collected so far. With Ids 0, 3 and 5 present it gets 6.
                         if (config.Id == -1)
                         {
-                            int id = -1;
+                            int id = GetHighestEventId(ctlEvent.GetEventNodes());
                             foreach (EventSignalConfig es in signals)
                             {
                                 if (es.Id > id)
@@ -399,6 +398,29 @@ namespace cytaRio
                     }
                 }
             }
+        }
+
+        private int GetHighestEventId(Crownwood.DotNetMagic.Controls.NodeCollection nodes)
+        {
+            int id = -1;
+            foreach (Crownwood.DotNetMagic.Controls.Node node in nodes)
+            {
+                var data = node.Tag as ControlEventTreeData;
+                if (data == null)
+                {
+                    id = Math.Max(id, GetHighestEventId(node.Nodes));
+                    continue;
+                }
+                if (data.LocalEventData == null)
+                    continue;
+                var es = data.LocalEventData.Tag as EventSignalConfig;
+                var tag = data.LocalEventData.Tag as XmlNode;
+                if (tag != null)
+                    es = EventSignalConfig.LoadFromXml(tag, true);
+                if (es != null && es.Id > id)
+                    id = es.Id;
+            }
+            return id;
         }
 
         internal class EventConfigFileDescription : ConfigFileDescription
