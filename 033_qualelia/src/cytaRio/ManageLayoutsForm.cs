@@ -219,12 +219,12 @@ namespace cytaRio
                     if (foreColor == Color.Transparent)
                         foreColor = layout.ForegroundColor;
                     else if (foreColor.ToArgb() != layout.ForegroundColor.ToArgb())
-                    { foreColor = Color.FromArgb(1, 1, 1, 1); break; }
+                    { foreColor = Color.FromArgb(1, 1, 1, 1); }
 
                     if (backColor == Color.Transparent)
                         backColor = layout.BackgroundColor;
                     else if (backColor.ToArgb() != layout.BackgroundColor.ToArgb())
-                    { backColor = Color.FromArgb(1, 1, 1, 1); break; }
+                    { backColor = Color.FromArgb(1, 1, 1, 1); }
 
                     if (layout.OnlyAddSigRefWhenVisible) loadCount++; else noLoadCount++;
                 }
