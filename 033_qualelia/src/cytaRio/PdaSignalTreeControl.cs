@@ -190,9 +190,9 @@ namespace cytaRio
           return true;
 
         // not only the hds signals, we also want the subsignals
-        if (_hdTreeNodes.VectorNodes.Contains(_trvSignals.SelectedNode)
-            || _hdTreeNodes.AsteriskNodes.Contains(_trvSignals.SelectedNode)
-            || _hdTreeNodes.CustomNodes.Contains(_trvSignals.SelectedNode))
+        if (_hdTreeNodes.VectorNodes.Contains(node)
+            || _hdTreeNodes.AsteriskNodes.Contains(node)
+            || _hdTreeNodes.CustomNodes.Contains(node))
           return true;
       }
 
