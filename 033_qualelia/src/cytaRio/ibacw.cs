@@ -61,10 +61,13 @@ namespace cytaRio
                 if (Guid.TryParse(pathParts[i], out viewGuid))
                 {
                     ContainedView contained = container.GetContainedView(viewGuid);
-                    // A GetContainedView result of null is not checked here, so every GUID on the
-                    // path must name a view in the current container.
-                    container = contained.View as IViewContainer;
-                    layoutView = contained.View as ibacx;
+                    // A GUID that names no view in the current container is skipped in the same
+                    // way as a part that is not a GUID.
+                    if (contained != null)
+                    {
+                        container = contained.View as IViewContainer;
+                        layoutView = contained.View as ibacx;
+                    }
                 }
                 if (layoutView != null)
                     excluded.Add(layoutView.LayoutGuid);
