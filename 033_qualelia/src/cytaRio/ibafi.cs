@@ -114,7 +114,7 @@ namespace cytaRio
 				long result = 0L;
 				lock (this.timeLock)
 				{
-					for (int i = 0; i < this.receiveTimes.GetMostRecentIndex(); i++)
+					for (int i = 0; i <= this.receiveTimes.GetMostRecentIndex(); i++)
 					{
 						if (this.dataTimes.Get(i) > result)
 						{
