@@ -111,13 +111,13 @@ namespace cytaRio
                 return float.NaN;
             }
 
-            // The scan walks Dots from the front and returns the first dot with X not above index,
-            // so between the ends it yields the first point's value, not the nearest earlier one.
-            foreach(var dot in m_list.Dots)
+            // The scan walks the list from the back and returns the first point with X not above index,
+            // so between the ends it yields the latest point at or before index.
+            for (int i = m_list.Count - 1; i >= 0; i--)
             {
-                if(dot.X <= index)
+                if(m_list[i].X <= index)
                 {
-                    return dot.Y;
+                    return m_list[i].Y;
                 }
             }
             
@@ -299,8 +299,8 @@ namespace cytaRio
 
         #region Members
         /// <summary>
-        /// Changing this through StandAlone notifies every handler slot, so both slots must be
-        /// filled first.
+        /// Changing this through StandAlone notifies every filled handler slot; empty slots are
+        /// skipped.
         /// </summary>
         private bool m_bStandAlone;
 
@@ -362,10 +362,10 @@ namespace cytaRio
                     return;
                 }
                 m_bStandAlone = value;
-                // An empty slot holds null, so this loop throws if either handler is unset.
+                // An empty slot holds null and is skipped.
                 foreach (var item in m_baseHandlers)
                 {
-                    item.OnStandAloneChanged();
+                    item?.OnStandAloneChanged();
                 }
             }
         }
@@ -746,13 +746,12 @@ namespace cytaRio
         /// </summary>
         public void Dispose()
         {
-            // Slot 0 is only cleared and not disposed; slot 1 is disposed and then cleared, and an
-            // empty slot 1 throws here.
+            // Slot 0 is only cleared and not disposed; slot 1 is disposed if set and then cleared.
             for (int i = 0; i < m_baseHandlers.Length; i++)
             {
                 if (i != 0)
                 {
-                    m_baseHandlers[i].Dispose();
+                    m_baseHandlers[i]?.Dispose();
                 }
                 m_baseHandlers[i] = null;
             }
@@ -854,8 +853,8 @@ namespace cytaRio
             List<string> stepsOrNoSync = new List<string>(ids.Length);
             foreach (string item in ids)
             {
-                // The check reads ids[0], not item, so either every id or none is passed on.
-                if (IdHelper.GetProviderId(ids[0]) == 0)
+                // Each id is checked on its own provider.
+                if (IdHelper.GetProviderId(item) == 0)
                 {
                     stepsOrNoSync.Add(item);
                 }
@@ -879,13 +878,13 @@ namespace cytaRio
 
 
         /// <summary>
-        /// Calls every slot and throws if either handler slot is empty.
+        /// Calls every filled slot and skips an empty handler slot.
         /// </summary>
         public void SyncStepsOnly(bool enabled)
         {
             foreach (var baseHandler in m_baseHandlers)
             {
-                baseHandler.TimeSyncSet(enabled);
+                baseHandler?.TimeSyncSet(enabled);
             }
         }
 
@@ -893,7 +892,7 @@ namespace cytaRio
         {
             foreach (var handler in m_baseHandlers)
             {
-                handler.TimeSyncInit();
+                handler?.TimeSyncInit();
             }
         }
 
