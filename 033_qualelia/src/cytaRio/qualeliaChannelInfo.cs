@@ -202,7 +202,7 @@ namespace cytaRio
 
             // Predicts Seconds/Interval between from start and last estimation
             double betterLocalTimeFromStart = (deltaSinceBeginInMs * (deltaInMiliseconds - 1) / 2 + index) /
-                deltaInMiliseconds + PostTransferDifference.TotalMilliseconds / TimeSpan.TicksPerMillisecond;
+                deltaInMiliseconds + PostTransferDifference.TotalMilliseconds;
             // The tick difference becomes milliseconds; 20,000 ticks gives 2 ms.
             double currentDrift = (double)(((double)(sampleTime - actualSystemTime)) / TimeSpan.TicksPerMillisecond);
 
