@@ -321,18 +321,18 @@ public partial class ibaau : ISponsor, ibaal, IPdaServerManager7, IPdaServerMana
             m_bVersion_5_23_10_0 = false;
             PdaServerVersionInfo pdaVersInfo = m_proxy.GetVersionInfo();
             m_szClientVersion = pdaVersInfo.MainVersion;
-            // The server's main version is compared as a string, so each flag is true when that
-            // string sorts at or after the threshold, for example "6.35.0" sets all three flags
-            // and "6.34.0" sets only the first two.
-            if (String.Compare(VERSION_5_17_12_0, pdaVersInfo.MainVersion) <= 0)
+            // The server's main version is compared part by part as numbers, so each flag is true
+            // when that version is at or after the threshold, for example "6.35.0" sets all three
+            // flags and "6.34.0" sets only the first two.
+            if (CompareVersionStrings(VERSION_5_17_12_0, pdaVersInfo.MainVersion) <= 0)
             {
                 m_bVersion_5_17_12_0 = true;
             }
-            if (String.Compare(VERSION_5_23_7_0, pdaVersInfo.MainVersion) <= 0)
+            if (CompareVersionStrings(VERSION_5_23_7_0, pdaVersInfo.MainVersion) <= 0)
             {
                 m_bVersion_5_23_7_0 = true;
             }
-            if (String.Compare(VERSION_5_23_10_0, pdaVersInfo.MainVersion) <= 0)
+            if (CompareVersionStrings(VERSION_5_23_10_0, pdaVersInfo.MainVersion) <= 0)
             {
                 m_bVersion_5_23_10_0 = true;
             }
@@ -442,6 +442,14 @@ public partial class ibaau : ISponsor, ibaal, IPdaServerManager7, IPdaServerMana
         }
 
         return m_bConnected;
+    }
+
+    private static int CompareVersionStrings(string a, string b)
+    {
+        Version va, vb;
+        if (Version.TryParse(a, out va) && Version.TryParse(b, out vb))
+            return va.CompareTo(vb);
+        return String.Compare(a, b);
     }
 
     private string EncodeUserInfo()
