@@ -2302,6 +2302,8 @@ internal partial class ibagn : Form, IArchiverDiagnoseEventHandler
 				string url = GetSelectedPath();
 
 				ArchiverConfiguration loadedConfig = LoadConfigFromFile(openFileDialog.FileName);
+				if (loadedConfig == null)
+					throw new Exception(ibalm.ibaa("InvalidConfigZip"));
 
 				config = loadedConfig;
 				FileName = openFileDialog.FileName;
