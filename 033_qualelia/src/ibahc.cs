@@ -23,7 +23,8 @@ public partial class ibahc : UserControl, ibagl, iomeg, ibagm
     {
         this.ibaa();
         IArchiverDiagnoseProvider provider = ibagn.Instance.CreateDiagnoseProvider();
-        this.ibat(provider);
+        if (provider != null)
+            this.ibat(provider);
     }
     public void iomax(object data)
     {
