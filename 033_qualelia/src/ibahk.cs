@@ -97,9 +97,7 @@ internal partial class ibahk : UserControl, ibagl, iomeg, ibagp
 		InitializeComponent();
 
 		// Profiles pick a colour by their position in the archiver's profile list modulo 16, so
-		// profiles 16 apart share a colour. Blue and red also appear twice in the table. A tree
-		// node whose colour differs from its parent is taken to belong to another profile, see
-		// HasSignalsOfOtherProfile.
+		// profiles 16 apart share a colour. Blue and red also appear twice in the table.
 		profileColors = new Color[]
 		{
 			Color.FromArgb(unchecked((int)0xFF0000FF)), // blue
@@ -971,10 +969,14 @@ internal partial class ibahk : UserControl, ibagl, iomeg, ibagp
 	{
 		foreach (Node n in parent.Nodes)
 		{
-			// An unchecked child whose colour differs from its parent is taken to belong to
-			// another profile and would be reassigned by this check.
-			if (!n.Checked && n.ForeColor != parent.ForeColor)
-				return true;
+			// An unchecked signal assigned to another profile would be reassigned by this check.
+			CSignal sig = n.Tag as CSignal;
+			if (!n.Checked && sig != null)
+			{
+				int index = workingSignals.ibab(sig.Id);
+				if (index >= 0 && workingSignals[index].Profile != CurrentProfile)
+					return true;
+			}
 
 			if (HasSignalsOfOtherProfile(n))
 				return true;
