@@ -625,9 +625,9 @@ namespace qualelia.Address_Space
 
                 string repeater = "";
                 if (idValue == DBIdColumnValue.Editable)
-                    repeater = tbIdValue.Text;
+                    repeater = tbIdValue.Text.Replace("{", "{{").Replace("}", "}}");
                 else if (idValue == DBIdColumnValue.Signalname)
-                    repeater = !string.IsNullOrEmpty(this.scIdSignal.Value) ? this.scIdSignal.Value : qualelia.Client.ClientResources.DB_IDCOL_SIGNAL;
+                    repeater = (!string.IsNullOrEmpty(this.scIdSignal.Value) ? this.scIdSignal.Value : qualelia.Client.ClientResources.DB_IDCOL_SIGNAL).Replace("{", "{{").Replace("}", "}}");
                 else if (idValue == DBIdColumnValue.Index)
                     repeater = "A_0_{0}";
                 else if (idValue == DBIdColumnValue.Index1)
