@@ -198,7 +198,7 @@ namespace qualelia.Client.Archiver
 
             // This scales by 1000 back into thousandths, so 2.5 is stored as 2500. The spin
             // maximum of 214748 keeps the product within int range.
-            profile.Lengthbase = (int)(Convert.ToDouble(spLength.Value) * 1000);
+            profile.Lengthbase = (int)(spLength.Value * 1000);
 
             // If no radio button is checked, the existing LengthFilterMode is kept.
             if (rbLNone.Checked)
