@@ -206,16 +206,32 @@ namespace qualelia.Client
             writer.WriteStartElement("ClientConfiguration");
             writer.WriteStartElement("Servers");
             writer.WriteStartElement("Server");
-            if (!SavePasswordPda)
-                this.ServerInfo.Password = "";
-            this.ServerInfo.SaveToXml(writer);
+            string pdaPassword = this.ServerInfo.Password;
+            try
+            {
+                if (!SavePasswordPda)
+                    this.ServerInfo.Password = "";
+                this.ServerInfo.SaveToXml(writer);
+            }
+            finally
+            {
+                this.ServerInfo.Password = pdaPassword;
+            }
             writer.WriteEndElement();
             writer.WriteEndElement();
             writer.WriteStartElement("HdServers");
             writer.WriteStartElement("HdServer");
-            if (!SavePasswordHd)
-                this.HdServerInfo.Password = "";
-            this.HdServerInfo.SaveToXml(writer);
+            string hdPassword = this.HdServerInfo.Password;
+            try
+            {
+                if (!SavePasswordHd)
+                    this.HdServerInfo.Password = "";
+                this.HdServerInfo.SaveToXml(writer);
+            }
+            finally
+            {
+                this.HdServerInfo.Password = hdPassword;
+            }
             writer.WriteEndElement();
             writer.WriteEndElement();
             XmlHelper.AddElement(writer, "Monitor", this.Monitor);
@@ -287,7 +303,8 @@ namespace qualelia.Client
                     WriteCfg();
                     newConfigFilePath = System.IO.Path.Combine(configPath, "cytaRioClient.cfg");
                     File.Copy(cfgFileName, newConfigFilePath, true);
-                    File.Copy(LayoutFile, System.IO.Path.Combine(configPath, "CurrentLayout.lay"), true);
+                    if (File.Exists(LayoutFile))
+                        File.Copy(LayoutFile, System.IO.Path.Combine(configPath, "CurrentLayout.lay"), true);
                 }
 
                 // create client shortcut
