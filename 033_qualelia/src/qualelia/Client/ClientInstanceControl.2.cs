@@ -517,10 +517,10 @@ namespace qualelia.Client
 
 			miSaveLayoutOnServer.Enabled =
 				PdaConnected && (userInfo.PdaUser.HasRight(PdaServerRightsFlag.Admin) || userInfo.PdaUser.HasRight(PdaClientRightsFlag.SaveLayoutOnServer))
-				|| m_HdClient.IsConnected() && (userInfo.HdUser.HasRight(qualelia.HD.Common.PdaClientUser.ServerFlags.Admin) || userInfo.HdUser.HasRight(qualelia.HD.Common.PdaClientUser.ClientFlags.SaveLayoutOnServer));
+				|| m_HdClient != null && m_HdClient.IsConnected() && (userInfo.HdUser.HasRight(qualelia.HD.Common.PdaClientUser.ServerFlags.Admin) || userInfo.HdUser.HasRight(qualelia.HD.Common.PdaClientUser.ClientFlags.SaveLayoutOnServer));
 			miLayoutCenter.Enabled =
 				PdaConnected && (userInfo.PdaUser.HasRight(PdaServerRightsFlag.Admin) || userInfo.PdaUser.HasRight(PdaClientRightsFlag.UseLayoutCenterAfterLogin))
-				|| m_HdClient.IsConnected() && (userInfo.HdUser.HasRight(qualelia.HD.Common.PdaClientUser.ServerFlags.Admin) || userInfo.HdUser.HasRight(qualelia.HD.Common.PdaClientUser.ClientFlags.UseLayoutCenterAfterLogin));
+				|| m_HdClient != null && m_HdClient.IsConnected() && (userInfo.HdUser.HasRight(qualelia.HD.Common.PdaClientUser.ServerFlags.Admin) || userInfo.HdUser.HasRight(qualelia.HD.Common.PdaClientUser.ClientFlags.UseLayoutCenterAfterLogin));
 			miTileHorizontal.Enabled = bChangeLayout;
 			miTileVertical.Enabled = bChangeLayout;
 			miCascade.Enabled = bChangeLayout;
