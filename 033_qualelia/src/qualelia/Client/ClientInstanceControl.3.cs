@@ -401,9 +401,8 @@ namespace qualelia.Client
 			{
 				UpdateArchiveToolbar(null, null);
 			}
-			// hj is read here even when the branch above found it null, so this comparison assumes
-			// a server object exists whenever configName is non-empty.
-			if (configName != "" && configName != hj.ibae)
+			// The comparison reads hj, so it is made only when a server object is set.
+			if (hj != null && configName != "" && configName != hj.ibae)
 			{
 				ibage(global::ibalm.ibaa("ArchiverConfigChanged", configName));
 			}
@@ -872,8 +871,8 @@ namespace qualelia.Client
 			{
 				qualeliaLogger.Log(Level.Exception, global::ibalm.ibaa("ErrorLoadLayout", s.Message));
 			}
-			// This returns true even after a logged exception; only a missing file gives false.
-			return true;
+			// A missing file or a logged exception gives false.
+			return false;
 		}
 
 
