@@ -558,10 +558,24 @@ namespace qualelia.Client
 				if (!ha.IsConnected())
 					throw new Exception("Not connected");
 
-				// FileMode.Create truncates the local layout file before the server writes into
-				// it.
-				using (FileStream f = new FileStream(gs.LayoutFile, FileMode.Create, FileAccess.Write))
-					layoutLoadedSuccessfully = ha.UserManager.GetLayout(this, username, f);
+				// The server writes into a temporary file first. The local layout file is replaced
+				// only when the transfer succeeds.
+				string tempFile = Path.GetTempFileName();
+				try
+				{
+					bool retrieved;
+					using (FileStream f = new FileStream(tempFile, FileMode.Create, FileAccess.Write))
+						retrieved = ha.UserManager.GetLayout(this, username, f);
+					if (retrieved)
+					{
+						File.Copy(tempFile, gs.LayoutFile, true);
+						layoutLoadedSuccessfully = true;
+					}
+				}
+				finally
+				{
+					File.Delete(tempFile);
+				}
 			}
 			catch (Exception e)
 			{
