@@ -169,7 +169,7 @@ namespace qualelia.Client
 
 		private void WindowMenu_DropDownOpening(object sender, EventArgs e)
 		{
-			UpdateWindowLayoutMenu();
+			UpdateWindowLayout();
 		}
 
 		private void UpdateWindowLayout()
