@@ -450,6 +450,14 @@ namespace qualelia.Client.Docking
                 profile.TimeMode = TimingMode.Relative;
             profile.Timebase = (int)(Convert.ToDouble(this.spAbsTimebase.Value) * 10000.0);//from ms to 100 ns ticks
             profile.RelativeTimeFactor = NumericUpDownHelper.GetIntValue(spRelTimebase);
+            if (this.rbNone.Checked)
+                profile.FilterMode = FilteringMode.None;
+            else if (this.rbMin.Checked)
+                profile.FilterMode = FilteringMode.Min;
+            else if (this.rbMax.Checked)
+                profile.FilterMode = FilteringMode.Max;
+            else if (this.rbAverage.Checked)
+                profile.FilterMode = FilteringMode.Average;
 
             profile.LengthBased = this.ckLengthBased.Checked;
             // Shown value times 1000, truncated: 2.5 becomes 2500.
