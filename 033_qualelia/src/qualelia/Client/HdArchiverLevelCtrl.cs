@@ -100,7 +100,7 @@ namespace qualelia.Client
                     PdaClientUser pdaclient = _hdReader.UserManager.GetCurrentUser() as PdaClientUser;
                     // Passes when user management is inactive for a known user, or when the user's
                     // store rights allow this store.
-                    if ((pdaclient != null && _hdReader.UserManager.IsActive() == false) || Rights(pdaclient, dataStoreName))
+                    if (pdaclient != null && (_hdReader.UserManager.IsActive() == false || Rights(pdaclient, dataStoreName)))
                     {
                         ControlEventConfig cec = new ControlEventConfig();
                         cec.InitializeEventConfig(_hdReader, new List<string> { dataStoreName }, new List<String> { hdevent.FullEventConfig }, true);
