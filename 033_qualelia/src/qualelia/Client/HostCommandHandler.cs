@@ -136,13 +136,13 @@ namespace qualelia.Client
 
         private void AddDisplay(bool addDisplayElseAddXYDisplay, IView currentview)
         {
-            // With a current view, only its Realtime flag is toggled: true for an XY display,
-            // false for a normal display. The parent dialogs are only used when there is no view.
+            // With a current view, its Realtime flag is set first: true for an XY display,
+            // false for a normal display. The parent dialog is then opened in either case.
             if (currentview != null)
                 currentview.Realtime = !addDisplayElseAddXYDisplay;
             // Even for upcoming views, the dialog should reflect the properties of
             // the current view to provide maximum compatibility:
-            else if (addDisplayElseAddXYDisplay)
+            if (addDisplayElseAddXYDisplay)
                 _parent.ViewContainer.ibaas();
             else
                 _parent.ViewContainer.ibaar();
@@ -363,18 +363,29 @@ namespace qualelia.Client
         {
             // Commands queued while one is running are picked up by this same loop, so they run in
             // FIFO order without a new BeginInvoke.
-            while (_delayedCommands.Count > 0)
+            try
             {
-                qualeliaLogger.DebugFormat("Executing command");
-                MethodInvoker work = _delayedCommands.Dequeue();
-                // An exception here leaves _pending true and the rest of the queue waiting, so
-                // later EnqueueCommand calls never start a new run.
-                work.Invoke();
-                qualeliaLogger.DebugFormat("Command finished");
-            }
+                while (_delayedCommands.Count > 0)
+                {
+                    qualeliaLogger.DebugFormat("Executing command");
+                    MethodInvoker work = _delayedCommands.Dequeue();
+                    // If this throws, the finally block clears _pending and posts a new run for
+                    // the commands still queued.
+                    work.Invoke();
+                    qualeliaLogger.DebugFormat("Command finished");
+                }
 
-            qualeliaLogger.DebugFormat("All commands finished");
-            _pending = false;
+                qualeliaLogger.DebugFormat("All commands finished");
+            }
+            finally
+            {
+                _pending = false;
+                if (_delayedCommands.Count > 0)
+                {
+                    _pending = true;
+                    _parent.BeginInvoke(new MethodInvoker(ExecuteCommands));
+                }
+            }
         }
 
         private void OnRecentLayoutsChanged()
