@@ -527,7 +527,7 @@ namespace qualelia.Client
 				GridView view = sender as GridView;
 				// The menu label follows the same rule as the click handler, so it always names
 				// the action the click will perform.
-				if (!ShouldDeactivateTopic())
+				if (ShouldDeactivateTopic())
 					m_miDeactivateTopic.Text = ClientResources.ActivateTopic;
 				else
 					m_miDeactivateTopic.Text = ClientResources.DeactivateTopic;
