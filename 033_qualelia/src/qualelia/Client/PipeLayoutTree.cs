@@ -143,7 +143,8 @@ namespace qualelia.Client
                     // built when target nodes are created.
                     Guid targetId = new Guid((node.Key as string).Substring((node.Key as string).LastIndexOf('+') + 1));
                     Guid appId;
-                  if (m_mapping.TryGetValue(targetId, out appId))
+                  // An application already expanded higher on this branch is not expanded again.
+                  if (m_mapping.TryGetValue(targetId, out appId) && !IsOnPath(node.Key as string, appId))
                   {
                    List<PipeConnection> connections;
                       if (m_connections.TryGetValue(appId, out connections))
@@ -156,6 +157,22 @@ namespace qualelia.Client
                   }
                 }
             }
+        }
+
+        /// <summary>
+        /// True if the application is the root of this key or the mapped application of a target
+        /// segment above its last segment.
+        /// </summary>
+        private bool IsOnPath(string key, Guid appId)
+        {
+            string[] parts = key.Split('+');
+            if (new Guid(parts[0]) == appId) return true;
+            for (int i = 3; i < parts.Length - 1; i += 3)
+            {
+                Guid mapped;
+                if (m_mapping.TryGetValue(new Guid(parts[i]), out mapped) && mapped == appId) return true;
+            }
+            return false;
         }
 
         /// <summary>
