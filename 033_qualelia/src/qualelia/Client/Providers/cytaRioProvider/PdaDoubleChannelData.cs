@@ -73,8 +73,11 @@ namespace qualelia.Client.Providers.cytaRioProvider
 						}
 						else
 						{
-							byte[] fill = FillBuffer(miss);
-							AddRle1(fill, r);
+							if (miss > 0)
+							{
+								byte[] fill = FillBuffer(miss);
+								AddRle1(fill, r);
+							}
 							AddRle1(s, r);
 						}
 					}
@@ -718,6 +721,9 @@ namespace qualelia.Client.Providers.cytaRioProvider
 					if (this.curIndex < 0)
 						this.curIndex = this.data.RLength - 1;
 				}
+				// Landing exactly on the end of an earlier run means its last sample.
+				if (nextmsec == 0)
+					this.curCount = this.data.data[this.curIndex].Count;
 				this.curValue = (this.curIndex >= 0) ? this.data.data[this.curIndex].Value : double.NaN;
 			}
 
