@@ -79,8 +79,11 @@ namespace qualelia.Client.Providers.cytaRioProvider
 						}
 						else
 						{
-							byte[] fill = FillBuffer(miss);
-							AddRle1(fill, r);
+							if (miss > 0)
+							{
+								byte[] fill = FillBuffer(miss);
+								AddRle1(fill, r);
+							}
 							AddRle1(s, r);
 						}
 					}
@@ -712,6 +715,8 @@ namespace qualelia.Client.Providers.cytaRioProvider
 					if (this.curIndex < 0)
 						this.curIndex = this.data.RLength - 1;
 				}
+				if (nextmsec == 0) // on the last sample of the current index position
+					this.curCount = this.data.data[this.curIndex].Count;
 				this.curValue = (this.curIndex >= 0) ? this.data.data[this.curIndex].Value : long.MinValue;
 			}
 
