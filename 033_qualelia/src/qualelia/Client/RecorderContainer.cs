@@ -542,7 +542,7 @@ namespace qualelia.Client
 			}
 			else if (hdType == HdChannelType.PqPhasor || hdType == HdChannelType.PqScope)
 			{
-				return camView;
+				return PqPhasorView;
 			}
 			else if (hdType != HdChannelType.Unknown)
 			{
