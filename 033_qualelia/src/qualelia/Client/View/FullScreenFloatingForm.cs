@@ -222,7 +222,7 @@ namespace qualelia.Client.View
                 return;
             }
 
-            Point location = owner.PointToScreen(new Point(owner.Right, owner.Top));
+            Point location = new Point(owner.Right, owner.Top);
             location.Offset(-Width - 10, 10);
 
             Location = location;
