@@ -74,9 +74,9 @@ namespace qualelia.Client.View
             }
 
             // select a button to be default
-            if (defaultButtonIndex == 2 && button2.Visible)
+            if (defaultButtonIndex == 2 && buttons.Length > 1)
                 this.defaultButton = button2;
-            else if (defaultButtonIndex == 3 && button3.Visible)
+            else if (defaultButtonIndex == 3 && buttons.Length > 2)
                 this.defaultButton = button3;
             else
                 this.defaultButton = button1;
