@@ -1998,7 +1998,7 @@ namespace qualelia.Client.View
 			List<EventSignalConfig.TrendSignal> trendSignals = this.m_prevPropVals[0].TrendSignals;
 			// trendSignal is captured before the RemoveAll below. The lambdas compare against its
 			// indices after it has left the list, so it must not be re-read from the list.
-			EventSignalConfig.TrendSignal trendSignal = trendSignals[num];
+			EventSignalConfig.TrendSignal trendSignal = trendSignals[this.viewSignals.GetDataSourceRowIndex(num)];
 			// Row level 0 is a graph group, 1 is a Y-axis group within a graph, and 2 is a single
 			// signal row. This follows from GroupCount = 2 and the sort on GraphIndex, then
 			// YAxisIndex.
