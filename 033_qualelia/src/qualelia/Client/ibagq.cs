@@ -847,8 +847,8 @@ namespace qualelia.Client
             // Both panel kinds share the "HDEvents" cache slot. A cached panel of the wrong kind
             // is disposed and replaced, and a cached panel of the right kind is reused.
             Control newControl = configControl.PanelCache["HDEvents"] as Control;
-            // If reader server doesn't support computed values, show warning/error in the UI instead of events
-            if (!config.bSupportComputedValues)
+            // If a check failed or reader server doesn't support computed values, show warning/error in the UI instead of events
+            if (!String.IsNullOrEmpty(exMessage) || !config.bSupportComputedValues)
             {
                 // The diagnostics panel is refreshed with the current message on every call,
                 // including when it comes from the cache. An empty message is passed through as
