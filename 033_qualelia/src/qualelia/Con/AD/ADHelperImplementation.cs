@@ -503,7 +503,8 @@ namespace qualelia.Con.AD
                  new[] { fileName },
                  @"%serverpath%temp", fileHandler))
              {
-                 dig.ShowDialog(form);
+                 if (dig.ShowDialog(form) != DialogResult.OK)
+                     return;
              };
 
              // The server loads the file from its temp folder, where the dialog just uploaded it
