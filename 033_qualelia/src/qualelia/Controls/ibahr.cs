@@ -963,6 +963,46 @@ namespace qualelia.Controls
                 }
             }
 
+            foreach (DBLevelConfiguration level in m_currentConfig.DBLevels)
+            {
+                DBTimeLevelConfiguration lvl = level as DBTimeLevelConfiguration;
+                if (level.StoreType != DataStoreType.ODBC || lvl == null)
+                    continue;
+                List<ArchiverSignal> list = new List<ArchiverSignal>();
+                foreach (ArchiverSignal signal in lvl.Signals)
+                {
+                    if (signal.Profile != profile)
+                        list.Add(signal);
+                }
+                lvl.Signals = list;
+            }
+
+            foreach (MindSphereLevelConfiguration level in m_currentConfig.MindSphereLevels)
+            {
+                List<ArchiverSignal> list = new List<ArchiverSignal>();
+                foreach (ArchiverSignal signal in level.Signals)
+                {
+                    if (signal.Profile != profile)
+                        list.Add(signal);
+                }
+                level.Signals = list;
+            }
+
+            // MQTT and Kafka levels hold their signals in their topics.
+            foreach (var level in m_currentConfig.MqttLevels)
+            {
+                foreach (var topic in level.Topics)
+                    topic.Signals.RemoveAll(signal => signal.Profile == profile);
+            }
+
+            foreach (var level in m_currentConfig.KafkaLevels)
+            {
+                var kafkaTimeLevel = level as KafkaTimeLevelConfiguration;
+                if (kafkaTimeLevel == null) continue;
+                foreach (var topic in kafkaTimeLevel.Topics)
+                    topic.Signals.RemoveAll(signal => signal.Profile == profile);
+            }
+
             m_currentConfig.Profiles.Remove(profile);
             // The index is read before removal so the selection stays at the same position, or at
             // the new last item. Deleting index 3 of four selects index 2, and deleting index 1
