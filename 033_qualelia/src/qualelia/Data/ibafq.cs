@@ -369,6 +369,12 @@ namespace qualelia.Data
                 }
                 if (x > m_range.End)
                 {
+                    if (m_source.IndexOf(m_range.End) < 0)
+                    {
+                        m_currentX = m_range.End;
+                        m_value = float.NaN;
+                        return;
+                    }
                     GotoX(m_range.End);
                     return;
                 }
