@@ -605,6 +605,9 @@ namespace qualelia.Data
                     if (--m_index < 0) m_index = m_source.ibae - 1;
                 }
 
+                if (val == 0)
+                    m_posInSegment = m_source.m_data[m_index].Count;
+
                 // The index has already wrapped, so it is never negative here.
                 m_value = m_index>=0 ? m_source.m_data[m_index].Value : float.NaN;
             }
