@@ -60,8 +60,11 @@ namespace qualelia.Data
                         }
                         else
                         {
-                            byte[] dummy = CreateDummyData(nb_dummy);
-                            AppendData(dummy);
+                            if (nb_dummy > 0)
+                            {
+                                byte[] dummy = CreateDummyData(nb_dummy);
+                                AppendData(dummy);
+                            }
                             AppendData(pCompData);
                         }
                     }
@@ -342,6 +345,12 @@ namespace qualelia.Data
                 if (x == m_currentX) return;
 
                 m_index = m_source.IndexOf(x);
+                if (m_index == -2)
+                {
+                    m_currentX = m_range.End;
+                    m_value = float.NaN;
+                    return;
+                }
                 if (m_index < 0)
                 {
                     // try with valid x
