@@ -202,9 +202,14 @@ namespace qualelia.Driver
         {
             lock (this.syncRoot)
             {
-                // The lock covers only the creation of the enumerator; the iterator body runs
-                // later, outside the lock.
-                return base.GetEnumerator();
+                // The entries are copied under the lock, so the enumeration sees a consistent
+                // snapshot.
+                List<T> snapshot = new List<T>(this.count);
+                for (int i = 0; i < this.count; i++)
+                {
+                    snapshot.Add(base[i]);
+                }
+                return snapshot.GetEnumerator();
             }
         }
 
@@ -214,7 +219,7 @@ namespace qualelia.Driver
             {
                 lock (this.syncRoot)
                 {
-                    return base.NewestFirst;
+                    return new List<T>(base.NewestFirst);
                 }
             }
         }
