@@ -190,7 +190,18 @@ namespace qualelia.Driver
 					// handle process data
 					while (this.BackgroundTasks.Count > 0)
 					{
-						BackgroundTask ToBeProcessed = (BackgroundTask)this.BackgroundTasks.Dequeue();
+						BackgroundTask ToBeProcessed = null;
+						lock (this.BackgroundTasks.SyncRoot)
+						{
+							if (this.BackgroundTasks.Count > 0)
+							{
+								ToBeProcessed = (BackgroundTask)this.BackgroundTasks.Dequeue();
+							}
+						}
+						if (ToBeProcessed == null)
+						{
+							break;
+						}
 
 						// One item's failure is logged and the loop continues with the remaining
 						// tasks.
