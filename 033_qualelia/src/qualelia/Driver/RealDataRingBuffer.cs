@@ -559,6 +559,12 @@ namespace qualelia.Driver
                 this.index = this.owner.FindIndex(x, false, ref this.positionInBlock);
                 if (this.index < 0)
                 {
+                    if (this.index == -2)
+                    {
+                        this.currentX = this.range.End;
+                        this.currentValue = float.NaN;
+                        return;
+                    }
                     // Before the available data, iteration snaps to the oldest point; if that also
                     // fails, the iterator is placed at the end with NaN.
                     x = Math.Max(this.range.Begin, this.owner.AvailableTimeRange.Begin);
@@ -654,7 +660,7 @@ namespace qualelia.Driver
                 {
                     this.index = this.owner.allocSize - 1;
                 }
-                while (backSteps > 0)
+                while (backSteps >= 0)
                 {
                     backSteps -= this.owner.buffer[this.index].Count;
                     if (backSteps < 0)
