@@ -8,7 +8,7 @@ namespace qualelia
     public class IdleTime
     {
         [DllImport("user32.dll", EntryPoint = "GetLastInputInfo")]
-        private static extern bool GetLastInputInfo(out LastInputInfo info);
+        private static extern bool GetLastInputInfo(ref LastInputInfo info);
 
 
         [DllImport("kernel32.dll", EntryPoint = "GetTickCount")]
@@ -31,7 +31,7 @@ namespace qualelia
 
             uint tickCount = GetTickCount();
             // If the call fails, idleTime stays 0 and the method reports no idle time.
-            if (GetLastInputInfo(out lastInput))
+            if (GetLastInputInfo(ref lastInput))
             {
                 // A last-input tick at or after the current tick, which also happens across a
                 // wraparound, yields 0 rather than a huge unsigned difference.
