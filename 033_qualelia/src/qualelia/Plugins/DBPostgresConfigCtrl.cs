@@ -154,6 +154,7 @@ namespace qualelia.Plugins
                     ConnectionTimeout = extra.ConnectionTimeout,
                 };
                 var diagnose = prov;
+                if (diagnose == null) return;
                 var ret = diagnose.DoCommandEx(ArchiverDiagCommandType.DiscoverDatabase, req) as string[];
                 // When discovery returns no names, the current database list stays as it is.
                 if (ret != null)
