@@ -627,7 +627,7 @@ namespace qualelia.Plugins
                     }
                     else
                     {
-                        if (channelManager.ContainsActive(new string[] { result.ibab.IdString }))
+                        if (result.ibab != null && channelManager.ContainsActive(new string[] { result.ibab.IdString }))
                             resultTime = Math.Min(rangeEnd, lastTimestamp);
                     }
                 }
