@@ -286,6 +286,7 @@ namespace qualelia
 
 				m_unit = m_settings.Unit;
 				this.comboUnit.SelectedIndex = (int)m_unit; 
+				this.UpdateMarginMinimums();
 			}
 
 			// After the first branch, true means "read from m_settings"; it is also forced true
@@ -663,13 +664,13 @@ namespace qualelia
 
 		private void OnPaperSizeChanged( object sender, EventArgs e)
 		{
-			if(m_pageSettings == null) 
+			if(m_pageSettings == null || comboSize.SelectedItem == null) 
 				return;
 
 			// update printersettings according to current selection
 			m_pageSettings.PaperSize = (PaperSize) comboSize.SelectedItem;
-			// SelectedItem is assumed non-null here; clearing the size list while m_pageSettings
-			// is set raises this handler.
+			// SelectedItem is non-null here; clearing the size list raises this handler with no
+			// selection, which returns above.
 			m_settings.PaperSizeRawKind = ((PaperSize) comboSize.SelectedItem).RawKind;
 			m_preview.PaperSize = m_pageSettings.PaperSize;
 			m_preview.Invalidate();
