@@ -409,6 +409,8 @@ namespace qualelia.Server.GUI.Config
 		{
 			if (m_trackingLevel.Locked != ckLocked.Checked)
 			{
+				if (ckLocked.Checked)
+					Get();
 				m_trackingLevel.Locked = ckLocked.Checked;
 				UpdateGuiLock();
 				ArchiverClient.FireConfigChanged();
