@@ -169,8 +169,13 @@ namespace qualelia
                 if (panels.ContainsKey(name))
                 {
                     panel.BeginInit();
-                    // The panel is emptied so Join places every strip again in saved order.
-                    panel.Controls.Clear();
+                    // The saved strips are taken out of the panel so Join places them again in saved order.
+                    foreach (ToolStripInfo savedInfo in panels[name])
+                    {
+                        ToolStrip savedStrip = string.IsNullOrEmpty(savedInfo.name) ? null : FindToolStrip(savedInfo.name, toolStrips);
+                        if (savedStrip != null && panel.Controls.Contains(savedStrip))
+                            panel.Controls.Remove(savedStrip);
+                    }
                     List<ToolStripInfo> boundaries = panels[name];
                     if (boundaries != null) //second pass, add based on location
                     {
