@@ -814,7 +814,8 @@ namespace qualelia.UI
 
 			// Sort before the rebuild so the reselected key finds the node in its new place;
 			// selection events are muted so the trigger panel is not reloaded.
-			levelConfig.VideoChannels.Sort();
+			foreach (ImageTriggerServerConfig serverConfig in levelConfig.ImageTriggerConfiguration.Servers)
+				serverConfig.Triggers.Sort();
 			RebuildSignalNode(tree.SelectedNode.Parent);
 			suppressSelect = true;
 			tree.SelectedNode = tree.GetNodeFromKey(a);
