@@ -262,6 +262,7 @@ namespace qualelia.View
 			SignalSpeed1.Enabled = !unit_m;
 			SignalSpeed2.Enabled = !unit_m;
 			spOffset.Enabled = !unit_m;
+			spLBase.Enabled = !unit_m;
 		}
 		
 		public void Save()
