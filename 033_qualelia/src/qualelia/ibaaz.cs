@@ -252,6 +252,8 @@ namespace qualelia
         {
             string[] newreferences = this.GetAllReferences();
             this.Clear(false, true);
+            System.IO.Stream s = null;
+            XmlTextReader reader1 = null;
             try
             {
                 // A null or empty path leaves one fresh empty layout selected instead of loading a
@@ -263,9 +265,9 @@ namespace qualelia
                     this.layoutfileversion = 7;
                     return;
                 }
-                System.IO.Stream s = System.IO.File.Open(pathname,
+                s = System.IO.File.Open(pathname,
                     System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read);
-                XmlTextReader reader1 = new XmlTextReader(s);
+                reader1 = new XmlTextReader(s);
                 // External entities and DTDs are not resolved while reading the file.
                 reader1.XmlResolver = null;
                 reader1.WhitespaceHandling = WhitespaceHandling.None;
@@ -366,6 +368,10 @@ namespace qualelia
             }
             finally
             {
+                if (reader1 != null)
+                    reader1.Close();
+                if (s != null)
+                    s.Close();
                 if (newreferences.Length != 0)
                     cytaRioInstance.DriverInterface.RemoveReferences(newreferences);
             }
@@ -429,6 +435,8 @@ namespace qualelia
             //we expect a layouts node
             if (reader1.Name != "Layouts")
             {
+                reader1.Close();
+                s.Close();
                 throw new System.ArgumentException("Expected Layouts node");
             }
             reader1.Read();
