@@ -168,8 +168,9 @@ namespace qualeliaVision
             }
         }
         /// <summary>
-        /// Walks the path; a segment that is not a GUID aborts the whole send. A segment not found
-        /// keeps the last resolved container, so the command goes to the deepest view found.
+        /// Walks the path; a segment that is not a GUID, or a first segment not found, aborts the
+        /// whole send. A later segment not found keeps the last resolved container, so the command
+        /// goes to the deepest view found.
         /// </summary>
         private void SendCommand(IViewCommand command, string[] ViewGuids, bool selectViews, IViewContainer ViewContainer)
         {
@@ -189,6 +190,8 @@ namespace qualeliaVision
                     if (!Guid.TryParse(ViewGuids[i], out id))
                         return;
                     ContainerView = ViewContainer.GetContainedView(id);
+                    if (ContainerView == null && commandView == null)
+                        return;
                     if (selectViews)
                         ViewContainer.SetActiveView(ContainerView);
                 }
