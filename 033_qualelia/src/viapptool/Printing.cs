@@ -248,7 +248,7 @@ namespace viapptool
         {
             PrintSettings mS = new PrintSettings();
             mS.PrinterName = PrinterName;
-            mS.Margins = Margins;
+            mS.Margins = (Margins)Margins.Clone();
             mS.Landscape = Landscape;
             mS.Copies = Copies;
             mS.Unit = Unit;
