@@ -131,8 +131,12 @@ namespace qualelia.Expressions.Data
 
         public void GotoX(long x)
         {
+            long stretchEnd = nextX;
             iter.GotoX(x);
             UpdateCurrentString();
+            // A jump out of the known stretch starts a new record, even when the value is the same.
+            if (!bConstant && !iter.IsEob() && (CurrentX < prevX || CurrentX >= stretchEnd))
+                prevX = CurrentX;
         }
 
         public bool IsEob()
