@@ -648,7 +648,7 @@ namespace qualelia.Expressions
                 TimeRange availableRange=channelData.AvailableTime;
                 TimeRange r2 = range;
                 r2.Intersect(availableRange);
-                if(r2!=availableRange) 
+                if(r2!=range) 
                 {
                     //range has changed to something new, no simple intersection possible
                     TimeRange newRange=range;
