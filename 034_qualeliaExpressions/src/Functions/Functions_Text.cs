@@ -27,7 +27,7 @@ namespace qualelia.Expressions.Functions
             if (arguments.Length > 2)
             {
                 arguments[2].GotoX(xBegin);
-                bIgnoreCase = arguments[2].CurrentDouble == 0.0;
+                bIgnoreCase = arguments[2].CurrentDouble != 0.0;
             }
             else bIgnoreCase = false;
         }
@@ -54,7 +54,7 @@ namespace qualelia.Expressions.Functions
             if (arguments.Length > 2)
             {
                 arguments[2].GotoX(xBegin);
-                compMode = arguments[2].CurrentDouble == 0.0 ? StringComparison.CurrentCultureIgnoreCase : StringComparison.CurrentCulture;
+                compMode = arguments[2].CurrentDouble != 0.0 ? StringComparison.CurrentCultureIgnoreCase : StringComparison.CurrentCulture;
             }
             else compMode = StringComparison.CurrentCulture;
         }
@@ -158,7 +158,7 @@ namespace qualelia.Expressions.Functions
 
             // The only-different flag is read once at the start of the range.
             bOnlyDifferent = arguments.Length > 1 ? (GetFirstVal(1, arguments, xBegin) != 0) : false;
-            prevX = 0;
+            prevX = -1;
             prevVal = null;
         }
 
