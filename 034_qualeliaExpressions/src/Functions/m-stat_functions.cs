@@ -272,7 +272,7 @@ namespace qualelia.Expressions.Functions
                     if (forceOutput)
                         prevResult = forcedOutput;
                     else
-                        prevResult = Math.Sqrt((totalSumOfSquare - totalSum * totalSum / totalCount) / (totalCount - 1));
+                        prevResult = Math.Sqrt(Math.Max(0.0, (totalSumOfSquare - totalSum * totalSum / totalCount) / (totalCount - 1)));
                     // The boundary sample starts the next mini-sum, so it is counted exactly once.
                     sum = input2;
                     sumOfSquare = input2 * input2;
@@ -767,9 +767,9 @@ namespace qualelia.Expressions.Functions
             interval = TimeSpanEx.FromSeconds(Math.Abs(GetFirstVal(1, arguments, xBegin, false))).Ticks;
             interval = Math.Max(interval, inserter.xBase);
             
-            // The buffer is sized from argument 0's timebase, while the interval is clamped to the
-            // inserter's timebase.
-            if (!InitializeInterval(interval, arguments[0].xBase))
+            // The buffer is sized from the inserter's timebase, the same timebase the interval is
+            // clamped to.
+            if (!InitializeInterval(interval, inserter.xBase))
             {
                 // interval too large
                 throw new Exception(Localizer.Format("ErrIntervalTooLarge", Info.Name));
@@ -948,6 +948,12 @@ namespace qualelia.Expressions.Functions
             double moment2 = Moment(2, avg);
             double n = count;
 
+            if (moment2 == 0)
+            {
+                result = 0;
+                return;
+            }
+
             // Population excess kurtosis, n·m4/m2² − 3.
             double x = n * moment4 / (moment2 * moment2) - 3.0;
 
@@ -977,6 +983,12 @@ namespace qualelia.Expressions.Functions
             double moment3 = Moment(3, avg);
             double moment2 = Moment(2, avg);
             double n = count;
+
+            if (moment2 == 0)
+            {
+                result = 0.0;
+                return;
+            }
 
             // Adjusted sample skewness, written with sums: n·sqrt(n−1)·m3 / (m2^1.5·(n−2)). It
             // needs at least 3 samples.
