@@ -189,7 +189,7 @@ namespace cytaRio.Shared.Gui.Controls.Grid
             SimplePopupBaseSizeableFormViewInfo sizeableViewInfo = (SimplePopupBaseSizeableFormViewInfo)this.ViewInfo;
             // Full width the caption needs, counted from the form's left edge. OnLoad only ever
             // widens the form to it, never narrows it.
-            return this.ViewInfo.CloseButtonRect.Right - this.Left + TextRenderer.MeasureText(labelText, this.Font).Width + sizeableViewInfo.SizeGripRect.Width + additionalWidthForText;
+            return this.ViewInfo.CloseButtonRect.Right + TextRenderer.MeasureText(labelText, this.Font).Width + sizeableViewInfo.SizeGripRect.Width + additionalWidthForText;
         }
 
         protected override void OnLoad(EventArgs e)
