@@ -2473,10 +2473,9 @@ namespace cytaRio.Shared.Gui.Controls.Grid
                         if (SignalsById[foundIndex - 1].Id.IdString.StartsWith(text))
                         {
                             foundIndex = foundIndex - 1;
-                            // foundIndex has already been decremented here, so the element
-                            // returned is two below the original insertion point and not the one
-                            // that was tested.
-                            return SignalsById[foundIndex - 1];
+                            // foundIndex has already been decremented here, so it points at the
+                            // element that was tested, and that element is returned.
+                            return SignalsById[foundIndex];
                         }
                     }
                 }
@@ -2602,9 +2601,9 @@ namespace cytaRio.Shared.Gui.Controls.Grid
             if (foundIndex > 0 && SignalsByName[foundIndex - 1].Name.StartsWith(text, StringComparison.InvariantCultureIgnoreCase))
             {
                 foundIndex = foundIndex - 1;
-                // foundIndex has already been decremented, so the element returned is one below
-                // the one that was tested. The same pattern appears in the other Find methods.
-                return SignalsByName[foundIndex - 1];
+                // foundIndex has already been decremented, so the element returned is the one
+                // that was tested. The same pattern appears in the other Find methods.
+                return SignalsByName[foundIndex];
             }
 
             //signal with this name not found
@@ -2663,7 +2662,7 @@ namespace cytaRio.Shared.Gui.Controls.Grid
             if (foundIndex > 0 && GetFunctionName(functions[foundIndex - 1]).StartsWith(text, StringComparison.InvariantCultureIgnoreCase))
             {
                 foundIndex = foundIndex - 1;
-                return functions[foundIndex - 1];
+                return functions[foundIndex];
             }
 
             //signal with this name not found
@@ -2720,7 +2719,7 @@ namespace cytaRio.Shared.Gui.Controls.Grid
             if (foundIndex > 0 && Placeholders[foundIndex - 1].PlaceholderString.StartsWith(text, StringComparison.InvariantCultureIgnoreCase))
             {
                 foundIndex = foundIndex - 1;
-                return Placeholders[foundIndex - 1];
+                return Placeholders[foundIndex];
             }
 
             //signal with this name not found
@@ -2777,7 +2776,7 @@ namespace cytaRio.Shared.Gui.Controls.Grid
             if (foundIndex > 0 && Strings[foundIndex - 1].Name.StartsWith(text, StringComparison.InvariantCultureIgnoreCase))
             {
                 foundIndex = foundIndex - 1;
-                return Strings[foundIndex - 1];
+                return Strings[foundIndex];
             }
 
             //signal with this name not found
