@@ -295,9 +295,9 @@ namespace cytaRio.Shared.Gui.Controls.Grid
                         {
                             editor.SelectionStart = index;
                             editor.SelectionLength = text.Length;
-                            // The next search continues after this match in the same cell.
-                            currentIndex = index + text.Length;
                         }
+                        // The next search continues after this match in the same cell.
+                        currentIndex = index + text.Length;
                         currentCol = col;
                         currentRow = row;
 
@@ -392,7 +392,7 @@ namespace cytaRio.Shared.Gui.Controls.Grid
             string newvalue = this.tbReplace.Text;
             bool bIgnoreCase = !ckCase.Checked;
 
-            view.BeginUpdate();
+            view.BeginDataUpdate();
             int count = view.DataRowCount;
             for (int row = 0; row < count; row++)
             {
@@ -441,7 +441,9 @@ namespace cytaRio.Shared.Gui.Controls.Grid
                         {
                             // The first rejected cell stops the run; cells already replaced keep
                             // their new values.
-                            view.EndUpdate();
+                            int dataIndex = view.GetDataSourceRowIndex(row);
+                            view.EndDataUpdate();
+                            row = view.GetRowHandle(dataIndex);
                             view.ClearSelection();
                             view.FocusedColumn = validCols[col];
                             view.FocusedRowHandle = row;
@@ -453,7 +455,7 @@ namespace cytaRio.Shared.Gui.Controls.Grid
                     }
                 } // for col
             } // for row
-            view.EndUpdate();
+            view.EndDataUpdate();
         }
 
         private void btCancel_Click(object sender, EventArgs e)
