@@ -873,7 +873,7 @@ namespace cytaRio.Shared.Gui.Controls.Tree
 						var list = new List<CSignal>();
 						for (int i = 0; i < selectedNodes.Count; i++)
 						{
-						    if (showInvalid)
+						    if (showInvalid && selectedNodes[i].Tag is CModule)
 						    {
 								list.AddRange(((CModule)selectedNodes[i].Tag).Analog);
 						        list.AddRange(((CModule)selectedNodes[i].Tag).Digital);
