@@ -699,6 +699,7 @@ namespace cytaRio.Shared.Gui.Controls.Tree
 
             string parent = parts[partIndex];
             Node foundNode = null;
+            int newIndex = -1;
             // Notice: Search backwards in node collection!
             for (int i = nodes.Count - 1; i >= 0; i--)
             {
@@ -709,12 +710,17 @@ namespace cytaRio.Shared.Gui.Controls.Tree
                     foundNode = nodes[i];
                     break;
                 }
-                
-                //If parent folder does not exist then create new group for parent
-                foundNode = new Node(parent, 2 + imgIndexOffset);
-                InsertNode(foundNode, i + 1, nodes);
 
-                break;
+                // Remember the position after the last node that counts, for a new parent folder
+                if (newIndex < 0)
+                    newIndex = i + 1;
+            }
+
+            //If parent folder does not exist then create new group for parent
+            if (foundNode == null && newIndex >= 0)
+            {
+                foundNode = new Node(parent, 2 + imgIndexOffset);
+                InsertNode(foundNode, newIndex, nodes);
             }
 
 
