@@ -141,8 +141,10 @@ namespace cytaRio.Shared.Gui.Inspectra.Controls
         public void UpdateGenerateButtonState()
         {
             // Generate stays enabled only while the current configuration would produce at least
-            // one band.
-            btGenerate.Enabled = generateControl.GetNumberOfBands() > 0;
+            // one band, or one marker in marker mode.
+            btGenerate.Enabled = wizardForm.WizardMode == WizardFormMode.Marker
+                ? generateControl.GetNumberOfMarkers() > 0
+                : generateControl.GetNumberOfBands() > 0;
         }
 
         /// <summary>
