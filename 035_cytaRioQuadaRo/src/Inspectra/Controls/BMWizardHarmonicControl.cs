@@ -96,7 +96,7 @@ namespace cytaRio.Shared.Gui.Inspectra.Controls
 
             char sep = '%';
             // This is the default template "%name_%factor". LoadFromRegistry, called below, then
-            // overwrites it.
+            // overwrites it with any stored name.
             tbName.Text = sep + Placeholders[0].Abbreviation + "_" + sep + Placeholders[3].Abbreviation;
 
             // The registry is loaded last so the stored values override the defaults set above.
@@ -187,10 +187,10 @@ namespace cytaRio.Shared.Gui.Inspectra.Controls
             // latest generation.
             generatedBandsHistory.Add(generatedBands);
 
-            // The shift uses the number of requested harmonics, not nbInsertedBands, and it only
-            // runs when inserting. Appending at the end leaves existing references unchanged.
+            // The shift uses the number of inserted bands, and it only runs when inserting.
+            // Appending at the end leaves existing references unchanged.
             if (insertPos >= 0)
-                profile.IncreaseBandNumberOfPlaceholders(config, insertPos, harmonics.Count);
+                profile.IncreaseBandNumberOfPlaceholders(config, insertPos, nbInsertedBands);
 
             // Listeners receive a null sender and null args.
             if (BandsInProfileChanged != null)
@@ -249,7 +249,7 @@ namespace cytaRio.Shared.Gui.Inspectra.Controls
             generatedMarkersHistory.Add(generatedMarkers);
 
             if (insertPos >= 0)
-                profile.IncreaseMarkerNumberOfPlaceholders(config, insertPos, harmonics.Count);
+                profile.IncreaseMarkerNumberOfPlaceholders(config, insertPos, nbInsertedMarkers);
 
             if (MarkersInProfileChanged != null)
                 MarkersInProfileChanged(null, null);
@@ -502,9 +502,9 @@ namespace cytaRio.Shared.Gui.Inspectra.Controls
             else if (iType == 1)
                 comboType.SelectedItem = cytaRio.QuadaRo.Properties.Resources.Odd;
 
-            string defaultName = "%" + Placeholders[0].Abbreviation;
-            // This text replaces the "%name_%factor" set in the constructor. The default used here
-            // is only "%name".
+            string defaultName = tbName.Text;
+            // A stored name replaces the "%name_%factor" set in the constructor. Without one, that
+            // template is kept.
             tbName.Text = Profiler.ReadProfileString(RegistrySection, RegistryName, defaultName);
             // NumericUpDown throws ArgumentOutOfRangeException for stored values outside 0..32.
             udUpper.Value = (decimal)Profiler.ReadProfileInt(RegistrySection, RegistryUpperHarmonics, 1);
