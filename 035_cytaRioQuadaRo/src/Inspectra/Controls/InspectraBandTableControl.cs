@@ -1298,9 +1298,11 @@ namespace cytaRio.Shared.Gui.Inspectra.Controls
                                 catch (Exception)
                                 {
                                     // On an unexpected exception the paste stops at once.
-                                    // pastingOrDeleting stays set and the BeginUpdate is left
-                                    // open.
+                                    // pastingOrDeleting is cleared and the BeginUpdate is
+                                    // closed before returning.
                                     gridView.InvalidValueException -= new InvalidValueExceptionEventHandler(view_InvalidValueException);
+                                    pastingOrDeleting = false;
+                                    gridView.EndUpdate();
                                     return;
                                 }
                             }
@@ -1765,6 +1767,7 @@ namespace cytaRio.Shared.Gui.Inspectra.Controls
             // When moving down, the lowest band is moved first, so each band swaps into a free
             // slot. Example: moving bands 2 and 3 down swaps 3 with 4, then 2 with 3. Processing 2
             // first would swap it with 3 and then move it on again.
+            Array.Sort(selectedRows);
             if (moveDown)
             {
                 Array.Reverse(selectedRows);
