@@ -980,6 +980,10 @@ namespace cytaRio.Shared.Gui.Inspectra.Controls
 			ConfigureExpressionCompiler(ioConfig, profile);
 			CompileExpressions(combinationsToCompile, profile);
 
+			// renamed combinations may be referenced by other expressions, so recompile all of them
+			if (nameChanges.Count > 0)
+				CompileExpressions(Combinations, profile);
+
 			// This update is necessary despite the viewCombinations.EndUpdate() call, because the data source
 			// of the gridview is not updated for all rows yet. This is achieved by forcing the grid control to reload.
 			gridCombinations.RefreshDataSource();
