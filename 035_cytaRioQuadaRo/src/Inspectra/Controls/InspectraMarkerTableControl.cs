@@ -774,11 +774,11 @@ namespace cytaRio.Shared.Gui.Inspectra.Controls
                             object value = aView.GetRowCellValue(i, col);
                             if (j != 0)
                             {
-                                sb.Append("\t" + value.ToString());
+                                sb.Append("\t" + Convert.ToString(value));
                             }
                             else
                             {
-                                sb.Append(value.ToString());
+                                sb.Append(Convert.ToString(value));
                             }
                         }
                         sb.Append("\r\n");
@@ -874,8 +874,8 @@ namespace cytaRio.Shared.Gui.Inspectra.Controls
             }
 
             // While this flag is set, the selection, focus and cell-change handlers skip their
-            // per-row work. Paste clears it only on normal completion; the early return inside the
-            // catch leaves it set.
+            // per-row work. Paste clears it when it completes, also after an exception stops the
+            // loop.
             pastingOrDeleting = true;
 
             GridColumn[] columns = cols.ToArray();
@@ -970,8 +970,8 @@ namespace cytaRio.Shared.Gui.Inspectra.Controls
                     }
                     catch (Exception)
                     {
-                        aView.InvalidValueException -= view_InvalidValueException;
-                        return;
+                        bPasteAbort = true;
+                        break;
                     }
 
                     if (bPasteAbort)
