@@ -1007,9 +1007,11 @@ namespace cytaRio.Shared.Gui.Inspectra.Controls
                     }
                     catch (Exception)
                     {
-                        // On an unexpected exception the paste ends here without EndUpdate,
-                        // without a refresh and without resetting pastingOrDeleting.
+                        // On an unexpected exception the paste ends here without a refresh;
+                        // painting is resumed and pastingOrDeleting is reset.
                         view.InvalidValueException -= view_InvalidValueException;
+                        pastingOrDeleting = false;
+                        gridView.EndUpdate();
 
                         return;
                     }
@@ -1231,9 +1233,11 @@ namespace cytaRio.Shared.Gui.Inspectra.Controls
             void OnReplaceFormClose(object sender, CancelEventArgs e)
         {
             Form f = this.ParentForm;
-            f.RemoveOwnedForm(replaceForm);
-            replaceForm.FormClosing -= OnReplaceFormClose;
-            replaceForm = null;
+            ReplaceForm closingForm = sender as ReplaceForm ?? replaceForm;
+            f.RemoveOwnedForm(closingForm);
+            closingForm.FormClosing -= OnReplaceFormClose;
+            if (replaceForm == closingForm)
+                replaceForm = null;
             f.Activate();
         }
 
