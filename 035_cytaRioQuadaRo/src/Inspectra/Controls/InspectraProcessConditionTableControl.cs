@@ -142,7 +142,7 @@ namespace cytaRio.Shared.Gui.Inspectra.Controls
                     // the end of the data rows or the new item row.
                     while (p1 != null)
                     {
-                        object value = viewInputs.GetRowCellValue(focusedRowHandle,info.Column);
+                        object value = viewInputs.GetFocusedRowCellValue(info.Column);
                         viewInputs.SetFocusedRowCellValue(info.Column.FieldName, value);
                         focusedRowHandle ++;
                         p1 = viewInputs.GetRow(focusedRowHandle) as ConditionParameter;
@@ -723,9 +723,11 @@ namespace cytaRio.Shared.Gui.Inspectra.Controls
                             }
                             catch (Exception)
                             {
-                                // An exception ends the paste here, without the EndUpdate, flag
-                                // reset or refresh that follow the loop.
+                                // An exception ends the paste here, without the refresh that
+                                // follows the loop.
                                 viewInputs.InvalidValueException -= view_InvalidValueException;
+                                pastingOrDeleting = false;
+                                viewInputs.EndUpdate();
                                 return;
                              }
                             if (_bPasteAbort)
@@ -738,10 +740,11 @@ namespace cytaRio.Shared.Gui.Inspectra.Controls
                 if (_bPasteAbort)
                     break;
 
+                int prevRow = row;
                 view.MoveNext();
                 row = view.FocusedRowHandle;
 
-                if (row == GridControl.InvalidRowHandle)
+                if (row == GridControl.InvalidRowHandle || (row == prevRow && !view.IsNewItemRow(row)))
                     break;
 
                 s = strR.ReadLine();
@@ -1230,11 +1233,12 @@ namespace cytaRio.Shared.Gui.Inspectra.Controls
             };
             form.ShowDialog(this);
 
-            // The zones form edits the parameter directly, so only a repaint is needed. The edit
-            // does not raise FireChanged.
+            // The zones form edits the parameter directly, so the row is repainted and the
+            // change is reported through FireChanged.
             if (form.DialogResult == DialogResult.OK)
             {
                 viewInputs.RefreshRow(viewInputs.FocusedRowHandle);
+                FireChanged();
             }
         }
 
