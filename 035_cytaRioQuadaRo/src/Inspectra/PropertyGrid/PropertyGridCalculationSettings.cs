@@ -1213,6 +1213,7 @@ namespace cytaRio.Shared.Gui.Inspectra.PropertyGrid
          set
          {
             spectrumCalculationProperties.SpectrumMethod = value;
+            UpdateSpectrumUnits();
          }
       }
 
