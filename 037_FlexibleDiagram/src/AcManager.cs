@@ -930,15 +930,17 @@ namespace FlexibleDiagram
                     items.Add(ic);
                 }
                
-                // This is reached only when loading does not throw; any exception leaves a partly
-                // loaded state behind.
+                // This is reached only when loading does not throw; any exception clears the
+                // partly loaded state and is passed on to the caller.
                 manager.OnCurveAdded(true);
             }
             catch (Exception)
             {
+                Clear();
+                throw;
             }
 
-            // The returned settings reflect whatever was loaded, even after a failure.
+            // The returned settings reflect what was loaded.
             return CreateSettings();
         }
 
