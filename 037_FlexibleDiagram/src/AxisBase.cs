@@ -238,11 +238,12 @@ namespace FlexibleDiagram
         public AxisBaseSettings Clone()
         {
             // Number 0 sets up the name and profile defaults, and the initializer then overwrites
-            // them. ScalingMode is not copied, so a clone keeps the default value. Label is shared
+            // them. ScalingMode is copied as well. Label is shared
             // by reference, not copied.
             return new AxisBaseSettings ( 0, false )
             {
                 name = this.name,
+                scalingMode = this.scalingMode,
                 tickList = this.tickList.Clone(),
                 manualMax = this.manualMax,
                 manualMin = this.manualMin,
@@ -356,6 +357,7 @@ namespace FlexibleDiagram
             // The manual range is used both as the starting range and as the extremes, so
             // auto-scale returns to it.
             scale = ScaleDouble.Create(ScaleType.Relative, s.ManualMin, s.ManualMax, s.ManualMin, s.ManualMax);
+            prefPos = s.Position;
             layout = new AxisBaseLayout(this, lm.BaseAlign, lm.GetBasePos (prefPos),
                  s.Flipped, Notation.Standard, -1);
 
