@@ -694,6 +694,7 @@ using System.Xml;
             loaded.layout.Notation = settings.notation;
 
             loaded.layout.Position = settings.prefPosition;
+            loaded.prefPos = settings.prefPosition;
 
             loaded.name = settings.name;
             // Unlike the constructor and ApplySettings, these settings objects are kept without
@@ -712,6 +713,7 @@ using System.Xml;
             loaded.labelType = settings.LabelType;
             loaded.customLabel = settings.CustomLabel;
             loaded.bFlipped = settings.Flipped;
+            loaded.layout.Flipped = settings.Flipped;
             loaded.bShowAxis = settings.ShowAxis;
             return loaded;
         }
