@@ -850,7 +850,11 @@ namespace FlexibleDiagram
       // that page's control has just been disposed.
       bEnableSaveLastNode = false;
       itemToSelectAfterItemRemoval = null;
-      foreach (Node node in propTree.SortedSelectedNodes)
+      // Nodes are handled last to first, so removing an axis does not shift the index of an axis
+      // that is still waiting to be removed.
+      List<Node> selectedNodes = new List<Node>(propTree.SortedSelectedNodes);
+      selectedNodes.Reverse();
+      foreach (Node node in selectedNodes)
       {
         IViewPreferencesNode prefNode = node.Tag as IViewPreferencesNode;
         if (prefNode != null)
