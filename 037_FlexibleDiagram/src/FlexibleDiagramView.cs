@@ -1070,6 +1070,7 @@ namespace FlexibleDiagram
         {
             manager.UsePrintResources = false;
 
+            DoLayout();
             manager.LayoutManager.DoLayout();
             manager.CalcPaintData(null);
             manager.Legend.Update();
