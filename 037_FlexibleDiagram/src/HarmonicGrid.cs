@@ -178,7 +178,7 @@ namespace FlexibleDiagram
         }
         public void FocusTick(int markerTickIndex)
         {
-            DoubleTickList ticks = manager.AbManager.BaseAxis.GetCurrentTickList();
+            DoubleTickList ticks = manager.AbManager.TickAxis.GetCurrentTickList();
             // A marker index outside the current tick list is ignored.
             if (markerTickIndex >= 0 && markerTickIndex < ticks.ticks.Count)
             {
