@@ -62,6 +62,7 @@ namespace FlexibleDiagram
         {
             if (bUpdateTop)
             {
+                topImage = null;
                 if (!string.IsNullOrEmpty(settings.TopCursorBitmapPath) &&
                     File.Exists(settings.TopCursorBitmapPath))
                 {
@@ -80,6 +81,7 @@ namespace FlexibleDiagram
             
             if (bUpdateBottom)
             {
+                bottomImage = null;
                 if (!string.IsNullOrEmpty(settings.BotCursorBitmapPath) &&
                     File.Exists(settings.BotCursorBitmapPath))
                 {
