@@ -250,6 +250,7 @@ namespace FlexibleDiagram
             //Drawing the dot
             //
             Point lastPoint = new Point();
+            bool bHasLastPoint = false;
             Point pt = new Point();
             // With a vertical base axis the screen coordinates are swapped, so the base-axis value
             // runs along Y.
@@ -274,7 +275,7 @@ namespace FlexibleDiagram
                 //
                 //connecting line
                 //
-                if(i > 0 && lastPoint != pt && trackWidth > 0 && pv.ConnectToNextPoint)
+                if(bHasLastPoint && lastPoint != pt && trackWidth > 0 && pv.ConnectToNextPoint)
                     gfx.DrawLine(trackPen, lastPoint, pt);
                 //
                 //dot
@@ -282,6 +283,7 @@ namespace FlexibleDiagram
                 if(i == count-1 && dotSize > 0)
                     gfx.FillEllipse(dotBrush, pt.X - dotSize/2, pt.Y - dotSize/2, dotSize, dotSize);
                 lastPoint = pt;
+                bHasLastPoint = true;
             }
             //
             //Restore graphics
