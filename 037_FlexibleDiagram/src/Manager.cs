@@ -772,8 +772,8 @@ namespace FlexibleDiagram
 			if (layReq)
 			{
 				layManager.DoLayout();
-				markerManager.Update();
 				CalcPaintData(null); 
+				markerManager.Update();
 				Invalidate();
 			}
 			else
@@ -1404,7 +1404,7 @@ namespace FlexibleDiagram
 
 					// A new axis is always appended at the end of the list, so when the curve
 					// ended up on another axis that last axis is removed.
-					if (tempCurveSettings.YAxis != managerSettings.acSettings.AxisSettingsList.Count - 1)
+					if (bNewValAxis && tempCurveSettings.YAxis != managerSettings.acSettings.AxisSettingsList.Count - 1)
 					{
 						// remove the added new axis
 						managerSettings.acSettings.AxisSettingsList.RemoveAt(managerSettings.acSettings.AxisSettingsList.Count - 1);
@@ -1633,7 +1633,7 @@ namespace FlexibleDiagram
 
 					if (createCurveEntriesSuccessful)
 					{                            
-						if (curveSettings2.YAxis != managerSettings.acSettings.AxisSettingsList.Count - 1)
+						if (bNewValAxis && curveSettings2.YAxis != managerSettings.acSettings.AxisSettingsList.Count - 1)
 						{
 							// remove the added new axis, as it was not added yet.
 							managerSettings.acSettings.AxisSettingsList.RemoveAt(managerSettings.acSettings.AxisSettingsList.Count - 1);
@@ -1743,9 +1743,9 @@ namespace FlexibleDiagram
                     
             if (info != null)
             {
-				// Runs up to the larger of the two counts, so CurveEntries must hold at least
-				// NrHarmonicsPQU entries.
-				for (int i = 0; i < Math.Max(ItemCurve.NrHarmonicsPQU, cs.CurveEntries.Length); ++i)
+				// Runs up to the smaller of the two counts, so no index passes the end of
+				// CurveEntries.
+				for (int i = 0; i < Math.Min(ItemCurve.NrHarmonicsPQU, cs.CurveEntries.Length); ++i)
                 {
                     // The first argument is true for interharmonics.
                     if (info.IsAvailable(!cs.PQUSettings.Harmonics, false, i))
