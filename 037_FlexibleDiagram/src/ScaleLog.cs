@@ -425,9 +425,22 @@ namespace FlexibleDiagram
                     }
                 }
 
-                // Drops the extra tick past max that CalcTicks added; with only one tick that tick
-                // is removed unlabeled.
-                li.ticks.RemoveAt(li.ticks.Count - 1);
+                // Drops the extra tick past max when CalcTicks added one; an in-range last tick
+                // is kept and labeled like its predecessor.
+                DoubleTick tk_last = li.ticks[li.ticks.Count - 1];
+                if (this.Linearize(tk_last.RelativePosition) > this.max)
+                {
+                    li.ticks.RemoveAt(li.ticks.Count - 1);
+                }
+                else if (decimalPlaces != -1)
+                {
+                    tk_last.UpdateFixedLabel(tk_last.RelativePosition.ToString("f" + decimalPlaces.ToString()));
+                }
+                else
+                {
+                    tk_last.UpdateFixedLabel(exponent ? FormatScientific(tk_last.RelativePosition, precision)
+                                       : FormatStandard(tk_last.RelativePosition, precision));
+                }
             }
         }
 
