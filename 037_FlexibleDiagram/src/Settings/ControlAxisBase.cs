@@ -298,9 +298,9 @@ namespace FlexibleDiagram.Settings
 
 			if (configurePreferences)
 			{
-				// In preference mode the settings of the first axis are written to the registry,
-				// whatever index this page shows.
-				settings.abSettings.AxisSettingsList[0].SaveToRegistry();
+				// In preference mode the settings of the axis this page shows are written to the
+				// registry.
+				settings.abSettings.AxisSettingsList[index].SaveToRegistry();
 			}
 
 		}
