@@ -951,7 +951,7 @@ namespace FlexibleDiagram.Settings
 
     /// <summary>
     /// Enums are written as their int, colours as ARGB ints and dynamic values in their own copy
-    /// format. ParsePastedString reverses these conversions. A null cell value throws here.
+    /// format. ParsePastedString reverses these conversions. A null cell value gives an empty string.
     /// </summary>
     private string ToStringForCopy(object value)
     {
@@ -969,7 +969,7 @@ namespace FlexibleDiagram.Settings
       if (value is Color)
         return ((Color)value).ToArgb().ToString();
 
-      return value.ToString();
+      return value?.ToString() ?? string.Empty;
     }
 
     /// <summary>
@@ -1133,7 +1133,8 @@ namespace FlexibleDiagram.Settings
 
       cbFill.SelectedIndex = (int)settings.FillStyle;
       trackbOpacity.Value = settings.Opacity;
-      cbColor.SelectedIndex = settings.ColorIndex;
+      if ((settings.ColorIndex >= 0) && (settings.ColorIndex < resSettings.colorPool.Length))
+      { cbColor.SelectedIndex = settings.ColorIndex; }
 
       if (settings.BarAutomaticType == BarAutomaticType.PixelsFixed)
       {
