@@ -17,7 +17,8 @@ namespace FlexibleDiagram.Settings
 		private DynValueEditor dynValueBottom;
 
 		/// <summary>
-		/// True from construction until the first LoadProperties ends, so axis selection events
+		/// True from construction until the first LoadProperties ends, and again while each later
+		/// LoadProperties runs, so axis selection events
 		/// raised while the combo boxes are bound do not overwrite settings.XAxis.
 		/// </summary>
 		bool bIsFirst = false;
@@ -81,6 +82,7 @@ namespace FlexibleDiagram.Settings
 		{
 			// Clearing the source first makes the combo box rebuild its items, so axes added or
 			// removed since the last load appear.
+			bIsFirst = true;
 			cbxAxis.DataSource = null;
 			cbxAxis.DataSource = managerSettings.abSettings.AxisSettingsList;
 			cbyAxis.DataSource = null;
