@@ -219,7 +219,10 @@ namespace FlexibleDiagram
 
       public int GetMarkerTickIndexWithHarmonic(int harmonic)
       {
-         DoubleTickList list = BaseAxis.GetCurrentTickList();
+         AxisBase tickAxis = TickAxis;
+         if (tickAxis == null)
+            return -1;
+         DoubleTickList list = tickAxis.GetCurrentTickList();
 
          for (int i = 0; i < list.ticks.Count; i++)
          {
