@@ -145,7 +145,7 @@ namespace qualelia.View.GraphMan
                 if (zoomArrowIndex >= 0)
                 {
                     gfx.DrawImageUnscaled(GdiResources.zoomVertical.Images[zoomArrowIndex],
-                        rect.Left + 2, rect.Top + 2);
+                        2, 2);
                 }
 
             }
@@ -221,7 +221,7 @@ namespace qualelia.View.GraphMan
                 if (zoomArrowIndex >= 0)
                 {
                     gfx.DrawImageUnscaled(GdiResources.zoom.Images[zoomArrowIndex],
-                        rect.Left + pixelRange - 35 - 2, rect.Top + 2);
+                        pixelRange - 35 - 2, 2);
                 }
             }
         }
