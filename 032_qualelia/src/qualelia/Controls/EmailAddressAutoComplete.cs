@@ -265,9 +265,10 @@ namespace qualelia.Controls
             // Null, non-string or empty addresses get the no-address-book image.
             if (string.IsNullOrEmpty(strAddress))
                 return m_imagelist.Images[AutoCompleteImageList.No];
-            foreach (string knownAddress in EmailAddresses.CachedAddressbook)
-                if (knownAddress == strAddress)
-                    return m_imagelist.Images[AutoCompleteImageList.Known];
+            if (EmailAddresses.CachedAddressbook != null)
+                foreach (string knownAddress in EmailAddresses.CachedAddressbook)
+                    if (knownAddress == strAddress)
+                        return m_imagelist.Images[AutoCompleteImageList.Known];
             return m_imagelist.Images[AutoCompleteImageList.Unknown];
         }
     }
