@@ -52,4 +52,27 @@ public class y1_GenericProfileFormTests
             Assert.Single(server.GetInspectraProfiles(ProfileBaseType.ProcessCondition, false));
         }
     }
+
+    // OK closes the editor on the selected profile, and its caller then gets the server's own instance of it.
+    [Fact]
+    public void OkGivesTheCallerTheServersInstanceOfTheSelectedProfile()
+    {
+        using (var window = new iomjp(new ServerManager(new ServerState(), null, null), "127.0.0.1", null, null))
+        {
+            window.Show();
+            ProfileManagerBase server = window.IoConfig.iocdh;
+            var condition = new InspectraProcessConditionProfile { ProfileName = "condition", IsPublic = true };
+            server.AddProfile(condition);
+            using (var form = new ProcessConditionProfiles(server))
+            {
+                form.Shown += (sender, e) =>
+                {
+                    Find<ListBox>(form, "listBox1").SelectedIndex = 0;
+                    Find<Button>(form, "buttonOk").PerformClick();
+                };
+                form.ShowDialog();
+                Assert.Same(condition, form.SelectedServerProfile);
+            }
+        }
+    }
 }
