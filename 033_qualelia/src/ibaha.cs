@@ -38,7 +38,8 @@ public partial class ibaha : UserControl, ibagl, iomeg, ibagm
                 // The provider is fetched lazily on the first matching load rather than in the
                 // constructor.
                 IArchiverDiagnoseProvider provider = ibagn.Instance.CreateDiagnoseProvider();
-                this.ibat(provider);
+                if (provider != null)
+                    this.ibat(provider);
             }
             this.configuration = config;
             connectionCtrl.ServerName = this.configuration.DbAddress;
