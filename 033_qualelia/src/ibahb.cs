@@ -29,12 +29,13 @@ public partial class ibahb : UserControl, ibagl, iomeg, ibagm
         var config = data as DBTimeLevelConfiguration;
         if (config != null && config.DbType == DBType.MySql && config.StoreType == DataStoreType.DbTime)
         {
-            // The provider is fetched on the first MySQL load only; the flag stops the lookup
+            // The provider is fetched on MySQL loads until one is found; the flag stops the lookup
             // handler being attached twice.
             if (!this.diagnoseProviderSet)
             {
                 IArchiverDiagnoseProvider provider = ibagn.Instance.CreateDiagnoseProvider();
-                this.ibat(provider);
+                if (provider != null)
+                    this.ibat(provider);
             }
             this.configuration = config;
             this.connectionCtrl.ServerAddress = this.configuration.DbAddress;
