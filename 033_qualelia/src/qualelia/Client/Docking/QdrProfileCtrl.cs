@@ -461,7 +461,7 @@ namespace qualelia.Client.Docking
 
             profile.LengthBased = this.ckLengthBased.Checked;
             // Shown value times 1000, truncated: 2.5 becomes 2500.
-            profile.Lengthbase = (int)(Convert.ToDouble(this.spLength.Value) * 1000);
+            profile.Lengthbase = (int)(this.spLength.Value * 1000);
             if (this.rbLNone.Checked)
                 profile.LengthFilterMode = FilteringMode.None;
             else if (this.rbLMin.Checked)
