@@ -74,8 +74,11 @@ namespace qualelia.Data
                         }
                         else
                         {
-                            byte[] dummy = CreateDummyData(nb_dummy);
-                            AppendData(dummy);
+                            if (nb_dummy > 0)
+                            {
+                                byte[] dummy = CreateDummyData(nb_dummy);
+                                AppendData(dummy);
+                            }
                             AppendData(pCompData);
                         }
                     }
