@@ -501,6 +501,12 @@ namespace qualelia.Data
                 if (x == m_currentX) return;
 
                 m_index = m_source.IndexOf(x, false, ref m_posInSegment);
+                if (m_index == -2)
+                {
+                    m_currentX = m_range.End;
+                    m_value = float.NaN;
+                    return;
+                }
 
                 if (m_index < 0)
                 {
