@@ -1138,9 +1138,11 @@ namespace cytaRio.Shared.Gui.Inspectra.Controls
 
 		private void OnReplaceFormClose(object sender, CancelEventArgs e)
 		{
-			this.ParentForm.RemoveOwnedForm(replaceForm);
-			replaceForm.FormClosing -= OnReplaceFormClose;
-			replaceForm = null;
+			ReplaceForm closingForm = sender as ReplaceForm ?? replaceForm;
+			this.ParentForm.RemoveOwnedForm(closingForm);
+			closingForm.FormClosing -= OnReplaceFormClose;
+			if (replaceForm == closingForm)
+				replaceForm = null;
 
 			// give app focus back
 			this.ParentForm.Activate();
@@ -1339,6 +1341,7 @@ namespace cytaRio.Shared.Gui.Inspectra.Controls
 			// Moving down walks the selection bottom-up so a lower row is swapped out of the way
 			// before the row above it moves into its place; moving up keeps top-down order for the
 			// same reason.
+			Array.Sort(selectedRows);
 			if (moveDown)
 				Array.Reverse(selectedRows);
 
