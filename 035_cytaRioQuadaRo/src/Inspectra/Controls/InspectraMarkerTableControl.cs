@@ -1170,9 +1170,11 @@ namespace cytaRio.Shared.Gui.Inspectra.Controls
 
         private void OnReplaceFormClose(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            ParentForm.RemoveOwnedForm(replaceForm);
-            replaceForm.FormClosing -= OnReplaceFormClose;
-            replaceForm = null;
+            ReplaceForm closingForm = sender as ReplaceForm ?? replaceForm;
+            ParentForm.RemoveOwnedForm(closingForm);
+            closingForm.FormClosing -= OnReplaceFormClose;
+            if (replaceForm == closingForm)
+                replaceForm = null;
             ParentForm.Activate();
         }
 
@@ -1335,6 +1337,7 @@ namespace cytaRio.Shared.Gui.Inspectra.Controls
             // Moving down walks the rows from the bottom up, so each marker swaps into a slot its
             // selected neighbour has already left. Otherwise the first swap would push the next
             // selected marker back.
+            Array.Sort(selectedRows);
             if (moveDown)
                 Array.Reverse(selectedRows);
 
