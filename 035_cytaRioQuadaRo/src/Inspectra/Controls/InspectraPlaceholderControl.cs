@@ -649,6 +649,7 @@ namespace cytaRio.Shared.Gui.Inspectra.Controls
             GetSelectedAndFocusedRows(out focusedRowHandle, out selectedRows);
 
             //const array in for loop results in counting it down, that's why we reverse it first
+            Array.Sort(selectedRows);
             if (moveDown)
                 Array.Reverse(selectedRows);
 
