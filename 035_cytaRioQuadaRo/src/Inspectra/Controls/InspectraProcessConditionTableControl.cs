@@ -916,9 +916,11 @@ namespace cytaRio.Shared.Gui.Inspectra.Controls
 
             // Undoes the ownership and the handler set up in ReplacePopupHandler, then returns
             // focus to the parent.
-            this.ParentForm.RemoveOwnedForm(_replaceForm);
-            _replaceForm.FormClosing -= OnReplaceFormClose;
-            _replaceForm = null;
+            ReplaceForm closingForm = sender as ReplaceForm ?? _replaceForm;
+            this.ParentForm.RemoveOwnedForm(closingForm);
+            closingForm.FormClosing -= OnReplaceFormClose;
+            if (_replaceForm == closingForm)
+                _replaceForm = null;
             ParentForm.Activate();
         }
         #endregion
@@ -1061,6 +1063,7 @@ namespace cytaRio.Shared.Gui.Inspectra.Controls
 
             GetSelectedAndFocusedRows(out focusedRowHandle, out selectedRows);
 
+            Array.Sort(selectedRows);
             if (moveDown)
             {
                 // When moving down we have to start from the last index to configure
