@@ -1553,9 +1553,11 @@ namespace cytaRio.Shared.Gui.Inspectra.Controls
 
         private void OnReplaceFormClose(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            ParentForm.RemoveOwnedForm(replaceForm);
-            replaceForm.FormClosing -= new FormClosingEventHandler(OnReplaceFormClose);
-            replaceForm = null;
+            ReplaceForm closingForm = sender as ReplaceForm ?? replaceForm;
+            ParentForm.RemoveOwnedForm(closingForm);
+            closingForm.FormClosing -= new FormClosingEventHandler(OnReplaceFormClose);
+            if (replaceForm == closingForm)
+                replaceForm = null;
             // The parent is activated again so focus returns to it after the owned form closes.
             ParentForm.Activate();
         }
