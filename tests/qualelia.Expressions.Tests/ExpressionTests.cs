@@ -162,6 +162,28 @@ namespace qualelia.Expressions.Tests
         }
 
         [Fact]
+        public void CompareText_IgnoreCaseTrue_IgnoresCase()
+        {
+            ExpressionException ex;
+            Assert.Equal(0.0, Analog(Compile("CompareText(\"[t]\", \"HELLO\", 1)", out ex))[0]);
+            Assert.NotEqual(0.0, Analog(Compile("CompareText(\"[t]\", \"HELLO\", 0)", out ex))[0]);
+        }
+
+        [Fact]
+        public void CountText_CountsARecordAtXZero()
+        {
+            ExpressionException ex;
+            Assert.Equal(1.0, Analog(Compile("CountText(\"[t]\")", out ex))[9]);
+        }
+
+        [Fact]
+        public void SkewnessInTime_ConstantSignal_GivesZero()
+        {
+            ExpressionException ex;
+            Assert.Equal(new double[10], Analog(Compile("SkewnessInTime([a] * 0 + 3, 0.000003)", out ex)));
+        }
+
+        [Fact]
         public void PluginFunctions_AreFoundAndEvaluated()
         {
             var info = new PluginFunctionInfo("Twice", 1, 1, ResultTypeEnum.Real, "Twice(x)", "");
