@@ -7,6 +7,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using System.Xml;
 using Crownwood.DotNetMagic.Controls;
 using qualelia.Client.View;
 using Xunit;
@@ -106,6 +107,59 @@ namespace View.FlexibleDiagram.Tests
                 Assert.Equal(new[] { "Marker 1 (201): ControlCursor", "Spectrum 1 (1): ControlCurves", "Harmonic, Label, Enabled rows: 51 below Signals: True" }, shown);
                 Assert.Equal(new[] { "ItemCurve", "ItemCursor", "ItemCursor" },
                     ((IEnumerable)Get(Get(Get(view, "manager"), "AcManager"), "Items")).Cast<object>().Select(i => i.GetType().Name));
+            }
+        }
+
+        /// <summary>
+        /// Two channels are dropped on a diagram whose first value axis carries no curve and whose second one does:
+        /// the drop dialog puts the new curve on the free first axis, and OK keeps the second axis with its curve.
+        /// </summary>
+        [Fact]
+        public void DroppedChannelsOnAFreeAxisKeepTheOtherAxis()
+        {
+            var host = new TestHost();
+            foreach (string id in new[] { "[1:0]", "[1:1]", "[1:2]", "[1:3]" })
+                host.Values[id] = 1;
+            IViewPlugin2 plugin = LoadPlugin(host);
+            var layout = new XmlDocument();
+            using (IView view = plugin.CreateView("FlexibleDiagramView", host))
+            {
+                view.MainControl.Size = new Size(600, 400);
+                ((ILicensedView)view).Licensed = true;
+                view.AddChannel("[1:0]");   // on the first value axis
+                view.AddChannel("[1:1]");   // the first one is used: on a new second axis
+                var text = new StringWriter();
+                using (var w = new XmlTextWriter(text))
+                    view.SaveToXml(w);
+                layout.LoadXml(text.ToString());
+            }
+            XmlNode firstCurve = layout.SelectSingleNode("//Items/Curve");
+            firstCurve.ParentNode.RemoveChild(firstCurve);
+
+            using (IView view = plugin.CreateView("FlexibleDiagramView", host))
+            {
+                view.MainControl.Size = new Size(600, 400);
+                ((ILicensedView)view).Licensed = true;
+                view.LoadFromXml(layout);
+                object manager = Get(view, "manager");
+                manager.GetType().GetProperty("DragStrings").SetValue(manager, new[] { "[1:2]", "[1:3]" });
+                var timer = new System.Windows.Forms.Timer { Interval = 100 };
+                timer.Tick += (s, e) =>
+                {
+                    timer.Stop();
+                    Form form = Application.OpenForms.Cast<Form>().Single(f => f.GetType().Name == "FormDropCurve");
+                    ((Button)Get(form, "btnOK")).PerformClick();
+                };
+                timer.Start();
+                manager.GetType().GetMethod("DropCurve").Invoke(manager, new object[] { null });
+
+                object acManager = Get(manager, "AcManager");
+                Assert.Equal(2, ((IList)Get(acManager, "ValueAxes")).Count);
+                List<object> curves = ((IEnumerable)Get(acManager, "Items")).Cast<object>()
+                    .Where(i => i.GetType().Name == "ItemCurve").Select(c => Get(c, "Settings")).ToList();
+                Assert.Equal(2, curves.Count);
+                object kept = curves.Single(cs => ((IEnumerable)Get(cs, "CurveEntries")).Cast<object>().Any(ce => (string)Get(ce, "SignalId") == "[1:1]"));
+                Assert.Equal(1, (int)Get(kept, "YAxis"));
             }
         }
 
