@@ -21,6 +21,7 @@ namespace FlexibleDiagram
             control = new ControlCurves(managerSettings, curveSettings, host, info, dragIds, pquView) { Dock = DockStyle.Fill };
             Controls.Add(control);
             control.BringToFront();
+            control.LoadProperties();
         }
 
         /// <summary>False when the dropped objects give no curve to edit.</summary>
