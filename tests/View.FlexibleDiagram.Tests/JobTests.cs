@@ -163,6 +163,38 @@ namespace View.FlexibleDiagram.Tests
             }
         }
 
+        /// <summary>
+        /// Two channels are dropped on an empty diagram: the drop dialog lists both, and OK puts both into the new curve.
+        /// (The channels hold no values, so the chart paints no curve through gdi32, which the test's folder lacks.)
+        /// </summary>
+        [Fact]
+        public void DroppedChannelsReachTheCurve()
+        {
+            var host = new TestHost();
+            using (IView view = LoadPlugin(host).CreateView("FlexibleDiagramView", host))
+            {
+                view.MainControl.Size = new Size(600, 400);
+                ((ILicensedView)view).Licensed = true;
+                object manager = Get(view, "manager");
+                manager.GetType().GetProperty("DragStrings").SetValue(manager, new[] { "[1:0]", "[1:1]" });
+                int rows = -1;
+                var timer = new System.Windows.Forms.Timer { Interval = 100 };
+                timer.Tick += (s, e) =>
+                {
+                    timer.Stop();
+                    Form form = Application.OpenForms.Cast<Form>().Single(f => f.GetType().Name == "FormDropCurve");
+                    rows = ((DataGridView)Get(Get(form, "control"), "gridControlLabels")).RowCount;
+                    ((Button)Get(form, "btnOK")).PerformClick();
+                };
+                timer.Start();
+                manager.GetType().GetMethod("DropCurve").Invoke(manager, new object[] { null });
+
+                Assert.Equal(2, rows);
+                Assert.Equal(new[] { "[1:0]", "[1:1]" },
+                    ((IEnumerable)Get(Get(Curve(view), "Settings"), "CurveEntries")).Cast<object>().Select(ce => (string)Get(ce, "SignalId")));
+            }
+        }
+
         static long t = 10000000;
 
         static object Get(object o, string name)
