@@ -619,8 +619,14 @@ namespace qualelia.Client.Providers.cytaRioProvider
 
 				this.curIndex = this.data.GetDataPosition(x, false, ref this.curCount);
 
-				// Retries at the later of range and buffer begin; on failure the iterator is
-				// placed at end.
+				// After the newest sample the iterator is placed at end; before the oldest it retries
+				// at the later of range and buffer begin, and on failure is placed at end.
+				if (this.curIndex == -2)
+				{
+					this.curX = this.range.End;
+					this.curValue = double.NaN;
+					return;
+				}
 				if (this.curIndex < 0)
 				{
 					x = Math.Max(this.range.Begin, this.data.AvailableTimeRange.Begin);

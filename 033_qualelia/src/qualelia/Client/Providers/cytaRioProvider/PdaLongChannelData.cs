@@ -604,8 +604,14 @@ namespace qualelia.Client.Providers.cytaRioProvider
 
 				this.curIndex = this.data.GetDataPosition(x, false, ref this.curCount);
 
-				// A position outside the buffer retries at the later of range begin and buffer
-				// begin; if that also fails the iterator is placed at end.
+				// A position after the newest sample places the iterator at end; one before the oldest
+				// retries at the later of range begin and buffer begin; if that also fails it is placed at end.
+				if (this.curIndex == -2)
+				{
+					this.curX = this.range.End;
+					this.curValue = long.MinValue;
+					return;
+				}
 				if (this.curIndex < 0)
 				{
 					x = Math.Max(this.range.Begin, this.data.AvailableTimeRange.Begin);
