@@ -1,5 +1,7 @@
 using System.Linq;
 using System.Windows.Forms;
+using qualelia;
+using Crownwood.DotNetMagic.Controls;
 using qualelia.IoConfiguration;
 using qualelia.Plugins;
 using qualelia.Server.Archiver;
@@ -52,5 +54,46 @@ public class w2c_DatabaseConnectionDialogTests
         Assert.Equal("reader@plant", connection.ConnectionName);
         Assert.Equal(3307, connection.Port);
         Assert.Equal("s3cret", connection.DbPassword);
+    }
+
+    // "Edit" on a stored Oracle connection whose database name is a SID shows that choice in the dialog, so OK
+    // keeps it and does not write back the panel's default (a service name).
+    [Fact]
+    public void AnEditedOracleConnectionKeepsItsSidChoice()
+    {
+        qualelia.Utility.CryptBase64.Install();
+        iocagx config = ApplyOnPage<SqlDatabaseInterfaceControl>(
+            cfg => ((SqlDatabaseConfiguration)cfg.iocad(new PhysId(PcInterfaceType.SqlDatabase, 0))).AddConnection(new DbOracleConfiguration
+            {
+                AddressHandling = DbOracleAddressHandling.ServerName, DbAddress = "ora1", DbName = "PLANT", Port = 1521, UseSid = true, DbUser = "reader", DbPassword = "s3cret",
+            }),
+            window => Find<TreeControl>(window).Nodes.Cast<Node>().First(n => n.Text.Split(' ')[0] == "SqlDatabase"),
+            page =>
+            {
+                var ok = new Timer { Interval = 100 };
+                ok.Tick += (sender, e) =>
+                {
+                    iomabv dialog = Application.OpenForms.OfType<iomabv>().FirstOrDefault();
+                    if (dialog == null)
+                        return;
+                    ok.Stop();
+                    try
+                    {
+                        Find<Button>(dialog, "btOk").PerformClick();
+                    }
+                    finally
+                    {
+                        if (dialog.Visible)
+                            dialog.DialogResult = DialogResult.Cancel;
+                    }
+                };
+                ok.Start();
+                Find<Button>(Find<SqlConnectionsControl>(page), "btEdit").PerformClick();
+                ok.Dispose();
+            });
+        var saved = (SqlDatabaseConfiguration)config.iocd.Single(i => i.iokf == PcInterfaceType.SqlDatabase);
+        var connection = Assert.IsType<DbOracleConfiguration>(Assert.Single(saved.GetConnections()));
+        Assert.Equal("PLANT", connection.DbName);
+        Assert.True(connection.UseSid);
     }
 }
