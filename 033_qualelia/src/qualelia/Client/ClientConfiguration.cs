@@ -206,32 +206,12 @@ namespace qualelia.Client
             writer.WriteStartElement("ClientConfiguration");
             writer.WriteStartElement("Servers");
             writer.WriteStartElement("Server");
-            string pdaPassword = this.ServerInfo.Password;
-            try
-            {
-                if (!SavePasswordPda)
-                    this.ServerInfo.Password = "";
-                this.ServerInfo.SaveToXml(writer);
-            }
-            finally
-            {
-                this.ServerInfo.Password = pdaPassword;
-            }
+            SaveServerInfo(writer, this.ServerInfo, SavePasswordPda);
             writer.WriteEndElement();
             writer.WriteEndElement();
             writer.WriteStartElement("HdServers");
             writer.WriteStartElement("HdServer");
-            string hdPassword = this.HdServerInfo.Password;
-            try
-            {
-                if (!SavePasswordHd)
-                    this.HdServerInfo.Password = "";
-                this.HdServerInfo.SaveToXml(writer);
-            }
-            finally
-            {
-                this.HdServerInfo.Password = hdPassword;
-            }
+            SaveServerInfo(writer, this.HdServerInfo, SavePasswordHd);
             writer.WriteEndElement();
             writer.WriteEndElement();
             XmlHelper.AddElement(writer, "Monitor", this.Monitor);
@@ -240,6 +220,25 @@ namespace qualelia.Client
                        
             writer.WriteEndElement(); 
         }
+        /// <summary>
+        /// Writes one server entry. Without savePassword the password is left out of the file
+        /// but kept for the running client.
+        /// </summary>
+        private static void SaveServerInfo(XmlWriter writer, ServerInfo info, bool savePassword)
+        {
+            string password = info.Password;
+            try
+            {
+                if (!savePassword)
+                    info.Password = "";
+                info.SaveToXml(writer);
+            }
+            finally
+            {
+                info.Password = password;
+            }
+        }
+
         // Load the configuration from XML
 
         protected void LoadFromXml(XmlNode rootNode)
