@@ -207,6 +207,7 @@ namespace qualelia.View.GraphMan
 				yValues.Clear();
 				beginTime = range.Begin;
 				endTime = beginTime;
+				nextX = 0;
 			}
 			else if (endTime == range.End)
 				return; // nothing to be done
@@ -374,6 +375,13 @@ namespace qualelia.View.GraphMan
 			widthValues = new FastList<int>(2048);
 		}
 
+		public override void Clear()
+		{
+			base.Clear();
+			colorValues.Clear();
+			widthValues.Clear();
+		}
+
 		public override void UpdateData(TimeRange range, IChannelData xData, ChannelRef channel)
 		{
 			if (beginTime != range.Begin)
@@ -384,6 +392,7 @@ namespace qualelia.View.GraphMan
 				widthValues.Clear();
 				beginTime = range.Begin;
 				endTime = beginTime;
+				nextX = 0;
 			}
 			else if (endTime == range.End)
 				return; // nothing to be done
@@ -467,10 +476,10 @@ namespace qualelia.View.GraphMan
 			}
 
 			public int CurrentColor
-			{ get { return colorValues[currentIndex]; } }
+			{ get { return colorValues[Math.Min(currentIndex, colorValues.Count - 1)]; } }
 
 			public int CurrentWidth
-			{ get { return widthValues[currentIndex]; } }
+			{ get { return widthValues[Math.Min(currentIndex, widthValues.Count - 1)]; } }
         }
 	}
 
@@ -495,6 +504,13 @@ namespace qualelia.View.GraphMan
 		public int Dimension
 		{ get { return yVectorValues.Length; } }
 
+		public override void Clear()
+		{
+			base.Clear();
+			foreach (FastList<double> yVector in yVectorValues)
+				yVector.Clear();
+		}
+
 		public override void UpdateData(TimeRange range, IChannelData xData, ChannelRef channel)
 		{
 			if (beginTime != range.Begin)
@@ -504,6 +520,7 @@ namespace qualelia.View.GraphMan
 					yVector.Clear();
 				beginTime = range.Begin;
 				endTime = beginTime;
+				nextX = 0;
 			}
 			else if (endTime == range.End)
 				return; // nothing to be done
@@ -635,6 +652,13 @@ namespace qualelia.View.GraphMan
 			textValues = new FastList<string>(16);
 			colorValues = new FastList<int>(16);
         }
+
+		public override void Clear()
+		{
+			xValues.Clear();
+			textValues.Clear();
+			colorValues.Clear();
+		}
 
 		public override void UpdateData(TimeRange range, IChannelData xData, ChannelRef channel)
 		{
