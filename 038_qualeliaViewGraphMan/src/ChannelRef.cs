@@ -431,6 +431,11 @@ namespace qualelia.View.GraphMan
 				UnregisterData(lengthChannel.Id, DataProvider);
 				lengthChannel = null;
 			}
+			if (visibilityChannel != null)
+			{
+				UnregisterData(visibilityChannel.Id, provider);
+				visibilityChannel = null;
+			}
 		    host = null;
 
 		    // Suppressing finalization only on an explicit Dispose prevents a second unregister.
