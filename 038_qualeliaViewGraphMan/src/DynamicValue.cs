@@ -20,6 +20,7 @@ namespace qualelia.View.GraphMan
 
         public bool ApplyConfiguration(PrefDynamicValue newConfig, long x, IDataProvider2 dataProvider)
         {
+            double prevVal = currentValue;
             defaultValue = newConfig.DefaultValue;
             if (newConfig.UseChannel)
             {
@@ -36,7 +37,8 @@ namespace qualelia.View.GraphMan
                 ClearChannel(dataProvider);
             }
 
-            return UpdateValue(x);
+            UpdateValue(x);
+            return (currentValue != prevVal);
         }
 
         public bool UpdateValue(long x)
