@@ -115,8 +115,10 @@ namespace qualelia.View.GraphMan
 			if (parser.GetChannelType(m_editbox.Text) != ChannelType.undefined)
 				return;
 			double oldValue = dynamicValue.DefaultValue;
-			if (double.TryParse(m_editbox.Text, out dynamicValue.DefaultValue))
+			double parsedValue;
+			if (double.TryParse(m_editbox.Text, out parsedValue))
 			{
+				dynamicValue.DefaultValue = parsedValue;
 				if (OnlyPositive && dynamicValue.DefaultValue < 0)
 				{
 					// With OnlyPositive, a negative entry is mirrored, e.g. "-3" becomes "3", and
