@@ -283,12 +283,10 @@ namespace qualelia.View.GraphMan
 			newGraph.ColorAxis.Config=this.ColorAxis.Config;
 			newGraph.ColorAxis.ApplyScaleMode();
 
-			// Zones are assigned through the fields, bypassing the setters, so no new references
-			// are requested and the copy shares the same channel objects.
-			newGraph.beginZoneId=beginZoneId;
-			newGraph.beginZone=beginZone;
-			newGraph.endZoneId=endZoneId;
-			newGraph.endZone=endZone;
+			// Zones are assigned through the setters, so the copy requests and holds its own
+			// references to the zone channels.
+			newGraph.BeginZoneId=beginZoneId;
+			newGraph.EndZoneId=endZoneId;
 
 			return newGraph;
 		}
