@@ -298,7 +298,7 @@ namespace qualelia.View.GraphMan
                 g.DrawImageUnscaled(GdiResources.arrows.Images[arrowIndex], arrowLocation);
         }
 
-        protected long[] currentX = new long[2];
+        protected long[] currentX = new long[] { long.MinValue, long.MinValue };
         protected double[] currentScalePos = new double[2];
         // updates the text of the axis to the given position
         public void UpdateLegend(int markerIndex, long timestamp, double scalePos, bool force)
