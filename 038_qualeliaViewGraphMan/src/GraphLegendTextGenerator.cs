@@ -78,6 +78,7 @@ namespace qualelia.View.GraphMan
 
         private long[] cachedX = new long[2];
         private double[] cachedScale = new double[2];
+        private bool cachedRealTime;
 
         /// <summary>
         /// Gets a value indicating whether a legend has a valid text format.
@@ -140,17 +141,17 @@ namespace qualelia.View.GraphMan
 
                 fields.Add(new LegendField(type, precision));
 
-                // Copies the literal text between the previous code and this one unchanged; braces
-                // in it are not escaped and will be read by String.Format.
+                // Copies the literal text between the previous code and this one; braces
+                // in it are doubled so String.Format reads them as literal characters.
                 if (curPos < m.Index)
-                    sb.Append(input.Substring(curPos, m.Index - curPos));
+                    sb.Append(input.Substring(curPos, m.Index - curPos).Replace("{", "{{").Replace("}", "}}"));
                 sb.Append(newValue);
                 curPos = m.Index + m.Length;
 
                 m = m.NextMatch();
             }
             if (curPos < input.Length)
-                sb.Append(input.Substring(curPos, input.Length - curPos));
+                sb.Append(input.Substring(curPos, input.Length - curPos).Replace("{", "{{").Replace("}", "}}"));
             // A string with no codes still gives a non-null format, so IsValid stays true for it.
             formatString = sb.ToString();
         }
@@ -180,9 +181,10 @@ namespace qualelia.View.GraphMan
                 }
             }
 
-            // only generate new texts if x[] or scale[] changed
-            if (!bDirty)
+            // only generate new texts if x[] or scale[] changed, or real-time mode is or was active
+            if (!bDirty && !bRealTime && !cachedRealTime)
                 return;
+            cachedRealTime = bRealTime;
 
             foreach (LegendField field in fields)
             {
