@@ -203,7 +203,7 @@ namespace qualelia.View.GraphMan
                 GraphManDragObject chanDrag = dataObject.GetData(typeof(GraphManDragObject).FullName) as GraphManDragObject;
                 // A drag from another lanrilio is accepted only from the same view host, and only
                 // with the same provider unless this graph takes all providers.
-                GraphManager dragManager = chanDrag.CurrentGraphManager;
+                GraphManager dragManager = chanDrag?.CurrentGraphManager;
                 if (dragManager == null)
                     return false;
                 if (dragManager != null && dragManager.ViewHost != manager.ViewHost)
