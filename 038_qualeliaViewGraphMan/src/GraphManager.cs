@@ -3492,7 +3492,11 @@ namespace qualelia.View.GraphMan
         public void LoadFromXml(System.Xml.XmlNode xmlIn, string rootElement)
         {
             // Clear out all the existing graph selections,
-            ClearAllGraphs();
+            var oldChannels = ClearAllGraphs();
+            DataProvider.BeginRemoveReferences();
+            foreach (var channel in oldChannels)
+                channel.Dispose();
+            DataProvider.EndRemoveReferences();
 
             System.Xml.XmlNode recorder = xmlIn[rootElement];
             if (recorder == null)
