@@ -234,11 +234,11 @@ namespace qualelia.View.GraphMan
           curLength = long.MaxValue;
           // Scans ahead for the next length where colour or width actually differs from the
           // current one. Entries with repeated equal values are skipped.
-          while (!itColor.IsEob())
+          while (!itColor.IsEob() || !itWidth.IsEob())
           {
-            // Width entries up to the current colour position are consumed. Scanning stops at the
-            // first one that changes the width.
-            while (!itWidth.IsEob() && itColor.CurrentLong >= itWidth.CurrentLong)
+            // Width entries up to the current colour position, or all of them once colour has
+            // ended, are consumed. Scanning stops at the first one that changes the width.
+            while (!itWidth.IsEob() && (itColor.IsEob() || itColor.CurrentLong >= itWidth.CurrentLong))
             {
               if ((int)itWidth.CurrentDouble != cWidth)
               {
@@ -457,6 +457,8 @@ namespace qualelia.View.GraphMan
       // Text is placed by converting its time stamp to a length. Entries with a negative length
       // have no position and are skipped.
       HdLengthAxis lengthXAxis = graph == null ? null : graph.xAxis as HdLengthAxis;
+      if (lengthXAxis == null)
+        return;
       while (!itTextValue.IsEob())
       {
         long l = lengthXAxis.TimeToLength(itTextValue.CurrentX);
