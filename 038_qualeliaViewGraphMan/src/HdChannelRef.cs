@@ -184,6 +184,7 @@ namespace qualelia.View.GraphMan
 					List<HdChannel> channels = new List<HdChannel>();
 					foreach (var channelRef in manager.GetHdTextChannelRefs())
 					{
+						channels.Clear();
 						channelRef.AddChannels(channels, false);
 						if (channels.Count > 0)
 						{
