@@ -1019,6 +1019,10 @@ namespace qualelia.View.GraphMan
                     ThreadPool.QueueUserWorkItem(delegate (object state)
                     {
                         Thread.Sleep(1000);
+                        if (IsDisposed || !IsHandleCreated)
+                            return;
+                        try
+                        {
                         BeginInvoke(new Action(() =>
                         {
                             foreach (Graph graph in Graphs)
@@ -1033,6 +1037,11 @@ namespace qualelia.View.GraphMan
                             }
                             DoLayout();
                         }));
+                        }
+                        catch (ObjectDisposedException)
+                        { }
+                        catch (InvalidOperationException)
+                        { }
                     });
                 }
             }
