@@ -230,7 +230,7 @@ internal class HdLengthAxis : XAxis, IHdAxis, IZoomButtonAxis
 			{
 				RectangleF rect;
 				if (Manager.LayoutType == LayoutType.RightToLeft
-				|| Manager.LayoutType == LayoutType.TopToBottom)
+				|| Manager.LayoutType == LayoutType.LeftToRight)
 					rect = new RectangleF(g, 0, gapWidthPx - 1, graph.rectInner.Height);
 				else
 					rect = new RectangleF(0, g, graph.rectInner.Width, gapWidthPx - 1);
@@ -1031,7 +1031,7 @@ internal class HdLengthAxis : XAxis, IHdAxis, IZoomButtonAxis
 		{
 			// Fractional pixels carry over in prevDeltaPixels, so slow movement still adds up to
 			// whole-pixel scrolls instead of being lost each tick.
-			double scalepos = (lengthRef - prevLengthRef) * scaleGain + scaleOffset;
+			double scalepos = (lengthRef - prevLengthRef) * scaleGain;
 			scalepos = scalepos + prevDeltaPixels;
 			int deltaPixels = (int)scalepos;
 			prevDeltaPixels = scalepos - deltaPixels;
