@@ -140,7 +140,7 @@ namespace qualelia.View.GraphMan
         }
 
         /// <summary>
-        /// This tests hdctBitField, not hdctLengthBitField, so a length bit-field channel takes the
+        /// Bit-field channels return the closest value; other channels take the
         /// linear interpolation path below.
         /// </summary>
         public double GetInterpolatedDouble(long timestamp)
@@ -149,7 +149,7 @@ namespace qualelia.View.GraphMan
                 return double.NaN;
 
             // for digital channels: return closest value
-            if (type == HdChannelType.hdctBitField)
+            if (type == HdChannelType.hdctBitField || type == HdChannelType.hdctLengthBitField)
                 return GetDouble(timestamp);
 
             iterator.GotoX(timestamp);
