@@ -469,7 +469,7 @@ namespace qualelia.View.GraphMan
 
             // Relative labels show at most six decimals of seconds.
             int nPrecision = Math.Min(6, (forcedPrecision >= 0) ? forcedPrecision : (basePrecision + extraPrecision));
-            return TimeSpan.FromTicks(timestamp).TotalSeconds.ToString("f" + nPrecision.ToString());
+            return TimeSpan.FromTicks(asDelta ? timestamp : timestamp - xMin).TotalSeconds.ToString("f" + nPrecision.ToString());
         }
 
         public override string FormatValue(double value, int extraPrecision, int forcedPrecision = -1)
