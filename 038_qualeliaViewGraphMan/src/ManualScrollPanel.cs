@@ -229,7 +229,7 @@ namespace qualelia.View.GraphMan
             {
                 int newVal = hScroll.Value;
                 if (cb.Left < 0)
-                    newVal = Math.Min(hScroll.Maximum, hScroll.Value + cb.Left);
+                    newVal = Math.Max(0, Math.Min(hScroll.Maximum, hScroll.Value + cb.Left));
                 else if (cb.Right >= ClientSize.Width)
                     newVal = Math.Max(0, Math.Min(hScroll.Maximum, hScroll.Value + cb.Right - ClientSize.Width));
                 if (newVal != hScroll.Value)
@@ -243,7 +243,7 @@ namespace qualelia.View.GraphMan
             {
                 int newVal = vScroll.Value;
                 if (cb.Top < 0)
-                    newVal = Math.Min(vScroll.Maximum, vScroll.Value + cb.Top);
+                    newVal = Math.Max(0, Math.Min(vScroll.Maximum, vScroll.Value + cb.Top));
                 else if (cb.Bottom >= ClientSize.Height)
                     newVal = Math.Max(0, Math.Min(vScroll.Maximum, vScroll.Value + cb.Bottom - ClientSize.Height));
                 if (newVal != vScroll.Value)
@@ -293,7 +293,7 @@ namespace qualelia.View.GraphMan
             {
                 newVal = manager.GetScrollPosForNextGraph(this.ClientSize);
                 if (newVal == int.MaxValue)
-                    newVal = sb.Maximum - sb.Height + 1;
+                    newVal = sb.Maximum - sb.LargeChange + 1;
             }
             else
             {
