@@ -376,14 +376,18 @@ namespace qualelia.View.GraphMan
 
 		protected void btOk_Click(object sender, EventArgs e)
 		{
-			// Only a failed validation keeps the dialog open. An exception from Apply is ignored
-			// and the dialog still closes with OK.
+			// A failed validation keeps the dialog open. An exception from Apply is shown to the
+			// user and the dialog also stays open.
 			try
 			{			
 				if (!Apply())
 					return; // invalid setting found dont close
 			}
-			catch (Exception) {}
+			catch (Exception ex)
+			{
+				MessageBox.Show(this, ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+				return;
+			}
 			
 			this.DialogResult = DialogResult.OK;
 		}	
