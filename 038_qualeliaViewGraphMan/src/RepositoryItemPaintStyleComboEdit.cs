@@ -456,22 +456,22 @@ namespace qualelia.View.GraphMan
     
     /// <summary>
     /// The list is rebuilt on every open to match the channel type: text styles for text and event
-    /// channels, marker styles for digital signals, line and fill styles for the rest. This needs a
-    /// channel as the edit value.
+    /// channels, marker styles for digital signals, line and fill styles for the rest. Without a
+    /// channel as the edit value, the line and fill styles are offered.
     /// </summary>
     public override void ShowPopup()
     {
       Properties.Items.Clear();
 
       SignalPropertiesTab.ChannelRefInfo info = base.EditValue as SignalPropertiesTab.ChannelRefInfo;
-      if (info.IsText() || info.IsHdEvent())
+      if (info != null && (info.IsText() || info.IsHdEvent()))
       {
           Properties.Items.Add(ChannelPaintStyle.Text);
           Properties.Items.Add(ChannelPaintStyle.TextBold);
           Properties.Items.Add(ChannelPaintStyle.TextItalic);
           Properties.Items.Add(ChannelPaintStyle.TextBoldItalic);
       }
-      else if (info.IsDigital())
+      else if (info != null && info.IsDigital())
       {
           Properties.Items.Add(ChannelPaintStyle.Line);
           Properties.Items.Add(ChannelPaintStyle.FilledLine);
