@@ -670,9 +670,9 @@ namespace qualelia.View.GraphMan
 				return;
 
 			double diff = max - min;
-			// Margin is 1% of the log of the data span, applied in log space to positive bounds
-			// only.
-			double delta = (diff < ZERO ? ZERO : Math.Log10(diff)) / 100;
+			// Margin is 1% of the magnitude of the log of the data span, applied in log space to
+			// positive bounds only.
+			double delta = (diff < ZERO ? ZERO : Math.Abs(Math.Log10(diff))) / 100;
             if (min > ZERO) min = Math.Pow(10, Math.Log10(min) - delta);
             if (max > ZERO) max = Math.Pow(10, Math.Log10(max) + delta);
 		}
