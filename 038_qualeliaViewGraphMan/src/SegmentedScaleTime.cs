@@ -317,9 +317,10 @@ namespace qualelia.View.GraphMan {
             ticksPerPixel = spanSoll.Ticks / pixelRange;
             spanIst = new TimeSpan(ticksPerPixel * pixelRange);
             // A span shorter than the pixel count gives zero ticks per pixel, which would later
-            // divide by zero, so no divisions are produced.
+            // divide by zero, so ticks per pixel falls back to one and no divisions are produced.
             if (ticksPerPixel == 0)
             {
+                ticksPerPixel = 1;
                 iStart = 0;
                 tickPercentage = 0;
                 return new Division[0];
