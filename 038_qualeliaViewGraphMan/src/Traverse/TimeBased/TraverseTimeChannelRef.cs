@@ -161,7 +161,7 @@ namespace qualelia.View.GraphMan.Traverse.TimeBased
                 // A sample is skipped if it was handled on the previous pass, lies outside the
                 // read range, or has no value yet at its time.
                 if (posCurs.CurrentX < prevPrevTimestamp || posCurs.CurrentX < posRange.Begin ||
-                    valCurs.CurrentX < posCurs.CurrentX)
+                    valCurs.CurrentX > posCurs.CurrentX)
                 {
                     prevPos = posData.CurrentDouble;
                     posCurs.Next();
