@@ -144,7 +144,8 @@ namespace qualelia.View.GraphMan
 				m_wtIndic.Location = new Point(offset, offset + rectangle.Bottom);
 			}
 
-			BackColor = manager.Config.BackgroundColor;
+			if (manager != null)
+				BackColor = manager.Config.BackgroundColor;
 		}
 
 		#region events
