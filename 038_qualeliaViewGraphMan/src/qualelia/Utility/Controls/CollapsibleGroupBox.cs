@@ -25,8 +25,8 @@ namespace qualelia.Utility.Controls
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
 		public int FullHeight
 		{
-			// Only meaningful after the first paint, because the full size is captured in
-			// HandleResize during painting; before that it is 0.
+			// Only meaningful after the first paint or collapse, because the full size is captured in
+			// HandleResize during painting and when collapsing; before that it is 0.
 			get { return m_FullSize.Height; }
 
 		}
@@ -43,6 +43,7 @@ namespace qualelia.Utility.Controls
 				// overwritten by the collapsed height.
 				if (value == m_collapsed) return;
 
+				HandleResize();
 				m_collapsed = value;
 
 				if (!value)
