@@ -105,6 +105,8 @@ namespace qualelia.Utility.Controls.Grid
 			SpecialNode sn = GetSpecialNodeFromValue(id);
 			if (sn != null) id = sn.ChannelId;
 
+			channelTree.AfterSelect -= new ChannelNodeEventHandler(channelTree_AfterSelect);
+			channelTree.DoubleClick -= new ChannelNodeEventHandler(channelTree_AfterSelect);
 			channelTree.SelectedChannel = id;
 
 			//Prevent AfterSelect if selected channel is not correct
