@@ -202,12 +202,27 @@ namespace cytaRio.Shared
 
 		public bool EqualsSettings(CProtectionInfo otherProtectionInfo)
 		{
-			if (hashedPassword != otherProtectionInfo.hashedPassword)
+			if (!BytesEqual(hashedPassword, otherProtectionInfo.hashedPassword))
 				return false;
-			if (codedDongleNumbers != otherProtectionInfo.codedDongleNumbers)
+			if (!BytesEqual(codedDongleNumbers, otherProtectionInfo.codedDongleNumbers))
 				return false;
 			if (bCheckDongle != otherProtectionInfo.bCheckDongle)
 				return false;
+
+			return true;
+		}
+
+		private static bool BytesEqual(byte[] a, byte[] b)
+		{
+			if (a == b)
+				return true;
+			if (a == null || b == null || a.Length != b.Length)
+				return false;
+			for (int i = 0; i < a.Length; i++)
+			{
+				if (a[i] != b[i])
+					return false;
+			}
 
 			return true;
 		}
