@@ -87,7 +87,7 @@ namespace cytaRio.Shared
             {
                 // Rounding to three decimals keeps a tenth of a microsecond, e.g. "2.5" gives
                 // 25000 ticks.
-                val = (int)(Math.Round(Convert.ToDouble(valueString), 3) * 10000.0);
+                val = (int)Math.Round(Math.Round(Convert.ToDouble(valueString), 3) * 10000.0);
             }
             catch (FormatException ex)
             {
