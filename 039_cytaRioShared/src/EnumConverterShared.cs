@@ -52,7 +52,7 @@ namespace cytaRio.Shared
 
 
                 //get description attribute text
-                DescriptionAttribute attrib = (DescriptionAttribute)Attribute.GetCustomAttribute(
+                DescriptionAttribute attrib = Enum.GetName(_enumType, value) == null ? null : (DescriptionAttribute)Attribute.GetCustomAttribute(
                   _enumType.GetField(Enum.GetName(_enumType, value)), typeof(DescriptionAttribute));
                 if (attrib != null)
                 {
@@ -86,7 +86,7 @@ namespace cytaRio.Shared
                         // An overruled name only maps back when its key is still in the standard
                         // values, so values removed through ChangeStandardValueCollection are
                         // skipped.
-                        foreach (var val in Values)
+                        foreach (var val in GetStandardValues(context))
                         {
                             if (item.Key.Equals(val))
                             {
