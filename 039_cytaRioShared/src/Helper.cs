@@ -318,9 +318,8 @@ namespace cytaRio.Shared
       {
         return false;
       }
-      // Uses DoubleValue so two enum values compare NaN against NaN, which is always unequal;
-      // equal enum instances therefore never compare equal here.
-      if (e.DoubleValue != DoubleValue)
+      // Compares the nullable field, so two enum values (both without a double) compare equal here.
+      if (e.doubleValue != doubleValue)
       {
         return false;
       }
