@@ -642,6 +642,10 @@ namespace cytaRio.Shared.Inspectra
                 for (int iCycle = iRotation; iCycle < rawCycles.Count; iCycle += CycleSettings.NumberOfSubCyclesPerCycle)
                 {
                     List<double> rawValues = (rawCycles[iCycle] as RawCycle_CycleExpert).RawValues;
+                    if (rawValues.Count == 0)
+                    {
+                        continue;
+                    }
                     double nrRawvaluesForOneOutputSample = (double)rawValues.Count / CycleSettings.NumberOfSamplesPerSubCycle;
                     for (int i = 0; i < CycleSettings.NumberOfSamplesPerSubCycle; i++)
                     {
@@ -686,6 +690,10 @@ namespace cytaRio.Shared.Inspectra
                 for (int iCycle = iRotation; iCycle < rawCycles.Count; iCycle += CycleSettings.NumberOfSubCyclesPerCycle)
                 {
                     List<double> rawValues = (rawCycles[iCycle] as RawCycle_CycleExpert).RawValues;
+                    if (rawValues.Count == 0)
+                    {
+                        continue;
+                    }
                     double nrRawvaluesForOneOutputSample = (double)rawValues.Count / CycleSettings.NumberOfSamplesPerSubCycle;
                     for (int i = 0; i < CycleSettings.NumberOfSamplesPerSubCycle; i++)
                     {
