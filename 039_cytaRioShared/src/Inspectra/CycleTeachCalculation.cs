@@ -161,7 +161,7 @@ namespace cytaRio.Shared.Inspectra
             // Determine best bands to be used for signals
             List<int> bandNumbers = new List<int>();
             // Takes the most critical bands, at most NrBandsForSignals; slots past the found count
-            // keep their old content.
+            // are cleared.
             for (int i = 0; i < Math.Min(l.Count, CycleTeachSettings.NrBandsForSignals); i++)
             {
                 bandNumbers.Add(l[i].Key);
@@ -174,6 +174,10 @@ namespace cytaRio.Shared.Inspectra
             for (int i = 0; i < bandNumbers.Count; i++)
             {
                 bandResultsForSignals[i] = bandResultDictionary[bandNumbers[i]] as IncycleTeachBandResult;
+            }
+            for (int i = bandNumbers.Count; i < bandResultsForSignals.Length; i++)
+            {
+                bandResultsForSignals[i] = null;
             }
         }
 
