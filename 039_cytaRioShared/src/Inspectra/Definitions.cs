@@ -4,6 +4,7 @@ using System.Xml;
 using qualelia;
 using qualelia.Utility;
 using System.Diagnostics;
+using System.Text.RegularExpressions;
 using qualelia.Logging;
 
 namespace cytaRio.Shared.Inspectra
@@ -558,9 +559,13 @@ namespace cytaRio.Shared.Inspectra
 		public void Compile(CExpressionCompilerBase compiler)
 		{
 			compiler.Profile = this;
-			// Only analog computations are compiled here. Profile is cleared afterwards so the
+			// Analog and digital computations are compiled here. Profile is cleared afterwards so the
 			// compiler does not keep a reference to this profile.
 			foreach (Computation computation in analogComputations)
+			{
+				computation.Compile(compiler);
+			}
+			foreach (Computation computation in digitalComputations)
 			{
 				computation.Compile(compiler);
 			}
@@ -663,6 +668,7 @@ namespace cytaRio.Shared.Inspectra
 			// sign times numberToChange gives the new number. Example: decreasing from signal 3 by
 			// 1 turns a reference to computation 5 into 4, and one to 2 stays as it is.
 			int sign = (increaseTrueDecreaseFalse) ? 1 : -1;
+			var replacements = new Dictionary<string, string>();
 			foreach (ExpressionInfo expressionInfo in expressionInfos)
 			{
 				// The expression is compiled first so that the placeholders it contains can be
@@ -698,12 +704,19 @@ namespace cytaRio.Shared.Inspectra
 							string s3 = PlaceholderDefinition.GetPlaceholderStringWithBrackets(placeHolderName);
 							// Brackets are added so that only the whole placeholder token is
 							// replaced, not the same text inside a longer name.
-							expressionInfo.Expression = expressionInfo.Expression.Replace(s2, s3);
+							replacements[s2] = s3;
 							bChanged = true;
 						}
 					}
 					if (bChanged)
 					{
+						var escapedKeys = new List<string>();
+						foreach (string key in replacements.Keys)
+						{
+							escapedKeys.Add(Regex.Escape(key));
+						}
+						expressionInfo.Expression = Regex.Replace(expressionInfo.Expression, String.Join("|", escapedKeys), m => replacements[m.Value]);
+						replacements.Clear();
 						// The changed text is compiled again so that CompiledExpression matches
 						// the new Expression.
 						expressionCompiler.CompileExpression(expressionInfo, !bAnalog, true);
