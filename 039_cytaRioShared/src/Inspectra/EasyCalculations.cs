@@ -588,9 +588,11 @@ namespace cytaRio.Shared.Inspectra
                 }
                 else if (startIndex == endIndex)
                 {
-                    // Here the value is used unsquared even for power input, unlike the other
-                    // branches.
-                    rms = values[startIndex] / Math.Sqrt(2 * NBW);
+                    // Power input takes the square root, matching the other branches.
+                    if (inputIsPower)
+                        rms = Math.Sqrt(values[startIndex] / (2 * NBW));
+                    else
+                        rms = values[startIndex] / Math.Sqrt(2 * NBW);
                 }
                 else
                 {
@@ -613,13 +615,16 @@ namespace cytaRio.Shared.Inspectra
                 }
                 else if (startIndex == endIndex)
                 {
-                    rms = DiffOrInt(values[startIndex], startIndex*frequencyStep, integrDiffFactor) / Math.Sqrt(2 * NBW);
+                    if (inputIsPower)
+                        rms = Math.Sqrt(DiffOrInt(values[startIndex], startIndex*frequencyStep, integrDiffFactor) / (2 * NBW));
+                    else
+                        rms = DiffOrInt(values[startIndex], startIndex*frequencyStep, integrDiffFactor) / Math.Sqrt(2 * NBW);
                 }
                 else
                 {
                     double sum = 0;
-                    // The scaling is applied to power values exactly as to amplitudes, without
-                    // squaring the factor.
+                    // Power values get the same scaling call as amplitudes: for power input the
+                    // caller (CalculateBandsResults) already passes the exponent doubled.
                     if (inputIsPower) for (int i = startIndex; i <= endIndex; i++) sum += DiffOrInt(values[i], i*frequencyStep, integrDiffFactor);
                     else
                         for (int i = startIndex; i <= endIndex; i++)
