@@ -662,12 +662,6 @@ namespace cytaRio.Shared.Inspectra
         public List<InspectraSpectrumResult> AddDoubleAndCalculateIfNecessary(double[] data, int dataLength, long X, int deltaX, List<RetrievedIdsAndValues> idValues)
         {
 
-            // Created lazily outside the lock with the sample count in effect at first use.
-            // HardReset clears it so the next call recreates it.
-            if (this.samplesBuffer == null)
-            {
-                this.samplesBuffer = new RingBuffer<double>(this.calculationProperties.NumberOfSamples);
-            }
             List<InspectraSpectrumResult> result = new List<InspectraSpectrumResult>();
             // In one-FFT mode, once a complete window has been used, every later block is ignored
             // until HardReset.
@@ -676,6 +670,12 @@ namespace cytaRio.Shared.Inspectra
 
             lock (this.calculationsBusy)
             {
+                // Created lazily inside the lock with the sample count in effect at first use.
+                // HardReset clears it so the next call recreates it.
+                if (this.samplesBuffer == null)
+                {
+                    this.samplesBuffer = new RingBuffer<double>(this.calculationProperties.NumberOfSamples);
+                }
                 this.ValidateData(data);
 
                 // X of the sample that is expected to follow this block. Example: X=1000, 10
@@ -684,7 +684,7 @@ namespace cytaRio.Shared.Inspectra
                 List<int> groupedNbOfSamples = SplitSamplesUpInCompleteGroups(dataLength);
                 // In one-FFT mode only the first complete group is processed. The caller must then
                 // pass a single id-value set, or the count check below throws.
-                if (groupedNbOfSamples.Count > 0 && doOnlineOneFFT && groupedNbOfSamples.Count > 1)
+                if (groupedNbOfSamples.Count > 0 && doOnlineOneFFT)
                 {
                     for (int i = groupedNbOfSamples.Count - 1; i >= 1; i--)
                         groupedNbOfSamples.RemoveAt(i);
@@ -833,6 +833,7 @@ namespace cytaRio.Shared.Inspectra
                     ComplexFFTResult fft = CalculateFFT(scopedCorrectedSamples, PhaseNeeded, out normalizationDivider);
                     ComplexFFTResult limitedFft = LimitToNumberOfLines(fft, calculationProperties.NumberOfLines);
                     FFTResultWithPhase fftRes = CalculateResultWithPhase(limitedFft);
+                    RetrieveSpeedValue(idValues);
                     ConvertFFTResult(fftRes);
                     fftResultsBuffer.Add(fftRes);
 
@@ -848,7 +849,6 @@ namespace cytaRio.Shared.Inspectra
                     RetrieveMarkerFrequencies(idValues);
                     RetrieveEventsLimitDeadBandTime(idValues);
                     RetrieveReferenceValues(idValues);
-                    RetrieveSpeedValue(idValues);
 
                     if (this.timeParameterProperties.SpeedSignalActive)
                     {
