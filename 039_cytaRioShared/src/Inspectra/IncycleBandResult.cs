@@ -286,8 +286,8 @@ namespace cytaRio.Shared.Inspectra
         }
 
         /// <summary>
-        /// The positions minPosition and maxPosition, and their active flags, are not reset here
-        /// and keep their values.
+        /// The positions minPosition and maxPosition, and their active flags, are reset here
+        /// as well.
         /// </summary>
         public override void ResetResultValues()
         {
@@ -299,8 +299,12 @@ namespace cytaRio.Shared.Inspectra
             std = 0.0;
             change = 0.0;
             minMaxRange = 0.0;
+            minPosition = 0.0;
+            maxPosition = 0.0;
             minActive = false;
             maxActive = false;
+            minPositionActive = false;
+            maxPositionActive = false;
             averageActive = false;
             rmsActive = false;
             stdActive = false;
@@ -309,8 +313,7 @@ namespace cytaRio.Shared.Inspectra
         }
 
         /// <summary>
-        /// The position fields and their flags are not copied, so a clone has 0.0 positions and
-        /// inactive position flags.
+        /// The position fields and their flags are copied along with the other values.
         /// </summary>
         public override void CloneHelp(BandResult clone)
         {
@@ -324,8 +327,12 @@ namespace cytaRio.Shared.Inspectra
                 incycleBandResult.std = std;
                 incycleBandResult.change = change;
                 incycleBandResult.minMaxRange = minMaxRange;
+                incycleBandResult.minPosition = minPosition;
+                incycleBandResult.maxPosition = maxPosition;
                 incycleBandResult.minActive = minActive;
                 incycleBandResult.maxActive = maxActive;
+                incycleBandResult.minPositionActive = minPositionActive;
+                incycleBandResult.maxPositionActive = maxPositionActive;
                 incycleBandResult.averageActive = averageActive;
                 incycleBandResult.rmsActive = rmsActive;
                 incycleBandResult.stdActive = stdActive;
