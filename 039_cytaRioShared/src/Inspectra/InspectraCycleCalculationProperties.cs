@@ -308,8 +308,7 @@ namespace cytaRio.Shared.Inspectra
             bandFunctions.SaveToXml(calculationPropertiesEl, "ChosenFunctions");
 
             XmlHelper.AddElement(calculationPropertiesEl, "Name", name);
-            // The id is written inside CalculationProperties, but LoadFromXml reads it from the
-            // parent node.
+            // The id is written inside CalculationProperties, where LoadFromXml reads it.
             XmlHelper.AddElement(calculationPropertiesEl, "InternalId", internalId.ToString()); //IDENTIFIER
             return calculationPropertiesEl;
         }
@@ -343,7 +342,7 @@ namespace cytaRio.Shared.Inspectra
 
             // A missing or unparsable id gets a fresh Guid, so each load of such a file yields a
             // different identifier.
-            if (!Guid.TryParse(XmlHelper.LoadElementString(profileNode, "InternalId", string.Empty), out internalId)) //IDENTIFIER
+            if (!Guid.TryParse(XmlHelper.LoadElementString(calculationPropertiesEl, "InternalId", XmlHelper.LoadElementString(profileNode, "InternalId", string.Empty)), out internalId)) //IDENTIFIER
             {
                 internalId = Guid.NewGuid();
             }
