@@ -357,10 +357,10 @@ namespace cytaRio.Shared.Inspectra
                 throw new AlviTroException("InvalidIoConfigFile");
 
             this.Name = XmlHelper.LoadElementString(node, "Name", string.Empty);
-            // Here InternalId is read from profileNode, but Name is read from the
-            // CalculationProperties child. A missing or unparseable id gets a fresh Guid, so a
-            // loaded element always has one.
-            if (!Guid.TryParse(XmlHelper.LoadElementString(profileNode, "InternalId", string.Empty), out this.internalId))
+            // InternalId and Name are both read from the CalculationProperties child; without an
+            // id there, the id of profileNode is taken, as before. A missing or unparseable id
+            // gets a fresh Guid, so a loaded element always has one.
+            if (!Guid.TryParse(XmlHelper.LoadElementString(node, "InternalId", XmlHelper.LoadElementString(profileNode, "InternalId", string.Empty)), out this.internalId))
                 this.internalId = Guid.NewGuid();
         }
         #endregion
