@@ -195,6 +195,8 @@ namespace cytaRio.Shared.Inspectra
 
             //load the calculation properties
             this.calculationProperties.LoadFromXml(profileNode);
+            if (bCreateNewInternalId)
+                calculationProperties.Identifier = this.Identifier;
             // Rebuilds the placeholders from the loaded values. Definitions that match a loaded
             // enum value are kept, and those that do not are removed.
             this.UpdatePlaceholders();
