@@ -139,6 +139,7 @@ namespace cytaRio.Shared.Inspectra
                 UpdateRequiredEndXValues();
 
                 // Read before shrinking so the new oldest x is never later than the previous one.
+                this.UpdateOldestX(long.MaxValue);
                 long prevOldestX = GetOldestX();
                 ShrinkStartXValues(prevLastX);
                 ShrinkSamplepointArray();
