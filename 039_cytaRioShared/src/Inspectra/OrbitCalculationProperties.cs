@@ -317,9 +317,9 @@ namespace cytaRio.Shared.Inspectra
 				// we keep on calculating on it.
 				if (itEnable != null)
 				{
-					// Moves the enable iterator to its own current position and reads it there.
-					// Its position is not tied to itX.CurrentX.
-					itEnable.GotoX(itEnable.CurrentX);
+					// Moves the enable iterator to the current X position and reads it there.
+					// Its position follows itX.CurrentX.
+					itEnable.GotoX(currentXT);
 					if (!itEnable.CurrentBool)
 					{
 						bCalculationsEnabled = false;
