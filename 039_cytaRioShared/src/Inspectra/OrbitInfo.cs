@@ -57,8 +57,13 @@ namespace cytaRio.Shared.Inspectra
             if (other == null)
                 return false;
             
-            // Throws if this instance's CalculationProperties is null.
-            if (!this.CalculationProperties.EqualsNotOverride(other.CalculationProperties))
+            // A null CalculationProperties only equals another null one.
+            if (this.CalculationProperties == null)
+            {
+                if (other.CalculationProperties != null)
+                    return false;
+            }
+            else if (other.CalculationProperties == null || !this.CalculationProperties.EqualsNotOverride(other.CalculationProperties))
                 return false;
             
             if (this.XId != other.XId)
