@@ -271,7 +271,11 @@ namespace cytaRio.Shared.Inspectra
 		{
 			// Advances the positions as if numberOfAdds items were added without writing any
 			// values.
-			oldestPosition = (oldestPosition + numberOfAdds) % Size;
+			if (numberOfAdds > 0 && oldestPosition == -1)
+			{
+				oldestPosition = 0;
+			}
+			oldestPosition = (oldestPosition + Math.Max(0, SizeFilled + numberOfAdds - Size)) % Size;
 			nextToAddPosition = (nextToAddPosition + numberOfAdds) % Size;
 			highestIndexFilled = highestIndexFilled + numberOfAdds;
 			highestIndexFilled = System.Math.Min(Size - 1 , highestIndexFilled);
