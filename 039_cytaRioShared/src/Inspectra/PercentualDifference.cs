@@ -28,9 +28,9 @@ namespace cytaRio.Shared.Inspectra
 			}
 			else
 			{
-				// The sign follows l. With l -100 and v -80 the result is -20, although v is above
+				// The sign follows v - l. With l -100 and v -80 the result is 20, as v is above
 				// l.
-				result = (v - l) / l * 100;
+				result = (v - l) / System.Math.Abs(l) * 100;
 			}
 
 			return result;
