@@ -63,7 +63,7 @@ namespace cytaRio.Shared.Inspectra
             {
                 return CenterY;
             }
-            else if (f == InspectraAnalogSignalFunction.PeakToPeak)
+            else if (f == InspectraAnalogSignalFunction.OrbitPeakToPeakMax || f == InspectraAnalogSignalFunction.PeakToPeak)
             {
                 return PeakToPeak;
             }
