@@ -66,7 +66,7 @@ namespace cytaRio.Shared.Inspectra
 			if (oldestPosition >= 0)
 			{
 				int s1 = oldestPosition;
-				int s2 = oldvalues.Length - oldestPosition;
+				int s2 = highestIndexFilled + 1 - oldestPosition;
 				// Keeps the newest elements; e.g. capacity 5, oldest 2, new size 3 keeps old slots
 				// 4, 0 and 1.
 				int keep1 = Math.Min(s1, newsize);
