@@ -485,10 +485,11 @@ namespace cytaRio.Shared.Inspectra
             if (SpeedSignalUnit == InspectraUnit.UnitOfOrderSignal)
             {
                 // When the speed unit must come from the order signal, the string has to parse to
-                // a unit valid for the current speed type; an unparsable string leaves the out
-                // value from the parse in unit.
+                // a unit valid for the current speed type; an unparsable string resets unit so the
+                // fallback below handles it.
                 if (TryParseUnit(unitStringOfOrderSignal, true, out unit) == false)
                 {
+                    unit = InspectraUnit.UnitOfOrderSignal;
                     bUnitNotParsable = true;
                     bInvalidUnit = true;
                     bOk = false;
@@ -549,7 +550,7 @@ namespace cytaRio.Shared.Inspectra
             // of the checked units was parsed.
             parsedAdvanceUnit = InspectraUnit.Custom;
 
-            if (inputMode == InspectraInputMode.NotSpecified)
+            if (inputMode == InspectraInputMode.NotSpecified || advanceSignalUnit == null)
                 return false;
 
             InspectraUnit advanceUnit;
@@ -1149,7 +1150,7 @@ namespace cytaRio.Shared.Inspectra
                 case InspectraUnit.inchPerSec2:				return InspectraUnit.inchPerSec2Squared;
                 case InspectraUnit.inchPerSec2Squared:		return InspectraUnit.inchPerSec2;
                 case InspectraUnit.inchSec:					return InspectraUnit.inchSecSquared;
-                case InspectraUnit.inchSec2:				return InspectraUnit.inchSec;
+                case InspectraUnit.inchSec2:				return InspectraUnit.inchSec2Squared;
                 case InspectraUnit.inchSec2Squared:			return InspectraUnit.inchSec2;
                 case InspectraUnit.inchSecSquared:			return InspectraUnit.inchSec;
                 case InspectraUnit.inchSquared:				return InspectraUnit.inch;
