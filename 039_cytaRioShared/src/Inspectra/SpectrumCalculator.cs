@@ -113,7 +113,7 @@ namespace cytaRio.Shared.Inspectra
                     // The speed signal must be sampled at least as finely as the vibration signal
                     // for order resampling; a coarser speed timebase is reported but the iterators
                     // are still built.
-                    if (itAdvance.xBase < itMain.xBase)
+                    if (itAdvance.xBase > itMain.xBase)
                     {
                         v.AddValidationMessage(Resources.MessageInvalidSpeedTimebase);
                     }
