@@ -221,7 +221,7 @@ namespace cytaRio.Shared.Inspectra
             List<DoubleValueWithMetadata> result = new List<DoubleValueWithMetadata>();
 
             InspectraResultValueSpectrumInfo specInfo = info as InspectraResultValueSpectrumInfo;
-            if (specInfo == null)
+            if (specInfo == null || specInfo.Combinations == null)
             {
                 return result;
             }
