@@ -179,7 +179,7 @@ namespace cytaRio.Shared.Inspectra
 		}
 
 		[LocalizedProperty("CInspectraTeachModule.LowerLimitOffset")]
-		[DefaultValue(100d)]
+		[DefaultValue(0d)]
 		public double LowerLimitOffset
 		{
 			get { return lowerLimitOffset; }
@@ -187,7 +187,7 @@ namespace cytaRio.Shared.Inspectra
 		}
 
 		[LocalizedProperty("CInspectraTeachModule.UpperLimitOffset")]
-		[DefaultValue(100d)]
+		[DefaultValue(0d)]
 		public double UpperLimitOffset
 		{
 			get { return upperLimitOffset; }
@@ -195,7 +195,7 @@ namespace cytaRio.Shared.Inspectra
 		}
 
 		[LocalizedProperty("CInspectraTeachModule.AlertLimitOffset")]
-		[DefaultValue(100d)]
+		[DefaultValue(0d)]
 		public double AlertLimitOffset
 		{
 			get { return alertLimitOffset; }
@@ -203,7 +203,7 @@ namespace cytaRio.Shared.Inspectra
 		}
 
 		[LocalizedProperty("CInspectraTeachModule.AlarmLimitOffset")]
-		[DefaultValue(100d)]
+		[DefaultValue(0d)]
 		public double AlarmLimitOffset
 		{
 			get { return alarmLimitOffset; }
