@@ -144,7 +144,7 @@ namespace cytaRio.Shared.PQU
     public static int GetNbPowerSignals(PQUGridType gridType, bool bIncludeVoltages, bool bIncludeCurrents)
     {
       if (!bIncludeVoltages || !bIncludeCurrents) return 0;
-      if (gridType == PQUGridType.SinglePhase) return 1;
+      if (gridType == PQUGridType.SinglePhase) return 2; // AllPowersFromGrid, PhasePower1
       // This count includes the whole grid entry, which matches the array from
       // GetPQUInputArrayOfPowerSignals with bAllowGrid set.
       return 4; // same number for Standard and GridWithoutNPE
