@@ -107,7 +107,9 @@ namespace cytaRio.Shared.Preprocessing
                 }
                 else
                 {
-                    configuration = new FilterConfiguration();
+                    FilterConfiguration filterConfigurationNew = new FilterConfiguration();
+                    filterConfigurationNew.Selectivity = FilterConfiguration.GetSelectivity(specificPreprocessType);
+                    configuration = filterConfigurationNew;
                 }
             }
 
