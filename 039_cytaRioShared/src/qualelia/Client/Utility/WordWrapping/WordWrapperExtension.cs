@@ -82,7 +82,7 @@ namespace qualelia.Client.Utility.WordWrapping
                             for (int i = tok2.Length - 1; i > 0; i--)
                             {
                                 var cur = tok2.Substring(0, i);
-                                if (stringFits(cur))
+                                if (stringFits(cur) || i == 1)
                                 {
                                     newString.AppendLine(cur);
                                     tok2 = tok2.Substring(i);
