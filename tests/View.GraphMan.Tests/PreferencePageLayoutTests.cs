@@ -21,7 +21,7 @@ namespace View.GraphMan.Tests
     public class PreferencePageLayoutTests
     {
         /// <summary>The test host, with the channel tree a client gives its views' value editors (a plain tree here).</summary>
-        class PageHost : IViewHost3
+        internal class PageHost : IViewHost3
         {
             readonly TestHost inner = new TestHost();
             public ITimeSynchronizer TimeSynchronizer => inner.TimeSynchronizer;
