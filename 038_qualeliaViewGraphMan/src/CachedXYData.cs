@@ -771,10 +771,10 @@ namespace qualelia.View.GraphMan
 			}
 
 			public string CurrentText
-			{ get { return textValues[currentIndex]; } }
+			{ get { return textValues[Math.Min(currentIndex, textValues.Count - 1)]; } }
 
 			public int CurrentColor
-			{ get { return colorValues[currentIndex]; } }
+			{ get { return colorValues[Math.Min(currentIndex, colorValues.Count - 1)]; } }
 		}
 	}
 }
