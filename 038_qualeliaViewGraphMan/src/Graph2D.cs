@@ -240,20 +240,17 @@ namespace qualelia.View.GraphMan
 		public override void OnRemove(bool bDisposeChannels)
 		{
 			colorAxis.OnRemove();			
-			// Zone references are released only when channels are being disposed; otherwise they
-			// stay held.
-			if (bDisposeChannels)
-			{
-				if (beginZone!=null) 
-				{ 
-					manager.DataProvider.RemoveReferences(new string[] {beginZone.Id}); 
-					beginZone=null; 
-				}
-				if (endZone!=null)   
-				{ 
-					manager.DataProvider.RemoveReferences(new string[] {endZone.Id}); 
-					endZone=null; 
-				}
+			// Zone references belong to this graph alone and are released even when its channels
+			// are kept.
+			if (beginZone!=null) 
+			{ 
+				manager.DataProvider.RemoveReferences(new string[] {beginZone.Id}); 
+				beginZone=null; 
+			}
+			if (endZone!=null)   
+			{ 
+				manager.DataProvider.RemoveReferences(new string[] {endZone.Id}); 
+				endZone=null; 
 			}
             if (manager != null)
             {
