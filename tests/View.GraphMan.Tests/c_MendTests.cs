@@ -23,6 +23,16 @@ namespace View.GraphMan.Tests
         static object Call(object o, string name, params object[] args) =>
             o.GetType().GetMethods(All).Single(m => m.Name == name && m.GetParameters().Length == args.Length).Invoke(o, args);
 
+        /// <summary>Time scales read the plug-in's host when made: the test's host stands in for the client.</summary>
+        static T WithHost<T>(Func<T> make)
+        {
+            FieldInfo host = typeof(qualelia.View.GraphManViewPlugin).GetField("defaultHost", BindingFlags.Static | BindingFlags.NonPublic);
+            object oldHost = host.GetValue(null);
+            host.SetValue(null, new TestHost());
+            try { return make(); }
+            finally { host.SetValue(null, oldHost); }
+        }
+
         static void Set(object o, string name, object value)
         {
             for (Type t = o.GetType(); t != null; t = t.BaseType)
@@ -128,7 +138,7 @@ namespace View.GraphMan.Tests
         public void RelativeLimitedScaleShowsSecondsSinceItsStart()
         {
             long s = TimeSpan.TicksPerSecond;
-            var scale = new LimitedScaleTime(TimeSpan.FromSeconds(10), 1000 * s, 2000 * s);
+            var scale = WithHost(() => new LimitedScaleTime(TimeSpan.FromSeconds(10), 1000 * s, 2000 * s));
             Assert.Equal(5.0.ToString("f3", CultureInfo.CurrentCulture), scale.FormatValue(null, 1005 * s, 0, 0, false, 3));
         }
 
@@ -136,11 +146,7 @@ namespace View.GraphMan.Tests
         [Fact]
         public void SegmentedScaleShorterThanAxisMovesItsReference()
         {
-            FieldInfo host = typeof(qualelia.View.GraphManViewPlugin).GetField("defaultHost", BindingFlags.Static | BindingFlags.NonPublic);
-            object oldHost = host.GetValue(null);
-            host.SetValue(null, new TestHost());
-            object scale = New("SegmentedScaleTime", TimeSpan.FromTicks(3000));
-            host.SetValue(null, oldHost);
+            object scale = WithHost(() => New("SegmentedScaleTime", TimeSpan.FromTicks(3000)));
             object axis = FormatterServices.GetUninitializedObject(typeof(TimeAxis));
             object[] args = { axis, 5000, 0, 0.0 };
             Assert.Empty((Array)Call(scale, "CreateDivisions", args));
