@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -152,6 +153,34 @@ namespace View.GraphMan.Tests
             Assert.Empty((Array)Call(scale, "CreateDivisions", args));
             long reference = (long)Call(scale, "get_Reference");
             Call(scale, "SetReference", reference + 10);
+        }
+    
+        /// <summary>
+        /// Left-to-right length trend with a 10 pixel gap before pixel 100: the gap's column is cut from the plot's
+        /// clip, the rows across it are not.
+        /// </summary>
+        [Fact]
+        public void LengthAxisGapIsCutAcrossItsAxis()
+        {
+            var config = (PrefGraphMan)FormatterServices.GetUninitializedObject(typeof(PrefGraphMan));
+            Set(config, "layoutType", LayoutType.LeftToRight);
+            object manager = FormatterServices.GetUninitializedObject(typeof(HdGraphManager));
+            GC.SuppressFinalize(manager);
+            Set(manager, "graphManConfig", config);
+            var graph = (Graph)FormatterServices.GetUninitializedObject(typeof(Graph));
+            graph.rectInner = new Rectangle(0, 0, 200, 200);
+            object axis = FormatterServices.GetUninitializedObject(Asm.GetType("qualelia.View.GraphMan.HdLengthAxis", true));
+            Set(axis, "_manager", manager);
+            Set(axis, "graphs", new List<Graph> { graph });
+            Set(axis, "gapsPx", new List<double> { 100 });
+            Set(axis, "gapWidthPx", 10);
+            using (var bmp = new Bitmap(200, 200))
+            using (Graphics g = Graphics.FromImage(bmp))
+            {
+                Call(axis, "ExcludeClip", g);
+                Assert.False(g.IsVisible(95, 50));
+                Assert.True(g.IsVisible(50, 95));
+            }
         }
     }
 }
