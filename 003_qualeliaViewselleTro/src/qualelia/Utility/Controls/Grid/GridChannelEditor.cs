@@ -104,6 +104,8 @@ internal class GridChannelEditor
 		if (s != null)
 			value = s.ChannelId;
 
+		channelTree.AfterSelect -= new ChannelNodeEventHandler(channelTree_AfterSelect);
+		channelTree.DoubleClick -= new ChannelNodeEventHandler(channelTree_AfterSelect);
 		channelTree.SelectedChannel = value;
 		// If the tree ended up on a different channel than requested, the next AfterSelect is
 		// ignored instead of closing the popup at once.
