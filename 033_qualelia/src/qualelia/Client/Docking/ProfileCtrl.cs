@@ -302,8 +302,8 @@ namespace qualelia.Client.Docking
             else if (this.rbRelTB.Checked)
                 profile.TimeMode = TimingMode.Relative;
 
-            // ms back to 100 ns ticks: 2.5 ms gives 25000. The cast truncates any fraction.
-            profile.Timebase = (int) (Convert.ToDouble(this.spAbsTimebase.Value) * 10000.0);//from ms to 100 ns ticks
+            // ms back to 100 ns ticks: 2.5 ms gives 25000. Rounded, so 1.001 ms gives 10010.
+            profile.Timebase = (int) Math.Round(Convert.ToDouble(this.spAbsTimebase.Value) * 10000.0);//from ms to 100 ns ticks
             profile.RelativeTimeFactor = NumericUpDownHelper.GetIntValue(spRelTimebase);
             //FILTERING
             if (this.rbNone.Checked)
