@@ -448,7 +448,7 @@ namespace qualelia.Client.Docking
                 profile.TimeMode = TimingMode.Absolute;
             else if (this.rbRelTB.Checked)
                 profile.TimeMode = TimingMode.Relative;
-            profile.Timebase = (int)(Convert.ToDouble(this.spAbsTimebase.Value) * 10000.0);//from ms to 100 ns ticks
+            profile.Timebase = (int)Math.Round(Convert.ToDouble(this.spAbsTimebase.Value) * 10000.0);//from ms to 100 ns ticks
             profile.RelativeTimeFactor = NumericUpDownHelper.GetIntValue(spRelTimebase);
             if (this.rbNone.Checked)
                 profile.FilterMode = FilteringMode.None;
