@@ -88,7 +88,7 @@ internal class TimeProfileEditor : UserControl
 			return;
 		profile.TimeMode = rbAbsolute.Checked ? TimingMode.Absolute : rbRelative.Checked ? TimingMode.Relative : TimingMode.Original;
 		profile.TimeBased = profile.TimeMode != TimingMode.Original;
-		profile.Timebase = (int)((double)spTimebaseMs.Value * TimeSpan.TicksPerMillisecond);
+		profile.Timebase = (int)Math.Round((double)spTimebaseMs.Value * TimeSpan.TicksPerMillisecond);
 		profile.RelativeTimeFactor = (int)spFactor.Value;
 		if (cbFilter.SelectedItem is FilteringMode mode)
 			profile.FilterMode = mode;
