@@ -52,9 +52,9 @@ namespace qualelia.IOManager.Controls
 			public double TimebaseInMs
 			{
 				// Timebase is held in units of 1/10000 ms. For example, 25000 shows as 2.5 ms and
-				// setting 2.5 stores 25000. The cast on set truncates, so 0.00005 ms stores 0.
+				// setting 2.5 stores 25000. The set rounds, so 1.001 ms stores 10010.
 				get { return (double)module.Timebase / 10000; }
-				set { module.Timebase = (int)(value * 10000.0); }
+				set { module.Timebase = (int)Math.Round(value * 10000.0); }
 			}
 
 			public int SavedTimebase { get; set; }
