@@ -45,9 +45,9 @@ namespace cytaRio.Shared
                 }
 
                 // Enum.GetName returns null for a value with no named member (such as a combined
-                // flag), and GetField then throws, so only named values can be shown.
-                FieldInfo fi = _enumType.GetField(Enum.GetName(_enumType, value));
-                DescriptionAttribute dna = (DescriptionAttribute)Attribute.GetCustomAttribute(fi, typeof(DescriptionAttribute));
+                // flag); such a value has no Description and is shown by its plain name.
+                string enumName = Enum.GetName(_enumType, value);
+                DescriptionAttribute dna = enumName == null ? null : (DescriptionAttribute)Attribute.GetCustomAttribute(_enumType.GetField(enumName), typeof(DescriptionAttribute));
 
                 if (dna != null)
                 {
