@@ -14,8 +14,9 @@ namespace cytaRio.Shared
 			string sResult = null;
 			Type enumType = enumObject.GetType();
 
-			DescriptionAttribute attribute =
-				Attribute.GetCustomAttribute(enumType.GetField(Enum.GetName(enumType, enumObject)), typeof(DescriptionAttribute)) as DescriptionAttribute;
+			string enumName = Enum.GetName(enumType, enumObject);
+			DescriptionAttribute attribute = enumName == null ? null :
+				Attribute.GetCustomAttribute(enumType.GetField(enumName), typeof(DescriptionAttribute)) as DescriptionAttribute;
 
 			if (attribute != null)
 			{
