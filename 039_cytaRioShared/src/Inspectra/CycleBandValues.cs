@@ -86,7 +86,7 @@ namespace cytaRio.Shared.Inspectra
                 return 0;
             }
 
-            return Diff * 100 / Limit;
+            return Diff * 100 / Math.Abs(Limit);
         }
 
 
