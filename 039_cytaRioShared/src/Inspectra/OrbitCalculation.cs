@@ -257,6 +257,8 @@ namespace cytaRio.Shared.Inspectra
                 RawCycle_Orbit rawCycle = rawCycles[i] as RawCycle_Orbit;
                 var x = rawCycle.RawXValues;
                 var y = rawCycle.RawYValues;
+                if (x.Count == 0)
+                    continue;
 
                 // Maps the resampled positions evenly across one cycle; e.g. 100 raw and 50
                 // resampled points give a step of 2 raw samples.
@@ -326,7 +328,7 @@ namespace cytaRio.Shared.Inspectra
             for (int i = 0; i < rawCycles.Count; i++)
             {
                 RawCycle_Orbit rawCycle = rawCycles[i] as RawCycle_Orbit;
-                if (rawCycle != null)
+                if (rawCycle != null && rawCycle.RawXValues.Count > 0)
                 {
                     double centerX = 0; double centerY = 0;
 
@@ -352,7 +354,7 @@ namespace cytaRio.Shared.Inspectra
             for (int i = 0; i < rawCycles.Count; i++)
             {
                 RawCycle_Orbit rawCycle = rawCycles[i] as RawCycle_Orbit;
-                if (rawCycle != null)
+                if (rawCycle != null && rawCycle.RawXValues.Count > 0)
                 {
                     double x = rawCycle.RawXValues[0] - avgCenterX;
 
