@@ -4,6 +4,7 @@ namespace cytaRio.Shared.Inspectra
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;
+    using System.Text.RegularExpressions;
     using System.Xml;
 
     /// <summary>
@@ -2117,6 +2118,7 @@ namespace cytaRio.Shared.Inspectra
                 {
                     HashSet<string> placeholderStrings = new HashSet<string>();
                     ei.CompiledExpression.GetPlaceholders(placeholderStrings);
+                    var replacements = new Dictionary<string, string>();
                     bool change = false;
                     foreach (string placeholderString in placeholderStrings)
                     {
@@ -2144,12 +2146,15 @@ namespace cytaRio.Shared.Inspectra
                             string newS = PlaceholderDefinition.GetPlaceholderStringWithBrackets(modifiedPlaceholderString);
                             // Plain text replacement of the bracketed form replaces every
                             // occurrence in the expression, not only the first one.
-                            ei.Expression = ei.Expression.Replace(oldS, newS);
+                            replacements[oldS] = newS;
                             change = true;
                         }
                     }
                     if (change == true)
                     {
+                        // All placeholders are replaced in one pass, so a replaced text is not
+                        // rewritten again by a later placeholder.
+                        ei.Expression = Regex.Replace(ei.Expression, String.Join("|", new List<string>(replacements.Keys).ConvertAll(Regex.Escape)), m => replacements[m.Value]);
                         // The expression is recompiled only if it changed, so that
                         // CompiledExpression matches the edited text.
                         compiler.CompileExpression(ei, false, true);
@@ -2180,6 +2185,7 @@ namespace cytaRio.Shared.Inspectra
                 {
                     HashSet<string> placeholderStrings = new HashSet<string>();
                     ei.CompiledExpression.GetPlaceholders(placeholderStrings);
+                    var replacements = new Dictionary<string, string>();
                     bool change = false;
                     foreach (string placeholderString in placeholderStrings)
                     {
@@ -2203,12 +2209,15 @@ namespace cytaRio.Shared.Inspectra
                         {
                             string oldS = PlaceholderDefinition.GetPlaceholderStringWithBrackets(placeholderString);
                             string newS = PlaceholderDefinition.GetPlaceholderStringWithBrackets(modifiedPlaceholderString);
-                            ei.Expression = ei.Expression.Replace(oldS, newS);
+                            replacements[oldS] = newS;
                             change = true;
                         }
                     }
                     if (change == true)
                     {
+                        // All placeholders are replaced in one pass, so a replaced text is not
+                        // rewritten again by a later placeholder.
+                        ei.Expression = Regex.Replace(ei.Expression, String.Join("|", new List<string>(replacements.Keys).ConvertAll(Regex.Escape)), m => replacements[m.Value]);
                         compiler.CompileExpression(ei, false, true);
                     }
                 }
@@ -2234,6 +2243,7 @@ namespace cytaRio.Shared.Inspectra
                 {
                     HashSet<string> placeholderStrings = new HashSet<string>();
                     ei.CompiledExpression.GetPlaceholders(placeholderStrings);
+                    var replacements = new Dictionary<string, string>();
                     bool change = false;
                     foreach (string placeholderString in placeholderStrings)
                     {
@@ -2261,12 +2271,15 @@ namespace cytaRio.Shared.Inspectra
                         {
                             string oldS = PlaceholderDefinition.GetPlaceholderStringWithBrackets(placeholderString);
                             string newS = PlaceholderDefinition.GetPlaceholderStringWithBrackets(modifiedPlaceholderString);
-                            ei.Expression = ei.Expression.Replace(oldS, newS);
+                            replacements[oldS] = newS;
                             change = true;
                         }
                     }
                     if (change == true)
                     {
+                        // All placeholders are replaced in one pass, so a replaced text is not
+                        // rewritten again by a later placeholder.
+                        ei.Expression = Regex.Replace(ei.Expression, String.Join("|", new List<string>(replacements.Keys).ConvertAll(Regex.Escape)), m => replacements[m.Value]);
                         compiler.CompileExpression(ei, false, true);
                     }
                 }
@@ -2289,6 +2302,7 @@ namespace cytaRio.Shared.Inspectra
                 {
                     HashSet<string> placeholderStrings = new HashSet<string>();
                     ei.CompiledExpression.GetPlaceholders(placeholderStrings);
+                    var replacements = new Dictionary<string, string>();
                     bool change = false;
                     foreach (string placeholderString in placeholderStrings)
                     {
@@ -2311,12 +2325,15 @@ namespace cytaRio.Shared.Inspectra
                         {
                             string oldS = PlaceholderDefinition.GetPlaceholderStringWithBrackets(placeholderString);
                             string newS = PlaceholderDefinition.GetPlaceholderStringWithBrackets(modifiedPlaceholderString);
-                            ei.Expression = ei.Expression.Replace(oldS, newS);
+                            replacements[oldS] = newS;
                             change = true;
                         }
                     }
                     if (change == true)
                     {
+                        // All placeholders are replaced in one pass, so a replaced text is not
+                        // rewritten again by a later placeholder.
+                        ei.Expression = Regex.Replace(ei.Expression, String.Join("|", new List<string>(replacements.Keys).ConvertAll(Regex.Escape)), m => replacements[m.Value]);
                         compiler.CompileExpression(ei, false, true);
                     }
                 }
