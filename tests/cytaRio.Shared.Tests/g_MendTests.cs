@@ -73,6 +73,22 @@ namespace cytaRio.Shared.Tests
         }
 
         [Fact]
+        public void InsertingABandKeepsReferencesToConsecutiveBandsApart()
+        {
+            var profile = new InspectraSpectrumProfile();
+            for (int i = 1; i < 4; i++)
+                profile.InsertBand(new CInspectraBand("b" + i, i, profile.EventMode), false, null);
+            string peak2 = BandPlaceholderDefinition.GetPeakBandId(2, "", false);
+            string peak3 = BandPlaceholderDefinition.GetPeakBandId(3, "", false);
+            string peak4 = BandPlaceholderDefinition.GetPeakBandId(4, "", false);
+            profile.ProfileBands[0].CenterExpressionInfo.Expression = "{" + peak2 + "} + {" + peak3 + "}";
+
+            profile.InsertBand(new CInspectraBand("new", 1, profile.EventMode), true, new g_EmptyConfig());
+
+            Assert.Equal("{" + peak3 + "} + {" + peak4 + "}", profile.ProfileBands[0].CenterExpressionInfo.Expression);
+        }
+
+        [Fact]
         public void PowerBandOfOneLineGivesTheAmplitudeRms()
         {
             double amplitudeRms, powerRms;
