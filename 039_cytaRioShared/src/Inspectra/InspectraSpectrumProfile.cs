@@ -2088,6 +2088,8 @@ namespace cytaRio.Shared.Inspectra
 
             // CalculationProperties
             calculationProperties.LoadFromXml(profileNode);
+            if (bCreateNewInternalId)
+                calculationProperties.Identifier = Identifier;
         }
         // -------------------------
 
