@@ -155,6 +155,8 @@ namespace cytaRio.Shared.Inspectra
             // The properties read from the profile node, which in the teach types means the
             // CalculationProperties child.
             calculationProperties.LoadFromXml(profileNode);
+            if (bCreateNewInternalId)
+                calculationProperties.Identifier = Identifier;
         }
 
         public override void LoadFromXmlWithReuse(XmlNode profileNode)
