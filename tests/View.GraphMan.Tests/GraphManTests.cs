@@ -356,6 +356,26 @@ namespace View.GraphMan.Tests
             }
         }
 
+        /// <summary>The properties dialog's legend page loads from the view itself, not from the preferences (it threw InvalidCastException).</summary>
+        [Fact]
+        public void PropertiesLegendPageLoadsFromTheView()
+        {
+            IView view = OpenTrendWithSine(out Form form);
+            var properties = new qualelia.View.GraphMan.PropertiesForm();
+            try
+            {
+                properties.LoadDatasource((qualelia.View.GraphMan.GraphManager)view, ((IList)Get(view, "Graphs"))[0]);
+                var legend = (qualelia.View.GraphMan.Common.ViewPropertiesNode)((qualelia.View.GraphMan.Common.ViewPropertiesNode)properties.BaseNodes[0]).Nodes[0];
+                Assert.Equal("LegendPropertiesCtrl", legend.PreferencesControl.GetType().Name);
+            }
+            finally
+            {
+                properties.Dispose();
+                view.Dispose();
+                form.Dispose();
+            }
+        }
+
         /// <summary>The Y axis maps its scale onto its pixels both ways, and zooming in and out walks its zoom stack.</summary>
         [Fact]
         public void YAxisMapsValuesToPixelsAndStacksZooms()

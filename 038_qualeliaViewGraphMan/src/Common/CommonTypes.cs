@@ -59,6 +59,12 @@ namespace qualelia.View.GraphMan.Common
             this.args = args;
         }
 
+        /// <summary>A page of a view's own properties: its data source is the view, not its preferences.</summary>
+        public ViewPropertiesNode(string name, Image image, Type controlType, object dataSource, string helpTopic)
+            : this(name, image, controlType, dataSource, helpTopic, false)
+        {
+        }
+
         public string NodeName { get; set; }
         public Image NodeImage { get; set; }
         public List<IViewPreferencesNode> Nodes { get; } = new List<IViewPreferencesNode>();
