@@ -4,7 +4,6 @@ using System.Xml;
 using qualelia;
 using qualelia.Utility;
 using System.Diagnostics;
-using System.Text.RegularExpressions;
 using qualelia.Logging;
 
 namespace cytaRio.Shared.Inspectra
@@ -668,7 +667,6 @@ namespace cytaRio.Shared.Inspectra
 			// sign times numberToChange gives the new number. Example: decreasing from signal 3 by
 			// 1 turns a reference to computation 5 into 4, and one to 2 stays as it is.
 			int sign = (increaseTrueDecreaseFalse) ? 1 : -1;
-			var replacements = new Dictionary<string, string>();
 			foreach (ExpressionInfo expressionInfo in expressionInfos)
 			{
 				// The expression is compiled first so that the placeholders it contains can be
@@ -679,6 +677,7 @@ namespace cytaRio.Shared.Inspectra
 				{
 					var activePlaceholderStrings = new HashSet<string>();
 					expressionInfo.CompiledExpression.GetPlaceholders(activePlaceholderStrings);
+					var replacements = new Dictionary<string, string>();
 					bool bChanged = false;
 					foreach (var s in activePlaceholderStrings)
 					{
@@ -710,13 +709,7 @@ namespace cytaRio.Shared.Inspectra
 					}
 					if (bChanged)
 					{
-						var escapedKeys = new List<string>();
-						foreach (string key in replacements.Keys)
-						{
-							escapedKeys.Add(Regex.Escape(key));
-						}
-						expressionInfo.Expression = Regex.Replace(expressionInfo.Expression, String.Join("|", escapedKeys), m => replacements[m.Value]);
-						replacements.Clear();
+						expressionInfo.Expression = PlaceholderDefinition.ReplacePlaceholders(expressionInfo.Expression, replacements);
 						// The changed text is compiled again so that CompiledExpression matches
 						// the new Expression.
 						expressionCompiler.CompileExpression(expressionInfo, !bAnalog, true);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Text.RegularExpressions;
 
 using qualelia.Utility;
 
@@ -746,6 +747,21 @@ namespace cytaRio.Shared.Inspectra
         public static string GetPlaceholderStringWithBrackets(string placeholderString)
         {
             return "{" + placeholderString + "}";
+        }
+
+        /// <summary>
+        /// Replaces each key of replacements (a bracketed placeholder) by its value in one pass, so
+        /// a replaced text is not rewritten again by a later key: renumbering {2} to {3} and {3} to
+        /// {4} keeps the two references apart.
+        /// </summary>
+        public static string ReplacePlaceholders(string expression, Dictionary<string, string> replacements)
+        {
+            var escapedKeys = new List<string>();
+            foreach (string key in replacements.Keys)
+            {
+                escapedKeys.Add(Regex.Escape(key));
+            }
+            return Regex.Replace(expression, String.Join("|", escapedKeys), m => replacements[m.Value]);
         }
 
         public static string FMaxPlaceholderName = "fmax";

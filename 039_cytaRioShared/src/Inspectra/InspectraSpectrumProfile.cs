@@ -4,7 +4,6 @@ namespace cytaRio.Shared.Inspectra
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;
-    using System.Text.RegularExpressions;
     using System.Xml;
 
     /// <summary>
@@ -2154,9 +2153,7 @@ namespace cytaRio.Shared.Inspectra
                     }
                     if (change == true)
                     {
-                        // All placeholders are replaced in one pass, so a replaced text is not
-                        // rewritten again by a later placeholder.
-                        ei.Expression = Regex.Replace(ei.Expression, String.Join("|", new List<string>(replacements.Keys).ConvertAll(Regex.Escape)), m => replacements[m.Value]);
+                        ei.Expression = PlaceholderDefinition.ReplacePlaceholders(ei.Expression, replacements);
                         // The expression is recompiled only if it changed, so that
                         // CompiledExpression matches the edited text.
                         compiler.CompileExpression(ei, false, true);
@@ -2217,9 +2214,7 @@ namespace cytaRio.Shared.Inspectra
                     }
                     if (change == true)
                     {
-                        // All placeholders are replaced in one pass, so a replaced text is not
-                        // rewritten again by a later placeholder.
-                        ei.Expression = Regex.Replace(ei.Expression, String.Join("|", new List<string>(replacements.Keys).ConvertAll(Regex.Escape)), m => replacements[m.Value]);
+                        ei.Expression = PlaceholderDefinition.ReplacePlaceholders(ei.Expression, replacements);
                         compiler.CompileExpression(ei, false, true);
                     }
                 }
@@ -2279,9 +2274,7 @@ namespace cytaRio.Shared.Inspectra
                     }
                     if (change == true)
                     {
-                        // All placeholders are replaced in one pass, so a replaced text is not
-                        // rewritten again by a later placeholder.
-                        ei.Expression = Regex.Replace(ei.Expression, String.Join("|", new List<string>(replacements.Keys).ConvertAll(Regex.Escape)), m => replacements[m.Value]);
+                        ei.Expression = PlaceholderDefinition.ReplacePlaceholders(ei.Expression, replacements);
                         compiler.CompileExpression(ei, false, true);
                     }
                 }
@@ -2333,9 +2326,7 @@ namespace cytaRio.Shared.Inspectra
                     }
                     if (change == true)
                     {
-                        // All placeholders are replaced in one pass, so a replaced text is not
-                        // rewritten again by a later placeholder.
-                        ei.Expression = Regex.Replace(ei.Expression, String.Join("|", new List<string>(replacements.Keys).ConvertAll(Regex.Escape)), m => replacements[m.Value]);
+                        ei.Expression = PlaceholderDefinition.ReplacePlaceholders(ei.Expression, replacements);
                         compiler.CompileExpression(ei, false, true);
                     }
                 }
