@@ -1,5 +1,5 @@
 // The server file copy dialogs under the names the certificates page, the firmware dialog and the envelope storage give them:
-// uploads are iomc, downloads iomb (Group1/ServerFileTransfer.cs).
+// uploads are iomc, downloads iomb (ServerFileTransfer.cs).
 global using FileUpload = iomc;
 global using FileDownload = iomb;
 global using FileDownloadForm = iomb;

@@ -3,5 +3,5 @@
 global using iomjb = qualelia.Client.FobLinkInfoControl;
 // The item FobProcControl shows is the fibre-optic link (iocxh) iomja was selected with.
 global using ModuleCtrlItem = iocxh;
-// The processor reset of the FOB panels is the main window's (ResetPF = iomhc, Missing/iomjp.link1.cs).
+// The processor reset of the FOB panels is the main window's (ResetPF = iomhc, iomjp.FobPanelCalls.cs).
 global using FobProcessorOptions = iomjp;

@@ -1,7 +1,7 @@
 using System;
 
 // The hex view under the names the pages that page through a memory call it by (HexEditPanel; its
-// WriteMemory event is in HexViewer.link2.cs).
+// WriteMemory event is in HexViewer.MemoryPageCalls.cs).
 public partial class HexViewer
 {
     /// <summary>First address of the page shown.</summary>
@@ -59,7 +59,7 @@ public partial class HexViewer
         remove { WriteData -= value; }
     }
 
-    /// <summary>First address shown (DataSize, the bytes shown, is in HexViewer.link2.cs).</summary>
+    /// <summary>First address shown (DataSize, the bytes shown, is in HexViewer.MemoryPageCalls.cs).</summary>
     public int DataOffset { get { return FirstVisibleAddress; } }
 
     public void FillData(byte[] content, int start, int end)

@@ -2,7 +2,7 @@
 // tree holds: its signal grids are the module page's grids z (analogView/digitalView of PlcModuleControl), its
 // operand form OperandEditForm is the PLC-5 address form (qualelia/Plugins/Plc5AddressEditForm.cs, made with the
 // page and the PLC type, handing its address to the page's SetOperand); its bordered link panel ControlPanel is the add
-// panel (Missing/D2/OpcUAModulePage.cs; its Common.Translate is Common.cs beside this file).
+// panel (OpcUAModulePage.cs; its Common.Translate is qualelia/Controls/Common.cs).
 global using SignalGridControl = z;
 global using OperandEditForm = qualelia.Plugins.Plc5AddressEditForm;
 

@@ -1,3 +1,3 @@
 // The I/O manager's entry the device licence code form (qualelia/Client/DeviceLicenseCodeForm.cs) reaches
-// the diagnose provider by: the open main window (iomjp.Instance, GetDiagProvider in Missing/iomjp.link1.cs).
+// the diagnose provider by: the open main window (iomjp.Instance, GetDiagProvider in iomjp.FobPanelCalls.cs).
 global using LORDERELPlugin = iomjp;

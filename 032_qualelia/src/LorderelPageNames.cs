@@ -1,6 +1,6 @@
 // The interface pages the interface group node (qualelia/Controls/LorderelTreeNode.InterfaceGroupNode.cs) creates, under the
 // names it uses, joined to the built pages that are the same page: the page the built window's fieldbus group handler
-// (Missing/Group3/TreeTags.cs, iommd.iopc) opens for that interface type, else the page the window shows for it.
+// (SignalAndInterfaceNodeHandlers.cs, iommd.iopc) opens for that interface type, else the page the window shows for it.
 global using LorderelFobFPciControl = iomiy;                                            // the FobF board page
 global using LorderelL2BControl = iomjw;                                                // the L2B board page
 global using LorderelModbusInterfaceControl = qualelia.Hardware.ModbusInterfaceControl;

@@ -1,5 +1,5 @@
 // The main window under the readable names slice 1's pages call it by (Master, ClientController,
-// ModbusMasterApplication, IoManPropPaneHelpers: Missing/ReadableA/Joins.cs).
+// ModbusMasterApplication, IoManPropPaneHelpers: ReadableNameAliases.cs).
 public partial class iomjp
 {
     /// <summary>The views the Wago page switches to when the coupler's connection mode changes.</summary>

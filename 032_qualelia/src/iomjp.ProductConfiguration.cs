@@ -1,5 +1,5 @@
 // The main window as the FOB PlusControl page reaches it (ProductConfigurationForm.form, GetDiagnoseProvider: see
-// Wave2A/MainForm.cs): a board's changed state shown in the tree (iomcj) and reloading a board's FPGA (iomhc).
+// iomjp.ReadableMembers.cs): a board's changed state shown in the tree (iomcj) and reloading a board's FPGA (iomhc).
 public partial class iomjp
 {
     public void FormModified(iocarl board, bool keepSelection) => iomcj(board, keepSelection);

@@ -1,4 +1,4 @@
-// The readable members of the main window iomjp (its readable names are aliased in ../MainForm.cs):
+// The readable members of the main window iomjp (its readable names are aliased in MainFormAliases.cs):
 // callers use its static Current and OpenPreprocessorManager, reach it through Instance, show
 // dialogs over it and ask it for the diagnose provider (iomhb).
 

@@ -3,7 +3,7 @@ using Crownwood.DotNetMagic.Controls;
 using qualelia.IoConfiguration;
 
 // The main window as the tree handler of the groups panel (PanelGroups names it TreeHandler, see
-// Missing/PanelGroupsJoins.cs): the panel asks it whether a group may be edited, to refresh the
+// PanelGroupsJoins.cs): the panel asks it whether a group may be edited, to refresh the
 // tree and to select the items its links and signal tree name.
 public partial class iomjp
 {

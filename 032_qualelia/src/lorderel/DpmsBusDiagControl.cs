@@ -1,4 +1,4 @@
-#if COPY // the project-wide alias in src/Missing/Wave2C/ioman.cs names the same class
+#if COPY // the project-wide alias in src/lorderel/ioman.cs names the same class
 using ioman = lorderel.iomaa;
 #endif
 using System;

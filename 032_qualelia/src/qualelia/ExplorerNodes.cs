@@ -1,5 +1,5 @@
 // The pages the I/O explorer's node controls (qualelia/Client/IoManager/IOexplorer_nodes.cs) make, under the names
-// they give them: each is the built page of its module kind (the page the window's tree opens for it, Missing/Wave4E/
+// they give them: each is the built page of its module kind (the page the window's tree opens for it,
 // iomjp.Tree.cs), and the generic module page iomjl for a kind that has no page of its own (as the tree's default).
 global using ModuleControlCodesysAnalyzer = qualelia.Client.CodesysAnalyzerModuleControl;
 global using CodeSysRequestModuleControl = CodesysRequestModuleControl;

@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using cytaRio.Shared.PQU;
 
 // A signal row of a symbol module's signal grid (TwinCAT, CODESYS analyzer), SignalRow, is the module's signal
-// (iocbao; its Symbol is the signal's source): Missing/Z7/TwinCATXplorerJoins.cs.
+// (iocbao; its Symbol is the signal's source): TwinCATXplorerJoins.cs.
 
 namespace qualelia.IoConfiguration
 {

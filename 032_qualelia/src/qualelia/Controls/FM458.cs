@@ -1,6 +1,6 @@
 // The FM458/TDC request module page (Plugins/FM458RequestModuleControl.cs) under the names it uses: its signal rows are
 // the module's signals (iocbao; an FM458 module's are the symbol-addressed iocbah), Symbol the TDC symbol a signal reads
-// (its source, "" when free, Missing/Z7/TwinCATXplorerJoins.cs), its signal grids the module page's grids (z), a link direction is iocahb.
+// (its source, "" when free, TwinCATXplorerJoins.cs), its signal grids the module page's grids (z), a link direction is iocahb.
 global using ConfigTag = iocbao;
 global using SymbolGridContainer = z;
 global using DirectionEnum = iocahb;

@@ -1,6 +1,6 @@
 // The readable names the FOB PlusControl link page (Controls/Config/FobPlusControlInterfaceLinkControl.cs)
 // calls the I/O manager's classes by.
-// The main window (IoForm.Instance, GetDiagProvider in Missing/iomjp.link1.cs).
+// The main window (IoForm.Instance, GetDiagProvider in iomjp.FobPanelCalls.cs).
 global using IoForm = iomjp;
 // The tree item the page shows is the connection point of the PlusControl interface; it is its own
 // configuration data (its base group is the target the link is assigned to).

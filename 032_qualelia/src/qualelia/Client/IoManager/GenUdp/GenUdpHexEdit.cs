@@ -22,7 +22,7 @@ namespace qualelia.Client.IoManager.GenUdp
         /// <summary>The number of bytes shown.</summary>
         public new int Size => VisibleByteCount;
 
-        // SetMemory(buffer), the whole memory, is the hex viewer's own (HexViewer.link2.cs).
+        // SetMemory(buffer), the whole memory, is the hex viewer's own (HexViewer.MemoryPageCalls.cs).
 
         /// <summary>A memory of size bytes that holds the bytes (read at offset) at their place.</summary>
         public void SetMemory(byte[] bytes, int offset, int size)
