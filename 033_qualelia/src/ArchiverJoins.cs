@@ -1,6 +1,6 @@
 // Names the client's join files gave to classes of the data store (archiver) pages, and the pieces of
-// the client's missing classes that use those pages. Moved here from Missing/Group0/ClientPanels.cs,
-// Group1/Joins.cs and Group4/Joins.cs so that the client builds without the archiver group; this file
+// the client's missing classes that use those pages. Moved here from ClientPanels.cs,
+// LayoutAndConnectionAliases.cs and SettingsPanelAliases.cs so that the client builds without the archiver group; this file
 // is compiled with that group.
 
 // The data store dialog (ibagn) builds its panels through ibagq.cs; each panel below is the
@@ -130,9 +130,9 @@ namespace eldeRo
     }
 }
 
-// The MQTT level page of the server settings (moved here from Missing/Group4/ClientParts.cs): only
+// The MQTT level page of the server settings (moved here from ClientParts.cs): only
 // the user management's server settings (this group: UserManagementFormManager.cs) open it, and its
-// certificate source is of this group (Missing/Group0/MqttLevel.cs).
+// certificate source is of this group (MqttLevel.cs).
 namespace qualelia.Client
 {
 	using System.Windows.Forms;
@@ -198,7 +198,7 @@ namespace qualelia.Client
 }
 
 // The signal boxes of the ML property pages and the level pages of this group (moved here from
-// Missing/Group0/SignalCombos.cs).
+// cytaRio/Gui/SignalCombos.cs).
 namespace cytaRio.Shared.Gui.Controls.LevelConfiguration
 {
 	using System;

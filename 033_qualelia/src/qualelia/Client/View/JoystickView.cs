@@ -1,4 +1,4 @@
-// Moved here from Missing/Group3/LevelControls.cs (archiver group): the joystick manager of the core
+// Moved here from qualelia/Client/LevelControls.cs (archiver group): the joystick manager of the core
 // (qualelia/Client/JoystickViewManager.cs) steers these views.
 namespace qualelia.Client.View
 {
