@@ -1,5 +1,5 @@
 /// <summary>
-/// Window style of the client (ClientInstanceControl.4.cs, HostCommandHandler.cs): ibaa the
+/// Window style of the client (ClientInstanceControl.WorkspacesAndDisplayStyle.cs, HostCommandHandler.cs): ibaa the
 /// default (the configuration defines none), ibab normal (Escape), ibac fullscreen, ibad kiosk,
 /// ibae presenter, ibaf full area over all monitors, ibag viewer (scrollbars and moveable from
 /// the configuration). Menu items carry the value in their Tag.

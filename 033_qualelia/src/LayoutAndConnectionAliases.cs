@@ -6,7 +6,7 @@ global using ibaeq = cytaRio.Client.View.InspectraProtectedSaveAndLoad;     // I
 global using ibabf = cytaRio.ManageLayoutsForm;                             // (layout collection, current layout)
 global using ibaaz = qualelia.qualeliaLayoutCollection;                     // file qualelia/ibaaz.cs
 global using ibaay = qualelia.Data.qualeliaLayout;                          // ibaa(e, i, n) = DrawLayouts, ibab() = Clone
-// The readable files of the client (ClientInstanceControl.2.cs, PdaVectorChannelInfo.cs) name the
+// The readable files of the client (ClientInstanceControl.ServerConnection.cs, PdaVectorChannelInfo.cs) name the
 // server connection and its event arguments so; ibaau lacks their readable member names (see report).
 global using PdaClient = ibaau;
 global using ClientEventArgs = ibaam;                                       // (connection); Client = ibaa

@@ -6,7 +6,7 @@ using qualelia.HD.Common;
 
 namespace qualelia.Client
 {
-	// Members the readable pieces of ClientInstanceControl (.cs, .6) use when the client closes, when
+	// Members the readable pieces of ClientInstanceControl (.cs, .WindowMenuAndLanguage) use when the client closes, when
 	// the language changes and when the HD properties change.
 	public partial class ClientInstanceControl
 	{

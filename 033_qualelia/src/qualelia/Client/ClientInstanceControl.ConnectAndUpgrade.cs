@@ -6,8 +6,8 @@ using qualelia.HD.View;
 
 namespace qualelia.Client
 {
-	// Members of ClientInstanceControl that the readable piece .2 names and no piece declares: the
-	// control's own parts under the names .2 uses, and the steps of its connect and upgrade handling.
+	// Members of ClientInstanceControl that the readable piece .ServerConnection names and no piece declares: the
+	// control's own parts under the names .ServerConnection uses, and the steps of its connect and upgrade handling.
 	public partial class ClientInstanceControl
 	{
 		/// <summary>The docked archiver status window (ie); it follows the connected server (Client).</summary>

@@ -10,7 +10,7 @@ namespace qualelia.Client
 	// command handler, the I/O manager and dictionary menus) name and no piece declares.
 	public partial class ClientInstanceControl
 	{
-		/// <summary>The HD server reader under the name the readable piece .6 uses.</summary>
+		/// <summary>The HD server reader under the name the readable piece .WindowMenuAndLanguage uses.</summary>
 		private IHdReader hdClient
 		{
 			get { return m_client; }
@@ -152,7 +152,7 @@ namespace qualelia.Client
 	}
 }
 
-/// <summary>The view preferences of the client (ViewPreferences.cs) under the name ClientInstanceControl's piece .3 uses.</summary>
+/// <summary>The view preferences of the client (ViewPreferences.cs) under the name ClientInstanceControl's piece .HdServerAndDocking uses.</summary>
 internal class ibabq : qualelia.Client.View.ViewPreferences
 {
 	public ibabq(qualelia.Client.ClientInstanceControl clientInstanceControl)
@@ -163,7 +163,7 @@ internal class ibabq : qualelia.Client.View.ViewPreferences
 
 namespace qualelia.Client
 {
-	/// <summary>The diagnose commands the readable piece .5 names: the multi-station setup is 024's GetMultiStationConfig.</summary>
+	/// <summary>The diagnose commands the readable piece .MenusAndToolbars names: the multi-station setup is 024's GetMultiStationConfig.</summary>
 	internal enum DiagCommandTypeEx
 	{
 		MsMasterConfiguration = (int)qualelia.DiagCommandType.GetMultiStationConfig
@@ -285,7 +285,7 @@ namespace qualelia.Client
 
 namespace qualelia.Client
 {
-	// The signal pane of the client window (ic) under the names the readable piece .6 and the PDA signal
+	// The signal pane of the client window (ic) under the names the readable piece .WindowMenuAndLanguage and the PDA signal
 	// tree control (cytaRio/PdaSignalTreeControl.cs) use.
 	public partial class ClientInstanceControl
 	{

@@ -10,7 +10,7 @@ using qualelia.HD.View;
 
 namespace qualelia.Client
 {
-	// Members of ClientInstanceControl that the readable pieces (.2/.5/.6, the .cs file and the designer file)
+	// Members of ClientInstanceControl that the readable pieces (.ServerConnection/.MenusAndToolbars/.WindowMenuAndLanguage, the .cs file and the designer file)
 	// name but none declares. Most are the control's own parts under the names those pieces use.
 	public partial class ClientInstanceControl
 	{

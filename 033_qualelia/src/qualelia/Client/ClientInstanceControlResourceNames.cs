@@ -1,4 +1,4 @@
-// The obfuscated resource names ClientInstanceControl.3/.5 use, joined to the readable resources of the
+// The obfuscated resource names ClientInstanceControl.HdServerAndDocking/.MenusAndToolbars use, joined to the readable resources of the
 // same meaning. The obfuscator numbered the resource properties in their alphabetical order
 // (iba+a..z, then iba+aa..zz); the tree's resource lists lack a few early entries, so each name was
 // matched near its position (offset 4-6) and checked against what its caller shows.
