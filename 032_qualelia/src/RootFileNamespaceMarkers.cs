@@ -3,7 +3,7 @@ namespace qualelia.Client.IoManager.XPAdv { }
 namespace qualelia.client.iomanager { }
 namespace qualelia.S7V3 { }
 namespace qualelia.DeviceControls { }
-// the main window's imports (iomjp.cs, iomjp.4.cs)
+// the main window's imports (iomjp.cs, iomjp.SignalTree.cs)
 namespace qualelia.LocalizationSupport { }
 namespace qualelia.Server.Archiver.Database { }
 namespace qualelia.SoundTree { }

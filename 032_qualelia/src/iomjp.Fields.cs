@@ -11,7 +11,9 @@ using qualelia.IoConfiguration;
 using qualelia.Client.Plugin;
 using qualelia.Server.Archiver;
 
-// The main window's state under the short names its obfuscated pieces (iomjp.2.cs … iomjp.7.cs,
+// The main window's state under the short names its obfuscated pieces (iomjp.ViewsAndTreeInput.cs,
+// iomjp.HardwareNodes.cs, iomjp.SignalTree.cs, iomjp.TreeAndToolbarEvents.cs, iomjp.ApplyExportAndDiagnostics.cs,
+// iomjp.GroupEditsAndPropertyChecks.cs,
 // iomjn/iomjp.cs, jallaNex/Client/iomjp.cs) use. Where the readable piece iomjp.cs holds the same
 // thing under a readable name, the short name hands on to it; the rest is the pieces' own state.
 public partial class iomjp
