@@ -7,7 +7,7 @@ using qualelia.View.selleTro.Properties;
 
 namespace qualelia.View.selleTro
 {
-#if COPY // copy of ScopeView.2.cs, which is built
+#if COPY // other versions of two enums of ScopeEnums.cs, which is built
 	enum FixedTriggerMode
 	{
 		[EnumText(typeof(Resources), "TmLevelAutomatic")]
