@@ -1,6 +1,6 @@
 namespace qualelia.Client.IoManager
 {
-#if COPY // copy of 032_qualelia/src/qualelia/Client/IoManager/TcpIpModuleControl.cs
+#if COPY // another version of the class in TcpIpModuleControl.cs, which is built: readable names, base ModuleControl, a ChannelNr change rebuilds the I/O variables
     /// <summary>
     /// Module control whose only extra behaviour is rebuilding the I/O variables when the channel
     /// number changes.
