@@ -1,7 +1,5 @@
 // Names the client's join files gave to classes of the data store (archiver) pages, and the pieces of
-// the client's missing classes that use those pages. Moved here from ClientPanels.cs,
-// LayoutAndConnectionAliases.cs and SettingsPanelAliases.cs so that the client builds without the archiver group; this file
-// is compiled with that group.
+// the client's missing classes that use those pages.
 
 // The data store dialog (ibagn) builds its panels through ibagq.cs; each panel below is the
 // readable class of the same page (same cache key / constructor / panel interfaces).
@@ -130,9 +128,8 @@ namespace eldeRo
     }
 }
 
-// The MQTT level page of the server settings (moved here from ClientParts.cs): only
-// the user management's server settings (this group: UserManagementFormManager.cs) open it, and its
-// certificate source is of this group (MqttLevel.cs).
+// The MQTT level page of the server settings: only the user management's server settings
+// (UserManagementFormManager.cs) open it, and its certificate source is MqttLevel.cs.
 namespace qualelia.Client
 {
 	using System.Windows.Forms;
@@ -197,8 +194,7 @@ namespace qualelia.Client
 	}
 }
 
-// The signal boxes of the ML property pages and the level pages of this group (moved here from
-// cytaRio/Gui/SignalCombos.cs).
+// The signal boxes of the ML property pages and the data store level pages.
 namespace cytaRio.Shared.Gui.Controls.LevelConfiguration
 {
 	using System;

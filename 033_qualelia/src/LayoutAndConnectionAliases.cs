@@ -1,4 +1,4 @@
-// Names the client's files use for classes the tree already holds under another name (rule 1).
+// Names the client's files use for classes the tree already holds under another name.
 // Aliases only, no copies. Where the callers use obfuscated member names the readable class lacks,
 // the gap is listed next to the alias.
 global using ibaev = cytaRio.Client.View.ModuleIdProvider;                  // IModuleIdProvider, (ClientInstanceControl)

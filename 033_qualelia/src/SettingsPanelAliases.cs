@@ -18,7 +18,7 @@ global using iban = qualelia.Client.ClientPreferencesTab;
 // The client's print colours (viapptool/Printing.cs), stored under Preferences\Print.
 global using PdaPrintColorSettings = viapptool.ColorPrintSettings;
 // Upload of local files to a server folder ("%serverpath%..." included): the I/O manager's upload dialog
-// (032 ServerFileTransfer.cs), which ibabu and ClientInstanceControl name iomc.
+// (032's ServerFileTransfer.cs), which ibabu and ClientInstanceControl name iomc.
 global using FileUploadForm = iomc;
 global using ServerFileUploadDialog = iomc;
 // The float format editor of the HD events grid (qualelia/Client/EventFloatFormat.cs).

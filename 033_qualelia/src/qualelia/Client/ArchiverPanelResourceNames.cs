@@ -1,5 +1,5 @@
-// The obfuscated ClientResources names that the core group's archiver panels and view providers use,
-// joined to the readable resources of the same meaning. As in ClientInstanceControlResourceNames.cs and ViewContainerResourceNames.cs: the obfuscator numbered
+// The obfuscated ClientResources names that the client's archiver panels and view providers use,
+// joined to the readable resources of the same meaning. As in the other parts of ClientResources: the obfuscator numbered
 // the resource properties in their alphabetical order (iba+a..z, then iba+aa..zz); the tree's list lacks
 // a few entries, so each name was matched near its position and checked against what its caller shows.
 namespace qualelia.Client

@@ -1,6 +1,5 @@
-// The data store settings of ClientInstanceControl (ClientInstanceControl.3.cs, moved here unchanged but
-// for "partial"): the dialog ibagn and its pages are built with the archiver group; until that group
-// builds, the client's data store menu entry opens nothing.
+// The data store settings of ClientInstanceControl (from ClientInstanceControl.3.cs, unchanged but
+// for "partial"): the client's data store menu entry opens the data store dialog ibagn.
 using System.Windows.Forms;
 
 namespace qualelia.Client

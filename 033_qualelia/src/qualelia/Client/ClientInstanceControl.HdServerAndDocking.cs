@@ -301,7 +301,7 @@ namespace qualelia.Client
 				this.ibahc(false);
 		}
 
-		partial void ShowServerDialog(); // opens the data store dialog ibagn: ClientInstanceControl.DataStore.cs (archiver group)
+		partial void ShowServerDialog(); // opens the data store dialog ibagn: ClientInstanceControl.DataStore.cs
 
 		protected void UpdateArchiveToolbar(global::ibaau server, global::ibagg clientUser)
 		{

@@ -1,6 +1,6 @@
 // The obfuscated resource names of the Kafka and MQTT topic grids (the other pages' names are in
-// ArchiverPanelResourceNames.cs),
-// joined to the readable resources of the same meaning. As in ViewContainerResourceNames.cs each name was
+// the other parts of ClientResources),
+// joined to the readable resources of the same meaning. As in those parts each name was
 // matched by its alphabetical position (a few places further down here, for the entries this
 // resource file holds beyond the obfuscated one) and checked against its caller: the metadata
 // labels follow the order of 024's MetaDataOptions, the encodings that of KafkaEncodingType and

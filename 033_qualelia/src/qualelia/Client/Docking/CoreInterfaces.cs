@@ -1,4 +1,4 @@
-// The savable profile editor, which the core group's profile pages (Docking/ProfileCtrl, QdrProfileCtrl) use (moved here from qualelia/Client/LevelControls.cs, whose other classes wait for the Archiver group).
+// The savable profile editor, which the client's profile pages (Docking/ProfileCtrl, QdrProfileCtrl) use.
 using qualelia.Server.Archiver;
 
 namespace qualelia.Client.Docking

@@ -1,5 +1,4 @@
-// Moved here from qualelia/Client/LevelControls.cs (archiver group): the joystick manager of the core
-// (qualelia/Client/JoystickViewManager.cs) steers these views.
+// The joystick manager of the client (qualelia/Client/JoystickViewManager.cs) steers these views.
 namespace qualelia.Client.View
 {
 	/// <summary>
