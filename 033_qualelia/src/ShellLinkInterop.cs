@@ -9,7 +9,7 @@ using System.Text;
 
 /// <summary>WIN32_FIND_DATAW, filled by the link's GetPath.</summary>
 [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
-public struct ibalq
+public struct WIN32_FIND_DATAW
 {
 	public uint dwFileAttributes;
 	public System.Runtime.InteropServices.ComTypes.FILETIME ftCreationTime;
@@ -27,54 +27,42 @@ public struct ibalq
 
 /// <summary>SLGP_* flags of the link's GetPath: short path, UNC priority, raw path.</summary>
 [Flags]
-public enum ibalo
+public enum SLGP_FLAGS
 {
-	ibaa = 0x1,
-	ibab = 0x2,
-	ibac = 0x4
-}
-
-/// <summary>IPersistFile of the shell link: ibbt loads a .lnk file, ibbu saves it.</summary>
-[ComImport, Guid("0000010B-0000-0000-C000-000000000046"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
-public interface ibalr
-{
-	void ibbr(out Guid pClassID);
-	[PreserveSig] int ibbs();
-	void ibbt([MarshalAs(UnmanagedType.LPWStr)] string pszFileName, int dwMode);
-	void ibbu([MarshalAs(UnmanagedType.LPWStr)] string pszFileName, [MarshalAs(UnmanagedType.Bool)] bool fRemember);
-	void ibbv([MarshalAs(UnmanagedType.LPWStr)] string pszFileName);
-	void ibbw([MarshalAs(UnmanagedType.LPWStr)] out string ppszFileName);
+	SLGP_SHORTPATH = 0x1,
+	SLGP_UNCPRIORITY = 0x2,
+	SLGP_RAWPATH = 0x4
 }
 
 /// <summary>
-/// IShellLinkW: target path (ibcp/ibdg), description (ibcs/ibct), working directory (ibcu/ibcv),
-/// arguments (ibcw/ibcx), hotkey (ibcy/ibcz), show command (ibda/ibdb), icon (ibdc/ibdd).
+/// IShellLinkW: target path, description, working directory, arguments, hotkey, show command and
+/// icon, each read by its Get and written by its Set method.
 /// </summary>
 [ComImport, Guid("000214F9-0000-0000-C000-000000000046"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
-public interface ibalt
+public interface IShellLinkW
 {
-	void ibcp([Out, MarshalAs(UnmanagedType.LPWStr)] StringBuilder pszFile, int cchMaxPath, out ibalq pfd, ibalo fFlags);
-	void ibcq(out IntPtr ppidl);
-	void ibcr(IntPtr pidl);
-	void ibcs([Out, MarshalAs(UnmanagedType.LPWStr)] StringBuilder pszName, int cchMaxName);
-	void ibct([MarshalAs(UnmanagedType.LPWStr)] string pszName);
-	void ibcu([Out, MarshalAs(UnmanagedType.LPWStr)] StringBuilder pszDir, int cchMaxPath);
-	void ibcv([MarshalAs(UnmanagedType.LPWStr)] string pszDir);
-	void ibcw([Out, MarshalAs(UnmanagedType.LPWStr)] StringBuilder pszArgs, int cchMaxPath);
-	void ibcx([MarshalAs(UnmanagedType.LPWStr)] string pszArgs);
-	void ibcy(out short pwHotkey);
-	void ibcz(short wHotkey);
-	void ibda(out int piShowCmd);
-	void ibdb(int iShowCmd);
-	void ibdc([Out, MarshalAs(UnmanagedType.LPWStr)] StringBuilder pszIconPath, int cchIconPath, out int piIcon);
-	void ibdd([MarshalAs(UnmanagedType.LPWStr)] string pszIconPath, int iIcon);
-	void ibde([MarshalAs(UnmanagedType.LPWStr)] string pszPathRel, int dwReserved);
-	void ibdf(IntPtr hwnd, int fFlags);
-	void ibdg([MarshalAs(UnmanagedType.LPWStr)] string pszFile);
+	void GetPath([Out, MarshalAs(UnmanagedType.LPWStr)] StringBuilder pszFile, int cchMaxPath, out WIN32_FIND_DATAW pfd, SLGP_FLAGS fFlags);
+	void GetIDList(out IntPtr ppidl);
+	void SetIDList(IntPtr pidl);
+	void GetDescription([Out, MarshalAs(UnmanagedType.LPWStr)] StringBuilder pszName, int cchMaxName);
+	void SetDescription([MarshalAs(UnmanagedType.LPWStr)] string pszName);
+	void GetWorkingDirectory([Out, MarshalAs(UnmanagedType.LPWStr)] StringBuilder pszDir, int cchMaxPath);
+	void SetWorkingDirectory([MarshalAs(UnmanagedType.LPWStr)] string pszDir);
+	void GetArguments([Out, MarshalAs(UnmanagedType.LPWStr)] StringBuilder pszArgs, int cchMaxPath);
+	void SetArguments([MarshalAs(UnmanagedType.LPWStr)] string pszArgs);
+	void GetHotkey(out short pwHotkey);
+	void SetHotkey(short wHotkey);
+	void GetShowCmd(out int piShowCmd);
+	void SetShowCmd(int iShowCmd);
+	void GetIconLocation([Out, MarshalAs(UnmanagedType.LPWStr)] StringBuilder pszIconPath, int cchIconPath, out int piIcon);
+	void SetIconLocation([MarshalAs(UnmanagedType.LPWStr)] string pszIconPath, int iIcon);
+	void SetRelativePath([MarshalAs(UnmanagedType.LPWStr)] string pszPathRel, int dwReserved);
+	void Resolve(IntPtr hwnd, int fFlags);
+	void SetPath([MarshalAs(UnmanagedType.LPWStr)] string pszFile);
 }
 
-/// <summary>The shell link object (CLSID_ShellLink); cast to ibalt and ibalr.</summary>
+/// <summary>The shell link object (CLSID_ShellLink); cast to IShellLinkW and IPersistFile (System.Runtime.InteropServices.ComTypes).</summary>
 [ComImport, Guid("00021401-0000-0000-C000-000000000046")]
-public class ibalu
+public class ShellLink
 {
 }

@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Runtime.InteropServices;
+using System.Runtime.InteropServices.ComTypes;
 using System.Text;
 using System.Windows.Forms;
 
@@ -31,7 +32,7 @@ namespace qualelia
         private const int SwShowMinNoActive = 0x7;
 
 
-        private ibalt link;
+        private IShellLinkW link;
         private string shortcutPath;
 
 
@@ -40,15 +41,15 @@ namespace qualelia
             shortcutPath = Path;
             // Without an existing file the object starts empty, and nothing reaches disk until
             // Save is called.
-            link = (ibalt)new ibalu();
+            link = (IShellLinkW)new ShellLink();
 
             // if it's an existing shortcut, load it; otherwise do nothing and wait
             // for the client to set the properties and call Save
             if (File.Exists(Path))
             {
-                ibalr persistFile = (ibalr)link;
+                IPersistFile persistFile = (IPersistFile)link;
                 // Mode 0 is passed as the open flag.
-                persistFile.ibbt(Path, 0);
+                persistFile.Load(Path, 0);
             }
         }
 
@@ -76,12 +77,12 @@ namespace qualelia
             get
             {
                 StringBuilder buffer = new StringBuilder(InfoTipSize);
-                link.ibcw(buffer, buffer.Capacity);
+                link.GetArguments(buffer, buffer.Capacity);
                 return buffer.ToString();
             }
             set
             {
-                link.ibcx(value);
+                link.SetArguments(value);
             }
         }
 
@@ -94,12 +95,12 @@ namespace qualelia
             get
             {
                 StringBuilder buffer = new StringBuilder(InfoTipSize);
-                link.ibcs(buffer, buffer.Capacity);
+                link.GetDescription(buffer, buffer.Capacity);
                 return buffer.ToString();
             }
             set
             {
-                link.ibct(value);
+                link.SetDescription(value);
             }
         }
 
@@ -113,12 +114,12 @@ namespace qualelia
             get
             {
                 StringBuilder buffer = new StringBuilder(MaxPath);
-                link.ibcu(buffer, buffer.Capacity);
+                link.GetWorkingDirectory(buffer, buffer.Capacity);
                 return buffer.ToString();
             }
             set
             {
-                link.ibcv(value);
+                link.SetWorkingDirectory(value);
             }
         }
 
@@ -130,15 +131,15 @@ namespace qualelia
         {
             get
             {
-                ibalq findData = new ibalq();
+                WIN32_FIND_DATAW findData = new WIN32_FIND_DATAW();
                 StringBuilder buffer = new StringBuilder(MaxPath);
                 // The found-data struct is filled by the call but not used.
-                link.ibcp(buffer, buffer.Capacity, out findData, ibalo.ibab);
+                link.GetPath(buffer, buffer.Capacity, out findData, SLGP_FLAGS.SLGP_UNCPRIORITY);
                 return buffer.ToString();
             }
             set
             {
-                link.ibdg(value);
+                link.SetPath(value);
             }
         }
 
@@ -152,14 +153,14 @@ namespace qualelia
             {
                 StringBuilder buffer = new StringBuilder(MaxPath);
                 int iconIndex;
-                link.ibdc(buffer, buffer.Capacity, out iconIndex);
+                link.GetIconLocation(buffer, buffer.Capacity, out iconIndex);
                 return buffer.ToString();
             }
             set
             {
                 // Reads the current index first, so setting the path keeps the existing icon
                 // index.
-                link.ibdd(value, IconIndex);
+                link.SetIconLocation(value, IconIndex);
             }
         }
 
@@ -173,13 +174,13 @@ namespace qualelia
             {
                 StringBuilder buffer = new StringBuilder(MaxPath);
                 int iconIndex;
-                link.ibdc(buffer, buffer.Capacity, out iconIndex);
+                link.GetIconLocation(buffer, buffer.Capacity, out iconIndex);
                 return iconIndex;
             }
             set
             {
                 // Reads the current path first, so setting the index keeps the existing icon path.
-                link.ibdd(IconPath, value);
+                link.SetIconLocation(IconPath, value);
             }
         }
 
@@ -193,7 +194,7 @@ namespace qualelia
             {
                 StringBuilder iconPath = new StringBuilder(MaxPath);
                 int iconIndex;
-                link.ibdc(iconPath, iconPath.Capacity, out iconIndex);
+                link.GetIconLocation(iconPath, iconPath.Capacity, out iconIndex);
 
                 IntPtr iconHandle;
                 // Passing the module instance to ExtractIcon is required by that API. A zero
@@ -226,7 +227,7 @@ namespace qualelia
             get
             {
                 int showCommand;
-                link.ibda(out showCommand);
+                link.GetShowCmd(out showCommand);
                 // Any unrecognized show command reads back as Normal.
                 switch (showCommand)
                 {
@@ -266,7 +267,7 @@ namespace qualelia
                         throw new ArgumentException("Unsupported ProcessWindowStyle value.");
 
                 }
-                link.ibdb(showCommand);
+                link.SetShowCmd(showCommand);
             }
         }
 
@@ -279,7 +280,7 @@ namespace qualelia
             get
             {
                 short hotKey;
-                link.ibcy(out hotKey);
+                link.GetHotkey(out hotKey);
                 // The shortcut hotkey keeps modifiers in the high byte (Shift 1, Control 2, Alt 4)
                 // and the key code in the low byte. Shifting the high byte left by 8 turns them
                 // into Keys modifier bits; for example, 0x0274 becomes 0x20074, which is
@@ -299,7 +300,7 @@ namespace qualelia
                 // Control+F5 (0x20074) becomes 0x0274.
                 short hotKey = (short)((((int)value & 0xFFFF0000) >> 8)
                     | ((int)value & 0xFFFF));
-                link.ibcz(hotKey);
+                link.SetHotkey(hotKey);
             }
         }
 
@@ -309,10 +310,10 @@ namespace qualelia
         /// </summary>
         public void Save()
         {
-            ibalr persistFile = (ibalr)link;
+            IPersistFile persistFile = (IPersistFile)link;
             // Writes to the path given to the constructor; true makes that path the object's
             // current file.
-            persistFile.ibbu(shortcutPath, true);
+            persistFile.Save(shortcutPath, true);
         }
 
 
