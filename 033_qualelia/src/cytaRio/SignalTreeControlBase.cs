@@ -72,7 +72,7 @@ namespace cytaRio
             _trvSignals.ClientDragDrop += (s, e) => OnTreeBeforeDragDrop(e.Effect, e.Data);
             Controls.Add(_trvSignals);
             // Which sources the tree shows: both the PDA and the HD part.
-            SourceTypeFilter = (DataProviderType)((int)DataProviderType.Pda | (int)DataProviderType.Hd);
+            SourceTypeFilter = DataProviderType.Pda | DataProviderType.Hd;
         }
 
         /// <summary>The configuration whose signals the PDA part shows.</summary>
