@@ -874,7 +874,7 @@ namespace qualelia.Client
 					im = FormStateSerializer.SaveSettingsToString(gq);
 
 				if (ip == null || repollMinSize)
-					ip = ibalz.ibaa(gq, this);
+					ip = MinimumSizes.Take(gq, this);
 			}
 
 			switch (newStyle)
@@ -914,7 +914,7 @@ namespace qualelia.Client
 						gq.TopMost = false;
 						if (ip != null)
 						{
-							ibalz.ibaa(gq, ip, this);
+							MinimumSizes.Restore(gq, ip, this);
 							ibaff();
 						}
 						ip = null;
