@@ -143,9 +143,9 @@ namespace qualelia.Client
             ((DevExpress.XtraGrid.Views.Base.ColumnView)(_viewParam)).FocusedRowChanged += OnFocusedRowChanged;
 
             toolTipController.SetToolTip(tbClusterAddress, String.Format(ClientResources.ibajq, "bootstrap.servers"));
-            ibamr.ibaa(toolTipController, numMsgTimeoutMs, String.Format(ClientResources.ibajq, "message.timeout.ms"));
+            CompositeToolTips.SetToolTip(toolTipController, numMsgTimeoutMs, String.Format(ClientResources.ibajq, "message.timeout.ms"));
             toolTipController.SetToolTip(cbAckMode, String.Format(ClientResources.ibajq, "acks"));
-            ibamr.ibaa(toolTipController, numLingerMs, String.Format(ClientResources.ibajq, "linger.ms"));
+            CompositeToolTips.SetToolTip(toolTipController, numLingerMs, String.Format(ClientResources.ibajq, "linger.ms"));
 
             toolTipController.SetToolTip(btAddParameter, ClientResources.ibal);
             toolTipController.SetToolTip(btDeleteParameter, ClientResources.ibafg);

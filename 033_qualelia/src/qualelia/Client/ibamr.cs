@@ -7,13 +7,13 @@ using System.Windows.Forms;
 /// and the up/down buttons); the mouse is over those children, so the tip is set on them as well as
 /// on the control itself (the Kafka dialog ibaid: message.timeout.ms, linger.ms).
 /// </summary>
-internal static class ibamr
+internal static class CompositeToolTips
 {
-	public static void ibaa(DevExpress.Utils.ToolTipController toolTipController, Control control, string text)
+	public static void SetToolTip(DevExpress.Utils.ToolTipController toolTipController, Control control, string text)
 	{
 		toolTipController.SetToolTip(control, text);
 		foreach (Control child in control.Controls)
-			ibaa(toolTipController, child, text);
+			SetToolTip(toolTipController, child, text);
 	}
 }
 
