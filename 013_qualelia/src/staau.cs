@@ -67,12 +67,12 @@ internal class staau : Form, staat
  Thread.CurrentThread.Name = "Main UI thread";
  // Only one instance may run. Without "/force" a second instance exits at once; with it, it waits
  // up to 5 s for the first instance to release the mutex.
- if(staaw.IsAlreadyRunning())
+ if(SingleInstance.IsAlreadyRunning())
  {
  // there's already an instance running
  if(Environment.CommandLine.Contains("/force"))
  {
- if (!staaw.WaitForClosing(5000))
+ if (!SingleInstance.WaitForClosing(5000))
  {
  // The other instance did not exit within 5 s, so this one gives up instead of running next to it.
  return;

@@ -6,7 +6,7 @@ using qualelia.Utility.Win32;
 using System.Security.AccessControl;
 using System.Security.Principal;
 
- class staaw
+ class SingleInstance
  {
   [DllImport("user32")]
   
