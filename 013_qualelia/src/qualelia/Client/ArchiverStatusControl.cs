@@ -32,7 +32,7 @@ namespace qualelia.Client
             monoFont = new Font(FontFamily.GenericMonospace, 8.25f);
             InitializeComponent();
 
-            // The resource strip is cut into 16x16 images, and the stai indices used throughout
+            // The resource strip is cut into 16x16 images, and the ArchiverImages indices used throughout
             // refer to positions in this strip.
             imageList.Images.AddStrip(Properties.Resources.ArchiverConfigTreeImage);
 
@@ -274,13 +274,13 @@ namespace qualelia.Client
             if (status == null || connection == null)
             {
                 tree.Nodes.Clear();
-                tree.Nodes.Add(new Node(stabg.staa("NoServers"), stai.stah));
+                tree.Nodes.Add(new Node(stabg.staa("NoServers"), ArchiverImages.NotConnected));
                 return;
             }
 
             bool flag = false;
 
-            int num = (!status.Running) ? stai.stal : stai.stag;
+            int num = (!status.Running) ? ArchiverImages.ServerStopped : ArchiverImages.ServerRunning;
             Node node;
 
             string text = connection.ServerName;
@@ -345,7 +345,7 @@ namespace qualelia.Client
                 }
                 else
                 {
-                    node2 = new Node(archiverLevelStatus.Name, stai.stav);
+                    node2 = new Node(archiverLevelStatus.Name, ArchiverImages.Level);
                     newNode = true;
                     node.Nodes.Add(node2);
                 }
@@ -387,7 +387,7 @@ namespace qualelia.Client
                 }
                 else
                 {
-                    node3 = new Node(hdstatus.Name, stai.staas);
+                    node3 = new Node(hdstatus.Name, ArchiverImages.HDLevel);
                     newNode = true;
                     node.Nodes.Add(node3);
                 }
@@ -427,7 +427,7 @@ namespace qualelia.Client
                     }
                     else
                     {
-                        node4 = new Node(dbstatus.Name, stai.staay);
+                        node4 = new Node(dbstatus.Name, ArchiverImages.DBLevel);
                         newNode = true;
                         node.Nodes.Add(node4);
                     }
@@ -468,7 +468,7 @@ namespace qualelia.Client
                     }
                     else
                     {
-                        node4 = new Node(kafkaStatus.Name, stai.staaz);
+                        node4 = new Node(kafkaStatus.Name, ArchiverImages.KafkaLevel);
                         newNode = true;
                         node.Nodes.Add(node4);
                     }
@@ -510,7 +510,7 @@ namespace qualelia.Client
                     }
                     else
                     {
-                        node3 = new Node(mindSphereStatus.Name, stai.stabb);
+                        node3 = new Node(mindSphereStatus.Name, ArchiverImages.MindSphereLevel);
                         newNode = true;
                         node.Nodes.Add(node3);
                     }
@@ -552,7 +552,7 @@ namespace qualelia.Client
                     }
                     else
                     {
-                        node3 = new Node(mqttStatus.Name, stai.stabd);
+                        node3 = new Node(mqttStatus.Name, ArchiverImages.MqttLevel);
                         newNode = true;
                         node.Nodes.Add(node3);
                     }
@@ -605,21 +605,21 @@ namespace qualelia.Client
             levelNode.Text = status.Name;
             // The image also serves as a kind marker: a node that was showing another level kind
             // gets this image and loses its old children.
-            if (levelNode.ImageIndex != stai.stav)
+            if (levelNode.ImageIndex != ArchiverImages.Level)
             {
-                levelNode.SelectedImageIndex = levelNode.ImageIndex = (stai.stav);
+                levelNode.SelectedImageIndex = levelNode.ImageIndex = (ArchiverImages.Level);
                 levelNode.Nodes.Clear();
             }
 
             if (!status.Active)
             {
-                levelNode.OverlayImageIndex = stai.stac; // inactive
+                levelNode.OverlayImageIndex = ArchiverImages.Inactive; // inactive
                 levelNode.Nodes.Clear();
 
                 return;
             }
 
-            levelNode.OverlayImageIndex = stai.staa; // active
+            levelNode.OverlayImageIndex = ArchiverImages.Active; // active
 
             // File children are matched to the status array by index; new ones are added expanded,
             // and surplus ones are trimmed below.
@@ -634,7 +634,7 @@ namespace qualelia.Client
                 }
                 else
                 {
-                    node = new Node("", stai.stak);
+                    node = new Node("", ArchiverImages.File);
                     levelNode.Nodes.Add(node);
                     levelNode.Expand();
                 }
@@ -642,27 +642,27 @@ namespace qualelia.Client
                 switch (fileStatus.Status)
                 {
                     case ArchiverFileStatusEnum.Copied:
-                        node.ImageIndex = stai.staj;
+                        node.ImageIndex = ArchiverImages.CopyingFile;
                         break;
                     case ArchiverFileStatusEnum.Recording:
-                        node.ImageIndex = stai.stak;
+                        node.ImageIndex = ArchiverImages.File;
                         break;
                     case ArchiverFileStatusEnum.Error:
-                        node.ImageIndex = stai.stam;
+                        node.ImageIndex = ArchiverImages.FileError;
                         break;
 
                     case ArchiverFileStatusEnum.Paused:
-                        node.ImageIndex = stai.stan;
+                        node.ImageIndex = ArchiverImages.FilePaused;
                         break;
                     case ArchiverFileStatusEnum.WaitingForData:
-                        node.ImageIndex = stai.stao;
+                        node.ImageIndex = ArchiverImages.WaitingForJob;
                         break;
                     case ArchiverFileStatusEnum.WaitForTrigger:
-                        node.ImageIndex = stai.stap;
+                        node.ImageIndex = ArchiverImages.WaitingForTrigger;
                         break;
 
                     default: // stopped
-                        node.ImageIndex = stai.stal;
+                        node.ImageIndex = ArchiverImages.ServerStopped;
                         break;
                 }
 
@@ -708,13 +708,13 @@ namespace qualelia.Client
                 {
                     node.Tag = null;
                     node.Text = "qualeliaQDR";
-                    node.SelectedImageIndex = node.ImageIndex = stai.staah;
+                    node.SelectedImageIndex = node.ImageIndex = ArchiverImages.QDrive;
                     node.Nodes.Clear();
                 }
             }
             else
             {
-                node = new Node("qualeliaQDR", stai.staah);
+                node = new Node("qualeliaQDR", ArchiverImages.QDrive);
                 expanded = true;
                 parent.Nodes.Add(node);
             }
@@ -727,13 +727,13 @@ namespace qualelia.Client
 
             if (!status.Active)
             {
-                node.OverlayImageIndex = stai.stac; // inactive
+                node.OverlayImageIndex = ArchiverImages.Inactive; // inactive
                 node.Nodes.Clear();
 
                 return;
             }
 
-            node.OverlayImageIndex = stai.staa; // active
+            node.OverlayImageIndex = ArchiverImages.Active; // active
 
             node.SelectedImageIndex = node.ImageIndex;
 
@@ -745,11 +745,11 @@ namespace qualelia.Client
             {
                 node.Nodes.Clear();
 
-                node2 = new Node(stabg.staa("LastProductFiles"), stai.staar);
+                node2 = new Node(stabg.staa("LastProductFiles"), ArchiverImages.QdLastFile);
                 node2.Expand();
                 node.Nodes.Add(node2);
 
-                node3 = new Node(stabg.staa("ArchiverML"), stai.staai);
+                node3 = new Node(stabg.staa("ArchiverML"), ArchiverImages.QdCurrentFiles);
                 node.Nodes.Add(node3);
                 expanded = true;
             }
@@ -769,7 +769,7 @@ namespace qualelia.Client
 
                     Node node4 = node2.Nodes.Count > i
                         ? node2.Nodes[i]
-                        : new Node("", stai.al);
+                        : new Node("", ArchiverImages.FileQd);
 
                     node4.Text = $"{productFile.Name}: {productFile.LastFile}";
                     node4.Tag = productFile.LastFile;
@@ -794,7 +794,7 @@ namespace qualelia.Client
                 
                 Node node4 = node3.Nodes.Count > i
                     ? node3.Nodes[i]
-                    : new Node("", stai.stak)
+                    : new Node("", ArchiverImages.File)
                     {
                         NodeFont = monoFont
                     };
@@ -802,27 +802,27 @@ namespace qualelia.Client
                 switch (mlStatus.Status)
                 {
                     case ArchiverFileStatusEnum.Copied:
-                        node4.ImageIndex = stai.staj;
+                        node4.ImageIndex = ArchiverImages.CopyingFile;
                         break;
                     case ArchiverFileStatusEnum.Recording:
-                        node4.ImageIndex = stai.stak;
+                        node4.ImageIndex = ArchiverImages.File;
                         break;
                     case ArchiverFileStatusEnum.Error:
-                        node4.ImageIndex = stai.stam;
+                        node4.ImageIndex = ArchiverImages.FileError;
                         break;
 
                     case ArchiverFileStatusEnum.Paused:
-                        node4.ImageIndex = stai.stan;
+                        node4.ImageIndex = ArchiverImages.FilePaused;
                         break;
                     case ArchiverFileStatusEnum.WaitingForData:
-                        node4.ImageIndex = stai.stao;
+                        node4.ImageIndex = ArchiverImages.WaitingForJob;
                         break;
                     case ArchiverFileStatusEnum.WaitForTrigger:
-                        node4.ImageIndex = stai.stap;
+                        node4.ImageIndex = ArchiverImages.WaitingForTrigger;
                         break;
 
                     default: // stopped
-                        node4.ImageIndex = stai.stal;
+                        node4.ImageIndex = ArchiverImages.ServerStopped;
                         break;
                 }
 
@@ -886,19 +886,19 @@ namespace qualelia.Client
         private void UpdateLevelNode(Node levelNode, HDArchiverLevelStatus status)
         {
             string text = status.Name;
-            int img = stai.staas;
+            int img = ArchiverImages.HDLevel;
             // The level image depends on the data store type; a change of type clears the children
             // via the image check below.
             if (status.DataStoreType == DataStoreType.DiadProtocol)
             {
-                img = stai.staat;
+                img = ArchiverImages.DiadProtocolLevel;
             }
             else if (status.DataStoreType == DataStoreType.BaseX)
             {
-                img = stai.staax;
+                img = ArchiverImages.BaseXLevel;
             }
 
-            int overlay = stai.staa; // active
+            int overlay = ArchiverImages.Active; // active
 
             if (status.Active)
             {
@@ -910,7 +910,7 @@ namespace qualelia.Client
                 }
                 else
                 {
-                    overlay = stai.stac; // inactive
+                    overlay = ArchiverImages.Inactive; // inactive
 
                     string tp = status.Throughput;
                     text = string.IsNullOrEmpty(tp)
@@ -920,7 +920,7 @@ namespace qualelia.Client
             }
             else
             {
-                overlay = stai.stac; // inactive
+                overlay = ArchiverImages.Inactive; // inactive
             }
 
             if (levelNode.ImageIndex != img)
@@ -959,7 +959,7 @@ namespace qualelia.Client
                     }
                     else
                     {
-                        node = new Node("", stai.stak);
+                        node = new Node("", ArchiverImages.File);
                         node.NodeFont = monoFont;
                         levelNode.Nodes.Add(node);
                     }
@@ -970,12 +970,12 @@ namespace qualelia.Client
                     // for the next coil.
                     if (hdMLStatus.CoilId != null) //coil recording
                     {
-                        node.ImageIndex = stai.stak;
+                        node.ImageIndex = ArchiverImages.File;
                         node.Text = stabg.staa("HDLengthRecording", paddedMLName, hdMLStatus.CoilId, hdMLStatus.Length);
                     }
                     else //waiting for coil
                     {
-                        node.ImageIndex = stai.staj;
+                        node.ImageIndex = ArchiverImages.CopyingFile;
                         node.Text = stabg.staa("HDLengthWaitingForCoil", paddedMLName);
                     }
 
@@ -999,21 +999,21 @@ namespace qualelia.Client
         private void UpdateLevelNode(Node levelNode, DBArchiverLevelStatus status)
         {
             levelNode.Text = status.Name;
-            if (levelNode.ImageIndex != stai.staay)
+            if (levelNode.ImageIndex != ArchiverImages.DBLevel)
             {
-                levelNode.SelectedImageIndex = levelNode.ImageIndex = (stai.staay);
+                levelNode.SelectedImageIndex = levelNode.ImageIndex = (ArchiverImages.DBLevel);
                 levelNode.Nodes.Clear();
             }
 
             if (!status.Active)
             {
-                levelNode.OverlayImageIndex = stai.stac; // inactive
+                levelNode.OverlayImageIndex = ArchiverImages.Inactive; // inactive
                 levelNode.Nodes.Clear();
 
                 return;
             }
 
-            levelNode.OverlayImageIndex = stai.staa; // active
+            levelNode.OverlayImageIndex = ArchiverImages.Active; // active
 
             // table node
             Node node;
@@ -1023,7 +1023,7 @@ namespace qualelia.Client
             }
             else
             {
-                node = new("", stai.stak);
+                node = new("", ArchiverImages.File);
                 levelNode.Nodes.Add(node);
                 levelNode.Expand();
             }
@@ -1036,22 +1036,22 @@ namespace qualelia.Client
             switch (status.RecordingStatus)
             {
                 case ArchiverFileStatusEnum.Copied:
-                    node.ImageIndex = stai.staj;
+                    node.ImageIndex = ArchiverImages.CopyingFile;
                     node.Text = $"{table} ({FormatTime(status.RecordedTime)})";
                     break;
                 case ArchiverFileStatusEnum.Recording:
-                    node.ImageIndex = stai.stak;
+                    node.ImageIndex = ArchiverImages.File;
                     // An unconditional start records continuously, so no recorded time is shown
                     // while it runs.
                     node.Text = status.UnconditionalStart ? table : $"{table} ({FormatTime(status.RecordedTime)})";
                     break;
                 case ArchiverFileStatusEnum.Error:
-                    node.ImageIndex = stai.stam;
+                    node.ImageIndex = ArchiverImages.FileError;
                     node.Text = $"{table} ({FormatTime(status.RecordedTime)})";
                     break;
 
                 default: // stopped
-                    node.ImageIndex = stai.stal;
+                    node.ImageIndex = ArchiverImages.ServerStopped;
                     node.Text = table;
                     break;
             }
@@ -1066,7 +1066,7 @@ namespace qualelia.Client
             }
             else
             {
-                connectionNode = new("", stai.stah);
+                connectionNode = new("", ArchiverImages.NotConnected);
 
                 levelNode.Nodes.Add(connectionNode);
                 levelNode.Expand();
@@ -1080,7 +1080,7 @@ namespace qualelia.Client
             if (status.Connected)
             {
                 connectionNode.Text = $"{name} ({status.ActWriteSpeed.ToString("f2")} KB/s)";
-                connectionNode.ImageIndex = connectionNode.SelectedImageIndex = stai.stag;
+                connectionNode.ImageIndex = connectionNode.SelectedImageIndex = ArchiverImages.ServerRunning;
             }
             else
             {
@@ -1088,28 +1088,28 @@ namespace qualelia.Client
                 // one tree line.
                 connectionNode.Text = !string.IsNullOrEmpty(status.ErrorMsg) ? $"{name} ({status.ErrorMsg.Replace("\r\n", " ")})" : $"{name}";
 
-                connectionNode.ImageIndex = connectionNode.SelectedImageIndex = stai.stah;
+                connectionNode.ImageIndex = connectionNode.SelectedImageIndex = ArchiverImages.NotConnected;
             }
         }
 
         private void UpdateLevelNode(Node levelNode, KafkaArchiverLevelStatus status)
         {
             levelNode.Text = status.Name;
-            if (levelNode.ImageIndex != stai.staaz)
+            if (levelNode.ImageIndex != ArchiverImages.KafkaLevel)
             {
-                levelNode.SelectedImageIndex = levelNode.ImageIndex = (stai.staaz);
+                levelNode.SelectedImageIndex = levelNode.ImageIndex = (ArchiverImages.KafkaLevel);
                 levelNode.Nodes.Clear();
             }
 
             if (!status.Active)
             {
-                levelNode.OverlayImageIndex = stai.stac; // inactive
+                levelNode.OverlayImageIndex = ArchiverImages.Inactive; // inactive
                 levelNode.Nodes.Clear();
 
                 return;
             }
 
-            levelNode.OverlayImageIndex = stai.staa; // active
+            levelNode.OverlayImageIndex = ArchiverImages.Active; // active
 
             // recording node
             Node node;
@@ -1119,7 +1119,7 @@ namespace qualelia.Client
             }
             else
             {
-                node = new("", stai.stak);
+                node = new("", ArchiverImages.File);
                 levelNode.Nodes.Add(node);
                 levelNode.Expand();
             }
@@ -1131,20 +1131,20 @@ namespace qualelia.Client
             switch (status.RecordingStatus)
             {
                 case ArchiverFileStatusEnum.Copied:
-                    node.ImageIndex = stai.staj;
+                    node.ImageIndex = ArchiverImages.CopyingFile;
                     node.Text = $"{ClientResources.RecordingWaitingForTrigger} ({FormatTime(status.RecordedTime)})";
                     break;
                 case ArchiverFileStatusEnum.Recording:
-                    node.ImageIndex = stai.stak;
+                    node.ImageIndex = ArchiverImages.File;
                     node.Text = status.UnconditionalStart ? ClientResources.Recording : $"{ClientResources.Recording} ({FormatTime(status.RecordedTime)})";
                     break;
                 case ArchiverFileStatusEnum.Error:
-                    node.ImageIndex = stai.stam;
+                    node.ImageIndex = ArchiverImages.FileError;
                     node.Text = $"{ClientResources.WaitingForTrigger} ({FormatTime(status.RecordedTime)})";
                     break;
 
                 default: // stopped
-                    node.ImageIndex = stai.stal;
+                    node.ImageIndex = ArchiverImages.ServerStopped;
                     node.Text = ClientResources.NotConnected;
                     break;
             }
@@ -1159,7 +1159,7 @@ namespace qualelia.Client
             }
             else
             {
-                connectionNode = new("", stai.stah);
+                connectionNode = new("", ArchiverImages.NotConnected);
 
                 levelNode.Nodes.Add(connectionNode);
                 levelNode.Expand();
@@ -1171,12 +1171,12 @@ namespace qualelia.Client
             if (status.Connected)
             {
                 connectionNode.Text = $"{name} ({status.ActWriteSpeed.ToString("f2")} KB/s)";
-                connectionNode.ImageIndex = connectionNode.SelectedImageIndex = stai.stag;
+                connectionNode.ImageIndex = connectionNode.SelectedImageIndex = ArchiverImages.ServerRunning;
             }
             else
             {
                 connectionNode.Text = !string.IsNullOrEmpty(status.ErrorMsg) ? $"{name} ({status.ErrorMsg.Replace("\r\n", " ")})" : $"{name}";
-                connectionNode.ImageIndex = connectionNode.SelectedImageIndex = stai.stah;
+                connectionNode.ImageIndex = connectionNode.SelectedImageIndex = ArchiverImages.NotConnected;
             }
         }
 
@@ -1184,21 +1184,21 @@ namespace qualelia.Client
         private void UpdateLevelNode(Node levelNode, MindSphereArchiverLevelStatus status)
         {
             levelNode.Text = status.Name;
-            if (levelNode.ImageIndex != stai.stabb)
+            if (levelNode.ImageIndex != ArchiverImages.MindSphereLevel)
             {
-                levelNode.SelectedImageIndex = levelNode.ImageIndex = stai.stabb;
+                levelNode.SelectedImageIndex = levelNode.ImageIndex = ArchiverImages.MindSphereLevel;
                 levelNode.Nodes.Clear();
             }
 
             if (!status.Active)
             {
-                levelNode.OverlayImageIndex = stai.stac; // inactive
+                levelNode.OverlayImageIndex = ArchiverImages.Inactive; // inactive
                 levelNode.Nodes.Clear();
 
                 return;
             }
 
-            levelNode.OverlayImageIndex = stai.staa; // active
+            levelNode.OverlayImageIndex = ArchiverImages.Active; // active
 
             // recording node
             Node node;
@@ -1208,7 +1208,7 @@ namespace qualelia.Client
             }
             else
             {
-                node = new("", stai.stak);
+                node = new("", ArchiverImages.File);
                 levelNode.Nodes.Add(node);
                 levelNode.Expand();
             }
@@ -1218,20 +1218,20 @@ namespace qualelia.Client
             switch (status.RecordingStatus)
             {
                 case ArchiverFileStatusEnum.Copied:
-                    node.ImageIndex = stai.staj;
+                    node.ImageIndex = ArchiverImages.CopyingFile;
                     node.Text = $"{ClientResources.RecordingWaitingForTrigger} ({FormatTime(status.RecordedTime)})";
                     break;
                 case ArchiverFileStatusEnum.Recording:
-                    node.ImageIndex = stai.stak;
+                    node.ImageIndex = ArchiverImages.File;
                     node.Text = status.UnconditionalStart ? ClientResources.Recording : $"{ClientResources.Recording} ({FormatTime(status.RecordedTime)})";
                     break;
                 case ArchiverFileStatusEnum.Error:
-                    node.ImageIndex = stai.stam;
+                    node.ImageIndex = ArchiverImages.FileError;
                     node.Text = $"{ClientResources.WaitingForTrigger} ({FormatTime(status.RecordedTime)})";
                     break;
 
                 default: // stopped
-                    node.ImageIndex = stai.stal;
+                    node.ImageIndex = ArchiverImages.ServerStopped;
                     node.Text = ClientResources.NotConnected;
                     break;
             }
@@ -1246,7 +1246,7 @@ namespace qualelia.Client
             }
             else
             {
-                connectionNode = new("", stai.stah);
+                connectionNode = new("", ArchiverImages.NotConnected);
 
                 levelNode.Nodes.Add(connectionNode);
                 levelNode.Expand();
@@ -1258,33 +1258,33 @@ namespace qualelia.Client
             if (status.Connected)
             {
                 connectionNode.Text = $"{name} ({status.ActWriteSpeed.ToString("f2")} KB/s)";
-                connectionNode.ImageIndex = connectionNode.SelectedImageIndex = stai.stag;
+                connectionNode.ImageIndex = connectionNode.SelectedImageIndex = ArchiverImages.ServerRunning;
             }
             else
             {
                 connectionNode.Text = !string.IsNullOrEmpty(status.ErrorMsg) ? $"{name} ({status.ErrorMsg.Replace("\r\n", " ")})" : $"{name}";
-                connectionNode.ImageIndex = connectionNode.SelectedImageIndex = stai.stah;
+                connectionNode.ImageIndex = connectionNode.SelectedImageIndex = ArchiverImages.NotConnected;
             }
         }
 
         private void UpdateLevelNode(Node levelNode, MqttArchiverLevelStatus status)
         {
             levelNode.Text = status.Name;
-            if (levelNode.ImageIndex != stai.stabd)
+            if (levelNode.ImageIndex != ArchiverImages.MqttLevel)
             {
-                levelNode.SelectedImageIndex = levelNode.ImageIndex = stai.stabd;
+                levelNode.SelectedImageIndex = levelNode.ImageIndex = ArchiverImages.MqttLevel;
                 levelNode.Nodes.Clear();
             }
 
             if (!status.Active)
             {
-                levelNode.OverlayImageIndex = stai.stac; // inactive
+                levelNode.OverlayImageIndex = ArchiverImages.Inactive; // inactive
                 levelNode.Nodes.Clear();
 
                 return;
             }
 
-            levelNode.OverlayImageIndex = stai.staa; // active
+            levelNode.OverlayImageIndex = ArchiverImages.Active; // active
 
             // recording node
             Node node;
@@ -1294,7 +1294,7 @@ namespace qualelia.Client
             }
             else
             {
-                node = new("", stai.stak);
+                node = new("", ArchiverImages.File);
                 levelNode.Nodes.Add(node);
                 levelNode.Expand();
             }
@@ -1304,20 +1304,20 @@ namespace qualelia.Client
             switch (status.RecordingStatus)
             {
                 case ArchiverFileStatusEnum.Copied:
-                    node.ImageIndex = stai.staj;
+                    node.ImageIndex = ArchiverImages.CopyingFile;
                     node.Text = $"{ClientResources.RecordingWaitingForTrigger} ({FormatTime(status.RecordedTime)})";
                     break;
                 case ArchiverFileStatusEnum.Recording:
-                    node.ImageIndex = stai.stak;
+                    node.ImageIndex = ArchiverImages.File;
                     node.Text = status.UnconditionalStart ? ClientResources.Recording : $"{ClientResources.Recording} ({FormatTime(status.RecordedTime)})";
                     break;
                 case ArchiverFileStatusEnum.Error:
-                    node.ImageIndex = stai.stam;
+                    node.ImageIndex = ArchiverImages.FileError;
                     node.Text = $"{ClientResources.WaitingForTrigger} ({FormatTime(status.RecordedTime)})";
                     break;
 
                 default: // stopped
-                    node.ImageIndex = stai.stal;
+                    node.ImageIndex = ArchiverImages.ServerStopped;
                     node.Text = ClientResources.NotConnected;
                     break;
             }
@@ -1332,7 +1332,7 @@ namespace qualelia.Client
             }
             else
             {
-                connectionNode = new("", stai.stah);
+                connectionNode = new("", ArchiverImages.NotConnected);
 
                 levelNode.Nodes.Add(connectionNode);
                 levelNode.Expand();
@@ -1344,13 +1344,13 @@ namespace qualelia.Client
             if (status.Connected)
             {
                 connectionNode.Text = $"{name} ({status.ActWriteSpeed.ToString("f2")} KB/s)";
-                connectionNode.ImageIndex = connectionNode.SelectedImageIndex = stai.stag;
+                connectionNode.ImageIndex = connectionNode.SelectedImageIndex = ArchiverImages.ServerRunning;
             }
             else
             {
                 connectionNode.Text = !string.IsNullOrEmpty(status.ErrorMsg) ? $"{name} ({status.ErrorMsg.Replace("\r\n", " ")})" : $"{name}";
 
-                connectionNode.ImageIndex = connectionNode.SelectedImageIndex = stai.stah;
+                connectionNode.ImageIndex = connectionNode.SelectedImageIndex = ArchiverImages.NotConnected;
             }
         }
 
@@ -1382,7 +1382,7 @@ namespace qualelia.Client
                 {
                     // The Incomplete image marks a file still being recorded, which is the only
                     // case that offers stop-and-analyze.
-                    bool stop = nodeAt.ImageIndex == stai.stak;
+                    bool stop = nodeAt.ImageIndex == ArchiverImages.File;
 
                     string text = (string) nodeAt.Tag;
 

@@ -5,31 +5,31 @@ using qualelia.Server.Archiver;
 using qualelia.Utility;
 
 /// <summary>Positions of the images in the archiver status strip (16x16 each).</summary>
-internal static class stai
+internal static class ArchiverImages
 {
-	public const int stah = 0;  // not connected, no servers
-	public const int stag = 1;  // server running
-	public const int stal = 2;  // server stopped, file stopped
-	public const int stav = 3;  // level
-	public const int staas = 4; // HD level
-	public const int staay = 5; // database level
-	public const int staaz = 6; // Kafka level
-	public const int stabb = 7; // MindSphere level
-	public const int stabd = 8; // MQTT level
-	public const int stac = 9;  // overlay: inactive
-	public const int staa = 10; // overlay: active
-	public const int stak = 11; // file being recorded
-	public const int staj = 12; // file copied
-	public const int stam = 13; // file error
-	public const int stan = 14; // file paused
-	public const int stao = 15; // file waiting for data
-	public const int stap = 16; // file waiting for trigger
-	public const int staah = 17; // QDR drive
-	public const int staar = 18; // last product files
-	public const int staai = 19; // current measuring location files
-	public const int al = 20;    // QDR file
-	public const int staat = 21; // DiadProtocol level
-	public const int staax = 22; // BaseX level
+	public const int NotConnected = 0;  // not connected, no servers
+	public const int ServerRunning = 1;  // server running
+	public const int ServerStopped = 2;  // server stopped, file stopped
+	public const int Level = 3;  // level
+	public const int HDLevel = 4; // HD level
+	public const int DBLevel = 5; // database level
+	public const int KafkaLevel = 6; // Kafka level
+	public const int MindSphereLevel = 7; // MindSphere level
+	public const int MqttLevel = 8; // MQTT level
+	public const int Inactive = 9;  // overlay: inactive
+	public const int Active = 10; // overlay: active
+	public const int File = 11; // file being recorded
+	public const int CopyingFile = 12; // file copied
+	public const int FileError = 13; // file error
+	public const int FilePaused = 14; // file paused
+	public const int WaitingForJob = 15; // file waiting for data
+	public const int WaitingForTrigger = 16; // file waiting for trigger
+	public const int QDrive = 17; // QDR drive
+	public const int QdLastFile = 18; // last product files
+	public const int QdCurrentFiles = 19; // current measuring location files
+	public const int FileQd = 20;    // QDR file
+	public const int DiadProtocolLevel = 21; // DiadProtocol level
+	public const int BaseXLevel = 22; // BaseX level
 }
 
 /// <summary>The archiver status texts of "qualelia.Client.ClientResources"; a missing text is its name.</summary>
