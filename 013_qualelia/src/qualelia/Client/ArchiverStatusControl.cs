@@ -274,7 +274,7 @@ namespace qualelia.Client
             if (status == null || connection == null)
             {
                 tree.Nodes.Clear();
-                tree.Nodes.Add(new Node(stabg.staa("NoServers"), ArchiverImages.NotConnected));
+                tree.Nodes.Add(new Node(MLHelpers.TranslString("NoServers"), ArchiverImages.NotConnected));
                 return;
             }
 
@@ -287,13 +287,13 @@ namespace qualelia.Client
             switch (status.MultiStationMode)
             {
                 case MultiStationMode.Master:
-                    text += " (" + stabg.staa("MS_Master") + ")";
+                    text += " (" + MLHelpers.TranslString("MS_Master") + ")";
                     break;
                 case MultiStationMode.Slave:
-                    text += " (" + stabg.staa("MS_Slave") + ")";
+                    text += " (" + MLHelpers.TranslString("MS_Slave") + ")";
                     break;
                 case MultiStationMode.SlaveWithoutMaster:
-                    text += " (" + stabg.staa("MS_SlaveWithoutMaster") + ")";
+                    text += " (" + MLHelpers.TranslString("MS_SlaveWithoutMaster") + ")";
                     break;
             }
 
@@ -721,7 +721,7 @@ namespace qualelia.Client
 
             var statTxt = "qualeliaQDR";
             if (status.Active && !status.Synchronized)
-                statTxt += stabg.staa("QdrNotSynchronized");
+                statTxt += MLHelpers.TranslString("QdrNotSynchronized");
 
             node.Text = statTxt;
 
@@ -745,11 +745,11 @@ namespace qualelia.Client
             {
                 node.Nodes.Clear();
 
-                node2 = new Node(stabg.staa("LastProductFiles"), ArchiverImages.QdLastFile);
+                node2 = new Node(MLHelpers.TranslString("LastProductFiles"), ArchiverImages.QdLastFile);
                 node2.Expand();
                 node.Nodes.Add(node2);
 
-                node3 = new Node(stabg.staa("ArchiverML"), ArchiverImages.QdCurrentFiles);
+                node3 = new Node(MLHelpers.TranslString("ArchiverML"), ArchiverImages.QdCurrentFiles);
                 node.Nodes.Add(node3);
                 expanded = true;
             }
@@ -914,8 +914,8 @@ namespace qualelia.Client
 
                     string tp = status.Throughput;
                     text = string.IsNullOrEmpty(tp)
-                        ? string.Format("{0} ({1})", status.Name, stabg.staa("Disconnected"))
-                        : string.Format("{0} ({1}: {2})", status.Name, stabg.staa("Disconnected"), tp);
+                        ? string.Format("{0} ({1})", status.Name, MLHelpers.TranslString("Disconnected"))
+                        : string.Format("{0} ({1}: {2})", status.Name, MLHelpers.TranslString("Disconnected"), tp);
                 }
             }
             else
@@ -971,12 +971,12 @@ namespace qualelia.Client
                     if (hdMLStatus.CoilId != null) //coil recording
                     {
                         node.ImageIndex = ArchiverImages.File;
-                        node.Text = stabg.staa("HDLengthRecording", paddedMLName, hdMLStatus.CoilId, hdMLStatus.Length);
+                        node.Text = MLHelpers.TranslString("HDLengthRecording", paddedMLName, hdMLStatus.CoilId, hdMLStatus.Length);
                     }
                     else //waiting for coil
                     {
                         node.ImageIndex = ArchiverImages.CopyingFile;
-                        node.Text = stabg.staa("HDLengthWaitingForCoil", paddedMLName);
+                        node.Text = MLHelpers.TranslString("HDLengthWaitingForCoil", paddedMLName);
                     }
 
                     node.SelectedImageIndex = node.ImageIndex;
@@ -1387,13 +1387,13 @@ namespace qualelia.Client
                     string text = (string) nodeAt.Tag;
 
                     // open analyzer
-                    ToolStripMenuItem openBtn = new ToolStripMenuItem(stabg.staa("OpenAnalyzer"), null, OnOpenAnalyzer);
+                    ToolStripMenuItem openBtn = new ToolStripMenuItem(MLHelpers.TranslString("OpenAnalyzer"), null, OnOpenAnalyzer);
                     openBtn.Image = ClientResources.img_qualeliaAnalyzer;
                     openBtn.Tag = text;
                     contextMenu.Items.Add(openBtn);
 
                     // open directory
-                    ToolStripMenuItem dirBtn = new ToolStripMenuItem(stabg.staa("OpenDataStoreDirectory"), null, OnOpenDirectory);
+                    ToolStripMenuItem dirBtn = new ToolStripMenuItem(MLHelpers.TranslString("OpenDataStoreDirectory"), null, OnOpenDirectory);
                     dirBtn.Tag = text;
                     contextMenu.Items.Add(dirBtn);
 
@@ -1404,7 +1404,7 @@ namespace qualelia.Client
                     {
                         // send stop trigger to this level and open analyzer
                         ToolStripMenuItem menuitem =
-                            new ToolStripMenuItem(levelTag.UnconditionalStop ? stabg.staa("StartNewFile_Analyze") : stabg.staa("SendStopTrigger_Analyze"), null, OnSendStopTriggerAndAnalyze);
+                            new ToolStripMenuItem(levelTag.UnconditionalStop ? MLHelpers.TranslString("StartNewFile_Analyze") : MLHelpers.TranslString("SendStopTrigger_Analyze"), null, OnSendStopTriggerAndAnalyze);
                         menuitem.Image = ClientResources.img_qualeliaAnalyzer;
                         menuitem.Tag = new AnalyzeTag(text, levelTag.DataIndex);
                         contextMenu.Items.Add(menuitem);
@@ -1425,13 +1425,13 @@ namespace qualelia.Client
                     {
                         if (dbTag.RecordingStatus == ArchiverFileStatusEnum.Copied)
                         {
-                            ToolStripMenuItem menuitem = new ToolStripMenuItem(stabg.staa("SendStartTrigger"), null, OnSendStartTrigger);
+                            ToolStripMenuItem menuitem = new ToolStripMenuItem(MLHelpers.TranslString("SendStartTrigger"), null, OnSendStartTrigger);
                             menuitem.Tag = dbTag.TriggerIndex;
                             contextMenu.Items.Add(menuitem);
                         }
                         else if (dbTag.RecordingStatus == ArchiverFileStatusEnum.Recording)
                         {
-                            ToolStripMenuItem menuitem = new ToolStripMenuItem(stabg.staa("SendStopTrigger"), null, OnSendStopTrigger);
+                            ToolStripMenuItem menuitem = new ToolStripMenuItem(MLHelpers.TranslString("SendStopTrigger"), null, OnSendStopTrigger);
                             menuitem.Tag = dbTag.TriggerIndex;
                             contextMenu.Items.Add(menuitem);
                         }
@@ -1443,13 +1443,13 @@ namespace qualelia.Client
                     {
                         if (kafkaTag.RecordingStatus == ArchiverFileStatusEnum.Copied)
                         {
-                            ToolStripMenuItem menuitem = new ToolStripMenuItem(stabg.staa("SendStartTrigger"), null, OnSendStartTrigger);
+                            ToolStripMenuItem menuitem = new ToolStripMenuItem(MLHelpers.TranslString("SendStartTrigger"), null, OnSendStartTrigger);
                             menuitem.Tag = kafkaTag.TriggerIndex;
                             contextMenu.Items.Add(menuitem);
                         }
                         else if (kafkaTag.RecordingStatus == ArchiverFileStatusEnum.Recording)
                         {
-                            ToolStripMenuItem menuitem = new ToolStripMenuItem(stabg.staa("SendStopTrigger"), null, OnSendStopTrigger);
+                            ToolStripMenuItem menuitem = new ToolStripMenuItem(MLHelpers.TranslString("SendStopTrigger"), null, OnSendStopTrigger);
                             menuitem.Tag = kafkaTag.TriggerIndex;
                             contextMenu.Items.Add(menuitem);
                         }
@@ -1461,13 +1461,13 @@ namespace qualelia.Client
                     {
                         if (mindSphereTag.RecordingStatus == ArchiverFileStatusEnum.Copied)
                         {
-                            ToolStripMenuItem menuitem = new ToolStripMenuItem(stabg.staa("SendStartTrigger"), null, OnSendStartTrigger);
+                            ToolStripMenuItem menuitem = new ToolStripMenuItem(MLHelpers.TranslString("SendStartTrigger"), null, OnSendStartTrigger);
                             menuitem.Tag = mindSphereTag.TriggerIndex;
                             contextMenu.Items.Add(menuitem);
                         }
                         else if (mindSphereTag.RecordingStatus == ArchiverFileStatusEnum.Recording)
                         {
-                            ToolStripMenuItem menuitem = new ToolStripMenuItem(stabg.staa("SendStopTrigger"), null, OnSendStopTrigger);
+                            ToolStripMenuItem menuitem = new ToolStripMenuItem(MLHelpers.TranslString("SendStopTrigger"), null, OnSendStopTrigger);
                             menuitem.Tag = mindSphereTag.TriggerIndex;
                             contextMenu.Items.Add(menuitem);
                         }
@@ -1482,14 +1482,14 @@ namespace qualelia.Client
                         if (!tag.UnconditionalStart)
                         {
                             // send start trigger to this level
-                            ToolStripMenuItem menuitem0 = new ToolStripMenuItem(stabg.staa("SendStartTrigger"), null, OnSendStartTrigger);
+                            ToolStripMenuItem menuitem0 = new ToolStripMenuItem(MLHelpers.TranslString("SendStartTrigger"), null, OnSendStartTrigger);
                             menuitem0.Tag = tag.TriggerIndex;
                             contextMenu.Items.Add(menuitem0);
                         }
 
                         // send stop trigger to this level
                         ToolStripMenuItem menuitem =
-                            new ToolStripMenuItem(tag.UnconditionalStop ? stabg.staa("StartNewFile") : stabg.staa("SendStopTrigger"), null, OnSendStopTrigger);
+                            new ToolStripMenuItem(tag.UnconditionalStop ? MLHelpers.TranslString("StartNewFile") : MLHelpers.TranslString("SendStopTrigger"), null, OnSendStopTrigger);
                         menuitem.Tag = tag.TriggerIndex;
                         contextMenu.Items.Add(menuitem);
                     }
@@ -1578,7 +1578,7 @@ namespace qualelia.Client
             }
             catch (Exception ex)
             {
-                MessageBox.Show(this, stabg.staa("CannotOpenDirectory", text, ex.Message), stabg.staa("OpenDataStoreDirectory"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(this, MLHelpers.TranslString("CannotOpenDirectory", text, ex.Message), MLHelpers.TranslString("OpenDataStoreDirectory"), MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -1606,7 +1606,7 @@ namespace qualelia.Client
                 }
                 else
                 {
-                    MessageBox.Show(this, stabg.staa("CannotOpenDatFile", fileName), stabg.staa("OpenAnalyzer"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show(this, MLHelpers.TranslString("CannotOpenDatFile", fileName), MLHelpers.TranslString("OpenAnalyzer"), MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             }
             catch (System.ComponentModel.Win32Exception ex)
@@ -1614,7 +1614,7 @@ namespace qualelia.Client
                 // Native error 2 (file not found) means the analyzer executable could not be
                 // located; other launch errors are ignored silently.
                 if (ex.NativeErrorCode == 2)
-                    MessageBox.Show(this, stabg.staa("QualeliaAnalyzerNotFound"), stabg.staa("OpenAnalyzer"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show(this, MLHelpers.TranslString("QualeliaAnalyzerNotFound"), MLHelpers.TranslString("OpenAnalyzer"), MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             catch (Exception)
             {

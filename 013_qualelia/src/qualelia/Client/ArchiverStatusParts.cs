@@ -33,9 +33,9 @@ internal static class ArchiverImages
 }
 
 /// <summary>The archiver status texts of "qualelia.Client.ClientResources"; a missing text is its name.</summary>
-internal static class stabg
+internal static class MLHelpers
 {
-	public static string staa(string name, params object[] args)
+	public static string TranslString(string name, params object[] args)
 	{
 		return args == null || args.Length == 0 ? ClientResources.GetString(name) : ClientResources.Format(name, args);
 	}
