@@ -29,6 +29,6 @@ namespace qualelia.Plugins
 		}
 
 		/// <summary>True when the user holds every bit of the right.</summary>
-		public bool staa(PdaClientRightsFlag right) => (m_rights & right) == right;
+		public bool HasRight(PdaClientRightsFlag right) => (m_rights & right) == right;
 	}
 }

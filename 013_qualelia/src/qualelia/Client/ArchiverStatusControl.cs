@@ -261,7 +261,7 @@ namespace qualelia.Client
         {
             // Both the connection and its rights object may be null; either case counts as not
             // having the right.
-            return connection?.Rights?.staa(flag) == true;
+            return connection?.Rights?.HasRight(flag) == true;
         }
 
         private void UpdateTree(ArchStatus status)
