@@ -116,11 +116,11 @@ namespace cytaRio.Configuration.Controls.Devices
 namespace cytaRioResources.Icons
 {
     /// <summary>Keeps the namespace the client's panels import (using cytaRioResources.Icons) present.</summary>
-    internal static class NamespaceMarkerCl0 { }
+    internal static class NamespaceMarker { }
 }
 
 namespace cytaRioResources.Strings
 {
     /// <summary>Keeps the namespace the client's panels import (using cytaRioResources.Strings) present.</summary>
-    internal static class NamespaceMarkerCl0 { }
+    internal static class NamespaceMarker { }
 }
