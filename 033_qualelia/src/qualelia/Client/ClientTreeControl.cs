@@ -485,7 +485,7 @@ namespace qualelia.Client
         {
             if (CSignalTreeEx.SignalNameMode == SignalNameMode.Comment)
             {
-                // use name instead of Comment1  (Bug 11827)
+                // use name instead of Comment1
                 if (string.IsNullOrEmpty(signal.Comment1))
                     return string.Empty;
                 return signal.Name;
@@ -496,7 +496,7 @@ namespace qualelia.Client
 
         private string GetComment2(CSignal signal)
         {
-            // use name instead of Comment2  (Bug 11827)
+            // use name instead of Comment2
             if (CSignalTreeEx.SignalNameMode == SignalNameMode.Comment2)
             {
                 if (string.IsNullOrEmpty(signal.Comment2))
@@ -514,7 +514,7 @@ namespace qualelia.Client
 
             if (m_signalTree.Mode == SignalTreeMode.AnalogDigitalAlphabetic)
             {
-                // (Bug 9998) use the text of the root node
+                // use the text of the root node
                 Node parent = node;
                 while (parent.Parent != null)
                     parent = parent.Parent;
@@ -529,7 +529,7 @@ namespace qualelia.Client
                 }
             }
 
-            // find module per modulenr (Bug 9958)
+            // find module per modulenr
             CSignal signal = node.Tag as CSignal;
             if (signal != null)
             {

@@ -505,7 +505,7 @@ namespace qualelia.Client
             // is not left in an inactive editor.
             if (view.CalcHitInfo(e.X, e.Y).HitTest == GridHitTest.EmptyRow)
             {
-                // this fixes the issue where sometimes it disables editor (CS 5371)
+                // this fixes that it sometimes disables the editor
                 view.CloseEditor();
                 view.UpdateCurrentRow();
             }
