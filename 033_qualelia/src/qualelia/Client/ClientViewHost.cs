@@ -42,7 +42,7 @@ namespace qualelia.Client
             // The entry may hold null; GetService then returns null for IHdReader just as if it
             // were not registered.
             services.Add(typeof(IHdReader).ToString(), clientInstance.HdReader); // NOTE: can be null if the HDServer is not present.
-            services.Add(typeof(IViewCommander).ToString(), new ibacu(clientInstance.ViewContainer));
+            services.Add(typeof(IViewCommander).ToString(), new ClientViewCommander(clientInstance.ViewContainer));
             services.Add(typeof(IShortcutManager).ToString(), clientInstance.ibaa);
             services.Add(typeof(IInspectraInfoProvider).ToString(), new ibaey(clientInstance));
             services.Add(typeof(ILayoutFileBackupSaving).ToString(), clientInstance.LayoutBackupSaving);

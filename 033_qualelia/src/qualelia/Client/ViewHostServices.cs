@@ -32,11 +32,11 @@ namespace qualelia.Client.View
 }
 
 /// <summary>IViewCommander of the client: sends view commands down the view tree of the root container.</summary>
-internal class ibacu : IViewCommander
+internal class ClientViewCommander : IViewCommander
 {
 	private readonly IViewContainer root;
 
-	public ibacu(IViewContainer root)
+	public ClientViewCommander(IViewContainer root)
 	{
 		this.root = root;
 	}
