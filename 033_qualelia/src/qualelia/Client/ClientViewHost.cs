@@ -69,7 +69,7 @@ namespace qualelia.Client
             services.Add(typeof(ITimeSynchronizer2).ToString(), _dataProvider);
             services.Add(typeof(IChannelIdParser2).ToString(), idFactory);
 
-            services.Add(typeof(IEncryptionService).ToString(), new ibacv());
+            services.Add(typeof(IEncryptionService).ToString(), new ClientEncryptionService());
         }
         #endregion
 

@@ -140,7 +140,7 @@ internal class ClientViewCommander : IViewCommander
 }
 
 /// <summary>IEncryptionService of the client: texts views store (passwords) go through Crypt.</summary>
-internal class ibacv : IEncryptionService
+internal class ClientEncryptionService : IEncryptionService
 {
 	public string Encrypt(string text)
 	{
