@@ -68,7 +68,7 @@ public class DialogsLayoutBackupTests
         try
         {
             SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-            ILayoutFileBackupStorage pictures = new ibadg(null);
+            ILayoutFileBackupStorage pictures = new ClientLayoutBackupStorage(null);
             pictures.AddBackup(a, Encoding.UTF8.GetBytes("layout a"));
             pictures.AddBackup(b, Encoding.UTF8.GetBytes("layout b"));
             using (var stream = pictures.Load(a))

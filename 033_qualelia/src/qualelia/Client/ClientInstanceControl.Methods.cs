@@ -551,7 +551,7 @@ namespace qualelia.Client
 				{
 					m_pdaApp = new PdaClientApplication(new global::LayoutFileBackupStorage(LayoutBackupSaving));
 					// The views read the backups the layouts carry through the view host's storage.
-					(ServiceHost?.GetService(typeof(ILayoutFileBackupStorage)) as ibadg)?.Cache.Use(m_pdaApp.BackupStorage);
+					(ServiceHost?.GetService(typeof(ILayoutFileBackupStorage)) as ClientLayoutBackupStorage)?.Cache.Use(m_pdaApp.BackupStorage);
 				}
 				return m_pdaApp;
 			}

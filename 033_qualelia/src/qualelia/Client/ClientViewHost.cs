@@ -46,7 +46,7 @@ namespace qualelia.Client
             services.Add(typeof(IShortcutManager).ToString(), clientInstance.ibaa);
             services.Add(typeof(IInspectraInfoProvider).ToString(), new ibaey(clientInstance));
             services.Add(typeof(ILayoutFileBackupSaving).ToString(), clientInstance.LayoutBackupSaving);
-            services.Add(typeof(ILayoutFileBackupStorage).ToString(), new ibadg(clientInstance.ibaa));
+            services.Add(typeof(ILayoutFileBackupStorage).ToString(), new ClientLayoutBackupStorage(clientInstance.ibaa));
             services.Add(typeof(IViewLayoutManager).ToString(), new ibacw(clientInstance));
             services.Add(typeof(IUserInfoProvider).ToString(), new ibacr(clientInstance));
             services.Add(typeof(IJoystickManager).ToString(), new JoystickViewManager(clientInstance.ViewContainer));

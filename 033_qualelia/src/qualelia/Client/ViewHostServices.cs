@@ -158,14 +158,14 @@ internal class ClientEncryptionService : IEncryptionService
 /// qualelia.Client.View.LayoutFileBackupStorage over the backups the loaded layouts carried
 /// (the client's PdaApp.BackupStorage, handed to Cache once the client has it).
 /// </summary>
-internal class ibadg : qualelia.Client.View.LayoutFileBackupStorage
+internal class ClientLayoutBackupStorage : qualelia.Client.View.LayoutFileBackupStorage
 {
-	public ibadg(object owner)
+	public ClientLayoutBackupStorage(object owner)
 		: this(new qualelia.Client.View.LayoutBackupCache())
 	{
 	}
 
-	private ibadg(qualelia.Client.View.LayoutBackupCache cache)
+	private ClientLayoutBackupStorage(qualelia.Client.View.LayoutBackupCache cache)
 		: base(cache)
 	{
 		Cache = cache;
