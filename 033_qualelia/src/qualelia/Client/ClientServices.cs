@@ -262,12 +262,12 @@ internal class ibadi : IDisposable
 /// Channel overview of one client's data store (ChannelsOverview dialog): the counts of its channels
 /// and, per channel, whether it is requested, its timebase, the buffered range and the buffer size.
 /// </summary>
-internal class ibaff : UserControl
+internal class ChannelsOverviewPage : UserControl
 {
 	private readonly ListView list = new ListView { Dock = DockStyle.Fill, View = System.Windows.Forms.View.Details, FullRowSelect = true };
 	private readonly Label summary = new Label { Dock = DockStyle.Top, Height = 22 };
 
-	public ibaff(ibafi store)
+	public ChannelsOverviewPage(ibafi store)
 	{
 		list.Columns.Add("Id", 220);
 		list.Columns.Add("Requested", 70);

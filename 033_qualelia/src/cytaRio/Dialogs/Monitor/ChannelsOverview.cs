@@ -37,7 +37,7 @@ namespace cytaRio.Dialogs.Monitor
                 // Image 0 of the strip marks the tab of the selected client and image 1 marks
                 // every other client.
                 bool selected = cic.ibaa == selectedClient.ibaa;
-                tabControl.TabPages.Add(new Crownwood.DotNetMagic.Controls.TabPage(name, new ibaff(cic.ibac), templist, selected ? 0 : 1));
+                tabControl.TabPages.Add(new Crownwood.DotNetMagic.Controls.TabPage(name, new ChannelsOverviewPage(cic.ibac), templist, selected ? 0 : 1));
 
                 // Selects the tab just added, which is the last one, so the dialog opens on the
                 // selected client.
