@@ -88,7 +88,7 @@ namespace qualelia.Client
 		/// <summary>The form the client is shown in (the parent form or the full screen form).</summary>
 		private Form gq { get { return m_parentForm; } }
 		/// <summary>Helper that hides the control box in the full screen styles.</summary>
-		private ibadi gr;
+		private BorderlessControlBox gr;
 		/// <summary>The current display style.</summary>
 		private ibaas iq;
 		/// <summary>Placement and size of the form before a display style changed them.</summary>

@@ -1088,7 +1088,7 @@ namespace qualelia.Client
 
 			if (newStyle != default(ibaas) && gr == null)
 			{
-				gr = new ibadi(this);
+				gr = new BorderlessControlBox(this);
 				gr.ibaa(gq);
 			}
 

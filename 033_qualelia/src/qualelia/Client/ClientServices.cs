@@ -166,7 +166,7 @@ namespace qualelia.Client
 /// always-on-top strip with minimise, restore and close that appears while the mouse is at the top
 /// edge of the screen the client's form covers.
 /// </summary>
-internal class ibadi : IDisposable
+internal class BorderlessControlBox : IDisposable
 {
 	private readonly ClientInstanceControl owner;
 	private readonly System.Windows.Forms.Timer poll = new System.Windows.Forms.Timer { Interval = 200 };
@@ -174,7 +174,7 @@ internal class ibadi : IDisposable
 	private Form box;
 	private ibacj pinned;
 
-	public ibadi(ClientInstanceControl owner)
+	public BorderlessControlBox(ClientInstanceControl owner)
 	{
 		this.owner = owner;
 		poll.Tick += OnPoll;
