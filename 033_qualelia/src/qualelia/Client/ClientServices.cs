@@ -311,7 +311,7 @@ internal class ChannelsOverviewPage : UserControl
 /// IChannelTree the client hands to views (IViewHost.CreateChannelTree): its signal tree, with the
 /// channel ids of the tree's signal nodes.
 /// </summary>
-internal class ibact : IChannelTree2
+internal class ClientChannelTree : IChannelTree2
 {
 	private readonly ClientSignalTree tree;
 	private ChannelTreeFilter filter;
@@ -322,7 +322,7 @@ internal class ibact : IChannelTree2
 	public event ChannelNodeEventHandler DoubleClick;
 
 	/// <param name="fill">Fill the tree with the connected server's signals right away.</param>
-	public ibact(ClientInstanceControl owner, bool fill)
+	public ClientChannelTree(ClientInstanceControl owner, bool fill)
 	{
 		tree = new ClientSignalTree(owner);
 		tree.Tree.AfterSelect += (tc, e) => AfterSelect?.Invoke(this, tree.GetKey(e.Node));

@@ -120,7 +120,7 @@ namespace qualelia.Client
 
         public IChannelTree CreateChannelTree()
         {
-            return new ibact(_parent, true);
+            return new ClientChannelTree(_parent, true);
         }
 
         public object GetService(Type serviceType)
