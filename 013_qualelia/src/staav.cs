@@ -3,7 +3,7 @@ using Crownwood.DotNetMagic.Controls;
  /// <summary>
  /// Applies the shared Office 2007 blue look to a DotNetMagic tab control.
  /// </summary>
- internal class staav
+ internal class Office2007TabStyle
  {
   static Crownwood.DotNetMagic.Common.VisualStyle m_Office2007Styles = Crownwood.DotNetMagic.Common.VisualStyle.Office2007Blue;
   public static void colConfSrcTabControl(Crownwood.DotNetMagic.Controls.TabControl tab)
