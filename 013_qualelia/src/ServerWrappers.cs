@@ -44,7 +44,7 @@ namespace qualelia.Client
 	/// security channel of their calls, the diagnose events, and the GUID of the host it runs on
 	/// (several connections to one host share that host's channel resources).
 	/// </summary>
-	public class CPdaServer : DotNetMagic.NetworkServer, stax, qualelia.Server.stba
+	public class CPdaServer : DotNetMagic.NetworkServer, ISecureChannelOwner, qualelia.Server.stba
 	{
 		public CPdaServer(ServerInfo info)
 			: base(info)
@@ -57,7 +57,7 @@ namespace qualelia.Client
 		/// <summary>Security session name the calls of this connection run in.</summary>
 		public string SecureChannelName => ChannelName;
 
-		string stax.stab => SecureChannelName;
+		string ISecureChannelOwner.SecureChannelName => SecureChannelName;
 
 		/// <summary>"address:port" of the server, naming the diagnose connection to it.</summary>
 		public string HostString => IpAddress + ":" + PortNr;
@@ -71,7 +71,7 @@ namespace qualelia.Client
 }
 
 /// <summary>The status form's server: the security session its OPC UA browsing runs in.</summary>
-internal interface stax
+internal interface ISecureChannelOwner
 {
-	string stab { get; }
+	string SecureChannelName { get; }
 }

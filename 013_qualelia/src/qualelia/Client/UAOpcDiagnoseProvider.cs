@@ -11,7 +11,7 @@ namespace qualelia.Client
     /// </summary>
     class UAOpcDiagnoseProvider : IOpcUADiagnoseProvider, IDisposable
     {
-        internal stax parentForm;
+        internal ISecureChannelOwner parentForm;
 
         protected List<IOpcUABrowser> clients;
 
@@ -22,7 +22,7 @@ namespace qualelia.Client
         /// </summary>
         /// <param name="parentForm">The client's status form</param>
         /// <param name="ioManager">The IO Manager interface</param>
-        public UAOpcDiagnoseProvider(stax parentForm, qualelia.IIoManager2 ioManager)
+        public UAOpcDiagnoseProvider(ISecureChannelOwner parentForm, qualelia.IIoManager2 ioManager)
         {
             try
             {
@@ -62,9 +62,9 @@ namespace qualelia.Client
             {
                 try
                 {
-                    // Each connect runs inside a security session named by parentForm.stab, with a
+                    // Each connect runs inside a security session named by parentForm.SecureChannelName, with a
                     // 5-minute timeout.
-                    var parameters = new SecuritySessionParameters(parentForm.stab, SecuritySessionAttributes.None, SessionTimeout);
+                    var parameters = new SecuritySessionParameters(parentForm.SecureChannelName, SecuritySessionAttributes.None, SessionTimeout);
 
                     using (var sc = new SecurityContextKeeper(parameters))
                     {
