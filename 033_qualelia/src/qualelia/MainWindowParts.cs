@@ -27,14 +27,14 @@ namespace qualelia
 /// </summary>
 public class ibabc : ClientForm
 {
-	private ibalx loader;
+	private LoaderForm loader;
 
 	public ibabc()
 	{
 		Host = new ClientHost();
 	}
 
-	public ibalx ibaa
+	public LoaderForm ibaa
 	{
 		get { return loader; }
 		set
@@ -54,11 +54,11 @@ public class ibabc : ClientForm
 }
 
 /// <summary>The loader window shown while the client starts: a small borderless box with the start text (Text).</summary>
-public class ibalx : Form
+public class LoaderForm : Form
 {
 	private readonly Label label;
 
-	public ibalx()
+	public LoaderForm()
 	{
 		FormBorderStyle = FormBorderStyle.FixedSingle;
 		ControlBox = false;
@@ -82,7 +82,7 @@ public class ibalx : Form
 /// </summary>
 public class ibabn : Form
 {
-	public ibabn(ibalx loader, OutOfMemoryException exception)
+	public ibabn(LoaderForm loader, OutOfMemoryException exception)
 	{
 		if (loader != null && !loader.IsDisposed)
 			loader.Close();

@@ -110,7 +110,7 @@ namespace qualelia
 
 		static private void RunMainForm()
 		{
-			ibalx loader = new ibalx();
+			LoaderForm loader = new LoaderForm();
 			loader.Text = ibalm.ibaa("Initializing");
 			yr = new ibabc();
 
