@@ -80,9 +80,9 @@ public class LoaderForm : Form
 /// Shown when the client ran out of memory: says so and offers a restart; OK restarts the client
 /// (ibabz), Cancel leaves it running. The loader window is closed first so it does not cover the dialog.
 /// </summary>
-public class ibabn : Form
+public class OutOfMemoryRestartForm : Form
 {
-	public ibabn(LoaderForm loader, OutOfMemoryException exception)
+	public OutOfMemoryRestartForm(LoaderForm loader, OutOfMemoryException exception)
 	{
 		if (loader != null && !loader.IsDisposed)
 			loader.Close();

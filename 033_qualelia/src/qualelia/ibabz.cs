@@ -164,7 +164,7 @@ namespace qualelia
 				// has its loader set; OK starts a new instance with the same options.
 				if (exc != null && yr.ibaa != null)
 				{
-					ibabn dlg = new ibabn(yr.ibaa, exc);
+					OutOfMemoryRestartForm dlg = new OutOfMemoryRestartForm(yr.ibaa, exc);
 					if (dlg.ShowDialog(yr) == DialogResult.OK)
 					{
 						ibaa(false);
