@@ -107,9 +107,9 @@ public class OutOfMemoryRestartForm : Form
 }
 
 /// <summary>Lists the command line options of the client (shown for /?).</summary>
-public class ibap : Form
+public class CommandLineHelpForm : Form
 {
-	public ibap()
+	public CommandLineHelpForm()
 	{
 		Text = "cytaRio";
 		FormBorderStyle = FormBorderStyle.FixedDialog;

@@ -348,7 +348,7 @@ namespace qualelia
 			{
 				if (commandLine[i].StartsWith("/?"))
 				{
-					ibap dialog = new ibap();
+					CommandLineHelpForm dialog = new CommandLineHelpForm();
 					dialog.ShowDialog();
 					return true;
 				}
