@@ -89,7 +89,7 @@ namespace qualelia.View.FFT
         /// <summary>Waits 1.5 times the last move (at least half the average) before the next slow update.</summary>
         protected void UpdateMarkerUpdateTimerInterval(int timeSpentPreviousTimeMs = -1)
         {
-            int average = (int)(DeltaTicksForMarkerMovement / 10000);
+            int average = (int)(DeltaTicksForMarkerMovement / TimeSpan.TicksPerMillisecond);
             int newInterval = timeSpentPreviousTimeMs <= 0 ? average : Math.Max((int)(1.5 * timeSpentPreviousTimeMs), average / 2);
             markersUpdateTimer.Interval = Math.Max(1, newInterval);
         }
