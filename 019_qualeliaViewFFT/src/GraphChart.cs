@@ -541,11 +541,11 @@ namespace qualelia.View.FFT
 					int i = curve.ColorIndex;
 					if (!GetHighestVisibleXAndY(curve, zeroBasedRecordNumber, out double curveX, out double curveY))
 						continue;
-					double tmp = manager.AcManager.GetValueAxis(curve).CurrentScale.TransformToPixel(curveY);
-					double tmp2 = manager.AbManager.BaseAxis.CurrentScale.TransformToPixel(curveX);
+					double valuePixel = manager.AcManager.GetValueAxis(curve).CurrentScale.TransformToPixel(curveY);
+					double basePixel = manager.AbManager.BaseAxis.CurrentScale.TransformToPixel(curveX);
 					PointF pTestPoint = manager.LayoutManager.BaseAlign == Alignment.Horizontal
-						? new PointF((float)tmp2, (float)tmp)
-						: new PointF((float)tmp, (float)tmp2);
+						? new PointF((float)basePixel, (float)valuePixel)
+						: new PointF((float)valuePixel, (float)basePixel);
 					Color curveColor = manager.Res.colorPool[i];
 					// The arrow uses the RGB inverse of the curve color, so it stays distinct from
 					// the curve it points at.
