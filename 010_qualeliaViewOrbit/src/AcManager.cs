@@ -118,7 +118,7 @@ namespace qualelia.View.Orbit
             {
                 case CurveSettings c:
                     return manager.View.Mode == OrbitView.ViewMode.Orbit
-                        ? (IItem)new ItemOrbitCurve(manager, (CurveSettings)c.Clone(), true)
+                        ? new ItemOrbitCurve(manager, (CurveSettings)c.Clone(), true)
                         : new ItemCircleCurve(manager, (CurveSettings)c.Clone(), true);
                 case ItemXYPairSettings p: return new ItemXYPair(manager, (ItemXYPairSettings)p.Clone());
                 case ItemCursorSettings c: return new ItemCursor(manager, (ItemCursorSettings)c.Clone());

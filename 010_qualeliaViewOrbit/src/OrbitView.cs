@@ -1353,7 +1353,7 @@ namespace qualelia.View.Orbit
 				ContextMenuStrip menu = new ContextMenuStrip() { Items = { prop } };
 				
 				// The menu is shown without blocking, so it is disposed once it has closed.
-				menu.Closed += (s, a) => BeginInvoke((Action)menu.Dispose);
+				menu.Closed += (s, a) => BeginInvoke(menu.Dispose);
 				menu.Show(PointToScreen(e.Location));
 			}
 		}

@@ -353,7 +353,7 @@ namespace qualelia.View.Orbit
             var key = (c.ToArgb(), hatch ? 1 : 0);
             if (!brushes.TryGetValue(key, out Brush b))
                 brushes[key] = b = hatch
-                    ? (Brush)new System.Drawing.Drawing2D.HatchBrush(System.Drawing.Drawing2D.HatchStyle.BackwardDiagonal, Fix(c), Color.Transparent)
+                    ? new System.Drawing.Drawing2D.HatchBrush(System.Drawing.Drawing2D.HatchStyle.BackwardDiagonal, Fix(c), Color.Transparent)
                     : new SolidBrush(Fix(c));
             return b;
         }
