@@ -1494,7 +1494,7 @@ namespace qualelia.View.GraphMan
 			PenWidth = XmlHelper.LoadElementInt(channelNode, "PenWidth", PenWidth);
 			bool filled = XmlHelper.LoadElementBool(channelNode, "Filled", Filled);
 			// -1 marks a file without PaintStyle; the style is then derived from the Filled flag.
-			int paintStyleI = XmlHelper.LoadElementInt(channelNode, "PaintStyle", (int)-1);
+			int paintStyleI = XmlHelper.LoadElementInt(channelNode, "PaintStyle", -1);
 
 			if (paintStyleI == -1)
 				PaintStyle = IsText ? ChannelPaintStyle.Text : filled ? ChannelPaintStyle.Fill : ChannelPaintStyle.Normal;

@@ -90,13 +90,13 @@ namespace qualelia.View.GraphMan.Data
             if (type == typeof(IChannelIdParser))
                 return dataSource.ChannelIdParser;
             else if (type == typeof(ITimeSynchronizer))
-                return (object)dataSource.TimeSynchronizer;
+                return dataSource.TimeSynchronizer;
             else if (type == typeof(IDataProvider))
-                return (object)dataSource.DataStore;
+                return dataSource.DataStore;
             else if (type == typeof(IDataProvider2))
-                return (object)dataSource.DataStore;
+                return dataSource.DataStore;
             else if (type == typeof(ITimeSynchronizer2))
-                return (object)dataSource.TimeSynchronizer;
+                return dataSource.TimeSynchronizer;
 
             return parentHost.GetService(type);
         }
