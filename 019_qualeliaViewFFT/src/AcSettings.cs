@@ -27,7 +27,7 @@ namespace qualelia.View.FFT
             var s = new AcSettings(mode);
             s.axisSettingsList.Add(new AxisValueSettings(mode));
             CurveSettings cs = mode == FFTView.ViewMode.Cycle
-                ? (CurveSettings)CycleCurveSettings.LoadFromRegistry(0, string.Empty, false, Guid.NewGuid())
+                ? CycleCurveSettings.LoadFromRegistry(0, string.Empty, false, Guid.NewGuid())
                 : FFTCurveSettings.LoadFromRegistry(FFTInputMode.Instance, 0, string.Empty, string.Empty, false, Guid.NewGuid());
             s.curveSettingsList.Add(cs);
             s.order = new[] { new List<int> { 0 } };
