@@ -111,8 +111,8 @@ namespace qualelia.View.GraphMan.Data
             // determine length starting value and number of samples
             double lengthStart = lengths.Data[0];
             double lengthEnd = lengths.Data[lengths.Data.Length - 1];
-            long xOffsetLength = (long)(lengthStart * 10000000.0);
-            long timeBaseLength = (long)(precision * 10000000.0);
+            long xOffsetLength = (long)(lengthStart * TimeSpan.TicksPerSecond);
+            long timeBaseLength = (long)(precision * TimeSpan.TicksPerSecond);
             // Example: lengths 0 to 10 at precision 0.01 give 1001 samples; the count is capped at
             // MaxNumLengthSamples.
             int numLengthSamples = (int)((lengthEnd - lengthStart) / precision) + 1;
@@ -177,7 +177,7 @@ namespace qualelia.View.GraphMan.Data
                 index = mappingNeeded ? (int)(currentLength * timeBaseRatio + timeBaseOffset) : currentLength;
                 if (index < 0)
                 {
-                    xOffset = (long)((lengthStart + (i + 1) * precision) * 10000000.0);
+                    xOffset = (long)((lengthStart + (i + 1) * precision) * TimeSpan.TicksPerSecond);
                     continue;
                 }
                 double secondValue = index < numSignal ? signal.Data[index] : firstValue; 
@@ -217,11 +217,11 @@ namespace qualelia.View.GraphMan.Data
                 int intindex = Math.Max(0, Math.Min(lengthData.Length - 1, (int)((timeVal - lengths.XOffset) / lengths.TimeBase)));
                 double val = lengthData[intindex];
 
-                newData[i] = new TextData((long)(val * 10000000.0), signalData[i].Value);
+                newData[i] = new TextData((long)(val * TimeSpan.TicksPerSecond), signalData[i].Value);
             }
 
             // XOffset is 0 because each X already holds an absolute scaled length.
-            return new ReadSignal<TextData>() { Data = newData, XOffset = 0, TimeBase = (long)(precision * 10000000.0) };
+            return new ReadSignal<TextData>() { Data = newData, XOffset = 0, TimeBase = (long)(precision * TimeSpan.TicksPerSecond) };
         }
     }
 
