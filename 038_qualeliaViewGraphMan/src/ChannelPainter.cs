@@ -116,7 +116,7 @@ namespace qualelia.View.GraphMan
 				g.SmoothingMode = gmRef.SmoothingMode;
 				// GDI drawing is used only on screen, without high-quality smoothing and with pens
 				// of width 1 or less. Printing always goes through GDI+.
-				if(((CustomPrintControlBase)gmRef).Printing == false && gmRef.SmoothingMode != PaintMode.HighQuality && channel.PenWidth <= 1)
+				if(((CustomPrintControlBase)gmRef).Printing == false && gmRef.SmoothingMode != SmoothingMode.HighQuality && channel.PenWidth <= 1)
 					polyLine.UseGdi = true;
 			}
 

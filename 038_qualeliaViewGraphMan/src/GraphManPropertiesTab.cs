@@ -844,7 +844,7 @@ namespace qualelia.View.GraphMan
                 config = gm.Config;
             }
 
-            ckSmooth.Checked = config.DrawMode == PaintMode.HighQuality;
+            ckSmooth.Checked = config.DrawMode == SmoothingMode.HighQuality;
             ckShowToolbar.Checked = config.ShowToolbar;
             ckShowSignalBars.Checked = config.ShowSignalBars;
             ckShowClose.Checked = config.ShowGripper;
@@ -915,7 +915,7 @@ namespace qualelia.View.GraphMan
         {
             // Every control is written back, including the ones hidden in analyzer mode. Those
             // keep whatever values were loaded.
-            config.DrawMode = (ckSmooth.Checked ? PaintMode.HighQuality : PaintMode.HighSpeed);
+            config.DrawMode = (ckSmooth.Checked ? SmoothingMode.HighQuality : SmoothingMode.HighSpeed);
             config.ShowToolbar = ckShowToolbar.Checked;
             config.ShowDigitalOnTop = ckDigitalOnTop.Checked;
             // Relies on the item order in cbOrientation matching LayoutType.

@@ -3405,7 +3405,7 @@ namespace qualelia.View.GraphMan
             xmlOut.WriteAttributeString("Version", "8");
 
             XmlHelper.AddElement(xmlOut, "Orientation", (int)this.LayoutType);
-            XmlHelper.AddElement(xmlOut, "Smoothing", this.SmoothingMode == PaintMode.HighQuality);
+            XmlHelper.AddElement(xmlOut, "Smoothing", this.SmoothingMode == SmoothingMode.HighQuality);
             XmlHelper.AddElement(xmlOut, "Realtime", this.Realtime);
             XmlHelper.AddElement(xmlOut, "LegendFormat", (int)graphManConfig.LegendFormat);
             // A legacy boolean is kept alongside LegendFormat, so older readers still work.
@@ -3531,7 +3531,7 @@ namespace qualelia.View.GraphMan
             }
 
             Config.ShowDigitalOnTop = XmlHelper.LoadElementBool(recorder, "ShowDigitalOnTop", false);
-            Config.DrawMode = XmlHelper.LoadElementBool(recorder, "Smoothing", false) ? PaintMode.HighQuality : PaintMode.HighSpeed;
+            Config.DrawMode = XmlHelper.LoadElementBool(recorder, "Smoothing", false) ? SmoothingMode.HighQuality : SmoothingMode.HighSpeed;
 
             Config.UseCustomTooltip = XmlHelper.LoadElementBool(recorder, "UseCustomTooltip", Config.UseCustomTooltip);
             Config.CustomLegendString = XmlHelper.LoadElementString(recorder, "CustomLegendString", Config.CustomLegendString);
