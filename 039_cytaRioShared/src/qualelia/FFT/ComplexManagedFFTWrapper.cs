@@ -166,7 +166,7 @@ namespace qualelia.FFT.ThreadSafeNative
                 double sr = 0, si = 0;
                 for (int t = 0; t < n; t++)
                 {
-                    double a = -2 * Math.PI * k * (double)t / n;
+                    double a = -2 * Math.PI * k * t / n;
                     sr += re[t] * Math.Cos(a);
                     si += re[t] * Math.Sin(a);
                 }
