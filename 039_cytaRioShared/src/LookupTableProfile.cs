@@ -99,7 +99,7 @@ namespace cytaRio.Shared
         }
       }
 
-      return (XmlElement)root;
+      return root;
     }
 
     /// <summary>

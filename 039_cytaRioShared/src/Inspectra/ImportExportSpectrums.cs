@@ -136,8 +136,8 @@ namespace cytaRio.Shared.Inspectra {
                         if (elms.Count > 0) {
                             XmlNode elm = elms[0];
                             var typeElement = XmlHelper.LoadElementInt(elm, "Type", -1);
-                            bool isSpectrum = typeElement == (int)5;  // new type
-                            bool isAttribute = typeElement == (int)1; // legacy type
+                            bool isSpectrum = typeElement == 5;  // new type
+                            bool isAttribute = typeElement == 1; // legacy type
                             if (isSpectrum || isAttribute) {
                                 Guid identifier;
                                 // A missing Identifier loads as an empty string, which fails

@@ -48,7 +48,7 @@ namespace cytaRio.Shared.Inspectra {
         public BandResult GetBandResultOfBand(int bandNumber) {
             if (BandResults == null) return null;
             foreach (var br in BandResults) {
-                if ( (int) br.BandNumber == bandNumber ) return br;
+                if ( br.BandNumber == bandNumber ) return br;
             }
             return null;
         }
@@ -56,7 +56,7 @@ namespace cytaRio.Shared.Inspectra {
         public MarkerResult GetMarkerResultOfMarker(int markerNumber) {
             if (MarkerResults == null) return null;
             foreach (var br in MarkerResults) {
-                if ((int)br.MarkerNumber == markerNumber) return br;
+                if (br.MarkerNumber == markerNumber) return br;
             }
             return null;
         }
@@ -68,7 +68,7 @@ namespace cytaRio.Shared.Inspectra {
         public CombinationResult GetCombinationResultOfMarker(int combinationNumber) {
             if (CombinationResults == null) return null;
             foreach (var br in CombinationResults) {
-                if ((int)br.CombinationNumber == combinationNumber) return br;
+                if (br.CombinationNumber == combinationNumber) return br;
             }
             return null;
         }

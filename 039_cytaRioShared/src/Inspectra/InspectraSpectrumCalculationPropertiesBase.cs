@@ -119,7 +119,7 @@ namespace cytaRio.Shared.Inspectra
 			NumberOfLines = XmlHelper.LoadElementInt(parent, "NumberOfLines");
 			// Unlike NumberOfLines, this value falls back to a fixed default when the element is
 			// missing.
-			NumberOfLinesSnapshots = XmlHelper.LoadElementInt(parent, "NumberOfLinesSnapshots", (int)0x32000);
+			NumberOfLinesSnapshots = XmlHelper.LoadElementInt(parent, "NumberOfLinesSnapshots", 0x32000);
 			OverlapPercentage = XmlHelper.LoadElementDouble(parent, "OverlapPercentage");
 			RemoveLinearTrend = XmlHelper.LoadElementBool(parent, "RemoveLinearTrend");
 			SuppressDC = XmlHelper.LoadElementBool(parent, "SuppressDC");
