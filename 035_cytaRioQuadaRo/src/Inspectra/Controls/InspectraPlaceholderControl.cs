@@ -1182,9 +1182,9 @@ namespace cytaRio.Shared.Gui.Inspectra.Controls
             // itemRemove is never null here, so the replace item always starts a new menu group.
             bool beginGroup = itemRemove != null ? true : false;
 
-            Image imgReplace = (Image) Resources.replace16;
-            Image imgCopy = (Image) Resources.copy16;
-            Image imgPaste = (Image) Resources.paste16;
+            Image imgReplace = Resources.replace16;
+            Image imgCopy = Resources.copy16;
+            Image imgPaste = Resources.paste16;
 
 
             var itemReplace = new DXMenuItem(Resources.GridReplace, ReplacePopupHandler, imgReplace);
