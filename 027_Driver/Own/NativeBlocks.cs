@@ -4,11 +4,11 @@ using System.Runtime.InteropServices;
 
 /// <summary>Port registers of a link (state bytes at 1006/1007, activity word at 660).</summary>
 [StructLayout(LayoutKind.Sequential, Size = 1024)]
-public struct drven { }
+public struct PortRegisters { }
 
 /// <summary>Channel status block (busy flag in the top bit of the word at 128).</summary>
 [StructLayout(LayoutKind.Sequential, Size = 256)]
-public struct drvis { }
+public struct ChannelStatusBlock { }
 
 public struct BoardRegisterBlock { }
 public struct BoardConfigBlock { }

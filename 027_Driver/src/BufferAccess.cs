@@ -12,7 +12,7 @@ public partial class BufferAccess : DriverBase, iocbrc
 	[return: MarshalAs(UnmanagedType.U1)]
 	public virtual unsafe bool IsChannelBusy(qualelia.IoConfiguration.PhysId physId)
 	{
-		drvis* status = (drvis*)Host.drvbb(physId.InterfaceType, physId.InterfaceNr, 1);
+		ChannelStatusBlock* status = (ChannelStatusBlock*)Host.drvbb(physId.InterfaceType, physId.InterfaceNr, 1);
 		return (status != null && (*(int*)((byte*)status + 128) & int.MinValue) != 0) ? true : false;
 	}
 

@@ -23,9 +23,9 @@ public class ChannelModeController : IChannelModeController
 
 	public virtual unsafe void SetChannelState(qualelia.IoConfiguration.PhysId physId, [MarshalAs(UnmanagedType.U1)] bool allocatable)
 	{
-		drven* pPortReg;
+		PortRegisters* pPortReg;
 		if (this.isPrimary)
-			pPortReg = (drven*)this.driver.drvaj(physId.InterfaceNr);
+			pPortReg = (PortRegisters*)this.driver.drvaj(physId.InterfaceNr);
 		else
 			pPortReg = this.driver.drvai(physId.InterfaceNr);
 
@@ -57,7 +57,7 @@ public class ChannelModeController : IChannelModeController
 	[return: MarshalAs(UnmanagedType.U1)]
 	public virtual unsafe bool IsChannelActive(qualelia.IoConfiguration.PhysId physId)
 	{
-		drven* ptr = (drven*)this.GetChannelHandle(physId, 0).ToPointer();
+		PortRegisters* ptr = (PortRegisters*)this.GetChannelHandle(physId, 0).ToPointer();
 		return (ptr != null && *(ushort*)((byte*)ptr + 660) != 0) ? true : false;
 	}
 
