@@ -769,7 +769,7 @@ namespace qualelia.DatFile
                         {
                             CFileSignal file_signal = analog[i] as CFileSignal;
                             if (file_signal != null)
-                                file_signal.ChangeSignalId(new SignalId(module.ModuleNr, (int)i, false));
+                                file_signal.ChangeSignalId(new SignalId(module.ModuleNr, i, false));
                         }
                     }
                 }
@@ -781,7 +781,7 @@ namespace qualelia.DatFile
                         {
                             CFileSignal file_signal = digital[i] as CFileSignal;
                             if (file_signal != null)
-                                file_signal.ChangeSignalId(new SignalId(module.ModuleNr, (int)i, true));
+                                file_signal.ChangeSignalId(new SignalId(module.ModuleNr, i, true));
                         }
                     }
                 }
