@@ -100,7 +100,7 @@ namespace qualelia.CaptureCAM {
     }
 
     public virtual uint GetColorFormat() {
-      return (uint) 0;
+      return 0;
     }
   }
 }
