@@ -105,13 +105,13 @@ public unsafe class IoDriver
             board.UpdatePorts();
     }
 
-    public byte drvfh(ushort port, int register)
+    public byte ReadPort(ushort port, int register)
     {
         Board board = Board.Get(port);
         return board != null ? board.ReadPort(register) : (byte)0xFF;
     }
 
-    public void drvfi(ushort port, int register, byte value)
+    public void WritePort(ushort port, int register, byte value)
     {
         Board board = Board.Get(port);
         if (board != null)

@@ -113,12 +113,12 @@ public class PcLinkFirmwareLoader
             // the handshake succeeds.
             driver.ChannelFlags[boardNr] = false;
             ushort port = (ushort)boardNr;
-            driver.drvfi(port, 0, 0);
-            driver.drvfi(port, 2, 0);
-            driver.drvfi(port, 1, 0);
+            driver.WritePort(port, 0, 0);
+            driver.WritePort(port, 2, 0);
+            driver.WritePort(port, 1, 0);
             // 224 read from port 3 is taken as the sign that the JTAG port is present; any other
             // value aborts the load before board memory is written.
-            if (driver.drvfh(port, 3) != 224)
+            if (driver.ReadPort(port, 3) != 224)
             {
                 LogError("PcLink not found: JTAG port not found!!");
                 return false;
@@ -128,18 +128,18 @@ public class PcLinkFirmwareLoader
             // Bank-switch check: write 243 into bank 128 and 165 into bank 129, then switch back.
             // Reading 243 proves the two banks are separate memory; reading 165 means the switch
             // had no effect.
-            driver.drvfi(port, 1, bank);
+            driver.WritePort(port, 1, bank);
             *boardMemory = 243;
-            driver.drvfi(port, 1, (byte)(bank | 1));
+            driver.WritePort(port, 1, (byte)(bank | 1));
             *boardMemory = 165;
-            driver.drvfi(port, 1, bank);
+            driver.WritePort(port, 1, bank);
             if (*boardMemory != 243)
             {
                 LogError("Bad Port and/or Memory address , bank switching failed");
-                driver.drvfi(port, 1, 0);
+                driver.WritePort(port, 1, 0);
                 return false;
             }
-            driver.drvfi(port, 0, 0);
+            driver.WritePort(port, 0, 0);
             byte* target = boardMemory;
             LogMessage("Copying module ....");
             int data;
@@ -153,7 +153,7 @@ public class PcLinkFirmwareLoader
                 if (target == boardMemory + 16384)
                 {
                     target = boardMemory;
-                    driver.drvfi(port, 1, (byte)(bank | 1));
+                    driver.WritePort(port, 1, (byte)(bank | 1));
                     Module1.drvfr(100u);
                 }
             }
@@ -161,7 +161,7 @@ public class PcLinkFirmwareLoader
             // This pass writes the file into board memory again rather than reading back and
             // comparing, so a mismatch is never reported here.
             file.Seek(0L, SeekOrigin.Begin);
-            driver.drvfi(port, 1, bank);
+            driver.WritePort(port, 1, bank);
             target = boardMemory;
             while ((data = file.ReadByte()) != -1)
             {
@@ -170,7 +170,7 @@ public class PcLinkFirmwareLoader
                 if (target == boardMemory + 16384)
                 {
                     target = boardMemory;
-                    driver.drvfi(port, 1, (byte)(bank | 1));
+                    driver.WritePort(port, 1, (byte)(bank | 1));
                     Module1.drvfr(100u);
                 }
             }
@@ -191,9 +191,9 @@ public class PcLinkFirmwareLoader
             Module1.drvfr(500u);
             // Writing 128 and then, one second later, 129 to control port 0 starts the loaded
             // image; the ring buffer has to be cleared before this.
-            driver.drvfi(port, 0, 128);
+            driver.WritePort(port, 0, 128);
             Module1.drvfr(1000u);
-            driver.drvfi(port, 0, 129);
+            driver.WritePort(port, 0, 129);
             byte status = 0;
             int timeout = 100;
             // Poll the control port for 128, about 100 tries with 200 ms between them (roughly 20
@@ -206,7 +206,7 @@ public class PcLinkFirmwareLoader
                 {
                     break;
                 }
-                status = driver.drvfh(port, 0);
+                status = driver.ReadPort(port, 0);
                 Module1.drvfr(200u);
             }
             // When the loop ends on timeout, status was never 128, so timeout being 0 is the
@@ -214,12 +214,12 @@ public class PcLinkFirmwareLoader
             if (timeout == 0)
             {
                 LogError("Boot Code Timed out, Application Program Did Not Run!");
-                driver.drvfi(port, 0, 0);
-                driver.drvfi(port, 1, 0);
+                driver.WritePort(port, 0, 0);
+                driver.WritePort(port, 1, 0);
                 return false;
             }
-            driver.drvfi(port, 2, 0);
-            driver.drvfi(port, 1, (byte)(bank | 3));
+            driver.WritePort(port, 2, 0);
+            driver.WritePort(port, 1, (byte)(bank | 3));
             Module1.drvfr(100u);
             timeout = 200;
             while (status != 27)
@@ -227,8 +227,8 @@ public class PcLinkFirmwareLoader
                 if (timeout == 0)
                 {
                     LogError("Application Program Did Not Run!");
-                    driver.drvfi(port, 1, 0);
-                    driver.drvfi(port, 0, 0);
+                    driver.WritePort(port, 1, 0);
+                    driver.WritePort(port, 0, 0);
                     return false;
                 }
                 // Consume one byte from the board's ring buffer: the read index at 256 chases the
@@ -252,8 +252,8 @@ public class PcLinkFirmwareLoader
             LogMessage("--------------------------------------");
             // Leave the board on bank 130 (bank | 2) with control value 208, which is what enables
             // word access for normal operation.
-            driver.drvfi(port, 1, (byte)(bank | 2));
-            driver.drvfi(port, 0, 208);
+            driver.WritePort(port, 1, (byte)(bank | 2));
+            driver.WritePort(port, 0, 208);
             LogMessage("Word Access Enabled");
             driver.ChannelFlags[boardNr] = true;
             Module1.drvfr(500u);
@@ -321,20 +321,20 @@ public class PcLinkFirmwareLoader
             uint pulses = 20u;
             // Bit 4 (mask 239 clears it, 16 sets it) is toggled low then high 20 times, 500 ms
             // each half, which takes about 20 s. The original control byte is then written back.
-            byte original = driver.drvfh(port, 0);
+            byte original = driver.ReadPort(port, 0);
             byte control = original;
             do
             {
                 control = (byte)(control & 239);
-                driver.drvfi(port, 0, control);
+                driver.WritePort(port, 0, control);
                 Module1.drvfr(500u);
                 control = (byte)(control | 16);
-                driver.drvfi(port, 0, control);
+                driver.WritePort(port, 0, control);
                 Module1.drvfr(500u);
                 pulses--;
             }
             while (pulses > 0);
-            driver.drvfi(port, 0, original);
+            driver.WritePort(port, 0, original);
             return true;
         }
         return false;
