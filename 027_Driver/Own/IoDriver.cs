@@ -86,9 +86,9 @@ public unsafe class IoDriver
         return board != null ? board.At(channelIdx * 0x800) : null;
     }
 
-    public void drvdq(int linkNr) { SetMode(linkNr, true); }
+    public void SetPrimaryMode(int linkNr) { SetMode(linkNr, true); }
 
-    public void drvdp(int linkNr) { SetMode(linkNr, false); }
+    public void SetSecondaryMode(int linkNr) { SetMode(linkNr, false); }
 
     private static void SetMode(int boardNr, bool primary)
     {

@@ -16,9 +16,9 @@ public class ChannelModeController : IChannelModeController
 	public virtual void ApplyChannelMode(Int32 linkNr)
 	{
 		if (this.isPrimary)
-			this.driver.drvdq(linkNr);
+			this.driver.SetPrimaryMode(linkNr);
 		else
-			this.driver.drvdp(linkNr);
+			this.driver.SetSecondaryMode(linkNr);
 	}
 
 	public virtual unsafe void SetChannelState(qualelia.IoConfiguration.PhysId physId, [MarshalAs(UnmanagedType.U1)] bool allocatable)
