@@ -80,7 +80,7 @@ public unsafe class IoDriver
     public void* drvar(int boardNr) { return LinkWindowOf(boardNr, 0); }
 
     /// <summary>Buffer of a channel: 2 KiB per channel from the start of the interface's board memory.</summary>
-    public void* drvbb(PcInterfaceType type, int interfaceNr, int channelIdx)
+    public void* GetChannelBuffer(PcInterfaceType type, int interfaceNr, int channelIdx)
     {
         Board board = Board.Get(interfaceNr);
         return board != null ? board.At(channelIdx * 0x800) : null;

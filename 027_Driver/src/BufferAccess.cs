@@ -6,13 +6,13 @@ public partial class BufferAccess : DriverBase, iocbrc
 	public BufferAccess(IoDriver dev) : base(dev) { }
 	public virtual unsafe IntPtr GetBufferPointer(qualelia.IoConfiguration.PhysId physId, Int32 channelIdx)
 	{
-		return (IntPtr)Host.drvbb(physId.InterfaceType, physId.InterfaceNr, (Int32)channelIdx);
+		return (IntPtr)Host.GetChannelBuffer(physId.InterfaceType, physId.InterfaceNr, (Int32)channelIdx);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	public virtual unsafe bool IsChannelBusy(qualelia.IoConfiguration.PhysId physId)
 	{
-		ChannelStatusBlock* status = (ChannelStatusBlock*)Host.drvbb(physId.InterfaceType, physId.InterfaceNr, 1);
+		ChannelStatusBlock* status = (ChannelStatusBlock*)Host.GetChannelBuffer(physId.InterfaceType, physId.InterfaceNr, 1);
 		return (status != null && (*(int*)((byte*)status + 128) & int.MinValue) != 0) ? true : false;
 	}
 
