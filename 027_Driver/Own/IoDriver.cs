@@ -69,10 +69,10 @@ public unsafe class IoDriver
     public void* drvah(int linkIndex) { return LinkWindowOf(linkIndex / 2, linkIndex % 2); }
 
     /// <summary>Port registers of a secondary-mode board (one link per board).</summary>
-    public PortRegisters* drvai(int boardNr) { return (PortRegisters*)LinkWindowOf(boardNr, 0); }
+    public PortRegisters* GetSecondaryPortRegisters(int boardNr) { return (PortRegisters*)LinkWindowOf(boardNr, 0); }
 
     /// <summary>Port registers of a primary-mode board (one link per board).</summary>
-    public void* drvaj(int boardNr) { return LinkWindowOf(boardNr, 0); }
+    public void* GetPrimaryPortRegisters(int boardNr) { return LinkWindowOf(boardNr, 0); }
 
     public byte* drval(int interfaceNr) { return (byte*)LinkWindowOf(interfaceNr, 0); }
 

@@ -25,9 +25,9 @@ public class ChannelModeController : IChannelModeController
 	{
 		PortRegisters* pPortReg;
 		if (this.isPrimary)
-			pPortReg = (PortRegisters*)this.driver.drvaj(physId.InterfaceNr);
+			pPortReg = (PortRegisters*)this.driver.GetPrimaryPortRegisters(physId.InterfaceNr);
 		else
-			pPortReg = this.driver.drvai(physId.InterfaceNr);
+			pPortReg = this.driver.GetSecondaryPortRegisters(physId.InterfaceNr);
 
 		if (pPortReg != null)
 		{
@@ -46,11 +46,11 @@ public class ChannelModeController : IChannelModeController
 	{
 		if (this.isPrimary)
 		{
-			return (IntPtr)this.driver.drvaj(physId.InterfaceNr + physId.LinkNr);
+			return (IntPtr)this.driver.GetPrimaryPortRegisters(physId.InterfaceNr + physId.LinkNr);
 		}
 		else
 		{
-			return (IntPtr)this.driver.drvai(physId.LinkNr + physId.InterfaceNr);
+			return (IntPtr)this.driver.GetSecondaryPortRegisters(physId.LinkNr + physId.InterfaceNr);
 		}
 	}
 

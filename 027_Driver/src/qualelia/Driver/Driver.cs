@@ -512,9 +512,9 @@ public partial class FirmwareEnumerator
                     return (void*)Handle.drvah(id.LinkNr + interfaceNr);
                 }
             case 6:
-                return (void*)Handle.drvai(id.InterfaceNr + id.LinkNr);
+                return (void*)Handle.GetSecondaryPortRegisters(id.InterfaceNr + id.LinkNr);
             case 7:
-                return (void*)Handle.drvaj(id.InterfaceNr + id.LinkNr);
+                return (void*)Handle.GetPrimaryPortRegisters(id.InterfaceNr + id.LinkNr);
         }
         return null;
     }
