@@ -969,7 +969,7 @@ internal unsafe partial class Module1
 
     internal static void SetAdbGenFlag(CS7AdbGen* generator)
     {
-        aeu = true;
+        AbortRequested = true;
     }
 
     internal static void ResetSclFileBuffer(CSclFile* file)

@@ -16,7 +16,7 @@ internal unsafe partial class Module1
     static CS7AdbGen* aet;
 
     /// <summary>Set to abort the running conversion.</summary>
-    internal static volatile bool aeu;
+    internal static volatile bool AbortRequested;
 
     /// <summary>The generator's managed state.</summary>
     internal sealed class GeneratorState
@@ -46,7 +46,7 @@ internal unsafe partial class Module1
         }
         generator->ProgressOffset = 0;
         generator->ProgressScale = 1f;
-        aeu = false;
+        AbortRequested = false;
         aet = generator;
         return generator;
     }

@@ -16,7 +16,7 @@ namespace qualelia.S7Adb
         public static void Initialize()
         {
             NativeMethods.cih(false);
-            NativeMethods.aeu = false;
+            NativeMethods.AbortRequested = false;
             bIsInitialized = true;
         }
 
@@ -34,7 +34,7 @@ namespace qualelia.S7Adb
         /// Returns false when aborted.</summary>
         public bool CreateAddressbook(string projectFile, string program, string cpuName, int programId, string hwConfigFile, string destFile)
         {
-            NativeMethods.aeu = false;
+            NativeMethods.AbortRequested = false;
             ReportStatus(Text(1, projectFile), 0);
             if (!File.Exists(projectFile))
                 throw new FileNotFoundException(null, projectFile);
@@ -54,7 +54,7 @@ namespace qualelia.S7Adb
             else
                 blocks = CreateStep7Blocks(projectFile, program, programId, hwConfigFile);
 
-            if (blocks == null || NativeMethods.aeu)
+            if (blocks == null || NativeMethods.AbortRequested)
                 return false;
 
             ReportStatus(Text(5, destFile), 90);
@@ -101,7 +101,7 @@ namespace qualelia.S7Adb
                     block.Signals.Add(MakeSignal(s[0], s[3], s[1], type, area == "Inputs", 0));
                 }
                 blocks.Sort((a, b) => StringNumericComparer.Compare(a.Name, b.Name));
-                if (NativeMethods.aeu)
+                if (NativeMethods.AbortRequested)
                     return null;
 
                 ReportStatus(Text(4, null), 40);
@@ -230,7 +230,7 @@ namespace qualelia.S7Adb
         /// saves it in destDir, named after the connection parameters. bCancel is set when aborted.</summary>
         public void CreateAddressbookFromPLC(int connNr, string connectionParameters, string password, string destDir, ref string createdPath, ref bool bCancel)
         {
-            NativeMethods.aeu = false;
+            NativeMethods.AbortRequested = false;
             ReportStatus(Text(7, null), 10);
             string mlfb;
             int result = NativeMethods.AGL_ReadMLFBNr(connNr, out mlfb, 1, 0);
@@ -241,7 +241,7 @@ namespace qualelia.S7Adb
             byte probe;
             for (int dbNr = 1; dbNr <= MaxPlcDbNr; dbNr++)
             {
-                if (NativeMethods.aeu)
+                if (NativeMethods.AbortRequested)
                 {
                     bCancel = true;
                     return;

@@ -113,7 +113,7 @@ namespace qualelia.S7Adb
             int total = Tags.Count + Blocks.Count, done = 0;
             foreach (S7TiaDataBlock block in Tags.Concat(Blocks))
             {
-                if (bAbort || NativeMethods.aeu)
+                if (bAbort || NativeMethods.AbortRequested)
                     return null;
                 CDPBlock adbBlock = new CDPBlock(block.IsTags ? block.Name : block.Name.Replace("\"", ""), block.IsTags ? "Tags" : block.IsOptimized ? "" : "DB" + block.DbNr);
                 foreach (S7TiaVar v in block.Vars)
