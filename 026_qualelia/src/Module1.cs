@@ -946,24 +946,24 @@ internal unsafe partial class Module1
 
     internal static void WriteErrorMessage(sbyte* message)
     {
-        // When aet is null, messages are dropped silently rather than causing a failure.
-        if (aet != null)
+        // When activeGenerator is null, messages are dropped silently rather than causing a failure.
+        if (activeGenerator != null)
         {
-            aur((ErrorState*)((byte*)aet + 16), message);
-            cgi((ErrorState*)((byte*)aet + 16));
+            aur((ErrorState*)((byte*)activeGenerator + 16), message);
+            cgi((ErrorState*)((byte*)activeGenerator + 16));
         }
     }
 
     internal static void WriteErrorMessage(string text)
     {
-        if (aet != null)
+        if (activeGenerator != null)
         {
             // The managed text is converted to an ANSI copy for aur. That copy is freed right
             // after aur returns and before cgi runs, so cgi must not depend on it.
             IntPtr buffer = Marshal.StringToHGlobalAnsi(text);
-            aur((ErrorState*)((byte*)aet + 16), (sbyte*)buffer.ToPointer());
+            aur((ErrorState*)((byte*)activeGenerator + 16), (sbyte*)buffer.ToPointer());
             Marshal.FreeHGlobal(buffer);
-            cgi((ErrorState*)((byte*)aet + 16));
+            cgi((ErrorState*)((byte*)activeGenerator + 16));
         }
     }
 

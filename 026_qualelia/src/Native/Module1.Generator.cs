@@ -13,7 +13,7 @@ using AGL = aglink::Module1;
 internal unsafe partial class Module1
 {
     /// <summary>The generator whose log receives error messages (null: messages are dropped).</summary>
-    static CS7AdbGen* aet;
+    static CS7AdbGen* activeGenerator;
 
     /// <summary>Set to abort the running conversion.</summary>
     internal static volatile bool AbortRequested;
@@ -47,7 +47,7 @@ internal unsafe partial class Module1
         generator->ProgressOffset = 0;
         generator->ProgressScale = 1f;
         AbortRequested = false;
-        aet = generator;
+        activeGenerator = generator;
         return generator;
     }
 
@@ -69,8 +69,8 @@ internal unsafe partial class Module1
         if (generator->State != IntPtr.Zero)
             GCHandle.FromIntPtr(generator->State).Free();
         generator->State = IntPtr.Zero;
-        if (aet == generator)
-            aet = null;
+        if (activeGenerator == generator)
+            activeGenerator = null;
     }
 
     internal static void AGL_CloseGenerator(CS7AdbGen* generator)
