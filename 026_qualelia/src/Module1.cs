@@ -949,8 +949,8 @@ internal unsafe partial class Module1
         // When activeGenerator is null, messages are dropped silently rather than causing a failure.
         if (activeGenerator != null)
         {
-            aur((ErrorState*)((byte*)activeGenerator + 16), message);
-            cgi((ErrorState*)((byte*)activeGenerator + 16));
+            WriteLogLine((ErrorState*)((byte*)activeGenerator + 16), message);
+            FlushLog((ErrorState*)((byte*)activeGenerator + 16));
         }
     }
 
@@ -958,12 +958,12 @@ internal unsafe partial class Module1
     {
         if (activeGenerator != null)
         {
-            // The managed text is converted to an ANSI copy for aur. That copy is freed right
-            // after aur returns and before cgi runs, so cgi must not depend on it.
+            // The managed text is converted to an ANSI copy for WriteLogLine. That copy is freed right
+            // after WriteLogLine returns and before FlushLog runs, so FlushLog must not depend on it.
             IntPtr buffer = Marshal.StringToHGlobalAnsi(text);
-            aur((ErrorState*)((byte*)activeGenerator + 16), (sbyte*)buffer.ToPointer());
+            WriteLogLine((ErrorState*)((byte*)activeGenerator + 16), (sbyte*)buffer.ToPointer());
             Marshal.FreeHGlobal(buffer);
-            cgi((ErrorState*)((byte*)activeGenerator + 16));
+            FlushLog((ErrorState*)((byte*)activeGenerator + 16));
         }
     }
 

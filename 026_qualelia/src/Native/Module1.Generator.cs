@@ -79,14 +79,14 @@ internal unsafe partial class Module1
     }
 
     /// <summary>Writes a line to a log.</summary>
-    internal static void aur(ErrorState* log, sbyte* message)
+    internal static void WriteLogLine(ErrorState* log, sbyte* message)
     {
         if (log->Writer != IntPtr.Zero)
             ((TextWriter)GCHandle.FromIntPtr(log->Writer).Target).WriteLine("{0:yyyy-MM-dd HH:mm:ss} {1}", DateTime.Now, new string(message));
     }
 
     /// <summary>Flushes a log.</summary>
-    internal static void cgi(ErrorState* log)
+    internal static void FlushLog(ErrorState* log)
     {
         if (log->Writer != IntPtr.Zero)
             ((TextWriter)GCHandle.FromIntPtr(log->Writer).Target).Flush();
