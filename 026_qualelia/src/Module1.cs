@@ -639,8 +639,8 @@ internal unsafe partial class Module1
 
     internal static void* DeleteAdbGenerator(CS7AdbGen* generator, uint flags)
     {
-        bqn(generator);
-        // Bit 0 of the flags decides whether the 88-byte block is also freed after bqn. Without
+        TearDownAdbGenerator(generator);
+        // Bit 0 of the flags decides whether the 88-byte block is also freed after TearDownAdbGenerator. Without
         // that bit, only the contents are torn down and the memory stays with the caller.
         if ((flags & 1u) != 0u)
         {

@@ -57,7 +57,7 @@ internal unsafe partial class Module1
     }
 
     /// <summary>Tears the generator down: closes its log and releases its state.</summary>
-    internal static void bqn(CS7AdbGen* generator)
+    internal static void TearDownAdbGenerator(CS7AdbGen* generator)
     {
         if (generator->Log.Writer != IntPtr.Zero)
         {
@@ -75,7 +75,7 @@ internal unsafe partial class Module1
 
     internal static void AGL_CloseGenerator(CS7AdbGen* generator)
     {
-        bqn(generator);
+        TearDownAdbGenerator(generator);
     }
 
     /// <summary>Writes a line to a log.</summary>
