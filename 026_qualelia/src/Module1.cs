@@ -233,7 +233,7 @@ internal unsafe partial class Module1
 
     internal static CStringBuffer* SkipToStringEnd(CStringBuffer* str)
     {
-        return blg(blh(str));
+        return TrimLeadingWhiteSpace(TrimTrailingWhiteSpace(str));
     }
 
     internal static int FindCharIndex(CStringBuffer* str, sbyte ch, int start)

@@ -238,14 +238,14 @@ internal unsafe partial class Module1
     }
 
     /// <summary>Removes trailing white space.</summary>
-    internal static CStringBuffer* blh(CStringBuffer* str)
+    internal static CStringBuffer* TrimTrailingWhiteSpace(CStringBuffer* str)
     {
         Assign((StringData*)str, ToManaged((StringData*)str).TrimEnd());
         return str;
     }
 
     /// <summary>Removes leading white space.</summary>
-    internal static CStringBuffer* blg(CStringBuffer* str)
+    internal static CStringBuffer* TrimLeadingWhiteSpace(CStringBuffer* str)
     {
         Assign((StringData*)str, ToManaged((StringData*)str).TrimStart());
         return str;
