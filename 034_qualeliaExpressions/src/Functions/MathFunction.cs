@@ -14,22 +14,22 @@ namespace qualelia.Expressions.Functions
     {
         static readonly Dictionary<FunctionType, Func<double[], double>> formulas = new Dictionary<FunctionType, Func<double[], double>>
         {
-            { FunctionType.Or, a => B(a[0] >= 0.5 || a[1] >= 0.5) },
-            { FunctionType.Xor, a => B((a[0] >= 0.5) != (a[1] >= 0.5)) },
-            { FunctionType.And, a => B(a[0] >= 0.5 && a[1] >= 0.5) },
-            { FunctionType.NotEqual, a => B(a[0] != a[1]) },
-            { FunctionType.Equal, a => B(a[0] == a[1]) },
-            { FunctionType.GreaterOrEqual, a => B(a[0] >= a[1]) },
-            { FunctionType.LessOrEqual, a => B(a[0] <= a[1]) },
-            { FunctionType.Greater, a => B(a[0] > a[1]) },
-            { FunctionType.Less, a => B(a[0] < a[1]) },
+            { FunctionType.Or, a => FromBool(a[0] >= 0.5 || a[1] >= 0.5) },
+            { FunctionType.Xor, a => FromBool((a[0] >= 0.5) != (a[1] >= 0.5)) },
+            { FunctionType.And, a => FromBool(a[0] >= 0.5 && a[1] >= 0.5) },
+            { FunctionType.NotEqual, a => FromBool(a[0] != a[1]) },
+            { FunctionType.Equal, a => FromBool(a[0] == a[1]) },
+            { FunctionType.GreaterOrEqual, a => FromBool(a[0] >= a[1]) },
+            { FunctionType.LessOrEqual, a => FromBool(a[0] <= a[1]) },
+            { FunctionType.Greater, a => FromBool(a[0] > a[1]) },
+            { FunctionType.Less, a => FromBool(a[0] < a[1]) },
             { FunctionType.Subtract, a => a[0] - a[1] },
             { FunctionType.Add, a => a[0] + a[1] },
             { FunctionType.Divide, a => a[0] / a[1] },
             { FunctionType.Multiply, a => a[0] * a[1] },
             { FunctionType.Mod, a => a[0] % a[1] },
             { FunctionType.UnaryMin, a => -a[0] },
-            { FunctionType.Not, a => B(a[0] < 0.5) },
+            { FunctionType.Not, a => FromBool(a[0] < 0.5) },
             { FunctionType.Min, a => { double m = a[0]; for (int i = 1; i < a.Length; i++) m = Math.Min(m, a[i]); return m; } },
             { FunctionType.Max, a => { double m = a[0]; for (int i = 1; i < a.Length; i++) m = Math.Max(m, a[i]); return m; } },
             { FunctionType.Avg2, a => { double s = 0; foreach (double v in a) s += v; return s / a.Length; } },
@@ -53,7 +53,7 @@ namespace qualelia.Expressions.Functions
             { FunctionType.If, a => a[0] >= 0.5 ? a[1] : a[2] },
         };
 
-        static double B(bool b)
+        static double FromBool(bool b)
         {
             return b ? 1.0 : 0.0;
         }
