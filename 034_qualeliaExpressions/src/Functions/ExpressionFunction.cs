@@ -149,8 +149,7 @@ namespace qualelia.Expressions.Functions
             StringBuilder sb = new StringBuilder();
             if (info.type == FunctionType.UnaryMin)
                 return "-" + ((IExpressionItem)items[0]).GetFullExpression(helper);
-            bool bOperator = Array.IndexOf(FunctionTable.Operators, info) >= 0;
-            if (bOperator)
+            if (Array.IndexOf(FunctionTable.Operators, info) >= 0)
                 return "(" + ((IExpressionItem)items[0]).GetFullExpression(helper) + " " + info.Name + " " + ((IExpressionItem)items[1]).GetFullExpression(helper) + ")";
             sb.Append(info.Name).Append('(');
             for (int i = 0; i < items.Count; i++)
