@@ -34,7 +34,7 @@ public unsafe class IoDriver
     }
 
     /// <summary>PCI data of the board of the interface; null when there is no such board.</summary>
-    public PciInfo iora(PhysId id)
+    public PciInfo GetPciInfo(PhysId id)
     {
         Board board = BoardOf(id);
         if (board == null)

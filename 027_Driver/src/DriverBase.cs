@@ -15,7 +15,7 @@ public abstract class DriverBase : iocbrd
    /// </summary>
    public virtual string[] GetDeviceNames(PhysId physId)
    {
-      PciInfo pci = Host.iora(physId);
+      PciInfo pci = Host.GetPciInfo(physId);
       IoChannel boardType = Host.ioqt(physId, 1);
       if (pci != null && boardType != null)
          return new FirmwareLoader().ReadBlocks(boardType, pci.DeviceId, false); // drviv.RunMemoryTest is FirmwareLoader.ReadBlocks
