@@ -22,7 +22,7 @@ internal static class DriverLink
     /// <summary>A driver part attaches only to a link whose board memory the driver maps.</summary>
     public static void Require(IoDriver host, PhysId link)
     {
-        if (host.ioqt(link, 1) == null)
+        if (host.GetChannel(link, 1) == null)
             throw new CDriverException("ErrDriverLinkNotFound", 0xE0000002u, link.ToString());
     }
 }

@@ -43,7 +43,7 @@ public unsafe class IoDriver
     }
 
     /// <summary>The memory channel (1) of the interface's board as a region; null for other channels or no board.</summary>
-    public IoChannel ioqt(PhysId id, int channel)
+    public IoChannel GetChannel(PhysId id, int channel)
     {
         Board board = BoardOf(id);
         if (board == null || channel != MemoryChannel)

@@ -16,7 +16,7 @@ public abstract class DriverBase : iocbrd
    public virtual string[] GetDeviceNames(PhysId physId)
    {
       PciInfo pci = Host.GetPciInfo(physId);
-      IoChannel boardType = Host.ioqt(physId, 1);
+      IoChannel boardType = Host.GetChannel(physId, 1);
       if (pci != null && boardType != null)
          return new FirmwareLoader().ReadBlocks(boardType, pci.DeviceId, false); // drviv.RunMemoryTest is FirmwareLoader.ReadBlocks
       return null;

@@ -98,7 +98,7 @@ public partial class LinkRegisterDriver : DriverBase, InterruptConfig
 
    public virtual iocbqv CreateSession(PhysId physId)
    {
-      IoChannel boardType = Host.ioqt(physId, 1);
+      IoChannel boardType = Host.GetChannel(physId, 1);
 
       if (boardType != null)
          return new LinkSession(physId, this, boardType);

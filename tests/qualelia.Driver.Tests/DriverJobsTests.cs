@@ -100,7 +100,7 @@ public class DriverJobsTests : IDisposable
             Board.Plug(new Board(0x1054));
             IoDriver driver = new IoDriver();
             PhysId link = new PhysId(PcInterfaceType.cPci, 0);
-            IoChannel memory = driver.ioqt(link, 1);
+            IoChannel memory = driver.GetChannel(link, 1);
 
             Assert.True(new Loader().Load(file, memory, false));
             Assert.Equal(Idents, new FirmwareLoader().ReadBlocks(memory, 0x1054, false));
