@@ -185,8 +185,8 @@ internal partial class Module1
 
     internal static unsafe sbyte* GetConnectionTypeName(S_CONN* self)
     {
-        // The type number at offset 12 is turned into a display name by bte.
-        return bte(*(int*)((byte*)self + 12));
+        // The type number at offset 12 is turned into a display name by GetTypeName.
+        return GetTypeName(*(int*)((byte*)self + 12));
     }
 
     /// <summary>

@@ -159,7 +159,7 @@ internal unsafe partial class Module1
     }
 
     /// <summary>The name of a type number as a module-owned text.</summary>
-    internal static sbyte* bte(int type)
+    internal static sbyte* GetTypeName(int type)
     {
         int index = type >= 0 && type < TypeNames.Length ? type : TypeNames.Length;
         lock (typeNameTexts)

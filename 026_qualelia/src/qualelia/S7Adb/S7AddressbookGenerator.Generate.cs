@@ -176,7 +176,7 @@ namespace qualelia.S7Adb
             writer.WriteLine("{0}{1}\t{2}\t{3}", indent, block.Name, block.Signals.Count, block.Blocks.Count);
             foreach (CDPSignal s in block.Signals)
                 writer.WriteLine("{0}\t{1}\t{2}\t{3}\t{4}\t{5}", indent, s.Name, s.Operand,
-                    new string(NativeMethods.bte(s.DataType)), s.IsInput ? "I" : "O", s.Comment);
+                    new string(NativeMethods.GetTypeName(s.DataType)), s.IsInput ? "I" : "O", s.Comment);
             foreach (CDPBlock child in block.Blocks)
                 WriteBlock(writer, child, level + 1);
         }
