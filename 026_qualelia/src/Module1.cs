@@ -1107,7 +1107,7 @@ internal unsafe partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool HasStringResourceId(CStringBuffer* str, uint id)
     {
-        return bcm(str, id, 0);
+        return LoadModuleString(str, id, 0);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -1118,7 +1118,7 @@ internal unsafe partial class Module1
         // Any other pointer, and null, returns false without loading anything.
         if (resource != null && ((nint)resource & -65536) == 0)
         {
-            bcm(str, (ushort)(nint)resource, 0);
+            LoadModuleString(str, (ushort)(nint)resource, 0);
             loaded = true;
         }
         return loaded;

@@ -184,7 +184,7 @@ internal unsafe partial class Module1
     };
 
     /// <summary>Loads a text of the module's string table; false for an unknown id.</summary>
-    internal static bool bcm(CStringBuffer* str, uint id, int instance)
+    internal static bool LoadModuleString(CStringBuffer* str, uint id, int instance)
     {
         if (id == 0 || id >= ModuleStrings.Length)
             return false;
