@@ -1,4 +1,4 @@
-// The data store settings of ClientInstanceControl (from ClientInstanceControl.3.cs, unchanged but
+// The data store settings of ClientInstanceControl (from ClientInstanceControl.HdServerAndDocking.cs, unchanged but
 // for "partial"): the client's data store menu entry opens the data store dialog ibagn.
 using System.Windows.Forms;
 
