@@ -36,7 +36,7 @@ public class a4_DpmsS7RequestTests
             Assert.Same(page, ((iomjp)page.FindForm()).iomt["DpmsS7RequestModuleControl"]);
             var tabs = Find<Crownwood.DotNetMagic.Controls.TabControl>(page);
             tabs.SelectedTab = tabs.TabPages.Cast<Crownwood.DotNetMagic.Controls.TabPage>().Single(t => t.Control is DpmsDiagnoseControl);
-            var provider = new qualelia.Client.IoManager.Tests.Slice2LinkProvider();
+            var provider = new qualelia.Client.IoManager.Tests.LinkDiagnoseProvider();
             page.RefreshDiagnoseControl(provider);
             Assert.Equal(qualelia.DiagCommandType.GetS7RequestSystemDiag, provider.Commands.Single().Item1);
             Assert.Equal(1000000 + ((iocsn)Find<PropertyGrid>(page, "propGrid").SelectedObject).ModuleNr, provider.Commands.Single().Item2);

@@ -17,7 +17,7 @@ namespace qualelia.Client.IoManager.Tests
         {
             iocagx config = ApplyOnPage<SMFlexModuleControl>(PcInterfaceType.Anx, ModuleType.SMFlex, "SM1", page =>
             {
-                var provider = new Slice2LinkProvider();
+                var provider = new LinkDiagnoseProvider();
                 ((iomih)page).ionl(provider);
                 Assert.Equal(new[] { DiagnoseRequestType.ReadModuleData, DiagnoseRequestType.ReadModuleData }, provider.Requests.Select(r => r.RequestType).ToArray());
                 var signals = ((iomjl)page).iomdd.Module.Links[0].iocag.Cast<FlexAnalogSignal>().ToArray();
@@ -44,7 +44,7 @@ namespace qualelia.Client.IoManager.Tests
             var sent = new System.Collections.Generic.List<SendXmlFileArgs>();
             ApplyOnPage<SMFlexModuleControl>(PcInterfaceType.Anx, ModuleType.SMFlex, "SM1", page =>
             {
-                var provider = new Slice2LinkProvider();
+                var provider = new LinkDiagnoseProvider();
                 provider.Answer = (command, args) =>
                 {
                     sent.Add((SendXmlFileArgs)args);

@@ -19,7 +19,7 @@ namespace qualelia.Client.IoManager.Tests
             ApplyOnPage<PnTapModuleControl>(PcInterfaceType.Anx, ModuleType.CPCI5565, "PNMaster", page =>
             {
                 qualelia.ServerConfig.DpmsDeviceControl.ClearDeviceCache();
-                var provider = new Slice2LinkProvider { Answer = (c, a) => c == DiagCommandType.PnDeviceDiag && (string)a == "10.9.8.2" ? (object)7 : null };
+                var provider = new LinkDiagnoseProvider { Answer = (c, a) => c == DiagCommandType.PnDeviceDiag && (string)a == "10.9.8.2" ? (object)7 : null };
                 ((iomih)page).ionl(provider);
                 var devices = new List<CPNDeviceShortInfo> { new CPNDeviceShortInfo { Key = 3, Name = "alpha" } };
                 ((iomih)page).iomac("tap", provider.RequestId, new object[] { devices });

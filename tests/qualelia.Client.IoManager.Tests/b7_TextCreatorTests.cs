@@ -23,7 +23,7 @@ namespace qualelia.Client.IoManager.Tests
                     modeButton.PerformClick();
                 try
                 {
-                    var provider = new Slice2LinkProvider();
+                    var provider = new LinkDiagnoseProvider();
                     ((iomih)page).ionl(provider);
                     var request = provider.Requests.Single(r => r.RequestType == DiagnoseRequestType.TextChannelValue);
                     int index = System.Array.IndexOf(provider.Requests, request);

@@ -89,7 +89,7 @@ public class e3_CompactModulePageTests
     public void DpmsPageShowsTheUnitValuesByIdAndAsksForTheShownPage()
     {
         var unit = Unit(out _, out var dpms);
-        var provider = new Slice2LinkProvider();
+        var provider = new LinkDiagnoseProvider();
         using (var form = new Form { Size = new System.Drawing.Size(600, 600) })
         using (var page = new Page(true) { Dock = DockStyle.Fill })
         {

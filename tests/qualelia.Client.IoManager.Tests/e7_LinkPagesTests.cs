@@ -45,7 +45,7 @@ namespace qualelia.Client.IoManager.Tests
         [Fact]
         public void L2BLinkNodeShowsItsSlavesAndReadsItsLink()
         {
-            Slice2LinkProvider provider = new Slice2LinkProvider();
+            LinkDiagnoseProvider provider = new LinkDiagnoseProvider();
             provider.Memory[150] = System.BitConverter.GetBytes((short)40).Concat(Encoding.ASCII.GetBytes("MICRO-ID")).ToArray();
             iocagx applied = WindowPages.ApplyOnPage<JallaNex.FormAddDialog.L2BInterfaceLinkControl>(config => ThreeLinks(config, PcInterfaceType.L2B), window => AfterFirstLink(window, PcInterfaceType.L2B, 2), page =>
             {
@@ -65,7 +65,7 @@ namespace qualelia.Client.IoManager.Tests
         [Fact]
         public void GcomLinkNodeGroupsItsMessagesByItsLinksSettings()
         {
-            Slice2LinkProvider provider = new Slice2LinkProvider();
+            LinkDiagnoseProvider provider = new LinkDiagnoseProvider();
             iocagx applied = WindowPages.ApplyOnPage<GcomInterfaceLinkControl>(config =>
             {
                 iocaaa gcom = (iocaaa)ThreeLinks(config, PcInterfaceType.Gcom);
@@ -92,7 +92,7 @@ namespace qualelia.Client.IoManager.Tests
         [Fact]
         public void PcmciaLinkNodeReadsTheCard()
         {
-            Slice2LinkProvider provider = new Slice2LinkProvider();
+            LinkDiagnoseProvider provider = new LinkDiagnoseProvider();
             WindowPages.ApplyOnPage<PcmciaInterfaceControl>(config => config.iocad(new PhysId(PcInterfaceType.Pcmcia, 0)), window => LinkNode(window, PcInterfaceType.Pcmcia, 0), page =>
             {
                 ((iomih)page).ionl(provider);
@@ -204,7 +204,7 @@ namespace qualelia.Client.IoManager.Tests
         [Fact]
         public void EmptySlotShowsItsFobLinksValues()
         {
-            Slice2LinkProvider provider = new Slice2LinkProvider();
+            LinkDiagnoseProvider provider = new LinkDiagnoseProvider();
             provider.Answer = (command, args) => (int)FobLinkModeEnum.fmReal;
             iocagx applied = WindowPages.ApplyOnPage<jallaNex.DummyModuleControl>(PcInterfaceType.FobF, ModuleType.Analog, "EmptySlot", page =>
             {

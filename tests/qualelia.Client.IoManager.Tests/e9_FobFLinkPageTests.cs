@@ -23,7 +23,7 @@ namespace qualelia.Client.IoManager.Tests
         public void FobFLinkNodeReadsTheCardByItsLink()
         {
             int id = (int)new PhysId(PcInterfaceType.FobF, 0, 0);
-            Slice2LinkProvider card = new Slice2LinkProvider();
+            LinkDiagnoseProvider card = new LinkDiagnoseProvider();
             card.Memory[150] = BitConverter.GetBytes((short)40).Concat(Encoding.ASCII.GetBytes("FOBF-PCI")).ToArray();
             card.Memory[192] = BitConverter.GetBytes(262144);
             card.Memory[224] = new byte[] { 1 };

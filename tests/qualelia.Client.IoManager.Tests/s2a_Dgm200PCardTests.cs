@@ -33,7 +33,7 @@ public class s2a_Dgm200PCardTests
                 Application.DoEvents();
                 iomis page = All(window).OfType<iomis>().Single();
 
-                var provider = new Slice2LinkProvider();
+                var provider = new LinkDiagnoseProvider();
                 provider.Answer = (c, a) => c == DiagCommandType.GetPciInfo ? new PciInfo { BusNr = 3, SlotNr = 5, Mem_Address = 0x1F000, Mem_Length = 0x400 } : null;
                 page.ionl(provider);
                 Assert.Equal("3", Text(page, "tbBusNr"));

@@ -34,7 +34,7 @@ namespace qualelia.Client.IoManager.Tests
                 var diagnostics = Assert.IsAssignableFrom<PVIXplorerDiagnoseControl>(diagnosticsTab.Control);
                 diagnosticsTab.Selected = true;
 
-                var provider = new Slice2LinkProvider();
+                var provider = new LinkDiagnoseProvider();
                 page.ionl(provider);
                 DiagnoseRequest request = Assert.Single(provider.Requests);
                 Assert.Equal(DiagnoseRequestType.PVIModDiag, request.RequestType);

@@ -19,7 +19,7 @@ public class s2c_CodesysDiagnoseTests
     public void DiagnosticsTabAsksForTheShownSignalsAndShowsTheVariables()
     {
         CCodesysModuleConfig module = Assert.IsType<CCodesysModuleConfig>(iocagx.iocbu(Path.Combine(data, "SymbolModules.IoConfig.xml")).ioccm[1]);
-        var provider = new Slice2LinkProvider();
+        var provider = new LinkDiagnoseProvider();
         using (var window = new iomjp(new ServerManager(new ServerState(), null, null), "127.0.0.1", null, null))
         {
             var page = Assert.IsType<qualelia.Client.CodesysAnalyzerModuleControl>(window.iomao(module.Links[0]).iopc());

@@ -20,7 +20,7 @@ public class s2c_OpcUaClientDiagnoseTests
     {
         iocagx config = iocagx.iocbu(Path.Combine(data, "OpcUaClientModule.IoConfig.xml"));
         iocanq module = Assert.IsType<iocanq>(config.ioccm[0]);
-        var provider = new Slice2LinkProvider();
+        var provider = new LinkDiagnoseProvider();
         using (var window = new iomjp(new ServerManager(new ServerState(), null, null), "127.0.0.1", null, null))
         {
             var page = Assert.IsType<iomann>(window.iomao(module.Links[0]).iopc());

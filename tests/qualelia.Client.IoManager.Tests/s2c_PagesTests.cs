@@ -42,7 +42,7 @@ public class s2c_PagesTests
     [Fact]
     public void InspectraThreadPageShowsTheModulesAndLoads()
     {
-        var provider = new Slice2LinkProvider();
+        var provider = new LinkDiagnoseProvider();
         var requests = new List<DiagnoseRequest>();
         using (var page = new InspectraThreadDiagnoseControl())
         {

@@ -29,7 +29,7 @@ public class s2e_Fox32Tests
             ((iomid)page).iomay();
             Assert.Equal("Mill line", module.Name);
 
-            var provider = new Slice2LinkProvider();
+            var provider = new LinkDiagnoseProvider();
             ((iomih)page).ionl(provider);
             DiagnoseRequest request = Assert.Single(provider.Requests);
             Assert.Equal(DiagnoseRequestType.DIAGSHM, request.RequestType);

@@ -39,7 +39,7 @@ public class s3b_CpnVariablesTests
                 var page = All(window).OfType<CpnControllerVariablesControl>().Single();
                 iocals link = ((iommg)moduleNode.Tag).iomf.Links[0];
 
-                var provider = new Slice2LinkProvider();
+                var provider = new LinkDiagnoseProvider();
                 page.ionl(provider);
                 DiagnoseRequest request = provider.Requests.Single();
                 Assert.Equal(DiagnoseRequestType.ReadCpnVars, request.RequestType);

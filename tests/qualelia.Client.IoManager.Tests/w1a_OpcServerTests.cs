@@ -27,7 +27,7 @@ namespace qualelia.Client.IoManager.Tests
         {
             using (var page = new OPCServerControl())
             {
-                var provider = new Slice2LinkProvider();
+                var provider = new LinkDiagnoseProvider();
                 page.ionl(provider);
                 Assert.Equal(DiagnoseRequestType.DRT_OpenConnectionStatistics, provider.Requests[0].RequestType);
                 page.iomac("", provider.RequestId, new object[] { new OPCStatistics { NrClients = 3, UpdateTime = 0 } });

@@ -24,7 +24,7 @@ public class w2b_TextInterfaceTests
             DataInterfaceControl page = Assert.IsType<DataInterfaceControl>(node.iopc());
             ((iomid)page).iomax(node.iopa(), null);
 
-            var provider = new Slice2LinkProvider();
+            var provider = new LinkDiagnoseProvider();
             ((iomih)page).ionl(provider);
             DiagnoseRequest request = Assert.Single(provider.Requests);
             Assert.Equal(DiagnoseRequestType.TechnoConnDiag, request.RequestType);

@@ -19,7 +19,7 @@ public class w4_MelsecDiagnoseTests
         config.iocz(module);
         iocals link = module.Links[0];
         link.iocag = new[] { new iocajy { SignalNr = 0, Name = "Level", Active = true, iojh = "D100" } };
-        var provider = new Slice2LinkProvider();
+        var provider = new LinkDiagnoseProvider();
         using (iomjp window = new iomjp(new ServerManager(new ServerState(), null, null), "127.0.0.1", null, null))
         {
             window.Show();

@@ -21,7 +21,7 @@ public class w4_MmsDiagnoseTests
         iocals link = module.Links[0];
         link.iocag = new[] { new ioclp { SignalNr = 0, Name = "Temp" }, new ioclp { SignalNr = 1, Name = "Speed" } };
         link.iocah = new[] { new ioclp { SignalNr = 0, Digital = true, Name = "Breaker" } };
-        var provider = new Slice2LinkProvider();
+        var provider = new LinkDiagnoseProvider();
         using (iomjp window = new iomjp())
         {
             var page = Assert.IsType<MmsModuleControl>(window.iomao(link).iopc());

@@ -19,7 +19,7 @@ namespace qualelia.Client.IoManager.Tests
             iocagx config = ApplyOnPage<DpmsBusControl>(PcInterfaceType.Anx, ModuleType.UD9205_20_3X, "Dpms", page =>
             {
                 qualelia.ServerConfig.DpmsDeviceControl.ClearDeviceCache();
-                var provider = new Slice2LinkProvider { Answer = (c, a) => c == DiagCommandType.DeviceDiag && (string)a == "10.9.8.5" ? (object)9 : null };
+                var provider = new LinkDiagnoseProvider { Answer = (c, a) => c == DiagCommandType.DeviceDiag && (string)a == "10.9.8.5" ? (object)9 : null };
                 ((iomih)page).ionl(provider);
                 Assert.Equal(2, provider.Requests.Length);
                 Assert.Equal(DiagnoseRequestType.DpmsDeviceStatus, provider.Requests[0].RequestType);
@@ -56,7 +56,7 @@ namespace qualelia.Client.IoManager.Tests
                 form.Show();
                 ((iomid)page).iomax(null, new DpmsModule { IpAddress = "10.9.8.4" });
                 qualelia.ServerConfig.DpmsDeviceControl.ClearDeviceCache();
-                var provider = new Slice2LinkProvider { Answer = (c, a) => c == DiagCommandType.DeviceDiag && (string)a == "10.9.8.4" ? (object)9 : null };
+                var provider = new LinkDiagnoseProvider { Answer = (c, a) => c == DiagCommandType.DeviceDiag && (string)a == "10.9.8.4" ? (object)9 : null };
                 ((iomih)page).ionl(provider);
                 Assert.Equal(DiagnoseRequestType.DpmsDeviceStatus, provider.Requests.Single().RequestType);
                 Assert.Equal(9, provider.Requests.Single().Id);
@@ -86,7 +86,7 @@ namespace qualelia.Client.IoManager.Tests
                 Find<Crownwood.DotNetMagic.Controls.TabControl>(page).SelectedIndex = 1;
                 Application.DoEvents();
                 qualelia.ServerConfig.DpmsDeviceControl.ClearDeviceCache();
-                var provider = new Slice2LinkProvider { Answer = (c, a) => c == DiagCommandType.DeviceDiag && (string)a == "10.9.8.5" ? (object)9 : null };
+                var provider = new LinkDiagnoseProvider { Answer = (c, a) => c == DiagCommandType.DeviceDiag && (string)a == "10.9.8.5" ? (object)9 : null };
                 ((iomih)page).ionl(provider);
                 Assert.Equal(1, provider.Requests.Last().Offset);
 

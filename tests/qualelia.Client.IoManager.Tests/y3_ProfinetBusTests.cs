@@ -22,7 +22,7 @@ namespace qualelia.Client.IoManager.Tests
                 Assert.Equal("Sinamics", Find<TextBox>(page, "tbMode").Text);
 
                 qualelia.ServerConfig.DpmsDeviceControl.ClearDeviceCache();
-                var provider = new Slice2LinkProvider { Answer = (c, a) => c == DiagCommandType.PnDeviceDiag && (string)a == "10.9.8.7" ? (object)4 : null };
+                var provider = new LinkDiagnoseProvider { Answer = (c, a) => c == DiagCommandType.PnDeviceDiag && (string)a == "10.9.8.7" ? (object)4 : null };
                 ((iomih)page).ionl(provider);
                 DiagnoseRequest request = provider.Requests.Single();
                 Assert.Equal(DiagnoseRequestType.PN, request.RequestType);
@@ -67,7 +67,7 @@ namespace qualelia.Client.IoManager.Tests
                 var page = Assert.IsType<PNDiagSnifferControl>(tap.iopc());
                 ((iomid)page).iomax(tap.iopa(), 2);
                 qualelia.ServerConfig.DpmsDeviceControl.ClearDeviceCache();
-                var provider = new Slice2LinkProvider { Answer = (c, a) => c == DiagCommandType.PnDeviceDiag && (string)a == "10.9.8.6" ? (object)5 : null };
+                var provider = new LinkDiagnoseProvider { Answer = (c, a) => c == DiagCommandType.PnDeviceDiag && (string)a == "10.9.8.6" ? (object)5 : null };
                 ((iomih)page).ionl(provider);
                 DiagnoseRequest request = provider.Requests.Single();
                 Assert.Equal(DiagnoseRequestType.SnifferStatusPN, request.RequestType);

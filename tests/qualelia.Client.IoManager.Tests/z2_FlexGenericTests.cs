@@ -19,7 +19,7 @@ namespace qualelia.Client.IoManager.Tests
             {
                 var tabs = Find<Crownwood.DotNetMagic.Controls.TabControl>(page, "xmcTab");
                 tabs.SelectedTab = tabs.TabPages.Cast<Crownwood.DotNetMagic.Controls.TabPage>().Single(p => p.Name == "xpageSignals");
-                var provider = new Slice2LinkProvider();
+                var provider = new LinkDiagnoseProvider();
                 ((iomih)page).ionl(provider);
                 Assert.Equal(DiagnoseRequestType.ReadModuleData, provider.Requests.Single().RequestType);
                 ((iomih)page).iomac("flex", provider.RequestId, new object[] { new object[] { 21.5, 3.0 } });

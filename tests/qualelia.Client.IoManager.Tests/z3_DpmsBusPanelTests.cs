@@ -16,7 +16,7 @@ namespace qualelia.Client.IoManager.Tests
             ApplyOnPage<DpmsBusControl>(PcInterfaceType.Anx, ModuleType.UD9205_20_3X, "Dpms", page =>
             {
                 qualelia.ServerConfig.DpmsDeviceControl.ClearDeviceCache();
-                var provider = new Slice2LinkProvider { Answer = (c, a) => c == DiagCommandType.DeviceDiag ? (object)9 : null };
+                var provider = new LinkDiagnoseProvider { Answer = (c, a) => c == DiagCommandType.DeviceDiag ? (object)9 : null };
                 ((iomih)page).ionl(provider);
                 int block = System.Runtime.InteropServices.Marshal.SizeOf(typeof(iomakj));
                 byte[] bus = new byte[block + 127];

@@ -21,7 +21,7 @@ namespace qualelia.Client.IoManager.Tests
                 Assert.Equal("Sinamics", Find<TextBox>(tabs.TabPages[1], "tbMode").Text);
 
                 qualelia.ServerConfig.DpmsDeviceControl.ClearDeviceCache();
-                var provider = new Slice2LinkProvider { Answer = (c, a) => c == DiagCommandType.PnDeviceDiag && (string)a == "10.9.8.5" ? (object)3 : null };
+                var provider = new LinkDiagnoseProvider { Answer = (c, a) => c == DiagCommandType.PnDeviceDiag && (string)a == "10.9.8.5" ? (object)3 : null };
                 tabs.SelectedIndex = 1;
                 ((iomih)page).ionl(provider);
                 DiagnoseRequest request = provider.Requests.Single();

@@ -20,7 +20,7 @@ namespace qualelia.Client.IoManager.Tests
             ApplyOnPage<PnTapModuleControl>(PcInterfaceType.Anx, ModuleType.CPCI5565, "PNMaster", page =>
             {
                 qualelia.ServerConfig.DpmsDeviceControl.ClearDeviceCache();
-                var provider = new Slice2LinkProvider { Answer = (c, a) => c == DiagCommandType.PnDeviceDiag && (string)a == "10.9.8.2" ? (object)7 : null };
+                var provider = new LinkDiagnoseProvider { Answer = (c, a) => c == DiagCommandType.PnDeviceDiag && (string)a == "10.9.8.2" ? (object)7 : null };
                 ((iomih)page).ionl(provider);
                 DiagnoseRequest request = provider.Requests.Single();
                 Assert.Equal(DiagnoseRequestType.PNSnifferDeviceList, request.RequestType);

@@ -18,7 +18,7 @@ public class z6_DGM200ETests
     {
         iocagx config = ApplyOnPage<DGM200EInterfaceControl>(PcInterfaceType.DGM200E, page =>
         {
-            var provider = new Slice2LinkProvider();
+            var provider = new LinkDiagnoseProvider();
             ((iomih)page).ionl(provider);
             Assert.Equal(DiagnoseRequestType.DGM200EDiag, provider.Requests.Single().RequestType);
 

@@ -1,0 +1,75 @@
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using qualelia.IoConfiguration;
+using Xunit;
+using static qualelia.Client.IoManager.Tests.WindowPages;
+
+namespace qualelia.Client.IoManager.Tests
+{
+    public class Iec61850ServerTests
+    {
+        // The IEC 61850 server interface's page (Iec61850ServerConfigControl) edits the configuration's server:
+        // a new IED name reaches the server with Apply and is read back with the configuration, and the
+        // server's CID export is an SCL file the IEC 61850 client's address book reads (its LLN0 attributes).
+        [Fact]
+        public void ServerNameIsAppliedAndExportedAsCid()
+        {
+            string cid = Path.GetTempFileName();
+            try
+            {
+                iockg server = ApplyOnPage<Iec61850ServerConfigControl>("Ethernet_61850_Server",
+                    page => Find<TextBox>(page, "tbIedName").Text = "Relay9").Iec61850Server;
+                Assert.Equal("Relay9", server.Name);
+                server.GetCid("host", "10.0.0.5").Save(cid);
+                var book = new Iec61850AddressBook(cid);
+                book.ioca();
+                Assert.True(book.ioca("Relay9LD0/LLN0.Mod.stVal [ST]", out iocadj attribute));
+                Assert.False(book.ioca("Relay9LD0/LLN0.Mod.stVal [MX]", out attribute));
+            }
+            finally
+            {
+                File.Delete(cid);
+            }
+        }
+
+        // Deleting a data object that a data set entry references asks first (IEC61850_AttributeIsReferenced
+        // lists the entries); answering No keeps it.
+        [Fact]
+        public void DeletingAReferencedDataObjectAsksFirst()
+        {
+            iockg server = new iocagx().Iec61850Server;
+            iockh device = server.ioca[0];
+            var lln0 = (iockq)device.LogicalNodes.First();
+            iockt mod = ((iockk)lln0).iocb.First(o => o.Name == "Mod");
+            lln0.iocb.ioca().ioca(device.Name, lln0, mod.Name, "stVal", Iec61850FC.ST);
+            using (var form = new Form())
+            using (var tree = new iomafy { Dock = DockStyle.Fill })
+            {
+                form.Controls.Add(tree);
+                form.Show();
+                tree.ViewType = iomafx.iomb;
+                tree.Iec61850ServerCfg = server;
+                tree.SelectedNode = tree.GetNodeFromKey(mod.iofr);
+                int asked = 0;
+                using (var timer = new Timer { Interval = 50 })
+                {
+                    timer.Tick += (s, e) =>
+                    {
+                        Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name.Contains("MessageBox"));
+                        if (box == null)
+                            return;
+                        asked++;
+                        box.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(c.Controls.Cast<Control>())).OfType<Button>()
+                            .First(b => b.Text.Replace("&", "") == "No").PerformClick();
+                    };
+                    timer.Start();
+                    typeof(iomafy).GetMethod("OnDeleteClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                        .Invoke(tree, new object[] { tree, System.EventArgs.Empty });
+                }
+                Assert.Equal(1, asked);
+                Assert.Contains(mod, ((iockk)lln0).iocb);
+            }
+        }
+    }
+}
