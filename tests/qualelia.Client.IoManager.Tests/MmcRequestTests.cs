@@ -1,0 +1,29 @@
+using System.Linq;
+using System.Windows.Forms;
+using qualelia.IoConfiguration;
+using static qualelia.Client.IoManager.Tests.WindowPages;
+using Xunit;
+
+public class MmcRequestTests
+{
+    // An MMC request interface's node opens its page (iomwr); the port, time-out, address book and dead CPU
+    // handling entered there reach the server's I/O configuration with Apply and are read back.
+    [Fact]
+    public void MmcSettingsAreApplied()
+    {
+        iocagx config = ApplyOnPage<qualelia.Client.iomwr>(PcInterfaceType.MmcRequest, page =>
+        {
+            Find<CheckBox>(page, "ckActive").Checked = true;
+            Find<NumericUpDown>(page, "spPortNr").Value = 4711;
+            Find<NumericUpDown>(page, "spTimeout").Value = 30;
+            Find<TextBox>(page, "tbPath").Text = @"\\acq\mmc\books";
+            Find<CheckBox>(page, "ckIgnore").Checked = true;
+        });
+        var mmc = ((iocakh)config.iocd.Single(i => i.iokf == PcInterfaceType.MmcRequest)).ioca;
+        Assert.True(mmc.Active);
+        Assert.Equal(4711, mmc.PortNr);
+        Assert.Equal(30, mmc.Timeout);
+        Assert.Equal(@"\\acq\mmc\books", mmc.AddressbookPath);
+        Assert.True(mmc.IgnoreSignalsOnDeadCpus);
+    }
+}
