@@ -12,7 +12,7 @@ using Xunit;
 namespace View.GraphMan.Tests
 {
     /// <summary>Mends of issue 75 in ManualScrollPanel.cs and Scalers.cs.</summary>
-    public class d_MendTests
+    public class ScrollPanelAndScalerTests
     {
         static object Get(object o, string name)
         {
@@ -29,7 +29,7 @@ namespace View.GraphMan.Tests
         /// <summary>The live trend in a 300 × 400 form, laid out top to bottom (graphs side by side), with six graphs.</summary>
         static IView OpenPortraitTrend(out Form form, out ScrollBar bar, out object panel)
         {
-            string dir = Path.GetDirectoryName(typeof(d_MendTests).Assembly.Location);
+            string dir = Path.GetDirectoryName(typeof(ScrollPanelAndScalerTests).Assembly.Location);
             Assembly asm = Assembly.LoadFrom(Path.Combine(dir, "View.GraphMan.dll"));
             var attr = asm.GetCustomAttributes(typeof(ViewPluginClassAttribute), false).Cast<ViewPluginClassAttribute>()
                 .Single(a => a.PluginType.Name == "GraphManViewPlugin");

@@ -21,7 +21,7 @@ namespace cytaRio.Shared.Tests
     }
 
     /// <summary>A configuration without signals whose compiler is the offline one.</summary>
-    internal class g_EmptyConfig : IConfig
+    internal class EmptyConfig : IConfig
     {
         public CProtectionScheme GetProtectionScheme(IProtectableElement protectableElement) { return null; }
         public void ReplaceProtectableElement(IProtectableElement e, Guid schemeIdentifier) { }
@@ -35,7 +35,7 @@ namespace cytaRio.Shared.Tests
         public CircularReferenceIdCacheBase CreateCircularReferenceCache() { return null; }
     }
 
-    public class g_MendTests
+    public class PlaceholderBandAndBufferTests
     {
         [Fact]
         public void AddingPlaceholdersCompilesDigitalComputationsAsDigital()
@@ -45,7 +45,7 @@ namespace cytaRio.Shared.Tests
             computation.ExpressionInfo.Expression = "{limit} > 1";
             profile.InsertComputation(computation, null);
 
-            profile.AddNewPlaceholdersToProfile(new g_EmptyConfig());
+            profile.AddNewPlaceholdersToProfile(new EmptyConfig());
 
             Assert.Equal("limit", Assert.Single(profile.Placeholders).PlaceholderString);
             Assert.NotNull(computation.ExpressionInfo.CompiledExpression);
@@ -67,7 +67,7 @@ namespace cytaRio.Shared.Tests
             string id4 = ComputationPlaceholderDefinition.GetComputationId(4, true, "", false);
             profile.AnalogComputations[0].ExpressionInfo.Expression = "{" + id2 + "} + {" + id3 + "}";
 
-            profile.IncreaseSignalNumberOfresultPlaceholders(new g_EmptyConfig(), true, 2, 1);
+            profile.IncreaseSignalNumberOfresultPlaceholders(new EmptyConfig(), true, 2, 1);
 
             Assert.Equal("{" + id3 + "} + {" + id4 + "}", profile.AnalogComputations[0].ExpressionInfo.Expression);
         }
@@ -83,7 +83,7 @@ namespace cytaRio.Shared.Tests
             string peak4 = BandPlaceholderDefinition.GetPeakBandId(4, "", false);
             profile.ProfileBands[0].CenterExpressionInfo.Expression = "{" + peak2 + "} + {" + peak3 + "}";
 
-            profile.InsertBand(new CInspectraBand("new", 1, profile.EventMode), true, new g_EmptyConfig());
+            profile.InsertBand(new CInspectraBand("new", 1, profile.EventMode), true, new EmptyConfig());
 
             Assert.Equal("{" + peak3 + "} + {" + peak4 + "}", profile.ProfileBands[0].CenterExpressionInfo.Expression);
         }

@@ -16,7 +16,7 @@ namespace View.GraphMan.Tests
     /// The test host with two more channels: "Pos", one sample a millisecond that steps through 0, 25, 50, 75, 100
     /// (a new traverse zone each sample), and "Val", one sample every 10 ms, always 1.
     /// </summary>
-    class a_TraverseHost : TestHost, IDataProvider2
+    class TraverseHost : TestHost, IDataProvider2
     {
         public new void AddReferencesEx(string[] ids, out IChannelInfo2[] infos)
         {
@@ -80,7 +80,7 @@ namespace View.GraphMan.Tests
         }
     }
 
-    public class a_MendTests
+    public class DynamicValueAndTraverseTests
     {
         /// <summary>Switching a dynamic value from its channel to a constant reports the change, so the axis redraws.</summary>
         [Fact]
@@ -115,7 +115,7 @@ namespace View.GraphMan.Tests
         [Fact]
         public void TraverseTimeVectorFillsZonesFromSlowerValueChannel()
         {
-            var host = new a_TraverseHost();
+            var host = new TraverseHost();
             var plugin = new qualelia.View.GraphManViewPlugin();
             plugin.SetHost(host);
             IView view = plugin.CreateView("TrendGraph");

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace cytaRio.Shared.Tests
 {
-    public class h_MendTests
+    public class InspectraCalculationTests
     {
         /// <summary>A signal of equidistant samples from x 0 on, xBase apart.</summary>
         class ArrayIterator : IChannelDataIterator

@@ -13,7 +13,7 @@ using Xunit;
 namespace View.GraphMan.Tests
 {
     /// <summary>Mends of issue 75 in the length trend's data, painter iterator and time scales.</summary>
-    public class c_MendTests
+    public class LengthTrendAndTimeScaleTests
     {
         static readonly Assembly Asm = typeof(LimitedScaleTime).Assembly;
         const BindingFlags All = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;

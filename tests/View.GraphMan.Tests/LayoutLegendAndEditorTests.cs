@@ -21,7 +21,7 @@ namespace View.GraphMan.Tests
         public new void RemoveReferences(string[] ids) { Removed += ids.Length; }
     }
 
-    public class b_MendTests
+    public class LayoutLegendAndEditorTests
     {
         static object Get(object o, string name)
         {
@@ -37,7 +37,7 @@ namespace View.GraphMan.Tests
         }
 
         static Assembly GraphManAssembly =>
-            Assembly.LoadFrom(Path.Combine(Path.GetDirectoryName(typeof(b_MendTests).Assembly.Location), "View.GraphMan.dll"));
+            Assembly.LoadFrom(Path.Combine(Path.GetDirectoryName(typeof(LayoutLegendAndEditorTests).Assembly.Location), "View.GraphMan.dll"));
 
         /// <summary>A view of the plug-in on a shown form, as the client opens it.</summary>
         static GraphManager Open(string type, TestHost host, out Form form)

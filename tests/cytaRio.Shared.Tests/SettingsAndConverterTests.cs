@@ -10,7 +10,7 @@ using Xunit;
 
 namespace cytaRio.Shared.Tests
 {
-    public class e_MendTests
+    public class SettingsAndConverterTests
     {
         [Flags]
         public enum Sides

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace cytaRio.Shared.Tests
 {
-    public class f_MendTests
+    public class InspectraResultAndProfileTests
     {
         [Fact]
         public void ValueAboveNegativeUpperLimitCountsAsOvershoot()
