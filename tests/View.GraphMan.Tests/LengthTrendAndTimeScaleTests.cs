@@ -12,7 +12,7 @@ using Xunit;
 
 namespace View.GraphMan.Tests
 {
-    /// <summary>Mends of issue 75 in the length trend's data, painter iterator and time scales.</summary>
+    /// <summary>The length trend's data, painter iterator and time scales.</summary>
     public class LengthTrendAndTimeScaleTests
     {
         static readonly Assembly Asm = typeof(LimitedScaleTime).Assembly;

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace View.GraphMan.Tests
 {
-    /// <summary>Mends of issue 75 in ManualScrollPanel.cs and Scalers.cs.</summary>
+    /// <summary>ManualScrollPanel.cs and Scalers.cs.</summary>
     public class ScrollPanelAndScalerTests
     {
         static object Get(object o, string name)
