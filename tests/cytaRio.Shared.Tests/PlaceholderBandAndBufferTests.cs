@@ -9,17 +9,6 @@ using Xunit;
 
 namespace cytaRio.Shared.Tests
 {
-    /// <summary>A compiler without a server: signals are not looked up.</summary>
-    internal class g_OfflineCompiler : CExpressionCompilerBase
-    {
-        public g_OfflineCompiler() : base(null) { }
-        public override bool Offline { get { return true; } }
-        public override IChannelData SearchChannel(string id) { return null; }
-        public override IChannelData GetTimeChannel() { return null; }
-        public override IChannelData SearchTextChannel(string id) { return null; }
-        protected override void CreateSignalDictionary() { }
-    }
-
     /// <summary>A configuration without signals whose compiler is the offline one.</summary>
     internal class EmptyConfig : IConfig
     {
@@ -30,7 +19,7 @@ namespace cytaRio.Shared.Tests
         public qualelia.IoConfiguration.CIoConfig CreateConfiguration() { return null; }
         public List<ISignal> GetInputSignals() { return new List<ISignal>(); }
         public List<string> GetPreprocessors(bool bForExpressionsOnly, bool bPublicProfilesOnly) { return new List<string>(); }
-        public CExpressionCompilerBase CreateCompiler(bool bCheckCircularReferences) { return new g_OfflineCompiler(); }
+        public CExpressionCompilerBase CreateCompiler(bool bCheckCircularReferences) { return new OfflineCompiler(); }
         public List<ISignal> GetIntellisenseSignals(bool bAnalog, bool bDigital) { return new List<ISignal>(); }
         public CircularReferenceIdCacheBase CreateCircularReferenceCache() { return null; }
     }
