@@ -13,7 +13,7 @@ using static qualelia.Client.IoManager.Tests.WindowPages;
 
 namespace qualelia.Client.IoManager.Tests
 {
-    // The PcLink symbol module "PcLinkSym" (type 107) that the AN-X device "Anx1" of Data/j6_PcLinkSymbol.IoConfig.xml
+    // The PcLink symbol module "PcLinkSym" (type 107) that the AN-X device "Anx1" of Data/PcLinkSymbol.IoConfig.xml
     // holds, reached as a user does: its node opens the PcLink symbol page; the first analog Symbol cell's button opens
     // the PcLink symbol browser on its host's book pclink0.dbf, fetched from the server's PcLink folder; the symbol
     // chosen there is the signal's symbol in the server's file after Apply, the module still the device's PcLink module.
@@ -24,13 +24,13 @@ namespace qualelia.Client.IoManager.Tests
         {
             string data = Path.Combine(Path.GetDirectoryName(typeof(PcLinkSymbolBrowserTests).Assembly.Location), "Data");
             string serverBook = Path.Combine(ServerFiles.Resolve("%serverpath%PcLink", true), "pclink0.dbf");
-            File.Copy(Path.Combine(data, "j6_pclink0.dbf"), serverBook, true);
+            File.Copy(Path.Combine(data, "pclink0.dbf"), serverBook, true);
             string serverFile = ServerState.IoConfigPath;
             byte[] serverFileBefore = File.Exists(serverFile) ? File.ReadAllBytes(serverFile) : null;
             try
             {
                 var state = new ServerState();
-                state.ApplyIoConfig(iocagx.iocbu(Path.Combine(data, "j6_PcLinkSymbol.IoConfig.xml")), "test");
+                state.ApplyIoConfig(iocagx.iocbu(Path.Combine(data, "PcLinkSymbol.IoConfig.xml")), "test");
                 using (var window = new iomjp(new ServerManager(state, null, null), "127.0.0.1", null, null))
                 {
                     window.Show();

@@ -45,7 +45,7 @@ namespace qualelia.Client.IoManager.Tests
         public void ImportedTagsGoIntoNewLinkModulesAndAnUnknownLinkIsReported()
         {
             string serverBook = Path.Combine(ServerFiles.Resolve("%serverpath%XPact", true), "CFG1.adr");
-            string file = Path.Combine(Path.GetTempPath(), "h2_XPactDaqServer.ini");
+            string file = Path.Combine(Path.GetTempPath(), "XPactDaqServer.ini");
             File.WriteAllLines(serverBook, Book);
             File.WriteAllLines(file, DaqServerFile);
             var messages = new List<string>();

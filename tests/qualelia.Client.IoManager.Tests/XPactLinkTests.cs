@@ -49,7 +49,7 @@ namespace qualelia.Client.IoManager.Tests
                         tree.SelectedNode = Nodes(tree.Nodes).First(n => n.Text.StartsWith("XPact"));
                         Application.DoEvents();
                         var page = Find<iomty>(window);
-                        Find<TextBox>(page, "tbProject").Text = Path.Combine(data, "j5_Press1.XPactProject.xml");
+                        Find<TextBox>(page, "tbProject").Text = Path.Combine(data, "Press1.XPactProject.xml");
                         // an error box of the load is noted and closed
                         var timer = new Timer { Interval = 100 };
                         timer.Tick += (sender, e) =>
