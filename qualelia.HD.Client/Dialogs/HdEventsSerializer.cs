@@ -91,8 +91,8 @@ namespace qualelia.HD.Client.Dialogs
             r.Transfer(false, r["PreSpanXSec"], ref d, 10, double.MinValue, double.MaxValue);
             d = ev.PostSpanX.TotalSeconds;
             r.Transfer(false, r["PostSpanXSec"], ref d, 10, double.MinValue, double.MaxValue);
-            Set(r, "PreSpanXUnit", SpanUnits[Math.Min(SpanUnits.Length - 1, (int)ev.PreSpanXUnit)]);
-            Set(r, "PostSpanXUnit", SpanUnits[Math.Min(SpanUnits.Length - 1, (int)ev.PostSpanXUnit)]);
+            Set(r, "PreSpanXUnit", SpanUnits[Math.Min(SpanUnits.Length - 1, ev.PreSpanXUnit)]);
+            Set(r, "PostSpanXUnit", SpanUnits[Math.Min(SpanUnits.Length - 1, ev.PostSpanXUnit)]);
             List<string> trends = new List<string>();
             foreach (EventSignalConfig.TrendSignal t in ev.TrendSignals)
                 trends.AddRange(new[] { "id=" + t.SignalId, "graph=" + t.GraphIndex, "yaxis=" + t.YAxisIndex });
