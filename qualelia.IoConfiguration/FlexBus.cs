@@ -60,7 +60,7 @@ public partial class iocwu
         iocwr board = device.iocba();
         if (board == null)
         {
-            validator.ioca(1, qualeliaMessageType.Error, global::iocah.ioca("FlexNoBoard", ((iocarf)device).Name));
+            validator.ioca(1, qualeliaMessageType.Error, global::iocah.ioca("FlexNoBoard", device.Name));
             return false;
         }
         FobFlexSettings bus = board.Flex;

@@ -292,7 +292,7 @@ public class iocyb : iocals
     {
         iocxh module = ioch as iocxh;
         if (module != null)
-            Protocol = (int)module.ioeq;
+            Protocol = module.ioeq;
     }
 }
 
