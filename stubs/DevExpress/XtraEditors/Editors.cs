@@ -209,7 +209,7 @@ namespace DevExpress.XtraEditors
 
         protected override void OnKeyPress(KeyPressEventArgs e)
         {
-            var item = OwnerEdit.Properties as RepositoryItemTextEdit;
+            var item = OwnerEdit.Properties;
             if (item != null && !item.Mask.IsCharAllowed(e.KeyChar)) { e.Handled = true; return; }
             base.OnKeyPress(e);
         }
