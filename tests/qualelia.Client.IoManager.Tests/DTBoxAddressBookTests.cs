@@ -31,7 +31,7 @@ public class DTBoxAddressBookTests
                 window.Show();
                 Application.DoEvents();
                 window.iomhn(books);
-                var page = Find<DTBoxAddressBookControl>((Control)window.iomgn());
+                var page = Find<DTBoxAddressBookControl>(window.iomgn());
                 var grid = Find<DevExpress.XtraGrid.GridControl>(page, "gridAdb");
                 var view = (DevExpress.XtraGrid.Views.Grid.GridView)grid.MainView;
                 Assert.Equal(1, view.DataRowCount);

@@ -26,7 +26,7 @@ public class ProcessConditionTests
                     if (opened == null)
                         return;
                     timer.Stop();
-                    ((ToolStrip)Find<ToolStrip>(opened, "toolStrip1")).Items["addButtonItem"].PerformClick();
+                    Find<ToolStrip>(opened, "toolStrip1").Items["addButtonItem"].PerformClick();
                     Find<Button>(opened, "buttonOk").PerformClick();
                 };
                 timer.Start();

@@ -20,12 +20,12 @@ namespace qualelia.Client.IoManager.Tests
                 var provider = new LinkDiagnoseProvider();
                 ((iomih)page).ionl(provider);
                 Assert.Equal(new[] { DiagnoseRequestType.ReadModuleData, DiagnoseRequestType.ReadModuleData }, provider.Requests.Select(r => r.RequestType).ToArray());
-                var signals = ((iomjl)page).iomdd.Module.Links[0].iocag.Cast<FlexAnalogSignal>().ToArray();
+                var signals = page.iomdd.Module.Links[0].iocag.Cast<FlexAnalogSignal>().ToArray();
                 signals[1].Address = 8;
                 ((iomih)page).iomac("sm", provider.RequestId, new object[] { new object[] { 1.5, 2.5 }, new object[0] });
                 Assert.Equal(new object[] { 1.5, null }, signals.Select(s => s.CurrentValue));
 
-                var grid = Assert.IsType<GridSignal>(((iomjl)page).iomdd);
+                var grid = Assert.IsType<GridSignal>(page.iomdd);
                 grid.iomb.SetRowCellValue(0, "Address", 0xFFE);
             }, (itf, module) =>
             {

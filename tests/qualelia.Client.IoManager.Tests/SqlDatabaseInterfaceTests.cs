@@ -18,7 +18,7 @@ public class SqlDatabaseInterfaceTests
         iocagx config = ApplyOnPage<SqlDatabaseInterfaceControl>(PcInterfaceType.SqlDatabase, page =>
         {
             SqlConnectionsControl list = Find<SqlConnectionsControl>(page);
-            var itf = (SqlDatabaseConfiguration)Find<DiagnoseControl>(page).Configuration;
+            var itf = Find<DiagnoseControl>(page).Configuration;
             itf.AddConnection(new DbMysqlConfiguration { DbAddress = "db1", DbName = "plant", DbUser = "reader" });
             itf.AddConnection(new DbPostgresConfiguration { DbAddress = "db2", DbName = "quality", DbUser = "writer", Port = 5433 });
             list.LoadData(itf);

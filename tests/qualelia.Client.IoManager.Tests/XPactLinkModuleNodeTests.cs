@@ -17,7 +17,7 @@ namespace qualelia.Client.IoManager.Tests
             ApplyOnPage<iomtz>(
                 config =>
                 {
-                    var itf = (iocarg)config.iocad(new PhysId(PcInterfaceType.XPact, 0));
+                    var itf = config.iocad(new PhysId(PcInterfaceType.XPact, 0));
                     var module = (iocbkr)config.iocab(ModuleType.XPactLink);
                     module.Name = "Press1Link";
                     iocals link = module.Links[0];

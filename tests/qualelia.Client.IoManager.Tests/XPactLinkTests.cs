@@ -37,7 +37,7 @@ namespace qualelia.Client.IoManager.Tests
                 iocagx saved = ApplyOnPage<iomtz>(
                     config =>
                     {
-                        var itf = (iocarg)config.iocad(new PhysId(PcInterfaceType.XPact, 0));
+                        var itf = config.iocad(new PhysId(PcInterfaceType.XPact, 0));
                         var module = (iocbkr)config.iocab(ModuleType.XPactLink);
                         module.Name = "Press1Link";
                         itf.ioca(0).iocac(module.Links[0], 0);
