@@ -252,7 +252,7 @@ namespace View.Plugins.Tests
                 view.SaveToXml(new XmlTextWriter(sw));
                 doc.LoadXml(sw.ToString());
 
-                Assert.Equal("1", ((XmlElement)doc.DocumentElement["customUnit"]).GetAttribute("useDictionary"));
+                Assert.Equal("1", doc.DocumentElement["customUnit"].GetAttribute("useDictionary"));
             }
         }
 
