@@ -6,7 +6,7 @@ using Xunit;
 
 namespace qualelia.Client.IoManager.Tests
 {
-    public class JobsIec61850AddItemTests
+    public class Iec61850AddLogicalNodeTests
     {
         // The IEC 61850 server page's "add LN" on a logical device opens the add-logical-node dialog: it lists the
         // classes the device may still take (LLN0 once), hands back the one picked, and closes (freeing its icon).
