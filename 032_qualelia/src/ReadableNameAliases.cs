@@ -22,7 +22,7 @@ global using WagoAnalogSignal = iocbkk;
 global using WagoDigitalSignal = iocbkl;
 // Master: the main window (Master.Instance shows owned forms over it and selects modules in its tree).
 global using Master = iomjp;
-// More readable names of the main window in the slice 1 pages, each reached through its Instance: the
+// More readable names of the main window in the pages, each reached through its Instance: the
 // diagnose provider (GetServerProxy, GetDiagnoseProvider, getDiagDataProvider, GetConfigurationAndDiagnostic,
 // GetDiagProvider: iomjp.iomhb) and a server file shown (ShowServerFile, OpenLog, OpenServerFile).
 global using ClientController = iomjp;

@@ -1,4 +1,4 @@
-// The main window under the readable names slice 1's pages call it by (Master, ClientController,
+// The main window under the readable names the pages call it by (Master, ClientController,
 // ModbusMasterApplication, IoManPropPaneHelpers: ReadableNameAliases.cs).
 public partial class iomjp
 {

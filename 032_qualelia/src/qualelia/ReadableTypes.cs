@@ -1,7 +1,7 @@
 // The I/O configuration document callers name IoConfig is iocagx (MainForm.Instance.IoConfig hands an iocagx).
 global using IoConfig = iocagx;
 
-// Readable types of the I/O manager that the tree uses and nobody declares (wave 3C).
+// Readable types of the I/O manager that the tree uses and nobody declares.
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
