@@ -5,7 +5,7 @@
 public partial class Iec61850ServerCIDExportForm : System.Windows.Forms.Form
 {
     private System.ComponentModel.IContainer components;
-    private iomdl ipAddressSelect1;
+    private IpAddressSelect ipAddressSelect1;
     private System.Windows.Forms.Button btOK;
     private System.Windows.Forms.Button btCancel;
     private System.Windows.Forms.Label label1;
@@ -58,7 +58,7 @@ public partial class Iec61850ServerCIDExportForm : System.Windows.Forms.Form
     private void InitializeComponent()
     {
         System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(Iec61850ServerCIDExportForm));
-        this.ipAddressSelect1 = new iomdl();
+        this.ipAddressSelect1 = new IpAddressSelect();
         this.btOK = new System.Windows.Forms.Button();
         this.btCancel = new System.Windows.Forms.Button();
         this.label1 = new System.Windows.Forms.Label();

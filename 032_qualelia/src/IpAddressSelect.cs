@@ -9,7 +9,7 @@ using qualelia.IoConfiguration;
 /// ioma takes a configuration or a text (the obfuscated class overloads it by type), so it is one
 /// property of a value that converts from both; it is a class so that null stays a plain null.
 /// </summary>
-public class iomdl : UserControl
+public class IpAddressSelect : UserControl
 {
     /// <summary>A setting ioma takes: the network configuration or the address text.</summary>
     public sealed class Setting
@@ -27,7 +27,7 @@ public class iomdl : UserControl
     private readonly ComboBox adapters = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Dock = DockStyle.Top };
     private readonly TextBox address = new TextBox { Dock = DockStyle.Top };
 
-    public iomdl()
+    public IpAddressSelect()
     {
         Controls.Add(address);
         Controls.Add(adapters);
