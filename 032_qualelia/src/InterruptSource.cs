@@ -5,16 +5,16 @@ using qualelia.IoConfiguration;
 /// FOBDIG board (iomb) or, with neither, the default "no driver" entry. ioma tells whether the
 /// stored interrupt settings (interface type, bus, slot, FOBDIG number) select this entry.
 /// </summary>
-public class iomjk
+public class InterruptSourceEntry
 {
-    public iomjk() { }
+    public InterruptSourceEntry() { }
 
-    public iomjk(iocqp fobDig)
+    public InterruptSourceEntry(iocqp fobDig)
     {
         iomb = fobDig;
     }
 
-    public iomjk(iocarl driver)
+    public InterruptSourceEntry(iocarl driver)
     {
         iomc = driver;
     }

@@ -2086,7 +2086,7 @@ public class iomjj : UserControl, iomih, iomid
 
        private void cbIntSource_SelectedIndexChanged(object sender, EventArgs ec)
     {
-           iomjk intSrcItem = cbIntSource.SelectedItem as iomjk;
+           InterruptSourceEntry intSrcItem = cbIntSource.SelectedItem as InterruptSourceEntry;
            if (intSrcItem == null)
                return;
 
@@ -2158,7 +2158,7 @@ public class iomjj : UserControl, iomih, iomid
            {
                // Setting SelectedItem here re-enters this handler; it then finds the stored values
                // unchanged and stops.
-               foreach (iomjk item in cbIntSource.Items)
+               foreach (InterruptSourceEntry item in cbIntSource.Items)
                {
                    if (item.ioma(intTypeSetting.ioce, busNrSetting.ioce, slotNrSetting.ioce, fobDigSetting.ioce))
                    {
@@ -2339,7 +2339,7 @@ public class iomjj : UserControl, iomih, iomid
            iocqp fobDigInfo = config.iocf(iocbbk.ioca(PcInterfaceType.iobaPcie20_FOB104_FOBDIG, 0)) as iocqp;
            if (fobDigInfo != null)
            {
-               int fobIndex = cbIntSource.Items.Add(new iomjk(fobDigInfo));
+               int fobIndex = cbIntSource.Items.Add(new InterruptSourceEntry(fobDigInfo));
                cbIntSource.SelectedIndex = fobIndex; 
            }
            else
@@ -2349,7 +2349,7 @@ public class iomjj : UserControl, iomih, iomid
                    iocarl info = driver as iocarl;
                    if (info != null && driver.iogu) //only add valid ones!
                    {
-                       int idx = cbIntSource.Items.Add(new iomjk(info));
+                       int idx = cbIntSource.Items.Add(new InterruptSourceEntry(info));
                        if (info.BusNr == busnr && info.ioee == slotnr)
                            cbIntSource.SelectedIndex = idx;
                    }
@@ -2359,7 +2359,7 @@ public class iomjj : UserControl, iomih, iomid
            // A default entry keeps the combo non-empty so that SelectedIndex 0 below is always
            // valid.
            if (cbIntSource.Items.Count == 0)
-               cbIntSource.Items.Add(new iomjk());
+               cbIntSource.Items.Add(new InterruptSourceEntry());
 
            if (cbIntSource.SelectedIndex == -1)
                cbIntSource.SelectedIndex = 0;
