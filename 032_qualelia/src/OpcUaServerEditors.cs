@@ -11,7 +11,7 @@ using qualelia.IoConfiguration;
 /// a drop-down list of the simple types; a tag of a digital group offers Boolean only, a tag of an
 /// analog group every type but Boolean.
 /// </summary>
-public class iomans : UITypeEditor
+public class OpcUaDataTypeEditor : UITypeEditor
 {
     public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context)
     {
@@ -51,7 +51,7 @@ public class iomans : UITypeEditor
 /// edits): asks for the signal id ("module:signal" analog, "module.signal" digital); an empty text
 /// removes the assignment, an id that does not parse keeps the old value.
 /// </summary>
-public class iomant : UITypeEditor
+public class OpcUaTagEditor : UITypeEditor
 {
     public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context)
     {

@@ -180,8 +180,8 @@ public class iomanr : UserControl, iomid, iomih
     private System.ComponentModel.BindingList<OpcUAServerEndpoint> endpoints;
     private iomanr.HostnameEditorHandler hostnameEditor;
     private qualelia.IoConfiguration.NetworkConfiguration networkConfig;
-    private iomans dataTypeEditorClient;
-    private iomant tagEditorClient;
+    private OpcUaDataTypeEditor dataTypeEditorClient;
+    private OpcUaTagEditor tagEditorClient;
     private qualelia.View.Utility.PasswordEditWithConfirmation passwordEdit;
     private iocaoe serverConfig;
     private System.ComponentModel.IContainer components;
@@ -291,8 +291,8 @@ public class iomanr : UserControl, iomid, iomih
         this.InitializeComponent();
         this.tabControl1.SelectedIndex = 0;
         this.loading = false;
-        this.dataTypeEditorClient = new iomans();
-        this.tagEditorClient = new iomant();
+        this.dataTypeEditorClient = new OpcUaDataTypeEditor();
+        this.tagEditorClient = new OpcUaTagEditor();
         this.treePDASignals.Filter = SignalTreeFilter.AnyAnalog;
         this.passwordEdit = qualelia.View.Utility.PasswordEditWithConfirmation.ReplaceControl(tbPassDummy);
         this.tsbNew.ToolTipText = qualelia.Client.IOManagerResources.iomamj;
