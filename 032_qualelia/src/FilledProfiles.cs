@@ -9,7 +9,7 @@ using qualelia.IoConfiguration;
 /// signal the modules analyze (iomb), the profile they use (iomc), the number asked for (iomd; the
 /// caller counts from 1 below it) and the name the modules get with their number appended (iome).
 /// </summary>
-public class iomapq
+public class AddFilledProfilesValues
 {
     public bool ioma { get; set; }
     public SignalId iomb { get; set; } = SignalId.Unassigned;
@@ -23,15 +23,15 @@ public class iomapq
 /// the configuration's filled profile modules use are offered) and signal id; OK fills the values
 /// and confirms them, a signal id that does not parse keeps the dialog open.
 /// </summary>
-public class iomapp : Form
+public class AddFilledProfilesDialog : Form
 {
-    private readonly iomapq values;
+    private readonly AddFilledProfilesValues values;
     private readonly TextBox name = new TextBox { Text = "Profile", Width = 200 };
     private readonly NumericUpDown count = new NumericUpDown { Minimum = 1, Maximum = 256, Value = 1, Width = 80 };
     private readonly ComboBox profile = new ComboBox { Width = 200 };
     private readonly TextBox signal = new TextBox { Width = 200 };
 
-    public iomapp(iocagx config, iomapq values)
+    public AddFilledProfilesDialog(iocagx config, AddFilledProfilesValues values)
     {
         this.values = values;
         Text = iomf.ioma("AddFilledProfiles");

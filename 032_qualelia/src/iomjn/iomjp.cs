@@ -973,8 +973,8 @@ using System.ComponentModel;
 
         private void iomey(object sender, EventArgs e)
         {
-            iomapq values = new iomapq();
-            iomapp dlg = new iomapp(apr, values);
+            AddFilledProfilesValues values = new AddFilledProfilesValues();
+            AddFilledProfilesDialog dlg = new AddFilledProfilesDialog(apr, values);
             dlg.ShowDialog(this);
             if (!values.ioma)
                 return;
