@@ -6,7 +6,7 @@ using System.Windows.Forms;
 /// Shift on "Create ADB"): edits the name/value pairs of the given options; OK writes the rows back
 /// (rows without a name are dropped), Cancel leaves them as they were.
 /// </summary>
-public class iomand : Form
+public class OpcUaAdbSettingsDialog : Form
 {
     private readonly DataGridView grid = new DataGridView
     {
@@ -18,7 +18,7 @@ public class iomand : Form
     };
     private Dictionary<string, string> options;
 
-    public iomand()
+    public OpcUaAdbSettingsDialog()
     {
         Text = iomf.ioma("Settings");
         Size = new System.Drawing.Size(420, 300);
@@ -67,12 +67,12 @@ public class iomand : Form
 /// Certificate panel of an OPC UA client module (shown for the certificate logon): a certificate
 /// box bound to the module's certificate; choosing an entry sets the module's certificate.
 /// </summary>
-public class iomanf : UserControl
+public class OpcUaCertificatePanel : UserControl
 {
     private readonly ComboBox placeholder = new ComboBox { Location = new System.Drawing.Point(100, 8), Width = 260 };
     private readonly qualelia.Client.CertificateComboBox selector;
 
-    public iomanf()
+    public OpcUaCertificatePanel()
     {
         Controls.Add(new Label { Text = iomf.ioma("Certificate"), Location = new System.Drawing.Point(3, 11), AutoSize = true });
         Controls.Add(placeholder);

@@ -11,7 +11,7 @@ using qualelia.Utility;
 internal class iomanh : UserControl {
   private iomaq statusText;
   private iocanq config;
-  private iomanf certificateSettings;
+  private OpcUaCertificatePanel certificateSettings;
   private iomang userSettings;
   private bool abortRequested;
   private bool createAdbRunning;
@@ -35,7 +35,7 @@ internal class iomanh : UserControl {
 
   public iomanh() {
     this.InitializeComponent();
-    certificateSettings = new iomanf {
+    certificateSettings = new OpcUaCertificatePanel {
       Dock = DockStyle.Fill
     };
 
@@ -234,7 +234,7 @@ internal class iomanh : UserControl {
           //If shift is pressed while clicking on "Create ADB",
           //present a dialog with extra settings.
           if(ModifierKeys == Keys.Shift) {
-            using(iomand settingsDialog = new iomand()) {
+            using(OpcUaAdbSettingsDialog settingsDialog = new OpcUaAdbSettingsDialog()) {
               settingsDialog.ioma(this.config.iocd);
               if(settingsDialog.ShowDialog(this) == DialogResult.Cancel) {
                 callback.Finished();
