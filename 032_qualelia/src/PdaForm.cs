@@ -614,7 +614,7 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
                 return;
             }
 
-            using (iomkb dlg = new iomkb(full))
+            using (AddModuleDialog dlg = new AddModuleDialog(full))
             {
                 if(dlg.ShowDialog(this) == DialogResult.OK)
                 {

@@ -8,7 +8,7 @@ using qualelia.IoConfiguration;
 /// their tree images) and the name of the new module. ioma is the choice; callers read it both as
 /// the module type and as the name (iomef(type, node, name)), so it converts to either.
 /// </summary>
-internal class iomkb : Form
+internal class AddModuleDialog : Form
 {
     /// <summary>The chosen module type and name.</summary>
     public struct Choice
@@ -24,7 +24,7 @@ internal class iomkb : Form
     readonly TextBox name = new TextBox();
     readonly Button ok = new Button();
 
-    public iomkb(ModuleType[] types)
+    public AddModuleDialog(ModuleType[] types)
     {
         ModuleType[] sorted = (ModuleType[])types.Clone();
         Array.Sort(sorted, iocalf.ioca);
