@@ -25,7 +25,7 @@ public class iomdg : Form
 
 	private Panel pnlTimer;
 
-	private iomt timerDisplay;
+	private Countdown timerDisplay;
 
 	private System.ComponentModel.IContainer components;
 
@@ -53,7 +53,7 @@ public class iomdg : Form
 		startButtonText = btStart.Text + "  ";
 		autoContinue = false;
 		continueMode = ContinueModeEnum.Continue;
-		timerDisplay = new iomt();
+		timerDisplay = new Countdown();
 		pnlTimer.Controls.Add(timerDisplay);
 		System.Drawing.Bitmap image = global::iomf.dye("ProfibusInfo.bmp");
 		imageList1.Images.AddStrip(image);

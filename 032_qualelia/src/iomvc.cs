@@ -17,7 +17,7 @@ public class iomvc : Form
 	private Crownwood.DotNetMagic.Controls.TreeControl tree;
 	private System.Windows.Forms.Button btDisable;
 	private System.Windows.Forms.Panel pnlTimer;
-	private iomt countdown;
+	private Countdown countdown;
 	private System.ComponentModel.IContainer components;
 	private qualelia.IProfinetInfoProvider infoProvider;
 	private bool continuePending;
@@ -33,7 +33,7 @@ public class iomvc : Form
 		continuePending = false;
 		finished = false;
 		continueMode = qualelia.ContinueModeEnum.Start;
-		countdown = new iomt();
+		countdown = new Countdown();
 		pnlTimer.Controls.Add(countdown);
 
 		tree.ImageList = iomuk.ioma;

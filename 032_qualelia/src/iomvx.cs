@@ -18,7 +18,7 @@ class iomvx :System.Windows.Forms.Form
   private System.Windows.Forms.Button btAbort;
   private System.Windows.Forms.Timer timer1;
   private System.Windows.Forms.ImageList imageList1;
-  iomt ticker;
+  Countdown ticker;
   private Crownwood.DotNetMagic.Controls.TreeControl tree;
 	private System.ComponentModel.IContainer components;
 
@@ -53,7 +53,7 @@ class iomvx :System.Windows.Forms.Form
     this.pendingMode = qualelia.ContinueModeEnum.Wait;
 
     //create the ticker panel
-    ticker = new iomt();
+    ticker = new Countdown();
     pnlTimer.Controls.Add(ticker);
     //create the status image list
     System.Drawing.Bitmap images = iomf.dye("smileys.bmp");

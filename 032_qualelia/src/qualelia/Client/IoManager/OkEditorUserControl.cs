@@ -1,7 +1,7 @@
 namespace qualelia.Client.IoManager
 {
-    /// <summary>The countdown of the SIMADYN D/TDC validation dialog: the I/O manager's countdown iomt, its seconds as Value.</summary>
-    public class OkEditorUserControl : iomt
+    /// <summary>The countdown of the SIMADYN D/TDC validation dialog: the I/O manager's Countdown, its seconds as Value.</summary>
+    public class OkEditorUserControl : Countdown
     {
         public int Value
         {
