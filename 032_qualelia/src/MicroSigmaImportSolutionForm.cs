@@ -111,7 +111,7 @@ public class MicroSigmaImportSolutionForm : Form
 			{
 				return;
 			}
-			iomar dialog = new iomar(serverManager);
+			ServerPathBrowser dialog = new ServerPathBrowser(serverManager);
 			dialog.iomb = false;
 			dialog.ioma = !selectFolder;
 			if (!selectFolder)

@@ -11,7 +11,7 @@ using qualelia;
 /// Callers use ioma and iomb with two types each (the obfuscated class overloads them by type), so
 /// each is one property of a value that converts from and to those types.
 /// </summary>
-public class iomar : Form
+public class ServerPathBrowser : Form
 {
     /// <summary>What callers put into or read from ioma / iomb: a flag or a text.</summary>
     public struct Setting
@@ -35,7 +35,7 @@ public class iomar : Form
     private string path = "";
     private string pattern = "*.*";
 
-    public iomar(IPdaServerManager2 manager)
+    public ServerPathBrowser(IPdaServerManager2 manager)
     {
         files = manager.GetServerSideFileHandler();
         Text = "Server";

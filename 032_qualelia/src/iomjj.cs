@@ -2878,7 +2878,7 @@ public class iomjj : UserControl, iomih, iomid
                    // instead.
                    IPdaServerManager2 psm = listener.ioma as IPdaServerManager2;
                    if (psm == null) return;
-                   iomar fbd = new iomar(psm);
+                   ServerPathBrowser fbd = new ServerPathBrowser(psm);
                    fbd.iomb = false;
                    fbd.ioma = false;
                    fbd.ioma = thepath;

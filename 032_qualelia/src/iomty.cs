@@ -141,7 +141,7 @@ public class iomty : UserControl, iomid {
                 if (serverManager == null) {
                     return;
                 }
-                iomar browser = new iomar(serverManager);
+                ServerPathBrowser browser = new ServerPathBrowser(serverManager);
                 browser.iomb = false;
                 browser.ioma = true;
                 browser.ioma = path;

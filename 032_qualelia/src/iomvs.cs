@@ -1000,7 +1000,7 @@ internal class iomvs : System.Windows.Forms.UserControl, iomid, iomih, iomii
                 IPdaServerManager2 serverManager = manager.ioma as IPdaServerManager2;
                 if (serverManager == null) return;
 
-                iomar browser = new iomar(serverManager);
+                ServerPathBrowser browser = new ServerPathBrowser(serverManager);
                 browser.iomb = false;
                 browser.ioma = false;
 

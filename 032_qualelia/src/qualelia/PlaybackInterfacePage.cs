@@ -161,8 +161,8 @@ namespace qualelia.Client
         }
     }
 
-    /// <summary>The server file browser (iomar) under the playback page's names: FileDlg picks a file, Filename is the start and the choice, FileFilter false shows every file.</summary>
-    public class FileServerBrowseDlg : iomar
+    /// <summary>The server file browser (ServerPathBrowser) under the playback page's names: FileDlg picks a file, Filename is the start and the choice, FileFilter false shows every file.</summary>
+    public class FileServerBrowseDlg : ServerPathBrowser
     {
         public FileServerBrowseDlg(IPdaServerManager2 manager) : base(manager)
         {

@@ -471,7 +471,7 @@ namespace cytaRio
                 else
                 {
                     global::qualelia.IPdaServerManager2 serverManager = mainForm.Server;
-                    iomar serverDlg = new iomar(serverManager);
+                    ServerPathBrowser serverDlg = new ServerPathBrowser(serverManager);
                     serverDlg.iomb = true;
                     serverDlg.ioma = false;
                     serverDlg.ioma = path;

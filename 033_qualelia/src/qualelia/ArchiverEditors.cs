@@ -163,7 +163,7 @@ namespace qualelia.Client.Admin
     /// The server's folder browser for an archiver path. SameRootRequired keeps the choice on the
     /// drive or share of the starting path; StructureOnly hides the "new folder" button.
     /// </summary>
-    public class PathSelectionForm : iomar
+    public class PathSelectionForm : ServerPathBrowser
     {
         bool structureOnly = true;
 

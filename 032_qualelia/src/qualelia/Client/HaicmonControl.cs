@@ -188,7 +188,7 @@ namespace qualelia.Client
 					// is returned unchanged.
 					if (iomjp.ape.ioma is IPdaServerManager2 newManager)
 					{
-						iomar browse = new iomar(newManager);
+						ServerPathBrowser browse = new ServerPathBrowser(newManager);
 						browse.iomb = true;
 						browse.ioma = false;
 						browse.ioma = path;

@@ -731,7 +731,7 @@ namespace qualelia.Client
                 {
                     IPdaServerManager2 m2 = m.ioma as IPdaServerManager2;
                     if (m2 == null) return;
-                    iomar dlg = new iomar(m2);
+                    ServerPathBrowser dlg = new ServerPathBrowser(m2);
                     dlg.iomb = false;
                     dlg.ioma = false;
                     dlg.ioma = path;
