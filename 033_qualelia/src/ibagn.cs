@@ -38,7 +38,7 @@ internal partial class ibagn : Form, IArchiverDiagnoseEventHandler
 	private Crownwood.DotNetMagic.Controls.TreeControl tree;
 	private System.Windows.Forms.Splitter splitter1;
 	private System.Windows.Forms.Panel mainContainer;
-	private iomy lblTitle;
+	private TitleLabel lblTitle;
 	private System.Windows.Forms.OpenFileDialog openFileDialog;
 	private System.Windows.Forms.SaveFileDialog saveFileDialog;
 	private System.Windows.Forms.ImageList toolbarImageList;
@@ -349,7 +349,7 @@ internal partial class ibagn : Form, IArchiverDiagnoseEventHandler
 		this.btApply = new System.Windows.Forms.Button();
 		this.btCancel = new System.Windows.Forms.Button();
 		this.btOK = new System.Windows.Forms.Button();
-		this.lblTitle = new iomy();
+		this.lblTitle = new TitleLabel();
 		this.openFileDialog = new System.Windows.Forms.OpenFileDialog();
 		this.saveFileDialog = new System.Windows.Forms.SaveFileDialog();
 		this.dragImageList = new System.Windows.Forms.ImageList();
