@@ -8,7 +8,7 @@ using qualelia.IoConfiguration;
 /// ioma() shows the current one again after the tree changed it, ecv(channel) asks for a new
 /// sub-module type of a channel (true when it was changed).
 /// </summary>
-public class iomvz : UserControl, iomid
+public class FobMModuleControl : UserControl, iomid
 {
     private readonly ListView list = new ListView { Dock = DockStyle.Fill, View = System.Windows.Forms.View.Details, FullRowSelect = true, HideSelection = false };
     private readonly ComboBox types = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 120 };
@@ -18,7 +18,7 @@ public class iomvz : UserControl, iomid
     private readonly Button remove = new Button { AutoSize = true };
     private iocxw module;
 
-    public iomvz()
+    public FobMModuleControl()
     {
         list.Columns.Add(iomf.ioma("Name"), 180);
         list.Columns.Add(iomf.ioma("Type"), 110);

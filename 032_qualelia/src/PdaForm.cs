@@ -653,7 +653,7 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
             apc.SelectedNode = e.Node.Parent;    // displayed param is setting for parent node
             if (((iocalv)pktp.ioma).IsReadOnly)
                 return;
-            (apk["FobMModuleControl"] as iomvz).ioma(pktp.ioma);
+            (apk["FobMModuleControl"] as FobMModuleControl).ioma(pktp.ioma);
             return;
         }
         iomls Ls = e.Node.Tag as iomls;
@@ -1081,7 +1081,7 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
                     nIns = (int)trp.Id.SignalNr;
                 trt.ioca(irc, nIns);
                 this.OpenLink(trt);
-                ((apk["PanelHW"] as qualelia.Manager.PanelHW).ActivePanelControl() as iomvz).ioma();
+                ((apk["PanelHW"] as qualelia.Manager.PanelHW).ActivePanelControl() as FobMModuleControl).ioma();
             }
         }
     }

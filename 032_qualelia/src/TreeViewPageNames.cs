@@ -8,7 +8,6 @@ global using HpciDataModuleControl = qualelia.Client.IoManager.HPCi.HPCiDataModu
 global using HpciControllerControl = qualelia.HD.PlugIn.iomvm;                          // Name "HPCiControllerControl"
 global using HpciCpuControl = qualelia.Client.iomvp;                                    // Name "HPCiCPUControl"
 global using MMCModuleControl = qualelia.Controls.MmcModuleControl;
-global using FobMModuleControl = iomvz;                                                 // the FOB-M page the window finds as "FobMModuleControl"
 global using XPactConfigurationControl = qualelia.iomtw;                                // Name "XPactConfigurationControl"
 global using XPactModuleControl = iomtz;                                                // Name "XPactModuleControl"
 global using XPActAdvModuleControl = iomtq;                                             // Name "XPAdvModuleControl"

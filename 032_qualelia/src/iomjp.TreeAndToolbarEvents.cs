@@ -640,7 +640,7 @@ public partial class iomjp : System.Windows.Forms.Form, iomie, iocamf, iocame, I
 		if (module == null)
 			return;
 
-		iomvz moduleControl = apk["FobMModuleControl"] as iomvz;
+		FobMModuleControl moduleControl = apk["FobMModuleControl"] as FobMModuleControl;
 		if (moduleControl == null)
 			return;
 

@@ -678,7 +678,7 @@ using System.ComponentModel;
                     iocxx sbkold = (iocxx)ilTag.ioma;
                     ((iocxw)((iocbao)sbkold).iocfq.ioca).ioca(sbkold);
                     iombx(apc.SelectedNode.Parent, true, false);
-                    (((apk[("PanelHW")] as qualelia.Manager.PanelHW).ActivePanelControl()) as iomvz)?.ioma();
+                    (((apk[("PanelHW")] as qualelia.Manager.PanelHW).ActivePanelControl()) as FobMModuleControl)?.ioma();
                 }
             }
         }
