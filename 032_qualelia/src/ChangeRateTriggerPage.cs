@@ -9,7 +9,7 @@ using qualelia.IoConfiguration;
 /// TriggerChangeRate(signal, deltaY, deltaT, deadtime)): the signal, the change of value, the time
 /// window and the dead time; the times are shown in milliseconds and stored in seconds.
 /// </summary>
-internal class ChangeRateTriggerPage : UserControl, iomaaj
+internal class ChangeRateTriggerPage : UserControl, ITriggerPage
 {
     private readonly TriggerExpressionEditor owner;
     private readonly dorraDor.SignalTreeComboBox sourceCombo;

@@ -6,7 +6,7 @@ using qualelia.IoConfiguration;
 /// Page of the trigger expression editor for a free expression (type 5, Custom): the condition's
 /// text is edited in the expression editor and kept as it is written.
 /// </summary>
-internal class CustomTriggerPage : UserControl, iomaaj
+internal class CustomTriggerPage : UserControl, ITriggerPage
 {
     private readonly TriggerExpressionEditor owner;
     private readonly cytaRio.Shared.Gui.Controls.ExpressionEditor expressionEditor;

@@ -10,7 +10,7 @@ using qualelia.IoConfiguration;
 /// TriggerHarmonicLevel(signal, "limit profile", harmonic)): the signal, the name of the limit
 /// profile and the harmonic order; choosing a harmonic channel of a PQU module takes its order.
 /// </summary>
-internal class HarmonicTriggerPage : UserControl, iomaaj
+internal class HarmonicTriggerPage : UserControl, ITriggerPage
 {
     private readonly TriggerExpressionEditor owner;
     private readonly dorraDor.SignalTreeComboBox sourceCombo;

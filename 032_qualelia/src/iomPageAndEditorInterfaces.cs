@@ -8,7 +8,7 @@ using qualelia.IoConfiguration;
 /// writes the edits back into it (iorl), gets the configuration (iorm). The editor's pages are
 /// ITriggerPage (SetExpression, UpdateExpression, SetConfiguration) in TriggerExpressionEditor.
 /// </summary>
-internal interface iomaaj
+internal interface ITriggerPage
 {
     void iork(TriggerExpression trigger);
 

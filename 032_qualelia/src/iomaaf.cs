@@ -7,7 +7,7 @@ using System.Windows.Forms;
 /// Panel for the constant trigger. It writes brm 2, iomd[0] level, iomd[1] tolerance and iomd[2]
 /// dead time in seconds into the loaded iomaal.
 /// </summary>
-internal class iomaaf : UserControl, iomaaj
+internal class iomaaf : UserControl, ITriggerPage
 {
     private dorraDor.SignalTreeComboBox sourceCombo;
     private TriggerExpressionEditor owner;

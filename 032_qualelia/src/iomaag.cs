@@ -6,7 +6,7 @@ using System.Drawing;
 /// Panel for the level trigger. It writes brm 1, and the sign of iomd[1] gives the direction: -1
 /// for below, 1 for above.
 /// </summary>
-internal class iomaag : UserControl, iomaaj
+internal class iomaag : UserControl, ITriggerPage
 {
     private dorraDor.SignalTreeComboBox sourceCombo;
     private TriggerExpressionEditor owner;

@@ -6,7 +6,7 @@ using System.Drawing;
 /// Panel for the edge trigger. It writes brm 0, iomd[0] threshold and iomd[2] dead time. iomd[1]
 /// holds the edge: 0 for either, -1 for falling, 1 for rising.
 /// </summary>
-internal class iomaah : UserControl, iomaaj
+internal class iomaah : UserControl, ITriggerPage
 {
     private dorraDor.SignalTreeComboBox sourceCombo;
     private TriggerExpressionEditor owner;
