@@ -1,4 +1,4 @@
-// The telegram page as a detail panel of the telegram view (iomaiv): selecting a telegram and showing the
+// The telegram page as a detail panel of the telegram view (ITelegramControl): selecting a telegram and showing the
 // last answer are its SelectTelegram and UpdateDataDisplay.
 internal partial class EthercatTelegramControl
 {

@@ -26,7 +26,7 @@ public interface iomaiu
 /// Detail panel of the EtherCAT telegram view: iotg selects a telegram (and a datagram of it, -1:
 /// none), ioth shows the telegram list and the data of the selected telegram of the last answer.
 /// </summary>
-public interface iomaiv
+public interface ITelegramControl
 {
     void iotg(int telegram, int datagram);
 

@@ -1,7 +1,7 @@
 namespace qualelia
 {
-    // The device page as a detail panel of the telegram view (iomaiv): it shows the global state of each answer.
-    internal partial class EthercatTelegramDeviceControl : iomaiv
+    // The device page as a detail panel of the telegram view (ITelegramControl): it shows the global state of each answer.
+    internal partial class EthercatTelegramDeviceControl : ITelegramControl
     {
         public void iotg(int telegram, int datagram)
         {

@@ -191,7 +191,7 @@ internal partial class iomaix : System.Windows.Forms.UserControl, iomie {
             c.Dock = DockStyle.Fill;
             pnlRight.Controls.Add(c);
         }
-        if (c is iomaiv x) {
+        if (c is ITelegramControl x) {
             x.iotg(v.iomw, v.iomx);
         }
         owner?.iooc();
@@ -234,10 +234,10 @@ internal partial class iomaix : System.Windows.Forms.UserControl, iomie {
         }
     }
 
-    private iomaiv ActiveTelegramControl {
+    private ITelegramControl ActiveTelegramControl {
         get {
             if(pnlRight.Controls.Count > 0) {
-                return pnlRight.Controls[0] as iomaiv;
+                return pnlRight.Controls[0] as ITelegramControl;
             }
             return null;
         }
