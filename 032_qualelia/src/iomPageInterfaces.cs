@@ -35,7 +35,7 @@ public interface iomvr
 /// Detail page of the MMC navigator (iomwr): adds its diagnose requests after the MMC info request
 /// (ioqe) and gets the answers to all of them (ioqf).
 /// </summary>
-public interface iomwq
+public interface IMmcDiagVeControl
 {
     void ioqe(List<DiagnoseRequest> requests);
 

@@ -7,7 +7,7 @@ using System.Drawing;
 /// <summary>
 /// Hosts the rack view centred in this panel.
 /// </summary>
-internal class iomwl : UserControl, iomwq
+internal class iomwl : UserControl, IMmcDiagVeControl
 {
     public iomwl(iomwr navigator)
     {

@@ -8,7 +8,7 @@ using System.Resources;
 /// Shows the link counters of one node and its connected processors. Clicking a processor name
 /// opens it.
 /// </summary>
-internal class iomwo : UserControl, iomwq
+internal class iomwo : UserControl, IMmcDiagVeControl
 {
     public iomwo(iomwr navigator)
     {

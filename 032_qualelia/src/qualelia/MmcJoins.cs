@@ -1,10 +1,9 @@
 // The MMC request interface page (iomwr, qualelia.Client) and its detail panels (iomwp in qualelia.MMC, MmcVeControl in
 // qualelia, iomwl/iomwm/iomwo in the global namespace) name each other without importing those namespaces; the panels'
-// contract IMmcDiagVeControl is the detail panel contract iomwq the page calls (ioqe/ioqf: add the panel's requests, show
+// contract IMmcDiagVeControl is the detail panel contract the page calls (ioqe/ioqf: add the panel's requests, show
 // their answers), and the context a VE panel jumps back through is the page itself.
 global using iomwr = qualelia.Client.iomwr;
 global using iomwp = qualelia.MMC.iomwp;
-global using IMmcDiagVeControl = iomwq;
 global using IMmcDiagVeContext = qualelia.Client.iomwr;
 
 using System.Collections.Generic;
@@ -21,9 +20,9 @@ namespace qualelia
 {
     partial class MmcVeControl
     {
-        void iomwq.ioqe(List<DiagnoseRequest> requests) => FillDiagnoseRequests(requests);
+        void IMmcDiagVeControl.ioqe(List<DiagnoseRequest> requests) => FillDiagnoseRequests(requests);
 
-        void iomwq.ioqf(object[] results) => FillDiagnoseResults(results);
+        void IMmcDiagVeControl.ioqf(object[] results) => FillDiagnoseResults(results);
     }
 }
 

@@ -638,7 +638,7 @@ namespace qualelia.Client
             DiagnoseRequest req = new DiagnoseRequest();
             req.RequestType = DiagnoseRequestType.MmcInfo;
             reqList.Add(req);
-            iomwq detailControl = m_panelControl as iomwq;
+            IMmcDiagVeControl detailControl = m_panelControl as IMmcDiagVeControl;
             if (detailControl != null)
                 detailControl.ioqe(reqList);
                 
@@ -652,7 +652,7 @@ namespace qualelia.Client
             if (objs.Length < 1) return;
             CMmcInfo mmc = objs[0] as CMmcInfo;
             OnStatusOfCpu(mmc);
-            iomwq detailControl = m_panelControl as iomwq;
+            IMmcDiagVeControl detailControl = m_panelControl as IMmcDiagVeControl;
             if (detailControl != null)
                 detailControl.ioqf(objs);
         }

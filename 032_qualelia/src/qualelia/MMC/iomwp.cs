@@ -12,7 +12,7 @@ using qualelia.Utility;
 
 namespace qualelia.MMC
 {
-    internal class iomwp : UserControl, iomwq
+    internal class iomwp : UserControl, IMmcDiagVeControl
     {
         private iomwr parent;
 
