@@ -1,10 +1,9 @@
 // The IEC 61850 server page (Iec61850ServerConfigControl) names the server model, its tree and its
 // export dialog by readable names; they are the classes the other server pages use: the model of
 // qualelia.IoConfiguration (iockf…, the server is the configuration's Iec61850Server), the tree
-// iomafy (with its views iomafx), the data set drop-down Iec61850TreeDropDownEditor and the
+// iomafy (with its views Iec61850ServerTreeMode), the data set drop-down Iec61850TreeDropDownEditor and the
 // export dialog Iec61850ServerCIDExportForm.
 global using Iec61850ServerTagTree = iomafy;
-global using Iec61850ServerTreeMode = iomafx;
 global using Iec61850Server_Configuration = iockg;
 global using Iec61850Server_ConfigItem = iockf;
 global using Iec61850Server_DataSet = iockm;
@@ -159,7 +158,7 @@ public partial class Iec61850ServerCIDExportForm
 public partial class iomafy
 {
     public iockg Server { get => Iec61850ServerCfg; set => Iec61850ServerCfg = value; }
-    public iomafx Mode { get => ViewType; set => ViewType = value; }
+    public Iec61850ServerTreeMode Mode { get => ViewType; set => ViewType = value; }
     public void OnBeforeLabelEditEnd(iockf item) => ioma(item);
     public bool IsCompatibleSelected(Type type) => ioma(type);
     public void SelectDataSet(string key) => iomb(key);

@@ -14,7 +14,7 @@ public partial class Iec61850TreeDropDownEditor : iocbbl, System.IDisposable
         // A private object that no tree entry can equal, used as the None node.
         noneItem = new object();
         tree = new iomafy();
-        tree.ViewType = iomafx.iomc;
+        tree.ViewType = Iec61850ServerTreeMode.iomc;
         tree.BorderStyle = Crownwood.DotNetMagic.Controls.TreeBorderStyle.GBar;
         tree.Size = new System.Drawing.Size(350, 350);
     }

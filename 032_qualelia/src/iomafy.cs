@@ -34,7 +34,7 @@ public partial class iomafy : TreeControl {
     private readonly string addReportTag = "AddRCB";
 
     private iockg serverCfg;
-    private iomafx viewType = iomafx.ioma;
+    private Iec61850ServerTreeMode viewType = Iec61850ServerTreeMode.ioma;
     private byte[] copiedData = null;
     private Type copiedType = null;
 
@@ -79,7 +79,7 @@ public partial class iomafy : TreeControl {
         }
     }
 
-    public iomafx ViewType {
+    public Iec61850ServerTreeMode ViewType {
         get {
             return viewType;
         }
@@ -96,7 +96,7 @@ public partial class iomafy : TreeControl {
 
     public bool IsEditViewType {
         get {
-            return viewType == iomafx.iomb;
+            return viewType == Iec61850ServerTreeMode.iomb;
         }
     }
 
@@ -182,7 +182,7 @@ public partial class iomafy : TreeControl {
                 if (logicalNode.Type == Iec61850ServerCfg_LN_Type.LLN0) {
                     // Only an LLN0 logical node carries data sets and reports, and they appear
                     // only in the iomb and iomc views; iomd shows data objects instead.
-                    if (ViewType == iomafx.iomb || ViewType == iomafx.iomc) {
+                    if (ViewType == Iec61850ServerTreeMode.iomb || ViewType == Iec61850ServerTreeMode.iomc) {
                         if (logicalNode is iockq zeroNode) {
                             Node dataSetsNode = new Node(IOManagerResources.iomzf);
                             dataSetsNode.ImageIndex = imageIndexDataSet;
@@ -195,7 +195,7 @@ public partial class iomafy : TreeControl {
                                 dataSetNode.Key = dataSet.iofr;
                                 // Data set entries and the add-entry node are shown only in the
                                 // iomb view; iomc lists data sets without their entries.
-                                if (ViewType == iomafx.iomb) {
+                                if (ViewType == Iec61850ServerTreeMode.iomb) {
                                     foreach (iockn dataSetEntry in dataSet.Members) {
                                         Node entryNode = new Node(dataSetEntry.iocf);
                                         entryNode.ImageIndex = imageIndexDataSet;
@@ -227,11 +227,11 @@ public partial class iomafy : TreeControl {
                             // The iomb view always shows a container, even when empty, so its add
                             // node stays reachable; other views hide containers with nothing in
                             // them.
-                            if (ViewType == iomafx.iomb || dataSetsNode.Nodes.Count > 0) {
+                            if (ViewType == Iec61850ServerTreeMode.iomb || dataSetsNode.Nodes.Count > 0) {
                                 logicalNodeNode.Nodes.Add(dataSetsNode);
                             }
 
-                            if (ViewType == iomafx.iomb) {
+                            if (ViewType == Iec61850ServerTreeMode.iomb) {
                                 Node reportsNode = new Node(IOManagerResources.iomzg);
                                 reportsNode.ImageIndex = imageIndexReport;
                                 reportsNode.Tag = zeroNode.ioca;
@@ -252,7 +252,7 @@ public partial class iomafy : TreeControl {
                                     reportsNode.Nodes.Add(addReportNode);
                                 }
 
-                                if (ViewType == iomafx.iomb || reportsNode.Nodes.Count > 0) {
+                                if (ViewType == Iec61850ServerTreeMode.iomb || reportsNode.Nodes.Count > 0) {
                                     logicalNodeNode.Nodes.Add(reportsNode);
                                 }
                             }
@@ -261,7 +261,7 @@ public partial class iomafy : TreeControl {
                 }
 
                 // Data objects appear only in the iomb and iomd views.
-                if (ViewType == iomafx.iomb || ViewType == iomafx.iomd) {
+                if (ViewType == Iec61850ServerTreeMode.iomb || ViewType == Iec61850ServerTreeMode.iomd) {
                     foreach (iockt dataObject in logicalNode.iocb) {
                         Node dataObjectNode = new Node(dataObject.Name);
                         dataObjectNode.ImageIndex = imageIndexDataObject;
@@ -270,7 +270,7 @@ public partial class iomafy : TreeControl {
                         AddAttributeNodes(dataObjectNode, dataObject.iocd);
                         // In filtered views a data object with no attributes is left out, and the
                         // same rule hides empty logical nodes and devices further up.
-                        if (ViewType == iomafx.iomb || dataObjectNode.Nodes.Count > 0) {
+                        if (ViewType == Iec61850ServerTreeMode.iomb || dataObjectNode.Nodes.Count > 0) {
                             logicalNodeNode.Nodes.Add(dataObjectNode);
                         }
                     }
@@ -285,7 +285,7 @@ public partial class iomafy : TreeControl {
                     logicalNodeNode.Nodes.Add(addDataObjectNode);
                 }
 
-                if (ViewType == iomafx.iomb || logicalNodeNode.Nodes.Count > 0) {
+                if (ViewType == Iec61850ServerTreeMode.iomb || logicalNodeNode.Nodes.Count > 0) {
                     deviceNode.Nodes.Add(logicalNodeNode);
                 }
             }
@@ -298,7 +298,7 @@ public partial class iomafy : TreeControl {
                 deviceNode.Nodes.Add(addLogicalNodeNode);
             }
 
-            if (ViewType == iomafx.iomb || deviceNode.Nodes.Count > 0) {
+            if (ViewType == Iec61850ServerTreeMode.iomb || deviceNode.Nodes.Count > 0) {
                 Nodes.Add(deviceNode);
             }
         }

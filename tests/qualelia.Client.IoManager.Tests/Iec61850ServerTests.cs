@@ -48,7 +48,7 @@ namespace qualelia.Client.IoManager.Tests
             {
                 form.Controls.Add(tree);
                 form.Show();
-                tree.ViewType = iomafx.iomb;
+                tree.ViewType = Iec61850ServerTreeMode.iomb;
                 tree.Iec61850ServerCfg = server;
                 tree.SelectedNode = tree.GetNodeFromKey(mod.iofr);
                 int asked = 0;

@@ -197,7 +197,7 @@ namespace qualelia.Client
 			tree.HotForeColor = Color.Empty;
 			tree.HotTrack = false;
 			tree.LabelEdit = false;
-			tree.ViewType = iomafx.iomd;
+			tree.ViewType = Iec61850ServerTreeMode.iomd;
 			tree.Name = "tree";
 			tree.SelectedNode = null;
 			tree.SelectedNoFocusBackColor = SystemColors.Control;
