@@ -75,7 +75,7 @@ public class iombc : TreeView
 /// Signal grid of an S7 request module (what iomald's ionf builds); iomb marks the grid of a module
 /// whose signals are addressed by symbol (iomale/iomalf set it).
 /// </summary>
-public class iombo : z
+public class RequestSignalGridControl : z
 {
     public bool iomb { get; set; }
 }

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 /// What the DP master's S7 request module page (iomald) takes from its base, the request module page:
 /// the CPU whose address book the module's operands and symbols come from (iomu), the panel of the general
 /// page shown only while the module's signals are given by symbols (iombm, its iocaze.iogz), and the grid
-/// of the binary channels, a request grid (iombo) as on the readable request page, which its extended
+/// of the binary channels, a request grid (RequestSignalGridControl) as on the readable request page, which its extended
 /// variants (iomale, iomalf) mark as symbolic.
 /// </summary>
 public partial class iomik
@@ -39,6 +39,6 @@ public partial class iomik
     /// <summary>The binary channels (true) are the module's requests: a request grid.</summary>
     protected override z ionf(bool requests)
     {
-        return requests ? new iombo() : base.ionf(requests);
+        return requests ? new RequestSignalGridControl() : base.ionf(requests);
     }
 }

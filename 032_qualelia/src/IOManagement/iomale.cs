@@ -19,14 +19,14 @@ namespace IOManagement
 		}
 
 		/// <summary>
-		/// With sit set, the base result must be an iombo; its iomb is set to true before return.
+		/// With sit set, the base result must be a RequestSignalGridControl; its iomb is set to true before return.
 		/// </summary>
 		protected override z ionf(bool sit)
 		{
 			if (!sit)
 				return base.ionf(sit);
 
-			iombo aqa = base.ionf(sit) as iombo;
+			RequestSignalGridControl aqa = base.ionf(sit) as RequestSignalGridControl;
 			aqa.iomb = true;
 			return aqa;
 		}

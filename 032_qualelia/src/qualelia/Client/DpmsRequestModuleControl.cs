@@ -1,7 +1,6 @@
 // The DP master's S7 request page (qualelia/Client/qualeliaS7ModuleControl.cs) names the request page's signal
-// grids by their readable names: the module's signal grid z, the request grid iombo.
+// grids by their readable names: the module's signal grid z.
 global using PdaSignalGridControl = z;
-global using RequestSignalGridControl = iombo;
 
 using System.Windows.Forms;
 using qualelia.IoConfiguration;
