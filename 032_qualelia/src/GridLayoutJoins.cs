@@ -1,9 +1,8 @@
 // Names the grid layout keeper (qualelia.IoConfiguration.GridLayout) uses for classes the I/O manager
 // holds under others: the editor context with the grids' shortcut menu (iomdi, whose iomh is the menu
-// a grid fills on a right click) and the I/O manager's context (iomdj), as the banded grid layout
+// a grid fills on a right click) and the I/O manager's context (DefaultContextHandler), as the banded grid layout
 // keeper (jallaNex.BandedGridLayoutManager) uses them.
 global using IGridViewContextMenu = iomdi;
-global using DefaultContextHandler = iomdj;
 
 using System.Windows.Forms;
 

@@ -128,7 +128,7 @@ public class MqttLinkControl : UserControl
 		this.tbUserName.Text = settings.UserName;
 		this.passwordEdit.Password = settings.Password;
 		this.ckPersistSession.Checked = settings.PersistentSession;
-		this.loginCertSelector.Bind(new iomdj(), settings.LoginCert);
+		this.loginCertSelector.Bind(new DefaultContextHandler(), settings.LoginCert);
 		// Called explicitly because SelectedIndexChanged does not fire when the index is
 		// unchanged, which would leave the controls in the previous link's state.
 		this.UpdateLoginModeControls(settings.AuthenticationMode);

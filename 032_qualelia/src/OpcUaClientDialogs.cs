@@ -88,7 +88,7 @@ public class OpcUaCertificatePanel : UserControl
             info = certificate;
             break;
         }
-        selector.Bind(new iomdj(), info);
+        selector.Bind(new DefaultContextHandler(), info);
     }
 
     public void ioma(bool readOnly)

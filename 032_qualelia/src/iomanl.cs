@@ -158,7 +158,7 @@ class iomanl : UserControl, iomid, iomih
             layoutSaver.LoadLayout();
         }
 
-        certificateSelector.Bind(new iomdj(), config);
+        certificateSelector.Bind(new DefaultContextHandler(), config);
     }
 
     public void ionl(qualelia.IDiagnoseProvider provider)

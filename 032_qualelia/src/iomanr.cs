@@ -537,7 +537,7 @@ public class iomanr : UserControl, iomid, iomih
                 catch (Exception)
                 { }
             }
-            certificateSelector.Bind(new iomdj(), serverConfig);
+            certificateSelector.Bind(new DefaultContextHandler(), serverConfig);
         }
         finally
         {

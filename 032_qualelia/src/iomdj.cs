@@ -6,7 +6,7 @@ using System.Windows.Forms;
 /// The context of the I/O manager window: editable, not locked, dialogs owned by the main window;
 /// the certificate manager lists the certificates of the user's personal store.
 /// </summary>
-public class iomdj : iomdi
+public class DefaultContextHandler : iomdi
 {
     public override bool IsReadOnly { get { return false; } }
 

@@ -22,7 +22,7 @@ namespace jallaNex
         #endregion Class Member
 
         #region Constructor
-        public BandedGridLayoutManager(BandedGridView bandedGridView, string profileName, int layoutVersion) : this(bandedGridView, profileName, layoutVersion, new iomdj()) {}
+        public BandedGridLayoutManager(BandedGridView bandedGridView, string profileName, int layoutVersion) : this(bandedGridView, profileName, layoutVersion, new DefaultContextHandler()) {}
 
         public BandedGridLayoutManager(BandedGridView bandedGridView, string profileName, int layoutVersion, iomdi contextMenu)
         {

@@ -7,7 +7,7 @@ namespace qualelia.Client
     /// <summary>
     /// What an editor of the configuration needs from where it is shown: whether the configuration
     /// may be changed (IsReadOnly, IsLocked), the window that owns its dialogs (Owner) and the
-    /// certificate manager (ShowCertificateManager) and the server's diagnose provider. The I/O manager's context is iomdj.
+    /// certificate manager (ShowCertificateManager) and the server's diagnose provider. The I/O manager's context is DefaultContextHandler.
     /// </summary>
     public abstract class ConfigurationContext
     {
