@@ -48,7 +48,7 @@ public class iomrc : iomls, iocahe
     /// <summary>A DPMS module's bus shows the DPMS bus page (DpmsBusControl: handed the module and the bus number).</summary>
     public override object iopa() => this.iomo is DpmsModule ? new IoConfigNode(this.iomo) : base.iopa();
 
-    public override object iomx => this.iomo is DpmsModule ? (object)this.iomp : base.iomx;
+    public override object iomx => this.iomo is DpmsModule ? this.iomp : base.iomx;
 
     public override System.Windows.Forms.Control iopc()
     {
