@@ -11,10 +11,10 @@ internal static class DDCSParameterBrowserJoins
     extension(iomhb owner)
     {
         /// <summary>Adds the parameter at <paramref name="address"/> as a signal; true when it was added.</summary>
-        public bool AddParameter(string address, string name, bool analog) => ((DDCSDataSetBrowserHost)owner).ioma(address, name, analog);
+        public bool AddParameter(string address, string name, bool analog) => owner.ioma(address, name, analog);
 
         /// <summary>Takes the browser's analog/digital choice.</summary>
-        public void SetDDCSParametersAnalog(bool analog) => ((DDCSDataSetBrowserHost)owner).ioma(analog);
+        public void SetDDCSParametersAnalog(bool analog) => owner.ioma(analog);
 
         /// <summary>The DDCS device browsed.</summary>
         public iocqu PdaData => owner.ioma;

@@ -149,8 +149,8 @@ namespace qualelia.Client
             grid.Rows.Clear();
             foreach (var band in bands)
             {
-                var cells = new List<object> { band.BandName, band.PeakActive ? (object)band.PeakValue : null,
-                    band.PeakFreqActive ? (object)band.PeakFreqValue : null, band.RMSActive ? (object)band.RMSValue : null };
+                var cells = new List<object> { band.BandName, band.PeakActive ? band.PeakValue : null,
+                    band.PeakFreqActive ? band.PeakFreqValue : null, band.RMSActive ? band.RMSValue : null };
                 cells.AddRange(band.StatusBandEvents.Select(s => (object)s));
                 grid.Rows.Add(cells.ToArray());
             }

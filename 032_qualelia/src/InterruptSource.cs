@@ -39,7 +39,7 @@ public class InterruptSourceEntry
         if (iomc != null)
         {
             if (aok)
-                return interruptType == 0 && fobDigNr == ((iocarg)iomc).iocb.InterfaceNr + 1;
+                return interruptType == 0 && fobDigNr == iomc.iocb.InterfaceNr + 1;
             return interruptType == 5 && busNr == iomc.BusNr && slotNr == iomc.ioee && fobDigNr == 0;
         }
         if (iomb != null)
@@ -50,9 +50,9 @@ public class InterruptSourceEntry
     public override string ToString()
     {
         if (iomc != null)
-            return ((iocarg)iomc).ioccz;
+            return iomc.ioccz;
         if (iomb != null)
-            return ((iocarg)iomb).ioccz;
+            return iomb.ioccz;
         return "-";
     }
 }

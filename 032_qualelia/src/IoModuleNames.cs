@@ -39,7 +39,7 @@ public static class IoModuleNames
     {
         List<iocbao> found = new List<iocbao>();
         foreach (iocals link in module.Links)
-            foreach (iocbao signal in analog ? (iocbao[])link.iocag : link.iocah)
+            foreach (iocbao signal in analog ? link.iocag : link.iocah)
                 if (signal.Active || !activeOnly)
                     found.Add(signal);
         Type element = found.Count > 0 && found.All(s => s is iocamk) ? typeof(iocamk) : analog ? typeof(iocbap) : typeof(iocbao);

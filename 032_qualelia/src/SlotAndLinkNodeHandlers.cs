@@ -121,7 +121,7 @@ public class iomro : iomls
         System.Windows.Forms.Control control = this.avj.iomt[key] as System.Windows.Forms.Control;
         if (control == null)
         {
-            control = Device < 2 ? new PNBusControl() : (System.Windows.Forms.Control)new qualelia.Client.PNDiagSnifferControl();
+            control = Device < 2 ? new PNBusControl() : new qualelia.Client.PNDiagSnifferControl();
             this.avj.iomt[key] = control;
         }
         return control;

@@ -63,11 +63,11 @@ namespace qualelia.Client
     {
         /// <summary>The rows of the input grid: the analog (or digital) signals of the module's input links.</summary>
         public static iocbao[] GetInputGridRows(this iocalv module, IOSignal.Type type, bool includeInactive)
-            => type == IOSignal.Type.Analog ? (iocbao[])module.iocj(iocahb.Input, includeInactive) : Digital(module, iocahb.Input, includeInactive);
+            => type == IOSignal.Type.Analog ? module.iocj(iocahb.Input, includeInactive) : Digital(module, iocahb.Input, includeInactive);
 
         /// <summary>The rows of the output grid: the analog (or digital) signals of the module's output links.</summary>
         public static iocbao[] GetOutputGridRows(this iocalv module, IOSignal.Type type, bool includeInactive)
-            => type == IOSignal.Type.Analog ? (iocbao[])module.iocj(iocahb.Output, includeInactive) : Digital(module, iocahb.Output, includeInactive);
+            => type == IOSignal.Type.Analog ? module.iocj(iocahb.Output, includeInactive) : Digital(module, iocahb.Output, includeInactive);
 
         static iocbao[] Digital(iocalv module, iocahb direction, bool includeInactive)
         {

@@ -56,8 +56,8 @@ namespace qualelia.Client
             if (module == null)
                 return;
             foreach (var band in bands)
-                grid.Rows.Add(band.BandName, band.PeakActive ? (object)band.PeakValue : null,
-                    band.PeakFreqActive ? (object)band.PeakFreqValue : null, band.RMSActive ? (object)band.RMSValue : null);
+                grid.Rows.Add(band.BandName, band.PeakActive ? band.PeakValue : null,
+                    band.PeakFreqActive ? band.PeakFreqValue : null, band.RMSActive ? band.RMSValue : null);
             foreach (var marker in markers)
                 grid.Rows.Add(marker.MarkerName, marker.Value, marker.Freq, null);
         }

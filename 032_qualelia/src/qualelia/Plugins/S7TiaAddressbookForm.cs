@@ -53,7 +53,7 @@ namespace qualelia.Plugins
             {
                 message = ex.Message;
             }
-            BeginInvoke((Action)(() => { status.Text = message; close.Enabled = true; }));
+            BeginInvoke(() => { status.Text = message; close.Enabled = true; });
         }
     }
 }

@@ -22,7 +22,7 @@ namespace qualelia.Client.IoManager
             public object ApplyModule(CfgLink link)
             {
                 CfgModule cfgModule = module as CfgModule;
-                return cfgModule != null && Array.IndexOf(cfgModule.Links, link) >= 0 ? (object)link : module;
+                return cfgModule != null && Array.IndexOf(cfgModule.Links, link) >= 0 ? link : module;
             }
         }
     }

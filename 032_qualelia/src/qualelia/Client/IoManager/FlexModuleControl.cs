@@ -43,7 +43,7 @@ namespace qualelia.Client.IoManager
             set
             {
                 if (signal != null)
-                    signal.CurrentValue = double.IsNaN(value) ? null : (object)value;
+                    signal.CurrentValue = double.IsNaN(value) ? null : value;
                 else
                     this.value = value;
             }
