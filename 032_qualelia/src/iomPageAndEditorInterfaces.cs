@@ -30,7 +30,7 @@ internal interface iomaeh
 }
 
 /// <summary>Editor of the PC/CP connection settings of an S7 interface: loads and stores the configuration, read only.</summary>
-public interface iomaec
+public interface PCCPConfigExtraAddressBase
 {
     void iosh(CS7PCCPConfig config);
 

@@ -5,7 +5,7 @@ using qualelia.IoConfiguration;
 using qualelia.Plugins;
 using qualelia.Utility;
 
-public partial class iomadv : UserControl, iomaec
+public partial class iomadv : UserControl, PCCPConfigExtraAddressBase
 {
   public iomadv()
   {

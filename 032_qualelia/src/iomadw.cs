@@ -5,7 +5,7 @@ using qualelia.IoConfiguration;
 using qualelia.Plugins;
 using qualelia.Utility;
 
-public partial class iomadw : UserControl, iomaec
+public partial class iomadw : UserControl, PCCPConfigExtraAddressBase
 {
   public iomadw()
   {
