@@ -13,7 +13,7 @@ partial class GainOffsetForm
 	private Label label3;
 	private Label label4;
 	private Panel panel1;
-	private iomv pictureBox1;
+	private ScalingPictureBox pictureBox1;
 	private TextBox tbX1;
 	private TextBox tbX2;
 	private TextBox tbY1;
@@ -41,7 +41,7 @@ partial class GainOffsetForm
 		this.btCancel = new System.Windows.Forms.Button();
 		this.panel1 = new System.Windows.Forms.Panel();
 		this.ckSym = new System.Windows.Forms.CheckBox();
-		this.pictureBox1 = new iomv();
+		this.pictureBox1 = new ScalingPictureBox();
 		this.errorProvider1 = new System.Windows.Forms.ErrorProvider(this.components);
 		this.errorProvider2 = new System.Windows.Forms.ErrorProvider(this.components);
 		this.panel1.SuspendLayout();
