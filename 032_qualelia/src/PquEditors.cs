@@ -9,18 +9,18 @@ using qualelia.Client.IoManager;
 /// choice the page is redrawn. (The input editor iomgk is set into iocatv.ioca by the spectrum page
 /// qualelia/Client/IoManager/PQUSpectrumSubModuleControl.cs, not by this provider.)
 /// </summary>
-public class iomdq : iocaur, iomew
+public class SubModuleEditHandler : iocaur, iomew
 {
     private readonly Control page;
     private readonly PropertyGrid properties;
 
-    public iomdq(Control page)
+    public SubModuleEditHandler(Control page)
     {
         this.page = page;
     }
 
     /// <summary>The provider of a page whose settings are in that property grid: it shows them anew after a choice.</summary>
-    public iomdq(PropertyGrid properties, Control page) : this(page)
+    public SubModuleEditHandler(PropertyGrid properties, Control page) : this(page)
     {
         this.properties = properties;
     }

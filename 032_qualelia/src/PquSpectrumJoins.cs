@@ -7,5 +7,3 @@ global using BaseModuleControl = qualelia.Client.LORDERELBaseControl;
 global using AnalogSignal = iocbap;
 // SubModuleEditorHelper.EditHandler: the slot of the PQU pages' editor provider, iocauk (EditHandler = ioca).
 global using SubModuleEditorHelper = iocauk;
-// SubModuleEditHandler(properties, page): that provider, iomdq (the flicker wiring editor shown over the page).
-global using SubModuleEditHandler = iomdq;

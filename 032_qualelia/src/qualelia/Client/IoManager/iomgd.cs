@@ -251,7 +251,7 @@ namespace qualelia.Client.IoManager
             iocaue.ioca = new iomgm();
             // The translation and editor providers are set before the base load, so the properties
             // it creates use them.
-            iocauk.ioca = new iomdq(this);
+            iocauk.ioca = new SubModuleEditHandler(this);
             base.iomax(set, state);
 
             //load settings here instead of constructor due to #2533
