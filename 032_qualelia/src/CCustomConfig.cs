@@ -9,7 +9,7 @@ using qualelia.IoConfiguration;
 /// </summary>
 internal class CCustomConfig : ConfigCustom, ICodesysConfigControl
 {
-    public CCustomConfig(iomyn owner) : base(new ConfigPageCustom(owner))
+    public CCustomConfig(CodesysConfigPanel owner) : base(new ConfigPageCustom(owner))
     {
     }
 

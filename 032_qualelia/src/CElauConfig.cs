@@ -7,7 +7,7 @@ using qualelia.IoConfiguration;
 /// </summary>
 internal class CElauConfig : ConfigElauV2, ICodesysConfigControl
 {
-    public CElauConfig(iomyn owner) : base(owner) { }
+    public CElauConfig(CodesysConfigPanel owner) : base(owner) { }
 
     void ICodesysConfigControl.LoadData(CCodesysConfig cfg) => ioqq(cfg);
 

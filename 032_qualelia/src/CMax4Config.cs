@@ -7,7 +7,7 @@ using qualelia.IoConfiguration;
 /// </summary>
 internal class CMax4Config : ConfigElauMax4V2, ICodesysConfigControl
 {
-    public CMax4Config(iomyn owner) : base(owner) { }
+    public CMax4Config(CodesysConfigPanel owner) : base(owner) { }
 
     void ICodesysConfigControl.LoadData(CCodesysConfig cfg) => ioqq(cfg);
 

@@ -1,16 +1,15 @@
-// The host of a Codesys connection panel (ConfigStandardV2/V3 call it CodesysConfigPanel) is the owner of
-// the Codesys connection pages, iomyn: it runs a server command for the panel (StartDiagnostics, iora)
+// The host of a Codesys connection panel (CodesysConfigPanel, the owner of the Codesys connection pages) under the
+// names ConfigStandardV2/V3 call: it runs a server command for the panel (StartDiagnostics, iora)
 // and copies the connection into the custom settings (CopyToCustom, iomc).
-global using CodesysConfigPanel = iomyn;
 
 internal static class CodesysConfigPanelCalls
 {
-    public static void StartDiagnostics(this iomyn host, qualelia.DiagCommandType command, object argument)
+    public static void StartDiagnostics(this CodesysConfigPanel host, qualelia.DiagCommandType command, object argument)
     {
         host.iora(command, argument);
     }
 
-    public static void CopyToCustom(this iomyn host)
+    public static void CopyToCustom(this CodesysConfigPanel host)
     {
         host.iomc();
     }

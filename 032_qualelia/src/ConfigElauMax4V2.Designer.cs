@@ -9,7 +9,7 @@ using qualelia.View.Utility;
 
 internal class ConfigElauMax4V2 : System.Windows.Forms.UserControl, iomym {
     private CCodesysConfig m_config;
-    private iomyn m_owner;
+    private CodesysConfigPanel m_owner;
     private PasswordEdit m_gatewayPassword;
 
     /// <summary>
@@ -39,7 +39,7 @@ internal class ConfigElauMax4V2 : System.Windows.Forms.UserControl, iomym {
     private System.Windows.Forms.TextBox tbHwVer;
     private System.Windows.Forms.Button btCopyToCustom;
 
-    public ConfigElauMax4V2(iomyn owner)
+    public ConfigElauMax4V2(CodesysConfigPanel owner)
     {
         InitializeComponent();
         m_owner = owner;

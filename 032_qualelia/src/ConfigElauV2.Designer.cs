@@ -9,7 +9,7 @@ using qualelia.View.Utility;
 
 internal class ConfigElauV2 : System.Windows.Forms.UserControl, iomym {
     private CCodesysConfig m_config;
-    private iomyn m_owner;
+    private CodesysConfigPanel m_owner;
     private PasswordEdit m_gatewayPassword;
 
     /// <summary>
@@ -37,7 +37,7 @@ internal class ConfigElauV2 : System.Windows.Forms.UserControl, iomym {
     private System.Windows.Forms.Button btBrowse;
     private System.Windows.Forms.Button btCopyToCustom;
 
-    public ConfigElauV2(iomyn owner)
+    public ConfigElauV2(CodesysConfigPanel owner)
     {
         InitializeComponent();
         m_owner = owner;

@@ -23,12 +23,12 @@ public interface iomym
     /// <summary>The projects the PLC offers.</summary>
     void ioqt(string[] names);
 
-    /// <summary>The command started by the page (iomyn.iora) has finished.</summary>
+    /// <summary>The command started by the page (CodesysConfigPanel.iora) has finished.</summary>
     void ioqu();
 }
 
 /// <summary>Owner of a Codesys connection page: runs a server command for it, copies the connection to the custom settings.</summary>
-public interface iomyn
+public interface CodesysConfigPanel
 {
     /// <summary>Runs the command (e.g. test connection, create address book) for the module; the page is told the end by iomym.ioqu.</summary>
     void iora(DiagCommandType command, object argument);

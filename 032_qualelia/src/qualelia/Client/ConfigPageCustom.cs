@@ -2,17 +2,17 @@ namespace qualelia.Client
 {
     /// <summary>
     /// The page of the custom Codesys connection panel (ConfigCustom): the panel's test and address book
-    /// buttons run their command for the module through the page's owner (the Codesys connection page, iomyn).
+    /// buttons run their command for the module through the page's owner (the Codesys connection page, CodesysConfigPanel).
     /// Made without an owner, it is the readable Codesys module page's connection page (iomyu): the Codesys
     /// connection control, which is then its owner.
     /// </summary>
     internal class ConfigPageCustom : iomyu
     {
-        private readonly iomyn owner;
+        private readonly CodesysConfigPanel owner;
         private readonly qualelia.Driver.Controls.CodesysConnControl connection;
         private bool loaded;
 
-        public ConfigPageCustom(iomyn owner)
+        public ConfigPageCustom(CodesysConfigPanel owner)
         {
             this.owner = owner;
         }

@@ -12,15 +12,15 @@ using qualelia.IoConfiguration;
 namespace qualelia.Driver.Controls
 {
     /// <summary>
-    /// The Codesys connection page is the owner (iomyn) its connection panels call: a panel's test and
+    /// The Codesys connection page is the owner (CodesysConfigPanel) its connection panels call: a panel's test and
     /// address book buttons run their command for the page's module (ExecuteCommand), its "copy to
     /// custom" button puts the generated ini file into the custom settings (PutData).
     /// </summary>
-    partial class CodesysConnControl : iomyn
+    partial class CodesysConnControl : CodesysConfigPanel
     {
-        void iomyn.iora(DiagCommandType command, object argument) => ExecuteCommand(command, argument as IQualeliaCallback);
+        void CodesysConfigPanel.iora(DiagCommandType command, object argument) => ExecuteCommand(command, argument as IQualeliaCallback);
 
-        void iomyn.iomc() => PutData();
+        void CodesysConfigPanel.iomc() => PutData();
     }
 }
 
