@@ -101,14 +101,14 @@ public class iomagu : UserControl
 /// diagnostics of the device (ionw sets it, iopj adds the request) and lists the answer (iopk);
 /// ionx stops it. ioma: the module is a local analog/digital module; iomb: extended view (Shift).
 /// </summary>
-public class iomte : UserControl
+public class FlexDiagnosticsControl : UserControl
 {
     readonly Control owner;
     readonly ListView list = new ListView { Dock = DockStyle.Fill, View = System.Windows.Forms.View.Details, FullRowSelect = true };
     iocqg device;
     bool active;
 
-    public iomte(Control owner)
+    public FlexDiagnosticsControl(Control owner)
     {
         this.owner = owner;
         this.list.Columns.Add(iomf.ioma("Name"), 200);

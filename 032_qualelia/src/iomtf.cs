@@ -34,7 +34,7 @@ internal class iomtf : WagoModuleControl, iocboe
 
         private iocbjy flexModule;
 
-        private iomte diagnosticsControl;
+        private FlexDiagnosticsControl diagnosticsControl;
 
         private TabPage diagnosticsTab;
 
@@ -43,7 +43,7 @@ internal class iomtf : WagoModuleControl, iocboe
         public iomtf()
         {
             this.InitializeComponent();
-            this.diagnosticsControl = new iomte(this);
+            this.diagnosticsControl = new FlexDiagnosticsControl(this);
             this.iomdd.vt = true;
             this.iomde.vt = true;
             this.iomdd.iomb.ShowingEditor += this.ioma;
