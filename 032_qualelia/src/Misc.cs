@@ -55,9 +55,9 @@ public class iomhw
 /// Channels of one Simadyn link as the detail list of the link grid: a binding list over the
 /// configuration's own list, so rows added here are added to the configuration.
 /// </summary>
-public class iomuu : BindingList<CSDChannel>
+public class SimadynLinkChannelList : BindingList<CSDChannel>
 {
-    public iomuu(List<CSDChannel> channels) : base(channels)
+    public SimadynLinkChannelList(List<CSDChannel> channels) : base(channels)
     {
     }
 }

@@ -1032,7 +1032,7 @@ internal class iomut : UserControl, iomid
 				return;
 			}
 
-			e.ChildList = new iomuu(currentConfig.iocb[linkVMs[e.RowHandle].Link.ioih]);
+			e.ChildList = new SimadynLinkChannelList(currentConfig.iocb[linkVMs[e.RowHandle].Link.ioih]);
 		}
 
 		private void mainView_MasterRowGetLevelDefaultView(object sender, DevExpress.XtraGrid.Views.Grid.MasterRowGetLevelDefaultViewEventArgs e)
@@ -1445,7 +1445,7 @@ internal class iomut : UserControl, iomid
             GridView dest = this.mainView.GetDetailView(data.dest, 0) as GridView;
             if (dest != null)
             {
-                iomuu bl = dest.DataSource as iomuu;
+                SimadynLinkChannelList bl = dest.DataSource as SimadynLinkChannelList;
                 if (bl == null)
                     return;
                 try
