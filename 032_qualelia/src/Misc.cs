@@ -9,9 +9,9 @@ using qualelia.IoConfiguration;
 /// Translations of the PQU property names (set as iocaue.ioca while a PQU panel loads): the I/O
 /// manager's own string resources, where a property name is the key.
 /// </summary>
-public class iomgm : ResourceManager
+public class PquPropertyNameTranslations : ResourceManager
 {
-    public iomgm() : base("qualelia.Client.IOManagerResources", typeof(iomgm).Assembly)
+    public PquPropertyNameTranslations() : base("qualelia.Client.IOManagerResources", typeof(PquPropertyNameTranslations).Assembly)
     {
     }
 

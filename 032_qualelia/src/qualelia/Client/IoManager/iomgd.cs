@@ -248,7 +248,7 @@ namespace qualelia.Client.IoManager
         public override void iomax(object set, object state)
         {
             //#2557 properties translation
-            iocaue.ioca = new iomgm();
+            iocaue.ioca = new PquPropertyNameTranslations();
             // The translation and editor providers are set before the base load, so the properties
             // it creates use them.
             iocauk.ioca = new SubModuleEditHandler(this);
