@@ -26,9 +26,9 @@ public class PquPropertyNameTranslations : ResourceManager
 /// Editor of a PQU limit profile name (CPQULimitProfileNameEditor.Editor): a drop-down that offers
 /// the names entered so far and takes a new one.
 /// </summary>
-public class iomgo : ComboBox
+public class PquLimitProfileNameComboBox : ComboBox
 {
-    public iomgo()
+    public PquLimitProfileNameComboBox()
     {
         this.DropDownStyle = ComboBoxStyle.DropDown;
         this.Sorted = true;

@@ -213,7 +213,7 @@ namespace qualelia.Client.IoManager
 
             CInterferenceFactorEditor.Form = ParentForm;
             
-            CPQULimitProfileNameEditor.Editor = new iomgo(); 
+            CPQULimitProfileNameEditor.Editor = new PquLimitProfileNameComboBox(); 
 
             base.iomax(newModule, moduleInSetup);
 
