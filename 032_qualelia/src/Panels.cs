@@ -68,11 +68,11 @@ public class iomfn : GeneralInterfacesControl
 /// Diagnostics page of a device module (DiagnosticsModuleView): asks for the device connection
 /// state of the module while shown and lists the answers, one row per value; ioma() clears it.
 /// </summary>
-public class iomagu : UserControl
+public class DeviceDiagnosticsControl : UserControl
 {
     readonly ListView list = new ListView { Dock = DockStyle.Fill, View = System.Windows.Forms.View.Details, FullRowSelect = true };
 
-    public iomagu()
+    public DeviceDiagnosticsControl()
     {
         this.list.Columns.Add(iomf.ioma("Name"), 200);
         this.list.Columns.Add(iomf.ioma("Value"), 300);

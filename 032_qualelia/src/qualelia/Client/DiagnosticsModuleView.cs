@@ -5,7 +5,7 @@ namespace qualelia.Client
 {
     class DiagnosticsModuleView : iomjl
     {
-        protected iomagu diagnosticsControl;
+        protected DeviceDiagnosticsControl diagnosticsControl;
         protected TabPage diagnosticsTab;
         public DiagnosticsModuleView()
         {
@@ -34,7 +34,7 @@ namespace qualelia.Client
 
         protected virtual void CreateDiagnosticsControl()
         {
-            diagnosticsControl = new iomagu();
+            diagnosticsControl = new DeviceDiagnosticsControl();
         }
 
         protected virtual void OnTabSelectionChanged(TabControl sender, TabPage previous, TabPage selected)
