@@ -1,6 +1,6 @@
 // The playback interface page (qualelia/Client/PlaybackInterfaceControl.cs): what it names that the built window
 // holds under other names. Its configuration item is the playback interface (csLORDERELDiagConfigItem,
-// qualelia.IoConfiguration/Readable032/Playback.cs), its modules the window configuration's modules.
+// qualelia.IoConfiguration/Playback.cs), its modules the window configuration's modules.
 global using LorderelConfig = iocagx;
 global using CChannel = iocalv;
 global using CLink = iocals;
