@@ -14,7 +14,7 @@ using qualelia.Utility;
 
 // The client's connection to one server (ibaau) and what hangs off it: its I/O manager and
 // archiver sides, the server's event streams, the connection events and the login dialog.
-// 013 builds the same things for the tray monitor under readable names (013_qualelia/Own/
+// 013 builds the same things for the tray monitor under readable names (013_qualelia/src/qualelia/Client/
 // ConnectionManagers.cs, ConnectionEvents.cs, FormLogin.cs); the client's callers use these names.
 
 /// <summary>What a connection to a server offers the dialogs it shows (the login form).</summary>
