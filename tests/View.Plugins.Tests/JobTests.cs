@@ -144,6 +144,35 @@ namespace View.Plugins.Tests
             }
         }
 
+        class AuthCallback : CefSharp.IAuthCallback
+        {
+            public readonly System.Collections.Generic.List<string> Users = new System.Collections.Generic.List<string>();
+            public void Continue(string username, string password) => Users.Add(username);
+            public void Dispose() { }
+        }
+
+        /// <summary>The monitor's user name is given to the host of the settings' address, not to another host asking for a login.</summary>
+        [Fact]
+        public void BrowserGivesItsCredentialsOnlyToTheHostOfItsAddress()
+        {
+            var host = new TestHost();
+            IViewPlugin2 plugin = host.LoadPlugin("View.WebBrowser.dll");
+            using (var form = new Form())
+            using (IView view = plugin.CreateView("WebBrowser", host))
+            {
+                form.Controls.Add(view.MainControl);
+                form.Show();
+                view.LoadFromXml(Xml("<View><BrowserSettings><MonitorSettings><MonitoringType>0</MonitoringType>" +
+                    "<AddressBase>http://127.0.0.1/dashboard.html</AddressBase><UserName>operator</UserName></MonitorSettings></BrowserSettings></View>"));
+                CefSharp.IRequestHandler handler = Find<ChromiumWebBrowser>(view.MainControl).RequestHandler;
+                var callback = new AuthCallback();
+                Assert.False(handler.GetAuthCredentials(null, null, "http://images.example/", false, "images.example", 80, "Images", "basic", callback));
+                Assert.True(handler.GetAuthCredentials(null, null, "http://127.0.0.1/", false, "127.0.0.1", 80, "Dashboard", "basic", callback));
+                Assert.Equal(new[] { "operator" }, callback.Users);
+                form.Close();
+            }
+        }
+
         [Fact]
         public void CamViewShowsItsCameraWithThePlayerNotInstalledNotice()
         {
