@@ -22,8 +22,8 @@ namespace qualelia.Views.WebBrowser
 
         public BrowserMonitorSettings()
         {
-            LoadFromRegistry();
             this.monitoringType = MonitoringType.DynamicAddress;
+            LoadFromRegistry();
             this.monitoredDirectory = "";
             this.bMonitorSubDirectories = false;
             AddressBase = AddressDefault;

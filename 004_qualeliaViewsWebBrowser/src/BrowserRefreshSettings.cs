@@ -15,9 +15,9 @@ namespace qualelia.Views.WebBrowser
 
         public BrowserRefreshSettings()
         {
-            LoadFromRegistry();
             TriggerSignalId = String.Empty;
             MinimumSecondsBetweenLoads = MinimumSecondsBetweenLoadsDefault;
+            LoadFromRegistry();
         }
 
         public long MinimumTicksBetweenLoads => MinimumSecondsBetweenLoads * 10000000L;

@@ -173,6 +173,27 @@ namespace View.Plugins.Tests
             }
         }
 
+        /// <summary>New browser settings start with the monitoring type and minimum time between loads saved as preferences.</summary>
+        [Fact]
+        public void BrowserSettingsStartWithTheSavedPreferences()
+        {
+            var saved = new qualelia.Views.WebBrowser.BrowserSettings();
+            saved.MonitorSettings.MonitoringType = qualelia.Views.WebBrowser.MonitoringType.MonitoredFolder;
+            saved.RefreshSettings.MinimumSecondsBetweenLoads = 7;
+            saved.SaveToRegistry();
+            try
+            {
+                Assert.Equal(qualelia.Views.WebBrowser.MonitoringType.MonitoredFolder, new qualelia.Views.WebBrowser.BrowserMonitorSettings().MonitoringType);
+                Assert.Equal(7, new qualelia.Views.WebBrowser.BrowserRefreshSettings().MinimumSecondsBetweenLoads);
+            }
+            finally
+            {
+                saved.MonitorSettings.MonitoringType = qualelia.Views.WebBrowser.MonitoringType.DynamicAddress;
+                saved.RefreshSettings.MinimumSecondsBetweenLoads = qualelia.Views.WebBrowser.BrowserRefreshSettings.MinimumSecondsBetweenLoadsDefault;
+                saved.SaveToRegistry();
+            }
+        }
+
         [Fact]
         public void CamViewShowsItsCameraWithThePlayerNotInstalledNotice()
         {
