@@ -50,7 +50,11 @@ namespace qualelia.Capture.Tests
         public void RemovePresetV4(string cameraId, string presetToken, LoginData logindata) { }
         public void SetAutoFocusV4(string cameraId, bool on, LoginData logindata) { }
         public string SetHomePresetV4(string cameraId, string presetName, string presetToken, LoginData logindata) { return "home"; }
-        public PTZCapabilities GetCapabilities(string cameraId) { return new PTZCapabilities { HomeSupported = true }; }
+        public PTZCapabilities GetCapabilities(string cameraId)
+        {
+            if (cameraId != "1") throw new FaultException("Unknown camera " + cameraId);
+            return new PTZCapabilities { HomeSupported = true };
+        }
         public PTZPreset GetHomePreset(string cameraId) { return new PTZPreset { Number = 0, token = "home", Name = "Home" }; }
         public PTZStatus GetStatus(string cameraId) { return new PTZStatus { position = LastPosition, move_status = new PTZMoveStatus(), utc_time = DateTime.UtcNow }; }
         public PTZPreset[] GetPresets(string cameraId)
@@ -90,6 +94,29 @@ namespace qualelia.Capture.Tests
                     Assert.Equal(0.5f, status.position.x);
                     Assert.Equal(-0.25f, status.position.y);
                     Assert.Equal("home", ptz.GetHomePreset("1").token);
+                    ptz.SafeClose();
+                }
+                finally
+                {
+                    host.Close();
+                }
+            }
+        }
+
+        [Fact]
+        public void SharedClientAnswersAgainAfterAFaultReply()
+        {
+            var binding = new NetTcpBinding(SecurityMode.None, false);
+            using (var host = new ServiceHost(new FakeCameraServer(), new Uri("net.tcp://localhost:14809/")))
+            {
+                host.AddServiceEndpoint(typeof(ICCPTZ), binding, "CCPTZ");
+                host.Open();
+                try
+                {
+                    var ptz = new CCPTZClient("localhost");
+                    Assert.Null(ptz.ExecuteWcfOnChannel(c => c.GetCapabilities("9"), null, ptz));
+                    PTZCapabilities caps = ptz.ExecuteWcfOnChannel(c => c.GetCapabilities("1"), null, ptz);
+                    Assert.True(caps != null && caps.HomeSupported);
                     ptz.SafeClose();
                 }
                 finally

@@ -83,7 +83,7 @@ namespace qualelia.CaptureCAM
 
         /// <summary>
         /// Unlike ExecuteWCF this leaves the connection open for reuse and only resets it after a
-        /// failure; the exception is neither logged nor rethrown.
+        /// failure that faulted it; the exception is neither logged nor rethrown.
         /// </summary>
         public static void ExecuteWcfOnChannel<TIntf>(this TIntf channel, Action<TIntf> method, ICommunicationObject client)
         {
@@ -105,12 +105,13 @@ namespace qualelia.CaptureCAM
         }
 
         /// <summary>
-        /// Abort first, because a faulted communication object cannot be reopened without it; any
-        /// failure to reopen is ignored, so the next call may fail again.
+        /// Only a faulted client is reset: a client still open after a failed call (e.g. a fault reply)
+        /// stays usable and is kept. An aborted communication object cannot be opened again, so the Open
+        /// fails (ignored) and the owner has to create a new client for the next call.
         /// </summary>
         static void ReOpenClient(ICommunicationObject client) 
         {
-            if (client != null) {
+            if (client != null && client.State == CommunicationState.Faulted) {
                 try {
                     client.Abort();
                     client.Open();
