@@ -35,17 +35,15 @@ namespace qualelia.View.FFT {
 
 
         public void LoadFromXml(System.Xml.XmlNode node) {
-            // Clears first, so when there is no Elements node the list ends up empty and is not
-            // restored to the defaults.
-            DisplayElements.Clear();
-
+            // Without an Elements node the list and GroupParameters are kept unchanged, because of
+            // the early return before the list is cleared.
             System.Xml.XmlNode nodeDE = node["Elements"];
             if (nodeDE == null) {
                 return;
             }
 
-            // GroupParameters is kept unchanged when the Elements node is missing, because of the
-            // early return.
+            DisplayElements.Clear();
+
             GroupParameters = qualelia.View.Utility.XmlHelper.LoadElementBool(nodeDE, "GroupParameters", true);
 
             System.Xml.XmlNodeList ElementNodes = nodeDE.SelectNodes("child::Element");

@@ -74,6 +74,23 @@ namespace View.FFT.Tests
         }
 
         /// <summary>
+        /// A parameter table's node from an older layout, without an Elements node, keeps the table's parameter rows.
+        /// </summary>
+        [Fact]
+        public void ConfigDisplayKeepsItsRowsWithoutElementsNode()
+        {
+            var settings = new ConfigDisplaySettings(FFTView.ViewMode.FFT);
+            int rows = settings.DisplayElements.Count;
+            var doc = new XmlDocument();
+            doc.LoadXml("<ConfigDisplayManager />");
+
+            settings.LoadFromXml(doc.DocumentElement);
+
+            Assert.NotEqual(0, rows);
+            Assert.Equal(rows, settings.DisplayElements.Count);
+        }
+
+        /// <summary>
         /// View.Zaldalin's peak view observing the FFT view, then closed (disposed) before the FFT view has a spectrum:
         /// the closed panel no longer takes the spectra the FFT view goes on to calculate.
         /// </summary>
