@@ -539,12 +539,12 @@ namespace qualelia.View.FFT
                     }
                 }
                 else
-                    return -1; // normal zones first
+                    return 1; // normal zones first
             }
             else
             {
                 if (BandNumber < 0)
-                    return 1; // normal zones first
+                    return -1; // normal zones first
                 else
                 {
                     if (CurveChannelId != Guid.Empty && ozi.CurveChannelId != Guid.Empty)

@@ -90,6 +90,19 @@ namespace View.FFT.Tests
             Assert.Equal(rows, settings.DisplayElements.Count);
         }
 
+        /// <summary>A band zone and a normal zone sorted: the normal zone comes first.</summary>
+        [Fact]
+        public void NormalZoneSortsBeforeBandZone()
+        {
+            var band = new DeltaZoneSettings { BandNumber = 0 };
+            var normal = new DeltaZoneSettings();
+            var zones = new System.Collections.Generic.List<DeltaZoneSettings> { band, normal };
+
+            zones.Sort();
+
+            Assert.Same(normal, zones[0]);
+        }
+
         /// <summary>
         /// View.Zaldalin's peak view observing the FFT view, then closed (disposed) before the FFT view has a spectrum:
         /// the closed panel no longer takes the spectra the FFT view goes on to calculate.
