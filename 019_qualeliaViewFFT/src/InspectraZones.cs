@@ -219,8 +219,8 @@ namespace qualelia.View.FFT
             double v = dynValCenter.GetAveragedValue(timeRange, out ok);
             if (ok)
                 return v;
-            // double.MinValue marks a missing value. GetMin and GetMax do not check for it and do
-            // arithmetic on it directly.
+            // double.MinValue marks a missing value. GetMin and GetMax pass a missing delta on as
+            // it and do arithmetic only on a present one.
             return double.MinValue;
         }
 
@@ -254,22 +254,26 @@ namespace qualelia.View.FFT
         /// </summary>
         public double GetMin(CurveData cd)
         {
-            return this.GetCurrentValue(cd) - this.GetCurrentDeltaValue(cd);
+            double delta = this.GetCurrentDeltaValue(cd);
+            return delta == double.MinValue ? double.MinValue : this.GetCurrentValue(cd) - delta;
         }
 
         public double GetMin(TimeRange timeRange)
         {
-            return this.GetCurrentValue(timeRange) - this.GetCurrentDeltaValue(timeRange);
+            double delta = this.GetCurrentDeltaValue(timeRange);
+            return delta == double.MinValue ? double.MinValue : this.GetCurrentValue(timeRange) - delta;
         }
 
         public double GetMax(TimeRange timeRange)
         {
-            return this.GetCurrentValue(timeRange) + this.GetCurrentDeltaValue(timeRange);
+            double delta = this.GetCurrentDeltaValue(timeRange);
+            return delta == double.MinValue ? double.MinValue : this.GetCurrentValue(timeRange) + delta;
         }
 
         public double GetMax(CurveData cd)
         {
-            return this.GetCurrentValue(cd) + this.GetCurrentDeltaValue(cd);
+            double delta = this.GetCurrentDeltaValue(cd);
+            return delta == double.MinValue ? double.MinValue : this.GetCurrentValue(cd) + delta;
         }
 
         public int BandNumber { get { return settings.BandNumber; } }

@@ -104,6 +104,24 @@ namespace View.FFT.Tests
         }
 
         /// <summary>
+        /// A zone of centre 100 whose delta comes from a channel without a value yet: the zone is missing (double.MinValue)
+        /// and not inverted, its minimum is not above its maximum.
+        /// </summary>
+        [Fact]
+        public void DeltaZoneWithoutDeltaValueIsNotInverted()
+        {
+            var settings = new DeltaZoneSettings();
+            settings.DynSettings.DefaultValue = 100;
+            settings.DynSettingsDelta.ChannelId = "D";
+            Type zoneType = typeof(DeltaZoneSettings).Assembly.GetType("qualelia.View.FFT.DeltaZone");
+            var zone = (IZoneWithMax)Activator.CreateInstance(zoneType, settings, null, new qualelia.View.Utility.DelayProvider(new TestHost()));
+            var none = new System.Collections.Generic.List<string>();
+            var cd = new CurveData(null, null, null, null, null, 0, 0, new ZoneData[0], new ZoneData[0], none, new System.Collections.Generic.List<double>(), new System.Collections.Generic.List<bool>());
+
+            Assert.True(zone.GetMin(cd) <= zone.GetMax(cd));
+        }
+
+        /// <summary>
         /// View.Zaldalin's peak view observing the FFT view, then closed (disposed) before the FFT view has a spectrum:
         /// the closed panel no longer takes the spectra the FFT view goes on to calculate.
         /// </summary>
