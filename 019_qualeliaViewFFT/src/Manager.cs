@@ -937,8 +937,9 @@ namespace qualelia.View.FFT
                     if (view.Printing)
                         printBounds = value;
                     HashSet<IGraphManager> iManagersAlsoHavingNewLayout = new HashSet<IGraphManager>();
-                    // Screen bounds are overwritten even while printing.
-                    bounds = value;
+                    // Screen bounds are kept while printing.
+                    if (!view.Printing)
+                        bounds = value;
                     LayoutManager.DoLayout(iManagersAlsoHavingNewLayout);
                     CalcPaintData(null, false);
                     MarkerManager.Update();

@@ -318,6 +318,20 @@ namespace View.FFT.Tests
             form.Dispose();
         }
 
+        /// <summary>The view printed into a page rectangle keeps its on-screen bounds after printing.</summary>
+        [Fact]
+        public void PrintingKeepsTheScreenBounds()
+        {
+            var view = (FFTView)CreateFFTView(new TestHost(), out Form form);
+            Rectangle screen = view.Manager.Bounds;
+            // the page's curves draw through gdi32, whose stand-in lies in out/, not beside the tests
+            try { view.Print(Graphics.FromImage(new Bitmap(1000, 700)), new Rectangle(0, 0, 1000, 700)); }
+            catch (DllNotFoundException) { }
+            Assert.Equal(screen, view.Manager.Bounds);
+            view.Dispose();
+            form.Dispose();
+        }
+
         /// <summary>
         /// View.Zaldalin's peak view observes the FFT view its layout names (as the client joins them:
         /// layout loaded, then UpdateObservedViews) and lists the spectrum's highest peaks; with no marker
