@@ -426,8 +426,10 @@ namespace qualelia.View.Orbit
 
 			ZoomClear(true);
 
-			btnPlay.Enabled = false;
-			btnPause.Enabled = true;
+			if (btnPlay != null)
+				btnPlay.Enabled = false;
+			if (btnPause != null)
+				btnPause.Enabled = true;
 		}
 
 		private void PauseContinue(bool pause)

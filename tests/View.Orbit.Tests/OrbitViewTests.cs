@@ -174,6 +174,24 @@ namespace View.Orbit.Tests
             view.Dispose();
         }
 
+        /// <summary>In the offline host (no play/pause buttons) going live and ending a drag resume the view.</summary>
+        [Fact]
+        public void OfflineViewGoesLive()
+        {
+            string dir = Path.GetDirectoryName(typeof(OrbitViewTests).Assembly.Location);
+            var attr = (ViewPluginClassAttribute)Assembly.LoadFrom(Path.Combine(dir, "View.Orbit.dll")).GetCustomAttributes(typeof(ViewPluginClassAttribute), false).Single();
+            var plugin = (IViewPlugin)Activator.CreateInstance(attr.PluginType, "ANALYZER");
+            plugin.SetHost(new TestHost());
+            IView view = plugin.CreateView("OrbitView");
+            view.Realtime = false;
+            view.Realtime = true;
+            Assert.True(view.Realtime);
+            view.Realtime = false;
+            view.GetType().GetMethod("HandleEndDrag").Invoke(view, null);
+            Assert.True(view.Realtime);
+            view.Dispose();
+        }
+
         /// <summary>An image file dropped on an empty view becomes an image item, and the view shows its chart.</summary>
         [Fact]
         public void DroppedImageShowsTheChart()
