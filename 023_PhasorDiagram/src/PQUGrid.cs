@@ -436,10 +436,10 @@ namespace PhasorDiagram
                     for (int j = 0; j < inputs.Count; ++j)
                     {
                         PQUInput input = inputs[j];
-                        // Only SymmetryRatio is queried per input; every other value is always
+                        // Each value is queried under its own input; only SymmetryRatio is always
                         // looked up under the SymmetryRatio input.
-                        string amplitudeId = this.clientInfo.GetSymmetryId(symValue, bAmplitude: true, input: symValue == SymmetryValue.SymmetryRatio ? input : PQUInput.SymmetryRatio);
-                        string phaseId = this.clientInfo.GetSymmetryId(symValue, bAmplitude: false, input: symValue == SymmetryValue.SymmetryRatio ? input : PQUInput.SymmetryRatio);
+                        string amplitudeId = this.clientInfo.GetSymmetryId(symValue, bAmplitude: true, input: symValue == SymmetryValue.SymmetryRatio ? PQUInput.SymmetryRatio : input);
+                        string phaseId = this.clientInfo.GetSymmetryId(symValue, bAmplitude: false, input: symValue == SymmetryValue.SymmetryRatio ? PQUInput.SymmetryRatio : input);
 
                         // Vectors are created even without ids, unlike power vectors, so the full
                         // set always exists.
