@@ -1238,7 +1238,7 @@ internal partial class Module1
 
     internal static unsafe std.ra* GetConnTreeBegin(std.rb* self, std.ra* result)
     {
-        *(int*)result = *(int*)self;
+        *(int*)result = *(int*)(*(int*)self);
         return result;
     }
 
