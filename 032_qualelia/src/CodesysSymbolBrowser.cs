@@ -404,9 +404,9 @@ internal partial class CodesysSymbolBrowser : Form
                             }
                         }
                     }
-                    DisplaySymbol(null, text, false);
                 }
             }
+            DisplaySymbol(null, text, false);
         }
         finally
         {

@@ -901,9 +901,9 @@ internal class DTBoxSymbolBrowser : Form
                             }
                         }
                     }
-                    this.ShowSymbolInfo(null, text, false);
                 }
             }
+            this.ShowSymbolInfo(null, text, false);
         }
         finally
         {

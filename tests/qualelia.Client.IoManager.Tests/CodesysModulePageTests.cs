@@ -37,4 +37,29 @@ public class CodesysModulePageTests
         var saved = config.ioccm.OfType<CCodesysModuleConfig>().Single(m => m.Name == "Press");
         Assert.Equal(new[] { "PLC_PRG.rTemp", "PLC_PRG.aLevel[3]" }, saved.iocj(iocahb.All, true).Select(s => s.Source));
     }
+
+    // A name typed after a found variable whose folder the book does not have ("MAIN.rTemp") names no variable: the
+    // window shows no type for it and Add is off, as for a name in a known folder that has no such variable.
+    [Fact]
+    public void ANameNotInTheBookClearsTheFoundVariable()
+    {
+        IoManagerApp.Instance.CodesysFolder = data;
+        ApplyOnPage<qualelia.Client.CodesysAnalyzerModuleControl>(PcInterfaceType.CodesysAnalyzer, ModuleType.CodesysAnalyzer, "Press", page =>
+        {
+            LinkLabel link = Find<LinkLabel>(page, "linkEditSymbols");
+            typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(link, new object[] { EventArgs.Empty });
+            CodesysSymbolBrowser window = page.FindForm().OwnedForms.OfType<CodesysSymbolBrowser>().Single();
+            window.Symbol = "PLC_PRG.rTemp";
+            Assert.True(Find<Button>(window, "btOK").Enabled);
+            window.Symbol = "MAIN.rTemp";
+            Assert.Null(window.SelectedSymbol);
+            Assert.Equal("", Find<TextBox>(window, "tbDatatype").Text);
+            Assert.False(Find<Button>(window, "btOK").Enabled);
+            page.CloseSelectionWindow();
+        }, (itf, module) =>
+        {
+            ((CCodesysModuleConfig)module).CodesysConfig.Address = "127.0.0.1";
+            ((CCodesysModuleConfig)module).CodesysConfig.Port = 1200;
+        });
+    }
 }

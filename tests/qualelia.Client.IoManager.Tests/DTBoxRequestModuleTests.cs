@@ -42,6 +42,24 @@ public class DTBoxRequestModuleTests
         Assert.Equal("", rows[2].Symbol);
     }
 
+    // A name typed after a found symbol that the book does not have ("Main.rNone") leaves nothing picked: no type
+    // shown, Add off.
+    [Fact]
+    public void ANameNotInTheBookClearsTheFoundSymbol()
+    {
+        OnPage((window, page, module) =>
+        {
+            typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Find<LinkLabel>(page, "linkEditSymbols"), new object[] { EventArgs.Empty });
+            DTBoxSymbolBrowser browser = page.egx();
+            browser.SymbolText = "Main.rTemp";
+            Assert.True(Find<Button>(browser, "btOK").Enabled);
+            browser.SymbolText = "Main.rNone";
+            Assert.Null(browser.SelectedSymbol);
+            Assert.Equal("", Find<TextBox>(browser, "tbDatatype").Text);
+            Assert.False(Find<Button>(browser, "btOK").Enabled);
+        });
+    }
+
     // The page reads the address books from the server when it first shows a module and again only after a
     // configuration was applied in the window (the names may have changed then): a book the server got meanwhile is
     // known after Apply, not before.
