@@ -437,28 +437,27 @@ internal class DTBoxSymbolBrowser : Form
                     {
                         this.AddNode(taskNode.Nodes, typeNode);
                     }
-                    foreach (ioccw program in task.iocd)
-                    {
-                        Node programNode = new Node(program.Name, ImgProgram);
-                        if (ShowType(program.ioca))
-                        {
-                            if (!filtered || MatchesSearch(program.ioca))
-                            {
-                                AddChildNodes(program.ioca, programNode, filtered);
-                                if (programNode.Nodes.Count > 0)
-                                {
-                                    taskNode.Nodes.Add(programNode);
-                                }
-
-                            }
-                        }
-                    }
-                    if (taskNode.Nodes.Count > 0)
-                    {
-                        resourceNode.Nodes.Add(taskNode);
-                    }
-
                 }
+            }
+            foreach (ioccw program in task.iocd)
+            {
+                Node programNode = new Node(program.Name, ImgProgram);
+                if (ShowType(program.ioca))
+                {
+                    if (!filtered || MatchesSearch(program.ioca))
+                    {
+                        AddChildNodes(program.ioca, programNode, filtered);
+                        if (programNode.Nodes.Count > 0)
+                        {
+                            taskNode.Nodes.Add(programNode);
+                        }
+
+                    }
+                }
+            }
+            if (taskNode.Nodes.Count > 0)
+            {
+                resourceNode.Nodes.Add(taskNode);
             }
         }
 

@@ -60,6 +60,22 @@ public class DTBoxRequestModuleTests
         });
     }
 
+    // A search lists a program's matching symbols also when its task's global variables match nothing: "rTemp" finds
+    // Main.rTemp of the task Fast, whose only global is rSpeed.
+    [Fact]
+    public void SearchListsAProgramsSymbolsWhenTheTaskGlobalsDoNotMatch()
+    {
+        OnPage((window, page, module) =>
+        {
+            typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Find<LinkLabel>(page, "linkEditSymbols"), new object[] { EventArgs.Empty });
+            DTBoxSymbolBrowser browser = page.egx();
+            Find<Crownwood.DotNetMagic.Controls.TabPage>(browser, "tabSearch").Selected = true;
+            Find<TextBox>(browser, "tbSearch").Text = "rTemp";
+            Find<Button>(browser, "btSearch").PerformClick();
+            Assert.NotNull(Find<Crownwood.DotNetMagic.Controls.TreeControl>(browser, "treeSearch").GetNodeFromKey("Main.rTemp"));
+        });
+    }
+
     // The page reads the address books from the server when it first shows a module and again only after a
     // configuration was applied in the window (the names may have changed then): a book the server got meanwhile is
     // known after Apply, not before.
