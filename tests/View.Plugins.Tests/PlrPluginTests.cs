@@ -315,5 +315,19 @@ namespace View.Plugins.Tests
                 Assert.Equal(1, settings.GetType().GetProperty("StartupLayout").GetValue(settings));
             }
         }
+
+        static object CreatePlr(string type) => Activator.CreateInstance(typeof(PlrViewInstance).Assembly.GetType("qualelia.Client.View.Plr." + type));
+
+        [Fact]
+        public void ConditionEditorShowsAStoredVisibleAsVisible()
+        {
+            using (var editor = new SignalOrUserConditionControl(new DockingTestHost()))
+            {
+                editor.Value = new Property { Descriptor = (PropertyDescriptor)CreatePlr("PropertyModel.Core.Descriptor.SignalOrUserConditionPropertyDescriptor"),
+                    Value = new qualelia.Client.View.Plr.QPanelSettings.SignalOrUserCondition() };
+
+                Assert.Equal(0, ((ComboBox)typeof(SignalOrUserConditionControl).GetField("comboBox", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(editor)).SelectedIndex);
+            }
+        }
     }
 }

@@ -57,9 +57,9 @@ namespace qualelia.Client.View.Plr.PropertyModel.UI.Editor
                 if (!(value.Value is SignalOrUserCondition condition)) return;
                 disableSelectedIndexChangedEvent = true;
                 
-                // Conditions ordered at or below False count as a fixed state, and DefaultValue
-                // picks which one. Anything above False shows as Conditional.
-                if (condition.Condition <= PropertyCondition.False)
+                // Conditions ordered at or below True (plain True or False) count as a fixed
+                // state, and DefaultValue picks which one. Anything above True shows as Conditional.
+                if (condition.Condition <= PropertyCondition.True)
                 {
                     comboBox.SelectedIndex = condition.DefaultValue ? 0 : 1;
                 }
