@@ -329,5 +329,11 @@ namespace View.Plugins.Tests
                 Assert.Equal(0, ((ComboBox)typeof(SignalOrUserConditionControl).GetField("comboBox", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(editor)).SelectedIndex);
             }
         }
+
+        [Fact]
+        public void BrighteningABrightColourStopsAt255()
+        {
+            Assert.Equal(Color.FromArgb(255, 150, 0).ToArgb(), qualelia.Client.View.Plr.Utilities.PictureHelper.ChangeColorBrightness(Color.FromArgb(200, 100, 0), 150).ToArgb());
+        }
     }
 }

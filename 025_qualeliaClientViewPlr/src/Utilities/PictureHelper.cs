@@ -235,9 +235,9 @@ namespace qualelia.Client.View.Plr.Utilities
         }
         public static Color ChangeColorBrightness(Color color, double brightnessFactor)
         {
-            // There is no clamping. A factor above 1 throws once a channel passes 255, e.g. R =
-            // 200 at 150 percent gives 300. The cast truncates, so 0.5 on 255 gives 127.
-            return Color.FromArgb(color.A, (int)(color.R * brightnessFactor), (int)(color.G * brightnessFactor), (int)(color.B * brightnessFactor));
+            // A factor above 1 stops each channel at 255, e.g. R = 200 at 150 percent gives 255.
+            // The cast truncates, so 0.5 on 255 gives 127.
+            return Color.FromArgb(color.A, Math.Min(255, (int)(color.R * brightnessFactor)), Math.Min(255, (int)(color.G * brightnessFactor)), Math.Min(255, (int)(color.B * brightnessFactor)));
         }
     }
 }
