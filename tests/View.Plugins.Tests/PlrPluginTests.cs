@@ -335,5 +335,16 @@ namespace View.Plugins.Tests
         {
             Assert.Equal(Color.FromArgb(255, 150, 0).ToArgb(), qualelia.Client.View.Plr.Utilities.PictureHelper.ChangeColorBrightness(Color.FromArgb(200, 100, 0), 150).ToArgb());
         }
+
+        [Fact]
+        public void CopiedPlaceholderHasItsOwnValue()
+        {
+            object item = CreatePlr("ViewObjects.CommandButton.PlaceholderItem");
+            object copy = Activator.CreateInstance(item.GetType(), item);
+
+            ((DynValueTextSettings)item.GetType().GetProperty("Value").GetValue(copy)).DefaultText = "copy";
+
+            Assert.Equal("", ((DynValueTextSettings)item.GetType().GetProperty("Value").GetValue(item)).DefaultText);
+        }
     }
 }

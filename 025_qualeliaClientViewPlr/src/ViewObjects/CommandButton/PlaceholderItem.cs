@@ -34,12 +34,12 @@ namespace qualelia.Client.View.Plr.ViewObjects.CommandButton {
       Value = customValue ?? new DynValueTextSettings(String.Empty);
     }
     /// <summary>
-    /// Shares the same Value instance as the source, so later LoadFromXml on either item changes
-    /// both.
+    /// Takes a copy of the source's Value, so later edits or LoadFromXml on either item leave the
+    /// other as it is.
     /// </summary>
     public PlaceholderItem(PlaceholderItem placeholderItem) {
       Placeholder = placeholderItem.Placeholder;
-      Value = placeholderItem.Value;
+      Value = placeholderItem.Value.Clone();
     }
     #endregion Construction
 
