@@ -346,5 +346,17 @@ namespace View.Plugins.Tests
 
             Assert.Equal("", ((DynValueTextSettings)item.GetType().GetProperty("Value").GetValue(item)).DefaultText);
         }
+
+        [Fact]
+        public void FlatnessPrintColourEditedOnACloneLeavesTheOriginal()
+        {
+            new DockingTestHost().LoadPlugin("View.Plr.dll");
+            var print = (PrintColorSettings)CreatePlr("ViewObjects.Flatness.SettingsPrint");
+            Color before = print.PrintColors[0].Color;
+
+            ((PrintColorSettings)print.GetType().GetMethod("Clone").Invoke(print, null)).PrintColors[0].Color = Color.Red;
+
+            Assert.Equal(before, print.PrintColors[0].Color);
+        }
     }
 }

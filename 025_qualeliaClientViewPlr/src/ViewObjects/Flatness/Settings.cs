@@ -92,11 +92,11 @@ namespace qualelia.Client.View.Plr.ViewObjects.Flatness
         public SettingsPrint Clone()
         {
             // The constructor first reads the registry colours, and the next line replaces them
-            // with this instance's list.
+            // with copies of this instance's colours.
             SettingsPrint printSettings = new SettingsPrint();
-            // Copies only the list; the PrintColor objects stay shared, so setting a colour on the
-            // copy's entry also changes it in this instance.
-            printSettings.printColors = new List<PrintColor>(this.printColors);
+            // Copies each PrintColor too, so setting a colour on the copy's entry leaves this
+            // instance as it is.
+            printSettings.printColors = this.printColors.ConvertAll(c => new PrintColor(c.Description, c.Purpose, c.Color));
             printSettings.allowTransparent = this.allowTransparent;
             return printSettings;
         }
