@@ -358,5 +358,20 @@ namespace View.Plugins.Tests
 
             Assert.Equal(before, print.PrintColors[0].Color);
         }
+
+        [Fact]
+        public void PictureKeepsAnUpdateTimeOfWholeSecondsThroughALayout()
+        {
+            new DockingTestHost().LoadPlugin("View.Plr.dll");
+            object settings = CreatePlr("ViewObjects.SimplePicture.SimplePicture+Settings");
+            settings.GetType().GetField("UpdateTime").SetValue(settings, TimeSpan.FromMilliseconds(1500));
+            var sw = new System.IO.StringWriter();
+            using (var xmlOut = new XmlTextWriter(sw)) { xmlOut.WriteStartElement("View"); settings.GetType().GetMethod("SaveToXml").Invoke(settings, new object[] { xmlOut }); xmlOut.WriteEndElement(); }
+            var doc = new XmlDocument();
+            doc.LoadXml(sw.ToString());
+            settings.GetType().GetMethod("LoadFromXml").Invoke(settings, new object[] { doc.DocumentElement });
+
+            Assert.Equal(TimeSpan.FromMilliseconds(1500), settings.GetType().GetField("UpdateTime").GetValue(settings));
+        }
     }
 }

@@ -60,10 +60,9 @@ namespace qualelia.Client.View.Plr.ViewObjects.SimplePicture
 				profiler.WriteProfileColor(RegistrySection, "BackColor", BackColor);
 				profiler.WriteProfileInt(RegistrySection, "SizeMode", (int)SizeMode);
 				profiler.WriteProfileBool(RegistrySection, "SaveInLayout", SaveInLayout);
-				// Only the milliseconds component of UpdateTime is stored, so 1.5 s is written as
-				// 500 and whole seconds are lost; the XML save and both loads use the same
-				// component.
-				profiler.WriteProfileInt(RegistrySection, "UpdateTime", UpdateTime.Milliseconds);
+				// UpdateTime is stored as whole milliseconds, so 1.5 s is written as 1500; the XML
+				// save and both loads use the same total.
+				profiler.WriteProfileInt(RegistrySection, "UpdateTime", (int)UpdateTime.TotalMilliseconds);
 			}
 			public void LoadFromRegistry()
 			{
@@ -71,7 +70,7 @@ namespace qualelia.Client.View.Plr.ViewObjects.SimplePicture
 				BackColor = profiler.ReadProfileColor(RegistrySection, "BackColor", Color.Black);
 				SizeMode = (SizeMode)profiler.ReadProfileInt(RegistrySection, "SizeMode", 0);
 				SaveInLayout = profiler.ReadProfileBool(RegistrySection, "SaveInLayout", SaveInLayout);
-				UpdateTime = TimeSpan.FromMilliseconds(profiler.ReadProfileInt(RegistrySection, "UpdateTime", UpdateTime.Milliseconds));
+				UpdateTime = TimeSpan.FromMilliseconds(profiler.ReadProfileInt(RegistrySection, "UpdateTime", (int)UpdateTime.TotalMilliseconds));
 			}
 
 			public void SaveToXml(XmlTextWriter xmlOut)
@@ -79,7 +78,7 @@ namespace qualelia.Client.View.Plr.ViewObjects.SimplePicture
 				XmlHelper.AddElement(xmlOut, "BackColor", BackColor);
 				XmlHelper.AddElement(xmlOut, "SizeMode", (int)SizeMode);
 				XmlHelper.AddElement(xmlOut, "PathMode", (int)PathMode);
-				XmlHelper.AddElement(xmlOut, "UpdateTime", UpdateTime.Milliseconds);
+				XmlHelper.AddElement(xmlOut, "UpdateTime", (int)UpdateTime.TotalMilliseconds);
 				// When the mode is not Dynamic the channel id is written under "InvalidChannelId",
 				// so a later load in another mode does not pick it up as a live channel;
 				// LoadFromXml reads the same key by the same rule.
@@ -101,7 +100,7 @@ namespace qualelia.Client.View.Plr.ViewObjects.SimplePicture
 			{
 				BackColor = XmlHelper.LoadElementColor(xmlIn, "BackColor", BackColor);
 				SizeMode = (SizeMode)XmlHelper.LoadElementInt(xmlIn, "SizeMode", (int)SizeMode);
-				UpdateTime = TimeSpan.FromMilliseconds(XmlHelper.LoadElementInt(xmlIn, "UpdateTime", UpdateTime.Milliseconds));
+				UpdateTime = TimeSpan.FromMilliseconds(XmlHelper.LoadElementInt(xmlIn, "UpdateTime", (int)UpdateTime.TotalMilliseconds));
 
 				// Layouts without a PathMode element carry the older UseChannelId flag: true maps
 				// to Dynamic with the pattern "{0}", so the channel value is the whole file name;
