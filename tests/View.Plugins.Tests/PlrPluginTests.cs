@@ -373,5 +373,17 @@ namespace View.Plugins.Tests
 
             Assert.Equal(TimeSpan.FromMilliseconds(1500), settings.GetType().GetField("UpdateTime").GetValue(settings));
         }
+
+        [Fact]
+        public void TextInputKeepsItsButtonImageWhenSavedAsDefaults()
+        {
+            new DockingTestHost().LoadPlugin("View.Plr.dll");
+            object settings = CreatePlr("ViewObjects.TextInput.TextInputViewSettings");
+            settings.GetType().GetField("ButtonImage").SetValue(settings, new Bitmap(1, 1));
+
+            settings.GetType().GetMethod("SaveToRegistry").Invoke(settings, null);
+
+            Assert.NotNull(settings.GetType().GetField("ButtonImage").GetValue(settings));
+        }
     }
 }

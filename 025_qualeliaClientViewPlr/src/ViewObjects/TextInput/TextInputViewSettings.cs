@@ -135,7 +135,6 @@ namespace qualelia.Client.View.Plr.ViewObjects.TextInput
             profiler.WriteProfileInt(RegistrySection, "ButtonTextAlign", (int)ButtonTextAlign);
             profiler.WriteProfileBool(RegistrySection, "ButtonVisible", ButtonVisible);
             profiler.WriteProfileInt(RegistrySection, "ButtonEvent", (int)ButtonEvent);
-            ButtonImage = null;
             profiler.WriteProfileInt(RegistrySection, "ButtonImageAlign", (int)ButtonImageAlign);
             profiler.WriteProfileInt(RegistrySection, "ButtonTextImageRelation", (int)ButtonTextImageRelation);
 
