@@ -39,6 +39,10 @@ namespace qualelia.Client.IoManager.Tests
                 Assert.False(ok.Enabled);
                 browser.Symbol = "MAIN.aLevel[2]";
                 Assert.Equal("0x4020 / 0x10", Find<TextBox>(browser, "tbAddress").Text);
+                // a name whose folder is not in the book clears the variable found before
+                browser.Symbol = "NONE.aLevel[2]";
+                Assert.False(ok.Enabled);
+                browser.Symbol = "MAIN.aLevel[2]";
                 ok.PerformClick();
                 browser.Symbol = ".gAlarm";
                 ok.PerformClick();

@@ -724,9 +724,9 @@ namespace qualelia.Controls
 								}
 							}
 						}
-						SetDetail(null, text, false);
 					}
 				}
+				SetDetail(null, text, false);
 			}
 			finally
 			{
