@@ -1807,7 +1807,7 @@ public partial class HexViewer : Control
 
         // The write dialog opens 100 pixels to the left of the control's top left corner.
         this.writeForm.Location = this.PointToScreen (new Point (-100, 0));
-        this.writeForm.SetData(this.CursorOffset + baseAddress, this.SelectionBuffer);
+        this.writeForm.SetData(this.GetCursorAddress (), this.SelectionBuffer);
         this.writeForm.Show ();
 
         Form form = this.FindForm ();

@@ -89,6 +89,24 @@ namespace qualelia.Client.IoManager.Tests
             }
         }
 
+        // the write dialog opened after scrolling down shows the cursor's address, the scrolled lines included
+        [Fact]
+        public void WriteFormOpensAtTheCursorAddressAfterScrolling()
+        {
+            using (HexViewer viewer = new HexViewer())
+            {
+                viewer.SetData(new byte[4096]);
+                ShowHexAddress(viewer, false);
+                viewer.Controls.OfType<VScrollBar>().Single().Value = 10;
+                typeof(HexViewer).GetMethod("OnWrite", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(viewer, new object[] { null, EventArgs.Empty });
+                using (Form form = (Form)typeof(HexViewer).GetField("writeForm", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(viewer))
+                {
+                    Assert.NotEqual(0, viewer.FirstVisibleAddress);
+                    Assert.Equal(viewer.GetCursorAddress().ToString(), Find<TextBox>(form, "tbOffset").Text);
+                }
+            }
+        }
+
         // runs the action, closing each message box it shows; returns how many it showed
         static int ClosingMessageBoxes(Action action)
         {
