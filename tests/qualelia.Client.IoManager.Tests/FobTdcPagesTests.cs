@@ -44,6 +44,27 @@ namespace qualelia.Client.IoManager.Tests
             Assert.False(link.ioce || link.iocg);
         }
 
+        // A hex tab whose memory read fails keeps the page's full zeroed buffer (it was left with an empty view).
+        [Fact]
+        public void TdcLinkHexTabKeepsItsFullBufferWhenTheReadFails()
+        {
+            WindowPages.ApplyOnPage<belveRio.iomjg>(config => config.iocad(new PhysId(PcInterfaceType.FobTDC, 0)),
+                window => Node(window, "FobTDC / In 1"), page =>
+                {
+                    var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+                    var tabs = (Crownwood.DotNetMagic.Controls.TabControl)typeof(belveRio.iomjg).GetField("tabControl1", flags).GetValue(page);
+                    tabs.SelectedTab = (Crownwood.DotNetMagic.Controls.TabPage)typeof(belveRio.iomjg).GetField("tabHex", flags).GetValue(page);
+                    typeof(belveRio.iomjg).GetMethod("ReadStaticDiagnosis", flags).Invoke(page, new object[] { new NoMemoryProvider() });
+                    Assert.Equal(0x20000, ((HexViewer)typeof(belveRio.iomjg).GetField("l_diagView", flags).GetValue(page)).GetData().Length);
+                });
+        }
+
+        // the server's provider whose memory reads fail
+        class NoMemoryProvider : LinkDiagnoseProvider, IDiagnoseProvider3
+        {
+            public new byte[] ReadMemory(int id, int offset, int size) => null;
+        }
+
         // The FobTDC interface node opens the FOB-TDC board page (it showed an empty page); the interrupt mode chosen on it
         // is kept on the board by Apply.
         [Fact]

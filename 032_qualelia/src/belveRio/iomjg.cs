@@ -325,7 +325,7 @@ namespace belveRio
                 if (l_areaBuffer != null)
                     l_diagView.SetData(l_areaBuffer, l_diagView.FirstVisibleAddress, m_viewSize);
                 else
-                    l_diagView.SetData(l_areaBuffer);
+                    l_diagView.SetData(new byte[m_viewSize]);
             }
         }
 
