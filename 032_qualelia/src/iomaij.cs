@@ -925,7 +925,7 @@ public partial class iomaij : UserControl, iomid, iomih, iomii
         {
             // The saved offset is clamped so one view window fits in the region, with a minimum of
             // 0. Example: region 0x400, window 0x100, saved 0x380 gives 0x300.
-            int offset = Math.Max(0, Math.Min(regionOffsets[physId.Position], cqj.ioch[physId.Position] - hexView.PageByteCount));
+            int offset = Math.Max(0, Math.Min(physId.Position < regionOffsets.Length ? regionOffsets[physId.Position] : 0, cqj.ioch[physId.Position] - hexView.PageByteCount));
             memBuffer = provider.ReadMemory(id, offset, hexView.PageByteCount);
             if (memBuffer != null)
             {
@@ -933,9 +933,9 @@ public partial class iomaij : UserControl, iomid, iomih, iomii
             }
             else
             {
-                hexView.SetData(memBuffer);
+                hexView.SetData(new byte[1024]);
             }
-            hexView.CursorOffset = regionCursors[physId.Position];
+            hexView.CursorOffset = physId.Position < regionCursors.Length ? regionCursors[physId.Position] : 0;
             cqn = new DiagnoseRequest[1];
             cqn[0] = new DiagnoseRequest();
             cqn[0].RequestType = RequestMemory;

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Windows.Forms;
 using qualelia;
 using qualelia.IoConfiguration;
@@ -20,5 +21,26 @@ public class FobDBoardTests
         iocarg board = applied.iocf(new PhysId(PcInterfaceType.HD, 0));
         Assert.IsType<iocwr>(board);
         Assert.False(board.iogu);
+    }
+
+    // A board with more than the 11 regions whose view positions are kept shows region 11 in the hex tab from its
+    // start (setting up its requests threw IndexOutOfRangeException).
+    [Fact]
+    public void FobDBoardHexTabShowsARegionPastTheEleventh()
+    {
+        ApplyOnPage<iomaij>(PcInterfaceType.HD, page =>
+        {
+            var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+            ((iocwr)typeof(iomaij).GetField("cqj", flags).GetValue(page)).ioch = Enumerable.Repeat(4096, 12).ToArray();
+            typeof(iomaij).GetMethod("SetMemRegionCount", flags).Invoke(page, new object[] { 12 });
+            Find<ComboBox>(page, "cbMemRegion").SelectedIndex = 11;
+            var tabs = (Crownwood.DotNetMagic.Controls.TabControl)typeof(iomaij).GetField("tabControl1", flags).GetValue(page);
+            tabs.SelectedTab = (Crownwood.DotNetMagic.Controls.TabPage)typeof(iomaij).GetField("tabHex", flags).GetValue(page);
+            var provider = new qualelia.Client.IoManager.Tests.LinkDiagnoseProvider();
+            typeof(iomaij).GetMethod("SetupDiagnoseRequests", flags).Invoke(page, new object[] { provider });
+            Assert.Equal(11, new PhysId((uint)provider.Requests[0].Id).Position);
+            Assert.Equal(0, provider.Requests[0].Offset);
+            tabs.SelectedIndex = 0;
+        });
     }
 }
