@@ -608,7 +608,7 @@ namespace qualelia.Client
 				}
 				else
 				{
-					this.hexView.SetData(this.memory);
+					this.hexView.SetData(new byte[1024]);
 				}
 				// Order matters: iomac reads results[0] as the memory bytes and results[1] as the
 				// DiagDgm200P record.
