@@ -1411,7 +1411,7 @@ public partial class iomaij : UserControl, iomid, iomih, iomii
 
     private void cbMemRegion_SelectedIndexChanged(object sender, EventArgs e)
     {
-        if (hexView == null || cqj == null || !tabHex.Selected)
+        if (hexView == null || cqj == null || !tabHex.Selected || cbMemRegion.SelectedIndex < 0)
         {
             return;
         }

@@ -43,4 +43,19 @@ public class FobDBoardTests
             tabs.SelectedIndex = 0;
         });
     }
+
+    // Applying while the hex tab is shown opens the board again, now without known memory regions; the emptied
+    // region list no longer sets up a hex view for region -1 (it threw IndexOutOfRangeException).
+    [Fact]
+    public void FobDBoardAppliedOnItsHexTabOpensAgainWithoutRegions()
+    {
+        ApplyOnPage<iomaij>(PcInterfaceType.HD, page =>
+        {
+            var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+            ((iocwr)typeof(iomaij).GetField("cqj", flags).GetValue(page)).ioch = new[] { 4096 };
+            typeof(iomaij).GetMethod("SetMemRegionCount", flags).Invoke(page, new object[] { 1 });
+            var tabs = (Crownwood.DotNetMagic.Controls.TabControl)typeof(iomaij).GetField("tabControl1", flags).GetValue(page);
+            tabs.SelectedTab = (Crownwood.DotNetMagic.Controls.TabPage)typeof(iomaij).GetField("tabHex", flags).GetValue(page);
+        });
+    }
 }
