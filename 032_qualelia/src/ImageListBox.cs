@@ -154,9 +154,6 @@ public partial class ImageListBox : ListBox
 
         int imageWidth = (images == null) ? 0 : images.ImageSize.Width;
 
-        if (!e.State.HasFlag(DrawItemState.NoFocusRect))
-            e.DrawFocusRectangle();
-
         // When hot tracking is on, the item under the mouse is highlighted and not the selected
         // item.
         bool highlighted = hotTracking ? (e.Index == hotIndex) : e.State.HasFlag(DrawItemState.Selected);
@@ -181,6 +178,9 @@ public partial class ImageListBox : ListBox
         format.Trimming = StringTrimming.None;
         e.Graphics.DrawString(item.Text, Font,
             highlighted ? SystemBrushes.HighlightText : SystemBrushes.WindowText, textRect, format);
+
+        if (!e.State.HasFlag(DrawItemState.NoFocusRect))
+            e.DrawFocusRectangle();
     }
 
     /// <summary>
