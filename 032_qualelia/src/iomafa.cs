@@ -209,7 +209,7 @@ partial class iomafa : iomjl
 		{
 			connectionControl.AddDiagnoseRequests(provider, requests, ref requestId);
 		}
-		else if (diagnosticsTab.Selected)
+		else if (diagnosticsTab != null && diagnosticsTab.Selected)
 		{
 			diagnosticsControl.AddRequests(provider, requests, ref requestId);
 		}
@@ -227,7 +227,7 @@ partial class iomafa : iomjl
 		{
 			connectionControl.HandleDiagnoseResults(results);
 		}
-		else if (diagnosticsTab.Selected)
+		else if (diagnosticsTab != null && diagnosticsTab.Selected)
 		{
 			diagnosticsControl.DiagnoseResponse(results);
 		}

@@ -47,5 +47,26 @@ public class MelsecDiagnoseTests
         }
     }
 
+    // A Melsec module without input or output links has no Diagnostics tab: collecting its diagnose requests while
+    // another tab is shown asks for nothing.
+    [Fact]
+    public void AModuleWithoutDiagnosticsTabCollectsNoRequests()
+    {
+        iocagx config = new iocagx();
+        iocakb module = Assert.IsType<iocakb>(config.iocab(ModuleType.Melsec));
+        config.iocz(module);
+        iocals link = module.Links[0];
+        var provider = new LinkDiagnoseProvider();
+        using (iomjp window = new iomjp(new ServerManager(new ServerState(), null, null), "127.0.0.1", null, null))
+        {
+            window.Show();
+            var page = Assert.IsType<iomafa>(window.iomao(link).iopc());
+            module.Links = new iocals[0];
+            ((iomid)page).iomax(module, module);
+            page.ionl(provider);
+            Assert.Null(provider.Requests);
+        }
+    }
+
     static object Property(object item, string name) => item.GetType().GetProperty(name).GetValue(item);
 }
