@@ -2183,9 +2183,9 @@ public class iomjj : UserControl, iomih, iomid
            {
                List<DiagnoseRequest> requests = new List<DiagnoseRequest>();
                requests.Add(new DiagnoseRequest(DiagnoseRequestType.DRT_Interrupts));
-               requests.Add(new DiagnoseRequest(DiagnoseRequestType.DRT_ASyncMode));
                requests.Add(new DiagnoseRequest(DiagnoseRequestType.DRT_CpuUsage));
                requests.Add(new DiagnoseRequest(DiagnoseRequestType.DRT_WatchdogInfo));
+               requests.Add(new DiagnoseRequest(DiagnoseRequestType.DRT_ASyncMode));
                // The returned id is kept so iomac can ignore answers from older request sets. Any
                // failure leaves the previous id in place.
                diagRequestId = provider.SetRequests(requests.ToArray(), 200);
@@ -2194,7 +2194,7 @@ public class iomjj : UserControl, iomih, iomid
     }
 
 	/// <summary>
-	/// Answers arrive in request order: 0 interrupts, 1 async mode, 2 CPU usage, 3 watchdog info.
+	/// Answers arrive in request order: 0 interrupts, 1 CPU usage, 2 watchdog info, 3 async mode.
 	/// Length checks tolerate shorter arrays.
 	/// </summary>
 	public void iomac(string provider, int requestid, object[] answers)

@@ -1,5 +1,8 @@
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using qualelia;
+using qualelia.Driver;
 using qualelia.Server.Host;
 using Xunit;
 
@@ -25,5 +28,36 @@ public class GeneralPageTests
             Assert.Equal(40000, config.ioccn);
             window.Close();
         }
+    }
+
+    // The general page asks for the interrupt count, the CPU usage (the interrupt statistics), the watchdog state
+    // and the async mode; each answer is read from the slot of its request, so the watchdog answer is shown.
+    [Fact]
+    public void EachDiagnoseAnswerIsReadFromItsRequestSlot()
+    {
+        var provider = new qualelia.Client.IoManager.Tests.LinkDiagnoseProvider();
+        using (var window = new iomjp(new ServerManager(new ServerState(), null, null), "127.0.0.1", null, null))
+        using (var page = new iomjj())
+        {
+            window.Show();
+            page.iomax(new iocagx(), null);
+            page.ionl(provider);
+            object[] answers = provider.Requests.Select(r => Answer(r.RequestType)).ToArray();
+            page.iomac("", provider.RequestId, answers);
+            Assert.Equal("7", page.Controls.Find("tbIntCount", true)[0].Text);
+            Assert.Equal("connected", page.Controls.Find("tbWDStatus", true)[0].Text);
+            window.Close();
+        }
+    }
+
+    static object Answer(DiagnoseRequestType type)
+    {
+        if (type == DiagnoseRequestType.DRT_Interrupts)
+            return 7u;
+        if (type == DiagnoseRequestType.DRT_WatchdogInfo)
+            return "connected";
+        if (type == DiagnoseRequestType.DRT_ASyncMode)
+            return new CAsyncModeDiag();
+        return new DiagInterruptInfo();
     }
 }
