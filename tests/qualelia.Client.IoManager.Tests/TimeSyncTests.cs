@@ -54,5 +54,22 @@ namespace qualelia.Client.IoManager.Tests
             });
             Assert.Equal(TimeSyncMode.IRIG, saved.TimeSyncMode);
         }
+
+        // The HPCi card's page shows a configuration that converts the card's time to local time with
+        // "Local time" chosen, and the user's choice of "UTC" is saved as no conversion.
+        [Fact]
+        public void HpciTimeChoiceMatchesTheConversionToLocalTime()
+        {
+            var cfg = new iocagx();
+            cfg.iocat.TimeSyncConvertToLocal = true;
+            using (var page = new TimeSyncControlHpci())
+            {
+                page.OnSetObject(cfg);
+                Assert.True(((RadioButton)page.Controls.Find("rbTimeLocal", true)[0]).Checked);
+                ((RadioButton)page.Controls.Find("rbTimeUtc", true)[0]).Checked = true;
+                page.OnSaveObject(cfg);
+            }
+            Assert.False(cfg.iocat.TimeSyncConvertToLocal);
+        }
     }
 }

@@ -48,10 +48,10 @@ namespace qualelia.Controls.TimeSynchronization
             qualelia.IoConfiguration.CHPCiTOCSettings tocSettings = config.iocat;
 
             ckSyncHPCiTime.Checked = tocSettings.TimeSync;
-            // The UTC button is tied to TimeSyncConvertToLocal being true and the local button to
+            // The local button is tied to TimeSyncConvertToLocal being true and the UTC button to
             // false; iotu writes it back the same way, so the two must change together.
-            rbTimeUtc.Checked = tocSettings.TimeSyncConvertToLocal;
-            rbTimeLocal.Checked = !tocSettings.TimeSyncConvertToLocal;
+            rbTimeUtc.Checked = !tocSettings.TimeSyncConvertToLocal;
+            rbTimeLocal.Checked = tocSettings.TimeSyncConvertToLocal;
         }
 
         public void iotu(iocagx config)
@@ -59,7 +59,7 @@ namespace qualelia.Controls.TimeSynchronization
             qualelia.IoConfiguration.CHPCiTOCSettings tocSettings = config.iocat;
 
             tocSettings.TimeSync = ckSyncHPCiTime.Checked;
-            tocSettings.TimeSyncConvertToLocal = rbTimeUtc.Checked;
+            tocSettings.TimeSyncConvertToLocal = rbTimeLocal.Checked;
         }
 
         public void iotv(System.Collections.Generic.List<qualelia.DiagnoseRequest> requests)
