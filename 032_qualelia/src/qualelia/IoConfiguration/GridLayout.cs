@@ -254,12 +254,13 @@ namespace qualelia.IoConfiguration
 		/// </summary>
 		protected virtual void ResetItem(object sender, EventArgs e)
 		{
-			// Removes the saved entry and puts back the layout captured at construction.
-			Profiler.DeleteValue(RegistryFolder, m_tag);
+			// Puts back the layout captured at construction and then removes the saved entry, which
+			// the width changes on the way have saved again.
 			foreach (ColumnInfo ci in m_columns)
 			{
 				ci.Apply();
 			}
+			Profiler.DeleteValue(RegistryFolder, m_tag);
 		}
 
 		#region internal info class
