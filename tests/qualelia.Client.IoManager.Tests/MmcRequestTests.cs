@@ -26,4 +26,20 @@ public class MmcRequestTests
         Assert.Equal(@"\\acq\mmc\books", mmc.AddressbookPath);
         Assert.True(mmc.IgnoreSignalsOnDeadCpus);
     }
+
+    // The page's overview panel marks a master invalidated by hand with an icon and leaves the tile of a
+    // plain master without one.
+    [Fact]
+    public void OverviewMarksTheHandInvalidatedMasterOnly()
+    {
+        using (var panel = new qualelia.MMC.iomwp(null))
+        {
+            panel.ioqf(new object[] { new qualelia.CMmcInfo { VeInfos = new[] {
+                new qualelia.CMmcVeInfo("A", qualelia.HPCiCPUStatusEnum.Master),
+                new qualelia.CMmcVeInfo("B", qualelia.HPCiCPUStatusEnum.MasterInvalidManual) } } });
+            var tiles = panel.Controls.OfType<lorderel.iomaa>().Single();
+            Assert.Null(tiles.info[0].extra);
+            Assert.NotNull(tiles.info[1].extra);
+        }
+    }
 }

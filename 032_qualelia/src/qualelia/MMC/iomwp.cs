@@ -121,18 +121,18 @@ namespace qualelia.MMC
                         button.ioma = ioml.iombg;
                         button.ioma = invalid;
                         break;
-                    // A plain master shows the warning icon rather than no icon.
                     case qualelia.HPCiCPUStatusEnum.Master:
                         button.ioma = ioml.iombh;
-                        button.ioma = warning;
+                        button.ioma = null;
                         break;
                     case qualelia.HPCiCPUStatusEnum.MasterInvalid:
                         button.ioma = ioml.iombh;
                         button.ioma = invalid;
                         break;
+                    // A master invalidated by hand shows the warning icon.
                     case qualelia.HPCiCPUStatusEnum.MasterInvalidManual:
                         button.ioma = ioml.iombh;
-                        button.ioma = null;
+                        button.ioma = warning;
                         break;
                     case qualelia.HPCiCPUStatusEnum.MasterInvalidManualOrAbsent:
                         button.ioma = ioml.iombh;
