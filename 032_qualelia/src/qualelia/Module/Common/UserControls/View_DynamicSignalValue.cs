@@ -144,7 +144,7 @@ namespace qualelia.Module.Common.UserControls
 
 				Rectangle bounds = ClientRectangle;
 				var pos = ((SimplePopupBaseSizeableFormViewInfo)ViewInfo).GripObjectInfo.GripPosition;
-				if (pos == SizeGripPosition.RightBottom || pos == SizeGripPosition.LeftBottom)
+				if (pos == SizeGripPosition.RightTop || pos == SizeGripPosition.LeftTop)
 				{
 					bounds.Y += 25;
 				}
