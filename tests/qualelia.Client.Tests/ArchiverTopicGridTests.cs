@@ -29,6 +29,22 @@ public class ArchiverTopicGridTests
         Assert.Equal(MqttEncodingType.Invalid, topic.Encoding);
     }
 
+    // An ID type text that matches no label leaves the topic without ID type and keeps its encoding
+    // (before, it reset the encoding and kept the ID type).
+    [Fact]
+    public void MqttTopicUnknownIdTypeClearsIdTypeNotEncoding()
+    {
+        var topic = new MqttTopicConfiguration();
+        var row = new MqttTopicGridItem(topic);
+        row.Encoding = MqttTopicGridItem.EncodingTypes[2];
+        row.IDType = MqttTopicGridItem.IDTypes[0];
+        Assert.Equal(IDValueType.SignalName, topic.IDType);
+
+        row.IDType = "no such id type";
+        Assert.Equal(IDValueType.Invalid, topic.IDType);
+        Assert.Equal(MqttEncodingType.JSON_Grouped, topic.Encoding);
+    }
+
     // The Kafka level's topic grid (KafkaTopicGridItem): the ID column shows the two reserved formats by
     // name and keeps any other format as typed; the encoding list maps to KafkaEncodingType 1..4.
     [Fact]

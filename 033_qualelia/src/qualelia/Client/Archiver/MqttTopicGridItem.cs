@@ -173,7 +173,7 @@ namespace qualelia.Client.Archiver
                     }
                 }
 
-                config.Encoding = MqttEncodingType.Invalid;
+                config.IDType = IDValueType.Invalid;
             }
         }
 
