@@ -1042,7 +1042,7 @@ namespace qualeliaLogger.Database.Archiver
 
         private void ValidateEnumeratorIndex(int index)
         {
-            if (index < 0 || index >= _size)
+            if (index < 0 || index >= Count)
                 throw new InvalidOperationException("Enumerator is not on a collection element.");
         }
 
