@@ -4,11 +4,15 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using qualelia;
 using qualelia.Client;
+using qualelia.HD.Client.Interfaces;
+using qualelia.User.Forms;
 using Xunit;
 
 public class LayoutsWithServerTests
@@ -155,4 +159,60 @@ public class LayoutsWithServerTests
             Assert.True(WaitFor(() => value() != "" && value() != shown, 5000));
         });
     }
+
+    // An HD user without the layouts right, for whom the HD server still keeps a layout, logs in: the client asks
+    // to remove the user's stored layout and, answered Yes, removes it from the server's Users folder (before, only
+    // users who kept the right were asked).
+    [Fact]
+    public void HdUserWithoutLayoutsRightIsAskedToRemoveTheLayout()
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int hdPort = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "layouts" + Guid.NewGuid().ToString("N"))).FullName;
+        using (Process host = StandInServer.Start(out int port, "/hdport:" + hdPort))
+        {
+            string name = "nolayouts" + port;
+            string stored = Path.Combine(Path.GetDirectoryName(typeof(StandInServer).Assembly.Location), "Users", name);
+            try
+            {
+                var admin = new ibaau(new ServerInfo("127.0.0.1", port));
+                Assert.True(admin.Connect(true));
+                var users = new PdaUserManagementProvider(() => admin);
+                Assert.True(users.StartEditing(null));
+                var user = (PdaUserManagementProvider.PdaUser)users.AddUser(name, "pw");
+                user.User.ClientRights = PdaClientRightsFlag.ChangeLayout;
+                users.UpdateUser(user.User);
+                users.StopEditing();
+                admin.Disconnect();
+                Directory.CreateDirectory(stored);
+                File.WriteAllText(Path.Combine(stored, "currentlayout.lay"), "<Layouts />");
+                WithClient(port, dir, form =>
+                {
+                    ClientInstanceControl client = form.ClientInstance;
+                    Assert.True(WaitFor(() => client.ClientInstance != null && client.ClientInstance.Connected));
+                    IHdReader reader = client.HdReader;
+                    ServerInfo hd = new ClientConfiguration().HdServerInfo;
+                    reader.UserLoginInfo.UserName = hd.UserName;
+                    reader.UserLoginInfo.Password = hd.Password;
+                    Assert.True(WaitFor(() => reader.ConnectEx("127.0.0.1", hdPort) == HdConnectResult.Ok));
+                    reader.UserManager.SetLayout(form, new List<string> { name }, new MemoryStream(new byte[] { 1 }));
+                    reader.UserManager.LoginUser(name, "pw");
+                    typeof(PdaClientUserManager).GetMethod("AfterLoginUser", BindingFlags.NonPublic | BindingFlags.Instance)
+                        .Invoke(new PdaClientUserManager(client), new object[] { form, new HdUserLoginInfo { UserName = name, Password = "pw" } });
+                    Assert.False(File.Exists(Path.Combine(stored, "currentlayout.lay")));
+                });
+            }
+            finally
+            {
+                if (!host.HasExited)
+                    host.Kill();
+                Directory.Delete(dir, true);
+                if (Directory.Exists(stored))
+                    Directory.Delete(stored, true);
+            }
+        }
+    }
+
 }

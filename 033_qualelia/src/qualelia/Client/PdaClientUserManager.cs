@@ -67,9 +67,9 @@ namespace qualelia.Client
             m_parent.OnUserChanged();
             PdaClientUser qualeliaUser = m_parent.Configuration.CurrentClientUser;
 
-            // Asks to remove stored layouts only when the user has the layouts right and layouts
+            // Asks to remove stored layouts only when the user lacks the layouts right and layouts
             // already exist in their directory.
-            bool removeLayouts = qualeliaUser.HasRight(PdaClientUser.ClientFlags.Layouts) && m_parent.HdReader.UserManager.HasLayout(qualeliaUser.LayoutDirectory);
+            bool removeLayouts = !qualeliaUser.HasRight(PdaClientUser.ClientFlags.Layouts) && m_parent.HdReader.UserManager.HasLayout(qualeliaUser.LayoutDirectory);
             if (removeLayouts)
             {
                 if (MessageBox.Show(owner, LocalizedMessages.GetString("UserLostLayoutsWarning", ((qualelia.HD.Common.HdUser)qualeliaUser).UserName), "",
