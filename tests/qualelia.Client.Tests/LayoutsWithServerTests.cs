@@ -215,4 +215,16 @@ public class LayoutsWithServerTests
         }
     }
 
+    // The path service the client hands to its views (layouts keep the files they name relative to the client's
+    // data folder): a file in the data folder gives its path relative to it, and back (before, the relative
+    // path came back absolute).
+    [Fact]
+    public void ViewHostGivesRelativePaths()
+    {
+        var paths = new ibach();
+        string absolute = paths.GetAbsolutePath(@"Layouts\a.lay");
+        Assert.NotEqual(@"Layouts\a.lay", absolute);
+        Assert.Equal(@"Layouts\a.lay", paths.GetRelativePath(absolute));
+        Assert.Equal(absolute, paths.GetAbsolutePath(paths.GetRelativePath(absolute)));
+    }
 }

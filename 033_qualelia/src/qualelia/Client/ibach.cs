@@ -7,8 +7,7 @@ namespace qualelia.Client
     {
 		public string GetRelativePath(string path)
 		{
-			// Both methods resolve to an absolute path.
-			return ClientPath.GetAbsolutePath(path);
+			return ClientPath.GetRelativePath(path);
 		}
 
 		public string GetAbsolutePath(string path)
