@@ -98,7 +98,7 @@ namespace qualelia
 			
 			Client.ibacg.ibaa.ibab(); // delete obsolete snapshots
 
-			ibaaj.ibaa.ibaa(); // configure feature toggles
+			ibaaj.ibaa.ibaa(); // no more reconnects; close the server connections left
 
 			logSvcHndlr.ioca();
 
