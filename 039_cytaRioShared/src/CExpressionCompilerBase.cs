@@ -470,12 +470,14 @@ namespace cytaRio.Shared
         /// <summary>
         /// The copy drops CompileError and CompiledExpression and starts with LastCompileRun -1, so
         /// it is compiled again on first use. Passing Expression through the setter re-runs the
-        /// quote handling and signal update on the shared Signal. For text the setter has already
-        /// processed, this leaves both the text and the signal unchanged.
+        /// quote handling; the shared Signal is attached only afterwards, so its name and Active
+        /// flag are left unchanged.
         /// </summary>
         public ExpressionInfo Clone()
         {
-            return new ExpressionInfo(Signal, Expression, Errorpos, TypeOk);
+            ExpressionInfo clone = new ExpressionInfo(null, Expression, Errorpos, TypeOk);
+            clone.Signal = Signal;
+            return clone;
         }
 
 

@@ -19,6 +19,19 @@ namespace cytaRio.Shared.Tests
         protected override void CreateSignalDictionary() { }
     }
 
+    /// <summary>A signal whose name and Active flag an expression may update.</summary>
+    internal class FormulaSignal : qualelia.ISignal2
+    {
+        public qualelia.SignalId Id { get { return new qualelia.SignalId(1, 0, false); } }
+        public string Name { get; set; }
+        public bool Active { get; set; }
+        public bool Valid { get { return true; } }
+        public bool IsText { get { return false; } }
+        public string Unit { get { return ""; } }
+        public int Timebase { get { return 1000; } }
+        public bool Digital { get { return false; } }
+    }
+
     public class JobTests
     {
         [Fact]
@@ -82,6 +95,19 @@ namespace cytaRio.Shared.Tests
             Assert.True(bad.Errorpos >= 0);
             Assert.Null(bad.CompiledExpression);
             Assert.StartsWith("Error in expression at position", bad.CompileError);
+        }
+
+        [Fact]
+        public void CloningAnExpressionLeavesItsDeactivatedSignalInactive()
+        {
+            var signal = new FormulaSignal { Name = "Sum" };
+            var info = new ExpressionInfo(signal, "1 + 2");
+            signal.Active = false;
+
+            ExpressionInfo clone = info.Clone();
+            Assert.Equal("1 + 2", clone.Expression);
+            Assert.Same(signal, clone.Signal);
+            Assert.False(signal.Active);
         }
     }
 
