@@ -149,7 +149,7 @@ namespace qualelia.Expressions.Data
 
         public DataType NativeDataType
         {
-            get { return DataType.Text; }
+            get { return DataType.Real; }
         }
 
         #endregion
