@@ -6,6 +6,7 @@ using System.Text;
 using System.Windows.Forms;
 using Crownwood.DotNetMagic.Controls;
 using cytaRio.Shared;
+using cytaRio.Shared.Gui.Controls;
 using cytaRio.Shared.Gui.Controls.Grid;
 using cytaRio.Shared.Gui.Controls.Tree;
 using cytaRio.Shared.Gui.Inspectra.Controls;
@@ -141,6 +142,24 @@ namespace cytaRio.QuadaRo.Tests
                 edit.Check(bad);
                 Assert.True(bad.Errorpos >= 0);
                 Assert.StartsWith("Error in expression at position", bad.CompileError);
+            }
+        }
+
+        [Fact]
+        public void ExpressionEditorHoldsBackTheAcceptButtonOnlyWhileEditing()
+        {
+            OfferAllFunctions();
+            using (var form = new ExpressionEditorForm())
+            {
+                IButtonControl ok = form.AcceptButton;
+                form.Show();
+                form.Editor.Controls.OfType<GridExpressionEdit>().Single().Focus();
+                Application.DoEvents();
+                Assert.Null(form.AcceptButton);
+
+                ((Button)ok).Focus();
+                Application.DoEvents();
+                Assert.Same(ok, form.AcceptButton);
             }
         }
     

@@ -871,10 +871,27 @@ namespace cytaRio.Shared.Gui.Controls
         private IButtonControl savedAcceptButton;
 
         /// <summary>
-        /// Entering the editor restores the form's AcceptButton that was saved when focus last left
-        /// it.
+        /// Entering the editor saves the form's AcceptButton and clears it, so Return stays in the
+        /// editor. A repeated Enter (focus passing on to the editor's inner box) keeps the saved one.
         /// </summary>
         private void tbExpression_Enter(object sender, EventArgs e)
+        {
+            var parentForm = this.ParentForm;
+            if (parentForm == null)
+                return;
+
+            if (parentForm.AcceptButton != null)
+            {
+                savedAcceptButton = parentForm.AcceptButton;
+                parentForm.AcceptButton = null;
+            }
+        }
+
+        /// <summary>
+        /// Leaving the editor restores the form's AcceptButton that was saved when focus entered
+        /// it.
+        /// </summary>
+        private void tbExpression_Leave(object sender, EventArgs e)
         {
             var parentForm = this.ParentForm;
             if (parentForm == null)
@@ -885,19 +902,6 @@ namespace cytaRio.Shared.Gui.Controls
                 parentForm.AcceptButton = savedAcceptButton;
                 savedAcceptButton = null;
             }
-        }
-
-        /// <summary>
-        /// Leaving the editor saves the form's AcceptButton and clears it.
-        /// </summary>
-        private void tbExpression_Leave(object sender, EventArgs e)
-        {
-            var parentForm = this.ParentForm;
-            if (parentForm == null)
-                return;
-
-            savedAcceptButton = parentForm.AcceptButton;
-            parentForm.AcceptButton = null;
         }
 
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
