@@ -584,11 +584,7 @@ namespace qualelia.View.GraphMan
 					{
 						yWindowDitMin.NextX(xDit.CurrentX);
 						if (!yWindowDitMin.IsEob())
-						{
 							iBeginNaN = Math.Min(yVectorValues.Length, Math.Max(0, (int)yWindowDitMin.CurrentDouble));
-							for (int i = 0; i < iBeginNaN; ++i)
-								yVectorValues[i].Add(Double.NaN);
-						}
 					}
 
 					int iEndNaN = yVectorValues.Length;
@@ -596,13 +592,27 @@ namespace qualelia.View.GraphMan
 					{
 						yWindowDitMax.NextX(xDit.CurrentX);
 						if (!yWindowDitMax.IsEob())
-						{
 							iEndNaN = Math.Min(yVectorValues.Length, Math.Max(0, (int)yWindowDitMax.CurrentDouble + 1));
-							for (int i = Math.Max(iBeginNaN, iEndNaN); i < yVectorValues.Length; ++i)
-								yVectorValues[i].Add(Double.NaN);
+					}
+
+					// Stops at the first component that runs out of data, before any list has
+					// grown in this sample.
+					for (int i = iBeginNaN; i < iEndNaN; ++i)
+					{
+						if (yDit[i] == null)
+							continue;
+						yDit[i].NextX(xDit.CurrentX);
+						if (yDit[i].IsEob())
+						{
+							endTime = xDit.CurrentX;
+							return;
 						}
 					}
 
+					for (int i = 0; i < iBeginNaN; ++i)
+						yVectorValues[i].Add(Double.NaN);
+					for (int i = Math.Max(iBeginNaN, iEndNaN); i < yVectorValues.Length; ++i)
+						yVectorValues[i].Add(Double.NaN);
 					for (int i = iBeginNaN; i < iEndNaN; ++i)
 					{
 						IChannelDataIterator dit = yDit[i];
@@ -610,15 +620,6 @@ namespace qualelia.View.GraphMan
 						{
 							yVectorValues[i].Add(Double.NaN);
 							continue;
-						}
-						dit.NextX(xDit.CurrentX);
-						if (dit.IsEob())
-						{
-							// Stops at the first component that runs out of data. Components
-							// filled earlier in this sample have already grown by one, while
-							// xValues has not.
-							endTime = xDit.CurrentX;
-							return;
 						}
 						yVectorValues[i].Add(dit.CurrentDouble);
                     }

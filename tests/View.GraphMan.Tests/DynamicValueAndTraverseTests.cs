@@ -26,10 +26,12 @@ namespace View.GraphMan.Tests
                 base.AddReferencesEx(ids, out infos);
         }
 
-        class Signal : IChannelInfo2, IChannelData, IChannel
+        /// <summary>Samples from time 0 to end (1 s unless given).</summary>
+        internal class Signal : IChannelInfo2, IChannelData, IChannel
         {
             readonly Func<long, double> f;
-            public Signal(string id, long timebase, Func<long, double> f) { Id = id; TimebaseL = timebase; this.f = f; }
+            readonly long end;
+            public Signal(string id, long timebase, Func<long, double> f, long end = TimeSpan.TicksPerSecond) { Id = id; TimebaseL = timebase; this.f = f; this.end = end; }
             public string Id { get; }
             public IChannel Channel => this;
             public bool Valid { get => true; set { } }
@@ -47,10 +49,10 @@ namespace View.GraphMan.Tests
             public string Comment1 => "";
             public string Comment2 => "";
             public int DataType => 0;
-            public TimeRange AvailableTimeRange => new TimeRange(0, TimeSpan.TicksPerSecond);
+            public TimeRange AvailableTimeRange => new TimeRange(0, end);
             public IChannelDataIterator Read(ref TimeRange range)
             {
-                range = new TimeRange(Math.Max(0, range.Begin), Math.Min(TimeSpan.TicksPerSecond, range.End));
+                range = new TimeRange(Math.Max(0, range.Begin), Math.Min(end, range.End));
                 return new Iterator(this, range);
             }
             public float GetFloat(long time) => (float)GetDouble(time);

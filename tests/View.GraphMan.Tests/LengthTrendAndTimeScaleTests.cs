@@ -134,6 +134,24 @@ namespace View.GraphMan.Tests
             Assert.Equal(0.0, (double)Call(data, "GetInterpolatedDouble", 50L));
         }
 
+        /// <summary>
+        /// A length trend's vector whose second component has data for only half the time of the first: the cache
+        /// stops at the first sample that component lacks, with one value of each component per length.
+        /// </summary>
+        [Fact]
+        public void LengthVectorCacheKeepsItsComponentsAligned()
+        {
+            object vector = FormatterServices.GetUninitializedObject(typeof(VectorChannelRef));
+            Set(vector, "clonedSubChannels", new IChannelData[] { new TraverseHost.Signal("A", 10000, i => 1),
+                new TraverseHost.Signal("B", 10000, i => 2, TimeSpan.TicksPerSecond / 2) });
+            Set(vector, "lengthRes", 1f);
+            object cache = New("CachedXYVectorData", 2);
+            Call(cache, "UpdateData", new TimeRange(0, TimeSpan.TicksPerSecond), new TraverseHost.Signal("L", 10000, i => i), vector);
+            Func<object, int> count = list => (int)list.GetType().GetProperty("Count").GetValue(list);
+            var ys = (object[])cache.GetType().GetField("yVectorValues", All).GetValue(cache);
+            Assert.Equal(new[] { 501, 501, 501 }, new[] { count(cache.GetType().GetField("xValues", All).GetValue(cache)), count(ys[0]), count(ys[1]) });
+        }
+
         /// <summary>Relative time scale with limits 1000 s .. 2000 s: the value at 1005 s shows as 5 s, as the labels do.</summary>
         [Fact]
         public void RelativeLimitedScaleShowsSecondsSinceItsStart()
