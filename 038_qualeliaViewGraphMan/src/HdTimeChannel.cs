@@ -25,7 +25,7 @@ namespace qualelia.View.GraphMan
 
 		public override long Typebase
 		{
-			get { return Timebase; }
+			get { return TimebaseL; }
 		}
 
 		public override bool Valid
@@ -151,7 +151,7 @@ namespace qualelia.View.GraphMan
 
 		public override long TimebaseL
 		{
-			get { return data.Timebase; }
+			get { return data.TimebaseL; }
 		}
 
 		public double Min

@@ -152,6 +152,18 @@ namespace View.GraphMan.Tests
             Assert.Equal(new[] { 501, 501, 501 }, new[] { count(cache.GetType().GetField("xValues", All).GetValue(cache)), count(ys[0]), count(ys[1]) });
         }
 
+        /// <summary>An archive channel with a value every 5 minutes, a timebase in ticks past the int range, keeps it as its long timebase.</summary>
+        [Fact]
+        public void HdTimeChannelKeepsATimebasePastTheIntRange()
+        {
+            long fiveMinutes = TimeSpan.FromMinutes(5).Ticks;
+            object channel = FormatterServices.GetUninitializedObject(Asm.GetType("qualelia.View.GraphMan.HdTimeChannel", true));
+            object data = New("HdTimeChannelData", HdChannelType.Analog);
+            Call(data, "Update", new qualelia.HD.Client.HdValueIterator(new qualelia.HD.Common.HdReaderSignal(), new float[] { 1, 2 }, 0, fiveMinutes));
+            Set(channel, "data", data);
+            Assert.Equal(fiveMinutes, (long)channel.GetType().GetProperty("TimebaseL").GetValue(channel));
+        }
+
         /// <summary>Relative time scale with limits 1000 s .. 2000 s: the value at 1005 s shows as 5 s, as the labels do.</summary>
         [Fact]
         public void RelativeLimitedScaleShowsSecondsSinceItsStart()
