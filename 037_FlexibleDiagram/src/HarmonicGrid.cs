@@ -488,7 +488,7 @@ namespace FlexibleDiagram
                 headerCells.Add(bounds);
             }
 
-            // Blanks column 0 over the full table height before the rows are drawn.
+            // Blanks column 0, the row indicator, over the full table height before the rows are drawn.
             printGfx.FillRectangle(backBrush,
                 new Rectangle(columnPanelPrint.X, columnPanelPrint.Y, headerCells[0].Width, columnPanelPrintHeight));
 
@@ -498,7 +498,7 @@ namespace FlexibleDiagram
                 Rectangle bounds = proportional.GetRectangle(rowInfo.Bounds);
 
                 Rectangle valueBounds = new Rectangle(0, bounds.Top, 0, bounds.Height);
-                // Column 0 is skipped here, so no harmonic number is printed in the rows.
+                // Column 0 is the row indicator and is skipped; column 1 holds the harmonic number.
                 for (int i = 1; i < headerCells.Count; i++)
                 {
                     var args = new CustomColumnDisplayTextEventArgs(rowInfo.RowHandle, viewInfo.ColumnsInfo[i].Column, null);
