@@ -736,7 +736,7 @@ public class iomagi : UserControl, iomid, iomih, iomii
 			if (hexBuffer != null)
 				hexEditor.SetData(hexBuffer, addr, ckg.iocb[physId.Position]);
 			else
-				hexEditor.SetData(hexBuffer);
+				hexEditor.SetData(new byte[1024]);
 
 			hexEditor.CursorOffset = hexCursors[physId.Position];
 

@@ -134,7 +134,7 @@ public class iomaqw : UserControl, iomid, iomih, iomii
     if (this.memoryBuffer != null)
       this.hexView.SetData(this.memoryBuffer, num1, this.currentInterface.iocb[physId1.Position]);
     else
-      this.hexView.SetData(this.memoryBuffer);
+      this.hexView.SetData(new byte[1024]);
     this.hexView.CursorOffset = this.regionCursors[physId1.Position];
     this.diagnoseRequests = new qualelia.DiagnoseRequest[1];
     this.diagnoseRequests[0] = new qualelia.DiagnoseRequest();

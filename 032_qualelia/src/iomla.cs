@@ -1045,13 +1045,13 @@ public class iomla : UserControl, iomid, iomih, iomii
             // Geheugenoffset naar viewer sturen
             if (memoryBuffer != null)
             {
-                // When the read fails, the viewer is given the null buffer instead of an offset
+                // When the read fails, the viewer is given a zeroed buffer instead of an offset
                 // update.
                 hexViewer.SetData(memoryBuffer, hexViewer.FirstVisibleAddress, rmInterface.ioce);
             }
             else
             {
-                hexViewer.SetData(memoryBuffer);
+                hexViewer.SetData(new byte[1024]);
             }
 
             List<DiagnoseRequest> requests = new List<DiagnoseRequest>(3);

@@ -92,12 +92,6 @@ public class Dgm200PCardTests
         }
     }
 
-    // the server's provider whose memory reads fail
-    class NoMemoryProvider : LinkDiagnoseProvider, IDiagnoseProvider3
-    {
-        public new byte[] ReadMemory(int id, int offset, int size) => null;
-    }
-
     static string Text(Control page, string name) => page.Controls.Find(name, true).Single().Text;
 
     static System.Collections.Generic.IEnumerable<Control> All(Control parent) =>

@@ -59,12 +59,6 @@ namespace qualelia.Client.IoManager.Tests
                 });
         }
 
-        // the server's provider whose memory reads fail
-        class NoMemoryProvider : LinkDiagnoseProvider, IDiagnoseProvider3
-        {
-            public new byte[] ReadMemory(int id, int offset, int size) => null;
-        }
-
         // The FobTDC interface node opens the FOB-TDC board page (it showed an empty page); the interrupt mode chosen on it
         // is kept on the board by Apply.
         [Fact]

@@ -50,4 +50,10 @@ namespace qualelia.Client.IoManager.Tests
             return Answer(command, commandArgs);
         }
     }
+
+    // the server's provider whose memory reads fail
+    internal class NoMemoryProvider : LinkDiagnoseProvider, IDiagnoseProvider3
+    {
+        public new byte[] ReadMemory(int id, int offset, int size) => null;
+    }
 }

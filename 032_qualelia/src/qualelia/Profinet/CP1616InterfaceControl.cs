@@ -809,7 +809,7 @@ namespace qualelia.Profinet
                 }
                 else
                 {
-                    m_hexView.Update(m_hexBuffer);
+                    m_hexView.Update(new byte[1024]);
                 }
                 m_hexView.StartAdress = m_memAddresses[physId.Position];
 
