@@ -152,7 +152,7 @@ namespace qualelia.View.GraphMan
 
 		public override long TimebaseL
 		{
-			get { return data.Timebase; }
+			get { return data.TimebaseL; }
 		}
 
 		public double Min
