@@ -2,7 +2,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using Xunit;
 
-public class Diag82Tests
+public class ImageListBoxTests
 {
     // An owner-drawn item that has the keyboard focus shows the focus rectangle over its filled background.
     [Fact]

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace qualelia.Client.IoManager.Tests
 {
-    public class Ui82Tests
+    public class DynamicSignalValuePopupTests
     {
         // The dynamic signal value editor's popup opens below its cell, with the size grip at the bottom: the
         // signal tree fills the popup from its top and leaves the 25 pixels of the grip bar free.
