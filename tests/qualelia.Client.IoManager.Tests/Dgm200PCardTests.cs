@@ -51,39 +51,13 @@ public class Dgm200PCardTests
                 // an answer to an older request set is dropped
                 page.iomac("server", provider.RequestId - 1, new object[] { null, new DiagDgm200P { PortNumber = 0x41424344 } });
                 Assert.Equal("DGM2", Text(page, "tbPortname"));
-            }
-        }
-        finally
-        {
-            if (before != null) File.WriteAllBytes(serverFile, before); else File.Delete(serverFile);
-        }
-    }
 
-    // When the page's first memory read fails, the polled memory and card status still show (the poll threw on
-    // the emptied view, so the status never came).
-    [Fact]
-    public void Dgm200PCardPageShowsTheStatusAfterAFailedMemoryRead()
-    {
-        string serverFile = ServerState.IoConfigPath;
-        byte[] before = File.Exists(serverFile) ? File.ReadAllBytes(serverFile) : null;
-        try
-        {
-            var state = new ServerState();
-            state.ApplyIoConfig(iocagx.iocbu(Path.Combine(Path.GetDirectoryName(typeof(ServerState).Assembly.Location), "qualelia.Server.IoConfig.xml")), "test");
-            using (var window = new iomjp(new ServerManager(state, null, null), "127.0.0.1", null, null))
-            {
-                window.Show();
-                Application.DoEvents();
-                TreeControl tree = All(window).OfType<TreeControl>().First();
-                tree.SelectedNode = tree.Nodes.Cast<Node>().Single(n => n.Text == "DGM200P");
-                Application.DoEvents();
-                iomis page = All(window).OfType<iomis>().Single();
-
-                var provider = new NoMemoryProvider();
-                provider.Answer = (c, a) => new PciInfo();
-                page.ionl(provider);
-                page.iomac("server", provider.RequestId, new object[] { new byte[16], new DiagDgm200P { PortNumber = 0x44474D32, HardwareVersion = new byte[] { 0x05, 0x01 }, SoftwareVersion = Encoding.ASCII.GetBytes("V2.10") } });
-                Assert.Equal("DGM2", Text(page, "tbPortname"));
+                // a failed memory read leaves the view a zeroed buffer, so the next answer still shows the status (the
+                // emptied view threw first)
+                var failing = new NoMemoryProvider { Answer = provider.Answer };
+                page.ionl(failing);
+                page.iomac("server", failing.RequestId, new object[] { new byte[16], new DiagDgm200P { PortNumber = 0x41424344, HardwareVersion = new byte[] { 0x05, 0x01 }, SoftwareVersion = Encoding.ASCII.GetBytes("V2.10") } });
+                Assert.Equal("ABCD", Text(page, "tbPortname"));
             }
         }
         finally
