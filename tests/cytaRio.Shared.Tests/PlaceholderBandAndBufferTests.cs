@@ -78,6 +78,17 @@ namespace cytaRio.Shared.Tests
         }
 
         [Fact]
+        public void ScalingAPlaceholderWithoutACloneScalesTheGivenExpression()
+        {
+            var info = new ExpressionInfo(null, "{speed} + 2");
+
+            ExpressionInfo scaled = PlaceholderDefinition.AddScalingFactorToPlaceholder("speed", info, 0.5, false);
+
+            Assert.Same(info, scaled);
+            Assert.Equal("{speed} * 0.5 + 2", scaled.Expression);
+        }
+
+        [Fact]
         public void PowerBandOfOneLineGivesTheAmplitudeRms()
         {
             double amplitudeRms, powerRms;

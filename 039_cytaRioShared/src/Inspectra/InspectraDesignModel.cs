@@ -943,11 +943,10 @@ namespace cytaRio.Shared.Inspectra
 
             string newExpressionString = AddScalingFactorToPlaceholder(placeholderName, expressionInfo.Expression, scalingFactor);
 
-            // A new object is only produced if the text really changed and the caller asked for a
-            // clone. Without bCloneExpressionInfo the new text is computed but discarded.
-            if (expressionInfo.Expression != newExpressionString && bCloneExpressionInfo)
+            // Only a changed text is set: on a clone if the caller asked for one, else on the given object.
+            if (expressionInfo.Expression != newExpressionString)
             {
-                ExpressionInfo newExpressionInfo = expressionInfo.Clone();
+                ExpressionInfo newExpressionInfo = bCloneExpressionInfo ? expressionInfo.Clone() : expressionInfo;
                 newExpressionInfo.Expression = newExpressionString;
                 return newExpressionInfo;
             }
