@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.IO;
 using System.Xml;
 using cytaRio.Shared.Inspectra;
 using Xunit;
@@ -32,6 +33,17 @@ namespace cytaRio.Shared.Tests
             var loaded = new InspectraCycleCalculationProperties();
             loaded.LoadFromXml(parent);
             Assert.Equal(saved.Identifier, loaded.Identifier);
+        }
+
+        [Fact]
+        public void ReadingAMissingModelFileFailsWithoutModelChanged()
+        {
+            var model = new AIModelWithMetadata();
+            bool changed = false;
+            model.ModelChanged += (s, e) => changed = true;
+
+            Assert.False(model.Read(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".onnx")));
+            Assert.False(changed);
         }
 
         [Fact]

@@ -52,8 +52,7 @@ namespace cytaRio.Shared.Inspectra
         }
 
         /// <summary>
-        /// Never returns null. If reading fails, the result may hold only the file name, or be
-        /// empty, and the error is discarded.
+        /// Returns null if the file cannot be read.
         /// </summary>
         public static AIModel Read(string fullFileName_OnnxFile)
         {
@@ -68,7 +67,7 @@ namespace cytaRio.Shared.Inspectra
                 return ret;
             }
             catch (Exception) { }
-            return ret;
+            return null;
         }
 
         public void Reset()
