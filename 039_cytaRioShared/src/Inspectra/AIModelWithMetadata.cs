@@ -57,8 +57,7 @@ namespace cytaRio.Shared.Inspectra
 
         public bool Read(string fullFileName_OnnxFile)
         {
-            // AIModel.Read never returns null, so a failed read still raises ModelChanged with an
-            // empty model.
+            // AIModel.Read returns null on a failed read: the model stays empty and no ModelChanged is raised.
             model = AIModel.Read(fullFileName_OnnxFile);
             if (model == null)
             {
