@@ -93,9 +93,9 @@ namespace qualelia.View.GraphMan
           
             if (info != null)
             {
-                // The id is taken from the new information, so it may lose the "{static}" prefix.
+                // The id is taken from the new information, keeping the "{static}" prefix.
                 // When info is null, the id and paint style are kept.
-                this.id = info.Id;
+                this.id = CreateCompatibleId(info.Id);
                 this.paintStyle = info.Channel.Digital ? ChannelPaintStyle.Digital : ChannelPaintStyle.Analog;
             }
 
