@@ -730,6 +730,8 @@ private void tabControl1_SelectionChanging(TabControl sender, TabPage oldPage, T
   }
   serverStarter.Disconnect();
   notifyIcon.Dispose();
+  // As Exit, a quit leaves out the closing rule that only sends a shown window to the tray.
+  Closing -= Statusfrm_Closing;
   Application.Exit();
  }
 

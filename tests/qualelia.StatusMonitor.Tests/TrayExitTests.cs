@@ -4,10 +4,13 @@ using Xunit;
 
 public class TrayExitTests
 {
-    // The monitor started with /max (its status window shown): tray → Exit ends it (its message loop returns
-    // and the window is gone), instead of the closing rule keeping it as a hidden window.
-    [Fact]
-    public void ExitEndsTheMonitorStartedWithMax()
+    // The monitor started with /max (its status window shown): tray → Exit, or the quit another program asks for
+    // (StatusCloseWindow → Quit, as the uninstaller does), ends it (its message loop returns and the window is
+    // gone), instead of the closing rule keeping it as a hidden window.
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void ExitEndsTheMonitorStartedWithMax(bool quit)
     {
         staau.Settings = staaq.fx();
         staau.Settings.Port = 1; // no server: the monitor keeps trying, as it does until one runs
@@ -17,7 +20,9 @@ public class TrayExitTests
         var timer = new Timer { Interval = 500 };
         timer.Tick += (s, e) =>
         {
-            if (++ticks == 2)
+            if (++ticks == 2 && quit)
+                form.Quit();
+            else if (ticks == 2)
                 exit.PerformClick();
             else if (ticks == 10)
                 Application.ExitThread();
