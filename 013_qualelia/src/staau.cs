@@ -947,7 +947,9 @@ private void tabControl1_SelectionChanging(TabControl sender, TabPage oldPage, T
     // This instance exits so the relaunched one can take the mutex. The result is false, so
     // callers do not restart the timer.
     Process.Start(psi);
+    serverStarter.Disconnect();
     notifyIcon.Dispose();
+    Closing -= Statusfrm_Closing;
     Application.Exit();
    }
    catch (Exception)

@@ -4,13 +4,15 @@ using Xunit;
 
 public class TrayExitTests
 {
-    // The monitor started with /max (its status window shown): tray → Exit, or the quit another program asks for
-    // (StatusCloseWindow → Quit, as the uninstaller does), ends it (its message loop returns and the window is
-    // gone), instead of the closing rule keeping it as a hidden window.
+    // The monitor started with /max (its status window shown): tray → Exit, the quit another program asks for
+    // (StatusCloseWindow → Quit, as the uninstaller does), or the relaunch a language change makes, ends it (its
+    // message loop returns and the window is gone), instead of the closing rule keeping it as a hidden window.
+    // (Relaunched here is the test runner, which ends at once on the monitor's switches.)
     [Theory]
-    [InlineData(false)]
-    [InlineData(true)]
-    public void ExitEndsTheMonitorStartedWithMax(bool quit)
+    [InlineData("exit")]
+    [InlineData("quit")]
+    [InlineData("relaunch")]
+    public void ExitEndsTheMonitorStartedWithMax(string how)
     {
         staau.Settings = staaq.fx();
         staau.Settings.Port = 1; // no server: the monitor keeps trying, as it does until one runs
@@ -20,8 +22,10 @@ public class TrayExitTests
         var timer = new Timer { Interval = 500 };
         timer.Tick += (s, e) =>
         {
-            if (++ticks == 2 && quit)
+            if (++ticks == 2 && how == "quit")
                 form.Quit();
+            else if (ticks == 2 && how == "relaunch")
+                form.miStartService_Click(staar.stac, false, "");
             else if (ticks == 2)
                 exit.PerformClick();
             else if (ticks == 10)
