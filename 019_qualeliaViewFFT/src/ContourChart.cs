@@ -348,11 +348,11 @@ namespace qualelia.View.FFT
                             pMouseDown = new Point(pMouseDown.Y, pMouseDown.X);
                             o = new Point(o.Y, o.X);
                         }
-                        // Updates and the legend are resumed only if the view was running before
-                        // the drag. If it was already paused, the legend stays stalled.
+                        // The legend, stalled when the band was created, is resumed in either case;
+                        // updates are resumed only if the view was running before the drag.
+                        manager.Legend.StallVisualUpdates(false);
                         if (!bWasPausedBeforeDragging)
                         {
-                            manager.Legend.StallVisualUpdates(false);
                             manager.UnPause(false);
                         }
                         using (Graphics gfx = CreateGraphics())

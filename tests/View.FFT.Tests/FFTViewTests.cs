@@ -291,29 +291,34 @@ namespace View.FFT.Tests
         }
 
         /// <summary>
-        /// With the view paused (Pause), a rectangle dragged on the spectrum zooms into it; the
-        /// legend, held still while the rectangle is dragged, follows the data again after it.
+        /// With the view paused (Pause), a rectangle dragged on the spectrum, single or contour (the
+        /// toolbar's layout button), zooms into it; the legend, held still while the rectangle is
+        /// dragged, follows the data again after it.
         /// </summary>
         [Fact]
         public void LegendFollowsAgainAfterAZoomWhilePaused()
         {
             var view = (FFTView)CreateFFTView(new TestHost(), out Form form);
             Manager manager = view.Manager;
-            manager.Pause();
-            var chart = (Control)manager.Chart;
-            Rectangle plane = manager.LayoutManager.FrontPlaneBounds;
-            Point from = new Point(plane.Left + plane.Width / 4, plane.Top + plane.Height / 4);
-            Point to = new Point(plane.Left + plane.Width / 2, plane.Top + plane.Height / 2);
             const BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
-            chart.GetType().GetMethod("OnMouseDown", flags, null, new[] { typeof(MouseEventArgs) }, null)
-                .Invoke(chart, new object[] { new MouseEventArgs(MouseButtons.Left, 1, from.X, from.Y, 0) });
-            object[] move = { new MouseEventArgs(MouseButtons.Left, 0, to.X, to.Y, 0), Cursors.Default };
-            chart.GetType().GetMethod("OnMouseMove", flags, null, new[] { typeof(MouseEventArgs), typeof(Cursor).MakeByRefType() }, null)
-                .Invoke(chart, move);
-            Assert.True((bool)typeof(Legend).GetField("stallVisualUpdates", flags).GetValue(manager.Legend));
-            chart.GetType().GetMethod("OnMouseUp", flags, null, new[] { typeof(MouseEventArgs) }, null)
-                .Invoke(chart, new object[] { new MouseEventArgs(MouseButtons.Left, 1, to.X, to.Y, 0) });
-            Assert.False((bool)typeof(Legend).GetField("stallVisualUpdates", flags).GetValue(manager.Legend));
+            foreach (LayoutMode mode in new[] { LayoutMode.SingleSpectrum, LayoutMode.Contour })
+            {
+                view.ChangeIsometry(mode);
+                manager.Pause();
+                var chart = (Control)manager.Chart;
+                Rectangle plane = manager.LayoutManager.FrontPlaneBounds;
+                Point from = new Point(plane.Left + plane.Width / 4, plane.Top + plane.Height / 4);
+                Point to = new Point(plane.Left + plane.Width / 2, plane.Top + plane.Height / 2);
+                chart.GetType().GetMethod("OnMouseDown", flags, null, new[] { typeof(MouseEventArgs) }, null)
+                    .Invoke(chart, new object[] { new MouseEventArgs(MouseButtons.Left, 1, from.X, from.Y, 0) });
+                object[] move = { new MouseEventArgs(MouseButtons.Left, 0, to.X, to.Y, 0), Cursors.Default };
+                chart.GetType().GetMethod("OnMouseMove", flags, null, new[] { typeof(MouseEventArgs), typeof(Cursor).MakeByRefType() }, null)
+                    .Invoke(chart, move);
+                Assert.True((bool)typeof(Legend).GetField("stallVisualUpdates", flags).GetValue(manager.Legend));
+                chart.GetType().GetMethod("OnMouseUp", flags, null, new[] { typeof(MouseEventArgs) }, null)
+                    .Invoke(chart, new object[] { new MouseEventArgs(MouseButtons.Left, 1, to.X, to.Y, 0) });
+                Assert.False((bool)typeof(Legend).GetField("stallVisualUpdates", flags).GetValue(manager.Legend));
+            }
             view.Dispose();
             form.Dispose();
         }
