@@ -286,7 +286,7 @@ namespace qualelia.View.FFT
                     return manager.AbManager.TickList;
 
                 else
-                    return GetFirstNotHiddenAxisValue().Layout.TickList;
+                    return GetFirstNotHiddenAxisValue()?.Layout.TickList ?? new DoubleTickList();
             }
         }
 
@@ -301,7 +301,7 @@ namespace qualelia.View.FFT
                     return manager.AbManager.TickList;
 
                 else
-                    return GetFirstNotHiddenAxisValue().Layout.TickList;
+                    return GetFirstNotHiddenAxisValue()?.Layout.TickList ?? new DoubleTickList();
             }
         }
 
@@ -313,8 +313,8 @@ namespace qualelia.View.FFT
                 if (!av.Hidden)
                     return av;
             }
-            // This returns null when every value axis is hidden. The tick list properties
-            // dereference the result without a check.
+            // This returns null when every value axis is hidden. The tick list properties then
+            // give an empty tick list.
             return null;
         }
 

@@ -77,5 +77,25 @@ namespace View.FFT.Tests
             reopened.Dispose();
             form.Dispose();
         }
+
+        /// <summary>
+        /// A view with no signal shows no value axis: its grid has no ticks along the values, with
+        /// the base axis horizontal (VerTickList) and vertical (HorTickList).
+        /// </summary>
+        [Fact]
+        public void GridHasNoValueTicksWithNoValueAxisShown()
+        {
+            var view = (FFTView)CreateView(new TestHost(), out Form form);
+            LayoutManager layout = view.Manager.LayoutManager;
+            Assert.Equal(Alignment.Horizontal, layout.BaseAlign);
+            Assert.Empty(layout.VerTickList.ticks);
+            ManagerSettings settings = view.Manager.CreateSettings();
+            settings.layoutSettings.baseAlign = Alignment.Vertical;
+            view.Manager.ApplySettings(settings);
+            Assert.Equal(Alignment.Vertical, layout.BaseAlign);
+            Assert.Empty(layout.HorTickList.ticks);
+            view.Dispose();
+            form.Dispose();
+        }
     }
 }
