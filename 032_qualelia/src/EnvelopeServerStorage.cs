@@ -214,8 +214,8 @@ internal partial class EnvelopeServerStorage
             }
 
 
-            // Each module is written and uploaded in turn; an exception stops the loop, leaving
-            // earlier modules already replaced on the server.
+            // Each module is written and uploaded in turn; an exception or a cancelled or failed upload
+            // stops the loop, leaving earlier modules already replaced on the server.
             foreach (var item in envelopes)
             {
                 int module = item.Key;
@@ -262,17 +262,19 @@ internal partial class EnvelopeServerStorage
                     localFileNames.Add(localFileName);
                 }
 
-                // Upload them, where we first ask for all the existing remote files
+                // Upload them; the remote .txt files of the module that the upload did not write are
+                // deleted only after all were copied, so a cancelled or failed upload keeps them.
                 string remoteModuleFolder = GetServerModuleDir(module);
-                // All remote .txt files of the module are deleted before the upload dialog opens,
-                // so cancelling it leaves the module empty on the server.
-                DeleteAllRemoteFilesForModule(module);
 
                 using (var form = new UploadQuestionForm(localFileNames.ToArray(), remoteModuleFolder, fileHandler))
                 {
-                    form.ShowDialog();
+                    if (form.ShowDialog() != DialogResult.OK)
+                    {
+                        return false;
+                    }
                 }
 
+                DeleteAllRemoteFilesForModule(module, localFileNames);
             }
         }
         catch (Exception ex)
@@ -288,7 +290,7 @@ internal partial class EnvelopeServerStorage
     /// <summary>
     /// Silently does nothing when the server manager or file handler is unavailable.
     /// </summary>
-    private void DeleteAllRemoteFilesForModule(int module)
+    private void DeleteAllRemoteFilesForModule(int module, List<string> keep = null)
     {
         IPdaServerManager2 manager2 = iomjp.Instance.ServerManager as IPdaServerManager2;
         if (manager2 == null)
@@ -305,10 +307,11 @@ internal partial class EnvelopeServerStorage
 
         ServerFileInfo[] files = fileHandler.GetFilesInfo(GetServerModuleDir(module), "*.txt");
 
-        // Only .txt files in the module folder are removed; other files and the folder remain.
+        // Only .txt files in the module folder are removed, except those named as a file in keep;
+        // other files and the folder remain.
         if (files != null)
         {
-            fileHandler.DeleteFiles(files.Select(f => f.LocalFileName).ToArray());
+            fileHandler.DeleteFiles(files.Where(f => keep == null || !keep.Exists(k => Path.GetFileName(k) == Path.GetFileName(f.LocalFileName))).Select(f => f.LocalFileName).ToArray());
         }
 
     }

@@ -1,5 +1,8 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Windows.Forms;
 using cytaRio.Shared.Inspectra;
 using qualelia.Server.Host;
 using qualeliaShared.Inspectra;
@@ -30,12 +33,38 @@ public class EnvelopeStorageTests
                 InspectraEnvelopeHolder curve = Assert.Single(Assert.Contains(2, read));
                 Assert.Equal("reference", curve.Envelope.Name);
                 Assert.Equal(3, curve.Envelope.ConditionNumber);
+
+                // a save whose upload fails (folders on the server take the new file's name) keeps the saved curve
+                string saved = Directory.GetFiles(Path.Combine(folder, "2")).Single();
+                string blocked = saved.Replace("3_ab12.txt", "4_ab12.txt");
+                Directory.CreateDirectory(Path.Combine(blocked, "4_ab12.txt"));
+                holder.Envelope.ConditionNumber = 4;
+                bool result = true;
+                ClosingMessageBoxes(() => result = new EnvelopeServerStorage(EnvelopeSource.Spectrum).SaveEnvelopes(envelopes));
+                Assert.False(result);
+                Assert.True(File.Exists(saved));
+
+                // saved again with the upload free, the new curve replaces the old one
+                Directory.Delete(blocked, true);
+                Assert.True(new EnvelopeServerStorage(EnvelopeSource.Spectrum).SaveEnvelopes(envelopes));
+                Assert.Equal(new[] { blocked }, Directory.GetFiles(Path.Combine(folder, "2")));
             }
         }
         finally
         {
             if (Directory.Exists(folder))
                 Directory.Delete(folder, true);
+        }
+    }
+
+    // runs the action, closing each message box it shows
+    static void ClosingMessageBoxes(Action action)
+    {
+        using (Timer timer = new Timer { Interval = 50 })
+        {
+            timer.Tick += (s, e) => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name.Contains("MessageBox"))?.Close();
+            timer.Start();
+            action();
         }
     }
 }
