@@ -1455,9 +1455,7 @@ public partial class HexViewer : Control
         try
         {
             int length = (int) stream.Length;
-            // The buffer is one byte longer than the file, so the loaded content ends with a
-            // trailing zero byte.
-            byte[] content = new byte[length + 1];
+            byte[] content = new byte[length];
 
             stream.Read(content, 0, length);
             this.SetData(content);

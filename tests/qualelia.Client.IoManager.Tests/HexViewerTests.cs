@@ -107,6 +107,28 @@ namespace qualelia.Client.IoManager.Tests
             }
         }
 
+        // a file loaded into the viewer and saved again keeps its length and bytes
+        [Fact]
+        public void FileLoadedAndSavedAgainIsUnchanged()
+        {
+            string file = System.IO.Path.GetTempFileName();
+            try
+            {
+                byte[] content = { 1, 2, 3, 4, 5 };
+                System.IO.File.WriteAllBytes(file, content);
+                using (HexViewer viewer = new HexViewer())
+                {
+                    viewer.LoadFromFile(file);
+                    viewer.SaveToFile(file);
+                }
+                Assert.Equal(content, System.IO.File.ReadAllBytes(file));
+            }
+            finally
+            {
+                System.IO.File.Delete(file);
+            }
+        }
+
         // runs the action, closing each message box it shows; returns how many it showed
         static int ClosingMessageBoxes(Action action)
         {
