@@ -833,8 +833,8 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
 
     private void iomgy(object sender, EventArgs e)
     {
-        // Assumes a node is selected; SelectedNode is dereferenced without a null check.
-        iomls iomls = this.apc.SelectedNode.Tag as iomls;
+        // With no node selected there is no module to export.
+        iomls iomls = this.apc.SelectedNode?.Tag as iomls;
         if (iomls == null)
         {
             return;
@@ -904,7 +904,7 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
         {
             // The selected node's module, when there is one, is handed to the picker together with
             // ioma.
-            iomei.ioma(this.ioma, (this.apc.SelectedNode.Tag as iomls)?.ioma);
+            iomei.ioma(this.ioma, (this.apc.SelectedNode?.Tag as iomls)?.ioma);
             if (iomei.ShowDialog(this) != DialogResult.OK)
             {
                 return;

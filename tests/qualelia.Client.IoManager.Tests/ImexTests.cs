@@ -53,6 +53,34 @@ namespace qualelia.Client.IoManager.Tests
             }
         }
 
+        // The tree's Export modules with no node selected opens the module picker without a preselected module; its
+        // Export of one module then has no module to export and does nothing.
+        [Fact]
+        public void ExportModulesWithNoNodeSelectedOpensThePicker()
+        {
+            using (var window = new iomjp(new ServerManager(new ServerState(), null, null), "127.0.0.1", null, null))
+            using (var timer = new System.Windows.Forms.Timer { Interval = 50 })
+            {
+                window.Show();
+                var tree = (Crownwood.DotNetMagic.Controls.TreeControl)typeof(iomjp).GetProperty("apc", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(window);
+                tree.SelectedNode = null;
+                Assert.Null(tree.SelectedNode);
+                bool pickerShown = false;
+                timer.Tick += (s, e) =>
+                {
+                    iomei picker = System.Windows.Forms.Application.OpenForms.OfType<iomei>().FirstOrDefault(f => f.Visible);
+                    if (picker == null)
+                        return;
+                    pickerShown = true;
+                    picker.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+                };
+                timer.Start();
+                typeof(iomjp).GetMethod("iomgz", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, new object[] { null, EventArgs.Empty });
+                Assert.True(pickerShown);
+                typeof(iomjp).GetMethod("iomgy", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, new object[] { null, EventArgs.Empty });
+            }
+        }
+
         // The tree's Export of one module (its signal list) and the Import of the list edited: a mistyped module type
         // is refused and changes nothing; the corrected list replaces the module with its added signals, and the
         // signal group keeps its members of the replaced module.
