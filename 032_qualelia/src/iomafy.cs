@@ -841,6 +841,17 @@ public partial class iomafy : TreeControl {
                     pastedKey = pastedLogicalNode.iofr;
                 }
             }
+
+            // A data object is added the way the add dialog adds it: by its class's entry, when the
+            // logical node does not have it yet.
+            iockt pastedDataObject = pasted as iockt;
+            if (pastedDataObject != null) {
+                iockk logicalNode = target as iockk;
+                iocki dataObjectInfo = logicalNode == null ? null : logicalNode.ioca().FirstOrDefault(i => i.iocd == pastedDataObject.Name);
+                if (dataObjectInfo != null) {
+                    pastedKey = logicalNode.ioca(dataObjectInfo).iofr;
+                }
+            }
         }
         catch (Exception ex) {
             System.Windows.Forms.MessageBox.Show(this,

@@ -71,5 +71,32 @@ namespace qualelia.Client.IoManager.Tests
                 Assert.Contains(mod, ((iockk)lln0).iocb);
             }
         }
+
+        // A data object copied from one logical node and pasted onto another that lacks it is added there,
+        // with its class's attributes, and selected.
+        [Fact]
+        public void PastingADataObjectAddsItToTheLogicalNode()
+        {
+            iockg server = new iocagx().Iec61850Server;
+            iockh device = server.ioca[0];
+            iockt mod = device.LogicalNodes.First().iocb.First(o => o.Name == "Mod");
+            iockk node = device.ioca(new iockk { Name = "GGIO1", Type = Iec61850ServerCfg_LN_Type.LLN0 });
+            using (var form = new Form())
+            using (var tree = new iomafy { Dock = DockStyle.Fill })
+            {
+                form.Controls.Add(tree);
+                form.Show();
+                tree.ViewType = Iec61850ServerTreeMode.iomb;
+                tree.Iec61850ServerCfg = server;
+                tree.SelectedNode = tree.GetNodeFromKey(mod.iofr);
+                tree.iomc(tree, System.EventArgs.Empty);
+                tree.SelectedNode = tree.GetNodeFromKey(node.iofr);
+                Assert.True(tree.ioma(node.GetType()));
+                tree.iomd(tree, System.EventArgs.Empty);
+                Assert.Equal(new[] { "Mod" }, node.iocb.Select(o => o.Name));
+                Assert.Equal(mod.iocd.Select(a => a.Name), node.iocb[0].iocd.Select(a => a.Name));
+                Assert.Equal(node.iocb[0].iofr, tree.SelectedNode.Key);
+            }
+        }
     }
 }
