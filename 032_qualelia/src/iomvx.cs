@@ -205,7 +205,7 @@ class iomvx :System.Windows.Forms.Form
         case HPCiRequestStatusEnum.WaitingForFinish:cpuStatus += iomf.ioma("HPCiStatus5"); imgIndex = 4; break;
         case HPCiRequestStatusEnum.Error:	
           // The device's own error text is preferred when it is not empty.
-          cpuStatus += (srcCpu.GlobalError.Length>0 ? srcCpu.GlobalError : iomf.ioma("HPCiStatus6")); imgIndex = 0; break;
+          cpuStatus += (srcCpu.GlobalError.Length>0 ? srcCpu.GlobalError : iomf.ioma("HPCiStatus6")); imgIndex = 5; break;
         case HPCiRequestStatusEnum.GlobalError:		cpuStatus += iomf.ioma("HPCiStatus7"); imgIndex = 5; break;
         default: break;
       }
