@@ -154,6 +154,11 @@ public partial class iockk : iockf
         return iockj.ioca(Type).DataObjects.Where(i => !iocb.Any(d => d.Name == i.Name)).ToArray();
     }
 
+    public iockt ioca(iockt dataObject)
+    {
+        return Adopt(iocb, dataObject, dataObject.Name);
+    }
+
     public iockt ioca(iocki info)
     {
         iockt dataObject = Adopt(iocb, new iockt { Name = info.Name, Info = info }, info.Name);

@@ -842,14 +842,14 @@ public partial class iomafy : TreeControl {
                 }
             }
 
-            // A data object is added the way the add dialog adds it: by its class's entry, when the
-            // logical node does not have it yet.
+            // A data object goes, as the add dialog offers it, only to a logical node whose class has it
+            // and that does not hold it yet.
             iockt pastedDataObject = pasted as iockt;
             if (pastedDataObject != null) {
                 iockk logicalNode = target as iockk;
-                iocki dataObjectInfo = logicalNode == null ? null : logicalNode.ioca().FirstOrDefault(i => i.iocd == pastedDataObject.Name);
-                if (dataObjectInfo != null) {
-                    pastedKey = logicalNode.ioca(dataObjectInfo).iofr;
+                if (logicalNode != null && logicalNode.ioca().Any(i => i.iocd == pastedDataObject.Name)) {
+                    logicalNode.ioca(pastedDataObject);
+                    pastedKey = pastedDataObject.iofr;
                 }
             }
         }

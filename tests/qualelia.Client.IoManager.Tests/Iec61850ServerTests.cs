@@ -50,6 +50,7 @@ namespace qualelia.Client.IoManager.Tests
                 form.Show();
                 tree.ViewType = Iec61850ServerTreeMode.iomb;
                 tree.Iec61850ServerCfg = server;
+                mod.iocd.RemoveAt(0);
                 tree.SelectedNode = tree.GetNodeFromKey(mod.iofr);
                 int asked = 0;
                 using (var timer = new Timer { Interval = 50 })
@@ -73,7 +74,7 @@ namespace qualelia.Client.IoManager.Tests
         }
 
         // A data object copied from one logical node and pasted onto another that lacks it is added there,
-        // with its class's attributes, and selected.
+        // with the copy's attributes, and selected.
         [Fact]
         public void PastingADataObjectAddsItToTheLogicalNode()
         {
@@ -88,6 +89,7 @@ namespace qualelia.Client.IoManager.Tests
                 form.Show();
                 tree.ViewType = Iec61850ServerTreeMode.iomb;
                 tree.Iec61850ServerCfg = server;
+                mod.iocd.RemoveAt(0);
                 tree.SelectedNode = tree.GetNodeFromKey(mod.iofr);
                 tree.iomc(tree, System.EventArgs.Empty);
                 tree.SelectedNode = tree.GetNodeFromKey(node.iofr);
