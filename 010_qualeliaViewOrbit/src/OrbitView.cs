@@ -770,9 +770,10 @@ namespace qualelia.View.Orbit
 			// throws here.
 			long timeRef = advanceInfos[0].AdvanceTime;
 			// The target is capped at the common reference time of the offline inputs, so the view
-			// never runs past them. While that time is still -1 the result is negative and the
-			// branch below resets the state instead of advancing.
-			timeRef = Math.Min(timeRef, inspectraRefTime);
+			// never runs past them. While that time is still -1 (none sent yet, or reset) the target
+			// is used as it is.
+			if (inspectraRefTime >= 0)
+				timeRef = Math.Min(timeRef, inspectraRefTime);
             //inspectra already handled bTimeResync and doesn't want it a bit later
             if (advanceInfos[0].Resynchronize)
 				prevRef = -1;

@@ -156,6 +156,39 @@ namespace View.Orbit.Tests
             form.Dispose();
         }
 
+        static IView CreateView(string layout)
+        {
+            string dir = Path.GetDirectoryName(typeof(OrbitViewTests).Assembly.Location);
+            var attr = (ViewPluginClassAttribute)Assembly.LoadFrom(Path.Combine(dir, "View.Orbit.dll")).GetCustomAttributes(typeof(ViewPluginClassAttribute), false).Single();
+            var plugin = (IViewPlugin)Activator.CreateInstance(attr.PluginType);
+            plugin.SetHost(new TestHost());
+            IView view = plugin.CreateView("OrbitView");
+            var doc = new XmlDocument();
+            doc.LoadXml(layout);
+            view.LoadFromXml(doc.DocumentElement);
+            return view;
+        }
+
+        static int PairCount(IView view)
+        {
+            object pair = ((IList)Prop(Prop(Prop(view, "Manager"), "AcManager"), "Items"))[0];
+            return ((ICollection)pair.GetType().GetField("pairValues", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pair)).Count;
+        }
+
+        /// <summary>
+        /// Live, the client sends no offline reference time (AdvanceInspectraTime): the view still
+        /// advances and samples the pair as with one.
+        /// </summary>
+        [Fact]
+        public void LiveViewAdvancesWithoutOfflineTime()
+        {
+            IView view = CreateView(Layout);
+            for (long t = 0; t <= (long)TestHost.N * TestHost.Timebase; t += TimeSpan.TicksPerMillisecond * 100)
+                view.AdvanceTime(t, false);
+            Assert.Equal(800, PairCount(view));
+            view.Dispose();
+        }
+
         /// <summary>A layout whose base axis has no tick list loads with its X/Y pair and base axis.</summary>
         [Fact]
         public void LayoutWithoutBaseAxisTickListLoads()
