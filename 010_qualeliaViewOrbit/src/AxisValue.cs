@@ -460,7 +460,9 @@ namespace qualelia.View.Orbit
 			minCircleValue = centerValue + dif * percentage;
 			maxCircleValue = max;
 			
-			dif = max - centerValue;
+			// Values are drawn relative to CenterValueToUse (the center in circle mode, zero where
+			// they are drawn raw), so the range reaches the value farthest from it.
+			dif = Math.Max(max - CenterValueToUse, CenterValueToUse - centerValue);
 			// Example: max - center = 100 in circle mode gives the range -110..110.
 			min = -dif * MarginFactor;
                   max =  dif * MarginFactor;
@@ -619,7 +621,8 @@ namespace qualelia.View.Orbit
 			    minCircleValue = centerValue + dif * percentage;
 			    maxCircleValue = max;
 
-                dif = max - centerValue;
+                // Values are drawn relative to CenterValueToUse, as in AutoScale.
+                dif = Math.Max(max - CenterValueToUse, CenterValueToUse - centerValue);
 
                 min = -dif * MarginFactor;
                 max =  dif * MarginFactor;

@@ -28,7 +28,7 @@ namespace View.Orbit.Tests
         public IChannelTree CreateChannelTree() => null;
         public object GetService(Type serviceType) => serviceType.IsInstanceOfType(this) ? this : null;
 
-        Signal Get(string id) => id == "X" ? new Signal(id, X) : id == "Y" ? new Signal(id, Y) : null;
+        Signal Get(string id) => id == "X" ? new Signal(id, X) : id == "Y" ? new Signal(id, Y) : id == "Y100" ? new Signal(id, i => 100 + Y(i)) : null;
         public IChannelInfo[] AddReferences(string[] ids) => ids.Select(id => (IChannelInfo)Get(id)).ToArray();
         public void AddReferencesEx(string[] ids, out IChannelInfo2[] infos) { infos = ids.Select(id => (IChannelInfo2)Get(id)).ToArray(); }
         public void RemoveReferences(string[] ids) { }
@@ -186,6 +186,23 @@ namespace View.Orbit.Tests
             for (long t = 0; t <= (long)TestHost.N * TestHost.Timebase; t += TimeSpan.TicksPerMillisecond * 100)
                 view.AdvanceTime(t, false);
             Assert.Equal(800, PairCount(view));
+            view.Dispose();
+        }
+
+        /// <summary>
+        /// The orbit view draws the pair's values raw, so autoscaling a track far from zero
+        /// (Y from 94 to 104) gives a value range that holds it.
+        /// </summary>
+        [Fact]
+        public void AutoScaleHoldsValuesFarFromZero()
+        {
+            IView view = CreateView(Layout.Replace("<ChannelID>Y</ChannelID>", "<ChannelID>Y100</ChannelID>"));
+            for (long t = 0; t <= (long)TestHost.N * TestHost.Timebase; t += TimeSpan.TicksPerMillisecond * 100)
+                view.AdvanceTime(t, false);
+            object axis = Prop(Prop(Prop(view, "Manager"), "AcManager"), "MainAxis");
+            axis.GetType().GetMethod("AutoScale").Invoke(axis, null);
+            object scale = Prop(axis, "Scale");
+            Assert.True((double)Prop(scale, "Min") <= 94 && (double)Prop(scale, "Max") >= 104, "range " + Prop(scale, "Min") + ".." + Prop(scale, "Max"));
             view.Dispose();
         }
 
