@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
 using cytaRio.Shared.Inspectra;
@@ -32,6 +34,23 @@ public class InspectraDiagnosticsTests
             Assert.Equal(iomapw.iomc, diagnostics.Status);
             Assert.Equal(IOManagerResources.iomari, Assert.IsType<Label>(Assert.Single(diagnostics.Controls.Cast<Control>())).Text);
         });
+    }
+
+    // The real diagnostics keep their rows while the number of bands stays the same; a band that goes into
+    // RMS alarm between two updates is shown in alarm.
+    [Fact]
+    public void TheRealDiagnosticsShowABandThatGoesIntoAlarm()
+    {
+        using (var real = new iomapy())
+        {
+            var limits = new List<double> { 1, 2, 3, 4 };
+            var quiet = new iomapz { BandName = "band", EventsLimits = limits, StatusBandEvents = new List<BandEventStatus> { BandEventStatus.InActive, BandEventStatus.InActive, BandEventStatus.InActive, BandEventStatus.InActive } };
+            real.UpdateValues(new List<iomapz> { quiet }, new List<iomaqa>());
+            var alarm = new iomapz { BandName = "band", EventsLimits = limits, StatusBandEvents = new List<BandEventStatus> { BandEventStatus.InActive, BandEventStatus.InActive, BandEventStatus.InActive, BandEventStatus.ActiveHigh } };
+            real.UpdateValues(new List<iomapz> { alarm }, new List<iomaqa>());
+            var shown = Assert.IsType<BindingList<iomapz>>(Find<DevExpress.XtraGrid.GridControl>(real, "gridControl1").DataSource);
+            Assert.Equal("> 4", Assert.Single(shown).RMSAlarmEventString);
+        }
     }
 }
 

@@ -104,8 +104,7 @@ namespace qualelia.Client
             else
             {
                 // Only the fields copied here reach existing rows. Any other property of the new
-                // values, such as the alarm or alert strings read in OnCustomDrawCell, keeps its
-                // old value until the row count changes.
+                // values keeps its old value until the row count changes.
                 for (int i = 0; i < markerValues.Count; i++)
                 {
                     markerList[i].MarkerName = markerValues[i].MarkerName;
@@ -151,6 +150,9 @@ namespace qualelia.Client
                     bandList[i].PeakValue = bandValues[i].PeakValue;
                     bandList[i].PeakFreqActive = bandValues[i].PeakFreqActive;
                     bandList[i].PeakFreqValue = bandValues[i].PeakFreqValue;
+                    bandList[i].StatusBandEvents = bandValues[i].StatusBandEvents;
+                    bandList[i].EventsLimits = bandValues[i].EventsLimits;
+                    bandList[i].ValidEventMetadata = bandValues[i].ValidEventMetadata;
                     bandList[i].Valid = bandValues[i].Valid;
                 }
             }
