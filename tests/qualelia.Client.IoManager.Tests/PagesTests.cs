@@ -38,7 +38,7 @@ public class PagesTests
 
     // The Inspectra thread page resets the server's thread diagnose, asks for the threads and the last FFT
     // load, and shows each module as a row (sorted by thread and module) and the loads in percent; an
-    // answer without a load clears the load boxes.
+    // answer without a load clears the load boxes. A provider that has no commands gets the requests all the same.
     [Fact]
     public void InspectraThreadPageShowsTheModulesAndLoads()
     {
@@ -65,7 +65,25 @@ public class PagesTests
 
             page.HandleDiagnoseObjects("", 0, new object[] { threads, null });
             Assert.Equal("", Find<TextBox>(page, "tbProfileLoad").Text);
+
+            // a provider without the command interface cannot be reset, but still gets the requests
+            requests.Clear();
+            page.AddDiagnoseRequests(new RequestsOnly(), requests);
+            Assert.Equal(2, requests.Count);
         }
+    }
+
+    class RequestsOnly : IDiagnoseProvider
+    {
+        public string GetLastDriverError() { return ""; }
+        public int UpdateTime { get; set; }
+        public void ClearRequests() { }
+        public int SetRequests(DiagnoseRequest[] requests, int updateTime) { return 1; }
+        public void Advise(IDiagnoseEventHandler eventHandler) { }
+        public void Unadvise(IDiagnoseEventHandler eventHandler) { }
+        public byte[] ReadMemory(int id, int offset, int size) { return null; }
+        public void WriteMemory(int id, int offset, byte[] data) { }
+        public void ResetProcessor(int id) { }
     }
 
     // The Simotion interface's node opens its page, which edits the Sinamics Xplorer driver's options of the

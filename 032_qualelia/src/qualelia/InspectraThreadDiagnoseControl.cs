@@ -33,7 +33,7 @@ namespace qualelia
         /// <param name="diagnoseRequests">Add our requested diagnose commands to this list</param>
         public void AddDiagnoseRequests(qualelia.IDiagnoseProvider diagnoseProvider, System.Collections.Generic.List<qualelia.DiagnoseRequest> diagnoseRequests)
         {
-            (diagnoseProvider as qualelia.IDiagnoseProvider3).DoCommandEx (qualelia.DiagCommandType.InspectraThreadDiagnosticsReset, null);
+            (diagnoseProvider as qualelia.IDiagnoseProvider3)?.DoCommandEx (qualelia.DiagCommandType.InspectraThreadDiagnosticsReset, null);
 
             qualelia.DiagnoseRequest requestInspectraThreads = new qualelia.DiagnoseRequest ();
             requestInspectraThreads.RequestType = qualelia.DiagnoseRequestType.InspectraThreadDiagnostics;
