@@ -226,7 +226,7 @@ namespace qualeliaLogger.Database.Archiver
             }
             else
             {
-                _items[index].Profile = item.Profile;
+                this[index].Profile = item.Profile;
             }
         }
 
@@ -326,11 +326,11 @@ namespace qualeliaLogger.Database.Archiver
         /// </summary>
         public int BinarySearchEx(qualelia.SignalId item)
         {
-            if (_size == 0)
+            if (Count == 0)
                 return -1;
 
             int lo = 0;
-            int hi = _size - 1;
+            int hi = Count - 1;
             int index;
             if (item == null)
             {
@@ -342,7 +342,7 @@ namespace qualeliaLogger.Database.Archiver
                 index = ((lo + hi) / 2);
                 // r > 0 means the stored entry sorts after the id, so the search continues in the
                 // lower half.
-                int r = _items[index].CompareTo(item);
+                int r = this[index].CompareTo(item);
 
                 if (r == 0)
                     return index;   // hit
@@ -406,7 +406,7 @@ namespace qualeliaLogger.Database.Archiver
         void ICollection.CopyTo(Array array, int arrayIndex)
         {
             ValidateCopyToArgs(array, arrayIndex);
-            Array.Copy(_items, 0, array, arrayIndex, _size);
+            Array.Copy(ToArray(), 0, array, arrayIndex, Count);
         }
 
         IEnumerator IEnumerable.GetEnumerator()
@@ -578,8 +578,8 @@ namespace qualeliaLogger.Database.Archiver
         {
             private ArchiverSignalList _list;
             /// <summary>
-            /// Passes through the tag constructor, so this instance's own _items is null and only
-            /// the overridden members are usable.
+            /// Passes through the tag constructor, so this instance's own _items is null; the members
+            /// it does not override work through the overridden ones.
             /// </summary>
             internal ReadOnlyArchiverSignalList(ArchiverSignalList list) : base(EnumeratorConstants.End) { _list = list; }
 
@@ -654,6 +654,11 @@ namespace qualeliaLogger.Database.Archiver
             }
 
             public override void AddRange(qualelia.Server.Archiver.ArchiverSignal[] array)
+            {
+                throw new NotSupportedException("Read-only collections cannot be modified.");
+            }
+
+            public override void AddRange(List<qualelia.Server.Archiver.ArchiverSignal> array)
             {
                 throw new NotSupportedException("Read-only collections cannot be modified.");
             }
@@ -735,7 +740,8 @@ namespace qualeliaLogger.Database.Archiver
         #region synchlist
         /// <summary>
         /// Wrapper that takes a lock on the wrapped list's SyncRoot around each call. Holding that
-        /// lock across several calls, including a full enumeration, remains the caller's job.
+        /// lock across several calls, including a full enumeration, remains the caller's job, also
+        /// for AddSorted, whose search and insert are several such calls.
         /// </summary>
         private sealed class SynchronizedList : ArchiverSignalList
         {
@@ -842,6 +848,14 @@ namespace qualeliaLogger.Database.Archiver
             }
 
             public override void AddRange(qualelia.Server.Archiver.ArchiverSignal[] array)
+            {
+                lock (_root)
+                {
+                    _list.AddRange(array);
+                }
+            }
+
+            public override void AddRange(List<qualelia.Server.Archiver.ArchiverSignal> array)
             {
                 lock (_root)
                 {
@@ -1059,7 +1073,7 @@ namespace qualeliaLogger.Database.Archiver
             // The destination must have room for all Count elements starting at arrayIndex, e.g. 5
             // items into a 10-slot array need arrayIndex 5 or lower. A non-empty destination is
             // required even when the list is empty.
-            if (this._size > array.Length - arrayIndex)
+            if (this.Count > array.Length - arrayIndex)
                 throw new ArgumentException("Argument section must be large enough for collection.", "array");
         }
 
