@@ -210,14 +210,7 @@ namespace View.Orbit.Tests
         [Fact]
         public void LayoutWithoutBaseAxisTickListLoads()
         {
-            string dir = Path.GetDirectoryName(typeof(OrbitViewTests).Assembly.Location);
-            var attr = (ViewPluginClassAttribute)Assembly.LoadFrom(Path.Combine(dir, "View.Orbit.dll")).GetCustomAttributes(typeof(ViewPluginClassAttribute), false).Single();
-            var plugin = (IViewPlugin)Activator.CreateInstance(attr.PluginType);
-            plugin.SetHost(new TestHost());
-            IView view = plugin.CreateView("OrbitView");
-            var doc = new XmlDocument();
-            doc.LoadXml(Layout.Replace("<TickList />", ""));
-            view.LoadFromXml(doc.DocumentElement);
+            IView view = CreateView(Layout.Replace("<TickList />", ""));
             object manager = Prop(view, "Manager");
             Assert.Single((IList)Prop(Prop(manager, "AcManager"), "Items"));
             Assert.Single((IList)Prop(Prop(manager, "AbManager"), "Axes"));

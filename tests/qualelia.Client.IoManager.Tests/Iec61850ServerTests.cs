@@ -44,13 +44,8 @@ namespace qualelia.Client.IoManager.Tests
             iockt mod = ((iockk)lln0).iocb.First(o => o.Name == "Mod");
             lln0.iocb.ioca().ioca(device.Name, lln0, mod.Name, "stVal", Iec61850FC.ST);
             using (var form = new Form())
-            using (var tree = new iomafy { Dock = DockStyle.Fill })
             {
-                form.Controls.Add(tree);
-                form.Show();
-                tree.ViewType = Iec61850ServerTreeMode.iomb;
-                tree.Iec61850ServerCfg = server;
-                mod.iocd.RemoveAt(0);
+                iomafy tree = ShowTree(form, server);
                 tree.SelectedNode = tree.GetNodeFromKey(mod.iofr);
                 int asked = 0;
                 using (var timer = new Timer { Interval = 50 })
@@ -83,12 +78,8 @@ namespace qualelia.Client.IoManager.Tests
             iockt mod = device.LogicalNodes.First().iocb.First(o => o.Name == "Mod");
             iockk node = device.ioca(new iockk { Name = "GGIO1", Type = Iec61850ServerCfg_LN_Type.LLN0 });
             using (var form = new Form())
-            using (var tree = new iomafy { Dock = DockStyle.Fill })
             {
-                form.Controls.Add(tree);
-                form.Show();
-                tree.ViewType = Iec61850ServerTreeMode.iomb;
-                tree.Iec61850ServerCfg = server;
+                iomafy tree = ShowTree(form, server);
                 mod.iocd.RemoveAt(0);
                 tree.SelectedNode = tree.GetNodeFromKey(mod.iofr);
                 tree.iomc(tree, System.EventArgs.Empty);
@@ -99,6 +90,17 @@ namespace qualelia.Client.IoManager.Tests
                 Assert.Equal(mod.iocd.Select(a => a.Name), node.iocb[0].iocd.Select(a => a.Name));
                 Assert.Equal(node.iocb[0].iofr, tree.SelectedNode.Key);
             }
+        }
+
+        // The server tree on a shown form, in its tags mode, over the given configuration.
+        static iomafy ShowTree(Form form, iockg server)
+        {
+            var tree = new iomafy { Dock = DockStyle.Fill };
+            form.Controls.Add(tree);
+            form.Show();
+            tree.ViewType = Iec61850ServerTreeMode.iomb;
+            tree.Iec61850ServerCfg = server;
+            return tree;
         }
     }
 }
