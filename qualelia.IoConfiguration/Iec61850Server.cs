@@ -161,7 +161,7 @@ public partial class iockk : iockf
 
     public iockt ioca(iocki info)
     {
-        iockt dataObject = Adopt(iocb, new iockt { Name = info.Name, Info = info }, info.Name);
+        iockt dataObject = ioca(new iockt { Name = info.Name, Info = info });
         foreach (iockr attribute in info.Attributes)
             dataObject.ioca(attribute);
         return dataObject;
