@@ -10,7 +10,8 @@ using Xunit;
 // Status pages of the I/O manager's main window as its tree hands them out.
 public class DevStatusPagesTests
 {
-    class Requests : IDiagnoseProvider
+    // a provider that takes requests and has no commands
+    internal class Requests : IDiagnoseProvider
     {
         public string GetLastDriverError() { return ""; }
         public int UpdateTime { get; set; }

@@ -68,22 +68,9 @@ public class PagesTests
 
             // a provider without the command interface cannot be reset, but still gets the requests
             requests.Clear();
-            page.AddDiagnoseRequests(new RequestsOnly(), requests);
+            page.AddDiagnoseRequests(new DevStatusPagesTests.Requests(), requests);
             Assert.Equal(2, requests.Count);
         }
-    }
-
-    class RequestsOnly : IDiagnoseProvider
-    {
-        public string GetLastDriverError() { return ""; }
-        public int UpdateTime { get; set; }
-        public void ClearRequests() { }
-        public int SetRequests(DiagnoseRequest[] requests, int updateTime) { return 1; }
-        public void Advise(IDiagnoseEventHandler eventHandler) { }
-        public void Unadvise(IDiagnoseEventHandler eventHandler) { }
-        public byte[] ReadMemory(int id, int offset, int size) { return null; }
-        public void WriteMemory(int id, int offset, byte[] data) { }
-        public void ResetProcessor(int id) { }
     }
 
     // The Simotion interface's node opens its page, which edits the Sinamics Xplorer driver's options of the
