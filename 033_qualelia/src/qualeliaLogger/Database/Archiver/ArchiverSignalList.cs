@@ -238,9 +238,9 @@ namespace qualeliaLogger.Database.Archiver
                 return;
             if (_size + list.Count > _items.Length) EnsureCapacity(_size + list.Count);
             _version++;
-            // Copies references from the other list's backing array; both lists then share the
-            // same signal objects.
-            Array.Copy(list._items, 0, _items, _size, list.Count);
+            // Copies references through the other list's CopyTo, which a ReadOnly or Synchronized
+            // wrapper forwards to its inner list; both lists then share the same signal objects.
+            list.CopyTo(_items, _size);
             _size += list.Count;
         }
 
