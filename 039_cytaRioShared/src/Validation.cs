@@ -58,9 +58,10 @@ namespace cytaRio.Shared
 		{
 			if (other == null)
 				return;
-			// The title line is itself a message, so this call always sets Valid to false, even
-			// when other holds no messages.
-			AddValidationMessage(title + ":");
+			// The title line heads the other's messages and is added only when it holds some; the
+			// other's Valid flag is taken over below.
+			if (other.validationMessages.Count > 0)
+				AddValidationMessage(title + ":");
 			validationMessages.AddRange(other.validationMessages);
 			Valid = Valid && other.Valid;
 		}
