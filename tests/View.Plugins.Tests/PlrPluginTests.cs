@@ -374,6 +374,32 @@ namespace View.Plugins.Tests
             Assert.Equal(TimeSpan.FromMilliseconds(1500), settings.GetType().GetField("UpdateTime").GetValue(settings));
         }
 
+        /// <summary>A host whose layout backup storage finds no file: LoadAsync hands over nothing.</summary>
+        class NoFileTestHost : TestHost, ILayoutFileBackupStorage
+        {
+            public System.IO.Stream Load(string fileName) => null;
+            public System.Threading.Tasks.Task LoadAsync(string fileName, Action<System.IO.Stream, bool> onLoaded) => System.Threading.Tasks.Task.CompletedTask;
+            public void AddBackup(string fileName, byte[] content) { }
+        }
+
+        [Fact]
+        public void PictureInAFolderModeWithoutItsFallbackFileTakesANewTransform()
+        {
+            using (IView view = CreateViewObject(new NoFileTestHost(), "SimplePicture"))
+            {
+                var doc = new XmlDocument();
+                doc.LoadXml("<View><SimplePicture><PathMode>2</PathMode><MonitorFolder>missing</MonitorFolder><FileName>missing.png</FileName></SimplePicture></View>");
+                view.LoadFromXml(doc.DocumentElement);
+                // Properties: Rotate 90, OK
+                object settings = view.GetType().GetField("settings").GetValue(view);
+                ((DynValueSettings)settings.GetType().GetField("TransformMode").GetValue(settings)).DefaultValue = 1;
+
+                view.GetType().GetMethod("OnApplyProperties", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(view, new object[] { null, EventArgs.Empty });
+
+                Assert.Null(((PictureBox)view.MainControl).Image);
+            }
+        }
+
         [Fact]
         public void TextInputKeepsItsButtonImageWhenSavedAsDefaults()
         {

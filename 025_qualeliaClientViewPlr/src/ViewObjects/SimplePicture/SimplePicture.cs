@@ -302,8 +302,9 @@ namespace qualelia.Client.View.Plr.ViewObjects.SimplePicture
 		private void TransformImage(Image image)
 		{
 			// The transform is applied to a copy so the source image keeps its orientation and
-			// each change of curTransform starts from the unrotated picture.
-			var newImage = image.Clone() as Image;
+			// each change of curTransform starts from the unrotated picture. While a fallback file is
+			// missing or still loading there is no default image, and the box is left empty.
+			var newImage = image?.Clone() as Image;
 			switch (curTransform)
 			{
 				case PictureTransformMode.Rotate90:
