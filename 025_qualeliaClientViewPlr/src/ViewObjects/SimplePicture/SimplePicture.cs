@@ -285,6 +285,7 @@ namespace qualelia.Client.View.Plr.ViewObjects.SimplePicture
 					{
 						Image newImage = Image.FromStream(stream);				
 						TransformImage(newImage);
+						newImage.Dispose();
 					}
 					catch (Exception)
 					{
