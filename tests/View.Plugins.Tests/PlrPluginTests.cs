@@ -374,6 +374,20 @@ namespace View.Plugins.Tests
             Assert.Equal(TimeSpan.FromMilliseconds(1500), settings.GetType().GetField("UpdateTime").GetValue(settings));
         }
 
+        [Fact]
+        public void NStatePictureCloneKeepsTheUserInteractionOfItsLayout()
+        {
+            new DockingTestHost().LoadPlugin("View.Plr.dll");
+            object settings = CreatePlr("ViewObjects.NStatePicture.NStatePictureSettings");
+            var doc = new XmlDocument();
+            doc.LoadXml("<View><PictureState /><UserInteraction_AllowChangeSignals>1</UserInteraction_AllowChangeSignals></View>");
+            settings.GetType().GetMethod("LoadFromXml").Invoke(settings, new object[] { new DockingTestHost(), doc.DocumentElement });
+
+            object clone = settings.GetType().GetMethod("Clone").Invoke(settings, null);
+
+            Assert.True(((UserInteractionSettings)clone.GetType().GetField("userInteractionSettings").GetValue(clone)).AllowChangeSignals);
+        }
+
         /// <summary>A host whose layout backup storage finds no file: LoadAsync hands over nothing.</summary>
         class NoFileTestHost : TestHost, ILayoutFileBackupStorage
         {

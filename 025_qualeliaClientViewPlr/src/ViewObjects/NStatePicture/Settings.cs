@@ -158,6 +158,7 @@ namespace qualelia.Client.View.Plr.ViewObjects.NStatePicture {
 			settings.updateTime = this.updateTime;
 			settings.showTooltip = this.showTooltip;
 			settings.SaveImagesInLayout = this.SaveImagesInLayout;
+			settings.userInteractionSettings = this.userInteractionSettings.Clone();
 			settings.defaultState = new NStatePictureState(this.defaultState);
 			List<NStatePictureState> states = new List<NStatePictureState>(this.states.Count);
 			foreach (NStatePictureState state in this.states) {
