@@ -469,7 +469,9 @@ namespace qualelia.View.Orbit
 			GeneralSettings newSettings = manager.General.Clone();
 			newSettings.adaptPlaneCount = !newSettings.adaptPlaneCount;
 			var actions = new SettingsActions(false);
+			actions.calcPaintData = true;
 			manager.ApplyGeneral(newSettings, actions);
+			manager.PerformActions(actions);
 			UpdateAdaptPlanesButton();
 		}
 

@@ -156,11 +156,11 @@ namespace View.Orbit.Tests
             form.Dispose();
         }
 
-        static IView CreateView(string layout)
+        static IView CreateView(string layout, params object[] hostName)
         {
             string dir = Path.GetDirectoryName(typeof(OrbitViewTests).Assembly.Location);
             var attr = (ViewPluginClassAttribute)Assembly.LoadFrom(Path.Combine(dir, "View.Orbit.dll")).GetCustomAttributes(typeof(ViewPluginClassAttribute), false).Single();
-            var plugin = (IViewPlugin)Activator.CreateInstance(attr.PluginType);
+            var plugin = (IViewPlugin)Activator.CreateInstance(attr.PluginType, hostName);
             plugin.SetHost(new TestHost());
             IView view = plugin.CreateView("OrbitView");
             var doc = new XmlDocument();
@@ -232,6 +232,21 @@ namespace View.Orbit.Tests
             view.Realtime = false;
             view.GetType().GetMethod("HandleEndDrag").Invoke(view, null);
             Assert.True(view.Realtime);
+            view.Dispose();
+        }
+
+        /// <summary>In the offline host the adapt planes button, switched on, sets the plane count to the main result's 3 sub-results.</summary>
+        [Fact]
+        public void AdaptPlanesButtonAdaptsPlaneCount()
+        {
+            IView view = CreateView(Layout.Replace("<AbManager>", "<General><adaptPlaneCount>0</adaptPlaneCount></General><Layout><showPlanes>1</showPlanes><planeCount>10</planeCount></Layout><AbManager>"), "ANALYZER");
+            Type orbitResult = Assembly.LoadFrom(Path.Combine(Path.GetDirectoryName(typeof(OrbitViewTests).Assembly.Location), "cytaRio.Shared.dll")).GetType("cytaRio.Shared.Inspectra.InspectraOrbitResult");
+            var results = new OfflineResultCollection { new OfflineResult("orbit", Enumerable.Range(1, 3).Select(_ => Activator.CreateInstance(orbitResult))) };
+            ((IDisplayResultsView)view).Results = results;
+            object layout = Prop(Prop(view, "Manager"), "LayoutManager");
+            Assert.Equal(10, (int)Prop(layout, "PlaneCount"));
+            ((ToolStripButton)view.GetType().GetField("btnAdaptPlanes", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view)).PerformClick();
+            Assert.Equal(3, (int)Prop(layout, "PlaneCount"));
             view.Dispose();
         }
 
