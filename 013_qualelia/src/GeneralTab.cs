@@ -954,15 +954,17 @@ internal partial class GeneralTab : UserControl
 
                 if (newPort != staau.Settings.Port)
                 {
-                    // The question is only asked while the service runs. Any answer other than Yes
-                    // uses the plain change action. Yes uses the variant that stops the service
-                    // internally.
+                    // The question is only asked while the service runs. No uses the plain change
+                    // action. Yes uses the variant that stops the service internally. Cancel keeps
+                    // the port.
                     DialogResult internalResult = DialogResult.No;
                     if (serverRunning)
                     {
                         string message = StatusResources.GetString("strChangedServerPortNr");
 
                         internalResult = MessageBox.Show(this, message, ParentForm.Text, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1);
+                        if (internalResult == DialogResult.Cancel)
+                            return;
                     }
                     try
                     {
@@ -1080,6 +1082,12 @@ internal partial class GeneralTab : UserControl
             string message = StatusResources.GetString("strChangedLanguage");
 
             internalResult = MessageBox.Show(this, message, ParentForm.Text, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1);
+            if (internalResult == DialogResult.Cancel)
+            {
+                // Cancel keeps the language in use, and the list shows it again.
+                SelectLanguage(staau.Settings.Language);
+                return;
+            }
         }
         try
         {
