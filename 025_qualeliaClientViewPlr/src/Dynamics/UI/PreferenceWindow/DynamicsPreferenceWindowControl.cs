@@ -26,7 +26,7 @@ namespace qualelia.Client.View.Plr.Dynamics.UI.PreferenceWindow
             this.view = view;
             InitializeComponent();
 
-            grid.Enabled = false;
+            grid.Enabled = true;
 
             channelTreeCombobox = new ChannelTreeCombobox(plrView.ViewHost3);
             channelTreeCombobox.Tree.Filter = ChannelTreeFilter.Analogsignals;
