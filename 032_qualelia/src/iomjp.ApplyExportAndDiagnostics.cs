@@ -295,16 +295,20 @@ public partial class iomjp : Form, iomie, iocamf, iocame, IEditPreprocessors
             }
             Stopwatch stopwatch = new Stopwatch();
             stopwatch.Start();
-            // The state that was just applied becomes the new baseline. apq comes from the apply
+            // The state that was just applied becomes the new baseline; after a failed apply the old
+            // one stays, so the edit still counts as unapplied. apq comes from the apply
             // helper when it supplies one, otherwise from a fresh snapshot of apr.
-            this.app = this.apr.ioccx();
-            if (iomdf.CompressedConfiguration != null)
+            if (flag)
             {
-                this.apq = iomdf.CompressedConfiguration;
-            }
-            else
-            {
-                this.apq = this.apr.ioccc();
+                this.app = this.apr.ioccx();
+                if (iomdf.CompressedConfiguration != null)
+                {
+                    this.apq = iomdf.CompressedConfiguration;
+                }
+                else
+                {
+                    this.apq = this.apr.ioccc();
+                }
             }
             stopwatch.Stop();
             stopwatch.Reset();

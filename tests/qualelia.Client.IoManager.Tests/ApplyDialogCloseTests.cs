@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using qualelia;
@@ -51,5 +53,34 @@ public class ApplyDialogCloseTests
             File.WriteAllBytes(serverFile, serverFileBefore);
         }
         Assert.False(closedByTest);
+    }
+
+    // Apply on a module without a name: the server refuses it and the dialog is closed by hand; the edit, never
+    // applied, still counts as a change, so closing the window asks to apply it.
+    [Fact]
+    public void AnEditTheServerRefusedStillCountsAsModified()
+    {
+        string serverFile = ServerState.IoConfigPath;
+        byte[] serverFileBefore = File.ReadAllBytes(serverFile);
+        try
+        {
+            var state = new ServerState();
+            using (var window = new iomjp(new ServerManager(state, null, null), "127.0.0.1", null, null))
+            using (var closer = new System.Windows.Forms.Timer { Interval = 500 })
+            {
+                window.Show();
+                Application.DoEvents();
+                window.IoConfig.ioccm[0].Name = "";
+                closer.Tick += (s, e) => { foreach (iomdf dialog in Application.OpenForms.OfType<iomdf>().ToList()) dialog.Close(); };
+                closer.Start();
+                qualelia.Client.IoManager.Tests.WindowPages.All(window).OfType<Button>().First(b => b.Name == "btApply" && b.Parent.Parent == window).PerformClick();
+                Assert.NotEqual("", state.IoDocument.ioccm[0].Name);
+                Assert.True((bool)typeof(iomjp).GetMethod("IsModified", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, null));
+            }
+        }
+        finally
+        {
+            File.WriteAllBytes(serverFile, serverFileBefore);
+        }
     }
 }
