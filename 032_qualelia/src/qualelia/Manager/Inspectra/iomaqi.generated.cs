@@ -1109,13 +1109,13 @@ internal class InspectraEditExpertProfilesForm : InspectraEditExpertProfilesForm
 		// 
 		// m_miFileSaveOptionCurrent
 		// 
-		this.m_miFileSaveOptionCurrent.Name = "exportSomeProfiles_Text";
-		resources.ApplyResources(this.m_miFileSaveOptionCurrent, "exportSomeProfiles_Text");
+		this.m_miFileSaveOptionCurrent.Name = "exportCurrentProfile_Text";
+		resources.ApplyResources(this.m_miFileSaveOptionCurrent, "exportCurrentProfile_Text");
 		// 
 		// m_miFileSaveOptions
 		// 
-		this.m_miFileSaveOptions.Name = "exportCurrentProfile_Text";
-		resources.ApplyResources(this.m_miFileSaveOptions, "exportCurrentProfile_Text");
+		this.m_miFileSaveOptions.Name = "exportSomeProfiles_Text";
+		resources.ApplyResources(this.m_miFileSaveOptions, "exportSomeProfiles_Text");
 		// 
 		// m_tabControlEdit
 		// 
