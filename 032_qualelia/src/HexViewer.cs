@@ -1963,7 +1963,7 @@ public partial class HexViewer : Control
                 {
                     // The first bit group is drawn from bit 7 down to bit 0, so column 0 gives bit
                     // 7 and column 7 gives bit 0; the column after a group is clamped into it.
-                    return (Field) Math.Min (7, 7 - column);
+                    return (Field) Math.Min (7, Math.Max (0, 7 - column));
                 }
                 else if (column < 19)
                 {

@@ -129,6 +129,26 @@ namespace qualelia.Client.IoManager.Tests
             }
         }
 
+        // a click on the gap right after the first bit group of the info area selects its last bit, bit 0
+        [Fact]
+        public void ClickAfterTheFirstBitGroupSelectsBitZero()
+        {
+            using (ClickableViewer viewer = new ClickableViewer())
+            {
+                viewer.SetData(new byte[32]);
+                viewer.FieldSelection = true;
+                int width = viewer.Info("infoCharWidth"), left = viewer.Info("infoLeft") + 8 * width + width / 2;
+                viewer.Click(left + 8 * width + width / 2, viewer.Info("infoTop") + viewer.Info("infoLineHeight") / 2);
+                Assert.Equal(0, viewer.SelectedFieldBit);
+            }
+        }
+
+        class ClickableViewer : HexViewer
+        {
+            public int Info(string field) => (int)typeof(HexViewer).GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(this);
+            public void Click(int x, int y) => OnMouseDown(new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+        }
+
         // runs the action, closing each message box it shows; returns how many it showed
         static int ClosingMessageBoxes(Action action)
         {
