@@ -65,7 +65,7 @@ namespace qualelia.IoConfiguration
         public int IntervalEnergy { get; set; }
         /// <summary>Reset interval of the min/max values (a multiple of 0.2).</summary>
         public bool MinMaxResetIntervalEnable { get; set; }
-        public int MinMaxResetInterval { get; set; }
+        public double MinMaxResetInterval { get; set; }
         public PMMEnergyScaling EnergyScaling { get; set; }
         public PMMPowerScaling PowerScaling { get; set; }
 

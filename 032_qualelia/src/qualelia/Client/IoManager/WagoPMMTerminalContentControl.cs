@@ -691,9 +691,7 @@ namespace qualelia.Client.IOManager
 			readHardwareVersionFromPanel(info);
 
 			info.MinMaxResetIntervalEnable = cbMinMaxValueResetIntervalEnable.Checked;
-			// The NumericUpDown keeps one decimal, but the stored interval is an int. The cast
-			// drops the fraction, so 1.4 is stored as 1.
-			info.MinMaxResetInterval = (int)Math.Round(this.nudMinMaxValueResetInterval.Value, this.nudMinMaxValueResetInterval.DecimalPlaces);
+			info.MinMaxResetInterval = (double)Math.Round(this.nudMinMaxValueResetInterval.Value, this.nudMinMaxValueResetInterval.DecimalPlaces);
 			info.OverCurrentThresholdEnable = this.cbOverCurrentThresholdEnable.Checked;
 			info.OverVoltageThresholdEnable = this.cbOverVoltageThresholdEnable.Checked;
 			info.UnderVoltageThresholdEnable = this.cbUnderVoltageThresholdEnable.Checked;
